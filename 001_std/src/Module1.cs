@@ -1,0 +1,517 @@
+using Microsoft.VisualC;
+using std;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+  /// <summary>
+  /// Copy-assigns a latitude; the self-check skips work when both pointers are the same object, and
+  /// the object is returned for chaining.
+  /// </summary>
+  internal static unsafe CGpsLatitude* CopyGpsLatitude(CGpsLatitude* e, CGpsLatitude* other)
+  {
+    if ((IntPtr) e != (IntPtr) other)
+    {
+      // The three string handles at offsets 12, 16 and 20 are copied before the valid flag at 24,
+      // so the flag arrives together with its text.
+      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 12), (ATL.StringHandle*) ((IntPtr) other + 12));
+      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 16), (ATL.StringHandle*) ((IntPtr) other + 16));
+      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 20), (ATL.StringHandle*) ((IntPtr) other + 20));
+      *(int*) ((IntPtr) e + 24) = *(int*) ((IntPtr) other + 24);
+    }
+    return e;
+  }
+
+  /// <summary>
+  /// Longitude keeps the same layout as latitude: degrees at 12, minutes at 16, cardinal point at
+  /// 20, valid flag at 24.
+  /// </summary>
+  internal static unsafe void SetGpsLongitudeDegrees(CGpsLongitude* e, ATL.StringHandle* sDDD) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 12), sDDD);
+
+  internal static unsafe void SetGpsLongitudeMinutes(CGpsLongitude* e, ATL.StringHandle* sMM) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 16), sMM);
+
+  internal static unsafe void SetGpsLongitudeCardinalPoint(CGpsLongitude* e, ATL.StringHandle* sCardinalPoint) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 20), sCardinalPoint);
+
+  internal static unsafe int GetGpsLongitudeValid(CGpsLongitude* e) => *(int*) ((IntPtr) e + 24);
+
+  internal static unsafe void SetGpsLongitudeValid(CGpsLongitude* e, int* bValid) => *(int*) ((IntPtr) e + 24) = *bValid;
+
+  /// <summary>
+  /// Same copy rule as latitude: nothing happens on self-assignment, and the valid flag is copied
+  /// after the strings.
+  /// </summary>
+  internal static unsafe CGpsLongitude* CopyGpsLongitude(CGpsLongitude* e, CGpsLongitude* other)
+  {
+    if ((IntPtr) e != (IntPtr) other)
+    {
+      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 12), (ATL.StringHandle*) ((IntPtr) other + 12));
+      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 16), (ATL.StringHandle*) ((IntPtr) other + 16));
+      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 20), (ATL.StringHandle*) ((IntPtr) other + 20));
+      *(int*) ((IntPtr) e + 24) = *(int*) ((IntPtr) other + 24);
+    }
+    return e;
+  }
+
+  /// <summary>
+  /// The position's valid flag sits at offset 68, apart from the flags of its parts.
+  /// </summary>
+  internal static unsafe int GetGpsPositionValid(CGpsPosition* e) => *(int*) ((IntPtr) e + 68);
+
+  internal static unsafe void SetGpsPositionValid(CGpsPosition* e, int* bValid) => *(int*) ((IntPtr) e + 68) = *bValid;
+
+  /// <summary>
+  /// Time uses the latitude layout: hours, minutes and seconds at 12, 16 and 20, valid flag at 24.
+  /// </summary>
+  internal static unsafe void SetGpsTimeHours(CGpsTime* e, ATL.StringHandle* sHH) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 12), sHH);
+
+  internal static unsafe void SetGpsTimeMinutes(CGpsTime* e, ATL.StringHandle* sMM) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 16), sMM);
+
+  internal static unsafe void SetGpsTimeSeconds(CGpsTime* e, ATL.StringHandle* sSS) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 20), sSS);
+
+  internal static unsafe int GetGpsTimeValid(CGpsTime* e) => *(int*) ((IntPtr) e + 24);
+
+  internal static unsafe void SetGpsTimeValid(CGpsTime* e, int* bValid) => *(int*) ((IntPtr) e + 24) = *bValid;
+
+  internal static unsafe CGpsTime* CopyGpsTime(CGpsTime* e, CGpsTime* other)
+  {
+    if ((IntPtr) e != (IntPtr) other)
+    {
+      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 12), (ATL.StringHandle*) ((IntPtr) other + 12));
+      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 16), (ATL.StringHandle*) ((IntPtr) other + 16));
+      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 20), (ATL.StringHandle*) ((IntPtr) other + 20));
+      *(int*) ((IntPtr) e + 24) = *(int*) ((IntPtr) other + 24);
+    }
+    return e;
+  }
+
+  /// <summary>
+  /// Speed has only two strings, so its valid flag is at 20 rather than 24.
+  /// </summary>
+  internal static unsafe void SetSpeedValue(CSpeed* e, ATL.StringHandle* sValue) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 12), sValue);
+
+  internal static unsafe void SetSpeedUnitOfMeasurement(CSpeed* e, ATL.StringHandle* sUnitOfMeasurement) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 16), sUnitOfMeasurement);
+
+  internal static unsafe int GetSpeedValid(CSpeed* e) => *(int*) ((IntPtr) e + 20);
+
+  internal static unsafe void SetSpeedValid(CSpeed* e, int* bValid) => *(int*) ((IntPtr) e + 20) = *bValid;
+
+  /// <summary>
+  /// Sections are 72 bytes each; the count is (end - begin) / 72, so with 144 bytes in use only
+  /// positions 0 and 1 pass.
+  /// </summary>
+  internal static unsafe CIniFile.section* GetSectionAt(dk* e, uint _Pos)
+  {
+    if (_Pos >= (uint) ((*(int*) ((IntPtr) e + 16) - *(int*) ((IntPtr) e + 12)) / 72))
+      Module1._invalid_parameter_noinfo();
+    return (CIniFile.section*) ((int) (_Pos * 72U) + *(int*) ((IntPtr) e + 12));
+  }
+
+  /// <summary>
+  /// Copies 28-byte records in ascending order, which is only correct when the destination does not
+  /// start inside the source range.
+  /// </summary>
+  internal static unsafe ElementRecord* CopyElementsForward(ElementRecord* _First, ElementRecord* _Last, ElementRecord* _Dest)
+  {
+    // The end pointer is worked out before the loop, so it does not depend on how far the loop
+    // gets; 3 records give _Dest + 84.
+    ElementRecord* e1 = (ElementRecord*) ((IntPtr) _Dest + (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
+    for (; (IntPtr) _First != (IntPtr) _Last; _First = (ElementRecord*) ((IntPtr) _First + 28))
+    {
+      Module1.CopyElement(_Dest, _First);
+      _Dest = (ElementRecord*) ((IntPtr) _Dest + 28);
+    }
+    return e1;
+  }
+
+  /// <summary>
+  /// Walks from the end toward the start, so a range can move to a higher, overlapping address
+  /// without overwriting records it has not read yet.
+  /// </summary>
+  internal static unsafe ElementRecord* CopyElementsBackward(ElementRecord* _First, ElementRecord* _Last, ElementRecord* _Dest)
+  {
+    // Returns the new start of the destination; _Dest is treated as one past its last record.
+    ElementRecord* e1 = (ElementRecord*) ((IntPtr) _Dest - (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
+    while ((IntPtr) _Last != (IntPtr) _First)
+    {
+      _Last = (ElementRecord*) ((IntPtr) _Last - 28);
+      _Dest = (ElementRecord*) ((IntPtr) _Dest - 28);
+      Module1.MoveElement(_Dest, _Last);
+    }
+    return e1;
+  }
+
+  /// <summary>
+  /// Vector assignment over 28-byte records. Offsets 12, 16 and 20 hold the begin, end and
+  /// capacity-end pointers.
+  /// </summary>
+  internal static unsafe dj* AssignVectorHeader(dj* e, dj* _Right)
+  {
+    if ((IntPtr) e != (IntPtr) _Right)
+    {
+      ElementRecord* rightFirst = *(ElementRecord**) ((IntPtr) _Right + 12);
+      ElementRecord* rightLast = *(ElementRecord**) ((IntPtr) _Right + 16);
+      int count = (int) ((byte*) rightLast - (byte*) rightFirst) / 28;
+      // An empty source only clears the target, and the target's storage is not freed here.
+      if (count == 0)
+      {
+        Module1.bjz(e);
+      }
+      else
+      {
+        ElementRecord* first = *(ElementRecord**) ((IntPtr) e + 12);
+        ElementRecord* last = *(ElementRecord**) ((IntPtr) e + 16);
+        int size = (int) ((byte*) last - (byte*) first) / 28;
+        // The target already holds enough live records: the new records are assigned over them,
+        // and any surplus records are destroyed.
+        if ((uint) count <= (uint) size)
+        {
+          ElementRecord* newLast = Module1.CopyElementsForward(rightFirst, rightLast, first);
+          for (ElementRecord* pw = newLast; (IntPtr) pw != (IntPtr) last; pw = (ElementRecord*) ((IntPtr) pw + 28))
+            Module1.DestroyElement(pw);
+          *(ElementRecord**) ((IntPtr) e + 16) = (ElementRecord*) ((IntPtr) first + count * 28);
+        }
+        else
+        {
+          // With no buffer, the capacity counts as 0, so the path that reuses storage is never
+          // taken with a null begin pointer.
+          int capacity = (IntPtr) first == IntPtr.Zero ? 0 : (int) ((byte*) *(ElementRecord**) ((IntPtr) e + 20) - (byte*) first) / 28;
+          if ((uint) count <= (uint) capacity)
+          {
+            // The first size records are assigned over live ones, and the rest are built into the
+            // unused capacity past the old end.
+            ElementRecord* middle = (ElementRecord*) ((IntPtr) rightFirst + size * 28);
+            Module1.CopyElementsForward(rightFirst, middle, first);
+            *(ElementRecord**) ((IntPtr) e + 16) = Module1.bkw(e, middle, rightLast, last);
+          }
+          else
+          {
+            // The current contents are destroyed and freed before reallocating, so the old records
+            // are gone even if allocation then fails.
+            if ((IntPtr) first != IntPtr.Zero)
+            {
+              for (ElementRecord* pw = first; (IntPtr) pw != (IntPtr) last; pw = (ElementRecord*) ((IntPtr) pw + 28))
+                Module1.DestroyElement(pw);
+              Module1.delete(first);
+            }
+            // The end pointer is set only when allocation succeeds.
+            if (Module1.att(e, (uint) count))
+              *(ElementRecord**) ((IntPtr) e + 16) = Module1.bkw(e, rightFirst, rightLast, *(ElementRecord**) ((IntPtr) e + 12));
+          }
+        }
+      }
+    }
+    return e;
+  }
+
+  /// <summary>
+  /// Each section is 72 bytes made of three 24-byte vector headers at 0, 24 and 48, assigned one by
+  /// one.
+  /// </summary>
+  internal static unsafe CIniFile.section* CopySectionsForward(
+    CIniFile.section* _First,
+    CIniFile.section* _Last,
+    CIniFile.section* _Dest,
+    forward_iterator_tag __unnamed003,
+    _Nonscalar_ptr_iterator_tag __unnamed004,
+    _Range_checked_iterator_tag __unnamed005)
+  {
+    if ((IntPtr) _First != (IntPtr) _Last)
+    {
+      do
+      {
+        Module1.AssignVectorHeader((dj*) _Dest, (dj*) _First);
+        Module1.AssignVectorHeader((dj*) ((IntPtr) _Dest + 24), (dj*) ((IntPtr) _First + 24));
+        Module1.AssignVectorHeader((dj*) ((IntPtr) _Dest + 48), (dj*) ((IntPtr) _First + 48));
+        _Dest = (CIniFile.section*) ((IntPtr) _Dest + 72);
+        _First = (CIniFile.section*) ((IntPtr) _First + 72);
+      }
+      while ((IntPtr) _First != (IntPtr) _Last);
+    }
+    return _Dest;
+  }
+
+  /// <summary>
+  /// The backward version lets sections shift to a higher address within the same array while
+  /// keeping overlapping ones intact.
+  /// </summary>
+  internal static unsafe CIniFile.section* CopySectionsBackward(
+    CIniFile.section* _First,
+    CIniFile.section* _Last,
+    CIniFile.section* _Dest,
+    forward_iterator_tag __unnamed003,
+    _Nonscalar_ptr_iterator_tag __unnamed004,
+    _Range_checked_iterator_tag __unnamed005)
+  {
+    if ((IntPtr) _First != (IntPtr) _Last)
+    {
+      do
+      {
+        _Last = (CIniFile.section*) ((IntPtr) _Last - 72);
+        _Dest = (CIniFile.section*) ((IntPtr) _Dest - 72);
+        Module1.AssignVectorHeader((dj*) _Dest, (dj*) _Last);
+        Module1.AssignVectorHeader((dj*) ((IntPtr) _Dest + 24), (dj*) ((IntPtr) _Last + 24));
+        Module1.AssignVectorHeader((dj*) ((IntPtr) _Dest + 48), (dj*) ((IntPtr) _Last + 48));
+      }
+      while ((IntPtr) _Last != (IntPtr) _First);
+    }
+    return _Dest;
+  }
+
+  /// <summary>
+  /// The file is checked first so no connection is opened on a missing path; a missing file gives
+  /// false without setting an error message.
+  /// </summary>
+  [return: MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool HasXbtTable(CCruiseReportProvider* e)
+  {
+    bool flag = true;
+    // The path is stored as a GCHandle at offset 4.
+    IntPtr target = new IntPtr(*(int*) ((IntPtr) e + 4));
+    GCHandle gcHandle1 = (GCHandle) target;
+    GCHandle gcHandle2 = gcHandle1;
+    if (System.IO.File.Exists((string) gcHandle2.Target) == flag)
+      return Module1.TableExists((CSQLiteDataProvider*) e, "XBT");
+    return false;
+  }
+
+  [return: MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool HasBuoyTable(CCruiseReportProvider* e)
+  {
+    bool flag = true;
+    IntPtr target = new IntPtr(*(int*) ((IntPtr) e + 4));
+    GCHandle gcHandle1 = (GCHandle) target;
+    GCHandle gcHandle2 = gcHandle1;
+    if (System.IO.File.Exists((string) gcHandle2.Target) == flag)
+      return Module1.TableExists((CSQLiteDataProvider*) e, "Buoy");
+    return false;
+  }
+
+  /// <summary>
+  /// Dictionary keys are column names for the "Buoy" table; adding a key twice would throw.
+  /// </summary>
+  [return: MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool InsertBuoyRecord(
+    CCruiseReportProvider* e,
+    string sBuoyId,
+    string sBuoyType,
+    string sDate,
+    string sTime,
+    string sLatitude,
+    string sLongitude,
+    string sShipName,
+    string sManufacturerName,
+    string sArgosProgramNumber,
+    string sWmoNumber,
+    string sSubmittedBy)
+  {
+    Dictionary<string, string> dictionary = new Dictionary<string, string>();
+    // The Id is the row count plus one, so a table holding 5 rows gives the new row Id 6.
+    int num = Module1.GetBuoyCount(e) + 1;
+    dictionary.Add("Id", num.ToString());
+    dictionary.Add("BuoyId", sBuoyId);
+    dictionary.Add("BuoyType", sBuoyType);
+    dictionary.Add("Date", sDate);
+    dictionary.Add("Time", sTime);
+    dictionary.Add("Latitude", sLatitude);
+    dictionary.Add("Longitude", sLongitude);
+    dictionary.Add("ShipName", sShipName);
+    dictionary.Add("ManufacturerName", sManufacturerName);
+    dictionary.Add("ArgosProgramNumber", sArgosProgramNumber);
+    dictionary.Add("WmoNumber", sWmoNumber);
+    dictionary.Add("SubmittedBy", sSubmittedBy);
+    return Module1.blw((CSQLiteDataProvider*) e, "Buoy", dictionary);
+  }
+
+  internal static unsafe int GetBuoyCount(CCruiseReportProvider* e) => Module1.bls((CSQLiteDataProvider*) e, "Buoy");
+
+  /// <summary>
+  /// Offset 4 holds the path and offset 8 the connection string built from it, so "log.db" becomes
+  /// "Data Source=log.db".
+  /// </summary>
+  internal static unsafe void SetDataSourcePath(CSQLiteDataProvider* e, string sDataBasePath)
+  {
+    IntPtr target1 = new IntPtr(*(int*) ((IntPtr) e + 4));
+    GCHandle gcHandle1 = (GCHandle) target1;
+    gcHandle1.Target = (object) sDataBasePath;
+    IntPtr target2 = new IntPtr(*(int*) ((IntPtr) e + 4));
+    GCHandle gcHandle2 = (GCHandle) target2;
+    string str = (string) gcHandle2.Target;
+    string s = "Data Source=" + str;
+    IntPtr target3 = new IntPtr(*(int*) ((IntPtr) e + 8));
+    GCHandle gcHandle3 = (GCHandle) target3;
+    gcHandle3.Target = (object) s;
+  }
+
+  /// <summary>
+  /// Opens and closes a connection once. On failure the exception message goes into the handle at
+  /// offset 0 and false is returned.
+  /// </summary>
+  [return: MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool TestConnection(CSQLiteDataProvider* e)
+  {
+    SQLiteConnection conn = (SQLiteConnection) null;
+    bool flag = true;
+    try
+    {
+      conn = new SQLiteConnection(Module1.anv((d*) ((IntPtr) e + 8)));
+      conn.Open();
+      conn.Close();
+      IDisposable idisposable = (IDisposable) conn;
+      idisposable?.Dispose();
+    }
+    catch (Exception ex)
+    {
+      flag = false;
+      string message = ex.Message;
+      IntPtr target1 = new IntPtr(*(int*) e);
+      GCHandle gcHandle1 = (GCHandle) target1;
+      gcHandle1.Target = (object) message;
+      IDisposable disposable = ex as IDisposable;
+      disposable?.Dispose();
+      if (conn != null && conn.State == ConnectionState.Open)
+      {
+        conn.Close();
+        ((IDisposable) conn).Dispose();
+      }
+    }
+    return flag;
+  }
+
+  [return: MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool TableExists(CSQLiteDataProvider* e, string sTableName)
+  {
+    SQLiteConnection conn = (SQLiteConnection) null;
+    bool flag1 = false;
+    // An empty name is rejected without opening a connection.
+    if (sTableName.Length != 0)
+    {
+      try
+      {
+        conn = new SQLiteConnection(Module1.anv((d*) ((IntPtr) e + 8)));
+        conn.Open();
+        // Single quotes are doubled so the name stays one literal in the DataTable.Select filter;
+        // for example, O'X becomes 'O''X'.
+        DataRow[] dataRowArray = conn.GetSchema("Tables").Select(string.Concat("Table_Name = '", sTableName.Replace("'", "''"), "'"));
+        if (dataRowArray != null && dataRowArray.Length != 0)
+          flag1 = true;
+        else
+          Module1.anu((d*) e, string.Concat("Table '", sTableName, "' in ", Module1.anv((d*) ((IntPtr) e + 4)), " doesn't exist."));
+        conn.Close();
+        IDisposable idisposable = (IDisposable) conn;
+        idisposable?.Dispose();
+      }
+      catch (Exception ex)
+      {
+        string message = ex.Message;
+        IntPtr target2 = new IntPtr(*(int*) e);
+        GCHandle gcHandle1 = (GCHandle) target2;
+        gcHandle1.Target = (object) message;
+        IDisposable disposable = ex as IDisposable;
+        disposable?.Dispose();
+        if (conn != null && conn.State == ConnectionState.Open)
+        {
+          conn.Close();
+          ((IDisposable) conn).Dispose();
+        }
+      }
+    }
+    else
+    {
+      string s = "CSQLiteDataProvider::IsTableExists - Table name empty.";
+      IntPtr target2 = new IntPtr(*(int*) e);
+      GCHandle gcHandle = (GCHandle) target2;
+      gcHandle.Target = (object) s;
+    }
+    return flag1;
+  }
+
+  /// <summary>
+  /// Returns the whole result set loaded into memory. On failure, any open reader, connection and
+  /// command are closed.
+  /// </summary>
+  internal static unsafe DataTable ExecuteQueryTable(CSQLiteDataProvider* e, string sql)
+  {
+    SQLiteConnection sqLiteConnection = (SQLiteConnection) null;
+    SQLiteCommand sqLiteCommand1 = (SQLiteCommand) null;
+    SQLiteDataReader sqLiteDataReader = (SQLiteDataReader) null;
+    DataTable dataTable = new DataTable();
+    try
+    {
+      sqLiteConnection = new SQLiteConnection(Module1.anv((d*) ((IntPtr) e + 8)));
+      sqLiteConnection.Open();
+      sqLiteCommand1 = new SQLiteCommand(sqLiteConnection);
+      sqLiteCommand1.CommandText = sql;
+      sqLiteDataReader = sqLiteCommand1.ExecuteReader();
+      dataTable.Load((IDataReader) sqLiteDataReader);
+      sqLiteDataReader.Close();
+      sqLiteConnection.Close();
+      IDisposable idisposable1 = (IDisposable) sqLiteConnection;
+      idisposable1?.Dispose();
+      IDisposable idisposable2 = (IDisposable) sqLiteCommand1;
+      idisposable2?.Dispose();
+    }
+    catch (Exception ex)
+    {
+      string message = ex.Message;
+      IDisposable disposable = ex as IDisposable;
+      disposable?.Dispose();
+      if (sqLiteDataReader != null && !sqLiteDataReader.IsClosed)
+        sqLiteDataReader.Close();
+      if (sqLiteConnection != null && sqLiteConnection.State == ConnectionState.Open)
+      {
+        sqLiteConnection.Close();
+        ((IDisposable) sqLiteConnection).Dispose();
+      }
+      if (sqLiteCommand1 != null)
+        ((IDisposable) sqLiteCommand1).Dispose();
+      // Only the message is kept, and the original exception type and stack trace are not passed
+      // on.
+      throw new Exception(message);
+    }
+    return dataTable;
+  }
+
+  /// <summary>
+  /// Returns the number of rows the statement changed. Errors are rethrown as a plain Exception
+  /// carrying the message.
+  /// </summary>
+  internal static unsafe int ExecuteNonQuery(CSQLiteDataProvider* e, string sql)
+  {
+    SQLiteConnection conn = (SQLiteConnection) null;
+    SQLiteCommand sqLiteCommand1 = (SQLiteCommand) null;
+    int num;
+    try
+    {
+      conn = new SQLiteConnection(Module1.anv((d*) ((IntPtr) e + 8)));
+      conn.Open();
+      sqLiteCommand1 = new SQLiteCommand(conn);
+      sqLiteCommand1.CommandText = sql;
+      num = sqLiteCommand1.ExecuteNonQuery();
+      conn.Close();
+      IDisposable idisposable1 = (IDisposable) conn;
+      idisposable1?.Dispose();
+      IDisposable idisposable2 = (IDisposable) sqLiteCommand1;
+      idisposable2?.Dispose();
+    }
+    catch (Exception ex)
+    {
+      string message = ex.Message;
+      IDisposable disposable = ex as IDisposable;
+      disposable?.Dispose();
+      if (conn != null && conn.State == ConnectionState.Open)
+      {
+        conn.Close();
+        ((IDisposable) conn).Dispose();
+      }
+      if (sqLiteCommand1 != null)
+        ((IDisposable) sqLiteCommand1).Dispose();
+      throw new Exception(message);
+    }
+    return num;
+  }
+}

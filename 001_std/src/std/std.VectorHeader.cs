@@ -1,0 +1,19 @@
+using Microsoft.VisualC;
+using System.Runtime.CompilerServices;
+
+namespace std
+{
+    [MiscellaneousBits(64)]
+    [NativeCppClass]
+    [DebugInfoInPDB]
+    internal struct VectorHeader
+    {
+        /// <summary>
+        /// An empty copy constructor, so copying leaves This untouched.
+        /// </summary>
+        [SpecialName]
+        public unsafe static void CopyConstruct(VectorHeader* This, VectorHeader* other)
+        {
+        }
+    }
+}

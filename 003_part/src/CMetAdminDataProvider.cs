@@ -1,0 +1,225 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SQLite;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Microsoft.VisualC;
+
+internal partial class Module1
+{
+	/// <summary>
+	/// Doubles the double quotes so a value can sit inside a double-quoted SQL literal. For
+	/// example, a"b becomes a""b. A null value stays null.
+	/// </summary>
+	private static string EscapeSqlQuotes(string value)
+	{
+		return value == null ? null : value.Replace("\"", "\"\"");
+	}
+
+	/// <summary>
+	/// Reports false, without touching the database, when the file at the path in the handle at
+	/// offset 4 does not exist. This stops a check from creating an empty database just by opening
+	/// a connection.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool MetaDataTableExists(CMetAdminDataProvider* e)
+	{
+		bool result = true;
+		bool res = false;
+		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		if (File.Exists((string)gchandle.Target) == result)
+		{
+			res = Module1.TableExists((CSQLiteDataProvider*)e, "MetaData");
+		}
+		return res;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool LastTransmissionTableExists(CMetAdminDataProvider* e)
+	{
+		bool result = true;
+		bool res = false;
+		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		if (File.Exists((string)gchandle.Target) == result)
+		{
+			res = Module1.TableExists((CSQLiteDataProvider*)e, "LastTransmission");
+		}
+		return res;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool AutoImetInstrumentsTableExists(CMetAdminDataProvider* e)
+	{
+		bool result = true;
+		bool res = false;
+		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		if (File.Exists((string)gchandle.Target) == result)
+		{
+			res = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetInstruments");
+		}
+		return res;
+	}
+
+	/// <summary>
+	/// Does nothing when the instruments table is missing. Active is stored as the text 1 or 0, and
+	/// only rows whose Instrument matches exactly are updated.
+	/// </summary>
+	internal unsafe static void SetInstrumentActive(CMetAdminDataProvider* e, string sInstrument, [MarshalAs(UnmanagedType.U1)] bool bActive)
+	{
+		bool result = true;
+		if (Module1.AutoImetInstrumentsTableExists(e) == result)
+		{
+			Dictionary<string, string> dictionary = new Dictionary<string, string>();
+			string valueIf = string.Concat(new object[]
+			{
+				"\"",
+				Module1.EscapeSqlQuotes(sInstrument),
+				"\""
+			});
+			dictionary.Add("Active", bActive ? "1" : "0");
+			Module1.gih((CSQLiteDataProvider*)e, "AutoImetInstruments", dictionary, string.Format("Instrument = {0}", valueIf));
+			IDisposable disposable = dictionary as IDisposable;
+			if (disposable != null)
+			{
+				disposable.Dispose();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Same guard as above. The sequence is stored as its decimal text.
+	/// </summary>
+	internal unsafe static void SetInstrumentSequence(CMetAdminDataProvider* e, string sInstrument, int iSequence)
+	{
+		bool result = true;
+		if (Module1.AutoImetInstrumentsTableExists(e) == result)
+		{
+			Dictionary<string, string> dictionary = new Dictionary<string, string>();
+			string valueIf = string.Concat(new object[]
+			{
+				"\"",
+				Module1.EscapeSqlQuotes(sInstrument),
+				"\""
+			});
+			int num = iSequence;
+			dictionary.Add("Sequence", num.ToString());
+			Module1.gih((CSQLiteDataProvider*)e, "AutoImetInstruments", dictionary, string.Format("Instrument = {0}", valueIf));
+			IDisposable disposable = dictionary as IDisposable;
+			if (disposable != null)
+			{
+				disposable.Dispose();
+			}
+		}
+	}
+
+	/// <summary>
+	/// Returns null when the database file or the table is missing, so callers must check for null.
+	/// Query failures are thrown on from ExecuteQuery.
+	/// </summary>
+	internal unsafe static DataTable GetInstrumentRecord(CMetAdminDataProvider* e, string sInstrument)
+	{
+		bool result = true;
+		DataTable dataTable = null;
+		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		if (File.Exists((string)gchandle.Target) == result)
+		{
+			bool flag = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetInstruments");
+			if (flag == result)
+			{
+				dataTable = Module1.ExecuteQuery((CSQLiteDataProvider*)e, "SELECT Instrument \"Instrument\", Sequence \"Sequence\" FROM AutoImetInstruments WHERE Instrument = \"" + Module1.EscapeSqlQuotes(sInstrument) + "\"");
+			}
+		}
+		return dataTable;
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool AutoImetBBXXTableExists(CMetAdminDataProvider* e)
+	{
+		bool result = true;
+		bool res = false;
+		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		if (File.Exists((string)gchandle.Target) == result)
+		{
+			res = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetBBXX");
+		}
+		return res;
+	}
+
+	/// <summary>
+	/// The code value is escaped, but the new value is passed as it is to gih. A code with no
+	/// matching row updates nothing.
+	/// </summary>
+	internal unsafe static void SetAutoImetBBXXValue(CMetAdminDataProvider* e, string sCode, string sValue)
+	{
+		bool result = true;
+		if (Module1.AutoImetBBXXTableExists(e) == result)
+		{
+			Dictionary<string, string> dictionary = new Dictionary<string, string>();
+			dictionary.Add("Value", sValue);
+			string valueIf = string.Concat(new object[]
+			{
+				"\"",
+				Module1.EscapeSqlQuotes(sCode),
+				"\""
+			});
+			Module1.gih((CSQLiteDataProvider*)e, "AutoImetBBXX", dictionary, string.Format("Code = {0}", valueIf));
+			IDisposable disposable = dictionary as IDisposable;
+			if (disposable != null)
+			{
+				disposable.Dispose();
+			}
+		}
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool MetBBXXTableExists(CMetAdminDataProvider* e)
+	{
+		bool result = true;
+		bool res = false;
+		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		if (File.Exists((string)gchandle.Target) == result)
+		{
+			res = Module1.TableExists((CSQLiteDataProvider*)e, "MetBBXX");
+		}
+		return res;
+	}
+
+	/// <summary>
+	/// Same as above for the MetBBXX table.
+	/// </summary>
+	internal unsafe static void SetMetBBXXValue(CMetAdminDataProvider* e, string sCode, string sValue)
+	{
+		bool result = true;
+		if (Module1.MetBBXXTableExists(e) == result)
+		{
+			Dictionary<string, string> dictionary = new Dictionary<string, string>();
+			dictionary.Add("Value", sValue);
+			string valueIf = string.Concat(new object[]
+			{
+				"\"",
+				Module1.EscapeSqlQuotes(sCode),
+				"\""
+			});
+			Module1.gih((CSQLiteDataProvider*)e, "MetBBXX", dictionary, string.Format("Code = {0}", valueIf));
+			IDisposable disposable = dictionary as IDisposable;
+			if (disposable != null)
+			{
+				disposable.Dispose();
+			}
+		}
+	}
+}
+/// <summary>
+/// Shared pointer of 8 bytes. ReleaseShared gives up this holder's share.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass, DebugInfoInPDB, MiscellaneousBits(64)]
+internal struct SharedPointer
+{
+	[SpecialName]
+	public unsafe static void ReleaseShared(SharedPointer* e)
+	{
+		Module1.ekc(e);
+	}
+}

@@ -1,0 +1,286 @@
+using System;
+using System.Data;
+using System.Data.SQLite;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using Microsoft.VisualC;
+
+internal partial class Module1
+{
+	/// <summary>
+	/// The path is stored at offset 4, and the connection string built from it is stored at offset
+	/// 8. Set the path first, because the connection string is read back from it. For example, the
+	/// path c:\a.db gives the connection string Data Source=c:\a.db.
+	/// </summary>
+	internal unsafe static void SetDataSourcePath(CSQLiteDataProvider* e, string sDataBasePath)
+	{
+		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		gchandle.Target = sDataBasePath;
+		GCHandle gchandle2 = (GCHandle)new IntPtr(*(int*)((byte*)e + 8));
+		gchandle2.Target = "Data Source=" + (string)((GCHandle)new IntPtr(*(int*)((byte*)e + 4))).Target;
+	}
+
+	/// <summary>
+	/// Opens and closes a connection only to prove that the source can be reached. On failure it
+	/// stores the exception message in the handle at offset 0 and returns false instead of
+	/// throwing.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool TestConnection(CSQLiteDataProvider* e)
+	{
+		SQLiteConnection sqliteconnection = null;
+		bool result = true;
+		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)e);
+		object value = gchandle.Target;
+		bool result2;
+		try
+		{
+			sqliteconnection = new SQLiteConnection(Module1.ebe((ConnectionString*)((byte*)e + 8)));
+			sqliteconnection.Open();
+			sqliteconnection.Close();
+			if (sqliteconnection != null)
+			{
+				sqliteconnection.Dispose();
+			}
+			result2 = result;
+		}
+		catch (Exception ex)
+		{
+			result = false;
+			string message = ex.Message;
+			GCHandle gchandle2 = (GCHandle)new IntPtr(*(int*)e);
+			gchandle2.Target = message;
+			IDisposable disposable = ex as IDisposable;
+			if (disposable != null)
+			{
+				disposable.Dispose();
+			}
+			if (sqliteconnection != null && sqliteconnection.State == ConnectionState.Open)
+			{
+				sqliteconnection.Close();
+				sqliteconnection.Dispose();
+			}
+			result2 = result;
+		}
+		return result2;
+	}
+
+	/// <summary>
+	/// Looks up the table name in the schema list, doubling single quotes for the filter
+	/// expression. A missing table or an error leaves a message in the handle at offset 0 and
+	/// returns false. An empty name returns false without opening a connection.
+	/// </summary>
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal unsafe static bool TableExists(CSQLiteDataProvider* e, string sTableName)
+	{
+		SQLiteConnection sqliteconnection = null;
+		bool result = false;
+		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)e);
+		object value = gchandle.Target;
+		if (sTableName.Length > 0)
+		{
+			try
+			{
+				sqliteconnection = new SQLiteConnection(Module1.ebe((ConnectionString*)((byte*)e + 8)));
+				sqliteconnection.Open();
+				if (sqliteconnection.GetSchema("Tables").Select("Table_Name = '" + sTableName.Replace("'", "''") + "'").Length > 0)
+				{
+					result = true;
+				}
+				else
+				{
+					Module1.ebd((ConnectionString*)e, string.Concat(new string[]
+					{
+						"Table '",
+						sTableName,
+						"' in ",
+						Module1.ebe((ConnectionString*)((byte*)e + 4)),
+						" doesn't exist."
+					}));
+				}
+				sqliteconnection.Close();
+				if (sqliteconnection != null)
+				{
+					sqliteconnection.Dispose();
+				}
+			}
+			catch (Exception ex)
+			{
+				string message = ex.Message;
+				GCHandle gchandle2 = (GCHandle)new IntPtr(*(int*)e);
+				gchandle2.Target = message;
+				IDisposable disposable = ex as IDisposable;
+				if (disposable != null)
+				{
+					disposable.Dispose();
+				}
+				if (sqliteconnection != null && sqliteconnection.State == ConnectionState.Open)
+				{
+					sqliteconnection.Close();
+					sqliteconnection.Dispose();
+				}
+			}
+		}
+		else
+		{
+			string text = "CSQLiteDataProvider::IsTableExists - Table name empty.";
+			GCHandle gchandle3 = (GCHandle)new IntPtr(*(int*)e);
+			gchandle3.Target = text;
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// A fresh connection is opened for each call and closed before returning. On failure, the
+	/// reader, connection and command are cleaned up, and a new exception is thrown that carries
+	/// only the original message, so the original stack trace is lost.
+	/// </summary>
+	internal unsafe static DataTable ExecuteQuery(CSQLiteDataProvider* e, string sql)
+	{
+		SQLiteConnection sqliteconnection = null;
+		SQLiteCommand sqlitecommand = null;
+		SQLiteDataReader sqliteDataReader = null;
+		DataTable dataTable = new DataTable();
+		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)e);
+		object value = gchandle.Target;
+		DataTable result;
+		try
+		{
+			sqliteconnection = new SQLiteConnection(Module1.ebe((ConnectionString*)((byte*)e + 8)));
+			sqliteconnection.Open();
+			sqlitecommand = new SQLiteCommand(sqliteconnection);
+			sqlitecommand.CommandText = sql;
+			sqliteDataReader = sqlitecommand.ExecuteReader();
+			dataTable.Load(sqliteDataReader);
+			sqliteDataReader.Close();
+			sqliteconnection.Close();
+			if (sqliteconnection != null)
+			{
+				sqliteconnection.Dispose();
+			}
+			if (sqlitecommand != null)
+			{
+				sqlitecommand.Dispose();
+			}
+			result = dataTable;
+		}
+		catch (Exception ex)
+		{
+			string message = ex.Message;
+			IDisposable disposable = ex as IDisposable;
+			if (disposable != null)
+			{
+				disposable.Dispose();
+			}
+			if (sqliteDataReader != null && !sqliteDataReader.IsClosed)
+			{
+				sqliteDataReader.Close();
+			}
+			if (sqliteconnection != null && sqliteconnection.State == ConnectionState.Open)
+			{
+				sqliteconnection.Close();
+				sqliteconnection.Dispose();
+			}
+			if (sqlitecommand != null)
+			{
+				sqlitecommand.Dispose();
+			}
+			throw new Exception(message);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Returns the number of rows affected. Errors are rethrown the same way as in ExecuteQuery.
+	/// </summary>
+	internal unsafe static int ExecuteNonQuery(CSQLiteDataProvider* e, string sql)
+	{
+		SQLiteConnection sqliteconnection = null;
+		SQLiteCommand sqlitecommand = null;
+		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)e);
+		object value = gchandle.Target;
+		int result;
+		try
+		{
+			sqliteconnection = new SQLiteConnection(Module1.ebe((ConnectionString*)((byte*)e + 8)));
+			sqliteconnection.Open();
+			sqlitecommand = new SQLiteCommand(sqliteconnection);
+			sqlitecommand.CommandText = sql;
+			int num = sqlitecommand.ExecuteNonQuery();
+			sqliteconnection.Close();
+			if (sqliteconnection != null)
+			{
+				sqliteconnection.Dispose();
+			}
+			if (sqlitecommand != null)
+			{
+				sqlitecommand.Dispose();
+			}
+			result = num;
+		}
+		catch (Exception ex)
+		{
+			string message = ex.Message;
+			IDisposable disposable = ex as IDisposable;
+			if (disposable != null)
+			{
+				disposable.Dispose();
+			}
+			if (sqliteconnection != null && sqliteconnection.State == ConnectionState.Open)
+			{
+				sqliteconnection.Close();
+				sqliteconnection.Dispose();
+			}
+			if (sqlitecommand != null)
+			{
+				sqlitecommand.Dispose();
+			}
+			throw new Exception(message);
+		}
+		return result;
+	}
+}
+[MiscellaneousBits(64), DebugInfoInPDB, NativeCppClass]
+internal struct ByteBlockF
+{
+	[SpecialName]
+	public unsafe static void CopyFrom(ByteBlockF* e, ByteBlockF* f)
+	{
+	}
+}
+/// <summary>
+/// Owned pointer of 8 bytes. ReleaseOwned frees what it points to.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 8), DebugInfoInPDB, NativeCppClass, MiscellaneousBits(64)]
+internal struct OwnedPointer
+{
+	[SpecialName]
+	public unsafe static void ReleaseOwned(OwnedPointer* e)
+	{
+		Module1.ejz(e);
+	}
+}
+[DebugInfoInPDB, MiscellaneousBits(64), NativeCppClass]
+internal struct ByteBlockC
+{
+	[SpecialName]
+	public unsafe static void CopyFrom(ByteBlockC* e, ByteBlockC* f)
+	{
+	}
+}
+[NativeCppClass, DebugInfoInPDB, MiscellaneousBits(64)]
+internal struct ByteBlockD
+{
+	[SpecialName]
+	public unsafe static void CopyFrom(ByteBlockD* e, ByteBlockD* f)
+	{
+	}
+}
+[NativeCppClass, DebugInfoInPDB, MiscellaneousBits(64)]
+internal struct ByteBlockE
+{
+	[SpecialName]
+	public unsafe static void CopyFrom(ByteBlockE* e, ByteBlockE* f)
+	{
+	}
+}

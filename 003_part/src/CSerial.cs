@@ -1,0 +1,181 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+using Microsoft.VisualC;
+
+internal partial class Module1
+{
+	/// <summary>
+	/// Converts a narrow string to an int. The parsers below call it again for each comparison, so
+	/// the string must not change while they run.
+	/// </summary>
+	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	public static extern unsafe int ParseInt(sbyte* p0);
+
+	/// <summary>
+	/// Accepts only the listed standard rates. Any other number, or text that is not a number,
+	/// yields EBaudUnknown.
+	/// </summary>
+	internal unsafe static CSerial.EBaudrate ParseBaudRate(DwordValue* sBaudRate)
+	{
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 300)
+		{
+			return CSerial.EBaudrate.EBaud300;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 1200)
+		{
+			return CSerial.EBaudrate.EBaud1200;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 2400)
+		{
+			return CSerial.EBaudrate.EBaud2400;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 4800)
+		{
+			return CSerial.EBaudrate.EBaud4800;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 9600)
+		{
+			return CSerial.EBaudrate.EBaud9600;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 19200)
+		{
+			return CSerial.EBaudrate.EBaud19200;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 38400)
+		{
+			return CSerial.EBaudrate.EBaud38400;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 57600)
+		{
+			return CSerial.EBaudrate.EBaud57600;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 115200)
+		{
+			return CSerial.EBaudrate.EBaud115200;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 128000)
+		{
+			return CSerial.EBaudrate.EBaud128000;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 256000)
+		{
+			return CSerial.EBaudrate.EBaud256000;
+		}
+		return CSerial.EBaudrate.EBaudUnknown;
+	}
+
+	/// <summary>
+	/// Only 5 to 8 data bits are valid. Anything else yields EDataUnknown.
+	/// </summary>
+	internal unsafe static CSerial.EDataBits ParseDataBits(DwordValue* sDataBits)
+	{
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sDataBits)) == 5)
+		{
+			return CSerial.EDataBits.EData5;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sDataBits)) == 6)
+		{
+			return CSerial.EDataBits.EData6;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sDataBits)) == 7)
+		{
+			return CSerial.EDataBits.EData7;
+		}
+		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sDataBits)) == 8)
+		{
+			return CSerial.EDataBits.EData8;
+		}
+		return CSerial.EDataBits.EDataUnknown;
+	}
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, SetLastError = true), SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	public static extern unsafe void* CreateFileA(sbyte* p0, uint p1, uint p2, _SECURITY_ATTRIBUTES* p3, uint p4, uint p5, void* p6);
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, SetLastError = true), SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	public static extern uint GetLastError();
+
+	[DllImport("", CallingConvention = CallingConvention.StdCall, SetLastError = true), SuppressUnmanagedCodeSecurity]
+	[MethodImpl(MethodImplOptions.Unmanaged)]
+	public static extern unsafe int CloseHandle(void* p0);
+
+	/// <summary>
+	/// Probes the port by opening it for read and write with no sharing and open-existing, then
+	/// closes it straight away. Error 2 means the device does not exist. Error 5 means access is
+	/// denied, for example because another program holds the port.
+	/// </summary>
+	internal unsafe static CSerial.EPort OpenSerialDevice(sbyte* lpszDevice)
+	{
+		void* ptr = Module1.CreateFileA(lpszDevice, 3221225472U, 0U, null, 3U, 0U, null);
+		if ((int)ptr != -1)
+		{
+			if (ptr != null)
+			{
+				Module1.CloseHandle(ptr);
+			}
+			return CSerial.EPort.EPortAvailable;
+		}
+		uint lastError = Module1.GetLastError();
+		if (lastError == 2U)
+		{
+			return CSerial.EPort.EPortNotAvailable;
+		}
+		if (lastError == 5U)
+		{
+			return CSerial.EPort.EPortForcedOff;
+		}
+		return CSerial.EPort.EPortUnknownError;
+	}
+
+	/// <summary>
+	/// Clears the field at offset 4 first, so the return value is always 0. Returns early when
+	/// there is no handle at offset 12. The handle at offset 24 is closed before the handle at 12,
+	/// and the invalid handle value (all bits set) is never passed to CloseHandle. Both fields end
+	/// up as 0, so calling this twice does no harm.
+	/// </summary>
+	internal unsafe static int ReleaseHandles(CSerial* e)
+	{
+		*(int*)((byte*)e + 4) = 0;
+		if (*(int*)((byte*)e + 12) == 0)
+		{
+			return 0;
+		}
+		uint num = (uint)(*(int*)((byte*)e + 24));
+		if (num != 0U)
+		{
+			if (num != uint.MaxValue)
+			{
+				Module1.CloseHandle((void*)num);
+			}
+			*(int*)((byte*)e + 24) = 0;
+		}
+		uint num2 = (uint)(*(int*)((byte*)e + 12));
+		if (num2 != 0U && num2 != uint.MaxValue)
+		{
+			Module1.CloseHandle((void*)num2);
+		}
+		*(int*)((byte*)e + 12) = 0;
+		return *(int*)((byte*)e + 4);
+	}
+}
+/// <summary>
+/// Native value of 28 bytes with its own copy and destroy hooks.
+/// </summary>
+[StructLayout(LayoutKind.Sequential, Size = 28), MiscellaneousBits(64), NativeCppClass, DebugInfoInPDB, UnsafeValueType]
+internal struct NativeValueX
+{
+	[SpecialName]
+	public unsafe static void CopyFrom(NativeValueX* e, NativeValueX* f)
+	{
+		Module1.gma(e, f);
+	}
+
+	[SpecialName]
+	public unsafe static void Destroy(NativeValueX* e)
+	{
+		Module1.gmb(e);
+	}
+}

@@ -1,0 +1,665 @@
+using System;
+using System.Runtime.InteropServices;
+
+internal unsafe partial class Module1
+{
+    internal static CObject* CreateLoggerView()
+    {
+        CAutoEvnovelDataLoggerView* ptr1 = (CAutoEvnovelDataLoggerView*) @new(4300U);
+        bool flag = false;
+        CAutoEvnovelDataLoggerView* ptr2;
+        try
+        {
+            if ((UIntPtr) ptr1 != (UIntPtr) 0)
+                ptr2 = eqm(ptr1);
+            else
+                ptr2 = (CAutoEvnovelDataLoggerView*) 0;
+            flag = true;
+        }
+        finally
+        {
+            if (!flag)
+                ece((void*) ptr1);
+        }
+        return (CObject*) ptr2;
+    }
+
+    internal static CRuntimeClass* GetLoggerViewRuntimeClass() => gvo();
+
+    internal static AFX_MSGMAP* GetLoggerViewMessageMap(CAutoEvnovelDataLoggerView* pThis) => eql();
+
+    internal static void ExchangeLoggerViewData(CAutoEvnovelDataLoggerView* pThis, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1023, (CWnd*) ((nint) pThis + 464L));
+        DDX_Text(pDX, 1023, (DwordValue*) ((nint) pThis + 548L));
+        DDX_Control(pDX, 1033, (CWnd*) ((nint) pThis + 552L));
+        DDX_Text(pDX, 1033, (DwordValue*) ((nint) pThis + 636L));
+        DDX_Control(pDX, 1036, (CWnd*) ((nint) pThis + 640L));
+        DDX_Text(pDX, 1036, (DwordValue*) ((nint) pThis + 724L));
+        DDX_Control(pDX, 1037, (CWnd*) ((nint) pThis + 728L));
+        DDX_Text(pDX, 1037, (DwordValue*) ((nint) pThis + 812L));
+        DDX_Check(pDX, 1007, (int*) ((nint) pThis + 816L));
+        DDX_Check(pDX, 1015, (int*) ((nint) pThis + 820L));
+        DDX_Check(pDX, 1017, (int*) ((nint) pThis + 824L));
+        DDX_Check(pDX, 1019, (int*) ((nint) pThis + 828L));
+        DDX_Check(pDX, 1021, (int*) ((nint) pThis + 832L));
+        DDX_Check(pDX, 1024, (int*) ((nint) pThis + 836L));
+        DDX_Check(pDX, 1032, (int*) ((nint) pThis + 840L));
+        DDX_Check(pDX, 1035, (int*) ((nint) pThis + 844L));
+        DDX_Check(pDX, 1040, (int*) ((nint) pThis + 848L));
+        DDX_Check(pDX, 1026, (int*) ((nint) pThis + 852L));
+        DDX_Check(pDX, 1038, (int*) ((nint) pThis + 856L));
+        DDX_Control(pDX, 1043, (CWnd*) ((nint) pThis + 2356L));
+        DDX_Control(pDX, 1029, (CWnd*) ((nint) pThis + 2440L));
+        DDX_Text(pDX, 1029, (DwordValue*) ((nint) pThis + 2524L));
+        DDX_Control(pDX, 1031, (CWnd*) ((nint) pThis + 2528L));
+        DDX_Text(pDX, 1031, (DwordValue*) ((nint) pThis + 2612L));
+        DDX_Check(pDX, 1052, (int*) ((nint) pThis + 2616L));
+        DDX_Control(pDX, 1051, (CWnd*) ((nint) pThis + 2620L));
+        DDX_Text(pDX, 1051, (DwordValue*) ((nint) pThis + 188L));
+        DDX_Control(pDX, 1056, (CWnd*) ((nint) pThis + 196L));
+        DDX_Text(pDX, 1056, (DwordValue*) ((nint) pThis + 2704L));
+        DDX_Control(pDX, 1055, (CWnd*) ((nint) pThis + 2708L));
+        DDX_Text(pDX, 1055, (DwordValue*) ((nint) pThis + 280L));
+        DDX_Control(pDX, 1058, (CWnd*) ((nint) pThis + 288L));
+        DDX_Text(pDX, 1058, (DwordValue*) ((nint) pThis + 2792L));
+        DDX_Control(pDX, 1045, (CWnd*) ((nint) pThis + 376L));
+        DDX_Text(pDX, 1045, (DwordValue*) ((nint) pThis + 460L));
+        DDX_Control(pDX, 1063, (CWnd*) ((nint) pThis + 2796L));
+        DDX_Text(pDX, 1063, (DwordValue*) ((nint) pThis + 2880L));
+        DDX_Control(pDX, 1064, (CWnd*) ((nint) pThis + 2884L));
+        DDX_Text(pDX, 1064, (DwordValue*) ((nint) pThis + 2968L));
+        DDX_Control(pDX, 1065, (CWnd*) ((nint) pThis + 2972L));
+        DDX_Text(pDX, 1065, (DwordValue*) ((nint) pThis + 3056L));
+        DDX_Control(pDX, 1066, (CWnd*) ((nint) pThis + 3060L));
+        DDX_Text(pDX, 1066, (DwordValue*) ((nint) pThis + 3144L));
+        CAutoEvnovelDataLoggerView* pThis1 = (CAutoEvnovelDataLoggerView*) ((nint) pThis + 3148L);
+        DDX_Control(pDX, 1067, (CWnd*) pThis1);
+        CAutoEvnovelDataLoggerView* pThis2 = (CAutoEvnovelDataLoggerView*) ((nint) pThis + 3232L);
+        DDX_Text(pDX, 1067, (DwordValue*) pThis2);
+        DDX_Control(pDX, 1068, (CWnd*) ((nint) pThis + 3236L));
+        DDX_Text(pDX, 1068, (DwordValue*) ((nint) pThis + 3320L));
+        DDX_Control(pDX, 1067, (CWnd*) pThis1);
+        DDX_Text(pDX, 1067, (DwordValue*) pThis2);
+        DDX_Control(pDX, 1069, (CWnd*) ((nint) pThis + 3324L));
+        DDX_Text(pDX, 1069, (DwordValue*) ((nint) pThis + 3408L));
+        DDX_Control(pDX, 1070, (CWnd*) ((nint) pThis + 3412L));
+        DDX_Text(pDX, 1070, (DwordValue*) ((nint) pThis + 3496L));
+        DDX_Control(pDX, 1071, (CWnd*) ((nint) pThis + 3500L));
+        DDX_Text(pDX, 1071, (DwordValue*) ((nint) pThis + 3584L));
+        DDX_Control(pDX, 1072, (CWnd*) ((nint) pThis + 3588L));
+        DDX_Text(pDX, 1072, (DwordValue*) ((nint) pThis + 3672L));
+        DDX_Control(pDX, 1075, (CWnd*) ((nint) pThis + 3676L));
+        DDX_Text(pDX, 1075, (DwordValue*) ((nint) pThis + 3760L));
+        DDX_Control(pDX, 1073, (CWnd*) ((nint) pThis + 3764L));
+        DDX_Text(pDX, 1073, (DwordValue*) ((nint) pThis + 3848L));
+        DDX_Control(pDX, 1074, (CWnd*) ((nint) pThis + 3852L));
+        DDX_Text(pDX, 1074, (DwordValue*) ((nint) pThis + 3936L));
+        DDX_Control(pDX, 1076, (CWnd*) ((nint) pThis + 3940L));
+        DDX_Text(pDX, 1076, (DwordValue*) ((nint) pThis + 4024L));
+        DDX_Control(pDX, 1077, (CWnd*) ((nint) pThis + 4028L));
+        DDX_Text(pDX, 1077, (DwordValue*) ((nint) pThis + 4112L));
+        DDX_Control(pDX, 1078, (CWnd*) ((nint) pThis + 4116L));
+        DDX_Text(pDX, 1078, (DwordValue*) ((nint) pThis + 4200L));
+        DDX_Control(pDX, 1079, (CWnd*) ((nint) pThis + 4204L));
+        DDX_Text(pDX, 1079, (DwordValue*) ((nint) pThis + 4288L));
+        DDX_Control(pDX, 1009, (CWnd*) ((nint) pThis + 860L));
+        DDX_Text(pDX, 1009, (DwordValue*) ((nint) pThis + 944L));
+        DDX_Control(pDX, 1010, (CWnd*) ((nint) pThis + 948L));
+        DDX_Text(pDX, 1010, (DwordValue*) ((nint) pThis + 1032L));
+        DDX_Control(pDX, 1011, (CWnd*) ((nint) pThis + 1036L));
+        DDX_Text(pDX, 1011, (DwordValue*) ((nint) pThis + 1120L));
+        DDX_Control(pDX, 1012, (CWnd*) ((nint) pThis + 1124L));
+        DDX_Text(pDX, 1012, (DwordValue*) ((nint) pThis + 1208L));
+        DDX_Control(pDX, 1013, (CWnd*) ((nint) pThis + 1212L));
+        DDX_Text(pDX, 1013, (DwordValue*) ((nint) pThis + 1296L));
+        DDX_Control(pDX, 1014, (CWnd*) ((nint) pThis + 1300L));
+        DDX_Text(pDX, 1014, (DwordValue*) ((nint) pThis + 1384L));
+        DDX_Control(pDX, 1028, (CWnd*) ((nint) pThis + 1388L));
+        DDX_Text(pDX, 1028, (DwordValue*) ((nint) pThis + 1472L));
+        DDX_Control(pDX, 1008, (CWnd*) ((nint) pThis + 1476L));
+        DDX_Text(pDX, 1008, (DwordValue*) ((nint) pThis + 1560L));
+        DDX_Control(pDX, 1016, (CWnd*) ((nint) pThis + 1564L));
+        DDX_Text(pDX, 1016, (DwordValue*) ((nint) pThis + 1648L));
+        DDX_Control(pDX, 1018, (CWnd*) ((nint) pThis + 1652L));
+        DDX_Text(pDX, 1018, (DwordValue*) ((nint) pThis + 1736L));
+        DDX_Control(pDX, 1020, (CWnd*) ((nint) pThis + 1740L));
+        DDX_Text(pDX, 1020, (DwordValue*) ((nint) pThis + 1824L));
+        DDX_Control(pDX, 1022, (CWnd*) ((nint) pThis + 1828L));
+        DDX_Text(pDX, 1022, (DwordValue*) ((nint) pThis + 1912L));
+        DDX_Control(pDX, 1025, (CWnd*) ((nint) pThis + 1916L));
+        DDX_Text(pDX, 1025, (DwordValue*) ((nint) pThis + 2000L));
+        DDX_Control(pDX, 1027, (CWnd*) ((nint) pThis + 2268L));
+        DDX_Text(pDX, 1027, (DwordValue*) ((nint) pThis + 2352L));
+        DDX_Control(pDX, 1500, (CWnd*) ((nint) pThis + 2004L));
+        DDX_Text(pDX, 1500, (DwordValue*) ((nint) pThis + 2088L));
+        DDX_Control(pDX, 1039, (CWnd*) ((nint) pThis + 2092L));
+        DDX_Text(pDX, 1039, (DwordValue*) ((nint) pThis + 2176L));
+        DDX_Control(pDX, 1041, (CWnd*) ((nint) pThis + 2180L));
+        DDX_Text(pDX, 1041, (DwordValue*) ((nint) pThis + 2264L));
+    }
+
+    internal static int InitLoggerViewWindow(CAutoEvnovelDataLoggerView* pThis, tagCREATESTRUCTA* cs)
+    {
+        return gvl((CView*) pThis, cs);
+    }
+
+    internal static void ReleaseLoggerFrame(CAutoEvnovelDataLoggerView* pThis)
+    {
+        egz(*(int*) ((nint) pThis + 84L));
+    }
+
+    internal static void ShowLoggerPanel(CAutoEvnovelDataLoggerView* pThis)
+    {
+        gmz(*(int*) ((nint) pThis + 156L), 1);
+    }
+
+    internal static void EnableLoggerAndRefresh(CAutoEvnovelDataLoggerView* pThis)
+    {
+        gpu((CWnd*) pThis, 1);
+        erd(pThis);
+    }
+
+    internal static void RefreshLoggerState(CAutoEvnovelDataLoggerView* pThis)
+    {
+        gpu((CWnd*) pThis, 1);
+        if (egr(*(int*) ((nint) pThis + 84L)) != 0)
+            fws(*(int*) ((nint) pThis + 84L));
+        else
+            fws(*(int*) ((nint) pThis + 84L));
+    }
+
+    internal static void ShowLoggerSecondaryPane(CAutoEvnovelDataLoggerView* pThis)
+    {
+        gmz(*(int*) ((nint) pThis + 160L), 1);
+    }
+
+    internal static void ShowLoggerTertiaryPane(CAutoEvnovelDataLoggerView* pThis)
+    {
+        gmz(*(int*) ((nint) pThis + 164L), 1);
+    }
+
+    internal static int ForwardLoggerMessage(CAutoEvnovelDataLoggerView* pThis, uint wParam, int lParam)
+    {
+        egu(*(int*) ((nint) pThis + 84L), wParam, lParam);
+        return 0;
+    }
+
+    internal static CRuntimeClass* GetFilesLocationRuntimeClass() => grt();
+
+    internal static void ExchangeFilesLocationData(CFilesLocationDlg* pThis, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1054, (CWnd*) ((nint) pThis + 116L));
+        DDX_Text(pDX, 1054, (DwordValue*) ((nint) pThis + 200L));
+        DDX_Control(pDX, 1057, (CWnd*) ((nint) pThis + 204L));
+        DDX_Text(pDX, 1057, (DwordValue*) ((nint) pThis + 288L));
+    }
+
+    internal static CWnd* GetChildControl(CWnd* pThis, int nID, int bOnlyPerm)
+    {
+        return eua(*(int*) ((nint) pThis + 32L), nID, bOnlyPerm);
+    }
+
+    internal static CRuntimeClass* GetMainFrameRuntimeClass() => gwe();
+
+    internal static AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* pThis) => euh();
+
+    internal static int ConfigureMainFrameWindow(CMainFrame* pThis, tagCREATESTRUCTA* cs)
+    {
+        if (gxj((CFrameWnd*) pThis, cs) == 0)
+            return 0;
+        *(int*) ((nint) cs + 32L) = 13500416;
+        return 1;
+    }
+
+    internal static int FormatToBuffer(TextBuffer* _Dest, sbyte* _Format, sbyte* _Args)
+    {
+        return vsprintf_s((sbyte*) _Dest, 256U, _Format, _Args);
+    }
+
+    internal static CRuntimeClass* GetOptionsDlgRuntimeClass() => grt();
+
+    internal static void ExchangeMetaDataData(CMetaDataDlg* pThis, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1038, (CWnd*) ((nint) pThis + 124L));
+        DDX_Text(pDX, 1038, (DwordValue*) ((nint) pThis + 208L));
+        DDX_Control(pDX, 1001, (CWnd*) ((nint) pThis + 212L));
+        DDX_Text(pDX, 1001, (DwordValue*) ((nint) pThis + 296L));
+        DDX_Control(pDX, 1002, (CWnd*) ((nint) pThis + 300L));
+        DDX_Text(pDX, 1002, (DwordValue*) ((nint) pThis + 384L));
+        DDX_Control(pDX, 1003, (CWnd*) ((nint) pThis + 388L));
+        DDX_Text(pDX, 1003, (DwordValue*) ((nint) pThis + 472L));
+        DDX_Control(pDX, 1004, (CWnd*) ((nint) pThis + 476L));
+        DDX_Control(pDX, 1005, (CWnd*) ((nint) pThis + 560L));
+        DDX_Control(pDX, 1006, (CWnd*) ((nint) pThis + 644L));
+        DDX_Control(pDX, 1034, (CWnd*) ((nint) pThis + 728L));
+        DDX_Text(pDX, 1034, (DwordValue*) ((nint) pThis + 812L));
+        DDX_Control(pDX, 1035, (CWnd*) ((nint) pThis + 816L));
+        DDX_Text(pDX, 1035, (DwordValue*) ((nint) pThis + 900L));
+        DDX_Control(pDX, 1061, (CWnd*) ((nint) pThis + 904L));
+        DDX_Text(pDX, 1061, (DwordValue*) ((nint) pThis + 988L));
+        DDX_Control(pDX, 1060, (CWnd*) ((nint) pThis + 992L));
+        DDX_Text(pDX, 1060, (DwordValue*) ((nint) pThis + 1076L));
+    }
+
+    internal static AFX_MSGMAP* GetMetaDataMessageMap(CMetaDataDlg* pThis) => euy();
+
+    internal static int InitMetaDataDialog(CMetaDataDlg* pThis)
+    {
+        grx((CDialog*) pThis);
+        SendMessageA(*(int*) ((nint) pThis + 32L), 128U, 1U, *(int*) ((nint) pThis + 116L));
+        SendMessageA(*(int*) ((nint) pThis + 32L), 128U, 0U, *(int*) ((nint) pThis + 116L));
+        euz(pThis);
+        eva(pThis);
+        evb(pThis);
+        return 1;
+    }
+
+    internal static void HandleMetaDataShow(CMetaDataDlg* pThis, int bShow, uint nStatus)
+    {
+        grg((CWnd*) pThis);
+        eva(pThis);
+        evb(pThis);
+        gpu((CWnd*) pThis, 0);
+    }
+
+    internal static HBRUSH__* ColorMetaDataControl(CMetaDataDlg* pThis, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    {
+        return guk((CWnd*) pThis, pDC, pWnd, nCtlColor);
+    }
+
+    internal static void RefreshMetaDataPanels(CMetaDataDlg* pThis)
+    {
+        eva(pThis);
+        evb(pThis);
+        gpu((CWnd*) pThis, 0);
+    }
+
+    internal static uint RunSerialPortWorker(void* lpArg)
+    {
+        if (*(int*) ((nint) lpArg + 4L) == 0)
+        {
+            do
+            {
+                if (*(int*) ((nint) lpArg + 24L) == 1)
+                {
+                    ewc((COpenInputSerialPortThread*) lpArg);
+                    *(int*) ((nint) lpArg + 24L) = 0;
+                }
+                Sleep(10U);
+            } while (*(int*) ((nint) lpArg + 4L) == 0);
+        }
+        return 0;
+    }
+
+    internal static int GetSerialHandle(CSerial* pThis) => *(int*) ((nint) pThis + 4L);
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static bool IsSerialExIdle(CSerialEx* pThis) => *(int*) ((nint) pThis + 36L) == 0;
+
+    internal static uint ReadSerialPortThreadEntry(void* lpArg)
+    {
+        return ewj((CReadInputSerialPortThread*) lpArg);
+    }
+
+    internal static CRuntimeClass* GetReadSerialRuntimeClass() => grt();
+
+    internal static void ExchangeSetupDataSourceData(CSetupDataSourceDlg* pThis, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1501, (CWnd*) ((nint) pThis + 124L));
+        DDX_Radio(pDX, 1501, (int*) ((nint) pThis + 208L));
+        DDX_Control(pDX, 1001, (CWnd*) ((nint) pThis + 212L));
+        DDX_Control(pDX, 1002, (CWnd*) ((nint) pThis + 296L));
+        DDX_Control(pDX, 1003, (CWnd*) ((nint) pThis + 380L));
+        DDX_Control(pDX, 1004, (CWnd*) ((nint) pThis + 464L));
+        DDX_Control(pDX, 1005, (CWnd*) ((nint) pThis + 548L));
+        DDX_Control(pDX, 1006, (CWnd*) ((nint) pThis + 632L));
+        DDX_Control(pDX, 1039, (CWnd*) ((nint) pThis + 716L));
+        DDX_Text(pDX, 1039, (DwordValue*) ((nint) pThis + 800L));
+        DDX_Control(pDX, 1000, (CWnd*) ((nint) pThis + 804L));
+        DDX_Text(pDX, 1000, (DwordValue*) ((nint) pThis + 888L));
+    }
+
+    internal static AFX_MSGMAP* GetSetupDataSourceMessageMap(CSetupDataSourceDlg* pThis) => eww();
+
+    internal static void HandleSetupDataSourceShow(CSetupDataSourceDlg* pThis, int bShow, uint nStatus)
+    {
+        grg((CWnd*) pThis);
+        ewy(pThis);
+        gpu((CWnd*) pThis, 0);
+    }
+
+    internal static void EnableManualSourceControls(CSetupDataSourceDlg* pThis)
+    {
+        gpu((CWnd*) pThis, 1);
+        if (*(int*) ((nint) pThis + 208L) != 0)
+            return;
+        gps((CWnd*) ((nint) pThis + 212L), 1);
+        gps((CWnd*) ((nint) pThis + 296L), 1);
+        gps((CWnd*) ((nint) pThis + 380L), 1);
+        gps((CWnd*) ((nint) pThis + 464L), 1);
+        gps((CWnd*) ((nint) pThis + 548L), 1);
+        gps((CWnd*) ((nint) pThis + 632L), 1);
+        gps((CWnd*) ((nint) pThis + 716L), 0);
+        gps((CWnd*) ((nint) pThis + 804L), 0);
+    }
+
+    internal static void EnableAutoSourceControls(CSetupDataSourceDlg* pThis)
+    {
+        gpu((CWnd*) pThis, 1);
+        if (*(int*) ((nint) pThis + 208L) != 1)
+            return;
+        gps((CWnd*) ((nint) pThis + 212L), 0);
+        gps((CWnd*) ((nint) pThis + 296L), 0);
+        gps((CWnd*) ((nint) pThis + 380L), 0);
+        gps((CWnd*) ((nint) pThis + 464L), 0);
+        gps((CWnd*) ((nint) pThis + 548L), 0);
+        gps((CWnd*) ((nint) pThis + 632L), 0);
+        gps((CWnd*) ((nint) pThis + 716L), 1);
+        gps((CWnd*) ((nint) pThis + 804L), 1);
+    }
+
+    internal static void RefreshSetupDataSourceFromButton1(CSetupDataSourceDlg* pThis)
+    {
+        gpu((CWnd*) pThis, 1);
+        exh(pThis);
+    }
+
+    internal static void RefreshSetupDataSourceFromButton2(CSetupDataSourceDlg* pThis)
+    {
+        gpu((CWnd*) pThis, 1);
+        exh(pThis);
+    }
+
+    internal static void RefreshSetupDataSourceFromButton3(CSetupDataSourceDlg* pThis)
+    {
+        gpu((CWnd*) pThis, 1);
+        exh(pThis);
+    }
+
+    internal static void RefreshSetupDataSourceFromButton4(CSetupDataSourceDlg* pThis)
+    {
+        gpu((CWnd*) pThis, 1);
+        exh(pThis);
+    }
+
+    internal static void RefreshSetupDataSourceFromButton5(CSetupDataSourceDlg* pThis)
+    {
+        gpu((CWnd*) pThis, 1);
+        exh(pThis);
+    }
+
+    internal static void RefreshSetupDataSourceFromButton6(CSetupDataSourceDlg* pThis)
+    {
+        gpu((CWnd*) pThis, 1);
+        exh(pThis);
+    }
+
+    internal static CRuntimeClass* GetSetupDlgRuntimeClass() => grt();
+
+    internal static void ExchangeSetupRcsMessageFormatData(CSetupRcsMessageFormatDlg* pThis, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1063, (CWnd*) ((nint) pThis + 116L));
+        DDX_Text(pDX, 1063, (DwordValue*) ((nint) pThis + 200L));
+        DDX_Control(pDX, 1064, (CWnd*) ((nint) pThis + 204L));
+        DDX_Text(pDX, 1064, (DwordValue*) ((nint) pThis + 288L));
+        DDX_Control(pDX, 1065, (CWnd*) ((nint) pThis + 292L));
+        DDX_Text(pDX, 1065, (DwordValue*) ((nint) pThis + 376L));
+        DDX_Control(pDX, 1066, (CWnd*) ((nint) pThis + 380L));
+        DDX_Text(pDX, 1066, (DwordValue*) ((nint) pThis + 464L));
+        CSetupRcsMessageFormatDlg* pThis1 = (CSetupRcsMessageFormatDlg*) ((nint) pThis + 468L);
+        DDX_Control(pDX, 1067, (CWnd*) pThis1);
+        CSetupRcsMessageFormatDlg* pThis2 = (CSetupRcsMessageFormatDlg*) ((nint) pThis + 552L);
+        DDX_Text(pDX, 1067, (DwordValue*) pThis2);
+        DDX_Control(pDX, 1068, (CWnd*) ((nint) pThis + 556L));
+        DDX_Text(pDX, 1068, (DwordValue*) ((nint) pThis + 640L));
+        DDX_Control(pDX, 1067, (CWnd*) pThis1);
+        DDX_Text(pDX, 1067, (DwordValue*) pThis2);
+        DDX_Control(pDX, 1069, (CWnd*) ((nint) pThis + 644L));
+        DDX_Text(pDX, 1069, (DwordValue*) ((nint) pThis + 728L));
+        DDX_Control(pDX, 1070, (CWnd*) ((nint) pThis + 732L));
+        DDX_Text(pDX, 1070, (DwordValue*) ((nint) pThis + 816L));
+        DDX_Control(pDX, 1071, (CWnd*) ((nint) pThis + 820L));
+        DDX_Text(pDX, 1071, (DwordValue*) ((nint) pThis + 904L));
+        DDX_Control(pDX, 1072, (CWnd*) ((nint) pThis + 908L));
+        DDX_Text(pDX, 1072, (DwordValue*) ((nint) pThis + 992L));
+        DDX_Control(pDX, 1075, (CWnd*) ((nint) pThis + 996L));
+        DDX_Text(pDX, 1075, (DwordValue*) ((nint) pThis + 1080L));
+        DDX_Control(pDX, 1073, (CWnd*) ((nint) pThis + 1084L));
+        DDX_Text(pDX, 1073, (DwordValue*) ((nint) pThis + 1168L));
+        DDX_Control(pDX, 1074, (CWnd*) ((nint) pThis + 1172L));
+        DDX_Text(pDX, 1074, (DwordValue*) ((nint) pThis + 1256L));
+        DDX_Control(pDX, 1076, (CWnd*) ((nint) pThis + 1260L));
+        DDX_Text(pDX, 1076, (DwordValue*) ((nint) pThis + 1344L));
+        DDX_Control(pDX, 1077, (CWnd*) ((nint) pThis + 1348L));
+        DDX_Text(pDX, 1077, (DwordValue*) ((nint) pThis + 1432L));
+        DDX_Control(pDX, 1078, (CWnd*) ((nint) pThis + 1436L));
+        DDX_Text(pDX, 1078, (DwordValue*) ((nint) pThis + 1520L));
+        DDX_Control(pDX, 1080, (CWnd*) ((nint) pThis + 1524L));
+        DDX_Text(pDX, 1080, (DwordValue*) ((nint) pThis + 1608L));
+        DDX_Control(pDX, 1079, (CWnd*) ((nint) pThis + 1612L));
+        DDX_Text(pDX, 1079, (DwordValue*) ((nint) pThis + 1696L));
+    }
+
+    internal static int ValidateSetupRcsMessageFormat(CSetupRcsMessageFormatDlg* pThis)
+    {
+        int num = 1;
+        gpu((CWnd*) pThis, 1);
+        if (exy(pThis, (CEdit*) ((nint) pThis + 116L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 204L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 292L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 380L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 468L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 556L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 644L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 732L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 820L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 908L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 996L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 1084L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 1172L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 1260L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 1348L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 1436L)) == 0)
+            num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 1524L)) == 0)
+            num = 0;
+        return num;
+    }
+
+    internal static CRuntimeClass* GetSynopticCodeRuntimeClass() => grt();
+
+    internal static void ExchangeSynopticCodeData(CSynopticCodeDlg* pThis, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1046, (CWnd*) ((nint) pThis + 116L));
+        DDX_Text(pDX, 1046, (DwordValue*) ((nint) pThis + 200L));
+        DDX_Control(pDX, 1047, (CWnd*) ((nint) pThis + 204L));
+        DDX_Text(pDX, 1047, (DwordValue*) ((nint) pThis + 288L));
+        DDX_Control(pDX, 1049, (CWnd*) ((nint) pThis + 292L));
+        DDX_Text(pDX, 1049, (DwordValue*) ((nint) pThis + 376L));
+    }
+
+    internal static CIniFile.section* GetSectionAt(std.cc* pThis, uint _Pos)
+    {
+        if (_Pos >= (uint) ((*(int*) ((nint) pThis + 16L) - *(int*) ((nint) pThis + 12L)) / 72))
+            _invalid_parameter_noinfo();
+        return (CIniFile.section*) (_Pos * 72U + *(uint*) ((nint) pThis + 12L));
+    }
+
+    internal static NativeValueX* CopyElementsForward(NativeValueX* _First, NativeValueX* _Last, NativeValueX* _Dest)
+    {
+        NativeValueX* pThis = (NativeValueX*) ((nint) _Dest + ((nint) _Last - (nint) _First) / 28L * 28L);
+        for (NativeValueX* sectionPtr = _First;
+          (UIntPtr) sectionPtr != (UIntPtr) _Last;
+          sectionPtr = (NativeValueX*) ((nint) sectionPtr + 28L))
+        {
+            NativeValueX* _Right = (NativeValueX*) ((nint) _Dest - (nint) _First);
+            gsv((NativeValueX*) ((nint) _Right + (nint) sectionPtr), sectionPtr);
+        }
+        return pThis;
+    }
+
+    internal static NativeValueX* CopyElementsBackward(NativeValueX* _First, NativeValueX* _Last, NativeValueX* _Dest)
+    {
+        NativeValueX* pThis = (NativeValueX*) ((nint) _Dest - ((nint) _Last - (nint) _First) / 28L * 28L);
+        for (NativeValueX* sectionPtr = _Last;
+          (UIntPtr) sectionPtr != (UIntPtr) _First;
+          sectionPtr = (NativeValueX*) ((nint) sectionPtr - 28L))
+        {
+            NativeValueX* _Right = (NativeValueX*) ((nint) _Dest - (nint) _Last);
+            gyo((NativeValueX*) ((nint) _Right + (nint) sectionPtr - 28L), (NativeValueX*) ((nint) sectionPtr - 28L));
+        }
+        return pThis;
+    }
+
+    internal static VectorState* AssignBuffer(VectorState* pThis, VectorState* _Right)
+    {
+        if ((UIntPtr) pThis != (UIntPtr) _Right)
+        {
+            NativeValueX* sectionPtr1 = *(NativeValueX**) ((nint) _Right + 12L);
+            NativeValueX* sectionPtr2 = *(NativeValueX**) ((nint) _Right + 16L);
+            int num1 = ((int) sectionPtr2 - (int) sectionPtr1) / 28;
+            if (num1 == 0)
+            {
+                ezc(pThis);
+            }
+            else
+            {
+                int num2 = *(int*) ((nint) pThis + 16L);
+                int num3 = *(int*) ((nint) pThis + 12L);
+                int num4 = (num2 - num3) / 28;
+                if ((uint) num1 <= (uint) num4)
+                {
+                    NativeValueX* sectionPtr3 = CopyElementsForward(sectionPtr1, sectionPtr2, (NativeValueX*) num3);
+                    NativeValueX* sectionPtr4 = *(NativeValueX**) ((nint) pThis + 16L);
+                    for (NativeValueX* sectionPtr5 = sectionPtr3;
+                      (UIntPtr) sectionPtr5 != (UIntPtr) sectionPtr4;
+                      sectionPtr5 = (NativeValueX*) ((nint) sectionPtr5 + 28L))
+                        gmb(sectionPtr5);
+                    *(int*) ((nint) pThis + 16L) = (*(int*) ((nint) _Right + 16L) - *(int*) ((nint) _Right + 12L)) / 28 * 28 + *(int*) ((nint) pThis + 12L);
+                }
+                else
+                {
+                    int num5 = num3 == 0 ? 0 : (*(int*) ((nint) pThis + 20L) - num3) / 28;
+                    if ((uint) num1 <= (uint) num5)
+                    {
+                        int num6 = *(int*) ((nint) _Right + 12L);
+                        int num7 = num4 * 28 + num6;
+                        CopyElementsForward((NativeValueX*) num6, (NativeValueX*) num7, (NativeValueX*) num3);
+                        *(int*) ((nint) pThis + 16L) = (int) ezz(pThis, (NativeValueX*) num7, (NativeValueX*) *(int*) ((nint) _Right + 16L), (NativeValueX*) *(int*) ((nint) pThis + 16L));
+                    }
+                    else
+                    {
+                        if (num3 != 0)
+                        {
+                            NativeValueX* _First = *(NativeValueX**) ((nint) pThis + 16L);
+                            for (NativeValueX* sectionPtr6 = (NativeValueX*) num3;
+                              (UIntPtr) sectionPtr6 != (UIntPtr) _First;
+                              sectionPtr6 = (NativeValueX*) ((nint) sectionPtr6 + 28L))
+                                gmb(sectionPtr6);
+                            delete((void*) *(int*) ((nint) pThis + 12L));
+                        }
+                        if (eev(pThis, (uint) ((*(int*) ((nint) _Right + 16L) - *(int*) ((nint) _Right + 12L)) / 28)))
+                            *(int*) ((nint) pThis + 16L) = (int) ezz(pThis, (NativeValueX*) *(int*) ((nint) _Right + 12L), (NativeValueX*) *(int*) ((nint) _Right + 16L), (NativeValueX*) *(int*) ((nint) pThis + 12L));
+                    }
+                }
+            }
+        }
+        return pThis;
+    }
+
+    internal static CIniFile.section* CopySectionRange(CIniFile.section* _First, CIniFile.section* _Last,
+      CIniFile.section* _Dest, std.forward_iterator_tag forwardTag,
+      std._Nonscalar_ptr_iterator_tag nonscalarTag, std._Range_checked_iterator_tag rangeCheckedTag)
+    {
+        if ((UIntPtr) _First != (UIntPtr) _Last)
+        {
+            do
+            {
+                AssignBuffer((VectorState*) _Dest, (VectorState*) _First);
+                AssignBuffer((VectorState*) ((nint) _Dest + 24L), (VectorState*) ((nint) _First + 24L));
+                AssignBuffer((VectorState*) ((nint) _Dest + 48L), (VectorState*) ((nint) _First + 48L));
+                _Dest = (CIniFile.section*) ((nint) _Dest + 72L);
+                _First = (CIniFile.section*) ((nint) _First + 72L);
+            }
+            while ((UIntPtr) _First != (UIntPtr) _Last);
+        }
+        return _Dest;
+    }
+
+    internal static CIniFile.section* CopySectionRangeBackward(CIniFile.section* _First, CIniFile.section* _Last,
+      CIniFile.section* _Dest, std.forward_iterator_tag forwardTag,
+      std._Nonscalar_ptr_iterator_tag nonscalarTag, std._Range_checked_iterator_tag rangeCheckedTag)
+    {
+        if ((UIntPtr) _First != (UIntPtr) _Last)
+        {
+            do
+            {
+                _Last = (CIniFile.section*) ((nint) _Last - 72L);
+                _Dest = (CIniFile.section*) ((nint) _Dest - 72L);
+                AssignBuffer((VectorState*) _Dest, (VectorState*) _Last);
+                AssignBuffer((VectorState*) ((nint) _Dest + 24L), (VectorState*) ((nint) _Last + 24L));
+                AssignBuffer((VectorState*) ((nint) _Dest + 48L), (VectorState*) ((nint) _Last + 48L));
+            }
+            while ((UIntPtr) _Last != (UIntPtr) _First);
+        }
+        return _Dest;
+    }
+
+    internal static int LockSyncObject(CSyncObject* pThis, int dwTimeout, int* pCount)
+    {
+        return 1;
+    }
+
+    internal static int InitCriticalSectionSafe(CCriticalSection* pThis)
+    {
+        try
+        {
+            InitializeCriticalSection((_RTL_CRITICAL_SECTION*) ((nint) pThis + 8L));
+            return 1;
+        }
+        catch when (-1073741801 == Marshal.GetExceptionCode())
+        {
+        }
+        return 0;
+    }
+
+    internal static int LockCriticalSection(CCriticalSection* pThis)
+    {
+        try
+        {
+            EnterCriticalSection((_RTL_CRITICAL_SECTION*) ((nint) pThis + 8L));
+        }
+        catch when (-1073741801 == Marshal.GetExceptionCode())
+        {
+            AfxThrowMemoryException();
+        }
+        return 1;
+    }
+
+    internal static int LockCriticalSectionWithTimeout(CCriticalSection* pThis, uint dwTimeout)
+    {
+        return LockCriticalSection(pThis);
+    }
+
+    internal static int UnlockCriticalSection(CCriticalSection* pThis)
+    {
+        LeaveCriticalSection((_RTL_CRITICAL_SECTION*) ((nint) pThis + 8L));
+        return 1;
+    }
+}

@@ -1,0 +1,744 @@
+using ATL;
+
+internal partial class Module1
+{
+	private const int ENOMEM = 12;
+	private const int STRUNCATE = 80;
+	private const uint ERROR_ALREADY_EXISTS = 183u;
+	private const uint PAGE_READONLY = 2u;
+	private const uint PAGE_READWRITE = 4u;
+	private const uint FILE_MAP_READ = 4u;
+	private const uint FILE_MAP_ALL_ACCESS = 983071u;
+
+	/// <summary>
+	/// Byte count is nElements × 4 and is passed as both buffer size and copy length, e.g. 10
+	/// pointers → 40 bytes. memmove allows overlap. STRUNCATE counts as success; ENOMEM throws a
+	/// memory exception and any other error an invalid-argument exception.
+	/// </summary>
+	internal static unsafe void CopyPointers(void** pDest, void** pSrc, uint nElements)
+	{
+		uint size = nElements * 4u;
+		int err = memmove_s((void*)pDest, size, (void*)pSrc, size);
+		if (err == 0 || err == STRUNCATE)
+			return;
+		if (err == ENOMEM)
+			AfxThrowMemoryException();
+		AfxThrowInvalidArgException();
+	}
+
+	internal static unsafe void CopyInstructions(InstructionBuffer.INSTRUCTION* pDest, InstructionBuffer.INSTRUCTION* pSrc, uint nElements)
+	{
+		// Each INSTRUCTION is 8 bytes, e.g. 5 elements → 40 bytes.
+		uint size = nElements * 8u;
+		int err = memmove_s((void*)pDest, size, (void*)pSrc, size);
+		if (err == 0 || err == STRUNCATE)
+			return;
+		if (err == ENOMEM)
+			AfxThrowMemoryException();
+		AfxThrowInvalidArgException();
+	}
+
+	/// <summary>
+	/// Element-wise assignment of one vector of 4-byte values into another. Layout is first at +12,
+	/// last at +16, end of capacity at +20. Self-assignment is a no-op, and an empty source clears
+	/// the target.
+	/// </summary>
+	internal static unsafe std.DataVector* AssignVector(std.DataVector* target, std.DataVector* source)
+	{
+		if (target != source)
+		{
+			DwordValue* sourceFirst = *(DwordValue**)((byte*)source + 12);
+			DwordValue* sourceLast = *(DwordValue**)((byte*)source + 16);
+			int newSize = (int)(((nint)sourceLast - (nint)sourceFirst) >> 2);
+			if (newSize == 0)
+			{
+				ClearVector(target);
+			}
+			else
+			{
+				DwordValue* oldFirst = *(DwordValue**)((byte*)target + 12);
+				DwordValue* oldLast = *(DwordValue**)((byte*)target + 16);
+				int oldSize = (int)(((nint)oldLast - (nint)oldFirst) >> 2);
+				// Shrinking or equal size: assign over the existing elements, destroy the surplus
+				// tail, then move last back.
+				if ((uint)newSize <= (uint)oldSize)
+				{
+					DwordValue* newLast = CopyRangeUninitialized(sourceFirst, sourceLast, oldFirst);
+					DwordValue* currentLast = *(DwordValue**)((byte*)target + 16);
+					for (DwordValue* p = newLast; p != currentLast; p = (DwordValue*)((byte*)p + 4))
+					{
+						DestroyValue(p);
+					}
+					*(DwordValue**)((byte*)target + 16) = (DwordValue*)((byte*)*(DwordValue**)((byte*)target + 12) + newSize * 4);
+				}
+				else
+				{
+					int capacity;
+					if (oldFirst == null)
+						capacity = 0;
+					else
+						capacity = (int)(((nint)*(DwordValue**)((byte*)target + 20) - (nint)oldFirst) >> 2);
+
+					// Growing within capacity: assign over the oldSize live slots, then construct
+					// the rest in the raw space after oldLast.
+					if ((uint)newSize <= (uint)capacity)
+					{
+						DwordValue* middle = (DwordValue*)((byte*)sourceFirst + oldSize * 4);
+						CopyRangeUninitialized(sourceFirst, middle, oldFirst);
+						*(DwordValue**)((byte*)target + 16) = UninitializedCopy(target, middle, sourceLast, oldLast);
+					}
+					else
+					{
+						// Growing past capacity: every old element is destroyed and the block
+						// freed before an exact-size buffer is allocated. newSize is non-zero
+						// here, so the allocation always goes ahead.
+						if (oldFirst != null)
+						{
+							for (DwordValue* p = oldFirst; p != oldLast; p = (DwordValue*)((byte*)p + 4))
+							{
+								DestroyValue(p);
+							}
+							delete(*(void**)((byte*)target + 12));
+						}
+						uint count = (uint)newSize;
+						if (AllocateVectorBuffer(target, count))
+						{
+							*(DwordValue**)((byte*)target + 16) = UninitializedCopy(target, sourceFirst, sourceLast, *(DwordValue**)((byte*)target + 12));
+						}
+					}
+				}
+			}
+		}
+		return target;
+	}
+
+	internal static unsafe void FreePointerHolder(std.PointerHolder* holder)
+	{
+		delete(*(void**)holder);
+	}
+
+	/// <summary>
+	/// The iterator gets the vector's first word and the first pointer. A first pointer past last
+	/// goes to the invalid-parameter handler.
+	/// </summary>
+	internal static unsafe std.BufferIterator* GetBeginIterator(std.DataVector* vector, std.BufferIterator* iterator)
+	{
+		DwordValue* first = *(DwordValue**)((byte*)vector + 12);
+		*(int*)iterator = 0;
+		if ((nuint)first > (nuint)(*(DwordValue**)((byte*)vector + 16)))
+			_invalid_parameter_noinfo();
+		*(int*)iterator = *(int*)vector;
+		*(DwordValue**)((byte*)iterator + 4) = first;
+		return iterator;
+	}
+
+	internal static unsafe std.BufferIterator* GetEndIterator(std.DataVector* vector, std.BufferIterator* iterator)
+	{
+		DwordValue* last = *(DwordValue**)((byte*)vector + 16);
+		*(int*)iterator = 0;
+		if ((nuint)(*(DwordValue**)((byte*)vector + 12)) > (nuint)last)
+			_invalid_parameter_noinfo();
+		*(int*)iterator = *(int*)vector;
+		*(DwordValue**)((byte*)iterator + 4) = last;
+		return iterator;
+	}
+
+	/// <summary>
+	/// All three pointers are cleared first, so a zero request returns false and leaves an empty
+	/// vector.
+	/// </summary>
+	internal static unsafe bool AllocateVectorBuffer(std.DataVector* vector, uint capacity)
+	{
+		*(DwordValue**)((byte*)vector + 12) = null;
+		*(DwordValue**)((byte*)vector + 16) = null;
+		*(DwordValue**)((byte*)vector + 20) = null;
+		if (capacity == 0u)
+			return false;
+		// 1073741823 is the largest count whose 4-byte buffer size still fits in 32 bits.
+		if (1073741823u < capacity)
+			ThrowValueVectorTooLong();
+		DwordValue* buffer = AllocateValueBuffer((std.ByteBlockE*)((byte*)vector + 8), capacity);
+		*(DwordValue**)((byte*)vector + 12) = buffer;
+		*(DwordValue**)((byte*)vector + 16) = buffer;
+		*(DwordValue**)((byte*)vector + 20) = (DwordValue*)((byte*)buffer + (int)capacity * 4);
+		return true;
+	}
+
+	internal static unsafe void ReleaseVectorBuffer(std.DataVector* vector)
+	{
+		DwordValue* first = *(DwordValue**)((byte*)vector + 12);
+		if (first != null)
+		{
+			DwordValue* last = *(DwordValue**)((byte*)vector + 16);
+			for (DwordValue* p = first; p != last; p = (DwordValue*)((byte*)p + 4))
+			{
+				DestroyValue(p);
+			}
+			delete(*(void**)((byte*)vector + 12));
+		}
+		*(DwordValue**)((byte*)vector + 12) = null;
+		*(DwordValue**)((byte*)vector + 16) = null;
+		*(DwordValue**)((byte*)vector + 20) = null;
+	}
+
+	/// <summary>
+	/// Assigns element by element, so every destination slot must already hold a live value.
+	/// Returns dest plus the element count.
+	/// </summary>
+	internal static unsafe DwordValue* CopyRangeUninitialized(DwordValue* first, DwordValue* last, DwordValue* dest)
+	{
+		DwordValue* result = (DwordValue*)((byte*)dest + (((nint)last - (nint)first) >> 2) * 4);
+		nint offset = (nint)dest - (nint)first;
+		for (DwordValue* p = first; p != last; p = (DwordValue*)((byte*)p + 4))
+		{
+			AssignValue((DwordValue*)((nint)p + offset), p);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// A null slot is skipped. If the copy constructor throws, the matching placement delete runs
+	/// before the exception continues.
+	/// </summary>
+	internal static unsafe void ConstructAt(std.ByteBlockE* allocator, DwordValue* ptr, DwordValue* value)
+	{
+		bool constructed = false;
+		try
+		{
+			if (ptr != null)
+				CopyConstructValue(ptr, value);
+			constructed = true;
+		}
+		finally
+		{
+			if (!constructed)
+				delete((void*)ptr, (void*)ptr);
+		}
+	}
+
+	/// <summary>
+	/// Every step runs under the mutex at +48, so create, open and close never interleave on one
+	/// object. The error at +40 is reset on entry, and +36 becomes 1 only once a view is mapped.
+	/// </summary>
+	internal static unsafe void CreateSharedMapping(CSharedMemory* memory, int bReadOnly)
+	{
+		WaitForMutex(*(void**)((byte*)memory + 48), uint.MaxValue);
+		*(int*)((byte*)memory + 40) = 0;
+		*(int*)((byte*)memory + 24) = bReadOnly;
+		// Only exactly 1 selects read-only; any other value, including other non-zero ones, maps
+		// read-write.
+		uint protect = bReadOnly != 1 ? PAGE_READWRITE : PAGE_READONLY;
+		*(void**)((byte*)memory + 12) = CreateFileMappingA((void*)(-1), null, protect, 0u, (uint)(*(int*)((byte*)memory + 20)), GetCharPointer((NativeCharPtr*)((byte*)memory + 28)));
+		// GetLastError is read straight after the create call, because ERROR_ALREADY_EXISTS is
+		// reported with a valid handle to the existing mapping; +32 records that case.
+		if (GetLastError() == ERROR_ALREADY_EXISTS)
+			*(int*)((byte*)memory + 32) = 1;
+
+		void* handle = *(void**)((byte*)memory + 12);
+		if (handle == null)
+		{
+			*(int*)((byte*)memory + 40) = (int)GetLastError();
+		}
+		else
+		{
+			uint access = bReadOnly != 1 ? FILE_MAP_ALL_ACCESS : FILE_MAP_READ;
+			void* view = MapViewOfFile(handle, access, 0u, 0u, (uint)(*(int*)((byte*)memory + 20)));
+			*(void**)((byte*)memory + 16) = view;
+			if (view == null)
+			{
+				*(int*)((byte*)memory + 40) = (int)GetLastError();
+				CloseHandle(*(void**)((byte*)memory + 12));
+			}
+			else
+			{
+				*(int*)((byte*)memory + 36) = 1;
+			}
+		}
+		ReleaseMutexHandle(*(void**)((byte*)memory + 48));
+	}
+
+	internal static unsafe void OpenSharedMapping(CSharedMemory* memory, int bReadOnly)
+	{
+		WaitForMutex(*(void**)((byte*)memory + 48), uint.MaxValue);
+		*(int*)((byte*)memory + 40) = 0;
+		*(int*)((byte*)memory + 24) = bReadOnly;
+		uint access = bReadOnly != 1 ? FILE_MAP_ALL_ACCESS : FILE_MAP_READ;
+		void* handle = OpenFileMappingA(access, 0, GetCharPointer((NativeCharPtr*)((byte*)memory + 28)));
+		*(void**)((byte*)memory + 12) = handle;
+		if (handle == null)
+		{
+			*(int*)((byte*)memory + 40) = (int)GetLastError();
+		}
+		else
+		{
+			void* view = MapViewOfFile(handle, access, 0u, 0u, (uint)(*(int*)((byte*)memory + 20)));
+			*(void**)((byte*)memory + 16) = view;
+			if (view == null)
+			{
+				*(int*)((byte*)memory + 40) = (int)GetLastError();
+				CloseHandle(*(void**)((byte*)memory + 12));
+			}
+			else
+			{
+				*(int*)((byte*)memory + 36) = 1;
+			}
+		}
+		ReleaseMutexHandle(*(void**)((byte*)memory + 48));
+	}
+
+	internal static unsafe void CloseSharedMapping(CSharedMemory* memory)
+	{
+		WaitForMutex(*(void**)((byte*)memory + 48), uint.MaxValue);
+		*(int*)((byte*)memory + 40) = 0;
+		void* view = *(void**)((byte*)memory + 16);
+		if (view != null)
+		{
+			// The view is flushed before unmapping so written pages reach the mapping for other
+			// processes.
+			FlushViewOfFile(view, 0u);
+			if (UnmapViewOfFile(*(void**)((byte*)memory + 16)) == 0)
+				*(int*)((byte*)memory + 40) = (int)GetLastError();
+			*(void**)((byte*)memory + 16) = null;
+		}
+		void* handle = *(void**)((byte*)memory + 12);
+		// -1 marks the handle as closed, so a second close skips CloseHandle.
+		if ((nint)handle != -1)
+		{
+			CloseHandle(handle);
+			*(void**)((byte*)memory + 12) = (void*)(-1);
+		}
+		ReleaseMutexHandle(*(void**)((byte*)memory + 48));
+	}
+
+	/// <summary>
+	/// Allocates 168 bytes. If construction throws, the memory is freed during unwinding; a null
+	/// allocation returns null.
+	/// </summary>
+	internal static unsafe CObject* CreateStatusBar()
+	{
+		CSeasStatusBar* memory = (CSeasStatusBar*)@new(168u);
+		CSeasStatusBar* statusBar = null;
+		bool constructed = false;
+		try
+		{
+			if (memory != null)
+				statusBar = ConstructStatusBar(memory);
+			constructed = true;
+		}
+		finally
+		{
+			if (!constructed)
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&DeleteMemory), (void*)memory);
+		}
+		return (CObject*)statusBar;
+	}
+
+	internal static unsafe CRuntimeClass* GetRuntimeClass()
+	{
+		return GetBaseRuntimeClass();
+	}
+
+	internal static unsafe AFX_MSGMAP* GetMessageMap(CSeasStatusBar* statusBar)
+	{
+		return GetBaseMessageMap();
+	}
+
+	internal static unsafe void InitializeAnemometer(CAnemometer* anemometer)
+	{
+		InitializeString((NativeCharPtr*)((byte*)anemometer + 12));
+		InitializeString((NativeCharPtr*)((byte*)anemometer + 16));
+		InitializeString((NativeCharPtr*)((byte*)anemometer + 32));
+		*(int*)((byte*)anemometer + 28) = 1;
+		*(int*)((byte*)anemometer + 20) = -1;
+		*(int*)((byte*)anemometer + 24) = -1;
+		InitializeString((NativeCharPtr*)((byte*)anemometer + 36));
+		InitializeString((NativeCharPtr*)((byte*)anemometer + 40));
+		InitializeString((NativeCharPtr*)((byte*)anemometer + 44));
+	}
+
+	internal static unsafe void InitializeSensors(CMetSensorsSetup* setup)
+	{
+		*(int*)((byte*)setup + 12) = -1;
+		InitializeString((NativeCharPtr*)((byte*)setup + 16));
+
+		CBarograph* barograph = GetBarograph((BarographSlot*)((byte*)setup + 20));
+		InitializeString((NativeCharPtr*)((byte*)barograph + 12));
+		InitializeString((NativeCharPtr*)((byte*)barograph + 16));
+		*(int*)((byte*)barograph + 20) = -1;
+
+		CBarometer* barometer = GetBarometer((BarometerSlot*)((byte*)setup + 28));
+		InitializeString((NativeCharPtr*)((byte*)barometer + 12));
+		InitializeString((NativeCharPtr*)((byte*)barometer + 16));
+		*(int*)((byte*)barometer + 20) = -1;
+		*(int*)((byte*)barometer + 24) = -1;
+		InitializeString((NativeCharPtr*)((byte*)barometer + 28));
+
+		InitializeThermometer(GetThermometer((ThermometerSlot*)((byte*)setup + 36)));
+		InitializeAnemometer(GetAnemometer((AnemometerSlot*)((byte*)setup + 44)));
+	}
+
+	internal static unsafe void InitializeThermometer(CThermometer* thermometer)
+	{
+		InitializeString((NativeCharPtr*)((byte*)thermometer + 12));
+		InitializeString((NativeCharPtr*)((byte*)thermometer + 16));
+		*(int*)((byte*)thermometer + 20) = -1;
+		*(int*)((byte*)thermometer + 24) = -1;
+		*(int*)((byte*)thermometer + 28) = -1;
+		*(int*)((byte*)thermometer + 32) = -1;
+		*(int*)((byte*)thermometer + 36) = -1;
+		*(int*)((byte*)thermometer + 40) = -1;
+		InitializeString((NativeCharPtr*)((byte*)thermometer + 44));
+		InitializeString((NativeCharPtr*)((byte*)thermometer + 48));
+		InitializeString((NativeCharPtr*)((byte*)thermometer + 52));
+	}
+
+	internal static unsafe void InitializeMessageGenerator(CImmtMessageGenerator* generator)
+	{
+		InitializeMessageSection1(generator);
+		InitializeMessageSection2(generator);
+		InitializeMessageSection3(generator);
+		InitializeMessageSection4(generator);
+		InitializeMessageSection5(generator);
+		InitializeMessageSection6(generator);
+		InitializeMessageSection7(generator);
+	}
+
+	internal static unsafe void InitializeMessageFields(CImmtMessageGenerator* generator)
+	{
+		InitializeFieldGroup1(generator);
+		InitializeFieldGroup2(generator);
+		InitializeFieldGroup3(generator);
+		InitializeFieldGroup4(generator);
+		InitializeFieldGroup5(generator);
+	}
+
+	internal static unsafe void FreePointerBlock(std.PointerBlock* block)
+	{
+		delete(*(void**)block);
+	}
+
+	/// <summary>
+	/// Each inner vector is destroyed before the outer block is freed. The pointers are then
+	/// nulled, so a repeated release does nothing.
+	/// </summary>
+	internal static unsafe void ReleaseVectorOfVectors(std.VectorOfDataVectors* vectors)
+	{
+		std.DataVector* first = *(std.DataVector**)((byte*)vectors + 12);
+		if (first != null)
+		{
+			std._Nonscalar_ptr_iterator_tag tag = default;
+			DestroyDataVectors(first, *(std.DataVector**)((byte*)vectors + 16), (std.ByteBlockF*)((byte*)vectors + 8), tag);
+			delete(*(void**)((byte*)vectors + 12));
+		}
+		*(std.DataVector**)((byte*)vectors + 12) = null;
+		*(std.DataVector**)((byte*)vectors + 16) = null;
+		*(std.DataVector**)((byte*)vectors + 20) = null;
+	}
+
+	internal static unsafe void ConstructRange(std.VectorOfDataVectors* vectors, std.DataVector* first, std.DataVector* last)
+	{
+		std._Nonscalar_ptr_iterator_tag tag = default;
+		DestroyDataVectors(first, last, (std.ByteBlockF*)((byte*)vectors + 8), tag);
+	}
+
+	internal static unsafe void DeallocateBlock(std.ByteBlockF* allocator, std.DataVector* ptr, uint count)
+	{
+		delete((void*)ptr);
+	}
+
+	internal static unsafe CMetAdminDataProvider* GetDataProvider(CMetApp* app)
+	{
+		return *(CMetAdminDataProvider**)((byte*)app + 240);
+	}
+
+	/// <summary>
+	/// Base cleanup runs first, then the app object at +236 and the provider at +240 are released.
+	/// Always returns 1, whatever the base returned.
+	/// </summary>
+	internal static unsafe int ExitInstance(CMetApp* app)
+	{
+		BaseExitInstance((CAmverSeasApp*)app);
+		ReleaseAppObject(*(void**)((byte*)app + 236));
+		ReleaseDataProvider(*(CMetAdminDataProvider**)((byte*)app + 240));
+		return 1;
+	}
+
+	internal static unsafe int InitializeApp(CMetApp* app)
+	{
+		return BaseInitializeApp((CAmverSeasApp*)app);
+	}
+
+	internal static unsafe CObject* CreateLoggerDocument()
+	{
+		CMetDataLoggerDoc* memory = (CMetDataLoggerDoc*)@new(728u);
+		CMetDataLoggerDoc* document = null;
+		bool constructed = false;
+		try
+		{
+			if (memory != null)
+				document = ConstructLoggerDocument(memory);
+			constructed = true;
+		}
+		finally
+		{
+			if (!constructed)
+				___CxxCallUnwindDelDtor((delegate*<void*, void>)(&DeleteMemory), (void*)memory);
+		}
+		return (CObject*)document;
+	}
+
+	internal static unsafe void SetRawData(CMetDataLoggerDoc* document, DwordValue* sRcsRawData)
+	{
+		AssignValue((DwordValue*)((byte*)document + 676), sRcsRawData);
+	}
+
+	/// <summary>
+	/// Normalises any non-zero result to 1.
+	/// </summary>
+	internal static unsafe int IsDocumentDirty(CMetDataLoggerDoc* document)
+	{
+		return IsModified((CDocument*)document) != 0 ? 1 : 0;
+	}
+
+	/// <summary>
+	/// Saturation vapour pressure in hPa, Magnus form with a pressure enhancement factor. Water
+	/// uses 17.62/243.12 and ice uses 22.46/272.62. Pressure must be non-zero because of the
+	/// 0.074/p term. Example: T = 0, p = 1000 gives f ≈ 1.004676 and e ≈ 6.141 hPa.
+	/// </summary>
+	internal static unsafe double CalculateVaporPressure(CMetDataLoggerDoc* document, double* pressure, double* temperature, bool* iced)
+	{
+		double enhancement = *pressure * 3.15e-06 + 1.0016 - 0.074 / *pressure;
+		if (!*iced)
+			return System.Math.Exp(*temperature * 17.62 / (*temperature + 243.12)) * (enhancement * 6.112);
+		return System.Math.Exp(*temperature * 22.46 / (*temperature + 272.62)) * (enhancement * 6.112);
+	}
+
+	/// <summary>
+	/// Psychrometric equation: saturation pressure at the wet bulb minus a coefficient × p × (dry -
+	/// wet). Example over water: p = 1000, dry 20, wet 15 gives 17.10 - 3.31 ≈ 13.79 hPa.
+	/// </summary>
+	internal static unsafe double CalculateActualVaporPressure(CMetDataLoggerDoc* document, double* pressure, double* t_dry, double* t_wet, bool* iced)
+	{
+		// Saturation is evaluated at the wet-bulb temperature, not the dry one.
+		double saturation = CalculateVaporPressure(document, pressure, t_wet, iced);
+		if (!*iced)
+			return saturation - (*t_wet * 0.000944 + 1d) * 0.000653 * *pressure * (*t_dry - *t_wet);
+		return saturation - (*t_dry - *t_wet) * (*pressure * 0.000575);
+	}
+
+	internal static unsafe void Serialize(CMetDataLoggerDoc* document, CArchive* ar)
+	{
+	}
+
+	internal static unsafe void ResetMeteorologicalData(CMeteorologicalData* data)
+	{
+		InitializeString((NativeCharPtr*)((byte*)data + 12));
+		InitializeString((NativeCharPtr*)((byte*)data + 16));
+		InitializeString((NativeCharPtr*)((byte*)data + 20));
+		InitializeString((NativeCharPtr*)((byte*)data + 24));
+		InitializeString((NativeCharPtr*)((byte*)data + 28));
+		InitializeString((NativeCharPtr*)((byte*)data + 32));
+		InitializeString((NativeCharPtr*)((byte*)data + 36));
+		InitializeString((NativeCharPtr*)((byte*)data + 40));
+		InitializeString((NativeCharPtr*)((byte*)data + 44));
+		InitializeString((NativeCharPtr*)((byte*)data + 48));
+		InitializeString((NativeCharPtr*)((byte*)data + 52));
+		InitializeString((NativeCharPtr*)((byte*)data + 56));
+		InitializeString((NativeCharPtr*)((byte*)data + 60));
+		InitializeString((NativeCharPtr*)((byte*)data + 64));
+		InitializeString((NativeCharPtr*)((byte*)data + 68));
+		InitializeString((NativeCharPtr*)((byte*)data + 72));
+		InitializeString((NativeCharPtr*)((byte*)data + 76));
+		InitializeString((NativeCharPtr*)((byte*)data + 80));
+		InitializeString((NativeCharPtr*)((byte*)data + 84));
+		InitializeString((NativeCharPtr*)((byte*)data + 88));
+	}
+
+	internal static unsafe void SetDewPoint(CMeteorologicalData* data, DwordValue* sDewPoint)
+	{
+		AssignValue((DwordValue*)((byte*)data + 12), sDewPoint);
+	}
+
+	internal static unsafe void SetBarometricPressure(CMeteorologicalData* data, DwordValue* sBarometricPressure)
+	{
+		AssignValue((DwordValue*)((byte*)data + 16), sBarometricPressure);
+	}
+
+	internal static unsafe void SetRelativeHumidity(CMeteorologicalData* data, DwordValue* sRelativeHumidity)
+	{
+		AssignValue((DwordValue*)((byte*)data + 24), sRelativeHumidity);
+	}
+
+	internal static unsafe void SetAirTemperature(CMeteorologicalData* data, DwordValue* sAirTemperature)
+	{
+		AssignValue((DwordValue*)((byte*)data + 28), sAirTemperature);
+	}
+
+	internal static unsafe void SetSeaTemperature(CMeteorologicalData* data, DwordValue* sSeaTemperature)
+	{
+		AssignValue((DwordValue*)((byte*)data + 32), sSeaTemperature);
+	}
+
+	internal static unsafe void SetTrueWindSpeed(CMeteorologicalData* data, DwordValue* sTrueWindSpeed)
+	{
+		AssignValue((DwordValue*)((byte*)data + 36), sTrueWindSpeed);
+	}
+
+	internal static unsafe void SetTrueWindDirection(CMeteorologicalData* data, DwordValue* sTrueWindDirection)
+	{
+		AssignValue((DwordValue*)((byte*)data + 40), sTrueWindDirection);
+	}
+
+	internal static unsafe void SetWetBulb(CMeteorologicalData* data, DwordValue* sWetBulb)
+	{
+		AssignValue((DwordValue*)((byte*)data + 44), sWetBulb);
+	}
+
+	internal static unsafe void SetRelativeWindDirection(CMeteorologicalData* data, DwordValue* sRelativeWindDirection)
+	{
+		AssignValue((DwordValue*)((byte*)data + 84), sRelativeWindDirection);
+	}
+
+	internal static unsafe void SetRelativeWindSpeed(CMeteorologicalData* data, DwordValue* sRelativeWindSpeed)
+	{
+		AssignValue((DwordValue*)((byte*)data + 88), sRelativeWindSpeed);
+	}
+
+	/// <summary>
+	/// Rhumb-line distance in nautical miles between two positions in decimal degrees. Example: 0°N
+	/// 0°E to 1°N 0°E gives 0.0174533 rad × 10800 / π = 60 nm.
+	/// </summary>
+	internal static unsafe double CalculateRhumbDistance(double* dLatitude1, double* dLongitude1, double* dLatitude2, double* dLongitude2)
+	{
+		const double degreesToRadians = 0.017453292519943295;
+		const double twoPi = 6.283185307179586;
+		const double quarterPi = 0.7853981633974483;
+
+		double lat1 = *dLatitude1 * degreesToRadians;
+		double lat2 = *dLatitude2 * degreesToRadians;
+		// Longitudes are negated so west counts positive; the result depends only on their
+		// difference, so the sign convention only has to match for both points.
+		double lon1 = *dLongitude1 * -degreesToRadians;
+		double lon2 = *dLongitude2 * -degreesToRadians;
+
+		double westDelta = lon2 - lon1;
+		double westward;
+		// Reduces the westward difference into one turn. The (int) cast truncates toward zero, so
+		// negative differences need the (1 - n) form: -1 rad becomes 2π - 1 ≈ 5.283 rad.
+		if (westDelta >= 0d)
+			westward = westDelta - (int)(westDelta / twoPi) * twoPi;
+		else
+			westward = (1 - (int)(westDelta / twoPi)) * twoPi + westDelta;
+
+		double eastDelta = lon1 - lon2;
+		double eastward;
+		if (eastDelta >= 0d)
+			eastward = eastDelta - (int)(eastDelta / twoPi) * twoPi;
+		else
+			eastward = (1 - (int)(eastDelta / twoPi)) * twoPi + eastDelta;
+
+		double latDelta = lat2 - lat1;
+		double q;
+		// When latitudes match to within √1e-15 ≈ 3.2e-8 rad, the log ratio below is 0/0, so the
+		// east-west scale is taken as cos(lat1).
+		if (System.Math.Abs(latDelta) < System.Math.Sqrt(1e-15))
+			q = System.Math.Cos(lat1);
+		else
+			q = latDelta / System.Math.Log(System.Math.Tan(lat2 * 0.5 + quarterPi) / System.Math.Tan(lat1 * 0.5 + quarterPi));
+
+		// Takes the shorter way round, so crossing the 180° meridian never goes the long way.
+		double lonDelta = westward < eastward ? westward : eastward;
+		double distance = System.Math.Sqrt(lonDelta * lonDelta * (q * q) + latDelta * latDelta);
+		// Radians of arc × 10800/π gives minutes of arc, which is one nautical mile each.
+		return distance * 10800d / 3.141592653589793;
+	}
+
+	internal static unsafe void InitializeDataProvider(CWMOTablesDataProvider* provider)
+	{
+		InitializeSqliteProvider((CSQLiteDataProvider*)provider);
+	}
+
+	internal static unsafe std.VectorIterator* GetVectorBegin(std.VectorOfDataVectors* vectors, std.VectorIterator* iterator)
+	{
+		std.DataVector* first = *(std.DataVector**)((byte*)vectors + 12);
+		*(int*)iterator = 0;
+		if ((nuint)first > (nuint)(*(std.DataVector**)((byte*)vectors + 16)))
+			_invalid_parameter_noinfo();
+		*(int*)iterator = *(int*)vectors;
+		*(std.DataVector**)((byte*)iterator + 4) = first;
+		return iterator;
+	}
+
+	internal static unsafe std.VectorIterator* GetVectorEnd(std.VectorOfDataVectors* vectors, std.VectorIterator* iterator)
+	{
+		std.DataVector* last = *(std.DataVector**)((byte*)vectors + 16);
+		*(int*)iterator = 0;
+		if ((nuint)(*(std.DataVector**)((byte*)vectors + 12)) > (nuint)last)
+			_invalid_parameter_noinfo();
+		*(int*)iterator = *(int*)vectors;
+		*(std.DataVector**)((byte*)iterator + 4) = last;
+		return iterator;
+	}
+
+	internal static unsafe bool ReserveVector(std.VectorOfDataVectors* vectors, uint capacity)
+	{
+		*(std.DataVector**)((byte*)vectors + 12) = null;
+		*(std.DataVector**)((byte*)vectors + 16) = null;
+		*(std.DataVector**)((byte*)vectors + 20) = null;
+		if (capacity == 0u)
+			return false;
+		// 178956970 is the largest count of 24-byte elements whose size fits in 32 bits (2³² / 24
+		// ≈ 178956970.7).
+		if (178956970u < capacity)
+			ThrowDataVectorsTooLong();
+		std.DataVector* buffer = AllocateDataVectorBuffer((std.ByteBlockF*)((byte*)vectors + 8), capacity);
+		*(std.DataVector**)((byte*)vectors + 12) = buffer;
+		*(std.DataVector**)((byte*)vectors + 16) = buffer;
+		*(std.DataVector**)((byte*)vectors + 20) = (std.DataVector*)((byte*)buffer + (int)capacity * 24);
+		return true;
+	}
+
+	internal static unsafe std.DataVector* CopyRangeForward(std.DataVector* first, std.DataVector* last, std.DataVector* dest)
+	{
+		std.DataVector* result = (std.DataVector*)(((nint)last - (nint)first) / 24 * 24 + (nint)dest);
+		nint offset = (nint)dest - (nint)first;
+		for (std.DataVector* p = first; p != last; p = (std.DataVector*)((byte*)p + 24))
+		{
+			AssignVector((std.DataVector*)((nint)p + offset), p);
+		}
+		return result;
+	}
+
+	/// <summary>
+	/// Copies from the back, so dest is the end of the destination range and the return value is
+	/// its start. This keeps overlapping moves to higher addresses correct.
+	/// </summary>
+	internal static unsafe std.DataVector* CopyRangeBackward(std.DataVector* first, std.DataVector* last, std.DataVector* dest)
+	{
+		std.DataVector* result = (std.DataVector*)((nint)dest - ((nint)last - (nint)first) / 24 * 24);
+		nint offset = (nint)dest - (nint)last;
+		std.DataVector* p = last;
+		while (p != first)
+		{
+			p = (std.DataVector*)((byte*)p - 24);
+			AssignDataVector((std.DataVector*)((nint)p + offset), p);
+		}
+		return result;
+	}
+
+	internal static unsafe void ConstructVectorElement(std.ByteBlockF* allocator, std.DataVector* ptr, std.DataVector* value)
+	{
+		bool constructed = false;
+		try
+		{
+			if (ptr != null)
+				CopyConstructVector(ptr, value);
+			constructed = true;
+		}
+		finally
+		{
+			if (!constructed)
+				delete((void*)ptr, (void*)ptr);
+		}
+	}
+}

@@ -1,0 +1,907 @@
+using System;
+using System.Runtime.InteropServices;
+
+internal class Module1
+{
+    /// <summary>
+    /// Each DDX_Control is followed by the DDX_Text, DDX_DateTimeCtrl or DDX_Check for the same
+    /// control ID. MFC applies a DDV call to the control exchanged just before it, so a
+    /// DDV_MaxChars must stay right after its DDX_Text.
+    /// </summary>
+    internal unsafe static void dcl(CArrivalReportDlg* b, CDataExchange* pDX)
+    {
+        Module1.DDX_Control(pDX, 1123, (CWnd*)((IntPtr)b + 120));
+        Module1.DDX_DateTimeCtrl(pDX, 1123, (ATL.CTime*)((IntPtr)b + 204));
+        Module1.DDX_Control(pDX, 1043, (CWnd*)((IntPtr)b + 212));
+        Module1.DDX_DateTimeCtrl(pDX, 1043, (ATL.CTime*)((IntPtr)b + 296));
+        Module1.DDX_Control(pDX, 1127, (CWnd*)((IntPtr)b + 304));
+        CArrivalReportDlg* ptr = (CArrivalReportDlg*)((IntPtr)b + 388);
+        Module1.DDX_Text(pDX, 1127, (ATL.cf*)ptr);
+        // Caps this field at 2 characters. When saving, a longer entry fails validation and stops
+        // the exchange, so no later field in this method is read.
+        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr, 2);
+        Module1.DDX_Control(pDX, 1088, (CWnd*)((IntPtr)b + 392));
+        CArrivalReportDlg* ptr2 = (CArrivalReportDlg*)((IntPtr)b + 476);
+        Module1.DDX_Text(pDX, 1088, (ATL.cf*)ptr2);
+        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr2, 2);
+        Module1.DDX_Control(pDX, 1111, (CWnd*)((IntPtr)b + 480));
+        Module1.DDX_Text(pDX, 1111, (ATL.cf*)((IntPtr)b + 564));
+        Module1.DDX_Control(pDX, 1089, (CWnd*)((IntPtr)b + 568));
+        CArrivalReportDlg* ptr3 = (CArrivalReportDlg*)((IntPtr)b + 652);
+        Module1.DDX_Text(pDX, 1089, (ATL.cf*)ptr3);
+        // This field allows 3 characters, unlike the 2-character fields around it.
+        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr3, 3);
+        Module1.DDX_Control(pDX, 1090, (CWnd*)((IntPtr)b + 656));
+        CArrivalReportDlg* ptr4 = (CArrivalReportDlg*)((IntPtr)b + 740);
+        Module1.DDX_Text(pDX, 1090, (ATL.cf*)ptr4);
+        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr4, 2);
+        Module1.DDX_Control(pDX, 1112, (CWnd*)((IntPtr)b + 744));
+        Module1.DDX_Text(pDX, 1112, (ATL.cf*)((IntPtr)b + 828));
+        Module1.DDX_Control(pDX, 1068, (CWnd*)((IntPtr)b + 832));
+        Module1.DDX_Text(pDX, 1068, (ATL.cf*)((IntPtr)b + 916));
+        Module1.DDX_Control(pDX, 1007, (CWnd*)((IntPtr)b + 920));
+        Module1.DDX_Check(pDX, 1007, (int*)((IntPtr)b + 1004));
+        Module1.DDX_Control(pDX, 1009, (CWnd*)((IntPtr)b + 1008));
+        Module1.DDX_Check(pDX, 1009, (int*)((IntPtr)b + 1092));
+        Module1.DDX_Control(pDX, 1008, (CWnd*)((IntPtr)b + 1096));
+        Module1.DDX_Check(pDX, 1008, (int*)((IntPtr)b + 1180));
+        Module1.DDX_Control(pDX, 1, (CWnd*)((IntPtr)b + 1184));
+    }
+
+    internal unsafe static AFX_MSGMAP* dcm(CArrivalReportDlg* b)
+    {
+        return Module1.dcn();
+    }
+
+    internal unsafe static void dcv(CArrivalReportDlg* b)
+    {
+        Module1.fje((CWnd*)((IntPtr)b + 568));
+    }
+
+    internal unsafe static void dcy(CArrivalReportDlg* b)
+    {
+    }
+
+    internal unsafe static void ddc(CArrivalReportDlg* b)
+    {
+        Module1.dde(b);
+    }
+
+    /// <summary>
+    /// Sets *pResult to 0 when done. The date is then re-read from control 1123 into the field at
+    /// offset 204, so that field holds what the picker shows, whatever fjf left there.
+    /// </summary>
+    internal unsafe static void ddm(CArrivalReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
+    {
+        Module1.fjf((CWnd*)b, 1);
+        Module1.fkg((CDateTimeCtrl*)Module1.fjc((CWnd*)b, 1123), (ATL.CTime*)((IntPtr)b + 204));
+        *(int*)pResult = 0;
+    }
+
+    /// <summary>
+    /// Same as ddm, but for control 1043 and the field at offset 296.
+    /// </summary>
+    internal unsafe static void ddn(CArrivalReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
+    {
+        Module1.fjf((CWnd*)b, 1);
+        Module1.fkg((CDateTimeCtrl*)Module1.fjc((CWnd*)b, 1043), (ATL.CTime*)((IntPtr)b + 296));
+        *(int*)pResult = 0;
+    }
+
+    internal unsafe static CRuntimeClass* ddy()
+    {
+        return Module1.fjl();
+    }
+
+    internal unsafe static void ded(CContactInfoDlg* b, CDataExchange* pDX)
+    {
+        Module1.DDX_Text(pDX, 1061, (ATL.cf*)((IntPtr)b + 116));
+        Module1.DDX_Text(pDX, 1158, (ATL.cf*)((IntPtr)b + 120));
+    }
+
+    internal unsafe static AFX_MSGMAP* dee(CContactInfoDlg* b)
+    {
+        return Module1.def();
+    }
+
+    internal unsafe static HBRUSH__* dei(CContactInfoDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    {
+        return Module1.fkk((CWnd*)b, pDC, pWnd, nCtlColor);
+    }
+
+    internal unsafe static CRuntimeClass* dem()
+    {
+        return Module1.fkm();
+    }
+
+    internal unsafe static CRuntimeClass* dev()
+    {
+        return Module1.fkm();
+    }
+
+    internal unsafe static CRuntimeClass* dfb()
+    {
+        return Module1.fjl();
+    }
+
+    internal unsafe static void dfg(CExpectedPositionErrorMessageDlg* b, CDataExchange* pDX)
+    {
+        Module1.DDX_Control(pDX, 1024, (CWnd*)((IntPtr)b + 148));
+        Module1.DDX_Text(pDX, 1024, (ATL.cf*)((IntPtr)b + 116));
+        Module1.DDX_Control(pDX, 1074, (CWnd*)((IntPtr)b + 232));
+        Module1.DDX_Text(pDX, 1074, (ATL.cf*)((IntPtr)b + 120));
+        Module1.DDX_Control(pDX, 1076, (CWnd*)((IntPtr)b + 316));
+        Module1.DDX_Text(pDX, 1076, (ATL.cf*)((IntPtr)b + 124));
+        Module1.DDX_Control(pDX, 1078, (CWnd*)((IntPtr)b + 400));
+        Module1.DDX_Text(pDX, 1078, (ATL.cf*)((IntPtr)b + 128));
+        Module1.DDX_Control(pDX, 1080, (CWnd*)((IntPtr)b + 484));
+        Module1.DDX_Text(pDX, 1080, (ATL.cf*)((IntPtr)b + 132));
+        Module1.DDX_Control(pDX, 1082, (CWnd*)((IntPtr)b + 568));
+        Module1.DDX_Text(pDX, 1082, (ATL.cf*)((IntPtr)b + 136));
+        Module1.DDX_Control(pDX, 1084, (CWnd*)((IntPtr)b + 652));
+        Module1.DDX_Text(pDX, 1084, (ATL.cf*)((IntPtr)b + 140));
+        Module1.DDX_Control(pDX, 1178, (CWnd*)((IntPtr)b + 736));
+        Module1.DDX_Text(pDX, 1178, (ATL.cf*)((IntPtr)b + 144));
+    }
+
+    internal unsafe static int dfj(CExpectedPositionErrorMessageDlg* b)
+    {
+        Module1.fga((CDialog*)b);
+        return 1;
+    }
+
+    internal unsafe static HBRUSH__* dfk(CExpectedPositionErrorMessageDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    {
+        return Module1.fkk((CWnd*)b, pDC, pWnd, nCtlColor);
+    }
+
+    internal unsafe static void dfl(CImoStandardFormattedReportBuilder* b)
+    {
+        Module1.ezn((ATL.cf*)((IntPtr)b + 8));
+    }
+
+    /// <summary>
+    /// Wraps memcpy_s and turns its errno result into an MFC exception. 0 and 80 (STRUNCATE) return
+    /// normally. 12 (ENOMEM) throws a memory exception. Every other value, including 22 (EINVAL)
+    /// and 34 (ERANGE), throws an invalid-argument exception, so a caller never sees a partial-copy
+    /// error code.
+    /// </summary>
+    internal unsafe static void dgd(void* _S1, uint _S1max, void* _S2, uint _N)
+    {
+        switch (Module1.memcpy_s(_S1, _S1max, _S2, _N))
+        {
+            case 0:
+                break;
+            case 1:
+            case 2:
+            case 3:
+            case 4:
+            case 5:
+            case 6:
+            case 7:
+            case 8:
+            case 9:
+            case 10:
+            case 11:
+            case 13:
+            case 14:
+            case 15:
+            case 16:
+            case 17:
+            case 18:
+            case 19:
+            case 20:
+            case 21:
+            case 23:
+            case 24:
+            case 25:
+            case 26:
+            case 27:
+            case 28:
+            case 29:
+            case 30:
+            case 31:
+            case 32:
+            case 33:
+            case 35:
+            case 36:
+            case 37:
+            case 38:
+            case 39:
+            case 40:
+            case 41:
+            case 42:
+            case 43:
+            case 44:
+            case 45:
+            case 46:
+            case 47:
+            case 48:
+            case 49:
+            case 50:
+            case 51:
+            case 52:
+            case 53:
+            case 54:
+            case 55:
+            case 56:
+            case 57:
+            case 58:
+            case 59:
+            case 60:
+            case 61:
+            case 62:
+            case 63:
+            case 64:
+            case 65:
+            case 66:
+            case 67:
+            case 68:
+            case 69:
+            case 70:
+            case 71:
+            case 72:
+            case 73:
+            case 74:
+            case 75:
+            case 76:
+            case 77:
+            case 78:
+            case 79:
+                Module1.AfxThrowInvalidArgException();
+                break;
+            case 12:
+                Module1.AfxThrowMemoryException();
+                break;
+            case 22:
+            case 34:
+                Module1.AfxThrowInvalidArgException();
+                break;
+            case 80:
+                break;
+            default:
+                Module1.AfxThrowInvalidArgException();
+                break;
+        }
+    }
+
+    /// <summary>
+    /// splitArray[0] is the field key, so nothing is parsed unless a value follows it. Only
+    /// splitArray[1] is used; any further tokens are ignored.
+    /// </summary>
+    internal unsafe static void dgh(CImoStandardFormattedReportReader* b, string[] splitArray)
+    {
+        if (splitArray.Length > 1)
+        {
+            Module1.dgf(b, splitArray[1], (INPUT_CALC_NAVDATA*)((IntPtr)b + 4));
+        }
+    }
+
+    /// <summary>
+    /// Same guard as dgh: no value after the key leaves the navigation data untouched.
+    /// </summary>
+    internal unsafe static void dgj(CImoStandardFormattedReportReader* b, string[] splitArray)
+    {
+        if (splitArray.Length > 1)
+        {
+            Module1.dgg(b, splitArray[1], (INPUT_CALC_NAVDATA*)((IntPtr)b + 4));
+        }
+    }
+
+    /// <summary>
+    /// The whole string must be 1 to 6 digits followed by an uppercase "Z". "123456Z" matches.
+    /// "1234567Z", "12Z " and "12z" do not, because the pattern is anchored at both ends.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool dgo(CImoStandardFormattedReportReader* b, string sTime)
+    {
+        bool result = false;
+        var regex = new System.Text.RegularExpressions.Regex("^([0-9]{1,6})[Z]$");
+        if (regex.IsMatch(sTime))
+        {
+            result = true;
+        }
+        IDisposable disposable = regex as IDisposable;
+        if (disposable != null)
+        {
+            disposable.Dispose();
+        }
+        return result;
+    }
+
+    /// <summary>
+    /// Matching is exact and case-sensitive. An unknown token changes nothing. The flags are only
+    /// ever set, never cleared, so more than one can end up at 1 when several tokens are given.
+    /// Offsets: MD 0, NONE 4, NURSE 8, PA 12.
+    /// </summary>
+    internal unsafe static void dgq(CImoStandardFormattedReportReader* b, string sMedicalStaff, MD_and_XMIT* structure)
+    {
+        if (sMedicalStaff == "NONE")
+        {
+            *(int*)((IntPtr)structure + 4) = 1;
+            return;
+        }
+        if (sMedicalStaff == "NURSE")
+        {
+            *(int*)((IntPtr)structure + 8) = 1;
+            return;
+        }
+        if (sMedicalStaff == "PA")
+        {
+            *(int*)((IntPtr)structure + 12) = 1;
+            return;
+        }
+        if (sMedicalStaff == "MD")
+        {
+            *(int*)structure = 1;
+        }
+    }
+
+    /// <summary>
+    /// Clears all four medical-staff flags first. Without that, flags set by an earlier report
+    /// would stay on, because dgq never clears any.
+    /// </summary>
+    internal unsafe static void dgr(CImoStandardFormattedReportReader* b, string[] splitArray)
+    {
+        *(int*)((IntPtr)b + 204) = 0;
+        *(int*)((IntPtr)b + 208) = 0;
+        *(int*)((IntPtr)b + 212) = 0;
+        *(int*)((IntPtr)b + 200) = 0;
+        // Starts at 1 to skip the field key. Empty tokens, such as those left by adjacent
+        // separators, are skipped.
+        int num = 1;
+        if (1 < splitArray.Length)
+        {
+            do
+            {
+                string text = splitArray[num];
+                if (text.Length > 0)
+                {
+                    Module1.dgq(b, text, (MD_and_XMIT*)((IntPtr)b + 200));
+                }
+                num++;
+            }
+            while (num < splitArray.Length);
+        }
+    }
+
+    /// <summary>
+    /// The relay flags sit at 216, 220 and 224, which is offsets 16, 20 and 24 of the MD_and_XMIT
+    /// block at 200 that dgt writes. They are cleared before parsing for the same reason as in dgr.
+    /// </summary>
+    internal unsafe static void dgs(CImoStandardFormattedReportReader* b, string[] splitArray)
+    {
+        *(int*)((IntPtr)b + 224) = 0;
+        *(int*)((IntPtr)b + 220) = 0;
+        *(int*)((IntPtr)b + 216) = 0;
+        int num = 1;
+        if (1 < splitArray.Length)
+        {
+            do
+            {
+                string text = splitArray[num];
+                if (text.Length > 0)
+                {
+                    Module1.dgt(b, text, (MD_and_XMIT*)((IntPtr)b + 200));
+                }
+                num++;
+            }
+            while (num < splitArray.Length);
+        }
+    }
+
+    /// <summary>
+    /// Exact, case-sensitive match. Unknown relay names are ignored. Offsets: MAREP 16, JASREP 20,
+    /// AMVER 24.
+    /// </summary>
+    internal unsafe static void dgt(CImoStandardFormattedReportReader* b, string sRelay, MD_and_XMIT* structure)
+    {
+        if (sRelay == "AMVER")
+        {
+            *(int*)((IntPtr)structure + 24) = 1;
+            return;
+        }
+        if (sRelay == "MAREP")
+        {
+            *(int*)((IntPtr)structure + 16) = 1;
+            return;
+        }
+        if (sRelay == "JASREP")
+        {
+            *(int*)((IntPtr)structure + 20) = 1;
+        }
+    }
+
+    internal unsafe static void dhg(std.gp* b, cn* _Ptr, uint __unnamed001)
+    {
+        Module1.delete((void*)_Ptr);
+    }
+
+    /// <summary>
+    /// Returns element nIndex of a packed array of 88-byte INPUT_CALC_NAVDATA records. The base
+    /// pointer is at offset 4 and the count at offset 8. Index 3 gives base + 264. An index below 0
+    /// or not below the count throws and never yields a pointer.
+    /// </summary>
+    internal unsafe static INPUT_CALC_NAVDATA* dhi(go* b, int nIndex)
+    {
+        if (nIndex >= 0 && nIndex < *(int*)((IntPtr)b + 8))
+        {
+            return (INPUT_CALC_NAVDATA*)(nIndex * 88 + *(int*)((IntPtr)b + 4));
+        }
+        Module1.AfxThrowInvalidArgException();
+        return null;
+    }
+
+    /// <summary>
+    /// Bit 1 of the archive mode word at offset 24 marks loading. When storing, the count is
+    /// written before the elements. When loading, the count is read and the array resized with dhp
+    /// before dhq reads into it. That order must match on both sides, or the reader misreads every
+    /// record after it.
+    /// </summary>
+    internal unsafe static void dhl(go* b, CArchive* e)
+    {
+        if ((*(int*)((IntPtr)e + 24) & 1) == 0)
+        {
+            Module1.fkx(e, (uint)(*(int*)((IntPtr)b + 8)));
+        }
+        else
+        {
+            uint num = Module1.fkw(e);
+            Module1.dhp(b, (int)num, -1);
+        }
+        Module1.dhq(e, (INPUT_CALC_NAVDATA*)(*(int*)((IntPtr)b + 4)), *(int*)((IntPtr)b + 8));
+    }
+
+    /// <summary>
+    /// Moves nCount raw 88-byte records through the archive. A null buffer is allowed only when
+    /// nCount is 0.
+    /// </summary>
+    internal unsafe static void dhq(CArchive* ar, INPUT_CALC_NAVDATA* pElements, int nCount)
+    {
+        if (nCount != 0 && pElements == null)
+        {
+            Module1.AfxThrowInvalidArgException();
+        }
+        uint num = (uint)nCount;
+        INPUT_CALC_NAVDATA* ptr = pElements;
+        if ((*(int*)((IntPtr)ar + 24) & 1) == 0)
+        {
+            if ((uint)nCount > 0U)
+            {
+                do
+                {
+                    uint num2;
+                    // Caps each chunk at 24403223 records. 24403223 * 88 = 2147483624 bytes, just
+                    // under 2^31, so the byte count still fits after the (int) cast used to
+                    // advance ptr. A larger chunk would overflow and move the pointer backwards.
+                    if (num < 24403223U)
+                    {
+                        num2 = num;
+                    }
+                    else
+                    {
+                        num2 = 24403223U;
+                    }
+                    uint num3 = num2 * 88U;
+                    Module1.fkv(ar, (void*)ptr, num3);
+                    num -= num2;
+                    ptr = (INPUT_CALC_NAVDATA*)((IntPtr)ptr + (int)num3);
+                }
+                while (num > 0U);
+            }
+            return;
+        }
+        // Loading uses the same chunking as storing.
+        if ((uint)nCount > 0U)
+        {
+            do
+            {
+                uint num2;
+                if (num < 24403223U)
+                {
+                    num2 = num;
+                }
+                else
+                {
+                    num2 = 24403223U;
+                }
+                uint num3 = num2 * 88U;
+                uint num4 = num3;
+                // A short read means the archive ended early. It throws an archive exception with
+                // code 3 and stops, so the rest of the buffer keeps its earlier contents.
+                if (Module1.fku(ar, (void*)ptr, num4) != num4)
+                {
+                    Module1.AfxThrowArchiveException(3, 0);
+                    break;
+                }
+                num -= num2;
+                ptr = (INPUT_CALC_NAVDATA*)((IntPtr)ptr + (int)num3);
+            }
+            while (num > 0U);
+        }
+    }
+
+    /// <summary>
+    /// Assigns one 88-byte record from e into b field by field. There are 21 string fields at
+    /// 4-byte steps, with a plain int at offset 76 copied directly. Returns b so assignments can be
+    /// chained. Adding a field means changing this list and the 88-byte stride used in dhi and dhq.
+    /// </summary>
+    internal unsafe static INPUT_CALC_NAVDATA* dhs(INPUT_CALC_NAVDATA* b, INPUT_CALC_NAVDATA* e)
+    {
+        Module1.ezo((ATL.cf*)b, (ATL.cf*)e);
+        Module1.ezo((ATL.cf*)((IntPtr)b + 4), (ATL.cf*)((IntPtr)e + 4));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 8), (ATL.cf*)((IntPtr)e + 8));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 12), (ATL.cf*)((IntPtr)e + 12));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 16), (ATL.cf*)((IntPtr)e + 16));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 20), (ATL.cf*)((IntPtr)e + 20));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 24), (ATL.cf*)((IntPtr)e + 24));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 28), (ATL.cf*)((IntPtr)e + 28));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 32), (ATL.cf*)((IntPtr)e + 32));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 36), (ATL.cf*)((IntPtr)e + 36));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 40), (ATL.cf*)((IntPtr)e + 40));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 44), (ATL.cf*)((IntPtr)e + 44));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 48), (ATL.cf*)((IntPtr)e + 48));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 52), (ATL.cf*)((IntPtr)e + 52));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 56), (ATL.cf*)((IntPtr)e + 56));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 60), (ATL.cf*)((IntPtr)e + 60));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 64), (ATL.cf*)((IntPtr)e + 64));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 68), (ATL.cf*)((IntPtr)e + 68));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 72), (ATL.cf*)((IntPtr)e + 72));
+        *(int*)((IntPtr)b + 76) = *(int*)((IntPtr)e + 76);
+        Module1.ezo((ATL.cf*)((IntPtr)b + 80), (ATL.cf*)((IntPtr)e + 80));
+        Module1.ezo((ATL.cf*)((IntPtr)b + 84), (ATL.cf*)((IntPtr)e + 84));
+        return b;
+    }
+
+    internal unsafe static CRuntimeClass* dhw()
+    {
+        return Module1.flb();
+    }
+
+    internal unsafe static AFX_MSGMAP* dhy(CMainFrame* b)
+    {
+        return Module1.dhz();
+    }
+
+    /// <summary>
+    /// If the base create-struct step returns 0, this returns 0 at once and cs is left as it was.
+    /// Otherwise the style word at offset 32 is overwritten with a fixed value rather than combined
+    /// with the existing one.
+    /// </summary>
+    internal unsafe static int die(CMainFrame* b, tagCREATESTRUCTA* cs)
+    {
+        if (Module1.fmg((CFrameWnd*)b, cs) == 0)
+        {
+            return 0;
+        }
+        *(int*)((IntPtr)cs + 32) = 13500416;
+        return 1;
+    }
+
+    internal unsafe static CRuntimeClass* dih()
+    {
+        return Module1.fjl();
+    }
+
+    internal unsafe static void dim(CPortSearchByNameDlg* b, CDataExchange* pDX)
+    {
+        Module1.DDX_Control(pDX, 1105, (CWnd*)((IntPtr)b + 116));
+        Module1.DDX_Text(pDX, 1105, (ATL.cf*)((IntPtr)b + 200));
+        Module1.DDX_Control(pDX, 1013, (CWnd*)((IntPtr)b + 204));
+        Module1.DDX_Text(pDX, 1013, (ATL.cf*)((IntPtr)b + 288));
+        Module1.DDX_Control(pDX, 1017, (CWnd*)((IntPtr)b + 292));
+    }
+
+    /// <summary>
+    /// Runs the base dialog initialisation first, then dir, then gives focus to the control at
+    /// offset 116. Returning 1 lets the framework keep its default focus handling.
+    /// </summary>
+    internal unsafe static int div(CPortSearchByNameDlg* b)
+    {
+        Module1.fga((CDialog*)b);
+        Module1.dir(b);
+        Module1.fje((CWnd*)((IntPtr)b + 116));
+        return 1;
+    }
+
+    /// <summary>
+    /// Runs diu only when ezl reports false for the text at offset 200.
+    /// </summary>
+    internal unsafe static void dix(CPortSearchByNameDlg* b)
+    {
+        Module1.fjf((CWnd*)b, 1);
+        if (!Module1.ezl((ATL.ci*)((IntPtr)b + 200)))
+        {
+            Module1.diu(b);
+        }
+    }
+
+    internal unsafe static CRuntimeClass* diy()
+    {
+        return Module1.fjl();
+    }
+
+    internal unsafe static void djd(CPortSearchDlg* b, CDataExchange* pDX)
+    {
+        Module1.DDX_Control(pDX, 1011, (CWnd*)((IntPtr)b + 116));
+        Module1.DDX_Text(pDX, 1011, (ATL.cf*)((IntPtr)b + 200));
+        Module1.DDX_Control(pDX, 1012, (CWnd*)((IntPtr)b + 204));
+        Module1.DDX_Text(pDX, 1012, (ATL.cf*)((IntPtr)b + 288));
+        Module1.DDX_Control(pDX, 1015, (CWnd*)((IntPtr)b + 292));
+        Module1.DDX_Text(pDX, 1015, (int*)((IntPtr)b + 376));
+        Module1.DDX_Control(pDX, 1014, (CWnd*)((IntPtr)b + 380));
+        Module1.DDX_Text(pDX, 1014, (ATL.cf*)((IntPtr)b + 464));
+        Module1.DDX_Control(pDX, 1013, (CWnd*)((IntPtr)b + 468));
+        Module1.DDX_Text(pDX, 1013, (ATL.cf*)((IntPtr)b + 552));
+        Module1.DDX_Control(pDX, 1017, (CWnd*)((IntPtr)b + 556));
+    }
+
+    /// <summary>
+    /// The self-check stops a position from being assigned onto itself. It copies latitude (offset
+    /// 12), longitude (offset 40) and the int at offset 68; the other fields are left unchanged.
+    /// </summary>
+    internal unsafe static void djf(CPortSearchDlg* b, cp* pPosition)
+    {
+        CGpsPosition* ptr = Module1.dif(pPosition);
+        var ptr2 = (CGpsPosition*)((IntPtr)b + 772);
+        if (ptr2 != ptr)
+        {
+            Module1.ens((CGpsLatitude*)((IntPtr)ptr2 + 12), (CGpsLatitude*)((IntPtr)ptr + 12));
+            Module1.eoc((CGpsLongitude*)((IntPtr)ptr2 + 40), (CGpsLongitude*)((IntPtr)ptr + 40));
+            *(int*)((IntPtr)ptr2 + 68) = *(int*)((IntPtr)ptr + 68);
+        }
+    }
+
+    /// <summary>
+    /// djk runs before djn, so djn works on whatever djk has set up.
+    /// </summary>
+    internal unsafe static int djo(CPortSearchDlg* b)
+    {
+        Module1.fga((CDialog*)b);
+        Module1.djk(b);
+        Module1.djn(b);
+        return 1;
+    }
+
+    internal unsafe static void djq(CPortSearchDlg* b)
+    {
+        Module1.fjf((CWnd*)b, 1);
+        Module1.djn(b);
+    }
+
+    /// <summary>
+    /// Resets the report. The int fields at 20 to 44 are set to 0, except offset 32, which is set
+    /// to 1. The strings at 48, 60 and 64 are emptied.
+    /// </summary>
+    internal unsafe static void djv(CPositionReport* b)
+    {
+        Module1.duj((CWayPoint*)Module1.coe((cl*)((IntPtr)b + 12)));
+        *(int*)((IntPtr)b + 20) = 0;
+        *(int*)((IntPtr)b + 24) = 0;
+        *(int*)((IntPtr)b + 28) = 0;
+        *(int*)((IntPtr)b + 32) = 1;
+        *(int*)((IntPtr)b + 36) = 0;
+        *(int*)((IntPtr)b + 40) = 0;
+        *(int*)((IntPtr)b + 44) = 0;
+        Module1.fcf((ATL.ci*)((IntPtr)b + 48));
+        Module1.duj(Module1.coh((cn*)((IntPtr)b + 52)));
+        Module1.fcf((ATL.ci*)((IntPtr)b + 60));
+        Module1.fcf((ATL.ci*)((IntPtr)b + 64));
+    }
+
+    internal unsafe static void djx(CPositionReport* b, ATL.cf* sSpeed)
+    {
+        Module1.ezo((ATL.cf*)((IntPtr)b + 60), sSpeed);
+    }
+
+    internal unsafe static void djz(CPositionReport* b, ATL.cf* sCourse)
+    {
+        Module1.ezo((ATL.cf*)((IntPtr)b + 64), sCourse);
+    }
+
+    internal unsafe static CRuntimeClass* dkd()
+    {
+        return Module1.fjl();
+    }
+
+    /// <summary>
+    /// Control 1010 maps to the field at offset 2508, after the check boxes at 1808 to 2420, so the
+    /// member order here does not follow memory order.
+    /// </summary>
+    internal unsafe static void dki(CPositionReportDlg* b, CDataExchange* pDX)
+    {
+        Module1.DDX_Control(pDX, 1107, (CWnd*)((IntPtr)b + 120));
+        Module1.DDX_DateTimeCtrl(pDX, 1107, (ATL.CTime*)((IntPtr)b + 204));
+        Module1.DDX_Control(pDX, 1108, (CWnd*)((IntPtr)b + 212));
+        Module1.DDX_DateTimeCtrl(pDX, 1108, (ATL.CTime*)((IntPtr)b + 296));
+        Module1.DDX_Control(pDX, 1062, (CWnd*)((IntPtr)b + 304));
+        CPositionReportDlg* ptr = (CPositionReportDlg*)((IntPtr)b + 388);
+        Module1.DDX_Text(pDX, 1062, (ATL.cf*)ptr);
+        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr, 2);
+        Module1.DDX_Control(pDX, 1063, (CWnd*)((IntPtr)b + 392));
+        CPositionReportDlg* ptr2 = (CPositionReportDlg*)((IntPtr)b + 476);
+        Module1.DDX_Text(pDX, 1063, (ATL.cf*)ptr2);
+        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr2, 2);
+        Module1.DDX_Control(pDX, 1064, (CWnd*)((IntPtr)b + 480));
+        Module1.DDX_Text(pDX, 1064, (ATL.cf*)((IntPtr)b + 564));
+        Module1.DDX_Control(pDX, 1065, (CWnd*)((IntPtr)b + 568));
+        CPositionReportDlg* ptr3 = (CPositionReportDlg*)((IntPtr)b + 652);
+        Module1.DDX_Text(pDX, 1065, (ATL.cf*)ptr3);
+        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr3, 3);
+        Module1.DDX_Control(pDX, 1066, (CWnd*)((IntPtr)b + 656));
+        CPositionReportDlg* ptr4 = (CPositionReportDlg*)((IntPtr)b + 740);
+        Module1.DDX_Text(pDX, 1066, (ATL.cf*)ptr4);
+        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr4, 2);
+        Module1.DDX_Control(pDX, 1067, (CWnd*)((IntPtr)b + 744));
+        Module1.DDX_Text(pDX, 1067, (ATL.cf*)((IntPtr)b + 828));
+        Module1.DDX_Control(pDX, 1155, (CWnd*)((IntPtr)b + 832));
+        Module1.DDX_DateTimeCtrl(pDX, 1155, (ATL.CTime*)((IntPtr)b + 916));
+        Module1.DDX_Control(pDX, 1125, (CWnd*)((IntPtr)b + 924));
+        Module1.DDX_DateTimeCtrl(pDX, 1125, (ATL.CTime*)((IntPtr)b + 1008));
+        Module1.DDX_Control(pDX, 1083, (CWnd*)((IntPtr)b + 1016));
+        CPositionReportDlg* ptr5 = (CPositionReportDlg*)((IntPtr)b + 1100);
+        Module1.DDX_Text(pDX, 1083, (ATL.cf*)ptr5);
+        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr5, 2);
+        Module1.DDX_Control(pDX, 1129, (CWnd*)((IntPtr)b + 1104));
+        CPositionReportDlg* ptr6 = (CPositionReportDlg*)((IntPtr)b + 1188);
+        Module1.DDX_Text(pDX, 1129, (ATL.cf*)ptr6);
+        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr6, 2);
+        Module1.DDX_Control(pDX, 1113, (CWnd*)((IntPtr)b + 1192));
+        Module1.DDX_Text(pDX, 1113, (ATL.cf*)((IntPtr)b + 1276));
+        Module1.DDX_Control(pDX, 1131, (CWnd*)((IntPtr)b + 1280));
+        CPositionReportDlg* ptr7 = (CPositionReportDlg*)((IntPtr)b + 1364);
+        Module1.DDX_Text(pDX, 1131, (ATL.cf*)ptr7);
+        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr7, 3);
+        Module1.DDX_Control(pDX, 1133, (CWnd*)((IntPtr)b + 1368));
+        CPositionReportDlg* ptr8 = (CPositionReportDlg*)((IntPtr)b + 1452);
+        Module1.DDX_Text(pDX, 1133, (ATL.cf*)ptr8);
+        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr8, 2);
+        Module1.DDX_Control(pDX, 1114, (CWnd*)((IntPtr)b + 1456));
+        Module1.DDX_Text(pDX, 1114, (ATL.cf*)((IntPtr)b + 1540));
+        Module1.DDX_Control(pDX, 1153, (CWnd*)((IntPtr)b + 1544));
+        Module1.DDX_Text(pDX, 1153, (ATL.cf*)((IntPtr)b + 1628));
+        Module1.DDX_Control(pDX, 1010, (CWnd*)((IntPtr)b + 2424));
+        Module1.DDX_Text(pDX, 1010, (ATL.cf*)((IntPtr)b + 2508));
+        Module1.DDX_Control(pDX, 1003, (CWnd*)((IntPtr)b + 1808));
+        Module1.DDX_Check(pDX, 1003, (int*)((IntPtr)b + 1892));
+        Module1.DDX_Control(pDX, 1004, (CWnd*)((IntPtr)b + 1896));
+        Module1.DDX_Check(pDX, 1004, (int*)((IntPtr)b + 1980));
+        Module1.DDX_Control(pDX, 1005, (CWnd*)((IntPtr)b + 1984));
+        Module1.DDX_Check(pDX, 1005, (int*)((IntPtr)b + 2068));
+        Module1.DDX_Control(pDX, 1006, (CWnd*)((IntPtr)b + 2072));
+        Module1.DDX_Check(pDX, 1006, (int*)((IntPtr)b + 2156));
+        Module1.DDX_Control(pDX, 1149, (CWnd*)((IntPtr)b + 2160));
+        Module1.DDX_Check(pDX, 1149, (int*)((IntPtr)b + 2244));
+        Module1.DDX_Control(pDX, 1151, (CWnd*)((IntPtr)b + 2248));
+        Module1.DDX_Check(pDX, 1151, (int*)((IntPtr)b + 2332));
+        Module1.DDX_Control(pDX, 1150, (CWnd*)((IntPtr)b + 2336));
+        Module1.DDX_Check(pDX, 1150, (int*)((IntPtr)b + 2420));
+        Module1.DDX_Control(pDX, 1069, (CWnd*)((IntPtr)b + 1632));
+        Module1.DDX_Text(pDX, 1069, (ATL.cf*)((IntPtr)b + 1716));
+        Module1.DDX_Control(pDX, 1085, (CWnd*)((IntPtr)b + 1720));
+        Module1.DDX_Text(pDX, 1085, (ATL.cf*)((IntPtr)b + 1804));
+    }
+
+    internal unsafe static AFX_MSGMAP* dkj(CPositionReportDlg* b)
+    {
+        return Module1.dkk();
+    }
+
+    internal unsafe static void dku(CPositionReportDlg* b)
+    {
+        Module1.fje((CWnd*)((IntPtr)b + 568));
+    }
+
+    internal unsafe static void dkx(CPositionReportDlg* b)
+    {
+        Module1.fje((CWnd*)((IntPtr)b + 1632));
+    }
+
+    internal unsafe static void dle(CPositionReportDlg* b)
+    {
+        Module1.dlg(b);
+    }
+
+    internal unsafe static void dlk(CPositionReportDlg* b)
+    {
+        Module1.dll(b);
+    }
+
+    /// <summary>
+    /// Same pattern as ddm, for control 1107 and the field at offset 204.
+    /// </summary>
+    internal unsafe static void dlm(CPositionReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
+    {
+        Module1.fjf((CWnd*)b, 1);
+        Module1.fkg((CDateTimeCtrl*)Module1.fjc((CWnd*)b, 1107), (ATL.CTime*)((IntPtr)b + 204));
+        *(int*)pResult = 0;
+    }
+
+    /// <summary>
+    /// Same pattern as ddm, for control 1108 and the field at offset 296.
+    /// </summary>
+    internal unsafe static void dln(CPositionReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
+    {
+        Module1.fjf((CWnd*)b, 1);
+        Module1.fkg((CDateTimeCtrl*)Module1.fjc((CWnd*)b, 1108), (ATL.CTime*)((IntPtr)b + 296));
+        *(int*)pResult = 0;
+    }
+
+    internal unsafe static CRuntimeClass* dls()
+    {
+        return Module1.fjl();
+    }
+
+    internal unsafe static void dlx(CPositionReportErrorMessageDlg* b, CDataExchange* pDX)
+    {
+        Module1.DDX_Control(pDX, 1176, (CWnd*)((IntPtr)b + 248));
+        Module1.DDX_Text(pDX, 1176, (ATL.cf*)((IntPtr)b + 116));
+        Module1.DDX_Control(pDX, 1034, (CWnd*)((IntPtr)b + 332));
+        Module1.DDX_Text(pDX, 1034, (ATL.cf*)((IntPtr)b + 120));
+        Module1.DDX_Control(pDX, 1036, (CWnd*)((IntPtr)b + 416));
+        Module1.DDX_Text(pDX, 1036, (ATL.cf*)((IntPtr)b + 124));
+        Module1.DDX_Control(pDX, 1039, (CWnd*)((IntPtr)b + 500));
+        Module1.DDX_Text(pDX, 1039, (ATL.cf*)((IntPtr)b + 128));
+        Module1.DDX_Control(pDX, 1163, (CWnd*)((IntPtr)b + 584));
+        Module1.DDX_Text(pDX, 1163, (ATL.cf*)((IntPtr)b + 132));
+        Module1.DDX_Control(pDX, 1042, (CWnd*)((IntPtr)b + 668));
+        Module1.DDX_Text(pDX, 1042, (ATL.cf*)((IntPtr)b + 136));
+        Module1.DDX_Control(pDX, 1044, (CWnd*)((IntPtr)b + 752));
+        Module1.DDX_Text(pDX, 1044, (ATL.cf*)((IntPtr)b + 140));
+        Module1.DDX_Control(pDX, 1046, (CWnd*)((IntPtr)b + 836));
+        Module1.DDX_Text(pDX, 1046, (ATL.cf*)((IntPtr)b + 144));
+        Module1.DDX_Control(pDX, 1047, (CWnd*)((IntPtr)b + 920));
+        Module1.DDX_Text(pDX, 1047, (ATL.cf*)((IntPtr)b + 148));
+        // Control 1051 maps to offsets 152 and 236, inside the range the other string members use.
+        // Its members are not laid out in sequence with the others.
+        Module1.DDX_Control(pDX, 1051, (CWnd*)((IntPtr)b + 152));
+        Module1.DDX_Text(pDX, 1051, (ATL.cf*)((IntPtr)b + 236));
+        Module1.DDX_Control(pDX, 1048, (CWnd*)((IntPtr)b + 1004));
+        Module1.DDX_Text(pDX, 1048, (ATL.cf*)((IntPtr)b + 240));
+        Module1.DDX_Control(pDX, 1174, (CWnd*)((IntPtr)b + 1088));
+        Module1.DDX_Text(pDX, 1174, (ATL.cf*)((IntPtr)b + 244));
+    }
+
+    internal unsafe static int dma(CPositionReportErrorMessageDlg* b)
+    {
+        Module1.fga((CDialog*)b);
+        return 1;
+    }
+
+    internal unsafe static HBRUSH__* dmb(CPositionReportErrorMessageDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    {
+        return Module1.fkk((CWnd*)b, pDC, pWnd, nCtlColor);
+    }
+
+    internal unsafe static CRuntimeClass* dml()
+    {
+        return Module1.fjl();
+    }
+
+    internal unsafe static void dmq(CRenameFileDlg* b, CDataExchange* pDX)
+    {
+        Module1.DDX_Control(pDX, 1019, (CWnd*)((IntPtr)b + 116));
+        Module1.DDX_Text(pDX, 1019, (ATL.cf*)((IntPtr)b + 200));
+        Module1.DDX_Control(pDX, 1021, (CWnd*)((IntPtr)b + 204));
+        Module1.DDX_Text(pDX, 1021, (ATL.cf*)((IntPtr)b + 288));
+    }
+
+    /// <summary>
+    /// Each setter copies through the pointer. The caller must pass a valid pointer, because null
+    /// is not checked.
+    /// </summary>
+    internal unsafe static void dmy(CSailingPlan* b, int* bNewSailingPlan)
+    {
+        *(int*)((IntPtr)b + 72) = *bNewSailingPlan;
+    }
+
+    internal unsafe static void dmz(CSailingPlan* b, int* bTransmitted)
+    {
+        *(int*)((IntPtr)b + 76) = *bTransmitted;
+    }
+
+    internal unsafe static void dna(CSailingPlan* b, int* bSavedForTransmission)
+    {
+        *(int*)((IntPtr)b + 80) = *bSavedForTransmission;
+    }
+}

@@ -1,0 +1,1082 @@
+using System;
+
+internal partial class Module1
+{
+    internal static bool IsNativeDllMainUnset()
+    {
+        // True when the DllMain reason was never recorded (still uint.MaxValue), when a vcclrit
+        // reason was recorded, or when the DllMain reason is anything other than 0 or 1.
+        return __native_dllmain_reason == uint.MaxValue ||
+            __native_vcclrit_reason != uint.MaxValue ||
+            __native_dllmain_reason != 1u && __native_dllmain_reason != 0u;
+    }
+
+    internal static unsafe int KeepManagedObjectAlive(void* cookie)
+    {
+        GC.KeepAlive(int.MaxValue);
+        return 0;
+    }
+
+    internal static bool CanRunNativeStartup()
+    {
+        return cit() && !li ||
+            ciu() && !lk && __native_startup_state == __enative_startup_state.__uninitialized;
+    }
+
+    internal static void ResetAppExitFlag()
+    {
+        la = 0;
+    }
+
+    internal static void ResetExitCallbackFlag()
+    {
+        kq = 0;
+    }
+
+    internal static void ClearExitRequested()
+    {
+        kv = false;
+    }
+
+    internal static void ResetLoadProgress()
+    {
+        ld = Native.Progress.State.NotStarted;
+    }
+
+    internal static void ResetInitProgress()
+    {
+        ky = Native.Progress.State.NotStarted;
+    }
+
+    internal static void ResetUnloadProgress()
+    {
+        lg = Native.Progress.State.NotStarted;
+    }
+
+    internal static void ResetShutdownProgress()
+    {
+        kt = Native.Progress.State.NotStarted;
+    }
+
+    internal static unsafe void ReportInitFailure(Native.LanguageSupport* b)
+    {
+        SetNativeHandleMessage((ConnectionSettings*)b, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        ciw();
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void RegisterUnloadHandler(Native.LanguageSupport* b)
+    {
+        SetNativeHandleMessage((ConnectionSettings*)b, "The C++ module failed to load during registration for the unload events.\n");
+        eyv(new EventHandler(OnAppDomainUnload));
+    }
+
+    internal static void InvokeAppExit()
+    {
+        _app_exit_callback();
+    }
+
+    internal static unsafe int OnProcessExit(void* cookie)
+    {
+        // The exit callback runs first. The C runtime is shut down only if lo is set, and the
+        // startup state then goes back to uninitialized, which CanRunNativeStartup requires before
+        // startup can run again.
+        _exit_callback();
+        li = false;
+        if (lo)
+        {
+            _cexit();
+            __native_startup_state = __enative_startup_state.__uninitialized;
+            lo = false;
+        }
+
+        lk = false;
+        return 0;
+    }
+
+    [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success), System.Runtime.ConstrainedExecution.PrePrepareMethod]
+    internal static void OnAppDomainUnload(object source, EventArgs arguments)
+    {
+        // Runs only when la is set, and only once: the exchange lets just the first caller through
+        // until ResetExitCallbackFlag sets kq back to 0.
+        if (la != 0 && System.Threading.Interlocked.Exchange(ref kq, 1) == 0)
+        {
+            // The decrement comes before the exit callback, but cjn runs only for the caller that
+            // brought ll to zero.
+            bool b = System.Threading.Interlocked.Decrement(ref ll) == 0;
+            _app_exit_callback();
+            if (b)
+            {
+                cjn();
+            }
+        }
+    }
+
+    [System.Diagnostics.DebuggerStepThrough, System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
+    internal static unsafe void HandleUnloadException(Native.LanguageSupport* b, Exception innerException)
+    {
+        try
+        {
+            bool f = System.Threading.Interlocked.Decrement(ref ll) == 0;
+            InvokeAppExit();
+            if (f)
+            {
+                cjn();
+            }
+        }
+        catch (Exception ex) when (!(ex is System.Runtime.CompilerServices.RuntimeWrappedException)) {
+            eyu(innerException, ex);
+        }
+        catch (Exception) {
+            eyu(innerException, null);
+        }
+    }
+
+    [System.Diagnostics.DebuggerStepThrough, System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
+    internal static unsafe void InitializeNativeModule(Native.LanguageSupport* b)
+    {
+        bool e = false;
+        System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
+        try
+        {
+            // The message is set before each stage, so the text handed to eys names the stage that
+            // failed.
+            SetNativeHandleMessage((ConnectionSettings*)b, "The C++ module failed to load.\n");
+            System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
+            // The increment sits in the finally of an empty try inside a constrained region, so it
+            // cannot be cut off between the increment and setting e. The catch blocks then undo it
+            // only when it really happened.
+            try
+            {
+            }
+            finally
+            {
+                System.Threading.Interlocked.Increment(ref ll);
+                e = true;
+            }
+            cjk(b);
+        }
+        catch (Exception ex) when (!(ex is System.Runtime.CompilerServices.RuntimeWrappedException)) {
+            // The rollback runs before eys, so the count in ll is decremented even though eys
+            // reports the failure.
+            if (e)
+            {
+                Exception innerException = ex;
+                HandleUnloadException(b, innerException);
+            }
+            eys(GetNativeHandleMessage((ConnectionSettings*)b), ex);
+        }
+        catch (Exception) {
+            if (e)
+            {
+                HandleUnloadException(b, null);
+            }
+            eys(GetNativeHandleMessage((ConnectionSettings*)b), null);
+        }
+    }
+
+    internal static unsafe Native.LanguageSupport* PassThroughNative(Native.LanguageSupport* b)
+    {
+        AllocateNativeHandle((ConnectionSettings*)b);
+        return b;
+    }
+
+    internal static unsafe void ReleaseNativeModule(Native.LanguageSupport* b)
+    {
+        FreeNativeHandle((ConnectionSettings*)b);
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe ConnectionSettings* AllocateNativeHandle(ConnectionSettings* b)
+    {
+        // The handle starts with a null target. Its value is kept as an int in the first word of
+        // b, and SetNativeHandleMessage, GetNativeHandleMessage and FreeNativeHandle read it back
+        // from there, so this call must come first.
+        IntPtr value = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
+        *(int*)b = value.ToInt32();
+        return b;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void FreeNativeHandle(ConnectionSettings* b)
+    {
+        System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)b));
+        handle.Free();
+        *(int*)b = 0;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe ConnectionSettings* SetNativeHandleMessage(ConnectionSettings* b, string t)
+    {
+        System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)b));
+        handle.Target = t;
+        return b;
+    }
+
+    internal static unsafe string GetNativeHandleMessage(ConnectionSettings* b)
+    {
+        System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)b));
+        return (string)handle.Target;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe ValueType GetNativeValue()
+    {
+        if (lv != null)
+        {
+            nint value = new IntPtr(lv);
+            return System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
+        }
+
+        return null;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static bool HasNativeState()
+    {
+        return cka() != null;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe void EnsureNativeState()
+    {
+        // On the first use, cjz receives a new lock object and the counters are reset. Every call
+        // then adds one reference in lw.
+        if (!HasNativeState())
+        {
+            object obj = new object();
+            lv = 0;
+            cjz(obj);
+            lw = 0;
+        }
+
+        lw++;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static bool TryEnterNativeLock()
+    {
+        bool b = false;
+        if (HasNativeState())
+        {
+            System.Threading.Monitor.Enter(cka());
+            b = true;
+        }
+
+        return b;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static bool TryExitNativeLock()
+    {
+        bool b = false;
+        if (HasNativeState())
+        {
+            System.Threading.Monitor.Exit(cka());
+            b = true;
+        }
+
+        return b;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static bool EnsureAndCheckNativeState()
+    {
+        EnsureNativeState();
+        return HasNativeState();
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static void ReleaseNativeRef()
+    {
+        // The native state is released through ckb only when the last reference is dropped. Every
+        // call here must be paired with an earlier EnsureNativeState.
+        lw--;
+        if (lw == 0)
+        {
+            ckb();
+        }
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe int _initatexit_m()
+    {
+        bool obj = true;
+        int result = 0;
+        if (EnsureAndCheckNativeState() == obj)
+        {
+            // 128 bytes hold 32 four-byte function pointers, which matches the size of 32. Begin
+            // and end start equal, so the exit list starts empty. The stored pointers are encoded.
+            IntPtr handle = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
+            lt = (delegate*<void>*)_encode_pointer(handle.ToPointer());
+            lu = lt;
+            ls = 32u;
+            result = 1;
+        }
+
+        // Returns 1 only if the native state exists. The app-domain version below always returns
+        // 1.
+        return result;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe int _initatexit_app_domain()
+    {
+        bool obj = true;
+        if (EnsureAndCheckNativeState() == obj)
+        {
+            IntPtr handle = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
+            __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(handle.ToPointer());
+            __onexitend_app_domain = __onexitbegin_app_domain;
+            __exit_list_size_app_domain = 32u;
+        }
+
+        return 1;
+    }
+
+    internal static unsafe sbyte* GetLogicErrorMessage(std.logic_error* b)
+    {
+        return eyz((ElementRange*)((nint)b + 12));
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static ModuleHandle GetThisModuleHandle()
+    {
+        return typeof(Native.ThisModule).Module.ModuleHandle;
+    }
+
+    [System.Diagnostics.DebuggerStepThrough]
+    internal static unsafe delegate*<void*> ResolveMethodPointer(delegate*<void*> methodToken)
+    {
+        ModuleHandle moduleHandle = GetThisModuleHandle();
+        // The function-pointer argument is really a metadata token, and it is resolved against
+        // this module only.
+        RuntimeMethodHandle runtimeMethodHandle = moduleHandle.ResolveMethodHandle((int)methodToken);
+        IntPtr functionPointer = runtimeMethodHandle.GetFunctionPointer();
+        return (delegate*<void*>)functionPointer.ToPointer();
+    }
+
+    internal static unsafe void delete(void* b, void* e)
+    {
+    }
+
+    internal static void ThrowOnFailedHResult(int hr)
+    {
+        // This one HRESULT raises the memory exception. Every other value is passed on to the OLE
+        // exception.
+        if (hr == -2147024882)
+        {
+            AfxThrowMemoryException();
+        }
+
+        AfxThrowOleException(hr);
+    }
+
+    internal static unsafe void SerializeObject(CObject* b, CArchive* ar)
+    {
+    }
+
+    internal static unsafe void FreeRaw(void* p)
+    {
+        delete(p);
+    }
+
+    internal static unsafe void* AllocateRaw(uint nSize)
+    {
+        return @new(nSize);
+    }
+
+    internal static unsafe void AssertObjectValid(CObject* b)
+    {
+    }
+
+    internal static unsafe void DumpObject(CObject* b, CDumpContext* dc)
+    {
+    }
+
+    internal static unsafe CWinApp* AfxGetApp()
+    {
+        // Reads the word at offset 4 of the module state.
+        return (CWinApp*)*(int*)((nint)AfxGetModuleState() + 4);
+    }
+
+    internal static unsafe void EnableFileDrop(CWnd* b, int bAccept)
+    {
+        // The word at offset 32 is passed where Win32 expects a window handle. The wrappers below
+        // use the same offset.
+        DragAcceptFiles(*(int*)((nint)b + 32), bAccept);
+    }
+
+    internal static unsafe void UpdateWindowView(CWnd* b)
+    {
+        UpdateWindow(*(int*)((nint)b + 32));
+    }
+
+    internal static unsafe int InvokeBaseApplication(CAmverReporterApp* b)
+    {
+        return edl((CAmverSeasApp*)b);
+    }
+
+    internal static unsafe void DeleteBufferA(std.cv* b)
+    {
+        delete((void*)*(int*)b);
+    }
+
+    internal static unsafe void DeleteBufferB(std.cx* b)
+    {
+        delete((void*)*(int*)b);
+    }
+
+    internal static unsafe std.cb* GetEntryBegin(ElementCell* b, std.cb* e)
+    {
+        ElementRange* d = (ElementRange*)*(int*)((nint)b + 12);
+        *(int*)e = 0;
+        // Checked access: a begin pointer past the end pointer goes to the invalid-parameter
+        // handler. The iterator gets the container's first word and then the begin pointer.
+        if ((nuint)d > (uint)(*(int*)((nint)b + 16)))
+        {
+            _invalid_parameter_noinfo();
+        }
+
+        *(int*)e = *(int*)b;
+        *(int*)((nint)e + 4) = (int)d;
+        return e;
+    }
+
+    internal static unsafe std.cb* GetEntryEnd(ElementCell* b, std.cb* e)
+    {
+        ElementRange* d = (ElementRange*)*(int*)((nint)b + 16);
+        *(int*)e = 0;
+        if ((uint)(*(int*)((nint)b + 12)) > (nuint)d)
+        {
+            _invalid_parameter_noinfo();
+        }
+
+        *(int*)e = *(int*)b;
+        *(int*)((nint)e + 4) = (int)d;
+        return e;
+    }
+
+    internal static unsafe bool ReserveEntryBuffer(ElementCell* b, uint _Capacity)
+    {
+        *(int*)((nint)b + 12) = 0;
+        *(int*)((nint)b + 16) = 0;
+        *(int*)((nint)b + 20) = 0;
+        if (_Capacity == 0u)
+        {
+            return false;
+        }
+
+        // 153391689 is the largest count whose byte size fits in 32 bits: 153391689 * 28 =
+        // 4294967292. Anything larger goes to cmq.
+        if (153391689u < _Capacity)
+        {
+            cmq();
+        }
+
+        CellIteratorA* ptr = (CellIteratorA*)((nint)b + 8);
+        ElementRange* result = cms(ptr, _Capacity);
+        *(int*)((nint)b + 12) = (int)result;
+        *(int*)((nint)b + 16) = (int)result;
+        *(int*)((nint)b + 20) = (int)((int)_Capacity * 28 + (nint)result);
+        return true;
+    }
+
+    internal static unsafe void ClearEntryBuffer(ElementCell* b)
+    {
+        uint num = (uint)(*(int*)((nint)b + 12));
+        if (num != 0u)
+        {
+            ElementRange* last = (ElementRange*)*(int*)((nint)b + 16);
+            // Destroys only the constructed elements, from begin to end, not up to the capacity
+            // end. It then frees the block. All three pointers are zeroed afterwards, so a second
+            // call does nothing.
+            for (ElementRange* value = (ElementRange*)num; (nint)value != (nint)last; value = (ElementRange*)((nint)value + 28))
+            {
+                eyy(value);
+            }
+
+            delete((void*)*(int*)((nint)b + 12));
+        }
+
+        *(int*)((nint)b + 12) = 0;
+        *(int*)((nint)b + 16) = 0;
+        *(int*)((nint)b + 20) = 0;
+    }
+
+    internal static unsafe std.cc* GetSectionBegin(SectionVector* b, std.cc* e)
+    {
+        CIniFile.section* sec = (CIniFile.section*)*(int*)((nint)b + 12);
+        *(int*)e = 0;
+        if ((nuint)sec > (uint)(*(int*)((nint)b + 16)))
+        {
+            _invalid_parameter_noinfo();
+        }
+
+        *(int*)e = *(int*)b;
+        *(int*)((nint)e + 4) = (int)sec;
+        return e;
+    }
+
+    internal static unsafe std.cc* GetSectionEnd(SectionVector* b, std.cc* e)
+    {
+        CIniFile.section* sec = (CIniFile.section*)*(int*)((nint)b + 16);
+        *(int*)e = 0;
+        if ((uint)(*(int*)((nint)b + 12)) > (nuint)sec)
+        {
+            _invalid_parameter_noinfo();
+        }
+
+        *(int*)e = *(int*)b;
+        *(int*)((nint)e + 4) = (int)sec;
+        return e;
+    }
+
+    internal static unsafe bool ReserveSectionBuffer(SectionVector* b, uint _Capacity)
+    {
+        *(int*)((nint)b + 12) = 0;
+        *(int*)((nint)b + 16) = 0;
+        *(int*)((nint)b + 20) = 0;
+        if (_Capacity == 0u)
+        {
+            return false;
+        }
+
+        // 59652323 * 72 = 4294967256, the largest 72-byte section count whose size still fits in
+        // 32 bits.
+        if (59652323u < _Capacity)
+        {
+            cmu();
+        }
+
+        CellIteratorB* ptr = (CellIteratorB*)((nint)b + 8);
+        CIniFile.section* result = cmw(ptr, _Capacity);
+        *(int*)((nint)b + 12) = (int)result;
+        *(int*)((nint)b + 16) = (int)result;
+        *(int*)((nint)b + 20) = (int)((int)_Capacity * 72 + (nint)result);
+        return true;
+    }
+
+    internal static unsafe void ClearSectionBuffer(SectionVector* b)
+    {
+        uint num = (uint)(*(int*)((nint)b + 12));
+        if (num != 0u)
+        {
+            CIniFile.section* last = (CIniFile.section*)*(int*)((nint)b + 16);
+            for (CIniFile.section* value = (CIniFile.section*)num; (nint)value != (nint)last; value = (CIniFile.section*)((nint)value + 72))
+            {
+                cne(value);
+            }
+
+            delete((void*)*(int*)((nint)b + 12));
+        }
+
+        *(int*)((nint)b + 12) = 0;
+        *(int*)((nint)b + 16) = 0;
+        *(int*)((nint)b + 20) = 0;
+    }
+
+    internal static unsafe void DestroyEntryRange(ElementCell* b, ElementRange* _First, ElementRange* _Last)
+    {
+        for (ElementRange* ptr = _First; (nint)ptr != (nint)_Last; ptr = (ElementRange*)((nint)ptr + 28))
+        {
+            eyy(ptr);
+        }
+    }
+
+    internal static unsafe void DeallocateEntries(CellIteratorA* b, ElementRange* _Ptr, uint __unnamed001)
+    {
+        delete(_Ptr);
+    }
+
+    internal static unsafe void DestroySectionRange(SectionVector* b, CIniFile.section* _First, CIniFile.section* _Last)
+    {
+        for (CIniFile.section* ptr = _First; (nint)ptr != (nint)_Last; ptr = (CIniFile.section*)((nint)ptr + 72))
+        {
+            cne(ptr);
+        }
+    }
+
+    internal static unsafe void DeallocateSections(CellIteratorB* b, CIniFile.section* _Ptr, uint __unnamed001)
+    {
+        delete(_Ptr);
+    }
+
+    internal static unsafe void ConstructEntry(CellIteratorA* b, ElementRange* _Ptr, ElementRange* _Val)
+    {
+        void* place = _Ptr;
+        bool complete = false;
+        try
+        {
+            if (_Ptr != null)
+            {
+                eyx(_Ptr, _Val);
+            }
+
+            complete = true;
+        }
+        finally
+        {
+            // If construction throws, the finally calls the placement delete. A null _Ptr skips
+            // construction and counts as complete.
+            if (!complete)
+            {
+                delete(_Ptr, place);
+            }
+        }
+    }
+
+    internal static unsafe void ResetReport(CAmverReport* b)
+    {
+        // Resets counts A to C to 0 and the flag at offset 32 to 1, and clears the fields at 36 to
+        // 44 and the comment. IsReportEmpty checks the cl-based count for 1 and these last three
+        // fields.
+        duj((CWayPoint*)coe((cl*)((nint)b + 12)));
+        *(int*)((nint)b + 20) = 0;
+        *(int*)((nint)b + 24) = 0;
+        *(int*)((nint)b + 28) = 0;
+        *(int*)((nint)b + 32) = 1;
+        *(int*)((nint)b + 36) = 0;
+        *(int*)((nint)b + 40) = 0;
+        *(int*)((nint)b + 44) = 0;
+        fcf((StringText*)((nint)b + 48));
+    }
+
+    internal static unsafe int IsReportEmpty(CAmverReport* b)
+    {
+        int result = 0;
+        // Counts A to C at offsets 20 to 28 play no part in emptiness.
+        if (duk((CWayPoint*)coe((cl*)((nint)b + 12))) == 1u && *(int*)((nint)b + 36) == 0 && *(int*)((nint)b + 40) == 0 && *(int*)((nint)b + 44) == 0)
+        {
+            result = 1;
+        }
+
+        return result;
+    }
+
+    internal static unsafe int GetReportCountA(CAmverReport* b)
+    {
+        return *(int*)((nint)b + 20);
+    }
+
+    internal static unsafe int GetReportCountB(CAmverReport* b)
+    {
+        return *(int*)((nint)b + 24);
+    }
+
+    internal static unsafe int GetReportCountC(CAmverReport* b)
+    {
+        return *(int*)((nint)b + 28);
+    }
+
+    internal static unsafe int GetReportFlag(CAmverReport* b)
+    {
+        // This getter writes: when all three counts are zero it forces the flag back to 1 before
+        // returning it.
+        if (*(int*)((nint)b + 20) == 0 && *(int*)((nint)b + 24) == 0 && *(int*)((nint)b + 28) == 0)
+        {
+            *(int*)((nint)b + 32) = 1;
+        }
+
+        return *(int*)((nint)b + 32);
+    }
+
+    internal static unsafe void SetReportComment(CAmverReport* b, StringSlot* sComment)
+    {
+        ezo((StringSlot*)((nint)b + 48), sComment);
+    }
+
+    internal static unsafe bool EqualsNativeString(sbyte* psz1, StringSlot* str2)
+    {
+        return fcg(str2, psz1) == 0;
+    }
+
+    internal static unsafe void ExchangeDialogData(CWnd* b, CDataExchange* pDX)
+    {
+    }
+
+    internal static unsafe void DisableWindowInput(CWnd* b)
+    {
+        EnableWindow(*(int*)((nint)b + 32), 0);
+    }
+
+    internal static unsafe void EnableWindowInput(CWnd* b)
+    {
+        EnableWindow(*(int*)((nint)b + 32), 1);
+    }
+
+    internal static unsafe int CreateDialogFromId(CDialog* b, uint nIDTemplate, CWnd* pParentWnd)
+    {
+        // Only the low 16 bits of the template id are passed on.
+        return crb(b, (ushort)nIDTemplate, pParentWnd);
+    }
+
+    internal static unsafe int GetDocumentModified(CDocument* b)
+    {
+        return *(int*)((nint)b + 72);
+    }
+
+    internal static unsafe void SetDocumentModified(CDocument* b, int bModified)
+    {
+        *(int*)((nint)b + 72) = bModified;
+    }
+
+    internal static unsafe CObject* CreateAmverReporterDoc()
+    {
+        // 1040 bytes are allocated for the document. A null allocation returns null. If the
+        // constructor throws, the block is freed through FreeRaw.
+        CAmverReporterDoc* ptr = (CAmverReporterDoc*)@new(1040u);
+        CAmverReporterDoc* result = null;
+        bool complete = false;
+        try
+        {
+            if (ptr != null)
+            {
+                result = crl(ptr);
+            }
+
+            complete = true;
+        }
+        finally
+        {
+            if (!complete)
+            {
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&FreeRaw), ptr);
+            }
+        }
+
+        return (CObject*)result;
+    }
+
+    internal static unsafe void SetLastSpeedForAll(CAmverReporterDoc* b, StringSlot* sLastSpeedForAll)
+    {
+        ezo((StringSlot*)((nint)b + 1012), sLastSpeedForAll);
+    }
+
+    internal static unsafe CAmverReporterDoc.EAmverReportType GetAmverReportType(CAmverReporterDoc* b)
+    {
+        return (CAmverReporterDoc.EAmverReportType)(*(int*)((nint)b + 964));
+    }
+
+    internal static unsafe void SetPosition(CAmverReporterDoc* b, int* iPosition)
+    {
+        *(int*)((nint)b + 1016) = *iPosition;
+    }
+
+    internal static unsafe int GetUseSpeedRadio(CAmverReporterDoc* b)
+    {
+        return *(int*)((nint)b + 956);
+    }
+
+    internal static unsafe void SetUseSpeedRadio(CAmverReporterDoc* b, int* bUseSpeedRadio)
+    {
+        *(int*)((nint)b + 956) = *bUseSpeedRadio;
+    }
+
+    internal static unsafe int ComputeReportResult(CAmverReporterDoc* b)
+    {
+        int result = 1;
+        // csz runs only when cum, cun and cul all return nonzero. Otherwise the result is 0.
+        if (cum(b) == 0 || cun(b) == 0 || cul(b) == 0)
+        {
+            result = 0;
+        }
+
+        if (result == 1)
+        {
+            result = csz(b);
+        }
+
+        return result;
+    }
+
+    internal static unsafe int IsDocumentDirty(CAmverReporterDoc* b)
+    {
+        // The result is normalized to 0 or 1.
+        return fon((CDocument*)b) != 0 ? 1 : 0;
+    }
+
+    internal static unsafe void SerializeDocument(CAmverReporterDoc* b, CArchive* ar)
+    {
+    }
+
+    internal static unsafe bool EqualsNativeStringPair(StringSlot* str1, StringSlot* str2)
+    {
+        return fcg(str1, ezj((StringText*)str2)) == 0;
+    }
+
+    internal static unsafe bool EqualsNativeStringPointer(StringSlot* str1, sbyte* psz2)
+    {
+        return fcg(str1, psz2) == 0;
+    }
+
+    internal static unsafe bool NotEqualsNativeStringPair(StringSlot* str1, StringSlot* str2)
+    {
+        return fcg(str1, ezj((StringText*)str2)) != 0;
+    }
+
+    internal static unsafe bool NotEqualsNativeStringPointer(StringSlot* str1, sbyte* psz2)
+    {
+        return fcg(str1, psz2) != 0;
+    }
+
+    internal static unsafe std.gi* GetWayPointBegin(std.gh* b, std.gi* e)
+    {
+        OwnedPointer* first = (OwnedPointer*)*(int*)((nint)b + 12);
+        *(int*)e = 0;
+        if ((nuint)first > (uint)(*(int*)((nint)b + 16)))
+        {
+            _invalid_parameter_noinfo();
+        }
+
+        *(int*)e = *(int*)b;
+        *(int*)((nint)e + 4) = (int)first;
+        return e;
+    }
+
+    internal static unsafe uint GetElementCount(std.gh* b)
+    {
+        // Elements are 8 bytes wide. Example: begin and end 24 bytes apart give a count of 3.
+        return (uint)(*(int*)((nint)b + 16) - *(int*)((nint)b + 12) >> 3);
+    }
+
+    internal static unsafe ATL.CTimeSpan* SetTimeSpanTicks(ATL.CTimeSpan* b, long time)
+    {
+        *(long*)b = time;
+        return b;
+    }
+
+    internal static unsafe int ComputeWayPointDistance(CAmverReporterDoc* pDocument, OwnedPointer* pSourceWayPoint, OwnedPointer* pDestinationWayPoint, double* dTimeElapsedBetweenWayPoints, double* dDistance)
+    {
+        // Tries three methods in a fixed order with the same arguments and stops at the first
+        // nonzero result. Returns 0 only if all three return 0.
+        int num = cyy(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
+        if (num == 0)
+        {
+            num = cyz(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
+            if (num == 0)
+            {
+                num = cza(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
+            }
+        }
+
+        return num;
+    }
+
+    internal static unsafe void DeleteStringBlock(std.hc* b)
+    {
+        delete((void*)*(int*)b);
+    }
+
+    internal static unsafe std.gy* GetStringBegin(std.gz* b, std.gy* e)
+    {
+        StringSlot* first = (StringSlot*)*(int*)((nint)b + 12);
+        *(int*)e = 0;
+        if ((nuint)first > (uint)(*(int*)((nint)b + 16)))
+        {
+            _invalid_parameter_noinfo();
+        }
+
+        *(int*)e = *(int*)b;
+        *(int*)((nint)e + 4) = (int)first;
+        return e;
+    }
+
+    internal static unsafe std.gy* GetStringEnd(std.gz* b, std.gy* e)
+    {
+        StringSlot* last = (StringSlot*)*(int*)((nint)b + 16);
+        *(int*)e = 0;
+        if ((uint)(*(int*)((nint)b + 12)) > (nuint)last)
+        {
+            _invalid_parameter_noinfo();
+        }
+
+        *(int*)e = *(int*)b;
+        *(int*)((nint)e + 4) = (int)last;
+        return e;
+    }
+
+    internal static unsafe bool ReserveStringBuffer(std.gz* b, uint _Capacity)
+    {
+        *(int*)((nint)b + 12) = 0;
+        *(int*)((nint)b + 16) = 0;
+        *(int*)((nint)b + 20) = 0;
+        if (_Capacity == 0u)
+        {
+            return false;
+        }
+
+        // 1073741823 * 4 = 4294967292, the largest 4-byte slot count whose size fits in 32 bits.
+        if (1073741823u < _Capacity)
+        {
+            czp();
+        }
+
+        SlotIteratorB* ptr = (SlotIteratorB*)((nint)b + 8);
+        StringSlot* result = czr(ptr, _Capacity);
+        *(int*)((nint)b + 12) = (int)result;
+        *(int*)((nint)b + 16) = (int)result;
+        *(int*)((nint)b + 20) = (int)((int)_Capacity * 4 + (nint)result);
+        return true;
+    }
+
+    internal static unsafe void ClearStringBuffer(std.gz* b)
+    {
+        uint num = (uint)(*(int*)((nint)b + 12));
+        if (num != 0u)
+        {
+            StringSlot* last = (StringSlot*)*(int*)((nint)b + 16);
+            for (StringSlot* value = (StringSlot*)num; (nint)value != (nint)last; value = (StringSlot*)((nint)value + 4))
+            {
+                ezn(value);
+            }
+
+            delete((void*)*(int*)((nint)b + 12));
+        }
+
+        *(int*)((nint)b + 12) = 0;
+        *(int*)((nint)b + 16) = 0;
+        *(int*)((nint)b + 20) = 0;
+    }
+
+    internal static unsafe void DestroyStringRange(std.gz* b, StringSlot* _First, StringSlot* _Last)
+    {
+        for (StringSlot* ptr = _First; (nint)ptr != (nint)_Last; ptr = (StringSlot*)((nint)ptr + 4))
+        {
+            ezn(ptr);
+        }
+    }
+
+    internal static unsafe void DeallocateStrings(SlotIteratorB* b, StringSlot* _Ptr, uint __unnamed001)
+    {
+        delete(_Ptr);
+    }
+
+    internal static unsafe StringSlot* CopyStringRange(StringSlot* _First, StringSlot* _Last, StringSlot* _Dest)
+    {
+        // Copies backward from the last slot, so a destination that overlaps the source from above
+        // is read before it is overwritten. Example: First 0x100, Last 0x10C and Dest 0x200 give
+        // 12 bytes, three slots, and the return value 0x1F4, the new start of the copied range.
+        StringSlot* ptr = (StringSlot*)((nint)_Dest - ((nint)_Last - (nint)_First >> 2 << 2));
+        StringSlot* ptr2 = _Last;
+        if ((nint)_First != (nint)_Last)
+        {
+            // Holds Dest minus Last, so adding a source slot address gives its matching
+            // destination slot.
+            StringSlot* ptr3 = (StringSlot*)((nint)_Dest - (nint)_Last);
+            do
+            {
+                ptr2 = (StringSlot*)((nint)ptr2 - 4);
+                ezo((StringSlot*)((nint)ptr3 + (nint)ptr2), ptr2);
+            }
+            while ((nint)ptr2 != (nint)_First);
+        }
+
+        return ptr;
+    }
+
+    internal static unsafe void ConstructString(SlotIteratorB* b, StringSlot* _Ptr, StringSlot* _Val)
+    {
+        void* place = _Ptr;
+        bool complete = false;
+        try
+        {
+            if (_Ptr != null)
+            {
+                ezm(_Ptr, _Val);
+            }
+
+            complete = true;
+        }
+        finally
+        {
+            if (!complete)
+            {
+                delete(_Ptr, place);
+            }
+        }
+    }
+
+    internal static unsafe int PostWindowMessage(CWnd* b, uint message, uint wParam, int lParam)
+    {
+        return PostMessageA(*(int*)((nint)b + 32), message, wParam, lParam);
+    }
+
+    internal static unsafe void HandleWindowTimer(CWnd* b, uint nIDEvent)
+    {
+        fhp(b);
+    }
+
+    internal static unsafe int GetAccessibleChild(CFormView* b, tagVARIANT varChild, IDispatch** ppdispChild)
+    {
+        return fhl((CWnd*)b, varChild, ppdispChild);
+    }
+
+    internal static unsafe int GetChildCount(CFormView* b, int* pcountChildren)
+    {
+        *pcountChildren = fhk((CWnd*)b);
+        return 0;
+    }
+
+    internal static unsafe int GetAccessibleName(CFormView* b, tagVARIANT varChild, char** pszName)
+    {
+        return fhm((CWnd*)b, varChild, pszName);
+    }
+
+    internal static unsafe int LocateAccessible(CFormView* b, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild)
+    {
+        return fhn((CWnd*)b, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
+    }
+
+    internal static unsafe int HitTestAccessible(CFormView* b, int xLeft, int yTop, tagVARIANT* pvarChild)
+    {
+        return fho((CWnd*)b, xLeft, yTop, pvarChild);
+    }
+
+    internal static unsafe CObject* CreateAmverReporterView()
+    {
+        // 224 bytes for the view. Null and unwinding are handled the same way as in
+        // CreateAmverReporterDoc.
+        CAmverReporterView* ptr = (CAmverReporterView*)@new(224u);
+        CAmverReporterView* result = null;
+        bool complete = false;
+        try
+        {
+            if (ptr != null)
+            {
+                result = dan(ptr);
+            }
+
+            complete = true;
+        }
+        finally
+        {
+            if (!complete)
+            {
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&FreeRaw), ptr);
+            }
+        }
+
+        return (CObject*)result;
+    }
+
+    internal static unsafe CRuntimeClass* GetViewRuntimeClass()
+    {
+        return fip();
+    }
+
+    internal static unsafe MessageMap* GetViewMessageMap(CAmverReporterView* b)
+    {
+        return dam();
+    }
+
+    internal static unsafe int HandleViewCreate(CAmverReporterView* b, tagCREATESTRUCTA* cs)
+    {
+        return fin((CView*)b, cs);
+    }
+
+    internal static unsafe CRuntimeClass* GetDocumentRuntimeClass()
+    {
+        return fjl();
+    }
+}

@@ -1,0 +1,866 @@
+using static System.Runtime.InteropServices.Marshal;
+
+using System;
+using System.Drawing;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+using Microsoft.VisualC;
+
+internal unsafe partial class Module1
+{
+	internal static void CopyInstructions(NativeTemplates.InstructionList.INSTRUCTION* pDest, NativeTemplates.InstructionList.INSTRUCTION* pSrc, uint nElements)
+	{
+		// Each instruction takes 8 bytes, so 10 elements move 80 bytes.
+		uint size = nElements * 8u;
+		switch (memmove_s((void*)pDest, size, (void*)pSrc, size))
+		{
+		case 0:
+		// memmove_s results 0 and 80 return quietly; 12 throws a memory exception, and 22, 34 and
+		// any other code throw an invalid-argument exception.
+		case 80:
+			return;
+		case 12:
+			AfxThrowMemoryException();
+			AfxThrowInvalidArgException();
+			break;
+		case 22:
+		case 34:
+			AfxThrowInvalidArgException();
+			break;
+		}
+		AfxThrowInvalidArgException();
+	}
+
+	internal static int LockSyncObject(CSyncObject* syncObject, int value, int* result)
+	{
+		return 1;
+	}
+
+	internal static int InitCriticalSection(CCriticalSection* section)
+	{
+		try
+		{
+			// The Win32 critical section sits 8 bytes into the section object.
+			InitializeCriticalSection((_RTL_CRITICAL_SECTION*)((nint)section + 8));
+		}
+		catch when (-1073741801 == GetExceptionCode())
+		{
+			return 0;
+		}
+		return 1;
+	}
+
+	internal static int EnterSection(CCriticalSection* section)
+	{
+		try
+		{
+			EnterCriticalSection((_RTL_CRITICAL_SECTION*)((nint)section + 8));
+		}
+		catch when (-1073741801 == GetExceptionCode())
+		{
+			AfxThrowMemoryException();
+		}
+		return 1;
+	}
+
+	/// <summary>
+	/// The timeout is ignored, so this waits with no limit.
+	/// </summary>
+	internal static int EnterSection(CCriticalSection* section, uint dwTimeout)
+	{
+		return EnterSection(section);
+	}
+
+	internal static int LeaveSection(CCriticalSection* section)
+	{
+		LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((nint)section + 8));
+		return 1;
+	}
+
+	internal static void delete(void* pointer, void* place)
+	{
+	}
+
+	internal static CIniFile.section* GetSectionAt(std.SectionVector* vector, uint _Pos)
+	{
+		// The element count is (end - begin) / 72, begin and end being at offsets 12 and 16; e.g.
+		// 216 bytes gives 3 sections, so _Pos must be 0..2.
+		if (_Pos >= (uint)((*(int*)((nint)vector + 16) - *(int*)((nint)vector + 12)) / 72))
+		{
+			_invalid_parameter_noinfo();
+		}
+		return (CIniFile.section*)((int)(_Pos * 72u) + *(int*)((nint)vector + 12));
+	}
+
+	internal static void FreeRecordBuffer(std.RecordBuffer* buffer)
+	{
+		delete((void*)(*(int*)buffer));
+	}
+
+	internal static void FreeSectionBuffer(std.SectionBuffer* buffer)
+	{
+		delete((void*)(*(int*)buffer));
+	}
+
+	[return: MarshalAs(UnmanagedType.U1)]
+	internal static bool AllocateRecords(std.RecordVector* vector, uint _Capacity)
+	{
+		*(int*)((nint)vector + 12) = 0;
+		*(int*)((nint)vector + 16) = 0;
+		*(int*)((nint)vector + 20) = 0;
+		if (_Capacity == 0)
+		{
+			return false;
+		}
+		// 153391689 is the largest count whose 28-byte total stays within 32 bits (153391689 * 28
+		// = 4294967292); a larger count goes to ban before anything is allocated.
+		if (153391689u < _Capacity)
+		{
+			ban();
+		}
+		std.RecordNode* z = bap((std.NodeAllocator*)((nint)vector + 8), _Capacity);
+		*(int*)((nint)vector + 12) = (int)z;
+		*(int*)((nint)vector + 16) = (int)z;
+		*(int*)((nint)vector + 20) = (int)((int)_Capacity * 28 + (nint)z);
+		return true;
+	}
+
+	internal static void DestroyRecordRange(std.RecordVector* vector, std.RecordNode* _First, std.RecordNode* _Last)
+	{
+		std.RecordNode* z = _First;
+		if (_First != _Last)
+		{
+			do
+			{
+				bce(z);
+				z = (std.RecordNode*)((nint)z + 28);
+			}
+			while (z != _Last);
+		}
+	}
+
+	internal static void ReleaseRecords(std.RecordVector* vector)
+	{
+		// Offset 12 holds the begin pointer and not a count; zero means nothing was ever
+		// allocated.
+		uint capacity = (uint)(*(int*)((nint)vector + 12));
+		if (capacity != 0)
+		{
+			std.RecordNode* last = (std.RecordNode*)(*(int*)((nint)vector + 16));
+			std.RecordNode* p = (std.RecordNode*)capacity;
+			if (p != last)
+			{
+				do
+				{
+					bce(p);
+					p = (std.RecordNode*)((nint)p + 28);
+				}
+				while (p != last);
+			}
+			// The live records are destroyed before the block is freed, then all three pointers
+			// are cleared.
+			delete((void*)(*(int*)((nint)vector + 12)));
+		}
+		*(int*)((nint)vector + 12) = 0;
+		*(int*)((nint)vector + 16) = 0;
+		*(int*)((nint)vector + 20) = 0;
+	}
+
+	internal static void DestroySectionRange(std.SectionVector* vector, CIniFile.section* _First, CIniFile.section* _Last)
+	{
+		CIniFile.section* z = _First;
+		if (_First != _Last)
+		{
+			do
+			{
+				bac(z);
+				z = (CIniFile.section*)((nint)z + 72);
+			}
+			while (z != _Last);
+		}
+	}
+
+	internal static void ReleaseSections(std.SectionVector* vector)
+	{
+		uint capacity = (uint)(*(int*)((nint)vector + 12));
+		if (capacity != 0)
+		{
+			CIniFile.section* last = (CIniFile.section*)(*(int*)((nint)vector + 16));
+			CIniFile.section* p = (CIniFile.section*)capacity;
+			if (p != last)
+			{
+				do
+				{
+					bac(p);
+					p = (CIniFile.section*)((nint)p + 72);
+				}
+				while (p != last);
+			}
+			delete((void*)(*(int*)((nint)vector + 12)));
+		}
+		*(int*)((nint)vector + 12) = 0;
+		*(int*)((nint)vector + 16) = 0;
+		*(int*)((nint)vector + 20) = 0;
+	}
+
+	internal static std.IteratorPair* GetRecordRange(std.RecordVector* vector, std.IteratorPair* result)
+	{
+		std.RecordNode* first = (std.RecordNode*)(*(int*)((nint)vector + 12));
+		*(int*)result = 0;
+		// A begin past end makes _invalid_parameter_noinfo run before the pair is filled.
+		if ((nuint)first > (uint)(*(int*)((nint)vector + 16)))
+		{
+			_invalid_parameter_noinfo();
+		}
+		*(int*)result = *(int*)vector;
+		*(int*)((nint)result + 4) = (int)first;
+		return result;
+	}
+
+	internal static std.IteratorPair* GetRecordRangeEnd(std.RecordVector* vector, std.IteratorPair* result)
+	{
+		std.RecordNode* last = (std.RecordNode*)(*(int*)((nint)vector + 16));
+		*(int*)result = 0;
+		// Begin must not lie past end; otherwise _invalid_parameter_noinfo runs.
+		if ((uint)(*(int*)((nint)vector + 12)) > (nuint)last)
+		{
+			_invalid_parameter_noinfo();
+		}
+		*(int*)result = *(int*)vector;
+		*(int*)((nint)result + 4) = (int)last;
+		return result;
+	}
+
+	internal static void DeallocateRecord(std.NodeAllocator* allocator, std.RecordNode* _Ptr, uint __unnamed001)
+	{
+		delete((void*)_Ptr);
+	}
+
+	internal static void DeallocateSection(std.SectionAllocator* allocator, CIniFile.section* _Ptr, uint __unnamed001)
+	{
+		delete((void*)_Ptr);
+	}
+
+	internal static std.RecordNode* MoveRecordsForward(std.RecordNode* _First, std.RecordNode* _Last, std.RecordNode* _Dest)
+	{
+		std.RecordNode* z2;
+		// Returns the end of the destination range: _Dest plus the source length rounded down to
+		// whole 28-byte records, e.g. 3 records (84 bytes) gives _Dest + 84.
+		std.RecordNode* z = (std.RecordNode*)(((nint)_Last - (nint)_First) / 28 * 28 + (nint)_Dest);
+		z2 = _First;
+		if (_First != _Last)
+		{
+			std.RecordNode* first = (std.RecordNode*)((nint)_Dest - (nint)_First);
+			do
+			{
+				bqc((std.RecordNode*)((nint)first + (nint)z2), z2);
+				z2 = (std.RecordNode*)((nint)z2 + 28);
+			}
+			while (z2 != _Last);
+		}
+		return z;
+	}
+
+	internal static std.RecordNode* MoveRecordsBackward(std.RecordNode* _First, std.RecordNode* _Last, std.RecordNode* _Dest)
+	{
+		std.RecordNode* ptr;
+		// Returns the start of the destination range, the records being copied last-to-first so
+		// that a destination overlapping the source's tail is written before it is read.
+		std.RecordNode* z = (std.RecordNode*)((nint)_Dest - ((nint)_Last - (nint)_First) / 28 * 28);
+		ptr = _Last;
+		if (_First != _Last)
+		{
+			std.RecordNode* first = (std.RecordNode*)((nint)_Dest - (nint)_Last);
+			do
+			{
+				// Steps back before copying, because _Last points one past the final record.
+				ptr = (std.RecordNode*)((nint)ptr - 28);
+				brd((std.RecordNode*)((nint)first + (nint)ptr), ptr);
+			}
+			while (ptr != _First);
+		}
+		return z;
+	}
+
+	internal static std.RecordVector* AssignRecords(std.RecordVector* vector, std.RecordVector* _Right)
+	{
+		// Assigning a vector to itself does nothing.
+		if (vector != _Right)
+		{
+			int last2 = *(int*)((nint)_Right + 16);
+			int first2 = *(int*)((nint)_Right + 12);
+			int num = (last2 - first2) / 28;
+			// An empty source goes to azu instead of any copy.
+			if (num == 0)
+			{
+				azu(vector);
+			}
+			else
+			{
+				int last = *(int*)((nint)vector + 16);
+				int first = *(int*)((nint)vector + 12);
+				int num2 = (last - first) / 28;
+				// If the target already holds at least as many records, the source is copied over
+				// the front and the leftover tail records are destroyed.
+				if ((uint)num <= (uint)num2)
+				{
+					std.RecordNode* ptr = MoveRecordsForward((std.RecordNode*)first2, (std.RecordNode*)last2, (std.RecordNode*)first);
+					std.RecordNode* end = (std.RecordNode*)(*(int*)((nint)vector + 16));
+					std.RecordNode* ptr3 = ptr;
+					if (ptr != end)
+					{
+						do
+						{
+							bce(ptr3);
+							ptr3 = (std.RecordNode*)((nint)ptr3 + 28);
+						}
+						while (ptr3 != end);
+					}
+					*(int*)((nint)vector + 16) = (*(int*)((nint)_Right + 16) - *(int*)((nint)_Right + 12)) / 28 * 28 + *(int*)((nint)vector + 12);
+				}
+				else
+				{
+					int capacity;
+					if (first == 0)
+					{
+						capacity = 0;
+					}
+					else
+					{
+						capacity = (*(int*)((nint)vector + 20) - first) / 28;
+					}
+					// If the spare capacity fits, the overlapping part is copied over the existing
+					// records and the rest of the source is handed to bbo starting at the old end.
+					if ((uint)num <= (uint)capacity)
+					{
+						int num3 = *(int*)((nint)_Right + 12);
+						int num4 = num2 * 28 + num3;
+						MoveRecordsForward((std.RecordNode*)num3, (std.RecordNode*)num4, (std.RecordNode*)first);
+						*(int*)((nint)vector + 16) = (int)bbo(vector, (std.RecordNode*)num4, (std.RecordNode*)(*(int*)((nint)_Right + 16)), (std.RecordNode*)(*(int*)((nint)vector + 16)));
+					}
+					else
+					{
+						// Otherwise every record is destroyed and the block freed before a new
+						// block of exactly the source size is allocated.
+						if (first != 0)
+						{
+							std.RecordNode* last3 = (std.RecordNode*)last;
+							std.RecordNode* p = (std.RecordNode*)first;
+							if (p != last3)
+							{
+								do
+								{
+									bce(p);
+									p = (std.RecordNode*)((nint)p + 28);
+								}
+								while (p != last3);
+							}
+							delete((void*)(*(int*)((nint)vector + 12)));
+						}
+						uint capacity2 = (uint)((*(int*)((nint)_Right + 16) - *(int*)((nint)_Right + 12)) / 28);
+						// When the source is empty, AllocateRecords returns false and the vector
+						// stays empty.
+						if (AllocateRecords(vector, capacity2))
+						{
+							*(int*)((nint)vector + 16) = (int)bbo(vector, (std.RecordNode*)(*(int*)((nint)_Right + 12)), (std.RecordNode*)(*(int*)((nint)_Right + 16)), (std.RecordNode*)(*(int*)((nint)vector + 12)));
+						}
+					}
+				}
+			}
+		}
+		return vector;
+	}
+
+	internal static void ConstructRecord(std.NodeAllocator* allocator, std.RecordNode* _Ptr, std.RecordNode* _Val)
+	{
+		void* ptr = (void*)_Ptr;
+		std.RecordNode* ptr2 = _Ptr;
+		bool flag = false;
+		try
+		{
+			// A null slot is still marked done, so the placement delete in finally runs only if
+			// bcd throws.
+			if (_Ptr == null)
+			{
+				flag = true;
+			}
+			else
+			{
+				bcd(_Ptr, _Val);
+				flag = true;
+			}
+		}
+		finally
+		{
+			if (!flag)
+			{
+				delete((void*)ptr2, ptr);
+			}
+		}
+	}
+
+	internal static CIniFile.section* CopySections(CIniFile.section* _First, CIniFile.section* _Last, CIniFile.section* _Dest, std.forward_iterator_tag __unnamed003, std._Nonscalar_ptr_iterator_tag __unnamed004, std._Range_checked_iterator_tag __unnamed005)
+	{
+		if (_First != _Last)
+		{
+			do
+			{
+				// A section holds three record vectors at offsets 0, 24 and 48, each copied on its
+				// own.
+				AssignRecords((std.RecordVector*)_Dest, (std.RecordVector*)_First);
+				AssignRecords((std.RecordVector*)((nint)_Dest + 24), (std.RecordVector*)((nint)_First + 24));
+				AssignRecords((std.RecordVector*)((nint)_Dest + 48), (std.RecordVector*)((nint)_First + 48));
+				_Dest = (CIniFile.section*)((nint)_Dest + 72);
+				_First = (CIniFile.section*)((nint)_First + 72);
+			}
+			while (_First != _Last);
+		}
+		return _Dest;
+	}
+
+	internal static CIniFile.section* CopySectionsBackward(CIniFile.section* _First, CIniFile.section* _Last, CIniFile.section* _Dest, std.forward_iterator_tag __unnamed003, std._Nonscalar_ptr_iterator_tag __unnamed004, std._Range_checked_iterator_tag __unnamed005)
+	{
+		if (_First != _Last)
+		{
+			do
+			{
+				// Both pointers step back before copying because they point one past the last
+				// section; this order suits a destination overlapping the source's tail.
+				_Last = (CIniFile.section*)((nint)_Last - 72);
+				_Dest = (CIniFile.section*)((nint)_Dest - 72);
+				AssignRecords((std.RecordVector*)_Dest, (std.RecordVector*)_Last);
+				AssignRecords((std.RecordVector*)((nint)_Dest + 24), (std.RecordVector*)((nint)_Last + 24));
+				AssignRecords((std.RecordVector*)((nint)_Dest + 48), (std.RecordVector*)((nint)_Last + 48));
+			}
+			while (_Last != _First);
+		}
+		return _Dest;
+	}
+}
+internal partial class CRtfCruiseReport
+{
+	private RichTextBox m_pIntroTextBox;
+
+	private RichTextBox m_pXbtDeploymentsTextBox;
+
+	private RichTextBox m_pXbtDeploymentNotesTextBox;
+
+	private RichTextBox m_pBuoyDeploymentsTextBox;
+
+	private RichTextBox m_pAdditionalInformationTextBox;
+
+	private RichTextBox m_pGlobalTextBox;
+
+	private string[] m_pHeaderLines;
+
+	private string[] m_pIntroLines;
+
+	private string[] m_pDeployedXbtLines;
+
+	private string[] m_pDeployedDrifterLines;
+
+	private string[] m_pDeployedArgoLines;
+
+	private string[] m_pTransmissionLines;
+
+	private string[] m_pXbtDeploymentsLines;
+
+	private string[] m_pXbtDeploymentNotesLines;
+
+	private string[] m_pDrifterDeploymentsLines;
+
+	private string[] m_pArgoDeploymentsLines;
+
+	private string[] m_pAdditionalInformationLines;
+
+	private bool pasteXbtDeploymentsTextBox;
+
+	private bool pasteXbtDeploymentNotesTextBox;
+
+	private bool pasteBuoyDeploymentsTextBox;
+
+	private bool pasteAdditionalInformationTextBox;
+
+	public CRtfCruiseReport()
+	{
+		m_pIntroTextBox = new RichTextBox();
+		m_pIntroTextBox.Font = new Font("Times New Roman", 12f);
+		m_pXbtDeploymentsTextBox = new RichTextBox();
+		m_pXbtDeploymentsTextBox.Font = new Font("Times New Roman", 12f);
+		pasteXbtDeploymentsTextBox = true;
+		m_pXbtDeploymentNotesTextBox = new RichTextBox();
+		m_pXbtDeploymentNotesTextBox.Font = new Font("Times New Roman", 12f);
+		pasteXbtDeploymentNotesTextBox = true;
+		m_pBuoyDeploymentsTextBox = new RichTextBox();
+		m_pBuoyDeploymentsTextBox.Font = new Font("Times New Roman", 12f);
+		pasteBuoyDeploymentsTextBox = true;
+		m_pAdditionalInformationTextBox = new RichTextBox();
+		m_pAdditionalInformationTextBox.Font = new Font("Times New Roman", 12f);
+		pasteAdditionalInformationTextBox = true;
+		m_pGlobalTextBox = new RichTextBox();
+	}
+
+	private void AppendPageBreak(RichTextBox textBox)
+	{
+		// Inserts just before the last character, or at 0 for an empty box, so the page break
+		// falls ahead of the trailing line end.
+		int length = textBox.TextLength - 1;
+		if (length < 0)
+		{
+			length = 0;
+		}
+		textBox.Select(length, 0);
+		textBox.SelectedRtf = "{\\rtf1 \\par \\page}";
+	}
+
+	/// <summary>
+	/// Rebuilds Lines as the existing lines followed by the new ones, which clears any formatting
+	/// already in the box.
+	/// </summary>
+	private void AppendLines(RichTextBox textBox, string[] lines)
+	{
+		string[] lines2 = textBox.Lines;
+		string[] array2 = new string[lines.Length + lines2.Length];
+		int i = 0;
+		int num = 0;
+		if (0 < lines2.Length)
+		{
+			do
+			{
+				array2[i] = lines2[num];
+				i++;
+				num++;
+			}
+			while (num < lines2.Length);
+		}
+		int num2 = 0;
+		if (0 < lines.Length)
+		{
+			do
+			{
+				array2[i] = lines[num2];
+				i++;
+				num2++;
+			}
+			while (num2 < lines.Length);
+		}
+		textBox.Lines = array2;
+	}
+
+	private void FormatHeader(RichTextBox textBox)
+	{
+		int selectionStart = textBox.SelectionStart;
+		// Skips the first header line and its line break; the span covers lines 1 and 2 plus one
+		// break, and assumes at least three header lines.
+		int num = m_pHeaderLines[0].Length + 1;
+		int num2 = m_pHeaderLines[1].Length + m_pHeaderLines[2].Length + 1;
+		textBox.Select(num, num2);
+		textBox.SelectionFont = new Font("Times New Roman", 20f);
+		textBox.SelectionAlignment = HorizontalAlignment.Center;
+		textBox.SelectionStart = selectionStart;
+		textBox.SelectionLength = 0;
+	}
+
+	private void AppendHeader(RichTextBox textBox)
+	{
+		AppendLines(textBox, m_pHeaderLines);
+	}
+
+	/// <summary>
+	/// Each section box is copied and pasted in a fixed order: intro first, then XBT log, XBT
+	/// notes, buoy log and extra information. Only the intro is always included; the others depend
+	/// on their paste flags.
+	/// </summary>
+	private void MergeAllContent()
+	{
+		bool flag = true;
+		m_pIntroTextBox.SelectAll();
+		// The copy goes through the system clipboard, so whatever it held before is replaced.
+		m_pIntroTextBox.Copy();
+		m_pGlobalTextBox.Paste();
+		if (pasteXbtDeploymentsTextBox == flag)
+		{
+			m_pXbtDeploymentsTextBox.SelectAll();
+			m_pXbtDeploymentsTextBox.Copy();
+			m_pGlobalTextBox.Paste();
+		}
+		if (pasteXbtDeploymentNotesTextBox == flag)
+		{
+			m_pXbtDeploymentNotesTextBox.SelectAll();
+			m_pXbtDeploymentNotesTextBox.Copy();
+			m_pGlobalTextBox.Paste();
+		}
+		if (pasteBuoyDeploymentsTextBox == flag)
+		{
+			m_pBuoyDeploymentsTextBox.SelectAll();
+			m_pBuoyDeploymentsTextBox.Copy();
+			m_pGlobalTextBox.Paste();
+		}
+		if (pasteAdditionalInformationTextBox == flag)
+		{
+			m_pAdditionalInformationTextBox.SelectAll();
+			m_pAdditionalInformationTextBox.Copy();
+			m_pGlobalTextBox.Paste();
+		}
+	}
+
+	/// <summary>
+	/// Bolds every match of word, searching again from just past each hit, and finally puts the
+	/// caret back where it was, with regular style.
+	/// </summary>
+	private void ChangeWordFontStyle(RichTextBox textBox, string word)
+	{
+		int selectionStart = textBox.SelectionStart;
+		int num = textBox.Text.IndexOf(word, 0);
+		if (num != -1)
+		{
+			do
+			{
+				textBox.Select(num, word.Length);
+				textBox.SelectionFont = new Font(textBox.Font, FontStyle.Bold);
+				int start = word.Length + num;
+				num = textBox.Text.IndexOf(word, start);
+			}
+			while (num != -1);
+		}
+		textBox.SelectionStart = selectionStart;
+		textBox.SelectionLength = 0;
+		textBox.SelectionFont = new Font(textBox.Font, FontStyle.Regular);
+	}
+
+	private void FormatIntro()
+	{
+		int selectionStart = m_pIntroTextBox.SelectionStart;
+		// The span right-aligned starting at "Version:" is as long as the first intro line, so
+		// "Version:" should begin that line.
+		int num = m_pIntroTextBox.Find("Version:");
+		if (num >= 0)
+		{
+			int length = m_pIntroLines[0].Length;
+			m_pIntroTextBox.Select(num, length);
+			m_pIntroTextBox.SelectionAlignment = HorizontalAlignment.Right;
+		}
+		// Each label is bolded only at its first match, because Find returns the first hit.
+		FormatIntro("Version:");
+		FormatIntro("Cruise Line:");
+		FormatIntro("Transect:");
+		FormatIntro("Start Date:");
+		FormatIntro("End Date:");
+		FormatIntro("Company Name:");
+		FormatIntro("Ship Name:");
+		FormatIntro("Call Sign:");
+		FormatIntro("IMO:");
+		FormatIntro("Rider:");
+		FormatIntro("XBTs Deployed:");
+		FormatIntro("Drifters Deployed:");
+		FormatIntro("Argos Deployed:");
+		FormatIntro("Transmission:");
+		ChangeWordFontStyle(m_pIntroTextBox, "Note:");
+		m_pIntroTextBox.SelectionStart = selectionStart;
+		m_pIntroTextBox.SelectionLength = 0;
+	}
+
+	/// <summary>
+	/// Leaves the text unchanged when the label is missing and restores the caret either way.
+	/// </summary>
+	private void FormatIntro(string s)
+	{
+		int selectionStart = m_pIntroTextBox.SelectionStart;
+		int num = m_pIntroTextBox.Find(s);
+		if (num >= 0)
+		{
+			int length = s.Length;
+			m_pIntroTextBox.Select(num, length);
+			m_pIntroTextBox.SelectionFont = new Font(m_pIntroTextBox.Font, FontStyle.Bold);
+		}
+		m_pIntroTextBox.SelectionStart = selectionStart;
+		m_pIntroTextBox.SelectionLength = 0;
+	}
+
+	private void FormatXbtDeployments()
+	{
+		int selectionStart = m_pXbtDeploymentsTextBox.SelectionStart;
+		string text = "XBT Deployment Log";
+		int num = m_pXbtDeploymentsTextBox.Find(text);
+		if (num >= 0)
+		{
+			int length = text.Length;
+			m_pXbtDeploymentsTextBox.Select(num, length);
+			m_pXbtDeploymentsTextBox.SelectionFont = new Font(m_pXbtDeploymentsTextBox.Font, FontStyle.Bold);
+		}
+		m_pXbtDeploymentsTextBox.SelectionStart = selectionStart;
+		m_pXbtDeploymentsTextBox.SelectionLength = 0;
+	}
+
+	private void FormatXbtDeploymentNotes()
+	{
+		int selectionStart = m_pXbtDeploymentNotesTextBox.SelectionStart;
+		string text = "XBT Deployment Note";
+		int num = m_pXbtDeploymentNotesTextBox.Find(text);
+		if (num >= 0)
+		{
+			int length = text.Length;
+			m_pXbtDeploymentNotesTextBox.Select(num, length);
+			m_pXbtDeploymentNotesTextBox.SelectionFont = new Font(m_pXbtDeploymentNotesTextBox.Font, FontStyle.Bold);
+		}
+		m_pXbtDeploymentNotesTextBox.SelectionStart = selectionStart;
+		m_pXbtDeploymentNotesTextBox.SelectionLength = 0;
+	}
+
+	private void FormatBuoyDeployments()
+	{
+		int selectionStart = m_pBuoyDeploymentsTextBox.SelectionStart;
+		string text = "Buoy Deployment Log";
+		int num = m_pBuoyDeploymentsTextBox.Find(text);
+		if (num >= 0)
+		{
+			int length = text.Length;
+			m_pBuoyDeploymentsTextBox.Select(num, length);
+			// The bold font is based on the XBT log box's font, not this box's own.
+			m_pBuoyDeploymentsTextBox.SelectionFont = new Font(m_pXbtDeploymentsTextBox.Font, FontStyle.Bold);
+		}
+		m_pBuoyDeploymentsTextBox.SelectionStart = selectionStart;
+		m_pBuoyDeploymentsTextBox.SelectionLength = 0;
+	}
+
+	private void FormatAdditionalInformation()
+	{
+		int selectionStart = m_pAdditionalInformationTextBox.SelectionStart;
+		string text = "Additional equipment, tools, supplies needed, problems, recommendations, other narrative";
+		int num = m_pAdditionalInformationTextBox.Find(text);
+		if (num >= 0)
+		{
+			int length = text.Length;
+			m_pAdditionalInformationTextBox.Select(num, length);
+			m_pAdditionalInformationTextBox.SelectionFont = new Font(m_pAdditionalInformationTextBox.Font, FontStyle.Bold);
+		}
+		m_pAdditionalInformationTextBox.SelectionStart = selectionStart;
+		m_pAdditionalInformationTextBox.SelectionLength = 0;
+	}
+
+	private void FillOutHeader(RichTextBox textBox)
+	{
+		textBox.Lines = m_pHeaderLines;
+	}
+
+	/// <summary>
+	/// Drifter lines are filled before float lines, which sets their order in the buoy section.
+	/// </summary>
+	private void FillOutBuoyDeployments()
+	{
+		FillOutDrifterDeployments();
+		FillOutArgoDeployments();
+	}
+}
+namespace std
+{
+	[StructLayout(LayoutKind.Sequential, Size = 28)]
+	[NativeCppClass]
+	[Microsoft.VisualC.DebugInfoInPDB]
+	[UnsafeValueType]
+	[Microsoft.VisualC.MiscellaneousBits(64)]
+	internal struct RecordNode
+	{
+		[SpecialName]
+		unsafe public static void CopyFrom(RecordNode* self, RecordNode* other)
+		{
+			Module1.bcd(self, other);
+		}
+
+		[SpecialName]
+		unsafe public static void Destroy(RecordNode* self)
+		{
+			Module1.bce(self);
+		}
+	}
+}
+namespace NativeTemplates
+{
+	[StructLayout(LayoutKind.Sequential, Size = 4)]
+	[Microsoft.VisualC.DebugInfoInPDB]
+	[Microsoft.VisualC.MiscellaneousBits(64)]
+	[NativeCppClass]
+	internal struct Handle
+	{
+		[SpecialName]
+		unsafe public static void CopyFrom(Handle* self, Handle* other)
+		{
+			Module1.bct(self, other);
+		}
+
+		[SpecialName]
+		unsafe public static void Destroy(Handle* self)
+		{
+			Module1.bcu(self);
+		}
+	}
+}
+[StructLayout(LayoutKind.Sequential, Size = 116)]
+[UnsafeValueType]
+[Microsoft.VisualC.DebugInfoInPDB]
+[NativeCppClass]
+[Microsoft.VisualC.MiscellaneousBits(64)]
+internal struct CIniFile
+{
+	[StructLayout(LayoutKind.Sequential, Size = 72)]
+	[NativeCppClass]
+	[Microsoft.VisualC.DebugInfoInPDB]
+	[Microsoft.VisualC.MiscellaneousBits(65)]
+	internal struct section
+	{
+		[SpecialName]
+		unsafe public static void Destroy(CIniFile.section* self)
+		{
+			Module1.bac(self);
+		}
+	}
+}
+namespace std
+{
+	[NativeCppClass]
+	[Microsoft.VisualC.DebugInfoInPDB]
+	[Microsoft.VisualC.MiscellaneousBits(64)]
+	internal struct NodeAllocator
+	{
+		[SpecialName]
+		unsafe public static void CopyFrom(NodeAllocator* self, NodeAllocator* other)
+		{
+		}
+	}
+	[Microsoft.VisualC.MiscellaneousBits(64)]
+	[NativeCppClass]
+	[Microsoft.VisualC.DebugInfoInPDB]
+	internal struct SectionAllocator
+	{
+		[SpecialName]
+		unsafe public static void CopyFrom(SectionAllocator* self, SectionAllocator* other)
+		{
+		}
+	}
+}
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+[Microsoft.VisualC.MiscellaneousBits(64)]
+[Microsoft.VisualC.DebugInfoInPDB]
+[NativeCppClass]
+internal struct SyncHandle
+{
+	[SpecialName]
+	unsafe public static void Destroy(SyncHandle* self)
+	{
+		Module1.aws(self);
+	}
+}
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+[NativeCppClass]
+[Microsoft.VisualC.DebugInfoInPDB]
+[Microsoft.VisualC.MiscellaneousBits(64)]
+internal struct ResourceHandle
+{
+	[SpecialName]
+	unsafe public static void Destroy(ResourceHandle* self)
+	{
+		Module1.awu(self);
+	}
+}

@@ -1,0 +1,996 @@
+internal partial class Module1
+{
+    internal static unsafe int hfu(CLinePlot* b)
+    {
+        // Element count of the plot-data vector: byte distance between its end and begin pointers
+        // divided by the 84-byte element size. Example: a span of 252 bytes gives 3 elements.
+        return (*(int*)((byte*)b + 1224) - *(int*)((byte*)b + 1220)) / 84;
+    }
+
+    internal static unsafe AFX_MSGMAP* hge(CLinePlot* b)
+    {
+        return hgf();
+    }
+
+    internal static unsafe bool hgj(CLinePlot* b)
+    {
+        return *(byte*)((byte*)b + 1232) != 0;
+    }
+
+    internal static unsafe void hgk(CLinePlot* b, bool bNightMode)
+    {
+        *(bool*)((byte*)b + 1232) = bNightMode;
+    }
+
+    internal static unsafe int hgm(CLinePlot* b, CDC* pDC)
+    {
+        return 1;
+    }
+
+    internal static unsafe void hgu(CLinePlot* b, uint nType, int cx, int cy)
+    {
+        mfg((CWnd*)b);
+
+        // The tooltip window handle is checked before the message, so a plot with no tooltip skips
+        // it.
+        uint hTooltip = (uint)*(int*)((byte*)b + 1268);
+        // The tooltip is updated only when this message to its window returns nonzero.
+        if (hTooltip != 0u && SendMessageA(hTooltip, 1037u, 0u, 0) != 0)
+        {
+            mjy((CToolTipCtrl*)((byte*)b + 1236), (CWnd*)b, 1u);
+        }
+
+        // hgv runs last, after the base handler and the tooltip update.
+        hgv(b);
+    }
+
+    internal static unsafe void hgw(CLinePlot* b)
+    {
+        // Clears the plot data first, then forces a full repaint, then marks the selection index
+        // as none (-1).
+        hie((std.cl*)((byte*)b + 1208));
+
+        uint hWnd = (uint)*(int*)((byte*)b + 32);
+        if (hWnd != 0u)
+        {
+            InvalidateRect(hWnd, 0, 1);
+        }
+
+        *(int*)((byte*)b + 1052) = -1;
+    }
+
+    internal static unsafe void hhc(CLinePlot* b)
+    {
+        CWnd* pParent = mga(GetParent(*(int*)((byte*)b + 32)));
+        // Posts to the parent only when the value at this offset is zero or more; a negative value
+        // posts nothing.
+        if (*(int*)((byte*)b + 1056) >= 0)
+        {
+            // PostMessageA queues the message without waiting for the parent to handle it.
+            PostMessageA(*(int*)((byte*)pParent + 32), bjt, (uint)*(int*)((byte*)b + 1052), 0);
+        }
+    }
+
+    internal static unsafe void hhk(CLinePlot* b, int* bFrozen)
+    {
+        *(int*)((byte*)b + 96) = *bFrozen;
+    }
+
+    internal static unsafe void hhl(CLinePlot* b, int* bZoomOn)
+    {
+        *(int*)((byte*)b + 100) = *bZoomOn;
+    }
+
+    internal static unsafe bool hhm(CLinePlot* b, float* eXMin)
+    {
+        // The X limits cannot change while the X lock byte is set; the caller gets false and
+        // nothing changes.
+        if (*(byte*)((byte*)b + 1078) == 1)
+        {
+            return false;
+        }
+
+        // Recalculation and repaint happen only when the value actually changes. Setting the same
+        // value still returns true.
+        if ((double)*(float*)((byte*)b + 132) != (double)*eXMin)
+        {
+            *(float*)((byte*)b + 132) = *eXMin;
+            hhd(b);
+
+            uint hWnd = (uint)*(int*)((byte*)b + 32);
+            if (hWnd != 0u)
+            {
+                InvalidateRect(hWnd, 0, 1);
+            }
+        }
+
+        return true;
+    }
+
+    internal static unsafe bool hhn(CLinePlot* b, float* eXMax)
+    {
+        // Uses the same X lock as the minimum, so both X limits are frozen together.
+        if (*(byte*)((byte*)b + 1078) == 1)
+        {
+            return false;
+        }
+
+        if ((double)*(float*)((byte*)b + 136) != (double)*eXMax)
+        {
+            *(float*)((byte*)b + 136) = *eXMax;
+            hhd(b);
+
+            uint hWnd = (uint)*(int*)((byte*)b + 32);
+            if (hWnd != 0u)
+            {
+                InvalidateRect(hWnd, 0, 1);
+            }
+        }
+
+        return true;
+    }
+
+    internal static unsafe bool hho(CLinePlot* b, float* eYMin)
+    {
+        // The Y limits use their own lock byte, separate from the X lock.
+        if (*(byte*)((byte*)b + 1079) == 1)
+        {
+            return false;
+        }
+
+        if ((double)*(float*)((byte*)b + 140) != (double)*eYMin)
+        {
+            *(float*)((byte*)b + 140) = *eYMin;
+            hhd(b);
+
+            uint hWnd = (uint)*(int*)((byte*)b + 32);
+            if (hWnd != 0u)
+            {
+                InvalidateRect(hWnd, 0, 1);
+            }
+        }
+
+        return true;
+    }
+
+    internal static unsafe bool hhp(CLinePlot* b, float* eYMax)
+    {
+        // Uses the same Y lock as the minimum.
+        if (*(byte*)((byte*)b + 1079) == 1)
+        {
+            return false;
+        }
+
+        if ((double)*(float*)((byte*)b + 144) != (double)*eYMax)
+        {
+            *(float*)((byte*)b + 144) = *eYMax;
+            hhd(b);
+
+            uint hWnd = (uint)*(int*)((byte*)b + 32);
+            if (hWnd != 0u)
+            {
+                InvalidateRect(hWnd, 0, 1);
+            }
+        }
+
+        return true;
+    }
+
+    internal static unsafe bool hhq(CLinePlot* b, bool* oLock)
+    {
+        byte lockByte = *(byte*)oLock;
+        // The lock byte is copied raw, so any nonzero bool value is stored as given; a repaint
+        // happens only on a change.
+        if (*(byte*)((byte*)b + 1078) != lockByte)
+        {
+            *(byte*)((byte*)b + 1078) = lockByte;
+            uint hWnd = (uint)*(int*)((byte*)b + 32);
+            if (hWnd != 0u)
+            {
+                InvalidateRect(hWnd, 0, 1);
+            }
+        }
+        return true;
+    }
+
+    internal static unsafe bool hhr(CLinePlot* b, bool* oLock)
+    {
+        byte lockByte = *(byte*)oLock;
+        // The same rule as the X lock, applied to the Y lock byte.
+        if (*(byte*)((byte*)b + 1079) != lockByte)
+        {
+            *(byte*)((byte*)b + 1079) = lockByte;
+            uint hWnd = (uint)*(int*)((byte*)b + 32);
+            if (hWnd != 0u)
+            {
+                InvalidateRect(hWnd, 0, 1);
+            }
+        }
+        return true;
+    }
+
+    internal static unsafe CPlotData* hht(CLinePlot* b, int nIndex)
+    {
+        if (nIndex >= 0)
+        {
+            std.cl* plotData = (std.cl*)((byte*)b + 1208);
+            // Indices at or past the element count return null rather than reaching hia, so
+            // callers must check the result for null.
+            if (nIndex < (*(int*)((byte*)plotData + 16) - *(int*)((byte*)plotData + 12)) / 84)
+            {
+                return hia(plotData, (uint)nIndex);
+            }
+        }
+        return null;
+    }
+
+    internal static unsafe uint hhz(std.cl* b)
+    {
+        return (uint)((*(int*)((byte*)b + 16) - *(int*)((byte*)b + 12)) / 84);
+    }
+
+    internal static unsafe CPlotData* hib(std.cl* b, uint _Pos)
+    {
+        // An out-of-range position goes to the runtime's invalid-parameter handler before any
+        // address is formed.
+        if (_Pos >= (uint)((*(int*)((byte*)b + 16) - *(int*)((byte*)b + 12)) / 84))
+        {
+            _invalid_parameter_noinfo();
+        }
+        // Elements are 84 bytes apart, so position 2 sits 168 bytes past the begin pointer.
+        return (CPlotData*)((int)(_Pos * 84u) + *(int*)((byte*)b + 12));
+    }
+
+    internal static unsafe void hig(std.kc* b)
+    {
+        delete(*(int*)b);
+    }
+
+    internal static unsafe std.kd* him(std.jz* b, std.kd* c)
+    {
+        // Builds an iterator pair of container and end pointer; an end pointer above the capacity
+        // pointer is rejected as invalid.
+        t_FLOATPOINT* last = (t_FLOATPOINT*)*(int*)((byte*)b + 12);
+        *(int*)c = 0;
+        if (!((uint)last <= (uint)*(int*)((byte*)b + 16)))
+        {
+            _invalid_parameter_noinfo();
+        }
+        *(int*)c = *(int*)b;
+        *(int*)((byte*)c + 4) = (int)last;
+
+        return c;
+    }
+
+    internal static unsafe void hir(std.kb* b, CPlotData* _Ptr, uint __unnamed001)
+    {
+        delete((void*)_Ptr);
+    }
+
+    internal static unsafe CPlotData* hiv(CPlotData* _First, CPlotData* _Last, CPlotData* _Dest)
+    {
+        // The returned pointer is one past the last element written: the destination advanced by
+        // the same whole-element span as the source.
+        CPlotData* _Result = (CPlotData*)((byte*)_Dest + ((byte*)_Last - (byte*)_First) / 84 * 84);
+
+        CPlotData* _Pstart = _First;
+        if (_First != _Last)
+        {
+            // One fixed byte offset maps each source element to its destination, so the loop only
+            // advances the source pointer.
+            long _Delta = (byte*)_Dest - (byte*)_First;
+            do
+            {
+                hgb((CPlotData*)((byte*)_Pstart + _Delta), _Pstart);
+                _Pstart = (CPlotData*)((byte*)_Pstart + 84);
+            } while (_Pstart != _Last);
+        }
+
+        return _Result;
+    }
+
+    /// <summary>
+    /// Copies backward, from the last element toward the first, so an overlapping destination that
+    /// lies above the source is not overwritten before it is read.
+    /// </summary>
+    internal static unsafe CPlotData* hix(CPlotData* _First, CPlotData* _Last, CPlotData* _Dest)
+    {
+        // The result is the start of the written block: the destination end moved back by the
+        // source span.
+        CPlotData* _Result = (CPlotData*)((byte*)_Dest - ((byte*)_Last - (byte*)_First) / 84 * 84);
+
+        CPlotData* _Pstart = _Last;
+        if (_First != _Last)
+        {
+            long _Delta = (byte*)_Dest - (byte*)_Last;
+            do
+            {
+                // The pointer steps back before each copy because _Last is one past the last
+                // element.
+                _Pstart = (CPlotData*)((byte*)_Pstart - 84);
+                hgb((CPlotData*)((byte*)_Pstart + _Delta), _Pstart);
+            } while (_Pstart != _First);
+        }
+
+        return _Result;
+    }
+
+    /// <summary>
+    /// Constructs a copy of _Val in place at _Ptr. A null _Ptr is a no-op that still counts as
+    /// success.
+    /// </summary>
+    internal static unsafe void hiz(std.kb* b, CPlotData* _Ptr, CPlotData* _Val)
+    {
+        void* _Raw = _Ptr;
+        CPlotData* _Temp = _Ptr;
+        bool _Success = false;
+        try
+        {
+            if (_Ptr == null)
+            {
+                _Success = true;
+                return;
+            }
+
+            hfz(_Ptr, _Val);
+
+            _Success = true;
+        }
+        finally
+        {
+            // The storage is freed only when construction throws, so a partly built element is
+            // never left behind.
+            if (!_Success)
+            {
+                delete(_Temp, _Raw);
+            }
+        }
+    }
+
+    internal static unsafe CWnd* hjb(CWnd* b, int nID, int bOnlyPerm)
+    {
+        return hjb(*(int*)((byte*)b + 32), nID, bOnlyPerm);
+    }
+
+    internal static unsafe CRuntimeClass* hjd()
+    {
+        return mkd();
+    }
+
+    internal static unsafe AFX_MSGMAP* hjg(CMainFrame* b)
+    {
+        return hjh();
+    }
+
+    internal static unsafe int hjm(CMainFrame* b, tagCREATESTRUCTA* cs)
+    {
+        // The base frame's pre-create runs first; if it fails, window creation stops before the
+        // style is changed.
+        if (mkg((CFrameWnd*)b, cs) == 0)
+        {
+            return 0;
+        }
+
+        *(int*)((byte*)cs + 32) = 13565952; // WS_OVERLAPPEDWINDOW
+        return 1;
+    }
+
+    internal static unsafe void hjo(CMainFrame* b, ATL.CTime* tTime)
+    {
+        kgo((CSeasStatusBar*)((byte*)b + 232), tTime);
+    }
+
+    internal static unsafe void hjp(CMainFrame* b)
+    {
+    }
+
+    internal static unsafe int hjq(a.kg* _Dest, sbyte* _Format, sbyte* _Args)
+    {
+        // The output buffer is limited to 256 bytes, including the terminator.
+        return vsprintf_s((sbyte*)_Dest, 256u, _Format, _Args);
+    }
+
+    internal static unsafe void hjv(CMk21DllInterface* b, ATL.bh* sLibraryPath)
+    {
+        mek((ATL.bh*)((byte*)b + 52), sLibraryPath);
+    }
+
+    internal static unsafe int hjw(CMk21DllInterface* b)
+    {
+        return *(int*)((byte*)b + 60);
+    }
+
+    internal static unsafe void hjx(CMk21DllInterface* b)
+    {
+        // hkb runs before the flag is cleared, so the flag still reads as set while hkb runs.
+        hkb(b);
+        *(int*)((byte*)b + 60) = 0;
+    }
+
+    internal static unsafe int hjy(CMk21DllInterface* b)
+    {
+        return *(int*)((byte*)b + 64);
+    }
+
+    internal static unsafe void hkd(t_MK21Error* b)
+    {
+        mej((ATL.bh*)((byte*)b + 4));
+    }
+
+    internal static unsafe int hkg(CMk21DllInterface* b, MK21InfoRec* pMK21Info)
+    {
+        // When the flag at offset 60 is zero, returns 2 without calling into the interface.
+        if (*(int*)((byte*)b + 60) != 0)
+        {
+            return hkc(b, 3u, 1u, pMK21Info);
+        }
+        return 2;
+    }
+
+    internal static unsafe int hkh(CMk21DllInterface* b, MK21DriverInfoRec* pMK21DriverInfo)
+    {
+        return hkc(b, 20u, 0u, pMK21DriverInfo);
+    }
+
+    internal static unsafe int hki(CMk21DllInterface* b, MK21DeviceFWInfoRec* pMK21DeviceFWInfo)
+    {
+        return hkc(b, 0x25u, 0u, pMK21DeviceFWInfo);
+    }
+
+    internal static unsafe int hkl(CMk21DllInterface* b, uint* pulOperationState)
+    {
+        return hkc(b, 9u, 0u, pulOperationState);
+    }
+
+    internal static unsafe int hkn(CMk21DllInterface* b, uint* pulNumDevices)
+    {
+        return hkc(b, 0x20u, 0u, pulNumDevices);
+    }
+
+    internal static unsafe int hko(CMk21DllInterface* b, uint uIndex, MK21EthernetDeviceRec* pMK21EthernetDevice)
+    {
+        return hkc(b, 0x21u, uIndex, pMK21EthernetDevice);
+    }
+
+    internal static unsafe int hkp(CMk21DllInterface* b, MK21IPv4Rec* pMK21IPv4)
+    {
+        return hkc(b, 0x1Eu, 0u, pMK21IPv4);
+    }
+
+    internal static unsafe int hkq(CMk21DllInterface* b)
+    {
+        return hkc(b, 0xFu, 0u, null);
+    }
+
+    internal static unsafe int hkr(CMk21DllInterface* b, ushort uiLoadDetectMode)
+    {
+        return hkc(b, 0x15u, uiLoadDetectMode, null);
+    }
+
+    internal static unsafe int hks(CMk21DllInterface* b, uint ulProbeGroup, MK21CanisterInLauncherRec* pcilr)
+    {
+        return hkc(b, 0x11u, ulProbeGroup, pcilr);
+    }
+
+    internal static unsafe int hkt(CMk21DllInterface* b)
+    {
+        return hkc(b, 0xAu, 1u, null);
+    }
+
+    internal static unsafe int hkz(CMk21DllInterface* b)
+    {
+        int result = 0;
+        // Returns 1 only when both stored values are nonzero.
+        if (*(int*)((byte*)b + 56) != 0 && *(int*)((byte*)b + 44) != 0)
+        {
+            result = 1;
+        }
+        return result;
+    }
+
+    internal static unsafe void hlb(dv* b)
+    {
+        // Frees the memory block only when a handle is present, then zeroes the handle and both
+        // size fields, so a second call is harmless.
+        uint hGlobalMem = (uint)*(int*)((byte*)b + 4);
+        if (hGlobalMem != 0u)
+        {
+            mfo(hGlobalMem);
+            *(int*)((byte*)b + 4) = 0;
+        }
+        *(int*)((byte*)b + 12) = 0;
+        *(int*)((byte*)b + 8) = 0;
+    }
+
+    internal static unsafe void hle(dv* b, CArchive* c)
+    {
+        // Bit 0 of the archive mode means loading. On store the count is written first; on load it
+        // is read first and the array resized to it before any elements are read.
+        if ((*(int*)((byte*)c + 24) & 1) == 0)
+        {
+            mij(c, (uint)*(int*)((byte*)b + 8));
+        }
+        else
+        {
+            uint val = mii(c);
+            hlg(b, (int)val, -1);
+        }
+
+        hlh(c, (XBTCARDDATA*)*(int*)((byte*)b + 4), *(int*)((byte*)b + 8));
+    }
+
+    internal static unsafe void hlh(CArchive* ar, XBTCARDDATA* pElements, int nCount)
+    {
+        // A non-empty count with a null buffer throws; a zero count with a null buffer is
+        // accepted.
+        if (nCount != 0 && pElements == null)
+        {
+            AfxThrowInvalidArgException();
+        }
+
+        if ((*(int*)((byte*)ar + 24) & 1) == 0)
+        {
+            uint remaining = (uint)nCount;
+            XBTCARDDATA* current = pElements;
+            if (remaining > 0)
+            {
+                do
+                {
+                    uint chunk;
+                    // Each transfer is capped at this many 40-byte elements so the byte count
+                    // stays within a signed 32-bit int.
+                    if (remaining < 53687091u) // (uint)INT_MAX / 40
+                    {
+                        chunk = remaining;
+                    }
+                    else
+                    {
+                        chunk = 53687091u;
+                    }
+
+                    // Example: 53687091 elements times 40 gives 2147483640 bytes, just under
+                    // INT_MAX.
+                    uint byteSize = chunk * 40u;
+
+                    mih(ar, current, byteSize);
+
+                    remaining -= chunk;
+                    current = (XBTCARDDATA*)((byte*)current + byteSize);
+                } while (remaining > 0);
+            }
+        }
+        else
+        {
+            uint remaining = (uint)nCount;
+            XBTCARDDATA* current = pElements;
+            if (remaining > 0)
+            {
+                do
+                {
+                    uint chunk;
+                    if (remaining < 53687091u)
+                    {
+                        chunk = remaining;
+                    }
+                    else
+                    {
+                        chunk = 53687091u;
+                    }
+
+                    uint byteSize = chunk * 40u;
+
+                    uint actuallyRead = mig(ar, current, byteSize);
+                    // A short read means the archive ended early, and an archive exception is
+                    // thrown.
+                    if (actuallyRead != byteSize)
+                    {
+                        AfxThrowArchiveException(3, 0);
+                    }
+
+                    remaining -= chunk;
+                    current = (XBTCARDDATA*)((byte*)current + byteSize);
+                } while (remaining > 0);
+            }
+        }
+    }
+
+    internal static unsafe CRuntimeClass* hli()
+    {
+        return mfj();
+    }
+
+    internal static unsafe void hln(CMK21DriverInfoDlg* b, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1204, (CWnd*)((byte*)b + 116));
+        DDX_Text(pDX, 1204, (ATL.bh*)((byte*)b + 200));
+        DDX_Control(pDX, 1205, (CWnd*)((byte*)b + 204));
+        DDX_Text(pDX, 1205, (ATL.bh*)((byte*)b + 288));
+        DDX_Control(pDX, 1206, (CWnd*)((byte*)b + 292));
+        DDX_Text(pDX, 1206, (ATL.bh*)((byte*)b + 376));
+        DDX_Control(pDX, 1207, (CWnd*)((byte*)b + 380));
+        DDX_Text(pDX, 1207, (ATL.bh*)((byte*)b + 464));
+        DDX_Control(pDX, 1208, (CWnd*)((byte*)b + 468));
+        DDX_Text(pDX, 1208, (ATL.bh*)((byte*)b + 552));
+    }
+
+    internal static unsafe void hlz(CWaitCursor* b)
+    {
+        mkl(*(int*)((byte*)AfxGetModuleState() + 4));
+    }
+
+    internal static unsafe CRuntimeClass* hmb()
+    {
+        return mfj();
+    }
+
+    internal static unsafe void hmg(CMk21EthernetIpAddressSelectionDlg* b, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1360, (CWnd*)((byte*)b + 200));
+        DDX_Radio(pDX, 1360, (int*)((byte*)b + 284));
+        DDX_Control(pDX, 1346, (CWnd*)((byte*)b + 288));
+        DDX_Text(pDX, 1346, (ATL.bh*)((byte*)b + 372));
+        DDX_Control(pDX, 1327, (CWnd*)((byte*)b + 376));
+        DDX_Text(pDX, 1327, (ATL.bh*)((byte*)b + 488));
+        DDX_Control(pDX, 1348, (CWnd*)((byte*)b + 492));
+        DDX_Text(pDX, 1348, (ATL.bh*)((byte*)b + 576));
+        DDX_Control(pDX, 1351, (CWnd*)((byte*)b + 580));
+        DDX_Control(pDX, 1352, (CWnd*)((byte*)b + 796));
+        DDX_Control(pDX, 1353, (CWnd*)((byte*)b + 880));
+        DDX_Control(pDX, 1354, (CWnd*)((byte*)b + 964));
+        DDX_Control(pDX, 1355, (CWnd*)((byte*)b + 1048));
+        DDX_Control(pDX, 1356, (CWnd*)((byte*)b + 1132));
+        DDX_Control(pDX, 1363, (CWnd*)((byte*)b + 116));
+    }
+
+    internal static unsafe AFX_MSGMAP* hmh(CMk21EthernetIpAddressSelectionDlg* b)
+    {
+        return hmi();
+    }
+
+    internal static unsafe void hmx(CMk21EthernetIpAddressSelectionDlg* b)
+    {
+        bool val = true;
+
+        mfe((CWnd*)b, 1);
+
+        // The OK control is checked only when the radio selection is the second option, index 1.
+        if (*(int*)((byte*)b + 284) == 1)
+        {
+            ATL.bm* editCtrl = (ATL.bm*)((byte*)b + 488);
+
+            // OK is enabled only when the edit field is not empty and lms accepts its text.
+            if (meh(editCtrl) != val && lms(new string(mee(editCtrl))))
+            {
+                mfd((CWnd*)((byte*)b + 116), 1);
+            }
+            else
+            {
+                mfd((CWnd*)((byte*)b + 116), 0);
+            }
+        }
+    }
+
+    internal static unsafe std.kr* hnj(std.ko* b, std.kr* c)
+    {
+        kq* last = (kq*)*(int*)((byte*)b + 12);
+        *(int*)c = 0;
+
+        if (!((uint)last <= (uint)*(int*)((byte*)b + 16)))
+        {
+            _invalid_parameter_noinfo();
+        }
+        *(int*)c = *(int*)b;
+        *(int*)((byte*)c + 4) = (int)last;
+
+        return c;
+    }
+
+    internal static unsafe std.kr* hnk(std.ko* b, std.kr* c)
+    {
+        kq* end = (kq*)*(int*)((byte*)b + 16);
+        *(int*)c = 0;
+
+        // A begin pointer above the end pointer is rejected before the end iterator is built.
+        if (!((uint)*(int*)((byte*)b + 12) <= (uint)end))
+        {
+            _invalid_parameter_noinfo();
+        }
+        *(int*)c = *(int*)b;
+        *(int*)((byte*)c + 4) = (int)end;
+
+        return c;
+    }
+
+    internal static unsafe bool hnp(std.km* b, std.km* _Right)
+    {
+        int container = *(int*)b;
+
+        // Comparing iterators is valid only when both belong to the same non-null container;
+        // otherwise the invalid-parameter handler runs.
+        if (container == 0 || container != *(int*)_Right)
+        {
+            _invalid_parameter_noinfo();
+        }
+
+        // Iterators of the same container differ exactly when their position pointers differ.
+        return *(int*)((byte*)b + 4) != *(int*)((byte*)_Right + 4);
+    }
+
+    internal static unsafe void hnq(std.kt* b)
+    {
+        delete(*(int*)b);
+    }
+
+    internal static unsafe void hns(std.kv* b)
+    {
+        delete(*(int*)b);
+    }
+
+    internal static unsafe void hog(std.ks* b, MK21EthernetDeviceRec* _Ptr, uint __unnamed001)
+    {
+        delete((void*)_Ptr);
+    }
+
+    internal static unsafe void hol(std.ku* b, kq* _Ptr, uint __unnamed001)
+    {
+        delete((void*)_Ptr);
+    }
+
+    internal static unsafe CRuntimeClass* hpp()
+    {
+        return mfj();
+    }
+
+    internal static unsafe void hpu(CModelessMsgDlg* b, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1176, (CWnd*)((byte*)b + 120));
+        DDX_Text(pDX, 1176, (ATL.bh*)((byte*)b + 204));
+        // The window title is set from the stored title each time data exchange runs, in either
+        // direction.
+        mgj((CWnd*)b, mee((ATL.bm*)((byte*)b + 208)));
+    }
+
+    internal static unsafe AFX_MSGMAP* hpv(CModelessMsgDlg* b)
+    {
+        return hpw();
+    }
+
+    internal static unsafe void hpx(CModelessMsgDlg* b, ATL.bh* sText)
+    {
+        mek((ATL.bh*)((byte*)b + 204), sText);
+    }
+
+    internal static unsafe void hpy(CModelessMsgDlg* b, ATL.bh* sTitle)
+    {
+        mek((ATL.bh*)((byte*)b + 208), sTitle);
+    }
+
+    internal static unsafe void hqb(CModelessMsgDlg* b)
+    {
+        // The timer is stopped before the window is destroyed so that no tick reaches a destroyed
+        // window.
+        KillTimer(*(int*)((byte*)b + 32), (uint)*(int*)((byte*)b + 116));
+        mff((CWnd*)b);
+    }
+
+    internal static unsafe int hqk(CNoneDropPlan* b)
+    {
+        return *(int*)((byte*)b + 56);
+    }
+
+    internal static unsafe void hql(CNoneDropPlan* b, int* iBreachNum)
+    {
+        *(int*)((byte*)b + 56) = *iBreachNum;
+    }
+
+    internal static unsafe float hqm(CNoneDropPlan* b)
+    {
+        return *(float*)((byte*)b + 60);
+    }
+
+    internal static unsafe void hqn(CNoneDropPlan* b, float* fMinTemp)
+    {
+        *(float*)((byte*)b + 60) = *fMinTemp;
+    }
+
+    internal static unsafe float hqo(CNoneDropPlan* b)
+    {
+        return *(float*)((byte*)b + 64);
+    }
+
+    internal static unsafe void hqp(CNoneDropPlan* b, float* fMaxTemp)
+    {
+        *(float*)((byte*)b + 64) = *fMaxTemp;
+    }
+
+    internal static unsafe int hqq(CNoneDropPlan* b)
+    {
+        return *(int*)((byte*)b + 68);
+    }
+
+    internal static unsafe void hqr(CNoneDropPlan* b, int* bStopDropAtLimit)
+    {
+        *(int*)((byte*)b + 68) = *bStopDropAtLimit;
+    }
+
+    internal static unsafe CRuntimeClass* hqs()
+    {
+        return mfj();
+    }
+
+    internal static unsafe void hqx(CNoneDropPlanDlg* b, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1200, (CWnd*)((byte*)b + 120));
+        DDX_Text(pDX, 1200, (ATL.bh*)((byte*)b + 204));
+        DDX_Control(pDX, 1201, (CWnd*)((byte*)b + 208));
+        DDX_Text(pDX, 1201, (ATL.bh*)((byte*)b + 292));
+        DDX_Control(pDX, 1202, (CWnd*)((byte*)b + 296));
+        DDX_Text(pDX, 1202, (ATL.bh*)((byte*)b + 380));
+        DDX_Control(pDX, 1170, (CWnd*)((byte*)b + 384));
+        DDX_Check(pDX, 1170, (int*)((byte*)b + 468));
+    }
+
+    internal static unsafe void hre(CNoneDropPlanDlg* b)
+    {
+        mfe((CWnd*)b, 1);
+        // Leaves the dialog only when hrc returns 1; otherwise it stays open with the values
+        // already read.
+        if (hrc(b) == 1)
+        {
+            // The controls are refreshed again after validation, before hrd runs and the dialog
+            // closes.
+            mfe((CWnd*)b, 1);
+            hrd(b);
+
+            mgv((CDialog*)b);
+        }
+    }
+
+    internal static unsafe void hrf(CNoneDropPlanDlg* b)
+    {
+        mfe((CWnd*)b, 1);
+
+        // The three edit controls are enabled only while the check box is on.
+        if (*(int*)((byte*)b + 468) == 0)
+        {
+            mfd((CWnd*)((byte*)b + 120), 0);
+            mfd((CWnd*)((byte*)b + 208), 0);
+            mfd((CWnd*)((byte*)b + 296), 0);
+        }
+        else
+        {
+            mfd((CWnd*)((byte*)b + 120), 1);
+            mfd((CWnd*)((byte*)b + 208), 1);
+            mfd((CWnd*)((byte*)b + 296), 1);
+        }
+    }
+
+    internal static unsafe HBITMAP__* hrg(CBitmap* b)
+    {
+        // A null CBitmap gives a null handle rather than reading through the pointer.
+        return (HBITMAP__*)(b == null ? 0 : *(int*)((byte*)b + 4));
+    }
+
+    internal static unsafe int hrh(CBitmap* b, uint nIDResource)
+    {
+        // The resource ID is cut to 16 bits, as Win32 resource IDs are.
+        ushort resId = (ushort)nIDResource;
+        void* hGdiObj = (void*)LoadBitmapA(AfxFindResourceHandle(resId, 2), resId);
+
+        return mjc((CGdiObject*)b, hGdiObj);
+    }
+
+    internal static unsafe HBITMAP__* hri(CStatic* b, HBITMAP__* hBitmap)
+    {
+        // Message 370 is STM_SETIMAGE. It returns the previous bitmap handle, which the caller
+        // then owns.
+        return (HBITMAP__*)SendMessageA(*(int*)((byte*)b + 32), 370u, 0u, hBitmap);
+    }
+
+    internal static unsafe CRuntimeClass* hrj()
+    {
+        return mfj();
+    }
+
+    internal static unsafe void hro(CNotificationsDisplayDlg* b, CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1203, (CWnd*)((byte*)b + 128));
+        DDX_Control(pDX, 1205, (CWnd*)((byte*)b + 212));
+        DDX_Control(pDX, 1207, (CWnd*)((byte*)b + 296));
+        DDX_Control(pDX, 1209, (CWnd*)((byte*)b + 380));
+        DDX_Control(pDX, 1211, (CWnd*)((byte*)b + 464));
+        DDX_Control(pDX, 1213, (CWnd*)((byte*)b + 548));
+        DDX_Control(pDX, 1221, (CWnd*)((byte*)b + 632));
+        DDX_Control(pDX, 1224, (CWnd*)((byte*)b + 716));
+        DDX_Control(pDX, 1230, (CWnd*)((byte*)b + 800));
+        DDX_Control(pDX, 1226, (CWnd*)((byte*)b + 884));
+        DDX_Control(pDX, 1232, (CWnd*)((byte*)b + 968));
+        DDX_Control(pDX, 1235, (CWnd*)((byte*)b + 1052));
+        DDX_Control(pDX, 1238, (CWnd*)((byte*)b + 1136));
+        DDX_Control(pDX, 1241, (CWnd*)((byte*)b + 1220));
+        DDX_Control(pDX, 1244, (CWnd*)((byte*)b + 1304));
+        DDX_Control(pDX, 1247, (CWnd*)((byte*)b + 1388));
+        DDX_Control(pDX, 1250, (CWnd*)((byte*)b + 1472));
+        DDX_Control(pDX, 1254, (CWnd*)((byte*)b + 1556));
+        DDX_Control(pDX, 1257, (CWnd*)((byte*)b + 1640));
+        DDX_Control(pDX, 1253, (CWnd*)((byte*)b + 1724));
+        DDX_Control(pDX, 1202, (CWnd*)((byte*)b + 1848));
+        DDX_Text(pDX, 1202, (ATL.bh*)((byte*)b + 1932));
+        DDX_Control(pDX, 1204, (CWnd*)((byte*)b + 1936));
+        DDX_Text(pDX, 1204, (ATL.bh*)((byte*)b + 2020));
+        DDX_Control(pDX, 1206, (CWnd*)((byte*)b + 2024));
+        DDX_Text(pDX, 1206, (ATL.bh*)((byte*)b + 2108));
+        DDX_Control(pDX, 1208, (CWnd*)((byte*)b + 2112));
+        DDX_Text(pDX, 1208, (ATL.bh*)((byte*)b + 2196));
+        DDX_Control(pDX, 1210, (CWnd*)((byte*)b + 2200));
+        DDX_Text(pDX, 1210, (ATL.bh*)((byte*)b + 2284));
+        DDX_Control(pDX, 1212, (CWnd*)((byte*)b + 2288));
+        DDX_Text(pDX, 1212, (ATL.bh*)((byte*)b + 2372));
+        DDX_Control(pDX, 1218, (CWnd*)((byte*)b + 2376));
+        DDX_Text(pDX, 1218, (ATL.bh*)((byte*)b + 2460));
+        DDX_Control(pDX, 1223, (CWnd*)((byte*)b + 2464));
+        DDX_Text(pDX, 1223, (ATL.bh*)((byte*)b + 2548));
+        DDX_Control(pDX, 1229, (CWnd*)((byte*)b + 2552));
+        DDX_Text(pDX, 1229, (ATL.bh*)((byte*)b + 2636));
+        DDX_Control(pDX, 1227, (CWnd*)((byte*)b + 2640));
+        DDX_Text(pDX, 1227, (ATL.bh*)((byte*)b + 2724));
+        DDX_Control(pDX, 1233, (CWnd*)((byte*)b + 2728));
+        DDX_Text(pDX, 1233, (ATL.bh*)((byte*)b + 2812));
+        DDX_Control(pDX, 1236, (CWnd*)((byte*)b + 2816));
+        DDX_Text(pDX, 1236, (ATL.bh*)((byte*)b + 2900));
+        DDX_Control(pDX, 1239, (CWnd*)((byte*)b + 2904));
+        DDX_Text(pDX, 1239, (ATL.bh*)((byte*)b + 2988));
+        DDX_Control(pDX, 1242, (CWnd*)((byte*)b + 2992));
+        DDX_Text(pDX, 1242, (ATL.bh*)((byte*)b + 3076));
+        DDX_Control(pDX, 1245, (CWnd*)((byte*)b + 3080));
+        DDX_Text(pDX, 1245, (ATL.bh*)((byte*)b + 3164));
+        DDX_Control(pDX, 1248, (CWnd*)((byte*)b + 3168));
+        DDX_Text(pDX, 1248, (ATL.bh*)((byte*)b + 3252));
+        DDX_Control(pDX, 1251, (CWnd*)((byte*)b + 3256));
+        DDX_Text(pDX, 1251, (ATL.bh*)((byte*)b + 3340));
+        DDX_Control(pDX, 1255, (CWnd*)((byte*)b + 3344));
+        DDX_Text(pDX, 1255, (ATL.bh*)((byte*)b + 3428));
+        DDX_Control(pDX, 1258, (CWnd*)((byte*)b + 3432));
+        DDX_Text(pDX, 1258, (ATL.bh*)((byte*)b + 3516));
+        DDX_Control(pDX, 1355, (CWnd*)((byte*)b + 3520));
+    }
+
+    internal static unsafe AFX_MSGMAP* hrp(CNotificationsDisplayDlg* b)
+    {
+        return hrq();
+    }
+
+    internal static unsafe int hrx(CNotificationsDisplayDlg* b)
+    {
+        // The base dialog initializes first, so controls are attached before bitmaps are loaded
+        // into them.
+        mfl((CDialog*)b);
+        hrv(b);
+
+        mjc((CGdiObject*)((byte*)b + 1824), (void*)LoadBitmapA(AfxFindResourceHandle(316, 2), 316));
+        mjc((CGdiObject*)((byte*)b + 1816), (void*)LoadBitmapA(AfxFindResourceHandle(315, 2), 315));
+        mjc((CGdiObject*)((byte*)b + 1808), (void*)LoadBitmapA(AfxFindResourceHandle(314, 2), 314));
+
+        CBitmap* shownBitmap = (CBitmap*)((byte*)b + 1832);
+        mjc((CGdiObject*)shownBitmap, (void*)LoadBitmapA(AfxFindResourceHandle(325, 2), 325));
+        mjc((CGdiObject*)((byte*)b + 1840), (void*)LoadBitmapA(AfxFindResourceHandle(366, 2), 366));
+
+        // The null check follows the same rule as hrg.
+        void* hShown = shownBitmap == null ? null : (void*)*(int*)((byte*)shownBitmap + 4);
+        SendMessageA(*(int*)((byte*)b + 1756), 370u, 0u, hShown);
+
+        hrr(b);
+
+        // Returning 1 lets the default focus placement apply.
+        return 1;
+    }
+
+    internal static unsafe void hsv(CNotificationsDisplayDlg* b)
+    {
+    }
+
+    internal static unsafe CRuntimeClass* htm()
+    {
+        return mfj();
+    }
+}

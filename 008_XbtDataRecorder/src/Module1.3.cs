@@ -1,0 +1,1065 @@
+using System.Data;
+
+internal unsafe partial class Module1 {
+    internal static unsafe void idf(
+        CPositionDropPlanLongitudeDlg* b,
+        CDataExchange* pDX)
+    {
+        // The degree text is capped at 3 characters.
+        DDX_Control(pDX, 1069, (CWnd*)((nint)b + 116));
+        
+        CPositionDropPlanLongitudeDlg* cPositionDropPlanLongitudeDlg;
+
+        CPositionDropPlanLongitudeDlg* cPositionDropPlanLongitudeDlg2 = (CPositionDropPlanLongitudeDlg*)((nint)b + 200);
+        DDX_Text(pDX, 1069, (ATL.bh*)cPositionDropPlanLongitudeDlg2);
+        DDV_MaxChars(pDX, (ATL.bh*)cPositionDropPlanLongitudeDlg2, 3);
+        
+        DDX_Control(pDX, 1070, (CWnd*)((nint)b + 204));
+        // The minute text is capped at 5 characters.
+        cPositionDropPlanLongitudeDlg = (CPositionDropPlanLongitudeDlg*)((nint)b + 288);
+        DDX_Text(pDX, 1070, (ATL.bh*)cPositionDropPlanLongitudeDlg);
+        DDV_MaxChars(pDX, (ATL.bh*)cPositionDropPlanLongitudeDlg, 5);
+        
+        DDX_Control(pDX, 1071, (CWnd*)((nint)b + 292));
+        DDX_Text(pDX, 1071, (ATL.bh*)((nint)b + 376));
+        DDX_Control(pDX, 1204, (CWnd*)((nint)b + 380));
+        DDX_Text(pDX, 1204, (ATL.bh*)((nint)b + 464));
+    }
+    
+    internal static unsafe AFX_MSGMAP* idg(CPositionDropPlanLongitudeDlg* b) {
+        return idh();
+    }
+    
+    internal static unsafe void idj(CPositionDropPlanLongitudeDlg* b, ATL.bh* sLonDDD) {
+        mek((ATL.bh*)((nint)b + 200), sLonDDD);
+    }
+    
+    internal static unsafe void idl(CPositionDropPlanLongitudeDlg* b, ATL.bh* sLonMMMM) {
+        mek((ATL.bh*)((nint)b + 288), sLonMMMM);
+    }
+    
+    internal static unsafe void idn(CPositionDropPlanLongitudeDlg* b, ATL.bh* sLonDir) {
+        mek((ATL.bh*)((nint)b + 376), sLonDir);
+    }
+    
+    internal static unsafe void idp(CPositionDropPlanLongitudeDlg* b, ATL.bh* sNote) {
+        mek((ATL.bh*)((nint)b + 464), sNote);
+    }
+    
+    internal static unsafe void idq(CPositionDropPlanLongitudeDlg* b, ATL.bh* sOperation) {
+        mek((ATL.bh*)((nint)b + 468), sOperation);
+    }
+    
+    internal static unsafe void ids(CPositionDropPlanLongitudeDlg* b) {
+        mfe((CWnd*)b, 1);
+        // The dialog closes only when all three checks on the degree, minute and direction fields
+        // return false. Otherwise it stays open.
+        if (!meh((ATL.bm*)((nint)b + 200)) && !meh((ATL.bm*)((nint)b + 288)) && !meh((ATL.bm*)((nint)b + 376))) {
+            mgv((CDialog*)b);
+        }
+    }
+    
+    internal static unsafe void idw(CPositionDropPlanLongitudeDlg* b) {
+        mgd((CWnd*)((nint)b + 380));
+    }
+    
+    internal static unsafe void idx(CPositionDropPlanLongitudeDlg* b) {
+        mgd((CWnd*)((nint)b + 380));
+    }
+    
+    internal static unsafe AFX_MSGMAP* ieb(CPositionPlanListCtrl* b) {
+        return iec();
+    }
+    
+    internal static unsafe CRuntimeClass* iej() {
+        return mfj();
+    }
+    
+    internal static unsafe void ieo(CProbeTypeDlg* b, CDataExchange* pDX) {
+        DDX_Control(pDX, 1042, (CWnd*)((nint)b + 140));
+        DDX_Text(pDX, 1042, (ATL.bh*)((nint)b + 224));
+    }
+    
+    internal static unsafe int ier(CProbeTypeDlg* b) {
+        mfl((CDialog*)b);
+        ieq(b);
+        return 1;
+    }
+    
+    internal static unsafe void ieu(CProfile* b)
+    {
+        // The buffer pointer is set to 0 before mef runs, so calling this again on the same
+        // profile frees nothing twice.
+        uint c = *(uint*) ((nint) b + 4);
+        if (c != 0U) {
+            delete(c);
+            *(uint*) ((nint) b + 4) = 0;
+            mef((ATL.bm*)b);
+        }
+    }
+    
+    internal static unsafe void iey(CProfile* b, ATL.bh* sName) {
+        mek((ATL.bh*)b, sName);
+    }
+    
+    /// <summary>
+    /// The point buffer is returned as is, so it is null after ieu has released it.
+    /// </summary>
+    internal static unsafe t_PROFILEPOINT* iez(CProfile* b) {
+        return (t_PROFILEPOINT*)*(int*)((nint)b + 4);
+    }
+    
+    internal static unsafe CRuntimeClass* ife() {
+        return mfj();
+    }
+    
+    internal static unsafe void ifj(
+        CProfileResolutionDlg* b,
+        CDataExchange* pDX)
+    {
+        DDX_Control(
+            pDX,
+            1006,
+            (CWnd*)((nint)b + 116));
+        DDX_Text(
+            pDX,
+            1006,
+            (ATL.bh*)((nint)b + 200));
+        DDX_Control(
+            pDX,
+            1002,
+            (CWnd*)((nint)b + 204));
+        
+        byte* byteP = (byte*) ((nint)b + 288);
+        DDX_Radio(
+            pDX,
+            1002,
+            (int*)byteP);
+    }
+    
+    internal static unsafe void ifl(CProfileResolutionDlg* b, ATL.bh* sProfileInfo) {
+        mek((ATL.bh*)((nint)b + 200), sProfileInfo);
+    }
+    
+    internal static unsafe int ifm(CProfileResolutionDlg* b) {
+        return *(int*)((nint)b + 288);
+    }
+    
+    /// <summary>
+    /// This only takes effect when it is called before the dialog initializes; ifo reads the flag
+    /// just once.
+    /// </summary>
+    internal static unsafe void ifn(CProfileResolutionDlg* b) {
+        *(int*)((nint)b + 292) = 1;
+    }
+    /// <summary>
+    /// A flag set by ifn forces the radio value to 1 and locks the matching control, both before
+    /// the form update that follows.
+    /// </summary>
+    internal static unsafe int ifo(CProfileResolutionDlg* b) {
+        mfl((CDialog*)b);
+        if (*(int*)((nint)b + 292) == 1) {
+            *(int*)((nint)b + 288) = 1;
+            mfd((CWnd*)((nint)b + 204), 0);
+        }
+        mfe((CWnd*)b, 0);
+        return 1;
+    }
+    
+    internal static unsafe CRuntimeClass* ifp() {
+        return mfj();
+    }
+    
+    internal static unsafe void ifu(CSetupInstrumentationDlg* b, CDataExchange* pDX) {
+        DDX_Control(pDX, 1045, (CWnd*)((nint)b + 1008));
+        DDX_Text(pDX, 1045, (ATL.bh*)((nint)b + 1092));
+        DDX_Control(pDX, 1044, (CWnd*)((nint)b + 920));
+        DDX_Text(pDX, 1044, (ATL.bh*)((nint)b + 1004));
+        DDX_Control(pDX, 1042, (CWnd*)((nint)b + 832));
+        DDX_Text(pDX, 1042, (ATL.bh*)((nint)b + 916));
+        DDX_Control(pDX, 1032, (CWnd*)((nint)b + 392));
+        DDX_Text(pDX, 1032, (ATL.bh*)((nint)b + 476));
+        DDX_Control(pDX, 1034, (CWnd*)((nint)b + 568));
+
+        byte* byteP = (byte*) ((nint)b + 652);
+        DDX_Radio(
+            pDX,
+            1034,
+            (int*)byteP);
+
+        DDX_Control(pDX, 1038, (CWnd*)((nint)b + 656));
+
+        byte* byteP2 = (byte*) ((nint)b + 740);
+        DDX_Radio(
+            pDX,
+            1038,
+            (int*)byteP2);
+        
+        DDX_Control(pDX, 1082, (CWnd*)((nint)b + 1096));
+        DDX_Text(pDX, 1082, (ATL.bh*)((nint)b + 1180));
+        DDX_Control(pDX, 1084, (CWnd*)((nint)b + 1184));
+        DDX_Text(pDX, 1084, (ATL.bh*)((nint)b + 1268));
+        DDX_Control(pDX, 1204, (CWnd*)((nint)b + 480));
+        DDX_Text(pDX, 1204, (ATL.bh*)((nint)b + 564));
+        DDX_Control(pDX, 1339, (CWnd*)((nint)b + 1272));
+        DDX_Text(pDX, 1339, (ATL.bh*)((nint)b + 1356));
+        DDX_Control(pDX, 1205, (CWnd*)((nint)b + 1360));
+        DDX_Control(pDX, 1349, (CWnd*)((nint)b + 1460));
+        DDX_Control(pDX, 1342, (CWnd*)((nint)b + 1544));
+        DDX_Control(pDX, 1341, (CWnd*)((nint)b + 1628));
+        DDX_Text(pDX, 1341, (ATL.bh*)((nint)b + 1712));
+        DDX_Control(pDX, 1319, (CWnd*)((nint)b + 1716));
+        DDX_Control(pDX, 1321, (CWnd*)((nint)b + 216));
+        DDX_Text(pDX, 1321, (ATL.bh*)((nint)b + 300));
+        DDX_Control(pDX, 1095, (CWnd*)((nint)b + 304));
+        DDX_Text(pDX, 1095, (ATL.bh*)((nint)b + 388));
+        DDX_Control(pDX, 1379, (CWnd*)((nint)b + 744));
+
+        byte* byteP3 = (byte*) ((nint)b + 828);
+        DDX_Radio(
+            pDX,
+            1379,
+            (int*)byteP3);
+    }
+    
+    internal static unsafe AFX_MSGMAP* ifv(CSetupInstrumentationDlg* b) {
+        return ifw();
+    }
+
+    internal static unsafe int ify(CSetupInstrumentationDlg* b) {
+        return *(int*)((nint)b + 740);
+    }
+    
+    internal static unsafe void ige(FXY2002* b) {
+        igf((CodeTableElem*)b);
+    }
+
+    internal static unsafe void igh(FXY2030* b) {
+        igf((CodeTableElem*)b);
+    }
+
+    internal static unsafe void igk(FXY22068* b) {
+        igf((CodeTableElem*)b);
+    }
+
+    /// <summary>
+    /// When the radio at offset 828 is 1, wParam is 1; any other value, including none selected,
+    /// sends uint.MaxValue to the same handle.
+    /// </summary>
+    internal static unsafe void igt(CSetupInstrumentationDlg* b) {
+        mfe((CWnd*)b, 1);
+        if (*(int*)((nint)b + 828) != 1) {
+            SendMessageA(
+                *(int*)((nint)b + 1304),
+                334U,
+                uint.MaxValue,
+                0);
+        } else {
+            SendMessageA(
+                *(int*)((nint)b + 1304),
+                334U,
+                1U,
+                0);
+        }
+    }
+    
+    /// <summary>
+    /// The control at offset 1460 is enabled only when the radio choice is 2. The two handlers
+    /// below disable it for every other choice.
+    /// </summary>
+    internal static unsafe void igy(CSetupInstrumentationDlg* b) {
+        mfe((CWnd*)b, 1);
+        igl(b, *(int*)((nint)b + 652));
+
+        if (*(int*)((nint)b + 652) == 2)
+        {
+            mfd((CWnd*)((nint)b + 1460), 1);
+        }
+    }
+    
+    internal static unsafe void igz(CSetupInstrumentationDlg* b) {
+        mfe((CWnd*)b, 1);
+        igl(b, *(int*)((nint)b + 652));
+
+        if (*(int*)((nint)b + 652) != 2)
+        {
+            mfd((CWnd*)((nint)b + 1460), 0);
+        }
+    }
+    
+    internal static unsafe void iha(CSetupInstrumentationDlg* b) {
+        mfe((CWnd*)b, 1);
+        igl(b, *(int*)((nint)b + 652));
+
+        if (*(int*)((nint)b + 652) != 2)
+        {
+            mfd((CWnd*)((nint)b + 1460), 0);
+        }
+    }
+    
+    /// <summary>
+    /// The text at offset 388 is copied to offset 212 before the form update, so the copy holds the
+    /// value from before the update.
+    /// </summary>
+    internal static unsafe void ihg(CSetupInstrumentationDlg* b) {
+        mek((ATL.bh*)((nint)b + 212), (ATL.bh*)((nint)b + 388));
+        mfe((CWnd*)b, 1);
+    }
+    
+    /// <summary>
+    /// The message goes out only when the radio at offset 740 is 1; other choices send nothing.
+    /// </summary>
+    internal static unsafe void ihh(CSetupInstrumentationDlg* b) {
+        mfe((CWnd*)b, 1);
+        if (*(int*)((nint)b + 740) == 1) {
+            SendMessageA(
+                *(int*)((nint)b + 1304),
+                334U,
+                uint.MaxValue,
+                0);
+        }
+    }
+    
+    internal static unsafe void ihi(CSetupInstrumentationDlg* b) {
+        mfe((CWnd*)b, 1);
+        if (*(int*)((nint)b + 740) == 1)
+        {
+            SendMessageA(*(int*)((nint)b + 1304), 334U, 1U, 0);
+        }
+    }
+
+    internal static unsafe void ihx(std.mi* b) {
+        delete(*(int*)b);
+    }
+    
+    /// <summary>
+    /// Both the begin and end pointers and the capacity pointer are cleared first, so a zero
+    /// capacity returns false and leaves an empty vector.
+    /// </summary>
+    [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
+    internal static unsafe bool iib(std.mf* b, uint _Capacity) {
+        *(int*)((nint)b + 12) = 0;
+        *(int*)((nint)b + 16) = 0;
+        *(int*)((nint)b + 20) = 0;
+        if (_Capacity == 0) {
+            return false;
+        }
+        // Slots are 8 bytes each, so 536870911 is the largest count whose byte size, 4294967288,
+        // still fits in 32 bits. Anything larger goes to iip.
+        if (536870911 < _Capacity) {
+            iip();
+        }
+        CodeTable* value = iir((std.mh*)((nint)b + 8), _Capacity);
+        *(int*)((nint)b + 12) = (int)value;
+        *(int*)((nint)b + 16) = (int)value;
+        *(int*)((nint)b + 20) = (int)((int)_Capacity * 8 + (nint)value);
+        return true;
+    }
+    
+    internal static unsafe void iic(std.mf* b) {
+        // All three pointers are cleared after the buffer is freed, so a second call finds 0 and
+        // does not free the buffer twice.
+        uint c = *(uint*) ((nint) b + 12);
+        if (c != 0) {
+            delete(c);
+        }
+        *(uint*) ((nint) b + 12) = 0;
+        *(uint*) ((nint) b + 16) = 0;
+        *(uint*) ((nint) b + 20) = 0;
+    }
+    
+    /// <summary>
+    /// Only the pointer is freed; the element count argument is ignored.
+    /// </summary>
+    internal static unsafe void iiq(std.mh* b, CodeTable* _Ptr, uint __unnamed001) {
+        delete((void*)_Ptr);
+    }
+    
+    internal static unsafe CRuntimeClass* iix() {
+        return mfj();
+    }
+    
+    internal static unsafe void ijc(
+        CSioAutoLauncherDiagnosticDlg* b,
+        CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1338, (CWnd*)((nint)b + 116));
+        DDX_Text(pDX, 1338, (ATL.bh*)((nint)b + 200));
+        DDX_Control(pDX, 1336, (CWnd*)((nint)b + 204));
+        
+        byte* byteP = (byte*) ((nint)b + 288);
+        DDX_Radio(pDX, 1336, (int*)byteP);
+        
+        DDX_Control(pDX, 1129, (CWnd*)((nint)b + 292));
+        DDX_Control(pDX, 2, (CWnd*)((nint)b + 376));
+    }
+    
+    internal static unsafe AFX_MSGMAP* ijd(
+        CSioAutoLauncherDiagnosticDlg* b)
+    {
+        return ije();
+    }
+    
+    /// <summary>
+    /// The radio value is reset to the first button, and the control at offset 292 starts disabled
+    /// whatever DDX loaded.
+    /// </summary>
+    internal static unsafe int ijg(
+        CSioAutoLauncherDiagnosticDlg* b)
+    {
+        mfl((CDialog*)b);
+        
+        *(int*)((nint)b + 288) = 0;
+        
+        mfd((CWnd*)((nint)b + 292), 0);
+        mfe((CWnd*)b, 1);
+        return 1;
+    }
+    
+    internal static unsafe void iji(
+        CSioAutoLauncherDiagnosticDlg* b)
+    {
+        bool flag = true;
+        mfe((CWnd*)b, 1);
+        // The control at offset 292 is disabled when the check on the text at offset 200 returns
+        // true, and enabled otherwise.
+        if (meh((ATL.bm*)((nint)b + 200)) == flag) {
+            mfd((CWnd*)((nint)b + 292), 0);
+        } else {
+            mfd((CWnd*)((nint)b + 292), 1);
+        }
+    }
+    
+    internal static unsafe CRuntimeClass* ijt() {
+        return mfj();
+    }
+    
+    internal static unsafe void ijy(CTerminationProbeDepthDlg* b, CDataExchange* pDX) {
+        DDX_Control(pDX, 1047, (CWnd*)((nint)b + 116));
+        DDX_Text(pDX, 1047, (ATL.bh*)((nint)b + 200));
+        DDX_Control(pDX, 1051, (CWnd*)((nint)b + 204));
+        DDX_Text(pDX, 1051, (ATL.bh*)((nint)b + 288));
+        DDX_Control(pDX, 1050, (CWnd*)((nint)b + 292));
+        DDX_Text(pDX, 1050, (ATL.bh*)((nint)b + 376));
+    }
+    
+    internal static unsafe AFX_MSGMAP* ijz(CTerminationProbeDepthDlg* b) {
+        return ika();
+    }
+    
+    internal static unsafe void ikb(CTerminationProbeDepthDlg* b, ATL.bh* sProbeType) {
+        mek((ATL.bh*)((nint)b + 200), sProbeType);
+    }
+    
+    internal static unsafe void ikc(CTerminationProbeDepthDlg* b, ATL.bh* sMaxAllowedDepth) {
+        mek((ATL.bh*)((nint)b + 288), sMaxAllowedDepth);
+    }
+    
+    internal static unsafe int ike(CTerminationProbeDepthDlg* b) {
+        mfl((CDialog*)b);
+        return 1;
+    }
+    
+    /// <summary>
+    /// The dialog closes only when ikf returns exactly 1.
+    /// </summary>
+    internal static unsafe void ikg(CTerminationProbeDepthDlg* b) {
+        mfe((CWnd*)b, 1);
+        if (ikf(b) == 1) {
+            mgv((CDialog*)b);
+        }
+    }
+    
+    /// <summary>
+    /// When focus is on a child of this dialog and mgb reports 2 for it, ikf is skipped, so that
+    /// control can take focus without triggering the check.
+    /// </summary>
+    internal static unsafe void ikh(CTerminationProbeDepthDlg* b) {
+        CWnd* cWnd = mga(GetFocus());
+        if (cWnd != null) {
+            int num;
+            HWND__* handle = (HWND__*)*(int*)((nint)cWnd + 32);
+            if (IsChild(*(int*)((nint)b + 32), handle) != 0) {
+                num = mgb(cWnd);
+                if (2 == num) {
+                    return;
+                }
+            }
+        }
+        ikf(b);
+    }
+    
+    internal static unsafe int ikt(CTimeDropPlan* b) {
+        return *(int*)((nint)b + 124);
+    }
+
+    internal static unsafe void iku(CTimeDropPlan* b, int* iFrequency) {
+        *(int*)((nint)b + 124) = *iFrequency;
+    }
+    
+    internal static unsafe void ile(CTimeDropPlanDlg.ListItem* b, CArchive* c) {
+        // The count is stored ahead of the elements. On load it is read first and the array is
+        // resized to it, so the element read that follows fills exactly that many slots.
+        if ((*(int*)((nint)c + 24) & 1) == 0) {
+            mij(c, (uint)(*(int*)((nint)b + 8)));
+        } else {
+            uint num = mii(c);
+            // The array must be resized before ill runs, because ill reads into the buffer at
+            // offset 4 using the count at offset 8.
+            ilk(b, (int) num, -1);
+        }
+        ill(
+            c,
+            *(CTimeDropPlan.TIME_DROP_PLAN_ELEMENT**) ((nint) b + 4),
+            *(int*) ((nint) b + 8));
+    }
+    
+    internal static unsafe void ilg(CTimeDropPlanDlg.TimeListItem* b, CArchive* c) {
+        // This has the same layout as the list item: the count first, then raw 8-byte time values.
+        if ((*(int*)((nint)c + 24) & 1) == 0) {
+            mij(c, (uint)(*(int*)((nint)b + 8)));
+        } else {
+            uint num = mii(c);
+            ilm(b, (int) num, -1);
+        }
+        
+        iln(
+            c,
+            *(ATL.CTime**) ((nint) b + 4),
+            *(int*) ((nint) b + 8));
+    }
+    
+    internal static unsafe void ill(
+        CArchive* ar,
+        CTimeDropPlan.TIME_DROP_PLAN_ELEMENT* pElements,
+        int nCount)
+    {
+        // A nonzero count with a null buffer is rejected before any bytes move; a zero count with
+        // a null buffer is allowed and does nothing.
+        if (nCount != 0 && pElements == null) {
+            AfxThrowInvalidArgException();
+        }
+        // A clear low bit in the archive mode word means storing: the elements are written. A set
+        // bit means loading: they are read back.
+        if ((*(int*)((nint)ar + 24) & 1) == 0) {
+            uint num = (uint) nCount;
+            CTimeDropPlan.TIME_DROP_PLAN_ELEMENT* ptr = pElements;
+            if ((uint)nCount > 0U) {
+                do {
+                    uint num2;
+                    // Each chunk holds at most 178956970 elements of 12 bytes, which is 2147483640
+                    // bytes. That stays under int.MaxValue, so both the byte count and the pointer
+                    // step keep their sign.
+                    if (num < 178956970U) {
+                        num2 = num;
+                    } else {
+                        num2 = 178956970U;
+                    }
+                    // Example: 5 elements give one chunk of 60 bytes, and the loop ends after it.
+                    uint num3 = num2 * 12U;
+                    mih(ar, ptr, num3);
+                    num = num - num2;
+                    ptr = (CTimeDropPlan.TIME_DROP_PLAN_ELEMENT*)((int) num3 + (nint) ptr);
+                } while (num > 0U);
+            }
+
+            return;
+        }
+        uint num4 = (uint) nCount;
+        CTimeDropPlan.TIME_DROP_PLAN_ELEMENT* ptr2 = pElements;
+        if ((uint)nCount <= 0U)
+        {
+            return;
+        }
+
+        while (true) {
+            uint num5;
+            if (num4 < 178956970U) {
+                num5 = num4;
+            } else {
+                num5 = 178956970U;
+            }
+
+            uint num6 = num5 * 12U;
+            uint num7 = num6;
+            // A short read means the archive ran out of data before all nCount elements arrived;
+            // this leaves the loop and throws endOfFile.
+            if (mig(ar, ptr2, num7) != num7)
+            {
+                break;
+            }
+
+            num4 = num4 - num5;
+            ptr2 = (CTimeDropPlan.TIME_DROP_PLAN_ELEMENT*)((int) num6 + (nint) ptr2);
+            if (num4 > 0U) {
+                continue;
+            }
+
+            return;
+        }
+        
+        // It is reached only from the short-read break; a complete load returns before this point.
+        AfxThrowArchiveException(CArchiveException.endOfFile, null);
+    }
+    
+    internal static unsafe void iln(CArchive* ar, ATL.CTime* pElements, int nCount) {
+        // The same null check as the 12-byte element version: only a nonzero count needs a buffer.
+        if (nCount != 0 && pElements == null) {
+            AfxThrowInvalidArgException();
+        }
+
+        uint count;
+        uint num;
+
+        if ((*(int*)((nint)ar + 24) & 1) == 0) {
+            count = (uint)nCount;
+            ATL.CTime* ptr = pElements;
+            if ((uint)nCount > 0U) {
+                do {
+                    // Elements here are 8 bytes, so a chunk is capped at 268435455 elements, which
+                    // is 2147483640 bytes, just under int.MaxValue.
+                    if (count < 268435455U) {
+                        num = count;
+                    } else {
+                        num = 268435455U;
+                    }
+                    mih(ar, ptr, num * 8U);
+                    count = count - num;
+                    ptr = (ATL.CTime*)((int)(num * 8U) + (nint)ptr);
+                } while (count > 0U);
+            }
+        } else {
+            uint num2 = (uint) nCount;
+            ATL.CTime* ptr2 = pElements;
+            if ((uint)nCount <= 0U) {
+                return;
+            }
+
+            while (true) {
+                uint num3;
+                if (num2 < 268435455U) {
+                    num3 = num2;
+                } else {
+                    num3 = 268435455U;
+                }
+
+                uint num4 = num3 * 8U;
+                // When a chunk comes back short, the archive ended early, and this throws
+                // endOfFile instead of leaving a partly filled array.
+                if (mig(ar, ptr2, num4) != num4)
+                {
+                    break;
+                }
+                
+                num2 = num2 - num3;
+                ptr2 = (ATL.CTime*)((int)(num3 * 8U) + (nint)ptr2);
+                if (num2 > 0U) {
+                    continue;
+                }
+                
+                return;
+            }
+            
+            AfxThrowArchiveException(CArchiveException.endOfFile, null);
+        }
+    }
+    
+    internal static unsafe CRuntimeClass* ilp() {
+        return mfj();
+    }
+    
+    internal static unsafe void ilu(CTimeDropPlanDlg* b, CDataExchange* pDX) {
+        DDX_Control(pDX, 1233, (CWnd*)((nint)b + 116));
+        DDX_Control(pDX, 1234, (CWnd*)((nint)b + 200));
+        DDX_Control(pDX, 1235, (CWnd*)((nint)b + 284));
+        DDX_Control(pDX, 1236, (CWnd*)((nint)b + 368));
+        DDX_Control(pDX, 1187, (CWnd*)((nint)b + 452));
+        mrf(pDX, 1187, (int*)((nint)b + 536));
+        DDX_Control(pDX, 1190, (CWnd*)((nint)b + 540));
+        DDX_Text(pDX, 1190, (ATL.bh*)((nint)b + 624));
+        DDX_Control(pDX, 1194, (CWnd*)((nint)b + 628));
+        DDX_Text(pDX, 1194, (ATL.bh*)((nint)b + 712));
+        DDX_Control(pDX, 1195, (CWnd*)((nint)b + 716));
+        DDX_Text(pDX, 1195, (ATL.bh*)((nint)b + 800));
+        DDX_Control(pDX, 1193, (CWnd*)((nint)b + 804));
+        DDX_Control(pDX, 1196, (CWnd*)((nint)b + 892));
+        DDX_Control(pDX, 1197, (CWnd*)((nint)b + 980));
+
+        byte* byteP = (byte*) ((nint)b + 1064);
+        DDX_Radio(pDX, 1197, (int*)byteP);
+
+        DDX_Control(pDX, 1199, (CWnd*)((nint)b + 1068));
+        DDX_Text(pDX, 1199, (ATL.bh*)((nint)b + 1152));
+        DDX_Control(pDX, 1200, (CWnd*)((nint)b + 1156));
+        DDX_Text(pDX, 1200, (ATL.bh*)((nint)b + 1240));
+        DDX_Control(pDX, 1201, (CWnd*)((nint)b + 1244));
+        DDX_Text(pDX, 1201, (ATL.bh*)((nint)b + 1328));
+        DDX_Control(pDX, 1202, (CWnd*)((nint)b + 1332));
+        DDX_Text(pDX, 1202, (ATL.bh*)((nint)b + 1416));
+        DDX_Control(pDX, 1170, (CWnd*)((nint)b + 1420));
+
+        byte* byteP2 = (byte*) ((nint)b + 1504);
+        DDX_Check(pDX, 1170, (int*)byteP2);
+    }
+    
+    internal static unsafe AFX_MSGMAP* ilv(CTimeDropPlanDlg* b) {
+        return ilw();
+    }
+    
+    /// <summary>
+    /// Returns 1 only for the first radio choice. A value of -1, with no choice made, returns 0
+    /// here and from ilz.
+    /// </summary>
+    internal static unsafe int ily(CTimeDropPlanDlg* b) {
+        var result = 0;
+        
+        if (*(int*)((nint)b + 1064) == 0)
+        {
+            result = 1;
+        }
+
+        return result;
+    }
+
+    internal static unsafe int ilz(CTimeDropPlanDlg* b) {
+        var result = 0;
+        
+        if (*(int*)((nint) b + 1064) == 1)
+        {
+            result = 1;
+        }
+
+        return result;
+    }
+
+    /// <summary>
+    /// When message 327 returns 0, the radio is set to -1, which selects no button, and the
+    /// dependent fields are disabled.
+    /// </summary>
+    internal static unsafe void inc(CTimeDropPlanDlg* b) {
+        mfe((CWnd*)b, 1);
+        if (SendMessageA(*(int*)((nint)b + 924), 327U, 0U, 0) == 0) {
+            *(int*)((nint)b + 1064) = -1;
+            mfd((CWnd*)((nint)b + 1068), 0);
+            mfd((CWnd*)((nint)b + 1156), 0);
+            mfd((CWnd*)((nint)b + 1244), 0);
+            mfd((CWnd*)((nint)b + 1332), 0);
+            mfd((CWnd*)((nint)b + 1420), 0);
+        }
+        mfe((CWnd*)b, 0);
+    }
+    
+    internal static unsafe void ind(
+        CTimeDropPlanDlg* b,
+        tagNMHDR* pNMHDR,
+        int* pResult)
+    {
+        // Each date-time notification copies its control into its own 8-byte time slot, at offsets
+        // 1508, 1516, 1524 and 1532.
+        mgi((CDateTimeCtrl*)((nint)b + 116), (ATL.CTime*)((nint)b + 1508));
+        *pResult = 0;
+    }
+    
+    internal static unsafe void ine(
+        CTimeDropPlanDlg* b,
+        tagNMHDR* pNMHDR,
+        int* pResult)
+    {
+        mgi((CDateTimeCtrl*)((nint)b + 200), (ATL.CTime*)((nint)b + 1516));
+        *pResult = 0;
+    }
+    
+    internal static unsafe void inf(
+        CTimeDropPlanDlg* b,
+        tagNMHDR* pNMHDR,
+        int* pResult)
+    {
+        mgi((CDateTimeCtrl*)((nint)b + 284), (ATL.CTime*)((nint)b + 1524));
+        *pResult = 0;
+    }
+    
+    internal static unsafe void ing(
+        CTimeDropPlanDlg* b,
+        tagNMHDR* pNMHDR,
+        int* pResult)
+    {
+        mgi((CDateTimeCtrl*)((nint)b + 368), (ATL.CTime*)((nint)b + 1532));
+        *pResult = 0;
+    }
+    
+    /// <summary>
+    /// A cleared check box disables the four dependent fields and returns early; a set check box
+    /// enables them.
+    /// </summary>
+    internal static unsafe void inh(CTimeDropPlanDlg* b) {
+        mfe((CWnd*)b, 1);
+        if (*(int*)((nint)b + 1504) == 0) {
+            mfd((CWnd*)((nint)b + 1068), 0);
+            mfd((CWnd*)((nint)b + 1156), 0);
+            mfd((CWnd*)((nint)b + 1244), 0);
+            mfd((CWnd*)((nint)b + 1332), 0);
+            return;
+        }
+        mfd((CWnd*)((nint)b + 1068), 1);
+        mfd((CWnd*)((nint)b + 1156), 1);
+        mfd((CWnd*)((nint)b + 1244), 1);
+        mfd((CWnd*)((nint)b + 1332), 1);
+    }
+    
+    internal static unsafe CRuntimeClass* ini() {
+        return mfj();
+    }
+    
+    internal static unsafe void inn(
+        CTransmissionSetupDlg* b,
+        CDataExchange* pDX)
+    {
+        DDX_Control(pDX, 1058, (CWnd*)((nint)b + 116));
+
+        byte* byteP = (byte*) ((nint)b + 200);
+        DDX_Check(pDX, 1058, (int*)byteP);
+
+        DDX_Control(pDX, 1175, (CWnd*)((nint)b + 204));
+
+        byte* byteP2 = (byte*) ((nint)b + 288);
+        DDX_Radio(pDX, 1175, (int*)byteP2);
+
+        DDX_Control(pDX, 1173, (CWnd*)((nint)b + 292));
+
+        byte* byteP3 = (byte*) ((nint)b + 376);
+        DDX_Check(pDX, 1173, (int*)byteP3);
+
+        DDX_Control(pDX, 1174, (CWnd*)((nint)b + 380));
+
+        byte* byteP4 = (byte*) ((nint)b + 464);
+        DDX_Check(pDX, 1174, (int*)byteP4);
+
+        DDX_Control(pDX, 1204, (CWnd*)((nint)b + 468));
+        // This field is exchanged as an int, and the one after it as a float, not as text.
+        DDX_Text(pDX, 1204, (int*)((nint)b + 552));
+        DDX_Control(pDX, 1205, (CWnd*)((nint)b + 556));
+        DDX_Text(pDX, 1205, (float*)((nint)b + 640));
+        DDX_Control(pDX, 1328, (CWnd*)((nint)b + 644));
+    }
+    
+    internal static unsafe AFX_MSGMAP* ino(CTransmissionSetupDlg* b) {
+        return inp();
+    }
+
+    internal static unsafe int inq(CTransmissionSetupDlg* b) {
+        return *(int*)((nint)b + 200);
+    }
+    
+    /// <summary>
+    /// The element count at offset 8 is read before the insert, so the return value is the index of
+    /// the new element.
+    /// </summary>
+    internal static unsafe int gcc(CStringArray* b, sbyte* newElement) {
+        int num = *(int*) ((nint) b + 8);
+        mgq(b, num, newElement);
+        return num;
+    }
+
+    internal static unsafe int ioc(CDocument* b) {
+        return *(int*)((nint)b + 72);
+    }
+    
+    internal static unsafe void iod(CDocument* b, int bModified) {
+        *(int*) ((nint) b + 72) = bModified;
+    }
+
+    internal static unsafe int ion(
+        CSerialMFC* b,
+        sbyte* lpszDevice,
+        CWnd* pwndDest,
+        uint nComMsg,
+        int lParam,
+        uint dwInQueue,
+        uint dwOutQueue)
+    {
+        HWND__* wnd;
+        // A null destination window sends a null handle to lbd; otherwise the handle comes from
+        // offset 32 of the window.
+        if (pwndDest == null)
+        {
+            wnd = null;
+        }
+        else
+        {
+            wnd = (HWND__*)*(int*)((nint)pwndDest + 32);
+        }
+        return lbd((CSerialWnd*)b, lpszDevice, wnd, nComMsg, lParam, dwInQueue, dwOutQueue);
+    }
+    
+    internal static unsafe CObject* iop() {
+        CXbtDataRecorderDoc* cXbtDataRecorderDoc = (CXbtDataRecorderDoc*)@new(0x950);
+        bool flag = false;
+        CXbtDataRecorderDoc* result;
+        // The flag becomes true only once construction finishes. If iql throws, the finally block
+        // hands the raw 0x950-byte block to the unwind helper, so it is not leaked.
+        try {
+            // A failed allocation gives null here, and the constructor is skipped.
+            if (cXbtDataRecorderDoc != null)
+            {
+                result = iql(cXbtDataRecorderDoc);
+            }
+            else
+            {
+                result = null;
+            }
+            flag = true;
+        } finally {
+            if (!flag) {
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&fuy), (void*)cXbtDataRecorderDoc);
+            }
+        }
+        return (CObject*)result;
+    }
+    
+    internal static unsafe CRuntimeClass* ioq() {
+        return ljz();
+    }
+    
+    internal static unsafe int iqc(CXbtDataRecorderDoc* b) {
+        int result = 0;
+        uint num = 0U;
+        int num2 = *(int*)((nint)b + 2344);
+        std.mz* cxbtDataRecorderDoc2MZ = (std.mz*)num2;
+        // The element count is (end − begin) >> 3, so each element is 8 bytes; an empty or null
+        // range gives 0 and the loop does not run.
+        while (num < (uint)(*(int*)((nint)cxbtDataRecorderDoc2MZ + 16) - *(int*)((nint)cxbtDataRecorderDoc2MZ + 12) >> 3)) {
+            // The search stops at the first breached entry, so the result is 1 if any entry is
+            // breached and 0 if none are.
+            if (lpr(hta(jbe(num2, num))) == CNotification.ENotificationStatus.STATUS_BREACHED)
+            {
+                result = 1;
+                break;
+            }
+            
+            num ++;
+            // The vector pointer is read again on every pass rather than kept from before the
+            // loop, so the bound always uses the field's current value.
+            num2 = *(int*)((nint)b + 2344);
+            cxbtDataRecorderDoc2MZ = (std.mz*)num2;
+        }
+
+        return result;
+    }
+    
+    internal static unsafe float iqd(CXbtDataRecorderDoc* b) {
+        return *(float*)((nint)b + 2356);
+    }
+    
+    internal static unsafe DataTable iqe(CXbtDataRecorderDoc* b) {
+        // Offset 2360 holds a GCHandle value turned into an int. The handle must still be
+        // allocated when this runs, or FromIntPtr cannot recover the table.
+        var handlePointer = new System.IntPtr(*(int*)((nint)b + 2360));
+        var handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(handlePointer);
+        return (DataTable) handle.Target;
+    }
+    
+    internal static unsafe void iqf(CXbtDataRecorderDoc* b, int* bButtonEndLaunchPressed) {
+        *(int*)((nint)b + 2372) = *bButtonEndLaunchPressed;
+    }
+    
+    internal static unsafe void iqg(CXbtDataRecorderDoc* b, int* bStopSendingPulseToSioWatchdog) {
+        *(int*)((nint)b + 1048) = *bStopSendingPulseToSioWatchdog;
+    }
+    
+    internal static unsafe int iqh(CXbtDataRecorderDoc* b) {
+        return *(int*)((nint)b + 1060);
+    }
+    
+    internal static unsafe void iqn(CMk21MessageHandler* b) {
+        hlr((bt*)b);
+    }
+    
+    internal static unsafe void iqq(CSerialMFC* b) {
+        lbc((CSerialWnd*)b);
+    }
+
+    internal static unsafe int iqt(CXbtDataRecorderDoc* b) {
+        int result = 0;
+        bool flag;
+        // The test reads 8 bytes at offset 1052, so any nonzero bit in either half counts as set.
+        if (*(long*)((nint)b + 1052) != 0L) {
+            flag = true;
+        } else {
+            flag = false;
+        }
+
+        if (flag) {
+            result = 1;
+        }
+        return result;
+    }
+    
+    internal static unsafe CXbtLauncher.EXbtLauncherType iqu(CXbtDataRecorderDoc* b) {
+        return *(CXbtLauncher.EXbtLauncherType*)((nint)b + 1180);
+    }
+    
+    internal static unsafe void iqv(CXbtDataRecorderDoc* b, CXbtLauncher.EXbtLauncherType* eXbtLauncherType) {
+        *(CXbtLauncher.EXbtLauncherType*)((nint)b + 1180) = *eXbtLauncherType;
+    }
+    
+    internal static unsafe CXbtLauncher.EXbtLauncherType iqw(CXbtDataRecorderDoc* b) {
+        return *(CXbtLauncher.EXbtLauncherType*)((nint)b + 1176);
+    }
+    
+    internal static unsafe void iqx(CXbtDataRecorderDoc* b, CXbtLauncher.EXbtLauncherType* eXbtLauncherType) {
+        *(CXbtLauncher.EXbtLauncherType*)((nint)b + 1176) = *eXbtLauncherType;
+    }
+    
+    internal static unsafe void iqy(CXbtDataRecorderDoc* b) {
+        gnv((CCheckTempTransmissionQueue*)((nint)b + 1064));
+    }
+    
+    internal static unsafe CStringArray* irc(CXbtDataRecorderDoc* b) {
+        return (CStringArray*)*(int*)((nint)b + 2348);
+    }
+    
+    internal static unsafe CReadDevilSerialPortThread* ire(CXbtDataRecorderDoc* b) {
+        return (CReadDevilSerialPortThread*)*(int*)((nint)b + 1084);
+    }
+    
+    /// <summary>
+    /// This waits on the handle at offset 1084 with timeout 0xFFFFFFFF, which is INFINITE for the
+    /// Win32 wait functions, so it blocks until the handle is signaled.
+    /// </summary>
+    internal static unsafe void irh(CXbtDataRecorderDoc* b) {
+        mce(*(int*)((nint)b + 1084), 0xFFFFFFFF);
+    }
+
+    /// <summary>
+    /// Any nonzero result from lkr becomes exactly 1.
+    /// </summary>
+    internal static unsafe int irk(CXbtDataRecorderDoc* b) {
+        int result;
+        if (lkr((CAmverSeasGpsDoc*)b) != 0) {
+            result = 1;
+        } else {
+            result = 0;
+        }
+        return result;
+    }
+    
+    internal static unsafe int iro(CXbtDataRecorderDoc* b) {
+        return *(int*)((nint)b + 1128);
+    }
+    
+    internal static unsafe void irp(CXbtDataRecorderDoc* b, int* iHardwareSystem) {
+        *(int*)((nint)b + 1128) = *iHardwareSystem;
+    }
+    
+    internal static unsafe int irq(CXbtDataRecorderDoc* b) {
+        return *(int*)((nint)b + 1132);
+    }
+    
+    internal static unsafe void irr(CXbtDataRecorderDoc* b, int* iDriverMode) {
+        *(int*)((nint)b + 1132) = *iDriverMode;
+    }
+    
+    internal static unsafe int irs(CXbtDataRecorderDoc* b) {
+        return *(int*)((nint)b + 2280);
+    }
+}

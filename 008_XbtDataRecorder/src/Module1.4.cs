@@ -1,0 +1,284 @@
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Runtime.InteropServices;
+
+internal unsafe partial class Module1
+{
+    internal unsafe static void irt(CXbtDataRecorderDoc* doc, int* bSaveWithoutQuestion) { *(int*)((nint)doc + 2280) = *bSaveWithoutQuestion; }
+    internal unsafe static void iru(CXbtDataRecorderDoc* doc, CArchive* ar) { }
+    internal unsafe static int irw(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2296); }
+    internal unsafe static void irx(CXbtDataRecorderDoc* doc, int* iWindInstType) { *(int*)((nint)doc + 2296) = *iWindInstType; }
+    internal unsafe static void iry(CXbtDataRecorderDoc* doc, int* iWindMeasurementMethod) { *(int*)((nint)doc + 2300) = *iWindMeasurementMethod; }
+    internal unsafe static int irz(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2308); }
+    internal unsafe static void isa(CXbtDataRecorderDoc* doc, int* bRealTime) { *(int*)((nint)doc + 2308) = *bRealTime; }
+    internal unsafe static void isc(FXY1036* elem) { isd((AgencyTableElem*)elem); }
+    internal unsafe static void isp(CXbtDataRecorderDoc* doc) { hjx(hls((bt*)((nint)doc + 1136))); }
+    /// <summary>
+    /// The flag at offset 2308 is cleared only when no launch is in progress. During a launch it
+    /// keeps its value.
+    /// </summary>
+    internal unsafe static void isr(CXbtDataRecorderDoc* doc, int* bDoingLaunch)
+	{ mak(ihr((bw*)((nint)doc + 1160))); if (*bDoingLaunch == 0) { *(int*)((nint)doc + 2308) = 0; } }
+    internal unsafe static int ist(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2364); }
+    internal unsafe static int isv(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2368); }
+    internal unsafe static void isw(CXbtDataRecorderDoc* doc, int* iNumberOfAutolaunchers) { *(int*)((nint)doc + 2368) = *iNumberOfAutolaunchers; }
+    internal unsafe static void itf(CXbtDataRecorderDoc* doc, ATL.bh* sOperationStateBeforeStop)
+	{ mek((ATL.bh*)((nint)doc + 1156), sOperationStateBeforeStop); }
+    internal unsafe static int iti(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2272); }
+    internal unsafe static void itj(CXbtDataRecorderDoc* doc, int* iNoDataCollectedCounter) { *(int*)((nint)doc + 2272) = *iNoDataCollectedCounter; }
+    internal unsafe static int itk(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2276); }
+    internal unsafe static void itl(CXbtDataRecorderDoc* doc, int* iBadDataBeingReadCounter) { *(int*)((nint)doc + 2276) = *iBadDataBeingReadCounter; }
+    internal unsafe static void itm(CXbtDataRecorderDoc* doc, float* fTerminationProbeDepth) { *(float*)((nint)doc + 1172) = *fTerminationProbeDepth; }
+    internal unsafe static void itv(CXbtDataRecorderDoc* doc, int* bDataEnteredManually) { *(int*)((nint)doc + 972) = *bDataEnteredManually; }
+    internal unsafe static std.co* iuo(CXbtDataRecorderDoc* doc) { return *(std.co**)((nint)doc + 2304); }
+    internal unsafe static int ivh(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 968); }
+    internal unsafe static void iwf(CXbtDataRecorderDoc* doc, int* bDeadReckoningStartNotificationNoMore) { *(int*)((nint)doc + 996) = *bDeadReckoningStartNotificationNoMore; }
+    internal unsafe static void iwg(CXbtDataRecorderDoc* doc, int* bMaxSpanBetweenDropsNotificationNoMore) { *(int*)((nint)doc + 992) = *bMaxSpanBetweenDropsNotificationNoMore; }
+    internal unsafe static void iwh(CXbtDataRecorderDoc* doc, int* bAutoLauncherEmptyNotificationNoMore) { *(int*)((nint)doc + 976) = *bAutoLauncherEmptyNotificationNoMore; }
+    internal unsafe static void iwi(CXbtDataRecorderDoc* doc, int* bAlertBeforeDropNotificationNoMore) { *(int*)((nint)doc + 988) = *bAlertBeforeDropNotificationNoMore; }
+    internal unsafe static int iwj(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 980); }
+    internal unsafe static void iwk(CXbtDataRecorderDoc* doc, int* bStillSoundingAutoLauncherEmptyNotification)
+	{ *(int*)((nint)doc + 980) = *bStillSoundingAutoLauncherEmptyNotification; }
+    internal unsafe static void iwl(CXbtDataRecorderDoc* doc, int* bXbtLeftInAutolauncherNotificationNoMore) { *(int*)((nint)doc + 984) = *bXbtLeftInAutolauncherNotificationNoMore; }
+    /// <summary>
+    /// Returns the stored launch count. This is 0 when lta reports false or the table has no rows.
+    /// If there are several rows, the last one read wins. A value that is not an integer makes
+    /// Convert.ToInt32 throw.
+    /// </summary>
+    internal unsafe static int ixd(CXbtDataRecorderDoc* doc)
+	{ int numberOfLaunches = 0; if (lta(jzv(*(int*)((nint)AfxGetModuleState() + 4))) == true)
+	{ foreach (DataRow row in ltb(jzv(*(int*)((nint)AfxGetModuleState() + 4))).Rows) { numberOfLaunches = Convert.ToInt32(row["NumberOfLaunches"].ToString()); } }
+	return numberOfLaunches; }
+    /// <summary>
+    /// Does a read, add one, write. Two callers interleaving here could both write the same value.
+    /// Nothing is written when lta reports false.
+    /// </summary>
+    internal unsafe static void ixe(CXbtDataRecorderDoc* doc)
+	{ int numberOfLaunches = ixd(doc) + 1; if (lta(jzv(*(int*)((nint)AfxGetModuleState() + 4))) == true)
+	{ ltc(jzv(*(int*)((nint)AfxGetModuleState() + 4)), numberOfLaunches); } }
+    /// <summary>
+    /// Empties the directory but keeps the directory itself. All files are deleted first, then
+    /// every subdirectory recursively. A missing directory is a no-op. An exception from
+    /// File.Delete or Directory.Delete stops the process partway through, leaving the rest in
+    /// place.
+    /// </summary>
+    internal unsafe static void ixl(CXbtDataRecorderDoc* doc, string directoryName)
+	{ int directoryIndex; int fileIndex; if (Directory.Exists(directoryName)) { string[] files = Directory.GetFiles(directoryName); fileIndex = 0;
+	if (files.Length > 0) { do { File.Delete(files[fileIndex]); fileIndex++; } while (fileIndex < files.Length); } string[] directories = Directory.GetDirectories(directoryName); directoryIndex = 0;
+	if (directories.Length > 0) { do { Directory.Delete(directories[directoryIndex], true); directoryIndex++; } while (directoryIndex < directories.Length); } } }
+    internal unsafe static void iya(CXbtDataRecorderDoc* doc, ATL.bh* sLaunchMethod)
+	{ mek((ATL.bh*)((nint)doc + 2376), sLaunchMethod); }
+    internal unsafe static int iym(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 1000); }
+    internal unsafe static void iyn(CXbtDataRecorderDoc* doc, int* bManualLaunch) { *(int*)((nint)doc + 1000) = *bManualLaunch; }
+    internal unsafe static int iyo(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 1004); }
+    internal unsafe static void iyp(CXbtDataRecorderDoc* doc, int* bLaunchingInCycle) { *(int*)((nint)doc + 1004) = *bLaunchingInCycle; }
+    internal unsafe static int izp(CXbtDataRecorderDoc* doc) { return kon((JJVV*)((nint)ihu((cf*)((nint)doc + 2264)) + 16)); }
+    /// <summary>
+    /// Allocates a GCHandle with a null target and keeps it as a 32-bit int inside self. Each call
+    /// needs exactly one matching jba, or the handle stays allocated.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal unsafe static ne* jaz(ne* self) { IntPtr handle = (IntPtr)GCHandle.Alloc((object)null); *(int*)self = handle.ToInt32(); return self; }
+    /// <summary>
+    /// Frees the handle and zeroes the slot. The slot has to hold a live handle from jaz when this
+    /// is called.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal unsafe static void jba(ne* self) { GCHandle handle = (GCHandle)new IntPtr(*(int*)self); handle.Free(); *(int*)self = 0; }
+    /// <summary>
+    /// Repoints the existing handle at the table. No new handle is allocated, so only the one jba
+    /// from the jaz pairing is needed.
+    /// </summary>
+    [DebuggerStepThrough]
+    internal unsafe static ne* jbb(ne* self, DataTable t)
+	{ GCHandle handle = (GCHandle)new IntPtr(*(int*)self); handle.Target = (object)t; return self; }
+    internal unsafe static void jbq(std.ni* self) { delete((void*)*(int*)self); } internal unsafe static void jbs(std.nk* self) { delete((void*)*(int*)self); }
+    internal unsafe static void jbu(std.nm* self) { delete((void*)*(int*)self); } internal unsafe static void jbv(std.no* self) { delete((void*)*(int*)self); }
+    internal unsafe static void jby(std.nc* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
+    /// <summary>
+    /// Sets up an empty float vector with room for _Capacity elements. The pointers at 12, 16 and
+    /// 20 are begin, end and capacity end. Begin and end start equal because nothing is stored yet.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal unsafe static bool jcb(std.nd* self, uint _Capacity)
+	{ *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; if (_Capacity == 0) { return false; }
+	// The limit keeps _Capacity * 4 bytes within 32 bits. Anything larger goes to jde before any
+	// allocation.
+	if (_Capacity > 1073741823u) { jde(); }
+	float* buffer = jdg((std.nj*)((nint)self + 8), _Capacity); *(int*)((nint)self + 12) = (int)buffer; *(int*)((nint)self + 16) = (int)buffer;
+	*(int*)((nint)self + 20) = (int)((int)_Capacity * 4 + (nint)buffer); return true; }
+    internal unsafe static void jcc(std.nd* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
+    /// <summary>
+    /// Writes *_Val into _Count consecutive floats starting at _Ptr and returns one past the last.
+    /// A count of 0 writes nothing and returns _Ptr.
+    /// </summary>
+    internal unsafe static float* jcd(std.nd* self, float* _Ptr, uint _Count, float* _Val)
+	{ float* current; uint remaining = _Count; current = _Ptr; if (_Count > 0u) { do { *current = *_Val; remaining--; current++; } while (remaining != 0u); }
+	return _Ptr + _Count; }
+    /// <summary>
+    /// Destroys each 12-byte profile in [_First, _Last) without freeing the storage.
+    /// </summary>
+    internal unsafe static void jck(std.co* self, CProfile* _First, CProfile* _Last) { CProfile* current = _First; if (_First != _Last) { do { iev(current); current = (CProfile*)((nint)current + 12); } while (current != _Last); } }
+    /// <summary>
+    /// Destroys every profile, frees the buffer and nulls all three pointers. A vector that was
+    /// never allocated (begin null) only gets its pointers zeroed.
+    /// </summary>
+    internal unsafe static void jcl(std.co* self)
+	{ CProfile* current, last; CProfile* first = *(CProfile**)((nint)self + 12); if (first != null) { last = *(CProfile**)((nint)self + 16); current = first; if (current != last) { do { iev(current); current = (CProfile*)((nint)current + 12); } while (current != last); } delete((void*)*(int*)((nint)self + 12)); }
+	*(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
+    internal unsafe static void jdc(std.ns* self, AgencyTable* _Ptr, uint count) { delete((void*)_Ptr); }
+    internal unsafe static void jdf(std.nj* self, float* _Ptr, uint count) { delete((void*)_Ptr); }
+    internal unsafe static void jdj(std.nl* self, ky* _Ptr, uint count) { delete((void*)_Ptr); }
+    internal unsafe static void jdm(std.nn* self, CProfile* _Ptr, uint count) { delete((void*)_Ptr); }
+    internal unsafe static int jdq(dv* self) { return *(int*)((nint)self + 8); }
+    /// <summary>
+    /// Each entry is 40 bytes. An index outside 0..count-1 throws through
+    /// AfxThrowInvalidArgException instead of returning a pointer.
+    /// </summary>
+    internal unsafe static XBTCARDDATA* jdr(dv* self, int nIndex) { if (nIndex >= 0 && nIndex < *(int*)((nint)self + 8)) { return (XBTCARDDATA*)(nIndex * 40 + *(int*)((nint)self + 4)); } AfxThrowInvalidArgException(); return null; }
+    /// <summary>
+    /// Copy-constructs each profile into _Dest in order and returns _Dest plus the same number of
+    /// 12-byte elements. Because copying runs front to back, the ranges must not overlap with _Dest
+    /// inside the source.
+    /// </summary>
+    internal unsafe static CProfile* jea(CProfile* _First, CProfile* _Last, CProfile* _Dest) { CProfile* source, offset;
+	CProfile* end = (CProfile*)(((nint)_Last - (nint)_First) / 12 * 12 + (nint)_Dest); source = _First; if (_First != _Last) { offset = (CProfile*)((nint)_Dest - (nint)_First); do {
+	ifa((CProfile*)((nint)offset + (nint)source), source); source = (CProfile*)((nint)source + 12); } while (source != _Last); } return end; }
+    /// <summary>
+    /// Forward float copy that returns one past the last written element. memmove_s handles
+    /// overlapping ranges. An empty range copies nothing.
+    /// </summary>
+    internal unsafe static float* jeb(std.nd* self, float* _First, float* _Last, float* _Ptr) { uint count = (uint)(int)((nint)_Last - (nint)_First >> 2); int byteCount = (int)count * 4; float* end = (float*)((nint)byteCount + (nint)_Ptr);
+	if (count > 0u) { memmove_s((void*)_Ptr, (uint)byteCount, (void*)_First, (uint)byteCount); } return end; }
+    /// <summary>
+    /// Backward copy: the range is placed so that it ends at _Dest, and the new start is returned.
+    /// For example, 3 floats end at _Dest and start 12 bytes before it.
+    /// </summary>
+    internal unsafe static float* jec(float* _First, float* _Last, float* _Dest) { int byteCount; float* start; int count = (int)((nint)_Last - (nint)_First >> 2); byteCount = count * 4; start = (float*)((nint)_Dest - byteCount);
+	if (count > 0) { memmove_s((void*)start, (uint)byteCount, (void*)_First, (uint)byteCount); } return start; }
+    internal unsafe static HICON__* jei(CWnd* wnd) { return mfg(wnd); }
+    internal unsafe static HBITMAP__* jej(CStatic* control) { return SendMessageA(*(int*)((nint)control + 32), 371u, 0u, 0); }
+    internal unsafe static int jek(CFormView* view, tagVARIANT varChild, IDispatch** ppdispChild) { return mln((CWnd*)view, varChild, ppdispChild); }
+    internal unsafe static int jel(CFormView* view, int* pcountChildren) { *pcountChildren = mlm((CWnd*)view); return 0; }
+    internal unsafe static int jem(CFormView* view, tagVARIANT varChild, char** pszName) { return mlo((CWnd*)view, varChild, pszName); }
+    internal unsafe static int jen(CFormView* view, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild) { return mlp((CWnd*)view, varChild, pxLeft, pyTop, pcxWidth, pcyHeight); }
+    internal unsafe static int jeo(CFormView* view, int xLeft, int yTop, tagVARIANT* pvarChild) { return mlq((CWnd*)view, xLeft, yTop, pvarChild); }
+    internal unsafe static CObject* jep() { CXbtDataRecorderView* view = (CXbtDataRecorderView*)@new(6696u); bool constructed = false; CXbtDataRecorderView* result; try {
+	if (view != null) { result = jev(view); } else { result = null; } constructed = true; } finally { if (!constructed) { ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&fuy), (void*)view); } } return (CObject*)result; }
+    internal unsafe static CRuntimeClass* jeq() { return mlz(); }
+    internal unsafe static AFX_MSGMAP* jet(CXbtDataRecorderView* view) { return jeu(); }
+    /// <summary>
+    /// Each control is bound before its text member. 2104 through 2692, 3080 through 3500 and the
+    /// 45xx to 66xx range only get a control binding. 1170 and 1251 are the two check boxes.
+    /// </summary>
+    internal unsafe static void jey(CXbtDataRecorderView* view, CDataExchange* pDX)
+	{ DDX_Control(pDX, 1007, (CWnd*)((nint)view + 428)); DDX_Text(pDX, 1007, (ATL.bh*)((nint)view + 512)); DDX_Control(pDX, 1008, (CWnd*)((nint)view + 516)); DDX_Text(pDX, 1008, (ATL.bh*)((nint)view + 600));
+	DDX_Control(pDX, 1010, (CWnd*)((nint)view + 604)); DDX_Text(pDX, 1010, (ATL.bh*)((nint)view + 688)); DDX_Control(pDX, 1011, (CWnd*)((nint)view + 692)); DDX_Text(pDX, 1011, (ATL.bh*)((nint)view + 776));
+	DDX_Control(pDX, 1013, (CWnd*)((nint)view + 780)); DDX_Text(pDX, 1013, (ATL.bh*)((nint)view + 864)); DDX_Control(pDX, 1015, (CWnd*)((nint)view + 868)); DDX_Text(pDX, 1015, (ATL.bh*)((nint)view + 952));
+	DDX_Control(pDX, 1016, (CWnd*)((nint)view + 956)); DDX_Text(pDX, 1016, (ATL.bh*)((nint)view + 1040)); DDX_Control(pDX, 1025, (CWnd*)((nint)view + 1044)); DDX_Text(pDX, 1025, (ATL.bh*)((nint)view + 1128));
+	DDX_Control(pDX, 1018, (CWnd*)((nint)view + 1132)); DDX_Text(pDX, 1018, (ATL.bh*)((nint)view + 1216)); DDX_Control(pDX, 1019, (CWnd*)((nint)view + 1220)); DDX_Text(pDX, 1019, (ATL.bh*)((nint)view + 1304));
+	DDX_Control(pDX, 1020, (CWnd*)((nint)view + 1308)); DDX_Text(pDX, 1020, (ATL.bh*)((nint)view + 1392)); DDX_Control(pDX, 1021, (CWnd*)((nint)view + 1396)); DDX_Text(pDX, 1021, (ATL.bh*)((nint)view + 1484));
+	DDX_Control(pDX, 1009, (CWnd*)((nint)view + 1488)); DDX_Text(pDX, 1009, (ATL.bh*)((nint)view + 1572)); DDX_Control(pDX, 1022, (CWnd*)((nint)view + 1576)); DDX_Text(pDX, 1022, (ATL.bh*)((nint)view + 1660));
+	DDX_Control(pDX, 1023, (CWnd*)((nint)view + 1664)); DDX_Text(pDX, 1023, (ATL.bh*)((nint)view + 1748)); DDX_Control(pDX, 1024, (CWnd*)((nint)view + 1752)); DDX_Text(pDX, 1024, (ATL.bh*)((nint)view + 1836));
+	DDX_Control(pDX, 1026, (CWnd*)((nint)view + 1840)); DDX_Text(pDX, 1026, (ATL.bh*)((nint)view + 1924)); DDX_Control(pDX, 1027, (CWnd*)((nint)view + 1928)); DDX_Text(pDX, 1027, (ATL.bh*)((nint)view + 2012));
+	DDX_Control(pDX, 1028, (CWnd*)((nint)view + 2016)); DDX_Text(pDX, 1028, (ATL.bh*)((nint)view + 2100)); DDX_Control(pDX, 1029, (CWnd*)((nint)view + 2104)); DDX_Control(pDX, 1031, (CWnd*)((nint)view + 2188));
+	DDX_Control(pDX, 1033, (CWnd*)((nint)view + 2272)); DDX_Control(pDX, 1035, (CWnd*)((nint)view + 2356)); DDX_Control(pDX, 1037, (CWnd*)((nint)view + 2440)); DDX_Control(pDX, 1039, (CWnd*)((nint)view + 2524));
+	DDX_Control(pDX, 1041, (CWnd*)((nint)view + 2608)); DDX_Control(pDX, 1043, (CWnd*)((nint)view + 2692)); DDX_Control(pDX, 1052, (CWnd*)((nint)view + 3080)); DDX_Control(pDX, 1053, (CWnd*)((nint)view + 3164));
+	DDX_Control(pDX, 1054, (CWnd*)((nint)view + 3248)); DDX_Control(pDX, 1055, (CWnd*)((nint)view + 3332)); DDX_Control(pDX, 1056, (CWnd*)((nint)view + 3416)); DDX_Control(pDX, 1057, (CWnd*)((nint)view + 3500));
+	DDX_Control(pDX, 1172, (CWnd*)((nint)view + 3632)); DDX_Control(pDX, 1193, (CWnd*)((nint)view + 3716)); DDX_Control(pDX, 1192, (CWnd*)((nint)view + 3800)); DDX_Text(pDX, 1192, (ATL.bh*)((nint)view + 3884));
+	DDX_Control(pDX, 1194, (CWnd*)((nint)view + 3888)); DDX_Text(pDX, 1194, (ATL.bh*)((nint)view + 3972)); DDX_Control(pDX, 1204, (CWnd*)((nint)view + 3976)); DDX_Text(pDX, 1204, (ATL.bh*)((nint)view + 4060));
+	DDX_Control(pDX, 1173, (CWnd*)((nint)view + 4064)); DDX_Control(pDX, 1317, (CWnd*)((nint)view + 4148)); DDX_Text(pDX, 1317, (ATL.bh*)((nint)view + 4232)); DDX_Control(pDX, 1318, (CWnd*)((nint)view + 4236));
+	DDX_Control(pDX, 1047, (CWnd*)((nint)view + 4320)); DDX_Text(pDX, 1047, (ATL.bh*)((nint)view + 4404)); DDX_Control(pDX, 1235, (CWnd*)((nint)view + 4408)); DDX_Control(pDX, 1170, (CWnd*)((nint)view + 2992));
+	DDX_Check(pDX, 1170, (int*)((nint)view + 3076)); DDX_Control(pDX, 1251, (CWnd*)((nint)view + 2904)); DDX_Check(pDX, 1251, (int*)((nint)view + 2988));
+	DDX_Control(pDX, 1252, (CWnd*)((nint)view + 4512)); DDX_Control(pDX, 1253, (CWnd*)((nint)view + 4596)); DDX_Control(pDX, 1254, (CWnd*)((nint)view + 4680)); DDX_Control(pDX, 1255, (CWnd*)((nint)view + 4764));
+	DDX_Control(pDX, 1259, (CWnd*)((nint)view + 4848)); DDX_Control(pDX, 1260, (CWnd*)((nint)view + 4932)); DDX_Control(pDX, 1261, (CWnd*)((nint)view + 5016)); DDX_Control(pDX, 1262, (CWnd*)((nint)view + 5100));
+	DDX_Control(pDX, 1256, (CWnd*)((nint)view + 5184)); DDX_Control(pDX, 1257, (CWnd*)((nint)view + 5268)); DDX_Control(pDX, 1258, (CWnd*)((nint)view + 5352)); DDX_Control(pDX, 1263, (CWnd*)((nint)view + 5436));
+	DDX_Control(pDX, 1264, (CWnd*)((nint)view + 5520)); DDX_Control(pDX, 1265, (CWnd*)((nint)view + 5604)); DDX_Control(pDX, 1266, (CWnd*)((nint)view + 5688)); DDX_Control(pDX, 1267, (CWnd*)((nint)view + 5772));
+	DDX_Control(pDX, 1268, (CWnd*)((nint)view + 5856)); DDX_Control(pDX, 1269, (CWnd*)((nint)view + 5940)); DDX_Control(pDX, 1275, (CWnd*)((nint)view + 6024)); DDX_Control(pDX, 1276, (CWnd*)((nint)view + 6108));
+	DDX_Control(pDX, 1277, (CWnd*)((nint)view + 6192)); DDX_Control(pDX, 1278, (CWnd*)((nint)view + 6276)); DDX_Control(pDX, 1279, (CWnd*)((nint)view + 6360)); DDX_Control(pDX, 1280, (CWnd*)((nint)view + 6444));
+	DDX_Control(pDX, 1281, (CWnd*)((nint)view + 6528)); DDX_Control(pDX, 1282, (CWnd*)((nint)view + 6612)); }
+    internal unsafe static void jfa(CTextMessageProvider* provider) { goa((CSQLiteDataProvider*)provider); }
+    internal unsafe static void jfb(CXbtDataRecorderView* view, ATL.bh* sTitle, ATL.bh* sText)
+	{ if (!meh((ATL.bm*)sText)) { jez(view, sTitle, sText); } }
+    /// <summary>
+    /// Clears every profile, one by one, but only when the flag at doc offset 2308 (set by isa,
+    /// read by irz) is zero. The count is recomputed from the vector's begin and end pointers after
+    /// each removal, because iup changes them. Each profile is 12 bytes.
+    /// </summary>
+    internal unsafe static int jfm(CXbtDataRecorderView* view, uint wParam, int lParam)
+	{ if (irz(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { CXbtDataRecorderDoc* doc = *(CXbtDataRecorderDoc**)((nint)view + 84); std.co* profiles = iuo(doc);
+	if ((uint)((*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12) > 0u) { do {
+	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), 0); doc = *(CXbtDataRecorderDoc**)((nint)view + 84); profiles = iuo(doc);
+	} while ((uint)((*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12) > 0u); } jjn(view); } return 0; }
+    /// <summary>
+    /// Removes the profile at the index passed in wParam, again only when the doc flag at 2308 is
+    /// zero. wParam is stored at view offset 292 before the bounds check, so an out-of-range index
+    /// is still recorded.
+    /// </summary>
+    internal unsafe static int jfn(CXbtDataRecorderView* view, uint wParam, int lParam)
+	{ if (irz(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { *(int*)((nint)view + 292) = (int)wParam; if ((int)wParam >= 0) { std.cl* items;
+	// The bound comes from a different vector, whose elements are 84 bytes. Negative and too-large
+	// indexes are ignored.
+	items = (std.cl*)(*(int*)((nint)view + 260) + 1208); if ((int)wParam < (*(int*)((nint)items + 16) - *(int*)((nint)items + 12)) / 84) {
+	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), (int)wParam); } } } return 0; }
+    internal unsafe static int jfr(CXbtDataRecorderView* view) { return atoi(mee((ATL.bm*)((nint)view + 4060))); }
+    /// <summary>
+    /// Copies the tube fields one by one. The two string members go through mek instead of a raw
+    /// copy, and the target is returned so that assignments can be chained.
+    /// </summary>
+    internal unsafe static CXbtLauncherTube* jfv(CXbtLauncherTube* target, CXbtLauncherTube* source)
+	{ *(int*)((nint)target + 12) = *(int*)((nint)source + 12); *(int*)((nint)target + 16) = *(int*)((nint)source + 16); *(int*)((nint)target + 20) = *(int*)((nint)source + 20); mek((ATL.bh*)((nint)target + 24), (ATL.bh*)((nint)source + 24));
+	mek((ATL.bh*)((nint)target + 28), (ATL.bh*)((nint)source + 28)); *(float*)((nint)target + 32) = *(float*)((nint)source + 32); *(float*)((nint)target + 36) = *(float*)((nint)source + 36); *(int*)((nint)target + 40) = *(int*)((nint)source + 40); return target; }
+    internal unsafe static int jgc(CXbtDataRecorderView* view, tagCREATESTRUCTA* cs) { return mlx((CView*)view, cs); }
+    /// <summary>
+    /// This is a tick counter at offset 240. The work below runs on every 301st call, after which
+    /// the counter restarts at 0.
+    /// </summary>
+    internal unsafe static void jhc(CXbtDataRecorderView* view)
+	{ *(int*)((nint)view + 240) = *(int*)((nint)view + 240) + 1; if (*(int*)((nint)view + 240) > 300) { *(int*)((nint)view + 240) = 0; if (iqh(*(CXbtDataRecorderDoc**)((nint)view + 84)) == null) { iyw(*(CXbtDataRecorderDoc**)((nint)view + 84)); } ixw(*(CXbtDataRecorderDoc**)((nint)view + 84)); jha(view); } }
+    /// <summary>
+    /// Trims the oldest profiles so that one slot stays free below the display limit. With 10
+    /// profiles and a limit of 8, surplus is 3, and 7 profiles remain for the next one to be added.
+    /// Nothing happens while the count is under the limit.
+    /// </summary>
+    internal unsafe static void jhs(CXbtDataRecorderView* view, int iNumberOfProfilesToDisplay) { int remaining, surplus, profileCount; std.co* profiles = iuo(*(CXbtDataRecorderDoc**)((nint)view + 84)); profileCount = (*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12;
+	// hgw runs once before the removals and jkt once after them, not once per removed profile.
+	if (profileCount >= iNumberOfProfilesToDisplay) { surplus = profileCount - iNumberOfProfilesToDisplay + 1; if (surplus > 0) { hgw(*(hem**)((nint)view + 260)); if (0 < surplus) { remaining = surplus; do {
+	// Index 0 is removed on each pass, so the oldest entries go first. The loop runs exactly
+	// surplus times, which is always at least 1 here.
+	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), 0); remaining--; } while ((uint)remaining > 0u); } jkt(view); } } }
+    internal unsafe static void jic(FXY1200* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jid(FXY1201* elem) { kkm((FM94Elem*)elem); }
+    internal unsafe static void jie(FXY48302* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jif(FXY48201* elem) { kkm((FM94Elem*)elem); }
+    internal unsafe static void jig(FXY48300* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jih(FXY48303* elem) { igf((CodeTableElem*)elem); }
+    internal unsafe static void jii(FXY33003* elem) { igf((CodeTableElem*)elem); } internal unsafe static void jij(FXY11001* elem) { kkm((FM94Elem*)elem); }
+    internal unsafe static void jik(FXY11002* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jil(FXY12004* elem) { kkm((FM94Elem*)elem); }
+    internal unsafe static void jim(FXY22004* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jin(FXY22031* elem) { kkm((FM94Elem*)elem); }
+    internal unsafe static void jio(FXY22063* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jip(FXY100000* elem) { kkm((FM94Elem*)elem); }
+    internal unsafe static void jiq(FXY31200* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jir(FXY22042S* elem) { kkm((FM94Elem*)elem); }
+    internal unsafe static void jis(FXY7062S* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jit(FXY1011* elem) { kkm((FM94Elem*)elem); }
+    internal unsafe static void jiu(FXY48211* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jiv(FXY48216* elem) { kkm((FM94Elem*)elem); }
+    internal unsafe static void jiw(FXY5001* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jix(FXY6001* elem) { kkm((FM94Elem*)elem); }
+    internal unsafe static void jiy(FXY4001* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jiz(FXY4002* elem) { kkm((FM94Elem*)elem); }
+    internal unsafe static void jja(FXY4003* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jjb(FXY4004* elem) { kkm((FM94Elem*)elem); }
+    internal unsafe static void jjc(FXY4005* elem) { kkm((FM94Elem*)elem); }
+    /// <summary>
+    /// If base creation returns -1, that is passed on and jgd and jjd are skipped.
+    /// </summary>
+    internal unsafe static int jjf(CXbtDataRecorderView* view, tagCREATESTRUCTA* lpCreateStruct)
+	{ if (mmd((CFormView*)view, lpCreateStruct) == -1) { return -1; } jgd(view); jjd(view); return 0; }
+    /// <summary>
+    /// Works out the axis division count from the displayed range at offsets 272 (lower) and 276
+    /// (upper). The bounds are widened outward to whole numbers before subtracting, and the +1
+    /// counts both end marks. For example, lower 2.3 and upper 30.7 give 31 - 2 + 1 = 30.
+    /// </summary>
+    internal unsafe static void jjj(CXbtDataRecorderView* view) { int span; float upper = *(float*)((nint)view + 276); float upperCeiling = (float)Math.Ceiling(upper);
+	float lower = *(float*)((nint)view + 272); span = (int)(upperCeiling - (float)Math.Floor(lower) + 1.0); *(int*)((nint)view + 264) = span;
+	// Spans above 16 are roughly halved so labels do not crowd. An even span gives span/2 - 1 and
+	// an odd one gives span/2, so 30 becomes 14 and 17 becomes 8.
+	if (span > 16) { if (span % 2 == 0) { *(int*)((nint)view + 264) = span / 2 - 1; } else { *(int*)((nint)view + 264) = span / 2; } }
+	// The result is never below 2. This also covers a degenerate or inverted range where the span
+	// comes out as 1, 0 or negative.
+	if (*(int*)((nint)view + 264) <= 1) { *(int*)((nint)view + 264) = 2; } }
+}

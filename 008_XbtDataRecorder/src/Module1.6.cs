@@ -1,0 +1,1189 @@
+using System;
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+    internal static unsafe std.bi* kaw(std.bi* _First, std.bi* _Last, std.bi* _Dest)
+    {
+        // Returns the end of the destination range: the source byte span rounded down to whole
+        // 28-byte elements, added to _Dest. For 3 elements (84 bytes) starting at _Dest, that is
+        // _Dest + 84.
+        var end = (std.bi*)(((nint)_Last - (nint)_First) / 28 * 28 + (nint)_Dest);
+        var current = _First;
+        if (_First != _Last)
+        {
+            // Source and destination keep a fixed byte distance, so each destination slot is the
+            // current source pointer plus this offset.
+            var offset = (nint)_Dest - (nint)_First;
+            do
+            {
+                // Each element goes through mgy rather than a raw byte copy, so any strings inside
+                // a 28-byte element are assigned properly.
+                mgy((std.bi*)(offset + (nint)current), current);
+                current = (std.bi*)((nint)current + 28);
+            }
+            while (current != _Last);
+        }
+        return end;
+    }
+
+
+    /// <summary>
+    /// Copies a range backwards so that the destination may overlap the source at a higher address.
+    /// Returns the start of the written range.
+    /// </summary>
+    internal static unsafe std.bi* kaz(std.bi* _First, std.bi* _Last, std.bi* _Dest)
+    {
+        // The range written ends at _Dest and begins the source span, rounded to whole 28-byte
+        // elements, before it.
+        var begin = (std.bi*)((nint)_Dest - ((nint)_Last - (nint)_First) / 28 * 28);
+        var current = _Last;
+        if (_First != _Last)
+        {
+            var offset = (nint)_Dest - (nint)_Last;
+            do
+            {
+                // The pointer is stepped back before the copy, because _Last points one element
+                // past the range.
+                current = (std.bi*)((nint)current - 28);
+                mmy((std.bi*)(offset + (nint)current), current);
+            }
+            while (current != _First);
+        }
+        return begin;
+    }
+
+
+    /// <summary>
+    /// Assigns the 28-byte-element vector at _Right to self, which holds first at +12, last at +16
+    /// and the capacity end at +20. Self-assignment does nothing.
+    /// </summary>
+    internal static unsafe std.bp* kbf(std.bp* self, std.bp* _Right)
+    {
+        if (self != _Right)
+        {
+            int rightLast = *(int*)((byte*)_Right + 16);
+            int rightFirst = *(int*)((byte*)_Right + 12);
+            int newSize = (rightLast - rightFirst) / 28;
+            // An empty source only clears self through kam. Any storage self already holds is left
+            // to kam.
+            if (newSize == 0)
+            {
+                kam(self);
+            }
+            else
+            {
+                int myLast = *(int*)((byte*)self + 16);
+                int myFirst = *(int*)((byte*)self + 12);
+                int oldSize = (myLast - myFirst) / 28;
+                // When self already holds at least as many elements, they are overwritten in place
+                // and the surplus ones are cleaned up.
+                if ((uint)newSize <= (uint)oldSize)
+                {
+                    var newLast = kaw((std.bi*)rightFirst, (std.bi*)rightLast, (std.bi*)myFirst);
+                    // The last pointer is read again, not taken from myLast. It still holds the
+                    // old end at this point.
+                    var oldLast = (std.bi*)(*(int*)((byte*)self + 16));
+                    var cursor = newLast;
+                    if (newLast != oldLast)
+                    {
+                        do
+                        {
+                            mem(cursor);
+                            cursor = (std.bi*)((nint)cursor + 28);
+                        }
+                        while (cursor != oldLast);
+                    }
+                    *(int*)((byte*)self + 16) = (*(int*)((byte*)_Right + 16) - *(int*)((byte*)_Right + 12)) / 28 * 28 + *(int*)((byte*)self + 12);
+                }
+                else
+                {
+                    // Null storage means capacity zero. Otherwise capacity is the element count up
+                    // to the end of the allocation at +20.
+                    int capacity;
+                    if (myFirst == 0)
+                    {
+                        capacity = 0;
+                    }
+                    else
+                    {
+                        capacity = (*(int*)((byte*)self + 20) - myFirst) / 28;
+                    }
+                    // If the new count fits in capacity, the first oldSize elements are assigned
+                    // over the live ones. The rest are built into the free slots by kbj, starting
+                    // at the old end.
+                    if ((uint)newSize <= (uint)capacity)
+                    {
+                        int source = *(int*)((byte*)_Right + 12);
+                        int sourceMid = oldSize * 28 + source;
+                        kaw((std.bi*)source, (std.bi*)sourceMid, (std.bi*)myFirst);
+                        *(int*)((byte*)self + 16) = (int)(nint)kbj(self, (std.bi*)sourceMid, (std.bi*)(*(int*)((byte*)_Right + 16)), (std.bi*)(*(int*)((byte*)self + 16)));
+                    }
+                    else
+                    {
+                        // Too small: every old element is cleaned up and the buffer freed before
+                        // fyb allocates room for the new count.
+                        if (myFirst != 0)
+                        {
+                            var oldEnd = (std.bi*)myLast;
+                            var element = (std.bi*)myFirst;
+                            if (element != oldEnd)
+                            {
+                                do
+                                {
+                                    mem(element);
+                                    element = (std.bi*)((nint)element + 28);
+                                }
+                                while (element != oldEnd);
+                            }
+                            delete((void*)(*(int*)((byte*)self + 12)));
+                        }
+                        // Counted from _Right again, because its fields are read after self's
+                        // buffer has been freed.
+                        uint count = (uint)((*(int*)((byte*)_Right + 16) - *(int*)((byte*)_Right + 12)) / 28);
+                        // The elements are copied only if fyb reports success. Otherwise the last
+                        // pointer at +16 is left as it was.
+                        if (fyb(self, count))
+                        {
+                            *(int*)((byte*)self + 16) = (int)(nint)kbj(self, (std.bi*)(*(int*)((byte*)_Right + 12)), (std.bi*)(*(int*)((byte*)_Right + 16)), (std.bi*)(*(int*)((byte*)self + 12)));
+                        }
+                    }
+                }
+            }
+        }
+        return self;
+    }
+
+
+    /// <summary>
+    /// Assigns a run of 72-byte section records front to back. Each one holds three vectors at +0,
+    /// +24 and +48, each assigned with kbf.
+    /// </summary>
+    internal static unsafe CIniFile.section* kbg(CIniFile.section* _First, CIniFile.section* _Last, CIniFile.section* _Dest, std.forward_iterator_tag _IterCat, std._Nonscalar_ptr_iterator_tag _PtrCat, std._Range_checked_iterator_tag _CheckedCat)
+    {
+        if (_First != _Last)
+        {
+            do
+            {
+                kbf((std.bp*)_Dest, (std.bp*)_First);
+                kbf((std.bp*)((byte*)_Dest + 24), (std.bp*)((byte*)_First + 24));
+                kbf((std.bp*)((byte*)_Dest + 48), (std.bp*)((byte*)_First + 48));
+                _Dest = (CIniFile.section*)((byte*)_Dest + 72);
+                _First = (CIniFile.section*)((byte*)_First + 72);
+            }
+            while (_First != _Last);
+        }
+        return _Dest;
+    }
+
+
+    /// <summary>
+    /// Backward form of the section copy, used when the destination overlaps the source at a higher
+    /// address. Returns the first destination record.
+    /// </summary>
+    internal static unsafe CIniFile.section* kbk(CIniFile.section* _First, CIniFile.section* _Last, CIniFile.section* _Dest, std.forward_iterator_tag _IterCat, std._Nonscalar_ptr_iterator_tag _PtrCat, std._Range_checked_iterator_tag _CheckedCat)
+    {
+        if (_First != _Last)
+        {
+            do
+            {
+                // Both pointers step back before each copy, because _Last and _Dest point one
+                // record past the ranges.
+                _Last = (CIniFile.section*)((byte*)_Last - 72);
+                _Dest = (CIniFile.section*)((byte*)_Dest - 72);
+                kbf((std.bp*)_Dest, (std.bp*)_Last);
+                kbf((std.bp*)((byte*)_Dest + 24), (std.bp*)((byte*)_Last + 24));
+                kbf((std.bp*)((byte*)_Dest + 48), (std.bp*)((byte*)_Last + 48));
+            }
+            while (_Last != _First);
+        }
+        return _Dest;
+    }
+
+
+    /// <summary>
+    /// Always reports success and ignores its arguments.
+    /// </summary>
+    internal static unsafe int kbw(CSyncObject* self, int count, int* aBuf)
+    {
+        return 1;
+    }
+
+
+    /// <summary>
+    /// Returns 0 instead of raising when initialization fails with this structured exception code,
+    /// so callers must check the result. The critical section lies at +8.
+    /// </summary>
+    internal static unsafe int kbx(CCriticalSection* self)
+    {
+        try
+        {
+            InitializeCriticalSection((_RTL_CRITICAL_SECTION*)((byte*)self + 8));
+        }
+        catch when (Marshal.GetExceptionCode() == -1073741801)
+        {
+            return 0;
+        }
+        return 1;
+    }
+
+
+    /// <summary>
+    /// The same exception code raised on entry becomes an MFC memory exception. Otherwise this
+    /// always returns 1.
+    /// </summary>
+    internal static unsafe int kca(CCriticalSection* self)
+    {
+        try
+        {
+            EnterCriticalSection((_RTL_CRITICAL_SECTION*)((byte*)self + 8));
+        }
+        catch when (Marshal.GetExceptionCode() == -1073741801)
+        {
+            AfxThrowMemoryException();
+        }
+        return 1;
+    }
+
+
+    /// <summary>
+    /// The timeout is ignored. The lock is taken with no time limit.
+    /// </summary>
+    internal static unsafe int kca(CCriticalSection* self, uint dwTimeout)
+    {
+        return kca(self);
+    }
+
+
+    internal static unsafe int kcb(CCriticalSection* self)
+    {
+        LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((byte*)self + 8));
+        return 1;
+    }
+
+
+    internal static unsafe void kcm(CCourse* self, ATL.bh* sValue)
+    {
+        mek((ATL.bh*)((byte*)self + 12), sValue);
+    }
+
+
+    internal static unsafe int kcn(CCourse* self)
+    {
+        return *(int*)((byte*)self + 16);
+    }
+
+
+    internal static unsafe void kco(CCourse* self, int* bValid)
+    {
+        *(int*)((byte*)self + 16) = *bValid;
+    }
+
+
+    /// <summary>
+    /// Returns true when the two courses differ in the value string or in the valid flag.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kcp(CCourse* self, CCourse* other)
+    {
+        return mfz((ATL.bh*)((byte*)self + 12), mee((ATL.bm*)((byte*)other + 12))) != 0 || *(int*)((byte*)self + 16) != *(int*)((byte*)other + 16);
+    }
+
+
+    /// <summary>
+    /// Assignment that leaves self unchanged when it is given itself.
+    /// </summary>
+    internal static unsafe CCourse* kcq(CCourse* self, CCourse* other)
+    {
+        if (self != other)
+        {
+            mek((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            *(int*)((byte*)self + 16) = *(int*)((byte*)other + 16);
+        }
+        return self;
+    }
+
+
+    internal static unsafe void kcu(CGpsData* self, iw* pSpeed)
+    {
+        // Copies only the speed part of the GPS record at +84.
+        kgd((CSpeed*)((byte*)self + 84), kdg(pSpeed));
+    }
+
+
+    internal static unsafe void kcw(CGpsData* self, ix* pCourse)
+    {
+        kcq((CCourse*)((byte*)self + 108), kdi(pCourse));
+    }
+
+
+    internal static unsafe int kda(CGpsData* self)
+    {
+        return *(int*)((byte*)self + 192);
+    }
+
+
+    internal static unsafe void kdb(CGpsData* self, int* bValid)
+    {
+        *(int*)((byte*)self + 192) = *bValid;
+    }
+
+
+    /// <summary>
+    /// Field-by-field equality of two GPS records. It stops at the first differing part: position,
+    /// speed, course, date, time, the integer at +184, the string at +188, and last the valid flag
+    /// at +192.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kdc(CGpsData* self, CGpsData* other)
+    {
+        var equal = true;
+        if (kff((CGpsPosition*)((byte*)self + 12), (CGpsPosition*)((byte*)other + 12)))
+        {
+            equal = false;
+        }
+        else if (kgc((CSpeed*)((byte*)self + 84), (CSpeed*)((byte*)other + 84)))
+        {
+            equal = false;
+        }
+        else if (kcp((CCourse*)((byte*)self + 108), (CCourse*)((byte*)other + 108)))
+        {
+            equal = false;
+        }
+        else if (kdw((CGpsDate*)((byte*)self + 128), (CGpsDate*)((byte*)other + 128)))
+        {
+            equal = false;
+        }
+        else if (kfs((CGpsTime*)((byte*)self + 156), (CGpsTime*)((byte*)other + 156)))
+        {
+            equal = false;
+        }
+        else if (*(int*)((byte*)self + 184) != *(int*)((byte*)other + 184))
+        {
+            equal = false;
+        }
+        else if (gbb((ATL.bh*)((byte*)self + 188), (ATL.bh*)((byte*)other + 188)))
+        {
+            equal = false;
+        }
+        else if (*(int*)((byte*)self + 192) != *(int*)((byte*)other + 192))
+        {
+            equal = false;
+        }
+        return equal;
+    }
+
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kdd(CGpsData* self, CGpsData* other)
+    {
+        return !kdc(self, other);
+    }
+
+
+    /// <summary>
+    /// Copies every part that the equality test compares, so a record equals its source after
+    /// assignment.
+    /// </summary>
+    internal static unsafe CGpsData* kde(CGpsData* self, CGpsData* other)
+    {
+        if (self != other)
+        {
+            kfg((CGpsPosition*)((byte*)self + 12), (CGpsPosition*)((byte*)other + 12));
+            kgd((CSpeed*)((byte*)self + 84), (CSpeed*)((byte*)other + 84));
+            kcq((CCourse*)((byte*)self + 108), (CCourse*)((byte*)other + 108));
+            kdx((CGpsDate*)((byte*)self + 128), (CGpsDate*)((byte*)other + 128));
+            kft((CGpsTime*)((byte*)self + 156), (CGpsTime*)((byte*)other + 156));
+            *(int*)((nint)self + 184) = *(int*)((nint)other + 184);
+            mek((ATL.bh*)((byte*)self + 188), (ATL.bh*)((byte*)other + 188));
+            *(int*)((nint)self + 192) = *(int*)((nint)other + 192);
+        }
+        return self;
+    }
+
+
+    internal static unsafe void kdo(CGpsDate* self, ATL.bh* sDD)
+    {
+        mek((ATL.bh*)((byte*)self + 12), sDD);
+    }
+
+
+    internal static unsafe void kdq(CGpsDate* self, ATL.bh* sMM)
+    {
+        mek((ATL.bh*)((byte*)self + 16), sMM);
+    }
+
+
+    internal static unsafe void kds(CGpsDate* self, ATL.bh* sYY)
+    {
+        mek((ATL.bh*)((byte*)self + 20), sYY);
+    }
+
+
+    internal static unsafe int kdt(CGpsDate* self)
+    {
+        return *(int*)((byte*)self + 24);
+    }
+
+
+    internal static unsafe void kdu(CGpsDate* self, int* bValid)
+    {
+        *(int*)((byte*)self + 24) = *bValid;
+    }
+
+
+    /// <summary>
+    /// Dates are equal only when the day, month and year strings and the valid flag all match. The
+    /// latitude, longitude and time comparisons below follow the same pattern.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kdv(CGpsDate* self, CGpsDate* other)
+    {
+        var equal = true;
+        if (mfz((ATL.bh*)((byte*)self + 12), mee((ATL.bm*)((byte*)other + 12))) != 0)
+        {
+            equal = false;
+        }
+        else if (mfz((ATL.bh*)((byte*)self + 16), mee((ATL.bm*)((byte*)other + 16))) != 0)
+        {
+            equal = false;
+        }
+        else if (mfz((ATL.bh*)((byte*)self + 20), mee((ATL.bm*)((byte*)other + 20))) != 0)
+        {
+            equal = false;
+        }
+        else if (*(int*)((byte*)self + 24) != *(int*)((byte*)other + 24))
+        {
+            equal = false;
+        }
+        return equal;
+    }
+
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kdw(CGpsDate* self, CGpsDate* other)
+    {
+        return !kdv(self, other);
+    }
+
+
+    internal static unsafe CGpsDate* kdx(CGpsDate* self, CGpsDate* other)
+    {
+        if (self != other)
+        {
+            mek((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            mek((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
+            mek((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
+            *(int*)((nint)self + 24) = *(int*)((nint)other + 24);
+        }
+        return self;
+    }
+
+
+    internal static unsafe void keb(CGpsLatitude* self, ATL.bh* sDD)
+    {
+        mek((ATL.bh*)((byte*)self + 12), sDD);
+    }
+
+
+    internal static unsafe void ked(CGpsLatitude* self, ATL.bh* sMM)
+    {
+        mek((ATL.bh*)((byte*)self + 16), sMM);
+    }
+
+
+    internal static unsafe void kef(CGpsLatitude* self, ATL.bh* sCardinalPoint)
+    {
+        mek((ATL.bh*)((byte*)self + 20), sCardinalPoint);
+    }
+
+
+    internal static unsafe int keg(CGpsLatitude* self)
+    {
+        return *(int*)((byte*)self + 24);
+    }
+
+
+    internal static unsafe void keh(CGpsLatitude* self, int* bValid)
+    {
+        *(int*)((byte*)self + 24) = *bValid;
+    }
+
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kei(CGpsLatitude* self, CGpsLatitude* other)
+    {
+        var equal = true;
+        if (mfz((ATL.bh*)((byte*)self + 12), mee((ATL.bm*)((byte*)other + 12))) != 0)
+        {
+            equal = false;
+        }
+        else if (mfz((ATL.bh*)((byte*)self + 16), mee((ATL.bm*)((byte*)other + 16))) != 0)
+        {
+            equal = false;
+        }
+        else if (mfz((ATL.bh*)((byte*)self + 20), mee((ATL.bm*)((byte*)other + 20))) != 0)
+        {
+            equal = false;
+        }
+        else if (*(int*)((byte*)self + 24) != *(int*)((byte*)other + 24))
+        {
+            equal = false;
+        }
+        return equal;
+    }
+
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kej(CGpsLatitude* self, CGpsLatitude* other)
+    {
+        return !kei(self, other);
+    }
+
+
+    internal static unsafe CGpsLatitude* kek(CGpsLatitude* self, CGpsLatitude* other)
+    {
+        if (self != other)
+        {
+            mek((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            mek((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
+            mek((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
+            *(int*)((nint)self + 24) = *(int*)((nint)other + 24);
+        }
+        return self;
+    }
+
+
+    internal static unsafe void keo(CGpsLongitude* self, ATL.bh* sDDD)
+    {
+        mek((ATL.bh*)((byte*)self + 12), sDDD);
+    }
+
+
+    internal static unsafe void keq(CGpsLongitude* self, ATL.bh* sMM)
+    {
+        mek((ATL.bh*)((byte*)self + 16), sMM);
+    }
+
+
+    internal static unsafe void kes(CGpsLongitude* self, ATL.bh* sCardinalPoint)
+    {
+        mek((ATL.bh*)((byte*)self + 20), sCardinalPoint);
+    }
+
+
+    internal static unsafe int ket(CGpsLongitude* self)
+    {
+        return *(int*)((byte*)self + 24);
+    }
+
+
+    internal static unsafe void keu(CGpsLongitude* self, int* bValid)
+    {
+        *(int*)((byte*)self + 24) = *bValid;
+    }
+
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kev(CGpsLongitude* self, CGpsLongitude* other)
+    {
+        var equal = true;
+        if (mfz((ATL.bh*)((byte*)self + 12), mee((ATL.bm*)((byte*)other + 12))) != 0)
+        {
+            equal = false;
+        }
+        else if (mfz((ATL.bh*)((byte*)self + 16), mee((ATL.bm*)((byte*)other + 16))) != 0)
+        {
+            equal = false;
+        }
+        else if (mfz((ATL.bh*)((byte*)self + 20), mee((ATL.bm*)((byte*)other + 20))) != 0)
+        {
+            equal = false;
+        }
+        else if (*(int*)((byte*)self + 24) != *(int*)((byte*)other + 24))
+        {
+            equal = false;
+        }
+        return equal;
+    }
+
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kew(CGpsLongitude* self, CGpsLongitude* other)
+    {
+        return !kev(self, other);
+    }
+
+
+    internal static unsafe CGpsLongitude* kex(CGpsLongitude* self, CGpsLongitude* other)
+    {
+        if (self != other)
+        {
+            mek((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            mek((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
+            mek((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
+            *(int*)((nint)self + 24) = *(int*)((nint)other + 24);
+        }
+        return self;
+    }
+
+
+    /// <summary>
+    /// Clears the position's valid flag, then resets the latitude at +12 and the longitude at +40.
+    /// </summary>
+    internal static unsafe void kez(CGpsPosition* self)
+    {
+        *(int*)((byte*)self + 68) = 0;
+        kdz((CGpsLatitude*)((byte*)self + 12));
+        kem((CGpsLongitude*)((byte*)self + 40));
+    }
+
+
+    internal static unsafe int kfc(CGpsPosition* self)
+    {
+        return *(int*)((byte*)self + 68);
+    }
+
+
+    internal static unsafe void kfd(CGpsPosition* self, int* bValid)
+    {
+        *(int*)((byte*)self + 68) = *bValid;
+    }
+
+
+    /// <summary>
+    /// Positions are equal when latitude, longitude and the valid flag at +68 all match.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kfe(CGpsPosition* self, CGpsPosition* other)
+    {
+        var equal = true;
+        if (kej((CGpsLatitude*)((byte*)self + 12), (CGpsLatitude*)((byte*)other + 12)))
+        {
+            equal = false;
+        }
+        else if (kew((CGpsLongitude*)((byte*)self + 40), (CGpsLongitude*)((byte*)other + 40)))
+        {
+            equal = false;
+        }
+        else if (*(int*)((nint)self + 68) != *(int*)((nint)other + 68))
+        {
+            equal = false;
+        }
+        return equal;
+    }
+
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kff(CGpsPosition* self, CGpsPosition* other)
+    {
+        return !kfe(self, other);
+    }
+
+
+    internal static unsafe CGpsPosition* kfg(CGpsPosition* self, CGpsPosition* other)
+    {
+        if (self != other)
+        {
+            kek((CGpsLatitude*)((byte*)self + 12), (CGpsLatitude*)((byte*)other + 12));
+            kex((CGpsLongitude*)((byte*)self + 40), (CGpsLongitude*)((byte*)other + 40));
+            *(int*)((nint)self + 68) = *(int*)((nint)other + 68);
+        }
+        return self;
+    }
+
+
+    internal static unsafe void kfk(CGpsTime* self, ATL.bh* sHH)
+    {
+        mek((ATL.bh*)((byte*)self + 12), sHH);
+    }
+
+
+    internal static unsafe void kfm(CGpsTime* self, ATL.bh* sMM)
+    {
+        mek((ATL.bh*)((byte*)self + 16), sMM);
+    }
+
+
+    internal static unsafe void kfo(CGpsTime* self, ATL.bh* sSS)
+    {
+        mek((ATL.bh*)((byte*)self + 20), sSS);
+    }
+
+
+    internal static unsafe int kfp(CGpsTime* self)
+    {
+        return *(int*)((byte*)self + 24);
+    }
+
+
+    internal static unsafe void kfq(CGpsTime* self, int* bValid)
+    {
+        *(int*)((byte*)self + 24) = *bValid;
+    }
+
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kfr(CGpsTime* self, CGpsTime* other)
+    {
+        var equal = true;
+        if (mfz((ATL.bh*)((byte*)self + 12), mee((ATL.bm*)((byte*)other + 12))) != 0)
+        {
+            equal = false;
+        }
+        else if (mfz((ATL.bh*)((byte*)self + 16), mee((ATL.bm*)((byte*)other + 16))) != 0)
+        {
+            equal = false;
+        }
+        else if (mfz((ATL.bh*)((byte*)self + 20), mee((ATL.bm*)((byte*)other + 20))) != 0)
+        {
+            equal = false;
+        }
+        else if (*(int*)((byte*)self + 24) != *(int*)((byte*)other + 24))
+        {
+            equal = false;
+        }
+        return equal;
+    }
+
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kfs(CGpsTime* self, CGpsTime* other)
+    {
+        return !kfr(self, other);
+    }
+
+
+    internal static unsafe CGpsTime* kft(CGpsTime* self, CGpsTime* other)
+    {
+        if (self != other)
+        {
+            mek((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            mek((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
+            mek((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
+            *(int*)((nint)self + 24) = *(int*)((nint)other + 24);
+        }
+        return self;
+    }
+
+
+    internal static unsafe void kfx(CSpeed* self, ATL.bh* sValue)
+    {
+        mek((ATL.bh*)((byte*)self + 12), sValue);
+    }
+
+
+    internal static unsafe void kfy(CSpeed* self, ATL.bh* sUnitOfMeasurement)
+    {
+        mek((ATL.bh*)((byte*)self + 16), sUnitOfMeasurement);
+    }
+
+
+    internal static unsafe int kfz(CSpeed* self)
+    {
+        return *(int*)((byte*)self + 20);
+    }
+
+
+    internal static unsafe void kga(CSpeed* self, int* bValid)
+    {
+        *(int*)((byte*)self + 20) = *bValid;
+    }
+
+
+    /// <summary>
+    /// Speeds are equal when the value string, the unit string and the valid flag all match.
+    /// </summary>
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kgb(CSpeed* self, CSpeed* other)
+    {
+        var equal = true;
+        if (mfz((ATL.bh*)((byte*)self + 12), mee((ATL.bm*)((byte*)other + 12))) != 0)
+        {
+            equal = false;
+        }
+        else if (mfz((ATL.bh*)((byte*)self + 16), mee((ATL.bm*)((byte*)other + 16))) != 0)
+        {
+            equal = false;
+        }
+        else if (*(int*)((byte*)self + 20) != *(int*)((byte*)other + 20))
+        {
+            equal = false;
+        }
+        return equal;
+    }
+
+
+    [return: MarshalAs(UnmanagedType.U1)]
+    internal static unsafe bool kgc(CSpeed* self, CSpeed* other)
+    {
+        return !kgb(self, other);
+    }
+
+
+    internal static unsafe CSpeed* kgd(CSpeed* self, CSpeed* other)
+    {
+        if (self != other)
+        {
+            mek((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            mek((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
+            *(int*)((nint)self + 20) = *(int*)((nint)other + 20);
+        }
+        return self;
+    }
+
+
+    /// <summary>
+    /// Creates a 168-byte status bar for MFC dynamic creation. If construction throws, the raw
+    /// memory is released through the unwind helper. A failed allocation returns null.
+    /// </summary>
+    internal static unsafe CObject* kge()
+    {
+        var statusBar = (CSeasStatusBar*)@new(168u);
+        var constructed = false;
+        CSeasStatusBar* result;
+        try
+        {
+            if (statusBar == null)
+            {
+                result = null;
+            }
+            else
+            {
+                result = kgl(statusBar);
+            }
+            constructed = true;
+        }
+        finally
+        {
+            if (!constructed)
+            {
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&fuy), (void*)statusBar);
+            }
+        }
+        return (CObject*)result;
+    }
+
+
+    internal static unsafe CRuntimeClass* kgf()
+    {
+        return mnd();
+    }
+
+
+    internal static unsafe AFX_MSGMAP* kgh(CSeasStatusBar* self)
+    {
+        return kgi();
+    }
+
+
+    internal static unsafe AFX_MSGMAP* kgv(CMACAddrEdit* self)
+    {
+        return kgw();
+    }
+
+
+    internal static unsafe void kgy(CMACAddrEdit* self)
+    {
+        mnl((CWnd*)self);
+    }
+
+
+    /// <summary>
+    /// Key-down handler. Key code 45 is swallowed. Key code 17 sets the flag at +108 that later
+    /// keys check. Key code 46 sends message 768, which the window procedure below handles with
+    /// khe.
+    /// </summary>
+    internal static unsafe void kgz(CMACAddrEdit* self, uint nChar, uint nRepCnt, uint nFlags)
+    {
+        if (nChar == 45)
+        {
+            return;
+        }
+        if (nChar == 17)
+        {
+            *(int*)((byte*)self + 108) = 1;
+        }
+        else if (nChar == 46)
+        {
+            SendMessageA(*(int*)((byte*)self + 32), 768u, 0u, 0);
+            return;
+        }
+        else if (*(int*)((byte*)self + 108) != 0)
+        {
+            uint message = 0u;
+            if (nChar == 88)
+            {
+                message = 768u;
+            }
+            else if (nChar == 67)
+            {
+                message = 769u;
+            }
+            else if (nChar == 86)
+            {
+                message = 770u;
+            }
+            if (message != 0u)
+            {
+                SendMessageA(*(int*)((byte*)self + 32), message, 0u, 0);
+                return;
+            }
+        }
+        mfg((CWnd*)self);
+    }
+
+
+    /// <summary>
+    /// Key 17 going up clears the flag, so later letter keys go to normal input.
+    /// </summary>
+    internal static unsafe void kha(CMACAddrEdit* self, uint nChar, uint nRepCnt, uint nFlags)
+    {
+        if (nChar == 17)
+        {
+            *(int*)((byte*)self + 108) = 0;
+        }
+        mfg((CWnd*)self);
+    }
+
+
+    /// <summary>
+    /// Clipboard messages are routed here: 768 and 771 go to khe, 770 goes to khd, and return 0.
+    /// All other messages go to the base window procedure.
+    /// </summary>
+    internal static unsafe int khb(CMACAddrEdit* self, uint message, uint wParam, int lParam)
+    {
+        int result = 0;
+        switch (message)
+        {
+            case 768u:
+            {
+                khe(self);
+                break;
+            }
+            case 771u:
+            {
+                khe(self);
+                break;
+            }
+            case 770u:
+            {
+                khd(self);
+                break;
+            }
+            default:
+            {
+                result = mnm((CWnd*)self, message, wParam, lParam);
+                break;
+            }
+        }
+        return result;
+    }
+
+
+    /// <summary>
+    /// Message 207 is the Win32 EM_SETREADONLY message. When the control is enabled, read-only is
+    /// turned off, and when it is disabled, read-only is turned on. The edit control itself always
+    /// stays enabled.
+    /// </summary>
+    internal static unsafe void khk(CMyComboBox* self, int bEnable)
+    {
+        mfg((CWnd*)self);
+        // Command 5 is GW_CHILD, so this gets the combo's first child window, the edit box. It is
+        // null if there is none.
+        var edit = (CEdit*)mga(GetWindow(*(int*)((byte*)self + 32), 5u));
+        if (edit != null)
+        {
+            mfd((CWnd*)edit, 1);
+            uint num = 1u;
+            if (bEnable != 0)
+            {
+                num = 0u;
+            }
+            SendMessageA(*(int*)((byte*)edit + 32), 207u, num, 0);
+        }
+    }
+
+
+    internal static unsafe CRuntimeClass* kho()
+    {
+        return mnr();
+    }
+
+
+    internal static unsafe AFX_MSGMAP* kht(CMyDateTimeCtrl* self)
+    {
+        return khu();
+    }
+
+
+    /// <summary>
+    /// Sets the enabled state along with the matching system color: 30 when disabled, 5 when
+    /// enabled.
+    /// </summary>
+    internal static unsafe void khx(CMyDateTimeCtrl* self, int bEnable)
+    {
+        if (bEnable == 0)
+        {
+            khv(self, 0, GetSysColor(30));
+        }
+        else
+        {
+            khv(self, 1, GetSysColor(5));
+        }
+    }
+
+
+    /// <summary>
+    /// Keeps a copy of the format at +96 before sending message 4101 to the control, then returns
+    /// the result of the send.
+    /// </summary>
+    internal static unsafe int khz(CMyDateTimeCtrl* self, sbyte* pstrFormat)
+    {
+        mek((ATL.bh*)((byte*)self + 96), pstrFormat);
+        return SendMessageA(*(int*)((byte*)self + 32), 4101u, 0u, pstrFormat);
+    }
+
+
+    /// <summary>
+    /// Allocates the requested size plus an 8-byte header and pushes the block onto the list whose
+    /// head is at self. The returned pointer is just past the header. For 100 bytes requested, 108
+    /// are allocated and the caller gets node + 8.
+    /// </summary>
+    internal static unsafe void* kid(ATL._ATL_SAFE_ALLOCA_IMPL.bl* self, uint nRequestedSize)
+    {
+        uint num = 0u;
+        // Guards against unsigned overflow when adding the 8-byte header. If it would overflow,
+        // fuw is called with an error code.
+        if (uint.MaxValue - nRequestedSize >= 8u)
+        {
+            num = nRequestedSize + 8u;
+        }
+        else
+        {
+            fuw(-2147024809);
+        }
+        var node = (ATL._ATL_SAFE_ALLOCA_IMPL.bl.CAtlSafeAllocBufferNode*)malloc(num);
+        // An allocation failure returns null and leaves the list unchanged.
+        if (node == null)
+        {
+            return null;
+        }
+        *(int*)node = *(int*)self;
+        *(int*)self = (int)(nint)node;
+        return (void*)((nint)node + 8);
+    }
+
+
+    /// <summary>
+    /// Unsigned add that checks for overflow. On overflow it returns the error code and does not
+    /// write the result. For example, 0xFFFFFFF0 plus 0x20 fails, while 10 plus 20 writes 30 and
+    /// returns 0.
+    /// </summary>
+    internal static unsafe int kif(uint* ptResult, uint tLeft, uint tRight)
+    {
+        if (uint.MaxValue - tLeft < tRight)
+        {
+            return -2147024809;
+        }
+        *(int*)ptResult = (int)(tLeft + tRight);
+        return 0;
+    }
+
+
+    internal static unsafe void kik(CAdminInfoDecoder* self, ATL.bh* sAdminInfoString)
+    {
+        mek((ATL.bh*)((byte*)self + 12), sAdminInfoString);
+    }
+
+
+    internal static unsafe int kiy(CXbtDataManager* self)
+    {
+        return kor((JJVV*)((byte*)self + 16));
+    }
+
+
+    internal static unsafe void kiz(CXbtDataManager* self, int* iDataType)
+    {
+        koj((JJVV*)((byte*)self + 16), *iDataType);
+    }
+
+
+    /// <summary>
+    /// Checks the message only for data types 2 and 3. Any other type counts as valid.
+    /// </summary>
+    internal static unsafe int kjv(CXbtDataManager* self)
+    {
+        var message = (JJVV*)((byte*)self + 16);
+        var valid = 1;
+        if (kor(message) == 2)
+        {
+            valid = kpm(message) ? 1 : 0;
+        }
+        else if (kor(message) == 3)
+        {
+            valid = kpr(message) ? 1 : 0;
+        }
+        return valid;
+    }
+
+
+    /// <summary>
+    /// Lowest value in the message. It returns 0 when the message is empty or its data type is not
+    /// 1.
+    /// </summary>
+    internal static unsafe float kjx(CXbtDataManager* self)
+    {
+        var message = (JJVV*)((byte*)self + 16);
+        float minimum = default;
+        if (kpl(message) > 0 && kor(message) == 1)
+        {
+            minimum = kpd(message, 0);
+            var index = 1;
+            if (1 < kpl(message))
+            {
+                do
+                {
+                    // A strict comparison keeps the first of equal values. A NaN from kpd never
+                    // replaces the minimum, but a NaN at index 0 stays the result.
+                    if (minimum > kpd(message, index))
+                    {
+                        minimum = kpd(message, index);
+                    }
+                    index++;
+                }
+                while (index < kpl(message));
+            }
+        }
+        return minimum;
+    }
+
+
+    /// <summary>
+    /// Highest value in the message. It returns 0 when the message is empty or its data type is not
+    /// 1, so an all-negative record still gives its real maximum.
+    /// </summary>
+    internal static unsafe float kjy(CXbtDataManager* self)
+    {
+        var message = (JJVV*)((byte*)self + 16);
+        float maximum = default;
+        if (kpl(message) > 0 && kor(message) == 1)
+        {
+            maximum = kpd(message, 0);
+            var index = 1;
+            if (1 < kpl(message))
+            {
+                do
+                {
+                    if (maximum < kpd(message, index))
+                    {
+                        maximum = kpd(message, index);
+                    }
+                    index++;
+                }
+                while (index < kpl(message));
+            }
+        }
+        return maximum;
+    }
+}

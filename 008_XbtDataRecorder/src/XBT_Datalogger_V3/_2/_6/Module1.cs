@@ -1,0 +1,819 @@
+using System;
+using System.Management;
+using System.Runtime.CompilerServices;
+
+namespace XBT_Datalogger_V3._2._6
+{
+    internal partial class Module1
+    {
+        internal unsafe static void htr(CNotificationsSetupDlg* dlg, CDataExchange* pDX)
+        {
+            DDX_Control(pDX, 1200, (CWnd*)((nint)dlg + 120));
+            DDX_Check(pDX, 1200, (int*)((nint)dlg + 204));
+            DDX_Control(pDX, 1077, (CWnd*)((nint)dlg + 208));
+            ATL.bh* text1077 = (ATL.bh*)((nint)dlg + 292);
+            DDX_Text(pDX, 1077, text1077);
+            // DDV_MaxChars limits the entered text to 2 characters; entries that are too long fail
+            // validation during the exchange.
+            DDV_MaxChars(pDX, text1077, 2);
+            DDX_Control(pDX, 1182, (CWnd*)((nint)dlg + 296));
+            ATL.bh* text1182 = (ATL.bh*)((nint)dlg + 380);
+            DDX_Text(pDX, 1182, text1182);
+            DDV_MaxChars(pDX, text1182, 2);
+            DDX_Control(pDX, 1201, (CWnd*)((nint)dlg + 384));
+            DDX_Check(pDX, 1201, (int*)((nint)dlg + 468));
+            DDX_Control(pDX, 1203, (CWnd*)((nint)dlg + 472));
+            DDX_Check(pDX, 1203, (int*)((nint)dlg + 556));
+            DDX_Control(pDX, 1206, (CWnd*)((nint)dlg + 648));
+            DDX_Check(pDX, 1206, (int*)((nint)dlg + 732));
+            DDX_Control(pDX, 1204, (CWnd*)((nint)dlg + 736));
+            DDX_Check(pDX, 1204, (int*)((nint)dlg + 820));
+            DDX_Control(pDX, 1205, (CWnd*)((nint)dlg + 912));
+            DDX_Check(pDX, 1205, (int*)((nint)dlg + 996));
+            DDX_Control(pDX, 1207, (CWnd*)((nint)dlg + 1000));
+            DDX_Check(pDX, 1207, (int*)((nint)dlg + 1084));
+            DDX_Control(pDX, 1211, (CWnd*)((nint)dlg + 1264));
+            DDX_Check(pDX, 1211, (int*)((nint)dlg + 1348));
+            DDX_Control(pDX, 1209, (CWnd*)((nint)dlg + 1088));
+            DDX_Check(pDX, 1209, (int*)((nint)dlg + 1172));
+            DDX_Control(pDX, 1210, (CWnd*)((nint)dlg + 1176));
+            DDX_Check(pDX, 1210, (int*)((nint)dlg + 1260));
+            DDX_Control(pDX, 1208, (CWnd*)((nint)dlg + 560));
+            DDX_Check(pDX, 1208, (int*)((nint)dlg + 644));
+            DDX_Control(pDX, 1212, (CWnd*)((nint)dlg + 1352));
+            DDX_Check(pDX, 1212, (int*)((nint)dlg + 1436));
+            DDX_Control(pDX, 1214, (CWnd*)((nint)dlg + 1440));
+            DDX_Check(pDX, 1214, (int*)((nint)dlg + 1524));
+            DDX_Control(pDX, 1323, (CWnd*)((nint)dlg + 1528));
+            DDX_Text(pDX, 1323, (ATL.bh*)((nint)dlg + 1612));
+            DDX_Control(pDX, 1202, (CWnd*)((nint)dlg + 1616));
+            DDX_Check(pDX, 1202, (int*)((nint)dlg + 1700));
+            DDX_Control(pDX, 1322, (CWnd*)((nint)dlg + 1704));
+            DDX_Text(pDX, 1322, (ATL.bh*)((nint)dlg + 1788));
+            DDX_Control(pDX, 1327, (CWnd*)((nint)dlg + 824));
+            ATL.bh* text1327 = (ATL.bh*)((nint)dlg + 908);
+            DDX_Text(pDX, 1327, text1327);
+            DDV_MaxChars(pDX, text1327, 2);
+            DDX_Control(pDX, 1369, (CWnd*)((nint)dlg + 1792));
+            DDX_Check(pDX, 1369, (int*)((nint)dlg + 1876));
+            DDX_Control(pDX, 1183, (CWnd*)((nint)dlg + 1880));
+            ATL.bh* text1183 = (ATL.bh*)((nint)dlg + 1964);
+            DDX_Text(pDX, 1183, text1183);
+            // This field takes at most 1 character.
+            DDV_MaxChars(pDX, text1183, 1);
+            DDX_Control(pDX, 1213, (CWnd*)((nint)dlg + 1968));
+            DDX_Check(pDX, 1213, (int*)((nint)dlg + 2052));
+        }
+
+        internal unsafe static AFX_MSGMAP* hts(CNotificationsSetupDlg* dlg)
+        {
+            return htt();
+        }
+
+        internal unsafe static CRuntimeClass* huc()
+        {
+            return mfj();
+        }
+
+        internal unsafe static void hui(CPeriodicPositionTimeInputDlg* dlg, CDataExchange* pDX)
+        {
+            DDX_Control(pDX, 1314, (CWnd*)((nint)dlg + 116));
+            DDX_Control(pDX, 1315, (CWnd*)((nint)dlg + 216));
+            DDX_Control(pDX, 1066, (CWnd*)((nint)dlg + 316));
+            ATL.bh* text1066 = (ATL.bh*)((nint)dlg + 400);
+            DDX_Text(pDX, 1066, text1066);
+            // Degree and minute fields are limited to 2/3 and 5 characters; the direction fields
+            // have no limit.
+            DDV_MaxChars(pDX, text1066, 2);
+            DDX_Control(pDX, 1067, (CWnd*)((nint)dlg + 404));
+            ATL.bh* text1067 = (ATL.bh*)((nint)dlg + 488);
+            DDX_Text(pDX, 1067, text1067);
+            DDV_MaxChars(pDX, text1067, 5);
+            DDX_Control(pDX, 1068, (CWnd*)((nint)dlg + 492));
+            DDX_Text(pDX, 1068, (ATL.bh*)((nint)dlg + 576));
+            DDX_Control(pDX, 1069, (CWnd*)((nint)dlg + 580));
+            ATL.bh* text1069 = (ATL.bh*)((nint)dlg + 664);
+            DDX_Text(pDX, 1069, text1069);
+            DDV_MaxChars(pDX, text1069, 3);
+            DDX_Control(pDX, 1070, (CWnd*)((nint)dlg + 668));
+            ATL.bh* text1070 = (ATL.bh*)((nint)dlg + 752);
+            DDX_Text(pDX, 1070, text1070);
+            DDV_MaxChars(pDX, text1070, 5);
+            DDX_Control(pDX, 1071, (CWnd*)((nint)dlg + 756));
+            DDX_Text(pDX, 1071, (ATL.bh*)((nint)dlg + 840));
+            DDX_Control(pDX, 1083, (CWnd*)((nint)dlg + 844));
+            DDX_Text(pDX, 1083, (ATL.bh*)((nint)dlg + 928));
+            DDX_Control(pDX, 1086, (CWnd*)((nint)dlg + 932));
+            DDX_Text(pDX, 1086, (ATL.bh*)((nint)dlg + 1016));
+        }
+
+        internal unsafe static AFX_MSGMAP* huj(CPeriodicPositionTimeInputDlg* dlg)
+        {
+            return huk();
+        }
+
+        internal unsafe static int hva(CPeriodicPositionTimeInputDlg* dlg)
+        {
+            int result = 1;
+            // Returns 0 if either huy or huz reports 0, or if any of the eight text fields fails
+            // meh. Evaluation stops at the first failure.
+            if (huy(dlg) == 0 || huz(dlg) == 0 || meh((ATL.bm*)((nint)dlg + 400)) || meh((ATL.bm*)((nint)dlg + 488)) || meh((ATL.bm*)((nint)dlg + 576)) || meh((ATL.bm*)((nint)dlg + 664)) || meh((ATL.bm*)((nint)dlg + 752)) || meh((ATL.bm*)((nint)dlg + 840)) || meh((ATL.bm*)((nint)dlg + 928)) || meh((ATL.bm*)((nint)dlg + 1016)))
+            {
+                result = 0;
+            }
+            return result;
+        }
+
+        internal unsafe static void hvj(CPeriodicPositionTimeInputDlg* dlg)
+        {
+            mgd((CWnd*)((nint)dlg + 580));
+        }
+
+        internal unsafe static void hvk(CPeriodicPositionTimeInputDlg* dlg)
+        {
+            mgd((CWnd*)((nint)dlg + 844));
+        }
+
+        internal unsafe static void hvl(CPeriodicPositionTimeInputDlg* dlg)
+        {
+            mgd((CWnd*)((nint)dlg + 580));
+        }
+
+        internal unsafe static void hvm(CPeriodicPositionTimeInputDlg* dlg)
+        {
+            mgd((CWnd*)((nint)dlg + 844));
+        }
+
+        internal unsafe static void hvn(CPeriodicPositionTimeInputDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
+        {
+            // Copies the date and time control's value into the member at +1020. Setting *pResult
+            // to 0 is the normal notification reply.
+            mgi((CDateTimeCtrl*)((nint)dlg + 116), (ATL.CTime*)((nint)dlg + 1020));
+            *pResult = 0;
+        }
+
+        internal unsafe static void hvo(CPeriodicPositionTimeInputDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
+        {
+            // As in hvn, but for the second date and time control and the member at +1028.
+            mgi((CDateTimeCtrl*)((nint)dlg + 216), (ATL.CTime*)((nint)dlg + 1028));
+            *pResult = 0;
+        }
+
+        internal unsafe static int hvu(CPositionDropPlan* plan, int iWaitFlag)
+        {
+            // The counter lives in the plan object, not in a local, so it persists across calls
+            // and counts how many times in a row flag 5 arrives.
+            CPositionDropPlan* result = (CPositionDropPlan*)((nint)plan + 96);
+            // Only flag 5 advances the counter; any other flag resets it to 0. Three calls with 5,
+            // 5, 5 return 1, 2, 3; a following call with 4 returns 0.
+            switch (iWaitFlag)
+            {
+                case 5:
+                    (*(int*)result)++;
+                    break;
+                default:
+                    *(int*)result = 0;
+                    break;
+            }
+            return *(int*)result;
+        }
+
+        internal unsafe static void hvv(CPositionDropPlan* plan, int iWaitFlag)
+        {
+            *(int*)((nint)plan + 92) = iWaitFlag;
+        }
+
+        internal unsafe static void hxa(std.ln* container)
+        {
+            delete((void*)(*(int*)container));
+        }
+
+        internal unsafe static void hxb(std.lp* container)
+        {
+            delete((void*)(*(int*)container));
+        }
+
+        internal unsafe static void hxk(std.lh* container, ATL.bh* _First, ATL.bh* _Last)
+        {
+            ATL.bh* ptr = _First;
+            // Destroys every 4-byte entry in the half-open range [_First, _Last); an empty range
+            // does nothing.
+            if ((nint)_First != (nint)_Last)
+            {
+                do
+                {
+                    mej(ptr);
+                    ptr = (ATL.bh*)((nint)ptr + 4);
+                }
+                while ((nint)ptr != (nint)_Last);
+            }
+        }
+
+        internal unsafe static void hxl(std.lh* container)
+        {
+            // The members at +12, +16 and +20 hold the begin, end and capacity pointers. Each
+            // entry is destroyed before the block is freed.
+            uint first = (uint)(*(int*)((nint)container + 12));
+            if (first != 0u)
+            {
+                ATL.bh* last = (ATL.bh*)(*(int*)((nint)container + 16));
+                ATL.bh* ptr = (ATL.bh*)first;
+                if ((nint)ptr != (nint)last)
+                {
+                    do
+                    {
+                        mej(ptr);
+                        ptr = (ATL.bh*)((nint)ptr + 4);
+                    }
+                    while ((nint)ptr != (nint)last);
+                }
+                delete((void*)(*(int*)((nint)container + 12)));
+            }
+            *(int*)((nint)container + 12) = 0;
+            *(int*)((nint)container + 16) = 0;
+            *(int*)((nint)container + 20) = 0;
+        }
+
+        internal unsafe static void hxy(std.lm* container, bs* _Ptr, uint count)
+        {
+            delete((void*)_Ptr);
+        }
+
+        internal unsafe static void hyc(std.lo* container, ATL.bh* _Ptr, uint count)
+        {
+            delete((void*)_Ptr);
+        }
+
+        internal unsafe static void hyg(dy* array)
+        {
+            // Every element is destroyed with a 16-byte stride before the buffer is freed. Size
+            // and capacity are reset even when no buffer exists.
+            if (*(int*)((nint)array + 4) != 0)
+            {
+                int index = 0;
+                if (*(int*)((nint)array + 8) > 0)
+                {
+                    int offset = 0;
+                    do
+                    {
+                        hwj((CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4) + offset));
+                        index++;
+                        offset += 16;
+                    }
+                    while (index < *(int*)((nint)array + 8));
+                }
+                mfo((void*)(*(int*)((nint)array + 4)));
+                *(int*)((nint)array + 4) = 0;
+            }
+            *(int*)((nint)array + 12) = 0;
+            *(int*)((nint)array + 8) = 0;
+        }
+
+        internal unsafe static void hyi(dy* array, CArchive* ar)
+        {
+            // On store, the count is written first and then the elements. On load, the count is
+            // read and the array resized before the elements are read into it. Both sides must
+            // keep this order.
+            if ((*(int*)((nint)ar + 24) & 1) == 0)
+            {
+                mij(ar, (uint)(*(int*)((nint)array + 8)));
+            }
+            else
+            {
+                uint nCount = mii(ar);
+                // The array is resized to the stored count before hys fills its buffer, so the
+                // buffer is large enough for the read.
+                hyq(array, (int)nCount, -1);
+            }
+            hys(ar, (CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4)), *(int*)((nint)array + 8));
+        }
+
+        internal unsafe static ATL.bh* hyk(ATL.bh* _First, ATL.bh* _Last, ATL.bh* _Dest)
+        {
+            // The return value points just past the last destination slot: destination + count *
+            // 4. Copying 3 entries to D returns D + 12.
+            ATL.bh* result = (ATL.bh*)((((nint)_Last - (nint)_First) >> 2) * 4 + (nint)_Dest);
+            ATL.bh* source = _First;
+            if ((nint)_First != (nint)_Last)
+            {
+                nint offset = (nint)_Dest - (nint)_First;
+                // Copies front to back, so it is only correct when the destination does not
+                // overlap the source ahead of it.
+                do
+                {
+                    mek((ATL.bh*)(offset + (nint)source), source);
+                    source = (ATL.bh*)((nint)source + 4);
+                }
+                while ((nint)source != (nint)_Last);
+            }
+            return result;
+        }
+
+        internal unsafe static ATL.bh* hyo(ATL.bh* _First, ATL.bh* _Last, ATL.bh* _Dest)
+        {
+            // The mirror of hyk. It returns the start of the destination range, which is _Dest
+            // minus count * 4.
+            ATL.bh* result = (ATL.bh*)((nint)_Dest - (((nint)_Last - (nint)_First) >> 2 << 2));
+            ATL.bh* source = _Last;
+            if ((nint)_First != (nint)_Last)
+            {
+                nint offset = (nint)_Dest - (nint)_Last;
+                // Copies back to front, so an overlapping shift toward higher addresses does not
+                // overwrite source entries before they are read.
+                do
+                {
+                    source = (ATL.bh*)((nint)source - 4);
+                    mek((ATL.bh*)(offset + (nint)source), source);
+                }
+                while ((nint)source != (nint)_First);
+            }
+            return result;
+        }
+
+        internal unsafe static void hyr(dy* array, int nIndex, CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* newElement)
+        {
+            // A negative index raises an invalid-argument exception before any memory is touched.
+            if (nIndex < 0)
+            {
+                AfxThrowInvalidArgException();
+            }
+            // Setting an index past the end grows the array to index + 1 entries, so this also
+            // works as append-at.
+            if (nIndex >= *(int*)((nint)array + 8))
+            {
+                hyq(array, nIndex + 1, -1);
+            }
+            // Each plan element is 16 bytes, made of four 4-byte string members that are assigned
+            // one by one below.
+            CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* element = (CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(nIndex * 16 + *(int*)((nint)array + 4));
+            mek((ATL.bh*)element, (ATL.bh*)newElement);
+            mek((ATL.bh*)((nint)element + 4), (ATL.bh*)((nint)newElement + 4));
+            mek((ATL.bh*)((nint)element + 8), (ATL.bh*)((nint)newElement + 8));
+            mek((ATL.bh*)((nint)element + 12), (ATL.bh*)((nint)newElement + 12));
+        }
+
+        internal unsafe static void hys(CArchive* ar, CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* pElements, int nCount)
+        {
+            // A null element pointer is accepted only when the count is zero, so an empty array
+            // serializes to nothing.
+            if (nCount != 0 && pElements == null)
+            {
+                AfxThrowInvalidArgException();
+            }
+            // Bit 1 of the archive mode is the loading flag, so this branch stores and the other
+            // one loads.
+            if ((*(int*)((nint)ar + 24) & 1) == 0)
+            {
+                // Elements are written as raw 16-byte blocks with no per-field conversion, so the
+                // element layout must not change without breaking files that are already saved.
+                uint remaining = (uint)nCount;
+                CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* ptr = pElements;
+                if (remaining > 0u)
+                {
+                    do
+                    {
+                        uint chunk;
+                        // Each chunk is capped at 134217727 elements so that chunk * 16 stays
+                        // within a uint and below 2^31. For example, 134217727 * 16 = 2147483632.
+                        if (remaining < 134217727u)
+                        {
+                            chunk = remaining;
+                        }
+                        else
+                        {
+                            chunk = 134217727u;
+                        }
+                        uint bytes = chunk * 16u;
+                        mih(ar, (void*)ptr, bytes);
+                        remaining -= chunk;
+                        // The pointer advances by the bytes just written, so the next chunk
+                        // continues where this one ended.
+                        ptr = (CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)((nint)bytes + (nint)ptr);
+                    }
+                    while (remaining > 0u);
+                }
+            }
+            else
+            {
+                uint remaining = (uint)nCount;
+                CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* ptr = pElements;
+                while (remaining > 0u)
+                {
+                    uint chunk;
+                    if (remaining < 134217727u)
+                    {
+                        chunk = remaining;
+                    }
+                    else
+                    {
+                        chunk = 134217727u;
+                    }
+                    uint bytes = chunk * 16u;
+                    // A short read means the file ended early. It raises an archive exception
+                    // instead of leaving the rest of the array half filled.
+                    if (mig(ar, (void*)ptr, bytes) != bytes)
+                    {
+                        AfxThrowArchiveException(3, 0);
+                        break;
+                    }
+                    remaining -= chunk;
+                    ptr = (CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)((nint)bytes + (nint)ptr);
+                }
+            }
+        }
+
+        internal unsafe static void hyw(std.lo* container, ATL.bh* _Ptr, ATL.bh* _Val)
+        {
+            void* memory = (void*)_Ptr;
+            ATL.bh* target = _Ptr;
+            bool constructed = false;
+            try
+            {
+                // A null target counts as done, so nothing is constructed and nothing is freed.
+                if (_Ptr == null)
+                {
+                    constructed = true;
+                }
+                else
+                {
+                    mei(_Ptr, _Val);
+                    constructed = true;
+                }
+            }
+            finally
+            {
+                // The memory is released only if constructing the entry threw partway through.
+                if (!constructed)
+                {
+                    delete((void*)target, memory);
+                }
+            }
+        }
+
+        internal unsafe static CRuntimeClass* hyz()
+        {
+            return mfj();
+        }
+
+        internal unsafe static void hze(CPositionDropPlanDlg* dlg, CDataExchange* pDX)
+        {
+            DDX_Control(pDX, 1190, (CWnd*)((nint)dlg + 284));
+            DDX_Text(pDX, 1190, (ATL.bh*)((nint)dlg + 368));
+            DDX_Control(pDX, 1193, (CWnd*)((nint)dlg + 372));
+            DDX_Control(pDX, 1324, (CWnd*)((nint)dlg + 464));
+            DDX_Text(pDX, 1324, (ATL.bh*)((nint)dlg + 548));
+            DDX_Control(pDX, 1286, (CWnd*)((nint)dlg + 552));
+            DDX_Control(pDX, 1294, (CWnd*)((nint)dlg + 116));
+            DDX_Control(pDX, 1296, (CWnd*)((nint)dlg + 200));
+            DDX_Check(pDX, 1170, (int*)((nint)dlg + 460));
+        }
+
+        internal unsafe static AFX_MSGMAP* hzf(CPositionDropPlanDlg* dlg)
+        {
+            return hzg();
+        }
+
+        internal unsafe static void iab(CPositionDropPlanDlg* dlg)
+        {
+            hzi(dlg);
+        }
+
+        internal unsafe static CRuntimeClass* iah()
+        {
+            return mfj();
+        }
+
+        internal unsafe static void iam(CPositionDropPlanIncrementsDlg* dlg, CDataExchange* pDX)
+        {
+            // The radio group starts at control 1197. The selected button's zero-based index is
+            // exchanged with the member at +1608, which iaq sets directly.
+            DDX_Radio(pDX, 1197, (int*)((nint)dlg + 1608));
+            DDX_Control(pDX, 1296, (CWnd*)((nint)dlg + 116));
+            ATL.bh* text1296 = (ATL.bh*)((nint)dlg + 200);
+            DDX_Text(pDX, 1296, text1296);
+            DDV_MaxChars(pDX, text1296, 2);
+            DDX_Control(pDX, 1297, (CWnd*)((nint)dlg + 204));
+            ATL.bh* text1297 = (ATL.bh*)((nint)dlg + 288);
+            DDX_Text(pDX, 1297, text1297);
+            DDV_MaxChars(pDX, text1297, 5);
+            DDX_Control(pDX, 1299, (CWnd*)((nint)dlg + 292));
+            ATL.bh* text1299 = (ATL.bh*)((nint)dlg + 376);
+            DDX_Text(pDX, 1299, text1299);
+            DDV_MaxChars(pDX, text1299, 2);
+            DDX_Control(pDX, 1300, (CWnd*)((nint)dlg + 380));
+            ATL.bh* text1300 = (ATL.bh*)((nint)dlg + 464);
+            DDX_Text(pDX, 1300, text1300);
+            DDV_MaxChars(pDX, text1300, 5);
+            DDX_Control(pDX, 1298, (CWnd*)((nint)dlg + 468));
+            DDX_Text(pDX, 1298, (ATL.bh*)((nint)dlg + 552));
+            DDX_Control(pDX, 1304, (CWnd*)((nint)dlg + 556));
+            ATL.bh* text1304 = (ATL.bh*)((nint)dlg + 640);
+            DDX_Text(pDX, 1304, text1304);
+            DDV_MaxChars(pDX, text1304, 2);
+            DDX_Control(pDX, 1305, (CWnd*)((nint)dlg + 644));
+            ATL.bh* text1305 = (ATL.bh*)((nint)dlg + 728);
+            DDX_Text(pDX, 1305, text1305);
+            DDV_MaxChars(pDX, text1305, 5);
+            DDX_Control(pDX, 1303, (CWnd*)((nint)dlg + 732));
+            DDX_Text(pDX, 1303, (ATL.bh*)((nint)dlg + 816));
+            DDX_Control(pDX, 1301, (CWnd*)((nint)dlg + 820));
+            ATL.bh* text1301 = (ATL.bh*)((nint)dlg + 904);
+            DDX_Text(pDX, 1301, text1301);
+            DDV_MaxChars(pDX, text1301, 3);
+            DDX_Control(pDX, 1302, (CWnd*)((nint)dlg + 908));
+            ATL.bh* text1302 = (ATL.bh*)((nint)dlg + 992);
+            DDX_Text(pDX, 1302, text1302);
+            DDV_MaxChars(pDX, text1302, 5);
+            DDX_Control(pDX, 1307, (CWnd*)((nint)dlg + 996));
+            ATL.bh* text1307 = (ATL.bh*)((nint)dlg + 1080);
+            DDX_Text(pDX, 1307, text1307);
+            DDV_MaxChars(pDX, text1307, 3);
+            DDX_Control(pDX, 1308, (CWnd*)((nint)dlg + 1084));
+            ATL.bh* text1308 = (ATL.bh*)((nint)dlg + 1168);
+            DDX_Text(pDX, 1308, text1308);
+            DDV_MaxChars(pDX, text1308, 5);
+            DDX_Control(pDX, 1306, (CWnd*)((nint)dlg + 1172));
+            DDX_Text(pDX, 1306, (ATL.bh*)((nint)dlg + 1256));
+            DDX_Control(pDX, 1310, (CWnd*)((nint)dlg + 1260));
+            ATL.bh* text1310 = (ATL.bh*)((nint)dlg + 1344);
+            DDX_Text(pDX, 1310, text1310);
+            DDV_MaxChars(pDX, text1310, 3);
+            DDX_Control(pDX, 1311, (CWnd*)((nint)dlg + 1348));
+            ATL.bh* text1311 = (ATL.bh*)((nint)dlg + 1432);
+            DDX_Text(pDX, 1311, text1311);
+            DDV_MaxChars(pDX, text1311, 5);
+            DDX_Control(pDX, 1309, (CWnd*)((nint)dlg + 1436));
+            DDX_Text(pDX, 1309, (ATL.bh*)((nint)dlg + 1520));
+            DDX_Control(pDX, 1313, (CWnd*)((nint)dlg + 1612));
+            DDX_Control(pDX, 1314, (CWnd*)((nint)dlg + 1696));
+            DDX_Control(pDX, 1312, (CWnd*)((nint)dlg + 1524));
+        }
+
+        internal unsafe static AFX_MSGMAP* ian(CPositionDropPlanIncrementsDlg* dlg)
+        {
+            return iao();
+        }
+
+        internal unsafe static void iaq(CPositionDropPlanIncrementsDlg* dlg, int* iSelection)
+        {
+            *(int*)((nint)dlg + 1608) = *iSelection;
+        }
+
+        internal unsafe static void iar(CPositionDropPlanIncrementsDlg* dlg, int* bReadOnly)
+        {
+            // Message 207 is EM_SETREADONLY: a nonzero value makes the edit read-only and zero
+            // makes it editable again.
+            SendMessageA(*(int*)((nint)dlg + 148), 207u, (uint)(*bReadOnly), 0);
+            SendMessageA(*(int*)((nint)dlg + 236), 207u, (uint)(*bReadOnly), 0);
+            SendMessageA(*(int*)((nint)dlg + 324), 207u, (uint)(*bReadOnly), 0);
+            SendMessageA(*(int*)((nint)dlg + 412), 207u, (uint)(*bReadOnly), 0);
+            // Controls that have no read-only state are hidden while read-only is on and shown
+            // again when it is off.
+            int cmdShow = (*bReadOnly != 0) ? 0 : 1;
+            mfd((CWnd*)((nint)dlg + 468), cmdShow);
+            SendMessageA(*(int*)((nint)dlg + 588), 207u, (uint)(*bReadOnly), 0);
+            SendMessageA(*(int*)((nint)dlg + 676), 207u, (uint)(*bReadOnly), 0);
+            int cmdShow2 = (*bReadOnly != 0) ? 0 : 1;
+            mfd((CWnd*)((nint)dlg + 732), cmdShow2);
+            int cmdShow3 = (*bReadOnly != 0) ? 0 : 1;
+            mfd((CWnd*)((nint)dlg + 1612), cmdShow3);
+        }
+
+        internal unsafe static void ias(CPositionDropPlanIncrementsDlg* dlg, int* bReadOnly)
+        {
+            // Same pattern as iar, applied to the second group of fields.
+            SendMessageA(*(int*)((nint)dlg + 852), 207u, (uint)(*bReadOnly), 0);
+            SendMessageA(*(int*)((nint)dlg + 940), 207u, (uint)(*bReadOnly), 0);
+            SendMessageA(*(int*)((nint)dlg + 1028), 207u, (uint)(*bReadOnly), 0);
+            SendMessageA(*(int*)((nint)dlg + 1116), 207u, (uint)(*bReadOnly), 0);
+            int cmdShow = (*bReadOnly != 0) ? 0 : 1;
+            mfd((CWnd*)((nint)dlg + 1172), cmdShow);
+            SendMessageA(*(int*)((nint)dlg + 1292), 207u, (uint)(*bReadOnly), 0);
+            SendMessageA(*(int*)((nint)dlg + 1380), 207u, (uint)(*bReadOnly), 0);
+            int cmdShow2 = (*bReadOnly != 0) ? 0 : 1;
+            mfd((CWnd*)((nint)dlg + 1436), cmdShow2);
+            int cmdShow3 = (*bReadOnly != 0) ? 0 : 1;
+            mfd((CWnd*)((nint)dlg + 1696), cmdShow3);
+        }
+
+        internal unsafe static void iat(CPositionDropPlanIncrementsDlg* dlg)
+        {
+            // mfe is called with 1 before the eight fields are cleared and with 0 after, so the
+            // dialog state and the cleared fields are exchanged in that order.
+            mfe((CWnd*)dlg, 1);
+            mef((ATL.bm*)((nint)dlg + 200));
+            mef((ATL.bm*)((nint)dlg + 288));
+            mef((ATL.bm*)((nint)dlg + 376));
+            mef((ATL.bm*)((nint)dlg + 464));
+            mef((ATL.bm*)((nint)dlg + 552));
+            mef((ATL.bm*)((nint)dlg + 640));
+            mef((ATL.bm*)((nint)dlg + 728));
+            mef((ATL.bm*)((nint)dlg + 816));
+            mfe((CWnd*)dlg, 0);
+        }
+
+        internal unsafe static void iau(CPositionDropPlanIncrementsDlg* dlg)
+        {
+            // Clears the second field group, bracketed by the same 1 and 0 calls as iat.
+            mfe((CWnd*)dlg, 1);
+            mef((ATL.bm*)((nint)dlg + 904));
+            mef((ATL.bm*)((nint)dlg + 992));
+            mef((ATL.bm*)((nint)dlg + 1080));
+            mef((ATL.bm*)((nint)dlg + 1168));
+            mef((ATL.bm*)((nint)dlg + 1256));
+            mef((ATL.bm*)((nint)dlg + 1344));
+            mef((ATL.bm*)((nint)dlg + 1432));
+            mef((ATL.bm*)((nint)dlg + 1520));
+            mfe((CWnd*)dlg, 0);
+        }
+
+        internal unsafe static void iay(CPositionDropPlanIncrementsDlg* dlg)
+        {
+            iat(dlg);
+        }
+
+        internal unsafe static void iaz(CPositionDropPlanIncrementsDlg* dlg)
+        {
+            iau(dlg);
+        }
+
+        internal unsafe static int ibm(CPositionDropPlanIncrementsDlg* dlg)
+        {
+            int result = 1;
+            // Returns 1 only when none of the first group's eight fields fails meh.
+            if (meh((ATL.bm*)((nint)dlg + 200)) || meh((ATL.bm*)((nint)dlg + 288)) || meh((ATL.bm*)((nint)dlg + 376)) || meh((ATL.bm*)((nint)dlg + 464)) || meh((ATL.bm*)((nint)dlg + 552)) || meh((ATL.bm*)((nint)dlg + 640)) || meh((ATL.bm*)((nint)dlg + 728)) || meh((ATL.bm*)((nint)dlg + 816)))
+            {
+                result = 0;
+            }
+            return result;
+        }
+
+        internal unsafe static int ibn(CPositionDropPlanIncrementsDlg* dlg)
+        {
+            int result = 1;
+            // The same check as ibm, for the second group of fields.
+            if (meh((ATL.bm*)((nint)dlg + 904)) || meh((ATL.bm*)((nint)dlg + 992)) || meh((ATL.bm*)((nint)dlg + 1080)) || meh((ATL.bm*)((nint)dlg + 1168)) || meh((ATL.bm*)((nint)dlg + 1256)) || meh((ATL.bm*)((nint)dlg + 1344)) || meh((ATL.bm*)((nint)dlg + 1432)) || meh((ATL.bm*)((nint)dlg + 1520)))
+            {
+                result = 0;
+            }
+            return result;
+        }
+
+        internal unsafe static void ibr(CPositionDropPlanIncrementsDlg* dlg)
+        {
+            mgd((CWnd*)((nint)dlg + 556));
+        }
+
+        internal unsafe static void ibs(CPositionDropPlanIncrementsDlg* dlg)
+        {
+            mgd((CWnd*)((nint)dlg + 556));
+        }
+
+        internal unsafe static void ibt(CPositionDropPlanIncrementsDlg* dlg)
+        {
+            mgd((CWnd*)((nint)dlg + 1260));
+        }
+
+        internal unsafe static void ibu(CPositionDropPlanIncrementsDlg* dlg)
+        {
+            mgd((CWnd*)((nint)dlg + 1260));
+        }
+
+        internal unsafe static lv* ibv(CPositionDropPlanIncrementsDlg* dlg)
+        {
+            // Returns the array pointer stored in the dialog without copying it, so the caller
+            // shares the dialog's array.
+            return (lv*)(*(int*)((nint)dlg + 1780));
+        }
+
+        internal unsafe static void ibw(lv* array)
+        {
+            // Same teardown as hyg, with a 4-byte stride for string entries.
+            if (*(int*)((nint)array + 4) != 0)
+            {
+                int index = 0;
+                if (*(int*)((nint)array + 8) > 0)
+                {
+                    do
+                    {
+                        mej((ATL.bh*)(index * 4 + *(int*)((nint)array + 4)));
+                        index++;
+                    }
+                    while (index < *(int*)((nint)array + 8));
+                }
+                mfo((void*)(*(int*)((nint)array + 4)));
+                *(int*)((nint)array + 4) = 0;
+            }
+            *(int*)((nint)array + 12) = 0;
+            *(int*)((nint)array + 8) = 0;
+        }
+
+        internal unsafe static int ibx(lv* array, ATL.bh* newElement)
+        {
+            // The new entry goes at the current size. The array grows by one and the index of the
+            // new entry is returned; with 3 entries the call returns 3.
+            int index = *(int*)((nint)array + 8);
+            if (index < 0)
+            {
+                AfxThrowInvalidArgException();
+            }
+            icb(array, index + 1, -1);
+            mek((ATL.bh*)(index * 4 + *(int*)((nint)array + 4)), newElement);
+            return index;
+        }
+
+        internal unsafe static void ibz(lv* array, CArchive* ar)
+        {
+            // Same count-then-elements order as hyi, but for an array of 4-byte string entries
+            // written through mkq.
+            if ((*(int*)((nint)ar + 24) & 1) == 0)
+            {
+                mij(ar, (uint)(*(int*)((nint)array + 8)));
+            }
+            else
+            {
+                uint nCount = mii(ar);
+                // The array is resized to the loaded count before mkq reads into it.
+                icb(array, (int)nCount, -1);
+            }
+            mkq(ar, (ATL.bh*)(*(int*)((nint)array + 4)), *(int*)((nint)array + 8));
+        }
+
+        internal unsafe static CRuntimeClass* icc()
+        {
+            return mfj();
+        }
+
+        internal unsafe static void ich(CPositionDropPlanLatitudeDlg* dlg, CDataExchange* pDX)
+        {
+            DDX_Control(pDX, 1066, (CWnd*)((nint)dlg + 116));
+            ATL.bh* text1066 = (ATL.bh*)((nint)dlg + 200);
+            DDX_Text(pDX, 1066, text1066);
+            DDV_MaxChars(pDX, text1066, 2);
+            DDX_Control(pDX, 1067, (CWnd*)((nint)dlg + 204));
+            ATL.bh* text1067 = (ATL.bh*)((nint)dlg + 288);
+            DDX_Text(pDX, 1067, text1067);
+            DDV_MaxChars(pDX, text1067, 5);
+            DDX_Control(pDX, 1068, (CWnd*)((nint)dlg + 292));
+            DDX_Text(pDX, 1068, (ATL.bh*)((nint)dlg + 376));
+            DDX_Control(pDX, 1204, (CWnd*)((nint)dlg + 380));
+            DDX_Text(pDX, 1204, (ATL.bh*)((nint)dlg + 464));
+        }
+
+        internal unsafe static AFX_MSGMAP* ici(CPositionDropPlanLatitudeDlg* dlg)
+        {
+            return icj();
+        }
+
+        internal unsafe static void icl(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sLatDD)
+        {
+            mek((ATL.bh*)((nint)dlg + 200), sLatDD);
+        }
+
+        internal unsafe static void icn(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sLatMMMM)
+        {
+            mek((ATL.bh*)((nint)dlg + 288), sLatMMMM);
+        }
+
+        internal unsafe static void icp(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sLatDir)
+        {
+            mek((ATL.bh*)((nint)dlg + 376), sLatDir);
+        }
+
+        internal unsafe static void icr(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sNote)
+        {
+            mek((ATL.bh*)((nint)dlg + 464), sNote);
+        }
+
+        internal unsafe static void ics(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sOperation)
+        {
+            mek((ATL.bh*)((nint)dlg + 468), sOperation);
+        }
+
+        internal unsafe static void icu(CPositionDropPlanLatitudeDlg* dlg)
+        {
+            mfe((CWnd*)dlg, 1);
+            // mgv is reached only when the degrees, minutes and direction fields all pass meh. The
+            // note field is not checked, and if the check fails the dialog stays open.
+            if (!meh((ATL.bm*)((nint)dlg + 200)) && !meh((ATL.bm*)((nint)dlg + 288)) && !meh((ATL.bm*)((nint)dlg + 376)))
+            {
+                mgv((CDialog*)dlg);
+            }
+        }
+
+        internal unsafe static void icy(CPositionDropPlanLatitudeDlg* dlg)
+        {
+            mgd((CWnd*)((nint)dlg + 380));
+        }
+
+        internal unsafe static void icz(CPositionDropPlanLatitudeDlg* dlg)
+        {
+            mgd((CWnd*)((nint)dlg + 380));
+        }
+
+        internal unsafe static CRuntimeClass* ida()
+        {
+            return mfj();
+        }
+    }
+}
