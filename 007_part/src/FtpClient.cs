@@ -311,9 +311,9 @@ class CFtpClient : IDisposable
                 m_ftpResponse.Close();
 
                 // create list of files in directory
-                char[] delim = { ',' };
+                char[] delim = { '\r', '\n' };
 
-                // The text is split on commas, not on line breaks. Empty pieces are dropped, so an
+                // The text is split on line ends, one entry a line. Empty pieces are dropped, so an
                 // empty listing gives a zero-length array.
                 List = line.Split(delim, StringSplitOptions.RemoveEmptyEntries);
                 bRetVal = true;

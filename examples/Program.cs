@@ -1,0 +1,20 @@
+using System;
+using System.Linq;
+
+/// <summary>
+/// Runs one library's README example, named by its part number.
+/// </summary>
+static class Program
+{
+    static int Main(string[] args)
+    {
+        string[] rest = args.Skip(1).ToArray();
+        switch (args.Length > 0 ? args[0] : "")
+        {
+            case "007": return Example007.Run(rest);
+            default:
+                Console.Error.WriteLine("usage: Examples.exe 007 ftp://HOST:PORT/DIR/ USER PASSWORD");
+                return 2;
+        }
+    }
+}
