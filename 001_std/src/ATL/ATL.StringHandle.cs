@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 namespace ATL
 {
     /// <summary>
-    /// A 4-byte native string handle. Copies must go through bmw and release through bmx.
+    /// A 4-byte native string handle. Copies must go through ConstructStringHandle and release through DestroyStringHandle.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
@@ -16,13 +16,13 @@ namespace ATL
         [SpecialName]
         public unsafe static void CopyConstruct(StringHandle* This, StringHandle* other)
         {
-            Module1.bmw(This, other);
+            Module1.ConstructStringHandle(This, other);
         }
 
         [SpecialName]
         public unsafe static void Destruct(StringHandle* This)
         {
-            Module1.bmx(This);
+            Module1.DestroyStringHandle(This);
         }
     }
 }

@@ -1,0 +1,37 @@
+// Stand-in for ATL/MFC's CString (CStringT<char>) as the parts hold it: a 4-byte slot with a
+// pointer to a NUL-terminated ANSI buffer on the native heap; 0 is the empty string.
+using System;
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+  /// <summary>The text of a CString slot.</summary>
+  internal static unsafe string GetStringText(void* slot) => Marshal.PtrToStringAnsi(*(IntPtr*) slot) ?? "";
+
+  /// <summary>Replaces the slot's buffer with a copy of text.</summary>
+  internal static unsafe void SetStringText(void* slot, string text)
+  {
+    IntPtr old = *(IntPtr*) slot;
+    *(IntPtr*) slot = string.IsNullOrEmpty(text) ? IntPtr.Zero : Marshal.StringToHGlobalAnsi(text);
+    if (old != IntPtr.Zero)
+      Marshal.FreeHGlobal(old);
+  }
+
+  /// <summary>CString::operator=(const CString&amp;); assigning a string to itself keeps it.</summary>
+  internal static unsafe ATL.StringHandle* CopyStringHandle(ATL.StringHandle* e, ATL.StringHandle* other)
+  {
+    if ((IntPtr) e != (IntPtr) other)
+      Module1.SetStringText(e, Module1.GetStringText(other));
+    return e;
+  }
+
+  /// <summary>CString's copy constructor: the new slot gets its own copy.</summary>
+  internal static unsafe void ConstructStringHandle(ATL.StringHandle* e, ATL.StringHandle* other)
+  {
+    *(IntPtr*) e = IntPtr.Zero;
+    Module1.SetStringText(e, Module1.GetStringText(other));
+  }
+
+  /// <summary>CString's destructor: frees the buffer and leaves the slot empty.</summary>
+  internal static unsafe void DestroyStringHandle(ATL.StringHandle* e) => Module1.SetStringText(e, null);
+}
