@@ -1,5 +1,6 @@
 // Stand-in for ATL/MFC's CString (CStringT<char>) as the parts hold it: a 4-byte slot with a
-// pointer to a NUL-terminated ANSI buffer on the native heap; 0 is the empty string.
+// pointer to a NUL-terminated ANSI buffer on the native heap; 0 is the empty string. Slots are
+// taken as void*, so each part's own name for the type passes.
 using System;
 using System.Runtime.InteropServices;
 
@@ -18,7 +19,7 @@ internal partial class Module1
   }
 
   /// <summary>CString::operator=(const CString&amp;); assigning a string to itself keeps it.</summary>
-  internal static unsafe ATL.StringHandle* CopyStringHandle(ATL.StringHandle* e, ATL.StringHandle* other)
+  internal static unsafe void* CopyStringHandle(void* e, void* other)
   {
     if ((IntPtr) e != (IntPtr) other)
       Module1.SetStringText(e, Module1.GetStringText(other));
@@ -26,12 +27,12 @@ internal partial class Module1
   }
 
   /// <summary>CString's copy constructor: the new slot gets its own copy.</summary>
-  internal static unsafe void ConstructStringHandle(ATL.StringHandle* e, ATL.StringHandle* other)
+  internal static unsafe void ConstructStringHandle(void* e, void* other)
   {
     *(IntPtr*) e = IntPtr.Zero;
     Module1.SetStringText(e, Module1.GetStringText(other));
   }
 
   /// <summary>CString's destructor: frees the buffer and leaves the slot empty.</summary>
-  internal static unsafe void DestroyStringHandle(ATL.StringHandle* e) => Module1.SetStringText(e, null);
+  internal static unsafe void DestroyStringHandle(void* e) => Module1.SetStringText(e, null);
 }
