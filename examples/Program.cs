@@ -11,9 +11,10 @@ static class Program
         string[] rest = args.Skip(1).ToArray();
         switch (args.Length > 0 ? args[0] : "")
         {
+            case "001": return Example001.Run(rest);
             case "007": return Example007.Run(rest);
             default:
-                Console.Error.WriteLine("usage: Examples.exe 007 ftp://HOST:PORT/DIR/ USER PASSWORD");
+                Console.Error.WriteLine("usage: Examples.exe 001 | 007 ftp://HOST:PORT/DIR/ USER PASSWORD");
                 return 2;
         }
     }

@@ -22,6 +22,6 @@ internal struct CIniFile
     /// The section destructor releases the vectors the section holds.
     /// </summary>
     [SpecialName]
-    public static unsafe void Destruct(section* This) => Module1.auy(This);
+    public static unsafe void Destruct(section* This) => Module1.DestroyIniSection(This);
   }
 }

@@ -159,7 +159,7 @@ internal partial class Module1
       // An empty source only clears the target, and the target's storage is not freed here.
       if (count == 0)
       {
-        Module1.bjz(e);
+        Module1.ClearStringVector(e);
       }
       else
       {
@@ -186,7 +186,7 @@ internal partial class Module1
             // unused capacity past the old end.
             ElementRecord* middle = (ElementRecord*) ((IntPtr) rightFirst + size * 28);
             Module1.CopyElementsForward(rightFirst, middle, first);
-            *(ElementRecord**) ((IntPtr) e + 16) = Module1.bkw(e, middle, rightLast, last);
+            *(ElementRecord**) ((IntPtr) e + 16) = (ElementRecord*) Module1.CopyConstructStrings(e, middle, rightLast, last);
           }
           else
           {
@@ -199,8 +199,8 @@ internal partial class Module1
               Module1.delete(first);
             }
             // The end pointer is set only when allocation succeeds.
-            if (Module1.att(e, (uint) count))
-              *(ElementRecord**) ((IntPtr) e + 16) = Module1.bkw(e, rightFirst, rightLast, *(ElementRecord**) ((IntPtr) e + 12));
+            if (Module1.AllocateStringVector(e, (uint) count))
+              *(ElementRecord**) ((IntPtr) e + 16) = (ElementRecord*) Module1.CopyConstructStrings(e, rightFirst, rightLast, *(ElementRecord**) ((IntPtr) e + 12));
           }
         }
       }

@@ -18,7 +18,7 @@ namespace std
         [SpecialName]
         public unsafe static void CopyConstruct(ElementRecord* This, ElementRecord* other)
         {
-            Module1.bmk(This, other);
+            Module1.ConstructStdString(This, other);
         }
 
         [SpecialName]

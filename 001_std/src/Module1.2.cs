@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+  /// <summary>
+  /// Builds a provider: one GCHandle each for the last error text at 0, the path at 4 and the
+  /// connection string at 8, all empty.
+  /// </summary>
+  internal static unsafe CSQLiteDataProvider* CSQLiteDataProvider_CSQLiteDataProvider(CSQLiteDataProvider* e)
+  {
+    for (int offset = 0; offset <= 8; offset += 4)
+      *(int*) ((IntPtr) e + offset) = (int) (IntPtr) GCHandle.Alloc((object) "");
+    return e;
+  }
+
+  internal static unsafe void CSQLiteDataProvider_Destroy(CSQLiteDataProvider* e)
+  {
+    for (int offset = 0; offset <= 8; offset += 4)
+      ((GCHandle) new IntPtr(*(int*) ((IntPtr) e + offset))).Free();
+  }
+
+  /// <summary>
+  /// The string that a gcroot slot holds.
+  /// </summary>
+  internal static unsafe string anv(d* e) => (string) ((GCHandle) new IntPtr(*(int*) e)).Target;
+
+  /// <summary>
+  /// Replaces the string that a gcroot slot holds.
+  /// </summary>
+  internal static unsafe void anu(d* e, string s)
+  {
+    GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
+    gcHandle.Target = (object) s;
+  }
+
+  /// <summary>
+  /// The number of records in a table; on failure the message goes to the error text and 0 is
+  /// returned.
+  /// </summary>
+  internal static unsafe int bls(CSQLiteDataProvider* e, string sTableName)
+  {
+    try
+    {
+      return Convert.ToInt32(Module1.ExecuteQueryTable(e, "select count(*) from " + sTableName + ";").Rows[0][0]);
+    }
+    catch (Exception ex)
+    {
+      Module1.anu((d*) e, ex.Message);
+      return 0;
+    }
+  }
+
+  /// <summary>
+  /// Inserts one record whose columns and values are the dictionary's keys and values; the values
+  /// go in as parameters. On failure the message goes to the error text and false is returned.
+  /// </summary>
+  [return: MarshalAs(UnmanagedType.U1)]
+  internal static unsafe bool blw(CSQLiteDataProvider* e, string sTableName, Dictionary<string, string> data)
+  {
+    try
+    {
+      using (SQLiteConnection conn = new SQLiteConnection(Module1.anv((d*) ((IntPtr) e + 8))))
+      using (SQLiteCommand command = new SQLiteCommand(conn))
+      {
+        conn.Open();
+        List<string> names = new List<string>();
+        foreach (KeyValuePair<string, string> pair in data)
+        {
+          names.Add("@p" + names.Count);
+          command.Parameters.AddWithValue(names[names.Count - 1], (object) pair.Value);
+        }
+        command.CommandText = "insert into " + sTableName + " (" + string.Join(", ", data.Keys) + ") values (" + string.Join(", ", names) + ");";
+        command.ExecuteNonQuery();
+      }
+      return true;
+    }
+    catch (Exception ex)
+    {
+      Module1.anu((d*) e, ex.Message);
+      return false;
+    }
+  }
+
+  /// <summary>
+  /// CIniFile::section's destructor: its three string vectors at 0, 24 and 48.
+  /// </summary>
+  internal static unsafe void DestroyIniSection(CIniFile.section* e)
+  {
+    for (int offset = 0; offset <= 48; offset += 24)
+      Module1.DestroyStringVector((void*) ((IntPtr) e + offset));
+  }
+}
