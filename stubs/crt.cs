@@ -18,4 +18,90 @@ internal partial class Module1
 
   /// <summary>The checked iterators' report of a bad index or range: the program stops here.</summary>
   internal static void _invalid_parameter_noinfo() => throw new ArgumentException("Invalid parameter passed to C runtime function.");
+
+  /// <summary>calloc: count * size zeroed bytes on the native heap; null when the total overflows.</summary>
+  internal static unsafe void* calloc(uint count, uint size)
+  {
+    ulong total = (ulong) count * size;
+    if (total > int.MaxValue)
+      return null;
+    IntPtr p = Marshal.AllocHGlobal((int) Math.Max(total, 1UL));
+    for (ulong i = 0; i < total; i++)
+      ((byte*) p)[i] = 0;
+    return (void*) p;
+  }
+
+  /// <summary>free: releases what calloc gave; a null pointer is ignored.</summary>
+  internal static unsafe void free(void* p) => Module1.delete(p);
+
+  /// <summary>memmove_s: 0, or EINVAL (22) for a null pointer, or ERANGE (34) when count exceeds
+  /// the destination's size (the destination is then zeroed).</summary>
+  internal static unsafe int memmove_s(void* dest, uint destSize, void* src, uint count)
+  {
+    if (count == 0)
+      return 0;
+    if (dest == null)
+      return 22;
+    if (src == null || count > destSize)
+    {
+      for (uint i = 0; i < destSize; i++)
+        ((byte*) dest)[i] = 0;
+      return src == null ? 22 : 34;
+    }
+    Buffer.MemoryCopy(src, dest, destSize, count);
+    return 0;
+  }
+
+  /// <summary>memcpy_s: as memmove_s, for ranges that don't overlap.</summary>
+  internal static unsafe int memcpy_s(void* dest, uint destSize, void* src, uint count) => Module1.memmove_s(dest, destSize, src, count);
+
+  /// <summary>strncmp: compares at most count bytes as unsigned chars, stopping at a NUL.</summary>
+  internal static unsafe int strncmp(sbyte* left, sbyte* right, uint count)
+  {
+    for (uint i = 0; i < count; i++)
+    {
+      int d = (byte) left[i] - (byte) right[i];
+      if (d != 0 || left[i] == 0)
+        return d;
+    }
+    return 0;
+  }
+
+  /// <summary>_strnicmp: strncmp with ASCII letters compared as lower case.</summary>
+  internal static unsafe int _strnicmp(sbyte* left, sbyte* right, uint count)
+  {
+    for (uint i = 0; i < count; i++)
+    {
+      int l = (byte) left[i], r = (byte) right[i];
+      int d = (l >= 'A' && l <= 'Z' ? l + 32 : l) - (r >= 'A' && r <= 'Z' ? r + 32 : r);
+      if (d != 0 || l == 0)
+        return d;
+    }
+    return 0;
+  }
+
+  /// <summary>_strlwr_s: lowers ASCII letters in place; EINVAL (22) for a null buffer or one with
+  /// no NUL within size.</summary>
+  internal static unsafe int _strlwr_s(sbyte* s, uint size)
+  {
+    if (s == null)
+      return 22;
+    uint n = 0;
+    while (n < size && s[n] != 0)
+      n++;
+    if (n == size)
+      return 22;
+    for (uint i = 0; i < n; i++)
+      if (s[i] >= 'A' && s[i] <= 'Z')
+        s[i] += 32;
+    return 0;
+  }
+
+  /// <summary>_atexit_m: runs func when the program ends, as the managed CRT does at unload.</summary>
+  internal static unsafe int _atexit_m(delegate*<void> func)
+  {
+    IntPtr f = (IntPtr) func;
+    AppDomain.CurrentDomain.ProcessExit += (s, e) => ((delegate*<void>) f)();
+    return 0;
+  }
 }

@@ -424,7 +424,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void ResetApplicationError(CApplicationException* pException)
     {
-        bcu((NativeTemplates.Handle*)((byte*)pException + 8));
+        DestroyStringHandle((NativeTemplates.Handle*)((byte*)pException + 8));
     }
 
     internal static unsafe void CopyMemorySafe(void* _S1, uint _S1max, void* _S2, uint _N)
@@ -548,7 +548,7 @@ internal unsafe partial class Module1
         // already out of range.
         if (nIndex >= (uint)*((int*)pList + 2))
         {
-            aig(-2147024809); // E_INVALIDARG
+            AtlThrow(-2147024809); // E_INVALIDARG
         }
         // Elements are 8 bytes apart, so index 5 is 40 bytes past the buffer start.
         return (NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)pList + 1) + (int)(nIndex * 8u));
@@ -590,7 +590,7 @@ internal unsafe partial class Module1
             if (nNewSize > nCurrentSize)
             {
                 // initialize the new elements
-                ayj((void**)(*((int*)clsString) + (int)(nCurrentSize * 4u)),
+                CallConstructors((void**)(*((int*)clsString) + (int)(nCurrentSize * 4u)),
                     nNewSize - nCurrentSize);
             } // if (nNewSize > nCurrentSize)
             *((uint*)clsString + 1) = nNewSize;
@@ -604,7 +604,7 @@ internal unsafe partial class Module1
             nCurrentSize = *((uint*)clsString + 1);
             // Each pointer element is 4 bytes, so with 3 current elements the new ones start 12
             // bytes into the buffer.
-            ayj((void**)(*((int*)clsString) + (int)(nCurrentSize * 4u)),
+            CallConstructors((void**)(*((int*)clsString) + (int)(nCurrentSize * 4u)),
                 nNewSize - nCurrentSize);
             *((uint*)clsString + 1) = nNewSize;
         } // else (nNewSize > m_nMaxSize)
@@ -645,7 +645,7 @@ internal unsafe partial class Module1
             if (nNewSize > nCurrentSize)
             {
                 // initialize the new elements
-                ayl((NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)clsString) + (int)(nCurrentSize * 8u)),
+                CallConstructors((NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)clsString) + (int)(nCurrentSize * 8u)),
                     nNewSize - nCurrentSize);
             } // if (nNewSize > nCurrentSize)
             *((uint*)clsString + 1) = nNewSize;
@@ -659,7 +659,7 @@ internal unsafe partial class Module1
             nCurrentSize = *((uint*)clsString + 1);
             // Each instruction is 8 bytes, so with 3 current elements the new ones start 24 bytes
             // into the buffer.
-            ayl((NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)clsString) + (int)(nCurrentSize * 8u)),
+            CallConstructors((NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)clsString) + (int)(nCurrentSize * 8u)),
                 nNewSize - nCurrentSize);
             *((uint*)clsString + 1) = nNewSize;
         } // else (nNewSize > m_nMaxSize)
@@ -672,7 +672,7 @@ internal unsafe partial class Module1
         // reached.
         if (iElement >= *((uint*)pArray + 1))
         {
-            aig(-2147024809); // E_INVALIDARG
+            AtlThrow(-2147024809); // E_INVALIDARG
         }
         return (NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)pArray) + (int)(iElement * 8u));
     }

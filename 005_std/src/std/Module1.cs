@@ -134,7 +134,7 @@ internal unsafe partial class Module1
 		{
 			do
 			{
-				bce(z);
+				DestroyElement(z);
 				z = (std.RecordNode*)((nint)z + 28);
 			}
 			while (z != _Last);
@@ -154,7 +154,7 @@ internal unsafe partial class Module1
 			{
 				do
 				{
-					bce(p);
+					DestroyElement(p);
 					p = (std.RecordNode*)((nint)p + 28);
 				}
 				while (p != last);
@@ -255,7 +255,7 @@ internal unsafe partial class Module1
 			std.RecordNode* first = (std.RecordNode*)((nint)_Dest - (nint)_First);
 			do
 			{
-				bqc((std.RecordNode*)((nint)first + (nint)z2), z2);
+				CopyElement((std.RecordNode*)((nint)first + (nint)z2), z2);
 				z2 = (std.RecordNode*)((nint)z2 + 28);
 			}
 			while (z2 != _Last);
@@ -277,7 +277,7 @@ internal unsafe partial class Module1
 			{
 				// Steps back before copying, because _Last points one past the final record.
 				ptr = (std.RecordNode*)((nint)ptr - 28);
-				brd((std.RecordNode*)((nint)first + (nint)ptr), ptr);
+				MoveElement((std.RecordNode*)((nint)first + (nint)ptr), ptr);
 			}
 			while (ptr != _First);
 		}
@@ -295,7 +295,7 @@ internal unsafe partial class Module1
 			// An empty source goes to azu instead of any copy.
 			if (num == 0)
 			{
-				azu(vector);
+				ClearStringVector(vector);
 			}
 			else
 			{
@@ -313,7 +313,7 @@ internal unsafe partial class Module1
 					{
 						do
 						{
-							bce(ptr3);
+							DestroyElement(ptr3);
 							ptr3 = (std.RecordNode*)((nint)ptr3 + 28);
 						}
 						while (ptr3 != end);
@@ -338,7 +338,7 @@ internal unsafe partial class Module1
 						int num3 = *(int*)((nint)_Right + 12);
 						int num4 = num2 * 28 + num3;
 						MoveRecordsForward((std.RecordNode*)num3, (std.RecordNode*)num4, (std.RecordNode*)first);
-						*(int*)((nint)vector + 16) = (int)bbo(vector, (std.RecordNode*)num4, (std.RecordNode*)(*(int*)((nint)_Right + 16)), (std.RecordNode*)(*(int*)((nint)vector + 16)));
+						*(int*)((nint)vector + 16) = (int)CopyConstructStrings(vector, (std.RecordNode*)num4, (std.RecordNode*)(*(int*)((nint)_Right + 16)), (std.RecordNode*)(*(int*)((nint)vector + 16)));
 					}
 					else
 					{
@@ -352,7 +352,7 @@ internal unsafe partial class Module1
 							{
 								do
 								{
-									bce(p);
+									DestroyElement(p);
 									p = (std.RecordNode*)((nint)p + 28);
 								}
 								while (p != last3);
@@ -364,7 +364,7 @@ internal unsafe partial class Module1
 						// stays empty.
 						if (AllocateRecords(vector, capacity2))
 						{
-							*(int*)((nint)vector + 16) = (int)bbo(vector, (std.RecordNode*)(*(int*)((nint)_Right + 12)), (std.RecordNode*)(*(int*)((nint)_Right + 16)), (std.RecordNode*)(*(int*)((nint)vector + 12)));
+							*(int*)((nint)vector + 16) = (int)CopyConstructStrings(vector, (std.RecordNode*)(*(int*)((nint)_Right + 12)), (std.RecordNode*)(*(int*)((nint)_Right + 16)), (std.RecordNode*)(*(int*)((nint)vector + 12)));
 						}
 					}
 				}
@@ -388,7 +388,7 @@ internal unsafe partial class Module1
 			}
 			else
 			{
-				bcd(_Ptr, _Val);
+				ConstructStdString(_Ptr, _Val);
 				flag = true;
 			}
 		}
@@ -766,13 +766,13 @@ namespace std
 		[SpecialName]
 		unsafe public static void CopyFrom(RecordNode* self, RecordNode* other)
 		{
-			Module1.bcd(self, other);
+			Module1.ConstructStdString(self, other);
 		}
 
 		[SpecialName]
 		unsafe public static void Destroy(RecordNode* self)
 		{
-			Module1.bce(self);
+			Module1.DestroyElement(self);
 		}
 	}
 }
@@ -787,13 +787,13 @@ namespace NativeTemplates
 		[SpecialName]
 		unsafe public static void CopyFrom(Handle* self, Handle* other)
 		{
-			Module1.bct(self, other);
+			Module1.ConstructStringHandle(self, other);
 		}
 
 		[SpecialName]
 		unsafe public static void Destroy(Handle* self)
 		{
-			Module1.bcu(self);
+			Module1.DestroyStringHandle(self);
 		}
 	}
 }

@@ -1,0 +1,33 @@
+using System;
+
+/// <summary>
+/// The std::vector helpers behind the records (28-byte std::string) of CIniFile's sections.
+/// </summary>
+internal unsafe partial class Module1
+{
+	/// <summary>
+	/// vector's _Xlen: the count asked for is past what the vector can hold.
+	/// </summary>
+	internal static void ban()
+	{
+		throw new ArgumentOutOfRangeException("_Count", "vector<T> too long");
+	}
+
+	/// <summary>
+	/// The allocator's allocate: raw storage for _Count records, none built.
+	/// </summary>
+	internal static std.RecordNode* bap(std.NodeAllocator* allocator, uint _Count)
+	{
+		return (std.RecordNode*)@new(_Count * 28u);
+	}
+
+	/// <summary>
+	/// A section's destructor: its three record vectors, last member first.
+	/// </summary>
+	internal static void bac(CIniFile.section* section)
+	{
+		ReleaseRecords((std.RecordVector*)((nint)section + 48));
+		ReleaseRecords((std.RecordVector*)((nint)section + 24));
+		ReleaseRecords((std.RecordVector*)section);
+	}
+}
