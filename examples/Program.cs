@@ -12,10 +12,11 @@ static class Program
         switch (args.Length > 0 ? args[0] : "")
         {
             case "001": return Example001.Run(rest);
+            case "002": return Example002.Run(rest);
             case "005": return Example005.Run(rest);
             case "007": return Example007.Run(rest);
             default:
-                Console.Error.WriteLine("usage: Examples.exe 001 | 005 | 007 ftp://HOST:PORT/DIR/ USER PASSWORD");
+                Console.Error.WriteLine("usage: Examples.exe 001 | 002 | 005 | 007 ftp://HOST:PORT/DIR/ USER PASSWORD");
                 return 2;
         }
     }

@@ -35,4 +35,19 @@ internal partial class Module1
 
   /// <summary>CString's destructor: frees the buffer and leaves the slot empty.</summary>
   internal static unsafe void DestroyStringHandle(void* e) => Module1.SetStringText(e, null);
+
+  private static IntPtr s_emptyString;
+
+  /// <summary>CSimpleStringT::GetString: the slot's buffer; an empty string gives "".</summary>
+  internal static unsafe sbyte* GetString(void* slot)
+  {
+    if (*(IntPtr*) slot != IntPtr.Zero)
+      return (sbyte*) *(IntPtr*) slot;
+    if (s_emptyString == IntPtr.Zero)
+      s_emptyString = Marshal.StringToHGlobalAnsi("");
+    return (sbyte*) s_emptyString;
+  }
+
+  /// <summary>CStringT::Compare: case-sensitive, below, equal to or above zero as strcmp.</summary>
+  internal static unsafe int CompareStrings(void* slot, sbyte* text) => Math.Sign(string.CompareOrdinal(Module1.GetStringText(slot), new string(text)));
 }

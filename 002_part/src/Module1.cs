@@ -405,7 +405,7 @@ internal partial class Module1
 
     internal static unsafe void* ObjectOperatorNew(uint nSize)
     {
-        return OperatorNew(nSize);
+        return @new(nSize);
     }
 
     internal static unsafe void ObjectAssertValid(CObject* c)
@@ -585,21 +585,21 @@ internal partial class Module1
     internal static unsafe void CopyPrimaryCoefficients(CCalibrationCoefficientsDlg* c)
     {
         PrimaryCoefficientsRef* target = (PrimaryCoefficientsRef*)((nint)c + 2588);
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 40), (ATL.CStringA*)((nint)c + 2476));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 12), (ATL.CStringA*)((nint)c + 2480));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 16), (ATL.CStringA*)((nint)c + 2484));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 20), (ATL.CStringA*)((nint)c + 2488));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 44), (ATL.CStringA*)((nint)c + 2492));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 48), (ATL.CStringA*)((nint)c + 2496));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 52), (ATL.CStringA*)((nint)c + 2500));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 56), (ATL.CStringA*)((nint)c + 2504));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 60), (ATL.CStringA*)((nint)c + 2508));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 64), (ATL.CStringA*)((nint)c + 2512));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 68), (ATL.CStringA*)((nint)c + 2516));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 24), (ATL.CStringA*)((nint)c + 2520));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 28), (ATL.CStringA*)((nint)c + 2524));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 32), (ATL.CStringA*)((nint)c + 2528));
-        AssignString((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 36), (ATL.CStringA*)((nint)c + 2532));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 40), (ATL.CStringA*)((nint)c + 2476));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 12), (ATL.CStringA*)((nint)c + 2480));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 16), (ATL.CStringA*)((nint)c + 2484));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 20), (ATL.CStringA*)((nint)c + 2488));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 44), (ATL.CStringA*)((nint)c + 2492));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 48), (ATL.CStringA*)((nint)c + 2496));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 52), (ATL.CStringA*)((nint)c + 2500));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 56), (ATL.CStringA*)((nint)c + 2504));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 60), (ATL.CStringA*)((nint)c + 2508));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 64), (ATL.CStringA*)((nint)c + 2512));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 68), (ATL.CStringA*)((nint)c + 2516));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 24), (ATL.CStringA*)((nint)c + 2520));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 28), (ATL.CStringA*)((nint)c + 2524));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 32), (ATL.CStringA*)((nint)c + 2528));
+        CopyStringHandle((ATL.CStringA*)((nint)GetPrimaryCoefficients(target) + 36), (ATL.CStringA*)((nint)c + 2532));
     }
 
     /// <summary>
@@ -609,15 +609,15 @@ internal partial class Module1
     internal static unsafe void CopySecondaryCoefficients(CCalibrationCoefficientsDlg* c)
     {
         SecondaryCoefficientsRef* target = (SecondaryCoefficientsRef*)((nint)c + 2596);
-        AssignString((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 12), (ATL.CStringA*)((nint)c + 2544));
-        AssignString((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 16), (ATL.CStringA*)((nint)c + 2548));
-        AssignString((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 20), (ATL.CStringA*)((nint)c + 2552));
-        AssignString((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 24), (ATL.CStringA*)((nint)c + 2556));
-        AssignString((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 28), (ATL.CStringA*)((nint)c + 2560));
-        AssignString((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 32), (ATL.CStringA*)((nint)c + 2564));
-        AssignString((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 36), (ATL.CStringA*)((nint)c + 2568));
-        AssignString((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 40), (ATL.CStringA*)((nint)c + 2572));
-        AssignString((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 44), (ATL.CStringA*)((nint)c + 2576));
+        CopyStringHandle((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 12), (ATL.CStringA*)((nint)c + 2544));
+        CopyStringHandle((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 16), (ATL.CStringA*)((nint)c + 2548));
+        CopyStringHandle((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 20), (ATL.CStringA*)((nint)c + 2552));
+        CopyStringHandle((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 24), (ATL.CStringA*)((nint)c + 2556));
+        CopyStringHandle((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 28), (ATL.CStringA*)((nint)c + 2560));
+        CopyStringHandle((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 32), (ATL.CStringA*)((nint)c + 2564));
+        CopyStringHandle((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 36), (ATL.CStringA*)((nint)c + 2568));
+        CopyStringHandle((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 40), (ATL.CStringA*)((nint)c + 2572));
+        CopyStringHandle((ATL.CStringA*)((nint)GetSecondaryCoefficients(target) + 44), (ATL.CStringA*)((nint)c + 2576));
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -783,7 +783,7 @@ internal partial class Module1
             {
                 do
                 {
-                    DestroyString(current);
+                    DestroyElement(current);
                     current = (std.basic_string*)((nint)current + 28);
                 } while ((nint)current != (nint)last);
             }
@@ -877,7 +877,7 @@ internal partial class Module1
         {
             do
             {
-                DestroyString(current);
+                DestroyElement(current);
                 current = (std.basic_string*)((nint)current + 28);
             } while ((nint)current != (nint)_Last);
         }
@@ -920,7 +920,7 @@ internal partial class Module1
             // only if ConstructString throws.
             if (_Ptr != null)
             {
-                ConstructString(_Ptr, _Val);
+                ConstructStdString(_Ptr, _Val);
             }
             constructed = true;
         }

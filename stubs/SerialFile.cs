@@ -1,0 +1,36 @@
+// Stand-in for kernel32's file calls on a serial device (CreateFileA, ReadFile, CloseHandle): the
+// device path (a tty or pseudo-terminal) is opened with libc's open, without becoming the
+// controlling terminal and without blocking, so a read with nothing waiting returns at once with
+// 0 bytes, as a port set to return immediately does. The HANDLE is the file descriptor;
+// INVALID_HANDLE_VALUE (-1) reports a failure.
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+  [DllImport("libc", EntryPoint = "open", SetLastError = true)]
+  private static extern unsafe int LibcOpen(sbyte* path, int flags);
+
+  [DllImport("libc", EntryPoint = "read", SetLastError = true)]
+  private static extern unsafe int LibcRead(int fd, void* buffer, uint count);
+
+  [DllImport("libc", EntryPoint = "close", SetLastError = true)]
+  private static extern int LibcClose(int fd);
+
+  /// <summary>CreateFileA: GENERIC_READ and GENERIC_WRITE pick the open mode.</summary>
+  internal static unsafe void* CreateFileA(sbyte* lpFileName, uint dwDesiredAccess, uint dwShareMode, void* lpSecurityAttributes, uint dwCreationDisposition, uint dwFlagsAndAttributes, void* hTemplateFile)
+  {
+    bool read = (dwDesiredAccess & 0x80000000u) != 0, write = (dwDesiredAccess & 0x40000000u) != 0;
+    int mode = read && write ? 2 : write ? 1 : 0;
+    return (void*) LibcOpen(lpFileName, mode | 0x100 | 0x800); // O_NOCTTY | O_NONBLOCK
+  }
+
+  /// <summary>ReadFile: up to nNumberOfBytesToRead bytes; nothing waiting (EAGAIN) reads 0.</summary>
+  internal static unsafe int ReadFile(void* hFile, void* lpBuffer, uint nNumberOfBytesToRead, uint* lpNumberOfBytesRead, void* lpOverlapped)
+  {
+    int n = LibcRead((int) hFile, lpBuffer, nNumberOfBytesToRead);
+    *lpNumberOfBytesRead = n > 0 ? (uint) n : 0u;
+    return n >= 0 || Marshal.GetLastWin32Error() == 11 ? 1 : 0;
+  }
+
+  internal static unsafe int CloseHandle(void* hObject) => LibcClose((int) hObject) == 0 ? 1 : 0;
+}
