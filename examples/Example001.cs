@@ -87,7 +87,7 @@ static unsafe class Example001
     DataTable table = Module1.ExecuteQueryTable(provider, "select LaunchNo, ProbeType from XBT;");
     Console.WriteLine("ExecuteQueryTable: " + table.Rows.Count + " row, LaunchNo " + table.Rows[0][0] + ", ProbeType " + table.Rows[0][1]);
     Console.WriteLine("TableExists(XBT): " + Module1.TableExists(provider, "XBT"));
-    Console.WriteLine("TableExists(Notes): " + Module1.TableExists(provider, "Notes") + " (" + LastError(provider) + ")");
+    Console.WriteLine("TableExists(Drops): " + Module1.TableExists(provider, "Drops") + " (" + LastError(provider) + ")");
     Console.WriteLine("TableExists(\"\"): " + Module1.TableExists(provider, "") + " (" + LastError(provider) + ")");
     try
     {

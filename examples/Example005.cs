@@ -43,8 +43,6 @@ static unsafe class Example005
     Console.WriteLine("== Cruise-report queries");
     Console.WriteLine("HasNotesTable before the file exists: " + Module1.HasNotesTable(store));
     Module1.ExecuteNonQuery(sql, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CruiseReport.sql")));
-    Console.WriteLine("HasNotesTable on 001's schema: " + Module1.HasNotesTable(store) + " (" + Status(store) + ")");
-    Module1.ExecuteNonQuery(sql, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CruiseReportExtra.sql")));
     Module1.ExecuteNonQuery(sql,
       "insert into XBT (Id, LaunchNo, ProbeType, Date, Time, Latitude, Longitude, Note) values " +
       "(1, 101, 'T-7', '2026-12-01', '06:00', '38 15.50 N', '045 30.25 W', '')," +

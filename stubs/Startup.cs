@@ -1,9 +1,8 @@
 // Stand-in for the C++/CLI start-up runtime that a mixed image carries (msvcm's
 // <CrtImplementationDetails>: LanguageSupport, its progress and unload state, the module lock)
-// and for what it calls in the C runtime (__native_startup_state, _encode_pointer, the at-exit
-// lists, _app_exit_callback, _exit_callback, _cexit). In a managed image there is no native
-// start-up to run: the at-exit functions are recorded in their lists and run once, last first,
-// when the domain unloads or the process ends.
+// and for what it calls in the C runtime (__native_startup_state, _cexit; the at-exit lists are
+// in crt.cs). In a managed image there is no native start-up to run: the at-exit functions are
+// recorded in their lists and run once, last first, when the domain unloads or the process ends.
 using System;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -59,18 +58,10 @@ internal partial class Module1
   internal static uint __native_dllmain_reason = uint.MaxValue, __native_vcclrit_reason = uint.MaxValue;
   internal static bool __native_dllmain_reg, _dlldomain_is_passivated, __native_crt_initialized;
   internal static __enative_startup_state __native_startup_state;
-  // The lists' ends are kept as void*: this Mono cannot type a field as a pointer to a function pointer.
-  internal static unsafe void* __onexitbegin_m, __onexitend_m, __onexitbegin_app_domain, __onexitend_app_domain;
-  internal static uint __exit_list_size, __exit_list_size_app_domain;
 
   internal static bool IsDefaultAppDomain() => AppDomain.CurrentDomain.IsDefaultAppDomain();
 
   internal static bool IsSecondaryAppDomain() => !AppDomain.CurrentDomain.IsDefaultAppDomain();
-
-  /// <summary>EncodePointer: the stand-in keeps pointers as they are.</summary>
-  internal static unsafe void* _encode_pointer(void* p) => p;
-
-  internal static unsafe void* _decode_pointer(void* p) => p;
 
   /// <summary>The module lock's object, or null before it is made.</summary>
   internal static unsafe object GetLockObject() => Module1.LockHandle == null ? null : GCHandle.FromIntPtr((IntPtr) Module1.LockHandle).Target;
@@ -131,50 +122,6 @@ internal partial class Module1
   {
     throw new CrtImplementationDetails.ModuleLoadExceptionHandlerException("A nested exception occurred after the primary exception that caused the C++ module to fail to load.\n", innerException, nestedException);
   }
-
-  /// <summary>_atexit_m_appdomain: records func in the domain's at-exit list, growing it when full;
-  /// 0 on success, -1 when the list was never set up.</summary>
-  internal static unsafe int _atexit_m_appdomain(delegate*<void> func)
-  {
-    if (__onexitbegin_app_domain == null)
-      return -1;
-    void** begin = (void**) _decode_pointer(__onexitbegin_app_domain);
-    void** end = (void**) _decode_pointer(__onexitend_app_domain);
-    uint count = (uint) (end - begin);
-    if (count == __exit_list_size_app_domain)
-    {
-      __exit_list_size_app_domain *= 2;
-      begin = (void**) Marshal.ReAllocHGlobal((IntPtr) begin, (IntPtr) (__exit_list_size_app_domain * 4));
-      end = begin + count;
-      __onexitbegin_app_domain = _encode_pointer(begin);
-    }
-    *end = func;
-    __onexitend_app_domain = _encode_pointer(end + 1);
-    return 0;
-  }
-
-  /// <summary>Runs a list's functions once, last registered first, and frees it.</summary>
-  private static unsafe void RunExitList(ref void* encodedBegin, ref void* encodedEnd)
-  {
-    if (encodedBegin == null)
-      return;
-    void** begin = (void**) _decode_pointer(encodedBegin);
-    void** end = (void**) _decode_pointer(encodedEnd);
-    encodedBegin = encodedEnd = null;
-    while (end > begin)
-    {
-      void* func = *--end;
-      if (func != null)
-        ((delegate*<void>) func)();
-    }
-    Marshal.FreeHGlobal((IntPtr) begin);
-  }
-
-  /// <summary>Runs the domain's at-exit list.</summary>
-  internal static unsafe void _app_exit_callback() => RunExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain);
-
-  /// <summary>Runs the process's managed at-exit list.</summary>
-  internal static unsafe void _exit_callback() => RunExitList(ref __onexitbegin_m, ref __onexitend_m);
 
   /// <summary>_cexit: the C runtime's own exit work; with the lists run, only output is left to flush.</summary>
   internal static void _cexit()

@@ -1,6 +1,8 @@
 // Stand-in for the C runtime's heap and checks that the parts call (operator new/delete,
-// _invalid_parameter_noinfo). Memory lives on the native heap, so its pointers fit the parts'
-// 4-byte slots on the 32-bit runtime.
+// _invalid_parameter_noinfo), its string and memory functions, and the managed at-exit lists
+// (the process's and the domain's, which the module start-up sets up): functions recorded there
+// run once, last first, when the lists are run at unload. Memory lives on the native heap, so its
+// pointers fit the parts' 4-byte slots on the 32-bit runtime.
 using System;
 using System.Runtime.InteropServices;
 
@@ -97,11 +99,61 @@ internal partial class Module1
     return 0;
   }
 
-  /// <summary>_atexit_m: runs func when the program ends, as the managed CRT does at unload.</summary>
-  internal static unsafe int _atexit_m(delegate*<void> func)
+  // The lists' ends are kept as void*: this Mono cannot type a field as a pointer to a function pointer.
+  internal static unsafe void* __onexitbegin_m, __onexitend_m, __onexitbegin_app_domain, __onexitend_app_domain;
+  internal static uint __exit_list_size, __exit_list_size_app_domain;
+
+  /// <summary>EncodePointer: the stand-in keeps pointers as they are.</summary>
+  internal static unsafe void* _encode_pointer(void* p) => p;
+
+  internal static unsafe void* _decode_pointer(void* p) => p;
+
+  /// <summary>_atexit_m_appdomain: records func in the domain's at-exit list, growing it when full;
+  /// 0 on success, -1 when the list was never set up.</summary>
+  internal static unsafe int _atexit_m_appdomain(delegate*<void> func) => AddToExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain, ref __exit_list_size_app_domain, func);
+
+  /// <summary>_atexit_m: the same for the process's managed at-exit list (_initatexit_m sets it up).</summary>
+  internal static unsafe int _atexit_m(delegate*<void> func) => AddToExitList(ref __onexitbegin_m, ref __onexitend_m, ref __exit_list_size, func);
+
+  private static unsafe int AddToExitList(ref void* encodedBegin, ref void* encodedEnd, ref uint size, delegate*<void> func)
   {
-    IntPtr f = (IntPtr) func;
-    AppDomain.CurrentDomain.ProcessExit += (s, e) => ((delegate*<void>) f)();
+    if (encodedBegin == null)
+      return -1;
+    void** begin = (void**) _decode_pointer(encodedBegin);
+    void** end = (void**) _decode_pointer(encodedEnd);
+    uint count = (uint) (end - begin);
+    if (count == size)
+    {
+      size *= 2;
+      begin = (void**) Marshal.ReAllocHGlobal((IntPtr) begin, (IntPtr) (size * 4));
+      end = begin + count;
+      encodedBegin = _encode_pointer(begin);
+    }
+    *end = func;
+    encodedEnd = _encode_pointer(end + 1);
     return 0;
   }
+
+  /// <summary>Runs a list's functions once, last registered first, and frees it.</summary>
+  private static unsafe void RunExitList(ref void* encodedBegin, ref void* encodedEnd)
+  {
+    if (encodedBegin == null)
+      return;
+    void** begin = (void**) _decode_pointer(encodedBegin);
+    void** end = (void**) _decode_pointer(encodedEnd);
+    encodedBegin = encodedEnd = null;
+    while (end > begin)
+    {
+      void* func = *--end;
+      if (func != null)
+        ((delegate*<void>) func)();
+    }
+    Marshal.FreeHGlobal((IntPtr) begin);
+  }
+
+  /// <summary>Runs the domain's at-exit list.</summary>
+  internal static unsafe void _app_exit_callback() => RunExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain);
+
+  /// <summary>Runs the process's managed at-exit list.</summary>
+  internal static unsafe void _exit_callback() => RunExitList(ref __onexitbegin_m, ref __onexitend_m);
 }

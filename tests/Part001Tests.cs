@@ -147,8 +147,8 @@ public unsafe class Part001Tests : IDisposable
     Assert.Equal("unable to open database file", LastError);
 
     Store();
-    Assert.False(Module1.TableExists(m_provider, "Notes"));
-    Assert.Equal($"Table 'Notes' in {Path.Combine(m_folder, "CruiseReport.db")} doesn't exist.", LastError);
+    Assert.False(Module1.TableExists(m_provider, "Drops"));
+    Assert.Equal($"Table 'Drops' in {Path.Combine(m_folder, "CruiseReport.db")} doesn't exist.", LastError);
     Assert.False(Module1.TableExists(m_provider, ""));
     Assert.Equal("CSQLiteDataProvider::IsTableExists - Table name empty.", LastError);
     var ex = Assert.Throws<Exception>(() => Module1.ExecuteNonQuery(m_provider, "insert into Nowhere values (1);"));

@@ -38,7 +38,6 @@ public unsafe class Part005Tests : IDisposable
   private void Store()
   {
     Schema("CruiseReport.sql");
-    Schema("CruiseReportExtra.sql");
     Module1.ExecuteNonQuery(Sql,
       "insert into XBT (Id, LaunchNo, ProbeType, Note) values (1, 11, 'T-7', ''), (2, 12, 'T-7', 'Wire broke'), (3, 13, 'T-5', '');" +
       "insert into Buoy (Id, BuoyId, BuoyType) values (1, 'D-1', 'Drifter'), (2, 'A-1', 'Argo'), (3, 'D-2', 'Drifter');");
@@ -107,7 +106,7 @@ public unsafe class Part005Tests : IDisposable
   [Fact]
   public void MissingTableIsReported()
   {
-    Schema("CruiseReport.sql");
+    Module1.ExecuteNonQuery(Sql, "create table XBT (Id INTEGER);");
     Assert.False(Module1.HasSetupTable(m_store));
     Assert.Equal($"Table 'Setup' in {Path.Combine(m_folder, "CruiseReport.db")} doesn't exist.", Status);
     Assert.True(Module1.DeleteAllRows(Sql, "XBT"));
