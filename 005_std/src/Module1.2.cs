@@ -94,12 +94,6 @@ internal unsafe partial class Module1
         return bStatus;
     }
 
-    internal static unsafe sbyte* bcp(NativeTemplates.CharData* sString)
-    {
-        // The CString slot holds the buffer itself; an empty string's null gives "" to new string.
-        return *(sbyte**)sString;
-    }
-
     internal static unsafe void bcg(int pArray)
     {
         // CAutoVectorPtr::Free: the array goes back to the heap.

@@ -494,7 +494,7 @@ internal unsafe partial class Module1
 
     internal static unsafe bool IsPhoneNumberValid(NativeTemplates.Handle* sString)
     {
-        string sStringValue = new string(bcp((NativeTemplates.CharData*)sString));
+        string sStringValue = new string(GetString((NativeTemplates.CharData*)sString));
 
         bool blIsOk = false;
         // The pattern accepts an optional country code of one or two digits with an optional plus,
