@@ -70,7 +70,7 @@ public unsafe class Part002Tests
         M.CalibrationCoefficientsDlgDestruct(dialog);
 
         var locked = Calibration(primary, secondary, 1);
-        foreach (int id in new[] { 1012, 1025, 1021, 1023, 1030, 1031, 1032, 1033, 1034, 1035, 1039, 1026, 1027, 1029, 1028, 1041, 1042, 1043, 1036, 1037, 1040, 1038, 1051, 1052 })
+        foreach (int id in new[] { 1012, 1025, 1021, 1023, 1030, 1031, 1032, 1033, 1034, 1035, 1039, 1026, 1027, 1029, 1028, 1041, 1042, 1043, 1036, 1037, 1040, 1038, 1051, 1052, 1046, 1047, 1048, 1049 })
             Assert.True(Control(locked, id).ReadOnly, "control " + id);
         M.CalibrationCoefficientsDlgDestruct(locked);
     }

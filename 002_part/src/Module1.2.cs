@@ -114,8 +114,11 @@ internal partial class Module1
 
     internal static unsafe void CalibrationCoefficientsDlgInitControls(CCalibrationCoefficientsDlg* c)
     {
-        // The flag at 2472 makes the fields read-only.
+        // The flag at 2472 makes the fields read-only: the toggle's own, then the four it leaves
+        // out (controls 1047, 1048, 1046 and 1049).
         CalibrationCoefficientsDlgSetReadOnly(c, (int*)((nint)c + 2472));
+        foreach (int control in new[] { 452, 536, 1796, 1880 })
+            SendMessageA(*(int*)((nint)c + control + 32), 207u, (uint)(*(int*)((nint)c + 2472)), 0);
     }
 
     /// <summary>
