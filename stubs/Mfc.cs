@@ -1,6 +1,6 @@
 // Stand-in for MFC's windows and dialogs as the parts call them (CWnd, CDialog, CDataExchange with
 // DDX_Control, DDX_Text and DDV_MaxChars, UpdateData, CenterWindow, AfxMessageBox,
-// AfxGetModuleState, AfxThrowOleException). A CWnd holds its HWND at +32 and its vtable at +0; of
+// AfxGetModuleState). A CWnd holds its HWND at +32 and its vtable at +0; of
 // the vtable this stand-in calls two slots, [0] DoDataExchange and [1] OnInitDialog, which the
 // parts' constructors fill (see NewVtable). The dialog templates are missing, so a dialog's
 // controls come into being when the code looks one up or binds it. A message box prints its text
@@ -233,7 +233,4 @@ internal partial class Module1
     }
     return (CRuntimeClass*) s_dialogClass;
   }
-
-  /// <summary>AfxThrowOleException: throws the status code as MFC's COleException does.</summary>
-  internal static void AfxThrowOleException(int sc) => throw new COMException("OLE exception", sc);
 }

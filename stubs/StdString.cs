@@ -70,12 +70,15 @@ internal partial class Module1
     if (count == 0U)
       return false;
     if (count > 153391689U)
-      throw new ArgumentOutOfRangeException(nameof(count), "vector<T> too long");
+      Module1.ThrowVectorTooLong();
     int buffer = (int) Module1.@new(count * 28U);
     *(int*) ((IntPtr) v + 12) = *(int*) ((IntPtr) v + 16) = buffer;
     *(int*) ((IntPtr) v + 20) = buffer + (int) count * 28;
     return true;
   }
+
+  /// <summary>vector's _Xlen: more elements were asked for than a vector can hold.</summary>
+  internal static void ThrowVectorTooLong() => throw new ArgumentOutOfRangeException("_Count", "vector<T> too long");
 
   /// <summary>Destroys the strings of a vector and frees its storage.</summary>
   internal static unsafe void DestroyStringVector(void* v)

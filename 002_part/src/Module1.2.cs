@@ -41,16 +41,6 @@ internal partial class Module1
         return (CIniFile.section*)@new(count * 72u);
     }
 
-    internal static void ThrowStringVectorTooLong()
-    {
-        throw new ArgumentOutOfRangeException("_Capacity", "vector<T> too long");
-    }
-
-    internal static void ThrowSectionVectorTooLong()
-    {
-        throw new ArgumentOutOfRangeException("_Capacity", "vector<T> too long");
-    }
-
     internal static unsafe void DestroySection(CIniFile.section* c)
     {
         // The three string vectors at 0, 24 and 48 each free their strings, then their proxy.

@@ -760,7 +760,7 @@ internal partial class Module1
         // 153391689 × 28 = 4294967292. Larger counts throw.
         if (153391689u < _Capacity)
         {
-            ThrowStringVectorTooLong();
+            ThrowVectorTooLong();
         }
         std.basic_string* buffer = AllocateStrings((std.StringAllocator*)((nint)c + 8), _Capacity);
         *(int*)((nint)c + 12) = (int)buffer;
@@ -834,7 +834,7 @@ internal partial class Module1
         // size.
         if (59652323u < _Capacity)
         {
-            ThrowSectionVectorTooLong();
+            ThrowVectorTooLong();
         }
         CIniFile.section* buffer = AllocateSections((std.SectionAllocator*)((nint)c + 8), _Capacity);
         *(int*)((nint)c + 12) = (int)buffer;
@@ -917,7 +917,7 @@ internal partial class Module1
         try
         {
             // A null slot is skipped but still counts as constructed. The placement delete runs
-            // only if ConstructString throws.
+            // only if ConstructStdString throws.
             if (_Ptr != null)
             {
                 ConstructStdString(_Ptr, _Val);

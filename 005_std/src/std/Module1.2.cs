@@ -1,18 +1,8 @@
-using System;
-
 /// <summary>
 /// The std::vector helpers behind the records (28-byte std::string) of CIniFile's sections.
 /// </summary>
 internal unsafe partial class Module1
 {
-	/// <summary>
-	/// vector's _Xlen: the count asked for is past what the vector can hold.
-	/// </summary>
-	internal static void ban()
-	{
-		throw new ArgumentOutOfRangeException("_Count", "vector<T> too long");
-	}
-
 	/// <summary>
 	/// The allocator's allocate: raw storage for _Count records, none built.
 	/// </summary>

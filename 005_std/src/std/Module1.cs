@@ -118,7 +118,7 @@ internal unsafe partial class Module1
 		// = 4294967292); a larger count goes to ban before anything is allocated.
 		if (153391689u < _Capacity)
 		{
-			ban();
+			ThrowVectorTooLong();
 		}
 		std.RecordNode* z = bap((std.NodeAllocator*)((nint)vector + 8), _Capacity);
 		*(int*)((nint)vector + 12) = (int)z;
