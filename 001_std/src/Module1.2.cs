@@ -92,4 +92,41 @@ internal partial class Module1
     for (int offset = 0; offset <= 48; offset += 24)
       Module1.DestroyStringVector((void*) ((IntPtr) e + offset));
   }
+  /// <summary>
+  /// ObjectHandle's destructor: the GCHandle of the object it holds, at 0, is freed and cleared.
+  /// </summary>
+  internal static unsafe void bac(ObjectHandle* e)
+  {
+    if (*(int*) e != 0)
+      ((GCHandle) new IntPtr(*(int*) e)).Free();
+    *(int*) e = 0;
+  }
+
+  /// <summary>
+  /// ResourceGuard's destructor: the native object at 0 is deleted when the flag at 4 says the
+  /// guard owns it.
+  /// </summary>
+  internal static unsafe void atj(ResourceGuard* e)
+  {
+    if (*(int*) ((IntPtr) e + 4) != 0)
+      Module1.delete(*(void**) e);
+    *(int*) e = 0;
+    *(int*) ((IntPtr) e + 4) = 0;
+  }
+
+  /// <summary>
+  /// ResourceLock's destructor: the lock taken on the object whose GCHandle is at 0 is released
+  /// when the flag at 4 says it is held, then the handle is freed.
+  /// </summary>
+  internal static unsafe void atg(ResourceLock* e)
+  {
+    if (*(int*) e == 0)
+      return;
+    GCHandle handle = (GCHandle) new IntPtr(*(int*) e);
+    if (*(int*) ((IntPtr) e + 4) != 0)
+      System.Threading.Monitor.Exit(handle.Target);
+    handle.Free();
+    *(int*) e = 0;
+    *(int*) ((IntPtr) e + 4) = 0;
+  }
 }
