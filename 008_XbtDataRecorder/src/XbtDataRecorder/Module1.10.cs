@@ -1,5 +1,3 @@
-namespace XbtDataRecorder
-{
     /// <summary>
     /// 
     /// class CReportFile
@@ -24,7 +22,6 @@ namespace XbtDataRecorder
                 ATL.CStringW* sPcDate)
         {
             // Offset 20 holds the PC date string; CStringW assignment copies the value.
-            CStringW_Assign((ATL.CStringW*)((byte*)_this + 20), sPcDate);
+            CopyStringHandle((ATL.CStringW*)((byte*)_this + 20), sPcDate);
         }
     }
-}

@@ -1,5 +1,3 @@
-namespace XbtDataRecorder
-{
     /// <summary>
     /// 
     /// class CSharedMemory
@@ -37,7 +35,7 @@ namespace XbtDataRecorder
                 flProtect = 2u;     // PAGE_READONLY
             }
 
-            *(int*)(p + 12) = (int)CreateFileMappingA((void*)(-1), null, flProtect, 0u, (uint)(*(int*)(p + 20)), CStringA_GetString((ATL.CStringA*)(p + 28)));
+            *(int*)(p + 12) = (int)CreateFileMappingA((void*)(-1), null, flProtect, 0u, (uint)(*(int*)(p + 20)), GetString((ATL.CStringA*)(p + 28)));
             // GetLastError is read right after the create call, before any other API call can
             // overwrite it.
             if (GetLastError() == 183u)     // ERROR_ALREADY_EXISTS
@@ -97,7 +95,7 @@ namespace XbtDataRecorder
             }
 
             // Fails unless another process already created a mapping with this name.
-            void* hMapping = OpenFileMappingA(dwDesiredAccess, 0, CStringA_GetString((ATL.CStringA*)(p + 28)));
+            void* hMapping = OpenFileMappingA(dwDesiredAccess, 0, GetString((ATL.CStringA*)(p + 28)));
             *(int*)(p + 12) = (int)hMapping;
             if (hMapping == null)
             {
@@ -183,4 +181,3 @@ namespace XbtDataRecorder
             return *(int*)((byte*)_this + 36);
         }
     }
-}

@@ -6,8 +6,6 @@ using System.Diagnostics;
 using System.Runtime.InteropServices;
 using System.IO;
 
-namespace XbtDataRecorder
-{
     /// <summary>
     /// 
     /// class CSQLiteDataProvider
@@ -162,4 +160,3 @@ namespace XbtDataRecorder
             return bExists;
         }
     }
-}

@@ -3,8 +3,6 @@ using System.Data;
 using System.Runtime.InteropServices;
 using System.Data.SQLite;
 
-namespace XbtDataRecorder
-{
     /// <summary>
     /// 
     /// class CBathymetryProvider
@@ -127,4 +125,3 @@ namespace XbtDataRecorder
             return fDepth;
         }
     }
-}

@@ -1,7 +1,5 @@
 using System.Data.SQLite;
 
-namespace XbtDataRecorder
-{
     /// <summary>
     /// 
     /// class CBUFRTablesDataProvider
@@ -27,4 +25,3 @@ namespace XbtDataRecorder
             return _this;
         }
     }
-}

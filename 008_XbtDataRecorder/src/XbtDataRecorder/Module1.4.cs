@@ -4,8 +4,6 @@ using System.Runtime.InteropServices;
 using System.Data.SQLite;
 using System.Windows;
 
-namespace XbtDataRecorder
-{
     /// <summary>
     /// 
     /// class CClimatologyProvider
@@ -95,4 +93,3 @@ namespace XbtDataRecorder
             return CSQLiteDataProvider_ExecuteQuery((CSQLiteDataProvider*)_this, sQuery);
         }
     }
-}

@@ -1,7 +1,5 @@
 using System;
 
-namespace XbtDataRecorder
-{
     /**
      * Classes stored here are used to support other classes.
      * Side classes.
@@ -57,7 +55,7 @@ namespace XbtDataRecorder
         {
             // Offsets 16, 20 and 24 hold the name, email and phone strings; CStringW assignment
             // copies the value.
-            CStringW_Assign((ATL.CStringW*)((byte*)_this + 16), sName);
+            CopyStringHandle((ATL.CStringW*)((byte*)_this + 16), sName);
         }
 
         /*
@@ -65,7 +63,7 @@ namespace XbtDataRecorder
          * */
         internal static unsafe void CPerson_setEmail(CPerson* _this, ATL.CStringW* sEmail)
         {
-            CStringW_Assign((ATL.CStringW*)((byte*)_this + 20), sEmail);
+            CopyStringHandle((ATL.CStringW*)((byte*)_this + 20), sEmail);
         }
 
         /*
@@ -73,7 +71,7 @@ namespace XbtDataRecorder
          * */
         internal static unsafe void CPerson_setPhone(CPerson* _this, ATL.CStringW* sPhone)
         {
-            CStringW_Assign((ATL.CStringW*)((byte*)_this + 24), sPhone);
+            CopyStringHandle((ATL.CStringW*)((byte*)_this + 24), sPhone);
         }
     }
 
@@ -90,7 +88,7 @@ namespace XbtDataRecorder
         {
             // Ship fields sit at fixed native offsets; changing the native class layout requires
             // updating every offset here.
-            CStringW_Assign((ATL.CStringW*)((byte*)_this + 12), sCompanyName);
+            CopyStringHandle((ATL.CStringW*)((byte*)_this + 12), sCompanyName);
         }
 
         /*
@@ -98,7 +96,7 @@ namespace XbtDataRecorder
         * */
         internal static unsafe void CShip_setSHIPName(CShip* _this, ATL.CStringW* sName)
         {
-            CStringW_Assign((ATL.CStringW*)((byte*)_this + 16), sName);
+            CopyStringHandle((ATL.CStringW*)((byte*)_this + 16), sName);
         }
 
         /*
@@ -123,7 +121,7 @@ namespace XbtDataRecorder
         * */
         internal static unsafe void CShip_setIMONumber(CShip* _this, ATL.CStringW* sImoNumber)
         {
-            CStringW_Assign((ATL.CStringW*)((byte*)_this + 24), sImoNumber);
+            CopyStringHandle((ATL.CStringW*)((byte*)_this + 24), sImoNumber);
         }
 
         /*
@@ -131,7 +129,7 @@ namespace XbtDataRecorder
         * */
         internal static unsafe void CShip_setCallSign(CShip* _this, ATL.CStringW* sCallSign)
         {
-            CStringW_Assign((ATL.CStringW*)((byte*)_this + 28), sCallSign);
+            CopyStringHandle((ATL.CStringW*)((byte*)_this + 28), sCallSign);
         }
 
         /*
@@ -139,7 +137,7 @@ namespace XbtDataRecorder
         * */
         internal static unsafe void CShip_setMaximumSpeed(CShip* _this, ATL.CStringW* sMaximumSpeed)
         {
-            CStringW_Assign((ATL.CStringW*)((byte*)_this + 32), sMaximumSpeed);
+            CopyStringHandle((ATL.CStringW*)((byte*)_this + 32), sMaximumSpeed);
         }
 
         /*
@@ -149,7 +147,7 @@ namespace XbtDataRecorder
         {
             // The Inmarsat fields jump to offset 80, so the bytes between 36 and 80 belong to
             // other fields.
-            CStringW_Assign((ATL.CStringW*)((byte*)_this + 80), sInmarsatNumber);
+            CopyStringHandle((ATL.CStringW*)((byte*)_this + 80), sInmarsatNumber);
         }
 
         /*
@@ -157,8 +155,7 @@ namespace XbtDataRecorder
         * */
         internal static unsafe void CShip_setInmarsatEquipmentType(CShip* _this, ATL.CStringW* sInmarsatEquipmentType)
         {
-            CStringW_Assign((ATL.CStringW*)((byte*)_this + 84), sInmarsatEquipmentType);
+            CopyStringHandle((ATL.CStringW*)((byte*)_this + 84), sInmarsatEquipmentType);
         }
     }
 
-}

@@ -6,8 +6,6 @@ using System.Data.SQLite;
 using System.Runtime.InteropServices;
 using System.IO;
 
-namespace XbtDataRecorder
-{
     /// <summary>
     /// 
     /// class CCruiseReportProvider
@@ -307,4 +305,3 @@ namespace XbtDataRecorder
             return CSQLiteDataProvider_CheckTable((CSQLiteDataProvider*)_this, "AdditionalInfo");
         }
     }
-}

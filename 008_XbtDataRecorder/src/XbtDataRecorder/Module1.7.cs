@@ -1,7 +1,5 @@
 using System.Runtime.InteropServices;
 
-namespace XbtDataRecorder
-{
     /// <summary>
     /// 
     /// Purpose : Provide a set of utilities methods.
@@ -146,4 +144,3 @@ namespace XbtDataRecorder
             }
         }
     }
-}

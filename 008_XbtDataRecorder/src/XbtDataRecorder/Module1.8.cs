@@ -1,5 +1,3 @@
-namespace XbtDataRecorder
-{
     /// <summary>
     /// 
     /// class CIridiumTransmissionProvider
@@ -24,4 +22,3 @@ namespace XbtDataRecorder
             return _this;
         }
     }
-}

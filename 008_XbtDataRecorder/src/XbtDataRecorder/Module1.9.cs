@@ -1,5 +1,3 @@
-namespace XbtDataRecorder
-{
     /// <summary>
     /// 
     /// class CRemoteCommandSystemAdminDataProvider
@@ -37,4 +35,3 @@ namespace XbtDataRecorder
             CSQLiteDataProvider_Destroy((CSQLiteDataProvider*)_this);
         }
     }
-}

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-namespace XbtDataRecorder
-{
     /// <summary>
     /// 
     /// class CAdminDataProvider
@@ -52,4 +50,3 @@ namespace XbtDataRecorder
             }
         }
     }
-}
