@@ -12,7 +12,7 @@ internal unsafe partial class Module1
     /// Runs a query on a fresh connection built from the string at b+8 and loads every row. No rows
     /// gives a table with columns but no rows.
     /// </summary>
-    internal static DataTable ltu(CSQLiteDataProvider* b, string sql)
+    internal static DataTable CSQLiteDataProvider_ExecuteQuery(CSQLiteDataProvider* b, string sql)
     {
         SQLiteConnection connection = null;
         SQLiteCommand command = null;
@@ -22,7 +22,7 @@ internal unsafe partial class Module1
         object lastError = errorHandle.Target;
         try
         {
-            connection = new SQLiteConnection(gbd((ConnectionStringBuffer*)((byte*)b + 8)));
+            connection = new SQLiteConnection(GcRootString_ToString((GcRootString*)((byte*)b + 8)));
             connection.Open();
             command = new SQLiteCommand(connection);
             command.CommandText = sql;
@@ -60,7 +60,7 @@ internal unsafe partial class Module1
         object lastError = errorHandle.Target;
         try
         {
-            connection = new SQLiteConnection(gbd((ConnectionStringBuffer*)((byte*)b + 8)));
+            connection = new SQLiteConnection(GcRootString_ToString((GcRootString*)((byte*)b + 8)));
             connection.Open();
             command = new SQLiteCommand(connection);
             command.CommandText = sql;
@@ -105,7 +105,7 @@ internal unsafe partial class Module1
         return result;
     }
     [DebuggerStepThrough]
-    internal static ConnectionStringBuffer* lua(ConnectionStringBuffer* b)
+    internal static GcRootString* lua(GcRootString* b)
     {
         // The handle starts with a null target, and its value goes into the first 4 bytes of b.
         IntPtr handle = (IntPtr)GCHandle.Alloc(null);
@@ -118,7 +118,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static CTextMessageProvider* lub(CTextMessageProvider* b)
     {
-        ltl((CSQLiteDataProvider*)b);
+        CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)b);
         CTextMessageProvider* result = b;
         return result;
     }
@@ -140,7 +140,7 @@ internal unsafe partial class Module1
 
     internal static CXbtAdminDataProvider* luf(CXbtAdminDataProvider* b)
     {
-        ltl((CSQLiteDataProvider*)b);
+        CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)b);
         CXbtAdminDataProvider* result = b;
         return result;
     }
@@ -152,25 +152,25 @@ internal unsafe partial class Module1
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("ProbeSerialNumber", "");
-        return lty((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
+        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
     internal static bool luk(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("ProbeManufactureDate", "");
-        return lty((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
+        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
     internal static bool lun(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo, int iState)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("State", iState.ToString());
-        return lty((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
+        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
     internal static bool luo(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo, double dResistance)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
-        dictionary.Add("Resistance", dResistance.ToString());
-        return lty((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
+        dictionary.Add("Resistance", dResistance.ToString(CultureInfo.InvariantCulture));
+        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
     /// <summary>
     /// State and Resistance change together in one update.
@@ -179,8 +179,8 @@ internal unsafe partial class Module1
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("State", iState.ToString());
-        dictionary.Add("Resistance", dResistance.ToString());
-        return lty((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
+        dictionary.Add("Resistance", dResistance.ToString(CultureInfo.InvariantCulture));
+        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
     /// <summary>
     /// False whenever ltm reports false; ltq is consulted only after it. The lv* checks follow the
@@ -189,9 +189,9 @@ internal unsafe partial class Module1
     internal static bool luq(CXbtAdminDataProvider* b)
     {
         bool result = false;
-        if (ltm((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
         {
-            result = ltq((CSQLiteDataProvider*)b, "Notifications");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "Notifications");
         }
         return result;
     }
@@ -202,11 +202,11 @@ internal unsafe partial class Module1
     internal static DataTable lut(CXbtAdminDataProvider* b, string sId)
     {
         DataTable result = null;
-        if (ltm((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
         {
-            if (ltq((CSQLiteDataProvider*)b, "ProfileConfiguration") == true)
+            if (CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "ProfileConfiguration") == true)
             {
-                result = ltu((CSQLiteDataProvider*)b, "SELECT Line \"Line\", MaxDisp \"MaxDisp\", MaxRmsDisp \"MaxRmsDisp\", MinDtDz \"MinDtDz\", MinDtDzDisp \"MinDtDzDisp\", MaxDelt \"MaxDelt\", Max700mDelt \"Max700mDelt\", MaxDepth \"MaxDepth\", Note \"Note\" FROM ProfileConfiguration WHERE Id = " + QuoteSqlValue(sId));
+                result = CSQLiteDataProvider_ExecuteQuery((CSQLiteDataProvider*)b, "SELECT Line \"Line\", MaxDisp \"MaxDisp\", MaxRmsDisp \"MaxRmsDisp\", MinDtDz \"MinDtDz\", MinDtDzDisp \"MinDtDzDisp\", MaxDelt \"MaxDelt\", Max700mDelt \"Max700mDelt\", MaxDepth \"MaxDepth\", Note \"Note\" FROM ProfileConfiguration WHERE Id = " + QuoteSqlValue(sId));
             }
         }
         return result;
@@ -214,9 +214,9 @@ internal unsafe partial class Module1
     internal static bool luv(CXbtAdminDataProvider* b)
     {
         bool result = false;
-        if (ltm((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
         {
-            result = ltq((CSQLiteDataProvider*)b, "BatchesContent");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "BatchesContent");
         }
         return result;
     }
@@ -232,70 +232,70 @@ internal unsafe partial class Module1
 
     internal static CXbtDatabaseDataProvider* lva(CXbtDatabaseDataProvider* b)
     {
-        ltl((CSQLiteDataProvider*)b);
+        CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)b);
         CXbtDatabaseDataProvider* result = b;
         return result;
     }
     internal static bool lvi(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
-        if (ltm((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
         {
-            result = ltq((CSQLiteDataProvider*)b, "MK21Messages");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "MK21Messages");
         }
         return result;
     }
     internal static bool lvj(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
-        if (ltm((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
         {
-            result = ltq((CSQLiteDataProvider*)b, "MK21ErrorMessages");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "MK21ErrorMessages");
         }
         return result;
     }
     internal static bool lvk(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
-        if (ltm((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
         {
-            result = ltq((CSQLiteDataProvider*)b, "MK21OperationState");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "MK21OperationState");
         }
         return result;
     }
     internal static bool lvl(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
-        if (ltm((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
         {
-            result = ltq((CSQLiteDataProvider*)b, "MK21LauncherState");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "MK21LauncherState");
         }
         return result;
     }
     internal static bool lvm(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
-        if (ltm((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
         {
-            result = ltq((CSQLiteDataProvider*)b, "XbtProbes");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "XbtProbes");
         }
         return result;
     }
     internal static bool lvn(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
-        if (ltm((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
         {
-            result = ltq((CSQLiteDataProvider*)b, "IxvedorAutolauncherCommand");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "IxvedorAutolauncherCommand");
         }
         return result;
     }
     internal static bool lvr(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
-        if (ltm((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
         {
-            result = ltq((CSQLiteDataProvider*)b, "SioErrorMessages");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "SioErrorMessages");
         }
         return result;
     }

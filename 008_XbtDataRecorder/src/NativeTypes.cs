@@ -160,3 +160,27 @@ namespace ATL
         }
     }
 }
+
+/// <summary>The deflate state (laid out in Deflate.cs): Huffman trees and buffers up to 110404,
+/// bit output and input from 110404, the sliding window at 110448, its hash chains at 175984 and
+/// 307056, the match state from 438132.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 438180)]
+[NativeCppClass]
+internal struct TState
+{
+}
+
+/// <summary>A Huffman tree entry: frequency or code at 0, parent or length at 2.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+[NativeCppClass]
+internal struct ct_data
+{
+}
+
+/// <summary>Tree at 0, static tree at 4, extra bits at 8, extra base at 12, elements at 16, maximum
+/// length at 20, largest code at 24.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 28)]
+[NativeCppClass]
+internal struct tree_desc
+{
+}

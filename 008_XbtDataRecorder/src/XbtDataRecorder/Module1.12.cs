@@ -35,12 +35,12 @@ using System.IO;
 
         // !Function ////////////////////////////////////////////////////////////////////
         //
-        //  Name: QuoteSqlValue(string sValue)
+        //  Name: QuoteSqlText(string sValue)
         //
         //  Description: Return the given value as a quoted SQL string literal.
         //
         /////////////////////////////////////////////////////////////////////////////
-        private static string QuoteSqlValue(string sValue)
+        private static string QuoteSqlText(string sValue)
         {
             // Null becomes an empty literal, and single quotes are doubled for SQL.
             return "'" + (sValue ?? string.Empty).Replace("'", "''") + "'";

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Data.SQLite;
 
@@ -79,16 +80,15 @@ using System.Data.SQLite;
             if (fLonMax > 360f)
             {
                 fLonMax = fLonMax - 360f;
-                // The floats are formatted with the current culture; the SQL relies on a decimal
-                // point being produced.
+                // The floats are written with a decimal point whatever the culture.
                 dtDepths = CSQLiteDataProvider_ExecuteQuery((CSQLiteDataProvider*)_this,
-                    string.Format("SELECT lat \"Lat\", lon \"Lon\", depth \"Depth\" FROM bathy WHERE (Lon > {0} OR Lon < {1}) AND (Lat BETWEEN {2} AND {3});",
+                    string.Format(CultureInfo.InvariantCulture, "SELECT lat \"Lat\", lon \"Lon\", depth \"Depth\" FROM bathy WHERE (Lon > {0} OR Lon < {1}) AND (Lat BETWEEN {2} AND {3});",
                         fLonMin, fLonMax, fLatMin, fLatMax));
             }
             else
             {
                 dtDepths = CSQLiteDataProvider_ExecuteQuery((CSQLiteDataProvider*)_this,
-                    string.Format("SELECT lat \"Lat\", lon \"Lon\", depth \"Depth\" FROM bathy WHERE (Lon BETWEEN {0} AND {1}) AND (Lat BETWEEN {2} AND {3});",
+                    string.Format(CultureInfo.InvariantCulture, "SELECT lat \"Lat\", lon \"Lon\", depth \"Depth\" FROM bathy WHERE (Lon BETWEEN {0} AND {1}) AND (Lat BETWEEN {2} AND {3});",
                         fLonMin, fLonMax, fLatMin, fLatMax));
             }
             return dtDepths;

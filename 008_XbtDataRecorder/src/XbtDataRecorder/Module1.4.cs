@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Data;
+using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Data.SQLite;
 using System.Windows;
@@ -89,7 +90,7 @@ using System.Windows;
             sQuery = sQuery + " join Position on WOA13_Temperature.Position_Id=Position.Id";
             // Matching is by exact float equality, so the table's grid must hold the same .5
             // values; depths deeper than fMaxDepth are left out.
-            sQuery = sQuery + string.Format(" where Position.Longitude={0} and Position.Latitude={1} and Depth.Depth <= {2};", Lon, Lat, fMaxDepth);
+            sQuery = sQuery + string.Format(CultureInfo.InvariantCulture, " where Position.Longitude={0} and Position.Latitude={1} and Depth.Depth <= {2};", Lon, Lat, fMaxDepth);
             return CSQLiteDataProvider_ExecuteQuery((CSQLiteDataProvider*)_this, sQuery);
         }
     }

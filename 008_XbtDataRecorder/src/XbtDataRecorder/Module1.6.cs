@@ -53,7 +53,7 @@ using System.IO;
                     data.Add("TimeStamp", sTimeStamp);
                     // Every row with this launch number is updated, so duplicate launch numbers
                     // all receive the same note.
-                    bResult = CSQLiteDataProvider_Update((CSQLiteDataProvider*)_this, "XBT", data, string.Format("LaunchNo = {0}", QuoteSqlValue(sLaunchNo)));
+                    bResult = CSQLiteDataProvider_Update((CSQLiteDataProvider*)_this, "XBT", data, string.Format("LaunchNo = {0}", QuoteSqlText(sLaunchNo)));
                 }
             }
             return bResult;
@@ -167,7 +167,7 @@ using System.IO;
             // Ids are compared against quoted text values, so the range relies on SQLite's type
             // affinity for the Id column.
             string sQuery = "SELECT " + sColumns + " FROM XBT WHERE Id BETWEEN ";
-            sQuery = sQuery + string.Format("{0} AND {1}", QuoteSqlValue(sBegin), QuoteSqlValue(sEnd)) + ";";
+            sQuery = sQuery + string.Format("{0} AND {1}", QuoteSqlText(sBegin), QuoteSqlText(sEnd)) + ";";
             return CSQLiteDataProvider_ExecuteQuery((CSQLiteDataProvider*)_this, sQuery);
         }
         
@@ -182,7 +182,7 @@ using System.IO;
         {
             int iLaunchNo = 0;
             // The file name is matched as a substring, and % or _ inside it act as wildcards.
-            string sQuery = "SELECT LaunchNo \"LaunchNo\" FROM XBT WHERE FileName LIKE " + QuoteSqlValue("%" + sFileName + "%");
+            string sQuery = "SELECT LaunchNo \"LaunchNo\" FROM XBT WHERE FileName LIKE " + QuoteSqlText("%" + sFileName + "%");
             // When several rows match, the last one read wins; with none, 0 is returned.
             foreach (DataRow row in CSQLiteDataProvider_ExecuteQuery((CSQLiteDataProvider*)_this, sQuery).Rows)
             {

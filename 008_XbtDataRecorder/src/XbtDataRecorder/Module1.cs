@@ -45,7 +45,7 @@ using System.Collections.Generic;
                     data.Add("Value", sValue);
                     // The key is quoted with doubled single quotes, so a key containing an
                     // apostrophe still matches literally.
-                    CSQLiteDataProvider_Update((CSQLiteDataProvider*)_this, "Admin", data, string.Format("Key = {0}", QuoteSqlValue(sKey)));
+                    CSQLiteDataProvider_Update((CSQLiteDataProvider*)_this, "Admin", data, string.Format("Key = {0}", QuoteSqlText(sKey)));
                 }
             }
         }

@@ -1,0 +1,9 @@
+-- The XBT admin database: settings by key, the autolaunchers' tube sequence, quality-test limits
+-- per cruise line, notifications and the probe batches' content.
+CREATE TABLE Admin (Key TEXT, Value TEXT);
+CREATE TABLE AutolauncherSequence (AutoLauncherNo INTEGER, TubeNo INTEGER, ProbeSerialNumber TEXT,
+  ProbeManufactureDate TEXT, State INTEGER, Resistance REAL);
+CREATE TABLE ProfileConfiguration (Id INTEGER, Line TEXT, MaxDisp REAL, MaxRmsDisp REAL, MinDtDz REAL,
+  MinDtDzDisp REAL, MaxDelt REAL, Max700mDelt REAL, MaxDepth REAL, Note TEXT);
+CREATE TABLE Notifications (Id INTEGER, Status INTEGER);
+CREATE TABLE BatchesContent (Id INTEGER);

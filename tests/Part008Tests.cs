@@ -1,0 +1,173 @@
+extern alias part008;
+using System;
+using System.Globalization;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Xunit;
+using Module1 = part008::Module1;
+using CSQLiteDataProvider = part008::CSQLiteDataProvider;
+using CCruiseReportProvider = part008::CCruiseReportProvider;
+using CXbtAdminDataProvider = part008::CXbtAdminDataProvider;
+using CXbtDatabaseDataProvider = part008::CXbtDatabaseDataProvider;
+using CAdminDataProvider = part008::CAdminDataProvider;
+using CBathymetryProvider = part008::CBathymetryProvider;
+using CClimatologyProvider = part008::CClimatologyProvider;
+using TState = part008::TState;
+
+public unsafe class Part008Tests : IDisposable
+{
+  private readonly string m_folder = Path.Combine(Path.GetTempPath(), "part008-" + Guid.NewGuid().ToString("N"));
+
+  private readonly CultureInfo m_culture = Thread.CurrentThread.CurrentCulture;
+
+  // A decimal-comma culture throughout: numbers that go into SQL must not follow it.
+  public Part008Tests()
+  {
+    Directory.CreateDirectory(m_folder);
+    Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+  }
+
+  public void Dispose()
+  {
+    Thread.CurrentThread.CurrentCulture = m_culture;
+    Directory.Delete(m_folder, true);
+  }
+
+  private static byte* New(int size) => (byte*) Module1.calloc(1, (uint) size);
+
+  /// <summary>A provider on a database in the test folder, made from the named schema (null: none).</summary>
+  private CSQLiteDataProvider* Provider(string schema, string file = "test.db")
+  {
+    var provider = Module1.CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*) New(12));
+    Module1.CSQLiteDataProvider_SetDataBasePath(provider, Path.Combine(m_folder, file));
+    if (schema != null)
+      Module1.ltw(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)));
+    return provider;
+  }
+
+  private static string LastError(CSQLiteDataProvider* p) => (string) GCHandle.FromIntPtr(new IntPtr(*(int*) p)).Target;
+
+  [Fact]
+  public void CruiseReportLogsXbtLaunches()
+  {
+    var store = (CCruiseReportProvider*) Provider("CruiseReport.sql");
+    Module1.ltw((CSQLiteDataProvider*) store, "INSERT INTO Setup (Id, NumberOfLaunches) VALUES (1, 4);");
+    Assert.True(Module1.CCruiseReportProvider_AddXBTRecord(store, "5", "T-7", "4000", "2026-12-13", "12:00", "45 30.00N", "010 15.00W", "Manual", "", "", "D0005.RDF", "S1", "", "t1"));
+    Assert.True(Module1.CCruiseReportProvider_AddXBTRecord(store, "6", "T-5", "3900", "2026-12-13", "13:00", "45 40.00N", "010 25.00W", "Auto", "1", "2", "D0006.RDF", "S1", "", "t2"));
+    Assert.True(Module1.CCruiseReportProvider_UpdateXBT_Note(store, "6", "O'Neil's note", "t3"));
+    var rows = Module1.CCruiseReportProvider_GetXBTRecord(store, "2", "2").Rows;
+    Assert.Equal(new object[] { 2L, 6L, "T-5", "O'Neil's note", "t3" }, new[] { rows[0]["Id"], rows[0]["LaunchNo"], rows[0]["ProbeType"], rows[0]["Note"], rows[0]["TimeStamp"] });
+    Assert.Equal(2, Module1.CCruiseReportProvider_GetNumberOfXBTRecords(store));
+    Assert.Equal(6, Module1.CCruiseReportProvider_GetLaunchNoWithFileName(store, "D0006"));
+    Assert.Equal(0, Module1.CCruiseReportProvider_GetLaunchNoWithFileName(store, "D0009"));
+    Assert.True(Module1.CCruiseReportProvider_UpdateNumberOfLaunches(store, 6));
+    Assert.Equal(6L, Module1.CCruiseReportProvider_GetNumberOfLaunches(store).Rows[0]["NumberOfLaunches"]);
+    Assert.True(Module1.CCruiseReportProvider_IsSetupTableExists(store));
+    Assert.True(Module1.CCruiseReportProvider_IsNoteTableExist(store) && Module1.CCruiseReportProvider_IsBuoyTableExists(store) && Module1.CCruiseReportProvider_IsExtraTableExists(store));
+  }
+
+  [Fact]
+  public void CruiseReportChecksOnMissingFileFailWithoutCreatingIt()
+  {
+    var store = (CCruiseReportProvider*) Provider(null, "missing.db");
+    Assert.False(Module1.CCruiseReportProvider_IsXBTTableExist(store));
+    Assert.False(Module1.CCruiseReportProvider_IsSetupTableExists(store));
+    Assert.Null(Module1.CCruiseReportProvider_GetNumberOfLaunches(store));
+    Assert.False(Module1.CCruiseReportProvider_UpdateXBT_Note(store, "1", "n", "t"));
+    Assert.False(Module1.CCruiseReportProvider_IsBuoyTableExists(store));
+    Assert.False(File.Exists(Path.Combine(m_folder, "missing.db")));
+    // An insert into a database without the table fails and keeps the reason.
+    var empty = Provider(null, "empty.db");
+    Assert.False(Module1.CCruiseReportProvider_AddXBTRecord((CCruiseReportProvider*) empty, "1", "", "", "", "", "", "", "", "", "", "", "", "", ""));
+    Assert.Contains("no such table: XBT", LastError(empty));
+  }
+
+  [Fact]
+  public void XbtAdminKeepsSettingsSequenceAndLimits()
+  {
+    var p = Provider("XbtAdmin.sql");
+    var admin = (CXbtAdminDataProvider*) p;
+    Module1.ltw(p, "INSERT INTO Admin VALUES ('Ship''s name', 'old'); INSERT INTO AutolauncherSequence VALUES (1, 2, 'SN9', '2026-01', 0, 0);"
+      + "INSERT INTO ProfileConfiguration (Id, Line, MaxDepth) VALUES (3, 'AX07', 760); INSERT INTO BatchesContent VALUES (1);");
+    Module1.CAdminDataProvider_SetValue((CAdminDataProvider*) p, "Ship's name", "Oleander");
+    Assert.Equal("Oleander", Module1.CSQLiteDataProvider_ExecuteQuery(p, "SELECT Value FROM Admin;").Rows[0][0]);
+    Assert.True(Module1.luj(admin, "1", "2") && Module1.luk(admin, "1", "2") && Module1.lup(admin, "1", "2", 3, 0.5));
+    var row = Module1.CSQLiteDataProvider_ExecuteQuery(p, "SELECT * FROM AutolauncherSequence;").Rows[0];
+    Assert.Equal(new object[] { "", "", 3L, 0.5 }, new[] { row["ProbeSerialNumber"], row["ProbeManufactureDate"], row["State"], row["Resistance"] });
+    Assert.Equal("AX07", Module1.lut(admin, "3").Rows[0]["Line"]);
+    Assert.Empty(Module1.lut(admin, "4").Rows.Cast<object>());
+    Assert.True(Module1.luq(admin) && Module1.luv(admin));
+    Assert.True(Module1.luy(admin));
+    Assert.Equal(0, Module1.CSQLiteDataProvider_GetNumberOfRecords(p, "BatchesContent"));
+  }
+
+  [Fact]
+  public void XbtAdminErrorPaths()
+  {
+    var missing = (CXbtAdminDataProvider*) Provider(null, "missing.db");
+    Assert.Null(Module1.lut(missing, "1"));
+    Assert.False(Module1.luq(missing) || Module1.luv(missing));
+    var empty = Provider(null, "empty.db");
+    Assert.False(Module1.luy((CXbtAdminDataProvider*) empty));
+    Assert.Contains("no such table: BatchesContent", LastError(empty));
+    Assert.False(Module1.lun((CXbtAdminDataProvider*) empty, "1", "2", 1));
+  }
+
+  [Fact]
+  public void XbtDatabaseTablesAreChecked()
+  {
+    var db = (CXbtDatabaseDataProvider*) Provider("XbtDatabase.sql");
+    Assert.True(Module1.lvi(db) && Module1.lvj(db) && Module1.lvk(db) && Module1.lvl(db) && Module1.lvm(db) && Module1.lvn(db) && Module1.lvr(db));
+    var missing = (CXbtDatabaseDataProvider*) Provider(null, "missing.db");
+    Assert.False(Module1.lvi(missing) || Module1.lvr(missing));
+  }
+
+  [Fact]
+  public void BathymetryGivesTheMeanDepthAround()
+  {
+    var p = Provider("Bathymetry.sql");
+    // -10.0 is taken as 350.0; land (positive depth) and points out of the box don't count.
+    Module1.ltw(p, "INSERT INTO bathy VALUES (45.0, 350.0, -4000); INSERT INTO bathy VALUES (45.01, 350.01, -3000);"
+      + "INSERT INTO bathy VALUES (45.0, 350.005, 20); INSERT INTO bathy VALUES (46.0, 350.0, -100);");
+    var bathy = (CBathymetryProvider*) p;
+    Assert.True(Module1.CBathymetryProvider_IsBathyTableExists(bathy));
+    Assert.Equal(-3500f, Module1.CBathymetryProvider_returnWaterDepth(bathy, 45f, -10f));
+    Assert.Equal(0f, Module1.CBathymetryProvider_returnWaterDepth(bathy, 10f, 10f));
+  }
+
+  [Fact]
+  public void ClimatologyGivesTheWoa13Profile()
+  {
+    var p = Provider("Climatology.sql");
+    Module1.ltw(p, "INSERT INTO Position VALUES (1, 12.5, -30.5); INSERT INTO Depth VALUES (1, 0); INSERT INTO Depth VALUES (2, 500); INSERT INTO Depth VALUES (3, 1000);"
+      + "INSERT INTO WOA13_Temperature VALUES (25.1, 0.5, 1, 1); INSERT INTO WOA13_Temperature VALUES (8.2, 0.3, 2, 1); INSERT INTO WOA13_Temperature VALUES (4.9, 0.2, 3, 1);");
+    var climatology = (CClimatologyProvider*) p;
+    Assert.True(Module1.CClimatologyProvider_IsClimatologyTableExists(climatology));
+    var rows = Module1.CClimatologyProvider_GetTemperatureProfileFromWOA13_Tabled(climatology, 12.7f, -30.2f, 600f).Rows;
+    Assert.Equal(new[] { 8.2, 25.1 }, rows.Cast<System.Data.DataRow>().Select(r => (double) r["x"]).OrderBy(x => x));
+    Assert.False(Module1.CClimatologyProvider_IsClimatologyTableExists((CClimatologyProvider*) Provider(null, "missing.db")));
+  }
+
+  [Fact]
+  public void DeflatedBufferInflatesBack()
+  {
+    var random = new Random(8);
+    var text = string.Concat(Enumerable.Range(0, 4000).Select(i => "XBT drop " + random.Next(100) + " at " + random.Next(1000) + "m; "));
+    byte[] input = System.Text.Encoding.ASCII.GetBytes(text).Concat(Enumerable.Range(0, 70000).Select(i => (byte) random.Next(256))).ToArray();
+    foreach (int level in new[] { 1, 6, 9 })
+    {
+      var output = new byte[input.Length + 1000];
+      uint length;
+      fixed (byte* source = input, target = output)
+        length = Module1.DeflateBuffer((TState*) New(438180), source, (uint) input.Length, target, (uint) output.Length, level);
+      Assert.InRange(length, 1u, (uint) input.Length);
+      var inflated = new MemoryStream();
+      using (var inflater = new DeflateStream(new MemoryStream(output, 0, (int) length), CompressionMode.Decompress))
+        inflater.CopyTo(inflated);
+      Assert.Equal(input, inflated.ToArray());
+    }
+  }
+}
