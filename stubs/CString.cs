@@ -36,6 +36,9 @@ internal partial class Module1
   /// <summary>CString's destructor: frees the buffer and leaves the slot empty.</summary>
   internal static unsafe void DestroyStringHandle(void* e) => Module1.SetStringText(e, null);
 
+  /// <summary>CSimpleStringT::Empty.</summary>
+  internal static unsafe void EmptyString(void* slot) => Module1.SetStringText(slot, null);
+
   private static IntPtr s_emptyString;
 
   /// <summary>CSimpleStringT::GetString: the slot's buffer; an empty string gives "".</summary>

@@ -1,8 +1,9 @@
 // Stand-in for MFC's windows and dialogs as the parts call them (CWnd, CDialog, CDataExchange with
-// DDX_Control, DDX_Text and DDV_MaxChars, UpdateData, CenterWindow, AfxMessageBox,
-// AfxGetModuleState). A CWnd holds its HWND at +32 and its vtable at +0; of
-// the vtable this stand-in calls two slots, [0] DoDataExchange and [1] OnInitDialog, which the
-// parts' constructors fill (see NewVtable). The dialog templates are missing, so a dialog's
+// DDX_Control, DDX_Text for strings and numbers, DDX_Check, DDX_Radio, DDV_MaxChars and
+// DDV_MinMaxInt, UpdateData, CenterWindow, EndDialog, CWnd::FromHandle and GetDlgItem,
+// CStringArray::SetAtGrow, AfxMessageBox, AfxGetModuleState). A CWnd holds its HWND at +32 and its
+// vtable at +0; of the vtable this stand-in calls three slots, [0] DoDataExchange, [1]
+// OnInitDialog and [2] GetMessageMap, which the parts' constructors fill (see NewVtable). The dialog templates are missing, so a dialog's
 // controls come into being when the code looks one up or binds it. A message box prints its text
 // to stderr and returns its default button. No screen is drawn.
 using System;
@@ -14,9 +15,10 @@ internal struct CObject
 }
 
 /// <summary>CWnd: vtable at +0, HWND at +32.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 84)]
-internal struct CWnd
+[StructLayout(LayoutKind.Explicit, Size = 84)]
+internal unsafe struct CWnd
 {
+  [FieldOffset(32)] internal HWND__* _hWnd;
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 84)]
@@ -64,6 +66,8 @@ internal struct CWinApp
 {
 }
 
+/// <summary>CArchive: its stream at 0 and its mode at 24 (stubs/Archive.cs).</summary>
+[StructLayout(LayoutKind.Sequential, Size = 32)]
 internal struct CArchive
 {
 }
@@ -81,12 +85,14 @@ internal partial class Module1
 {
   private static IntPtr s_moduleState, s_dialogClass;
 
-  /// <summary>A vtable with the two slots this stand-in calls: DoDataExchange and OnInitDialog.</summary>
-  internal static unsafe void** NewVtable(void* doDataExchange, void* onInitDialog)
+  /// <summary>A vtable with the three slots this stand-in calls: DoDataExchange, OnInitDialog and
+  /// GetMessageMap (null where the class has no message map).</summary>
+  internal static unsafe void** NewVtable(void* doDataExchange, void* onInitDialog, void* getMessageMap = null)
   {
-    void** vtable = (void**) Module1.@new(8u);
+    void** vtable = (void**) Module1.@new(12u);
     vtable[0] = doDataExchange;
     vtable[1] = onInitDialog;
+    vtable[2] = getMessageMap;
     return vtable;
   }
 
@@ -121,6 +127,7 @@ internal partial class Module1
   {
     int parent = pParentWnd == null ? 0 : *(int*) ((nint) pParentWnd + 32);
     *(int*) ((nint) c + 32) = Module1.CreateWindowRecord(parent, 0);
+    Module1.GetWindowRecord(*(int*) ((nint) c + 32)).Object = (int) c;
     ((delegate*<CDialog*, int>) (*(void***) c)[1])(c);
     return 1;
   }
@@ -190,6 +197,140 @@ internal partial class Module1
     }
     if (*(int*) ((nint) pDX + 8) != 0 && *(int*) ((nint) pDX + 12) != 0)
       Module1.SendMessageA(Module1.GetDlgItem(*(int*) (*(int*) ((nint) pDX + 4) + 32), *(int*) ((nint) pDX + 8)), 197u, (uint) nChars, 0);
+  }
+
+  /// <summary>DDX_Text for an int: the control's text parsed when saving (a text that isn't a
+  /// number is reported and fails the exchange), the number as text otherwise.</summary>
+  internal static unsafe void DDX_Text(CDataExchange* pDX, int nIDC, int* value)
+  {
+    WindowRecord w = Module1.GetWindowRecord(Module1.PrepareCtrl(pDX, nIDC, true));
+    if (*(int*) pDX == 0)
+      w.Text = value->ToString();
+    else if (!int.TryParse(w.Text.Trim(), out *value))
+    {
+      Module1.AfxMessageBox("Please enter an integer.", 48u, uint.MaxValue);
+      throw new UserException();
+    }
+  }
+
+  /// <summary>DDV_MinMaxInt: when saving, a value outside [minVal, maxVal] is reported and fails the exchange.</summary>
+  internal static unsafe void DDV_MinMaxInt(CDataExchange* pDX, int value, int minVal, int maxVal)
+  {
+    if (*(int*) pDX != 0 && (value < minVal || value > maxVal))
+    {
+      Module1.AfxMessageBox($"Please enter an integer between {minVal} and {maxVal}.", 48u, uint.MaxValue);
+      throw new UserException();
+    }
+  }
+
+  /// <summary>DDX_Check: the check box's state (0, 1, or 2 for indeterminate) to and from the member.</summary>
+  internal static unsafe void DDX_Check(CDataExchange* pDX, int nIDC, int* value)
+  {
+    WindowRecord w = Module1.GetWindowRecord(Module1.PrepareCtrl(pDX, nIDC, false));
+    if (*(int*) pDX != 0)
+      *value = w.Check;
+    else
+      w.Check = *value;
+  }
+
+  /// <summary>DDX_Radio: the group of radio buttons with ids from nIDC on; the member holds the index
+  /// of the checked one, -1 for none. When saving, the group ends at the first id with no button.</summary>
+  internal static unsafe void DDX_Radio(CDataExchange* pDX, int nIDC, int* value)
+  {
+    int dialog = *(int*) (*(int*) ((nint) pDX + 4) + 32);
+    Module1.PrepareCtrl(pDX, nIDC, false);
+    if (*(int*) pDX != 0)
+    {
+      *value = -1;
+      for (int i = 0; Module1.FindChildWindow(dialog, nIDC + i) != 0; i++)
+        if (Module1.GetWindowRecord(Module1.FindChildWindow(dialog, nIDC + i)).Check != 0)
+        {
+          *value = i;
+          break;
+        }
+      return;
+    }
+    for (int i = 0; i <= *value || Module1.FindChildWindow(dialog, nIDC + i) != 0; i++)
+      Module1.GetWindowRecord(Module1.GetDlgItem(dialog, nIDC + i)).Check = i == *value ? 1 : 0;
+  }
+
+  /// <summary>CWnd::FromHandle: the CWnd that owns the window; a window with none gets a permanent
+  /// CWnd of its own. Null for no window.</summary>
+  internal static unsafe CWnd* WindowFromHandle(HWND__* hWnd)
+  {
+    WindowRecord w = Module1.GetWindowRecord((int) hWnd);
+    if (w == null)
+      return null;
+    if (w.Object == 0)
+    {
+      w.Object = (int) Module1.NewZeroed(84u);
+      ((CWnd*) w.Object)->_hWnd = hWnd;
+    }
+    return (CWnd*) w.Object;
+  }
+
+  /// <summary>CWnd::GetDlgItem: the control's CWnd.</summary>
+  internal static unsafe CWnd* GetDlgItemWnd(CWnd* c, int nID) => Module1.WindowFromHandle((HWND__*) Module1.GetDlgItem((int) c->_hWnd, nID));
+
+  /// <summary>CWnd::GetDescendantWindow: a child of that id at any depth, or null.</summary>
+  internal static unsafe CWnd* GetDescendantWindow(HWND__* hWnd, int nID, int bOnlyPerm)
+  {
+    int found = Module1.FindChildWindow((int) hWnd, nID);
+    if (found != 0)
+      return Module1.WindowFromHandle((HWND__*) found);
+    foreach (int child in Module1.GetChildWindows((int) hWnd))
+    {
+      CWnd* deeper = Module1.GetDescendantWindow((HWND__*) child, nID, bOnlyPerm);
+      if (deeper != null)
+        return deeper;
+    }
+    return null;
+  }
+
+  /// <summary>CWnd::ShowWindow.</summary>
+  internal static unsafe int WndShowWindow(CWnd* c, int nCmdShow) => Module1.ShowWindow(c->_hWnd, nCmdShow);
+
+  /// <summary>CWnd::IsWindowEnabled.</summary>
+  internal static unsafe int IsWndEnabled(CWnd* c) => Module1.GetWindowRecord((int) c->_hWnd)?.Enabled == false ? 0 : 1;
+
+  /// <summary>CWnd::OnSettingChange: the default procedure has nothing to do.</summary>
+  internal static unsafe void WndOnSettingChange(CWnd* c, uint uFlags, sbyte* lpszSection)
+  {
+  }
+
+  /// <summary>CWnd::PreCreateWindow and its frame and view forms: the styles stand as they are.</summary>
+  internal static unsafe int WndPreCreateWindow(void* c, tagCREATESTRUCTA* cs) => 1;
+
+  /// <summary>CDialog::EndDialog: the dialog's result is kept at +112 (m_nModalResult) and its window goes.</summary>
+  internal static unsafe void EndDialog(CDialog* c, int nResult)
+  {
+    *(int*) ((nint) c + 112) = nResult;
+    if (*(int*) ((nint) c + 32) != 0)
+      Module1.DestroyWindow(*(int*) ((nint) c + 32));
+    *(int*) ((nint) c + 32) = 0;
+  }
+
+  /// <summary>CDialog::OnOK: saves the controls into the members, then ends the dialog with IDOK.</summary>
+  internal static unsafe void DialogOnOK(CDialog* c)
+  {
+    if (Module1.UpdateData((CWnd*) c, 1) != 0)
+      Module1.EndDialog(c, 1);
+  }
+
+  /// <summary>CStringArray::SetAtGrow: grows the array (new slots empty) to hold nIndex, then assigns.</summary>
+  internal static unsafe void SetAtGrow(CStringArray* c, int nIndex, void* newElement)
+  {
+    int size = *(int*) ((nint) c + 8);
+    if (nIndex >= size)
+    {
+      int* data = (int*) Module1.NewZeroed((uint) (nIndex + 1) * 4u);
+      for (int i = 0; i < size; i++)
+        data[i] = (*(int**) ((nint) c + 4))[i];
+      Module1.delete(*(void**) ((nint) c + 4));
+      *(int**) ((nint) c + 4) = data;
+      *(int*) ((nint) c + 8) = *(int*) ((nint) c + 12) = nIndex + 1;
+    }
+    Module1.CopyStringHandle(*(int**) ((nint) c + 4) + nIndex, newElement);
   }
 
   /// <summary>CWnd::CenterWindow: no screen, so nothing moves.</summary>

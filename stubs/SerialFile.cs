@@ -1,8 +1,9 @@
-// Stand-in for kernel32's file calls on a serial device (CreateFileA, ReadFile, CloseHandle): the
+// Stand-in for kernel32's file calls on a serial device (CreateFileA, ReadFile, CloseHandle,
+// SetCommMask): the
 // device path (a tty or pseudo-terminal) is opened with libc's open, without becoming the
 // controlling terminal and without blocking, so a read with nothing waiting returns at once with
 // 0 bytes, as a port set to return immediately does. The HANDLE is the file descriptor;
-// INVALID_HANDLE_VALUE (-1) reports a failure.
+// INVALID_HANDLE_VALUE (-1) reports a failure, with GetLastError as Windows gives it.
 using System.Runtime.InteropServices;
 
 internal partial class Module1
@@ -21,7 +22,14 @@ internal partial class Module1
   {
     bool read = (dwDesiredAccess & 0x80000000u) != 0, write = (dwDesiredAccess & 0x40000000u) != 0;
     int mode = read && write ? 2 : write ? 1 : 0;
-    return (void*) LibcOpen(lpFileName, mode | 0x100 | 0x800); // O_NOCTTY | O_NONBLOCK
+    int fd = LibcOpen(lpFileName, mode | 0x100 | 0x800); // O_NOCTTY | O_NONBLOCK
+    if (fd == -1)
+    {
+      int errno = Marshal.GetLastWin32Error();
+      // ENOENT and ENXIO: ERROR_FILE_NOT_FOUND; EACCES and EBUSY: ERROR_ACCESS_DENIED.
+      Module1.SetLastError(errno == 2 || errno == 6 ? 2u : errno == 13 || errno == 16 ? 5u : 31u);
+    }
+    return (void*) fd;
   }
 
   /// <summary>ReadFile: up to nNumberOfBytesToRead bytes; nothing waiting (EAGAIN) reads 0.</summary>
@@ -32,5 +40,28 @@ internal partial class Module1
     return n >= 0 || Marshal.GetLastWin32Error() == 11 ? 1 : 0;
   }
 
-  internal static unsafe int CloseHandle(void* hObject) => LibcClose((int) hObject) == 0 ? 1 : 0;
+  /// <summary>CloseHandle: the stand-ins' own objects (stubs/FileMapping.cs) close there, the rest
+  /// are file descriptors; 0 with error 6 for a handle that is neither.</summary>
+  internal static unsafe int CloseHandle(void* hObject)
+  {
+    int result = -1;
+    Module1.CloseKernelObject(hObject, ref result);
+    if (result != -1)
+      return result;
+    if (LibcClose((int) hObject) == 0)
+      return 1;
+    Module1.SetLastError(6u);
+    return 0;
+  }
+
+  /// <summary>SetCommMask: the mask is the caller's to keep; 0 with error 6 for a handle that isn't open.</summary>
+  internal static unsafe int SetCommMask(void* hFile, uint dwEvtMask)
+  {
+    if ((int) hFile > 0)
+      return 1;
+    Module1.SetLastError(6u);
+    return 0;
+  }
+
+  static unsafe partial void CloseKernelObject(void* hObject, ref int result);
 }

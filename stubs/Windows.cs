@@ -1,17 +1,56 @@
-// Stand-in for Windows' user interface (user32: windows, SendMessageA, EnableWindow) and kernel32's
-// Sleep. No screen is drawn: each window is an in-memory record behind its HWND (text, enabled,
-// read-only, check, combo items and selection); the messages the parts send act on that record.
+// Stand-in for Windows' user interface (user32: windows, SendMessageA, EnableWindow, window queries,
+// PostMessageA with its message queue, timers) and kernel32's Sleep and GetLastError. No screen is
+// drawn: each window is an in-memory record behind its HWND (text, enabled, read-only, check, combo
+// items and selection, the CWnd that owns it); the messages the parts send act on that record, and
+// the rest reach the owner's message map (stubs/MfcApp.cs). Posted messages and WM_TIMER wait in
+// one queue that the message loop empties; they may be posted from any thread.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Threading;
 
+/// <summary>The handle types: an HWND and the others are the stand-ins' int handles.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct HWND__
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct HINSTANCE__
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct HICON__
+{
+}
+
+/// <summary>RECT: left, top, right, bottom.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 16)]
+internal struct tagRECT
+{
+  internal int _left, _top, _right, _bottom;
+}
+
+/// <summary>CREATESTRUCTA: style at 32, as PreCreateWindow sets it.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 48)]
+internal struct tagCREATESTRUCTA
+{
+}
+
+/// <summary>One message in the queue.</summary>
+internal struct QueuedMessage
+{
+  internal int HWnd, LParam;
+  internal uint Message, WParam;
+}
+
 /// <summary>What Windows keeps for one window.</summary>
 internal sealed class WindowRecord
 {
-  internal int Parent, Id, Check, Selection = -1, BigIcon, SmallIcon;
+  internal int Parent, Id, Check, Selection = -1, BigIcon, SmallIcon, Object;
   internal string Text = "";
-  internal bool Enabled = true, ReadOnly;
+  internal bool Enabled = true, ReadOnly, Visible, Invalid;
   internal readonly List<string> Items = new List<string>();
 }
 
@@ -63,6 +102,26 @@ internal partial class Module1
     }
   }
 
+  /// <summary>The child of that id, or 0; nothing is made.</summary>
+  internal static int FindChildWindow(int hWndParent, int id)
+  {
+    lock (s_windows)
+      foreach (var w in s_windows)
+        if (w.Value.Parent == hWndParent && w.Value.Id == id)
+          return w.Key;
+    return 0;
+  }
+
+  internal static List<int> GetChildWindows(int hWndParent)
+  {
+    var children = new List<int>();
+    lock (s_windows)
+      foreach (var w in s_windows)
+        if (w.Value.Parent == hWndParent)
+          children.Add(w.Key);
+    return children;
+  }
+
   /// <summary>EnableWindow: nonzero when the window was disabled before.</summary>
   internal static int EnableWindow(int hWnd, int bEnable)
   {
@@ -112,10 +171,140 @@ internal partial class Module1
         }
         return -1;
       default:
-        return 0;
+        return DefaultSendMessage(hWnd, Msg, wParam, lParam);
     }
   }
 
   /// <summary>Sleep: milliseconds.</summary>
   internal static void Sleep(uint dwMilliseconds) => Thread.Sleep((int) dwMilliseconds);
+
+  /// <summary>SendMessageA with an HWND__*.</summary>
+  internal static unsafe int SendMessageA(HWND__* hWnd, uint Msg, uint wParam, int lParam) => SendMessageA((int) hWnd, Msg, wParam, lParam);
+
+  /// <summary>The messages that SendMessageA doesn't answer itself reach the window's owner.</summary>
+  private static int DefaultSendMessage(int hWnd, uint Msg, uint wParam, int lParam)
+  {
+    int result = 0;
+    Module1.DispatchToOwner(hWnd, Msg, wParam, lParam, ref result);
+    return result;
+  }
+
+  /// <summary>Hands a message to the CWnd that owns the window (stubs/MfcApp.cs, where a part has it).</summary>
+  static partial void DispatchToOwner(int hWnd, uint Msg, uint wParam, int lParam, ref int result);
+
+  [ThreadStatic] private static uint s_lastError;
+
+  /// <summary>GetLastError: the calling thread's last error code.</summary>
+  internal static uint GetLastError() => s_lastError;
+
+  internal static void SetLastError(uint dwErrCode) => s_lastError = dwErrCode;
+
+  private static readonly Queue<QueuedMessage> s_messages = new Queue<QueuedMessage>();
+
+  /// <summary>PostMessageA: queues the message for the loop; 0 (error 1400) for a window that doesn't exist.</summary>
+  internal static int PostMessageA(int hWnd, uint Msg, uint wParam, int lParam)
+  {
+    if (hWnd != 0 && GetWindowRecord(hWnd) == null)
+    {
+      SetLastError(1400u); // ERROR_INVALID_WINDOW_HANDLE
+      return 0;
+    }
+    lock (s_messages)
+    {
+      s_messages.Enqueue(new QueuedMessage { HWnd = hWnd, Message = Msg, WParam = wParam, LParam = lParam });
+      Monitor.PulseAll(s_messages);
+    }
+    return 1;
+  }
+
+  internal static unsafe int PostMessageA(HWND__* hWnd, uint Msg, uint wParam, int lParam) => PostMessageA((int) hWnd, Msg, wParam, lParam);
+
+  /// <summary>PostQuitMessage: queues WM_QUIT (18), which ends the loop.</summary>
+  internal static void PostQuitMessage(int nExitCode) => PostMessageA(0, 18u, (uint) nExitCode, 0);
+
+  /// <summary>GetMessageA: waits for the next queued message; 0 for WM_QUIT.</summary>
+  internal static int GetMessageA(out QueuedMessage msg)
+  {
+    lock (s_messages)
+    {
+      while (s_messages.Count == 0)
+        Monitor.Wait(s_messages);
+      msg = s_messages.Dequeue();
+    }
+    return msg.Message == 18u ? 0 : 1;
+  }
+
+  /// <summary>PeekMessageA with PM_REMOVE: takes the next queued message if there is one.</summary>
+  internal static int PeekMessageA(out QueuedMessage msg)
+  {
+    lock (s_messages)
+    {
+      msg = s_messages.Count == 0 ? default(QueuedMessage) : s_messages.Dequeue();
+      return msg.Message == 0u && msg.HWnd == 0 ? 0 : 1;
+    }
+  }
+
+  private static readonly Dictionary<long, Timer> s_timers = new Dictionary<long, Timer>();
+
+  /// <summary>SetTimer: posts WM_TIMER (275) with the timer's id every uElapse milliseconds; a timer
+  /// of the same window and id is replaced. Returns the id, or 0 for a window that doesn't exist.</summary>
+  internal static unsafe uint SetTimer(int hWnd, uint nIDEvent, uint uElapse, void* lpTimerFunc)
+  {
+    if (GetWindowRecord(hWnd) == null)
+      return 0u;
+    KillTimer(hWnd, nIDEvent);
+    lock (s_timers)
+      s_timers[(long) hWnd << 32 | nIDEvent] = new Timer(_ => PostMessageA(hWnd, 275u, nIDEvent, 0), null, (int) uElapse, (int) Math.Max(uElapse, 1u));
+    return nIDEvent;
+  }
+
+  internal static unsafe uint SetTimer(HWND__* hWnd, uint nIDEvent, uint uElapse, void* lpTimerFunc) => SetTimer((int) hWnd, nIDEvent, uElapse, lpTimerFunc);
+
+  /// <summary>KillTimer: stops the timer; 0 when there was none.</summary>
+  internal static int KillTimer(int hWnd, uint uIDEvent)
+  {
+    lock (s_timers)
+    {
+      if (!s_timers.TryGetValue((long) hWnd << 32 | uIDEvent, out Timer timer))
+        return 0;
+      timer.Dispose();
+      s_timers.Remove((long) hWnd << 32 | uIDEvent);
+      return 1;
+    }
+  }
+
+  internal static unsafe int KillTimer(HWND__* hWnd, uint uIDEvent) => KillTimer((int) hWnd, uIDEvent);
+
+  /// <summary>InvalidateRect: marks the window for repainting; nothing is drawn.</summary>
+  internal static unsafe int InvalidateRect(HWND__* hWnd, tagRECT* lpRect, int bErase)
+  {
+    WindowRecord w = GetWindowRecord((int) hWnd);
+    if (w != null)
+      w.Invalid = true;
+    return w == null ? 0 : 1;
+  }
+
+  /// <summary>UpdateWindow: the pending repaint is done (there is nothing to draw).</summary>
+  internal static unsafe int UpdateWindow(HWND__* hWnd)
+  {
+    WindowRecord w = GetWindowRecord((int) hWnd);
+    if (w != null)
+      w.Invalid = false;
+    return w == null ? 0 : 1;
+  }
+
+  internal static unsafe HWND__* GetParent(HWND__* hWnd) => (HWND__*) (GetWindowRecord((int) hWnd)?.Parent ?? 0);
+
+  internal static unsafe int IsWindow(HWND__* hWnd) => GetWindowRecord((int) hWnd) == null ? 0 : 1;
+
+  /// <summary>ShowWindow: SW_HIDE (0) hides, other commands show; nonzero when it was visible.</summary>
+  internal static unsafe int ShowWindow(HWND__* hWnd, int nCmdShow)
+  {
+    WindowRecord w = GetWindowRecord((int) hWnd);
+    if (w == null)
+      return 0;
+    bool was = w.Visible;
+    w.Visible = nCmdShow != 0;
+    return was ? 1 : 0;
+  }
 }

@@ -1,5 +1,6 @@
-// Stand-in for the C runtime's heap and checks that the parts call (operator new/delete,
-// _invalid_parameter_noinfo), its string and memory functions, and the managed at-exit lists
+// Stand-in for the C runtime's heap and checks that the parts call (operator new/delete, malloc,
+// _invalid_parameter_noinfo, the unwinding delete of a half-built object), its string, number and
+// memory functions (atoi, ceil, vsprintf_s over a va_list of 4-byte slots), and the managed at-exit lists
 // (the process's and the domain's, which the module start-up sets up): functions recorded there
 // run once, last first, when the lists are run at unload. Memory lives on the native heap, so its
 // pointers fit the parts' 4-byte slots on the 32-bit runtime.
@@ -31,6 +32,122 @@ internal partial class Module1
     for (ulong i = 0; i < total; i++)
       ((byte*) p)[i] = 0;
     return (void*) p;
+  }
+
+  /// <summary>malloc: size bytes on the native heap, not cleared.</summary>
+  internal static unsafe void* malloc(uint size) => Module1.@new(size);
+
+  /// <summary>___CxxCallUnwindDelDtor: when a constructor throws, the object's storage is released
+  /// by its deleting destructor.</summary>
+  internal static unsafe void ___CxxCallUnwindDelDtor(delegate*<void*, void> pDtor, void* pThis) => pDtor(pThis);
+
+  /// <summary>atoi: optional spaces and sign, then decimal digits up to the first other character;
+  /// 0 when there are none.</summary>
+  internal static unsafe int atoi(sbyte* str)
+  {
+    while (*str == ' ' || (*str >= 9 && *str <= 13))
+      str++;
+    bool negative = *str == '-';
+    if (*str == '-' || *str == '+')
+      str++;
+    int value = 0;
+    for (; *str >= '0' && *str <= '9'; str++)
+      value = unchecked(value * 10 + (*str - '0'));
+    return negative ? -value : value;
+  }
+
+  internal static double ceil(double x) => Math.Ceiling(x);
+
+  /// <summary>vsprintf_s: formats into buffer (at most sizeOfBuffer bytes with the NUL) from a va_list
+  /// whose ints and pointers take 4 bytes and doubles 8, as on 32-bit x86. Flags, width, precision and
+  /// the conversions d i u x X o c s f e E g G p % are supported. Returns the length, or -1 (with an
+  /// empty buffer) when the text doesn't fit or an argument is null.</summary>
+  internal static unsafe int vsprintf_s(sbyte* buffer, uint sizeOfBuffer, sbyte* format, sbyte* argptr)
+  {
+    if (buffer == null || format == null || sizeOfBuffer == 0u)
+      return -1;
+    var text = new System.Text.StringBuilder();
+    for (sbyte* f = format; *f != 0; f++)
+    {
+      if (*f != '%')
+      {
+        text.Append((char) (byte) *f);
+        continue;
+      }
+      string flags = "";
+      while (*++f == '-' || *f == '+' || *f == ' ' || *f == '#' || *f == '0')
+        flags += (char) *f;
+      int width = 0, precision = -1;
+      if (*f == '*') { width = *(int*) argptr; argptr += 4; f++; }
+      for (; *f >= '0' && *f <= '9'; f++)
+        width = width * 10 + (*f - '0');
+      if (*f == '.')
+      {
+        precision = 0;
+        if (*++f == '*') { precision = *(int*) argptr; argptr += 4; f++; }
+        for (; *f >= '0' && *f <= '9'; f++)
+          precision = precision * 10 + (*f - '0');
+      }
+      while (*f == 'l' || *f == 'h' || *f == 'L')
+        f++;
+      string item, sign = "";
+      char conversion = (char) *f;
+      switch (conversion)
+      {
+        case 'd': case 'i':
+          int i = *(int*) argptr; argptr += 4;
+          item = Math.Abs((long) i).ToString();
+          sign = i < 0 ? "-" : flags.Contains("+") ? "+" : flags.Contains(" ") ? " " : "";
+          break;
+        case 'u': item = (*(uint*) argptr).ToString(); argptr += 4; break;
+        case 'x': case 'X': case 'p':
+          item = (*(uint*) argptr).ToString(conversion == 'x' ? "x" : "X"); argptr += 4;
+          if (conversion == 'p') item = item.PadLeft(8, '0');
+          break;
+        case 'o': item = Convert.ToString(*(int*) argptr, 8); argptr += 4; break;
+        case 'c': item = ((char) (byte) *(int*) argptr).ToString(); argptr += 4; break;
+        case 's':
+          sbyte* str = *(sbyte**) argptr; argptr += 4;
+          if (str == null) { *buffer = 0; return -1; }
+          item = new string(str);
+          if (precision >= 0 && item.Length > precision) item = item.Substring(0, precision);
+          break;
+        case 'f': case 'F': case 'e': case 'E': case 'g': case 'G':
+          double d = *(double*) argptr; argptr += 8;
+          sign = d < 0 || (d == 0 && 1 / d < 0) ? "-" : flags.Contains("+") ? "+" : flags.Contains(" ") ? " " : "";
+          d = Math.Abs(d);
+          int digits = precision < 0 ? 6 : precision;
+          if (conversion == 'f' || conversion == 'F')
+            item = d.ToString("F" + digits, System.Globalization.CultureInfo.InvariantCulture);
+          else if (conversion == 'e' || conversion == 'E')
+            item = d.ToString((conversion == 'e' ? "0." + new string('0', digits) + "e+00" : "0." + new string('0', digits) + "E+00").Replace("0.e", "0e").Replace("0.E", "0E"), System.Globalization.CultureInfo.InvariantCulture);
+          else
+            item = d.ToString((conversion == 'g' ? "G" : "G") + Math.Max(digits, 1), System.Globalization.CultureInfo.InvariantCulture);
+          break;
+        case '%': item = "%"; break;
+        default: *buffer = 0; return -1;
+      }
+      if (precision >= 0 && "diuxXo".IndexOf(conversion) >= 0)
+        item = item.PadLeft(precision, '0');
+      int pad = width - sign.Length - item.Length;
+      if (pad <= 0)
+        text.Append(sign).Append(item);
+      else if (flags.Contains("-"))
+        text.Append(sign).Append(item).Append(' ', pad);
+      else if (flags.Contains("0") && conversion != 's' && conversion != 'c')
+        text.Append(sign).Append('0', pad).Append(item);
+      else
+        text.Append(' ', pad).Append(sign).Append(item);
+    }
+    if (text.Length >= sizeOfBuffer)
+    {
+      *buffer = 0;
+      return -1;
+    }
+    for (int n = 0; n < text.Length; n++)
+      buffer[n] = (sbyte) text[n];
+    buffer[text.Length] = 0;
+    return text.Length;
   }
 
   /// <summary>free: releases what calloc gave; a null pointer is ignored.</summary>
@@ -156,4 +273,23 @@ internal partial class Module1
 
   /// <summary>Runs the process's managed at-exit list.</summary>
   internal static unsafe void _exit_callback() => RunExitList(ref __onexitbegin_m, ref __onexitend_m);
+
+  /// <summary>The start-up of a program whose part carries no C++/CLI start-up code of its own: the
+  /// process's and the domain's at-exit lists (32 slots each) are set up, and run once, the
+  /// domain's first, when the process ends.</summary>
+  internal static unsafe void RunModuleStartup()
+  {
+    if (__onexitbegin_m != null)
+      return;
+    __onexitbegin_m = __onexitend_m = (void*) Marshal.AllocHGlobal(128);
+    __onexitbegin_app_domain = __onexitend_app_domain = (void*) Marshal.AllocHGlobal(128);
+    __exit_list_size = __exit_list_size_app_domain = 32u;
+    AppDomain.CurrentDomain.ProcessExit += (sender, e) =>
+    {
+      _app_exit_callback();
+      _exit_callback();
+      Console.Out.Flush();
+      Console.Error.Flush();
+    };
+  }
 }

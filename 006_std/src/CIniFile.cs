@@ -23,7 +23,7 @@ internal unsafe struct CIniFile
         {
             // Frees the resources a 72-byte section holds. The section must not be used
             // afterwards.
-            Module1.ReleaseSection(e);
+            Module1.DestroySection(e);
         }
     }
 }

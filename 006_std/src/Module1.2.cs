@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using HandleWrapper = ATL.HandleWrapper;
+using SignString = ATL.HandleWrapper;
 
 internal partial class Module1
 {
@@ -40,7 +42,7 @@ internal partial class Module1
 
 	internal static unsafe void RestoreTrayIcon(CSystemTray* tray, uint uFlags, sbyte* lpszSection)
 	{
-		ehq((CWnd*)tray, uFlags, lpszSection);
+		WndOnSettingChange((CWnd*)tray, uFlags, lpszSection);
 		// Only setting change 47 re-adds the icon. Other codes are passed on through ehq and
 		// nothing else happens.
 		if (uFlags == 47u)
@@ -64,7 +66,7 @@ internal partial class Module1
 		{
 			// Frees the buffer only when one exists. The count at 8 and the field at 12 are
 			// cleared either way, leaving an empty state.
-			dwu(data);
+			delete((void*)data);
 			*Field(state, 4) = 0;
 		}
 		*Field(state, 12) = 0;
@@ -75,11 +77,11 @@ internal partial class Module1
 	{
 		if ((*Field(archive, 24) & 1) == 0)
 		{
-			dxw(archive, (uint)*Field(state, 8));
+			ArchiveWriteCount(archive, (uint)*Field(state, 8));
 		}
 		else
 		{
-			uint count = dxv(archive);
+			uint count = ArchiveReadCount(archive);
 			dfg(state, (int)count, -1);
 		}
 		// Runs after the resize when loading, so the buffer pointer at offset 4 and the count at
@@ -112,7 +114,7 @@ internal partial class Module1
 			{
 				// A short read ends the load with an end-of-file archive exception (code 3), so a
 				// partially filled array is never returned as valid.
-				if (dxt(archive, position, bytes) != bytes)
+				if (ArchiveRead(archive, position, bytes) != bytes)
 				{
 					AfxThrowArchiveException(3, null);
 					return;
@@ -120,7 +122,7 @@ internal partial class Module1
 			}
 			else
 			{
-				dxu(archive, position, bytes);
+				ArchiveWrite(archive, position, bytes);
 			}
 			remaining -= chunk;
 			position += bytes;
@@ -131,7 +133,7 @@ internal partial class Module1
 	{
 		// atoi returns 0 for non-numeric text, so it maps to EBaudUnknown. Trailing junk is
 		// ignored, so "9600x" parses as 9600.
-		switch (atoi(dxd((SignString*)sBaudRate)))
+		switch (atoi(GetString((SignString*)sBaudRate)))
 		{
 			case 300:
 				return CSerial.EBaudrate.EBaud300;
@@ -163,7 +165,7 @@ internal partial class Module1
 	internal static unsafe CSerial.EDataBits ParseDataBits(HandleWrapper* sDataBits)
 	{
 		// Only 5 to 8 are accepted. Anything else, including empty text, gives EDataUnknown.
-		switch (atoi(dxd((SignString*)sDataBits)))
+		switch (atoi(GetString((SignString*)sDataBits)))
 		{
 			case 5:
 				return CSerial.EDataBits.EData5;
@@ -276,7 +278,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetAdministrationDlgClass()
 	{
-		return eie();
+		return DialogRuntimeClass();
 	}
 
 	internal static unsafe void DoAdministrationDataExchange(CAdministrationDlg* dialog, CDataExchange* pDX)
@@ -346,7 +348,7 @@ internal partial class Module1
 
 	internal static unsafe int InitAdministrationDialog(CAdministrationDlg* dialog)
 	{
-		ebc((CDialog*)dialog);
+		DialogOnInitDialog((CDialog*)dialog);
 		*Field(dialog, 1712) = 255;
 		dhp(dialog);
 		dhq(dialog);
@@ -356,19 +358,19 @@ internal partial class Module1
 		dhu(dialog);
 		dhv(dialog);
 		dhw(dialog);
-		eic((CWnd*)dialog, 0);
+		UpdateData((CWnd*)dialog, 0);
 		return 1;
 	}
 
 	internal static unsafe void OnFirstCheckClicked(CAdministrationDlg* dialog)
 	{
-		eic((CWnd*)dialog, 1);
+		UpdateData((CWnd*)dialog, 1);
 		if (*Field(dialog, 1896) == 1)
 		{
 			if (*Field(dialog, 2160) == 1)
 			{
 				*Field(dialog, 2160) = 0;
-				eic((CWnd*)dialog, 0);
+				UpdateData((CWnd*)dialog, 0);
 			}
 		}
 		else if (*Field(dialog, 1984) == 0 && *Field(dialog, 2072) == 0)
@@ -380,13 +382,13 @@ internal partial class Module1
 
 	internal static unsafe void OnSecondCheckClicked(CAdministrationDlg* dialog)
 	{
-		eic((CWnd*)dialog, 1);
+		UpdateData((CWnd*)dialog, 1);
 		if (*Field(dialog, 1984) == 1)
 		{
 			if (*Field(dialog, 2160) == 1)
 			{
 				*Field(dialog, 2160) = 0;
-				eic((CWnd*)dialog, 0);
+				UpdateData((CWnd*)dialog, 0);
 			}
 		}
 		else if (*Field(dialog, 1896) == 0 && *Field(dialog, 2072) == 0)
@@ -398,13 +400,13 @@ internal partial class Module1
 
 	internal static unsafe void OnThirdCheckClicked(CAdministrationDlg* dialog)
 	{
-		eic((CWnd*)dialog, 1);
+		UpdateData((CWnd*)dialog, 1);
 		if (*Field(dialog, 2072) == 1)
 		{
 			if (*Field(dialog, 2160) == 1)
 			{
 				*Field(dialog, 2160) = 0;
-				eic((CWnd*)dialog, 0);
+				UpdateData((CWnd*)dialog, 0);
 			}
 		}
 		else if (*Field(dialog, 1984) == 0 && *Field(dialog, 1896) == 0)
@@ -420,37 +422,37 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void OnFourthCheckClicked(CAdministrationDlg* dialog)
 	{
-		eic((CWnd*)dialog, 1);
+		UpdateData((CWnd*)dialog, 1);
 		if (*Field(dialog, 2160) == 1)
 		{
 			*Field(dialog, 1896) = 0;
 			*Field(dialog, 2072) = 0;
 			*Field(dialog, 1984) = 0;
-			eic((CWnd*)dialog, 0);
+			UpdateData((CWnd*)dialog, 0);
 		}
 		else if (*Field(dialog, 1896) == 0 && *Field(dialog, 2072) == 0 && *Field(dialog, 1984) == 0)
 		{
 			*Field(dialog, 2160) = 1;
-			eic((CWnd*)dialog, 0);
+			UpdateData((CWnd*)dialog, 0);
 		}
 	}
 
 	internal static unsafe void RefreshAdministrationView(CAdministrationDlg* dialog)
 	{
-		InvalidateRect((HWND__*)*Field(eia((CWnd*)dialog, 1039), 32), null, 1);
-		UpdateWindow((HWND__*)*Field(eia((CWnd*)dialog, 1039), 32));
-		// The flag at 912 is bound to check box 1056. Clearing it empties the text at 1000, which
-		// is bound to edit 1008 (at most 7 characters).
+		InvalidateRect((HWND__*)*Field(GetDlgItemWnd((CWnd*)dialog, 1039), 32), null, 1);
+		UpdateWindow((HWND__*)*Field(GetDlgItemWnd((CWnd*)dialog, 1039), 32));
+		// The flag at 912 is bound to check box 1056 (manual launch). Clearing it empties the
+		// autolauncher modem number at 1088, which is bound to edit 1012.
 		if (*Field(dialog, 912) == 0)
 		{
-			dya((SignString*)At(dialog, 1000));
-			eic((CWnd*)dialog, 0);
+			EmptyString((SignString*)At(dialog, 1088));
+			UpdateData((CWnd*)dialog, 0);
 		}
 	}
 
 	internal static unsafe CRuntimeClass* GetAutomaticStartupDlgClass()
 	{
-		return eie();
+		return DialogRuntimeClass();
 	}
 
 	internal static unsafe void DoAutomaticStartupDataExchange(CAutomaticStartupDlg* dialog, CDataExchange* pDX)
@@ -472,9 +474,9 @@ internal partial class Module1
 
 	internal static unsafe int InitAutomaticStartupDialog(CAutomaticStartupDlg* dialog)
 	{
-		ebc((CDialog*)dialog);
+		DialogOnInitDialog((CDialog*)dialog);
 		djo(dialog);
-		eic((CWnd*)dialog, 0);
+		UpdateData((CWnd*)dialog, 0);
 		return 1;
 	}
 
@@ -508,7 +510,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetCruiseSetupDlgClass()
 	{
-		return eie();
+		return DialogRuntimeClass();
 	}
 
 	internal static unsafe void DoCruiseSetupDataExchange(CCruiseSetupDlg* dialog, CDataExchange* pDX)
@@ -516,9 +518,9 @@ internal partial class Module1
 		DDX_Control(pDX, 1204, (CWnd*)At(dialog, 116));
 		DDX_Text(pDX, 1204, (HandleWrapper*)At(dialog, 200));
 		DDX_Control(pDX, 1014, (CWnd*)At(dialog, 204));
-		DDX_Text(pDX, 1014, (HandleWrapper*)At(dialog, 376));
+		DDX_Text(pDX, 1014, (HandleWrapper*)At(dialog, 288));
 		DDX_Control(pDX, 1015, (CWnd*)At(dialog, 292));
-		DDX_Text(pDX, 1015, (HandleWrapper*)At(dialog, 288));
+		DDX_Text(pDX, 1015, (HandleWrapper*)At(dialog, 376));
 		DDX_Control(pDX, 1205, (CWnd*)At(dialog, 380));
 		DDX_Text(pDX, 1205, Field(dialog, 464));
 		// Values outside 0 to 1000 fail validation for both numeric fields.
@@ -530,7 +532,7 @@ internal partial class Module1
 
 	internal static unsafe int InitCruiseSetupDialog(CCruiseSetupDlg* dialog)
 	{
-		ebc((CDialog*)dialog);
+		DialogOnInitDialog((CDialog*)dialog);
 		dkm(dialog);
 		return 1;
 	}
@@ -541,7 +543,7 @@ internal partial class Module1
 		if (dkr(dialog) == 1 && dks(dialog) == 1)
 		{
 			dkn(dialog);
-			ebe((CDialog*)dialog);
+			DialogOnOK((CDialog*)dialog);
 		}
 	}
 
@@ -552,7 +554,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetPasswordDlgClass()
 	{
-		return eie();
+		return DialogRuntimeClass();
 	}
 
 	internal static unsafe void DoPasswordDataExchange(CPasswordDlg* dialog, CDataExchange* pDX)
@@ -565,7 +567,7 @@ internal partial class Module1
 		// Appends at the current size, so the returned index is the new element's. With 3 elements
 		// the string goes to index 3 and 3 is returned.
 		int index = *Field(array, 8);
-		eiy(array, index, newElement);
+		SetAtGrow(array, index, newElement);
 		return index;
 	}
 
@@ -576,7 +578,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetRemoteCommandSystemDlgClass()
 	{
-		return eie();
+		return DialogRuntimeClass();
 	}
 
 	internal static unsafe void DoRemoteCommandDataExchange(CRemoteCommandSystemDlg* dialog, CDataExchange* pDX)
@@ -591,11 +593,11 @@ internal partial class Module1
 
 	internal static unsafe int InitRemoteCommandDialog(CRemoteCommandSystemDlg* dialog)
 	{
-		ebc((CDialog*)dialog);
+		DialogOnInitDialog((CDialog*)dialog);
 		dmq(dialog);
 		dmr(dialog);
 		dms(dialog);
-		eic((CWnd*)dialog, 0);
+		UpdateData((CWnd*)dialog, 0);
 		return 1;
 	}
 
@@ -624,14 +626,14 @@ internal partial class Module1
 		{
 			// Frees the raw allocation when the constructor throws, then rethrows so the caller
 			// sees the failure. The size passed to @new must match the type.
-			cno((void*)document);
+			delete((void*)document);
 			throw;
 		}
 	}
 
 	internal static unsafe CRuntimeClass* GetSeasConsoleDocClass()
 	{
-		return ejb();
+		return DocumentRuntimeClass();
 	}
 
 	internal static unsafe void CloseSeasConsoleDoc(CSeasConsoleDoc* document)
@@ -639,7 +641,7 @@ internal partial class Module1
 		// The remote command system inside the document is handled before the base document close
 		// runs.
 		dls((CRemoteCommandSystem*)At(document, 180), uint.MaxValue);
-		ejm((CDocument*)document);
+		DocumentOnCloseDocument((CDocument*)document);
 	}
 
 	internal static unsafe int GetFirstCounter(CSeasConsoleDoc* document)
@@ -739,14 +741,14 @@ internal partial class Module1
 	internal static unsafe void ResetDocumentState(CSeasConsoleDoc* document)
 	{
 		*Field(document, 236) = 0;
-		dya((SignString*)At(document, 264));
+		EmptyString((SignString*)At(document, 264));
 		cul(dpt((DocumentCache*)At(document, 224)));
 	}
 
 	internal static unsafe int HasPendingChanges(CSeasConsoleDoc* document)
 	{
 		// Collapses any nonzero result to 1.
-		return ejj((CDocument*)document) != 0 ? 1 : 0;
+		return DocumentSaveModified((CDocument*)document) != 0 ? 1 : 0;
 	}
 
 	internal static unsafe void SerializeDocument(CSeasConsoleDoc* document, CArchive* ar)
@@ -755,29 +757,29 @@ internal partial class Module1
 
 	internal static unsafe int GetAccessibleChild(CFormView* view, tagVARIANT varChild, IDispatch** ppdispChild)
 	{
-		return ekh((CWnd*)view, varChild, ppdispChild);
+		return WndGetAccessibleChild((CWnd*)view, varChild, ppdispChild);
 	}
 
 	internal static unsafe int GetAccessibleChildCount(CFormView* view, int* pcountChildren)
 	{
-		*pcountChildren = ekg((CWnd*)view);
+		*pcountChildren = WndGetAccessibleChildCount((CWnd*)view);
 		// Always reports success (S_OK). The count comes only from ekg.
 		return 0;
 	}
 
 	internal static unsafe int GetAccessibleName(CFormView* view, tagVARIANT varChild, char** pszName)
 	{
-		return eki((CWnd*)view, varChild, pszName);
+		return WndGetAccessibleName((CWnd*)view, varChild, pszName);
 	}
 
 	internal static unsafe int GetAccessibleLocation(CFormView* view, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild)
 	{
-		return ekj((CWnd*)view, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
+		return WndGetAccessibleLocation((CWnd*)view, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
 	}
 
 	internal static unsafe int HitTestAccessible(CFormView* view, int xLeft, int yTop, tagVARIANT* pvarChild)
 	{
-		return ekk((CWnd*)view, xLeft, yTop, pvarChild);
+		return WndHitTestAccessible((CWnd*)view, xLeft, yTop, pvarChild);
 	}
 
 	internal static unsafe CSeasConsoleDoc* GetSeasConsoleDoc(CSeasConsoleView* view)
@@ -798,14 +800,14 @@ internal partial class Module1
 		}
 		catch
 		{
-			cno((void*)view);
+			delete((void*)view);
 			throw;
 		}
 	}
 
 	internal static unsafe CRuntimeClass* GetSeasConsoleViewClass()
 	{
-		return elo();
+		return FormViewRuntimeClass();
 	}
 
 	internal static unsafe AFX_MSGMAP* GetSeasConsoleViewMessageMap(CSeasConsoleView* view)
@@ -823,7 +825,7 @@ internal partial class Module1
 
 	internal static unsafe int PreCreateSeasConsoleView(CSeasConsoleView* view, tagCREATESTRUCTA* cs)
 	{
-		return ell((CView*)view, cs);
+		return WndPreCreateWindow((CView*)view, cs);
 	}
 
 	internal static unsafe int OnSeasConsoleMessage(CSeasConsoleView* view, uint wParam, int lParam)
@@ -854,7 +856,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetSmtpSettingsDlgClass()
 	{
-		return eie();
+		return DialogRuntimeClass();
 	}
 
 	internal static unsafe void DoSmtpSettingsDataExchange(CSmtpServerSettingsDlg* dialog, CDataExchange* pDX)
@@ -879,10 +881,10 @@ internal partial class Module1
 
 	internal static unsafe int InitSmtpSettingsDialog(CSmtpServerSettingsDlg* dialog)
 	{
-		ebc((CDialog*)dialog);
+		DialogOnInitDialog((CDialog*)dialog);
 		dti(dialog);
 		dtg(dialog);
-		sbyte* selection = dxd((SignString*)At(dialog, 556));
+		sbyte* selection = GetString((SignString*)At(dialog, 556));
 		// The control at 472 is bound to id 1033, and its window handle sits at 472 + 32.
 		// CB_SELECTSTRING (333) with a start index of -1 searches the whole list for the saved
 		// text at 556. Passing the pointer as int assumes a 32-bit process.
@@ -892,7 +894,7 @@ internal partial class Module1
 
 	internal static unsafe CWnd* GetChildWindow(CWnd* window, int nID, int bOnlyPerm)
 	{
-		return dtt((HWND__*)*Field(window, 32), nID, bOnlyPerm);
+		return GetDescendantWindow((HWND__*)*Field(window, 32), nID, bOnlyPerm);
 	}
 
 	internal static unsafe CObject* CreateMainFrame()
@@ -908,14 +910,14 @@ internal partial class Module1
 		}
 		catch
 		{
-			cno((void*)frame);
+			delete((void*)frame);
 			throw;
 		}
 	}
 
 	internal static unsafe CRuntimeClass* GetMainFrameClass()
 	{
-		return ems();
+		return FrameWndRuntimeClass();
 	}
 
 	internal static unsafe AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* frame)
@@ -925,7 +927,7 @@ internal partial class Module1
 
 	internal static unsafe int PreCreateMainFrame(CMainFrame* frame, tagCREATESTRUCTA* cs)
 	{
-		if (enx((CFrameWnd*)frame, cs) == 0)
+		if (WndPreCreateWindow((CFrameWnd*)frame, cs) == 0)
 		{
 			return 0;
 		}
@@ -935,7 +937,7 @@ internal partial class Module1
 
 	internal static unsafe void InitializeTrayIcon(CMainFrame* frame)
 	{
-		dez((CWnd*)frame, 0);
+		WndShowWindow((CWnd*)frame, 0);
 		dep((CSystemTray*)At(frame, 232), 3u, 1);
 	}
 

@@ -9,10 +9,6 @@ using System.Security;
 
 internal unsafe partial class Module1
 {
-    [DllImport("", CallingConvention = CallingConvention.Cdecl, EntryPoint = "", SetLastError = true)]
-    [MethodImpl(MethodImplOptions.Unmanaged)]
-    [SuppressUnmanagedCodeSecurity]
-    public extern static void delete(void* p0);
     /// <summary>
     /// Sets the Value column of the Admin row whose Key matches sKey, and does nothing when the
     /// Admin table or the database file is missing.
@@ -20,7 +16,7 @@ internal unsafe partial class Module1
     internal static void UpdateAdminValue(CAdminDataProvider* e, string sKey, string sValue)
     {
         var fResult = true;
-        if (HasAdminTable(e) == fResult)
+        if (AdminDatabaseExists(e) == fResult)
         {
             Dictionary<string, string> dictionary = new();
             dictionary.Add("Value", sValue);

@@ -197,14 +197,14 @@ unsafe partial class Module1
 	internal static void CreateMapping(CSharedMemory* self, int bReadOnly)
 	{
 	  // uint.MaxValue waits without a time limit.
-	  LockSync(self->_sect, uint.MaxValue);
+	  WaitForSingleObject(self->_sect, uint.MaxValue);
 	  self->_dwError= 0;
 	  self->_bReadOnly= bReadOnly;
     uint n= bReadOnly == 1 ? 2u /* PAGE_READONLY */ : 4u /* PAGE_READWRITE */;
     uint viewAccess= bReadOnly == 1 ? 4u /* FILE_MAP_READ */ : 0xF001Fu /* FILE_MAP_ALL_ACCESS */;
     // A handle of -1 backs the mapping with the paging file. The high size word is 0, so the size
     // is limited to 32 bits.
-    self->_hSharedMemory= CreateFileMappingA((void*)(-1), null, n,0,(uint)self->_dwLength, GetSignStringText(&self->_sName));
+    self->_hSharedMemory= CreateFileMappingA((void*)(-1), null, n,0,(uint)self->_dwLength, GetString(&self->_sName));
     // GetLastError is read right after the create call, before anything can overwrite it. An
     // existing object still comes with a valid handle, so mapping goes on. _bAlreadyExists is only
     // set here, never cleared.
@@ -232,18 +232,18 @@ unsafe partial class Module1
         self->_bInitialized= 1;
       }
     }
-	  UnlockSync(self->_sect);
+	  ReleaseMutex(self->_sect);
   }
 
 	internal static void OpenMapping(CSharedMemory* self, int bReadOnly)
 	{
-	  LockSync(self->_sect, uint.MaxValue);
+	  WaitForSingleObject(self->_sect, uint.MaxValue);
 	  self->_dwError= 0;
 	  self->_bReadOnly= bReadOnly;
     // The same FILE_MAP value serves as the access for opening the object and for mapping the
     // view. Only exactly 1 selects read-only; any other value asks for full access.
     uint n= bReadOnly == 1 ? 4u /* FILE_MAP_READ */ : 0xF001Fu /* FILE_MAP_ALL_ACCESS */;
-    void* v= OpenFileMappingA(n, 0, GetSignStringText(&self->_sName));
+    void* v= OpenFileMappingA(n, 0, GetString(&self->_sName));
     self->_hSharedMemory= v;
     if(v == null)
 	  {
@@ -263,12 +263,12 @@ unsafe partial class Module1
         self->_bInitialized= 1;
       }
     }
-	  UnlockSync(self->_sect);
+	  ReleaseMutex(self->_sect);
   }
 
 	internal static void CloseMapping(CSharedMemory* self)
 	{
-	  LockSync(self->_sect, uint.MaxValue);
+	  WaitForSingleObject(self->_sect, uint.MaxValue);
     self->_dwError= 0;
     void* v= self->_lpBase;
     if(v != null)
@@ -289,23 +289,23 @@ unsafe partial class Module1
       CloseHandle(n);
       self->_hSharedMemory= (void*)(-1);
     }
-	  UnlockSync(self->_sect);
+	  ReleaseMutex(self->_sect);
   }
 
 	internal static void SetCallSign(CShip* self, ATL.HandleWrapper* sCallSign)
 	{
-   AssignHandleWrapper(&self->_sName, sCallSign);
+   CopyStringHandle(&self->_sName, sCallSign);
 	}
 	internal static HINSTANCE__* LoadModule(CDllIsolationWrapperBase* self)
 	{
     if(self->_hModule == null)
     {
 		  // A module already in the process is used as found, without loading it again.
-		  HINSTANCE__* h= GetModuleHandleA(GetSignStringPointer(&self->_sModuleName));
+		  HINSTANCE__* h= GetModuleHandleA(GetString(&self->_sModuleName));
       self->_hModule= h;
 		  if (h == null)
 		  {
-        HINSTANCE__* hModule= LoadLibraryA(GetSignStringPointer(&self->_sModuleName));
+        HINSTANCE__* hModule= LoadLibraryA(GetString(&self->_sModuleName));
         self->_hModule= hModule;
         int ne= hModule == null ? 0 : 1;
 			  // _bLoadedDLL is written only when LoadLibraryA was tried. A failed load leaves
@@ -546,7 +546,7 @@ unsafe partial class Module1
 		// If the capacity exceeds the maximum size, report a length error.
 		if (153391689u < _Capacity)
 		{
-			ThrowEntryLengthError();
+			ThrowVectorTooLong();
 		}
 	  // Storage held before the reset is dropped without being freed, so callers release it first,
 	  // as AssignEntries does. Because the pointers are already null, a throw from the length
@@ -577,7 +577,7 @@ unsafe partial class Module1
       p= _First; 
       do
       {
-        DestroyEntry(p);
+        DestroyElement(p);
         p= & p[1];
       }while (p != _Last);
 	  }
@@ -595,7 +595,7 @@ unsafe partial class Module1
       {
         do
         {
-          DestroyEntry(p);
+          DestroyElement(p);
           p= & p[1];
         }while (p != last);
       }
@@ -624,7 +624,7 @@ unsafe partial class Module1
 		}
 	  if (59652323u < _Capacity)
 	  {
-		  ThrowSectionLengthError();
+		  ThrowVectorTooLong();
 	  }
   
 	  CIniFile.section* p= AllocateSections((std.CopyOnlyHandle*)&self->_Mypair,_Capacity);
@@ -715,7 +715,7 @@ unsafe partial class Module1
       std.ResourceBlock* d= _Dest;
       do
       {
-        AssignEntry(d, i);
+        CopyElement(d, i);
         d= & d[1];
         i= & i[1];
       }while (i != _Last);
@@ -736,7 +736,7 @@ unsafe partial class Module1
       {
         i= &i[-1];
         d= &d[-1];
-        AssignEntryBackward(d, i);
+        MoveElement(d, i);
       }while (i != _First);
 	  }
 	  return result;
@@ -768,7 +768,7 @@ unsafe partial class Module1
 			    {
 					  do
 					  {
-              DestroyEntry(p);
+              DestroyElement(p);
               p = &p[1];
 					  }while (p != oldLast);
           }
@@ -806,7 +806,7 @@ unsafe partial class Module1
               {
 				        do
 				        {
-					        DestroyEntry(i_1);
+					        DestroyElement(i_1);
 					        i_1 = &i_1[1];
 				        }while (i_1 != myLast);
               }
@@ -838,7 +838,7 @@ unsafe partial class Module1
     {
 		  if (_Ptr != null)
 		  {
-		    ConstructEntry(_Ptr, _Val);
+		    ConstructStdString(_Ptr, _Val);
 		  }
 		  falseTest= true;
     }
@@ -923,7 +923,7 @@ unsafe partial class Module1
   }
 	internal static CRuntimeClass* GetStatusBarClass()
 	{
-	  return GetStatusBarRuntimeClass();
+	  return StatusBarRuntimeClass();
 	}
 	internal static AFX_MSGMAP* GetStatusBarMessageMap(CSeasStatusBar* self)
 	{
@@ -991,7 +991,7 @@ unsafe partial class Module1
 	}
 	internal static CRuntimeClass* GetSystemTrayClass()
 	{
-	  return GetSystemTrayRuntimeClass();
+	  return WndRuntimeClass();
 	}
 	internal static int ShowTrayIcon(CSystemTray* self)
 	{

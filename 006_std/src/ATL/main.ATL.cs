@@ -18,12 +18,12 @@ namespace ATL
         public static void CopyFrom(HandleWrapper* e, HandleWrapper* f)
         {
             // Copies f into e through the native copy routine rather than as raw bytes.
-            Module1.CopyHandleWrapper(e, f);
+            Module1.CopyStringHandle(e, f);
         }
         [SpecialName]
         public static void Release(HandleWrapper* e)
         {
-            Module1.ReleaseHandleWrapper(e);
+            Module1.DestroyStringHandle(e);
         }
     }
 }

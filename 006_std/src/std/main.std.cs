@@ -19,12 +19,12 @@ namespace std
         public static void CopyFrom(ResourceBlock* e, ResourceBlock* f)
         {
             // Copies f into e. e must point to storage of the full 28-byte size.
-            Module1.CopyResourceBlock(e, f);
+            Module1.CopyElement(e, f);
         }
         [SpecialName]
         public static void Release(ResourceBlock* e)
         {
-            Module1.ReleaseResourceBlock(e);
+            Module1.DestroyElement(e);
         }
     }
 }

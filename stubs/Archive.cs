@@ -1,0 +1,81 @@
+// Stand-in for MFC's CArchive as the parts call it (Read, Write, ReadCount, WriteCount) and
+// AfxThrowArchiveException: an archive is a managed stream (its GCHandle at 0) read or written
+// straight through, with the mode at 24 (bit 0: loading). A count is written as MFC writes it: a
+// WORD, or 0xFFFF followed by a DWORD for larger counts.
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
+/// <summary>CArchiveException: the cause (3 is endOfFile) of a failed read or write.</summary>
+internal class ArchiveException : Exception
+{
+  internal readonly int Cause;
+
+  internal ArchiveException(int cause, string fileName) : base($"Archive exception {cause} on {fileName ?? "an unknown file"}.") { Cause = cause; }
+}
+
+internal partial class Module1
+{
+  /// <summary>An archive over the stream; loading reads from it, storing writes to it.</summary>
+  internal static unsafe CArchive* ArchiveOpen(Stream stream, bool loading)
+  {
+    var ar = (CArchive*) Module1.NewZeroed(32u);
+    *(IntPtr*) ar = GCHandle.ToIntPtr(GCHandle.Alloc(stream));
+    *(int*) ((nint) ar + 24) = loading ? 1 : 0;
+    return ar;
+  }
+
+  /// <summary>CArchive::Close and the destructor: flushes the stream and frees the archive.</summary>
+  internal static unsafe void ArchiveClose(CArchive* ar)
+  {
+    GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*) ar);
+    ((Stream) handle.Target).Flush();
+    handle.Free();
+    Module1.delete(ar);
+  }
+
+  private static unsafe Stream ArchiveStream(CArchive* ar) => (Stream) GCHandle.FromIntPtr(*(IntPtr*) ar).Target;
+
+  /// <summary>CArchive::Read: up to nMax bytes; fewer at the stream's end.</summary>
+  internal static unsafe uint ArchiveRead(CArchive* ar, void* lpBuf, uint nMax)
+  {
+    var bytes = new byte[nMax];
+    int total = 0, n;
+    while (total < bytes.Length && (n = ArchiveStream(ar).Read(bytes, total, bytes.Length - total)) > 0)
+      total += n;
+    Marshal.Copy(bytes, 0, (IntPtr) lpBuf, total);
+    return (uint) total;
+  }
+
+  /// <summary>CArchive::Write.</summary>
+  internal static unsafe void ArchiveWrite(CArchive* ar, void* lpBuf, uint nMax)
+  {
+    var bytes = new byte[nMax];
+    Marshal.Copy((IntPtr) lpBuf, bytes, 0, (int) nMax);
+    ArchiveStream(ar).Write(bytes, 0, bytes.Length);
+  }
+
+  /// <summary>CArchive::WriteCount.</summary>
+  internal static unsafe void ArchiveWriteCount(CArchive* ar, uint dwCount)
+  {
+    ushort word = dwCount < 0xFFFFu ? (ushort) dwCount : (ushort) 0xFFFF;
+    Module1.ArchiveWrite(ar, &word, 2u);
+    if (word == 0xFFFF)
+      Module1.ArchiveWrite(ar, &dwCount, 4u);
+  }
+
+  /// <summary>CArchive::ReadCount: a short read throws endOfFile.</summary>
+  internal static unsafe uint ArchiveReadCount(CArchive* ar)
+  {
+    ushort word = 0;
+    uint dwCount = 0;
+    if (Module1.ArchiveRead(ar, &word, 2u) != 2u || (word == 0xFFFF && Module1.ArchiveRead(ar, &dwCount, 4u) != 4u))
+      Module1.AfxThrowArchiveException(3, null);
+    return word == 0xFFFF ? dwCount : word;
+  }
+
+  /// <summary>AfxThrowArchiveException.</summary>
+  internal static unsafe void AfxThrowArchiveException(int cause, sbyte* lpszArchiveName) => throw new ArchiveException(cause, lpszArchiveName == null ? null : new string(lpszArchiveName));
+
+  internal static unsafe void AfxThrowArchiveException(int cause, int lpszArchiveName) => Module1.AfxThrowArchiveException(cause, (sbyte*) lpszArchiveName);
+}

@@ -1,0 +1,301 @@
+// Stand-in for MFC's application side as the programs call it: CWinApp (the app object where
+// AfxGetApp finds it), runtime classes with their CreateObject factories, message maps and the
+// dispatch of a message to its handler, the single-document template that opens the document, the
+// main frame and its view, CDocument::OnCloseDocument, and the message loop of CWinApp::Run. No
+// screen is drawn: a frame or view is a window record (stubs/Windows.cs) owned by its object, and
+// each top-level window prints one line (its class and title) to stderr. The loop ends on WM_QUIT;
+// when the program's standard input ends, the main frame is sent WM_CLOSE.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Threading;
+
+[StructLayout(LayoutKind.Sequential, Size = 124)]
+internal struct CDocument
+{
+}
+
+/// <summary>CView: a CWnd with the document at 84.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 88)]
+internal struct CView
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 164)]
+internal struct CFormView
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 232)]
+internal struct CFrameWnd
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct IDispatch
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 16)]
+internal struct tagVARIANT
+{
+}
+
+/// <summary>One entry of a message map: the message, notification code, first and last control
+/// id, the handler's signature (AfxSig_*) and the handler.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 24)]
+internal struct AFX_MSGMAP_ENTRY
+{
+  internal uint nMessage, nCode, nID, nLastID, nSig;
+  internal IntPtr pfn;
+
+  internal AFX_MSGMAP_ENTRY(uint message, uint code, uint id, uint lastId, uint sig, IntPtr handler)
+  {
+    nMessage = message;
+    nCode = code;
+    nID = id;
+    nLastID = lastId;
+    nSig = sig;
+    pfn = handler;
+  }
+}
+
+internal partial class Module1
+{
+  /// <summary>The handlers' signatures: vv void(this), lwl LRESULT(this, WPARAM, LPARAM), vw
+  /// void(this, UINT), vws void(this, UINT, LPCSTR), is int(this, LPCREATESTRUCT) (-1 fails the creation).</summary>
+  internal const uint AfxSig_end = 0u, AfxSig_vv = 1u, AfxSig_lwl = 2u, AfxSig_vw = 3u, AfxSig_vws = 4u, AfxSig_is = 5u;
+
+  internal const uint WM_CREATE = 1u, WM_DESTROY = 2u, WM_CLOSE = 16u, WM_QUIT = 18u, WM_SETTINGCHANGE = 26u, WM_COMMAND = 273u, WM_TIMER = 275u, WM_USER = 1024u;
+
+  private static int s_mainWnd;
+  private static uint s_lastRegisteredMessage = 0xC000u;
+  private static readonly Dictionary<string, uint> s_registeredMessages = new Dictionary<string, uint>();
+  private static readonly Dictionary<int, int> s_documentFrames = new Dictionary<int, int>();
+
+  /// <summary>A message map: the base map's getter (null for none) and the entries, ended by an empty one.</summary>
+  internal static unsafe AFX_MSGMAP* NewMessageMap(delegate*<AFX_MSGMAP*> getBaseMap, params AFX_MSGMAP_ENTRY[] entries)
+  {
+    var entryTable = (AFX_MSGMAP_ENTRY*) Module1.NewZeroed((uint) (entries.Length + 1) * 24u);
+    for (int i = 0; i < entries.Length; i++)
+      entryTable[i] = entries[i];
+    var map = (AFX_MSGMAP*) Module1.@new(8u);
+    *(void**) map = getBaseMap;
+    *(AFX_MSGMAP_ENTRY**) ((nint) map + 4) = entryTable;
+    return map;
+  }
+
+  /// <summary>RegisterWindowMessageA: one message number per name, from 0xC000.</summary>
+  internal static unsafe uint RegisterWindowMessageA(sbyte* lpString)
+  {
+    lock (s_registeredMessages)
+    {
+      string name = new string(lpString);
+      if (!s_registeredMessages.TryGetValue(name, out uint message))
+        s_registeredMessages[name] = message = s_lastRegisteredMessage++;
+      return message;
+    }
+  }
+
+  /// <summary>CWnd::WindowProc: the message reaches the first handler for it in the owner's map (or
+  /// its base maps); what none handles gets the default: WM_CLOSE closes the window (a frame's
+  /// document first), and the main window's end posts WM_QUIT.</summary>
+  internal static unsafe int DispatchWindowMessage(int hWnd, uint message, uint wParam, int lParam)
+  {
+    WindowRecord w = Module1.GetWindowRecord(hWnd);
+    if (w == null || w.Object == 0)
+      return 0;
+    void* self = (void*) w.Object;
+    void** vtable = *(void***) self;
+    void* getMap = vtable == null ? null : vtable[2];
+    for (AFX_MSGMAP* map = getMap == null ? null : ((delegate*<void*, AFX_MSGMAP*>) getMap)(self); map != null; map = *(void**) map == null ? null : ((delegate*<AFX_MSGMAP*>) *(void**) map)())
+    {
+      for (AFX_MSGMAP_ENTRY* e = *(AFX_MSGMAP_ENTRY**) ((nint) map + 4); e->nSig != AfxSig_end; e++)
+      {
+        bool command = message == WM_COMMAND && e->nMessage == WM_COMMAND && e->nCode == (wParam >> 16) && (wParam & 0xFFFFu) >= e->nID && (wParam & 0xFFFFu) <= e->nLastID;
+        if (!command && (message == WM_COMMAND || e->nMessage != message))
+          continue;
+        switch (e->nSig)
+        {
+          case AfxSig_vv: ((delegate*<void*, void>) e->pfn)(self); return 0;
+          case AfxSig_lwl: return ((delegate*<void*, uint, int, int>) e->pfn)(self, wParam, lParam);
+          case AfxSig_vw: ((delegate*<void*, uint, void>) e->pfn)(self, wParam); return 0;
+          case AfxSig_vws: ((delegate*<void*, uint, sbyte*, void>) e->pfn)(self, wParam, (sbyte*) lParam); return 0;
+          case AfxSig_is: return ((delegate*<void*, void*, int>) e->pfn)(self, (void*) lParam);
+        }
+      }
+    }
+    if (message == WM_CLOSE)
+    {
+      int document;
+      lock (s_documentFrames)
+        document = s_documentFrames.TryGetValue(hWnd, out int d) ? d : 0;
+      if (document != 0)
+        ((delegate*<void*, void>) (*(void***) document)[0])((void*) document);
+      else
+        Module1.DestroyMainOrChild(hWnd);
+    }
+    return 0;
+  }
+
+  static partial void DispatchToOwner(int hWnd, uint Msg, uint wParam, int lParam, ref int result) => result = Module1.DispatchWindowMessage(hWnd, Msg, wParam, lParam);
+
+  private static void DestroyMainOrChild(int hWnd)
+  {
+    Module1.DispatchWindowMessage(hWnd, WM_DESTROY, 0u, 0);
+    Module1.DestroyWindow(hWnd);
+    if (hWnd == s_mainWnd)
+    {
+      s_mainWnd = 0;
+      Module1.PostQuitMessage(0);
+    }
+  }
+
+  /// <summary>CDocument::OnCloseDocument: the frames that show the document close.</summary>
+  internal static unsafe void DocumentOnCloseDocument(CDocument* document)
+  {
+    var frames = new List<int>();
+    lock (s_documentFrames)
+      foreach (var pair in s_documentFrames)
+        if (pair.Value == (int) document)
+          frames.Add(pair.Key);
+    foreach (int frame in frames)
+    {
+      lock (s_documentFrames)
+        s_documentFrames.Remove(frame);
+      Module1.DestroyMainOrChild(frame);
+    }
+  }
+
+  /// <summary>CDocument::SaveModified: with no one to ask, closing may go on.</summary>
+  internal static unsafe int DocumentSaveModified(CDocument* document) => 1;
+
+  /// <summary>A CRuntimeClass: its name, object size, CreateObject factory and base-class getter.</summary>
+  internal static unsafe CRuntimeClass* NewRuntimeClass(string name, int size, void* createObject, void* getBaseClass)
+  {
+    var c = (CRuntimeClass*) Module1.NewZeroed(28u);
+    *(IntPtr*) c = Marshal.StringToHGlobalAnsi(name);
+    *(int*) ((nint) c + 4) = size;
+    *(ushort*) ((nint) c + 8) = 65535;
+    *(void**) ((nint) c + 12) = createObject;
+    *(void**) ((nint) c + 16) = getBaseClass;
+    return c;
+  }
+
+  private static unsafe CRuntimeClass* BaseRuntimeClass(ref IntPtr cache, string name, int size)
+  {
+    if (cache == IntPtr.Zero)
+      cache = (IntPtr) Module1.NewRuntimeClass(name, size, null, null);
+    return (CRuntimeClass*) cache;
+  }
+
+  private static IntPtr s_documentClass, s_formViewClass, s_frameClass, s_statusBarClass, s_windowClass;
+
+  internal static unsafe CRuntimeClass* DocumentRuntimeClass() => BaseRuntimeClass(ref s_documentClass, "CDocument", 124);
+
+  internal static unsafe CRuntimeClass* FormViewRuntimeClass() => BaseRuntimeClass(ref s_formViewClass, "CFormView", 164);
+
+  internal static unsafe CRuntimeClass* FrameWndRuntimeClass() => BaseRuntimeClass(ref s_frameClass, "CFrameWnd", 232);
+
+  internal static unsafe CRuntimeClass* StatusBarRuntimeClass() => BaseRuntimeClass(ref s_statusBarClass, "CStatusBar", 168);
+
+  internal static unsafe CRuntimeClass* WndRuntimeClass() => BaseRuntimeClass(ref s_windowClass, "CWnd", 84);
+
+  /// <summary>CRuntimeClass::CreateObject.</summary>
+  internal static unsafe void* CreateObject(CRuntimeClass* c) => ((delegate*<void*>) *(void**) ((nint) c + 12))();
+
+  internal static unsafe string RuntimeClassName(CRuntimeClass* c) => Marshal.PtrToStringAnsi(*(IntPtr*) c);
+
+  /// <summary>A window for a CWnd: its record, owned by the object, and its HWND at +32.</summary>
+  internal static unsafe int AttachNewWindow(void* c, int hWndParent, int id, string text)
+  {
+    int hWnd = Module1.CreateWindowRecord(hWndParent, id);
+    WindowRecord w = Module1.GetWindowRecord(hWnd);
+    w.Object = (int) c;
+    w.Text = text ?? "";
+    *(int*) ((nint) c + 32) = hWnd;
+    return hWnd;
+  }
+
+  /// <summary>CSingleDocTemplate::OpenDocumentFile(NULL): makes the document, the frame and its view
+  /// from their runtime classes; the frame is created (WM_CREATE) before the view, the view
+  /// (AFX_IDW_PANE_FIRST) gets the document at 84 and its first UpdateData(FALSE)
+  /// (CFormView::OnInitialUpdate), and the frame, shown, becomes the main window. A document's
+  /// vtable slot [0] is its OnCloseDocument. Null when a creation fails.</summary>
+  internal static unsafe CFrameWnd* OpenDocumentFile(CRuntimeClass* documentClass, CRuntimeClass* frameClass, CRuntimeClass* viewClass, string title)
+  {
+    void* document = Module1.CreateObject(documentClass);
+    void* frame = Module1.CreateObject(frameClass);
+    int hFrame = Module1.AttachNewWindow(frame, 0, 0, title);
+    Console.Error.WriteLine($"window: {Module1.RuntimeClassName(frameClass)} \"{title}\"");
+    lock (s_documentFrames)
+      s_documentFrames[hFrame] = (int) document;
+    s_mainWnd = hFrame;
+    if (Module1.SendMessageA(hFrame, WM_CREATE, 0u, 0) == -1)
+      return null;
+    void* view = Module1.CreateObject(viewClass);
+    *(void**) ((nint) view + 84) = document;
+    int hView = Module1.AttachNewWindow(view, hFrame, 59648, "");
+    if (Module1.SendMessageA(hView, WM_CREATE, 0u, 0) == -1)
+      return null;
+    Module1.UpdateData((CWnd*) view, 0);
+    Module1.ShowWindow((HWND__*) hFrame, 1);
+    return (CFrameWnd*) frame;
+  }
+
+  /// <summary>The main window's HWND (CWinThread::m_pMainWnd's), 0 once it is gone.</summary>
+  internal static int GetMainWindow() => s_mainWnd;
+
+  /// <summary>AfxGetApp's answer: the app object is kept at the module state's +4.</summary>
+  internal static unsafe void SetCurrentApp(void* app) => *(void**) ((nint) Module1.AfxGetModuleState() + 4) = app;
+
+  internal static unsafe void* AfxGetApp() => *(void**) ((nint) Module1.AfxGetModuleState() + 4);
+
+  /// <summary>CWinThread::Run: dispatches the queued messages until WM_QUIT and returns its exit
+  /// code. A reader thread watches input (the program's standard input) and sends the main window
+  /// WM_CLOSE when it ends.</summary>
+  internal static int RunMessageLoop(TextReader input)
+  {
+    var watcher = new Thread(() =>
+    {
+      while (input.ReadLine() != null)
+      {
+      }
+      Module1.PostMessageA(s_mainWnd, WM_CLOSE, 0u, 0);
+    }) { IsBackground = true };
+    watcher.Start();
+    QueuedMessage msg;
+    while (Module1.GetMessageA(out msg) != 0)
+      Module1.DispatchWindowMessage(msg.HWnd, msg.Message, msg.WParam, msg.LParam);
+    return (int) msg.WParam;
+  }
+
+  /// <summary>CWnd's accessibility (IAccessible) as a window without an accessible proxy gives
+  /// it: children are simple elements, the name is the window's text, and nothing is on screen.</summary>
+  internal static unsafe int WndGetAccessibleChild(CWnd* c, tagVARIANT varChild, IDispatch** ppdispChild)
+  {
+    *ppdispChild = null;
+    return 1; // S_FALSE
+  }
+
+  internal static unsafe int WndGetAccessibleChildCount(CWnd* c) => Module1.GetChildWindows((int) c->_hWnd).Count;
+
+  internal static unsafe int WndGetAccessibleName(CWnd* c, tagVARIANT varChild, char** pszName)
+  {
+    *pszName = (char*) Marshal.StringToBSTR(Module1.GetWindowRecord((int) c->_hWnd)?.Text ?? "");
+    return 0;
+  }
+
+  internal static unsafe int WndGetAccessibleLocation(CWnd* c, tagVARIANT varChild, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight)
+  {
+    *pxLeft = *pyTop = *pcxWidth = *pcyHeight = 0;
+    return 0;
+  }
+
+  internal static unsafe int WndHitTestAccessible(CWnd* c, int xLeft, int yTop, tagVARIANT* pvarChild)
+  {
+    *(short*) pvarChild = 0; // VT_EMPTY: the point isn't on the window
+    return 1;
+  }
+}
