@@ -15,8 +15,9 @@ static class Program
             case "002": return Example002.Run(rest);
             case "005": return Example005.Run(rest);
             case "007": return Example007.Run(rest);
+            case "008": return Example008.Run(rest);
             default:
-                Console.Error.WriteLine("usage: Examples.exe 001 | 002 | 005 | 007 ftp://HOST:PORT/DIR/ USER PASSWORD");
+                Console.Error.WriteLine("usage: Examples.exe 001 | 002 | 005 | 008 | 007 ftp://HOST:PORT/DIR/ USER PASSWORD");
                 return 2;
         }
     }

@@ -1,0 +1,84 @@
+extern alias part008;
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using Module1 = part008::Module1;
+using CSQLiteDataProvider = part008::CSQLiteDataProvider;
+using CCruiseReportProvider = part008::CCruiseReportProvider;
+using CXbtAdminDataProvider = part008::CXbtAdminDataProvider;
+using CAdminDataProvider = part008::CAdminDataProvider;
+using CBathymetryProvider = part008::CBathymetryProvider;
+using CClimatologyProvider = part008::CClimatologyProvider;
+using TState = part008::TState;
+
+/// <summary>
+/// 008: the XBT recorder's data layer on databases made from the shipped schemas, and its deflate
+/// code checked against .NET's inflater.
+/// </summary>
+static unsafe class Example008
+{
+  static string s_folder;
+
+  static CSQLiteDataProvider* Provider(string file, string schema, string rows)
+  {
+    var provider = Module1.CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*) Module1.calloc(1, 12));
+    Module1.CSQLiteDataProvider_SetDataBasePath(provider, Path.Combine(s_folder, file));
+    Module1.ltw(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)) + rows);
+    return provider;
+  }
+
+  public static int Run(string[] args)
+  {
+    s_folder = Path.Combine(Path.GetTempPath(), "example008-" + Guid.NewGuid().ToString("N"));
+    Directory.CreateDirectory(s_folder);
+
+    Console.WriteLine("== Cruise report");
+    var missing = Module1.CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*) Module1.calloc(1, 12));
+    Module1.CSQLiteDataProvider_SetDataBasePath(missing, Path.Combine(s_folder, "missing.db"));
+    Console.WriteLine("XBT table on a missing file: " + Module1.CCruiseReportProvider_IsXBTTableExist((CCruiseReportProvider*) missing));
+    var store = (CCruiseReportProvider*) Provider("CruiseReport.db", "CruiseReport.sql", "INSERT INTO Setup (Id, NumberOfLaunches) VALUES (1, 0);");
+    Module1.CCruiseReportProvider_AddXBTRecord(store, "1", "T-7", "4100", "2026-12-13", "06:00", "38 15.50N", "045 30.25W", "Manual", "", "", "D0001.RDF", "S1", "", "t1");
+    Module1.CCruiseReportProvider_AddXBTRecord(store, "2", "T-5", "4300", "2026-12-13", "12:00", "38 40.00N", "046 10.00W", "Auto", "1", "3", "D0002.RDF", "S1", "", "t2");
+    Console.WriteLine("UpdateXBT_Note(2): " + Module1.CCruiseReportProvider_UpdateXBT_Note(store, "2", "Wire broke at 300 m", "t3"));
+    var row = Module1.CCruiseReportProvider_GetXBTRecord(store, "2", "2").Rows[0];
+    Console.WriteLine($"record 2: launch {row["LaunchNo"]} {row["ProbeType"]} {row["FileName"]} note '{row["Note"]}'");
+    Console.WriteLine("launch of D0002.RDF: " + Module1.CCruiseReportProvider_GetLaunchNoWithFileName(store, "D0002.RDF"));
+    Module1.CCruiseReportProvider_UpdateNumberOfLaunches(store, 2);
+    Console.WriteLine("launches in Setup: " + Module1.CCruiseReportProvider_GetNumberOfLaunches(store).Rows[0][0]);
+
+    Console.WriteLine("== XBT admin");
+    var admin = Provider("XbtAdmin.db", "XbtAdmin.sql", "INSERT INTO Admin VALUES ('CruiseLine', 'AX07');"
+      + "INSERT INTO AutolauncherSequence VALUES (1, 1, 'SN100', '2026-01', 0, 0);"
+      + "INSERT INTO ProfileConfiguration (Id, Line, MaxDepth, Note) VALUES (1, 'AX07', 760, 'default');");
+    Module1.CAdminDataProvider_SetValue((CAdminDataProvider*) admin, "CruiseLine", "AX08");
+    Console.WriteLine("Admin CruiseLine: " + Module1.CSQLiteDataProvider_ExecuteQuery(admin, "SELECT Value FROM Admin WHERE Key = 'CruiseLine';").Rows[0][0]);
+    Module1.lup((CXbtAdminDataProvider*) admin, "1", "1", 2, 1.25);
+    row = Module1.CSQLiteDataProvider_ExecuteQuery(admin, "SELECT State, Resistance FROM AutolauncherSequence;").Rows[0];
+    Console.WriteLine($"autolauncher 1 tube 1: state {row["State"]}, resistance {row["Resistance"]}");
+    Console.WriteLine("profile configuration 1: line " + Module1.lut((CXbtAdminDataProvider*) admin, "1").Rows[0]["Line"]);
+
+    Console.WriteLine("== Bathymetry and climatology");
+    var bathy = (CBathymetryProvider*) Provider("Bathy.db", "Bathymetry.sql", "INSERT INTO bathy VALUES (38.0, 315.0, -4200); INSERT INTO bathy VALUES (38.01, 315.01, -4000);");
+    Console.WriteLine("water depth at 38N 45W: " + Module1.CBathymetryProvider_returnWaterDepth(bathy, 38f, -45f));
+    Console.WriteLine("water depth at 10N 10E (no data): " + Module1.CBathymetryProvider_returnWaterDepth(bathy, 10f, 10f));
+    var woa = (CClimatologyProvider*) Provider("Climatology.db", "Climatology.sql", "INSERT INTO Position VALUES (1, 38.5, -45.5);"
+      + "INSERT INTO Depth VALUES (1, 0); INSERT INTO Depth VALUES (2, 100); INSERT INTO WOA13_Temperature VALUES (18.5, 0.9, 1, 1); INSERT INTO WOA13_Temperature VALUES (15.2, 0.7, 2, 1);");
+    var profile = Module1.CClimatologyProvider_GetTemperatureProfileFromWOA13_Tabled(woa, 38.2f, -45.7f, 1000f);
+    Console.WriteLine("WOA13 at 38.2N 45.7W: " + string.Join(", ", profile.Rows.Cast<System.Data.DataRow>().Select(r => $"{r["y"]} m {r["x"]} C")));
+
+    Console.WriteLine("== Deflate");
+    byte[] input = Encoding.ASCII.GetBytes(string.Concat(Enumerable.Range(0, 500).Select(i => $"drop {i % 37} depth {i * 7 % 760} m; ")));
+    var output = new byte[input.Length + 64];
+    uint length;
+    fixed (byte* source = input, target = output)
+      length = Module1.DeflateBuffer((TState*) Module1.calloc(1, 438180), source, (uint) input.Length, target, (uint) output.Length, 9);
+    var inflated = new MemoryStream();
+    using (var inflater = new DeflateStream(new MemoryStream(output, 0, (int) length), CompressionMode.Decompress))
+      inflater.CopyTo(inflated);
+    Console.WriteLine($"deflated {input.Length} bytes to {length}; inflated back the same: {inflated.ToArray().SequenceEqual(input)}");
+    Directory.Delete(s_folder, true);
+    return 0;
+  }
+}
