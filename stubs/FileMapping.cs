@@ -23,7 +23,9 @@ internal partial class Module1
 {
   private static readonly Dictionary<int, object> s_kernelObjects = new Dictionary<int, object>();
   private static readonly Dictionary<string, object> s_namedObjects = new Dictionary<string, object>();
+  // Each view address with its mapping; views of one mapping share an address, so they are counted.
   private static readonly Dictionary<long, FileMappingObject> s_views = new Dictionary<long, FileMappingObject>();
+  private static readonly Dictionary<long, int> s_viewCounts = new Dictionary<long, int>();
   // Above any file descriptor, so CloseHandle tells these handles from a serial port's.
   private static int s_lastKernelHandle = 0x70000000;
 
@@ -105,6 +107,7 @@ internal partial class Module1
       long view = (long) mapping.Memory + dwFileOffsetLow;
       mapping.References++;
       s_views[view] = mapping;
+      s_viewCounts[view] = s_viewCounts.TryGetValue(view, out int count) ? count + 1 : 1;
       return (void*) view;
     }
   }
@@ -119,7 +122,11 @@ internal partial class Module1
         SetLastError(487u);
         return 0;
       }
-      s_views.Remove((long) lpBaseAddress);
+      if (--s_viewCounts[(long) lpBaseAddress] == 0)
+      {
+        s_views.Remove((long) lpBaseAddress);
+        s_viewCounts.Remove((long) lpBaseAddress);
+      }
       ReleaseMapping(mapping);
       return 1;
     }

@@ -166,7 +166,6 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe int ConvertGsmToAscii(CPduConverter* converter, sbyte* gsm, int length, sbyte** ascii)
 	{
-		const string basic = "@?$?????????\n??\r??_?????????? ??? !\"#?%&'()*+,-./0123456789:;<=>??ABCDEFGHIJKLMNOPQRSTUVWXYZ????_?abcdefghijklmnopqrstuvwxyz?????";
 		const string escaped = "\f^{}\\[~]|";
 		const string escapeCodes = "\n\u0014()/<=>@";
 		sbyte* text = (sbyte*)malloc((uint)(length + 1));
@@ -181,7 +180,8 @@ internal partial class Module1
 			}
 			else
 			{
-				text[n++] = (sbyte)basic[septet];
+				bool same = (septet >= 0x20 && septet <= 0x5a && septet != 0x24 && septet != 0x40) || (septet >= 0x61 && septet <= 0x7a);
+				text[n++] = (sbyte)(same ? septet : septet == 0 ? '@' : septet == 2 ? '$' : septet == 10 || septet == 13 ? septet : septet == 0x11 ? '_' : '?');
 			}
 		}
 		text[n] = 0;
