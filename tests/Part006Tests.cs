@@ -261,6 +261,12 @@ public unsafe class Part006Tests
         M.DialogCreate((CDialog*)dialog, null, null);
         Assert.StartsWith("STATUS\r\nREPORT", Control(dialog, 1044).Text);
         Assert.Equal(1, Control(dialog, 1036).Check);
+
+        // Another document's worker stops when that document closes.
+        var other = (CSeasConsoleDoc*)M.CreateSeasConsoleDoc();
+        M.StartRemoteCommandSystem((CRemoteCommandSystem*)((byte*)other + 180), *(int*)(View + 32), 0x401u);
+        M.CloseSeasConsoleDoc(other);
+        Assert.Equal(0, *(int*)((byte*)other + 180 + 20));
     }
 
     [Fact]

@@ -226,6 +226,9 @@ unsafe partial class Module1
         // The error is saved before CloseHandle, which could replace it.
         self->_dwError= (int)GetLastError();
         CloseHandle(self->_hSharedMemory);
+        self->_hSharedMemory= (void*)(-1);
+        // The closed state is -1, so CloseMapping doesn't close the handle a second time.
+        self->_hSharedMemory= (void*)(-1);
       }
       else
       {
