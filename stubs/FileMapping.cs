@@ -4,7 +4,8 @@
 // memory, shared by name within the process: every view of one mapping is the same memory, so two
 // objects that map one name see the same bytes. Errors are set as Windows sets them:
 // ERROR_ALREADY_EXISTS (183) when a create finds the name taken, ERROR_FILE_NOT_FOUND (2) when an
-// open finds none, ERROR_INVALID_HANDLE (6) and ERROR_INVALID_ADDRESS (487) for bad arguments.
+// open finds none, ERROR_INVALID_HANDLE (6) and ERROR_INVALID_ADDRESS (487) for bad arguments, and
+// ERROR_ACCESS_DENIED (5) for a writable view of a read-only mapping.
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -17,6 +18,7 @@ internal sealed class FileMappingObject
   internal uint Size;
   internal string Name;
   internal int References;
+  internal bool ReadOnly;
 }
 
 internal partial class Module1
@@ -65,7 +67,7 @@ internal partial class Module1
         SetLastError(87u); // ERROR_INVALID_PARAMETER
         return null;
       }
-      var mapping = new FileMappingObject { Memory = (IntPtr) Module1.calloc(dwMaximumSizeLow, 1u), Size = dwMaximumSizeLow, Name = name, References = 1 };
+      var mapping = new FileMappingObject { Memory = (IntPtr) Module1.calloc(dwMaximumSizeLow, 1u), Size = dwMaximumSizeLow, Name = name, References = 1, ReadOnly = flProtect == 2u };
       if (name != null)
         s_namedObjects[name] = mapping;
       SetLastError(0u);
@@ -97,6 +99,11 @@ internal partial class Module1
       if (!(KernelObject(hFileMappingObject) is FileMappingObject mapping))
       {
         SetLastError(6u);
+        return null;
+      }
+      if (mapping.ReadOnly && (dwDesiredAccess & 2u) != 0u)
+      {
+        SetLastError(5u); // FILE_MAP_WRITE on PAGE_READONLY
         return null;
       }
       if (dwFileOffsetHigh != 0u || (ulong) dwFileOffsetLow + dwNumberOfBytesToMap > mapping.Size)

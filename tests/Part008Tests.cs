@@ -16,6 +16,11 @@ using CAdminDataProvider = part008::CAdminDataProvider;
 using CBathymetryProvider = part008::CBathymetryProvider;
 using CClimatologyProvider = part008::CClimatologyProvider;
 using TState = part008::TState;
+using CSharedMemory = part008::CSharedMemory;
+using CNotification = part008::CNotification;
+using CShip = part008::CShip;
+using CStringW = part008::ATL.CStringW;
+using WIDE_SAFE_ARRAY = part008::ATL.WIDE_SAFE_ARRAY;
 
 public unsafe class Part008Tests : IDisposable
 {
@@ -169,5 +174,87 @@ public unsafe class Part008Tests : IDisposable
         inflater.CopyTo(inflated);
       Assert.Equal(input, inflated.ToArray());
     }
+  }
+
+  /// <summary>A CSharedMemory as its users leave it before opening: no handle (-1), its size, name and mutex.</summary>
+  private static CSharedMemory* SharedMemory(string name, int size)
+  {
+    byte* p = New(52);
+    *(int*) (p + 12) = -1;
+    *(int*) (p + 20) = size;
+    Module1.SetStringText(p + 28, name);
+    *(int*) (p + 48) = (int) Module1.CreateMutexA(null, 0, null);
+    return (CSharedMemory*) p;
+  }
+
+  [Fact]
+  public void SharedMemoryIsCreatedOpenedAndClosed()
+  {
+    var writer = SharedMemory("XbtRecorderShared", 64);
+    Module1.CSharedMemory_Open(writer, 0);
+    Assert.Equal(new[] { 1, 0 }, new[] { Module1.CSharedMemory_getIsValid(writer), Module1.CSharedMemory_getAlreadyExists(writer) });
+    **(int**) ((byte*) writer + 16) = 4711;
+    var reader = SharedMemory("XbtRecorderShared", 64);
+    Module1.CSharedMemory_OpenEx(reader, 1);
+    Assert.Equal(4711, **(int**) ((byte*) reader + 16));
+    var second = SharedMemory("XbtRecorderShared", 64);
+    Module1.CSharedMemory_Open(second, 0);
+    Assert.Equal(new[] { 1, 1 }, new[] { Module1.CSharedMemory_getIsValid(second), Module1.CSharedMemory_getAlreadyExists(second) });
+    // A read-only mapping is viewed for reading, which it allows.
+    var readOnly = SharedMemory("XbtRecorderReadOnly", 16);
+    Module1.CSharedMemory_Open(readOnly, 1);
+    Assert.Equal(new[] { 1, 0 }, new[] { Module1.CSharedMemory_getIsValid(readOnly), *(int*) ((byte*) readOnly + 40) });
+    foreach (var memory in new[] { writer, reader, second, readOnly })
+    {
+      Module1.CSharedMemory_Close(memory);
+      Assert.Equal(new[] { 0, -1 }, new[] { *(int*) ((byte*) memory + 16), *(int*) ((byte*) memory + 12) });
+    }
+    // Once every handle is closed the name is gone: opening it fails with ERROR_FILE_NOT_FOUND.
+    var late = SharedMemory("XbtRecorderShared", 64);
+    Module1.CSharedMemory_OpenEx(late, 0);
+    Assert.Equal(new[] { 0, 2 }, new[] { Module1.CSharedMemory_getIsValid(late), *(int*) ((byte*) late + 40) });
+  }
+
+  [Fact]
+  public void WideSafeArrayGrowsKeepingItsElements()
+  {
+    var array = (WIDE_SAFE_ARRAY*) New(16);
+    int* a = (int*) array;
+    a[3] = 3;
+    // An empty array takes the larger of the request and the grow-by step.
+    Assert.True(Module1.IncreaseWideSafeArray(array, 2));
+    Assert.Equal(3, a[2]);
+    ((long*) a[0])[0] = 11;
+    ((long*) a[0])[1] = 22;
+    a[1] = 2;
+    // Full, it grows by the step, or to the request when that is larger; the used elements move.
+    Assert.True(Module1.IncreaseWideSafeArray(array, 4));
+    Assert.Equal(6, a[2]);
+    Assert.True(Module1.IncreaseWideSafeArray(array, 20));
+    Assert.Equal(new[] { 20L, 11L, 22L, 0L }, new[] { a[2], ((long*) a[0])[0], ((long*) a[0])[1], ((long*) a[0])[2] });
+    Assert.True(Module1.IncreaseWideSafeArray(array, 5));
+    Assert.Equal(20, a[2]);
+  }
+
+  [Fact]
+  public void NotificationShipPersonAndReportFileKeepTheirValues()
+  {
+    var notification = (CNotification*) New(20);
+    Module1.CNotification_setNotificationStatus(notification, CNotification.ENotificationStatus.STATUS_BREACHED);
+    Assert.Equal(CNotification.ENotificationStatus.STATUS_BREACHED, Module1.CNotification_getNotificationStatus(notification));
+    var text = (CStringW*) New(4);
+    Module1.SetStringText(text, "Oleander");
+    var ship = (CShip*) New(88);
+    Module1.CShip_setSHIPName(ship, text);
+    Module1.CShip_setInmarsatNumber(ship, text);
+    int hasImo = 1;
+    Module1.CShip_setHasIMONumber(ship, &hasImo);
+    var person = New(28);
+    Module1.CPerson_setEmail((part008::CPerson*) person, text);
+    var report = New(24);
+    Module1.CReportFile_setPcDate((part008::CReportFile*) report, text);
+    Assert.Equal(new[] { "Oleander", "Oleander", "Oleander", "Oleander" },
+      new[] { Module1.GetStringText((byte*) ship + 16), Module1.GetStringText((byte*) ship + 80), Module1.GetStringText(person + 20), Module1.GetStringText(report + 20) });
+    Assert.Equal(1, Module1.CShip_getHasIMONumber(ship));
   }
 }

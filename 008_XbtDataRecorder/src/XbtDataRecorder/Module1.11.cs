@@ -21,7 +21,7 @@
             byte* p = (byte*)_this;
             // The mutex at offset 48 guards every field of the object for the whole call and is
             // released on every path.
-            WaitForMutex((void*)(*(int*)(p + 48)), uint.MaxValue);
+            WaitForSingleObject((void*)(*(int*)(p + 48)), uint.MaxValue);
             *(int*)(p + 40) = 0;
             *(int*)(p + 24) = bReadOnly;
 
@@ -51,8 +51,8 @@
             }
             else
             {
-                // The view is mapped with full access even when the mapping was created read-only.
-                void* pView = MapViewOfFile(hMapping, 983071u, 0u, 0u, (uint)(*(int*)(p + 20)));     // FILE_MAP_ALL_ACCESS
+                // A read-only mapping is viewed with read access only.
+                void* pView = MapViewOfFile(hMapping, bReadOnly != 1 ? 983071u : 4u, 0u, 0u, (uint)(*(int*)(p + 20)));     // FILE_MAP_ALL_ACCESS or FILE_MAP_READ
                 *(int*)(p + 16) = (int)pView;
                 if (pView == null)
                 {
@@ -66,7 +66,7 @@
                     *(int*)(p + 36) = 1;
                 }
             }
-            ReleaseMutexObject((void*)(*(int*)(p + 48)));
+            ReleaseMutex((void*)(*(int*)(p + 48)));
         }
 
 
@@ -80,7 +80,7 @@
         internal static unsafe void CSharedMemory_OpenEx(CSharedMemory* _this, int bReadOnly)
         {
             byte* p = (byte*)_this;
-            WaitForMutex((void*)(*(int*)(p + 48)), uint.MaxValue);
+            WaitForSingleObject((void*)(*(int*)(p + 48)), uint.MaxValue);
             *(int*)(p + 40) = 0;
             *(int*)(p + 24) = bReadOnly;
 
@@ -117,7 +117,7 @@
                     *(int*)(p + 36) = 1;
                 }
             }
-            ReleaseMutexObject((void*)(*(int*)(p + 48)));
+            ReleaseMutex((void*)(*(int*)(p + 48)));
         }
 
 
@@ -131,7 +131,7 @@
         internal static unsafe void CSharedMemory_Close(CSharedMemory* _this)
         {
             byte* p = (byte*)_this;
-            WaitForMutex((void*)(*(int*)(p + 48)), uint.MaxValue);
+            WaitForSingleObject((void*)(*(int*)(p + 48)), uint.MaxValue);
             *(int*)(p + 40) = 0;
 
             void* pView = (void*)(*(int*)(p + 16));
@@ -152,7 +152,7 @@
                 CloseHandle((void*)(*(int*)(p + 12)));
                 *(int*)(p + 12) = -1;
             }
-            ReleaseMutexObject((void*)(*(int*)(p + 48)));
+            ReleaseMutex((void*)(*(int*)(p + 48)));
         }
 
         // !Function ////////////////////////////////////////////////////////////////////
