@@ -204,6 +204,10 @@ public unsafe class Part008Tests : IDisposable
     var readOnly = SharedMemory("XbtRecorderReadOnly", 16);
     Module1.CSharedMemory_Open(readOnly, 1);
     Assert.Equal(new[] { 1, 0 }, new[] { Module1.CSharedMemory_getIsValid(readOnly), *(int*) ((byte*) readOnly + 40) });
+    // A view larger than the mapping fails (ERROR_NOT_ENOUGH_MEMORY) and its handle is closed once.
+    var tooLarge = SharedMemory("XbtRecorderShared", 128);
+    Module1.CSharedMemory_OpenEx(tooLarge, 0);
+    Assert.Equal(new[] { 0, 8, -1 }, new[] { Module1.CSharedMemory_getIsValid(tooLarge), *(int*) ((byte*) tooLarge + 40), *(int*) ((byte*) tooLarge + 12) });
     foreach (var memory in new[] { writer, reader, second, readOnly })
     {
       Module1.CSharedMemory_Close(memory);

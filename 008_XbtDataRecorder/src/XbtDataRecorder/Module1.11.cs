@@ -57,9 +57,9 @@
                 if (pView == null)
                 {
                     *(int*)(p + 40) = (int)GetLastError();
-                    // The handle is closed but its field keeps the old value, so Close closes it
-                    // again.
+                    // The handle is closed and marked so, so Close doesn't close it again.
                     CloseHandle((void*)(*(int*)(p + 12)));
+                    *(int*)(p + 12) = -1;
                 }
                 else
                 {
@@ -111,6 +111,7 @@
                 {
                     *(int*)(p + 40) = (int)GetLastError();
                     CloseHandle((void*)(*(int*)(p + 12)));
+                    *(int*)(p + 12) = -1;
                 }
                 else
                 {
