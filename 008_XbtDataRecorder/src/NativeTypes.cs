@@ -184,3 +184,404 @@ internal struct ct_data
 internal struct tree_desc
 {
 }
+
+/// <summary>Degrees, minutes and cardinal point as CStrings at 12, 16 and 20; valid flag at 24.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 28)]
+[NativeCppClass]
+internal struct CGpsLatitude
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 28)]
+[NativeCppClass]
+internal struct CGpsLongitude
+{
+}
+
+/// <summary>Day, month and year as CStrings at 12, 16 and 20; valid flag at 24.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 28)]
+[NativeCppClass]
+internal struct CGpsDate
+{
+}
+
+/// <summary>Hours, minutes and seconds as CStrings at 12, 16 and 20; valid flag at 24.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 28)]
+[NativeCppClass]
+internal struct CGpsTime
+{
+}
+
+/// <summary>Value and unit as CStrings at 12 and 16; valid flag at 20.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 24)]
+[NativeCppClass]
+internal struct CSpeed
+{
+}
+
+/// <summary>Value as a CString at 12; valid flag at 16.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 20)]
+[NativeCppClass]
+internal struct CCourse
+{
+}
+
+/// <summary>Latitude at 12 and longitude at 40; valid flag at 68.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 72)]
+[NativeCppClass]
+internal struct CGpsPosition
+{
+}
+
+/// <summary>Position at 12, speed at 84, course at 108, date at 128, time at 156, an int at 184, a
+/// CString at 188, valid flag at 192.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 196)]
+[NativeCppClass]
+internal struct CGpsData
+{
+}
+
+/// <summary>A const CSpeed&amp; as passed by reference.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+[NativeCppClass]
+internal struct iw
+{
+}
+
+/// <summary>A const CCourse&amp; as passed by reference.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+[NativeCppClass]
+internal struct ix
+{
+}
+
+/// <summary>The digital I/O box of the SIO autolauncher.</summary>
+[StructLayout(LayoutKind.Explicit, Size = 32)]
+[NativeCppClass]
+internal struct CXbtSioInterfaceBox
+{
+    [FieldOffset(12)] internal int BoardNum;
+    [FieldOffset(16)] internal int CtrlPortNum;
+    [FieldOffset(20)] internal int DataPortNum;
+    [FieldOffset(24)] internal int BoardFound;
+    [FieldOffset(28)] internal int AlarmOn;
+}
+
+[StructLayout(LayoutKind.Explicit, Size = 48)]
+[NativeCppClass]
+internal struct CXbtSioAutolauncher
+{
+    [FieldOffset(12)] internal int SeaSelected;
+    [FieldOffset(16)] internal CXbtSioInterfaceBox InterfaceBox;
+}
+
+/// <summary>The XBT data manager: its JJVV message at 16.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 40)]
+[NativeCppClass]
+internal struct CXbtDataManager
+{
+}
+
+/// <summary>The JJVV message (laid out in Jjvv.cs).</summary>
+[StructLayout(LayoutKind.Sequential, Size = 24)]
+[NativeCppClass]
+internal struct JJVV
+{
+}
+
+namespace ATL
+{
+    /// <summary>CString: a 4-byte slot, the stand-in in stubs/CString.cs.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 4)]
+    [NativeCppClass]
+    internal struct bh
+    {
+    }
+
+    /// <summary>CSimpleString: the same slot seen through the base class.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 4)]
+    [NativeCppClass]
+    internal struct bm
+    {
+    }
+}
+
+namespace std
+{
+    /// <summary>std::string (stubs/StdString.cs).</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 28)]
+    [NativeCppClass]
+    internal struct bi
+    {
+    }
+
+    /// <summary>vector&lt;string&gt;: begin, end and capacity-end at 12, 16 and 20.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 24)]
+    [NativeCppClass]
+    internal struct bp
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    [NativeCppClass]
+    internal struct forward_iterator_tag
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    [NativeCppClass]
+    internal struct _Nonscalar_ptr_iterator_tag
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    [NativeCppClass]
+    internal struct _Range_checked_iterator_tag
+    {
+    }
+}
+
+/// <summary>The ini file: its sections are 72 bytes, three string vectors at 0, 24 and 48.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 116)]
+[NativeCppClass]
+internal struct CIniFile
+{
+    [StructLayout(LayoutKind.Sequential, Size = 72)]
+    [NativeCppClass]
+    internal struct section
+    {
+    }
+}
+
+/// <summary>A CSyncObject: its handle at 4.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+[NativeCppClass]
+internal struct CSyncObject
+{
+}
+
+/// <summary>A CCriticalSection: a CSyncObject, the critical section at 8.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 32)]
+[NativeCppClass]
+internal struct CCriticalSection
+{
+}
+
+/// <summary>The admin information: cruise line, cruise name (at 132) and transect number as CStrings,
+/// then the report flags.</summary>
+[StructLayout(LayoutKind.Explicit, Size = 164)]
+[NativeCppClass]
+internal struct CAdminInfo
+{
+    [FieldOffset(128)] internal ATL.bh Cruiseline;
+    [FieldOffset(132)] internal ATL.bh CruiseName;
+    [FieldOffset(136)] internal ATL.bh TransectNumber;
+    [FieldOffset(140)] internal int bNurse;
+    [FieldOffset(144)] internal int bPA;
+    [FieldOffset(148)] internal int bMD;
+    [FieldOffset(152)] internal int bAMVER;
+    [FieldOffset(156)] internal int bJASREP;
+    [FieldOffset(160)] internal int bMAREP;
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 16)]
+[NativeCppClass]
+internal struct CAdminInfoDecoder
+{
+}
+
+/// <summary>The AMVER/SEAS app: a CWinApp, then its names, folders and providers; the recorder's
+/// own providers follow from 252.</summary>
+[StructLayout(LayoutKind.Explicit, Size = 216)]
+[NativeCppClass]
+internal unsafe struct CAmverSeasApp
+{
+    [FieldOffset(192)] internal ATL.bh ApplicationName;
+    [FieldOffset(196)] internal ATL.bh moduleVersion;
+    [FieldOffset(200)] internal ATL.bh transmissionQueueDirectory;
+    [FieldOffset(204)] internal CTextMessageProvider* pTextMessageProvider;
+    [FieldOffset(208)] internal CAdminDataProvider* pAdminDataProvider;
+    [FieldOffset(212)] internal ATL.bh m_sClassName;
+}
+
+/// <summary>The AMVER/SEAS document (new(504)): a CDocument, then its error text and folder.</summary>
+[StructLayout(LayoutKind.Explicit, Size = 504)]
+[NativeCppClass]
+internal struct CAmverSeasDoc
+{
+    [FieldOffset(496)] internal ATL.bh m_sErrorText;
+    [FieldOffset(500)] internal ATL.bh m_sDirectory;
+}
+
+/// <summary>The GPS document (new(928)): a CAmverSeasDoc and the current and last known positions.</summary>
+[StructLayout(LayoutKind.Explicit, Size = 928)]
+[NativeCppClass]
+internal struct CAmverSeasGpsDoc
+{
+    [FieldOffset(504)] internal CGpsData CurrentPositionData;
+    [FieldOffset(700)] internal CGpsData LastKnownPositionData;
+}
+
+/// <summary>The about box: a CDialog, three links (edits of 84 bytes) each followed by its CString.</summary>
+[StructLayout(LayoutKind.Explicit, Size = 380)]
+[NativeCppClass]
+internal struct CAboutDlg
+{
+    [FieldOffset(116)] internal CEdit m_editLink;
+    [FieldOffset(200)] internal ATL.bh m_sHomePage;
+    [FieldOffset(204)] internal CEdit m_editEmail;
+    [FieldOffset(288)] internal ATL.bh m_sZenritixMail;
+    [FieldOffset(292)] internal CEdit m_editGmail;
+    [FieldOffset(376)] internal ATL.bh m_sGeneralMail;
+}
+
+/// <summary>A CException with its text at 8.</summary>
+[StructLayout(LayoutKind.Explicit, Size = 12)]
+[NativeCppClass]
+internal struct CApplicationException
+{
+    [FieldOffset(8)] internal ATL.bh m_Text;
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+internal struct CCompress
+{
+    internal enum BackupType
+    {
+        BackupFull,
+        BackupIncremental
+    }
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 1)]
+[NativeCppClass]
+internal struct CHelper
+{
+}
+
+/// <summary>The status bar (new(168)): a CStatusBar with its panes.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 168)]
+[NativeCppClass]
+internal struct CSeasStatusBar
+{
+}
+
+/// <summary>The MAC address edit: a CEdit, the Ctrl key flag at 108.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 112)]
+[NativeCppClass]
+internal struct CMACAddrEdit
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 84)]
+[NativeCppClass]
+internal struct CMyComboBox
+{
+}
+
+/// <summary>The date-time control: a CWnd, its format (a CString) at 96.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 100)]
+[NativeCppClass]
+internal struct CMyDateTimeCtrl
+{
+}
+
+namespace std
+{
+    /// <summary>ios_base: its format flags at 16.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 56)]
+    [NativeCppClass]
+    internal struct ios_base
+    {
+    }
+}
+
+namespace ATL
+{
+    /// <summary>CAtlRegExp: its instructions, their count and capacity, the memory the match needs, the
+    /// case flag, the group count and the last parse error.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    [NativeCppClass]
+    internal struct qz
+    {
+        internal int m_pInstructions;
+        internal int m_nInstructionCount;
+        internal int m_nInstructionCapacity;
+        internal int m_nRequiredMemory;
+        internal int m_bCaseSensitive;
+        internal int m_nGroupCount;
+        internal int m_LastError;
+
+        [StructLayout(LayoutKind.Sequential, Size = 8)]
+        [NativeCppClass]
+        internal struct INSTRUCTION
+        {
+        }
+    }
+
+    /// <summary>CAtlREMatchContext: its match groups (an rb) first.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 16)]
+    [NativeCppClass]
+    internal struct qy
+    {
+        [StructLayout(LayoutKind.Sequential, Size = 8)]
+        [NativeCppClass]
+        internal struct MatchGroup
+        {
+        }
+    }
+
+    /// <summary>The match context's buffers: their data first.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    [NativeCppClass]
+    internal struct ra
+    {
+        internal int m_pData;
+    }
+
+    [StructLayout(LayoutKind.Sequential)]
+    [NativeCppClass]
+    internal struct rb
+    {
+        internal int m_pData;
+    }
+
+    /// <summary>CAtlArray of pointers: data, size, capacity, grow step.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    [NativeCppClass]
+    internal struct rc
+    {
+        internal int m_pData;
+        internal int m_nSize;
+        internal int m_nMaxSize;
+        internal int m_nGrowBy;
+    }
+
+    /// <summary>CAtlArray of 8-byte instructions, laid out as rc.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    [NativeCppClass]
+    internal struct rd
+    {
+        internal int m_pData;
+        internal int m_nSize;
+        internal int m_nMaxSize;
+        internal int m_nGrowBy;
+    }
+
+    namespace _ATL_SAFE_ALLOCA_IMPL
+    {
+        /// <summary>CAtlSafeAllocBufferManager: the head of its list of blocks.</summary>
+        [StructLayout(LayoutKind.Sequential, Size = 4)]
+        [NativeCppClass]
+        internal struct bl
+        {
+            /// <summary>A block: the next block at 0, the data from 8.</summary>
+            [StructLayout(LayoutKind.Sequential, Size = 8)]
+            [NativeCppClass]
+            internal struct CAtlSafeAllocBufferNode
+            {
+            }
+        }
+    }
+}
