@@ -2,6 +2,10 @@
 // DrawIconEx, BitBlt, LoadIconA, AfxFindResourceHandle, GetModuleHandleA, LoadLibraryA). Nothing is
 // drawn: a drawing call succeeds with no effect, a stock object or icon is a handle of its own (the
 // art is missing, so every icon is a blank placeholder), and no Windows library can be loaded.
+// Device contexts, fonts, pens, bitmaps and global memory blocks (the print layout's calls) are
+// records behind their handles: a font keeps its LOGFONT, a bitmap its size and bits, and a device
+// context answers GetDeviceCaps from its record (the screen: 96 pixels per inch and no margin; a
+// printer made by CreateDCA: 600 pixels per inch and a quarter-inch unprintable margin).
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
@@ -39,6 +43,35 @@ internal struct CRect
 internal struct tagSIZE
 {
   internal int _cx, _cy;
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+internal struct CGdiObject
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 60)]
+internal struct tagLOGFONTA
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct HBRUSH__
+{
+}
+
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+internal struct HBITMAP__
+{
+}
+
+/// <summary>What GDI keeps for one object: its kind, a font's LOGFONT, a bitmap's size and bits,
+/// a device context's resolution and margin.</summary>
+internal sealed class GdiRecord
+{
+  internal string Kind;
+  internal byte[] Data;
+  internal int Width, Height, BitsPixel, PixelsPerInch, Margin;
 }
 
 internal partial class Module1
@@ -91,5 +124,168 @@ internal partial class Module1
   {
     Module1.SetLastError(126u);
     return null;
+  }
+
+  private static readonly Dictionary<int, GdiRecord> s_gdi = new Dictionary<int, GdiRecord>();
+  private static int s_lastGdiRecord = 0x20000;
+
+  private static int AddGdiRecord(GdiRecord r)
+  {
+    lock (s_gdi)
+    {
+      s_lastGdiRecord += 4;
+      s_gdi[s_lastGdiRecord] = r;
+      return s_lastGdiRecord;
+    }
+  }
+
+  private static GdiRecord GetGdiRecord(int h)
+  {
+    lock (s_gdi)
+      return s_gdi.TryGetValue(h, out GdiRecord r) ? r : null;
+  }
+
+  /// <summary>GetDC: a device context on the screen (or a window: the same screen).</summary>
+  internal static int GetDC(int hWnd) => AddGdiRecord(new GdiRecord { Kind = "dc", PixelsPerInch = 96 });
+
+  /// <summary>ReleaseDC and DeleteDC: the device context goes.</summary>
+  internal static int ReleaseDC(int hWnd, int hdc) => DeleteObject(hdc);
+
+  /// <summary>CreateDCA: a device context for the named device, taken to be a printer.</summary>
+  internal static unsafe int CreateDCA(sbyte* lpszDriver, sbyte* lpszDevice, sbyte* lpszOutput, void* lpInitData) => AddGdiRecord(new GdiRecord { Kind = "dc", PixelsPerInch = 600, Margin = 150 });
+
+  /// <summary>GetDeviceCaps: LOGPIXELSX/Y (88, 90), PHYSICALOFFSETX/Y (112, 113); 0 for others.</summary>
+  internal static int GetDeviceCaps(int hdc, int index)
+  {
+    GdiRecord r = GetGdiRecord(hdc);
+    if (r == null || r.Kind != "dc")
+      return 0;
+    switch (index)
+    {
+      case 88: case 90: return r.PixelsPerInch;
+      case 112: case 113: return r.Margin;
+      default: return 0;
+    }
+  }
+
+  /// <summary>CreateFontIndirectA: a font handle keeping a copy of the LOGFONT.</summary>
+  internal static unsafe int CreateFontIndirectA(tagLOGFONTA* lplf)
+  {
+    byte[] data = new byte[60];
+    Marshal.Copy((IntPtr) lplf, data, 0, 60);
+    return AddGdiRecord(new GdiRecord { Kind = "font", Data = data });
+  }
+
+  /// <summary>CreatePen: a pen handle (style, width and colour are not needed to draw nothing).</summary>
+  internal static int CreatePen(int iStyle, int cWidth, uint color) => AddGdiRecord(new GdiRecord { Kind = "pen" });
+
+  /// <summary>CreateBitmap: a bitmap of that size whose bits are copied from lpBits (or zero).</summary>
+  internal static unsafe int CreateBitmap(int nWidth, int nHeight, uint nPlanes, uint nBitCount, void* lpBits)
+  {
+    byte[] bits = new byte[((nWidth * (int) (nPlanes * nBitCount) + 15) & ~15) / 8 * nHeight];
+    if (lpBits != null)
+      Marshal.Copy((IntPtr) lpBits, bits, 0, bits.Length);
+    return AddGdiRecord(new GdiRecord { Kind = "bitmap", Width = nWidth, Height = nHeight, BitsPixel = (int) (nPlanes * nBitCount), Data = bits });
+  }
+
+  /// <summary>GetObjectA: a font's LOGFONT (60 bytes) or a bitmap's BITMAP (24 bytes: type,
+  /// width, height, width bytes, planes, bits per pixel, bits); the bytes written, 0 for others.</summary>
+  internal static unsafe int GetObjectA(int h, int c, void* pv)
+  {
+    GdiRecord r = GetGdiRecord(h);
+    byte[] data = r?.Kind == "font" ? r.Data : null;
+    if (r?.Kind == "bitmap")
+    {
+      data = new byte[24];
+      fixed (byte* p = data)
+      {
+        *(int*) (p + 4) = r.Width;
+        *(int*) (p + 8) = r.Height;
+        *(int*) (p + 12) = r.Data.Length / Math.Max(r.Height, 1);
+        *(ushort*) (p + 16) = 1;
+        *(ushort*) (p + 18) = (ushort) r.BitsPixel;
+      }
+    }
+    if (data == null)
+      return 0;
+    int n = Math.Min(c, data.Length);
+    Marshal.Copy(data, 0, (IntPtr) pv, n);
+    return n;
+  }
+
+  /// <summary>GetDIBits: copies the bitmap's rows, last row first, with each row padded to 4 bytes,
+  /// into lpvBits; returns the lines copied.</summary>
+  internal static unsafe int GetDIBits(int hdc, int hbm, uint start, uint cLines, void* lpvBits, void* lpbmi, uint usage)
+  {
+    GdiRecord r = GetGdiRecord(hbm);
+    if (r?.Kind != "bitmap" || lpvBits == null)
+      return 0;
+    int source = r.Data.Length / Math.Max(r.Height, 1), stride = ((r.Width * r.BitsPixel + 31) & ~31) / 8;
+    int lines = (int) Math.Min(cLines, (uint) r.Height - start);
+    for (int i = 0; i < lines; i++)
+      Marshal.Copy(r.Data, (r.Height - 1 - (int) start - i) * source, (IntPtr) ((byte*) lpvBits + i * stride), source);
+    return lines;
+  }
+
+  /// <summary>DeleteObject: the handle goes.</summary>
+  internal static int DeleteObject(int ho)
+  {
+    lock (s_gdi)
+      return s_gdi.Remove(ho) ? 1 : 0;
+  }
+
+  /// <summary>Rectangle: nothing is drawn; nonzero for a device context.</summary>
+  internal static int Rectangle(int hdc, int left, int top, int right, int bottom) => GetGdiRecord(hdc)?.Kind == "dc" ? 1 : 0;
+
+  internal static unsafe int SetRect(tagRECT* lprc, int xLeft, int yTop, int xRight, int yBottom)
+  {
+    int* r = (int*) lprc;
+    r[0] = xLeft;
+    r[1] = yTop;
+    r[2] = xRight;
+    r[3] = yBottom;
+    return 1;
+  }
+
+  internal static unsafe int OffsetRect(tagRECT* lprc, int dx, int dy)
+  {
+    int* r = (int*) lprc;
+    r[0] += dx;
+    r[1] += dy;
+    r[2] += dx;
+    r[3] += dy;
+    return 1;
+  }
+
+  /// <summary>CGdiObject::Attach: keeps the handle at +4; 0 for no handle.</summary>
+  internal static unsafe int AttachGdiHandle(CGdiObject* c, void* hObject)
+  {
+    if (hObject == null)
+      return 0;
+    *(int*) ((nint) c + 4) = (int) hObject;
+    return 1;
+  }
+
+  /// <summary>GlobalAlloc: a block on the native heap, zeroed for GMEM_ZEROINITIAL (0x40); its
+  /// handle is its address, which GlobalLock returns.</summary>
+  internal static unsafe int GlobalAlloc(uint uFlags, uint dwBytes)
+  {
+    byte* p = (byte*) Marshal.AllocHGlobal((int) Math.Max(dwBytes, 1u));
+    if ((uFlags & 0x40) != 0)
+      for (uint i = 0; i < dwBytes; i++)
+        p[i] = 0;
+    return (int) p;
+  }
+
+  internal static unsafe void* GlobalLock(int hMem) => (void*) hMem;
+
+  /// <summary>GlobalUnlock: 0, the block is no longer locked.</summary>
+  internal static int GlobalUnlock(uint hMem) => 0;
+
+  /// <summary>GlobalFree: frees the block; 0 on success.</summary>
+  internal static int GlobalFree(int hMem)
+  {
+    Marshal.FreeHGlobal((IntPtr) hMem);
+    return 0;
   }
 }

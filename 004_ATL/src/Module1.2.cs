@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-internal class Module1
+internal partial class Module1
 {
     /// <summary>
     /// Each DDX_Control is followed by the DDX_Text, DDX_DateTimeCtrl or DDX_Check for the same
@@ -55,7 +55,7 @@ internal class Module1
 
     internal unsafe static void dcv(CArrivalReportDlg* b)
     {
-        Module1.fje((CWnd*)((IntPtr)b + 568));
+        Module1.SetFocus((CWnd*)((IntPtr)b + 568));
     }
 
     internal unsafe static void dcy(CArrivalReportDlg* b)
@@ -73,8 +73,8 @@ internal class Module1
     /// </summary>
     internal unsafe static void ddm(CArrivalReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
     {
-        Module1.fjf((CWnd*)b, 1);
-        Module1.fkg((CDateTimeCtrl*)Module1.fjc((CWnd*)b, 1123), (ATL.CTime*)((IntPtr)b + 204));
+        Module1.UpdateData((CWnd*)b, 1);
+        Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)b, 1123), (ATL.CTime*)((IntPtr)b + 204));
         *(int*)pResult = 0;
     }
 
@@ -83,8 +83,8 @@ internal class Module1
     /// </summary>
     internal unsafe static void ddn(CArrivalReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
     {
-        Module1.fjf((CWnd*)b, 1);
-        Module1.fkg((CDateTimeCtrl*)Module1.fjc((CWnd*)b, 1043), (ATL.CTime*)((IntPtr)b + 296));
+        Module1.UpdateData((CWnd*)b, 1);
+        Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)b, 1043), (ATL.CTime*)((IntPtr)b + 296));
         *(int*)pResult = 0;
     }
 
@@ -106,7 +106,7 @@ internal class Module1
 
     internal unsafe static HBRUSH__* dei(CContactInfoDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
-        return Module1.fkk((CWnd*)b, pDC, pWnd, nCtlColor);
+        return Module1.DialogOnCtlColor((CWnd*)b, pDC, pWnd, nCtlColor);
     }
 
     internal unsafe static CRuntimeClass* dem()
@@ -146,18 +146,18 @@ internal class Module1
 
     internal unsafe static int dfj(CExpectedPositionErrorMessageDlg* b)
     {
-        Module1.fga((CDialog*)b);
+        Module1.DialogOnInitDialog((CDialog*)b);
         return 1;
     }
 
     internal unsafe static HBRUSH__* dfk(CExpectedPositionErrorMessageDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
-        return Module1.fkk((CWnd*)b, pDC, pWnd, nCtlColor);
+        return Module1.DialogOnCtlColor((CWnd*)b, pDC, pWnd, nCtlColor);
     }
 
     internal unsafe static void dfl(CImoStandardFormattedReportBuilder* b)
     {
-        Module1.ezn((ATL.cf*)((IntPtr)b + 8));
+        Module1.DestroyStringHandle((ATL.cf*)((IntPtr)b + 8));
     }
 
     /// <summary>
@@ -442,11 +442,11 @@ internal class Module1
     {
         if ((*(int*)((IntPtr)e + 24) & 1) == 0)
         {
-            Module1.fkx(e, (uint)(*(int*)((IntPtr)b + 8)));
+            Module1.ArchiveWriteCount(e, (uint)(*(int*)((IntPtr)b + 8)));
         }
         else
         {
-            uint num = Module1.fkw(e);
+            uint num = Module1.ArchiveReadCount(e);
             Module1.dhp(b, (int)num, -1);
         }
         Module1.dhq(e, (INPUT_CALC_NAVDATA*)(*(int*)((IntPtr)b + 4)), *(int*)((IntPtr)b + 8));
@@ -483,7 +483,7 @@ internal class Module1
                         num2 = 24403223U;
                     }
                     uint num3 = num2 * 88U;
-                    Module1.fkv(ar, (void*)ptr, num3);
+                    Module1.ArchiveWrite(ar, (void*)ptr, num3);
                     num -= num2;
                     ptr = (INPUT_CALC_NAVDATA*)((IntPtr)ptr + (int)num3);
                 }
@@ -509,7 +509,7 @@ internal class Module1
                 uint num4 = num3;
                 // A short read means the archive ended early. It throws an archive exception with
                 // code 3 and stops, so the rest of the buffer keeps its earlier contents.
-                if (Module1.fku(ar, (void*)ptr, num4) != num4)
+                if (Module1.ArchiveRead(ar, (void*)ptr, num4) != num4)
                 {
                     Module1.AfxThrowArchiveException(3, 0);
                     break;
@@ -528,28 +528,28 @@ internal class Module1
     /// </summary>
     internal unsafe static INPUT_CALC_NAVDATA* dhs(INPUT_CALC_NAVDATA* b, INPUT_CALC_NAVDATA* e)
     {
-        Module1.ezo((ATL.cf*)b, (ATL.cf*)e);
-        Module1.ezo((ATL.cf*)((IntPtr)b + 4), (ATL.cf*)((IntPtr)e + 4));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 8), (ATL.cf*)((IntPtr)e + 8));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 12), (ATL.cf*)((IntPtr)e + 12));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 16), (ATL.cf*)((IntPtr)e + 16));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 20), (ATL.cf*)((IntPtr)e + 20));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 24), (ATL.cf*)((IntPtr)e + 24));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 28), (ATL.cf*)((IntPtr)e + 28));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 32), (ATL.cf*)((IntPtr)e + 32));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 36), (ATL.cf*)((IntPtr)e + 36));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 40), (ATL.cf*)((IntPtr)e + 40));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 44), (ATL.cf*)((IntPtr)e + 44));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 48), (ATL.cf*)((IntPtr)e + 48));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 52), (ATL.cf*)((IntPtr)e + 52));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 56), (ATL.cf*)((IntPtr)e + 56));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 60), (ATL.cf*)((IntPtr)e + 60));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 64), (ATL.cf*)((IntPtr)e + 64));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 68), (ATL.cf*)((IntPtr)e + 68));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 72), (ATL.cf*)((IntPtr)e + 72));
+        Module1.CopyStringHandle((ATL.cf*)b, (ATL.cf*)e);
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 4), (ATL.cf*)((IntPtr)e + 4));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 8), (ATL.cf*)((IntPtr)e + 8));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 12), (ATL.cf*)((IntPtr)e + 12));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 16), (ATL.cf*)((IntPtr)e + 16));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 20), (ATL.cf*)((IntPtr)e + 20));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 24), (ATL.cf*)((IntPtr)e + 24));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 28), (ATL.cf*)((IntPtr)e + 28));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 32), (ATL.cf*)((IntPtr)e + 32));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 36), (ATL.cf*)((IntPtr)e + 36));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 40), (ATL.cf*)((IntPtr)e + 40));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 44), (ATL.cf*)((IntPtr)e + 44));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 48), (ATL.cf*)((IntPtr)e + 48));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 52), (ATL.cf*)((IntPtr)e + 52));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 56), (ATL.cf*)((IntPtr)e + 56));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 60), (ATL.cf*)((IntPtr)e + 60));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 64), (ATL.cf*)((IntPtr)e + 64));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 68), (ATL.cf*)((IntPtr)e + 68));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 72), (ATL.cf*)((IntPtr)e + 72));
         *(int*)((IntPtr)b + 76) = *(int*)((IntPtr)e + 76);
-        Module1.ezo((ATL.cf*)((IntPtr)b + 80), (ATL.cf*)((IntPtr)e + 80));
-        Module1.ezo((ATL.cf*)((IntPtr)b + 84), (ATL.cf*)((IntPtr)e + 84));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 80), (ATL.cf*)((IntPtr)e + 80));
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 84), (ATL.cf*)((IntPtr)e + 84));
         return b;
     }
 
@@ -598,9 +598,9 @@ internal class Module1
     /// </summary>
     internal unsafe static int div(CPortSearchByNameDlg* b)
     {
-        Module1.fga((CDialog*)b);
+        Module1.DialogOnInitDialog((CDialog*)b);
         Module1.dir(b);
-        Module1.fje((CWnd*)((IntPtr)b + 116));
+        Module1.SetFocus((CWnd*)((IntPtr)b + 116));
         return 1;
     }
 
@@ -609,8 +609,8 @@ internal class Module1
     /// </summary>
     internal unsafe static void dix(CPortSearchByNameDlg* b)
     {
-        Module1.fjf((CWnd*)b, 1);
-        if (!Module1.ezl((ATL.ci*)((IntPtr)b + 200)))
+        Module1.UpdateData((CWnd*)b, 1);
+        if (!Module1.IsStringEmpty((ATL.ci*)((IntPtr)b + 200)))
         {
             Module1.diu(b);
         }
@@ -646,8 +646,8 @@ internal class Module1
         var ptr2 = (CGpsPosition*)((IntPtr)b + 772);
         if (ptr2 != ptr)
         {
-            Module1.ens((CGpsLatitude*)((IntPtr)ptr2 + 12), (CGpsLatitude*)((IntPtr)ptr + 12));
-            Module1.eoc((CGpsLongitude*)((IntPtr)ptr2 + 40), (CGpsLongitude*)((IntPtr)ptr + 40));
+            Module1.CopyLatitude((CGpsLatitude*)((IntPtr)ptr2 + 12), (CGpsLatitude*)((IntPtr)ptr + 12));
+            Module1.CopyLongitude((CGpsLongitude*)((IntPtr)ptr2 + 40), (CGpsLongitude*)((IntPtr)ptr + 40));
             *(int*)((IntPtr)ptr2 + 68) = *(int*)((IntPtr)ptr + 68);
         }
     }
@@ -657,7 +657,7 @@ internal class Module1
     /// </summary>
     internal unsafe static int djo(CPortSearchDlg* b)
     {
-        Module1.fga((CDialog*)b);
+        Module1.DialogOnInitDialog((CDialog*)b);
         Module1.djk(b);
         Module1.djn(b);
         return 1;
@@ -665,7 +665,7 @@ internal class Module1
 
     internal unsafe static void djq(CPortSearchDlg* b)
     {
-        Module1.fjf((CWnd*)b, 1);
+        Module1.UpdateData((CWnd*)b, 1);
         Module1.djn(b);
     }
 
@@ -683,20 +683,20 @@ internal class Module1
         *(int*)((IntPtr)b + 36) = 0;
         *(int*)((IntPtr)b + 40) = 0;
         *(int*)((IntPtr)b + 44) = 0;
-        Module1.fcf((ATL.ci*)((IntPtr)b + 48));
+        Module1.EmptyString((ATL.ci*)((IntPtr)b + 48));
         Module1.duj(Module1.coh((cn*)((IntPtr)b + 52)));
-        Module1.fcf((ATL.ci*)((IntPtr)b + 60));
-        Module1.fcf((ATL.ci*)((IntPtr)b + 64));
+        Module1.EmptyString((ATL.ci*)((IntPtr)b + 60));
+        Module1.EmptyString((ATL.ci*)((IntPtr)b + 64));
     }
 
     internal unsafe static void djx(CPositionReport* b, ATL.cf* sSpeed)
     {
-        Module1.ezo((ATL.cf*)((IntPtr)b + 60), sSpeed);
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 60), sSpeed);
     }
 
     internal unsafe static void djz(CPositionReport* b, ATL.cf* sCourse)
     {
-        Module1.ezo((ATL.cf*)((IntPtr)b + 64), sCourse);
+        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 64), sCourse);
     }
 
     internal unsafe static CRuntimeClass* dkd()
@@ -789,12 +789,12 @@ internal class Module1
 
     internal unsafe static void dku(CPositionReportDlg* b)
     {
-        Module1.fje((CWnd*)((IntPtr)b + 568));
+        Module1.SetFocus((CWnd*)((IntPtr)b + 568));
     }
 
     internal unsafe static void dkx(CPositionReportDlg* b)
     {
-        Module1.fje((CWnd*)((IntPtr)b + 1632));
+        Module1.SetFocus((CWnd*)((IntPtr)b + 1632));
     }
 
     internal unsafe static void dle(CPositionReportDlg* b)
@@ -812,8 +812,8 @@ internal class Module1
     /// </summary>
     internal unsafe static void dlm(CPositionReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
     {
-        Module1.fjf((CWnd*)b, 1);
-        Module1.fkg((CDateTimeCtrl*)Module1.fjc((CWnd*)b, 1107), (ATL.CTime*)((IntPtr)b + 204));
+        Module1.UpdateData((CWnd*)b, 1);
+        Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)b, 1107), (ATL.CTime*)((IntPtr)b + 204));
         *(int*)pResult = 0;
     }
 
@@ -822,8 +822,8 @@ internal class Module1
     /// </summary>
     internal unsafe static void dln(CPositionReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
     {
-        Module1.fjf((CWnd*)b, 1);
-        Module1.fkg((CDateTimeCtrl*)Module1.fjc((CWnd*)b, 1108), (ATL.CTime*)((IntPtr)b + 296));
+        Module1.UpdateData((CWnd*)b, 1);
+        Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)b, 1108), (ATL.CTime*)((IntPtr)b + 296));
         *(int*)pResult = 0;
     }
 
@@ -864,13 +864,13 @@ internal class Module1
 
     internal unsafe static int dma(CPositionReportErrorMessageDlg* b)
     {
-        Module1.fga((CDialog*)b);
+        Module1.DialogOnInitDialog((CDialog*)b);
         return 1;
     }
 
     internal unsafe static HBRUSH__* dmb(CPositionReportErrorMessageDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
-        return Module1.fkk((CWnd*)b, pDC, pWnd, nCtlColor);
+        return Module1.DialogOnCtlColor((CWnd*)b, pDC, pWnd, nCtlColor);
     }
 
     internal unsafe static CRuntimeClass* dml()

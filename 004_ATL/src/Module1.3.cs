@@ -17,7 +17,7 @@ internal partial class Module1
         *(int*)((nint)plan + 44) = 0;
         // The object at offset 48 is reset last, after every integer field has been given its
         // default; offset 32 is the only one of those defaults that starts at 1 rather than 0.
-        fcf((ATL.ci*)((nint)plan + 48));
+        EmptyString((ATL.ci*)((nint)plan + 48));
     }
 
     /// <summary>
@@ -30,11 +30,11 @@ internal partial class Module1
         std.gh* wayPoints;
         int result = 0;
         if (duk((CWayPoint*)cux((cm*)((nint)plan + 52))) == 1) {
-            wayPoints = *(int*)((nint)plan + 60);
+            wayPoints = (std.gh*)*(int*)((nint)plan + 60);
             // The end pointer minus the begin pointer, masked with -8, is the byte span rounded
             // down to whole 8-byte elements. A span of 16 bytes gives 16, so the test fails; a
             // span of 0 or of 1 to 7 bytes gives 0, so the list counts as empty.
-            if ((*(int*)((nint)wayPoints + 16) - *(int*)((nint)wayPoints + 12) & -8) == 0 && cnq((CAmverReport*)plan) == 1) {
+            if ((*(int*)((nint)wayPoints + 16) - *(int*)((nint)wayPoints + 12) & -8) == 0 && IsReportEmpty((CAmverReport*)plan) == 1) {
                 result = 1;
             }
         }
@@ -47,12 +47,12 @@ internal partial class Module1
     /// </summary>
     internal static unsafe std.gh* dni(CSailingPlan* plan)
     {
-        return *(int*)((nint)plan + 60);
+        return (std.gh*)*(int*)((nint)plan + 60);
     }
 
     internal static unsafe void dnq(std.ie* proxy)
     {
-        delete(*(int*)proxy);
+        delete((void*)*(int*)proxy);
     }
 
     /// <summary>
@@ -66,14 +66,14 @@ internal partial class Module1
             CDllIsolationWrapperBase* libraryName = (CDllIsolationWrapperBase*)((nint)wrapper + 12);
             // An already loaded module is tried first through GetModuleHandleA. This call does not
             // raise the module's reference count, so nothing has to be freed for it.
-            moduleHandle = GetModuleHandleA(fmz((ATL.ci*)libraryName));
-            *(int*)((nint)wrapper + 4) = moduleHandle;
+            moduleHandle = GetModuleHandleA(GetString((ATL.ci*)libraryName));
+            *(int*)((nint)wrapper + 4) = (int)moduleHandle;
             // LoadLibraryA is reached only when the module was not already in the process. The
             // byte at offset 8 is written only on this path, so it records whether this wrapper
             // did the load itself.
             if (moduleHandle == null) {
-                library = LoadLibraryA(fmz((ATL.ci*)libraryName));
-                *(int*)((nint)wrapper + 4) = library;
+                library = LoadLibraryA(GetString((ATL.ci*)libraryName));
+                *(int*)((nint)wrapper + 4) = (int)library;
                 int loaded;
                 // A failed load leaves 0 in the cached handle at offset 4. The outer test then
                 // lets the next call try the lookup and the load again.
@@ -87,7 +87,7 @@ internal partial class Module1
                 *(sbyte*)((nint)wrapper + 8) = (sbyte)loadedFlag;
             }
         }
-        return *(int*)((nint)wrapper + 4);
+        return (HINSTANCE__*)*(int*)((nint)wrapper + 4);
     }
 
     internal static unsafe int dnv(CComboBox* comboBox)
@@ -265,26 +265,26 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void doo(CSailingPlanDlg* dlg, int* bEnable)
     {
-        fna((CWnd*)((nint)dlg + 1272), *bEnable);
-        fna((CWnd*)((nint)dlg + 1364), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 1272), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 1364), *bEnable);
     }
 
     internal static unsafe void dop(CSailingPlanDlg* dlg, int* bEnable)
     {
-        fna((CWnd*)((nint)dlg + 2244), *bEnable);
-        fna((CWnd*)((nint)dlg + 2336), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 2244), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 2336), *bEnable);
     }
 
     internal static unsafe void doq(CSailingPlanDlg* dlg, int* bEnable)
     {
-        fna((CWnd*)((nint)dlg + 4868), *bEnable);
-        fna((CWnd*)((nint)dlg + 5036), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 4868), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 5036), *bEnable);
     }
 
     internal static unsafe void dor(CSailingPlanDlg* dlg, int* bEnable)
     {
-        fna((CWnd*)((nint)dlg + 5540), *bEnable);
-        fna((CWnd*)((nint)dlg + 5708), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 5540), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 5708), *bEnable);
     }
 
     /// <summary>
@@ -293,34 +293,34 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void dos(CSailingPlanDlg* dlg, int* bEnable)
     {
-        fna((CWnd*)((nint)dlg + 2156), *bEnable);
-        fna((CWnd*)((nint)dlg + 2244), *bEnable);
-        fna((CWnd*)((nint)dlg + 2336), *bEnable);
-        fna((CWnd*)((nint)dlg + 2428), *bEnable);
-        fna((CWnd*)((nint)dlg + 2516), *bEnable);
-        fna((CWnd*)((nint)dlg + 2604), *bEnable);
-        fna((CWnd*)((nint)dlg + 2692), *bEnable);
-        fna((CWnd*)((nint)dlg + 2780), *bEnable);
-        fna((CWnd*)((nint)dlg + 2868), *bEnable);
-        fna((CWnd*)((nint)dlg + 2956), *bEnable);
-        fna((CWnd*)((nint)dlg + 3044), *bEnable);
-        fna((CWnd*)((nint)dlg + 3388), *bEnable);
-        fna((CWnd*)((nint)dlg + 3132), *bEnable);
-        fna((CWnd*)((nint)dlg + 3216), *bEnable);
-        fna((CWnd*)((nint)dlg + 3300), *bEnable);
-        fna((CWnd*)((nint)dlg + 5540), *bEnable);
-        fna((CWnd*)((nint)dlg + 5708), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 2156), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 2244), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 2336), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 2428), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 2516), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 2604), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 2692), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 2780), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 2868), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 2956), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 3044), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 3388), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 3132), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 3216), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 3300), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 5540), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 5708), *bEnable);
     }
 
     internal static unsafe void dot(CSailingPlanDlg* dlg, int* bEnable)
     {
-        fna((CWnd*)((nint)dlg + 1456), *bEnable);
-        fna((CWnd*)((nint)dlg + 1544), *bEnable);
-        fna((CWnd*)((nint)dlg + 1632), *bEnable);
-        fna((CWnd*)((nint)dlg + 1720), *bEnable);
-        fna((CWnd*)((nint)dlg + 1808), *bEnable);
-        fna((CWnd*)((nint)dlg + 1896), *bEnable);
-        fna((CWnd*)((nint)dlg + 5456), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 1456), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 1544), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 1632), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 1720), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 1808), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 1896), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 5456), *bEnable);
     }
 
     /// <summary>
@@ -329,32 +329,32 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void dou(CSailingPlanDlg* dlg, int* bEnable)
     {
-        fna((CWnd*)((nint)dlg + 120), *bEnable);
-        fna((CWnd*)((nint)dlg + 208), *bEnable);
-        fna((CWnd*)((nint)dlg + 300), *bEnable);
-        fna((CWnd*)((nint)dlg + 392), *bEnable);
-        fna((CWnd*)((nint)dlg + 480), *bEnable);
-        fna((CWnd*)((nint)dlg + 568), *bEnable);
-        fna((CWnd*)((nint)dlg + 656), *bEnable);
-        fna((CWnd*)((nint)dlg + 744), *bEnable);
-        fna((CWnd*)((nint)dlg + 832), *bEnable);
-        fna((CWnd*)((nint)dlg + 920), *bEnable);
-        fna((CWnd*)((nint)dlg + 1008), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 120), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 208), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 300), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 392), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 480), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 568), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 656), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 744), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 832), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 920), *bEnable);
+        EnableWindow((CWnd*)((nint)dlg + 1008), *bEnable);
         *(int*)((nint)dlg + 1092) = 0;
     }
 
     /// <summary>
-    /// fjf(1) pulls the values from the controls into the fields before dpw, dpx and dpy run, and
-    /// fjf(0) pushes the results back afterwards. Without the first call the three routines would
+    /// UpdateData(1) pulls the values from the controls into the fields before dpw, dpx and dpy run, and
+    /// UpdateData(0) pushes the results back afterwards. Without the first call the three routines would
     /// work on stale values.
     /// </summary>
     internal static unsafe void dpz(CSailingPlanDlg* dlg)
     {
-        fjf((CWnd*)dlg, 1);
+        UpdateData((CWnd*)dlg, 1);
         dpw(dlg);
         dpx(dlg);
         dpy(dlg);
-        fjf((CWnd*)dlg, 0);
+        UpdateData((CWnd*)dlg, 0);
     }
 
     /// <summary>
@@ -364,102 +364,102 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void dqn(CSailingPlanDlg* dlg)
     {
-        fje((CWnd*)((nint)dlg + 656));
+        SetFocus((CWnd*)((nint)dlg + 656));
         if (dpn(dlg) == 1) {
-            fna((CWnd*)((nint)dlg + 4868), 0);
-            fna((CWnd*)((nint)dlg + 5036), 0);
+            EnableWindow((CWnd*)((nint)dlg + 4868), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5036), 0);
         }
         else {
-            fna((CWnd*)((nint)dlg + 4868), 1);
-            fna((CWnd*)((nint)dlg + 5036), 1);
+            EnableWindow((CWnd*)((nint)dlg + 4868), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5036), 1);
         }
     }
 
     internal static unsafe void dqq(CSailingPlanDlg* dlg)
     {
-        fje((CWnd*)((nint)dlg + 920));
+        SetFocus((CWnd*)((nint)dlg + 920));
         if (dpn(dlg) == 1) {
-            fna((CWnd*)((nint)dlg + 4868), 0);
-            fna((CWnd*)((nint)dlg + 5036), 0);
+            EnableWindow((CWnd*)((nint)dlg + 4868), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5036), 0);
         }
         else {
-            fna((CWnd*)((nint)dlg + 4868), 1);
-            fna((CWnd*)((nint)dlg + 5036), 1);
+            EnableWindow((CWnd*)((nint)dlg + 4868), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5036), 1);
         }
     }
 
     internal static unsafe void dqr(CSailingPlanDlg* dlg)
     {
-        fje((CWnd*)((nint)dlg + 208));
+        SetFocus((CWnd*)((nint)dlg + 208));
         if (dpn(dlg) == 1) {
-            fna((CWnd*)((nint)dlg + 4868), 0);
-            fna((CWnd*)((nint)dlg + 5036), 0);
+            EnableWindow((CWnd*)((nint)dlg + 4868), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5036), 0);
         }
         else {
-            fna((CWnd*)((nint)dlg + 4868), 1);
-            fna((CWnd*)((nint)dlg + 5036), 1);
+            EnableWindow((CWnd*)((nint)dlg + 4868), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5036), 1);
         }
     }
 
     /// <summary>
     /// After dpq runs, all three buttons of the first group are disabled, the one at 4952 included.
-    /// fjf(0) then refreshes the controls so they show the updated fields.
+    /// UpdateData(0) then refreshes the controls so they show the updated fields.
     /// </summary>
     internal static unsafe void dqx(CSailingPlanDlg* dlg)
     {
         dpq(dlg);
-        fna((CWnd*)((nint)dlg + 4868), 0);
-        fna((CWnd*)((nint)dlg + 5036), 0);
-        fna((CWnd*)((nint)dlg + 4952), 0);
-        fjf((CWnd*)dlg, 0);
+        EnableWindow((CWnd*)((nint)dlg + 4868), 0);
+        EnableWindow((CWnd*)((nint)dlg + 5036), 0);
+        EnableWindow((CWnd*)((nint)dlg + 4952), 0);
+        UpdateData((CWnd*)dlg, 0);
     }
 
     internal static unsafe void dra(CSailingPlanDlg* dlg)
     {
-        fje((CWnd*)((nint)dlg + 1720));
+        SetFocus((CWnd*)((nint)dlg + 1720));
         if (dpo(dlg) == 1) {
-            fna((CWnd*)((nint)dlg + 5204), 0);
-            fna((CWnd*)((nint)dlg + 5372), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5204), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5372), 0);
         }
         else {
-            fna((CWnd*)((nint)dlg + 5204), 1);
-            fna((CWnd*)((nint)dlg + 5372), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5204), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5372), 1);
         }
     }
 
     internal static unsafe void drd(CSailingPlanDlg* dlg)
     {
-        fje((CWnd*)((nint)dlg + 1984));
+        SetFocus((CWnd*)((nint)dlg + 1984));
         if (dpo(dlg) == 1) {
-            fna((CWnd*)((nint)dlg + 5204), 0);
-            fna((CWnd*)((nint)dlg + 5372), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5204), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5372), 0);
         }
         else {
-            fna((CWnd*)((nint)dlg + 5204), 1);
-            fna((CWnd*)((nint)dlg + 5372), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5204), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5372), 1);
         }
     }
 
     internal static unsafe void dre(CSailingPlanDlg* dlg)
     {
-        fje((CWnd*)((nint)dlg + 1272));
+        SetFocus((CWnd*)((nint)dlg + 1272));
         if (dpo(dlg) == 1) {
-            fna((CWnd*)((nint)dlg + 5204), 0);
-            fna((CWnd*)((nint)dlg + 5372), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5204), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5372), 0);
         }
         else {
-            fna((CWnd*)((nint)dlg + 5204), 1);
-            fna((CWnd*)((nint)dlg + 5372), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5204), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5372), 1);
         }
     }
 
     internal static unsafe void drf(CSailingPlanDlg* dlg)
     {
         dps(dlg);
-        fna((CWnd*)((nint)dlg + 5204), 0);
-        fna((CWnd*)((nint)dlg + 5372), 0);
-        fna((CWnd*)((nint)dlg + 5288), 0);
-        fjf((CWnd*)dlg, 0);
+        EnableWindow((CWnd*)((nint)dlg + 5204), 0);
+        EnableWindow((CWnd*)((nint)dlg + 5372), 0);
+        EnableWindow((CWnd*)((nint)dlg + 5288), 0);
+        UpdateData((CWnd*)dlg, 0);
     }
 
     /// <summary>
@@ -471,60 +471,60 @@ internal partial class Module1
     {
         if (SendMessageA(*(int*)((nint)dlg + 4112), 4108u, uint.MaxValue, 2) >= 0) {
             dqd(dlg);
-            fna((CWnd*)((nint)dlg + 5204), 1);
-            fna((CWnd*)((nint)dlg + 5372), 1);
-            fna((CWnd*)((nint)dlg + 5288), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5204), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5372), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5288), 1);
         }
         *pResult = 0;
     }
 
     internal static unsafe void drq(CSailingPlanDlg* dlg)
     {
-        fje((CWnd*)((nint)dlg + 2692));
+        SetFocus((CWnd*)((nint)dlg + 2692));
         if (dpp(dlg) == 1) {
-            fna((CWnd*)((nint)dlg + 5540), 0);
-            fna((CWnd*)((nint)dlg + 5708), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5540), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5708), 0);
         }
         else {
-            fna((CWnd*)((nint)dlg + 5540), 1);
-            fna((CWnd*)((nint)dlg + 5708), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5540), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5708), 1);
         }
     }
 
     internal static unsafe void drt(CSailingPlanDlg* dlg)
     {
-        fje((CWnd*)((nint)dlg + 2956));
+        SetFocus((CWnd*)((nint)dlg + 2956));
         if (dpp(dlg) == 1) {
-            fna((CWnd*)((nint)dlg + 5540), 0);
-            fna((CWnd*)((nint)dlg + 5708), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5540), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5708), 0);
         }
         else {
-            fna((CWnd*)((nint)dlg + 5540), 1);
-            fna((CWnd*)((nint)dlg + 5708), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5540), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5708), 1);
         }
     }
 
     internal static unsafe void dru(CSailingPlanDlg* dlg)
     {
-        fje((CWnd*)((nint)dlg + 2244));
+        SetFocus((CWnd*)((nint)dlg + 2244));
         if (dpp(dlg) == 1) {
-            fna((CWnd*)((nint)dlg + 5540), 0);
-            fna((CWnd*)((nint)dlg + 5708), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5540), 0);
+            EnableWindow((CWnd*)((nint)dlg + 5708), 0);
         }
         else {
-            fna((CWnd*)((nint)dlg + 5540), 1);
-            fna((CWnd*)((nint)dlg + 5708), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5540), 1);
+            EnableWindow((CWnd*)((nint)dlg + 5708), 1);
         }
     }
 
     /// <summary>
-    /// The radio index is set before fjf(0) pushes the data, so the first button in the group is
+    /// The radio index is set before UpdateData(0) pushes the data, so the first button in the group is
     /// shown as selected before drw runs.
     /// </summary>
     internal static unsafe void drv(CSailingPlanDlg* dlg)
     {
         *(int*)((nint)dlg + 3384) = 1;
-        fjf((CWnd*)dlg, 0);
+        UpdateData((CWnd*)dlg, 0);
         drw(dlg);
     }
 
@@ -532,10 +532,10 @@ internal partial class Module1
     {
         dpr(dlg);
         *(int*)((nint)dlg + 3384) = -1;
-        fjf((CWnd*)dlg, 0);
-        fna((CWnd*)((nint)dlg + 5540), 0);
-        fna((CWnd*)((nint)dlg + 5708), 0);
-        fna((CWnd*)((nint)dlg + 5624), 0);
+        UpdateData((CWnd*)dlg, 0);
+        EnableWindow((CWnd*)((nint)dlg + 5540), 0);
+        EnableWindow((CWnd*)((nint)dlg + 5708), 0);
+        EnableWindow((CWnd*)((nint)dlg + 5624), 0);
     }
 
     internal static unsafe void dsj(CSailingPlanDlg* dlg)
@@ -549,49 +549,49 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// fjf(1) runs first so the other edits on the form are saved before the picker's time is
+    /// UpdateData(1) runs first so the other edits on the form are saved before the picker's time is
     /// written into the field at offset 292. Otherwise the refresh would overwrite them. The
     /// handlers below follow the same pattern for their own controls.
     /// </summary>
     internal static unsafe void dsr(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
-        fjf((CWnd*)dlg, 1);
-        fkg((CDateTimeCtrl*)fjc((CWnd*)dlg, 1154), (ATL.CTime*)((nint)dlg + 292));
+        UpdateData((CWnd*)dlg, 1);
+        DateTimeGetTime((CDateTimeCtrl*)GetDlgItemWnd((CWnd*)dlg, 1154), (ATL.CTime*)((nint)dlg + 292));
         *pResult = 0;
     }
 
     internal static unsafe void dss(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
-        fjf((CWnd*)dlg, 1);
-        fkg((CDateTimeCtrl*)fjc((CWnd*)dlg, 1041), (ATL.CTime*)((nint)dlg + 384));
+        UpdateData((CWnd*)dlg, 1);
+        DateTimeGetTime((CDateTimeCtrl*)GetDlgItemWnd((CWnd*)dlg, 1041), (ATL.CTime*)((nint)dlg + 384));
         *pResult = 0;
     }
 
     internal static unsafe void dst(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
-        fjf((CWnd*)dlg, 1);
-        fkg((CDateTimeCtrl*)fjc((CWnd*)dlg, 1122), (ATL.CTime*)((nint)dlg + 1356));
+        UpdateData((CWnd*)dlg, 1);
+        DateTimeGetTime((CDateTimeCtrl*)GetDlgItemWnd((CWnd*)dlg, 1122), (ATL.CTime*)((nint)dlg + 1356));
         *pResult = 0;
     }
 
     internal static unsafe void dsu(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
-        fjf((CWnd*)dlg, 1);
-        fkg((CDateTimeCtrl*)fjc((CWnd*)dlg, 1124), (ATL.CTime*)((nint)dlg + 1448));
+        UpdateData((CWnd*)dlg, 1);
+        DateTimeGetTime((CDateTimeCtrl*)GetDlgItemWnd((CWnd*)dlg, 1124), (ATL.CTime*)((nint)dlg + 1448));
         *pResult = 0;
     }
 
     internal static unsafe void dsv(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
-        fjf((CWnd*)dlg, 1);
-        fkg((CDateTimeCtrl*)fjc((CWnd*)dlg, 1116), (ATL.CTime*)((nint)dlg + 2328));
+        UpdateData((CWnd*)dlg, 1);
+        DateTimeGetTime((CDateTimeCtrl*)GetDlgItemWnd((CWnd*)dlg, 1116), (ATL.CTime*)((nint)dlg + 2328));
         *pResult = 0;
     }
 
     internal static unsafe void dsw(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
-        fjf((CWnd*)dlg, 1);
-        fkg((CDateTimeCtrl*)fjc((CWnd*)dlg, 1117), (ATL.CTime*)((nint)dlg + 2420));
+        UpdateData((CWnd*)dlg, 1);
+        DateTimeGetTime((CDateTimeCtrl*)GetDlgItemWnd((CWnd*)dlg, 1117), (ATL.CTime*)((nint)dlg + 2420));
         *pResult = 0;
     }
 
@@ -645,12 +645,12 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int dtr(CSailingPlanErrorMessageDlg* dlg)
     {
-        fga((CDialog*)dlg);
+        DialogOnInitDialog((CDialog*)dlg);
         if (*(int*)((nint)dlg + 188) == 1) {
-            fae((CWnd*)((nint)dlg + 1620), 5);
+            WndShowWindow((CWnd*)((nint)dlg + 1620), 5);
         }
         else {
-            fae((CWnd*)((nint)dlg + 1620), 0);
+            WndShowWindow((CWnd*)((nint)dlg + 1620), 0);
         }
         return 1;
     }
@@ -661,57 +661,57 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void duo(CWayPoint* wayPoint, ATL.cf* sSpeed)
     {
-        ezo((ATL.cf*)((nint)wayPoint + 20), sSpeed);
+        CopyStringHandle((ATL.cf*)((nint)wayPoint + 20), sSpeed);
     }
 
     internal static unsafe void duq(CWayPoint* wayPoint, ATL.cf* sDistance)
     {
-        ezo((ATL.cf*)((nint)wayPoint + 24), sDistance);
+        CopyStringHandle((ATL.cf*)((nint)wayPoint + 24), sDistance);
     }
 
     internal static unsafe void dus(CWayPoint* wayPoint, ATL.cf* sTotalDistance)
     {
-        ezo((ATL.cf*)((nint)wayPoint + 28), sTotalDistance);
+        CopyStringHandle((ATL.cf*)((nint)wayPoint + 28), sTotalDistance);
     }
 
     internal static unsafe void duu(CWayPoint* wayPoint, ATL.cf* sLat)
     {
-        ezo((ATL.cf*)((nint)wayPoint + 32), sLat);
+        CopyStringHandle((ATL.cf*)((nint)wayPoint + 32), sLat);
     }
 
     internal static unsafe void duw(CWayPoint* wayPoint, ATL.cf* sLon)
     {
-        ezo((ATL.cf*)((nint)wayPoint + 36), sLon);
+        CopyStringHandle((ATL.cf*)((nint)wayPoint + 36), sLon);
     }
 
     internal static unsafe void duy(CWayPoint* wayPoint, ATL.cf* sDate)
     {
-        ezo((ATL.cf*)((nint)wayPoint + 40), sDate);
+        CopyStringHandle((ATL.cf*)((nint)wayPoint + 40), sDate);
     }
 
     internal static unsafe void dva(CWayPoint* wayPoint, ATL.cf* sTime)
     {
-        ezo((ATL.cf*)((nint)wayPoint + 44), sTime);
+        CopyStringHandle((ATL.cf*)((nint)wayPoint + 44), sTime);
     }
 
     internal static unsafe void dvc(CWayPoint* wayPoint, ATL.cf* sNotes)
     {
-        ezo((ATL.cf*)((nint)wayPoint + 48), sNotes);
+        CopyStringHandle((ATL.cf*)((nint)wayPoint + 48), sNotes);
     }
 
     internal static unsafe void dve(CWayPoint* wayPoint, ATL.cf* sPortName)
     {
-        ezo((ATL.cf*)((nint)wayPoint + 52), sPortName);
+        CopyStringHandle((ATL.cf*)((nint)wayPoint + 52), sPortName);
     }
 
     internal static unsafe void dvg(CWayPoint* wayPoint, ATL.cf* sPortNumber)
     {
-        ezo((ATL.cf*)((nint)wayPoint + 56), sPortNumber);
+        CopyStringHandle((ATL.cf*)((nint)wayPoint + 56), sPortNumber);
     }
 
     internal static unsafe void dvi(CWayPoint* wayPoint, ATL.cf* sPriorityType)
     {
-        ezo((ATL.cf*)((nint)wayPoint + 60), sPriorityType);
+        CopyStringHandle((ATL.cf*)((nint)wayPoint + 60), sPriorityType);
     }
 
     /// <summary>

@@ -289,8 +289,8 @@ internal partial class Module1
         double latitude2 = *dLatitude2 * (Math.PI / 180);
         // This is the spherical law of cosines. Negating both longitudes leaves the cosine of
         // their difference unchanged. Example: two points on the equator one degree apart give 60
-        // miles.
-        return Math.Acos(Math.Cos(*dLongitude1 * -(Math.PI / 180) - *dLongitude2 * -(Math.PI / 180)) * (Math.Cos(latitude2) * Math.Cos(latitude1)) + Math.Sin(latitude2) * Math.Sin(latitude1)) * 10800.0 / Math.PI;
+        // miles. Rounding can take the cosine just over 1 for identical points, so it is capped there.
+        return Math.Acos(Math.Min(1.0, Math.Cos(*dLongitude1 * -(Math.PI / 180) - *dLongitude2 * -(Math.PI / 180)) * (Math.Cos(latitude2) * Math.Cos(latitude1)) + Math.Sin(latitude2) * Math.Sin(latitude1))) * 10800.0 / Math.PI;
     }
 
     internal static unsafe int WaitSyncObject(CSyncObject* syncObject, int timeout, int* signaled)
@@ -347,7 +347,7 @@ internal partial class Module1
     {
         // This method has no early return, so the fpc call at the end runs after this one unless a
         // call in between throws.
-        fpb(*(int*)((nint)memory + 48), uint.MaxValue);
+        WaitForSingleObject((void*)*(int*)((nint)memory + 48), uint.MaxValue);
         *(int*)((nint)memory + 40) = 0;
         *(int*)((nint)memory + 24) = bReadOnly;
         int protection;
@@ -360,7 +360,7 @@ internal partial class Module1
             protection = 2;
         }
         uint pageProtection = (uint)protection;
-        *(int*)((nint)memory + 12) = (int)CreateFileMappingA((void*)(-1), null, pageProtection, 0u, (uint)(*(int*)((nint)memory + 20)), ezj((ATL.StringText*)((nint)memory + 28)));
+        *(int*)((nint)memory + 12) = (int)CreateFileMappingA((void*)(-1), null, pageProtection, 0u, (uint)(*(int*)((nint)memory + 20)), GetString((ATL.StringText*)((nint)memory + 28)));
         // GetLastError has to be read straight after CreateFileMappingA. A value of 183 means a
         // mapping with this name already existed and the returned handle refers to it; the flag at
         // 32 records that case. The handle of -1 passed in makes the paging file back the mapping.
@@ -375,7 +375,7 @@ internal partial class Module1
         }
         else
         {
-            void* view = MapViewOfFile((void*)mapping, 983071u, 0u, 0u, (uint)(*(int*)((nint)memory + 20)));
+            void* view = MapViewOfFile((void*)mapping, bReadOnly == 1 ? 4u : 983071u, 0u, 0u, (uint)(*(int*)((nint)memory + 20)));
             *(int*)((nint)memory + 16) = (int)view;
             // If the view cannot be mapped, the error is saved and the mapping handle is closed,
             // and the mapped flag at 36 stays unset.
@@ -383,18 +383,19 @@ internal partial class Module1
             {
                 *(int*)((nint)memory + 40) = (int)GetLastError();
                 CloseHandle((void*)(*(int*)((nint)memory + 12)));
+                *(int*)((nint)memory + 12) = -1;
             }
             else
             {
                 *(int*)((nint)memory + 36) = 1;
             }
         }
-        fpc(*(int*)((nint)memory + 48));
+        ReleaseMutex((void*)*(int*)((nint)memory + 48));
     }
 
     internal static unsafe void OpenMapping(CSharedMemory* memory, int bReadOnly)
     {
-        fpb(*(int*)((nint)memory + 48), uint.MaxValue);
+        WaitForSingleObject((void*)*(int*)((nint)memory + 48), uint.MaxValue);
         *(int*)((nint)memory + 40) = 0;
         *(int*)((nint)memory + 24) = bReadOnly;
         int access;
@@ -406,7 +407,7 @@ internal partial class Module1
         {
             access = 4;
         }
-        void* mapping = OpenFileMappingA((uint)access, 0, ezj((ATL.StringText*)((nint)memory + 28)));
+        void* mapping = OpenFileMappingA((uint)access, 0, GetString((ATL.StringText*)((nint)memory + 28)));
         *(int*)((nint)memory + 12) = (int)mapping;
         if (mapping == null)
         {
@@ -414,24 +415,25 @@ internal partial class Module1
         }
         else
         {
-            void* view = MapViewOfFile(mapping, 983071u, 0u, 0u, (uint)(*(int*)((nint)memory + 20)));
+            void* view = MapViewOfFile(mapping, bReadOnly == 1 ? 4u : 983071u, 0u, 0u, (uint)(*(int*)((nint)memory + 20)));
             *(int*)((nint)memory + 16) = (int)view;
             if (view == null)
             {
                 *(int*)((nint)memory + 40) = (int)GetLastError();
                 CloseHandle((void*)(*(int*)((nint)memory + 12)));
+                *(int*)((nint)memory + 12) = -1;
             }
             else
             {
                 *(int*)((nint)memory + 36) = 1;
             }
         }
-        fpc(*(int*)((nint)memory + 48));
+        ReleaseMutex((void*)*(int*)((nint)memory + 48));
     }
 
     internal static unsafe void CloseMapping(CSharedMemory* memory)
     {
-        fpb(*(int*)((nint)memory + 48), uint.MaxValue);
+        WaitForSingleObject((void*)*(int*)((nint)memory + 48), uint.MaxValue);
         *(int*)((nint)memory + 40) = 0;
         // The view is flushed before it is unmapped, so writes reach the mapping first. The view
         // field is cleared even if unmapping fails.
@@ -453,12 +455,12 @@ internal partial class Module1
             CloseHandle((void*)mapping);
             *(int*)((nint)memory + 12) = -1;
         }
-        fpc(*(int*)((nint)memory + 48));
+        ReleaseMutex((void*)*(int*)((nint)memory + 48));
     }
 
     internal static unsafe void SetCourseText(CCourse* course, ATL.StringSlot* sValue)
     {
-        ezo((ATL.StringSlot*)((nint)course + 12), sValue);
+        CopyStringHandle((ATL.StringSlot*)((nint)course + 12), sValue);
     }
 
     internal static unsafe int GetCourseIsValid(CCourse* course)
@@ -484,8 +486,8 @@ internal partial class Module1
         {
             return;
         }
-        ezo((ATL.StringSlot*)((nint)target + 12), (ATL.StringSlot*)((nint)source + 12));
-        ezo((ATL.StringSlot*)((nint)target + 16), (ATL.StringSlot*)((nint)source + 16));
+        CopyStringHandle((ATL.StringSlot*)((nint)target + 12), (ATL.StringSlot*)((nint)source + 12));
+        CopyStringHandle((ATL.StringSlot*)((nint)target + 16), (ATL.StringSlot*)((nint)source + 16));
         *(int*)((nint)target + 20) = *(int*)((nint)source + 20);
     }
 
@@ -497,7 +499,7 @@ internal partial class Module1
         {
             return;
         }
-        ezo((ATL.StringSlot*)((nint)target + 12), (ATL.StringSlot*)((nint)source + 12));
+        CopyStringHandle((ATL.StringSlot*)((nint)target + 12), (ATL.StringSlot*)((nint)source + 12));
         *(int*)((nint)target + 16) = *(int*)((nint)source + 16);
     }
 
@@ -509,9 +511,9 @@ internal partial class Module1
         {
             return;
         }
-        ezo((ATL.StringSlot*)((nint)target + 12), (ATL.StringSlot*)((nint)source + 12));
-        ezo((ATL.StringSlot*)((nint)target + 16), (ATL.StringSlot*)((nint)source + 16));
-        ezo((ATL.StringSlot*)((nint)target + 20), (ATL.StringSlot*)((nint)source + 20));
+        CopyStringHandle((ATL.StringSlot*)((nint)target + 12), (ATL.StringSlot*)((nint)source + 12));
+        CopyStringHandle((ATL.StringSlot*)((nint)target + 16), (ATL.StringSlot*)((nint)source + 16));
+        CopyStringHandle((ATL.StringSlot*)((nint)target + 20), (ATL.StringSlot*)((nint)source + 20));
         *(int*)((nint)target + 24) = *(int*)((nint)source + 24);
     }
 
@@ -523,9 +525,9 @@ internal partial class Module1
         {
             return;
         }
-        ezo((ATL.StringSlot*)((nint)target + 12), (ATL.StringSlot*)((nint)source + 12));
-        ezo((ATL.StringSlot*)((nint)target + 16), (ATL.StringSlot*)((nint)source + 16));
-        ezo((ATL.StringSlot*)((nint)target + 20), (ATL.StringSlot*)((nint)source + 20));
+        CopyStringHandle((ATL.StringSlot*)((nint)target + 12), (ATL.StringSlot*)((nint)source + 12));
+        CopyStringHandle((ATL.StringSlot*)((nint)target + 16), (ATL.StringSlot*)((nint)source + 16));
+        CopyStringHandle((ATL.StringSlot*)((nint)target + 20), (ATL.StringSlot*)((nint)source + 20));
         *(int*)((nint)target + 24) = *(int*)((nint)source + 24);
     }
 
@@ -561,21 +563,21 @@ internal partial class Module1
             CSpeed* targetSpeed = (CSpeed*)((nint)data + 84);
             if (targetSpeed != sourceSpeed)
             {
-                ezo((ATL.StringSlot*)((nint)targetSpeed + 12), (ATL.StringSlot*)((nint)sourceSpeed + 12));
-                ezo((ATL.StringSlot*)((nint)targetSpeed + 16), (ATL.StringSlot*)((nint)sourceSpeed + 16));
+                CopyStringHandle((ATL.StringSlot*)((nint)targetSpeed + 12), (ATL.StringSlot*)((nint)sourceSpeed + 12));
+                CopyStringHandle((ATL.StringSlot*)((nint)targetSpeed + 16), (ATL.StringSlot*)((nint)sourceSpeed + 16));
                 *(int*)((nint)targetSpeed + 20) = *(int*)((nint)sourceSpeed + 20);
             }
             CCourse* sourceCourse = (CCourse*)((nint)other + 108);
             CCourse* targetCourse = (CCourse*)((nint)data + 108);
             if (targetCourse != sourceCourse)
             {
-                ezo((ATL.StringSlot*)((nint)targetCourse + 12), (ATL.StringSlot*)((nint)sourceCourse + 12));
+                CopyStringHandle((ATL.StringSlot*)((nint)targetCourse + 12), (ATL.StringSlot*)((nint)sourceCourse + 12));
                 *(int*)((nint)targetCourse + 16) = *(int*)((nint)sourceCourse + 16);
             }
             CopyGpsDate((CGpsDate*)((nint)data + 128), (CGpsDate*)((nint)other + 128));
             CopyTime((CGpsTime*)((nint)data + 156), (CGpsTime*)((nint)other + 156));
             *(int*)((nint)data + 184) = *(int*)((nint)other + 184);
-            ezo((ATL.StringSlot*)((nint)data + 188), (ATL.StringSlot*)((nint)other + 188));
+            CopyStringHandle((ATL.StringSlot*)((nint)data + 188), (ATL.StringSlot*)((nint)other + 188));
             *(int*)((nint)data + 192) = *(int*)((nint)other + 192);
         }
         return data;
@@ -583,17 +585,17 @@ internal partial class Module1
 
     internal static unsafe void SetDateDay(CGpsDate* date, ATL.StringSlot* sDD)
     {
-        ezo((ATL.StringSlot*)((nint)date + 12), sDD);
+        CopyStringHandle((ATL.StringSlot*)((nint)date + 12), sDD);
     }
 
     internal static unsafe void SetDateMonth(CGpsDate* date, ATL.StringSlot* sMM)
     {
-        ezo((ATL.StringSlot*)((nint)date + 16), sMM);
+        CopyStringHandle((ATL.StringSlot*)((nint)date + 16), sMM);
     }
 
     internal static unsafe void SetDateYear(CGpsDate* date, ATL.StringSlot* sYY)
     {
-        ezo((ATL.StringSlot*)((nint)date + 20), sYY);
+        CopyStringHandle((ATL.StringSlot*)((nint)date + 20), sYY);
     }
 
     internal static unsafe int GetDateIsValid(CGpsDate* date)
@@ -610,9 +612,9 @@ internal partial class Module1
     {
         if (date != other)
         {
-            ezo((ATL.StringSlot*)((nint)date + 12), (ATL.StringSlot*)((nint)other + 12));
-            ezo((ATL.StringSlot*)((nint)date + 16), (ATL.StringSlot*)((nint)other + 16));
-            ezo((ATL.StringSlot*)((nint)date + 20), (ATL.StringSlot*)((nint)other + 20));
+            CopyStringHandle((ATL.StringSlot*)((nint)date + 12), (ATL.StringSlot*)((nint)other + 12));
+            CopyStringHandle((ATL.StringSlot*)((nint)date + 16), (ATL.StringSlot*)((nint)other + 16));
+            CopyStringHandle((ATL.StringSlot*)((nint)date + 20), (ATL.StringSlot*)((nint)other + 20));
             *(int*)((nint)date + 24) = *(int*)((nint)other + 24);
         }
         return date;
@@ -620,17 +622,17 @@ internal partial class Module1
 
     internal static unsafe void SetLatitudeDegrees(CGpsLatitude* latitude, ATL.StringSlot* sDD)
     {
-        ezo((ATL.StringSlot*)((nint)latitude + 12), sDD);
+        CopyStringHandle((ATL.StringSlot*)((nint)latitude + 12), sDD);
     }
 
     internal static unsafe void SetLatitudeMinutes(CGpsLatitude* latitude, ATL.StringSlot* sMM)
     {
-        ezo((ATL.StringSlot*)((nint)latitude + 16), sMM);
+        CopyStringHandle((ATL.StringSlot*)((nint)latitude + 16), sMM);
     }
 
     internal static unsafe void SetLatitudeCardinal(CGpsLatitude* latitude, ATL.StringSlot* sCardinalPoint)
     {
-        ezo((ATL.StringSlot*)((nint)latitude + 20), sCardinalPoint);
+        CopyStringHandle((ATL.StringSlot*)((nint)latitude + 20), sCardinalPoint);
     }
 
     internal static unsafe int GetLatitudeIsValid(CGpsLatitude* latitude)
@@ -647,9 +649,9 @@ internal partial class Module1
     {
         if (latitude != other)
         {
-            ezo((ATL.StringSlot*)((nint)latitude + 12), (ATL.StringSlot*)((nint)other + 12));
-            ezo((ATL.StringSlot*)((nint)latitude + 16), (ATL.StringSlot*)((nint)other + 16));
-            ezo((ATL.StringSlot*)((nint)latitude + 20), (ATL.StringSlot*)((nint)other + 20));
+            CopyStringHandle((ATL.StringSlot*)((nint)latitude + 12), (ATL.StringSlot*)((nint)other + 12));
+            CopyStringHandle((ATL.StringSlot*)((nint)latitude + 16), (ATL.StringSlot*)((nint)other + 16));
+            CopyStringHandle((ATL.StringSlot*)((nint)latitude + 20), (ATL.StringSlot*)((nint)other + 20));
             *(int*)((nint)latitude + 24) = *(int*)((nint)other + 24);
         }
         return latitude;
@@ -657,17 +659,17 @@ internal partial class Module1
 
     internal static unsafe void SetLongitudeDegrees(CGpsLongitude* longitude, ATL.StringSlot* sDDD)
     {
-        ezo((ATL.StringSlot*)((nint)longitude + 12), sDDD);
+        CopyStringHandle((ATL.StringSlot*)((nint)longitude + 12), sDDD);
     }
 
     internal static unsafe void SetLongitudeMinutes(CGpsLongitude* longitude, ATL.StringSlot* sMM)
     {
-        ezo((ATL.StringSlot*)((nint)longitude + 16), sMM);
+        CopyStringHandle((ATL.StringSlot*)((nint)longitude + 16), sMM);
     }
 
     internal static unsafe void SetLongitudeCardinal(CGpsLongitude* longitude, ATL.StringSlot* sCardinalPoint)
     {
-        ezo((ATL.StringSlot*)((nint)longitude + 20), sCardinalPoint);
+        CopyStringHandle((ATL.StringSlot*)((nint)longitude + 20), sCardinalPoint);
     }
 
     internal static unsafe int GetLongitudeIsValid(CGpsLongitude* longitude)
@@ -684,9 +686,9 @@ internal partial class Module1
     {
         if (longitude != other)
         {
-            ezo((ATL.StringSlot*)((nint)longitude + 12), (ATL.StringSlot*)((nint)other + 12));
-            ezo((ATL.StringSlot*)((nint)longitude + 16), (ATL.StringSlot*)((nint)other + 16));
-            ezo((ATL.StringSlot*)((nint)longitude + 20), (ATL.StringSlot*)((nint)other + 20));
+            CopyStringHandle((ATL.StringSlot*)((nint)longitude + 12), (ATL.StringSlot*)((nint)other + 12));
+            CopyStringHandle((ATL.StringSlot*)((nint)longitude + 16), (ATL.StringSlot*)((nint)other + 16));
+            CopyStringHandle((ATL.StringSlot*)((nint)longitude + 20), (ATL.StringSlot*)((nint)other + 20));
             *(int*)((nint)longitude + 24) = *(int*)((nint)other + 24);
         }
         return longitude;
@@ -704,17 +706,17 @@ internal partial class Module1
 
     internal static unsafe void SetTimeHours(CGpsTime* time, ATL.StringSlot* sHH)
     {
-        ezo((ATL.StringSlot*)((nint)time + 12), sHH);
+        CopyStringHandle((ATL.StringSlot*)((nint)time + 12), sHH);
     }
 
     internal static unsafe void SetTimeMinutes(CGpsTime* time, ATL.StringSlot* sMM)
     {
-        ezo((ATL.StringSlot*)((nint)time + 16), sMM);
+        CopyStringHandle((ATL.StringSlot*)((nint)time + 16), sMM);
     }
 
     internal static unsafe void SetTimeSeconds(CGpsTime* time, ATL.StringSlot* sSS)
     {
-        ezo((ATL.StringSlot*)((nint)time + 20), sSS);
+        CopyStringHandle((ATL.StringSlot*)((nint)time + 20), sSS);
     }
 
     internal static unsafe int GetTimeIsValid(CGpsTime* time)
@@ -731,9 +733,9 @@ internal partial class Module1
     {
         if (time != other)
         {
-            ezo((ATL.StringSlot*)((nint)time + 12), (ATL.StringSlot*)((nint)other + 12));
-            ezo((ATL.StringSlot*)((nint)time + 16), (ATL.StringSlot*)((nint)other + 16));
-            ezo((ATL.StringSlot*)((nint)time + 20), (ATL.StringSlot*)((nint)other + 20));
+            CopyStringHandle((ATL.StringSlot*)((nint)time + 12), (ATL.StringSlot*)((nint)other + 12));
+            CopyStringHandle((ATL.StringSlot*)((nint)time + 16), (ATL.StringSlot*)((nint)other + 16));
+            CopyStringHandle((ATL.StringSlot*)((nint)time + 20), (ATL.StringSlot*)((nint)other + 20));
             *(int*)((nint)time + 24) = *(int*)((nint)other + 24);
         }
         return time;
@@ -741,12 +743,12 @@ internal partial class Module1
 
     internal static unsafe void SetSpeedValue(CSpeed* speed, ATL.StringSlot* sValue)
     {
-        ezo((ATL.StringSlot*)((nint)speed + 12), sValue);
+        CopyStringHandle((ATL.StringSlot*)((nint)speed + 12), sValue);
     }
 
     internal static unsafe void SetSpeedUnit(CSpeed* speed, ATL.StringSlot* sUnitOfMeasurement)
     {
-        ezo((ATL.StringSlot*)((nint)speed + 16), sUnitOfMeasurement);
+        CopyStringHandle((ATL.StringSlot*)((nint)speed + 16), sUnitOfMeasurement);
     }
 
     internal static unsafe int GetSpeedIsValid(CSpeed* speed)
@@ -783,7 +785,7 @@ internal partial class Module1
             // before _First.
             do
             {
-                ezp((std.ElementRange*)(offset + (nint)current), current);
+                CopyElement((std.ElementRange*)(offset + (nint)current), current);
                 current = (std.ElementRange*)((nint)current + 28);
             }
             while (current != _Last);
@@ -805,7 +807,7 @@ internal partial class Module1
             do
             {
                 current = (std.ElementRange*)((nint)current - 28);
-                fpk((std.ElementRange*)(offset + (nint)current), current);
+                CopyElement((std.ElementRange*)(offset + (nint)current), current);
             }
             while (current != _First);
         }
@@ -826,7 +828,7 @@ internal partial class Module1
             // An empty source is handled by passing the target to epk.
             if (count == 0)
             {
-                epk(target);
+                ClearStringVector(target);
             }
             else
             {
@@ -846,7 +848,7 @@ internal partial class Module1
                     {
                         do
                         {
-                            eyy(current);
+                            DestroyElement(current);
                             current = (std.ElementRange*)((nint)current + 28);
                         }
                         while (current != oldEnd);
@@ -874,7 +876,7 @@ internal partial class Module1
                         int begin = *(int*)((nint)_Right + 12);
                         std.ElementRange* middle = (std.ElementRange*)(size * 28 + begin);
                         CopyRecordsForward((std.ElementRange*)begin, middle, (std.ElementRange*)targetBegin);
-                        *(int*)((nint)target + 16) = (int)eqh(target, middle, (std.ElementRange*)(*(int*)((nint)_Right + 16)), (std.ElementRange*)(*(int*)((nint)target + 16)));
+                        *(int*)((nint)target + 16) = (int)CopyConstructStrings(target, middle, (std.ElementRange*)(*(int*)((nint)_Right + 16)), (std.ElementRange*)(*(int*)((nint)target + 16)));
                     }
                     else
                     {
@@ -888,7 +890,7 @@ internal partial class Module1
                             {
                                 do
                                 {
-                                    eyy(current);
+                                    DestroyElement(current);
                                     current = (std.ElementRange*)((nint)current + 28);
                                 }
                                 while (current != last);
@@ -898,7 +900,7 @@ internal partial class Module1
                         uint newCount = (uint)((*(int*)((nint)_Right + 16) - *(int*)((nint)_Right + 12)) / 28);
                         if (ReserveEntryBuffer(target, newCount))
                         {
-                            *(int*)((nint)target + 16) = (int)eqh(target, (std.ElementRange*)(*(int*)((nint)_Right + 12)), (std.ElementRange*)(*(int*)((nint)_Right + 16)), (std.ElementRange*)(*(int*)((nint)target + 12)));
+                            *(int*)((nint)target + 16) = (int)CopyConstructStrings(target, (std.ElementRange*)(*(int*)((nint)_Right + 12)), (std.ElementRange*)(*(int*)((nint)_Right + 16)), (std.ElementRange*)(*(int*)((nint)target + 12)));
                         }
                     }
                 }

@@ -1,4 +1,7 @@
 using System;
+using ATL;
+using std;
+using Native = CrtImplementationDetails;
 
 internal partial class Module1
 {
@@ -19,56 +22,56 @@ internal partial class Module1
 
     internal static bool CanRunNativeStartup()
     {
-        return cit() && !li ||
-            ciu() && !lk && __native_startup_state == __enative_startup_state.__uninitialized;
+        return IsDefaultAppDomain() && !_dlldomain_is_passivated ||
+            IsSecondaryAppDomain() && !__native_dllmain_reg && __native_startup_state == __enative_startup_state.__uninitialized;
     }
 
     internal static void ResetAppExitFlag()
     {
-        la = 0;
+        UnloadHandlerActive = 0;
     }
 
     internal static void ResetExitCallbackFlag()
     {
-        kq = 0;
+        UnloadHandlerEntered = 0;
     }
 
     internal static void ClearExitRequested()
     {
-        kv = false;
+        InitializationCompleted = false;
     }
 
     internal static void ResetLoadProgress()
     {
-        ld = Native.Progress.State.NotStarted;
+        VtablesState = Native.Progress.State.NotStarted;
     }
 
     internal static void ResetInitProgress()
     {
-        ky = Native.Progress.State.NotStarted;
+        NativeState = Native.Progress.State.NotStarted;
     }
 
     internal static void ResetUnloadProgress()
     {
-        lg = Native.Progress.State.NotStarted;
+        PerProcessState = Native.Progress.State.NotStarted;
     }
 
     internal static void ResetShutdownProgress()
     {
-        kt = Native.Progress.State.NotStarted;
+        PerAppDomainState = Native.Progress.State.NotStarted;
     }
 
-    internal static unsafe void ReportInitFailure(Native.LanguageSupport* b)
+    internal static unsafe void LoadDefaultDomain(Native.LanguageSupport* b)
     {
         SetNativeHandleMessage((ConnectionSettings*)b, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        ciw();
+        InitializeDefaultDomain();
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void RegisterUnloadHandler(Native.LanguageSupport* b)
     {
         SetNativeHandleMessage((ConnectionSettings*)b, "The C++ module failed to load during registration for the unload events.\n");
-        eyv(new EventHandler(OnAppDomainUnload));
+        RegisterDomainUnload(new EventHandler(OnAppDomainUnload));
     }
 
     internal static void InvokeAppExit()
@@ -76,38 +79,38 @@ internal partial class Module1
         _app_exit_callback();
     }
 
-    internal static unsafe int OnProcessExit(void* cookie)
+    internal static unsafe int ExitDomainCleanup(void* cookie)
     {
-        // The exit callback runs first. The C runtime is shut down only if lo is set, and the
+        // The exit callback runs first. The C runtime is shut down only if __native_crt_initialized is set, and the
         // startup state then goes back to uninitialized, which CanRunNativeStartup requires before
         // startup can run again.
         _exit_callback();
-        li = false;
-        if (lo)
+        _dlldomain_is_passivated = false;
+        if (__native_crt_initialized)
         {
             _cexit();
             __native_startup_state = __enative_startup_state.__uninitialized;
-            lo = false;
+            __native_crt_initialized = false;
         }
 
-        lk = false;
+        __native_dllmain_reg = false;
         return 0;
     }
 
     [System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success), System.Runtime.ConstrainedExecution.PrePrepareMethod]
     internal static void OnAppDomainUnload(object source, EventArgs arguments)
     {
-        // Runs only when la is set, and only once: the exchange lets just the first caller through
-        // until ResetExitCallbackFlag sets kq back to 0.
-        if (la != 0 && System.Threading.Interlocked.Exchange(ref kq, 1) == 0)
+        // Runs only when UnloadHandlerActive is set, and only once: the exchange lets just the first caller through
+        // until ResetExitCallbackFlag sets UnloadHandlerEntered back to 0.
+        if (UnloadHandlerActive != 0 && System.Threading.Interlocked.Exchange(ref UnloadHandlerEntered, 1) == 0)
         {
-            // The decrement comes before the exit callback, but cjn runs only for the caller that
-            // brought ll to zero.
-            bool b = System.Threading.Interlocked.Decrement(ref ll) == 0;
+            // The decrement comes before the exit callback, but ReleaseModule runs only for the caller that
+            // brought __lockCount to zero.
+            bool b = System.Threading.Interlocked.Decrement(ref __lockCount) == 0;
             _app_exit_callback();
             if (b)
             {
-                cjn();
+                ReleaseModule();
             }
         }
     }
@@ -117,18 +120,18 @@ internal partial class Module1
     {
         try
         {
-            bool f = System.Threading.Interlocked.Decrement(ref ll) == 0;
+            bool f = System.Threading.Interlocked.Decrement(ref __lockCount) == 0;
             InvokeAppExit();
             if (f)
             {
-                cjn();
+                ReleaseModule();
             }
         }
         catch (Exception ex) when (!(ex is System.Runtime.CompilerServices.RuntimeWrappedException)) {
-            eyu(innerException, ex);
+            ThrowNestedModuleLoadException(innerException, ex);
         }
         catch (Exception) {
-            eyu(innerException, null);
+            ThrowNestedModuleLoadException(innerException, null);
         }
     }
 
@@ -139,7 +142,7 @@ internal partial class Module1
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
-            // The message is set before each stage, so the text handed to eys names the stage that
+            // The message is set before each stage, so the text handed to ThrowModuleLoadException names the stage that
             // failed.
             SetNativeHandleMessage((ConnectionSettings*)b, "The C++ module failed to load.\n");
             System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
@@ -151,27 +154,27 @@ internal partial class Module1
             }
             finally
             {
-                System.Threading.Interlocked.Increment(ref ll);
+                System.Threading.Interlocked.Increment(ref __lockCount);
                 e = true;
             }
-            cjk(b);
+            InitializeModuleCore(b);
         }
         catch (Exception ex) when (!(ex is System.Runtime.CompilerServices.RuntimeWrappedException)) {
-            // The rollback runs before eys, so the count in ll is decremented even though eys
+            // The rollback runs before ThrowModuleLoadException, so the count in __lockCount is decremented even though ThrowModuleLoadException
             // reports the failure.
             if (e)
             {
                 Exception innerException = ex;
                 HandleUnloadException(b, innerException);
             }
-            eys(GetNativeHandleMessage((ConnectionSettings*)b), ex);
+            ThrowModuleLoadException(GetNativeHandleMessage((ConnectionSettings*)b), ex);
         }
         catch (Exception) {
             if (e)
             {
                 HandleUnloadException(b, null);
             }
-            eys(GetNativeHandleMessage((ConnectionSettings*)b), null);
+            ThrowModuleLoadException(GetNativeHandleMessage((ConnectionSettings*)b), null);
         }
     }
 
@@ -222,9 +225,9 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe ValueType GetNativeValue()
     {
-        if (lv != null)
+        if (LockHandle != null)
         {
-            nint value = new IntPtr(lv);
+            nint value = new IntPtr(LockHandle);
             return System.Runtime.InteropServices.GCHandle.FromIntPtr(value);
         }
 
@@ -234,23 +237,23 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static bool HasNativeState()
     {
-        return cka() != null;
+        return GetLockObject() != null;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe void EnsureNativeState()
     {
-        // On the first use, cjz receives a new lock object and the counters are reset. Every call
-        // then adds one reference in lw.
+        // On the first use, CreateLockHandle receives a new lock object and the counters are reset. Every call
+        // then adds one reference in LockRefCount.
         if (!HasNativeState())
         {
             object obj = new object();
-            lv = 0;
-            cjz(obj);
-            lw = 0;
+            LockHandle = null;
+            CreateLockHandle(obj);
+            LockRefCount = 0;
         }
 
-        lw++;
+        LockRefCount++;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
@@ -259,7 +262,7 @@ internal partial class Module1
         bool b = false;
         if (HasNativeState())
         {
-            System.Threading.Monitor.Enter(cka());
+            System.Threading.Monitor.Enter(GetLockObject());
             b = true;
         }
 
@@ -272,7 +275,7 @@ internal partial class Module1
         bool b = false;
         if (HasNativeState())
         {
-            System.Threading.Monitor.Exit(cka());
+            System.Threading.Monitor.Exit(GetLockObject());
             b = true;
         }
 
@@ -289,12 +292,12 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static void ReleaseNativeRef()
     {
-        // The native state is released through ckb only when the last reference is dropped. Every
+        // The native state is released through DestroyLockHandle only when the last reference is dropped. Every
         // call here must be paired with an earlier EnsureNativeState.
-        lw--;
-        if (lw == 0)
+        LockRefCount--;
+        if (LockRefCount == 0)
         {
-            ckb();
+            DestroyLockHandle();
         }
     }
 
@@ -308,9 +311,9 @@ internal partial class Module1
             // 128 bytes hold 32 four-byte function pointers, which matches the size of 32. Begin
             // and end start equal, so the exit list starts empty. The stored pointers are encoded.
             IntPtr handle = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
-            lt = (delegate*<void>*)_encode_pointer(handle.ToPointer());
-            lu = lt;
-            ls = 32u;
+            __onexitbegin_m = (delegate*<void>*)_encode_pointer(handle.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32u;
             result = 1;
         }
 
@@ -336,7 +339,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* GetLogicErrorMessage(std.logic_error* b)
     {
-        return eyz((ElementRange*)((nint)b + 12));
+        return CStr((ElementRange*)((nint)b + 12));
     }
 
     [System.Diagnostics.DebuggerStepThrough]
@@ -471,11 +474,11 @@ internal partial class Module1
         // 4294967292. Anything larger goes to cmq.
         if (153391689u < _Capacity)
         {
-            cmq();
+            ThrowVectorTooLong();
         }
 
         CellIteratorA* ptr = (CellIteratorA*)((nint)b + 8);
-        ElementRange* result = cms(ptr, _Capacity);
+        ElementRange* result = AllocateEntries(ptr, _Capacity);
         *(int*)((nint)b + 12) = (int)result;
         *(int*)((nint)b + 16) = (int)result;
         *(int*)((nint)b + 20) = (int)((int)_Capacity * 28 + (nint)result);
@@ -493,7 +496,7 @@ internal partial class Module1
             // call does nothing.
             for (ElementRange* value = (ElementRange*)num; (nint)value != (nint)last; value = (ElementRange*)((nint)value + 28))
             {
-                eyy(value);
+                DestroyElement(value);
             }
 
             delete((void*)*(int*)((nint)b + 12));
@@ -546,11 +549,11 @@ internal partial class Module1
         // 32 bits.
         if (59652323u < _Capacity)
         {
-            cmu();
+            ThrowVectorTooLong();
         }
 
         CellIteratorB* ptr = (CellIteratorB*)((nint)b + 8);
-        CIniFile.section* result = cmw(ptr, _Capacity);
+        CIniFile.section* result = AllocateSections(ptr, _Capacity);
         *(int*)((nint)b + 12) = (int)result;
         *(int*)((nint)b + 16) = (int)result;
         *(int*)((nint)b + 20) = (int)((int)_Capacity * 72 + (nint)result);
@@ -565,7 +568,7 @@ internal partial class Module1
             CIniFile.section* last = (CIniFile.section*)*(int*)((nint)b + 16);
             for (CIniFile.section* value = (CIniFile.section*)num; (nint)value != (nint)last; value = (CIniFile.section*)((nint)value + 72))
             {
-                cne(value);
+                DestroySection(value);
             }
 
             delete((void*)*(int*)((nint)b + 12));
@@ -580,7 +583,7 @@ internal partial class Module1
     {
         for (ElementRange* ptr = _First; (nint)ptr != (nint)_Last; ptr = (ElementRange*)((nint)ptr + 28))
         {
-            eyy(ptr);
+            DestroyElement(ptr);
         }
     }
 
@@ -593,7 +596,7 @@ internal partial class Module1
     {
         for (CIniFile.section* ptr = _First; (nint)ptr != (nint)_Last; ptr = (CIniFile.section*)((nint)ptr + 72))
         {
-            cne(ptr);
+            DestroySection(ptr);
         }
     }
 
@@ -610,7 +613,7 @@ internal partial class Module1
         {
             if (_Ptr != null)
             {
-                eyx(_Ptr, _Val);
+                ConstructStdString(_Ptr, _Val);
             }
 
             complete = true;
@@ -639,7 +642,7 @@ internal partial class Module1
         *(int*)((nint)b + 36) = 0;
         *(int*)((nint)b + 40) = 0;
         *(int*)((nint)b + 44) = 0;
-        fcf((StringText*)((nint)b + 48));
+        EmptyString((StringText*)((nint)b + 48));
     }
 
     internal static unsafe int IsReportEmpty(CAmverReport* b)
@@ -683,12 +686,12 @@ internal partial class Module1
 
     internal static unsafe void SetReportComment(CAmverReport* b, StringSlot* sComment)
     {
-        ezo((StringSlot*)((nint)b + 48), sComment);
+        CopyStringHandle((StringSlot*)((nint)b + 48), sComment);
     }
 
     internal static unsafe bool EqualsNativeString(sbyte* psz1, StringSlot* str2)
     {
-        return fcg(str2, psz1) == 0;
+        return CompareStrings(str2, psz1) == 0;
     }
 
     internal static unsafe void ExchangeDialogData(CWnd* b, CDataExchange* pDX)
@@ -708,7 +711,7 @@ internal partial class Module1
     internal static unsafe int CreateDialogFromId(CDialog* b, uint nIDTemplate, CWnd* pParentWnd)
     {
         // Only the low 16 bits of the template id are passed on.
-        return crb(b, (ushort)nIDTemplate, pParentWnd);
+        return DialogCreate(b, (sbyte*)(ushort)nIDTemplate, pParentWnd);
     }
 
     internal static unsafe int GetDocumentModified(CDocument* b)
@@ -750,7 +753,7 @@ internal partial class Module1
 
     internal static unsafe void SetLastSpeedForAll(CAmverReporterDoc* b, StringSlot* sLastSpeedForAll)
     {
-        ezo((StringSlot*)((nint)b + 1012), sLastSpeedForAll);
+        CopyStringHandle((StringSlot*)((nint)b + 1012), sLastSpeedForAll);
     }
 
     internal static unsafe CAmverReporterDoc.EAmverReportType GetAmverReportType(CAmverReporterDoc* b)
@@ -793,7 +796,7 @@ internal partial class Module1
     internal static unsafe int IsDocumentDirty(CAmverReporterDoc* b)
     {
         // The result is normalized to 0 or 1.
-        return fon((CDocument*)b) != 0 ? 1 : 0;
+        return GetDocumentModified((CDocument*)b) != 0 ? 1 : 0;
     }
 
     internal static unsafe void SerializeDocument(CAmverReporterDoc* b, CArchive* ar)
@@ -802,22 +805,22 @@ internal partial class Module1
 
     internal static unsafe bool EqualsNativeStringPair(StringSlot* str1, StringSlot* str2)
     {
-        return fcg(str1, ezj((StringText*)str2)) == 0;
+        return CompareStrings(str1, GetString((StringText*)str2)) == 0;
     }
 
     internal static unsafe bool EqualsNativeStringPointer(StringSlot* str1, sbyte* psz2)
     {
-        return fcg(str1, psz2) == 0;
+        return CompareStrings(str1, psz2) == 0;
     }
 
     internal static unsafe bool NotEqualsNativeStringPair(StringSlot* str1, StringSlot* str2)
     {
-        return fcg(str1, ezj((StringText*)str2)) != 0;
+        return CompareStrings(str1, GetString((StringText*)str2)) != 0;
     }
 
     internal static unsafe bool NotEqualsNativeStringPointer(StringSlot* str1, sbyte* psz2)
     {
-        return fcg(str1, psz2) != 0;
+        return CompareStrings(str1, psz2) != 0;
     }
 
     internal static unsafe std.gi* GetWayPointBegin(std.gh* b, std.gi* e)
@@ -909,11 +912,11 @@ internal partial class Module1
         // 1073741823 * 4 = 4294967292, the largest 4-byte slot count whose size fits in 32 bits.
         if (1073741823u < _Capacity)
         {
-            czp();
+            ThrowVectorTooLong();
         }
 
         SlotIteratorB* ptr = (SlotIteratorB*)((nint)b + 8);
-        StringSlot* result = czr(ptr, _Capacity);
+        StringSlot* result = AllocateStrings(ptr, _Capacity);
         *(int*)((nint)b + 12) = (int)result;
         *(int*)((nint)b + 16) = (int)result;
         *(int*)((nint)b + 20) = (int)((int)_Capacity * 4 + (nint)result);
@@ -928,7 +931,7 @@ internal partial class Module1
             StringSlot* last = (StringSlot*)*(int*)((nint)b + 16);
             for (StringSlot* value = (StringSlot*)num; (nint)value != (nint)last; value = (StringSlot*)((nint)value + 4))
             {
-                ezn(value);
+                DestroyStringHandle(value);
             }
 
             delete((void*)*(int*)((nint)b + 12));
@@ -943,7 +946,7 @@ internal partial class Module1
     {
         for (StringSlot* ptr = _First; (nint)ptr != (nint)_Last; ptr = (StringSlot*)((nint)ptr + 4))
         {
-            ezn(ptr);
+            DestroyStringHandle(ptr);
         }
     }
 
@@ -967,7 +970,7 @@ internal partial class Module1
             do
             {
                 ptr2 = (StringSlot*)((nint)ptr2 - 4);
-                ezo((StringSlot*)((nint)ptr3 + (nint)ptr2), ptr2);
+                CopyStringHandle((StringSlot*)((nint)ptr3 + (nint)ptr2), ptr2);
             }
             while ((nint)ptr2 != (nint)_First);
         }
@@ -983,7 +986,7 @@ internal partial class Module1
         {
             if (_Ptr != null)
             {
-                ezm(_Ptr, _Val);
+                ConstructStringHandle(_Ptr, _Val);
             }
 
             complete = true;
@@ -1004,7 +1007,7 @@ internal partial class Module1
 
     internal static unsafe void HandleWindowTimer(CWnd* b, uint nIDEvent)
     {
-        fhp(b);
+        WindowDefault(b);
     }
 
     internal static unsafe int GetAccessibleChild(CFormView* b, tagVARIANT varChild, IDispatch** ppdispChild)

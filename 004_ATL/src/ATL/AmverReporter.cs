@@ -20,13 +20,13 @@ namespace ATL
         [SpecialName]
         public unsafe static void CopyStringRange(StringSlot* begin, StringSlot* end)
         {
-            Module1.CopyStringValue(begin, end);
+            Module1.ConstructStringHandle(begin, end);
         }
 
         [SpecialName]
         public unsafe static void DestroyStringSlot(StringSlot* item)
         {
-            Module1.DestroyStringValue(item);
+            Module1.DestroyStringHandle(item);
         }
     }
 }
@@ -66,13 +66,13 @@ namespace std
         [SpecialName]
         public unsafe static void CopyRange(ElementRange* begin, ElementRange* end)
         {
-            Module1.CopyElementRange(begin, end);
+            Module1.ConstructStdString(begin, end);
         }
 
         [SpecialName]
         public unsafe static void DestroyRange(ElementRange* item)
         {
-            Module1.DestroyElementRange(item);
+            Module1.DestroyElement(item);
         }
     }
 }
@@ -85,7 +85,7 @@ internal struct OwnedPointer
     [SpecialName]
     public unsafe static void ResetOwnedPointer(OwnedPointer* item)
     {
-        Module1.ReleaseOwnedPointer(item);
+        Module1.ReleaseHolder(item);
     }
 }
 namespace std
@@ -110,7 +110,7 @@ internal struct PointerCell
     [SpecialName]
     public unsafe static void ResetPointerCell(PointerCell* item)
     {
-        Module1.ReleasePointerCell(item);
+        Module1.ReleaseHolder(item);
     }
 }
 namespace std
@@ -135,7 +135,7 @@ internal struct HandleRef
     [SpecialName]
     public unsafe static void ResetHandleRef(HandleRef* item)
     {
-        Module1.ReleaseHandleRef(item);
+        Module1.ReleaseHolder(item);
     }
 }
 [StructLayout(LayoutKind.Sequential, Size = 8)]
@@ -147,7 +147,7 @@ internal struct StreamRef
     [SpecialName]
     public unsafe static void ResetStreamRef(StreamRef* item)
     {
-        Module1.ReleaseStreamRef(item);
+        Module1.ReleaseHolder(item);
     }
 }
 [StructLayout(LayoutKind.Sequential, Size = 8)]
@@ -159,7 +159,7 @@ internal struct StreamCell
     [SpecialName]
     public unsafe static void ResetStreamCell(StreamCell* item)
     {
-        Module1.ReleaseStreamCell(item);
+        Module1.ReleaseHolder(item);
     }
 }
 namespace std
@@ -184,7 +184,7 @@ internal struct BlobHandle
     [SpecialName]
     public unsafe static void ResetBlobHandle(BlobHandle* item)
     {
-        Module1.ReleaseBlobHandle(item);
+        Module1.ReleaseHolder(item);
     }
 }
 namespace std
@@ -209,7 +209,7 @@ internal struct BlobRef
     [SpecialName]
     public unsafe static void ResetBlobRef(BlobRef* item)
     {
-        Module1.ReleaseBlobRef(item);
+        Module1.ReleaseHolder(item);
     }
 }
 namespace std
@@ -234,7 +234,7 @@ internal struct BlobSlot
     [SpecialName]
     public unsafe static void ResetBlobSlot(BlobSlot* item)
     {
-        Module1.ReleaseBlobSlot(item);
+        Module1.ReleaseHolder(item);
     }
 }
 [StructLayout(LayoutKind.Sequential, Size = 8)]
@@ -246,7 +246,7 @@ internal struct BlobCell
     [SpecialName]
     public unsafe static void ResetBlobCell(BlobCell* item)
     {
-        Module1.ReleaseBlobCell(item);
+        Module1.ReleaseHolder(item);
     }
 }
 namespace std
@@ -271,7 +271,7 @@ internal struct INPUT_CALC_NAVDATA
     [SpecialName]
     public unsafe static void CopyCalcNavData(INPUT_CALC_NAVDATA* begin, INPUT_CALC_NAVDATA* end)
     {
-        Module1.CopyNavData(begin, end);
+        Module1.dhs(begin, end);
     }
 
     [SpecialName]
@@ -579,6 +579,7 @@ internal partial class Module1
 		{
 			GlobalUnlock(current);
 			GlobalFree(*(int*)((byte*)self + 204));
+			*(int*)((byte*)self + 204) = 0;
 		}
 		if (hbmp != null)
 		{
@@ -627,7 +628,7 @@ internal partial class Module1
 
 	internal unsafe static void SetReportError(CReportGenerator* self, ATL.StringSlot* error)
 	{
-		AssignString((ATL.StringSlot*)((byte*)self + 36), error);
+		CopyStringHandle((ATL.StringSlot*)((byte*)self + 36), error);
 	}
 
 	internal unsafe static CContainerArray* GetContainers(CReportGenerator* self)
@@ -665,7 +666,7 @@ internal partial class Module1
 			if (nIndex >= 0)
 			{
 				ATL.StringSlot* token = (ATL.StringSlot*)(nIndex * 4 + *(int*)((byte*)self + 4));
-				*var = atoi(GetStringBuffer((ATL.StringText*)token));
+				*var = atoi(GetString((ATL.StringText*)token));
 				return;
 			}
 			AfxThrowInvalidArgException();
@@ -683,7 +684,7 @@ internal partial class Module1
 			if (nIndex >= 0)
 			{
 				ATL.StringSlot* token = (ATL.StringSlot*)(nIndex * 4 + *(int*)((byte*)self + 4));
-				*(int*)var = atoi(GetStringBuffer((ATL.StringText*)token));
+				*(int*)var = atoi(GetString((ATL.StringText*)token));
 				return;
 			}
 			AfxThrowInvalidArgException();

@@ -1,0 +1,114 @@
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+
+namespace std
+{
+    /// <summary>A vector of 28-byte std::strings: begin at 12, end at 16, capacity end at 20.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 24)]
+    [NativeCppClass]
+    internal struct ElementCell
+    {
+    }
+
+    /// <summary>A vector of 72-byte CIniFile sections, laid out as ElementCell.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 24)]
+    [NativeCppClass]
+    internal struct SectionVector
+    {
+    }
+
+    /// <summary>A vector of 8-byte way point holders, laid out as ElementCell.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 24)]
+    [NativeCppClass]
+    internal struct gh
+    {
+    }
+
+    /// <summary>A vector of 4-byte CStrings, laid out as ElementCell.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 24)]
+    [NativeCppClass]
+    internal struct gz
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    [NativeCppClass]
+    internal struct forward_iterator_tag
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    [NativeCppClass]
+    internal struct _Nonscalar_ptr_iterator_tag
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    [NativeCppClass]
+    internal struct _Range_checked_iterator_tag
+    {
+    }
+
+    /// <summary>A checked iterator: container at 0, pointer at 4.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    [NativeCppClass]
+    internal struct cb
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    [NativeCppClass]
+    internal struct cc
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    [NativeCppClass]
+    internal struct gi
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    [NativeCppClass]
+    internal struct gy
+    {
+    }
+
+    /// <summary>A vector's iterator proxy: the block at 0.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 4)]
+    [NativeCppClass]
+    internal struct cv
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 4)]
+    [NativeCppClass]
+    internal struct cx
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 4)]
+    [NativeCppClass]
+    internal struct hc
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 4)]
+    [NativeCppClass]
+    internal struct ie
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    [NativeCppClass]
+    internal struct gp
+    {
+    }
+
+    /// <summary>std::logic_error: its message, a std::string, at 12.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 40)]
+    [NativeCppClass]
+    internal struct logic_error
+    {
+    }
+}
