@@ -39,6 +39,9 @@ internal partial class Module1
   /// <summary>CSimpleStringT::Empty.</summary>
   internal static unsafe void EmptyString(void* slot) => Module1.SetStringText(slot, null);
 
+  /// <summary>CSimpleStringT::IsEmpty.</summary>
+  internal static unsafe bool IsStringEmpty(void* slot) => Module1.GetStringText(slot).Length == 0;
+
   private static IntPtr s_emptyString;
 
   /// <summary>CSimpleStringT::GetString: the slot's buffer; an empty string gives "".</summary>

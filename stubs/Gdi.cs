@@ -257,6 +257,9 @@ internal partial class Module1
     return 1;
   }
 
+  /// <summary>CWnd::OnCtlColor: the default brush (the dialog face's, a stock object here).</summary>
+  internal static unsafe HBRUSH__* DialogOnCtlColor(CWnd* c, CDC* pDC, CWnd* pWnd, uint nCtlColor) => (HBRUSH__*) Module1.GetStockObject(0);
+
   /// <summary>CGdiObject::Attach: keeps the handle at +4; 0 for no handle.</summary>
   internal static unsafe int AttachGdiHandle(CGdiObject* c, void* hObject)
   {

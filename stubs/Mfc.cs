@@ -1,7 +1,8 @@
 // Stand-in for MFC's windows and dialogs as the parts call them (CWnd, CDialog, CDataExchange with
 // DDX_Control, DDX_Text for strings and numbers, DDX_Check, DDX_Radio, DDV_MaxChars and
 // DDV_MinMaxInt, UpdateData, CenterWindow, EndDialog, CWnd::FromHandle and GetDlgItem,
-// CStringArray::SetAtGrow, AfxMessageBox, AfxGetModuleState). A CWnd holds its HWND at +32 and its
+// CStringArray::SetAtGrow, SetSize and destructor, CObArray::SetAtGrow and InsertAt, CWnd::EnableWindow
+// and SetFocus, DDX_DateTimeCtrl and CDateTimeCtrl::GetTime, DoModal, AfxMessageBox, AfxGetModuleState). A CWnd holds its HWND at +32 and its
 // vtable at +0; of the vtable this stand-in calls three slots, [0] DoDataExchange, [1]
 // OnInitDialog and [2] GetMessageMap, which the parts' constructors fill (see NewVtable). The dialog templates are missing, so a dialog's
 // controls come into being when the code looks one up or binds it. A message box prints its text
@@ -23,6 +24,18 @@ internal unsafe struct CWnd
 
 [StructLayout(LayoutKind.Sequential, Size = 84)]
 internal struct CEdit
+{
+}
+
+/// <summary>A date-time picker: its record's text is the time shown, "yyyy-MM-dd HH:mm:ss" (UTC).</summary>
+[StructLayout(LayoutKind.Sequential, Size = 84)]
+internal struct CDateTimeCtrl
+{
+}
+
+/// <summary>CObArray: vtable +0, m_pData +4 (object pointers), m_nSize +8, m_nMaxSize +12, m_nGrowBy +16.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 20)]
+internal struct CObArray
 {
 }
 
@@ -331,6 +344,105 @@ internal partial class Module1
       *(int*) ((nint) c + 8) = *(int*) ((nint) c + 12) = nIndex + 1;
     }
     Module1.CopyStringHandle(*(int**) ((nint) c + 4) + nIndex, newElement);
+  }
+
+  /// <summary>SetSize for an array of 4-byte slots (CObArray, CStringArray): new slots are zeroed
+  /// (null pointers, empty strings); the storage only grows.</summary>
+  private static unsafe void SetSlotArraySize(void* c, int nNewSize)
+  {
+    int size = *(int*) ((nint) c + 8);
+    if (nNewSize > *(int*) ((nint) c + 12))
+    {
+      int* data = (int*) Module1.NewZeroed((uint) nNewSize * 4u);
+      for (int i = 0; i < size; i++)
+        data[i] = (*(int**) ((nint) c + 4))[i];
+      Module1.delete(*(void**) ((nint) c + 4));
+      *(int**) ((nint) c + 4) = data;
+      *(int*) ((nint) c + 12) = nNewSize;
+    }
+    for (int i = size; i < nNewSize; i++)
+      (*(int**) ((nint) c + 4))[i] = 0;
+    *(int*) ((nint) c + 8) = nNewSize;
+  }
+
+  /// <summary>CStringArray::SetSize: the strings past the new size are freed.</summary>
+  internal static unsafe void StringArraySetSize(CStringArray* c, int nNewSize, int nGrowBy)
+  {
+    for (int i = nNewSize; i < *(int*) ((nint) c + 8); i++)
+      Module1.DestroyStringHandle(*(int**) ((nint) c + 4) + i);
+    Module1.SetSlotArraySize(c, nNewSize);
+  }
+
+  /// <summary>CStringArray's destructor: its strings and storage are freed.</summary>
+  internal static unsafe void DestroyStringArray(CStringArray* c)
+  {
+    Module1.StringArraySetSize(c, 0, -1);
+    Module1.delete(*(void**) ((nint) c + 4));
+    *(int*) ((nint) c + 4) = *(int*) ((nint) c + 12) = 0;
+  }
+
+  /// <summary>CObArray::SetAtGrow: grows the array (new slots null) to hold nIndex, then stores the pointer.</summary>
+  internal static unsafe void ObArraySetAtGrow(CObArray* c, int nIndex, CObject* newElement)
+  {
+    if (nIndex >= *(int*) ((nint) c + 8))
+      Module1.SetSlotArraySize(c, nIndex + 1);
+    (*(CObject***) ((nint) c + 4))[nIndex] = newElement;
+  }
+
+  /// <summary>CObArray::InsertAt: nCount copies of the pointer at nIndex, the elements from there moved up.</summary>
+  internal static unsafe void ObArrayInsertAt(CObArray* c, int nIndex, CObject* newElement, int nCount)
+  {
+    int size = *(int*) ((nint) c + 8);
+    Module1.SetSlotArraySize(c, Math.Max(size, nIndex) + nCount);
+    CObject** data = *(CObject***) ((nint) c + 4);
+    for (int i = size - 1; i >= nIndex; i--)
+      data[i + nCount] = data[i];
+    for (int i = 0; i < nCount; i++)
+      data[nIndex + i] = newElement;
+  }
+
+  /// <summary>CWnd::EnableWindow.</summary>
+  internal static unsafe int EnableWindow(CWnd* c, int bEnable) => Module1.EnableWindow((int) c->_hWnd, bEnable);
+
+  /// <summary>CWnd::SetFocus: the window that had the focus, null for none.</summary>
+  internal static unsafe CWnd* SetFocus(CWnd* c) => Module1.WindowFromHandle((HWND__*) Module1.SetFocus((int) c->_hWnd));
+
+  /// <summary>CDateTimeCtrl::GetTime for a CTime (seconds since 1970): GDT_VALID (0), or GDT_NONE
+  /// (1) with the time kept when the picker shows none.</summary>
+  internal static unsafe uint DateTimeGetTime(CDateTimeCtrl* c, void* time)
+  {
+    if (!DateTime.TryParseExact(Module1.GetWindowRecord(*(int*) ((nint) c + 32))?.Text, "yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AdjustToUniversal | System.Globalization.DateTimeStyles.AssumeUniversal, out DateTime shown))
+      return 1u;
+    *(long*) time = new DateTimeOffset(shown, TimeSpan.Zero).ToUnixTimeSeconds();
+    return 0u;
+  }
+
+  /// <summary>DDX_DateTimeCtrl for a CTime: the picker's time into the member when saving, the
+  /// member's time into the picker otherwise.</summary>
+  internal static unsafe void DDX_DateTimeCtrl(CDataExchange* pDX, int nIDC, void* value)
+  {
+    int hWnd = Module1.PrepareCtrl(pDX, nIDC, false);
+    if (*(int*) pDX != 0)
+      Module1.DateTimeGetTime((CDateTimeCtrl*) Module1.WindowFromHandle((HWND__*) hWnd), value);
+    else
+      Module1.GetWindowRecord(hWnd).Text = DateTimeOffset.FromUnixTimeSeconds(*(long*) value).UtcDateTime.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+  }
+
+  /// <summary>CDialog::DoModal: no one can answer a dialog here, so it opens (OnInitDialog moves its
+  /// members into its controls), prints one line to stderr with the texts it shows, and is closed
+  /// at once as by its Cancel button: IDCANCEL (2).</summary>
+  internal static unsafe int DialogDoModal(CDialog* c)
+  {
+    Module1.DialogCreate(c, null, null);
+    var texts = new System.Collections.Generic.List<string>();
+    var children = Module1.GetChildWindows(*(int*) ((nint) c + 32));
+    children.Sort();
+    foreach (int child in children)
+      if (Module1.GetWindowRecord(child).Text.Length > 0)
+        texts.Add(Module1.GetWindowRecord(child).Text);
+    Console.Error.WriteLine("dialog: " + string.Join(" | ", texts));
+    Module1.DialogDestruct(c);
+    return 2;
   }
 
   /// <summary>CWnd::CenterWindow: no screen, so nothing moves.</summary>

@@ -64,10 +64,11 @@ internal struct AFX_MSGMAP_ENTRY
 internal partial class Module1
 {
   /// <summary>The handlers' signatures: vv void(this), lwl LRESULT(this, WPARAM, LPARAM), vw
-  /// void(this, UINT), vws void(this, UINT, LPCSTR), is int(this, LPCREATESTRUCT) (-1 fails the creation).</summary>
-  internal const uint AfxSig_end = 0u, AfxSig_vv = 1u, AfxSig_lwl = 2u, AfxSig_vw = 3u, AfxSig_vws = 4u, AfxSig_is = 5u;
+  /// void(this, UINT), vws void(this, UINT, LPCSTR), is int(this, LPCREATESTRUCT) (-1 fails the
+  /// creation), vNMHDRpl void(this, NMHDR*, LRESULT*) for a WM_NOTIFY of its code from its control.</summary>
+  internal const uint AfxSig_end = 0u, AfxSig_vv = 1u, AfxSig_lwl = 2u, AfxSig_vw = 3u, AfxSig_vws = 4u, AfxSig_is = 5u, AfxSig_vNMHDRpl = 6u;
 
-  internal const uint WM_CREATE = 1u, WM_DESTROY = 2u, WM_CLOSE = 16u, WM_QUIT = 18u, WM_SETTINGCHANGE = 26u, WM_COMMAND = 273u, WM_TIMER = 275u, WM_USER = 1024u;
+  internal const uint WM_CREATE = 1u, WM_DESTROY = 2u, WM_CLOSE = 16u, WM_QUIT = 18u, WM_SETTINGCHANGE = 26u, WM_NOTIFY = 78u, WM_COMMAND = 273u, WM_TIMER = 275u, WM_USER = 1024u;
 
   private static int s_mainWnd;
   private static uint s_lastRegisteredMessage = 0xC000u;
@@ -114,7 +115,8 @@ internal partial class Module1
       for (AFX_MSGMAP_ENTRY* e = *(AFX_MSGMAP_ENTRY**) ((nint) map + 4); e->nSig != AfxSig_end; e++)
       {
         bool command = message == WM_COMMAND && e->nMessage == WM_COMMAND && e->nCode == (wParam >> 16) && (wParam & 0xFFFFu) >= e->nID && (wParam & 0xFFFFu) <= e->nLastID;
-        if (!command && (message == WM_COMMAND || e->nMessage != message))
+        bool notify = message == WM_NOTIFY && e->nMessage == WM_NOTIFY && e->nCode == (uint) ((int*) lParam)[2] && (uint) ((int*) lParam)[1] >= e->nID && (uint) ((int*) lParam)[1] <= e->nLastID;
+        if (!command && !notify && (message == WM_COMMAND || message == WM_NOTIFY || e->nMessage != message))
           continue;
         switch (e->nSig)
         {
@@ -123,6 +125,10 @@ internal partial class Module1
           case AfxSig_vw: ((delegate*<void*, uint, void>) e->pfn)(self, wParam); return 0;
           case AfxSig_vws: ((delegate*<void*, uint, sbyte*, void>) e->pfn)(self, wParam, (sbyte*) lParam); return 0;
           case AfxSig_is: return ((delegate*<void*, void*, int>) e->pfn)(self, (void*) lParam);
+          case AfxSig_vNMHDRpl:
+            int result = 0;
+            ((delegate*<void*, void*, int*, void>) e->pfn)(self, (void*) lParam, &result);
+            return result;
         }
       }
     }
@@ -190,7 +196,9 @@ internal partial class Module1
     return (CRuntimeClass*) cache;
   }
 
-  private static IntPtr s_documentClass, s_formViewClass, s_frameClass, s_statusBarClass, s_windowClass;
+  private static IntPtr s_objectClass, s_documentClass, s_formViewClass, s_frameClass, s_statusBarClass, s_windowClass;
+
+  internal static unsafe CRuntimeClass* ObjectRuntimeClass() => BaseRuntimeClass(ref s_objectClass, "CObject", 4);
 
   internal static unsafe CRuntimeClass* DocumentRuntimeClass() => BaseRuntimeClass(ref s_documentClass, "CDocument", 124);
 

@@ -26,6 +26,12 @@ internal struct HICON__
 }
 
 /// <summary>RECT: left, top, right, bottom.</summary>
+/// <summary>A notification's header: the control's HWND, its id, the code.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 12)]
+internal struct tagNMHDR
+{
+}
+
 [StructLayout(LayoutKind.Sequential, Size = 16)]
 internal struct tagRECT
 {
@@ -50,7 +56,7 @@ internal sealed class WindowRecord
 {
   internal int Parent, Id, Check, Selection = -1, BigIcon, SmallIcon, Object;
   internal string Text = "";
-  internal bool Enabled = true, ReadOnly, Visible, Invalid;
+  internal bool Enabled = true, ReadOnly, Visible, Invalid, AcceptsFiles;
   internal readonly List<string> Items = new List<string>();
 }
 
@@ -138,7 +144,8 @@ internal partial class Module1
 
   /// <summary>SendMessageA: WM_SETICON (128) sets the big (1) or small (0) icon and returns the
   /// old one; EM_SETREADONLY (207); CB_ADDSTRING (323) appends and returns the index;
-  /// CB_SELECTSTRING (333) selects the first item after wParam (-1: from the start, wrapping
+  /// CB_GETCURSEL (327) and LVM_GETNEXTITEM (4108) for the selected item from the start (-1, LVNI_SELECTED)
+  /// answer the selection (-1 for none); CB_SELECTSTRING (333) selects the first item after wParam (-1: from the start, wrapping
   /// round) that starts with the text, ignoring case, and returns its index or CB_ERR (-1).
   /// Other messages, and windows that don't exist, answer 0.</summary>
   internal static unsafe int SendMessageA(int hWnd, uint Msg, uint wParam, int lParam)
@@ -161,6 +168,10 @@ internal partial class Module1
       case 323u:
         w.Items.Add(Marshal.PtrToStringAnsi((IntPtr) lParam) ?? "");
         return w.Items.Count - 1;
+      case 327u:
+        return w.Selection;
+      case 4108u:
+        return (wParam == uint.MaxValue && (lParam & 2) != 0 && w.Selection < w.Items.Count) ? w.Selection : -1;
       case 333u:
         string prefix = Marshal.PtrToStringAnsi((IntPtr) lParam) ?? "";
         for (int n = 1; n <= w.Items.Count; n++)
@@ -173,6 +184,26 @@ internal partial class Module1
       default:
         return DefaultSendMessage(hWnd, Msg, wParam, lParam);
     }
+  }
+
+  private static int s_focus;
+
+  /// <summary>SetFocus: the window that had the focus (0 for none).</summary>
+  internal static int SetFocus(int hWnd)
+  {
+    int old = s_focus;
+    s_focus = hWnd;
+    return old;
+  }
+
+  internal static int GetFocus() => s_focus;
+
+  /// <summary>DragAcceptFiles (shell32): whether the window takes files dropped on it.</summary>
+  internal static void DragAcceptFiles(int hWnd, int fAccept)
+  {
+    WindowRecord w = GetWindowRecord(hWnd);
+    if (w != null)
+      w.AcceptsFiles = fAccept != 0;
   }
 
   /// <summary>Sleep: milliseconds.</summary>

@@ -90,7 +90,7 @@ internal partial class Module1
 
     internal unsafe static CRuntimeClass* ddy()
     {
-        return Module1.fjl();
+        return Module1.ObjectRuntimeClass();
     }
 
     internal unsafe static void ded(CContactInfoDlg* b, CDataExchange* pDX)
@@ -111,17 +111,17 @@ internal partial class Module1
 
     internal unsafe static CRuntimeClass* dem()
     {
-        return Module1.fkm();
+        return Module1.DialogRuntimeClass();
     }
 
     internal unsafe static CRuntimeClass* dev()
     {
-        return Module1.fkm();
+        return Module1.DialogRuntimeClass();
     }
 
     internal unsafe static CRuntimeClass* dfb()
     {
-        return Module1.fjl();
+        return Module1.ObjectRuntimeClass();
     }
 
     internal unsafe static void dfg(CExpectedPositionErrorMessageDlg* b, CDataExchange* pDX)
@@ -555,7 +555,7 @@ internal partial class Module1
 
     internal unsafe static CRuntimeClass* dhw()
     {
-        return Module1.flb();
+        return Module1.FrameWndRuntimeClass();
     }
 
     internal unsafe static AFX_MSGMAP* dhy(CMainFrame* b)
@@ -570,7 +570,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static int die(CMainFrame* b, tagCREATESTRUCTA* cs)
     {
-        if (Module1.fmg((CFrameWnd*)b, cs) == 0)
+        if (Module1.WndPreCreateWindow((CWnd*)b, cs) == 0)
         {
             return 0;
         }
@@ -580,7 +580,7 @@ internal partial class Module1
 
     internal unsafe static CRuntimeClass* dih()
     {
-        return Module1.fjl();
+        return Module1.ObjectRuntimeClass();
     }
 
     internal unsafe static void dim(CPortSearchByNameDlg* b, CDataExchange* pDX)
@@ -618,7 +618,7 @@ internal partial class Module1
 
     internal unsafe static CRuntimeClass* diy()
     {
-        return Module1.fjl();
+        return Module1.ObjectRuntimeClass();
     }
 
     internal unsafe static void djd(CPortSearchDlg* b, CDataExchange* pDX)
@@ -701,7 +701,7 @@ internal partial class Module1
 
     internal unsafe static CRuntimeClass* dkd()
     {
-        return Module1.fjl();
+        return Module1.ObjectRuntimeClass();
     }
 
     /// <summary>
@@ -829,7 +829,7 @@ internal partial class Module1
 
     internal unsafe static CRuntimeClass* dls()
     {
-        return Module1.fjl();
+        return Module1.ObjectRuntimeClass();
     }
 
     internal unsafe static void dlx(CPositionReportErrorMessageDlg* b, CDataExchange* pDX)
@@ -875,7 +875,7 @@ internal partial class Module1
 
     internal unsafe static CRuntimeClass* dml()
     {
-        return Module1.fjl();
+        return Module1.ObjectRuntimeClass();
     }
 
     internal unsafe static void dmq(CRenameFileDlg* b, CDataExchange* pDX)

@@ -99,7 +99,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* dnw()
     {
-        return fjl();
+        return ObjectRuntimeClass();
     }
 
     internal static unsafe void dob(CSailingPlanDlg* dlg, int* bYes)
@@ -597,7 +597,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* dtk()
     {
-        return fjl();
+        return ObjectRuntimeClass();
     }
 
     internal static unsafe void dtp(CSailingPlanErrorMessageDlg* dlg, CDataExchange* pDX)
@@ -730,6 +730,6 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* dvn()
     {
-        return fjl();
+        return ObjectRuntimeClass();
     }
 }

@@ -142,10 +142,12 @@ internal partial class Module1
 
     private static readonly int[] s_departure = { 476, 564, 652, 740, 828, 916 }, s_route = { 1540, 1628, 1716, 1804, 1892, 1980 }, s_destination = { 2512, 2600, 2688, 2776, 2864, 2952 };
 
-    /// <summary>1 when none of the group's position fields holds text.</summary>
-    private static unsafe int GroupEmpty(CSailingPlanDlg* dlg, int[] position)
+    /// <summary>1 when none of the group's position controls shows text (they are read as typed,
+    /// before the exchange).</summary>
+    private static unsafe int GroupEmpty(CSailingPlanDlg* dlg, params int[] controls)
     {
-        return position.All(offset => GetStringText((byte*)dlg + offset).Trim().Length == 0) ? 1 : 0;
+        int window = *(int*)((nint)dlg + 32);
+        return controls.All(id => GetWindowRecord(GetDlgItem(window, id)).Text.Trim().Length == 0) ? 1 : 0;
     }
 
     private static unsafe void ClearGroup(CSailingPlanDlg* dlg, int first, int[] position)
@@ -157,11 +159,11 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int dpn(CSailingPlanDlg* dlg) => GroupEmpty(dlg, s_departure);
+    internal static unsafe int dpn(CSailingPlanDlg* dlg) => GroupEmpty(dlg, 1070, 1071, 1073, 1075, 1077, 1079);
 
-    internal static unsafe int dpo(CSailingPlanDlg* dlg) => GroupEmpty(dlg, s_route);
+    internal static unsafe int dpo(CSailingPlanDlg* dlg) => GroupEmpty(dlg, 1126, 1128, 1092, 1130, 1132, 1091);
 
-    internal static unsafe int dpp(CSailingPlanDlg* dlg) => GroupEmpty(dlg, s_destination);
+    internal static unsafe int dpp(CSailingPlanDlg* dlg) => GroupEmpty(dlg, 1118, 1119, 1109, 1120, 1121, 1110);
 
     internal static unsafe void dpq(CSailingPlanDlg* dlg) => ClearGroup(dlg, 204, s_departure);
 

@@ -397,12 +397,6 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe CWinApp* AfxGetApp()
-    {
-        // Reads the word at offset 4 of the module state.
-        return (CWinApp*)*(int*)((nint)AfxGetModuleState() + 4);
-    }
-
     internal static unsafe void EnableFileDrop(CWnd* b, int bAccept)
     {
         // The word at offset 32 is passed where Win32 expects a window handle. The wrappers below
@@ -412,7 +406,7 @@ internal partial class Module1
 
     internal static unsafe void UpdateWindowView(CWnd* b)
     {
-        UpdateWindow(*(int*)((nint)b + 32));
+        UpdateWindow((HWND__*)*(int*)((nint)b + 32));
     }
 
     internal static unsafe int InvokeBaseApplication(CAmverReporterApp* b)
@@ -1012,28 +1006,28 @@ internal partial class Module1
 
     internal static unsafe int GetAccessibleChild(CFormView* b, tagVARIANT varChild, IDispatch** ppdispChild)
     {
-        return fhl((CWnd*)b, varChild, ppdispChild);
+        return WndGetAccessibleChild((CWnd*)b, varChild, ppdispChild);
     }
 
     internal static unsafe int GetChildCount(CFormView* b, int* pcountChildren)
     {
-        *pcountChildren = fhk((CWnd*)b);
+        *pcountChildren = WndGetAccessibleChildCount((CWnd*)b);
         return 0;
     }
 
     internal static unsafe int GetAccessibleName(CFormView* b, tagVARIANT varChild, char** pszName)
     {
-        return fhm((CWnd*)b, varChild, pszName);
+        return WndGetAccessibleName((CWnd*)b, varChild, pszName);
     }
 
     internal static unsafe int LocateAccessible(CFormView* b, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild)
     {
-        return fhn((CWnd*)b, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
+        return WndGetAccessibleLocation((CWnd*)b, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
     }
 
     internal static unsafe int HitTestAccessible(CFormView* b, int xLeft, int yTop, tagVARIANT* pvarChild)
     {
-        return fho((CWnd*)b, xLeft, yTop, pvarChild);
+        return WndHitTestAccessible((CWnd*)b, xLeft, yTop, pvarChild);
     }
 
     internal static unsafe CObject* CreateAmverReporterView()
@@ -1065,7 +1059,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* GetViewRuntimeClass()
     {
-        return fip();
+        return FormViewRuntimeClass();
     }
 
     internal static unsafe MessageMap* GetViewMessageMap(CAmverReporterView* b)
@@ -1075,11 +1069,11 @@ internal partial class Module1
 
     internal static unsafe int HandleViewCreate(CAmverReporterView* b, tagCREATESTRUCTA* cs)
     {
-        return fin((CView*)b, cs);
+        return WndPreCreateWindow((CWnd*)b, cs);
     }
 
     internal static unsafe CRuntimeClass* GetDocumentRuntimeClass()
     {
-        return fjl();
+        return ObjectRuntimeClass();
     }
 }

@@ -457,7 +457,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void AppendGridString(CDrawGrid* self, ATL.StringSlot* line)
 	{
-		StringArraySetAtGrow((CStringArray*)((byte*)self + 200), *(int*)((byte*)self + 200 + 8), line);
+		SetAtGrow((CStringArray*)((byte*)self + 200), *(int*)((byte*)self + 200 + 8), line);
 	}
 
 	internal unsafe static void AppendGridColumn(CDrawGrid* self, CColumn* column)
