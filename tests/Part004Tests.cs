@@ -23,6 +23,7 @@ public unsafe class Part004Tests
 {
     private static readonly string s_folder = Path.Combine(Path.GetTempPath(), "part004-" + Guid.NewGuid().ToString("N"));
     private static CAmverReporterApp* s_app;
+    private static bool s_startedEmpty;
 
     private static CAmverReporterDoc* Document
     {
@@ -32,6 +33,7 @@ public unsafe class Part004Tests
             {
                 s_app = M.StartReporter(s_folder);
                 M.InvokeBaseApplication(s_app);
+                s_startedEmpty = M.IsReportEmpty((CAmverReport*)Field(M.DocumentArrivalReport)) == 1 && M.dnc((CSailingPlan*)Field(M.DocumentSailingPlan)) == 1 && M.duk(WayPoint(M.DocumentPositionReport + 12)) == 1u;
             }
             return M.ReporterDocument;
         }
@@ -94,8 +96,133 @@ public unsafe class Part004Tests
         Assert.Equal("Ready", M.GetWindowRecord(M.FindChildWindow(frame, 59393)).Text);
         byte* view = (byte*)M.GetWindowRecord(M.FindChildWindow(frame, 59648)).Object;
         Assert.Equal((nint)document, *(nint*)(view + 84));
-        Assert.Equal(1, M.IsReportEmpty((CAmverReport*)Field(M.DocumentArrivalReport)));
-        Assert.Equal(1, M.dnc((CSailingPlan*)Field(M.DocumentSailingPlan)));
-        Assert.Equal(1u, M.duk(WayPoint(M.DocumentPositionReport + 12)));
+        Assert.True(s_startedEmpty);
+    }
+
+    private static void Notify(void* dialog, int id, int code)
+    {
+        int* header = stackalloc int[3];
+        header[0] = M.GetDlgItem(*(int*)((nint)dialog + 32), id);
+        header[1] = id;
+        header[2] = code;
+        M.SendMessageA(*(int*)((nint)dialog + 32), 78u, (uint)id, (int)header);
+    }
+
+    [Fact]
+    public void SailingPlanTakesGroupsRouteAndDestinationAndWorksOutTheLegs()
+    {
+        var plan = (CSailingPlan*)Field(M.DocumentSailingPlan);
+        var dialog = Open(M.SailingPlanDlgConstruct());
+        Click(dialog, 1073, 768);
+        Assert.False(Control(dialog, 1022).Enabled);
+        Type(dialog, (1070, "45"), (1071, "30"), (1073, "N"), (1075, "063"), (1077, "35"), (1079, "W"), (1081, "Halifax"), (1154, "2026-12-13 00:00:00"), (1041, "2026-12-13 08:00:00"));
+        Click(dialog, 1073, 768);
+        Assert.True(Control(dialog, 1022).Enabled);
+
+        Type(dialog, (1122, "2026-12-14 08:00:00"), (1124, "2026-12-14 08:00:00"), (1126, "44"), (1128, "30"), (1092, "N"), (1130, "063"), (1132, "35"), (1091, "W"));
+        Click(dialog, 1025);
+        Type(dialog, (1126, "43"), (1128, "00"), (1092, "N"), (1130, "060"), (1132, "00"), (1091, "W"));
+        Click(dialog, 1025);
+        var list = Control(dialog, 1002);
+        Assert.Equal(2, list.Items.Count);
+        list.Selection = 0;
+        Notify(dialog, 1002, -101);
+        Assert.Equal("44", Control(dialog, 1126).Text);
+        Assert.True(Control(dialog, 1020).Enabled);
+        Type(dialog, (1128, "00"));
+        Click(dialog, 1025);
+        Assert.Contains("4400N", list.Items[0]);
+        list.Selection = 1;
+        Click(dialog, 1020);
+        Assert.Single(list.Items);
+
+        Click(dialog, 1137);
+        Assert.Equal(1, Control(dialog, 1137).Check);
+        Assert.False(Control(dialog, 1116).Enabled);
+        Type(dialog, (1118, "40"), (1119, "40"), (1109, "N"), (1120, "074"), (1121, "00"), (1110, "W"), (1134, "New York"), (1138, "12"));
+        Control(dialog, 1142).Check = 1;
+        Control(dialog, 1147).Check = 1;
+        Click(dialog, 1);
+
+        CWayPoint* departure = *(CWayPoint**)((byte*)plan + 12), destination = *(CWayPoint**)((byte*)plan + 52);
+        byte* route = *(byte**)((byte*)plan + 60);
+        Assert.Equal("4530N 06335W Halifax 2026-12-13 08:00", $"{Text(departure, 32)} {Text(departure, 36)} {Text(departure, 52)} {Text(departure, 40)} {Text(departure, 44)}");
+        Assert.Equal(8, *(int*)(route + 16) - *(int*)(route + 12));
+        Assert.Equal("4400N 06335W 90.0", $"{Text(*(CWayPoint**)*(int*)(route + 12), 32)} {Text(*(CWayPoint**)*(int*)(route + 12), 36)} {Text(*(CWayPoint**)*(int*)(route + 12), 24)}");
+        Assert.Equal("New York 12", $"{Text(destination, 52)} {Text(destination, 20)}");
+        Assert.Equal(1, M.ComputeReportResult(Document));
+        Assert.NotEqual("", Text(destination, 40));
+        Assert.Equal(1, *(int*)Field(320));
+        Assert.Equal(1, *(int*)Field(344));
+        Assert.Equal(0, M.dnc(plan));
+        Assert.Equal(1, M.IsDocumentDirty(Document));
+
+        Type(dialog, (1070, "95"));
+        string shown = ErrorOutput(() => Click(dialog, 1));
+        Assert.StartsWith("dialog: Departure: the latitude must be", shown);
+    }
+
+    [Fact]
+    public void PositionAndArrivalReportsTakeTheirValuesOrOpenTheirErrorLists()
+    {
+        var dialog = Open(M.PositionReportDlgConstruct());
+        Type(dialog, (1107, "2026-12-13 00:00:00"), (1108, "2026-12-13 12:00:00"), (1062, "45"), (1063, "00"), (1064, "N"), (1065, "050"), (1066, "00"), (1067, "W"),
+            (1155, "2026-12-14 00:00:00"), (1125, "2026-12-14 12:00:00"), (1083, "44"), (1129, "00"), (1113, "N"), (1131, "049"), (1133, "00"), (1114, "W"), (1069, "14.5"), (1085, "400"), (1010, "All well"));
+        Assert.Equal("dialog: The course must be 0 to 359 degrees.", ErrorOutput(() => Click(dialog, 1)));
+        Type(dialog, (1085, "210"));
+        Click(dialog, 1);
+        Assert.Null(M.GetWindowRecord(*(int*)((nint)dialog + 32)));
+        byte* report = Field(M.DocumentPositionReport);
+        Assert.Equal("4500N 04900W 14.5 210 All well 2026-12-13 12:00", $"{Text(*(CWayPoint**)(report + 12), 32)} {Text(*(CWayPoint**)(report + 52), 36)} {Text(report, 60)} {Text(report, 64)} {Text(report, 48)} {Text(*(CWayPoint**)(report + 12), 40)} {Text(*(CWayPoint**)(report + 12), 44)}");
+        Assert.Equal(1, *(int*)Field(964));
+
+        var arrival = Open(M.ArrivalReportDlgConstruct());
+        Type(arrival, (1123, "2026-12-15 00:00:00"), (1043, "2026-12-15 06:30:00"), (1127, "40"), (1088, "40"), (1111, "N"), (1089, "074"), (1090, "00"), (1112, "X"), (1068, "New York"));
+        Assert.Equal("dialog: Arrival: the longitude must be 0 to 180 degrees, 0 to 59 minutes, E or W.", ErrorOutput(() => Click(arrival, 1)));
+        Type(arrival, (1127, "400"));
+        Assert.Equal("Please enter no more than 2 characters.", ErrorOutput(() => Click(arrival, 1)));
+        Type(arrival, (1127, "40"), (1112, "W"));
+        Click(arrival, 1);
+        byte* arrived = Field(M.DocumentArrivalReport);
+        Assert.Equal("4040N 07400W New York 06:30", $"{Text(*(CWayPoint**)(arrived + 12), 32)} {Text(*(CWayPoint**)(arrived + 12), 36)} {Text(*(CWayPoint**)(arrived + 12), 52)} {Text(*(CWayPoint**)(arrived + 12), 44)}");
+        Assert.Equal(0, M.IsReportEmpty((CAmverReport*)arrived));
+    }
+
+    [Fact]
+    public void PortsAreFoundByNameAndByPositionContactInfoShowsAndRenameTakesTheName()
+    {
+        CAmverReporterDoc* document = Document;
+        M.ExecuteQuery(M.PortsProvider, "DELETE FROM Ports; INSERT INTO Ports VALUES ('Halifax', '1234', 44.65, -63.57), ('Saint John', '1240', 45.27, -66.06), ('Hamburg', '5000', 53.55, 9.99);");
+        var byName = Open(M.PortSearchByNameDlgConstruct());
+        Assert.Equal(3, Control(byName, 1017).Items.Count);
+        Type(byName, (1105, "SAINT"));
+        M.dix(byName);
+        Assert.Equal(new[] { "Saint John\t1240" }, Control(byName, 1017).Items);
+        Assert.Equal("1 ports found", Control(byName, 1013).Text);
+
+        var byPosition = M.PortSearchDlgConstruct();
+        byte* position = (byte*)byPosition + 772;
+        foreach (var (offset, text) in new[] { (24, "45"), (28, "00"), (32, "N"), (52, "064"), (56, "00"), (60, "W") })
+            M.SetStringText(position + offset, text);
+        Open(byPosition);
+        Assert.Equal("4500N", Control(byPosition, 1011).Text);
+        Type(byPosition, (1015, "200"));
+        M.djq(byPosition);
+        Assert.Equal(2, Control(byPosition, 1017).Items.Count);
+        Assert.Equal("Halifax", Control(byPosition, 1013).Text);
+        Type(byPosition, (1011, "4500Q"));
+        Assert.Equal("The position must be DDMMH and DDDMMH, as 4530N and 01230W.", ErrorOutput(() => M.djq(byPosition)));
+
+        var contact = M.ContactInfoDlgConstruct();
+        M.SetStringText((byte*)contact + 116, "amver@example.org");
+        Open(contact);
+        Assert.Equal("amver@example.org", Control(contact, 1061).Text);
+
+        var rename = M.RenameFileDlgConstruct();
+        M.SetStringText((byte*)rename + 200, "plan.txt");
+        Open(rename);
+        Type(rename, (1021, "plan-2.txt"));
+        Assert.Equal(1, M.UpdateData((CWnd*)rename, 1));
+        Assert.Equal("plan.txt plan-2.txt", Text(rename, 200) + " " + Text(rename, 288));
     }
 }

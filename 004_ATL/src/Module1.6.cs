@@ -210,8 +210,9 @@ internal partial class Module1
         }
     }
 
-    /// <summary>The destination group into the plan's destination, then the plan's check: its
-    /// errors open the error list, otherwise the legs are worked out and the plan is kept.</summary>
+    /// <summary>The destination group into the plan's destination (with the speed radio set, its
+    /// arrival is worked out from the speed rather than taken from the pickers), then the plan's
+    /// check: its errors open the error list, otherwise the legs are worked out and the plan is kept.</summary>
     internal static unsafe void dpy(CSailingPlanDlg* dlg)
     {
         CSailingPlan* plan = DocumentSailingPlanOf(ReporterDocument);
@@ -221,6 +222,11 @@ internal partial class Module1
         CopyStringHandle((byte*)destination + 56, (byte*)dlg + 3128);
         CopyStringHandle((byte*)destination + 20, (byte*)dlg + 3472);
         *(int*)((nint)destination + 64) = *(int*)((nint)dlg + 3384) == 1 ? 1 : 0;
+        if (*(int*)((nint)destination + 64) == 1)
+        {
+            EmptyString((byte*)destination + 40);
+            EmptyString((byte*)destination + 44);
+        }
         SetUseSpeedRadio(ReporterDocument, (int*)((nint)destination + 64));
         SetLastSpeedForAll(ReporterDocument, (ATL.StringSlot*)((nint)dlg + 3472));
         SetReportComment((CAmverReport*)plan, (ATL.StringSlot*)((nint)dlg + 4864));
