@@ -83,9 +83,6 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct HBITMAP__ { }
 [StructLayout(LayoutKind.Sequential, Size = 12)] [NativeCppClass] internal struct tagNMHDR { }
 [StructLayout(LayoutKind.Sequential, Size = 40)] [NativeCppClass] internal struct CCheckTempTransmissionQueue { }
-[StructLayout(LayoutKind.Sequential, Size = 168)] [NativeCppClass] internal struct CSeasStatusBar { }
-[StructLayout(LayoutKind.Sequential, Size = 968)] [NativeCppClass] internal struct CAmverSeasGpsDoc { }
-[StructLayout(LayoutKind.Sequential, Size = 32)] [NativeCppClass] internal struct JJVV { }
 [StructLayout(LayoutKind.Sequential, Size = 556)] [NativeCppClass] internal struct CMK21DriverInfoDlg { }
 [StructLayout(LayoutKind.Sequential, Size = 1216)] [NativeCppClass] internal struct CMk21EthernetIpAddressSelectionDlg { }
 [StructLayout(LayoutKind.Sequential, Size = 212)] [NativeCppClass] internal struct CModelessMsgDlg { }
@@ -144,12 +141,6 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FXY6001 { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FXY7062S { }
 [StructLayout(LayoutKind.Sequential, Size = 248)] [NativeCppClass] internal struct FXY22042S { }
-/// <summary>The INI file: its sections (72 bytes each) in a vector.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct CIniFile
-{
-    [StructLayout(LayoutKind.Sequential, Size = 72)] [NativeCppClass] internal struct section { }
-}
-
 namespace a
 {
     /// <summary>A 256-byte text buffer.</summary>
@@ -158,9 +149,6 @@ namespace a
 
 namespace ATL
 {
-    /// <summary>CString slots, held as stubs/CString.cs holds every CString.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct bh { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct bm { }
     /// <summary>CTime: a 64-bit time_t.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CTime { }
 }
@@ -218,5 +206,4 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct om { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct op { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct os { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct forward_iterator_tag { }
 }
