@@ -74,14 +74,10 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 64)] [NativeCppClass] internal struct CSerialWnd { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CBitmap { }
 [StructLayout(LayoutKind.Sequential, Size = 84)] [NativeCppClass] internal struct CStatic { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CGdiObject { }
 [StructLayout(LayoutKind.Sequential, Size = 84)] [NativeCppClass] internal struct CToolTipCtrl { }
-[StructLayout(LayoutKind.Sequential, Size = 84)] [NativeCppClass] internal struct CDateTimeCtrl { }
 [StructLayout(LayoutKind.Sequential, Size = 64)] [NativeCppClass] internal struct CWinThread { }
 /// <summary>A gcroot<DataTable>.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct ne { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct HBITMAP__ { }
-[StructLayout(LayoutKind.Sequential, Size = 12)] [NativeCppClass] internal struct tagNMHDR { }
 [StructLayout(LayoutKind.Sequential, Size = 40)] [NativeCppClass] internal struct CCheckTempTransmissionQueue { }
 [StructLayout(LayoutKind.Sequential, Size = 556)] [NativeCppClass] internal struct CMK21DriverInfoDlg { }
 [StructLayout(LayoutKind.Sequential, Size = 1216)] [NativeCppClass] internal struct CMk21EthernetIpAddressSelectionDlg { }
