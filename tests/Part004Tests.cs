@@ -225,4 +225,147 @@ public unsafe class Part004Tests
         Assert.Equal(1, M.UpdateData((CWnd*)rename, 1));
         Assert.Equal("plan.txt plan-2.txt", Text(rename, 200) + " " + Text(rename, 288));
     }
+
+    private static void* Holder(string latitude, string longitude, string date, string time, string speed)
+    {
+        void* holder = M.calloc(8, 1);
+        M.NewWayPoint(holder);
+        byte* wayPoint = *(byte**)holder;
+        foreach (var (offset, text) in new[] { (32, latitude), (36, longitude), (40, date), (44, time), (20, speed) })
+            M.SetStringText(wayPoint + offset, text);
+        return holder;
+    }
+
+    [Fact]
+    public void ReportChecksCountersAndLegDistances()
+    {
+        var saved = M.ReporterDocument;
+        var document = (CAmverReporterDoc*)M.CreateAmverReporterDoc();
+        M.ReporterDocument = saved;
+        var report = (CAmverReport*)((byte*)document + M.DocumentArrivalReport);
+        M.SetStringText(*(byte**)((byte*)report + 12) + 52, "Halifax");
+        *(int*)((byte*)report + 24) = 2;
+        *(int*)((byte*)report + 32) = 0;
+        Assert.Equal(0, M.IsReportEmpty(report));
+        Assert.Equal(0, M.GetReportFlag(report));
+        Assert.Equal(2, M.GetReportCountB(report));
+        M.ResetReport(report);
+        Assert.Equal(1, M.IsReportEmpty(report));
+        Assert.Equal(0, M.GetReportCountB(report) + M.GetReportCountA(report) + M.GetReportCountC(report));
+        Assert.Equal(1, M.GetReportFlag(report));
+        Assert.Equal(0, M.ComputeReportResult(document));
+
+        double hours, miles;
+        var north = (OwnedPointer*)Holder("4500N", "05000W", "2026-12-13", "00:00", "10");
+        var south = (OwnedPointer*)Holder("4400N", "05000W", "2026-12-13", "12:00", "");
+        Assert.Equal(1, M.ComputeWayPointDistance(document, north, south, &hours, &miles));
+        Assert.Equal("60.0 12", miles.ToString("F1") + " " + hours);
+        M.EmptyString(*(byte**)south + 40);
+        Assert.Equal(1, M.ComputeWayPointDistance(document, north, south, &hours, &miles));
+        Assert.Equal("6.0", hours.ToString("F1"));
+        M.EmptyString(*(byte**)north + 32);
+        M.SetStringText(*(byte**)south + 40, "2026-12-13");
+        Assert.Equal(1, M.ComputeWayPointDistance(document, north, south, &hours, &miles));
+        Assert.Equal("120.0", miles.ToString("F1"));
+        M.EmptyString(*(byte**)north + 20);
+        Assert.Equal(0, M.ComputeWayPointDistance(document, north, south, &hours, &miles));
+
+        double latitude1 = 0, longitude1 = 170, latitude2 = 0, longitude2 = -170;
+        Assert.Equal(1200.0, M.RhumbLineDistance(&latitude1, &longitude1, &latitude2, &longitude2), 6);
+        Assert.Equal(1200.0, M.GreatCircleDistance(&latitude1, &longitude1, &latitude2, &longitude2), 6);
+        latitude1 = latitude2 = 3.727038335139838;
+        longitude1 = longitude2 = -63.987654321;
+        Assert.Equal(0.0, M.GreatCircleDistance(&latitude1, &longitude1, &latitude2, &longitude2));
+    }
+
+    [Fact]
+    public void ReportReaderTakesTimeGroupMedicalStaffRelaysAndNavigationValues()
+    {
+        var reader = (part004::CImoStandardFormattedReportReader*)M.calloc(228, 1);
+        Assert.True(M.dgo(reader, "131200Z"));
+        Assert.False(M.dgo(reader, "1312000Z"));
+        Assert.False(M.dgo(reader, "1312z"));
+        M.dgh(reader, new[] { "B", "131200Z" });
+        M.dgj(reader, new[] { "F", "145" });
+        M.dgh(reader, new[] { "B" });
+        Assert.Equal("131200 145", Text(reader, 4) + " " + Text(reader, 8));
+        *(int*)((byte*)reader + 200) = 1;
+        M.dgr(reader, new[] { "V", "", "NURSE", "PA", "DENTIST" });
+        M.dgs(reader, new[] { "Y", "AMVER", "JASREP" });
+        var flags = new int[7];
+        for (int i = 0; i < 7; i++)
+            flags[i] = *(int*)((byte*)reader + 200 + i * 4);
+        Assert.Equal(new[] { 0, 0, 1, 1, 0, 1, 1 }, flags);
+    }
+
+    [Fact]
+    public void PrintLayoutFindsTemplateObjectsScalesToThePrinterAndTurnsAPictureIntoADib()
+    {
+        int printer = M.CreateDCA(null, null, null, null);
+        M.PixelsPerInch = M.GetDeviceCaps(printer, 88);
+        Assert.Equal(750, M.InchesToPixels(1.25));
+        Assert.Equal(100, M.PointsToPixels(12));
+        var rect = stackalloc double[] { 0.5, 1.0, 2.0, 0.0009 };
+        M.ScaleRectToDevice((part004::CDoubleRect*)rect);
+        Assert.Equal(new[] { 300.0, 600.0, 1200.0, 1.0 }, new[] { rect[0], rect[1], rect[2], rect[3] });
+        var dc = stackalloc int[] { 0, printer, printer, 0 };
+        var box = stackalloc int[] { 0, 0, 600, 600 };
+        M.AdjustRectToDevice((part004::DeviceContext*)dc, (part004::CRect*)box);
+        Assert.Equal(new[] { -150, -150, 450, 450 }, new[] { box[0], box[1], box[2], box[3] });
+
+        byte* generator = (byte*)M.calloc(40, 1), container = (byte*)M.calloc(28, 1), field = (byte*)M.calloc(208, 1);
+        *(int*)(container + 4) = 1;
+        M.SetStringText(field + 4, "ShipName");
+        *(int*)(field + 192) = 42;
+        M.ObArraySetAtGrow((part004::CObArray*)(container + 8), 0, (part004::CObject*)field);
+        M.InsertContainer((part004::CContainerArray*)(generator + 8), 0, (part004::CContainer*)container);
+        Assert.Equal(1, M.GetPageCount((part004::CReportGenerator*)generator));
+        var name = stackalloc int[1];
+        M.SetStringText(name, "ShipName");
+        Assert.Equal(42, M.GetTemplateHeight((part004::CReportGenerator*)generator, (part004::ATL.StringSlot*)name, 1));
+        Assert.Equal(0, M.GetTemplateHeight((part004::CReportGenerator*)generator, (part004::ATL.StringSlot*)name, 2));
+
+        var bits = stackalloc byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 0, 11, 12, 13, 14, 15, 16, 17, 18, 19, 0 };
+        int bitmap = M.CreateBitmap(3, 2, 1, 24, bits);
+        byte* picture = (byte*)M.calloc(208, 1);
+        M.SetPictureBitmap((part004::CDrawPicture*)picture, (part004::HBITMAP__*)bitmap);
+        byte* dib = (byte*)M.GlobalLock(*(int*)(picture + 204));
+        Assert.Equal("40 3 2 24 24 11 1", $"{*(int*)dib} {*(int*)(dib + 4)} {*(int*)(dib + 8)} {*(ushort*)(dib + 14)} {*(int*)(dib + 20)} {dib[40]} {dib[52]}");
+        M.SetPictureBitmap((part004::CDrawPicture*)picture, null);
+        Assert.Equal(0, *(int*)(picture + 204));
+        M.SetPictureBitmap((part004::CDrawPicture*)picture, null);
+    }
+
+    private static part004::CSharedMemory* SharedMemory(string name)
+    {
+        byte* memory = (byte*)M.calloc(52, 1);
+        *(int*)(memory + 12) = -1;
+        *(int*)(memory + 20) = 64;
+        M.SetStringText(memory + 28, name);
+        var mutexName = stackalloc sbyte[] { (sbyte)'m', 0 };
+        *(int*)(memory + 48) = (int)M.CreateMutexA(null, 0, mutexName);
+        return (part004::CSharedMemory*)memory;
+    }
+
+    [Fact]
+    public void SharedMemoryIsCreatedOpenedReadOnlyByASecondObjectAndClosed()
+    {
+        var writer = SharedMemory("AmverPositions");
+        var reader = SharedMemory("AmverPositions");
+        M.CreateMapping(writer, 0);
+        Assert.Equal(1, *(int*)((byte*)writer + 36));
+        *(long*)*(int*)((byte*)writer + 16) = 4530063350L;
+        M.OpenMapping(reader, 1);
+        Assert.Equal("1 0 4530063350", $"{*(int*)((byte*)reader + 36)} {*(int*)((byte*)reader + 40)} {*(long*)*(int*)((byte*)reader + 16)}");
+        M.CloseMapping(reader);
+        M.CloseMapping(writer);
+        Assert.Equal("0 -1", $"{*(int*)((byte*)writer + 16)} {*(int*)((byte*)writer + 12)}");
+
+        var missing = SharedMemory("AmverNoSuchMapping");
+        M.OpenMapping(missing, 1);
+        Assert.Equal("0 2", $"{*(int*)((byte*)missing + 36)} {*(int*)((byte*)missing + 40)}");
+        var readOnly = SharedMemory("AmverReadOnly");
+        M.CreateMapping(readOnly, 1);
+        Assert.Equal(1, *(int*)((byte*)readOnly + 36));
+    }
 }
