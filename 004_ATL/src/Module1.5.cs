@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Runtime.InteropServices;
 
 /// <summary>
 /// The reporter's own pieces that the first commit calls and doesn't hold: the report model (way
@@ -42,7 +41,6 @@ internal partial class Module1
     internal static unsafe void NewWayPoint(void* holder)
     {
         *(void**)holder = calloc(68u, 1u);
-        *(int*)((nint)holder + 4) = 0;
     }
 
     /// <summary>CWayPoint's reset: every text from 12 to 60 emptied, the speed radio cleared.</summary>
