@@ -303,6 +303,9 @@ internal partial class Module1
   /// <summary>CWnd::ShowWindow.</summary>
   internal static unsafe int WndShowWindow(CWnd* c, int nCmdShow) => Module1.ShowWindow(c->_hWnd, nCmdShow);
 
+  /// <summary>CWnd::EnableWindow.</summary>
+  internal static unsafe int WndEnableWindow(CWnd* c, int bEnable) => Module1.EnableWindow((int) c->_hWnd, bEnable);
+
   /// <summary>CWnd::IsWindowEnabled.</summary>
   internal static unsafe int IsWndEnabled(CWnd* c) => Module1.GetWindowRecord((int) c->_hWnd)?.Enabled == false ? 0 : 1;
 

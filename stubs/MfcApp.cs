@@ -65,8 +65,9 @@ internal partial class Module1
 {
   /// <summary>The handlers' signatures: vv void(this), lwl LRESULT(this, WPARAM, LPARAM), vw
   /// void(this, UINT), vws void(this, UINT, LPCSTR), is int(this, LPCREATESTRUCT) (-1 fails the
-  /// creation), vNMHDRpl void(this, NMHDR*, LRESULT*) for a WM_NOTIFY of its code from its control.</summary>
-  internal const uint AfxSig_end = 0u, AfxSig_vv = 1u, AfxSig_lwl = 2u, AfxSig_vw = 3u, AfxSig_vws = 4u, AfxSig_is = 5u, AfxSig_vNMHDRpl = 6u;
+  /// creation), vNMHDRpl void(this, NMHDR*, LRESULT*) for a WM_NOTIFY of its code from its control,
+  /// vwww void(this, UINT, UINT, UINT) for keys (the key, its repeat count and flags from lParam).</summary>
+  internal const uint AfxSig_end = 0u, AfxSig_vv = 1u, AfxSig_lwl = 2u, AfxSig_vw = 3u, AfxSig_vws = 4u, AfxSig_is = 5u, AfxSig_vNMHDRpl = 6u, AfxSig_vwww = 7u;
 
   internal const uint WM_CREATE = 1u, WM_DESTROY = 2u, WM_CLOSE = 16u, WM_QUIT = 18u, WM_SETTINGCHANGE = 26u, WM_NOTIFY = 78u, WM_COMMAND = 273u, WM_TIMER = 275u, WM_USER = 1024u;
 
@@ -129,6 +130,7 @@ internal partial class Module1
             int result = 0;
             ((delegate*<void*, void*, int*, void>) e->pfn)(self, (void*) lParam, &result);
             return result;
+          case AfxSig_vwww: ((delegate*<void*, uint, uint, uint, void>) e->pfn)(self, wParam, (uint) lParam & 0xFFFFu, (uint) lParam >> 16); return 0;
         }
       }
     }
@@ -172,6 +174,16 @@ internal partial class Module1
         s_documentFrames.Remove(frame);
       Module1.DestroyMainOrChild(frame);
     }
+  }
+
+  /// <summary>CWnd::WindowProc: the message goes through the window's message map.</summary>
+  internal static unsafe int WndWindowProc(CWnd* c, uint message, uint wParam, int lParam) => Module1.DispatchWindowMessage((int) c->_hWnd, message, wParam, lParam);
+
+  /// <summary>CDocument::OnNewDocument: the new document starts unmodified (flag at +72).</summary>
+  internal static unsafe int DocumentOnNewDocument(CDocument* document)
+  {
+    *(int*) ((nint) document + 72) = 0;
+    return 1;
   }
 
   /// <summary>CDocument::SaveModified: with no one to ask, closing may go on.</summary>

@@ -77,6 +77,14 @@ internal partial class Module1
     return true;
   }
 
+  /// <summary>ios_base::setf(flags, mask): the format flags (at +16) under mask take flags' bits; returns the old flags.</summary>
+  internal static unsafe int IosSetFlags(void* ios, int flags, int mask)
+  {
+    int old = *(int*) ((IntPtr) ios + 16);
+    *(int*) ((IntPtr) ios + 16) = (old & ~mask) | (flags & mask);
+    return old;
+  }
+
   /// <summary>vector's _Xlen: more elements were asked for than a vector can hold.</summary>
   internal static void ThrowVectorTooLong() => throw new ArgumentOutOfRangeException("_Count", "vector<T> too long");
 

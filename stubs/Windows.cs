@@ -206,6 +206,19 @@ internal partial class Module1
       w.AcceptsFiles = fAccept != 0;
   }
 
+  /// <summary>GetWindow: GW_CHILD (5) gives the first child; other relations, and none, give null.</summary>
+  internal static unsafe HWND__* GetWindow(int hWnd, uint uCmd)
+  {
+    if (uCmd != 5u)
+      return null;
+    foreach (int child in GetChildWindows(hWnd))
+      return (HWND__*) child;
+    return null;
+  }
+
+  /// <summary>GetSysColor: the classic scheme's window (5), button face (15) and menu bar (30) colours; others black.</summary>
+  internal static uint GetSysColor(int nIndex) => nIndex == 5 ? 0xFFFFFFu : nIndex == 15 || nIndex == 30 ? 0xF0F0F0u : 0u;
+
   /// <summary>Sleep: milliseconds.</summary>
   internal static void Sleep(uint dwMilliseconds) => Thread.Sleep((int) dwMilliseconds);
 

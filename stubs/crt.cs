@@ -150,6 +150,9 @@ internal partial class Module1
     return text.Length;
   }
 
+  /// <summary>_isnan: nonzero for a NaN.</summary>
+  internal static int _isnan(double x) => double.IsNaN(x) ? 1 : 0;
+
   /// <summary>free: releases what calloc gave; a null pointer is ignored.</summary>
   internal static unsafe void free(void* p) => Module1.delete(p);
 

@@ -19,7 +19,7 @@ internal partial class Module1
             {
                 // Each element goes through mgy rather than a raw byte copy, so any strings inside
                 // a 28-byte element are assigned properly.
-                mgy((std.bi*)(offset + (nint)current), current);
+                CopyElement((std.bi*)(offset + (nint)current), current);
                 current = (std.bi*)((nint)current + 28);
             }
             while (current != _Last);
@@ -46,7 +46,7 @@ internal partial class Module1
                 // The pointer is stepped back before the copy, because _Last points one element
                 // past the range.
                 current = (std.bi*)((nint)current - 28);
-                mmy((std.bi*)(offset + (nint)current), current);
+                MoveElement((std.bi*)(offset + (nint)current), current);
             }
             while (current != _First);
         }
@@ -69,7 +69,7 @@ internal partial class Module1
             // to kam.
             if (newSize == 0)
             {
-                kam(self);
+                ClearStringVector(self);
             }
             else
             {
@@ -89,7 +89,7 @@ internal partial class Module1
                     {
                         do
                         {
-                            mem(cursor);
+                            DestroyElement(cursor);
                             cursor = (std.bi*)((nint)cursor + 28);
                         }
                         while (cursor != oldLast);
@@ -117,7 +117,7 @@ internal partial class Module1
                         int source = *(int*)((byte*)_Right + 12);
                         int sourceMid = oldSize * 28 + source;
                         kaw((std.bi*)source, (std.bi*)sourceMid, (std.bi*)myFirst);
-                        *(int*)((byte*)self + 16) = (int)(nint)kbj(self, (std.bi*)sourceMid, (std.bi*)(*(int*)((byte*)_Right + 16)), (std.bi*)(*(int*)((byte*)self + 16)));
+                        *(int*)((byte*)self + 16) = (int)(nint)CopyConstructStrings(self, (std.bi*)sourceMid, (std.bi*)(*(int*)((byte*)_Right + 16)), (std.bi*)(*(int*)((byte*)self + 16)));
                     }
                     else
                     {
@@ -131,7 +131,7 @@ internal partial class Module1
                             {
                                 do
                                 {
-                                    mem(element);
+                                    DestroyElement(element);
                                     element = (std.bi*)((nint)element + 28);
                                 }
                                 while (element != oldEnd);
@@ -143,9 +143,9 @@ internal partial class Module1
                         uint count = (uint)((*(int*)((byte*)_Right + 16) - *(int*)((byte*)_Right + 12)) / 28);
                         // The elements are copied only if fyb reports success. Otherwise the last
                         // pointer at +16 is left as it was.
-                        if (fyb(self, count))
+                        if (AllocateStringVector(self, count))
                         {
-                            *(int*)((byte*)self + 16) = (int)(nint)kbj(self, (std.bi*)(*(int*)((byte*)_Right + 12)), (std.bi*)(*(int*)((byte*)_Right + 16)), (std.bi*)(*(int*)((byte*)self + 12)));
+                            *(int*)((byte*)self + 16) = (int)(nint)CopyConstructStrings(self, (std.bi*)(*(int*)((byte*)_Right + 12)), (std.bi*)(*(int*)((byte*)_Right + 16)), (std.bi*)(*(int*)((byte*)self + 12)));
                         }
                     }
                 }
@@ -264,7 +264,7 @@ internal partial class Module1
 
     internal static unsafe void kcm(CCourse* self, ATL.bh* sValue)
     {
-        mek((ATL.bh*)((byte*)self + 12), sValue);
+        CopyStringHandle((ATL.bh*)((byte*)self + 12), sValue);
     }
 
 
@@ -286,7 +286,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool kcp(CCourse* self, CCourse* other)
     {
-        return mfz((ATL.bh*)((byte*)self + 12), mee((ATL.bm*)((byte*)other + 12))) != 0 || *(int*)((byte*)self + 16) != *(int*)((byte*)other + 16);
+        return CompareStrings((ATL.bh*)((byte*)self + 12), GetString((ATL.bm*)((byte*)other + 12))) != 0 || *(int*)((byte*)self + 16) != *(int*)((byte*)other + 16);
     }
 
 
@@ -297,7 +297,7 @@ internal partial class Module1
     {
         if (self != other)
         {
-            mek((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            CopyStringHandle((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
             *(int*)((byte*)self + 16) = *(int*)((byte*)other + 16);
         }
         return self;
@@ -362,7 +362,7 @@ internal partial class Module1
         {
             equal = false;
         }
-        else if (gbb((ATL.bh*)((byte*)self + 188), (ATL.bh*)((byte*)other + 188)))
+        else if (CompareStrings((ATL.bh*)((byte*)self + 188), GetString((ATL.bh*)((byte*)other + 188))) != 0)
         {
             equal = false;
         }
@@ -395,7 +395,7 @@ internal partial class Module1
             kdx((CGpsDate*)((byte*)self + 128), (CGpsDate*)((byte*)other + 128));
             kft((CGpsTime*)((byte*)self + 156), (CGpsTime*)((byte*)other + 156));
             *(int*)((nint)self + 184) = *(int*)((nint)other + 184);
-            mek((ATL.bh*)((byte*)self + 188), (ATL.bh*)((byte*)other + 188));
+            CopyStringHandle((ATL.bh*)((byte*)self + 188), (ATL.bh*)((byte*)other + 188));
             *(int*)((nint)self + 192) = *(int*)((nint)other + 192);
         }
         return self;
@@ -404,19 +404,19 @@ internal partial class Module1
 
     internal static unsafe void kdo(CGpsDate* self, ATL.bh* sDD)
     {
-        mek((ATL.bh*)((byte*)self + 12), sDD);
+        CopyStringHandle((ATL.bh*)((byte*)self + 12), sDD);
     }
 
 
     internal static unsafe void kdq(CGpsDate* self, ATL.bh* sMM)
     {
-        mek((ATL.bh*)((byte*)self + 16), sMM);
+        CopyStringHandle((ATL.bh*)((byte*)self + 16), sMM);
     }
 
 
     internal static unsafe void kds(CGpsDate* self, ATL.bh* sYY)
     {
-        mek((ATL.bh*)((byte*)self + 20), sYY);
+        CopyStringHandle((ATL.bh*)((byte*)self + 20), sYY);
     }
 
 
@@ -440,15 +440,15 @@ internal partial class Module1
     internal static unsafe bool kdv(CGpsDate* self, CGpsDate* other)
     {
         var equal = true;
-        if (mfz((ATL.bh*)((byte*)self + 12), mee((ATL.bm*)((byte*)other + 12))) != 0)
+        if (CompareStrings((ATL.bh*)((byte*)self + 12), GetString((ATL.bm*)((byte*)other + 12))) != 0)
         {
             equal = false;
         }
-        else if (mfz((ATL.bh*)((byte*)self + 16), mee((ATL.bm*)((byte*)other + 16))) != 0)
+        else if (CompareStrings((ATL.bh*)((byte*)self + 16), GetString((ATL.bm*)((byte*)other + 16))) != 0)
         {
             equal = false;
         }
-        else if (mfz((ATL.bh*)((byte*)self + 20), mee((ATL.bm*)((byte*)other + 20))) != 0)
+        else if (CompareStrings((ATL.bh*)((byte*)self + 20), GetString((ATL.bm*)((byte*)other + 20))) != 0)
         {
             equal = false;
         }
@@ -471,9 +471,9 @@ internal partial class Module1
     {
         if (self != other)
         {
-            mek((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
-            mek((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
-            mek((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
+            CopyStringHandle((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            CopyStringHandle((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
+            CopyStringHandle((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
             *(int*)((nint)self + 24) = *(int*)((nint)other + 24);
         }
         return self;
@@ -482,19 +482,19 @@ internal partial class Module1
 
     internal static unsafe void keb(CGpsLatitude* self, ATL.bh* sDD)
     {
-        mek((ATL.bh*)((byte*)self + 12), sDD);
+        CopyStringHandle((ATL.bh*)((byte*)self + 12), sDD);
     }
 
 
     internal static unsafe void ked(CGpsLatitude* self, ATL.bh* sMM)
     {
-        mek((ATL.bh*)((byte*)self + 16), sMM);
+        CopyStringHandle((ATL.bh*)((byte*)self + 16), sMM);
     }
 
 
     internal static unsafe void kef(CGpsLatitude* self, ATL.bh* sCardinalPoint)
     {
-        mek((ATL.bh*)((byte*)self + 20), sCardinalPoint);
+        CopyStringHandle((ATL.bh*)((byte*)self + 20), sCardinalPoint);
     }
 
 
@@ -514,15 +514,15 @@ internal partial class Module1
     internal static unsafe bool kei(CGpsLatitude* self, CGpsLatitude* other)
     {
         var equal = true;
-        if (mfz((ATL.bh*)((byte*)self + 12), mee((ATL.bm*)((byte*)other + 12))) != 0)
+        if (CompareStrings((ATL.bh*)((byte*)self + 12), GetString((ATL.bm*)((byte*)other + 12))) != 0)
         {
             equal = false;
         }
-        else if (mfz((ATL.bh*)((byte*)self + 16), mee((ATL.bm*)((byte*)other + 16))) != 0)
+        else if (CompareStrings((ATL.bh*)((byte*)self + 16), GetString((ATL.bm*)((byte*)other + 16))) != 0)
         {
             equal = false;
         }
-        else if (mfz((ATL.bh*)((byte*)self + 20), mee((ATL.bm*)((byte*)other + 20))) != 0)
+        else if (CompareStrings((ATL.bh*)((byte*)self + 20), GetString((ATL.bm*)((byte*)other + 20))) != 0)
         {
             equal = false;
         }
@@ -545,9 +545,9 @@ internal partial class Module1
     {
         if (self != other)
         {
-            mek((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
-            mek((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
-            mek((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
+            CopyStringHandle((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            CopyStringHandle((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
+            CopyStringHandle((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
             *(int*)((nint)self + 24) = *(int*)((nint)other + 24);
         }
         return self;
@@ -556,19 +556,19 @@ internal partial class Module1
 
     internal static unsafe void keo(CGpsLongitude* self, ATL.bh* sDDD)
     {
-        mek((ATL.bh*)((byte*)self + 12), sDDD);
+        CopyStringHandle((ATL.bh*)((byte*)self + 12), sDDD);
     }
 
 
     internal static unsafe void keq(CGpsLongitude* self, ATL.bh* sMM)
     {
-        mek((ATL.bh*)((byte*)self + 16), sMM);
+        CopyStringHandle((ATL.bh*)((byte*)self + 16), sMM);
     }
 
 
     internal static unsafe void kes(CGpsLongitude* self, ATL.bh* sCardinalPoint)
     {
-        mek((ATL.bh*)((byte*)self + 20), sCardinalPoint);
+        CopyStringHandle((ATL.bh*)((byte*)self + 20), sCardinalPoint);
     }
 
 
@@ -588,15 +588,15 @@ internal partial class Module1
     internal static unsafe bool kev(CGpsLongitude* self, CGpsLongitude* other)
     {
         var equal = true;
-        if (mfz((ATL.bh*)((byte*)self + 12), mee((ATL.bm*)((byte*)other + 12))) != 0)
+        if (CompareStrings((ATL.bh*)((byte*)self + 12), GetString((ATL.bm*)((byte*)other + 12))) != 0)
         {
             equal = false;
         }
-        else if (mfz((ATL.bh*)((byte*)self + 16), mee((ATL.bm*)((byte*)other + 16))) != 0)
+        else if (CompareStrings((ATL.bh*)((byte*)self + 16), GetString((ATL.bm*)((byte*)other + 16))) != 0)
         {
             equal = false;
         }
-        else if (mfz((ATL.bh*)((byte*)self + 20), mee((ATL.bm*)((byte*)other + 20))) != 0)
+        else if (CompareStrings((ATL.bh*)((byte*)self + 20), GetString((ATL.bm*)((byte*)other + 20))) != 0)
         {
             equal = false;
         }
@@ -619,9 +619,9 @@ internal partial class Module1
     {
         if (self != other)
         {
-            mek((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
-            mek((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
-            mek((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
+            CopyStringHandle((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            CopyStringHandle((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
+            CopyStringHandle((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
             *(int*)((nint)self + 24) = *(int*)((nint)other + 24);
         }
         return self;
@@ -695,19 +695,19 @@ internal partial class Module1
 
     internal static unsafe void kfk(CGpsTime* self, ATL.bh* sHH)
     {
-        mek((ATL.bh*)((byte*)self + 12), sHH);
+        CopyStringHandle((ATL.bh*)((byte*)self + 12), sHH);
     }
 
 
     internal static unsafe void kfm(CGpsTime* self, ATL.bh* sMM)
     {
-        mek((ATL.bh*)((byte*)self + 16), sMM);
+        CopyStringHandle((ATL.bh*)((byte*)self + 16), sMM);
     }
 
 
     internal static unsafe void kfo(CGpsTime* self, ATL.bh* sSS)
     {
-        mek((ATL.bh*)((byte*)self + 20), sSS);
+        CopyStringHandle((ATL.bh*)((byte*)self + 20), sSS);
     }
 
 
@@ -727,15 +727,15 @@ internal partial class Module1
     internal static unsafe bool kfr(CGpsTime* self, CGpsTime* other)
     {
         var equal = true;
-        if (mfz((ATL.bh*)((byte*)self + 12), mee((ATL.bm*)((byte*)other + 12))) != 0)
+        if (CompareStrings((ATL.bh*)((byte*)self + 12), GetString((ATL.bm*)((byte*)other + 12))) != 0)
         {
             equal = false;
         }
-        else if (mfz((ATL.bh*)((byte*)self + 16), mee((ATL.bm*)((byte*)other + 16))) != 0)
+        else if (CompareStrings((ATL.bh*)((byte*)self + 16), GetString((ATL.bm*)((byte*)other + 16))) != 0)
         {
             equal = false;
         }
-        else if (mfz((ATL.bh*)((byte*)self + 20), mee((ATL.bm*)((byte*)other + 20))) != 0)
+        else if (CompareStrings((ATL.bh*)((byte*)self + 20), GetString((ATL.bm*)((byte*)other + 20))) != 0)
         {
             equal = false;
         }
@@ -758,9 +758,9 @@ internal partial class Module1
     {
         if (self != other)
         {
-            mek((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
-            mek((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
-            mek((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
+            CopyStringHandle((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            CopyStringHandle((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
+            CopyStringHandle((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
             *(int*)((nint)self + 24) = *(int*)((nint)other + 24);
         }
         return self;
@@ -769,13 +769,13 @@ internal partial class Module1
 
     internal static unsafe void kfx(CSpeed* self, ATL.bh* sValue)
     {
-        mek((ATL.bh*)((byte*)self + 12), sValue);
+        CopyStringHandle((ATL.bh*)((byte*)self + 12), sValue);
     }
 
 
     internal static unsafe void kfy(CSpeed* self, ATL.bh* sUnitOfMeasurement)
     {
-        mek((ATL.bh*)((byte*)self + 16), sUnitOfMeasurement);
+        CopyStringHandle((ATL.bh*)((byte*)self + 16), sUnitOfMeasurement);
     }
 
 
@@ -798,11 +798,11 @@ internal partial class Module1
     internal static unsafe bool kgb(CSpeed* self, CSpeed* other)
     {
         var equal = true;
-        if (mfz((ATL.bh*)((byte*)self + 12), mee((ATL.bm*)((byte*)other + 12))) != 0)
+        if (CompareStrings((ATL.bh*)((byte*)self + 12), GetString((ATL.bm*)((byte*)other + 12))) != 0)
         {
             equal = false;
         }
-        else if (mfz((ATL.bh*)((byte*)self + 16), mee((ATL.bm*)((byte*)other + 16))) != 0)
+        else if (CompareStrings((ATL.bh*)((byte*)self + 16), GetString((ATL.bm*)((byte*)other + 16))) != 0)
         {
             equal = false;
         }
@@ -825,8 +825,8 @@ internal partial class Module1
     {
         if (self != other)
         {
-            mek((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
-            mek((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
+            CopyStringHandle((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            CopyStringHandle((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
             *(int*)((nint)self + 20) = *(int*)((nint)other + 20);
         }
         return self;
@@ -858,7 +858,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&fuy), (void*)statusBar);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&delete), (void*)statusBar);
             }
         }
         return (CObject*)result;
@@ -885,7 +885,7 @@ internal partial class Module1
 
     internal static unsafe void kgy(CMACAddrEdit* self)
     {
-        mnl((CWnd*)self);
+        WindowDefault((CWnd*)self);
     }
 
 
@@ -930,7 +930,7 @@ internal partial class Module1
                 return;
             }
         }
-        mfg((CWnd*)self);
+        WindowDefault((CWnd*)self);
     }
 
 
@@ -943,7 +943,7 @@ internal partial class Module1
         {
             *(int*)((byte*)self + 108) = 0;
         }
-        mfg((CWnd*)self);
+        WindowDefault((CWnd*)self);
     }
 
 
@@ -973,7 +973,7 @@ internal partial class Module1
             }
             default:
             {
-                result = mnm((CWnd*)self, message, wParam, lParam);
+                result = WndWindowProc((CWnd*)self, message, wParam, lParam);
                 break;
             }
         }
@@ -988,13 +988,13 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void khk(CMyComboBox* self, int bEnable)
     {
-        mfg((CWnd*)self);
+        WindowDefault((CWnd*)self);
         // Command 5 is GW_CHILD, so this gets the combo's first child window, the edit box. It is
         // null if there is none.
-        var edit = (CEdit*)mga(GetWindow(*(int*)((byte*)self + 32), 5u));
+        var edit = (CEdit*)WindowFromHandle(GetWindow(*(int*)((byte*)self + 32), 5u));
         if (edit != null)
         {
-            mfd((CWnd*)edit, 1);
+            WndEnableWindow((CWnd*)edit, 1);
             uint num = 1u;
             if (bEnable != 0)
             {
@@ -1040,7 +1040,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int khz(CMyDateTimeCtrl* self, sbyte* pstrFormat)
     {
-        mek((ATL.bh*)((byte*)self + 96), pstrFormat);
+        SetStringText((ATL.bh*)((byte*)self + 96), new string(pstrFormat));
         return SendMessageA(*(int*)((byte*)self + 32), 4101u, 0u, pstrFormat);
     }
 
@@ -1061,7 +1061,7 @@ internal partial class Module1
         }
         else
         {
-            fuw(-2147024809);
+            AtlThrow(-2147024809);
         }
         var node = (ATL._ATL_SAFE_ALLOCA_IMPL.bl.CAtlSafeAllocBufferNode*)malloc(num);
         // An allocation failure returns null and leaves the list unchanged.
@@ -1093,7 +1093,7 @@ internal partial class Module1
 
     internal static unsafe void kik(CAdminInfoDecoder* self, ATL.bh* sAdminInfoString)
     {
-        mek((ATL.bh*)((byte*)self + 12), sAdminInfoString);
+        CopyStringHandle((ATL.bh*)((byte*)self + 12), sAdminInfoString);
     }
 
 

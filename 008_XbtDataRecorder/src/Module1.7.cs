@@ -94,41 +94,41 @@ internal partial class Module1
         // directly between them. Any change to the CShip layout must be matched here.
         var target = (nint)ship;
         var from = (nint)source;
-        mek((ATL.bh*)(target + 12), (ATL.bh*)(from + 12));
-        mek((ATL.bh*)(target + 16), (ATL.bh*)(from + 16));
+        CopyStringHandle((ATL.bh*)(target + 12), (ATL.bh*)(from + 12));
+        CopyStringHandle((ATL.bh*)(target + 16), (ATL.bh*)(from + 16));
         ship->CruiseID = source->CruiseID;
-        mek((ATL.bh*)(target + 24), (ATL.bh*)(from + 24));
-        mek((ATL.bh*)(target + 28), (ATL.bh*)(from + 28));
-        mek((ATL.bh*)(target + 32), (ATL.bh*)(from + 32));
-        mek((ATL.bh*)(target + 36), (ATL.bh*)(from + 36));
-        mek((ATL.bh*)(target + 40), (ATL.bh*)(from + 40));
-        mek((ATL.bh*)(target + 44), (ATL.bh*)(from + 44));
-        mek((ATL.bh*)(target + 48), (ATL.bh*)(from + 48));
-        mek((ATL.bh*)(target + 52), (ATL.bh*)(from + 52));
-        mek((ATL.bh*)(target + 56), (ATL.bh*)(from + 56));
-        mek((ATL.bh*)(target + 60), (ATL.bh*)(from + 60));
-        mek((ATL.bh*)(target + 64), (ATL.bh*)(from + 64));
-        mek((ATL.bh*)(target + 68), (ATL.bh*)(from + 68));
-        mek((ATL.bh*)(target + 72), (ATL.bh*)(from + 72));
-        mek((ATL.bh*)(target + 76), (ATL.bh*)(from + 76));
-        mek((ATL.bh*)(target + 80), (ATL.bh*)(from + 80));
-        mek((ATL.bh*)(target + 84), (ATL.bh*)(from + 84));
+        CopyStringHandle((ATL.bh*)(target + 24), (ATL.bh*)(from + 24));
+        CopyStringHandle((ATL.bh*)(target + 28), (ATL.bh*)(from + 28));
+        CopyStringHandle((ATL.bh*)(target + 32), (ATL.bh*)(from + 32));
+        CopyStringHandle((ATL.bh*)(target + 36), (ATL.bh*)(from + 36));
+        CopyStringHandle((ATL.bh*)(target + 40), (ATL.bh*)(from + 40));
+        CopyStringHandle((ATL.bh*)(target + 44), (ATL.bh*)(from + 44));
+        CopyStringHandle((ATL.bh*)(target + 48), (ATL.bh*)(from + 48));
+        CopyStringHandle((ATL.bh*)(target + 52), (ATL.bh*)(from + 52));
+        CopyStringHandle((ATL.bh*)(target + 56), (ATL.bh*)(from + 56));
+        CopyStringHandle((ATL.bh*)(target + 60), (ATL.bh*)(from + 60));
+        CopyStringHandle((ATL.bh*)(target + 64), (ATL.bh*)(from + 64));
+        CopyStringHandle((ATL.bh*)(target + 68), (ATL.bh*)(from + 68));
+        CopyStringHandle((ATL.bh*)(target + 72), (ATL.bh*)(from + 72));
+        CopyStringHandle((ATL.bh*)(target + 76), (ATL.bh*)(from + 76));
+        CopyStringHandle((ATL.bh*)(target + 80), (ATL.bh*)(from + 80));
+        CopyStringHandle((ATL.bh*)(target + 84), (ATL.bh*)(from + 84));
         return ship;
     }
 
     internal static unsafe void AdminInfoSetCruiseLine(CAdminInfo* info, ATL.bh* sCruiseLine)
     {
-        mek(&info->Cruiseline, sCruiseLine);
+        CopyStringHandle(&info->Cruiseline, sCruiseLine);
     }
 
     internal static unsafe void AdminInfoSetCruiseName(CAdminInfo* info, ATL.bh* sCruiseName)
     {
-        mek(&info->CruiseName, sCruiseName);
+        CopyStringHandle(&info->CruiseName, sCruiseName);
     }
 
     internal static unsafe void AdminInfoSetTransectNumber(CAdminInfo* info, ATL.bh* sTransectNumber)
     {
-        mek(&info->TransectNumber, sTransectNumber);
+        CopyStringHandle(&info->TransectNumber, sTransectNumber);
     }
 
     internal static unsafe void AdminInfoSetNurse(CAdminInfo* info, int* bNurse)
@@ -163,17 +163,17 @@ internal partial class Module1
 
     internal static unsafe void AppSetApplicationName(CAmverSeasApp* app, ATL.bh* sApplicationName)
     {
-        mek(&app->ApplicationName, sApplicationName);
+        CopyStringHandle(&app->ApplicationName, sApplicationName);
     }
 
     internal static unsafe void AppSetModuleVersion(CAmverSeasApp* app, ATL.bh* sModuleVersion)
     {
-        mek(&app->moduleVersion, sModuleVersion);
+        CopyStringHandle(&app->moduleVersion, sModuleVersion);
     }
 
     internal static unsafe void AppSetTransmissionQueueDirectory(CAmverSeasApp* app, ATL.bh* sTransmissionQueueDirectory)
     {
-        mek(&app->transmissionQueueDirectory, sTransmissionQueueDirectory);
+        CopyStringHandle(&app->transmissionQueueDirectory, sTransmissionQueueDirectory);
     }
 
     internal static unsafe CTextMessageProvider* AppGetTextMessageProvider(CAmverSeasApp* app)
@@ -188,7 +188,7 @@ internal partial class Module1
 
     internal static unsafe void AppSetClassName(CAmverSeasApp* app, ATL.bh* sClassName)
     {
-        mek(&app->m_sClassName, sClassName);
+        CopyStringHandle(&app->m_sClassName, sClassName);
     }
 
     internal static unsafe void AboutDlgDoDataExchange(CAboutDlg* dialog, CDataExchange* pDX)
@@ -224,7 +224,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&fuy), memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&delete), memory);
             }
         }
         return (CObject*)result;
@@ -238,7 +238,7 @@ internal partial class Module1
     internal static unsafe int AmverSeasDocOnNewDocument(CAmverSeasDoc* doc)
     {
         int result;
-        if (mol((CDocument*)doc) != 0)
+        if (DocumentOnNewDocument((CDocument*)doc) != 0)
         {
             result = 1;
         }
@@ -251,7 +251,7 @@ internal partial class Module1
 
     internal static unsafe void AmverSeasDocSetErrorText(CAmverSeasDoc* doc, ATL.bh* sErrorText)
     {
-        mek(&doc->m_sErrorText, sErrorText);
+        CopyStringHandle(&doc->m_sErrorText, sErrorText);
     }
 
     internal static unsafe void AmverSeasDocSerialize(CAmverSeasDoc* doc, CArchive* ar)
@@ -260,7 +260,7 @@ internal partial class Module1
 
     internal static unsafe void AmverSeasDocSetDirectory(CAmverSeasDoc* doc, ATL.bh* sDirectory)
     {
-        mek(&doc->m_sDirectory, sDirectory);
+        CopyStringHandle(&doc->m_sDirectory, sDirectory);
     }
 
     internal static unsafe CObject* AmverSeasGpsDocCreateObject()
@@ -286,7 +286,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&fuy), memory);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&delete), memory);
             }
         }
         return (CObject*)result;
@@ -327,7 +327,7 @@ internal partial class Module1
 
     internal static unsafe void ApplicationExceptionDestroy(CApplicationException* exception)
     {
-        mej(&exception->m_Text);
+        DestroyStringHandle(&exception->m_Text);
     }
 
     internal static unsafe CCompress* CompressConstruct(CCompress* compress)
@@ -427,11 +427,11 @@ internal partial class Module1
         // empty, is sent to preselect that folder.
         if (uMsg == 1U)
         {
-            var path = lpData + 12;
-            if (!meh(path))
+            var path = (void*)(lpData + 12);
+            if (!IsStringEmpty(path))
             {
-                var text = mee(path);
-                SendMessageA(hwnd, 1126U, 1U, text);
+                var text = GetString(path);
+                SendMessageA((int)hwnd, 1126U, 1U, text);
             }
         }
         return 0;
@@ -439,7 +439,7 @@ internal partial class Module1
 
     internal static unsafe std.ios_base* Dec(std.ios_base* _Iosbase)
     {
-        mop(_Iosbase, 512, 3584);
+        IosSetFlags(_Iosbase, 512, 3584);
         return _Iosbase;
     }
 
@@ -486,7 +486,7 @@ internal partial class Module1
         var instructions = (uint)regExp->m_pInstructions;
         if (instructions != 0)
         {
-            free(instructions);
+            free((void*)instructions);
         }
     }
 
@@ -556,7 +556,7 @@ internal partial class Module1
     internal static unsafe int GetProcessCount(ATL.bh* processName)
     {
         // The name is matched without the ".exe" extension, and 0 means no process is running.
-        return Process.GetProcessesByName(new string(mee((ATL.bm*)processName))).Length;
+        return Process.GetProcessesByName(new string(GetString((ATL.bm*)processName))).Length;
     }
 
     internal static unsafe double RhumbLineBearing(
@@ -818,13 +818,13 @@ internal partial class Module1
 
     internal static unsafe void FreeMatchBuffer(ATL.ra* buffer)
     {
-        mfo(buffer->m_pData);
+        free((void*)buffer->m_pData);
         buffer->m_pData = 0;
     }
 
     internal static unsafe void FreeMatchGroups(ATL.rb* groups)
     {
-        mfo(groups->m_pData);
+        free((void*)groups->m_pData);
         groups->m_pData = 0;
     }
 
@@ -833,7 +833,7 @@ internal partial class Module1
         var instructions = (uint)regExp->m_pInstructions;
         if (instructions != 0)
         {
-            free(instructions);
+            free((void*)instructions);
             regExp->m_pInstructions = 0;
         }
         regExp->m_nInstructionCount = 0;
@@ -852,7 +852,7 @@ internal partial class Module1
         // and does not return a pointer past the buffer.
         if (nIndex >= (uint)regExp->m_nInstructionCount)
         {
-            fuw(-2147024809);
+            AtlThrow(-2147024809);
         }
         // Each instruction is 8 bytes, so index n sits at byte offset n*8 from m_pInstructions.
         return (ATL.qz.INSTRUCTION*)((int)(nIndex * 8u) + regExp->m_pInstructions);
@@ -882,7 +882,7 @@ internal partial class Module1
             var data = (uint)array->m_pData;
             if (data != 0)
             {
-                free(data);
+                free((void*)data);
                 array->m_pData = 0;
             }
             array->m_nSize = 0;
@@ -896,7 +896,7 @@ internal partial class Module1
             // keeps the capacity.
             if (nNewSize > oldSize)
             {
-                lph((int)(oldSize * 4u) + array->m_pData, nNewSize - oldSize);
+                CallConstructors((void**)((int)(oldSize * 4u) + array->m_pData), nNewSize - oldSize);
             }
             array->m_nSize = (int)nNewSize;
         }
@@ -909,7 +909,7 @@ internal partial class Module1
                 return false;
             }
             var oldSize = (uint)array->m_nSize;
-            lph((int)(oldSize * 4u) + array->m_pData, nNewSize - oldSize);
+            CallConstructors((void**)((int)(oldSize * 4u) + array->m_pData), nNewSize - oldSize);
             array->m_nSize = (int)nNewSize;
         }
         return true;
@@ -920,7 +920,7 @@ internal partial class Module1
         var data = (uint)array->m_pData;
         if (data != 0)
         {
-            free(data);
+            free((void*)data);
         }
     }
 
@@ -938,7 +938,7 @@ internal partial class Module1
             var data = (uint)array->m_pData;
             if (data != 0)
             {
-                free(data);
+                free((void*)data);
                 array->m_pData = 0;
             }
             array->m_nSize = 0;
@@ -949,18 +949,18 @@ internal partial class Module1
             var oldSize = (uint)array->m_nSize;
             if (nNewSize > oldSize)
             {
-                lpj((int)(oldSize * 8u) + array->m_pData, nNewSize - oldSize);
+                CallConstructors((ATL.qz.INSTRUCTION*)((int)(oldSize * 8u) + array->m_pData), nNewSize - oldSize);
             }
             array->m_nSize = (int)nNewSize;
         }
         else
         {
-            if (!lpi(array, nNewSize))
+            if (!IncreaseWideSafeArray((ATL.WIDE_SAFE_ARRAY*)array, nNewSize))
             {
                 return false;
             }
             var oldSize = (uint)array->m_nSize;
-            lpj((int)(oldSize * 8u) + array->m_pData, nNewSize - oldSize);
+            CallConstructors((ATL.qz.INSTRUCTION*)((int)(oldSize * 8u) + array->m_pData), nNewSize - oldSize);
             array->m_nSize = (int)nNewSize;
         }
         return true;
@@ -972,7 +972,7 @@ internal partial class Module1
         // yet in use count as out of range.
         if (iElement >= (uint)array->m_nSize)
         {
-            fuw(-2147024809);
+            AtlThrow(-2147024809);
         }
         return (ATL.qz.INSTRUCTION*)((int)(iElement * 8u) + array->m_pData);
     }
@@ -982,7 +982,7 @@ internal partial class Module1
         var data = (uint)array->m_pData;
         if (data != 0)
         {
-            free(data);
+            free((void*)data);
         }
     }
 
@@ -1060,8 +1060,8 @@ internal partial class Module1
                 {
                     return false;
                 }
-                lpk(newData, array->m_pData, (uint)array->m_nSize);
-                free(array->m_pData);
+                CopyMemory(newData, (void**)array->m_pData, (uint)array->m_nSize);
+                free((void*)array->m_pData);
                 array->m_pData = (int)newData;
                 // When the buffer is reallocated, the old contents are carried across and only
                 // then is the old block freed; m_nSize itself is left for the caller to update.

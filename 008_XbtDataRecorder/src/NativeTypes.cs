@@ -242,21 +242,21 @@ internal struct CGpsData
 }
 
 /// <summary>A const CSpeed&amp; as passed by reference.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4)]
+[StructLayout(LayoutKind.Sequential, Size = 24)]
 [NativeCppClass]
 internal struct iw
 {
 }
 
 /// <summary>A const CCourse&amp; as passed by reference.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4)]
+[StructLayout(LayoutKind.Sequential, Size = 20)]
 [NativeCppClass]
 internal struct ix
 {
 }
 
-/// <summary>The digital I/O box of the SIO autolauncher.</summary>
-[StructLayout(LayoutKind.Explicit, Size = 32)]
+/// <summary>The digital I/O box of the SIO autolauncher; the sea state it read at 32.</summary>
+[StructLayout(LayoutKind.Explicit, Size = 36)]
 [NativeCppClass]
 internal struct CXbtSioInterfaceBox
 {
@@ -267,7 +267,7 @@ internal struct CXbtSioInterfaceBox
     [FieldOffset(28)] internal int AlarmOn;
 }
 
-[StructLayout(LayoutKind.Explicit, Size = 48)]
+[StructLayout(LayoutKind.Explicit, Size = 52)]
 [NativeCppClass]
 internal struct CXbtSioAutolauncher
 {
@@ -480,8 +480,8 @@ internal struct CMyComboBox
 {
 }
 
-/// <summary>The date-time control: a CWnd, its format (a CString) at 96.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 100)]
+/// <summary>The date-time control: a CWnd, its format (a CString) at 96, its background colour at 100.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 104)]
 [NativeCppClass]
 internal struct CMyDateTimeCtrl
 {
@@ -583,5 +583,24 @@ namespace ATL
             {
             }
         }
+    }
+}
+
+namespace ATL
+{
+    /// <summary>CTime: seconds since 1970 (UTC).</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    [NativeCppClass]
+    internal struct CTime
+    {
+        internal long m_time;
+    }
+
+    /// <summary>CTimeSpan: seconds.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    [NativeCppClass]
+    internal struct CTimeSpan
+    {
+        internal long m_timeSpan;
     }
 }
