@@ -36,9 +36,6 @@ internal partial class Module1
   /// <summary>CString's destructor: frees the buffer and leaves the slot empty.</summary>
   internal static unsafe void DestroyStringHandle(void* e) => Module1.SetStringText(e, null);
 
-  /// <summary>CSimpleStringT::IsEmpty.</summary>
-  internal static unsafe bool IsStringEmpty(void* slot) => *(IntPtr*) slot == IntPtr.Zero || **(sbyte**) slot == 0;
-
   /// <summary>CSimpleStringT::Empty.</summary>
   internal static unsafe void EmptyString(void* slot) => Module1.SetStringText(slot, null);
 

@@ -588,14 +588,6 @@ namespace ATL
 
 namespace ATL
 {
-    /// <summary>CTime: seconds since 1970 (UTC).</summary>
-    [StructLayout(LayoutKind.Sequential)]
-    [NativeCppClass]
-    internal struct CTime
-    {
-        internal long m_time;
-    }
-
     /// <summary>CTimeSpan: seconds.</summary>
     [StructLayout(LayoutKind.Sequential)]
     [NativeCppClass]

@@ -146,7 +146,7 @@ namespace a
 namespace ATL
 {
     /// <summary>CTime: a 64-bit time_t.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CTime { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CTime { internal long m_time; }
 }
 
 namespace std
