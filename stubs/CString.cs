@@ -56,4 +56,10 @@ internal partial class Module1
 
   /// <summary>CStringT::Compare: case-sensitive, below, equal to or above zero as strcmp.</summary>
   internal static unsafe int CompareStrings(void* slot, sbyte* text) => Math.Sign(string.CompareOrdinal(Module1.GetStringText(slot), new string(text)));
+
+  /// <summary>CString's default constructor: the empty string.</summary>
+  internal static unsafe void InitializeString(void* slot) => *(IntPtr*) slot = IntPtr.Zero;
+
+  /// <summary>CSimpleStringT::IsEmpty.</summary>
+  internal static unsafe bool IsStringEmpty(void* slot) => Module1.GetStringText(slot).Length == 0;
 }

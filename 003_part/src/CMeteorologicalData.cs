@@ -6,30 +6,6 @@ using Microsoft.VisualC;
 internal partial class Module1
 {
 	/// <summary>
-	/// Each native import binds to a member of the native side through the ThisCall convention, so
-	/// the first pointer argument is the object the member acts on.
-	/// </summary>
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, SetLastError = true), SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern unsafe sbyte* GetCharPointer(NativeCharPtr* p0);
-
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, SetLastError = true), SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern unsafe DwordValue* AssignValue(DwordValue* p0, DwordValue* p1);
-
-	/// <summary>
-	/// This overload assigns from a narrow character string, and the next one assigns from a wide
-	/// character string, to the DwordValue at p0.
-	/// </summary>
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, SetLastError = true), SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern unsafe DwordValue* AssignValue(DwordValue* p0, sbyte* p1);
-
-	[DllImport("", CallingConvention = CallingConvention.ThisCall, SetLastError = true), SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern unsafe DwordValue* AssignValue(DwordValue* p0, char* p1);
-
-	/// <summary>
 	/// Copies every 4-byte field from offset 12 through 88 of f into e, using AssignValue so each
 	/// field goes through its own assignment rather than a raw byte copy. Offsets 0 to 11 are never
 	/// copied. Returns e, so assignments can be chained.
@@ -38,26 +14,26 @@ internal partial class Module1
 	{
 		// The offsets step by 4 because DwordValue is declared with a size of 4. A new field added
 		// to the layout must also get a line here, or copies will silently drop it.
-		Module1.AssignValue((DwordValue*)((byte*)e + 12), (DwordValue*)((byte*)f + 12));
-		Module1.AssignValue((DwordValue*)((byte*)e + 16), (DwordValue*)((byte*)f + 16));
-		Module1.AssignValue((DwordValue*)((byte*)e + 20), (DwordValue*)((byte*)f + 20));
-		Module1.AssignValue((DwordValue*)((byte*)e + 24), (DwordValue*)((byte*)f + 24));
-		Module1.AssignValue((DwordValue*)((byte*)e + 28), (DwordValue*)((byte*)f + 28));
-		Module1.AssignValue((DwordValue*)((byte*)e + 32), (DwordValue*)((byte*)f + 32));
-		Module1.AssignValue((DwordValue*)((byte*)e + 36), (DwordValue*)((byte*)f + 36));
-		Module1.AssignValue((DwordValue*)((byte*)e + 40), (DwordValue*)((byte*)f + 40));
-		Module1.AssignValue((DwordValue*)((byte*)e + 44), (DwordValue*)((byte*)f + 44));
-		Module1.AssignValue((DwordValue*)((byte*)e + 48), (DwordValue*)((byte*)f + 48));
-		Module1.AssignValue((DwordValue*)((byte*)e + 52), (DwordValue*)((byte*)f + 52));
-		Module1.AssignValue((DwordValue*)((byte*)e + 56), (DwordValue*)((byte*)f + 56));
-		Module1.AssignValue((DwordValue*)((byte*)e + 60), (DwordValue*)((byte*)f + 60));
-		Module1.AssignValue((DwordValue*)((byte*)e + 64), (DwordValue*)((byte*)f + 64));
-		Module1.AssignValue((DwordValue*)((byte*)e + 68), (DwordValue*)((byte*)f + 68));
-		Module1.AssignValue((DwordValue*)((byte*)e + 72), (DwordValue*)((byte*)f + 72));
-		Module1.AssignValue((DwordValue*)((byte*)e + 76), (DwordValue*)((byte*)f + 76));
-		Module1.AssignValue((DwordValue*)((byte*)e + 80), (DwordValue*)((byte*)f + 80));
-		Module1.AssignValue((DwordValue*)((byte*)e + 84), (DwordValue*)((byte*)f + 84));
-		Module1.AssignValue((DwordValue*)((byte*)e + 88), (DwordValue*)((byte*)f + 88));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 12), (DwordValue*)((byte*)f + 12));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 16), (DwordValue*)((byte*)f + 16));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 20), (DwordValue*)((byte*)f + 20));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 24), (DwordValue*)((byte*)f + 24));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 28), (DwordValue*)((byte*)f + 28));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 32), (DwordValue*)((byte*)f + 32));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 36), (DwordValue*)((byte*)f + 36));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 40), (DwordValue*)((byte*)f + 40));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 44), (DwordValue*)((byte*)f + 44));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 48), (DwordValue*)((byte*)f + 48));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 52), (DwordValue*)((byte*)f + 52));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 56), (DwordValue*)((byte*)f + 56));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 60), (DwordValue*)((byte*)f + 60));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 64), (DwordValue*)((byte*)f + 64));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 68), (DwordValue*)((byte*)f + 68));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 72), (DwordValue*)((byte*)f + 72));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 76), (DwordValue*)((byte*)f + 76));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 80), (DwordValue*)((byte*)f + 80));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 84), (DwordValue*)((byte*)f + 84));
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 88), (DwordValue*)((byte*)f + 88));
 		return e;
 	}
 }
@@ -71,13 +47,13 @@ internal struct DwordValue
 	[SpecialName]
 	public unsafe static void CopyFrom(DwordValue* e, DwordValue* f)
 	{
-		Module1.gmm(e, f);
+		Module1.ConstructStringHandle(e, f);
 	}
 
 	[SpecialName]
 	public unsafe static void Destroy(DwordValue* e)
 	{
-		Module1.gmn(e);
+		Module1.DestroyStringHandle(e);
 	}
 }
 [StructLayout(LayoutKind.Sequential, Size = 116), MiscellaneousBits(64), NativeCppClass, UnsafeValueType, DebugInfoInPDB]
@@ -93,7 +69,7 @@ internal struct CIniFile
 		[SpecialName]
 		public unsafe static void ReleaseSection(section* e)
 		{
-			Module1.efo(e);
+			Module1.DestroySection(e);
 		}
 	}
 }

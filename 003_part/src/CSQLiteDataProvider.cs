@@ -35,7 +35,7 @@ internal partial class Module1
 		bool result2;
 		try
 		{
-			sqliteconnection = new SQLiteConnection(Module1.ebe((ConnectionString*)((byte*)e + 8)));
+			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8)));
 			sqliteconnection.Open();
 			sqliteconnection.Close();
 			if (sqliteconnection != null)
@@ -81,7 +81,7 @@ internal partial class Module1
 		{
 			try
 			{
-				sqliteconnection = new SQLiteConnection(Module1.ebe((ConnectionString*)((byte*)e + 8)));
+				sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8)));
 				sqliteconnection.Open();
 				if (sqliteconnection.GetSchema("Tables").Select("Table_Name = '" + sTableName.Replace("'", "''") + "'").Length > 0)
 				{
@@ -89,12 +89,12 @@ internal partial class Module1
 				}
 				else
 				{
-					Module1.ebd((ConnectionString*)e, string.Concat(new string[]
+					Module1.SetHandleMessage((ConnectionString*)e, string.Concat(new string[]
 					{
 						"Table '",
 						sTableName,
 						"' in ",
-						Module1.ebe((ConnectionString*)((byte*)e + 4)),
+						Module1.GetHandleMessage((ConnectionString*)((byte*)e + 4)),
 						" doesn't exist."
 					}));
 				}
@@ -146,7 +146,7 @@ internal partial class Module1
 		DataTable result;
 		try
 		{
-			sqliteconnection = new SQLiteConnection(Module1.ebe((ConnectionString*)((byte*)e + 8)));
+			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8)));
 			sqliteconnection.Open();
 			sqlitecommand = new SQLiteCommand(sqliteconnection);
 			sqlitecommand.CommandText = sql;
@@ -202,7 +202,7 @@ internal partial class Module1
 		int result;
 		try
 		{
-			sqliteconnection = new SQLiteConnection(Module1.ebe((ConnectionString*)((byte*)e + 8)));
+			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8)));
 			sqliteconnection.Open();
 			sqlitecommand = new SQLiteCommand(sqliteconnection);
 			sqlitecommand.CommandText = sql;

@@ -6,60 +6,52 @@ using Microsoft.VisualC;
 internal partial class Module1
 {
 	/// <summary>
-	/// Converts a narrow string to an int. The parsers below call it again for each comparison, so
-	/// the string must not change while they run.
-	/// </summary>
-	[DllImport("", CallingConvention = CallingConvention.Cdecl, SetLastError = true), SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern unsafe int ParseInt(sbyte* p0);
-
-	/// <summary>
 	/// Accepts only the listed standard rates. Any other number, or text that is not a number,
 	/// yields EBaudUnknown.
 	/// </summary>
 	internal unsafe static CSerial.EBaudrate ParseBaudRate(DwordValue* sBaudRate)
 	{
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 300)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 300)
 		{
 			return CSerial.EBaudrate.EBaud300;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 1200)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 1200)
 		{
 			return CSerial.EBaudrate.EBaud1200;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 2400)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 2400)
 		{
 			return CSerial.EBaudrate.EBaud2400;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 4800)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 4800)
 		{
 			return CSerial.EBaudrate.EBaud4800;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 9600)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 9600)
 		{
 			return CSerial.EBaudrate.EBaud9600;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 19200)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 19200)
 		{
 			return CSerial.EBaudrate.EBaud19200;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 38400)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 38400)
 		{
 			return CSerial.EBaudrate.EBaud38400;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 57600)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 57600)
 		{
 			return CSerial.EBaudrate.EBaud57600;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 115200)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 115200)
 		{
 			return CSerial.EBaudrate.EBaud115200;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 128000)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 128000)
 		{
 			return CSerial.EBaudrate.EBaud128000;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sBaudRate)) == 256000)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 256000)
 		{
 			return CSerial.EBaudrate.EBaud256000;
 		}
@@ -71,36 +63,24 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static CSerial.EDataBits ParseDataBits(DwordValue* sDataBits)
 	{
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sDataBits)) == 5)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sDataBits)) == 5)
 		{
 			return CSerial.EDataBits.EData5;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sDataBits)) == 6)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sDataBits)) == 6)
 		{
 			return CSerial.EDataBits.EData6;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sDataBits)) == 7)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sDataBits)) == 7)
 		{
 			return CSerial.EDataBits.EData7;
 		}
-		if (Module1.ParseInt(Module1.GetCharPointer((NativeCharPtr*)sDataBits)) == 8)
+		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sDataBits)) == 8)
 		{
 			return CSerial.EDataBits.EData8;
 		}
 		return CSerial.EDataBits.EDataUnknown;
 	}
-
-	[DllImport("", CallingConvention = CallingConvention.StdCall, SetLastError = true), SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern unsafe void* CreateFileA(sbyte* p0, uint p1, uint p2, _SECURITY_ATTRIBUTES* p3, uint p4, uint p5, void* p6);
-
-	[DllImport("", CallingConvention = CallingConvention.StdCall, SetLastError = true), SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern uint GetLastError();
-
-	[DllImport("", CallingConvention = CallingConvention.StdCall, SetLastError = true), SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern unsafe int CloseHandle(void* p0);
 
 	/// <summary>
 	/// Probes the port by opening it for read and write with no sharing and open-existing, then
@@ -170,12 +150,12 @@ internal struct NativeValueX
 	[SpecialName]
 	public unsafe static void CopyFrom(NativeValueX* e, NativeValueX* f)
 	{
-		Module1.gma(e, f);
+		Module1.ConstructStdString(e, f);
 	}
 
 	[SpecialName]
 	public unsafe static void Destroy(NativeValueX* e)
 	{
-		Module1.gmb(e);
+		Module1.DestroyElement(e);
 	}
 }

@@ -5,6 +5,6 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SetShipHeading(CVosClimMetadata* e, DwordValue* sShipHeading)
 	{
-		Module1.AssignValue((DwordValue*)((byte*)e + 16), sShipHeading);
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 16), sShipHeading);
 	}
 }

@@ -5,30 +5,30 @@ internal unsafe partial class Module1
 {
     internal static CObject* CreateLoggerView()
     {
-        CAutoEvnovelDataLoggerView* ptr1 = (CAutoEvnovelDataLoggerView*) @new(4300U);
+        CAutoImetDataLoggerView* ptr1 = (CAutoImetDataLoggerView*) @new(4300U);
         bool flag = false;
-        CAutoEvnovelDataLoggerView* ptr2;
+        CAutoImetDataLoggerView* ptr2;
         try
         {
             if ((UIntPtr) ptr1 != (UIntPtr) 0)
                 ptr2 = eqm(ptr1);
             else
-                ptr2 = (CAutoEvnovelDataLoggerView*) 0;
+                ptr2 = (CAutoImetDataLoggerView*) 0;
             flag = true;
         }
         finally
         {
             if (!flag)
-                ece((void*) ptr1);
+                DeleteMemory((void*) ptr1);
         }
         return (CObject*) ptr2;
     }
 
-    internal static CRuntimeClass* GetLoggerViewRuntimeClass() => gvo();
+    internal static CRuntimeClass* GetLoggerViewRuntimeClass() => BaseRuntimeClass("CFormView", 88);
 
-    internal static AFX_MSGMAP* GetLoggerViewMessageMap(CAutoEvnovelDataLoggerView* pThis) => eql();
+    internal static AFX_MSGMAP* GetLoggerViewMessageMap(CAutoImetDataLoggerView* pThis) => eql();
 
-    internal static void ExchangeLoggerViewData(CAutoEvnovelDataLoggerView* pThis, CDataExchange* pDX)
+    internal static void ExchangeLoggerViewData(CAutoImetDataLoggerView* pThis, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1023, (CWnd*) ((nint) pThis + 464L));
         DDX_Text(pDX, 1023, (DwordValue*) ((nint) pThis + 548L));
@@ -73,9 +73,9 @@ internal unsafe partial class Module1
         DDX_Text(pDX, 1065, (DwordValue*) ((nint) pThis + 3056L));
         DDX_Control(pDX, 1066, (CWnd*) ((nint) pThis + 3060L));
         DDX_Text(pDX, 1066, (DwordValue*) ((nint) pThis + 3144L));
-        CAutoEvnovelDataLoggerView* pThis1 = (CAutoEvnovelDataLoggerView*) ((nint) pThis + 3148L);
+        CAutoImetDataLoggerView* pThis1 = (CAutoImetDataLoggerView*) ((nint) pThis + 3148L);
         DDX_Control(pDX, 1067, (CWnd*) pThis1);
-        CAutoEvnovelDataLoggerView* pThis2 = (CAutoEvnovelDataLoggerView*) ((nint) pThis + 3232L);
+        CAutoImetDataLoggerView* pThis2 = (CAutoImetDataLoggerView*) ((nint) pThis + 3232L);
         DDX_Text(pDX, 1067, (DwordValue*) pThis2);
         DDX_Control(pDX, 1068, (CWnd*) ((nint) pThis + 3236L));
         DDX_Text(pDX, 1068, (DwordValue*) ((nint) pThis + 3320L));
@@ -139,53 +139,53 @@ internal unsafe partial class Module1
         DDX_Text(pDX, 1041, (DwordValue*) ((nint) pThis + 2264L));
     }
 
-    internal static int InitLoggerViewWindow(CAutoEvnovelDataLoggerView* pThis, tagCREATESTRUCTA* cs)
+    internal static int InitLoggerViewWindow(CAutoImetDataLoggerView* pThis, tagCREATESTRUCTA* cs)
     {
-        return gvl((CView*) pThis, cs);
+        return ViewPreCreateWindow((CWnd*) pThis, cs);
     }
 
-    internal static void ReleaseLoggerFrame(CAutoEvnovelDataLoggerView* pThis)
+    internal static void ReleaseLoggerFrame(CAutoImetDataLoggerView* pThis)
     {
         egz(*(int*) ((nint) pThis + 84L));
     }
 
-    internal static void ShowLoggerPanel(CAutoEvnovelDataLoggerView* pThis)
+    internal static void ShowLoggerPanel(CAutoImetDataLoggerView* pThis)
     {
-        gmz(*(int*) ((nint) pThis + 156L), 1);
+        ShowWindow(*(int*) ((nint) pThis + 156L), 1);
     }
 
-    internal static void EnableLoggerAndRefresh(CAutoEvnovelDataLoggerView* pThis)
+    internal static void EnableLoggerAndRefresh(CAutoImetDataLoggerView* pThis)
     {
-        gpu((CWnd*) pThis, 1);
+        UpdateData((CWnd*) pThis, 1);
         erd(pThis);
     }
 
-    internal static void RefreshLoggerState(CAutoEvnovelDataLoggerView* pThis)
+    internal static void RefreshLoggerState(CAutoImetDataLoggerView* pThis)
     {
-        gpu((CWnd*) pThis, 1);
+        UpdateData((CWnd*) pThis, 1);
         if (egr(*(int*) ((nint) pThis + 84L)) != 0)
             fws(*(int*) ((nint) pThis + 84L));
         else
             fws(*(int*) ((nint) pThis + 84L));
     }
 
-    internal static void ShowLoggerSecondaryPane(CAutoEvnovelDataLoggerView* pThis)
+    internal static void ShowLoggerSecondaryPane(CAutoImetDataLoggerView* pThis)
     {
-        gmz(*(int*) ((nint) pThis + 160L), 1);
+        ShowWindow(*(int*) ((nint) pThis + 160L), 1);
     }
 
-    internal static void ShowLoggerTertiaryPane(CAutoEvnovelDataLoggerView* pThis)
+    internal static void ShowLoggerTertiaryPane(CAutoImetDataLoggerView* pThis)
     {
-        gmz(*(int*) ((nint) pThis + 164L), 1);
+        ShowWindow(*(int*) ((nint) pThis + 164L), 1);
     }
 
-    internal static int ForwardLoggerMessage(CAutoEvnovelDataLoggerView* pThis, uint wParam, int lParam)
+    internal static int ForwardLoggerMessage(CAutoImetDataLoggerView* pThis, uint wParam, int lParam)
     {
         egu(*(int*) ((nint) pThis + 84L), wParam, lParam);
         return 0;
     }
 
-    internal static CRuntimeClass* GetFilesLocationRuntimeClass() => grt();
+    internal static CRuntimeClass* GetFilesLocationRuntimeClass() => DialogRuntimeClass();
 
     internal static void ExchangeFilesLocationData(CFilesLocationDlg* pThis, CDataExchange* pDX)
     {
@@ -197,16 +197,16 @@ internal unsafe partial class Module1
 
     internal static CWnd* GetChildControl(CWnd* pThis, int nID, int bOnlyPerm)
     {
-        return eua(*(int*) ((nint) pThis + 32L), nID, bOnlyPerm);
+        return GetDescendantWindow(*(int*) ((nint) pThis + 32L), nID, bOnlyPerm);
     }
 
-    internal static CRuntimeClass* GetMainFrameRuntimeClass() => gwe();
+    internal static CRuntimeClass* GetMainFrameRuntimeClass() => BaseRuntimeClass("CFrameWnd", 160);
 
     internal static AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* pThis) => euh();
 
     internal static int ConfigureMainFrameWindow(CMainFrame* pThis, tagCREATESTRUCTA* cs)
     {
-        if (gxj((CFrameWnd*) pThis, cs) == 0)
+        if (FrameWndPreCreateWindow((CWnd*) pThis, cs) == 0)
             return 0;
         *(int*) ((nint) cs + 32L) = 13500416;
         return 1;
@@ -217,7 +217,7 @@ internal unsafe partial class Module1
         return vsprintf_s((sbyte*) _Dest, 256U, _Format, _Args);
     }
 
-    internal static CRuntimeClass* GetOptionsDlgRuntimeClass() => grt();
+    internal static CRuntimeClass* GetOptionsDlgRuntimeClass() => DialogRuntimeClass();
 
     internal static void ExchangeMetaDataData(CMetaDataDlg* pThis, CDataExchange* pDX)
     {
@@ -246,7 +246,7 @@ internal unsafe partial class Module1
 
     internal static int InitMetaDataDialog(CMetaDataDlg* pThis)
     {
-        grx((CDialog*) pThis);
+        DialogOnInitDialog((CDialog*) pThis);
         SendMessageA(*(int*) ((nint) pThis + 32L), 128U, 1U, *(int*) ((nint) pThis + 116L));
         SendMessageA(*(int*) ((nint) pThis + 32L), 128U, 0U, *(int*) ((nint) pThis + 116L));
         euz(pThis);
@@ -257,22 +257,22 @@ internal unsafe partial class Module1
 
     internal static void HandleMetaDataShow(CMetaDataDlg* pThis, int bShow, uint nStatus)
     {
-        grg((CWnd*) pThis);
+        WindowDefault((CWnd*) pThis);
         eva(pThis);
         evb(pThis);
-        gpu((CWnd*) pThis, 0);
+        UpdateData((CWnd*) pThis, 0);
     }
 
     internal static HBRUSH__* ColorMetaDataControl(CMetaDataDlg* pThis, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
-        return guk((CWnd*) pThis, pDC, pWnd, nCtlColor);
+        return OnCtlColor((CWnd*) pThis, pDC, pWnd, nCtlColor);
     }
 
     internal static void RefreshMetaDataPanels(CMetaDataDlg* pThis)
     {
         eva(pThis);
         evb(pThis);
-        gpu((CWnd*) pThis, 0);
+        UpdateData((CWnd*) pThis, 0);
     }
 
     internal static uint RunSerialPortWorker(void* lpArg)
@@ -302,7 +302,7 @@ internal unsafe partial class Module1
         return ewj((CReadInputSerialPortThread*) lpArg);
     }
 
-    internal static CRuntimeClass* GetReadSerialRuntimeClass() => grt();
+    internal static CRuntimeClass* GetReadSerialRuntimeClass() => DialogRuntimeClass();
 
     internal static void ExchangeSetupDataSourceData(CSetupDataSourceDlg* pThis, CDataExchange* pDX)
     {
@@ -324,78 +324,78 @@ internal unsafe partial class Module1
 
     internal static void HandleSetupDataSourceShow(CSetupDataSourceDlg* pThis, int bShow, uint nStatus)
     {
-        grg((CWnd*) pThis);
+        WindowDefault((CWnd*) pThis);
         ewy(pThis);
-        gpu((CWnd*) pThis, 0);
+        UpdateData((CWnd*) pThis, 0);
     }
 
     internal static void EnableManualSourceControls(CSetupDataSourceDlg* pThis)
     {
-        gpu((CWnd*) pThis, 1);
+        UpdateData((CWnd*) pThis, 1);
         if (*(int*) ((nint) pThis + 208L) != 0)
             return;
-        gps((CWnd*) ((nint) pThis + 212L), 1);
-        gps((CWnd*) ((nint) pThis + 296L), 1);
-        gps((CWnd*) ((nint) pThis + 380L), 1);
-        gps((CWnd*) ((nint) pThis + 464L), 1);
-        gps((CWnd*) ((nint) pThis + 548L), 1);
-        gps((CWnd*) ((nint) pThis + 632L), 1);
-        gps((CWnd*) ((nint) pThis + 716L), 0);
-        gps((CWnd*) ((nint) pThis + 804L), 0);
+        EnableWindowHandle((CWnd*) ((nint) pThis + 212L));
+        EnableWindowHandle((CWnd*) ((nint) pThis + 296L));
+        EnableWindowHandle((CWnd*) ((nint) pThis + 380L));
+        EnableWindowHandle((CWnd*) ((nint) pThis + 464L));
+        EnableWindowHandle((CWnd*) ((nint) pThis + 548L));
+        EnableWindowHandle((CWnd*) ((nint) pThis + 632L));
+        DisableWindow((CWnd*) ((nint) pThis + 716L));
+        DisableWindow((CWnd*) ((nint) pThis + 804L));
     }
 
     internal static void EnableAutoSourceControls(CSetupDataSourceDlg* pThis)
     {
-        gpu((CWnd*) pThis, 1);
+        UpdateData((CWnd*) pThis, 1);
         if (*(int*) ((nint) pThis + 208L) != 1)
             return;
-        gps((CWnd*) ((nint) pThis + 212L), 0);
-        gps((CWnd*) ((nint) pThis + 296L), 0);
-        gps((CWnd*) ((nint) pThis + 380L), 0);
-        gps((CWnd*) ((nint) pThis + 464L), 0);
-        gps((CWnd*) ((nint) pThis + 548L), 0);
-        gps((CWnd*) ((nint) pThis + 632L), 0);
-        gps((CWnd*) ((nint) pThis + 716L), 1);
-        gps((CWnd*) ((nint) pThis + 804L), 1);
+        DisableWindow((CWnd*) ((nint) pThis + 212L));
+        DisableWindow((CWnd*) ((nint) pThis + 296L));
+        DisableWindow((CWnd*) ((nint) pThis + 380L));
+        DisableWindow((CWnd*) ((nint) pThis + 464L));
+        DisableWindow((CWnd*) ((nint) pThis + 548L));
+        DisableWindow((CWnd*) ((nint) pThis + 632L));
+        EnableWindowHandle((CWnd*) ((nint) pThis + 716L));
+        EnableWindowHandle((CWnd*) ((nint) pThis + 804L));
     }
 
     internal static void RefreshSetupDataSourceFromButton1(CSetupDataSourceDlg* pThis)
     {
-        gpu((CWnd*) pThis, 1);
+        UpdateData((CWnd*) pThis, 1);
         exh(pThis);
     }
 
     internal static void RefreshSetupDataSourceFromButton2(CSetupDataSourceDlg* pThis)
     {
-        gpu((CWnd*) pThis, 1);
+        UpdateData((CWnd*) pThis, 1);
         exh(pThis);
     }
 
     internal static void RefreshSetupDataSourceFromButton3(CSetupDataSourceDlg* pThis)
     {
-        gpu((CWnd*) pThis, 1);
+        UpdateData((CWnd*) pThis, 1);
         exh(pThis);
     }
 
     internal static void RefreshSetupDataSourceFromButton4(CSetupDataSourceDlg* pThis)
     {
-        gpu((CWnd*) pThis, 1);
+        UpdateData((CWnd*) pThis, 1);
         exh(pThis);
     }
 
     internal static void RefreshSetupDataSourceFromButton5(CSetupDataSourceDlg* pThis)
     {
-        gpu((CWnd*) pThis, 1);
+        UpdateData((CWnd*) pThis, 1);
         exh(pThis);
     }
 
     internal static void RefreshSetupDataSourceFromButton6(CSetupDataSourceDlg* pThis)
     {
-        gpu((CWnd*) pThis, 1);
+        UpdateData((CWnd*) pThis, 1);
         exh(pThis);
     }
 
-    internal static CRuntimeClass* GetSetupDlgRuntimeClass() => grt();
+    internal static CRuntimeClass* GetSetupDlgRuntimeClass() => DialogRuntimeClass();
 
     internal static void ExchangeSetupRcsMessageFormatData(CSetupRcsMessageFormatDlg* pThis, CDataExchange* pDX)
     {
@@ -444,7 +444,7 @@ internal unsafe partial class Module1
     internal static int ValidateSetupRcsMessageFormat(CSetupRcsMessageFormatDlg* pThis)
     {
         int num = 1;
-        gpu((CWnd*) pThis, 1);
+        UpdateData((CWnd*) pThis, 1);
         if (exy(pThis, (CEdit*) ((nint) pThis + 116L)) == 0)
             num = 0;
         else if (exy(pThis, (CEdit*) ((nint) pThis + 204L)) == 0)
@@ -482,7 +482,7 @@ internal unsafe partial class Module1
         return num;
     }
 
-    internal static CRuntimeClass* GetSynopticCodeRuntimeClass() => grt();
+    internal static CRuntimeClass* GetSynopticCodeRuntimeClass() => DialogRuntimeClass();
 
     internal static void ExchangeSynopticCodeData(CSynopticCodeDlg* pThis, CDataExchange* pDX)
     {
@@ -509,7 +509,7 @@ internal unsafe partial class Module1
           sectionPtr = (NativeValueX*) ((nint) sectionPtr + 28L))
         {
             NativeValueX* _Right = (NativeValueX*) ((nint) _Dest - (nint) _First);
-            gsv((NativeValueX*) ((nint) _Right + (nint) sectionPtr), sectionPtr);
+            CopyElement((NativeValueX*) ((nint) _Right + (nint) sectionPtr), sectionPtr);
         }
         return pThis;
     }
@@ -522,7 +522,7 @@ internal unsafe partial class Module1
           sectionPtr = (NativeValueX*) ((nint) sectionPtr - 28L))
         {
             NativeValueX* _Right = (NativeValueX*) ((nint) _Dest - (nint) _Last);
-            gyo((NativeValueX*) ((nint) _Right + (nint) sectionPtr - 28L), (NativeValueX*) ((nint) sectionPtr - 28L));
+            CopyElement((NativeValueX*) ((nint) _Right + (nint) sectionPtr - 28L), (NativeValueX*) ((nint) sectionPtr - 28L));
         }
         return pThis;
     }
@@ -536,7 +536,7 @@ internal unsafe partial class Module1
             int num1 = ((int) sectionPtr2 - (int) sectionPtr1) / 28;
             if (num1 == 0)
             {
-                ezc(pThis);
+                ClearStringVector(pThis);
             }
             else
             {
@@ -550,7 +550,7 @@ internal unsafe partial class Module1
                     for (NativeValueX* sectionPtr5 = sectionPtr3;
                       (UIntPtr) sectionPtr5 != (UIntPtr) sectionPtr4;
                       sectionPtr5 = (NativeValueX*) ((nint) sectionPtr5 + 28L))
-                        gmb(sectionPtr5);
+                        DestroyElement(sectionPtr5);
                     *(int*) ((nint) pThis + 16L) = (*(int*) ((nint) _Right + 16L) - *(int*) ((nint) _Right + 12L)) / 28 * 28 + *(int*) ((nint) pThis + 12L);
                 }
                 else
@@ -561,7 +561,7 @@ internal unsafe partial class Module1
                         int num6 = *(int*) ((nint) _Right + 12L);
                         int num7 = num4 * 28 + num6;
                         CopyElementsForward((NativeValueX*) num6, (NativeValueX*) num7, (NativeValueX*) num3);
-                        *(int*) ((nint) pThis + 16L) = (int) ezz(pThis, (NativeValueX*) num7, (NativeValueX*) *(int*) ((nint) _Right + 16L), (NativeValueX*) *(int*) ((nint) pThis + 16L));
+                        *(int*) ((nint) pThis + 16L) = (int) CopyConstructStrings(pThis, (NativeValueX*) num7, (NativeValueX*) *(int*) ((nint) _Right + 16L), (NativeValueX*) *(int*) ((nint) pThis + 16L));
                     }
                     else
                     {
@@ -571,11 +571,11 @@ internal unsafe partial class Module1
                             for (NativeValueX* sectionPtr6 = (NativeValueX*) num3;
                               (UIntPtr) sectionPtr6 != (UIntPtr) _First;
                               sectionPtr6 = (NativeValueX*) ((nint) sectionPtr6 + 28L))
-                                gmb(sectionPtr6);
+                                DestroyElement(sectionPtr6);
                             delete((void*) *(int*) ((nint) pThis + 12L));
                         }
-                        if (eev(pThis, (uint) ((*(int*) ((nint) _Right + 16L) - *(int*) ((nint) _Right + 12L)) / 28)))
-                            *(int*) ((nint) pThis + 16L) = (int) ezz(pThis, (NativeValueX*) *(int*) ((nint) _Right + 12L), (NativeValueX*) *(int*) ((nint) _Right + 16L), (NativeValueX*) *(int*) ((nint) pThis + 12L));
+                        if (AllocateStringVector(pThis, (uint) ((*(int*) ((nint) _Right + 16L) - *(int*) ((nint) _Right + 12L)) / 28)))
+                            *(int*) ((nint) pThis + 16L) = (int) CopyConstructStrings(pThis, (NativeValueX*) *(int*) ((nint) _Right + 12L), (NativeValueX*) *(int*) ((nint) _Right + 16L), (NativeValueX*) *(int*) ((nint) pThis + 12L));
                     }
                 }
             }

@@ -42,8 +42,8 @@ internal partial class Module1 {
     }
     internal static unsafe void DisposeFailure(CWSocketException* exception) {
     }
-    internal static unsafe void SetCourseText(CCourse* course, ATL.DwordValue* sValue) {
-        AssignValue((ATL.DwordValue*)((nint)course + 12), sValue);
+    internal static unsafe void SetCourseText(CCourse* course, DwordValue* sValue) {
+        CopyStringHandle((DwordValue*)((nint)course + 12), sValue);
     }
     internal static unsafe int GetCourseValid(CCourse* course) {
         return *(int*)((nint)course + 16);
@@ -67,74 +67,74 @@ internal partial class Module1 {
             CSpeed* sourceSpeed = (CSpeed*)((nint)other + 84);
             CSpeed* targetSpeed = (CSpeed*)((nint)target + 84);
             if ((nint)targetSpeed != (nint)sourceSpeed) {
-                AssignValue((ATL.DwordValue*)((nint)targetSpeed + 12), (ATL.DwordValue*)((nint)sourceSpeed + 12));
-                AssignValue((ATL.DwordValue*)((nint)targetSpeed + 16), (ATL.DwordValue*)((nint)sourceSpeed + 16));
+                CopyStringHandle((DwordValue*)((nint)targetSpeed + 12), (DwordValue*)((nint)sourceSpeed + 12));
+                CopyStringHandle((DwordValue*)((nint)targetSpeed + 16), (DwordValue*)((nint)sourceSpeed + 16));
                 *(int*)((nint)targetSpeed + 20) = *(int*)((nint)sourceSpeed + 20);
             }
             CCourse* sourceCourse = (CCourse*)((nint)other + 108);
             CCourse* targetCourse = (CCourse*)((nint)target + 108);
             if ((nint)targetCourse != (nint)sourceCourse) {
-                AssignValue((ATL.DwordValue*)((nint)targetCourse + 12), (ATL.DwordValue*)((nint)sourceCourse + 12));
+                CopyStringHandle((DwordValue*)((nint)targetCourse + 12), (DwordValue*)((nint)sourceCourse + 12));
                 *(int*)((nint)targetCourse + 16) = *(int*)((nint)sourceCourse + 16);
             }
             CopyDate((CGpsDate*)((nint)target + 128), (CGpsDate*)((nint)other + 128));
             CopyTime((CGpsTime*)((nint)target + 156), (CGpsTime*)((nint)other + 156));
             *(int*)((nint)target + 184) = *(int*)((nint)other + 184);
-            AssignValue((ATL.DwordValue*)((nint)target + 188), (ATL.DwordValue*)((nint)other + 188));
+            CopyStringHandle((DwordValue*)((nint)target + 188), (DwordValue*)((nint)other + 188));
             *(int*)((nint)target + 192) = *(int*)((nint)other + 192);
         }
         return target;
     }
-    internal static unsafe void SetDay(CGpsDate* date, ATL.DwordValue* sDD) {
-        AssignValue((ATL.DwordValue*)((nint)date + 12), sDD);
+    internal static unsafe void SetDay(CGpsDate* date, DwordValue* sDD) {
+        CopyStringHandle((DwordValue*)((nint)date + 12), sDD);
     }
-    internal static unsafe void SetMonth(CGpsDate* date, ATL.DwordValue* sMM) {
-        AssignValue((ATL.DwordValue*)((nint)date + 16), sMM);
+    internal static unsafe void SetMonth(CGpsDate* date, DwordValue* sMM) {
+        CopyStringHandle((DwordValue*)((nint)date + 16), sMM);
     }
-    internal static unsafe void SetYear(CGpsDate* date, ATL.DwordValue* sYY) {
-        AssignValue((ATL.DwordValue*)((nint)date + 20), sYY);
+    internal static unsafe void SetYear(CGpsDate* date, DwordValue* sYY) {
+        CopyStringHandle((DwordValue*)((nint)date + 20), sYY);
     }
     internal static unsafe void SetDateValid(CGpsDate* date, int* bValid) {
         *(int*)((nint)date + 24) = *bValid;
     }
     internal static unsafe CGpsDate* CopyDate(CGpsDate* date, CGpsDate* other) {
         if ((nint)date != (nint)other) {
-            AssignValue((ATL.DwordValue*)((nint)date + 12), (ATL.DwordValue*)((nint)other + 12));
-            AssignValue((ATL.DwordValue*)((nint)date + 16), (ATL.DwordValue*)((nint)other + 16));
-            AssignValue((ATL.DwordValue*)((nint)date + 20), (ATL.DwordValue*)((nint)other + 20));
+            CopyStringHandle((DwordValue*)((nint)date + 12), (DwordValue*)((nint)other + 12));
+            CopyStringHandle((DwordValue*)((nint)date + 16), (DwordValue*)((nint)other + 16));
+            CopyStringHandle((DwordValue*)((nint)date + 20), (DwordValue*)((nint)other + 20));
             *(int*)((nint)date + 24) = *(int*)((nint)other + 24);
         }
         return date;
     }
-    internal static unsafe void SetLatitudeDegrees(CGpsLatitude* latitude, ATL.DwordValue* sDD) {
-        AssignValue((ATL.DwordValue*)((nint)latitude + 12), sDD);
+    internal static unsafe void SetLatitudeDegrees(CGpsLatitude* latitude, DwordValue* sDD) {
+        CopyStringHandle((DwordValue*)((nint)latitude + 12), sDD);
     }
-    internal static unsafe void SetLatitudeMinutes(CGpsLatitude* latitude, ATL.DwordValue* sMM) {
-        AssignValue((ATL.DwordValue*)((nint)latitude + 16), sMM);
+    internal static unsafe void SetLatitudeMinutes(CGpsLatitude* latitude, DwordValue* sMM) {
+        CopyStringHandle((DwordValue*)((nint)latitude + 16), sMM);
     }
-    internal static unsafe void SetLatitudeCardinal(CGpsLatitude* latitude, ATL.DwordValue* sCardinalPoint) {
-        AssignValue((ATL.DwordValue*)((nint)latitude + 20), sCardinalPoint);
+    internal static unsafe void SetLatitudeCardinal(CGpsLatitude* latitude, DwordValue* sCardinalPoint) {
+        CopyStringHandle((DwordValue*)((nint)latitude + 20), sCardinalPoint);
     }
     internal static unsafe void SetLatitudeValid(CGpsLatitude* latitude, int* bValid) {
         *(int*)((nint)latitude + 24) = *bValid;
     }
     internal static unsafe CGpsLatitude* CopyLatitude(CGpsLatitude* latitude, CGpsLatitude* other) {
         if ((nint)latitude != (nint)other) {
-            AssignValue((ATL.DwordValue*)((nint)latitude + 12), (ATL.DwordValue*)((nint)other + 12));
-            AssignValue((ATL.DwordValue*)((nint)latitude + 16), (ATL.DwordValue*)((nint)other + 16));
-            AssignValue((ATL.DwordValue*)((nint)latitude + 20), (ATL.DwordValue*)((nint)other + 20));
+            CopyStringHandle((DwordValue*)((nint)latitude + 12), (DwordValue*)((nint)other + 12));
+            CopyStringHandle((DwordValue*)((nint)latitude + 16), (DwordValue*)((nint)other + 16));
+            CopyStringHandle((DwordValue*)((nint)latitude + 20), (DwordValue*)((nint)other + 20));
             *(int*)((nint)latitude + 24) = *(int*)((nint)other + 24);
         }
         return latitude;
     }
-    internal static unsafe void SetLongitudeDegrees(CGpsLongitude* longitude, ATL.DwordValue* sDDD) {
-        AssignValue((ATL.DwordValue*)((nint)longitude + 12), sDDD);
+    internal static unsafe void SetLongitudeDegrees(CGpsLongitude* longitude, DwordValue* sDDD) {
+        CopyStringHandle((DwordValue*)((nint)longitude + 12), sDDD);
     }
-    internal static unsafe void SetLongitudeMinutes(CGpsLongitude* longitude, ATL.DwordValue* sMM) {
-        AssignValue((ATL.DwordValue*)((nint)longitude + 16), sMM);
+    internal static unsafe void SetLongitudeMinutes(CGpsLongitude* longitude, DwordValue* sMM) {
+        CopyStringHandle((DwordValue*)((nint)longitude + 16), sMM);
     }
-    internal static unsafe void SetLongitudeCardinal(CGpsLongitude* longitude, ATL.DwordValue* sCardinalPoint) {
-        AssignValue((ATL.DwordValue*)((nint)longitude + 20), sCardinalPoint);
+    internal static unsafe void SetLongitudeCardinal(CGpsLongitude* longitude, DwordValue* sCardinalPoint) {
+        CopyStringHandle((DwordValue*)((nint)longitude + 20), sCardinalPoint);
     }
     internal static unsafe int GetLongitudeValid(CGpsLongitude* longitude) {
         return *(int*)((nint)longitude + 24);
@@ -144,39 +144,39 @@ internal partial class Module1 {
     }
     internal static unsafe CGpsLongitude* CopyLongitude(CGpsLongitude* longitude, CGpsLongitude* other) {
         if ((nint)longitude != (nint)other) {
-            AssignValue((ATL.DwordValue*)((nint)longitude + 12), (ATL.DwordValue*)((nint)other + 12));
-            AssignValue((ATL.DwordValue*)((nint)longitude + 16), (ATL.DwordValue*)((nint)other + 16));
-            AssignValue((ATL.DwordValue*)((nint)longitude + 20), (ATL.DwordValue*)((nint)other + 20));
+            CopyStringHandle((DwordValue*)((nint)longitude + 12), (DwordValue*)((nint)other + 12));
+            CopyStringHandle((DwordValue*)((nint)longitude + 16), (DwordValue*)((nint)other + 16));
+            CopyStringHandle((DwordValue*)((nint)longitude + 20), (DwordValue*)((nint)other + 20));
             *(int*)((nint)longitude + 24) = *(int*)((nint)other + 24);
         }
         return longitude;
     }
-    internal static unsafe void SetTimeHours(CGpsTime* time, ATL.DwordValue* sHH) {
-        AssignValue((ATL.DwordValue*)((nint)time + 12), sHH);
+    internal static unsafe void SetTimeHours(CGpsTime* time, DwordValue* sHH) {
+        CopyStringHandle((DwordValue*)((nint)time + 12), sHH);
     }
-    internal static unsafe void SetTimeMinutes(CGpsTime* time, ATL.DwordValue* sMM) {
-        AssignValue((ATL.DwordValue*)((nint)time + 16), sMM);
+    internal static unsafe void SetTimeMinutes(CGpsTime* time, DwordValue* sMM) {
+        CopyStringHandle((DwordValue*)((nint)time + 16), sMM);
     }
-    internal static unsafe void SetTimeSeconds(CGpsTime* time, ATL.DwordValue* sSS) {
-        AssignValue((ATL.DwordValue*)((nint)time + 20), sSS);
+    internal static unsafe void SetTimeSeconds(CGpsTime* time, DwordValue* sSS) {
+        CopyStringHandle((DwordValue*)((nint)time + 20), sSS);
     }
     internal static unsafe void SetTimeValid(CGpsTime* time, int* bValid) {
         *(int*)((nint)time + 24) = *bValid;
     }
     internal static unsafe CGpsTime* CopyTime(CGpsTime* time, CGpsTime* other) {
         if ((nint)time != (nint)other) {
-            AssignValue((ATL.DwordValue*)((nint)time + 12), (ATL.DwordValue*)((nint)other + 12));
-            AssignValue((ATL.DwordValue*)((nint)time + 16), (ATL.DwordValue*)((nint)other + 16));
-            AssignValue((ATL.DwordValue*)((nint)time + 20), (ATL.DwordValue*)((nint)other + 20));
+            CopyStringHandle((DwordValue*)((nint)time + 12), (DwordValue*)((nint)other + 12));
+            CopyStringHandle((DwordValue*)((nint)time + 16), (DwordValue*)((nint)other + 16));
+            CopyStringHandle((DwordValue*)((nint)time + 20), (DwordValue*)((nint)other + 20));
             *(int*)((nint)time + 24) = *(int*)((nint)other + 24);
         }
         return time;
     }
-    internal static unsafe void SetSpeedValue(CSpeed* speed, ATL.DwordValue* sValue) {
-        AssignValue((ATL.DwordValue*)((nint)speed + 12), sValue);
+    internal static unsafe void SetSpeedValue(CSpeed* speed, DwordValue* sValue) {
+        CopyStringHandle((DwordValue*)((nint)speed + 12), sValue);
     }
-    internal static unsafe void SetSpeedUnit(CSpeed* speed, ATL.DwordValue* sUnitOfMeasurement) {
-        AssignValue((ATL.DwordValue*)((nint)speed + 16), sUnitOfMeasurement);
+    internal static unsafe void SetSpeedUnit(CSpeed* speed, DwordValue* sUnitOfMeasurement) {
+        CopyStringHandle((DwordValue*)((nint)speed + 16), sUnitOfMeasurement);
     }
     internal static unsafe int GetSpeedValid(CSpeed* speed) {
         return *(int*)((nint)speed + 20);
@@ -185,28 +185,28 @@ internal partial class Module1 {
         *(int*)((nint)speed + 20) = *bValid;
     }
     internal static unsafe CShip* CopyShip(CShip* ship, CShip* other) {
-        AssignValue((ATL.DwordValue*)((nint)ship + 12), (ATL.DwordValue*)((nint)other + 12));
-        AssignValue((ATL.DwordValue*)((nint)ship + 16), (ATL.DwordValue*)((nint)other + 16));
+        CopyStringHandle((DwordValue*)((nint)ship + 12), (DwordValue*)((nint)other + 12));
+        CopyStringHandle((DwordValue*)((nint)ship + 16), (DwordValue*)((nint)other + 16));
         *(int*)((nint)ship + 20) = *(int*)((nint)other + 20);
         // Copies the 16 string fields at offsets 24 through 84.
         for (int offset = 24; offset <= 84; offset += 4) {
-            AssignValue((ATL.DwordValue*)((nint)ship + offset), (ATL.DwordValue*)((nint)other + offset));
+            CopyStringHandle((DwordValue*)((nint)ship + offset), (DwordValue*)((nint)other + offset));
         }
         return ship;
     }
-    internal static unsafe void SetCruiseName(CAdminInfo* adminInfo, ATL.DwordValue* sCruiseName) {
-        AssignValue((ATL.DwordValue*)((nint)adminInfo + 132), sCruiseName);
+    internal static unsafe void SetCruiseName(CAdminInfo* adminInfo, DwordValue* sCruiseName) {
+        CopyStringHandle((DwordValue*)((nint)adminInfo + 132), sCruiseName);
     }
     /// <summary>
     /// Each control is bound before its text, for IDs 1042, 1497 and 1498.
     /// </summary>
     internal static unsafe void DoDataExchange(CAboutDlg* dialog, CDataExchange* pDX) {
         DDX_Control(pDX, 1042, (CWnd*)((nint)dialog + 116));
-        DDX_Text(pDX, 1042, (ATL.DwordValue*)((nint)dialog + 200));
+        DDX_Text(pDX, 1042, (DwordValue*)((nint)dialog + 200));
         DDX_Control(pDX, 1497, (CWnd*)((nint)dialog + 204));
-        DDX_Text(pDX, 1497, (ATL.DwordValue*)((nint)dialog + 288));
+        DDX_Text(pDX, 1497, (DwordValue*)((nint)dialog + 288));
         DDX_Control(pDX, 1498, (CWnd*)((nint)dialog + 292));
-        DDX_Text(pDX, 1498, (ATL.DwordValue*)((nint)dialog + 376));
+        DDX_Text(pDX, 1498, (DwordValue*)((nint)dialog + 376));
     }
     /// <summary>
     /// Allocates 504 bytes for the document. If the constructor throws, the finally block frees the
@@ -231,14 +231,14 @@ internal partial class Module1 {
         return (CObject*)document;
     }
     internal static unsafe CRuntimeClass* GetDocClass() {
-        return GetDocumentRuntimeClass();
+        return BaseRuntimeClass("CDocument", 84);
     }
     /// <summary>
     /// Normalizes any non-zero base result to exactly 1.
     /// </summary>
     internal static unsafe int IsDocumentModified(CAmverSeasDoc* document) {
         int result;
-        if (IsBaseDocumentModified((CDocument*)document) != 0) {
+        if (GetDocumentModified((CDocument*)document) != 0) {
             result = 1;
         } else {
             result = 0;
@@ -251,7 +251,7 @@ internal partial class Module1 {
         return GetBaseRuntimeClass();
     }
     internal static unsafe void ReleaseExceptionMessage(CApplicationException* exception) {
-        ReleaseString((ATL.DwordValue*)((nint)exception + 8));
+        DestroyStringHandle((DwordValue*)((nint)exception + 8));
     }
     /// <summary>
     /// Folder picker callback. On the initialized notification (1), it preselects the path held at
@@ -262,9 +262,9 @@ internal partial class Module1 {
     internal static unsafe int SendChildWindowMessage(HWND__* hwnd, uint uMsg, int lParam, int lpData) {
         if (uMsg == 1u) {
             int pathAddress = lpData + 12;
-            if (!IsStringEmpty(pathAddress)) {
-                int path = GetCharPointer(pathAddress);
-                SendMessageA(hwnd, 1126u, 1u, path);
+            if (!IsStringEmpty((void*)pathAddress)) {
+                int path = (int)GetString((void*)pathAddress);
+                SendMessageA((int)hwnd, 1126u, 1u, path);
             }
         }
         return 0;
@@ -382,11 +382,11 @@ internal partial class Module1 {
         return (void*)((nint)node + 8);
     }
     internal static unsafe void FreeHandleStore(ATL.HandleStore* store) {
-        FreeMemory(*(int*)store);
+        free((void*)*(int*)store);
         *(int*)store = 0;
     }
     internal static unsafe void FreeHandleBlock(ATL.HandleBlock* block) {
-        FreeMemory(*(int*)block);
+        free((void*)*(int*)block);
         *(int*)block = 0;
     }
     /// <summary>
@@ -450,7 +450,7 @@ internal partial class Module1 {
         } else if (nNewSize <= (uint)(*(int*)((nint)array + 8))) {
             size = (uint)(*(int*)((nint)array + 4));
             if (nNewSize > size) {
-                InitializeInts((int)(size * 4u) + *(int*)array, nNewSize - size);
+                CallConstructors((void**)((int)(size * 4u) + *(int*)array), nNewSize - size);
             }
             *(int*)((nint)array + 4) = (int)nNewSize;
         } else {
@@ -458,7 +458,7 @@ internal partial class Module1 {
                 return false;
             }
             size = (uint)(*(int*)((nint)array + 4));
-            InitializeInts((int)(size * 4u) + *(int*)array, nNewSize - size);
+            CallConstructors((void**)((int)(size * 4u) + *(int*)array), nNewSize - size);
             *(int*)((nint)array + 4) = (int)nNewSize;
         }
         return true;
@@ -490,7 +490,7 @@ internal partial class Module1 {
         } else if (nNewSize <= (uint)(*(int*)((nint)array + 8))) {
             size = (uint)(*(int*)((nint)array + 4));
             if (nNewSize > size) {
-                InitializeInstructions((int)(size * 8u) + *(int*)array, nNewSize - size);
+                CallConstructors((ATL.InstructionBuffer.INSTRUCTION*)((int)(size * 8u) + *(int*)array), nNewSize - size);
             }
             *(int*)((nint)array + 4) = (int)nNewSize;
         } else {
@@ -498,7 +498,7 @@ internal partial class Module1 {
                 return false;
             }
             size = (uint)(*(int*)((nint)array + 4));
-            InitializeInstructions((int)(size * 8u) + *(int*)array, nNewSize - size);
+            CallConstructors((ATL.InstructionBuffer.INSTRUCTION*)((int)(size * 8u) + *(int*)array), nNewSize - size);
             *(int*)((nint)array + 4) = (int)nNewSize;
         }
         return true;

@@ -67,7 +67,7 @@ internal partial class Module1
 					DwordValue* currentLast = *(DwordValue**)((byte*)target + 16);
 					for (DwordValue* p = newLast; p != currentLast; p = (DwordValue*)((byte*)p + 4))
 					{
-						DestroyValue(p);
+						DestroyStringHandle(p);
 					}
 					*(DwordValue**)((byte*)target + 16) = (DwordValue*)((byte*)*(DwordValue**)((byte*)target + 12) + newSize * 4);
 				}
@@ -77,7 +77,7 @@ internal partial class Module1
 					if (oldFirst == null)
 						capacity = 0;
 					else
-						capacity = (int)(((nint)*(DwordValue**)((byte*)target + 20) - (nint)oldFirst) >> 2);
+						capacity = (int)(((nint)(*(DwordValue**)((byte*)target + 20)) - (nint)oldFirst) >> 2);
 
 					// Growing within capacity: assign over the oldSize live slots, then construct
 					// the rest in the raw space after oldLast.
@@ -96,7 +96,7 @@ internal partial class Module1
 						{
 							for (DwordValue* p = oldFirst; p != oldLast; p = (DwordValue*)((byte*)p + 4))
 							{
-								DestroyValue(p);
+								DestroyStringHandle(p);
 							}
 							delete(*(void**)((byte*)target + 12));
 						}
@@ -156,8 +156,8 @@ internal partial class Module1
 			return false;
 		// 1073741823 is the largest count whose 4-byte buffer size still fits in 32 bits.
 		if (1073741823u < capacity)
-			ThrowValueVectorTooLong();
-		DwordValue* buffer = AllocateValueBuffer((std.ByteBlockE*)((byte*)vector + 8), capacity);
+			ThrowVectorTooLong();
+		DwordValue* buffer = (DwordValue*)@new(capacity * 4u);
 		*(DwordValue**)((byte*)vector + 12) = buffer;
 		*(DwordValue**)((byte*)vector + 16) = buffer;
 		*(DwordValue**)((byte*)vector + 20) = (DwordValue*)((byte*)buffer + (int)capacity * 4);
@@ -172,7 +172,7 @@ internal partial class Module1
 			DwordValue* last = *(DwordValue**)((byte*)vector + 16);
 			for (DwordValue* p = first; p != last; p = (DwordValue*)((byte*)p + 4))
 			{
-				DestroyValue(p);
+				DestroyStringHandle(p);
 			}
 			delete(*(void**)((byte*)vector + 12));
 		}
@@ -191,7 +191,7 @@ internal partial class Module1
 		nint offset = (nint)dest - (nint)first;
 		for (DwordValue* p = first; p != last; p = (DwordValue*)((byte*)p + 4))
 		{
-			AssignValue((DwordValue*)((nint)p + offset), p);
+			CopyStringHandle((DwordValue*)((nint)p + offset), p);
 		}
 		return result;
 	}
@@ -206,7 +206,7 @@ internal partial class Module1
 		try
 		{
 			if (ptr != null)
-				CopyConstructValue(ptr, value);
+				ConstructStringHandle(ptr, value);
 			constructed = true;
 		}
 		finally
@@ -222,13 +222,13 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe void CreateSharedMapping(CSharedMemory* memory, int bReadOnly)
 	{
-		WaitForMutex(*(void**)((byte*)memory + 48), uint.MaxValue);
+		WaitForSingleObject(*(void**)((byte*)memory + 48), uint.MaxValue);
 		*(int*)((byte*)memory + 40) = 0;
 		*(int*)((byte*)memory + 24) = bReadOnly;
 		// Only exactly 1 selects read-only; any other value, including other non-zero ones, maps
 		// read-write.
 		uint protect = bReadOnly != 1 ? PAGE_READWRITE : PAGE_READONLY;
-		*(void**)((byte*)memory + 12) = CreateFileMappingA((void*)(-1), null, protect, 0u, (uint)(*(int*)((byte*)memory + 20)), GetCharPointer((NativeCharPtr*)((byte*)memory + 28)));
+		*(void**)((byte*)memory + 12) = CreateFileMappingA((void*)(-1), null, protect, 0u, (uint)(*(int*)((byte*)memory + 20)), GetString((NativeCharPtr*)((byte*)memory + 28)));
 		// GetLastError is read straight after the create call, because ERROR_ALREADY_EXISTS is
 		// reported with a valid handle to the existing mapping; +32 records that case.
 		if (GetLastError() == ERROR_ALREADY_EXISTS)
@@ -254,16 +254,16 @@ internal partial class Module1
 				*(int*)((byte*)memory + 36) = 1;
 			}
 		}
-		ReleaseMutexHandle(*(void**)((byte*)memory + 48));
+		ReleaseMutex(*(void**)((byte*)memory + 48));
 	}
 
 	internal static unsafe void OpenSharedMapping(CSharedMemory* memory, int bReadOnly)
 	{
-		WaitForMutex(*(void**)((byte*)memory + 48), uint.MaxValue);
+		WaitForSingleObject(*(void**)((byte*)memory + 48), uint.MaxValue);
 		*(int*)((byte*)memory + 40) = 0;
 		*(int*)((byte*)memory + 24) = bReadOnly;
 		uint access = bReadOnly != 1 ? FILE_MAP_ALL_ACCESS : FILE_MAP_READ;
-		void* handle = OpenFileMappingA(access, 0, GetCharPointer((NativeCharPtr*)((byte*)memory + 28)));
+		void* handle = OpenFileMappingA(access, 0, GetString((NativeCharPtr*)((byte*)memory + 28)));
 		*(void**)((byte*)memory + 12) = handle;
 		if (handle == null)
 		{
@@ -283,12 +283,12 @@ internal partial class Module1
 				*(int*)((byte*)memory + 36) = 1;
 			}
 		}
-		ReleaseMutexHandle(*(void**)((byte*)memory + 48));
+		ReleaseMutex(*(void**)((byte*)memory + 48));
 	}
 
 	internal static unsafe void CloseSharedMapping(CSharedMemory* memory)
 	{
-		WaitForMutex(*(void**)((byte*)memory + 48), uint.MaxValue);
+		WaitForSingleObject(*(void**)((byte*)memory + 48), uint.MaxValue);
 		*(int*)((byte*)memory + 40) = 0;
 		void* view = *(void**)((byte*)memory + 16);
 		if (view != null)
@@ -307,7 +307,7 @@ internal partial class Module1
 			CloseHandle(handle);
 			*(void**)((byte*)memory + 12) = (void*)(-1);
 		}
-		ReleaseMutexHandle(*(void**)((byte*)memory + 48));
+		ReleaseMutex(*(void**)((byte*)memory + 48));
 	}
 
 	/// <summary>
@@ -489,7 +489,7 @@ internal partial class Module1
 
 	internal static unsafe void SetRawData(CMetDataLoggerDoc* document, DwordValue* sRcsRawData)
 	{
-		AssignValue((DwordValue*)((byte*)document + 676), sRcsRawData);
+		CopyStringHandle((DwordValue*)((byte*)document + 676), sRcsRawData);
 	}
 
 	/// <summary>
@@ -497,7 +497,7 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe int IsDocumentDirty(CMetDataLoggerDoc* document)
 	{
-		return IsModified((CDocument*)document) != 0 ? 1 : 0;
+		return GetDocumentModified((CDocument*)document) != 0 ? 1 : 0;
 	}
 
 	/// <summary>
@@ -556,52 +556,52 @@ internal partial class Module1
 
 	internal static unsafe void SetDewPoint(CMeteorologicalData* data, DwordValue* sDewPoint)
 	{
-		AssignValue((DwordValue*)((byte*)data + 12), sDewPoint);
+		CopyStringHandle((DwordValue*)((byte*)data + 12), sDewPoint);
 	}
 
 	internal static unsafe void SetBarometricPressure(CMeteorologicalData* data, DwordValue* sBarometricPressure)
 	{
-		AssignValue((DwordValue*)((byte*)data + 16), sBarometricPressure);
+		CopyStringHandle((DwordValue*)((byte*)data + 16), sBarometricPressure);
 	}
 
 	internal static unsafe void SetRelativeHumidity(CMeteorologicalData* data, DwordValue* sRelativeHumidity)
 	{
-		AssignValue((DwordValue*)((byte*)data + 24), sRelativeHumidity);
+		CopyStringHandle((DwordValue*)((byte*)data + 24), sRelativeHumidity);
 	}
 
 	internal static unsafe void SetAirTemperature(CMeteorologicalData* data, DwordValue* sAirTemperature)
 	{
-		AssignValue((DwordValue*)((byte*)data + 28), sAirTemperature);
+		CopyStringHandle((DwordValue*)((byte*)data + 28), sAirTemperature);
 	}
 
 	internal static unsafe void SetSeaTemperature(CMeteorologicalData* data, DwordValue* sSeaTemperature)
 	{
-		AssignValue((DwordValue*)((byte*)data + 32), sSeaTemperature);
+		CopyStringHandle((DwordValue*)((byte*)data + 32), sSeaTemperature);
 	}
 
 	internal static unsafe void SetTrueWindSpeed(CMeteorologicalData* data, DwordValue* sTrueWindSpeed)
 	{
-		AssignValue((DwordValue*)((byte*)data + 36), sTrueWindSpeed);
+		CopyStringHandle((DwordValue*)((byte*)data + 36), sTrueWindSpeed);
 	}
 
 	internal static unsafe void SetTrueWindDirection(CMeteorologicalData* data, DwordValue* sTrueWindDirection)
 	{
-		AssignValue((DwordValue*)((byte*)data + 40), sTrueWindDirection);
+		CopyStringHandle((DwordValue*)((byte*)data + 40), sTrueWindDirection);
 	}
 
 	internal static unsafe void SetWetBulb(CMeteorologicalData* data, DwordValue* sWetBulb)
 	{
-		AssignValue((DwordValue*)((byte*)data + 44), sWetBulb);
+		CopyStringHandle((DwordValue*)((byte*)data + 44), sWetBulb);
 	}
 
 	internal static unsafe void SetRelativeWindDirection(CMeteorologicalData* data, DwordValue* sRelativeWindDirection)
 	{
-		AssignValue((DwordValue*)((byte*)data + 84), sRelativeWindDirection);
+		CopyStringHandle((DwordValue*)((byte*)data + 84), sRelativeWindDirection);
 	}
 
 	internal static unsafe void SetRelativeWindSpeed(CMeteorologicalData* data, DwordValue* sRelativeWindSpeed)
 	{
-		AssignValue((DwordValue*)((byte*)data + 88), sRelativeWindSpeed);
+		CopyStringHandle((DwordValue*)((byte*)data + 88), sRelativeWindSpeed);
 	}
 
 	/// <summary>
@@ -690,8 +690,8 @@ internal partial class Module1
 		// 178956970 is the largest count of 24-byte elements whose size fits in 32 bits (2³² / 24
 		// ≈ 178956970.7).
 		if (178956970u < capacity)
-			ThrowDataVectorsTooLong();
-		std.DataVector* buffer = AllocateDataVectorBuffer((std.ByteBlockF*)((byte*)vectors + 8), capacity);
+			ThrowVectorTooLong();
+		std.DataVector* buffer = (std.DataVector*)@new(capacity * 24u);
 		*(std.DataVector**)((byte*)vectors + 12) = buffer;
 		*(std.DataVector**)((byte*)vectors + 16) = buffer;
 		*(std.DataVector**)((byte*)vectors + 20) = (std.DataVector*)((byte*)buffer + (int)capacity * 24);
@@ -721,7 +721,7 @@ internal partial class Module1
 		while (p != first)
 		{
 			p = (std.DataVector*)((byte*)p - 24);
-			AssignDataVector((std.DataVector*)((nint)p + offset), p);
+			AssignVector((std.DataVector*)((nint)p + offset), p);
 		}
 		return result;
 	}

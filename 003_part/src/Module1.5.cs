@@ -4,10 +4,6 @@ using System.Security;
 
 internal partial class Module1
 {
-	[DllImport("", CallingConvention = CallingConvention.StdCall, SetLastError = true), SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	public static extern unsafe int PostMessageA(HWND__* p0, uint p1, uint p2, int p3);
-
 	/// <summary>
 	/// Packs the error into the high 16 bits and the event into the low 16 bits of wParam. For
 	/// example, error 3 with event 1 gives 0x00030001. The window, message number and lParam are
@@ -15,6 +11,6 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void PostEventMessage(CSerialWnd* e, CSerial.EEvent eEvent, CSerial.EError eError)
 	{
-		Module1.PostMessageA((HWND__*)(*(int*)((byte*)e + 44)), (uint)(*(int*)((byte*)e + 48)), (uint)(ushort)eError << 16 | (uint)(ushort)eEvent, *(int*)((byte*)e + 52));
+		Module1.PostMessageA(*(int*)((byte*)e + 44), (uint)(*(int*)((byte*)e + 48)), (uint)(ushort)eError << 16 | (uint)(ushort)eEvent, *(int*)((byte*)e + 52));
 	}
 }

@@ -6,7 +6,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SetShipTrueCourse(CRcsData* e, DwordValue* sShipTrueCourse)
 	{
-		Module1.AssignValue((DwordValue*)((byte*)e + 328), sShipTrueCourse);
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 328), sShipTrueCourse);
 	}
 
 	/// <summary>
@@ -15,6 +15,6 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SetShipAverageSpeed3Hours(CRcsData* e, DwordValue* s3HoursShipAverageSpeed)
 	{
-		Module1.AssignValue((DwordValue*)((byte*)e + 332), s3HoursShipAverageSpeed);
+		Module1.CopyStringHandle((DwordValue*)((byte*)e + 332), s3HoursShipAverageSpeed);
 	}
 }

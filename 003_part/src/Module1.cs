@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 using System.Threading;
+using b = CrtImplementationDetails;
 
 internal unsafe partial class Module1
 {
@@ -39,56 +40,56 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool NeedsStartupCleanup()
     {
-        return eab() && !ki
-            || eac() && !kk && __native_startup_state == __enative_startup_state.__uninitialized;
+        return IsDefaultAppDomain() && !_dlldomain_is_passivated
+            || IsSecondaryAppDomain() && !__native_dllmain_reg && __native_startup_state == __enative_startup_state.__uninitialized;
     }
 
     internal static void ResetAppExitCount()
     {
-        ka = 0;
+        UnloadHandlerActive = 0;
     }
 
     internal static void ResetExitGuard()
     {
-        jq = 0;
+        UnloadHandlerEntered = 0;
     }
 
     internal static void ClearExitFlag()
     {
-        jv = false;
+        InitializationCompleted = false;
     }
 
     internal static void ResetProgressKd()
     {
-        kd = b.Progress.State.Uninitialized;
+        VtablesState = b.Progress.State.NotStarted;
     }
 
     internal static void ResetProgressJy()
     {
-        jy = b.Progress.State.Uninitialized;
+        NativeState = b.Progress.State.NotStarted;
     }
 
     internal static void ResetProgressKg()
     {
-        kg = b.Progress.State.Uninitialized;
+        PerProcessState = b.Progress.State.NotStarted;
     }
 
     internal static void ResetProgressJt()
     {
-        jt = b.Progress.State.Uninitialized;
+        PerAppDomainState = b.Progress.State.NotStarted;
     }
 
-    internal static void ReportInitDomainFailure(b.LanguageSupport* e)
+    internal static void LoadDefaultDomain(b.LanguageSupport* e)
     {
         SetHandleMessage((ConnectionString*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-        eae();
+        InitializeDefaultDomain();
     }
 
     [DebuggerStepThrough]
-    internal static void RegisterUnloadEvents(b.LanguageSupport* e)
+    internal static void RegisterUnloadHandler(b.LanguageSupport* e)
     {
         SetHandleMessage((ConnectionString*)e, "The C++ module failed to load during registration for the unload events.\n");
-        gly(new EventHandler(OnDomainUnload));
+        RegisterDomainUnload(new EventHandler(OnDomainUnload));
     }
 
     internal static void RunAppExitCallback()
@@ -96,20 +97,20 @@ internal unsafe partial class Module1
         _app_exit_callback();
     }
 
-    internal static int RunProcessExitCleanup(void* cookie)
+    internal static int ExitDomainCleanup(void* cookie)
     {
         _exit_callback();
-        ki = false;
-        // _cexit runs only while ko is set, and clearing ko makes it run at most once each time ko
+        _dlldomain_is_passivated = false;
+        // _cexit runs only while __native_crt_initialized is set, and clearing __native_crt_initialized makes it run at most once each time __native_crt_initialized
         // is set. The startup state goes back to uninitialized with it.
-        if (ko)
+        if (__native_crt_initialized)
         {
             _cexit();
             __native_startup_state = __enative_startup_state.__uninitialized;
-            ko = false;
+            __native_crt_initialized = false;
         }
 
-        kk = false;
+        __native_dllmain_reg = false;
         return 0;
     }
 
@@ -117,17 +118,17 @@ internal unsafe partial class Module1
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     internal static void OnDomainUnload(object source, EventArgs arguments)
     {
-        // Runs at most once until ResetExitGuard clears jq, because the exchange lets only the
-        // first caller that finds jq at 0 through. Nothing happens while ka is 0.
-        if (ka != 0 && Interlocked.Exchange(ref jq, 1) == 0)
+        // Runs at most once until ResetExitGuard clears UnloadHandlerEntered, because the exchange lets only the
+        // first caller that finds UnloadHandlerEntered at 0 through. Nothing happens while UnloadHandlerActive is 0.
+        if (UnloadHandlerActive != 0 && Interlocked.Exchange(ref UnloadHandlerEntered, 1) == 0)
         {
-            // kl is decremented before the callback runs, and eav follows only when this decrement
-            // brought kl to zero.
-            bool lastReference = Interlocked.Decrement(ref kl) == 0;
+            // __lockCount is decremented before the callback runs, and eav follows only when this decrement
+            // brought __lockCount to zero.
+            bool lastReference = Interlocked.Decrement(ref __lockCount) == 0;
             _app_exit_callback();
             if (lastReference)
             {
-                eav();
+                ReleaseModule();
             }
         }
     }
@@ -138,22 +139,22 @@ internal unsafe partial class Module1
     {
         try
         {
-            bool lastReference = Interlocked.Decrement(ref kl) == 0;
+            bool lastReference = Interlocked.Decrement(ref __lockCount) == 0;
             RunAppExitCallback();
             if (lastReference)
             {
-                eav();
+                ReleaseModule();
             }
         }
         catch (Exception exception)
         {
             // A failure during cleanup is reported together with the exception that started it.
             // The bare catch below covers throws that are not Exception objects.
-            glx(innerException, exception);
+            ThrowNestedModuleLoadException(innerException, exception);
         }
         catch
         {
-            glx(innerException, null);
+            ThrowNestedModuleLoadException(innerException, null);
         }
     }
 
@@ -170,28 +171,28 @@ internal unsafe partial class Module1
             SetHandleMessage((ConnectionString*)e, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             // The increment sits in the finally of an empty try, so it and setting counted run as
-            // one unit. The handlers use counted to tell whether kl has to be given back.
+            // one unit. The handlers use counted to tell whether __lockCount has to be given back.
             try
             {
             }
             finally
             {
-                Interlocked.Increment(ref kl);
+                Interlocked.Increment(ref __lockCount);
                 counted = true;
             }
 
-            eas(e);
+            InitializeModuleCore(e);
         }
         catch (Exception exception)
         {
-            // The increment is undone only if it happened; otherwise kl would drop below its true
+            // The increment is undone only if it happened; otherwise __lockCount would drop below its true
             // count.
             if (counted)
             {
                 ReleaseAfterFailure(e, exception);
             }
 
-            glv(GetHandleMessage((ConnectionString*)e), exception);
+            ThrowModuleLoadException(GetHandleMessage((ConnectionString*)e), exception);
         }
         catch
         {
@@ -200,7 +201,7 @@ internal unsafe partial class Module1
                 ReleaseAfterFailure(e, null);
             }
 
-            glv(GetHandleMessage((ConnectionString*)e), (Exception)null);
+            ThrowModuleLoadException(GetHandleMessage((ConnectionString*)e), (Exception)null);
         }
     }
 
@@ -256,10 +257,10 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal static ValueType GetStoredHandleValue()
     {
-        // Returns null when kv is unset; otherwise the handle is returned boxed as a GCHandle.
-        if (kv != null)
+        // Returns null when LockHandle is unset; otherwise the handle is returned boxed as a GCHandle.
+        if (LockHandle != null)
         {
-            IntPtr pointer = new IntPtr(kv);
+            IntPtr pointer = new IntPtr(LockHandle);
             return GCHandle.FromIntPtr(pointer);
         }
 
@@ -270,23 +271,23 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool HasLockObject()
     {
-        return ebi() != null;
+        return GetLockObject() != null;
     }
 
     [DebuggerStepThrough]
     internal static void EnsureLockObject()
     {
-        // Creating the lock object resets kw to 0, so after this call kw counts EnsureLockObject
+        // Creating the lock object resets LockRefCount to 0, so after this call LockRefCount counts EnsureLockObject
         // calls since creation.
         if (!HasLockObject())
         {
             object lockObject = new object();
-            kv = null;
-            ebh(lockObject);
-            kw = 0;
+            LockHandle = null;
+            CreateLockHandle(lockObject);
+            LockRefCount = 0;
         }
 
-        kw = kw + 1;
+        LockRefCount = LockRefCount + 1;
     }
 
     [DebuggerStepThrough]
@@ -298,7 +299,7 @@ internal unsafe partial class Module1
         {
             // Returns false without locking when no lock object exists. Monitor.Exit throws for a
             // lock the thread does not hold, so TryExitLock belongs only after a true result here.
-            Monitor.Enter(ebi());
+            Monitor.Enter(GetLockObject());
             entered = true;
         }
 
@@ -312,7 +313,7 @@ internal unsafe partial class Module1
         bool exited = false;
         if (HasLockObject())
         {
-            Monitor.Exit(ebi());
+            Monitor.Exit(GetLockObject());
             exited = true;
         }
 
@@ -331,10 +332,10 @@ internal unsafe partial class Module1
     internal static void ReleaseLockCount()
     {
         // Each call must match one EnsureLockObject; when the count returns to 0, ebj runs.
-        kw = kw - 1;
-        if (kw == 0)
+        LockRefCount = LockRefCount - 1;
+        if (LockRefCount == 0)
         {
-            ebj();
+            DestroyLockHandle();
         }
     }
 
@@ -349,9 +350,9 @@ internal unsafe partial class Module1
             // 128 bytes hold 32 entries of 4 bytes each, and ks records that capacity. The begin
             // pointer is stored encoded, and begin equal to end means the list is empty.
             IntPtr table = Marshal.AllocHGlobal(128);
-            kt = (delegate*<void>*)_encode_pointer(table.ToPointer());
-            ku = kt;
-            ks = 32u;
+            __onexitbegin_m = (delegate*<void>*)_encode_pointer(table.ToPointer());
+            __onexitend_m = __onexitbegin_m;
+            __exit_list_size = 32u;
             result = 1;
         }
 
@@ -376,7 +377,7 @@ internal unsafe partial class Module1
 
     internal static sbyte* GetLogicErrorMessage(std.logic_error* e)
     {
-        return gmc((NativeValueX*)((byte*)e + 12));
+        return c_str((NativeValueX*)((byte*)e + 12));
     }
 
     [DebuggerStepThrough]
@@ -447,7 +448,7 @@ internal unsafe partial class Module1
 
     internal static int RunDataLoggerApp(CAutoImetDataLoggerApp* e)
     {
-        return fhn((CAmverSeasApp*)e);
+        return BaseInitializeApp((CAmverSeasApp*)e);
     }
 
     internal static void delete(void* e, void* f)
@@ -466,23 +467,23 @@ internal unsafe partial class Module1
     internal static void DisableWindow(CWnd* e)
     {
         // Offset 32 of the window object holds the window handle passed to EnableWindow.
-        EnableWindow(*(HWND__**)((byte*)e + 32), 0);
+        EnableWindow(*(int*)((byte*)e + 32), 0);
     }
 
     internal static void EnableWindowHandle(CWnd* e)
     {
-        EnableWindow(*(HWND__**)((byte*)e + 32), 1);
+        EnableWindow(*(int*)((byte*)e + 32), 1);
     }
 
     internal static int CreateDialogFromId(CDialog* e, uint nIDTemplate, CWnd* pParentWnd)
     {
         // The template id is narrowed to 16 bits, so ids above 65535 lose their high bits.
-        return edg(e, (ushort)nIDTemplate, pParentWnd);
+        return DialogCreate(e, (sbyte*)(ushort)nIDTemplate, pParentWnd);
     }
 
     internal static CRuntimeClass* GetRuntimeClassPtr()
     {
-        return grt();
+        return DialogRuntimeClass();
     }
 
     internal static void ExchangeTransmissionDlgData(CArchiveTransmissionDlg* e, CDataExchange* pDX)
@@ -496,14 +497,14 @@ internal unsafe partial class Module1
 
     internal static void OnTransmissionDlgShow(CArchiveTransmissionDlg* e, int bShow, uint nStatus)
     {
-        grg((CWnd*)e);
+        WindowDefault((CWnd*)e);
         eea(e);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool TextEquals(DwordValue* str1, DwordValue* str2)
     {
-        return gpg(str1, GetCharPointer((NativeCharPtr*)str2)) != 0;
+        return CompareStrings(str1, GetString((NativeCharPtr*)str2)) != 0;
     }
 
     internal static void ReleaseAllocatorBuffer(ElementAllocator* e)
@@ -564,12 +565,12 @@ internal unsafe partial class Module1
         // × 28 = 4294967292.
         if (153391689u < _Capacity)
         {
-            efc();
+            ThrowVectorTooLong();
         }
 
         // The layout used throughout is allocator at +8, first at +12, last at +16 and end of
         // storage at +20. Last starts equal to first, so the vector is reserved but empty.
-        NativeValueX* block = efe((ByteBlockA*)((byte*)e + 8), _Capacity);
+        NativeValueX* block = (NativeValueX*)@new(_Capacity * 28u);
         *(NativeValueX**)((byte*)e + 12) = block;
         *(NativeValueX**)((byte*)e + 16) = block;
         *(NativeValueX**)((byte*)e + 20) = (NativeValueX*)((byte*)block + (int)_Capacity * 28);
@@ -590,7 +591,7 @@ internal unsafe partial class Module1
             {
                 do
                 {
-                    gmb(current);
+                    DestroyElement(current);
                     current = (NativeValueX*)((byte*)current + 28);
                 }
                 while (current != last);
@@ -647,10 +648,10 @@ internal unsafe partial class Module1
         // bits.
         if (59652323u < _Capacity)
         {
-            efg();
+            ThrowVectorTooLong();
         }
 
-        CIniFile.section* block = efi((ByteBlockB*)((byte*)e + 8), _Capacity);
+        CIniFile.section* block = (CIniFile.section*)@new(_Capacity * 72u);
         *(CIniFile.section**)((byte*)e + 12) = block;
         *(CIniFile.section**)((byte*)e + 16) = block;
         *(CIniFile.section**)((byte*)e + 20) = (CIniFile.section*)((byte*)block + (int)_Capacity * 72);
@@ -669,7 +670,7 @@ internal unsafe partial class Module1
             {
                 do
                 {
-                    efo(current);
+                    DestroySection(current);
                     current = (CIniFile.section*)((byte*)current + 72);
                 }
                 while (current != last);
@@ -690,7 +691,7 @@ internal unsafe partial class Module1
         {
             do
             {
-                gmb(current);
+                DestroyElement(current);
                 current = (NativeValueX*)((byte*)current + 28);
             }
             while (current != _Last);
@@ -709,7 +710,7 @@ internal unsafe partial class Module1
         {
             do
             {
-                efo(current);
+                DestroySection(current);
                 current = (CIniFile.section*)((byte*)current + 72);
             }
             while (current != _Last);
@@ -730,7 +731,7 @@ internal unsafe partial class Module1
         {
             if (_Ptr != null)
             {
-                gma(_Ptr, _Val);
+                ConstructStdString(_Ptr, _Val);
             }
 
             done = true;
@@ -825,7 +826,7 @@ internal unsafe partial class Module1
 
     internal static int IsDocumentModified(CAutoImetDataLoggerDoc* e)
     {
-        return gzm((CDocument*)e) != 0 ? 1 : 0;
+        return GetDocumentModified((CDocument*)e) != 0 ? 1 : 0;
     }
 
     internal static RowVector* GetDataBuffer(CAutoImetDataLoggerDoc* e)
@@ -874,7 +875,7 @@ internal unsafe partial class Module1
             egt(e);
         }
 
-        gth((CDocument*)e);
+        DocumentDeleteContents(e);
     }
 
     internal static void SerializeDocument(CAutoImetDataLoggerDoc* e, CArchive* ar)
@@ -884,13 +885,13 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool TextEqualsAnsi(DwordValue* str1, sbyte* psz2)
     {
-        return gpg(str1, psz2) == 0;
+        return CompareStrings(str1, psz2) == 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool TextEquals(DwordValue* str1, sbyte* psz2)
     {
-        return gpg(str1, psz2) != 0;
+        return CompareStrings(str1, psz2) != 0;
     }
 
     internal static uint GetRowCount(RowVector* e)
@@ -991,10 +992,10 @@ internal unsafe partial class Module1
         // 536870911 × 8 = 4294967288, the largest count of doubles whose size fits in 32 bits.
         if (536870911u < _Capacity)
         {
-            eoz();
+            ThrowVectorTooLong();
         }
 
-        double* block = epa((ByteBlockD*)((byte*)e + 8), _Capacity);
+        double* block = (double*)@new(_Capacity * 8u);
         *(double**)((byte*)e + 12) = block;
         *(double**)((byte*)e + 16) = block;
         *(double**)((byte*)e + 20) = (double*)((byte*)block + (int)_Capacity * 8);
@@ -1016,7 +1017,7 @@ internal unsafe partial class Module1
             do
             {
                 current = (DoubleVector*)((byte*)current - 24);
-                eps((DoubleVector*)((byte*)current + offset), current);
+                AssignDoubleVector((DoubleVector*)((byte*)current + offset), current);
             }
             while (current != _First);
         }
@@ -1171,39 +1172,39 @@ internal unsafe partial class Module1
 
     internal static int PostWindowMessage(CWnd* e, uint message, uint wParam, int lParam)
     {
-        return PostMessageA(*(HWND__**)((byte*)e + 32), message, wParam, lParam);
+        return PostMessageA(*(int*)((byte*)e + 32), message, wParam, lParam);
     }
 
     internal static void OnWindowTimer(CWnd* e, uint nIDEvent)
     {
-        grg(e);
+        WindowDefault(e);
     }
 
     internal static int GetAccessibleChild(CFormView* e, tagVARIANT varChild, IDispatch** ppdispChild)
     {
-        return gug((CWnd*)e, varChild, ppdispChild);
+        return AccessibleDefault((CWnd*)e);
     }
 
     internal static int GetAccessibleChildCount(CFormView* e, int* pcountChildren)
     {
-        *pcountChildren = guf((CWnd*)e);
+        *pcountChildren = AccessibleChildCount((CWnd*)e);
         // The count is returned through the pointer, and the method itself always reports 0.
         return 0;
     }
 
     internal static int GetAccessibleName(CFormView* e, tagVARIANT varChild, char** pszName)
     {
-        return guh((CWnd*)e, varChild, pszName);
+        return AccessibleDefault((CWnd*)e);
     }
 
     internal static int GetAccessibleLocation(CFormView* e, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild)
     {
-        return gui((CWnd*)e, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
+        return AccessibleDefault((CWnd*)e);
     }
 
     internal static int GetAccessibleChildAtPoint(CFormView* e, int xLeft, int yTop, tagVARIANT* pvarChild)
     {
-        return guj((CWnd*)e, xLeft, yTop, pvarChild);
+        return AccessibleDefault((CWnd*)e);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]

@@ -1,0 +1,191 @@
+// The loggers' dialogs as their classes make them (the templates are missing): constructors,
+// the handlers that came without bodies, and their message maps.
+using System;
+
+internal partial class Module1
+{
+	/// <summary>A dialog of size bytes with its exchange and init-dialog members, created in the
+	/// windowless stand-in under parent and joined to its message map.</summary>
+	internal unsafe static CDialog* OpenDialog(uint size, void* exchange, void* initDialog, AFX_MSGMAP* map, CWnd* parent)
+	{
+		CDialog* dialog = (CDialog*)Module1.NewZeroed(size);
+		*(void***)dialog = Module1.NewVtable(exchange, initDialog != null ? initDialog : (void*)(delegate*<CDialog*, int>)&Module1.DialogOnInitDialog);
+		Module1.DialogCreate(dialog, null, parent);
+		Module1.AttachWindow((CWnd*)dialog, *(int*)((byte*)dialog + 32), map != null ? map : Module1.GetBaseMessageMap());
+		return dialog;
+	}
+
+	/// <summary>The meta data dialog on the document's meta data (at 1080 its pointer).</summary>
+	internal unsafe static CMetaDataDlg* OpenMetaDataDlg(CAutoImetDataLoggerDoc* doc, CWnd* parent)
+	{
+		CMetaDataDlg* dialog = (CMetaDataDlg*)Module1.NewZeroed(1084U);
+		*(int*)((byte*)dialog + 1080) = (int)((byte*)doc + 1420);
+		*(void***)dialog = Module1.NewVtable((delegate*<CMetaDataDlg*, CDataExchange*, void>)&Module1.ExchangeMetaDataData, (delegate*<CMetaDataDlg*, int>)&Module1.InitMetaDataDialog);
+		Module1.DialogCreate((CDialog*)dialog, null, parent);
+		Module1.AttachWindow((CWnd*)dialog, *(int*)((byte*)dialog + 32), Module1.GetMetaDataMessageMap(dialog));
+		return dialog;
+	}
+
+	/// <summary>Meta data: WM_SHOWWINDOW, and the three instrument lists' selection changes.</summary>
+	internal unsafe static AFX_MSGMAP* euy()
+	{
+		int refresh = (int)(delegate*<CMetaDataDlg*, void>)&Module1.RefreshMetaDataPanels;
+		return Module1.NewMessageMap(Module1.GetBaseMessageMap(), 24, 0, AfxSigShow, (int)(delegate*<CMetaDataDlg*, int, uint, void>)&Module1.HandleMetaDataShow,
+			273, 1004, 0, refresh, 273, 1005, 0, refresh, 273, 1006, 0, refresh);
+	}
+
+	private static readonly string[][] s_metaDataChoices =
+	{
+		new[] { "Aneroid", "Digital", "Mercury" }, new[] { "Bucket", "Hull contact", "Intake" }, new[] { "Psychrometer", "Capacitive", "Other" },
+	};
+
+	/// <summary>Fills the barometer, sea temperature and humidity method lists.</summary>
+	internal unsafe static void euz(CMetaDataDlg* e)
+	{
+		for (int list = 0; list < 3; list++)
+			foreach (string choice in s_metaDataChoices[list])
+				fixed (byte* text = System.Text.Encoding.ASCII.GetBytes(choice + "\0"))
+					Module1.SendMessageA(*(int*)((byte*)e + 476 + list * 84 + 32), 323U, 0U, (int)text);
+	}
+
+	/// <summary>The heading of the document's meta data into its field.</summary>
+	internal unsafe static void eva(CMetaDataDlg* e)
+	{
+		Module1.CopyStringHandle((byte*)e + 208, (byte*)(*(int*)((byte*)e + 1080)) + 16);
+	}
+
+	/// <summary>The heading edited in the dialog back into the meta data.</summary>
+	internal unsafe static void evb(CMetaDataDlg* e)
+	{
+		Module1.UpdateData((CWnd*)e, 1);
+		Module1.SetShipHeading((CVosClimMetadata*)(*(int*)((byte*)e + 1080)), (DwordValue*)((byte*)e + 208));
+	}
+
+	/// <summary>The set-up data source dialog on the document's port device (at 892).</summary>
+	internal unsafe static CSetupDataSourceDlg* OpenSetupDataSourceDlg(CAutoImetDataLoggerDoc* doc, CWnd* parent)
+	{
+		CSetupDataSourceDlg* dialog = (CSetupDataSourceDlg*)Module1.OpenDialog(896U, (delegate*<CSetupDataSourceDlg*, CDataExchange*, void>)&Module1.ExchangeSetupDataSourceData, null, Module1.eww(), parent);
+		*(int*)((byte*)dialog + 892) = (int)doc;
+		return dialog;
+	}
+
+	/// <summary>Set-up data source: WM_SHOWWINDOW, the serial (1501) and network (1502) radios,
+	/// the six port lists (1001 to 1006).</summary>
+	internal unsafe static AFX_MSGMAP* eww()
+	{
+		return Module1.NewMessageMap(Module1.GetBaseMessageMap(),
+			24, 0, AfxSigShow, (int)(delegate*<CSetupDataSourceDlg*, int, uint, void>)&Module1.HandleSetupDataSourceShow,
+			273, 1501, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableManualSourceControls,
+			273, 1502, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableAutoSourceControls,
+			273, 1001, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton1,
+			273, 1002, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton2,
+			273, 1003, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton3,
+			273, 1004, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton4,
+			273, 1005, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton5,
+			273, 1006, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton6);
+	}
+
+	private static readonly string[][] s_portChoices =
+	{
+		new[] { "COM1", "COM2", "COM3", "COM4" }, new[] { "4800", "9600", "19200", "38400" }, new[] { "7", "8" },
+		new[] { "None", "Even", "Odd" }, new[] { "1", "2" }, new[] { "None", "Hardware" },
+	};
+
+	/// <summary>On show: the port lists are filled once, the port list shows the document's device.</summary>
+	internal unsafe static void ewy(CSetupDataSourceDlg* e)
+	{
+		WindowRecord port = Module1.GetWindowRecord(*(int*)((byte*)e + 212 + 32));
+		if (port.Items.Count == 0)
+			for (int list = 0; list < 6; list++)
+				Module1.GetWindowRecord(*(int*)((byte*)e + 212 + list * 84 + 32)).Items.AddRange(s_portChoices[list]);
+		port.Text = Module1.GetStringText((byte*)(*(int*)((byte*)e + 892)) + 2444);
+	}
+
+	/// <summary>A port list changed: the chosen device becomes the document's (its acquisition is
+	/// started on it from the view).</summary>
+	internal unsafe static void exh(CSetupDataSourceDlg* e)
+	{
+		WindowRecord port = Module1.GetWindowRecord(*(int*)((byte*)e + 212 + 32));
+		string device = port.Selection >= 0 ? port.Items[port.Selection] : port.Text;
+		Module1.SetStringText((byte*)(*(int*)((byte*)e + 892)) + 2444, device);
+	}
+
+	/// <summary>The RCS message format dialog.</summary>
+	internal unsafe static CSetupRcsMessageFormatDlg* OpenSetupRcsMessageFormatDlg(CWnd* parent)
+	{
+		return (CSetupRcsMessageFormatDlg*)Module1.OpenDialog(1700U, (delegate*<CSetupRcsMessageFormatDlg*, CDataExchange*, void>)&Module1.ExchangeSetupRcsMessageFormatData, null, null, parent);
+	}
+
+	/// <summary>A format field must not be empty: otherwise it is reported and 0 returned.</summary>
+	internal unsafe static int exy(CSetupRcsMessageFormatDlg* e, CEdit* edit)
+	{
+		WindowRecord field = Module1.GetWindowRecord(*(int*)((byte*)edit + 32));
+		if (field != null && field.Text.Trim().Length > 0)
+			return 1;
+		Module1.AfxMessageBox("Please enter the position of each field of the RCS message.", 48U, 0U);
+		return 0;
+	}
+
+	/// <summary>The synoptic code dialog on the document's current code.</summary>
+	internal unsafe static CSynopticCodeDlg* OpenSynopticCodeDlg(CAutoImetDataLoggerDoc* doc, CWnd* parent)
+	{
+		CSynopticCodeDlg* dialog = (CSynopticCodeDlg*)Module1.OpenDialog(380U, (delegate*<CSynopticCodeDlg*, CDataExchange*, void>)&Module1.ExchangeSynopticCodeData, null, null, parent);
+		Module1.RefreshSynopticCodeDlg(doc, *(int*)((byte*)dialog + 32));
+		return dialog;
+	}
+
+	/// <summary>The document's synoptic code, its three sections into the dialog's fields.</summary>
+	internal unsafe static void RefreshSynopticCodeDlg(CAutoImetDataLoggerDoc* doc, int hWndDialog)
+	{
+		CSynopticCodeDlg* dialog = (CSynopticCodeDlg*)Module1.WindowObject(hWndDialog);
+		if (dialog == null)
+			return;
+		string[] sections = Module1.SynopticCodeOf(doc);
+		for (int i = 0; i < 3; i++)
+			Module1.SetStringText((byte*)dialog + 200 + i * 88, sections[i]);
+		Module1.UpdateData((CWnd*)dialog, 0);
+	}
+
+	/// <summary>The files location dialog on two folders.</summary>
+	internal unsafe static CFilesLocationDlg* OpenFilesLocationDlg(string dataFolder, string archiveFolder, CWnd* parent)
+	{
+		CFilesLocationDlg* dialog = (CFilesLocationDlg*)Module1.NewZeroed(292U);
+		Module1.SetStringText((byte*)dialog + 200, dataFolder);
+		Module1.SetStringText((byte*)dialog + 288, archiveFolder);
+		*(void***)dialog = Module1.NewVtable((delegate*<CFilesLocationDlg*, CDataExchange*, void>)&Module1.ExchangeFilesLocationData, (delegate*<CDialog*, int>)&Module1.DialogOnInitDialog);
+		Module1.DialogCreate((CDialog*)dialog, null, parent);
+		return dialog;
+	}
+
+	/// <summary>The archive transmission dialog: archive (124) and transmit (128) checks.</summary>
+	internal unsafe static CArchiveTransmissionDlg* OpenArchiveTransmissionDlg(int archive, int transmit, CWnd* parent)
+	{
+		CArchiveTransmissionDlg* dialog = (CArchiveTransmissionDlg*)Module1.NewZeroed(216U);
+		*(int*)((byte*)dialog + 124) = archive;
+		*(int*)((byte*)dialog + 128) = transmit;
+		*(void***)dialog = Module1.NewVtable((delegate*<CArchiveTransmissionDlg*, CDataExchange*, void>)&Module1.ExchangeTransmissionDlgData, (delegate*<CDialog*, int>)&Module1.DialogOnInitDialog);
+		Module1.DialogCreate((CDialog*)dialog, null, parent);
+		Module1.AttachWindow((CWnd*)dialog, *(int*)((byte*)dialog + 32), Module1.NewMessageMap(Module1.GetBaseMessageMap(),
+			24, 0, AfxSigShow, (int)(delegate*<CArchiveTransmissionDlg*, int, uint, void>)&Module1.OnTransmissionDlgShow));
+		return dialog;
+	}
+
+	/// <summary>The transmission's control (1032) is usable only while transmitting is ticked.</summary>
+	internal unsafe static void eea(CArchiveTransmissionDlg* e)
+	{
+		Module1.UpdateData((CWnd*)e, 1);
+		Module1.EnableWindow(*(int*)((byte*)e + 132 + 32), *(int*)((byte*)e + 128) != 0 ? 1 : 0);
+	}
+
+	/// <summary>The about dialog: program, version, copyright.</summary>
+	internal unsafe static CAboutDlg* OpenAboutDlg(string program, string version, string copyright, CWnd* parent)
+	{
+		CAboutDlg* dialog = (CAboutDlg*)Module1.NewZeroed(380U);
+		Module1.SetStringText((byte*)dialog + 200, program);
+		Module1.SetStringText((byte*)dialog + 288, version);
+		Module1.SetStringText((byte*)dialog + 376, copyright);
+		*(void***)dialog = Module1.NewVtable((delegate*<CAboutDlg*, CDataExchange*, void>)&Module1.DoDataExchange, (delegate*<CDialog*, int>)&Module1.DialogOnInitDialog);
+		Module1.DialogCreate((CDialog*)dialog, null, parent);
+		return dialog;
+	}
+}

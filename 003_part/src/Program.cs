@@ -1,0 +1,181 @@
+// The start of the two loggers (each image's WinMain and the app objects that MFC makes), their
+// InitInstance and ExitInstance, and the documents, view and frame that the template makes.
+//   003_part.exe met [DATABASE]       the met data logger (CMetApp)
+//   003_part.exe autoimet [DATABASE]  the AutoIMET data logger (CAutoImetDataLoggerApp)
+// DATABASE is the met admin database (default MetAdmin.db beside the program), made from
+// MetAdmin.sql when it is missing. The loggers run until standard input ends.
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+	private unsafe static CAmverSeasApp* s_theApp;
+
+	internal unsafe static int Main(string[] args)
+	{
+		string kind = args.Length > 0 ? args[0] : "";
+		if (kind != "met" && kind != "autoimet")
+		{
+			Console.Error.WriteLine("usage: 003_part.exe met|autoimet [DATABASE]");
+			return 2;
+		}
+		Module1.ModuleInitializer();
+		CAmverSeasApp* app = Module1.ConstructApp(kind == "met", args.Length > 1 ? args[1] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MetAdmin.db"));
+		Module1.RegisterAtExitHandler();
+		return Module1.AfxWinMain(app);
+	}
+
+	/// <summary>The C++/CLI module start-up, as the image's initializer runs it.</summary>
+	internal unsafe static void ModuleInitializer()
+	{
+		CrtImplementationDetails.LanguageSupport support;
+		Module1.AttachNativeHandle(&support);
+		try
+		{
+			Module1.LoadNativeModuleSafely(&support);
+		}
+		finally
+		{
+			Module1.FreeNativeHandle(&support);
+		}
+	}
+
+	/// <summary>The app object's constructor: kind at 232 (1 Met), the document template's
+	/// factories at 200 and 204, the database path at 208; AfxGetApp finds it.</summary>
+	internal unsafe static CAmverSeasApp* ConstructApp(bool met, string database)
+	{
+		byte* app = (byte*)Module1.NewZeroed(244U);
+		*(int*)(app + 232) = met ? 1 : 0;
+		*(IntPtr*)(app + 200) = met ? (IntPtr)(delegate*<CObject*>)&Module1.CreateLoggerDocument : (IntPtr)(delegate*<CObject*>)&Module1.CreateDataLoggerDoc;
+		*(IntPtr*)(app + 204) = met ? IntPtr.Zero : (IntPtr)(delegate*<CObject*>)&Module1.CreateLoggerView;
+		Module1.SetStringText(app + 208, database);
+		*(int*)((byte*)Module1.AfxGetModuleState() + 4) = (int)app;
+		return s_theApp = (CAmverSeasApp*)app;
+	}
+
+	/// <summary>AfxWinMain: InitInstance, the message loop, ExitInstance.</summary>
+	internal unsafe static int AfxWinMain(CAmverSeasApp* app)
+	{
+		bool met = *(int*)((byte*)app + 232) == 1;
+		int ok = met ? Module1.InitializeApp((CMetApp*)app) : Module1.RunDataLoggerApp((CAutoImetDataLoggerApp*)app);
+		int code = ok != 0 ? Module1.RunMessageLoop(*(int*)(*(int*)((byte*)app + 28) + 32)) : 1;
+		if (met)
+			Module1.ExitInstance((CMetApp*)app);
+		else
+			Module1.BaseExitInstance(app);
+		return code;
+	}
+
+	/// <summary>The at-exit destructor of the app object.</summary>
+	internal unsafe static void ecm()
+	{
+		if (s_theApp == null)
+			return;
+		if (*(int*)((byte*)s_theApp + 232) == 1)
+			Module1.ExitMetApp((CMetApp*)s_theApp);
+		else
+			Module1.ExitDataLoggerApp((CAutoImetDataLoggerApp*)s_theApp);
+		s_theApp = null;
+	}
+
+	/// <summary>~CAmverSeasApp: the module state forgets the app.</summary>
+	internal unsafe static void fhc(CAmverSeasApp* e)
+	{
+		Module1.DestroyStringHandle((byte*)e + 208);
+		*(int*)((byte*)Module1.AfxGetModuleState() + 4) = 0;
+	}
+
+	/// <summary>CAmverSeasApp::InitInstance: the met admin provider (240) on the database, the sensor
+	/// set-up (236), then the single-document template: document, main frame (28) with its status
+	/// bar (332), and the view (AutoIMET) on the document, filled by its first update.</summary>
+	internal unsafe static int BaseInitializeApp(CAmverSeasApp* e)
+	{
+		CMetAdminDataProvider* provider = Module1.NewMetAdminDataProvider(Module1.GetStringText((byte*)e + 208));
+		*(int*)((byte*)e + 240) = (int)provider;
+		Module1.CreateMetAdminDatabase(provider);
+		for (int check = 0; check < 5; check++)
+			if (!Module1.MetAdminTableCheck(provider, check))
+				Module1.AfxMessageBox(Module1.GetHandleMessage((ConnectionString*)provider), 48U, 0U);
+		CMetSensorsSetup* sensors = (CMetSensorsSetup*)Module1.NewZeroed(52U);
+		Module1.InitializeSensors(sensors);
+		*(int*)((byte*)e + 236) = (int)sensors;
+		CObject* doc = ((delegate*<CObject*>)(*(IntPtr*)((byte*)e + 200)))();
+		CMainFrame* frame = (CMainFrame*)Module1.NewZeroed(336U);
+		*(int*)((byte*)frame + 332) = (int)Module1.CreateStatusBar();
+		bool met = *(int*)((byte*)e + 232) == 1;
+		if (Module1.LoadFrame((CWnd*)frame, "CMainFrame", met ? "Met Data Logger" : "AutoIMET Data Logger", (delegate*<CWnd*, tagCREATESTRUCTA*, int>)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&Module1.ConfigureMainFrameWindow, Module1.GetMainFrameMessageMap(frame)) == 0)
+			return 0;
+		*(int*)((byte*)e + 28) = (int)frame;
+		*(int*)((byte*)frame + 84) = (int)doc;
+		if (*(IntPtr*)((byte*)e + 204) != IntPtr.Zero)
+		{
+			CAutoImetDataLoggerView* view = (CAutoImetDataLoggerView*)((delegate*<CObject*>)(*(IntPtr*)((byte*)e + 204)))();
+			*(int*)((byte*)view + 84) = (int)doc;
+			*(int*)((byte*)frame + 88) = (int)view;
+			Module1.OnInitialLoggerUpdate(view, *(int*)((byte*)frame + 32));
+		}
+		return 1;
+	}
+
+	/// <summary>The met admin database's five table checks, by number.</summary>
+	internal unsafe static bool MetAdminTableCheck(CMetAdminDataProvider* provider, int check)
+	{
+		switch (check)
+		{
+			case 0: return Module1.AutoImetInstrumentsTableExists(provider);
+			case 1: return Module1.AutoImetBBXXTableExists(provider);
+			case 2: return Module1.MetBBXXTableExists(provider);
+			case 3: return Module1.MetaDataTableExists(provider);
+			default: return Module1.LastTransmissionTableExists(provider);
+		}
+	}
+
+	/// <summary>CWinApp::ExitInstance: the view's document stops its ports, the windows go.</summary>
+	internal unsafe static int BaseExitInstance(CAmverSeasApp* e)
+	{
+		CMainFrame* frame = *(CMainFrame**)((byte*)e + 28);
+		if (frame == null)
+			return 0;
+		if (*(int*)((byte*)e + 232) == 0)
+			Module1.CleanupDocumentData(*(CAutoImetDataLoggerDoc**)((byte*)frame + 84));
+		Module1.DestroyWindow(*(int*)((byte*)frame + 32));
+		*(int*)((byte*)e + 28) = 0;
+		return 0;
+	}
+
+	internal unsafe static CSeasStatusBar* ConstructStatusBar(CSeasStatusBar* e) => (CSeasStatusBar*)Module1.Zero(e, 168);
+
+	internal unsafe static CAmverSeasDoc* ConstructDocument(CAmverSeasDoc* e) => (CAmverSeasDoc*)Module1.Zero(e, 504);
+
+	private unsafe static void* Zero(void* e, int size)
+	{
+		for (int i = 0; i < size; i++)
+			((byte*)e)[i] = 0;
+		return e;
+	}
+
+	/// <summary>The Met document: its observation at 84, the RCS raw data at 676.</summary>
+	internal unsafe static CMetDataLoggerDoc* ConstructLoggerDocument(CMetDataLoggerDoc* e)
+	{
+		Module1.Zero(e, 728);
+		Module1.ResetMeteorologicalData((CMeteorologicalData*)((byte*)e + 84));
+		Module1.InitializeString((byte*)e + 676);
+		return e;
+	}
+
+	/// <summary>The AutoIMET document: its observation at 84 and GPS at 176, 3-hour speed and
+	/// course made good unknown (-1), 12 position rows of unknown latitude and longitude, no port
+	/// threads; the port's device at 2444, the instruments' active flags from 2448 (GPS, barometer,
+	/// thermometer, anemometer, hygrometer), the RCS data at 1084 and meta data at 1420.</summary>
+	internal unsafe static CAutoImetDataLoggerDoc* egi(CAutoImetDataLoggerDoc* e)
+	{
+		Module1.Zero(e, 3184);
+		Module1.ResetMeteorologicalData((CMeteorologicalData*)((byte*)e + 84));
+		*(double*)((byte*)e + 656) = *(double*)((byte*)e + 664) = -1d;
+		*(int*)((byte*)e + 1024) = (int)Module1.NewRowVector(12U, 2U, -1d);
+		for (int i = 0; i < 5; i++)
+			*(int*)((byte*)e + 2448 + i * 4) = 1;
+		return e;
+	}
+}
