@@ -59,7 +59,4 @@ internal partial class Module1
 
   /// <summary>CString's default constructor: the empty string.</summary>
   internal static unsafe void InitializeString(void* slot) => *(IntPtr*) slot = IntPtr.Zero;
-
-  /// <summary>CSimpleStringT::IsEmpty.</summary>
-  internal static unsafe bool IsStringEmpty(void* slot) => Module1.GetStringText(slot).Length == 0;
 }

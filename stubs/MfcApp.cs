@@ -66,8 +66,9 @@ internal partial class Module1
   /// <summary>The handlers' signatures: vv void(this), lwl LRESULT(this, WPARAM, LPARAM), vw
   /// void(this, UINT), vws void(this, UINT, LPCSTR), is int(this, LPCREATESTRUCT) (-1 fails the
   /// creation), vNMHDRpl void(this, NMHDR*, LRESULT*) for a WM_NOTIFY of its code from its control,
-  /// vwww void(this, UINT, UINT, UINT) for keys (the key, its repeat count and flags from lParam).</summary>
-  internal const uint AfxSig_end = 0u, AfxSig_vv = 1u, AfxSig_lwl = 2u, AfxSig_vw = 3u, AfxSig_vws = 4u, AfxSig_is = 5u, AfxSig_vNMHDRpl = 6u, AfxSig_vwww = 7u;
+  /// vwww void(this, UINT, UINT, UINT) for keys (the key, its repeat count and flags from lParam),
+  /// vbw void(this, BOOL, UINT) for WM_SHOWWINDOW.</summary>
+  internal const uint AfxSig_end = 0u, AfxSig_vv = 1u, AfxSig_lwl = 2u, AfxSig_vw = 3u, AfxSig_vws = 4u, AfxSig_is = 5u, AfxSig_vNMHDRpl = 6u, AfxSig_vwww = 7u, AfxSig_vbw = 8u;
 
   internal const uint WM_CREATE = 1u, WM_DESTROY = 2u, WM_CLOSE = 16u, WM_QUIT = 18u, WM_SETTINGCHANGE = 26u, WM_NOTIFY = 78u, WM_COMMAND = 273u, WM_TIMER = 275u, WM_USER = 1024u;
 
@@ -86,6 +87,16 @@ internal partial class Module1
     *(void**) map = getBaseMap;
     *(AFX_MSGMAP_ENTRY**) ((nint) map + 4) = entryTable;
     return map;
+  }
+
+  private static IntPtr s_emptyMessageMap;
+
+  /// <summary>The message map of a base class that adds no entries (CStatusBar's, CView's).</summary>
+  internal static unsafe AFX_MSGMAP* GetBaseMessageMap()
+  {
+    if (s_emptyMessageMap == IntPtr.Zero)
+      s_emptyMessageMap = (IntPtr) Module1.NewMessageMap(null);
+    return (AFX_MSGMAP*) s_emptyMessageMap;
   }
 
   /// <summary>RegisterWindowMessageA: one message number per name, from 0xC000.</summary>
@@ -124,6 +135,7 @@ internal partial class Module1
           case AfxSig_vv: ((delegate*<void*, void>) e->pfn)(self); return 0;
           case AfxSig_lwl: return ((delegate*<void*, uint, int, int>) e->pfn)(self, wParam, lParam);
           case AfxSig_vw: ((delegate*<void*, uint, void>) e->pfn)(self, wParam); return 0;
+          case AfxSig_vbw: ((delegate*<void*, int, uint, void>) e->pfn)(self, (int) wParam, (uint) lParam); return 0;
           case AfxSig_vws: ((delegate*<void*, uint, sbyte*, void>) e->pfn)(self, wParam, (sbyte*) lParam); return 0;
           case AfxSig_is: return ((delegate*<void*, void*, int>) e->pfn)(self, (void*) lParam);
           case AfxSig_vNMHDRpl:

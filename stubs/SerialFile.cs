@@ -64,4 +64,19 @@ internal partial class Module1
   }
 
   static unsafe partial void CloseKernelObject(void* hObject, ref int result);
+
+  [DllImport("libc", EntryPoint = "poll", SetLastError = true)]
+  private static extern unsafe int LibcPoll(int* fds, uint nfds, int timeout);
+
+  /// <summary>WaitCommEvent, as a port waits for EV_RXCHAR: up to dwTimeout ms for bytes to read;
+  /// the mask is EV_RXCHAR (1) when they wait, 0 when the time ran out.</summary>
+  internal static unsafe int WaitCommEvent(void* hFile, uint* lpEvtMask, uint dwTimeout)
+  {
+    int* pollfd = stackalloc int[2];
+    pollfd[0] = (int) hFile;
+    pollfd[1] = 1; // POLLIN
+    int n = LibcPoll(pollfd, 1u, (int) dwTimeout);
+    *lpEvtMask = n > 0 && (pollfd[1] >> 16 & 1) != 0 ? 1u : 0u;
+    return n >= 0 ? 1 : 0;
+  }
 }

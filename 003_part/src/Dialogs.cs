@@ -6,32 +6,34 @@ internal partial class Module1
 {
 	/// <summary>A dialog of size bytes with its exchange and init-dialog members, created in the
 	/// windowless stand-in under parent and joined to its message map.</summary>
-	internal unsafe static CDialog* OpenDialog(uint size, void* exchange, void* initDialog, AFX_MSGMAP* map, CWnd* parent)
+	internal unsafe static CDialog* OpenDialog(uint size, void* exchange, void* initDialog, void* getMessageMap, CWnd* parent)
 	{
 		CDialog* dialog = (CDialog*)Module1.NewZeroed(size);
-		*(void***)dialog = Module1.NewVtable(exchange, initDialog != null ? initDialog : (void*)(delegate*<CDialog*, int>)&Module1.DialogOnInitDialog);
+		*(void***)dialog = Module1.NewVtable(exchange, initDialog != null ? initDialog : (void*)(delegate*<CDialog*, int>)&Module1.DialogOnInitDialog, getMessageMap);
 		Module1.DialogCreate(dialog, null, parent);
-		Module1.AttachWindow((CWnd*)dialog, *(int*)((byte*)dialog + 32), map != null ? map : Module1.GetBaseMessageMap());
 		return dialog;
 	}
+
+	private static IntPtr s_metaDataMap, s_dataSourceMap, s_transmissionMap;
 
 	/// <summary>The meta data dialog on the document's meta data (at 1080 its pointer).</summary>
 	internal unsafe static CMetaDataDlg* OpenMetaDataDlg(CAutoImetDataLoggerDoc* doc, CWnd* parent)
 	{
 		CMetaDataDlg* dialog = (CMetaDataDlg*)Module1.NewZeroed(1084U);
 		*(int*)((byte*)dialog + 1080) = (int)((byte*)doc + 1420);
-		*(void***)dialog = Module1.NewVtable((delegate*<CMetaDataDlg*, CDataExchange*, void>)&Module1.ExchangeMetaDataData, (delegate*<CMetaDataDlg*, int>)&Module1.InitMetaDataDialog);
+		*(void***)dialog = Module1.NewVtable((delegate*<CMetaDataDlg*, CDataExchange*, void>)&Module1.ExchangeMetaDataData, (delegate*<CMetaDataDlg*, int>)&Module1.InitMetaDataDialog, (delegate*<CMetaDataDlg*, AFX_MSGMAP*>)&Module1.GetMetaDataMessageMap);
 		Module1.DialogCreate((CDialog*)dialog, null, parent);
-		Module1.AttachWindow((CWnd*)dialog, *(int*)((byte*)dialog + 32), Module1.GetMetaDataMessageMap(dialog));
 		return dialog;
 	}
 
 	/// <summary>Meta data: WM_SHOWWINDOW, and the three instrument lists' selection changes.</summary>
 	internal unsafe static AFX_MSGMAP* euy()
 	{
-		int refresh = (int)(delegate*<CMetaDataDlg*, void>)&Module1.RefreshMetaDataPanels;
-		return Module1.NewMessageMap(Module1.GetBaseMessageMap(), 24, 0, AfxSigShow, (int)(delegate*<CMetaDataDlg*, int, uint, void>)&Module1.HandleMetaDataShow,
-			273, 1004, 0, refresh, 273, 1005, 0, refresh, 273, 1006, 0, refresh);
+		if (s_metaDataMap != IntPtr.Zero)
+			return (AFX_MSGMAP*)s_metaDataMap;
+		void* refresh = (delegate*<CMetaDataDlg*, void>)&Module1.RefreshMetaDataPanels;
+		return (AFX_MSGMAP*)(s_metaDataMap = (IntPtr)Module1.NewMessageMap(null, Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CMetaDataDlg*, int, uint, void>)&Module1.HandleMetaDataShow),
+			Module1.Entry(WM_COMMAND, 1U, 1004U, AfxSig_vv, refresh), Module1.Entry(WM_COMMAND, 1U, 1005U, AfxSig_vv, refresh), Module1.Entry(WM_COMMAND, 1U, 1006U, AfxSig_vv, refresh)));
 	}
 
 	private static readonly string[][] s_metaDataChoices =
@@ -64,7 +66,7 @@ internal partial class Module1
 	/// <summary>The set-up data source dialog on the document's port device (at 892).</summary>
 	internal unsafe static CSetupDataSourceDlg* OpenSetupDataSourceDlg(CAutoImetDataLoggerDoc* doc, CWnd* parent)
 	{
-		CSetupDataSourceDlg* dialog = (CSetupDataSourceDlg*)Module1.OpenDialog(896U, (delegate*<CSetupDataSourceDlg*, CDataExchange*, void>)&Module1.ExchangeSetupDataSourceData, null, Module1.eww(), parent);
+		CSetupDataSourceDlg* dialog = (CSetupDataSourceDlg*)Module1.OpenDialog(896U, (delegate*<CSetupDataSourceDlg*, CDataExchange*, void>)&Module1.ExchangeSetupDataSourceData, null, (delegate*<CSetupDataSourceDlg*, AFX_MSGMAP*>)&Module1.GetSetupDataSourceMessageMap, parent);
 		*(int*)((byte*)dialog + 892) = (int)doc;
 		return dialog;
 	}
@@ -73,16 +75,18 @@ internal partial class Module1
 	/// the six port lists (1001 to 1006).</summary>
 	internal unsafe static AFX_MSGMAP* eww()
 	{
-		return Module1.NewMessageMap(Module1.GetBaseMessageMap(),
-			24, 0, AfxSigShow, (int)(delegate*<CSetupDataSourceDlg*, int, uint, void>)&Module1.HandleSetupDataSourceShow,
-			273, 1501, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableManualSourceControls,
-			273, 1502, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableAutoSourceControls,
-			273, 1001, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton1,
-			273, 1002, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton2,
-			273, 1003, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton3,
-			273, 1004, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton4,
-			273, 1005, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton5,
-			273, 1006, 0, (int)(delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton6);
+		if (s_dataSourceMap != IntPtr.Zero)
+			return (AFX_MSGMAP*)s_dataSourceMap;
+		return (AFX_MSGMAP*)(s_dataSourceMap = (IntPtr)Module1.NewMessageMap(null,
+			Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CSetupDataSourceDlg*, int, uint, void>)&Module1.HandleSetupDataSourceShow),
+			Module1.Entry(WM_COMMAND, 0U, 1501U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableManualSourceControls),
+			Module1.Entry(WM_COMMAND, 0U, 1502U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableAutoSourceControls),
+			Module1.Entry(WM_COMMAND, 1U, 1001U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton1),
+			Module1.Entry(WM_COMMAND, 1U, 1002U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton2),
+			Module1.Entry(WM_COMMAND, 1U, 1003U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton3),
+			Module1.Entry(WM_COMMAND, 1U, 1004U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton4),
+			Module1.Entry(WM_COMMAND, 1U, 1005U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton5),
+			Module1.Entry(WM_COMMAND, 1U, 1006U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton6)));
 	}
 
 	private static readonly string[][] s_portChoices =
@@ -137,7 +141,7 @@ internal partial class Module1
 	/// <summary>The document's synoptic code, its three sections into the dialog's fields.</summary>
 	internal unsafe static void RefreshSynopticCodeDlg(CAutoImetDataLoggerDoc* doc, int hWndDialog)
 	{
-		CSynopticCodeDlg* dialog = (CSynopticCodeDlg*)Module1.WindowObject(hWndDialog);
+		CSynopticCodeDlg* dialog = (CSynopticCodeDlg*)(Module1.GetWindowRecord(hWndDialog)?.Object ?? 0);
 		if (dialog == null)
 			return;
 		string[] sections = Module1.SynopticCodeOf(doc);
@@ -163,11 +167,17 @@ internal partial class Module1
 		CArchiveTransmissionDlg* dialog = (CArchiveTransmissionDlg*)Module1.NewZeroed(216U);
 		*(int*)((byte*)dialog + 124) = archive;
 		*(int*)((byte*)dialog + 128) = transmit;
-		*(void***)dialog = Module1.NewVtable((delegate*<CArchiveTransmissionDlg*, CDataExchange*, void>)&Module1.ExchangeTransmissionDlgData, (delegate*<CDialog*, int>)&Module1.DialogOnInitDialog);
+		*(void***)dialog = Module1.NewVtable((delegate*<CArchiveTransmissionDlg*, CDataExchange*, void>)&Module1.ExchangeTransmissionDlgData, (delegate*<CDialog*, int>)&Module1.DialogOnInitDialog, (delegate*<CArchiveTransmissionDlg*, AFX_MSGMAP*>)&Module1.GetTransmissionDlgMessageMap);
 		Module1.DialogCreate((CDialog*)dialog, null, parent);
-		Module1.AttachWindow((CWnd*)dialog, *(int*)((byte*)dialog + 32), Module1.NewMessageMap(Module1.GetBaseMessageMap(),
-			24, 0, AfxSigShow, (int)(delegate*<CArchiveTransmissionDlg*, int, uint, void>)&Module1.OnTransmissionDlgShow));
 		return dialog;
+	}
+
+	/// <summary>Archive transmission: WM_SHOWWINDOW.</summary>
+	internal unsafe static AFX_MSGMAP* GetTransmissionDlgMessageMap(CArchiveTransmissionDlg* e)
+	{
+		if (s_transmissionMap == IntPtr.Zero)
+			s_transmissionMap = (IntPtr)Module1.NewMessageMap(null, Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CArchiveTransmissionDlg*, int, uint, void>)&Module1.OnTransmissionDlgShow));
+		return (AFX_MSGMAP*)s_transmissionMap;
 	}
 
 	/// <summary>The transmission's control (1032) is usable only while transmitting is ticked.</summary>

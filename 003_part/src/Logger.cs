@@ -21,41 +21,65 @@ internal partial class Module1
 	internal unsafe static CAutoImetDataLoggerView* eqm(CAutoImetDataLoggerView* e)
 	{
 		Module1.Zero(e, 4300);
-		*(void***)e = Module1.NewVtable((delegate*<CAutoImetDataLoggerView*, CDataExchange*, void>)&Module1.ExchangeLoggerViewData, null);
+		*(void***)e = Module1.NewVtable((delegate*<CAutoImetDataLoggerView*, CDataExchange*, void>)&Module1.ExchangeLoggerViewData, null, (delegate*<CAutoImetDataLoggerView*, AFX_MSGMAP*>)&Module1.GetLoggerViewMessageMap);
 		return e;
 	}
 
-	/// <summary>The view's message map: the port's events (WM_USER + 1), the instruments' checks,
-	/// start (1030), the meta data, synoptic code and data source panes (1044, 1048, 1062), and
-	/// WM_DESTROY.</summary>
+	/// <summary>A message map entry: message, notification code, control id, signature, handler.</summary>
+	internal unsafe static AFX_MSGMAP_ENTRY Entry(uint message, uint code, uint id, uint sig, void* handler) => new AFX_MSGMAP_ENTRY(message, code, id, id, sig, (IntPtr)handler);
+
+	private static IntPtr s_viewMap, s_frameMap;
+
+	/// <summary>The view's message map: WM_CREATE, the port's events (WM_USER + 1), the instruments'
+	/// checks, start (1030), the meta data, synoptic code and data source panes (1044, 1048, 1062),
+	/// and WM_DESTROY.</summary>
 	internal unsafe static AFX_MSGMAP* eql()
 	{
-		int toggle = (int)(delegate*<CAutoImetDataLoggerView*, void>)&Module1.EnableLoggerAndRefresh;
-		return Module1.NewMessageMap(Module1.GetBaseMessageMap(),
-			1025, 0, AfxSigLResult, (int)(delegate*<CAutoImetDataLoggerView*, uint, int, int>)&Module1.ForwardLoggerMessage,
-			273, 1007, 0, toggle, 273, 1015, 0, toggle, 273, 1017, 0, toggle, 273, 1019, 0, toggle, 273, 1021, 0, toggle, 273, 1024, 0, toggle,
-			273, 1032, 0, toggle, 273, 1035, 0, toggle, 273, 1040, 0, toggle, 273, 1026, 0, toggle, 273, 1038, 0, toggle,
-			273, 1030, 0, (int)(delegate*<CAutoImetDataLoggerView*, void>)&Module1.RefreshLoggerState,
-			273, 1044, 0, (int)(delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowLoggerPanel,
-			273, 1048, 0, (int)(delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowLoggerSecondaryPane,
-			273, 1062, 0, (int)(delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowLoggerTertiaryPane,
-			2, 0, 0, (int)(delegate*<CAutoImetDataLoggerView*, void>)&Module1.ReleaseLoggerFrame);
+		if (s_viewMap != IntPtr.Zero)
+			return (AFX_MSGMAP*)s_viewMap;
+		void* toggle = (delegate*<CAutoImetDataLoggerView*, void>)&Module1.EnableLoggerAndRefresh;
+		var entries = new System.Collections.Generic.List<AFX_MSGMAP_ENTRY>
+		{
+			Module1.Entry(WM_CREATE, 0U, 0U, AfxSig_is, (delegate*<CAutoImetDataLoggerView*, void*, int>)&Module1.OnCreateLoggerView),
+			Module1.Entry(WM_USER + 1U, 0U, 0U, AfxSig_lwl, (delegate*<CAutoImetDataLoggerView*, uint, int, int>)&Module1.ForwardLoggerMessage),
+			Module1.Entry(WM_COMMAND, 0U, 1030U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.RefreshLoggerState),
+			Module1.Entry(WM_COMMAND, 0U, 1044U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowLoggerPanel),
+			Module1.Entry(WM_COMMAND, 0U, 1048U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowLoggerSecondaryPane),
+			Module1.Entry(WM_COMMAND, 0U, 1062U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowLoggerTertiaryPane),
+			Module1.Entry(WM_DESTROY, 0U, 0U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ReleaseLoggerFrame),
+		};
+		for (int i = 0; i < s_viewPairs.Length; i += 4)
+			entries.Add(Module1.Entry(WM_COMMAND, 0U, (uint)s_checkIds[i / 4], AfxSig_vv, toggle));
+		return (AFX_MSGMAP*)(s_viewMap = (IntPtr)Module1.NewMessageMap(null, entries.ToArray()));
 	}
 
-	/// <summary>The main frame's map: the frame's defaults.</summary>
-	internal unsafe static AFX_MSGMAP* euh() => Module1.GetBaseMessageMap();
+	private static readonly int[] s_checkIds = { 1007, 1015, 1017, 1019, 1021, 1024, 1032, 1035, 1040, 1026, 1038 };
 
-	/// <summary>CView::OnInitialUpdate: the view's window in the frame, its three panes (meta
-	/// data, synoptic code, data source; their windows at 156, 160, 164), then the first update.</summary>
-	internal unsafe static void OnInitialLoggerUpdate(CAutoImetDataLoggerView* e, int hWndFrame)
+	/// <summary>The main frame's map: WM_CREATE makes its status bar (at 332).</summary>
+	internal unsafe static AFX_MSGMAP* euh()
 	{
-		Module1.AttachWindow((CWnd*)e, Module1.CreateWindowRecord(hWndFrame, 59648), Module1.GetLoggerViewMessageMap(e));
+		if (s_frameMap == IntPtr.Zero)
+			s_frameMap = (IntPtr)Module1.NewMessageMap(null, Module1.Entry(WM_CREATE, 0U, 0U, AfxSig_is, (delegate*<CMainFrame*, void*, int>)&Module1.OnCreateMainFrame));
+		return (AFX_MSGMAP*)s_frameMap;
+	}
+
+	internal unsafe static int OnCreateMainFrame(CMainFrame* e, void* cs)
+	{
+		*(int*)((byte*)e + 332) = (int)Module1.CreateStatusBar();
+		return 0;
+	}
+
+	/// <summary>The view's WM_CREATE: its three panes (meta data, synoptic code, data source; their
+	/// windows at 156, 160, 164) on the document, then the document's values.</summary>
+	internal unsafe static int OnCreateLoggerView(CAutoImetDataLoggerView* e, void* cs)
+	{
 		CAutoImetDataLoggerDoc* doc = Module1.GetDataLoggerDoc(e);
 		*(int*)((byte*)doc + 2436) = (int)e;
 		*(int*)((byte*)e + 156) = *(int*)((byte*)Module1.OpenMetaDataDlg(doc, (CWnd*)e) + 32);
 		*(int*)((byte*)e + 160) = *(int*)((byte*)Module1.OpenSynopticCodeDlg(doc, (CWnd*)e) + 32);
 		*(int*)((byte*)e + 164) = *(int*)((byte*)Module1.OpenSetupDataSourceDlg(doc, (CWnd*)e) + 32);
 		Module1.UpdateLoggerView(e);
+		return 0;
 	}
 
 	/// <summary>CView::OnUpdate: the document's values into the view's members and controls, and

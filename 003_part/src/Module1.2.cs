@@ -24,7 +24,7 @@ internal unsafe partial class Module1
         return (CObject*) ptr2;
     }
 
-    internal static CRuntimeClass* GetLoggerViewRuntimeClass() => BaseRuntimeClass("CFormView", 88);
+    internal static CRuntimeClass* GetLoggerViewRuntimeClass() => FormViewRuntimeClass();
 
     internal static AFX_MSGMAP* GetLoggerViewMessageMap(CAutoImetDataLoggerView* pThis) => eql();
 
@@ -141,7 +141,7 @@ internal unsafe partial class Module1
 
     internal static int InitLoggerViewWindow(CAutoImetDataLoggerView* pThis, tagCREATESTRUCTA* cs)
     {
-        return ViewPreCreateWindow((CWnd*) pThis, cs);
+        return WndPreCreateWindow(pThis, cs);
     }
 
     internal static void ReleaseLoggerFrame(CAutoImetDataLoggerView* pThis)
@@ -151,7 +151,7 @@ internal unsafe partial class Module1
 
     internal static void ShowLoggerPanel(CAutoImetDataLoggerView* pThis)
     {
-        ShowWindow(*(int*) ((nint) pThis + 156L), 1);
+        ShowWindow((HWND__*) *(int*) ((nint) pThis + 156L), 1);
     }
 
     internal static void EnableLoggerAndRefresh(CAutoImetDataLoggerView* pThis)
@@ -171,12 +171,12 @@ internal unsafe partial class Module1
 
     internal static void ShowLoggerSecondaryPane(CAutoImetDataLoggerView* pThis)
     {
-        ShowWindow(*(int*) ((nint) pThis + 160L), 1);
+        ShowWindow((HWND__*) *(int*) ((nint) pThis + 160L), 1);
     }
 
     internal static void ShowLoggerTertiaryPane(CAutoImetDataLoggerView* pThis)
     {
-        ShowWindow(*(int*) ((nint) pThis + 164L), 1);
+        ShowWindow((HWND__*) *(int*) ((nint) pThis + 164L), 1);
     }
 
     internal static int ForwardLoggerMessage(CAutoImetDataLoggerView* pThis, uint wParam, int lParam)
@@ -197,16 +197,16 @@ internal unsafe partial class Module1
 
     internal static CWnd* GetChildControl(CWnd* pThis, int nID, int bOnlyPerm)
     {
-        return GetDescendantWindow(*(int*) ((nint) pThis + 32L), nID, bOnlyPerm);
+        return GetDescendantWindow((HWND__*) *(int*) ((nint) pThis + 32L), nID, bOnlyPerm);
     }
 
-    internal static CRuntimeClass* GetMainFrameRuntimeClass() => BaseRuntimeClass("CFrameWnd", 160);
+    internal static CRuntimeClass* GetMainFrameRuntimeClass() => FrameWndRuntimeClass();
 
     internal static AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* pThis) => euh();
 
     internal static int ConfigureMainFrameWindow(CMainFrame* pThis, tagCREATESTRUCTA* cs)
     {
-        if (FrameWndPreCreateWindow((CWnd*) pThis, cs) == 0)
+        if (WndPreCreateWindow(pThis, cs) == 0)
             return 0;
         *(int*) ((nint) cs + 32L) = 13500416;
         return 1;
@@ -265,7 +265,7 @@ internal unsafe partial class Module1
 
     internal static HBRUSH__* ColorMetaDataControl(CMetaDataDlg* pThis, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
-        return OnCtlColor((CWnd*) pThis, pDC, pWnd, nCtlColor);
+        return (HBRUSH__*) OnCtlColor((CWnd*) pThis, pDC, pWnd, nCtlColor);
     }
 
     internal static void RefreshMetaDataPanels(CMetaDataDlg* pThis)

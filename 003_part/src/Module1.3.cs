@@ -38,7 +38,7 @@ internal partial class Module1 {
         DestroySocket((CWSocket*)client);
     }
     internal static unsafe CRuntimeClass* GetSocketClassInfo() {
-        return GetBaseRuntimeClass();
+        return ObjectRuntimeClass();
     }
     internal static unsafe void DisposeFailure(CWSocketException* exception) {
     }
@@ -231,7 +231,7 @@ internal partial class Module1 {
         return (CObject*)document;
     }
     internal static unsafe CRuntimeClass* GetDocClass() {
-        return BaseRuntimeClass("CDocument", 84);
+        return DocumentRuntimeClass();
     }
     /// <summary>
     /// Normalizes any non-zero base result to exactly 1.
@@ -248,7 +248,7 @@ internal partial class Module1 {
     internal static unsafe void SerializeDocument(CAmverSeasDoc* document, CArchive* ar) {
     }
     internal static unsafe CRuntimeClass* GetObjectClass() {
-        return GetBaseRuntimeClass();
+        return ObjectRuntimeClass();
     }
     internal static unsafe void ReleaseExceptionMessage(CApplicationException* exception) {
         DestroyStringHandle((DwordValue*)((nint)exception + 8));

@@ -335,7 +335,7 @@ internal partial class Module1
 
 	internal static unsafe CRuntimeClass* GetRuntimeClass()
 	{
-		return GetBaseRuntimeClass();
+		return StatusBarRuntimeClass();
 	}
 
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CSeasStatusBar* statusBar)

@@ -455,11 +455,6 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static CWinApp* AfxGetApp()
-    {
-        return *(CWinApp**)((byte*)AfxGetModuleState() + 4);
-    }
-
     internal static void DoDataExchange(CWnd* e, CDataExchange* pDX)
     {
     }
@@ -875,7 +870,7 @@ internal unsafe partial class Module1
             egt(e);
         }
 
-        DocumentDeleteContents(e);
+        DocumentOnCloseDocument((CDocument*)e);
     }
 
     internal static void SerializeDocument(CAutoImetDataLoggerDoc* e, CArchive* ar)
@@ -1182,29 +1177,29 @@ internal unsafe partial class Module1
 
     internal static int GetAccessibleChild(CFormView* e, tagVARIANT varChild, IDispatch** ppdispChild)
     {
-        return AccessibleDefault((CWnd*)e);
+        return WndGetAccessibleChild((CWnd*)e, varChild, ppdispChild);
     }
 
     internal static int GetAccessibleChildCount(CFormView* e, int* pcountChildren)
     {
-        *pcountChildren = AccessibleChildCount((CWnd*)e);
+        *pcountChildren = WndGetAccessibleChildCount((CWnd*)e);
         // The count is returned through the pointer, and the method itself always reports 0.
         return 0;
     }
 
     internal static int GetAccessibleName(CFormView* e, tagVARIANT varChild, char** pszName)
     {
-        return AccessibleDefault((CWnd*)e);
+        return WndGetAccessibleName((CWnd*)e, varChild, pszName);
     }
 
     internal static int GetAccessibleLocation(CFormView* e, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild)
     {
-        return AccessibleDefault((CWnd*)e);
+        return WndGetAccessibleLocation((CWnd*)e, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
     }
 
     internal static int GetAccessibleChildAtPoint(CFormView* e, int xLeft, int yTop, tagVARIANT* pvarChild)
     {
-        return AccessibleDefault((CWnd*)e);
+        return WndHitTestAccessible((CWnd*)e, xLeft, yTop, pvarChild);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]

@@ -9,8 +9,7 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 244), NativeCppClass] internal struct CMetApp { }
 [StructLayout(LayoutKind.Sequential, Size = 244), NativeCppClass] internal struct CAutoImetDataLoggerApp { }
 
-/// <summary>CDocument: vtable 0, m_bModified 72; CAmverSeasDoc 504 bytes.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 84), NativeCppClass] internal struct CDocument { }
+/// <summary>CAmverSeasDoc: 504 bytes.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 504), NativeCppClass] internal struct CAmverSeasDoc { }
 
 /// <summary>The Met document: its observation (CMeteorologicalData) at 84, the RCS raw data at 676.</summary>
@@ -26,9 +25,6 @@ using System.Runtime.InteropServices;
 
 /// <summary>The AutoIMET view, a CFormView (document at 84) with its controls and values.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 4300), NativeCppClass] internal struct CAutoImetDataLoggerView { }
-[StructLayout(LayoutKind.Sequential, Size = 88), NativeCppClass] internal struct CView { }
-[StructLayout(LayoutKind.Sequential, Size = 88), NativeCppClass] internal struct CFormView { }
-[StructLayout(LayoutKind.Sequential, Size = 160), NativeCppClass] internal struct CFrameWnd { }
 [StructLayout(LayoutKind.Sequential, Size = 336), NativeCppClass] internal struct CMainFrame { }
 [StructLayout(LayoutKind.Sequential, Size = 168), NativeCppClass] internal struct CSeasStatusBar { }
 
@@ -174,9 +170,8 @@ namespace ATL
 }
 
 /// <summary>Windows' handle and record types as the parts pass them.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 16)] internal struct tagVARIANT { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct IDispatch { }
 [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct _SECURITY_ATTRIBUTES { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct HBRUSH__ { }
 [StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CDC { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CSyncObject { }
 [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct CCriticalSection { }

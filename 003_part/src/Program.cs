@@ -41,25 +41,23 @@ internal partial class Module1
 		}
 	}
 
-	/// <summary>The app object's constructor: kind at 232 (1 Met), the document template's
-	/// factories at 200 and 204, the database path at 208; AfxGetApp finds it.</summary>
+	/// <summary>The app object's constructor: kind at 232 (1 Met), the database path at 208;
+	/// AfxGetApp finds it.</summary>
 	internal unsafe static CAmverSeasApp* ConstructApp(bool met, string database)
 	{
 		byte* app = (byte*)Module1.NewZeroed(244U);
 		*(int*)(app + 232) = met ? 1 : 0;
-		*(IntPtr*)(app + 200) = met ? (IntPtr)(delegate*<CObject*>)&Module1.CreateLoggerDocument : (IntPtr)(delegate*<CObject*>)&Module1.CreateDataLoggerDoc;
-		*(IntPtr*)(app + 204) = met ? IntPtr.Zero : (IntPtr)(delegate*<CObject*>)&Module1.CreateLoggerView;
 		Module1.SetStringText(app + 208, database);
-		*(int*)((byte*)Module1.AfxGetModuleState() + 4) = (int)app;
+		Module1.SetCurrentApp(app);
 		return s_theApp = (CAmverSeasApp*)app;
 	}
 
-	/// <summary>AfxWinMain: InitInstance, the message loop, ExitInstance.</summary>
+	/// <summary>AfxWinMain: InitInstance, the message loop on standard input, ExitInstance.</summary>
 	internal unsafe static int AfxWinMain(CAmverSeasApp* app)
 	{
 		bool met = *(int*)((byte*)app + 232) == 1;
 		int ok = met ? Module1.InitializeApp((CMetApp*)app) : Module1.RunDataLoggerApp((CAutoImetDataLoggerApp*)app);
-		int code = ok != 0 ? Module1.RunMessageLoop(*(int*)(*(int*)((byte*)app + 28) + 32)) : 1;
+		int code = ok != 0 ? Module1.RunMessageLoop(Console.In) : 1;
 		if (met)
 			Module1.ExitInstance((CMetApp*)app);
 		else
@@ -83,12 +81,13 @@ internal partial class Module1
 	internal unsafe static void fhc(CAmverSeasApp* e)
 	{
 		Module1.DestroyStringHandle((byte*)e + 208);
-		*(int*)((byte*)Module1.AfxGetModuleState() + 4) = 0;
+		Module1.SetCurrentApp(null);
 	}
 
-	/// <summary>CAmverSeasApp::InitInstance: the met admin provider (240) on the database, the sensor
-	/// set-up (236), then the single-document template: document, main frame (28) with its status
-	/// bar (332), and the view (AutoIMET) on the document, filled by its first update.</summary>
+	/// <summary>CAmverSeasApp::InitInstance: the met admin provider (240) on the database, which is
+	/// made from the schema when missing and checked, the sensor set-up (236), then the
+	/// single-document template opens the document, the main frame (kept at 28, with its status
+	/// bar) and the view: the AutoIMET logger view, or a plain view of the Met document.</summary>
 	internal unsafe static int BaseInitializeApp(CAmverSeasApp* e)
 	{
 		CMetAdminDataProvider* provider = Module1.NewMetAdminDataProvider(Module1.GetStringText((byte*)e + 208));
@@ -100,22 +99,33 @@ internal partial class Module1
 		CMetSensorsSetup* sensors = (CMetSensorsSetup*)Module1.NewZeroed(52U);
 		Module1.InitializeSensors(sensors);
 		*(int*)((byte*)e + 236) = (int)sensors;
-		CObject* doc = ((delegate*<CObject*>)(*(IntPtr*)((byte*)e + 200)))();
-		CMainFrame* frame = (CMainFrame*)Module1.NewZeroed(336U);
-		*(int*)((byte*)frame + 332) = (int)Module1.CreateStatusBar();
 		bool met = *(int*)((byte*)e + 232) == 1;
-		if (Module1.LoadFrame((CWnd*)frame, "CMainFrame", met ? "Met Data Logger" : "AutoIMET Data Logger", (delegate*<CWnd*, tagCREATESTRUCTA*, int>)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&Module1.ConfigureMainFrameWindow, Module1.GetMainFrameMessageMap(frame)) == 0)
-			return 0;
+		CRuntimeClass* frameClass = Module1.NewRuntimeClass("CMainFrame", 336, (delegate*<CObject*>)&Module1.CreateMainFrame, (delegate*<CRuntimeClass*>)&Module1.GetMainFrameRuntimeClass);
+		CRuntimeClass* documentClass = met
+			? Module1.NewRuntimeClass("CMetDataLoggerDoc", 728, (delegate*<CObject*>)&Module1.CreateLoggerDocument, (delegate*<CRuntimeClass*>)&Module1.DocumentRuntimeClass)
+			: Module1.NewRuntimeClass("CAutoImetDataLoggerDoc", 3184, (delegate*<CObject*>)&Module1.CreateDataLoggerDoc, (delegate*<CRuntimeClass*>)&Module1.DocumentRuntimeClass);
+		CRuntimeClass* viewClass = met
+			? Module1.NewRuntimeClass("CView", 88, (delegate*<CObject*>)&Module1.CreatePlainView, null)
+			: Module1.NewRuntimeClass("CAutoImetDataLoggerView", 4300, (delegate*<CObject*>)&Module1.CreateLoggerView, (delegate*<CRuntimeClass*>)&Module1.GetLoggerViewRuntimeClass);
+		CFrameWnd* frame = Module1.OpenDocumentFile(documentClass, frameClass, viewClass, met ? "Met Data Logger" : "AutoIMET Data Logger");
 		*(int*)((byte*)e + 28) = (int)frame;
-		*(int*)((byte*)frame + 84) = (int)doc;
-		if (*(IntPtr*)((byte*)e + 204) != IntPtr.Zero)
-		{
-			CAutoImetDataLoggerView* view = (CAutoImetDataLoggerView*)((delegate*<CObject*>)(*(IntPtr*)((byte*)e + 204)))();
-			*(int*)((byte*)view + 84) = (int)doc;
-			*(int*)((byte*)frame + 88) = (int)view;
-			Module1.OnInitialLoggerUpdate(view, *(int*)((byte*)frame + 32));
-		}
-		return 1;
+		return frame == null ? 0 : 1;
+	}
+
+	/// <summary>CMainFrame's CreateObject: a frame window object with its map.</summary>
+	internal unsafe static CObject* CreateMainFrame()
+	{
+		void* frame = Module1.NewZeroed(336U);
+		*(void***)frame = Module1.NewVtable((delegate*<CWnd*, CDataExchange*, void>)&Module1.DoDataExchange, null, (delegate*<CMainFrame*, AFX_MSGMAP*>)&Module1.GetMainFrameMessageMap);
+		return (CObject*)frame;
+	}
+
+	/// <summary>The Met document's view: a CView with nothing to exchange.</summary>
+	internal unsafe static CObject* CreatePlainView()
+	{
+		void* view = Module1.NewZeroed(88U);
+		*(void***)view = Module1.NewVtable((delegate*<CWnd*, CDataExchange*, void>)&Module1.DoDataExchange, null, (delegate*<CSeasStatusBar*, AFX_MSGMAP*>)&Module1.GetMessageMap);
+		return (CObject*)view;
 	}
 
 	/// <summary>The met admin database's five table checks, by number.</summary>
@@ -131,15 +141,9 @@ internal partial class Module1
 		}
 	}
 
-	/// <summary>CWinApp::ExitInstance: the view's document stops its ports, the windows go.</summary>
+	/// <summary>CWinApp::ExitInstance: the main frame is gone by now; the exit code is 0.</summary>
 	internal unsafe static int BaseExitInstance(CAmverSeasApp* e)
 	{
-		CMainFrame* frame = *(CMainFrame**)((byte*)e + 28);
-		if (frame == null)
-			return 0;
-		if (*(int*)((byte*)e + 232) == 0)
-			Module1.CleanupDocumentData(*(CAutoImetDataLoggerDoc**)((byte*)frame + 84));
-		Module1.DestroyWindow(*(int*)((byte*)frame + 32));
 		*(int*)((byte*)e + 28) = 0;
 		return 0;
 	}
@@ -161,6 +165,8 @@ internal partial class Module1
 		Module1.Zero(e, 728);
 		Module1.ResetMeteorologicalData((CMeteorologicalData*)((byte*)e + 84));
 		Module1.InitializeString((byte*)e + 676);
+		*(void***)e = Module1.NewVtable(null, null, null);
+		**(void***)e = (delegate*<CDocument*, void>)&Module1.DocumentOnCloseDocument;
 		return e;
 	}
 
@@ -176,6 +182,7 @@ internal partial class Module1
 		*(int*)((byte*)e + 1024) = (int)Module1.NewRowVector(12U, 2U, -1d);
 		for (int i = 0; i < 5; i++)
 			*(int*)((byte*)e + 2448 + i * 4) = 1;
+		*(void***)e = Module1.NewVtable((delegate*<CAutoImetDataLoggerDoc*, void>)&Module1.CleanupDocumentData, null, null);
 		return e;
 	}
 }
