@@ -21,6 +21,18 @@ using CNotification = part008::CNotification;
 using CShip = part008::CShip;
 using CStringW = part008::ATL.CStringW;
 using WIDE_SAFE_ARRAY = part008::ATL.WIDE_SAFE_ARRAY;
+using CString = part008::ATL.bh;
+using CGpsData = part008::CGpsData;
+using CGpsLatitude = part008::CGpsLatitude;
+using CGpsPosition = part008::CGpsPosition;
+using CXbtDataManager = part008::CXbtDataManager;
+using CXbtSioInterfaceBox = part008::CXbtSioInterfaceBox;
+using CCompress = part008::CCompress;
+using CMACAddrEdit = part008::CMACAddrEdit;
+using CMyComboBox = part008::CMyComboBox;
+using CMyDateTimeCtrl = part008::CMyDateTimeCtrl;
+using CWnd = part008::CWnd;
+using HWND__ = part008::HWND__;
 
 public unsafe class Part008Tests : IDisposable
 {
@@ -260,5 +272,178 @@ public unsafe class Part008Tests : IDisposable
     Assert.Equal(new[] { "Oleander", "Oleander", "Oleander", "Oleander" },
       new[] { Module1.GetStringText((byte*) ship + 16), Module1.GetStringText((byte*) ship + 80), Module1.GetStringText(person + 20), Module1.GetStringText(report + 20) });
     Assert.Equal(1, Module1.CShip_getHasIMONumber(ship));
+  }
+
+  private static CString* Text(string s)
+  {
+    var slot = (CString*) New(4);
+    Module1.SetStringText(slot, s);
+    return slot;
+  }
+
+  [Fact]
+  public void GpsValuesAreSetCopiedAndCompared()
+  {
+    int valid = 1;
+    var data = (CGpsData*) New(196);
+    var lat = (CGpsLatitude*) ((byte*) data + 12 + 12);
+    Module1.keb(lat, Text("38"));
+    Module1.ked(lat, Text("15.50"));
+    Module1.kef(lat, Text("N"));
+    Module1.keh(lat, &valid);
+    Module1.keo((part008::CGpsLongitude*) ((byte*) data + 12 + 40), Text("045"));
+    Module1.kfd((CGpsPosition*) ((byte*) data + 12), &valid);
+    Module1.kfx((part008::CSpeed*) ((byte*) data + 84), Text("12.5"));
+    Module1.kcm((part008::CCourse*) ((byte*) data + 108), Text("270"));
+    Module1.kds((part008::CGpsDate*) ((byte*) data + 128), Text("26"));
+    Module1.kfk((part008::CGpsTime*) ((byte*) data + 156), Text("06"));
+    Module1.kdb(data, &valid);
+    var copy = Module1.kde((CGpsData*) New(196), data);
+    Assert.True(Module1.kdc(copy, data));
+    Assert.Equal(new[] { "38", "15.50", "N", "045", "12.5", "270", "26", "06" }, new[] { 36, 40, 44, 64, 96, 120, 148, 168 }.Select(o => Module1.GetStringText((byte*) copy + o)));
+    Assert.Equal(1, Module1.kda(copy));
+    // One field apart is enough to differ; a reset position is empty and not valid.
+    Module1.kfo((part008::CGpsTime*) ((byte*) copy + 156), Text("59"));
+    Assert.True(Module1.kdd(copy, data));
+    Module1.kez((CGpsPosition*) ((byte*) copy + 12));
+    Assert.Equal(new[] { "", "0", "0" }, new[] { Module1.GetStringText((byte*) copy + 36), Module1.kfc((CGpsPosition*) ((byte*) copy + 12)).ToString(), Module1.keg((CGpsLatitude*) ((byte*) copy + 24)).ToString() });
+  }
+
+  [Fact]
+  public void NavigationBearingsDistancesAndDropInterval()
+  {
+    double lat1 = 0, lon1 = 0, lat2 = 1, lon2 = 1, south = 0, westLon = -1;
+    Assert.Equal(45.0, Module1.RhumbLineBearing(&lat1, &lon1, &lat2, &lon2), 0);
+    Assert.Equal(45.0, Module1.GreatCircleCourse(&lat1, &lon1, &lat2, &lon2), 1);
+    Assert.Equal(315.0, Module1.RhumbLineBearing(&lat1, &lon1, &lat2, &westLon), 0);
+    Assert.Equal(180.0, Module1.CalculateBearing(10, 20, 5, 20));
+    Assert.Equal(111.32, Module1.CalculateDistance(0, 0, 0, 1, (sbyte) 'K'), 2);
+    Assert.Equal(60.11, Module1.CalculateDistance(0, 0, 0, 1, (sbyte) 'N'), 2);
+    // Identical points are 0 apart, also where rounding takes the cosine just past 1.
+    Assert.Equal(0.0, Module1.CalculateDistance(0.08, 10, 0.08, 10, (sbyte) 'K'));
+    double lat3, lon3;
+    Module1.CalculateDestination(0, 0, 5, 90, 3600, &lat3, &lon3);
+    Assert.Equal(new[] { 0.0, 0.1617 }, new[] { Math.Round(lat3, 4), Math.Round(lon3, 4) });
+    int speed = 10, stopped = 0;
+    float distance = 18.52f;
+    Assert.Equal(1.0, Module1.CalculateDropInterval(&speed, &distance), 6);
+    Assert.Equal(0.0, Module1.CalculateDropInterval(&stopped, &distance));
+    double y = -1, x = 360, full = -360;
+    Assert.Equal(359.0, Module1.PositiveModulo(&y, &x));
+    Assert.Equal(0.0, Module1.PositiveModulo(&full, &x));
+  }
+
+  [Fact]
+  public void ValidatorsRefuseMalformedValues()
+  {
+    Assert.True(Module1.IsValidCruiseLine("AX07") && Module1.IsValidIpAddress("192.168.1.254") && Module1.IsValidMacAddress("00:1A-2B:3C:4D:5E"));
+    Assert.False(Module1.IsValidCruiseLine("AX7") || Module1.IsValidCruiseLine("A107"));
+    Assert.False(Module1.IsValidIpAddress("192.168.1.256") || Module1.IsValidIpAddress("10.0.0"));
+    Assert.False(Module1.IsValidMacAddress("00:1a:2b:3c:4d:5e") || Module1.IsValidMacAddress("00:1A:2B:3C:4D"));
+  }
+
+  /// <summary>A data manager whose JJVV message holds the data type and values.</summary>
+  private static CXbtDataManager* Manager(int dataType, params float[] values)
+  {
+    var manager = (CXbtDataManager*) New(40);
+    Module1.kiz(manager, &dataType);
+    var buffer = (float*) New(4 * values.Length);
+    for (int i = 0; i < values.Length; i++)
+      buffer[i] = values[i];
+    *(int*) ((byte*) manager + 20) = values.Length;
+    *(float**) ((byte*) manager + 24) = buffer;
+    return manager;
+  }
+
+  [Fact]
+  public void JjvvStatisticsOfAProfile()
+  {
+    var temperatures = Manager(1, 18.5f, 12.25f, 4.75f, 21.0f);
+    Assert.Equal(1, Module1.kiy(temperatures));
+    Assert.Equal(new[] { 4.75f, 21.0f }, new[] { Module1.kjx(temperatures), Module1.kjy(temperatures) });
+    Assert.Equal(1, Module1.kjv(temperatures));
+    // Minimum and maximum are only taken for data type 1; types 2 and 3 are checked.
+    var depths = Manager(2, 0f, 10f, 10f);
+    Assert.Equal(new[] { 0f, 0f }, new[] { Module1.kjx(depths), Module1.kjy(depths) });
+    Assert.Equal(0, Module1.kjv(depths));
+    Assert.Equal(1, Module1.kjv(Manager(2, 0f, 10f, 20f)));
+    Assert.Equal(0, Module1.kjv(Manager(3, 12f, 45f)));
+    Assert.Equal(0, Module1.kjv(Manager(3)));
+  }
+
+  [Fact]
+  public void ZipPackagesAFolderAndAFile()
+  {
+    var source = Directory.CreateDirectory(Path.Combine(m_folder, "drops"));
+    File.WriteAllText(Path.Combine(source.FullName, "D0001.RDF"), "profile one");
+    Directory.CreateDirectory(Path.Combine(source.FullName, "sub"));
+    File.WriteAllText(Path.Combine(source.FullName, "sub", "D0002.RDF"), "profile two");
+    string zip = Path.Combine(m_folder, "drops.zip");
+    Module1.CompressDirectory(null, zip, source.FullName);
+    string extra = Path.Combine(m_folder, "Cruise Report.txt");
+    File.WriteAllText(extra, "report");
+    Module1.CompressAddFile(null, null, zip, extra, CCompress.BackupType.BackupFull);
+    using (var package = System.IO.Packaging.Package.Open(zip, FileMode.Open, FileAccess.Read))
+    {
+      var parts = package.GetParts().ToDictionary(p => p.Uri.ToString(), p => new StreamReader(p.GetStream()).ReadToEnd());
+      Assert.Equal("profile one", parts["/D0001.RDF"]);
+      Assert.Equal("profile two", parts["/sub/D0002.RDF"]);
+      Assert.Equal("report", parts["/Cruise_Report.txt"]);
+    }
+  }
+
+  [Fact]
+  public void SioInterfaceBoxDrivesItsBoard()
+  {
+    var box = (CXbtSioInterfaceBox*) New(36);
+    Assert.Equal(0, Module1.InterfaceBoxInitialize(box, 7));
+    Assert.Equal(new[] { 0, 1 }, new[] { box->BoardNum, box->BoardFound });
+    Assert.Equal(0, Module1.InterfaceBoxWriteData(box, 0x5A));
+    Assert.Equal(0, Module1.InterfaceBoxWriteControl(box, 3));
+    var board = Module1.s_digitalBoards[0];
+    Assert.Equal(new[] { 1, 1, 0x5A, 3 }, new[] { board.Directions[11], board.Directions[12], board.Outputs[12], board.Outputs[11] });
+    // A board that isn't installed gives BADBOARD, and the box stays not found.
+    var absent = (CXbtSioInterfaceBox*) New(36);
+    Assert.Equal(1, Module1.InterfaceBoxInitialize(absent, 3));
+    Assert.Equal(new[] { 0, 0 }, new[] { absent->BoardFound, Module1.InterfaceBoxWriteData(absent, 1) });
+  }
+
+  /// <summary>A control of the given size with a window of its own at +32 (and its map in its vtable).</summary>
+  private static byte* Control(int size, void* getMessageMap = null)
+  {
+    byte* control = New(size);
+    *(void***) control = Module1.NewVtable(null, null, getMessageMap);
+    Module1.AttachNewWindow(control, 0, 1000, "");
+    return control;
+  }
+
+  [Fact]
+  public void ControlsActAsTheirCallersUseThem()
+  {
+    var mac = (CMACAddrEdit*) Control(112, (delegate*<CMACAddrEdit*, part008::AFX_MSGMAP*>) &Module1.kgv);
+    int hWnd = *(int*) ((byte*) mac + 32);
+    Module1.GetWindowRecord(hWnd).Text = "00:1A:2B:3C:4D:5E";
+    // Ctrl down and up arrive through the message map; the Delete key clears the address.
+    Module1.DispatchWindowMessage(hWnd, 256u, 17u, 1);
+    Assert.Equal(1, *(int*) ((byte*) mac + 108));
+    Module1.DispatchWindowMessage(hWnd, 257u, 17u, 1);
+    Assert.Equal(0, *(int*) ((byte*) mac + 108));
+    Assert.Equal(0, Module1.khb(mac, 768u, 0u, 0));
+    Assert.Equal("", Module1.GetWindowRecord(hWnd).Text);
+
+    var combo = (CMyComboBox*) Control(84);
+    var edit = Module1.GetWindowRecord(Module1.CreateWindowRecord(*(int*) ((byte*) combo + 32), 1001));
+    Module1.khk(combo, 0);
+    Assert.True(edit.ReadOnly && edit.Enabled);
+    Module1.khk(combo, 1);
+    Assert.False(edit.ReadOnly);
+
+    var date = (CMyDateTimeCtrl*) Control(104);
+    Module1.khx(date, 0);
+    Assert.False(Module1.GetWindowRecord(*(int*) ((byte*) date + 32)).Enabled);
+    Assert.Equal(Module1.GetSysColor(30), *(uint*) ((byte*) date + 100));
+    fixed (byte* format = System.Text.Encoding.ASCII.GetBytes("dd/MM/yyyy\0"))
+      Module1.khz(date, (sbyte*) format);
+    Assert.Equal("dd/MM/yyyy", Module1.GetStringText((byte*) date + 96));
   }
 }

@@ -503,11 +503,11 @@ internal partial class Module1
     {
         if (*y >= 0.0)
         {
-            // The result lies in [0, x) for positive x. For example, y = -1 and x = 360 gives (1 -
-            // 0) * 360 - 1 = 359.
+            // The result lies in [0, x) for positive x. For example, y = -1 and x = 360 gives -1 - (-1)
+            // * 360 = 359; an exact multiple, such as -360, gives 0.
             return *y - (int)(*y / *x) * *x;
         }
-        return (1 - (int)(*y / *x)) * *x + *y;
+        return *y - Math.Floor(*y / *x) * *x;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -685,11 +685,10 @@ internal partial class Module1
     {
         lat1 *= 0.017453292519943295;
         lat2 *= 0.017453292519943295;
-        // This is the spherical law of cosines on a 6378.137 km radius, giving kilometres.
-        // Rounding can push the acos argument just past 1, and the resulting NaN is reported as
-        // -1.
-        var distance = Math.Acos(Math.Cos(lon2 * 0.017453292519943295 - lon1 * 0.017453292519943295) *
-                                 (Math.Cos(lat1) * Math.Cos(lat2)) + Math.Sin(lat1) * Math.Sin(lat2)) * 6378.137;
+        // This is the spherical law of cosines on a 6378.137 km radius, giving kilometres. The
+        // acos argument is kept within 1, which rounding can pass for identical points.
+        var distance = Math.Acos(Math.Min(1.0, Math.Cos(lon2 * 0.017453292519943295 - lon1 * 0.017453292519943295) *
+                                 (Math.Cos(lat1) * Math.Cos(lat2)) + Math.Sin(lat1) * Math.Sin(lat2))) * 6378.137;
         if (_isnan(distance) != 0)
         {
             distance = -1.0;
