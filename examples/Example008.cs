@@ -78,6 +78,27 @@ static unsafe class Example008
     using (var inflater = new DeflateStream(new MemoryStream(output, 0, (int) length), CompressionMode.Decompress))
       inflater.CopyTo(inflated);
     Console.WriteLine($"deflated {input.Length} bytes to {length}; inflated back the same: {inflated.ToArray().SequenceEqual(input)}");
+
+    Console.WriteLine("== Navigation and validators");
+    double lat1 = 38.0, lon1 = -45.0, lat2 = 39.0, lon2 = -44.0;
+    Console.WriteLine($"rhumb line {Module1.RhumbLineBearing(&lat1, &lon1, &lat2, &lon2):F1} deg, great circle {Module1.GreatCircleCourse(&lat1, &lon1, &lat2, &lon2):F1} deg, "
+      + $"{Module1.CalculateDistance(lat1, lon1, lat2, lon2, (sbyte) 'N'):F1} nm");
+    int speed = 12;
+    float spacing = 25f;
+    Console.WriteLine($"drop interval at 12 kn every 25 km: {Module1.CalculateDropInterval(&speed, &spacing):F2} h");
+    Console.WriteLine($"cruise line AX07: {Module1.IsValidCruiseLine("AX07")}, AX7: {Module1.IsValidCruiseLine("AX7")}; "
+      + $"IP 10.0.0.300: {Module1.IsValidIpAddress("10.0.0.300")}; MAC 00:1A:2B:3C:4D:5E: {Module1.IsValidMacAddress("00:1A:2B:3C:4D:5E")}");
+
+    Console.WriteLine("== Zip and SIO box");
+    var drops = Directory.CreateDirectory(Path.Combine(s_folder, "drops"));
+    File.WriteAllText(Path.Combine(drops.FullName, "D0001.RDF"), "profile");
+    File.WriteAllText(Path.Combine(drops.FullName, "D0002.RDF"), "profile");
+    Module1.CompressDirectory(null, Path.Combine(s_folder, "drops.zip"), drops.FullName);
+    using (var package = System.IO.Packaging.Package.Open(Path.Combine(s_folder, "drops.zip"), FileMode.Open, FileAccess.Read))
+      Console.WriteLine("drops.zip holds " + string.Join(", ", package.GetParts().Select(p => p.Uri.ToString()).OrderBy(n => n)));
+    var box = (part008::CXbtSioInterfaceBox*) Module1.calloc(1, 36);
+    Console.WriteLine($"SIO box on board 0: error {Module1.InterfaceBoxInitialize(box, 0)}, write {Module1.InterfaceBoxWriteData(box, 0x5A)}, port 12 holds {Module1.s_digitalBoards[0].Outputs[12]}");
+    Console.WriteLine($"SIO box on board 3 (not installed): error {Module1.InterfaceBoxInitialize(box, 3)}");
     Directory.Delete(s_folder, true);
     return 0;
   }

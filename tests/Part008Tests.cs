@@ -445,5 +445,11 @@ public unsafe class Part008Tests : IDisposable
     fixed (byte* format = System.Text.Encoding.ASCII.GetBytes("dd/MM/yyyy\0"))
       Module1.khz(date, (sbyte*) format);
     Assert.Equal("dd/MM/yyyy", Module1.GetStringText((byte*) date + 96));
+
+    var bar = Module1.kgl((part008::CSeasStatusBar*) New(168));
+    Module1.AttachNewWindow(bar, 0, 59393, "");
+    var time = new part008::ATL.CTime { m_time = 1797120000 };
+    Module1.kgo(bar, &time);
+    Assert.Equal("13/12/2026 00:00:00 UTC", Module1.GetWindowRecord(*(int*) ((byte*) bar + 32)).Text);
   }
 }
