@@ -90,7 +90,7 @@ internal unsafe partial class Module1
     {
         WindowRecord w = GetWindowRecord(*(int*)((byte*)bar + 32));
         if (w != null)
-            w.Text = DateTimeOffset.FromUnixTimeSeconds(tTime->m_time).UtcDateTime.ToString("dd/MM/yyyy HH:mm:ss") + " UTC";
+            w.Text = DateTimeOffset.FromUnixTimeSeconds(tTime->m_time).UtcDateTime.ToString("dd/MM/yyyy HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture) + " UTC";
     }
 
     internal static AFX_MSGMAP* kgi() => s_statusBarMessageMap != null ? s_statusBarMessageMap : (s_statusBarMessageMap = NewMessageMap(null));
