@@ -300,9 +300,6 @@ internal partial class Module1
     return null;
   }
 
-  /// <summary>CWnd::OnCtlColor: the default brush (none here, as nothing is painted).</summary>
-  internal static unsafe void* OnCtlColor(CWnd* c, void* pDC, CWnd* pWnd, uint nCtlColor) => null;
-
   /// <summary>CWnd::ShowWindow.</summary>
   internal static unsafe int WndShowWindow(CWnd* c, int nCmdShow) => Module1.ShowWindow(c->_hWnd, nCmdShow);
 

@@ -106,10 +106,12 @@ internal partial class Module1
 		Module1.RefreshSynopticCodeDlg((CAutoImetDataLoggerDoc*)doc, *(int*)((byte*)e + 160));
 	}
 
-	/// <summary>The view's checks into the document's instruments and the met admin database.</summary>
+	/// <summary>The view's checks into the document's instruments and the met admin database, its
+	/// call sign (1029) into the document.</summary>
 	internal unsafe static void erd(CAutoImetDataLoggerView* e)
 	{
 		byte* doc = (byte*)Module1.GetDataLoggerDoc(e);
+		Module1.CopyStringHandle(doc + 2468, (byte*)e + 2524);
 		int[] checks = { 816, 820, 824, 840, 832 };
 		CMetAdminDataProvider* provider = *(CMetAdminDataProvider**)((byte*)Module1.AfxGetApp() + 240);
 		for (int i = 0; i < 5; i++)

@@ -265,7 +265,7 @@ internal unsafe partial class Module1
 
     internal static HBRUSH__* ColorMetaDataControl(CMetaDataDlg* pThis, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
-        return (HBRUSH__*) OnCtlColor((CWnd*) pThis, pDC, pWnd, nCtlColor);
+        return DialogOnCtlColor((CWnd*) pThis, pDC, pWnd, nCtlColor);
     }
 
     internal static void RefreshMetaDataPanels(CMetaDataDlg* pThis)

@@ -288,7 +288,7 @@ internal partial class Module1 {
     internal static unsafe std.ios_base* SetStreamFlags(std.ios_base* _Iosbase) {
         // Selects decimal (512) within the base-field mask (3584), so integers are written in base
         // 10 afterwards.
-        SetFlagsMasked(_Iosbase, 512, 3584);
+        IosSetFlags(_Iosbase, 512, 3584);
         return _Iosbase;
     }
     internal static unsafe int CompareNChars(sbyte* szLeft, sbyte* szRight, uint nCount) {

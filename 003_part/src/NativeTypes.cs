@@ -171,7 +171,5 @@ namespace ATL
 
 /// <summary>Windows' handle and record types as the parts pass them.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 12)] internal struct _SECURITY_ATTRIBUTES { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct HBRUSH__ { }
-[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CDC { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CSyncObject { }
 [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct CCriticalSection { }

@@ -242,11 +242,12 @@ internal partial class Module1
 		Module1.InitializeMessageGenerator((CImmtMessageGenerator*)generator);
 		Module1.InitializeMessageFields((CImmtMessageGenerator*)generator);
 		string record = "";
-		for (int i = 2; i < 16; i++)
+		for (int i = 4; i < 16; i++)
 		{
-			record += i >= 4 ? Module1.GetStringText(generator + i) : "";
+			record += Module1.GetStringText(generator + i);
 			Module1.DestroyStringHandle(generator + i);
 		}
+		Module1.DestroyStringHandle(generator + 2);
 		return record;
 	}
 }

@@ -95,12 +95,6 @@ internal partial class Module1
 		Module1.ClearElements((VectorState*)((byte*)section + 48));
 	}
 
-	/// <summary>ios_base::setf(flags, mask) on the format flags at 16.</summary>
-	internal unsafe static void SetFlagsMasked(std.ios_base* e, int flags, int mask)
-	{
-		*(int*)((byte*)e + 16) = (*(int*)((byte*)e + 16) & ~mask) | (flags & mask);
-	}
-
 	/// <summary>The owning holders (owns at 0, pointer at 4) delete what they own.</summary>
 	internal unsafe static void ein(ResourceHandle* e)
 	{

@@ -1,0 +1,274 @@
+extern alias part003;
+using System;
+using System.Data;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using Xunit;
+using M = part003::Module1;
+using CWnd = part003::CWnd;
+using CDialog = part003::CDialog;
+using CAmverSeasApp = part003::CAmverSeasApp;
+using CAutoImetDataLoggerApp = part003::CAutoImetDataLoggerApp;
+using CAutoImetDataLoggerDoc = part003::CAutoImetDataLoggerDoc;
+using CAutoImetDataLoggerView = part003::CAutoImetDataLoggerView;
+using CMetAdminDataProvider = part003::CMetAdminDataProvider;
+using CMetDataLoggerDoc = part003::CMetDataLoggerDoc;
+using CMetSensorsSetup = part003::CMetSensorsSetup;
+using CSerialMFC = part003::CSerialMFC;
+using CSharedMemory = part003::CSharedMemory;
+using CWSocket = part003::CWSocket;
+using CMainFrame = part003::CMainFrame;
+
+/// <summary>
+/// The AutoIMET logger, started in this process as its Main starts it (module start-up, app,
+/// InitInstance) once for all the tests, on a met admin database in a new folder; the tests pump
+/// its messages in place of the loop. Both programs' start and end run in child processes.
+/// </summary>
+public unsafe class Part003Tests
+{
+    private static readonly string s_folder = Path.Combine(Path.GetTempPath(), "part003-" + Guid.NewGuid().ToString("N"));
+    private static CAmverSeasApp* s_app;
+
+    private const string Mda = "$WIMDA,29.92,I,1.0132,B,12.3,C,18.5,C,80.0,,8.9,C,270.0,T,265.0,M,15.0,N,7.7,M*2B";
+
+    private static CAmverSeasApp* App
+    {
+        get
+        {
+            if (s_app == null)
+            {
+                Directory.CreateDirectory(s_folder);
+                M.ModuleInitializer();
+                s_app = M.ConstructApp(false, Path.Combine(s_folder, "MetAdmin.db"));
+                Assert.Equal(1, M.RunDataLoggerApp((CAutoImetDataLoggerApp*)s_app));
+            }
+            return s_app;
+        }
+    }
+
+    private static byte* Frame => *(byte**)((byte*)App + 28);
+    private static CAutoImetDataLoggerView* View => (CAutoImetDataLoggerView*)M.GetWindowRecord(M.FindChildWindow(*(int*)(Frame + 32), 59648)).Object;
+    private static CAutoImetDataLoggerDoc* Document => M.GetDataLoggerDoc(View);
+    private static CMetAdminDataProvider* Provider => *(CMetAdminDataProvider**)((byte*)App + 240);
+
+    private static part003::WindowRecord Control(void* window, int id) => M.GetWindowRecord(M.GetDlgItem(*(int*)((nint)window + 32), id));
+
+    private static void Click(void* window, int id, uint code = 0) => M.SendMessageA(*(int*)((nint)window + 32), 273u, code << 16 | (uint)id, 0);
+
+    private static string ErrorOutput(Action action)
+    {
+        var error = new StringWriter();
+        TextWriter old = Console.Error;
+        Console.SetError(error);
+        try { action(); } finally { Console.SetError(old); }
+        return error.ToString().Trim();
+    }
+
+    private static void Pump(Func<bool> until)
+    {
+        for (int i = 0; i < 300 && !until(); i++)
+        {
+            while (M.PeekMessageA(out var msg) != 0)
+                M.DispatchWindowMessage(msg.HWnd, msg.Message, msg.WParam, msg.LParam);
+            Thread.Sleep(10);
+        }
+    }
+
+    /// <summary>A document as the template makes it, apart from the one on show.</summary>
+    private static CAutoImetDataLoggerDoc* NewDocument() => (CAutoImetDataLoggerDoc*)M.CreateDataLoggerDoc();
+
+    private static string Rmc(string time, string latitude) => $"$GPRMC,{time},A,{latitude},N,00812.00,W,12.5,90.0,131226,,,A*00";
+
+    [Theory]
+    [InlineData("met", "Met Data Logger")]
+    [InlineData("autoimet", "AutoIMET Data Logger")]
+    public void ProgramOpensItsFrameAndEndsWhenInputEnds(string program, string title)
+    {
+        string database = Path.Combine(s_folder + "-" + program, "MetAdmin.db");
+        Directory.CreateDirectory(Path.GetDirectoryName(database));
+        var start = new ProcessStartInfo("/opt/mono32/bin/mono", $"\"{Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "003_part.exe")}\" {program} \"{database}\"")
+        { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardError = true };
+        using (Process process = Process.Start(start))
+        {
+            process.StandardInput.Close();
+            string error = process.StandardError.ReadToEnd();
+            Assert.True(process.WaitForExit(20000));
+            Assert.Equal(0, process.ExitCode);
+            Assert.Equal($"window: CMainFrame \"{title}\"", error.Trim());
+        }
+        Assert.True(File.Exists(database));
+    }
+
+    [Fact]
+    public void StartShowsTheDocumentsValuesInTheView()
+    {
+        Assert.Equal((nint)App, (nint)M.AfxGetApp());
+        M.ReadInstrumentLine(Document, Mda);
+        M.UpdateLoggerView(View);
+        Assert.Equal("1013.2", Control(View, 1016).Text);
+        Assert.Equal(1, Control(View, 1015).Check);
+        Assert.Equal("270.0", Control(View, 1033).Text);
+        Assert.NotEqual(0, *(int*)(Frame + 332));
+    }
+
+    [Fact]
+    public void MetAdminDatabaseKeepsInstrumentsAndBbxxValues()
+    {
+        for (int check = 0; check < 5; check++)
+            Assert.True(M.MetAdminTableCheck(Provider, check));
+        M.SetInstrumentSequence(Provider, "Barometer", 7);
+        DataTable record = M.GetInstrumentRecord(Provider, "Barometer");
+        Assert.Equal("7", record.Rows[0]["Sequence"]);
+        // Unticking the hygrometer in the view stores it as inactive.
+        Control(View, 1021).Check = 0;
+        Click(View, 1021);
+        Assert.Equal(0, M.ExecuteQuery((part003::CSQLiteDataProvider*)Provider, "SELECT * FROM AutoImetInstruments WHERE Instrument = 'Hygrometer' AND Active = '1'").Rows.Count);
+        Control(View, 1021).Check = 1;
+        Click(View, 1021);
+        M.SetAutoImetBBXXValue(Provider, "CallSign", "ABCD");
+        M.SetMetBBXXValue(Provider, "CallSign", "WXYZ");
+        Assert.Equal("ABCD", M.ExecuteQuery((part003::CSQLiteDataProvider*)Provider, "SELECT Value FROM AutoImetBBXX WHERE Code = 'CallSign'").Rows[0][0]);
+        Assert.Equal("WXYZ", M.ExecuteQuery((part003::CSQLiteDataProvider*)Provider, "SELECT Value FROM MetBBXX WHERE Code = 'CallSign'").Rows[0][0]);
+    }
+
+    [Fact]
+    public void MissingDatabaseFailsTheChecksWithoutMakingIt()
+    {
+        string path = Path.Combine(s_folder, "none.db");
+        CMetAdminDataProvider* provider = M.NewMetAdminDataProvider(path);
+        for (int check = 0; check < 5; check++)
+            Assert.False(M.MetAdminTableCheck(provider, check));
+        Assert.Null(M.GetInstrumentRecord(provider, "GPS"));
+        Assert.False(File.Exists(path));
+    }
+
+    [Fact]
+    public void VapourPressureRhumbLineAndSensorsSetUp()
+    {
+        var doc = (CMetDataLoggerDoc*)M.CreateLoggerDocument();
+        double p = 1000, dry = 20, wet = 15, zero = 0;
+        bool water = false;
+        Assert.Equal(6.141, M.CalculateVaporPressure(doc, &p, &zero, &water), 3);
+        Assert.Equal(13.79, M.CalculateActualVaporPressure(doc, &p, &dry, &wet, &water), 2);
+        double lat1 = 0, lon1 = 0, lat2 = 1, lon2 = 10;
+        Assert.Equal(60, M.CalculateRhumbDistance(&lat1, &lon1, &lat2, &lon1), 6);
+        Assert.Equal(90, M.ComputeBearing(&lat1, &lon1, &lat1, &lon2), 6);
+        var setup = *(CMetSensorsSetup**)((byte*)App + 236);
+        Assert.Equal(-1, *(int*)((byte*)setup + 12));
+        Assert.Equal(-1, *(int*)(*(byte**)((byte*)setup + 36) + 40));
+        Assert.Equal(1, *(int*)(*(byte**)((byte*)setup + 44) + 28));
+    }
+
+    [Fact]
+    public void SpeedAndCourseMadeGoodWaitForThreeHoursOfPositions()
+    {
+        CAutoImetDataLoggerDoc* doc = NewDocument();
+        M.ReadInstrumentLine(doc, Rmc("091500", "4500.00"));
+        Assert.Equal(-1d, *(double*)((byte*)doc + 656));
+        for (int quarter = 1; quarter < 12; quarter++)
+        {
+            int minutes = 9 * 60 + 15 + quarter * 15;
+            M.ReadInstrumentLine(doc, Rmc($"{minutes / 60:00}{minutes % 60:00}00", $"45{quarter * 15:00}.00"));
+        }
+        // 11 quarters of 15' northward: 165 nm, over the 3 hours the code divides by.
+        Assert.Equal(55d, *(double*)((byte*)doc + 656), 6);
+        Assert.Equal(0d, *(double*)((byte*)doc + 664), 6);
+        Assert.Equal(12, M.GetSampleCount(doc));
+    }
+
+    [Fact]
+    public void SynopticCodeAndImmtRecordFromAnObservation()
+    {
+        CAutoImetDataLoggerDoc* doc = NewDocument();
+        M.SetStringText((byte*)doc + 2468, "ABCD");
+        M.ReadInstrumentLine(doc, Mda);
+        M.ReadInstrumentLine(doc, Rmc("123000", "4530.00"));
+        string[] code = M.SynopticCodeOf(doc);
+        Assert.Equal("BBXX ABCD 13124 99455 70082", code[0]);
+        Assert.Equal("47/// /2715 10123 20089 40132", code[1]);
+        Assert.Equal("222// 00185=", code[2]);
+        Assert.Equal("2026121312" + "74550082" + "427015" + "0123" + "0089" + "0132" + "0185" + "ABCD   " + "////" + "080" + "///" + "///", M.ImmtRecordOf(doc));
+        // The view's synoptic pane shows the document's code.
+        M.ReadInstrumentLine(Document, Mda);
+        M.UpdateLoggerView(View);
+        byte* pane = (byte*)M.GetWindowRecord(*(int*)((byte*)View + 160)).Object;
+        Assert.StartsWith("47/// /2715 10123 20089 40132", Control(pane, 1047).Text);
+    }
+
+    [Fact]
+    public void SerialPortLineReachesTheViewAndMissingPortIsReported()
+    {
+        using (var pty = new Pty())
+        {
+            CAutoImetDataLoggerDoc* doc = Document;
+            M.SetStringText((byte*)doc + 2444, pty.Path);
+            Click(View, 1030);
+            Pump(() => M.HasSerialHandle((part003::CSerial*)((byte*)doc + 1028)));
+            pty.Write("$WIMDA,29.50,I,0.9990,B,11.0,C,17.0,C,75.0,,6.5,C,180.0,T,175.0,M,9.0,N,4.6,M*00\r\n");
+            Pump(() => Control(View, 1016).Text == "999.0");
+            Assert.Equal("999.0", Control(View, 1016).Text);
+            Assert.Equal(1, M.egr((int)doc));
+            M.ReleaseLoggerFrame(View);
+            Assert.Equal(0, M.egr((int)doc));
+            Assert.False(M.HasSerialHandle((part003::CSerial*)((byte*)doc + 1028)));
+        }
+        var port = (CSerialMFC*)M.@new(56);
+        fixed (byte* device = System.Text.Encoding.ASCII.GetBytes("/dev/no-such-port\0"))
+            Assert.Equal(2, M.OpenSerialPort(port, (sbyte*)device, null, 1025u, 0, 0u, 0u));
+    }
+
+    [Fact]
+    public void SocketAndSharedMemory()
+    {
+        var socket = (CWSocket*)M.@new(16);
+        M.CreateSocket(socket);
+        Assert.NotEqual(-1, *(int*)((byte*)socket + 4));
+        Assert.Equal(1, **(int**)((byte*)socket + 8));
+        M.DestroySocket(socket);
+        Assert.Equal(-1, *(int*)((byte*)socket + 4));
+        var first = M.ConstructSharedMemory((CSharedMemory*)M.@new(52), "AutoImetData", 64u);
+        var second = M.ConstructSharedMemory((CSharedMemory*)M.@new(52), "AutoImetData", 64u);
+        M.OpenSharedMapping(second, 1);
+        Assert.Equal(2, *(int*)((byte*)second + 40));
+        M.CreateSharedMapping(first, 0);
+        Assert.Equal(1, *(int*)((byte*)first + 36));
+        **(int**)((byte*)first + 16) = 4242;
+        M.OpenSharedMapping(second, 1);
+        Assert.Equal(4242, **(int**)((byte*)second + 16));
+        M.CloseSharedMapping(second);
+        M.CloseSharedMapping(first);
+        Assert.Equal(-1, *(int*)((byte*)first + 12));
+    }
+
+    [Fact]
+    public void ViewPanesAndDialogs()
+    {
+        Click(View, 1044);
+        Assert.True(M.GetWindowRecord(*(int*)((byte*)View + 156)).Visible);
+        // Set-up data source: the network radio turns the serial lists off and the host on.
+        byte* source = (byte*)M.GetWindowRecord(*(int*)((byte*)View + 164)).Object;
+        Control(source, 1501).Check = 0;
+        Control(source, 1502).Check = 1;
+        Click(source, 1502);
+        Assert.False(Control(source, 1001).Enabled);
+        Assert.True(Control(source, 1039).Enabled);
+        // RCS message format: OK refuses an empty field with its message.
+        var rcs = M.OpenSetupRcsMessageFormatDlg((CWnd*)View);
+        for (int id = 1063; id <= 1080; id++)
+            Control(rcs, id).Text = "1";
+        Assert.Equal(1, M.ValidateSetupRcsMessageFormat(rcs));
+        Control(rcs, 1070).Text = "";
+        string message = ErrorOutput(() => Assert.Equal(0, M.ValidateSetupRcsMessageFormat(rcs)));
+        Assert.Equal("Please enter the position of each field of the RCS message.", message);
+        // Archive transmission: without transmitting, its control is off once shown.
+        var archive = M.OpenArchiveTransmissionDlg(1, 0, (CWnd*)View);
+        M.SendMessageA(*(int*)((byte*)archive + 32), 24u, 1u, 0);
+        Assert.False(Control(archive, 1032).Enabled);
+        Assert.Equal("C:\\Data", Control(M.OpenFilesLocationDlg("C:\\Data", "C:\\Archive", null), 1054).Text);
+        Assert.Equal("AutoIMET", Control(M.OpenAboutDlg("AutoIMET", "1.0", "(c)", null), 1042).Text);
+        byte* cs = stackalloc byte[48];
+        Assert.Equal(1, M.ConfigureMainFrameWindow((CMainFrame*)Frame, (part003::tagCREATESTRUCTA*)cs));
+        Assert.Equal(13500416, *(int*)(cs + 32));
+    }
+}
