@@ -239,6 +239,12 @@ public unsafe class Part003Tests
         M.CloseSharedMapping(second);
         M.CloseSharedMapping(first);
         Assert.Equal(-1, *(int*)((byte*)first + 12));
+        // A view that can't be had (writable on a read-only mapping) leaves the handle closed once.
+        M.CreateSharedMapping(first, 1);
+        M.OpenSharedMapping(second, 0);
+        Assert.NotEqual(0, *(int*)((byte*)second + 40));
+        Assert.Equal(-1, *(int*)((byte*)second + 12));
+        M.CloseSharedMapping(first);
     }
 
     [Fact]
@@ -246,6 +252,12 @@ public unsafe class Part003Tests
     {
         Click(View, 1044);
         Assert.True(M.GetWindowRecord(*(int*)((byte*)View + 156)).Visible);
+        // Meta data: its lists are filled, and the heading typed in goes to the document's meta data.
+        byte* meta = (byte*)M.GetWindowRecord(*(int*)((byte*)View + 156)).Object;
+        Assert.Equal(3, Control(meta, 1004).Items.Count);
+        Control(meta, 1038).Text = "045";
+        M.SendMessageA(*(int*)(meta + 32), 24u, 1u, 0);
+        Assert.Equal("045", M.GetStringText((byte*)Document + 1420 + 16));
         // Set-up data source: the network radio turns the serial lists off and the host on.
         byte* source = (byte*)M.GetWindowRecord(*(int*)((byte*)View + 164)).Object;
         Control(source, 1501).Check = 0;

@@ -248,6 +248,8 @@ internal partial class Module1
 			{
 				*(int*)((byte*)memory + 40) = (int)GetLastError();
 				CloseHandle(*(void**)((byte*)memory + 12));
+				// Marked closed (-1), so CloseSharedMapping doesn't close the handle a second time.
+				*(void**)((byte*)memory + 12) = (void*)(-1);
 			}
 			else
 			{
@@ -277,6 +279,8 @@ internal partial class Module1
 			{
 				*(int*)((byte*)memory + 40) = (int)GetLastError();
 				CloseHandle(*(void**)((byte*)memory + 12));
+				// Marked closed (-1), so CloseSharedMapping doesn't close the handle a second time.
+				*(void**)((byte*)memory + 12) = (void*)(-1);
 			}
 			else
 			{
