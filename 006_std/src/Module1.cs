@@ -226,7 +226,6 @@ unsafe partial class Module1
         // The error is saved before CloseHandle, which could replace it.
         self->_dwError= (int)GetLastError();
         CloseHandle(self->_hSharedMemory);
-        self->_hSharedMemory= (void*)(-1);
         // The closed state is -1, so CloseMapping doesn't close the handle a second time.
         self->_hSharedMemory= (void*)(-1);
       }
@@ -260,6 +259,7 @@ unsafe partial class Module1
       {
         self->_dwError= (int)GetLastError();
         CloseHandle(self->_hSharedMemory);
+        self->_hSharedMemory= (void*)(-1);
       }
       else
       {
