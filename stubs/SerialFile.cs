@@ -41,14 +41,15 @@ internal partial class Module1
   }
 
   /// <summary>CloseHandle: the stand-ins' own objects (stubs/FileMapping.cs) close there, the rest
-  /// are file descriptors; 0 with error 6 for a handle that is neither.</summary>
+  /// are file descriptors; 0 with error 6 for a handle that is neither (null, as standard input's
+  /// descriptor 0 would be, included).</summary>
   internal static unsafe int CloseHandle(void* hObject)
   {
     int result = -1;
     Module1.CloseKernelObject(hObject, ref result);
     if (result != -1)
       return result;
-    if (LibcClose((int) hObject) == 0)
+    if ((int) hObject > 0 && LibcClose((int) hObject) == 0)
       return 1;
     Module1.SetLastError(6u);
     return 0;
