@@ -16,24 +16,6 @@ internal class ArchiveException : Exception
 
 internal partial class Module1
 {
-  /// <summary>An archive over the stream; loading reads from it, storing writes to it.</summary>
-  internal static unsafe CArchive* ArchiveOpen(Stream stream, bool loading)
-  {
-    var ar = (CArchive*) Module1.NewZeroed(32u);
-    *(IntPtr*) ar = GCHandle.ToIntPtr(GCHandle.Alloc(stream));
-    *(int*) ((nint) ar + 24) = loading ? 1 : 0;
-    return ar;
-  }
-
-  /// <summary>CArchive::Close and the destructor: flushes the stream and frees the archive.</summary>
-  internal static unsafe void ArchiveClose(CArchive* ar)
-  {
-    GCHandle handle = GCHandle.FromIntPtr(*(IntPtr*) ar);
-    ((Stream) handle.Target).Flush();
-    handle.Free();
-    Module1.delete(ar);
-  }
-
   private static unsafe Stream ArchiveStream(CArchive* ar) => (Stream) GCHandle.FromIntPtr(*(IntPtr*) ar).Target;
 
   /// <summary>CArchive::Read: up to nMax bytes; fewer at the stream's end.</summary>
