@@ -1,7 +1,7 @@
 // Stand-in for MFC's application side as the programs call it: CWinApp (the app object where
 // AfxGetApp finds it), runtime classes with their CreateObject factories, message maps and the
 // dispatch of a message to its handler, the single-document template that opens the document, the
-// main frame and its view, CDocument::OnCloseDocument, and the message loop of CWinApp::Run. No
+// main frame and its view, CFrameWnd::GetActiveDocument, CDocument::OnCloseDocument, and the message loop of CWinApp::Run. No
 // screen is drawn: a frame or view is a window record (stubs/Windows.cs) owned by its object, and
 // each top-level window prints one line (its class and title) to stderr. The loop ends on WM_QUIT;
 // when the program's standard input ends, the main frame is sent WM_CLOSE.
@@ -148,9 +148,7 @@ internal partial class Module1
     }
     if (message == WM_CLOSE)
     {
-      int document;
-      lock (s_documentFrames)
-        document = s_documentFrames.TryGetValue(hWnd, out int d) ? d : 0;
+      int document = (int) Module1.FrameGetActiveDocument(hWnd);
       if (document != 0)
         ((delegate*<void*, void>) (*(void***) document)[0])((void*) document);
       else
@@ -170,6 +168,13 @@ internal partial class Module1
       s_mainWnd = 0;
       Module1.PostQuitMessage(0);
     }
+  }
+
+  /// <summary>CFrameWnd::GetActiveDocument: the document the frame shows; null for none.</summary>
+  internal static unsafe CDocument* FrameGetActiveDocument(int hFrame)
+  {
+    lock (s_documentFrames)
+      return (CDocument*) (s_documentFrames.TryGetValue(hFrame, out int d) ? d : 0);
   }
 
   /// <summary>CDocument::OnCloseDocument: the frames that show the document close.</summary>

@@ -239,9 +239,7 @@ public unsafe class Part004Tests
     [Fact]
     public void ReportChecksCountersAndLegDistances()
     {
-        var saved = M.ReporterDocument;
         var document = (CAmverReporterDoc*)M.CreateAmverReporterDoc();
-        M.ReporterDocument = saved;
         var report = (CAmverReport*)((byte*)document + M.DocumentArrivalReport);
         M.SetStringText(*(byte**)((byte*)report + 12) + 52, "Halifax");
         *(int*)((byte*)report + 24) = 2;

@@ -12,8 +12,8 @@ using System.Linq;
 /// </summary>
 internal partial class Module1
 {
-    /// <summary>The document the single-document template opened; the dialogs report into it.</summary>
-    internal static unsafe CAmverReporterDoc* ReporterDocument;
+    /// <summary>The document the main frame shows (AfxGetMainWnd()->GetActiveDocument()); the dialogs report into it.</summary>
+    internal static unsafe CAmverReporterDoc* ReporterDocument => (CAmverReporterDoc*)FrameGetActiveDocument(GetMainWindow());
 
     /// <summary>Degrees, minutes and hemisphere fields as one position text ("4530N", "01230W").</summary>
     internal static unsafe string ComposeCoordinate(void* dialog, int degrees, int minutes, int hemisphere, int degreeDigits)

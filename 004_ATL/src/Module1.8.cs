@@ -92,7 +92,6 @@ internal partial class Module1
         }
         *(void***)document = NewVtable((delegate*<CDocument*, void>)&DocumentOnCloseDocument, null);
         ConstructReports(document);
-        ReporterDocument = document;
         return document;
     }
 
