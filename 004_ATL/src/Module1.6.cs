@@ -77,7 +77,7 @@ internal partial class Module1
         CAmverReport* report = (CAmverReport*)((nint)ReporterDocument + DocumentArrivalReport);
         CWayPoint* wayPoint = coe((cl*)((nint)report + 12));
         TakeWayPoint(dlg, 916, 204, 296, new[] { 388, 476, 564, 652, 740, 828 }, wayPoint);
-        CopyStringHandle((byte*)wayPoint + 52, (byte*)dlg + 916);
+        dve(wayPoint, (ATL.cf*)((nint)dlg + 916));
         List<string> errors = new List<string>();
         CheckPosition(errors, "Arrival", wayPoint);
         if (errors.Count > 0)
@@ -182,7 +182,7 @@ internal partial class Module1
     {
         CWayPoint* departure = coe((cl*)((nint)DocumentSailingPlanOf(ReporterDocument) + 12));
         TakeWayPoint(dlg, 204, 292, 384, s_departure, departure);
-        CopyStringHandle((byte*)departure + 52, (byte*)dlg + 1004);
+        dve(departure, (ATL.cf*)((nint)dlg + 1004));
     }
 
     /// <summary>The route list's rows into the plan's route, and the medical staff and relay
@@ -218,16 +218,17 @@ internal partial class Module1
         CSailingPlan* plan = DocumentSailingPlanOf(ReporterDocument);
         CWayPoint* destination = cux((cm*)((nint)plan + 52));
         TakeWayPoint(dlg, 2240, 2328, 2420, s_destination, destination);
-        CopyStringHandle((byte*)destination + 52, (byte*)dlg + 3040);
-        CopyStringHandle((byte*)destination + 56, (byte*)dlg + 3128);
-        CopyStringHandle((byte*)destination + 20, (byte*)dlg + 3472);
-        *(int*)((nint)destination + 64) = *(int*)((nint)dlg + 3384) == 1 ? 1 : 0;
-        if (*(int*)((nint)destination + 64) == 1)
+        dve(destination, (ATL.cf*)((nint)dlg + 3040));
+        dvg(destination, (ATL.cf*)((nint)dlg + 3128));
+        duo(destination, (ATL.cf*)((nint)dlg + 3472));
+        int useSpeed = *(int*)((nint)dlg + 3384) == 1 ? 1 : 0;
+        dvk(destination, &useSpeed);
+        if (dvj(destination) == 1)
         {
             EmptyString((byte*)destination + 40);
             EmptyString((byte*)destination + 44);
         }
-        SetUseSpeedRadio(ReporterDocument, (int*)((nint)destination + 64));
+        SetUseSpeedRadio(ReporterDocument, &useSpeed);
         SetLastSpeedForAll(ReporterDocument, (ATL.StringSlot*)((nint)dlg + 3472));
         SetReportComment((CAmverReport*)plan, (ATL.StringSlot*)((nint)dlg + 4864));
         List<string> errors = new List<string>();
