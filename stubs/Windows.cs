@@ -25,13 +25,13 @@ internal struct HICON__
 {
 }
 
-/// <summary>RECT: left, top, right, bottom.</summary>
 /// <summary>A notification's header: the control's HWND, its id, the code.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 12)]
 internal struct tagNMHDR
 {
 }
 
+/// <summary>RECT: left, top, right, bottom.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 16)]
 internal struct tagRECT
 {

@@ -69,7 +69,7 @@ internal partial class Module1
 
     /// <summary>
     /// Sets *pResult to 0 when done. The date is then re-read from control 1123 into the field at
-    /// offset 204, so that field holds what the picker shows, whatever fjf left there.
+    /// offset 204, so that field holds what the picker shows, whatever UpdateData left there.
     /// </summary>
     internal unsafe static void ddm(CArrivalReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
     {

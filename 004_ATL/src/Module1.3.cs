@@ -22,7 +22,7 @@ internal partial class Module1
 
     /// <summary>
     /// Returns 1 only when three things hold together: the waypoint at offset 52 reports 1, the
-    /// list at offset 60 holds no entries, and the base report check cnq also returns 1. Any other
+    /// list at offset 60 holds no entries, and the base report check IsReportEmpty also returns 1. Any other
     /// combination gives 0.
     /// </summary>
     internal static unsafe int dnc(CSailingPlan* plan)

@@ -345,7 +345,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void CreateMapping(CSharedMemory* memory, int bReadOnly)
     {
-        // This method has no early return, so the fpc call at the end runs after this one unless a
+        // This method has no early return, so the ReleaseMutex call at the end runs after this one unless a
         // call in between throws.
         WaitForSingleObject((void*)*(int*)((nint)memory + 48), uint.MaxValue);
         *(int*)((nint)memory + 40) = 0;

@@ -306,8 +306,9 @@ internal partial class Module1
     /// <summary>std::string::c_str: the stand-in's text always lives behind the pointer at 4.</summary>
     internal static unsafe sbyte* CStr(std.ElementRange* s) => *(sbyte**)((nint)s + 4);
 
-    /// <summary>The printer's resolution, which every print unit conversion scales by; a report
-    /// being printed sets it from its device context's LOGPIXELSX (the screen's until then).</summary>
+    /// <summary>The printer's resolution, which every print unit conversion scales by: the
+    /// screen's 96 pixels per inch until the printing code (missing here) sets its device's
+    /// LOGPIXELSX.</summary>
     internal static int PixelsPerInch = 96;
 
     /// <summary>CDrawObject's destructor: its field name goes.</summary>

@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-/// <summary>The application: CWinApp's members, then CAmverSeasApp's (see AmverReporterApp.cs).</summary>
+/// <summary>The application: CWinApp's members, then CAmverSeasApp's (see Module1.8.cs: the data folder at 192, the main frame at 196).</summary>
 [StructLayout(LayoutKind.Sequential, Size = 256)]
 [NativeCppClass]
 internal struct CAmverReporterApp
@@ -14,8 +14,9 @@ internal struct CAmverSeasApp
 {
 }
 
-/// <summary>The document: CDocument (modified flag at 72), the report type at 964, the speed
-/// radio at 956, the last speed for all at 1012 and the position at 1016.</summary>
+/// <summary>The document: CDocument (modified flag at 72), the sailing plan at 116, the position
+/// report at 200, the arrival report at 268, the medical staff and relay flags (MD_and_XMIT) at 320,
+/// the speed radio at 956, the report type at 964, the last speed for all at 1012 and the position at 1016.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 1040)]
 [NativeCppClass]
 internal struct CAmverReporterDoc
