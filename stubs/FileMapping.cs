@@ -223,4 +223,32 @@ internal partial class Module1
       result = 1;
     }
   }
+
+  /// <summary>CreateEventA: an event, shared by name within the process (error 183 when it exists).</summary>
+  internal static unsafe void* CreateEventA(void* lpEventAttributes, int bManualReset, int bInitialState, sbyte* lpName)
+  {
+    string name = lpName == null ? null : new string(lpName);
+    lock (s_kernelObjects)
+    {
+      SetLastError(0u);
+      if (name != null && s_namedObjects.TryGetValue(name, out object found))
+        SetLastError(183u);
+      else
+      {
+        found = new EventWaitHandle(bInitialState != 0, bManualReset != 0 ? EventResetMode.ManualReset : EventResetMode.AutoReset);
+        if (name != null)
+          s_namedObjects[name] = found;
+      }
+      return NewKernelHandle(found);
+    }
+  }
+
+  /// <summary>SetEvent: 0 with error 6 for a handle that isn't an event.</summary>
+  internal static unsafe int SetEvent(void* hEvent)
+  {
+    if (KernelObject(hEvent) is EventWaitHandle e)
+      return e.Set() ? 1 : 0;
+    SetLastError(6u);
+    return 0;
+  }
 }

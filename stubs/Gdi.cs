@@ -1,5 +1,5 @@
 // Stand-in for GDI and the resource calls that the parts make (GetStockObject, CFont::FromHandle,
-// DrawIconEx, BitBlt, LoadIconA, AfxFindResourceHandle, GetModuleHandleA, LoadLibraryA). Nothing is
+// DrawIconEx, BitBlt, LoadIconA, AfxFindResourceHandle, GetModuleHandleA, LoadLibraryA, GetProcAddress). Nothing is
 // drawn: a drawing call succeeds with no effect, a stock object or icon is a handle of its own (the
 // art is missing, so every icon is a blank placeholder), and no Windows library can be loaded.
 // Device contexts, fonts, pens, bitmaps and global memory blocks (the print layout's calls) are
@@ -119,12 +119,33 @@ internal partial class Module1
     return null;
   }
 
-  /// <summary>LoadLibraryA: Windows libraries can't be loaded here (ERROR_MOD_NOT_FOUND, 126).</summary>
+  /// <summary>LoadLibraryA: Windows libraries can't be loaded here (ERROR_MOD_NOT_FOUND, 126); a
+  /// device's library that a stand-in simulates (stubs/Mk21.cs) loads as that stand-in.</summary>
   internal static unsafe HINSTANCE__* LoadLibraryA(sbyte* lpLibFileName)
   {
-    Module1.SetLastError(126u);
-    return null;
+    HINSTANCE__* module = null;
+    Module1.LoadDeviceLibrary(new string(lpLibFileName), ref module);
+    if (module == null)
+      Module1.SetLastError(126u);
+    return module;
   }
+
+  static unsafe partial void LoadDeviceLibrary(string path, ref HINSTANCE__* module);
+
+  /// <summary>GetProcAddress: a simulated library's entry point; null (ERROR_PROC_NOT_FOUND, 127) otherwise.</summary>
+  internal static unsafe void* GetProcAddress(HINSTANCE__* hModule, sbyte* lpProcName)
+  {
+    void* proc = null;
+    Module1.FindDeviceProc(hModule, new string(lpProcName), ref proc);
+    if (proc == null)
+      Module1.SetLastError(127u);
+    return proc;
+  }
+
+  static unsafe partial void FindDeviceProc(HINSTANCE__* module, string name, ref void* proc);
+
+  /// <summary>FreeLibrary: nonzero for a loaded (simulated) library.</summary>
+  internal static unsafe int FreeLibrary(HINSTANCE__* hLibModule) => hLibModule == null ? 0 : 1;
 
   private static readonly Dictionary<int, GdiRecord> s_gdi = new Dictionary<int, GdiRecord>();
   private static int s_lastGdiRecord = 0x20000;
@@ -291,4 +312,7 @@ internal partial class Module1
     Marshal.FreeHGlobal((IntPtr) hMem);
     return 0;
   }
+
+  /// <summary>LoadBitmapA: the art is missing, so each bitmap resource is a blank 1x1 placeholder.</summary>
+  internal static unsafe HBITMAP__* LoadBitmapA(HINSTANCE__* hInstance, uint lpBitmapName) => (HBITMAP__*) Module1.CreateBitmap(1, 1, 1u, 1u, null);
 }

@@ -44,6 +44,11 @@ internal struct CComboBox
 {
 }
 
+[StructLayout(LayoutKind.Sequential, Size = 84)]
+internal struct CToolTipCtrl
+{
+}
+
 [StructLayout(LayoutKind.Sequential, Size = 116)]
 internal struct CDialog
 {
@@ -489,4 +494,46 @@ internal partial class Module1
     }
     return (CRuntimeClass*) s_dialogClass;
   }
+
+  /// <summary>CWnd::GetDlgCtrlID: the control's id, 0 for a window that isn't one.</summary>
+  internal static unsafe int GetDlgCtrlID(CWnd* c) => Module1.GetWindowRecord((int) c->_hWnd)?.Id ?? 0;
+
+  /// <summary>CWnd::SetWindowText.</summary>
+  internal static unsafe void SetWindowText(CWnd* c, sbyte* lpszString)
+  {
+    WindowRecord w = Module1.GetWindowRecord((int) c->_hWnd);
+    if (w != null)
+      w.Text = new string(lpszString);
+  }
+
+  /// <summary>CWnd::DestroyWindow: the window goes and the CWnd no longer has one.</summary>
+  internal static unsafe int WndDestroyWindow(CWnd* c)
+  {
+    int result = Module1.DestroyWindow((int) c->_hWnd);
+    c->_hWnd = null;
+    return result;
+  }
+
+  /// <summary>DDX_CBIndex: the combo box's selected index (-1 for none) to and from the member.</summary>
+  internal static unsafe void DDX_CBIndex(CDataExchange* pDX, int nIDC, int* index)
+  {
+    WindowRecord w = Module1.GetWindowRecord(Module1.PrepareCtrl(pDX, nIDC, false));
+    if (*(int*) pDX != 0)
+      *index = w.Selection;
+    else
+      w.Selection = *index;
+  }
+
+  /// <summary>CWinApp::EndWaitCursor: there is no cursor to restore.</summary>
+  internal static unsafe void EndWaitCursor(int app)
+  {
+  }
+
+  /// <summary>CToolTipCtrl::DelTool: no tooltip is shown here, so there is no tool to remove.</summary>
+  internal static unsafe void ToolTipDelTool(CToolTipCtrl* c, CWnd* pWnd, uint nIDTool)
+  {
+  }
+
+  /// <summary>CFormView::OnCreate: the default creation succeeds (0).</summary>
+  internal static unsafe int FormViewOnCreate(CFormView* c, tagCREATESTRUCTA* lpCreateStruct) => Module1.WindowDefault((CWnd*) c);
 }

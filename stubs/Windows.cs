@@ -351,4 +351,19 @@ internal partial class Module1
     w.Visible = nCmdShow != 0;
     return was ? 1 : 0;
   }
+
+  /// <summary>InvalidateRect with the HWND and rectangle as a window class keeps them.</summary>
+  internal static unsafe int InvalidateRect(uint hWnd, int lpRect, int bErase) => InvalidateRect((HWND__*) hWnd, (tagRECT*) lpRect, bErase);
+
+  /// <summary>SendMessageA with a handle or pointer argument.</summary>
+  internal static unsafe int SendMessageA(int hWnd, uint Msg, uint wParam, void* lParam) => SendMessageA(hWnd, Msg, wParam, (int) lParam);
+
+  /// <summary>IsChild: nonzero when hWnd is a child (at any depth) of hWndParent.</summary>
+  internal static unsafe int IsChild(int hWndParent, HWND__* hWnd)
+  {
+    for (int w = GetWindowRecord((int) hWnd)?.Parent ?? 0; w != 0; w = GetWindowRecord(w)?.Parent ?? 0)
+      if (w == hWndParent)
+        return 1;
+    return 0;
+  }
 }

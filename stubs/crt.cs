@@ -295,4 +295,14 @@ internal partial class Module1
       Console.Error.Flush();
     };
   }
+
+  /// <summary>operator delete on a pointer kept in an int slot.</summary>
+  internal static unsafe void delete(int p) => Module1.delete((void*) p);
+
+  internal static unsafe void delete(uint p) => Module1.delete((void*) p);
+
+  /// <summary>Placement operator delete: the storage belongs to the caller, so nothing is freed.</summary>
+  internal static unsafe void delete(void* p, void* place)
+  {
+  }
 }

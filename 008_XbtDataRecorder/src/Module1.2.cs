@@ -29,15 +29,15 @@ internal partial class Module1
 
     internal static unsafe void hgu(CLinePlot* b, uint nType, int cx, int cy)
     {
-        mfg((CWnd*)b);
+        WindowDefault((CWnd*)b);
 
         // The tooltip window handle is checked before the message, so a plot with no tooltip skips
         // it.
         uint hTooltip = (uint)*(int*)((byte*)b + 1268);
         // The tooltip is updated only when this message to its window returns nonzero.
-        if (hTooltip != 0u && SendMessageA(hTooltip, 1037u, 0u, 0) != 0)
+        if (hTooltip != 0u && SendMessageA((int)hTooltip, 1037u, 0u, 0) != 0)
         {
-            mjy((CToolTipCtrl*)((byte*)b + 1236), (CWnd*)b, 1u);
+            ToolTipDelTool((CToolTipCtrl*)((byte*)b + 1236), (CWnd*)b, 1u);
         }
 
         // hgv runs last, after the base handler and the tooltip update.
@@ -61,10 +61,10 @@ internal partial class Module1
 
     internal static unsafe void hhc(CLinePlot* b)
     {
-        CWnd* pParent = mga(GetParent(*(int*)((byte*)b + 32)));
-        // Posts to the parent only when the value at this offset is zero or more; a negative value
-        // posts nothing.
-        if (*(int*)((byte*)b + 1056) >= 0)
+        CWnd* pParent = WindowFromHandle(GetParent(*(HWND__**)((byte*)b + 32)));
+        // Posts the selected series to the parent only when one is selected (zero or more); none
+        // (-1) posts nothing.
+        if (*(int*)((byte*)b + 1052) >= 0)
         {
             // PostMessageA queues the message without waiting for the parent to handle it.
             PostMessageA(*(int*)((byte*)pParent + 32), bjt, (uint)*(int*)((byte*)b + 1052), 0);
@@ -349,12 +349,12 @@ internal partial class Module1
 
     internal static unsafe CWnd* hjb(CWnd* b, int nID, int bOnlyPerm)
     {
-        return hjb(*(int*)((byte*)b + 32), nID, bOnlyPerm);
+        return GetDescendantWindow(*(HWND__**)((byte*)b + 32), nID, bOnlyPerm);
     }
 
     internal static unsafe CRuntimeClass* hjd()
     {
-        return mkd();
+        return FrameWndRuntimeClass();
     }
 
     internal static unsafe AFX_MSGMAP* hjg(CMainFrame* b)
@@ -366,7 +366,7 @@ internal partial class Module1
     {
         // The base frame's pre-create runs first; if it fails, window creation stops before the
         // style is changed.
-        if (mkg((CFrameWnd*)b, cs) == 0)
+        if (WndPreCreateWindow((CFrameWnd*)b, cs) == 0)
         {
             return 0;
         }
@@ -392,7 +392,7 @@ internal partial class Module1
 
     internal static unsafe void hjv(CMk21DllInterface* b, ATL.bh* sLibraryPath)
     {
-        mek((ATL.bh*)((byte*)b + 52), sLibraryPath);
+        CopyStringHandle((ATL.bh*)((byte*)b + 52), sLibraryPath);
     }
 
     internal static unsafe int hjw(CMk21DllInterface* b)
@@ -414,7 +414,7 @@ internal partial class Module1
 
     internal static unsafe void hkd(t_MK21Error* b)
     {
-        mej((ATL.bh*)((byte*)b + 4));
+        DestroyStringHandle((ATL.bh*)((byte*)b + 4));
     }
 
     internal static unsafe int hkg(CMk21DllInterface* b, MK21InfoRec* pMK21Info)
@@ -495,7 +495,7 @@ internal partial class Module1
         uint hGlobalMem = (uint)*(int*)((byte*)b + 4);
         if (hGlobalMem != 0u)
         {
-            mfo(hGlobalMem);
+            delete(hGlobalMem);
             *(int*)((byte*)b + 4) = 0;
         }
         *(int*)((byte*)b + 12) = 0;
@@ -508,11 +508,11 @@ internal partial class Module1
         // is read first and the array resized to it before any elements are read.
         if ((*(int*)((byte*)c + 24) & 1) == 0)
         {
-            mij(c, (uint)*(int*)((byte*)b + 8));
+            ArchiveWriteCount(c, (uint)*(int*)((byte*)b + 8));
         }
         else
         {
-            uint val = mii(c);
+            uint val = ArchiveReadCount(c);
             hlg(b, (int)val, -1);
         }
 
@@ -552,7 +552,7 @@ internal partial class Module1
                     // INT_MAX.
                     uint byteSize = chunk * 40u;
 
-                    mih(ar, current, byteSize);
+                    ArchiveWrite(ar, current, byteSize);
 
                     remaining -= chunk;
                     current = (XBTCARDDATA*)((byte*)current + byteSize);
@@ -579,7 +579,7 @@ internal partial class Module1
 
                     uint byteSize = chunk * 40u;
 
-                    uint actuallyRead = mig(ar, current, byteSize);
+                    uint actuallyRead = ArchiveRead(ar, current, byteSize);
                     // A short read means the archive ended early, and an archive exception is
                     // thrown.
                     if (actuallyRead != byteSize)
@@ -596,7 +596,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* hli()
     {
-        return mfj();
+        return DialogRuntimeClass();
     }
 
     internal static unsafe void hln(CMK21DriverInfoDlg* b, CDataExchange* pDX)
@@ -615,12 +615,12 @@ internal partial class Module1
 
     internal static unsafe void hlz(CWaitCursor* b)
     {
-        mkl(*(int*)((byte*)AfxGetModuleState() + 4));
+        EndWaitCursor(*(int*)((byte*)AfxGetModuleState() + 4));
     }
 
     internal static unsafe CRuntimeClass* hmb()
     {
-        return mfj();
+        return DialogRuntimeClass();
     }
 
     internal static unsafe void hmg(CMk21EthernetIpAddressSelectionDlg* b, CDataExchange* pDX)
@@ -651,7 +651,7 @@ internal partial class Module1
     {
         bool val = true;
 
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
 
         // The OK control is checked only when the radio selection is the second option, index 1.
         if (*(int*)((byte*)b + 284) == 1)
@@ -659,13 +659,13 @@ internal partial class Module1
             ATL.bm* editCtrl = (ATL.bm*)((byte*)b + 488);
 
             // OK is enabled only when the edit field is not empty and lms accepts its text.
-            if (meh(editCtrl) != val && lms(new string(mee(editCtrl))))
+            if (IsStringEmpty(editCtrl) != val && IsValidIpAddress(new string(GetString(editCtrl))))
             {
-                mfd((CWnd*)((byte*)b + 116), 1);
+                EnableWindow((CWnd*)((byte*)b + 116), 1);
             }
             else
             {
-                mfd((CWnd*)((byte*)b + 116), 0);
+                EnableWindow((CWnd*)((byte*)b + 116), 0);
             }
         }
     }
@@ -738,7 +738,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* hpp()
     {
-        return mfj();
+        return DialogRuntimeClass();
     }
 
     internal static unsafe void hpu(CModelessMsgDlg* b, CDataExchange* pDX)
@@ -747,7 +747,7 @@ internal partial class Module1
         DDX_Text(pDX, 1176, (ATL.bh*)((byte*)b + 204));
         // The window title is set from the stored title each time data exchange runs, in either
         // direction.
-        mgj((CWnd*)b, mee((ATL.bm*)((byte*)b + 208)));
+        SetWindowText((CWnd*)b, GetString((ATL.bm*)((byte*)b + 208)));
     }
 
     internal static unsafe AFX_MSGMAP* hpv(CModelessMsgDlg* b)
@@ -757,12 +757,12 @@ internal partial class Module1
 
     internal static unsafe void hpx(CModelessMsgDlg* b, ATL.bh* sText)
     {
-        mek((ATL.bh*)((byte*)b + 204), sText);
+        CopyStringHandle((ATL.bh*)((byte*)b + 204), sText);
     }
 
     internal static unsafe void hpy(CModelessMsgDlg* b, ATL.bh* sTitle)
     {
-        mek((ATL.bh*)((byte*)b + 208), sTitle);
+        CopyStringHandle((ATL.bh*)((byte*)b + 208), sTitle);
     }
 
     internal static unsafe void hqb(CModelessMsgDlg* b)
@@ -770,7 +770,7 @@ internal partial class Module1
         // The timer is stopped before the window is destroyed so that no tick reaches a destroyed
         // window.
         KillTimer(*(int*)((byte*)b + 32), (uint)*(int*)((byte*)b + 116));
-        mff((CWnd*)b);
+        WndDestroyWindow((CWnd*)b);
     }
 
     internal static unsafe int hqk(CNoneDropPlan* b)
@@ -815,7 +815,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* hqs()
     {
-        return mfj();
+        return DialogRuntimeClass();
     }
 
     internal static unsafe void hqx(CNoneDropPlanDlg* b, CDataExchange* pDX)
@@ -832,36 +832,36 @@ internal partial class Module1
 
     internal static unsafe void hre(CNoneDropPlanDlg* b)
     {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         // Leaves the dialog only when hrc returns 1; otherwise it stays open with the values
         // already read.
         if (hrc(b) == 1)
         {
             // The controls are refreshed again after validation, before hrd runs and the dialog
             // closes.
-            mfe((CWnd*)b, 1);
+            UpdateData((CWnd*)b, 1);
             hrd(b);
 
-            mgv((CDialog*)b);
+            DialogOnOK((CDialog*)b);
         }
     }
 
     internal static unsafe void hrf(CNoneDropPlanDlg* b)
     {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
 
         // The three edit controls are enabled only while the check box is on.
         if (*(int*)((byte*)b + 468) == 0)
         {
-            mfd((CWnd*)((byte*)b + 120), 0);
-            mfd((CWnd*)((byte*)b + 208), 0);
-            mfd((CWnd*)((byte*)b + 296), 0);
+            EnableWindow((CWnd*)((byte*)b + 120), 0);
+            EnableWindow((CWnd*)((byte*)b + 208), 0);
+            EnableWindow((CWnd*)((byte*)b + 296), 0);
         }
         else
         {
-            mfd((CWnd*)((byte*)b + 120), 1);
-            mfd((CWnd*)((byte*)b + 208), 1);
-            mfd((CWnd*)((byte*)b + 296), 1);
+            EnableWindow((CWnd*)((byte*)b + 120), 1);
+            EnableWindow((CWnd*)((byte*)b + 208), 1);
+            EnableWindow((CWnd*)((byte*)b + 296), 1);
         }
     }
 
@@ -877,7 +877,7 @@ internal partial class Module1
         ushort resId = (ushort)nIDResource;
         void* hGdiObj = (void*)LoadBitmapA(AfxFindResourceHandle(resId, 2), resId);
 
-        return mjc((CGdiObject*)b, hGdiObj);
+        return AttachGdiHandle((CGdiObject*)b, hGdiObj);
     }
 
     internal static unsafe HBITMAP__* hri(CStatic* b, HBITMAP__* hBitmap)
@@ -889,7 +889,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* hrj()
     {
-        return mfj();
+        return DialogRuntimeClass();
     }
 
     internal static unsafe void hro(CNotificationsDisplayDlg* b, CDataExchange* pDX)
@@ -964,16 +964,16 @@ internal partial class Module1
     {
         // The base dialog initializes first, so controls are attached before bitmaps are loaded
         // into them.
-        mfl((CDialog*)b);
+        DialogOnInitDialog((CDialog*)b);
         hrv(b);
 
-        mjc((CGdiObject*)((byte*)b + 1824), (void*)LoadBitmapA(AfxFindResourceHandle(316, 2), 316));
-        mjc((CGdiObject*)((byte*)b + 1816), (void*)LoadBitmapA(AfxFindResourceHandle(315, 2), 315));
-        mjc((CGdiObject*)((byte*)b + 1808), (void*)LoadBitmapA(AfxFindResourceHandle(314, 2), 314));
+        AttachGdiHandle((CGdiObject*)((byte*)b + 1824), (void*)LoadBitmapA(AfxFindResourceHandle(316, 2), 316));
+        AttachGdiHandle((CGdiObject*)((byte*)b + 1816), (void*)LoadBitmapA(AfxFindResourceHandle(315, 2), 315));
+        AttachGdiHandle((CGdiObject*)((byte*)b + 1808), (void*)LoadBitmapA(AfxFindResourceHandle(314, 2), 314));
 
         CBitmap* shownBitmap = (CBitmap*)((byte*)b + 1832);
-        mjc((CGdiObject*)shownBitmap, (void*)LoadBitmapA(AfxFindResourceHandle(325, 2), 325));
-        mjc((CGdiObject*)((byte*)b + 1840), (void*)LoadBitmapA(AfxFindResourceHandle(366, 2), 366));
+        AttachGdiHandle((CGdiObject*)shownBitmap, (void*)LoadBitmapA(AfxFindResourceHandle(325, 2), 325));
+        AttachGdiHandle((CGdiObject*)((byte*)b + 1840), (void*)LoadBitmapA(AfxFindResourceHandle(366, 2), 366));
 
         // The null check follows the same rule as hrg.
         void* hShown = shownBitmap == null ? null : (void*)*(int*)((byte*)shownBitmap + 4);
@@ -991,6 +991,6 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* htm()
     {
-        return mfj();
+        return DialogRuntimeClass();
     }
 }

@@ -31,40 +31,40 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe void idj(CPositionDropPlanLongitudeDlg* b, ATL.bh* sLonDDD) {
-        mek((ATL.bh*)((nint)b + 200), sLonDDD);
+        CopyStringHandle((ATL.bh*)((nint)b + 200), sLonDDD);
     }
     
     internal static unsafe void idl(CPositionDropPlanLongitudeDlg* b, ATL.bh* sLonMMMM) {
-        mek((ATL.bh*)((nint)b + 288), sLonMMMM);
+        CopyStringHandle((ATL.bh*)((nint)b + 288), sLonMMMM);
     }
     
     internal static unsafe void idn(CPositionDropPlanLongitudeDlg* b, ATL.bh* sLonDir) {
-        mek((ATL.bh*)((nint)b + 376), sLonDir);
+        CopyStringHandle((ATL.bh*)((nint)b + 376), sLonDir);
     }
     
     internal static unsafe void idp(CPositionDropPlanLongitudeDlg* b, ATL.bh* sNote) {
-        mek((ATL.bh*)((nint)b + 464), sNote);
+        CopyStringHandle((ATL.bh*)((nint)b + 464), sNote);
     }
     
     internal static unsafe void idq(CPositionDropPlanLongitudeDlg* b, ATL.bh* sOperation) {
-        mek((ATL.bh*)((nint)b + 468), sOperation);
+        CopyStringHandle((ATL.bh*)((nint)b + 468), sOperation);
     }
     
     internal static unsafe void ids(CPositionDropPlanLongitudeDlg* b) {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         // The dialog closes only when all three checks on the degree, minute and direction fields
         // return false. Otherwise it stays open.
-        if (!meh((ATL.bm*)((nint)b + 200)) && !meh((ATL.bm*)((nint)b + 288)) && !meh((ATL.bm*)((nint)b + 376))) {
-            mgv((CDialog*)b);
+        if (!IsStringEmpty((ATL.bm*)((nint)b + 200)) && !IsStringEmpty((ATL.bm*)((nint)b + 288)) && !IsStringEmpty((ATL.bm*)((nint)b + 376))) {
+            DialogOnOK((CDialog*)b);
         }
     }
     
     internal static unsafe void idw(CPositionDropPlanLongitudeDlg* b) {
-        mgd((CWnd*)((nint)b + 380));
+        SetFocus((CWnd*)((nint)b + 380));
     }
     
     internal static unsafe void idx(CPositionDropPlanLongitudeDlg* b) {
-        mgd((CWnd*)((nint)b + 380));
+        SetFocus((CWnd*)((nint)b + 380));
     }
     
     internal static unsafe AFX_MSGMAP* ieb(CPositionPlanListCtrl* b) {
@@ -72,7 +72,7 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe CRuntimeClass* iej() {
-        return mfj();
+        return DialogRuntimeClass();
     }
     
     internal static unsafe void ieo(CProbeTypeDlg* b, CDataExchange* pDX) {
@@ -81,7 +81,7 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe int ier(CProbeTypeDlg* b) {
-        mfl((CDialog*)b);
+        DialogOnInitDialog((CDialog*)b);
         ieq(b);
         return 1;
     }
@@ -94,12 +94,12 @@ internal unsafe partial class Module1 {
         if (c != 0U) {
             delete(c);
             *(uint*) ((nint) b + 4) = 0;
-            mef((ATL.bm*)b);
+            EmptyString((ATL.bm*)b);
         }
     }
     
     internal static unsafe void iey(CProfile* b, ATL.bh* sName) {
-        mek((ATL.bh*)b, sName);
+        CopyStringHandle((ATL.bh*)b, sName);
     }
     
     /// <summary>
@@ -110,7 +110,7 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe CRuntimeClass* ife() {
-        return mfj();
+        return DialogRuntimeClass();
     }
     
     internal static unsafe void ifj(
@@ -138,7 +138,7 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe void ifl(CProfileResolutionDlg* b, ATL.bh* sProfileInfo) {
-        mek((ATL.bh*)((nint)b + 200), sProfileInfo);
+        CopyStringHandle((ATL.bh*)((nint)b + 200), sProfileInfo);
     }
     
     internal static unsafe int ifm(CProfileResolutionDlg* b) {
@@ -157,17 +157,17 @@ internal unsafe partial class Module1 {
     /// the form update that follows.
     /// </summary>
     internal static unsafe int ifo(CProfileResolutionDlg* b) {
-        mfl((CDialog*)b);
+        DialogOnInitDialog((CDialog*)b);
         if (*(int*)((nint)b + 292) == 1) {
             *(int*)((nint)b + 288) = 1;
-            mfd((CWnd*)((nint)b + 204), 0);
+            EnableWindow((CWnd*)((nint)b + 204), 0);
         }
-        mfe((CWnd*)b, 0);
+        UpdateData((CWnd*)b, 0);
         return 1;
     }
     
     internal static unsafe CRuntimeClass* ifp() {
-        return mfj();
+        return DialogRuntimeClass();
     }
     
     internal static unsafe void ifu(CSetupInstrumentationDlg* b, CDataExchange* pDX) {
@@ -247,7 +247,7 @@ internal unsafe partial class Module1 {
     /// sends uint.MaxValue to the same handle.
     /// </summary>
     internal static unsafe void igt(CSetupInstrumentationDlg* b) {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         if (*(int*)((nint)b + 828) != 1) {
             SendMessageA(
                 *(int*)((nint)b + 1304),
@@ -268,32 +268,32 @@ internal unsafe partial class Module1 {
     /// below disable it for every other choice.
     /// </summary>
     internal static unsafe void igy(CSetupInstrumentationDlg* b) {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         igl(b, *(int*)((nint)b + 652));
 
         if (*(int*)((nint)b + 652) == 2)
         {
-            mfd((CWnd*)((nint)b + 1460), 1);
+            EnableWindow((CWnd*)((nint)b + 1460), 1);
         }
     }
     
     internal static unsafe void igz(CSetupInstrumentationDlg* b) {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         igl(b, *(int*)((nint)b + 652));
 
         if (*(int*)((nint)b + 652) != 2)
         {
-            mfd((CWnd*)((nint)b + 1460), 0);
+            EnableWindow((CWnd*)((nint)b + 1460), 0);
         }
     }
     
     internal static unsafe void iha(CSetupInstrumentationDlg* b) {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         igl(b, *(int*)((nint)b + 652));
 
         if (*(int*)((nint)b + 652) != 2)
         {
-            mfd((CWnd*)((nint)b + 1460), 0);
+            EnableWindow((CWnd*)((nint)b + 1460), 0);
         }
     }
     
@@ -302,15 +302,15 @@ internal unsafe partial class Module1 {
     /// value from before the update.
     /// </summary>
     internal static unsafe void ihg(CSetupInstrumentationDlg* b) {
-        mek((ATL.bh*)((nint)b + 212), (ATL.bh*)((nint)b + 388));
-        mfe((CWnd*)b, 1);
+        CopyStringHandle((ATL.bh*)((nint)b + 212), (ATL.bh*)((nint)b + 388));
+        UpdateData((CWnd*)b, 1);
     }
     
     /// <summary>
     /// The message goes out only when the radio at offset 740 is 1; other choices send nothing.
     /// </summary>
     internal static unsafe void ihh(CSetupInstrumentationDlg* b) {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         if (*(int*)((nint)b + 740) == 1) {
             SendMessageA(
                 *(int*)((nint)b + 1304),
@@ -321,7 +321,7 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe void ihi(CSetupInstrumentationDlg* b) {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         if (*(int*)((nint)b + 740) == 1)
         {
             SendMessageA(*(int*)((nint)b + 1304), 334U, 1U, 0);
@@ -347,7 +347,7 @@ internal unsafe partial class Module1 {
         // Slots are 8 bytes each, so 536870911 is the largest count whose byte size, 4294967288,
         // still fits in 32 bits. Anything larger goes to iip.
         if (536870911 < _Capacity) {
-            iip();
+            ThrowVectorTooLong();
         }
         CodeTable* value = iir((std.mh*)((nint)b + 8), _Capacity);
         *(int*)((nint)b + 12) = (int)value;
@@ -376,7 +376,7 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe CRuntimeClass* iix() {
-        return mfj();
+        return DialogRuntimeClass();
     }
     
     internal static unsafe void ijc(
@@ -407,12 +407,12 @@ internal unsafe partial class Module1 {
     internal static unsafe int ijg(
         CSioAutoLauncherDiagnosticDlg* b)
     {
-        mfl((CDialog*)b);
+        DialogOnInitDialog((CDialog*)b);
         
         *(int*)((nint)b + 288) = 0;
         
-        mfd((CWnd*)((nint)b + 292), 0);
-        mfe((CWnd*)b, 1);
+        EnableWindow((CWnd*)((nint)b + 292), 0);
+        UpdateData((CWnd*)b, 0);
         return 1;
     }
     
@@ -420,18 +420,18 @@ internal unsafe partial class Module1 {
         CSioAutoLauncherDiagnosticDlg* b)
     {
         bool flag = true;
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         // The control at offset 292 is disabled when the check on the text at offset 200 returns
         // true, and enabled otherwise.
-        if (meh((ATL.bm*)((nint)b + 200)) == flag) {
-            mfd((CWnd*)((nint)b + 292), 0);
+        if (IsStringEmpty((ATL.bm*)((nint)b + 200)) == flag) {
+            EnableWindow((CWnd*)((nint)b + 292), 0);
         } else {
-            mfd((CWnd*)((nint)b + 292), 1);
+            EnableWindow((CWnd*)((nint)b + 292), 1);
         }
     }
     
     internal static unsafe CRuntimeClass* ijt() {
-        return mfj();
+        return DialogRuntimeClass();
     }
     
     internal static unsafe void ijy(CTerminationProbeDepthDlg* b, CDataExchange* pDX) {
@@ -448,15 +448,15 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe void ikb(CTerminationProbeDepthDlg* b, ATL.bh* sProbeType) {
-        mek((ATL.bh*)((nint)b + 200), sProbeType);
+        CopyStringHandle((ATL.bh*)((nint)b + 200), sProbeType);
     }
     
     internal static unsafe void ikc(CTerminationProbeDepthDlg* b, ATL.bh* sMaxAllowedDepth) {
-        mek((ATL.bh*)((nint)b + 288), sMaxAllowedDepth);
+        CopyStringHandle((ATL.bh*)((nint)b + 288), sMaxAllowedDepth);
     }
     
     internal static unsafe int ike(CTerminationProbeDepthDlg* b) {
-        mfl((CDialog*)b);
+        DialogOnInitDialog((CDialog*)b);
         return 1;
     }
     
@@ -464,9 +464,9 @@ internal unsafe partial class Module1 {
     /// The dialog closes only when ikf returns exactly 1.
     /// </summary>
     internal static unsafe void ikg(CTerminationProbeDepthDlg* b) {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         if (ikf(b) == 1) {
-            mgv((CDialog*)b);
+            DialogOnOK((CDialog*)b);
         }
     }
     
@@ -475,12 +475,12 @@ internal unsafe partial class Module1 {
     /// control can take focus without triggering the check.
     /// </summary>
     internal static unsafe void ikh(CTerminationProbeDepthDlg* b) {
-        CWnd* cWnd = mga(GetFocus());
+        CWnd* cWnd = WindowFromHandle((HWND__*)GetFocus());
         if (cWnd != null) {
             int num;
             HWND__* handle = (HWND__*)*(int*)((nint)cWnd + 32);
             if (IsChild(*(int*)((nint)b + 32), handle) != 0) {
-                num = mgb(cWnd);
+                num = GetDlgCtrlID(cWnd);
                 if (2 == num) {
                     return;
                 }
@@ -501,9 +501,9 @@ internal unsafe partial class Module1 {
         // The count is stored ahead of the elements. On load it is read first and the array is
         // resized to it, so the element read that follows fills exactly that many slots.
         if ((*(int*)((nint)c + 24) & 1) == 0) {
-            mij(c, (uint)(*(int*)((nint)b + 8)));
+            ArchiveWriteCount(c, (uint)(*(int*)((nint)b + 8)));
         } else {
-            uint num = mii(c);
+            uint num = ArchiveReadCount(c);
             // The array must be resized before ill runs, because ill reads into the buffer at
             // offset 4 using the count at offset 8.
             ilk(b, (int) num, -1);
@@ -517,9 +517,9 @@ internal unsafe partial class Module1 {
     internal static unsafe void ilg(CTimeDropPlanDlg.TimeListItem* b, CArchive* c) {
         // This has the same layout as the list item: the count first, then raw 8-byte time values.
         if ((*(int*)((nint)c + 24) & 1) == 0) {
-            mij(c, (uint)(*(int*)((nint)b + 8)));
+            ArchiveWriteCount(c, (uint)(*(int*)((nint)b + 8)));
         } else {
-            uint num = mii(c);
+            uint num = ArchiveReadCount(c);
             ilm(b, (int) num, -1);
         }
         
@@ -557,7 +557,7 @@ internal unsafe partial class Module1 {
                     }
                     // Example: 5 elements give one chunk of 60 bytes, and the loop ends after it.
                     uint num3 = num2 * 12U;
-                    mih(ar, ptr, num3);
+                    ArchiveWrite(ar, ptr, num3);
                     num = num - num2;
                     ptr = (CTimeDropPlan.TIME_DROP_PLAN_ELEMENT*)((int) num3 + (nint) ptr);
                 } while (num > 0U);
@@ -584,7 +584,7 @@ internal unsafe partial class Module1 {
             uint num7 = num6;
             // A short read means the archive ran out of data before all nCount elements arrived;
             // this leaves the loop and throws endOfFile.
-            if (mig(ar, ptr2, num7) != num7)
+            if (ArchiveRead(ar, ptr2, num7) != num7)
             {
                 break;
             }
@@ -623,7 +623,7 @@ internal unsafe partial class Module1 {
                     } else {
                         num = 268435455U;
                     }
-                    mih(ar, ptr, num * 8U);
+                    ArchiveWrite(ar, ptr, num * 8U);
                     count = count - num;
                     ptr = (ATL.CTime*)((int)(num * 8U) + (nint)ptr);
                 } while (count > 0U);
@@ -646,7 +646,7 @@ internal unsafe partial class Module1 {
                 uint num4 = num3 * 8U;
                 // When a chunk comes back short, the archive ended early, and this throws
                 // endOfFile instead of leaving a partly filled array.
-                if (mig(ar, ptr2, num4) != num4)
+                if (ArchiveRead(ar, ptr2, num4) != num4)
                 {
                     break;
                 }
@@ -665,7 +665,7 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe CRuntimeClass* ilp() {
-        return mfj();
+        return DialogRuntimeClass();
     }
     
     internal static unsafe void ilu(CTimeDropPlanDlg* b, CDataExchange* pDX) {
@@ -674,7 +674,7 @@ internal unsafe partial class Module1 {
         DDX_Control(pDX, 1235, (CWnd*)((nint)b + 284));
         DDX_Control(pDX, 1236, (CWnd*)((nint)b + 368));
         DDX_Control(pDX, 1187, (CWnd*)((nint)b + 452));
-        mrf(pDX, 1187, (int*)((nint)b + 536));
+        DDX_CBIndex(pDX, 1187, (int*)((nint)b + 536));
         DDX_Control(pDX, 1190, (CWnd*)((nint)b + 540));
         DDX_Text(pDX, 1190, (ATL.bh*)((nint)b + 624));
         DDX_Control(pDX, 1194, (CWnd*)((nint)b + 628));
@@ -737,16 +737,16 @@ internal unsafe partial class Module1 {
     /// dependent fields are disabled.
     /// </summary>
     internal static unsafe void inc(CTimeDropPlanDlg* b) {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         if (SendMessageA(*(int*)((nint)b + 924), 327U, 0U, 0) == 0) {
             *(int*)((nint)b + 1064) = -1;
-            mfd((CWnd*)((nint)b + 1068), 0);
-            mfd((CWnd*)((nint)b + 1156), 0);
-            mfd((CWnd*)((nint)b + 1244), 0);
-            mfd((CWnd*)((nint)b + 1332), 0);
-            mfd((CWnd*)((nint)b + 1420), 0);
+            EnableWindow((CWnd*)((nint)b + 1068), 0);
+            EnableWindow((CWnd*)((nint)b + 1156), 0);
+            EnableWindow((CWnd*)((nint)b + 1244), 0);
+            EnableWindow((CWnd*)((nint)b + 1332), 0);
+            EnableWindow((CWnd*)((nint)b + 1420), 0);
         }
-        mfe((CWnd*)b, 0);
+        UpdateData((CWnd*)b, 0);
     }
     
     internal static unsafe void ind(
@@ -756,7 +756,7 @@ internal unsafe partial class Module1 {
     {
         // Each date-time notification copies its control into its own 8-byte time slot, at offsets
         // 1508, 1516, 1524 and 1532.
-        mgi((CDateTimeCtrl*)((nint)b + 116), (ATL.CTime*)((nint)b + 1508));
+        DateTimeGetTime((CDateTimeCtrl*)((nint)b + 116), (ATL.CTime*)((nint)b + 1508));
         *pResult = 0;
     }
     
@@ -765,7 +765,7 @@ internal unsafe partial class Module1 {
         tagNMHDR* pNMHDR,
         int* pResult)
     {
-        mgi((CDateTimeCtrl*)((nint)b + 200), (ATL.CTime*)((nint)b + 1516));
+        DateTimeGetTime((CDateTimeCtrl*)((nint)b + 200), (ATL.CTime*)((nint)b + 1516));
         *pResult = 0;
     }
     
@@ -774,7 +774,7 @@ internal unsafe partial class Module1 {
         tagNMHDR* pNMHDR,
         int* pResult)
     {
-        mgi((CDateTimeCtrl*)((nint)b + 284), (ATL.CTime*)((nint)b + 1524));
+        DateTimeGetTime((CDateTimeCtrl*)((nint)b + 284), (ATL.CTime*)((nint)b + 1524));
         *pResult = 0;
     }
     
@@ -783,7 +783,7 @@ internal unsafe partial class Module1 {
         tagNMHDR* pNMHDR,
         int* pResult)
     {
-        mgi((CDateTimeCtrl*)((nint)b + 368), (ATL.CTime*)((nint)b + 1532));
+        DateTimeGetTime((CDateTimeCtrl*)((nint)b + 368), (ATL.CTime*)((nint)b + 1532));
         *pResult = 0;
     }
     
@@ -792,22 +792,22 @@ internal unsafe partial class Module1 {
     /// enables them.
     /// </summary>
     internal static unsafe void inh(CTimeDropPlanDlg* b) {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         if (*(int*)((nint)b + 1504) == 0) {
-            mfd((CWnd*)((nint)b + 1068), 0);
-            mfd((CWnd*)((nint)b + 1156), 0);
-            mfd((CWnd*)((nint)b + 1244), 0);
-            mfd((CWnd*)((nint)b + 1332), 0);
+            EnableWindow((CWnd*)((nint)b + 1068), 0);
+            EnableWindow((CWnd*)((nint)b + 1156), 0);
+            EnableWindow((CWnd*)((nint)b + 1244), 0);
+            EnableWindow((CWnd*)((nint)b + 1332), 0);
             return;
         }
-        mfd((CWnd*)((nint)b + 1068), 1);
-        mfd((CWnd*)((nint)b + 1156), 1);
-        mfd((CWnd*)((nint)b + 1244), 1);
-        mfd((CWnd*)((nint)b + 1332), 1);
+        EnableWindow((CWnd*)((nint)b + 1068), 1);
+        EnableWindow((CWnd*)((nint)b + 1156), 1);
+        EnableWindow((CWnd*)((nint)b + 1244), 1);
+        EnableWindow((CWnd*)((nint)b + 1332), 1);
     }
     
     internal static unsafe CRuntimeClass* ini() {
-        return mfj();
+        return DialogRuntimeClass();
     }
     
     internal static unsafe void inn(
@@ -856,7 +856,7 @@ internal unsafe partial class Module1 {
     /// </summary>
     internal static unsafe int gcc(CStringArray* b, sbyte* newElement) {
         int num = *(int*) ((nint) b + 8);
-        mgq(b, num, newElement);
+        SetAtGrow(b, num, newElement);
         return num;
     }
 
@@ -888,7 +888,7 @@ internal unsafe partial class Module1 {
         {
             wnd = (HWND__*)*(int*)((nint)pwndDest + 32);
         }
-        return lbd((CSerialWnd*)b, lpszDevice, wnd, nComMsg, lParam, dwInQueue, dwOutQueue);
+        return SerialWndOpen((CSerialWnd*)b, lpszDevice, wnd, nComMsg, lParam, dwInQueue, dwOutQueue);
     }
     
     internal static unsafe CObject* iop() {
@@ -910,14 +910,14 @@ internal unsafe partial class Module1 {
             flag = true;
         } finally {
             if (!flag) {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&fuy), (void*)cXbtDataRecorderDoc);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&delete), (void*)cXbtDataRecorderDoc);
             }
         }
         return (CObject*)result;
     }
     
     internal static unsafe CRuntimeClass* ioq() {
-        return ljz();
+        return lix();
     }
     
     internal static unsafe int iqc(CXbtDataRecorderDoc* b) {
@@ -930,7 +930,7 @@ internal unsafe partial class Module1 {
         while (num < (uint)(*(int*)((nint)cxbtDataRecorderDoc2MZ + 16) - *(int*)((nint)cxbtDataRecorderDoc2MZ + 12) >> 3)) {
             // The search stops at the first breached entry, so the result is 1 if any entry is
             // breached and 0 if none are.
-            if (lpr(hta(jbe(num2, num))) == CNotification.ENotificationStatus.STATUS_BREACHED)
+            if (CNotification_getNotificationStatus(hta(jbe(num2, num))) == CNotification.ENotificationStatus.STATUS_BREACHED)
             {
                 result = 1;
                 break;
@@ -975,7 +975,7 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe void iqq(CSerialMFC* b) {
-        lbc((CSerialWnd*)b);
+        SerialWndClose((CSerialWnd*)b);
     }
 
     internal static unsafe int iqt(CXbtDataRecorderDoc* b) {
@@ -1023,11 +1023,12 @@ internal unsafe partial class Module1 {
     }
     
     /// <summary>
-    /// This waits on the handle at offset 1084 with timeout 0xFFFFFFFF, which is INFINITE for the
-    /// Win32 wait functions, so it blocks until the handle is signaled.
+    /// This waits on the handle of the reader thread at offset 1084 (its m_hThread, at 44) with
+    /// timeout 0xFFFFFFFF, which is INFINITE for the Win32 wait functions, so it blocks until the
+    /// thread has ended.
     /// </summary>
     internal static unsafe void irh(CXbtDataRecorderDoc* b) {
-        mce(*(int*)((nint)b + 1084), 0xFFFFFFFF);
+        WaitForSingleObject(*(void**)(*(int*)((nint)b + 1084) + 44), 0xFFFFFFFF);
     }
 
     /// <summary>
@@ -1035,7 +1036,7 @@ internal unsafe partial class Module1 {
     /// </summary>
     internal static unsafe int irk(CXbtDataRecorderDoc* b) {
         int result;
-        if (lkr((CAmverSeasGpsDoc*)b) != 0) {
+        if (AmverSeasGpsDocComparePositions((CAmverSeasGpsDoc*)b) != 0) {
             result = 1;
         } else {
             result = 0;

@@ -20,12 +20,12 @@ internal unsafe partial class Module1
     /// keeps its value.
     /// </summary>
     internal unsafe static void isr(CXbtDataRecorderDoc* doc, int* bDoingLaunch)
-	{ mak(ihr((bw*)((nint)doc + 1160))); if (*bDoingLaunch == 0) { *(int*)((nint)doc + 2308) = 0; } }
+	{ SetEvent(ihr((bw*)((nint)doc + 1160))); if (*bDoingLaunch == 0) { *(int*)((nint)doc + 2308) = 0; } }
     internal unsafe static int ist(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2364); }
     internal unsafe static int isv(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2368); }
     internal unsafe static void isw(CXbtDataRecorderDoc* doc, int* iNumberOfAutolaunchers) { *(int*)((nint)doc + 2368) = *iNumberOfAutolaunchers; }
     internal unsafe static void itf(CXbtDataRecorderDoc* doc, ATL.bh* sOperationStateBeforeStop)
-	{ mek((ATL.bh*)((nint)doc + 1156), sOperationStateBeforeStop); }
+	{ CopyStringHandle((ATL.bh*)((nint)doc + 1156), sOperationStateBeforeStop); }
     internal unsafe static int iti(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2272); }
     internal unsafe static void itj(CXbtDataRecorderDoc* doc, int* iNoDataCollectedCounter) { *(int*)((nint)doc + 2272) = *iNoDataCollectedCounter; }
     internal unsafe static int itk(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2276); }
@@ -48,16 +48,16 @@ internal unsafe partial class Module1
     /// Convert.ToInt32 throw.
     /// </summary>
     internal unsafe static int ixd(CXbtDataRecorderDoc* doc)
-	{ int numberOfLaunches = 0; if (lta(jzv(*(int*)((nint)AfxGetModuleState() + 4))) == true)
-	{ foreach (DataRow row in ltb(jzv(*(int*)((nint)AfxGetModuleState() + 4))).Rows) { numberOfLaunches = Convert.ToInt32(row["NumberOfLaunches"].ToString()); } }
+	{ int numberOfLaunches = 0; if (CCruiseReportProvider_IsSetupTableExists(App_GetCruiseReportProvider(*(CXbtDataRecorderApp**)((nint)AfxGetModuleState() + 4))) == true)
+	{ foreach (DataRow row in CCruiseReportProvider_GetNumberOfLaunches(App_GetCruiseReportProvider(*(CXbtDataRecorderApp**)((nint)AfxGetModuleState() + 4))).Rows) { numberOfLaunches = Convert.ToInt32(row["NumberOfLaunches"].ToString()); } }
 	return numberOfLaunches; }
     /// <summary>
     /// Does a read, add one, write. Two callers interleaving here could both write the same value.
     /// Nothing is written when lta reports false.
     /// </summary>
     internal unsafe static void ixe(CXbtDataRecorderDoc* doc)
-	{ int numberOfLaunches = ixd(doc) + 1; if (lta(jzv(*(int*)((nint)AfxGetModuleState() + 4))) == true)
-	{ ltc(jzv(*(int*)((nint)AfxGetModuleState() + 4)), numberOfLaunches); } }
+	{ int numberOfLaunches = ixd(doc) + 1; if (CCruiseReportProvider_IsSetupTableExists(App_GetCruiseReportProvider(*(CXbtDataRecorderApp**)((nint)AfxGetModuleState() + 4))) == true)
+	{ CCruiseReportProvider_UpdateNumberOfLaunches(App_GetCruiseReportProvider(*(CXbtDataRecorderApp**)((nint)AfxGetModuleState() + 4)), numberOfLaunches); } }
     /// <summary>
     /// Empties the directory but keeps the directory itself. All files are deleted first, then
     /// every subdirectory recursively. A missing directory is a no-op. An exception from
@@ -69,7 +69,7 @@ internal unsafe partial class Module1
 	if (files.Length > 0) { do { File.Delete(files[fileIndex]); fileIndex++; } while (fileIndex < files.Length); } string[] directories = Directory.GetDirectories(directoryName); directoryIndex = 0;
 	if (directories.Length > 0) { do { Directory.Delete(directories[directoryIndex], true); directoryIndex++; } while (directoryIndex < directories.Length); } } }
     internal unsafe static void iya(CXbtDataRecorderDoc* doc, ATL.bh* sLaunchMethod)
-	{ mek((ATL.bh*)((nint)doc + 2376), sLaunchMethod); }
+	{ CopyStringHandle((ATL.bh*)((nint)doc + 2376), sLaunchMethod); }
     internal unsafe static int iym(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 1000); }
     internal unsafe static void iyn(CXbtDataRecorderDoc* doc, int* bManualLaunch) { *(int*)((nint)doc + 1000) = *bManualLaunch; }
     internal unsafe static int iyo(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 1004); }
@@ -106,7 +106,7 @@ internal unsafe partial class Module1
 	{ *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; if (_Capacity == 0) { return false; }
 	// The limit keeps _Capacity * 4 bytes within 32 bits. Anything larger goes to jde before any
 	// allocation.
-	if (_Capacity > 1073741823u) { jde(); }
+	if (_Capacity > 1073741823u) { ThrowVectorTooLong(); }
 	float* buffer = jdg((std.nj*)((nint)self + 8), _Capacity); *(int*)((nint)self + 12) = (int)buffer; *(int*)((nint)self + 16) = (int)buffer;
 	*(int*)((nint)self + 20) = (int)((int)_Capacity * 4 + (nint)buffer); return true; }
     internal unsafe static void jcc(std.nd* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
@@ -158,16 +158,16 @@ internal unsafe partial class Module1
     /// </summary>
     internal unsafe static float* jec(float* _First, float* _Last, float* _Dest) { int byteCount; float* start; int count = (int)((nint)_Last - (nint)_First >> 2); byteCount = count * 4; start = (float*)((nint)_Dest - byteCount);
 	if (count > 0) { memmove_s((void*)start, (uint)byteCount, (void*)_First, (uint)byteCount); } return start; }
-    internal unsafe static HICON__* jei(CWnd* wnd) { return mfg(wnd); }
-    internal unsafe static HBITMAP__* jej(CStatic* control) { return SendMessageA(*(int*)((nint)control + 32), 371u, 0u, 0); }
-    internal unsafe static int jek(CFormView* view, tagVARIANT varChild, IDispatch** ppdispChild) { return mln((CWnd*)view, varChild, ppdispChild); }
-    internal unsafe static int jel(CFormView* view, int* pcountChildren) { *pcountChildren = mlm((CWnd*)view); return 0; }
-    internal unsafe static int jem(CFormView* view, tagVARIANT varChild, char** pszName) { return mlo((CWnd*)view, varChild, pszName); }
-    internal unsafe static int jen(CFormView* view, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild) { return mlp((CWnd*)view, varChild, pxLeft, pyTop, pcxWidth, pcyHeight); }
-    internal unsafe static int jeo(CFormView* view, int xLeft, int yTop, tagVARIANT* pvarChild) { return mlq((CWnd*)view, xLeft, yTop, pvarChild); }
+    internal unsafe static HICON__* jei(CWnd* wnd) { return (HICON__*)WindowDefault(wnd); }
+    internal unsafe static HBITMAP__* jej(CStatic* control) { return (HBITMAP__*)SendMessageA(*(int*)((nint)control + 32), 371u, 0u, 0); }
+    internal unsafe static int jek(CFormView* view, tagVARIANT varChild, IDispatch** ppdispChild) { return WndGetAccessibleChild((CWnd*)view, varChild, ppdispChild); }
+    internal unsafe static int jel(CFormView* view, int* pcountChildren) { *pcountChildren = WndGetAccessibleChildCount((CWnd*)view); return 0; }
+    internal unsafe static int jem(CFormView* view, tagVARIANT varChild, char** pszName) { return WndGetAccessibleName((CWnd*)view, varChild, pszName); }
+    internal unsafe static int jen(CFormView* view, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild) { return WndGetAccessibleLocation((CWnd*)view, varChild, pxLeft, pyTop, pcxWidth, pcyHeight); }
+    internal unsafe static int jeo(CFormView* view, int xLeft, int yTop, tagVARIANT* pvarChild) { return WndHitTestAccessible((CWnd*)view, xLeft, yTop, pvarChild); }
     internal unsafe static CObject* jep() { CXbtDataRecorderView* view = (CXbtDataRecorderView*)@new(6696u); bool constructed = false; CXbtDataRecorderView* result; try {
-	if (view != null) { result = jev(view); } else { result = null; } constructed = true; } finally { if (!constructed) { ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&fuy), (void*)view); } } return (CObject*)result; }
-    internal unsafe static CRuntimeClass* jeq() { return mlz(); }
+	if (view != null) { result = jev(view); } else { result = null; } constructed = true; } finally { if (!constructed) { ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&delete), (void*)view); } } return (CObject*)result; }
+    internal unsafe static CRuntimeClass* jeq() { return FormViewRuntimeClass(); }
     internal unsafe static AFX_MSGMAP* jet(CXbtDataRecorderView* view) { return jeu(); }
     /// <summary>
     /// Each control is bound before its text member. 2104 through 2692, 3080 through 3500 and the
@@ -199,9 +199,9 @@ internal unsafe partial class Module1
 	DDX_Control(pDX, 1268, (CWnd*)((nint)view + 5856)); DDX_Control(pDX, 1269, (CWnd*)((nint)view + 5940)); DDX_Control(pDX, 1275, (CWnd*)((nint)view + 6024)); DDX_Control(pDX, 1276, (CWnd*)((nint)view + 6108));
 	DDX_Control(pDX, 1277, (CWnd*)((nint)view + 6192)); DDX_Control(pDX, 1278, (CWnd*)((nint)view + 6276)); DDX_Control(pDX, 1279, (CWnd*)((nint)view + 6360)); DDX_Control(pDX, 1280, (CWnd*)((nint)view + 6444));
 	DDX_Control(pDX, 1281, (CWnd*)((nint)view + 6528)); DDX_Control(pDX, 1282, (CWnd*)((nint)view + 6612)); }
-    internal unsafe static void jfa(CTextMessageProvider* provider) { goa((CSQLiteDataProvider*)provider); }
+    internal unsafe static void jfa(CTextMessageProvider* provider) { CSQLiteDataProvider_Destroy((CSQLiteDataProvider*)provider); }
     internal unsafe static void jfb(CXbtDataRecorderView* view, ATL.bh* sTitle, ATL.bh* sText)
-	{ if (!meh((ATL.bm*)sText)) { jez(view, sTitle, sText); } }
+	{ if (!IsStringEmpty((ATL.bm*)sText)) { jez(view, sTitle, sText); } }
     /// <summary>
     /// Clears every profile, one by one, but only when the flag at doc offset 2308 (set by isa,
     /// read by irz) is zero. The count is recomputed from the vector's begin and end pointers after
@@ -223,21 +223,21 @@ internal unsafe partial class Module1
 	// indexes are ignored.
 	items = (std.cl*)(*(int*)((nint)view + 260) + 1208); if ((int)wParam < (*(int*)((nint)items + 16) - *(int*)((nint)items + 12)) / 84) {
 	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), (int)wParam); } } } return 0; }
-    internal unsafe static int jfr(CXbtDataRecorderView* view) { return atoi(mee((ATL.bm*)((nint)view + 4060))); }
+    internal unsafe static int jfr(CXbtDataRecorderView* view) { return atoi(GetString((ATL.bm*)((nint)view + 4060))); }
     /// <summary>
     /// Copies the tube fields one by one. The two string members go through mek instead of a raw
     /// copy, and the target is returned so that assignments can be chained.
     /// </summary>
     internal unsafe static CXbtLauncherTube* jfv(CXbtLauncherTube* target, CXbtLauncherTube* source)
-	{ *(int*)((nint)target + 12) = *(int*)((nint)source + 12); *(int*)((nint)target + 16) = *(int*)((nint)source + 16); *(int*)((nint)target + 20) = *(int*)((nint)source + 20); mek((ATL.bh*)((nint)target + 24), (ATL.bh*)((nint)source + 24));
-	mek((ATL.bh*)((nint)target + 28), (ATL.bh*)((nint)source + 28)); *(float*)((nint)target + 32) = *(float*)((nint)source + 32); *(float*)((nint)target + 36) = *(float*)((nint)source + 36); *(int*)((nint)target + 40) = *(int*)((nint)source + 40); return target; }
-    internal unsafe static int jgc(CXbtDataRecorderView* view, tagCREATESTRUCTA* cs) { return mlx((CView*)view, cs); }
+	{ *(int*)((nint)target + 12) = *(int*)((nint)source + 12); *(int*)((nint)target + 16) = *(int*)((nint)source + 16); *(int*)((nint)target + 20) = *(int*)((nint)source + 20); CopyStringHandle((ATL.bh*)((nint)target + 24), (ATL.bh*)((nint)source + 24));
+	CopyStringHandle((ATL.bh*)((nint)target + 28), (ATL.bh*)((nint)source + 28)); *(float*)((nint)target + 32) = *(float*)((nint)source + 32); *(float*)((nint)target + 36) = *(float*)((nint)source + 36); *(int*)((nint)target + 40) = *(int*)((nint)source + 40); return target; }
+    internal unsafe static int jgc(CXbtDataRecorderView* view, tagCREATESTRUCTA* cs) { return WndPreCreateWindow((CView*)view, cs); }
     /// <summary>
     /// This is a tick counter at offset 240. The work below runs on every 301st call, after which
     /// the counter restarts at 0.
     /// </summary>
     internal unsafe static void jhc(CXbtDataRecorderView* view)
-	{ *(int*)((nint)view + 240) = *(int*)((nint)view + 240) + 1; if (*(int*)((nint)view + 240) > 300) { *(int*)((nint)view + 240) = 0; if (iqh(*(CXbtDataRecorderDoc**)((nint)view + 84)) == null) { iyw(*(CXbtDataRecorderDoc**)((nint)view + 84)); } ixw(*(CXbtDataRecorderDoc**)((nint)view + 84)); jha(view); } }
+	{ *(int*)((nint)view + 240) = *(int*)((nint)view + 240) + 1; if (*(int*)((nint)view + 240) > 300) { *(int*)((nint)view + 240) = 0; if (iqh(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { iyw(*(CXbtDataRecorderDoc**)((nint)view + 84)); } ixw(*(CXbtDataRecorderDoc**)((nint)view + 84)); jha(view); } }
     /// <summary>
     /// Trims the oldest profiles so that one slot stays free below the display limit. With 10
     /// profiles and a limit of 8, surplus is 3, and 7 profiles remain for the next one to be added.
@@ -245,7 +245,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal unsafe static void jhs(CXbtDataRecorderView* view, int iNumberOfProfilesToDisplay) { int remaining, surplus, profileCount; std.co* profiles = iuo(*(CXbtDataRecorderDoc**)((nint)view + 84)); profileCount = (*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12;
 	// hgw runs once before the removals and jkt once after them, not once per removed profile.
-	if (profileCount >= iNumberOfProfilesToDisplay) { surplus = profileCount - iNumberOfProfilesToDisplay + 1; if (surplus > 0) { hgw(*(hem**)((nint)view + 260)); if (0 < surplus) { remaining = surplus; do {
+	if (profileCount >= iNumberOfProfilesToDisplay) { surplus = profileCount - iNumberOfProfilesToDisplay + 1; if (surplus > 0) { hgw(*(CLinePlot**)((nint)view + 260)); if (0 < surplus) { remaining = surplus; do {
 	// Index 0 is removed on each pass, so the oldest entries go first. The loop runs exactly
 	// surplus times, which is always at least 1 here.
 	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), 0); remaining--; } while ((uint)remaining > 0u); } jkt(view); } } }
@@ -267,7 +267,7 @@ internal unsafe partial class Module1
     /// If base creation returns -1, that is passed on and jgd and jjd are skipped.
     /// </summary>
     internal unsafe static int jjf(CXbtDataRecorderView* view, tagCREATESTRUCTA* lpCreateStruct)
-	{ if (mmd((CFormView*)view, lpCreateStruct) == -1) { return -1; } jgd(view); jjd(view); return 0; }
+	{ if (FormViewOnCreate((CFormView*)view, lpCreateStruct) == -1) { return -1; } jgd(view); jjd(view); return 0; }
     /// <summary>
     /// Works out the axis division count from the displayed range at offsets 272 (lower) and 276
     /// (upper). The bounds are widened outward to whole numbers before subtracting, and the +1

@@ -9,20 +9,20 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void View_ResetFields(CXbtDataRecorderView* view)
 	{
-		mef((ATL.bm*)((long)view + 512));
-		mef((ATL.bm*)((long)view + 600));
-		mef((ATL.bm*)((long)view + 688));
-		mef((ATL.bm*)((long)view + 776));
-		mef((ATL.bm*)((long)view + 864));
-		mef((ATL.bm*)((long)view + 952));
-		mef((ATL.bm*)((long)view + 1040));
-		mef((ATL.bm*)((long)view + 1216));
-		mef((ATL.bm*)((long)view + 1128));
-		mef((ATL.bm*)((long)view + 1304));
-		mef((ATL.bm*)((long)view + 1392));
-		mef((ATL.bm*)((long)view + 1484));
+		EmptyString((ATL.bm*)((long)view + 512));
+		EmptyString((ATL.bm*)((long)view + 600));
+		EmptyString((ATL.bm*)((long)view + 688));
+		EmptyString((ATL.bm*)((long)view + 776));
+		EmptyString((ATL.bm*)((long)view + 864));
+		EmptyString((ATL.bm*)((long)view + 952));
+		EmptyString((ATL.bm*)((long)view + 1040));
+		EmptyString((ATL.bm*)((long)view + 1216));
+		EmptyString((ATL.bm*)((long)view + 1128));
+		EmptyString((ATL.bm*)((long)view + 1304));
+		EmptyString((ATL.bm*)((long)view + 1392));
+		EmptyString((ATL.bm*)((long)view + 1484));
 		*(int*)((long)view + 292) = -1;
-		mfe((CWnd*)view, 0);
+		UpdateData((CWnd*)view, 0);
 	}
 
 	/// <summary>
@@ -33,7 +33,7 @@ internal partial class Module1
 	{
 		int* option = (int*)((long)view + 296);
 		*option = 1;
-		hhl(*(int*)((long)view + 260), option);
+		hhl(*(CLinePlot**)((long)view + 260), option);
 		jkw(view);
 	}
 
@@ -44,7 +44,7 @@ internal partial class Module1
 	{
 		int* option = (int*)((long)view + 296);
 		*option = 0;
-		hhl(*(int*)((long)view + 260), option);
+		hhl(*(CLinePlot**)((long)view + 260), option);
 		jkw(view);
 	}
 
@@ -55,12 +55,12 @@ internal partial class Module1
 
 	internal unsafe static void View_RepaintFirst(CXbtDataRecorderView* view)
 	{
-		mfe((CWnd*)view, 1);
+		UpdateData((CWnd*)view, 1);
 	}
 
 	internal unsafe static void View_RepaintSecond(CXbtDataRecorderView* view)
 	{
-		mfe((CWnd*)view, 1);
+		UpdateData((CWnd*)view, 1);
 	}
 
 	internal unsafe static void View_CallHandler(CXbtDataRecorderView* view)
@@ -115,7 +115,7 @@ internal partial class Module1
 
 	internal unsafe static void View_CloseResource(CXbtDataRecorderView* view)
 	{
-		ixp(*(int*)((long)view + 84));
+		ixp(*(CXbtDataRecorderDoc**)((long)view + 84));
 	}
 
 	internal unsafe static int View_GetState(CXbtDataRecorderView* view)
@@ -292,7 +292,7 @@ internal partial class Module1
 		// goes to jsa instead of overflowing the size.
 		if (_Capacity > 1073741823u)
 		{
-			jsa();
+			ThrowVectorTooLong();
 		}
 		FM94Elem** storage = jsc((std.oi*)((long)vector + 8), _Capacity);
 		*(int*)((long)vector + 12) = (int)storage;
@@ -364,7 +364,7 @@ internal partial class Module1
 		// 17318416 × 248 is just under 2^32, so larger counts would overflow the 32-bit byte size.
 		if (_Capacity > 17318416u)
 		{
-			jse();
+			ThrowVectorTooLong();
 		}
 		FXY22042S* storage = jsg((std.ok*)((long)vector + 8), _Capacity);
 		*(int*)((long)vector + 12) = (int)storage;
@@ -439,7 +439,7 @@ internal partial class Module1
 		// 536870911 × 8 stays within 32 bits, and that bound is the 8-byte DepTemp limit.
 		if (_Capacity > 536870911u)
 		{
-			jsh();
+			ThrowVectorTooLong();
 		}
 		DepTemp* storage = jsj((std.om*)((long)vector + 8), _Capacity);
 		*(int*)((long)vector + 12) = (int)storage;
@@ -603,20 +603,20 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void Drop_Reset(CXbtDrop* drop)
 	{
-		mef((ATL.bm*)((long)drop + 12));
+		EmptyString((ATL.bm*)((long)drop + 12));
 		*(int*)((long)drop + 16) = 0;
-		mef((ATL.bm*)((long)drop + 20));
+		EmptyString((ATL.bm*)((long)drop + 20));
 		*(int*)((long)drop + 24) = 0;
 		*(int*)((long)drop + 28) = 0;
 		*(int*)((long)drop + 32) = 0;
-		mef((ATL.bm*)((long)drop + 36));
-		mef((ATL.bm*)((long)drop + 40));
-		mef((ATL.bm*)((long)drop + 44));
-		mef((ATL.bm*)((long)drop + 48));
-		mef((ATL.bm*)((long)drop + 52));
-		mef((ATL.bm*)((long)drop + 56));
+		EmptyString((ATL.bm*)((long)drop + 36));
+		EmptyString((ATL.bm*)((long)drop + 40));
+		EmptyString((ATL.bm*)((long)drop + 44));
+		EmptyString((ATL.bm*)((long)drop + 48));
+		EmptyString((ATL.bm*)((long)drop + 52));
+		EmptyString((ATL.bm*)((long)drop + 56));
 		*(float*)((long)drop + 60) = 0f;
-		mef((ATL.bm*)((long)drop + 64));
+		EmptyString((ATL.bm*)((long)drop + 64));
 		*(int*)((long)drop + 68) = 0;
 		*(float*)((long)drop + 72) = 0f;
 		*(int*)((long)drop + 76) = 0;
@@ -644,27 +644,27 @@ internal partial class Module1
 
 	internal unsafe static void Drop_SetDate(CXbtDrop* drop, ATL.bh* sDate)
 	{
-		mek((ATL.bh*)((long)drop + 36), sDate);
+		CopyStringHandle((ATL.bh*)((long)drop + 36), sDate);
 	}
 
 	internal unsafe static void Drop_SetTime(CXbtDrop* drop, ATL.bh* sTime)
 	{
-		mek((ATL.bh*)((long)drop + 40), sTime);
+		CopyStringHandle((ATL.bh*)((long)drop + 40), sTime);
 	}
 
 	internal unsafe static void Drop_SetLatitude(CXbtDrop* drop, ATL.bh* sLatitude)
 	{
-		mek((ATL.bh*)((long)drop + 44), sLatitude);
+		CopyStringHandle((ATL.bh*)((long)drop + 44), sLatitude);
 	}
 
 	internal unsafe static void Drop_SetLongitude(CXbtDrop* drop, ATL.bh* sLongitude)
 	{
-		mek((ATL.bh*)((long)drop + 48), sLongitude);
+		CopyStringHandle((ATL.bh*)((long)drop + 48), sLongitude);
 	}
 
 	internal unsafe static void Drop_SetEdited(CXbtDrop* drop, ATL.bh* sEdited)
 	{
-		mek((ATL.bh*)((long)drop + 52), sEdited);
+		CopyStringHandle((ATL.bh*)((long)drop + 52), sEdited);
 	}
 
 	/// <summary>
@@ -683,7 +683,7 @@ internal partial class Module1
 
 	internal unsafe static void Drop_SetCheckProf(CXbtDrop* drop, ATL.bh* sCheckProf)
 	{
-		mek((ATL.bh*)((long)drop + 64), sCheckProf);
+		CopyStringHandle((ATL.bh*)((long)drop + 64), sCheckProf);
 	}
 
 	internal unsafe static int Drop_GetNavNo(CXbtDrop* drop)
@@ -766,12 +766,12 @@ internal partial class Module1
 
 	internal unsafe static void Tube_SetProbeSerialNumber(CXbtLauncherTube* tube, ATL.bh* sProbeSerialNumber)
 	{
-		mek((ATL.bh*)((long)tube + 24), sProbeSerialNumber);
+		CopyStringHandle((ATL.bh*)((long)tube + 24), sProbeSerialNumber);
 	}
 
 	internal unsafe static void Tube_SetProbeManufactureDate(CXbtLauncherTube* tube, ATL.bh* sProbeManufactureDate)
 	{
-		mek((ATL.bh*)((long)tube + 28), sProbeManufactureDate);
+		CopyStringHandle((ATL.bh*)((long)tube + 28), sProbeManufactureDate);
 	}
 
 	internal unsafe static int Tube_GetProbeType(CXbtLauncherTube* tube)
@@ -823,7 +823,7 @@ internal partial class Module1
 
 	internal unsafe static CRuntimeClass* GetThisRuntimeClass()
 	{
-		return mfj();
+		return DialogRuntimeClass();
 	}
 
 	/// <summary>
@@ -907,77 +907,77 @@ internal partial class Module1
 
 	internal unsafe static void MetaDataDlg_SetLatDD(CXbtMetaDataDlg* dialog, ATL.bh* sLatDD)
 	{
-		mek((ATL.bh*)((long)dialog + 500), sLatDD);
+		CopyStringHandle((ATL.bh*)((long)dialog + 500), sLatDD);
 	}
 
 	internal unsafe static void MetaDataDlg_SetLatMMMM(CXbtMetaDataDlg* dialog, ATL.bh* sLatMMMM)
 	{
-		mek((ATL.bh*)((long)dialog + 588), sLatMMMM);
+		CopyStringHandle((ATL.bh*)((long)dialog + 588), sLatMMMM);
 	}
 
 	internal unsafe static void MetaDataDlg_SetLatDir(CXbtMetaDataDlg* dialog, ATL.bh* sLatDir)
 	{
-		mek((ATL.bh*)((long)dialog + 676), sLatDir);
+		CopyStringHandle((ATL.bh*)((long)dialog + 676), sLatDir);
 	}
 
 	internal unsafe static void MetaDataDlg_SetLonDDD(CXbtMetaDataDlg* dialog, ATL.bh* sLonDDD)
 	{
-		mek((ATL.bh*)((long)dialog + 764), sLonDDD);
+		CopyStringHandle((ATL.bh*)((long)dialog + 764), sLonDDD);
 	}
 
 	internal unsafe static void MetaDataDlg_SetLonMMMM(CXbtMetaDataDlg* dialog, ATL.bh* sLonMMMM)
 	{
-		mek((ATL.bh*)((long)dialog + 852), sLonMMMM);
+		CopyStringHandle((ATL.bh*)((long)dialog + 852), sLonMMMM);
 	}
 
 	internal unsafe static void MetaDataDlg_SetLonDir(CXbtMetaDataDlg* dialog, ATL.bh* sLonDir)
 	{
-		mek((ATL.bh*)((long)dialog + 940), sLonDir);
+		CopyStringHandle((ATL.bh*)((long)dialog + 940), sLonDir);
 	}
 
 	internal unsafe static void MetaDataDlg_SetShipSpeed(CXbtMetaDataDlg* dialog, ATL.bh* sShipSpeed)
 	{
-		mek((ATL.bh*)((long)dialog + 1392), sShipSpeed);
+		CopyStringHandle((ATL.bh*)((long)dialog + 1392), sShipSpeed);
 	}
 
 	internal unsafe static void MetaDataDlg_SetShipDirection(CXbtMetaDataDlg* dialog, ATL.bh* sShipDirection)
 	{
-		mek((ATL.bh*)((long)dialog + 1480), sShipDirection);
+		CopyStringHandle((ATL.bh*)((long)dialog + 1480), sShipDirection);
 	}
 
 	internal unsafe static void MetaDataDlg_SetProbeSerialNumber(CXbtMetaDataDlg* dialog, ATL.bh* sProbeSerialNumber)
 	{
-		mek((ATL.bh*)((long)dialog + 1028), sProbeSerialNumber);
+		CopyStringHandle((ATL.bh*)((long)dialog + 1028), sProbeSerialNumber);
 	}
 
 	internal unsafe static void MetaDataDlg_SetProbeManufactureDate(CXbtMetaDataDlg* dialog, ATL.bh* sProbeManufactureDate)
 	{
-		mek((ATL.bh*)((long)dialog + 2120), sProbeManufactureDate);
+		CopyStringHandle((ATL.bh*)((long)dialog + 2120), sProbeManufactureDate);
 	}
 
 	internal unsafe static void MetaDataDlg_SetTotalWaterDepth(CXbtMetaDataDlg* dialog, ATL.bh* sTotalWaterDepth)
 	{
-		mek((ATL.bh*)((long)dialog + 1216), sTotalWaterDepth);
+		CopyStringHandle((ATL.bh*)((long)dialog + 1216), sTotalWaterDepth);
 	}
 
 	internal unsafe static void MetaDataDlg_SetCurrentSpeed(CXbtMetaDataDlg* dialog, ATL.bh* sCurrentSpeed)
 	{
-		mek((ATL.bh*)((long)dialog + 1744), sCurrentSpeed);
+		CopyStringHandle((ATL.bh*)((long)dialog + 1744), sCurrentSpeed);
 	}
 
 	internal unsafe static void MetaDataDlg_SetCurrentDirection(CXbtMetaDataDlg* dialog, ATL.bh* sCurrentDirection)
 	{
-		mek((ATL.bh*)((long)dialog + 1832), sCurrentDirection);
+		CopyStringHandle((ATL.bh*)((long)dialog + 1832), sCurrentDirection);
 	}
 
 	internal unsafe static void MetaDataDlg_SetFileName(CXbtMetaDataDlg* dialog, ATL.bh* sFileName)
 	{
-		mek((ATL.bh*)((long)dialog + 1920), sFileName);
+		CopyStringHandle((ATL.bh*)((long)dialog + 1920), sFileName);
 	}
 
 	internal unsafe static void MetaDataDlg_SetLaunchHeight(CXbtMetaDataDlg* dialog, ATL.bh* sLaunchHeight)
 	{
-		mek((ATL.bh*)((long)dialog + 2008), sLaunchHeight);
+		CopyStringHandle((ATL.bh*)((long)dialog + 2008), sLaunchHeight);
 	}
 
 	/// <summary>
@@ -988,7 +988,7 @@ internal partial class Module1
 	internal unsafe static int MetaDataDlg_IsPositionComplete(CXbtMetaDataDlg* dialog)
 	{
 		int result = 1;
-		if (*(int*)((long)dialog + 124) == 0 && (meh((ATL.bm*)((long)dialog + 500)) || meh((ATL.bm*)((long)dialog + 588)) || meh((ATL.bm*)((long)dialog + 676)) || meh((ATL.bm*)((long)dialog + 764)) || meh((ATL.bm*)((long)dialog + 852)) || meh((ATL.bm*)((long)dialog + 940))))
+		if (*(int*)((long)dialog + 124) == 0 && (IsStringEmpty((ATL.bm*)((long)dialog + 500)) || IsStringEmpty((ATL.bm*)((long)dialog + 588)) || IsStringEmpty((ATL.bm*)((long)dialog + 676)) || IsStringEmpty((ATL.bm*)((long)dialog + 764)) || IsStringEmpty((ATL.bm*)((long)dialog + 852)) || IsStringEmpty((ATL.bm*)((long)dialog + 940))))
 		{
 			result = 0;
 		}
@@ -1001,7 +1001,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void MetaDataDlg_OnDateChange(CXbtMetaDataDlg* dialog, tagNMHDR* pNMHDR, int* pResult)
 	{
-		mgi((CDateTimeCtrl*)((long)dialog + 216), (ATL.CTime*)((long)dialog + 2096));
+		DateTimeGetTime((CDateTimeCtrl*)((long)dialog + 216), (ATL.CTime*)((long)dialog + 2096));
 		*pResult = 0;
 	}
 
@@ -1011,7 +1011,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void MetaDataDlg_OnTimeChange(CXbtMetaDataDlg* dialog, tagNMHDR* pNMHDR, int* pResult)
 	{
-		mgi((CDateTimeCtrl*)((long)dialog + 316), (ATL.CTime*)((long)dialog + 2104));
+		DateTimeGetTime((CDateTimeCtrl*)((long)dialog + 316), (ATL.CTime*)((long)dialog + 2104));
 		*pResult = 0;
 	}
 

@@ -74,7 +74,6 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 64)] [NativeCppClass] internal struct CSerialWnd { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CBitmap { }
 [StructLayout(LayoutKind.Sequential, Size = 84)] [NativeCppClass] internal struct CStatic { }
-[StructLayout(LayoutKind.Sequential, Size = 84)] [NativeCppClass] internal struct CToolTipCtrl { }
 [StructLayout(LayoutKind.Sequential, Size = 64)] [NativeCppClass] internal struct CWinThread { }
 /// <summary>A gcroot<DataTable>.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct ne { }

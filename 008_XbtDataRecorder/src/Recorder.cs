@@ -1,0 +1,524 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.Threading;
+
+// The recorder's own pieces that the native half held and the managed files call: the document's
+// constructor and its parts (MK21 handler, launch event, profiles, notifications, drop table), the
+// profile and plot-series copies and destructors, the arrays' SetSize, the line plot's series and
+// scale, the MK21 library's load and call, the view's and dialogs' helpers and message maps.
+internal unsafe partial class Module1
+{
+    // ---- document ----
+
+    /// <summary>CXbtDataRecorderDoc(): the GPS document below it, the rest zeroed; then its heap
+    /// parts: the MK21 handler with its library interface (at 1136), the launch event (1160), the data
+    /// manager (2264), the profiles (2304), the notifications (2344), the launch notes (2348) and the
+    /// drop table (2360). Its vtable's first slot is OnCloseDocument.</summary>
+    internal static CXbtDataRecorderDoc* iql(CXbtDataRecorderDoc* doc)
+    {
+        lkd((CAmverSeasGpsDoc*)doc);
+        for (int i = 928; i < 2384; i++)
+            ((byte*)doc)[i] = 0;
+        *(void***)doc = NewVtable((void*)(delegate*<CDocument*, void>)&DocumentOnCloseDocument, null);
+        *(void**)((nint)doc + 1136) = NewZeroed(68u);
+        *(void**)((nint)doc + 1164) = CreateEventA(null, 1, 0, null);
+        *(void**)((nint)doc + 2264) = NewZeroed((uint)sizeof(CXbtDataManager));
+        *(void**)((nint)doc + 2304) = NewZeroed(24u);
+        *(void**)((nint)doc + 2344) = NewZeroed(24u);
+        *(void**)((nint)doc + 2348) = NewZeroed(20u);
+        jbb(jaz((ne*)((nint)doc + 2360)), new DataTable("XBT"));
+        return doc;
+    }
+
+    /// <summary>Removes the profile at nIndex (destroyed, the rest moved down); an index out of range
+    /// changes nothing.</summary>
+    internal static void iup(CXbtDataRecorderDoc* doc, int nIndex)
+    {
+        std.co* profiles = iuo(doc);
+        int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16);
+        if (nIndex < 0 || nIndex >= (last - first) / 12)
+            return;
+        CProfile* removed = (CProfile*)(first + nIndex * 12);
+        iev(removed);
+        for (byte* p = (byte*)removed; p + 12 < (byte*)last; p++)
+            *p = p[12];
+        *(int*)((nint)profiles + 16) = last - 12;
+    }
+
+    /// <summary>vector&lt;CProfile&gt;::push_back: a copy of the profile at the end; the storage grows
+    /// by half (at least one) when it is full, the profiles moving by copy (jea) and the old ones
+    /// destroyed (jck).</summary>
+    internal static void ProfileVectorPushBack(std.co* profiles, CProfile* profile)
+    {
+        int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16), end = *(int*)((nint)profiles + 20);
+        if (last == end)
+        {
+            int count = (last - first) / 12, capacity = count + Math.Max(1, count / 2);
+            CProfile* grown = (CProfile*)@new((uint)capacity * 12u);
+            jea((CProfile*)first, (CProfile*)last, grown);
+            jck(profiles, (CProfile*)first, (CProfile*)last);
+            delete((void*)first);
+            first = (int)grown;
+            last = first + count * 12;
+            *(int*)((nint)profiles + 12) = first;
+            *(int*)((nint)profiles + 20) = first + capacity * 12;
+        }
+        ConstructProfile(null, (CProfile*)last, profile);
+        *(int*)((nint)profiles + 16) = last + 12;
+    }
+
+    internal static void* jbe(int notifications, uint index) => (void*)(*(int*)((nint)notifications + 12) + (int)index * 8);
+
+    /// <summary>A notification entry: the notification at 0.</summary>
+    internal static CNotification* hta(void* entry) => *(CNotification**)entry;
+
+    internal static CMk21DllInterface* hls(bt* handler) => *(CMk21DllInterface**)handler;
+
+    /// <summary>~CMk21MessageHandler: its library is unloaded and its interface freed.</summary>
+    internal static void hlr(bt* handler)
+    {
+        CMk21DllInterface* mk21 = hls(handler);
+        if (mk21 == null)
+            return;
+        hkb(mk21);
+        DestroyStringHandle((ATL.bh*)((nint)mk21 + 52));
+        delete(mk21);
+        *(int*)handler = 0;
+    }
+
+    /// <summary>CSyncObject's handle (operator HANDLE).</summary>
+    internal static void* ihr(bw* syncObject) => *(void**)((nint)syncObject + 4);
+
+    internal static CXbtDataManager* ihu(cf* holder) => *(CXbtDataManager**)holder;
+
+    /// <summary>The temperature transmission queue's check: what it sends is held by the native half
+    /// that is missing, so nothing is queued here.</summary>
+    internal static void gnv(CCheckTempTransmissionQueue* queue)
+    {
+    }
+
+    /// <summary>The document's resources close with it.</summary>
+    internal static void ixp(CXbtDataRecorderDoc* doc) => DocumentOnCloseDocument((CDocument*)doc);
+
+    /// <summary>The periodic check (every 301st tick of the view): the transmission queue.</summary>
+    internal static void ixw(CXbtDataRecorderDoc* doc) => iqy(doc);
+
+    /// <summary>While no data comes in (1060 clear), the no-data counter (2272) goes up.</summary>
+    internal static void iyw(CXbtDataRecorderDoc* doc) => *(int*)((nint)doc + 2272) += 1;
+
+    // ---- profiles ----
+
+    /// <summary>CProfile's copy constructor: its own name and copy of the points.</summary>
+    internal static CProfile* iet(CProfile* profile, CProfile* other)
+    {
+        *(int*)profile = 0;
+        *(int*)((nint)profile + 4) = 0;
+        *(int*)((nint)profile + 8) = 0;
+        return ifa(profile, other);
+    }
+
+    /// <summary>CProfile's assignment: the name and the points (8 bytes each) are copied.</summary>
+    internal static CProfile* ifa(CProfile* profile, CProfile* other)
+    {
+        if (profile == other)
+            return profile;
+        CopyStringHandle(profile, other);
+        delete(*(int*)((nint)profile + 4));
+        int count = *(int*)((nint)other + 8);
+        void* points = count == 0 ? null : @new((uint)count * 8u);
+        if (count != 0)
+            Buffer.MemoryCopy(*(void**)((nint)other + 4), points, count * 8, count * 8);
+        *(void**)((nint)profile + 4) = points;
+        *(int*)((nint)profile + 8) = count;
+        return profile;
+    }
+
+    /// <summary>~CProfile: the points and the name go.</summary>
+    internal static void iev(CProfile* profile)
+    {
+        ieu(profile);
+        DestroyStringHandle(profile);
+    }
+
+    // ---- element destructors (the BUFR elements hold no resource of their own) ----
+
+    internal static void kkm(FM94Elem* element)
+    {
+    }
+
+    internal static void igf(CodeTableElem* element)
+    {
+    }
+
+    internal static void isd(AgencyTableElem* element)
+    {
+    }
+
+    // ---- arrays ----
+
+    /// <summary>CArray::SetSize for elements of elementSize bytes: new elements zeroed, the storage
+    /// grown by nGrowBy (or MFC's default) when needed.</summary>
+    private static void ArraySetSize(void* array, int nNewSize, int nGrowBy, int elementSize)
+    {
+        if (nNewSize < 0)
+            AfxThrowInvalidArgException();
+        if (nGrowBy >= 0)
+            *(int*)((nint)array + 16) = nGrowBy;
+        int size = *(int*)((nint)array + 8), capacity = *(int*)((nint)array + 12);
+        byte* data = *(byte**)((nint)array + 4);
+        if (nNewSize > capacity)
+        {
+            int grow = *(int*)((nint)array + 16);
+            if (grow <= 0)
+                grow = Math.Min(1024, Math.Max(4, size / 8));
+            capacity = Math.Max(nNewSize, capacity + grow);
+            byte* grown = (byte*)@new((uint)(capacity * elementSize));
+            if (size != 0)
+                Buffer.MemoryCopy(data, grown, size * elementSize, size * elementSize);
+            delete(data);
+            *(byte**)((nint)array + 4) = data = grown;
+            *(int*)((nint)array + 12) = capacity;
+        }
+        for (int i = size * elementSize; i < nNewSize * elementSize; i++)
+            data[i] = 0;
+        *(int*)((nint)array + 8) = nNewSize;
+    }
+
+    internal static void hlg(dv* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 40);
+
+    internal static void ilk(CTimeDropPlanDlg.ListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 12);
+
+    internal static void ilm(CTimeDropPlanDlg.TimeListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 8);
+
+    // ---- std::vector storage ----
+
+    internal static CodeTable* iir(std.mh* allocator, uint count) => (CodeTable*)@new(count * 8u);
+
+    internal static float* jdg(std.nj* allocator, uint count) => (float*)@new(count * 4u);
+
+    internal static FM94Elem** jsc(std.oi* allocator, uint count) => (FM94Elem**)@new(count * 4u);
+
+    internal static FXY22042S* jsg(std.ok* allocator, uint count) => (FXY22042S*)@new(count * 248u);
+
+    internal static DepTemp* jsj(std.om* allocator, uint count) => (DepTemp*)@new(count * 8u);
+
+    /// <summary>vector&lt;t_FLOATPOINT&gt;::_Insert for forward iterators: [first, last) goes in before
+    /// where, in new storage when it doesn't fit.</summary>
+    internal static void jtf(std.jz* points, std.ke where, std.kd first, std.kd last, std.forward_iterator_tag tag)
+    {
+        byte* from = *(byte**)((nint)(&first) + 4), to = *(byte**)((nint)(&last) + 4), at = *(byte**)((nint)(&where) + 4);
+        int count = (int)(to - from), begin = *(int*)((nint)points + 12), end = *(int*)((nint)points + 16);
+        if (count == 0)
+            return;
+        int before = (int)at - begin, after = end - (int)at, size = end - begin;
+        byte* storage = (byte*)@new((uint)(size + count));
+        Buffer.MemoryCopy((void*)begin, storage, before, before);
+        Buffer.MemoryCopy(from, storage + before, count, count);
+        Buffer.MemoryCopy(at, storage + before + count, after, after);
+        delete(begin);
+        *(int*)((nint)points + 12) = (int)storage;
+        *(int*)((nint)points + 16) = *(int*)((nint)points + 20) = (int)storage + size + count;
+    }
+
+    // ---- line plot ----
+
+    /// <summary>CPlotData's copy constructor.</summary>
+    internal static void hfz(CPlotData* data, CPlotData* other)
+    {
+        for (int i = 0; i < 84; i++)
+            ((byte*)data)[i] = 0;
+        hgb(data, other);
+    }
+
+    /// <summary>CPlotData's assignment: the name (at 0) and the points (the vector at 8) are copied,
+    /// the other fields as they are.</summary>
+    internal static CPlotData* hgb(CPlotData* data, CPlotData* other)
+    {
+        if (data == other)
+            return data;
+        CopyStringHandle(data, other);
+        *(int*)((nint)data + 4) = *(int*)((nint)other + 4);
+        Buffer.MemoryCopy((byte*)other + 32, (byte*)data + 32, 52, 52);
+        std.jz* points = (std.jz*)((nint)data + 8);
+        delete(*(int*)((nint)points + 12));
+        *(int*)((nint)points + 12) = *(int*)((nint)points + 16) = *(int*)((nint)points + 20) = 0;
+        *(int*)points = (int)points;
+        std.ke where = default;
+        *(int*)&where = (int)points;
+        std.kd first = default, last = default;
+        *(int*)((nint)(&first) + 4) = *(int*)((nint)other + 20);
+        *(int*)((nint)(&last) + 4) = *(int*)((nint)other + 24);
+        VectorInsertRange(points, where, first, last);
+        return data;
+    }
+
+    /// <summary>~CPlotData: its points and name go.</summary>
+    internal static void CPlotData_Destroy(CPlotData* data)
+    {
+        delete(*(int*)((nint)data + 20));
+        *(int*)((nint)data + 20) = *(int*)((nint)data + 24) = *(int*)((nint)data + 28) = 0;
+        DestroyStringHandle(data);
+    }
+
+    internal static CPlotData* hia(std.cl* series, uint index) => hib(series, index);
+
+    /// <summary>vector&lt;CPlotData&gt;::clear: every series is destroyed.</summary>
+    internal static void hie(std.cl* series)
+    {
+        for (int p = *(int*)((nint)series + 12); p != *(int*)((nint)series + 16); p += 84)
+            CPlotData_Destroy((CPlotData*)p);
+        *(int*)((nint)series + 16) = *(int*)((nint)series + 12);
+    }
+
+    /// <summary>CLinePlot::AddData: a copy of the series goes at the end (hiz builds it; when the
+    /// storage is full, it grows by half and the series move with hiv); the plot is rescaled and
+    /// repainted.</summary>
+    internal static void CLinePlot_AddData(CLinePlot* plot, CPlotData* data)
+    {
+        std.cl* series = (std.cl*)((nint)plot + 1208);
+        int first = *(int*)((nint)series + 12), last = *(int*)((nint)series + 16), end = *(int*)((nint)series + 20);
+        if (last == end)
+        {
+            int count = (last - first) / 84, capacity = count + Math.Max(1, count / 2);
+            CPlotData* grown = (CPlotData*)NewZeroed((uint)capacity * 84u);
+            for (int i = 0; i < count; i++)
+                *(int*)((nint)grown + i * 84 + 8) = (int)((nint)grown + i * 84 + 8);
+            hiv((CPlotData*)first, (CPlotData*)last, grown);
+            hie(series);
+            delete(first);
+            first = (int)grown;
+            last = first + count * 84;
+            *(int*)((nint)series + 12) = first;
+            *(int*)((nint)series + 20) = first + capacity * 84;
+        }
+        hiz(null, (CPlotData*)last, data);
+        *(int*)((nint)series + 16) = last + 84;
+        hhd(plot);
+        InvalidateRect(*(uint*)((nint)plot + 32), 0, 1);
+    }
+
+    /// <summary>The axes' scale: a tick step for each axis, a round number (1, 2 or 5 times a power
+    /// of ten) that divides its range into at most ten parts, kept at 148 (X) and 152 (Y).</summary>
+    internal static void hhd(CLinePlot* plot)
+    {
+        for (int axis = 0; axis < 2; axis++)
+        {
+            double range = Math.Abs(*(float*)((nint)plot + 136 + axis * 8) - *(float*)((nint)plot + 132 + axis * 8));
+            double step = 0.0;
+            if (range > 0.0)
+            {
+                double power = Math.Pow(10.0, Math.Floor(Math.Log10(range / 10.0)));
+                step = range / 10.0 <= power ? power : range / 10.0 <= 2.0 * power ? 2.0 * power : range / 10.0 <= 5.0 * power ? 5.0 * power : 10.0 * power;
+            }
+            *(float*)((nint)plot + 148 + axis * 4) = (float)step;
+        }
+    }
+
+    /// <summary>After a resize the plot is rescaled to its new area.</summary>
+    internal static void hgv(CLinePlot* plot) => hhd(plot);
+
+    private static uint s_plotSelectionMessage;
+
+    /// <summary>The message the plot posts to its parent with the selected series.</summary>
+    internal static uint bjt => s_plotSelectionMessage != 0u ? s_plotSelectionMessage : s_plotSelectionMessage = RegisterWindowMessageA(AnsiString("CLinePlot selection"));
+
+    /// <summary>A NUL-terminated copy of the text on the native heap.</summary>
+    private static sbyte* AnsiString(string text) => (sbyte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(text);
+
+    // ---- MK21 library ----
+
+    /// <summary>Loads the MK21 interface library from its path (at 52): its module at 56, its entry
+    /// point at 44, and the loaded flag at 60. 0 when it can't be loaded.</summary>
+    internal static int CMk21DllInterface_Load(CMk21DllInterface* mk21)
+    {
+        HINSTANCE__* module = LoadLibraryA(GetString((ATL.bh*)((nint)mk21 + 52)));
+        void* entry = module == null ? null : GetProcAddress(module, AnsiString("MK21Command"));
+        *(void**)((nint)mk21 + 56) = module;
+        *(void**)((nint)mk21 + 44) = entry;
+        *(int*)((nint)mk21 + 60) = entry == null ? 0 : 1;
+        return *(int*)((nint)mk21 + 60);
+    }
+
+    /// <summary>One command to the MK21 through the library's entry point: its reply code (0 is
+    /// success); 2 when the library isn't loaded.</summary>
+    internal static int hkc(CMk21DllInterface* mk21, uint command, uint parameter, void* buffer)
+    {
+        void* entry = *(void**)((nint)mk21 + 44);
+        return entry == null ? 2 : ((delegate*<uint, uint, void*, int>)entry)(command, parameter, buffer);
+    }
+
+    /// <summary>Unloads the MK21 library.</summary>
+    internal static void hkb(CMk21DllInterface* mk21)
+    {
+        if (*(void**)((nint)mk21 + 56) != null)
+            FreeLibrary(*(HINSTANCE__**)((nint)mk21 + 56));
+        *(int*)((nint)mk21 + 56) = 0;
+        *(int*)((nint)mk21 + 44) = 0;
+    }
+
+    // ---- view ----
+
+    /// <summary>CXbtDataRecorderView(): zeroed, its vtable (DoDataExchange, message map), its plot (at
+    /// 260) with no series selected, and no profile selected (292).</summary>
+    internal static CXbtDataRecorderView* jev(CXbtDataRecorderView* view)
+    {
+        for (int i = 0; i < 6696; i++)
+            ((byte*)view)[i] = 0;
+        *(void***)view = NewVtable((void*)(delegate*<CXbtDataRecorderView*, CDataExchange*, void>)&jey, null, (void*)(delegate*<CXbtDataRecorderView*, AFX_MSGMAP*>)&jet);
+        CLinePlot* plot = (CLinePlot*)NewZeroed(1272u);
+        *(int*)((nint)plot + 1052) = -1;
+        *(int*)((nint)plot + 1208) = (int)((nint)plot + 1208);
+        *(CLinePlot**)((nint)view + 260) = plot;
+        *(int*)((nint)view + 292) = -1;
+        return view;
+    }
+
+    /// <summary>The plot's window, a child of the view.</summary>
+    internal static void jgd(CXbtDataRecorderView* view) => AttachNewWindow(*(void**)((nint)view + 260), *(int*)((nint)view + 32), 0, "");
+
+    /// <summary>The view's one-second timer.</summary>
+    internal static void jjd(CXbtDataRecorderView* view) => SetTimer(*(int*)((nint)view + 32), 1u, 1000u, null);
+
+    /// <summary>The periodic refresh of the view's fields.</summary>
+    internal static void jha(CXbtDataRecorderView* view) => UpdateData((CWnd*)view, 0);
+
+    internal static void jhn(CXbtDataRecorderView* view) => jkt(view);
+
+    /// <summary>After every profile is gone: the plot is cleared and the fields refreshed.</summary>
+    internal static void jjn(CXbtDataRecorderView* view)
+    {
+        hgw(*(CLinePlot**)((nint)view + 260));
+        UpdateData((CWnd*)view, 0);
+    }
+
+    /// <summary>The plot shows the document's profiles again: one series a profile, its name and its
+    /// points (temperature across, depth down).</summary>
+    internal static void jkt(CXbtDataRecorderView* view)
+    {
+        CLinePlot* plot = *(CLinePlot**)((nint)view + 260);
+        hgw(plot);
+        std.co* profiles = iuo(*(CXbtDataRecorderDoc**)((nint)view + 84));
+        CPlotData* data = (CPlotData*)NewZeroed(84u);
+        for (int p = *(int*)((nint)profiles + 12); p != *(int*)((nint)profiles + 16); p += 12)
+        {
+            CopyStringHandle(data, (void*)p);
+            int count = *(int*)((nint)p + 8);
+            float* points = (float*)@new((uint)Math.Max(count, 1) * 8u);
+            for (int i = 0; i < count; i++)
+            {
+                points[i * 2] = (*(float**)((nint)p + 4))[i * 2 + 1];
+                points[i * 2 + 1] = (*(float**)((nint)p + 4))[i * 2];
+            }
+            *(int*)((nint)data + 20) = (int)points;
+            *(int*)((nint)data + 24) = *(int*)((nint)data + 28) = (int)points + count * 8;
+            CLinePlot_AddData(plot, data);
+            CPlotData_Destroy(data);
+        }
+        delete(data);
+    }
+
+    /// <summary>The zoom changed: the plot is repainted.</summary>
+    internal static void jkw(CXbtDataRecorderView* view) => InvalidateRect(*(uint*)(*(int*)((nint)view + 260) + 32), 0, 1);
+
+    /// <summary>A message for the operator, in a message box titled as given.</summary>
+    internal static void jez(CXbtDataRecorderView* view, ATL.bh* sTitle, ATL.bh* sText) => AfxMessageBox(GetStringText(sTitle) + ": " + GetStringText(sText), 64u, 0u);
+
+    // ---- dialogs ----
+
+    /// <summary>The none-drop plan's limits must be numbers while they apply (the check box).</summary>
+    internal static int hrc(CNoneDropPlanDlg* dlg)
+    {
+        if (*(int*)((nint)dlg + 468) == 0)
+            return 1;
+        foreach (int offset in new[] { 204, 292, 380 })
+            if (!double.TryParse(GetStringText((void*)((nint)dlg + offset)), NumberStyles.Float, CultureInfo.InvariantCulture, out _))
+            {
+                AfxMessageBox("Please enter a number.", 48u, 0u);
+                return 0;
+            }
+        return 1;
+    }
+
+    /// <summary>The dialog's values go into its plan (at 116): breach number, minimum and maximum
+    /// temperature, and whether the drop stops at the limit.</summary>
+    internal static void hrd(CNoneDropPlanDlg* dlg)
+    {
+        CNoneDropPlan* plan = *(CNoneDropPlan**)((nint)dlg + 116);
+        int breach = atoi(GetString((void*)((nint)dlg + 204)));
+        double.TryParse(GetStringText((void*)((nint)dlg + 292)), NumberStyles.Float, CultureInfo.InvariantCulture, out double min);
+        double.TryParse(GetStringText((void*)((nint)dlg + 380)), NumberStyles.Float, CultureInfo.InvariantCulture, out double max);
+        float minTemp = (float)min, maxTemp = (float)max;
+        hql(plan, &breach);
+        hqn(plan, &minTemp);
+        hqp(plan, &maxTemp);
+        hqr(plan, (int*)((nint)dlg + 468));
+    }
+
+    /// <summary>The entered depth (at 376) must be a number no deeper than the probe's maximum (288).</summary>
+    internal static int ikf(CTerminationProbeDepthDlg* dlg)
+    {
+        UpdateData((CWnd*)dlg, 1);
+        if (double.TryParse(GetStringText((void*)((nint)dlg + 376)), NumberStyles.Float, CultureInfo.InvariantCulture, out double depth)
+            && double.TryParse(GetStringText((void*)((nint)dlg + 288)), NumberStyles.Float, CultureInfo.InvariantCulture, out double maximum)
+            && depth > 0.0 && depth <= maximum)
+            return 1;
+        AfxMessageBox("Please enter a depth between 0 and " + GetStringText((void*)((nint)dlg + 288)) + ".", 48u, 0u);
+        return 0;
+    }
+
+    /// <summary>The hardware choice moves into the controls.</summary>
+    internal static void igl(CSetupInstrumentationDlg* dlg, int choice) => UpdateData((CWnd*)dlg, 0);
+
+    internal static void ieq(CProbeTypeDlg* dlg) => UpdateData((CWnd*)dlg, 0);
+
+    internal static void hrv(CNotificationsDisplayDlg* dlg) => UpdateData((CWnd*)dlg, 0);
+
+    internal static void hrr(CNotificationsDisplayDlg* dlg) => UpdateData((CWnd*)dlg, 0);
+
+    // ---- message maps ----
+
+    private static IntPtr s_plotMap, s_frameMap, s_ethernetMap, s_messageMap, s_notificationsMap, s_longitudeMap, s_planListMap,
+        s_instrumentationMap, s_sioMap, s_depthMap, s_timePlanMap, s_transmissionMap, s_viewMap, s_metaDataMap;
+
+    private static AFX_MSGMAP* CachedMap(ref IntPtr cache, params AFX_MSGMAP_ENTRY[] entries)
+    {
+        if (cache == IntPtr.Zero)
+            cache = (IntPtr)NewMessageMap(null, entries);
+        return (AFX_MSGMAP*)cache;
+    }
+
+    /// <summary>A button's click (or an edit's change, code 0x300) reaching a handler of the dialog.</summary>
+    private static AFX_MSGMAP_ENTRY Command(uint code, uint id, uint lastId, void* handler) => new AFX_MSGMAP_ENTRY(WM_COMMAND, code, id, lastId, AfxSig_vv, (IntPtr)handler);
+
+    internal static AFX_MSGMAP* hgf() => CachedMap(ref s_plotMap);
+
+    internal static AFX_MSGMAP* hjh() => CachedMap(ref s_frameMap);
+
+    internal static AFX_MSGMAP* hmi() => CachedMap(ref s_ethernetMap, Command(0u, 1360u, 1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(0x300u, 1327u, 1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx));
+
+    internal static AFX_MSGMAP* hpw() => CachedMap(ref s_messageMap);
+
+    internal static AFX_MSGMAP* hrq() => CachedMap(ref s_notificationsMap);
+
+    internal static AFX_MSGMAP* idh() => CachedMap(ref s_longitudeMap, Command(0u, 1u, 1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&ids));
+
+    internal static AFX_MSGMAP* iec() => CachedMap(ref s_planListMap);
+
+    internal static AFX_MSGMAP* ifw() => CachedMap(ref s_instrumentationMap, Command(0u, 1034u, 1034u, (delegate*<CSetupInstrumentationDlg*, void>)&igz), Command(0u, 1035u, 1035u, (delegate*<CSetupInstrumentationDlg*, void>)&iha),
+        Command(0u, 1036u, 1036u, (delegate*<CSetupInstrumentationDlg*, void>)&igy), Command(0u, 1038u, 1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(0u, 1039u, 1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
+        Command(0u, 1379u, 1380u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(0x300u, 1095u, 1095u, (delegate*<CSetupInstrumentationDlg*, void>)&ihg));
+
+    internal static AFX_MSGMAP* ije() => CachedMap(ref s_sioMap, Command(0x300u, 1338u, 1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&iji));
+
+    internal static AFX_MSGMAP* ika() => CachedMap(ref s_depthMap, Command(0u, 1u, 1u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikg), Command(0x200u, 1050u, 1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikh));
+
+    internal static AFX_MSGMAP* ilw() => CachedMap(ref s_timePlanMap, Command(0u, 1170u, 1170u, (delegate*<CTimeDropPlanDlg*, void>)&inh), Command(1u, 1187u, 1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc));
+
+    internal static AFX_MSGMAP* inp() => CachedMap(ref s_transmissionMap);
+
+    internal static AFX_MSGMAP* jeu() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&jjf),
+        new AFX_MSGMAP_ENTRY(bjt, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CXbtDataRecorderView*, uint, int, int>)&jfn));
+
+    internal static AFX_MSGMAP* jwa() => CachedMap(ref s_metaDataMap);
+}
