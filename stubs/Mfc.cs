@@ -533,7 +533,4 @@ internal partial class Module1
   internal static unsafe void ToolTipDelTool(CToolTipCtrl* c, CWnd* pWnd, uint nIDTool)
   {
   }
-
-  /// <summary>CFormView::OnCreate: the default creation succeeds (0).</summary>
-  internal static unsafe int FormViewOnCreate(CFormView* c, tagCREATESTRUCTA* lpCreateStruct) => Module1.WindowDefault((CWnd*) c);
 }

@@ -335,4 +335,7 @@ internal partial class Module1
     *(short*) pvarChild = 0; // VT_EMPTY: the point isn't on the window
     return 1;
   }
+
+  /// <summary>CFormView::OnCreate: the default creation succeeds (0).</summary>
+  internal static unsafe int FormViewOnCreate(CFormView* c, tagCREATESTRUCTA* lpCreateStruct) => Module1.WindowDefault((CWnd*) c);
 }

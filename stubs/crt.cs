@@ -300,9 +300,4 @@ internal partial class Module1
   internal static unsafe void delete(int p) => Module1.delete((void*) p);
 
   internal static unsafe void delete(uint p) => Module1.delete((void*) p);
-
-  /// <summary>Placement operator delete: the storage belongs to the caller, so nothing is freed.</summary>
-  internal static unsafe void delete(void* p, void* place)
-  {
-  }
 }

@@ -1,8 +1,6 @@
 using System;
 
 internal partial class Module1 {
-    internal static unsafe void delete(void* b, void* c) {
-    }
     internal static void CheckError(int hr) {
         // 0x8007000E is E_OUTOFMEMORY, so an out-of-memory HRESULT raises the MFC memory exception
         // instead of a generic OLE exception.

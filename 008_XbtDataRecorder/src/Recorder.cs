@@ -9,6 +9,9 @@ using System.Threading;
 // scale, the MK21 library's load and call, the view's and dialogs' helpers and message maps.
 internal unsafe partial class Module1
 {
+    internal static unsafe void delete(void* b, void* c) {
+    }
+
     // ---- document ----
 
     /// <summary>CXbtDataRecorderDoc(): the GPS document below it, the rest zeroed; then its heap
