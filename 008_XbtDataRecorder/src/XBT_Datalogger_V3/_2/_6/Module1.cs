@@ -2,8 +2,6 @@ using System;
 using System.Management;
 using System.Runtime.CompilerServices;
 
-namespace XBT_Datalogger_V3._2._6
-{
     internal partial class Module1
     {
         internal unsafe static void htr(CNotificationsSetupDlg* dlg, CDataExchange* pDX)
@@ -816,4 +814,3 @@ namespace XBT_Datalogger_V3._2._6
             return mfj();
         }
     }
-}
