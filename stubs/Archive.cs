@@ -43,6 +43,38 @@ internal partial class Module1
     ArchiveStream(ar).Write(bytes, 0, bytes.Length);
   }
 
+  /// <summary>SerializeElements for CStrings: each string's length (a byte, or 0xFF and then a count
+  /// as WriteCount writes it), then its characters; loading into constructed slots throws
+  /// endOfFile on a short read.</summary>
+  internal static unsafe void SerializeStrings(CArchive* ar, void* pElements, int nCount)
+  {
+    for (int i = 0; i < nCount; i++)
+    {
+      void* slot = (byte*) pElements + i * 4;
+      if ((*(int*) ((nint) ar + 24) & 1) == 0)
+      {
+        byte[] text = System.Text.Encoding.Default.GetBytes(Module1.GetStringText(slot));
+        uint length = (uint) text.Length;
+        byte small = (byte) Math.Min(length, 255u);
+        Module1.ArchiveWrite(ar, &small, 1u);
+        if (small == 255)
+          Module1.ArchiveWriteCount(ar, length);
+        fixed (byte* p = text)
+          Module1.ArchiveWrite(ar, p, length);
+        continue;
+      }
+      byte first = 0;
+      if (Module1.ArchiveRead(ar, &first, 1u) != 1u)
+        Module1.AfxThrowArchiveException(3, null);
+      uint count = first == 255 ? Module1.ArchiveReadCount(ar) : first;
+      var chars = new byte[count];
+      fixed (byte* p = chars)
+        if (Module1.ArchiveRead(ar, p, count) != count)
+          Module1.AfxThrowArchiveException(3, null);
+      Module1.SetStringText(slot, System.Text.Encoding.Default.GetString(chars));
+    }
+  }
+
   /// <summary>CArchive::WriteCount.</summary>
   internal static unsafe void ArchiveWriteCount(CArchive* ar, uint dwCount)
   {

@@ -26,6 +26,13 @@ internal partial class Module1
     return e;
   }
 
+  /// <summary>CString::operator=(LPCSTR), the characters' address given as a number.</summary>
+  internal static unsafe void* CopyStringHandle(void* e, int psz)
+  {
+    Module1.SetStringText(e, Marshal.PtrToStringAnsi((IntPtr) psz));
+    return e;
+  }
+
   /// <summary>CString's copy constructor: the new slot gets its own copy.</summary>
   internal static unsafe void ConstructStringHandle(void* e, void* other)
   {

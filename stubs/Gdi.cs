@@ -28,9 +28,10 @@ internal unsafe struct CDC
 }
 
 /// <summary>CFont (a CGdiObject): the font's handle at 4.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 8)]
-internal struct CFont
+[StructLayout(LayoutKind.Explicit, Size = 8)]
+internal unsafe struct CFont
 {
+  [FieldOffset(4)] internal void* m_hObject;
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 16)]

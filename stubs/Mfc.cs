@@ -39,8 +39,14 @@ internal struct CObArray
 {
 }
 
+[StructLayout(LayoutKind.Explicit, Size = 84)]
+internal unsafe struct CComboBox
+{
+  [FieldOffset(32)] internal HWND__* _hWnd;
+}
+
 [StructLayout(LayoutKind.Sequential, Size = 84)]
-internal struct CComboBox
+internal struct CListCtrl
 {
 }
 
@@ -75,9 +81,10 @@ internal struct AFX_MSGMAP
 
 /// <summary>CStringArray: vtable +0, m_pData +4 (CString slots), m_nSize +8, m_nMaxSize +12,
 /// m_nGrowBy +16.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 20)]
+[StructLayout(LayoutKind.Explicit, Size = 20)]
 internal struct CStringArray
 {
+  [FieldOffset(8)] internal int m_nSize;
 }
 
 internal struct CWinApp
@@ -139,13 +146,19 @@ internal partial class Module1
     *(int*) ((nint) c + 32) = 0;
   }
 
-  /// <summary>CDialog::Create: makes the dialog's window, then sends it WM_INITDIALOG
-  /// (OnInitDialog through the vtable). Nonzero when the window exists.</summary>
+  /// <summary>CDialog::Create: makes the dialog's window, sends it WM_CREATE (-1 from a handler
+  /// fails the creation), then WM_INITDIALOG (OnInitDialog through the vtable). Nonzero when the
+  /// window exists.</summary>
   internal static unsafe int DialogCreate(CDialog* c, sbyte* lpszTemplateName, CWnd* pParentWnd)
   {
     int parent = pParentWnd == null ? 0 : *(int*) ((nint) pParentWnd + 32);
     *(int*) ((nint) c + 32) = Module1.CreateWindowRecord(parent, 0);
     Module1.GetWindowRecord(*(int*) ((nint) c + 32)).Object = (int) c;
+    if (Module1.SendMessageA(*(int*) ((nint) c + 32), 1u, 0u, 0) == -1)
+    {
+      Module1.DialogDestruct(c);
+      return 0;
+    }
     ((delegate*<CDialog*, int>) (*(void***) c)[1])(c);
     return 1;
   }
@@ -456,6 +469,21 @@ internal partial class Module1
   /// <summary>CWnd::CenterWindow: no screen, so nothing moves.</summary>
   internal static unsafe void CenterWindow(CWnd* c, int pAlternateOwner)
   {
+  }
+
+  /// <summary>CDialog::PreTranslateMessage: no dialog keys to translate here, so the message goes on.</summary>
+  internal static unsafe int DialogPreTranslateMessage(CDialog* c, tagMSG* pMsg) => 0;
+
+  /// <summary>CListCtrl::InsertItem: the item's text goes into the list's items at nItem (the end
+  /// when past it); its index is returned.</summary>
+  internal static unsafe int ListInsertItem(CListCtrl* c, uint nMask, int nItem, sbyte* lpszItem, uint nState, uint nStateMask, int nImage, int lParam)
+  {
+    WindowRecord w = Module1.GetWindowRecord(*(int*) ((nint) c + 32));
+    if (w == null)
+      return -1;
+    nItem = Math.Min(Math.Max(nItem, 0), w.Items.Count);
+    w.Items.Insert(nItem, lpszItem == null ? "" : new string(lpszItem));
+    return nItem;
   }
 
   /// <summary>CWnd::Default: the default window procedure has nothing to do.</summary>

@@ -225,13 +225,31 @@ internal partial class Module1
     return (CRuntimeClass*) cache;
   }
 
-  private static IntPtr s_objectClass, s_documentClass, s_formViewClass, s_frameClass, s_statusBarClass, s_windowClass;
+  private static IntPtr s_propertySheetClass, s_propertyPageClass, s_objectClass, s_documentClass, s_formViewClass, s_frameClass, s_statusBarClass, s_windowClass;
 
   internal static unsafe CRuntimeClass* ObjectRuntimeClass() => BaseRuntimeClass(ref s_objectClass, "CObject", 4);
 
   internal static unsafe CRuntimeClass* DocumentRuntimeClass() => BaseRuntimeClass(ref s_documentClass, "CDocument", 124);
 
   internal static unsafe CRuntimeClass* FormViewRuntimeClass() => BaseRuntimeClass(ref s_formViewClass, "CFormView", 164);
+
+  internal static unsafe CRuntimeClass* PropertySheetRuntimeClass() => BaseRuntimeClass(ref s_propertySheetClass, "CPropertySheet", 116);
+
+  internal static unsafe CRuntimeClass* PropertyPageRuntimeClass() => BaseRuntimeClass(ref s_propertyPageClass, "CPropertyPage", 116);
+
+  private static unsafe AFX_MSGMAP* s_dialogMap;
+
+  /// <summary>CDialog's message map: IDOK (1) is OnOK, IDCANCEL (2) ends the dialog with IDCANCEL.</summary>
+  internal static unsafe AFX_MSGMAP* DialogMessageMap() => s_dialogMap != null ? s_dialogMap : (s_dialogMap = Module1.NewMessageMap(null,
+    new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr) (delegate*<CDialog*, void>) &DialogOnOK),
+    new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 2, 2, AfxSig_vv, (IntPtr) (delegate*<CDialog*, void>) &DialogOnCancel)));
+
+  internal static unsafe void DialogOnCancel(CDialog* c) => Module1.EndDialog(c, 2);
+
+  /// <summary>CCmdTarget::BeginWaitCursor: no screen, so no cursor changes.</summary>
+  internal static void BeginWaitCursor(nint target)
+  {
+  }
 
   internal static unsafe CRuntimeClass* FrameWndRuntimeClass() => BaseRuntimeClass(ref s_frameClass, "CFrameWnd", 232);
 

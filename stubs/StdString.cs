@@ -22,6 +22,14 @@ internal partial class Module1
     *(int*) ((IntPtr) s + 24) = Math.Max(text.Length, 16);
   }
 
+  /// <summary>std::string::c_str.</summary>
+  internal static unsafe sbyte* GetStdStringChars(void* s)
+  {
+    if (*(IntPtr*) ((IntPtr) s + 4) == IntPtr.Zero)
+      Module1.SetStdStringText(s, "", false);
+    return (sbyte*) *(IntPtr*) ((IntPtr) s + 4);
+  }
+
   /// <summary>std::string's copy constructor.</summary>
   internal static unsafe void ConstructStdString(void* e, void* other) => Module1.SetStdStringText(e, Module1.GetStdStringText(other), false);
 

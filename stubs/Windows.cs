@@ -25,6 +25,22 @@ internal struct HICON__
 {
 }
 
+/// <summary>MSG: the window, the message and its parameters.</summary>
+[StructLayout(LayoutKind.Explicit, Size = 28)]
+internal struct tagMSG
+{
+  [FieldOffset(0)] internal int hwnd;
+  [FieldOffset(4)] internal uint message;
+  [FieldOffset(8)] internal uint wParam;
+  [FieldOffset(12)] internal int lParam;
+}
+
+/// <summary>LVCOLUMNA, as it is handed to LVM_INSERTCOLUMNA.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 32)]
+internal struct tagLVCOLUMNA
+{
+}
+
 /// <summary>A notification's header: the control's HWND, its id, the code.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 12)]
 internal struct tagNMHDR
@@ -222,6 +238,14 @@ internal partial class Module1
   /// <summary>Sleep: milliseconds.</summary>
   internal static void Sleep(uint dwMilliseconds) => Thread.Sleep((int) dwMilliseconds);
 
+  /// <summary>EnableWindow with an HWND__*.</summary>
+  internal static unsafe int EnableWindow(HWND__* hWnd, int bEnable) => EnableWindow((int) hWnd, bEnable);
+
+  /// <summary>SendMessageA with a pointer-sized wParam and a pointer or number lParam.</summary>
+  internal static unsafe int SendMessageA(HWND__* hWnd, uint Msg, nuint wParam, void* lParam) => SendMessageA((int) hWnd, Msg, (uint) wParam, (int) lParam);
+
+  internal static unsafe int SendMessageA(HWND__* hWnd, uint Msg, nuint wParam, int lParam) => SendMessageA((int) hWnd, Msg, (uint) wParam, lParam);
+
   /// <summary>SendMessageA with an HWND__*.</summary>
   internal static unsafe int SendMessageA(HWND__* hWnd, uint Msg, uint wParam, int lParam) => SendMessageA((int) hWnd, Msg, wParam, lParam);
 
@@ -318,6 +342,8 @@ internal partial class Module1
   }
 
   internal static unsafe int KillTimer(HWND__* hWnd, uint uIDEvent) => KillTimer((int) hWnd, uIDEvent);
+
+  internal static unsafe int KillTimer(HWND__* hWnd, nuint uIDEvent) => KillTimer((int) hWnd, (uint) uIDEvent);
 
   /// <summary>InvalidateRect: marks the window for repainting; nothing is drawn.</summary>
   internal static unsafe int InvalidateRect(HWND__* hWnd, tagRECT* lpRect, int bErase)

@@ -21,7 +21,6 @@ internal partial class Module1 {
     }
     internal static unsafe void Dump(CObject* b, CDumpContext* dc) {
     }
-    internal static unsafe CWinApp* AfxGetApp() => *(CWinApp**)((sbyte*)AfxGetModuleState() + 4);
     internal static unsafe void DoDataExchange(CWnd* b, CDataExchange* pDX) {
     }
     internal static unsafe void BeginModalState(CWnd* b) {
@@ -32,15 +31,15 @@ internal partial class Module1 {
     internal static unsafe void EndModalState(CWnd* b) {
         EnableWindow(*(HWND__**)((sbyte*)b + 32), 1);
     }
-    internal static unsafe int CreateFromTemplateId(CDialog* b, uint nIDTemplate, CWnd* pParentWnd) => fvf(b, (ushort)nIDTemplate, pParentWnd);
-    internal static unsafe sbyte* What(std.logic_error* b) => men(&b->_Mywhat);
-    internal static unsafe int InsertItem(CListCtrl* b, int nItem, sbyte* lpszItem) => fwc(b, 1u, nItem, lpszItem, 0u, 0u, 0, 0);
+    internal static unsafe int CreateFromTemplateId(CDialog* b, uint nIDTemplate, CWnd* pParentWnd) => DialogCreate(b, (sbyte*)(ushort)nIDTemplate, pParentWnd);
+    internal static unsafe sbyte* What(std.logic_error* b) => GetStdStringChars(&b->_Mywhat);
+    internal static unsafe int InsertItem(CListCtrl* b, int nItem, sbyte* lpszItem) => ListInsertItem(b, 1u, nItem, lpszItem, 0u, 0u, 0, 0);
     /// <summary>
     /// 4123 is LVM_INSERTCOLUMNA; the result is the new column index, or -1 when the insert fails.
     /// </summary>
     internal static unsafe int InsertColumn(CListCtrl* b, int nCol, tagLVCOLUMNA* pColumn) => SendMessageA(*(HWND__**)((sbyte*)b + 32), 4123u, (nuint)nCol, pColumn);
     internal static unsafe CXbtDataRecorderDoc* GetDocument(CXbtDataRecorderView* b) => *(CXbtDataRecorderDoc**)((sbyte*)b + 84);
-    internal static unsafe CRuntimeClass* GetAddDropNotesDlgBaseClass() => mfj();
+    internal static unsafe CRuntimeClass* GetAddDropNotesDlgBaseClass() => DialogRuntimeClass();
     internal static unsafe void DoDataExchange(CAddDropNotesDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1088, &b->mEditNotes);
         DDX_Text(pDX, 1088, &b->mstrNotes);
@@ -57,28 +56,28 @@ internal partial class Module1 {
     internal static unsafe void OnDestroy(CAddDropNotesDlg* b) {
         // The timer must be killed before the window is destroyed, or WM_TIMER could arrive for a
         // dialog that is gone.
-        KillTimer(b->m_hWnd, (nuint)b->miTimerID);
-        mff((CWnd*)b);
+        KillTimer(b->_hWnd, (nuint)b->miTimerID);
+        WindowDefault((CWnd*)b);
     }
     internal static unsafe void OnClearNotes(CAddDropNotesDlg* b) {
         // Empties the notes string, then pushes it back to the controls (save flag 0) so the edit
         // box clears too.
-        mef((ATL.bm*)&b->mstrNotes);
-        mfe((CWnd*)b, 0);
+        EmptyString((ATL.bm*)&b->mstrNotes);
+        UpdateData((CWnd*)b, 0);
     }
     internal static unsafe int PreTranslateMessage(CAddDropNotesDlg* b, tagMSG* pMsg) {
         // 256 is WM_KEYDOWN and 13 is VK_RETURN. Enter only reaches the dialog when the OK button
         // has focus, so Enter in the notes box cannot close the dialog.
         if (pMsg->message == 256 && pMsg->wParam == 13) {
             var c = &b->mButtonOk;
-            HWND__* p = c == null ? null : ((CWnd*)c)->m_hWnd;
+            HWND__* p = c == null ? null : ((CWnd*)c)->_hWnd;
             if ((HWND__*)pMsg->hwnd != p) {
                 // Returning 0 lets the key go on to the focused control as normal input instead of
                 // being consumed here.
                 return 0;
             }
         }
-        return mfn((CDialog*)b, pMsg);
+        return DialogPreTranslateMessage((CDialog*)b, pMsg);
     }
     internal static unsafe void Release(std.ct* b) {
         delete(b->_Ptr);
@@ -125,9 +124,9 @@ internal partial class Module1 {
         // Requests above this count go to the length-error path before any allocation is
         // attempted.
         if (_Capacity > 153391689) {
-            fyt();
+            ThrowVectorTooLong();
         }
-        var p = fyv(&b->_Alval, _Capacity);
+        var p = (std.bi*)@new(_Capacity * 28u);
         b->_Myfirst = p;
         b->_Mylast = p;
         // Capacity end is set while last equals first: storage is reserved but holds no elements
@@ -146,7 +145,7 @@ internal partial class Module1 {
                 // Each element in [first, last) is destroyed before the block is freed; slots past
                 // last were never built and are skipped.
                 do {
-                    mem(cur);
+                    DestroyElement(cur);
                     cur++;
                 } while (cur != endPtr);
             }
@@ -189,9 +188,9 @@ internal partial class Module1 {
         // Same pattern as the other AllocateStorage, with a lower limit for the section element
         // type.
         if (_Capacity > 59652323) {
-            fyx();
+            ThrowVectorTooLong();
         }
-        var p = fyz(&b->_Alval, _Capacity);
+        var p = (CIniFile.section*)@new(_Capacity * 72u);
         b->_Myfirst = p;
         b->_Mylast = p;
         b->_Myend = p + (int)_Capacity;
@@ -205,7 +204,7 @@ internal partial class Module1 {
             cur = p;
             if (cur != endPtr) {
                 do {
-                    fzj(cur);
+                    DestroySection(cur);
                     cur++;
                 } while (cur != endPtr);
             }
@@ -219,7 +218,7 @@ internal partial class Module1 {
         var p = _First;
         if (p != _Last) {
             do {
-                mem(p);
+                DestroyElement(p);
                 p++;
             } while (p != _Last);
         }
@@ -231,7 +230,7 @@ internal partial class Module1 {
         var p = _First;
         if (p != _Last) {
             do {
-                fzj(p);
+                DestroySection(p);
                 p++;
             } while (p != _Last);
         }
@@ -248,7 +247,7 @@ internal partial class Module1 {
         var flag = false;
         try {
             if (_Ptr != null) {
-                mel(_Ptr, _Val);
+                ConstructStdString(_Ptr, _Val);
             }
             flag = true;
         } finally {
@@ -262,15 +261,15 @@ internal partial class Module1 {
         b->m_time = 0;
         return b;
     }
-    internal static unsafe int Width(CRect* b) => b->right - b->left;
-    internal static unsafe int Height(CRect* b) => b->bottom - b->top;
+    internal static unsafe int Width(CRect* b) => b->_right - b->_left;
+    internal static unsafe int Height(CRect* b) => b->_bottom - b->_top;
     internal static unsafe void Update(CWnd* b) {
-        UpdateWindow(b->m_hWnd);
+        UpdateWindow(b->_hWnd);
     }
     internal static unsafe void Invalidate(CWnd* b, int bErase) {
-        InvalidateRect(b->m_hWnd, null, bErase);
+        InvalidateRect(b->_hWnd, null, bErase);
     }
-    internal static unsafe CRuntimeClass* GetAdministrationDlgBaseClass() => mfj();
+    internal static unsafe CRuntimeClass* GetAdministrationDlgBaseClass() => DialogRuntimeClass();
     internal static unsafe void DoDataExchange(CAdministrationDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1019, &b->mEditTurbulenceDelayTime);
         DDX_Text(pDX, 1019, &b->mstrTurbulenceDelayTime);
@@ -301,34 +300,34 @@ internal partial class Module1 {
     }
     internal static unsafe AFX_MSGMAP* GetMessageMap(CAdministrationDlg* b) => gae();
     internal static unsafe int OnInitDialog(CAdministrationDlg* b) {
-        mfl((CDialog*)b);
+        DialogOnInitDialog((CDialog*)b);
         gac(b);
         gab(b);
         // The standard idle abort time box is read-only when this check returns 0 and editable
         // otherwise.
         if (gaf(b) == 0) {
-            mfd(&b->mEditStandardIdleDataAbortTime, 0);
+            EnableWindow(&b->mEditStandardIdleDataAbortTime, 0);
         } else {
-            mfd(&b->mEditStandardIdleDataAbortTime, 1);
+            EnableWindow(&b->mEditStandardIdleDataAbortTime, 1);
         }
         return 1;
     }
     internal static unsafe void OnManualLaunchChanged(CAdministrationDlg* b) {
         // Control 1039 is repainted at once so it reflects the new manual-launch state without
         // waiting for a later paint.
-        InvalidateRect(mgc((CWnd*)b, 1039)->m_hWnd, null, 1);
-        UpdateWindow(mgc((CWnd*)b, 1039)->m_hWnd);
+        InvalidateRect(GetDlgItemWnd((CWnd*)b, 1039)->_hWnd, null, 1);
+        UpdateWindow(GetDlgItemWnd((CWnd*)b, 1039)->_hWnd);
         // Turning manual launch off clears the modem number, then writes the empty value back to
         // the dialog.
         if (b->miManualLaunch == 0) {
-            mef((ATL.bm*)&b->mstrAutolauncherModemNumber);
-            mfe((CWnd*)b, 0);
+            EmptyString((ATL.bm*)&b->mstrAutolauncherModemNumber);
+            UpdateData((CWnd*)b, 0);
         }
     }
     internal static unsafe int OnCreate(CAdministrationDlg* b, tagCREATESTRUCTA* lpCreateStruct) {
         // -1 from the base OnCreate aborts window creation, so the extra setup after it runs only
         // for a window that was created.
-        if (mfg((CWnd*)b) == -1)
+        if (WindowDefault((CWnd*)b) == -1)
             return -1;
         fzz(b);
         return 0;
@@ -337,7 +336,7 @@ internal partial class Module1 {
     internal static unsafe bool AreNotEqual(ATL.bh* str1, ATL.bh* str2) {
         bool result;
         // A compare result of 0 means equal; any other value, either sign, counts as not equal.
-        if (mfz(str1, mee((ATL.bm*)str2)) == 0)
+        if (CompareStrings(str1, GetString((ATL.bm*)str2)) == 0)
             result = false;
         else
             result = true;
@@ -346,7 +345,7 @@ internal partial class Module1 {
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool AreNotEqual(ATL.bh* str1, sbyte* psz2) {
         bool result;
-        if (mfz(str1, psz2) == 0)
+        if (CompareStrings(str1, psz2) == 0)
             result = false;
         else
             result = true;
@@ -411,7 +410,7 @@ internal partial class Module1 {
     internal static unsafe int Add(CStringArray* b, ATL.bh* newElement) {
         // The element is appended at the old size, so the index returned is where it landed.
         var index = b->m_nSize;
-        mgq(b, index, newElement);
+        SetAtGrow(b, index, newElement);
         return index;
     }
     internal static unsafe void SetFont(CWnd* b, CFont* pFont, int bRedraw) {
@@ -422,14 +421,14 @@ internal partial class Module1 {
         else
             tmpObj = pFont->m_hObject;
         // bRedraw nonzero repaints the control right away.
-        SendMessageA(b->m_hWnd, 48u, (nuint)tmpObj, bRedraw);
+        SendMessageA(b->_hWnd, 48u, (nuint)tmpObj, bRedraw);
     }
     /// <summary>
     /// CB_GETCURSEL returns CB_ERR (-1) when nothing is selected.
     /// </summary>
-    internal static unsafe int GetCurSel(CComboBox* b) => SendMessageA(b->m_hWnd, 327u, 0u, 0);
-    internal static unsafe int AddString(CComboBox* b, sbyte* lpszString) => SendMessageA(b->m_hWnd, 323u, 0u, lpszString);
-    internal static unsafe CRuntimeClass* GetIxvedorDiagnosticDlgBaseClass() => mfj();
+    internal static unsafe int GetCurSel(CComboBox* b) => SendMessageA(b->_hWnd, 327u, 0u, 0);
+    internal static unsafe int AddString(CComboBox* b, sbyte* lpszString) => SendMessageA(b->_hWnd, 323u, 0u, lpszString);
+    internal static unsafe CRuntimeClass* GetIxvedorDiagnosticDlgBaseClass() => DialogRuntimeClass();
     internal static unsafe void DoDataExchange(CIxvedorAutolauncherDiagnosticDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1127, &b->mEditStatus);
         DDX_Text(pDX, 1127, &b->mstrStatus);
@@ -449,48 +448,48 @@ internal partial class Module1 {
     internal static unsafe AFX_MSGMAP* GetMessageMap(CIxvedorAutolauncherDiagnosticDlg* b) => gcv();
     internal static unsafe void OnExecute(CIxvedorAutolauncherDiagnosticDlg* b) {
         // Controls are read into members (save flag 1) before the selection is used.
-        mfe((CWnd*)b, 1);
-        var currentIndex = SendMessageA(b->mComboTestNames.m_hWnd, 327u, 0u, 0);
+        UpdateData((CWnd*)b, 1);
+        var currentIndex = SendMessageA(b->mComboTestNames._hWnd, 327u, 0u, 0);
         // The selection has to be a real index and below the method count; otherwise the button
         // does nothing.
         if (currentIndex >= 0 && currentIndex < b->miNumMethods) {
             // A second bound against the list's actual length: if the count and the list disagree,
             // it throws instead of reading past the list.
             if (currentIndex < b->methodList._Mylast - b->methodList._Myfirst) {
-                mek(&b->mstrStatus, *(int*)(b->methodList._Myfirst + currentIndex * 4));
-                mfe((CWnd*)b, 0);
+                CopyStringHandle(&b->mstrStatus, *(int*)(b->methodList._Myfirst + currentIndex * 4));
+                UpdateData((CWnd*)b, 0);
                 // Read-only is set on the open-response box after the status is shown.
-                mfd(&b->mEditOpenResponse, 1);
+                EnableWindow(&b->mEditOpenResponse, 1);
             } else {
                 AfxThrowInvalidArgException();
             }
         }
     }
     internal static unsafe void OnStatusChanged(CIxvedorAutolauncherDiagnosticDlg* b) {
-        mfe((CWnd*)b, 1);
+        UpdateData((CWnd*)b, 1);
         // The open-response box is read-only only when this status check is true, and editable
         // otherwise.
-        if (meh((ATL.bm*)&b->mstrStatus)) {
-            mfd(&b->mEditOpenResponse, 0);
+        if (IsStringEmpty((ATL.bm*)&b->mstrStatus)) {
+            EnableWindow(&b->mEditOpenResponse, 0);
         } else {
-            mfd(&b->mEditOpenResponse, 1);
+            EnableWindow(&b->mEditOpenResponse, 1);
         }
     }
     internal static unsafe void FocusOpenResponse(CIxvedorAutolauncherDiagnosticDlg* b) {
-        var wnd = mgc((CWnd*)b, 1129);
+        var wnd = GetDlgItemWnd((CWnd*)b, 1129);
         // 0x28 is WM_NEXTDLGCTL. With lParam 1, wParam is a control handle, so focus moves to
         // control 1129 through the dialog's own focus logic.
-        SendMessageA(((CWnd*)b)->m_hWnd, 0x0028, (uint)wnd->m_hWnd, 1);
+        SendMessageA(((CWnd*)b)->_hWnd, 0x0028, (uint)wnd->_hWnd, 1);
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool AreEqual(ATL.bh* str1, sbyte* psz2) => mfz(str1, psz2) == 0;
+    internal static unsafe bool AreEqual(ATL.bh* str1, sbyte* psz2) => CompareStrings(str1, psz2) == 0;
     internal static unsafe uint Count(std.bu* b) => (uint)(b->_Mylast - b->_Myfirst) / 44;
     /// <summary>
     /// CB_SELECTSTRING searches after nStartAfter (-1 searches the whole list) and returns the
     /// matched index, or CB_ERR.
     /// </summary>
-    internal static unsafe int SelectString(CComboBox* b, int nStartAfter, sbyte* lpszString) => SendMessageA(b->m_hWnd, 333u, (uint)nStartAfter, lpszString);
-    internal static unsafe CRuntimeClass* GetManualLaunchDlgBaseClass() => mfj();
+    internal static unsafe int SelectString(CComboBox* b, int nStartAfter, sbyte* lpszString) => SendMessageA(b->_hWnd, 333u, (uint)nStartAfter, lpszString);
+    internal static unsafe CRuntimeClass* GetManualLaunchDlgBaseClass() => DialogRuntimeClass();
     internal static unsafe void DoDataExchange(CAutolauncherManualLaunchDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1171, &b->mEditAutolauncherModemNumber);
         DDX_Text(pDX, 1171, &b->mstrAutolauncherModemNumber);
@@ -500,12 +499,12 @@ internal partial class Module1 {
     /// atoi returns 0 for an empty or non-numeric entry, so 0 cannot be told apart from a bad
     /// entry.
     /// </summary>
-    internal static unsafe int GetAutolauncherModemNumber(CAutolauncherManualLaunchDlg* b) => atoi(mee((ATL.bm*)&b->mstrAutolauncherModemNumber));
+    internal static unsafe int GetAutolauncherModemNumber(CAutolauncherManualLaunchDlg* b) => atoi(GetString((ATL.bm*)&b->mstrAutolauncherModemNumber));
     internal static unsafe uint GetUserErrorCount(CXbtAutolauncher* b) {
         var pAOM_RESULTS = b->mLaunchParams.mpOpenResults;
         return (uint)(pAOM_RESULTS->userErrors._Mylast - pAOM_RESULTS->userErrors._Myfirst) / 44;
     }
-    internal static unsafe CRuntimeClass* GetProbeResistancesDlgBaseClass() => mfj();
+    internal static unsafe CRuntimeClass* GetProbeResistancesDlgBaseClass() => DialogRuntimeClass();
     internal static unsafe void DoDataExchange(CAutoLauncherProbeResistancesDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1098, &b->mEditProbe1Section1);
         DDX_Text(pDX, 1098, &b->mstrProbe1Section1);
@@ -543,10 +542,10 @@ internal partial class Module1 {
     internal static unsafe CWaitCursor* ConstructWaitCursor(CWaitCursor* b) {
         // The wait cursor is turned on through the current application object; it stays until it
         // is restored.
-        mhh(*(nint*)((sbyte*)AfxGetModuleState() + 4));
+        BeginWaitCursor(*(nint*)((sbyte*)AfxGetModuleState() + 4));
         return b;
     }
-    internal static unsafe CRuntimeClass* GetSetupDlgBaseClass() => mfj();
+    internal static unsafe CRuntimeClass* GetSetupDlgBaseClass() => DialogRuntimeClass();
     internal static unsafe void DoDataExchange(CAutolauncherSetupDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1321, &b->mEditAutolauncherSerialNumber);
         DDX_Text(pDX, 1321, &b->mstrAutolauncherSerialNumber);
@@ -559,12 +558,12 @@ internal partial class Module1 {
         DDX_Text(pDX, 1204, &b->miNumExtraTextLinesInErrorMessageFromAutolauncher);
     }
     internal static unsafe AFX_MSGMAP* GetMessageMap(CAutolauncherSetupDlg* b) => ggf();
-    internal static unsafe CRuntimeClass* GetSetupSheetBaseClass() => mhj();
+    internal static unsafe CRuntimeClass* GetSetupSheetBaseClass() => PropertySheetRuntimeClass();
     internal static unsafe CAutolauncherSetupTab* GetGeneralSetupTab(CAutolauncherSetupSheet* b) => b->mptabGeneralSetup;
     internal static unsafe CAutolauncherSetupTab* GetManualLaunchTab(CAutolauncherSetupSheet* b) => b->mptabManualLaunch;
     internal static unsafe CAutolauncherSetupTab* GetProbeResistancesTab(CAutolauncherSetupSheet* b) => b->mptabProbeResistances;
     internal static unsafe CAutolauncherSetupTab* GetDiagnosticsTab(CAutolauncherSetupSheet* b) => b->mptabDiagnostics;
-    internal static unsafe CRuntimeClass* GetSetupTabBaseClass() => mhs();
+    internal static unsafe CRuntimeClass* GetSetupTabBaseClass() => PropertyPageRuntimeClass();
     internal static unsafe int GetAutolauncher(CAutolauncherSetupTab* b) => b->miAutolauncher;
     internal static unsafe void SetAutolauncher(CAutolauncherSetupTab* b, int iAutolauncher) {
         b->miAutolauncher = iAutolauncher;

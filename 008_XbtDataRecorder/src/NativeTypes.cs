@@ -316,10 +316,15 @@ namespace std
     }
 
     /// <summary>vector&lt;string&gt;: begin, end and capacity-end at 12, 16 and 20.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 24)]
+    [StructLayout(LayoutKind.Explicit, Size = 24)]
     [NativeCppClass]
-    internal struct bp
+    internal unsafe struct bp
     {
+        [FieldOffset(0)] internal void* _Myproxy;
+        [FieldOffset(8)] internal cq _Alval;
+        [FieldOffset(12)] internal bi* _Myfirst;
+        [FieldOffset(16)] internal bi* _Mylast;
+        [FieldOffset(20)] internal bi* _Myend;
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 1)]

@@ -151,7 +151,14 @@ namespace ATL
 namespace std
 {
     /// <summary>Vectors: the begin, end and capacity-end pointers at 12, 16 and 20.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct bq { }
+    [StructLayout(LayoutKind.Explicit, Size = 24)] [NativeCppClass] internal unsafe struct bq
+    {
+        [FieldOffset(0)] internal void* _Myproxy;
+        [FieldOffset(8)] internal cu _Alval;
+        [FieldOffset(12)] internal CIniFile.section* _Myfirst;
+        [FieldOffset(16)] internal CIniFile.section* _Mylast;
+        [FieldOffset(20)] internal CIniFile.section* _Myend;
+    }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct cl { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct co { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct jz { }

@@ -1,6 +1,7 @@
 using System;
 using System.Management;
 using System.Runtime.CompilerServices;
+using lv = CStringArray;
 
     internal partial class Module1
     {
@@ -70,7 +71,7 @@ using System.Runtime.CompilerServices;
 
         internal unsafe static CRuntimeClass* huc()
         {
-            return mfj();
+            return DialogRuntimeClass();
         }
 
         internal unsafe static void hui(CPeriodicPositionTimeInputDlg* dlg, CDataExchange* pDX)
@@ -115,7 +116,7 @@ using System.Runtime.CompilerServices;
             int result = 1;
             // Returns 0 if either huy or huz reports 0, or if any of the eight text fields fails
             // meh. Evaluation stops at the first failure.
-            if (huy(dlg) == 0 || huz(dlg) == 0 || meh((ATL.bm*)((nint)dlg + 400)) || meh((ATL.bm*)((nint)dlg + 488)) || meh((ATL.bm*)((nint)dlg + 576)) || meh((ATL.bm*)((nint)dlg + 664)) || meh((ATL.bm*)((nint)dlg + 752)) || meh((ATL.bm*)((nint)dlg + 840)) || meh((ATL.bm*)((nint)dlg + 928)) || meh((ATL.bm*)((nint)dlg + 1016)))
+            if (huy(dlg) == 0 || huz(dlg) == 0 || IsStringEmpty((ATL.bm*)((nint)dlg + 400)) || IsStringEmpty((ATL.bm*)((nint)dlg + 488)) || IsStringEmpty((ATL.bm*)((nint)dlg + 576)) || IsStringEmpty((ATL.bm*)((nint)dlg + 664)) || IsStringEmpty((ATL.bm*)((nint)dlg + 752)) || IsStringEmpty((ATL.bm*)((nint)dlg + 840)) || IsStringEmpty((ATL.bm*)((nint)dlg + 928)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1016)))
             {
                 result = 0;
             }
@@ -124,36 +125,36 @@ using System.Runtime.CompilerServices;
 
         internal unsafe static void hvj(CPeriodicPositionTimeInputDlg* dlg)
         {
-            mgd((CWnd*)((nint)dlg + 580));
+            SetFocus((CWnd*)((nint)dlg + 580));
         }
 
         internal unsafe static void hvk(CPeriodicPositionTimeInputDlg* dlg)
         {
-            mgd((CWnd*)((nint)dlg + 844));
+            SetFocus((CWnd*)((nint)dlg + 844));
         }
 
         internal unsafe static void hvl(CPeriodicPositionTimeInputDlg* dlg)
         {
-            mgd((CWnd*)((nint)dlg + 580));
+            SetFocus((CWnd*)((nint)dlg + 580));
         }
 
         internal unsafe static void hvm(CPeriodicPositionTimeInputDlg* dlg)
         {
-            mgd((CWnd*)((nint)dlg + 844));
+            SetFocus((CWnd*)((nint)dlg + 844));
         }
 
         internal unsafe static void hvn(CPeriodicPositionTimeInputDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
         {
             // Copies the date and time control's value into the member at +1020. Setting *pResult
             // to 0 is the normal notification reply.
-            mgi((CDateTimeCtrl*)((nint)dlg + 116), (ATL.CTime*)((nint)dlg + 1020));
+            DateTimeGetTime((CDateTimeCtrl*)((nint)dlg + 116), (ATL.CTime*)((nint)dlg + 1020));
             *pResult = 0;
         }
 
         internal unsafe static void hvo(CPeriodicPositionTimeInputDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
         {
             // As in hvn, but for the second date and time control and the member at +1028.
-            mgi((CDateTimeCtrl*)((nint)dlg + 216), (ATL.CTime*)((nint)dlg + 1028));
+            DateTimeGetTime((CDateTimeCtrl*)((nint)dlg + 216), (ATL.CTime*)((nint)dlg + 1028));
             *pResult = 0;
         }
 
@@ -200,7 +201,7 @@ using System.Runtime.CompilerServices;
             {
                 do
                 {
-                    mej(ptr);
+                    DestroyStringHandle(ptr);
                     ptr = (ATL.bh*)((nint)ptr + 4);
                 }
                 while ((nint)ptr != (nint)_Last);
@@ -220,7 +221,7 @@ using System.Runtime.CompilerServices;
                 {
                     do
                     {
-                        mej(ptr);
+                        DestroyStringHandle(ptr);
                         ptr = (ATL.bh*)((nint)ptr + 4);
                     }
                     while ((nint)ptr != (nint)last);
@@ -260,7 +261,7 @@ using System.Runtime.CompilerServices;
                     }
                     while (index < *(int*)((nint)array + 8));
                 }
-                mfo((void*)(*(int*)((nint)array + 4)));
+                delete((void*)(*(int*)((nint)array + 4)));
                 *(int*)((nint)array + 4) = 0;
             }
             *(int*)((nint)array + 12) = 0;
@@ -274,11 +275,11 @@ using System.Runtime.CompilerServices;
             // keep this order.
             if ((*(int*)((nint)ar + 24) & 1) == 0)
             {
-                mij(ar, (uint)(*(int*)((nint)array + 8)));
+                ArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
             }
             else
             {
-                uint nCount = mii(ar);
+                uint nCount = ArchiveReadCount(ar);
                 // The array is resized to the stored count before hys fills its buffer, so the
                 // buffer is large enough for the read.
                 hyq(array, (int)nCount, -1);
@@ -299,7 +300,7 @@ using System.Runtime.CompilerServices;
                 // overlap the source ahead of it.
                 do
                 {
-                    mek((ATL.bh*)(offset + (nint)source), source);
+                    CopyStringHandle((ATL.bh*)(offset + (nint)source), source);
                     source = (ATL.bh*)((nint)source + 4);
                 }
                 while ((nint)source != (nint)_Last);
@@ -321,7 +322,7 @@ using System.Runtime.CompilerServices;
                 do
                 {
                     source = (ATL.bh*)((nint)source - 4);
-                    mek((ATL.bh*)(offset + (nint)source), source);
+                    CopyStringHandle((ATL.bh*)(offset + (nint)source), source);
                 }
                 while ((nint)source != (nint)_First);
             }
@@ -344,10 +345,10 @@ using System.Runtime.CompilerServices;
             // Each plan element is 16 bytes, made of four 4-byte string members that are assigned
             // one by one below.
             CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* element = (CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(nIndex * 16 + *(int*)((nint)array + 4));
-            mek((ATL.bh*)element, (ATL.bh*)newElement);
-            mek((ATL.bh*)((nint)element + 4), (ATL.bh*)((nint)newElement + 4));
-            mek((ATL.bh*)((nint)element + 8), (ATL.bh*)((nint)newElement + 8));
-            mek((ATL.bh*)((nint)element + 12), (ATL.bh*)((nint)newElement + 12));
+            CopyStringHandle((ATL.bh*)element, (ATL.bh*)newElement);
+            CopyStringHandle((ATL.bh*)((nint)element + 4), (ATL.bh*)((nint)newElement + 4));
+            CopyStringHandle((ATL.bh*)((nint)element + 8), (ATL.bh*)((nint)newElement + 8));
+            CopyStringHandle((ATL.bh*)((nint)element + 12), (ATL.bh*)((nint)newElement + 12));
         }
 
         internal unsafe static void hys(CArchive* ar, CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* pElements, int nCount)
@@ -362,8 +363,8 @@ using System.Runtime.CompilerServices;
             // one loads.
             if ((*(int*)((nint)ar + 24) & 1) == 0)
             {
-                // Elements are written as raw 16-byte blocks with no per-field conversion, so the
-                // element layout must not change without breaking files that are already saved.
+                // Each element's four CStrings are written as their texts, not as the addresses
+                // their 16 bytes hold, so a plan loads back in another run.
                 uint remaining = (uint)nCount;
                 CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* ptr = pElements;
                 if (remaining > 0u)
@@ -382,7 +383,7 @@ using System.Runtime.CompilerServices;
                             chunk = 134217727u;
                         }
                         uint bytes = chunk * 16u;
-                        mih(ar, (void*)ptr, bytes);
+                        SerializeStrings(ar, ptr, (int)chunk * 4);
                         remaining -= chunk;
                         // The pointer advances by the bytes just written, so the next chunk
                         // continues where this one ended.
@@ -409,11 +410,7 @@ using System.Runtime.CompilerServices;
                     uint bytes = chunk * 16u;
                     // A short read means the file ended early. It raises an archive exception
                     // instead of leaving the rest of the array half filled.
-                    if (mig(ar, (void*)ptr, bytes) != bytes)
-                    {
-                        AfxThrowArchiveException(3, 0);
-                        break;
-                    }
+                    SerializeStrings(ar, ptr, (int)chunk * 4);
                     remaining -= chunk;
                     ptr = (CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)((nint)bytes + (nint)ptr);
                 }
@@ -434,7 +431,7 @@ using System.Runtime.CompilerServices;
                 }
                 else
                 {
-                    mei(_Ptr, _Val);
+                    ConstructStringHandle(_Ptr, _Val);
                     constructed = true;
                 }
             }
@@ -450,7 +447,7 @@ using System.Runtime.CompilerServices;
 
         internal unsafe static CRuntimeClass* hyz()
         {
-            return mfj();
+            return DialogRuntimeClass();
         }
 
         internal unsafe static void hze(CPositionDropPlanDlg* dlg, CDataExchange* pDX)
@@ -478,7 +475,7 @@ using System.Runtime.CompilerServices;
 
         internal unsafe static CRuntimeClass* iah()
         {
-            return mfj();
+            return DialogRuntimeClass();
         }
 
         internal unsafe static void iam(CPositionDropPlanIncrementsDlg* dlg, CDataExchange* pDX)
@@ -568,13 +565,13 @@ using System.Runtime.CompilerServices;
             // Controls that have no read-only state are hidden while read-only is on and shown
             // again when it is off.
             int cmdShow = (*bReadOnly != 0) ? 0 : 1;
-            mfd((CWnd*)((nint)dlg + 468), cmdShow);
+            EnableWindow((CWnd*)((nint)dlg + 468), cmdShow);
             SendMessageA(*(int*)((nint)dlg + 588), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 676), 207u, (uint)(*bReadOnly), 0);
             int cmdShow2 = (*bReadOnly != 0) ? 0 : 1;
-            mfd((CWnd*)((nint)dlg + 732), cmdShow2);
+            EnableWindow((CWnd*)((nint)dlg + 732), cmdShow2);
             int cmdShow3 = (*bReadOnly != 0) ? 0 : 1;
-            mfd((CWnd*)((nint)dlg + 1612), cmdShow3);
+            EnableWindow((CWnd*)((nint)dlg + 1612), cmdShow3);
         }
 
         internal unsafe static void ias(CPositionDropPlanIncrementsDlg* dlg, int* bReadOnly)
@@ -585,44 +582,44 @@ using System.Runtime.CompilerServices;
             SendMessageA(*(int*)((nint)dlg + 1028), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 1116), 207u, (uint)(*bReadOnly), 0);
             int cmdShow = (*bReadOnly != 0) ? 0 : 1;
-            mfd((CWnd*)((nint)dlg + 1172), cmdShow);
+            EnableWindow((CWnd*)((nint)dlg + 1172), cmdShow);
             SendMessageA(*(int*)((nint)dlg + 1292), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 1380), 207u, (uint)(*bReadOnly), 0);
             int cmdShow2 = (*bReadOnly != 0) ? 0 : 1;
-            mfd((CWnd*)((nint)dlg + 1436), cmdShow2);
+            EnableWindow((CWnd*)((nint)dlg + 1436), cmdShow2);
             int cmdShow3 = (*bReadOnly != 0) ? 0 : 1;
-            mfd((CWnd*)((nint)dlg + 1696), cmdShow3);
+            EnableWindow((CWnd*)((nint)dlg + 1696), cmdShow3);
         }
 
         internal unsafe static void iat(CPositionDropPlanIncrementsDlg* dlg)
         {
             // mfe is called with 1 before the eight fields are cleared and with 0 after, so the
             // dialog state and the cleared fields are exchanged in that order.
-            mfe((CWnd*)dlg, 1);
-            mef((ATL.bm*)((nint)dlg + 200));
-            mef((ATL.bm*)((nint)dlg + 288));
-            mef((ATL.bm*)((nint)dlg + 376));
-            mef((ATL.bm*)((nint)dlg + 464));
-            mef((ATL.bm*)((nint)dlg + 552));
-            mef((ATL.bm*)((nint)dlg + 640));
-            mef((ATL.bm*)((nint)dlg + 728));
-            mef((ATL.bm*)((nint)dlg + 816));
-            mfe((CWnd*)dlg, 0);
+            UpdateData((CWnd*)dlg, 1);
+            EmptyString((ATL.bm*)((nint)dlg + 200));
+            EmptyString((ATL.bm*)((nint)dlg + 288));
+            EmptyString((ATL.bm*)((nint)dlg + 376));
+            EmptyString((ATL.bm*)((nint)dlg + 464));
+            EmptyString((ATL.bm*)((nint)dlg + 552));
+            EmptyString((ATL.bm*)((nint)dlg + 640));
+            EmptyString((ATL.bm*)((nint)dlg + 728));
+            EmptyString((ATL.bm*)((nint)dlg + 816));
+            UpdateData((CWnd*)dlg, 0);
         }
 
         internal unsafe static void iau(CPositionDropPlanIncrementsDlg* dlg)
         {
             // Clears the second field group, bracketed by the same 1 and 0 calls as iat.
-            mfe((CWnd*)dlg, 1);
-            mef((ATL.bm*)((nint)dlg + 904));
-            mef((ATL.bm*)((nint)dlg + 992));
-            mef((ATL.bm*)((nint)dlg + 1080));
-            mef((ATL.bm*)((nint)dlg + 1168));
-            mef((ATL.bm*)((nint)dlg + 1256));
-            mef((ATL.bm*)((nint)dlg + 1344));
-            mef((ATL.bm*)((nint)dlg + 1432));
-            mef((ATL.bm*)((nint)dlg + 1520));
-            mfe((CWnd*)dlg, 0);
+            UpdateData((CWnd*)dlg, 1);
+            EmptyString((ATL.bm*)((nint)dlg + 904));
+            EmptyString((ATL.bm*)((nint)dlg + 992));
+            EmptyString((ATL.bm*)((nint)dlg + 1080));
+            EmptyString((ATL.bm*)((nint)dlg + 1168));
+            EmptyString((ATL.bm*)((nint)dlg + 1256));
+            EmptyString((ATL.bm*)((nint)dlg + 1344));
+            EmptyString((ATL.bm*)((nint)dlg + 1432));
+            EmptyString((ATL.bm*)((nint)dlg + 1520));
+            UpdateData((CWnd*)dlg, 0);
         }
 
         internal unsafe static void iay(CPositionDropPlanIncrementsDlg* dlg)
@@ -639,7 +636,7 @@ using System.Runtime.CompilerServices;
         {
             int result = 1;
             // Returns 1 only when none of the first group's eight fields fails meh.
-            if (meh((ATL.bm*)((nint)dlg + 200)) || meh((ATL.bm*)((nint)dlg + 288)) || meh((ATL.bm*)((nint)dlg + 376)) || meh((ATL.bm*)((nint)dlg + 464)) || meh((ATL.bm*)((nint)dlg + 552)) || meh((ATL.bm*)((nint)dlg + 640)) || meh((ATL.bm*)((nint)dlg + 728)) || meh((ATL.bm*)((nint)dlg + 816)))
+            if (IsStringEmpty((ATL.bm*)((nint)dlg + 200)) || IsStringEmpty((ATL.bm*)((nint)dlg + 288)) || IsStringEmpty((ATL.bm*)((nint)dlg + 376)) || IsStringEmpty((ATL.bm*)((nint)dlg + 464)) || IsStringEmpty((ATL.bm*)((nint)dlg + 552)) || IsStringEmpty((ATL.bm*)((nint)dlg + 640)) || IsStringEmpty((ATL.bm*)((nint)dlg + 728)) || IsStringEmpty((ATL.bm*)((nint)dlg + 816)))
             {
                 result = 0;
             }
@@ -650,7 +647,7 @@ using System.Runtime.CompilerServices;
         {
             int result = 1;
             // The same check as ibm, for the second group of fields.
-            if (meh((ATL.bm*)((nint)dlg + 904)) || meh((ATL.bm*)((nint)dlg + 992)) || meh((ATL.bm*)((nint)dlg + 1080)) || meh((ATL.bm*)((nint)dlg + 1168)) || meh((ATL.bm*)((nint)dlg + 1256)) || meh((ATL.bm*)((nint)dlg + 1344)) || meh((ATL.bm*)((nint)dlg + 1432)) || meh((ATL.bm*)((nint)dlg + 1520)))
+            if (IsStringEmpty((ATL.bm*)((nint)dlg + 904)) || IsStringEmpty((ATL.bm*)((nint)dlg + 992)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1080)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1168)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1256)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1344)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1432)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1520)))
             {
                 result = 0;
             }
@@ -659,22 +656,22 @@ using System.Runtime.CompilerServices;
 
         internal unsafe static void ibr(CPositionDropPlanIncrementsDlg* dlg)
         {
-            mgd((CWnd*)((nint)dlg + 556));
+            SetFocus((CWnd*)((nint)dlg + 556));
         }
 
         internal unsafe static void ibs(CPositionDropPlanIncrementsDlg* dlg)
         {
-            mgd((CWnd*)((nint)dlg + 556));
+            SetFocus((CWnd*)((nint)dlg + 556));
         }
 
         internal unsafe static void ibt(CPositionDropPlanIncrementsDlg* dlg)
         {
-            mgd((CWnd*)((nint)dlg + 1260));
+            SetFocus((CWnd*)((nint)dlg + 1260));
         }
 
         internal unsafe static void ibu(CPositionDropPlanIncrementsDlg* dlg)
         {
-            mgd((CWnd*)((nint)dlg + 1260));
+            SetFocus((CWnd*)((nint)dlg + 1260));
         }
 
         internal unsafe static lv* ibv(CPositionDropPlanIncrementsDlg* dlg)
@@ -694,12 +691,12 @@ using System.Runtime.CompilerServices;
                 {
                     do
                     {
-                        mej((ATL.bh*)(index * 4 + *(int*)((nint)array + 4)));
+                        DestroyStringHandle((ATL.bh*)(index * 4 + *(int*)((nint)array + 4)));
                         index++;
                     }
                     while (index < *(int*)((nint)array + 8));
                 }
-                mfo((void*)(*(int*)((nint)array + 4)));
+                delete((void*)(*(int*)((nint)array + 4)));
                 *(int*)((nint)array + 4) = 0;
             }
             *(int*)((nint)array + 12) = 0;
@@ -715,8 +712,8 @@ using System.Runtime.CompilerServices;
             {
                 AfxThrowInvalidArgException();
             }
-            icb(array, index + 1, -1);
-            mek((ATL.bh*)(index * 4 + *(int*)((nint)array + 4)), newElement);
+            StringArraySetSize(array, index + 1, -1);
+            CopyStringHandle((ATL.bh*)(index * 4 + *(int*)((nint)array + 4)), newElement);
             return index;
         }
 
@@ -726,20 +723,20 @@ using System.Runtime.CompilerServices;
             // written through mkq.
             if ((*(int*)((nint)ar + 24) & 1) == 0)
             {
-                mij(ar, (uint)(*(int*)((nint)array + 8)));
+                ArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
             }
             else
             {
-                uint nCount = mii(ar);
+                uint nCount = ArchiveReadCount(ar);
                 // The array is resized to the loaded count before mkq reads into it.
-                icb(array, (int)nCount, -1);
+                StringArraySetSize(array, (int)nCount, -1);
             }
-            mkq(ar, (ATL.bh*)(*(int*)((nint)array + 4)), *(int*)((nint)array + 8));
+            SerializeStrings(ar, (ATL.bh*)(*(int*)((nint)array + 4)), *(int*)((nint)array + 8));
         }
 
         internal unsafe static CRuntimeClass* icc()
         {
-            return mfj();
+            return DialogRuntimeClass();
         }
 
         internal unsafe static void ich(CPositionDropPlanLatitudeDlg* dlg, CDataExchange* pDX)
@@ -765,52 +762,52 @@ using System.Runtime.CompilerServices;
 
         internal unsafe static void icl(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sLatDD)
         {
-            mek((ATL.bh*)((nint)dlg + 200), sLatDD);
+            CopyStringHandle((ATL.bh*)((nint)dlg + 200), sLatDD);
         }
 
         internal unsafe static void icn(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sLatMMMM)
         {
-            mek((ATL.bh*)((nint)dlg + 288), sLatMMMM);
+            CopyStringHandle((ATL.bh*)((nint)dlg + 288), sLatMMMM);
         }
 
         internal unsafe static void icp(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sLatDir)
         {
-            mek((ATL.bh*)((nint)dlg + 376), sLatDir);
+            CopyStringHandle((ATL.bh*)((nint)dlg + 376), sLatDir);
         }
 
         internal unsafe static void icr(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sNote)
         {
-            mek((ATL.bh*)((nint)dlg + 464), sNote);
+            CopyStringHandle((ATL.bh*)((nint)dlg + 464), sNote);
         }
 
         internal unsafe static void ics(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sOperation)
         {
-            mek((ATL.bh*)((nint)dlg + 468), sOperation);
+            CopyStringHandle((ATL.bh*)((nint)dlg + 468), sOperation);
         }
 
         internal unsafe static void icu(CPositionDropPlanLatitudeDlg* dlg)
         {
-            mfe((CWnd*)dlg, 1);
+            UpdateData((CWnd*)dlg, 1);
             // mgv is reached only when the degrees, minutes and direction fields all pass meh. The
             // note field is not checked, and if the check fails the dialog stays open.
-            if (!meh((ATL.bm*)((nint)dlg + 200)) && !meh((ATL.bm*)((nint)dlg + 288)) && !meh((ATL.bm*)((nint)dlg + 376)))
+            if (!IsStringEmpty((ATL.bm*)((nint)dlg + 200)) && !IsStringEmpty((ATL.bm*)((nint)dlg + 288)) && !IsStringEmpty((ATL.bm*)((nint)dlg + 376)))
             {
-                mgv((CDialog*)dlg);
+                DialogOnOK((CDialog*)dlg);
             }
         }
 
         internal unsafe static void icy(CPositionDropPlanLatitudeDlg* dlg)
         {
-            mgd((CWnd*)((nint)dlg + 380));
+            SetFocus((CWnd*)((nint)dlg + 380));
         }
 
         internal unsafe static void icz(CPositionDropPlanLatitudeDlg* dlg)
         {
-            mgd((CWnd*)((nint)dlg + 380));
+            SetFocus((CWnd*)((nint)dlg + 380));
         }
 
         internal unsafe static CRuntimeClass* ida()
         {
-            return mfj();
+            return DialogRuntimeClass();
         }
     }

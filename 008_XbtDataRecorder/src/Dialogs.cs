@@ -1,0 +1,189 @@
+using System;
+using System.Data;
+
+// The recorder's dialogs where the first commit lacks them: constructors (vtable: DoDataExchange,
+// OnInitDialog, GetMessageMap), message maps with the entries the handlers show, and the helpers
+// the handlers call. A dialog's OK and Cancel come from CDialog's map (stubs/MfcApp.cs).
+internal unsafe partial class Module1
+{
+    private static AFX_MSGMAP* s_addDropNotesMap, s_administrationMap, s_ixvedorMap, s_setupMap, s_notificationsSetupMap,
+        s_periodicPositionMap, s_positionPlanMap, s_incrementsMap, s_latitudeMap;
+
+    /// <summary>A dialog object of size bytes, zeroed, with its vtable.</summary>
+    internal static void* NewRecorderDialog(uint size, void* doDataExchange, void* onInitDialog, void* getMessageMap)
+    {
+        var dialog = (CDialog*)calloc(1u, size);
+        DialogConstruct(dialog);
+        *(void***)dialog = NewVtable(doDataExchange, onInitDialog == null ? (delegate*<CDialog*, int>)&DialogOnInitDialog : onInitDialog, getMessageMap);
+        return dialog;
+    }
+
+    private static AFX_MSGMAP* Map(ref AFX_MSGMAP* map, params AFX_MSGMAP_ENTRY[] entries) => map != null ? map : (map = NewMessageMap(&DialogMessageMap, entries));
+
+    private static AFX_MSGMAP_ENTRY Command(uint id, void* handler, uint code = 0) => new AFX_MSGMAP_ENTRY(WM_COMMAND, code, id, id, AfxSig_vv, (IntPtr)handler);
+
+    private static AFX_MSGMAP_ENTRY Notify(uint id, int code, void* handler) => new AFX_MSGMAP_ENTRY(WM_NOTIFY, (uint)code, id, id, AfxSig_vNMHDRpl, (IntPtr)handler);
+
+    private const uint EN_CHANGE = 0x300, EN_MAXTEXT = 0x501;
+
+    private const int DTN_DATETIMECHANGE = -759;
+
+    internal static CAddDropNotesDlg* NewAddDropNotesDlg() => (CAddDropNotesDlg*)NewRecorderDialog((uint)sizeof(CAddDropNotesDlg), (delegate*<CAddDropNotesDlg*, CDataExchange*, void>)&DoDataExchange, null, (delegate*<CAddDropNotesDlg*, AFX_MSGMAP*>)&GetMessageMap);
+
+    internal static AFX_MSGMAP* fwq() => Map(ref s_addDropNotesMap,
+        new AFX_MSGMAP_ENTRY(WM_DESTROY, 0, 0, 0, AfxSig_vv, (IntPtr)(delegate*<CAddDropNotesDlg*, void>)&OnDestroy),
+        Command(1366, (delegate*<CAddDropNotesDlg*, void>)&OnClearNotes));
+
+    internal static CAdministrationDlg* NewAdministrationDlg() => (CAdministrationDlg*)NewRecorderDialog((uint)sizeof(CAdministrationDlg), (delegate*<CAdministrationDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CAdministrationDlg*, int>)&OnInitDialog, (delegate*<CAdministrationDlg*, AFX_MSGMAP*>)&GetMessageMap);
+
+    internal static AFX_MSGMAP* gae() => Map(ref s_administrationMap,
+        new AFX_MSGMAP_ENTRY(WM_CREATE, 0, 0, 0, AfxSig_is, (IntPtr)(delegate*<CAdministrationDlg*, tagCREATESTRUCTA*, int>)&OnCreate),
+        Command(1056, (delegate*<CAdministrationDlg*, void>)&OnManualLaunchChanged));
+
+    /// <summary>The admin keys of the administration dialog's texts, by the members' offsets.</summary>
+    private static readonly (int offset, string key)[] s_administrationKeys =
+    {
+        (200, "TurbulenceDelayTime"), (288, "StandardIdleDataAbortTime"), (376, "TurbulenceIdleDataAbortTime"),
+        (632, "StandardIdleDataAbortDepth"), (720, "AccelerationPrecursorDataAbortDepth"), (808, "StandardIdleDataAbortSalinity"),
+        (984, "AccelerationPrecursorDataAbortSalinity"), (1072, "AutolauncherModemNumber"),
+    };
+
+    /// <summary>An Admin value of the app's admin store (+256); null when the store or the key is missing.</summary>
+    internal static string GetAdminValue(string key)
+    {
+        void* app = AfxGetApp();
+        var admin = app == null ? null : *(CSQLiteDataProvider**)((byte*)app + 256);
+        if (admin == null || !CSQLiteDataProvider_IsTableExists(admin, "Admin"))
+            return null;
+        foreach (DataRow row in CSQLiteDataProvider_ExecuteQuery(admin, "SELECT Key, Value FROM Admin").Rows)
+            if (row[0].ToString() == key)
+                return row[1].ToString();
+        return null;
+    }
+
+    /// <summary>On creation: the members take the Admin values, ready for OnInitDialog to show them.</summary>
+    internal static void fzz(CAdministrationDlg* b)
+    {
+        foreach (var (offset, key) in s_administrationKeys)
+            SetStringText((byte*)b + offset, GetAdminValue(key));
+        b->miManualLaunch = GetAdminValue("ManualLaunch") == "1" ? 1 : 0;
+    }
+
+    /// <summary>The turbulence data abort time and post-cast delay have controls but no members: they
+    /// show the Admin values as they are.</summary>
+    internal static void gac(CAdministrationDlg* b)
+    {
+        GetWindowRecord((int)b->mEditTurbulenceDataAbortTime._hWnd).Text = GetAdminValue("TurbulenceDataAbortTime") ?? "";
+        GetWindowRecord((int)b->mEditTurbulencePostCastDelayTime._hWnd).Text = GetAdminValue("TurbulencePostCastDelayTime") ?? "";
+    }
+
+    /// <summary>The modem number is only entered for a manual launch.</summary>
+    internal static void gab(CAdministrationDlg* b) => EnableWindow(&b->mEditAutolauncherModemNumber, b->miManualLaunch);
+
+    /// <summary>Nonzero when the standard idle data abort time may be edited: with a manual launch.</summary>
+    internal static int gaf(CAdministrationDlg* b) => b->miManualLaunch;
+}
+
+internal unsafe partial class Module1
+{
+    internal static CIxvedorAutolauncherDiagnosticDlg* NewIxvedorDiagnosticDlg() => (CIxvedorAutolauncherDiagnosticDlg*)NewRecorderDialog((uint)sizeof(CIxvedorAutolauncherDiagnosticDlg), (delegate*<CIxvedorAutolauncherDiagnosticDlg*, CDataExchange*, void>)&DoDataExchange, null, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, AFX_MSGMAP*>)&GetMessageMap);
+
+    internal static AFX_MSGMAP* gcv() => Map(ref s_ixvedorMap,
+        Command(1123, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&OnExecute),
+        Command(1127, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&OnStatusChanged, EN_CHANGE));
+
+    internal static AFX_MSGMAP* ggf() => Map(ref s_setupMap);
+
+    internal static AFX_MSGMAP* htt() => Map(ref s_notificationsSetupMap);
+
+    internal static AFX_MSGMAP* huk() => Map(ref s_periodicPositionMap,
+        Command(1067, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvj, EN_MAXTEXT),
+        Command(1070, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvk, EN_MAXTEXT),
+        Command(1068, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvl, EN_CHANGE),
+        Command(1071, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvm, EN_CHANGE),
+        Notify(1314, DTN_DATETIMECHANGE, (delegate*<CPeriodicPositionTimeInputDlg*, tagNMHDR*, int*, void>)&hvn),
+        Notify(1315, DTN_DATETIMECHANGE, (delegate*<CPeriodicPositionTimeInputDlg*, tagNMHDR*, int*, void>)&hvo));
+
+    /// <summary>A position's degrees, minutes and hemisphere (the CStrings at offset, +88 and +176)
+    /// are whole degrees up to maxDegrees, minutes under 60 (none past maxDegrees) and one of the
+    /// two letters.</summary>
+    private static int IsPositionValid(void* dlg, int offset, int maxDegrees, string hemispheres)
+    {
+        string direction = GetStringText((byte*)dlg + offset + 176).ToUpperInvariant();
+        bool valid = int.TryParse(GetStringText((byte*)dlg + offset), out int degrees) && degrees >= 0 && degrees <= maxDegrees
+            && double.TryParse(GetStringText((byte*)dlg + offset + 88), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double minutes)
+            && minutes >= 0 && minutes < 60 && (degrees < maxDegrees || minutes == 0) && direction.Length == 1 && hemispheres.Contains(direction);
+        return valid ? 1 : 0;
+    }
+
+    internal static int huy(CPeriodicPositionTimeInputDlg* dlg) => IsPositionValid(dlg, 400, 90, "NS");
+
+    internal static int huz(CPeriodicPositionTimeInputDlg* dlg) => IsPositionValid(dlg, 664, 180, "EW");
+
+    internal static void hwj(CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* element)
+    {
+        for (int i = 0; i < 4; i++)
+            DestroyStringHandle((byte*)element + i * 4);
+    }
+
+    /// <summary>CArray&lt;POSITION_DROP_PLAN_ELEMENT&gt;::SetSize: new elements hold four empty
+    /// CStrings, those past the new size are destroyed; the storage only grows.</summary>
+    internal static void hyq(dy* array, int nNewSize, int nGrowBy)
+    {
+        if (nNewSize < 0)
+            AfxThrowInvalidArgException();
+        int size = *(int*)((nint)array + 8);
+        for (int i = nNewSize; i < size; i++)
+            hwj((CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4) + i * 16));
+        if (nNewSize > *(int*)((nint)array + 12))
+        {
+            void* data = calloc((uint)nNewSize, 16u);
+            memcpy_s(data, (uint)nNewSize * 16u, (void*)*(int*)((nint)array + 4), (uint)Math.Min(size, nNewSize) * 16u);
+            delete((void*)*(int*)((nint)array + 4));
+            *(int*)((nint)array + 4) = (int)data;
+            *(int*)((nint)array + 12) = nNewSize;
+        }
+        for (int i = size; i < nNewSize; i++)
+            *(CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4) + i * 16) = default;
+        *(int*)((nint)array + 8) = nNewSize;
+    }
+
+    internal static CPositionDropPlanDlg* NewPositionDropPlanDlg() => (CPositionDropPlanDlg*)NewRecorderDialog((uint)sizeof(CPositionDropPlanDlg), (delegate*<CPositionDropPlanDlg*, CDataExchange*, void>)&hze, null, (delegate*<CPositionDropPlanDlg*, AFX_MSGMAP*>)&hzf);
+
+    internal static AFX_MSGMAP* hzg() => Map(ref s_positionPlanMap, Command(1170, (delegate*<CPositionDropPlanDlg*, void>)&iab));
+
+    /// <summary>The check box 1170 turns the plan on: its note and value edits (1190, 1324) and the
+    /// plan's list (1193) are enabled only while it is ticked.</summary>
+    internal static void hzi(CPositionDropPlanDlg* dlg)
+    {
+        UpdateData((CWnd*)dlg, 1);
+        int on = *(int*)((nint)dlg + 460);
+        EnableWindow((CWnd*)((nint)dlg + 284), on);
+        EnableWindow((CWnd*)((nint)dlg + 372), on);
+        EnableWindow((CWnd*)((nint)dlg + 464), on);
+    }
+
+    internal static CPositionDropPlanIncrementsDlg* NewPositionDropPlanIncrementsDlg() => (CPositionDropPlanIncrementsDlg*)NewRecorderDialog((uint)sizeof(CPositionDropPlanIncrementsDlg), (delegate*<CPositionDropPlanIncrementsDlg*, CDataExchange*, void>)&iam, null, (delegate*<CPositionDropPlanIncrementsDlg*, AFX_MSGMAP*>)&ian);
+
+    internal static AFX_MSGMAP* iao() => Map(ref s_incrementsMap,
+        Command(1313, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&iay),
+        Command(1314, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&iaz),
+        Command(1300, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibr, EN_MAXTEXT),
+        Command(1298, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibs, EN_CHANGE),
+        Command(1308, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibt, EN_MAXTEXT),
+        Command(1306, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibu, EN_CHANGE));
+
+    internal static CPositionDropPlanLatitudeDlg* NewPositionDropPlanLatitudeDlg() => (CPositionDropPlanLatitudeDlg*)NewRecorderDialog((uint)sizeof(CPositionDropPlanLatitudeDlg), (delegate*<CPositionDropPlanLatitudeDlg*, CDataExchange*, void>)&ich, null, (delegate*<CPositionDropPlanLatitudeDlg*, AFX_MSGMAP*>)&ici);
+
+    internal static AFX_MSGMAP* icj() => Map(ref s_latitudeMap,
+        Command(1, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&icu),
+        Command(1067, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&icy, EN_MAXTEXT),
+        Command(1068, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&icz, EN_CHANGE));
+
+    /// <summary>A section of the ini file: its three string vectors go.</summary>
+    internal static void DestroySection(CIniFile.section* section)
+    {
+        for (int offset = 0; offset < 72; offset += 24)
+            DestroyStringVector((byte*)section + offset);
+    }
+}
