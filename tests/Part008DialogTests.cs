@@ -1,6 +1,7 @@
 extern alias part008;
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using Xunit;
 using M = part008::Module1;
 using CDialog = part008::CDialog;
@@ -35,6 +36,15 @@ public unsafe class Part008DialogTests
     private static bool IsOpen(void* dialog) => *(int*)((nint)dialog + 32) != 0;
 
     private static string Text(void* p, int offset) => M.GetStringText((byte*)p + offset);
+
+    /// <summary>An archive as the stand-in reads it: the stream's GCHandle at 0, loading in bit 0 of 24.</summary>
+    private static CArchive* Archive(Stream stream, bool loading)
+    {
+        var ar = (CArchive*)M.calloc(1u, 32u);
+        *(IntPtr*)ar = GCHandle.ToIntPtr(GCHandle.Alloc(stream));
+        *(int*)((nint)ar + 24) = loading ? 1 : 0;
+        return ar;
+    }
 
     private static string ErrorOutput(Action action)
     {
@@ -106,19 +116,17 @@ public unsafe class Part008DialogTests
         M.ibx(steps, (part008::ATL.bh*)step);
         using (var stream = File.Create(file))
         {
-            CArchive* ar = M.ArchiveOpen(stream, false);
+            CArchive* ar = Archive(stream, false);
             M.hyi(plan, ar);
             M.ibz(steps, ar);
-            M.ArchiveClose(ar);
         }
         var loadedPlan = (dy*)M.calloc(1u, 20u);
         var loadedSteps = (CStringArray*)M.calloc(1u, 20u);
         using (var stream = File.OpenRead(file))
         {
-            CArchive* ar = M.ArchiveOpen(stream, true);
+            CArchive* ar = Archive(stream, true);
             M.hyi(loadedPlan, ar);
             M.ibz(loadedSteps, ar);
-            M.ArchiveClose(ar);
         }
         Assert.Equal(2, *(int*)((nint)loadedPlan + 8));
         Assert.Equal("first leg", Text((void*)*(int*)((nint)loadedPlan + 4), 16 + 12));
@@ -126,7 +134,7 @@ public unsafe class Part008DialogTests
         File.WriteAllBytes(file, new byte[] { 2, 0, 2, (byte)'4' });
         using (var stream = File.OpenRead(file))
         {
-            CArchive* ar = M.ArchiveOpen(stream, true);
+            CArchive* ar = Archive(stream, true);
             Assert.Equal(3, Assert.Throws<part008::ArchiveException>(() => M.hyi(loadedPlan, ar)).Cause);
         }
         File.Delete(file);
