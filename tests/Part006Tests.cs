@@ -94,6 +94,7 @@ public unsafe class Part006Tests
     {
         var tray = (CSystemTray*)(Frame + 232);
         Assert.NotEqual(0, M.GetMainWindow());
+        Assert.False(M.GetWindowRecord(M.GetMainWindow()).Visible);
         Assert.Equal((nint)App, (nint)M.AfxGetApp());
         Assert.Equal((nint)View, (nint)(*(byte**)((byte*)Document + 240)));
         Assert.Equal("SEAS Console", M.GetTrayIcon((int)tray->_hWnd, 1u).Tip);

@@ -44,7 +44,7 @@ internal partial class Module1
 	/// <summary>
 	/// CAmverSeasApp::InitInstance: the stores open their databases in the data folder (made from
 	/// the shipped schemas when missing), then the single-document template opens the document,
-	/// the main frame and the view.
+	/// the main frame and the view; the shown frame then hides behind its tray icon.
 	/// </summary>
 	internal static unsafe int cpv(CAmverSeasApp* application)
 	{
@@ -57,7 +57,12 @@ internal partial class Module1
 		CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", 1080, (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&GetMainFrameClass);
 		CRuntimeClass* viewClass = NewRuntimeClass("CSeasConsoleView", 780, (delegate*<CObject*>)&CreateSeasConsoleView, (delegate*<CRuntimeClass*>)&GetSeasConsoleViewClass);
 		*(CFrameWnd**)At(application, 232) = OpenDocumentFile(documentClass, frameClass, viewClass, "SEAS Console");
-		return *Field(application, 232) != 0 ? 1 : 0;
+		if (*Field(application, 232) == 0)
+		{
+			return 0;
+		}
+		InitializeTrayIcon(*(CMainFrame**)At(application, 232));
+		return 1;
 	}
 
 	/// <summary>CAmverSeasApp::ExitInstance: the stores' handles are freed; the exit code is 0.</summary>
@@ -105,13 +110,12 @@ internal partial class Module1
 	}
 
 	/// <summary>CMainFrame::OnCreate: the status bar, the tray icon (shown at once), the frame's
-	/// refresh timer (a minute), then the tray's own set-up.</summary>
+	/// refresh timer (a minute).</summary>
 	internal static unsafe int OnCreateMainFrame(CMainFrame* frame, void* lpCreateStruct)
 	{
 		AttachNewWindow(At(frame, 912), *Field(frame, 32), 59393, "Ready");
 		CreateTrayIcon((CSystemTray*)At(frame, 232), "SEAS Console");
 		SetTimer(*Field(frame, 32), 1u, 60000u, null);
-		InitializeTrayIcon(frame);
 		return 0;
 	}
 
