@@ -170,11 +170,12 @@ public unsafe class Part004Tests
             (1155, "2026-12-14 00:00:00"), (1125, "2026-12-14 12:00:00"), (1083, "44"), (1129, "00"), (1113, "N"), (1131, "049"), (1133, "00"), (1114, "W"), (1069, "14.5"), (1085, "400"), (1010, "All well"));
         Assert.Equal("dialog: The course must be 0 to 359 degrees.", ErrorOutput(() => Click(dialog, 1)));
         Type(dialog, (1085, "210"));
+        Control(dialog, 1004).Check = 1;
         Click(dialog, 1);
         Assert.Null(M.GetWindowRecord(*(int*)((nint)dialog + 32)));
         byte* report = Field(M.DocumentPositionReport);
         Assert.Equal("4500N 04900W 14.5 210 All well 2026-12-13 12:00", $"{Text(*(CWayPoint**)(report + 12), 32)} {Text(*(CWayPoint**)(report + 52), 36)} {Text(report, 60)} {Text(report, 64)} {Text(report, 48)} {Text(*(CWayPoint**)(report + 12), 40)} {Text(*(CWayPoint**)(report + 12), 44)}");
-        Assert.Equal(1, *(int*)Field(964));
+        Assert.Equal("1 0 1", $"{*(int*)Field(964)} {*(int*)Field(320)} {*(int*)Field(324)}");
 
         var arrival = Open(M.ArrivalReportDlgConstruct());
         Type(arrival, (1123, "2026-12-15 00:00:00"), (1043, "2026-12-15 06:30:00"), (1127, "40"), (1088, "40"), (1111, "N"), (1089, "074"), (1090, "00"), (1112, "X"), (1068, "New York"));

@@ -94,7 +94,8 @@ internal partial class Module1
     }
 
     /// <summary>The position report's OK: present and next positions, speed, course and remarks into
-    /// the document's position report, or the error list.</summary>
+    /// the document's position report, its medical staff and relay checks (1003 to 1151) into the
+    /// document's, or the error list.</summary>
     internal static unsafe void dlg(CPositionReportDlg* dlg)
     {
         if (UpdateData((CWnd*)dlg, 1) == 0)
@@ -124,6 +125,7 @@ internal partial class Module1
             ShowErrorList((CDialog*)PositionReportErrorMessageDlgConstruct(), errors, Offsets(116, 148).Concat(new[] { 236, 240, 244 }).ToArray());
             return;
         }
+        TakeMedicalStaffAndRelays(dlg, 1892);
         *(int*)((nint)ReporterDocument + 964) = (int)CAmverReporterDoc.EAmverReportType.PositionReport;
         SetDocumentModified((CDocument*)ReporterDocument, 1);
         EndDialog((CDialog*)dlg, 1);
@@ -204,9 +206,16 @@ internal partial class Module1
         }
         duj(wayPoint);
         free(wayPoint);
+        TakeMedicalStaffAndRelays(dlg, 4248);
+    }
+
+    /// <summary>A dialog's seven medical staff and relay checks (MD, NONE, NURSE, PA, MAREP, JASREP,
+    /// AMVER, 88 bytes apart from the first) into the document's MD_and_XMIT at 320.</summary>
+    private static unsafe void TakeMedicalStaffAndRelays(void* dlg, int first)
+    {
         for (int i = 0; i < 7; i++)
         {
-            *(int*)((nint)ReporterDocument + 320 + i * 4) = *(int*)((nint)dlg + 4248 + i * 88);
+            *(int*)((nint)ReporterDocument + 320 + i * 4) = *(int*)((nint)dlg + first + i * 88);
         }
     }
 
