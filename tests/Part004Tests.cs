@@ -366,5 +366,10 @@ public unsafe class Part004Tests
         var readOnly = SharedMemory("AmverReadOnly");
         M.CreateMapping(readOnly, 1);
         Assert.Equal(1, *(int*)((byte*)readOnly + 36));
+        // A writable view of it can't be had: the error is kept and the handle closed once.
+        var writable = SharedMemory("AmverReadOnly");
+        M.OpenMapping(writable, 0);
+        Assert.Equal("0 -1", $"{*(int*)((byte*)writable + 36)} {*(int*)((byte*)writable + 12)}");
+        Assert.NotEqual(0, *(int*)((byte*)writable + 40));
     }
 }
