@@ -6,13 +6,13 @@ using System;
 using System.IO;
 using System.Runtime.InteropServices;
 
-/// <summary>CArchiveException: the cause (3 is endOfFile) of a failed read or write.</summary>
 /// <summary>CArchiveException's causes that the parts name.</summary>
 internal struct CArchiveException
 {
   internal const int endOfFile = 3;
 }
 
+/// <summary>CArchiveException: the cause (3 is endOfFile) of a failed read or write.</summary>
 internal class ArchiveException : Exception
 {
   internal readonly int Cause;

@@ -70,7 +70,7 @@ internal partial class Module1
         Mk21Text(buffer, 0, "1.0");
         Mk21Text(buffer, 16, "2026-01-01");
         Mk21Text(buffer, 32, "Ethernet");
-        Mk21Text(buffer, 48, "MK21 (simulated)");
+        Mk21Text(buffer, 48, "MK21 simulated");
         Mk21Text(buffer, 64, "000001");
         return 0;
       case 0x25u: // firmware: version, date

@@ -58,7 +58,7 @@ internal unsafe partial class Module1
         if (last == end)
         {
             int count = (last - first) / 12, capacity = count + Math.Max(1, count / 2);
-            CProfile* grown = (CProfile*)@new((uint)capacity * 12u);
+            CProfile* grown = (CProfile*)NewZeroed((uint)capacity * 12u);
             jea((CProfile*)first, (CProfile*)last, grown);
             jck(profiles, (CProfile*)first, (CProfile*)last);
             delete((void*)first);
