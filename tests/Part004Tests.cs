@@ -1,6 +1,5 @@
 extern alias part004;
 using System;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 using M = part004::Module1;
@@ -74,16 +73,7 @@ public unsafe class Part004Tests
     public void ProgramOpensItsFrameAndEndsWhenInputEnds()
     {
         string folder = s_folder + "-run";
-        var start = new ProcessStartInfo("/opt/mono32/bin/mono", $"\"{Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "004_ATL.exe")}\" \"{folder}\"")
-        { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardError = true };
-        using (Process program = Process.Start(start))
-        {
-            program.StandardInput.Close();
-            string error = program.StandardError.ReadToEnd();
-            Assert.True(program.WaitForExit(20000));
-            Assert.Equal(0, program.ExitCode);
-            Assert.Equal("window: CMainFrame \"AMVER Reporter\"", error.Trim());
-        }
+        ProgramRun.OpensItsFrameAndEndsWhenInputEnds("004_ATL.exe", $"\"{folder}\"", "AMVER Reporter");
         Assert.True(File.Exists(Path.Combine(folder, "Ports.db")));
     }
 

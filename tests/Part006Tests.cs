@@ -1,6 +1,5 @@
 extern alias part006;
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
@@ -76,16 +75,7 @@ public unsafe class Part006Tests
     public void ProgramOpensItsWindowsAndEndsWhenInputEnds()
     {
         string folder = s_folder + "-run";
-        var start = new ProcessStartInfo("/opt/mono32/bin/mono", $"\"{Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "006_std.exe")}\" \"{folder}\"")
-        { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardError = true };
-        using (Process program = Process.Start(start))
-        {
-            program.StandardInput.Close();
-            string error = program.StandardError.ReadToEnd();
-            Assert.True(program.WaitForExit(20000));
-            Assert.Equal(0, program.ExitCode);
-            Assert.Equal("window: CMainFrame \"SEAS Console\"", error.Trim());
-        }
+        ProgramRun.OpensItsFrameAndEndsWhenInputEnds("006_std.exe", $"\"{folder}\"", "SEAS Console");
         Assert.True(File.Exists(Path.Combine(folder, "CruiseReport.db")));
     }
 
