@@ -99,6 +99,50 @@ static unsafe class Example008
     var box = (part008::CXbtSioInterfaceBox*) Module1.calloc(1, 36);
     Console.WriteLine($"SIO box on board 0: error {Module1.InterfaceBoxInitialize(box, 0)}, write {Module1.InterfaceBoxWriteData(box, 0x5A)}, port 12 holds {Module1.s_digitalBoards[0].Outputs[12]}");
     Console.WriteLine($"SIO box on board 3 (not installed): error {Module1.InterfaceBoxInitialize(box, 3)}");
+
+    Console.WriteLine("== Probe, profile plot, archive and MK21");
+    double ohms = 10000.0;
+    Console.WriteLine($"probe at 10000 ohm: {Module1.ResistanceToTemperature(&ohms):F2} C");
+    var view = Module1.jev((part008::CXbtDataRecorderView*) Module1.@new(6696u));
+    var doc = (part008::CXbtDataRecorderDoc*) Module1.iop();
+    *(part008::CXbtDataRecorderDoc**) ((byte*) view + 84) = doc;
+    foreach (string name in new[] { "D0001", "D0002" })
+    {
+      var drop = (part008::CProfile*) Module1.calloc(1, 12);
+      Module1.SetStringText(drop, name);
+      float* points = (float*) Module1.@new(16u);
+      points[0] = 0f; points[1] = 18.5f; points[2] = 500f; points[3] = 7.25f;
+      *(float**) ((byte*) drop + 4) = points;
+      *(int*) ((byte*) drop + 8) = 2;
+      Module1.ProfileVectorPushBack(Module1.iuo(doc), drop);
+    }
+    Module1.jkt(view);
+    var plot = *(part008::CLinePlot**) ((byte*) view + 260);
+    float xMax = 30f;
+    Module1.hhn(plot, &xMax);
+    Console.WriteLine($"plot: {Module1.hfu(plot)} series, second '{Module1.GetStringText(Module1.hht(plot, 1))}', X axis 0..30 ticks every {*(float*) ((byte*) plot + 148)}");
+    var cards = (part008::dv*) Module1.calloc(1, 20);
+    Module1.hlg(cards, 2, -1);
+    var archive = new MemoryStream();
+    var ar = (part008::CArchive*) Module1.calloc(1, 32);
+    *(IntPtr*) ar = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(archive));
+    Module1.hle(cards, ar);
+    archive.Position = 0;
+    *(int*) ((byte*) ar + 24) = 1;
+    var loaded = (part008::dv*) Module1.calloc(1, 20);
+    Module1.hle(loaded, ar);
+    Console.WriteLine($"XBT cards: {archive.Length} bytes archived, {Module1.jdq(loaded)} cards loaded back");
+    var mk21 = (part008::CMk21DllInterface*) Module1.calloc(1, 68);
+    var path = (part008::ATL.bh*) Module1.calloc(1, 4);
+    Module1.SetStringText(path, "MK21Interface.dll");
+    Module1.hjv(mk21, path);
+    byte* info = (byte*) Module1.calloc(1, 80);
+    uint state;
+    Console.WriteLine($"MK21 loaded: {Module1.CMk21DllInterface_Load(mk21)}, driver info reply {Module1.hkh(mk21, (part008::MK21DriverInfoRec*) info)}: "
+      + System.Runtime.InteropServices.Marshal.PtrToStringAnsi((IntPtr) (info + 48)));
+    int launch = Module1.hkt(mk21);
+    Module1.hkl(mk21, &state);
+    Console.WriteLine($"launch reply {launch}, operation state {state}, second launch reply {Module1.hkt(mk21)} (busy), stop reply {Module1.hkq(mk21)}");
     Directory.Delete(s_folder, true);
     return 0;
   }
