@@ -246,6 +246,9 @@ internal partial class Module1
 
   internal static unsafe void DialogOnCancel(CDialog* c) => Module1.EndDialog(c, 2);
 
+  /// <summary>CDialog::GetMessageMap, for a dialog class with no map of its own.</summary>
+  internal static unsafe AFX_MSGMAP* DialogGetMessageMap(CDialog* c) => Module1.DialogMessageMap();
+
   /// <summary>CCmdTarget::BeginWaitCursor: no screen, so no cursor changes.</summary>
   internal static void BeginWaitCursor(nint target)
   {

@@ -230,12 +230,12 @@ public unsafe class Part006Tests
         Control(dialog, 1204).Text = "Bo";
         Control(dialog, 1014).Text = "555-0199";
         Control(dialog, 1205).Text = "2000";
-        Assert.Equal("Please enter an integer between 0 and 1000.", ErrorOutput(() => M.OnCruiseSetupOk(dialog)));
+        Assert.Equal("Please enter an integer between 0 and 1000.", ErrorOutput(() => Click(dialog, 1)));
         Assert.NotEqual(0, *(int*)((byte*)dialog + 32));
 
         Control(dialog, 1205).Text = "7";
         Control(dialog, 1206).Text = "9";
-        M.OnCruiseSetupOk(dialog);
+        Click(dialog, 1);
         Assert.Equal(0, *(int*)((byte*)dialog + 32));
         var row = M.GetRiderInfo(CruiseReport).Rows[0];
         Assert.Equal("Bo|555-0199|7|9", $"{row["RiderName"]}|{row["RiderPhone"]}|{row["DeployedXbts"]}|{row["NumberOfLaunches"]}");

@@ -10,7 +10,7 @@ using System.Threading;
 internal partial class Module1
 {
 	private const uint WM_SEASCONSOLE = WM_USER + 1u;
-	private static unsafe AFX_MSGMAP* s_trayMap, s_administrationMap, s_automaticStartupMap, s_listTaskMap, s_viewMap, s_smtpMap, s_frameMap;
+	private static unsafe AFX_MSGMAP* s_trayMap, s_administrationMap, s_automaticStartupMap, s_listTaskMap, s_viewMap, s_smtpMap, s_frameMap, s_cruiseSetupMap;
 
 	/// <summary>
 	/// The program's start, as MFC's WinMain runs it: module start-up, the app object, InitInstance,
@@ -306,7 +306,7 @@ internal partial class Module1
 	{
 		if (s_administrationMap == null)
 		{
-			s_administrationMap = NewMessageMap(null,
+			s_administrationMap = NewMessageMap(&DialogMessageMap,
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1047, 1047, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnFirstCheckClicked),
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1048, 1048, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnSecondCheckClicked),
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1049, 1049, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnThirdCheckClicked),
@@ -358,7 +358,7 @@ internal partial class Module1
 		return dialog;
 	}
 
-	internal static unsafe AFX_MSGMAP* djn() => s_automaticStartupMap != null ? s_automaticStartupMap : (s_automaticStartupMap = NewMessageMap(null));
+	internal static unsafe AFX_MSGMAP* djn() => s_automaticStartupMap != null ? s_automaticStartupMap : (s_automaticStartupMap = NewMessageMap(&DialogMessageMap));
 
 	/// <summary>The checks show the three automatic start-up options (168 to 176), then the four pending flags (152 to 164).</summary>
 	internal static unsafe void djo(CAutomaticStartupDlg* dialog)
@@ -374,10 +374,14 @@ internal partial class Module1
 	/// <summary>CCruiseSetupDlg(): edits the cruise-report store's Setup row.</summary>
 	internal static unsafe CCruiseSetupDlg* NewCruiseSetupDlg(CCruiseReportProvider* store)
 	{
-		var dialog = (CCruiseSetupDlg*)NewDialog(560u, (delegate*<CCruiseSetupDlg*, CDataExchange*, void>)&DoCruiseSetupDataExchange, (delegate*<CCruiseSetupDlg*, int>)&InitCruiseSetupDialog, null);
+		var dialog = (CCruiseSetupDlg*)NewDialog(560u, (delegate*<CCruiseSetupDlg*, CDataExchange*, void>)&DoCruiseSetupDataExchange, (delegate*<CCruiseSetupDlg*, int>)&InitCruiseSetupDialog, (delegate*<CCruiseSetupDlg*, AFX_MSGMAP*>)&GetCruiseSetupMessageMap);
 		*(CCruiseReportProvider**)At(dialog, 556) = store;
 		return dialog;
 	}
+
+	/// <summary>CDialog's map, with OK going to the set-up's own OnOK.</summary>
+	private static unsafe AFX_MSGMAP* GetCruiseSetupMessageMap(CCruiseSetupDlg* dialog) => s_cruiseSetupMap != null ? s_cruiseSetupMap : (s_cruiseSetupMap = NewMessageMap(&DialogMessageMap,
+		new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr)(delegate*<CCruiseSetupDlg*, void>)&OnCruiseSetupOk)));
 
 	/// <summary>Loads the rider's details and the counts from Setup into the controls.</summary>
 	internal static unsafe void dkm(CCruiseSetupDlg* dialog)
@@ -416,12 +420,12 @@ internal partial class Module1
 	}
 
 	/// <summary>CPasswordDlg(): the typed password lands at 116.</summary>
-	internal static unsafe CPasswordDlg* NewPasswordDlg() => (CPasswordDlg*)NewDialog(120u, (delegate*<CPasswordDlg*, CDataExchange*, void>)&DoPasswordDataExchange, (delegate*<CDialog*, int>)&DialogOnInitDialog, null);
+	internal static unsafe CPasswordDlg* NewPasswordDlg() => (CPasswordDlg*)NewDialog(120u, (delegate*<CPasswordDlg*, CDataExchange*, void>)&DoPasswordDataExchange, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
 
 	/// <summary>CRemoteCommandSystemDlg(): shows the document's remote-command system.</summary>
 	internal static unsafe CRemoteCommandSystemDlg* NewRemoteCommandSystemDlg(CRemoteCommandSystem* system)
 	{
-		var dialog = (CRemoteCommandSystemDlg*)NewDialog(384u, (delegate*<CRemoteCommandSystemDlg*, CDataExchange*, void>)&DoRemoteCommandDataExchange, (delegate*<CRemoteCommandSystemDlg*, int>)&InitRemoteCommandDialog, null);
+		var dialog = (CRemoteCommandSystemDlg*)NewDialog(384u, (delegate*<CRemoteCommandSystemDlg*, CDataExchange*, void>)&DoRemoteCommandDataExchange, (delegate*<CRemoteCommandSystemDlg*, int>)&InitRemoteCommandDialog, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
 		*(CRemoteCommandSystem**)At(dialog, 380) = system;
 		return dialog;
 	}
@@ -458,7 +462,7 @@ internal partial class Module1
 		return dialog;
 	}
 
-	internal static unsafe AFX_MSGMAP* dtf() => s_smtpMap != null ? s_smtpMap : (s_smtpMap = NewMessageMap(null));
+	internal static unsafe AFX_MSGMAP* dtf() => s_smtpMap != null ? s_smtpMap : (s_smtpMap = NewMessageMap(&DialogMessageMap));
 
 	/// <summary>Loads the SMTP settings from the Admin values, then shows them.</summary>
 	internal static unsafe void dti(CSmtpServerSettingsDlg* dialog)
