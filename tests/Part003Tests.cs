@@ -183,17 +183,20 @@ public unsafe class Part003Tests
         CAutoImetDataLoggerDoc* doc = NewDocument();
         M.SetStringText((byte*)doc + 2468, "ABCD");
         M.ReadInstrumentLine(doc, Mda);
-        M.ReadInstrumentLine(doc, Rmc("123000", "4530.00"));
+        M.ReadInstrumentLine(doc, Rmc("123000", "4559.00"));
+        // 3-hour course and speed made good, as the RCS data keeps them (5.3 kn is in 1 to 5 kn).
+        M.SetStringText((byte*)doc + 1084 + 328, "93");
+        M.SetStringText((byte*)doc + 1084 + 332, "5.3");
         string[] code = M.SynopticCodeOf(doc);
-        Assert.Equal("BBXX ABCD 13124 99455 70082", code[0]);
-        Assert.Equal("47/// /2715 10123 20089 40132", code[1]);
-        Assert.Equal("222// 00185=", code[2]);
-        Assert.Equal("2026121312" + "74550082" + "427015" + "0123" + "0089" + "0132" + "0185" + "ABCD   " + "////" + "080" + "///" + "///", M.ImmtRecordOf(doc));
+        Assert.Equal("BBXX ABCD 13124 99459 70082", code[0]);
+        Assert.Equal("46/// /2715 10123 20089 40132", code[1]);
+        Assert.Equal("22221 00185=", code[2]);
+        Assert.Equal("2026121312" + "74590082" + "427015" + "0123" + "0089" + "0132" + "0185" + "ABCD   " + "////" + "080" + "093" + "005", M.ImmtRecordOf(doc));
         // The view's synoptic pane shows the document's code.
         M.ReadInstrumentLine(Document, Mda);
         M.UpdateLoggerView(View);
         byte* pane = (byte*)M.GetWindowRecord(*(int*)((byte*)View + 160)).Object;
-        Assert.StartsWith("47/// /2715 10123 20089 40132", Control(pane, 1047).Text);
+        Assert.StartsWith("46/// /2715 10123 20089 40132", Control(pane, 1047).Text);
     }
 
     [Fact]

@@ -8,5 +8,5 @@ CREATE TABLE MetaData (Code TEXT, Value TEXT);
 CREATE TABLE LastTransmission (Date TEXT, Time TEXT, Message TEXT);
 INSERT INTO AutoImetInstruments VALUES ('GPS', '1', '1'), ('Barometer', '1', '2'),
   ('Thermometer', '1', '3'), ('Anemometer', '1', '4'), ('Hygrometer', '1', '5');
-INSERT INTO AutoImetBBXX VALUES ('CallSign', ''), ('iR', '4'), ('iX', '1'), ('ix', '7'), ('h', '/');
-INSERT INTO MetBBXX VALUES ('CallSign', ''), ('iR', '4'), ('iX', '1'), ('ix', '7'), ('h', '/');
+INSERT INTO AutoImetBBXX VALUES ('CallSign', '');
+INSERT INTO MetBBXX VALUES ('CallSign', '');

@@ -25,15 +25,16 @@ internal partial class Module1
 	private unsafe static void Group(SynopticCode* code, int slot, string group) => Module1.SetStringText((byte*)code + slot * 4, group);
 
 	/// <summary>Latitude in tenths of a degree and the quadrant Qc (1 NE, 3 SE, 5 SW, 7 NW) with the
-	/// longitude's tenths; false while the GPS position isn't valid.</summary>
+	/// longitude's tenths (the minutes divided by 6, the remainder left out, as FM 13 has them);
+	/// false while the GPS position isn't valid.</summary>
 	private unsafe static bool Position(byte* gps, out int latitude, out int quadrant, out int longitude)
 	{
 		latitude = quadrant = longitude = 0;
 		if (*(int*)(gps + 48) == 0 || !Module1.Number(gps + 36, out double latD) || !Module1.Number(gps + 40, out double latM)
 			|| !Module1.Number(gps + 64, out double lonD) || !Module1.Number(gps + 68, out double lonM))
 			return false;
-		latitude = (int)Math.Round((latD + latM / 60d) * 10d);
-		longitude = (int)Math.Round((lonD + lonM / 60d) * 10d);
+		latitude = (int)Math.Floor((latD * 60d + latM) / 6d);
+		longitude = (int)Math.Floor((lonD * 60d + lonM) / 6d);
 		bool south = Module1.GetStringText(gps + 44) == "S", west = Module1.GetStringText(gps + 72) == "W";
 		quadrant = south ? (west ? 5 : 3) : (west ? 7 : 1);
 		return true;
@@ -69,8 +70,8 @@ internal partial class Module1
 	}
 
 	/// <summary>iRiXhVV: no precipitation group (iR 4), an automatic station without the weather
-	/// group (iX 7), cloud base and visibility not kept.</summary>
-	internal unsafe static void ggc(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.Group(code, 5, "47///");
+	/// group (iX 6), cloud base and visibility not kept.</summary>
+	internal unsafe static void ggc(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.Group(code, 5, "46///");
 
 	/// <summary>Nddff (cloud cover not kept), with 00fff when the speed reaches 99 knots.</summary>
 	internal unsafe static void ggd(CSynopticCodeGenerator* e, SynopticCode* code)
@@ -108,15 +109,16 @@ internal partial class Module1
 	}
 
 	/// <summary>222Dsvs: the ship's course made good in eight sectors (1 NE ... 8 N, 0 stopped) and
-	/// its speed in steps of 5 knots (0 to 9).</summary>
+	/// its speed in whole knots by steps of 5 (0: 0, 1: 1 to 5, ... 9: over 40).</summary>
 	internal unsafe static void ggh(CSynopticCodeGenerator* e, SynopticCode* code)
 	{
 		byte* rcs = *(byte**)((byte*)e + 24);
 		string group = "222//";
 		if (Module1.Number(rcs + 328, out double course) && Module1.Number(rcs + 332, out double speed))
 		{
-			int ds = speed < 0.5d ? 0 : ((int)Math.Round(course / 45d) + 7) % 8 + 1;
-			int vs = speed < 0.5d ? 0 : Math.Min(9, (int)Math.Ceiling(speed / 5d));
+			int knots = (int)Math.Round(speed, MidpointRounding.AwayFromZero);
+			int ds = knots == 0 ? 0 : ((int)Math.Round(course / 45d) + 7) % 8 + 1;
+			int vs = Math.Min(9, (knots + 4) / 5);
 			group = "222" + ds + vs;
 		}
 		Module1.Group(code, 11, group);
