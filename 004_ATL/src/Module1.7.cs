@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Globalization;
 using System.Linq;
-using System.Runtime.InteropServices;
 
 /// <summary>
 /// The port searches over the ports database (Ports.db beside the program, made from
@@ -13,13 +12,13 @@ internal partial class Module1
     /// <summary>The ports database's provider, which InitInstance opens.</summary>
     internal static unsafe CSQLiteDataProvider* PortsProvider;
 
-    /// <summary>CSQLiteDataProvider's constructor: the error, path and connection string handles.</summary>
+    /// <summary>CSQLiteDataProvider's constructor: the error, path and connection string handles (gcroots).</summary>
     internal static unsafe CSQLiteDataProvider* SQLiteProviderConstruct(string sDataBasePath)
     {
         CSQLiteDataProvider* provider = (CSQLiteDataProvider*)calloc(12u, 1u);
         for (int offset = 0; offset < 12; offset += 4)
         {
-            *(int*)((nint)provider + offset) = (int)GCHandle.ToIntPtr(GCHandle.Alloc(""));
+            AllocateNativeHandle((ConnectionSettings*)((nint)provider + offset));
         }
         SetConnectionString(provider, sDataBasePath);
         return provider;

@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 
 /// <summary>
 /// The program's start and its frame, document and view, written from their callers: the module
@@ -76,7 +75,7 @@ internal partial class Module1
     {
         for (int offset = 0; offset < 12; offset += 4)
         {
-            GCHandle.FromIntPtr((IntPtr)(*(int*)((nint)PortsProvider + offset))).Free();
+            FreeNativeHandle((ConnectionSettings*)((nint)PortsProvider + offset));
         }
         free(PortsProvider);
         PortsProvider = null;
