@@ -169,8 +169,7 @@ public unsafe class Part008DeviceTests
 
     // An archive that ends inside the elements throws endOfFile.
     var cut = new MemoryStream(stream.ToArray(), 0, 50);
-    var ex = Assert.ThrowsAny<Exception>(() => Module1.hle((dv*) New(20), Archive(cut, true)));
-    Assert.Equal(3, (int) ex.GetType().GetField("Cause", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ex));
+    Assert.StartsWith("Archive exception 3", Assert.ThrowsAny<Exception>(() => Module1.hle((dv*) New(20), Archive(cut, true))).Message);
   }
 
   [Fact]
