@@ -1,5 +1,6 @@
 extern alias part008;
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
 using Xunit;
@@ -11,12 +12,64 @@ using dy = part008::dy;
 using PlanElement = part008::CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT;
 
 /// <summary>
-/// The XBT recorder's dialogs through the windowless stand-in: each is made by its constructor,
-/// opened, typed into and closed by its buttons' commands; the position plans go through an
-/// archive to a file and back.
+/// The XBT recorder, started in this process as its Main starts it (module start-up, app,
+/// InitInstance) once for all the tests, its databases in a new folder; the real program's start
+/// and end run in a child process. Its dialogs go through the windowless stand-in: each is made
+/// by its constructor, opened, typed into and closed by its buttons' commands; the position
+/// plans go through an archive to a file and back.
 /// </summary>
 public unsafe class Part008DialogTests
 {
+    private static readonly string s_folder = Path.Combine(Path.GetTempPath(), "part008-start-" + Guid.NewGuid().ToString("N"));
+    private static part008::CXbtDataRecorderApp* s_app;
+
+    private static part008::CXbtDataRecorderApp* App
+    {
+        get
+        {
+            if (s_app == null)
+            {
+                s_app = M.StartRecorder();
+                Assert.Equal(1, M.RecorderInitInstance(s_app, s_folder));
+            }
+            return s_app;
+        }
+    }
+
+    [Fact]
+    public void ProgramOpensItsFrameAndEndsWhenInputEnds()
+    {
+        string folder = s_folder + "-run";
+        var start = new ProcessStartInfo("/opt/mono32/bin/mono", $"\"{Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "008_XbtDataRecorder.exe")}\" \"{folder}\"")
+        { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardError = true };
+        using (Process program = Process.Start(start))
+        {
+            program.StandardInput.Close();
+            string error = program.StandardError.ReadToEnd();
+            Assert.True(program.WaitForExit(20000));
+            Assert.Equal(0, program.ExitCode);
+            Assert.Equal("window: CMainFrame \"XBT Data Recorder\"", error.Trim());
+        }
+        Assert.True(File.Exists(Path.Combine(folder, "XbtAdmin.db")));
+        Assert.True(File.Exists(Path.Combine(folder, "CruiseReport.db")));
+    }
+
+    [Fact]
+    public void StartMakesFrameStatusBarDocumentAndViewWhoseTimerTicks()
+    {
+        Assert.Equal((nint)App, (nint)M.AfxGetApp());
+        int frame = M.GetMainWindow();
+        Assert.EndsWith(" UTC", M.GetWindowRecord(M.FindChildWindow(frame, 59393)).Text);
+        int view = M.FindChildWindow(frame, 59648);
+        byte* document = *(byte**)((byte*)M.GetWindowRecord(view).Object + 84);
+        Assert.True(M.CSQLiteDataProvider_IsTableExists(*(part008::CSQLiteDataProvider**)((byte*)App + 256), "Admin"));
+        int noData = *(int*)(document + 2272);
+        for (int tick = 0; tick < 300; tick++)
+            M.SendMessageA(view, 275u, 1u, 0);
+        Assert.Equal(noData, *(int*)(document + 2272));
+        M.SendMessageA(view, 275u, 1u, 0);
+        Assert.Equal(noData + 1, *(int*)(document + 2272));
+    }
     private static part008::WindowRecord Control(void* dialog, int id) => M.GetWindowRecord(M.GetDlgItem(*(int*)((nint)dialog + 32), id));
 
     private static void Type(void* dialog, params (int id, string text)[] fields)

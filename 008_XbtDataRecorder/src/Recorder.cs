@@ -496,7 +496,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* hgf() => CachedMap(ref s_plotMap);
 
-    internal static AFX_MSGMAP* hjh() => CachedMap(ref s_frameMap);
+    internal static AFX_MSGMAP* hjh() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame));
 
     internal static AFX_MSGMAP* hmi() => CachedMap(ref s_ethernetMap, Command(0u, 1360u, 1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(0x300u, 1327u, 1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx));
 
@@ -521,6 +521,7 @@ internal unsafe partial class Module1
     internal static AFX_MSGMAP* inp() => CachedMap(ref s_transmissionMap);
 
     internal static AFX_MSGMAP* jeu() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&jjf),
+        new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CXbtDataRecorderView*, void>)&jhc),
         new AFX_MSGMAP_ENTRY(bjt, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CXbtDataRecorderView*, uint, int, int>)&jfn));
 
     internal static AFX_MSGMAP* jwa() => CachedMap(ref s_metaDataMap);

@@ -11,8 +11,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 6696)] [NativeCppClass] internal struct CXbtDataRecorderView { }
 /// <summary>The app: its data providers at 252..272.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 276)] [NativeCppClass] internal struct CXbtDataRecorderApp { }
-/// <summary>The frame: its status bar at 232.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 236)] [NativeCppClass] internal struct CMainFrame { }
+/// <summary>The frame: its status bar (168 bytes) at 232.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 400)] [NativeCppClass] internal struct CMainFrame { }
 /// <summary>The line plot (a CWnd): frozen and zoom flags at 96/100, X and Y limits at 132..144, the selected series at 1052 and 1056, X/Y locks at 1078/1079, the series (vector of CPlotData) at 1208, night mode at 1232, its tooltip at 1236 (window at 1268).</summary>
 [StructLayout(LayoutKind.Sequential, Size = 1272)] [NativeCppClass] internal struct CLinePlot { }
 /// <summary>One plotted series: its name at 0, colour at 4, points (vector of t_FLOATPOINT) at 8.</summary>
