@@ -15,7 +15,6 @@ using CAutoImetDataLoggerView = part003::CAutoImetDataLoggerView;
 using CMetAdminDataProvider = part003::CMetAdminDataProvider;
 using CMetDataLoggerDoc = part003::CMetDataLoggerDoc;
 using CMetSensorsSetup = part003::CMetSensorsSetup;
-using CSerialMFC = part003::CSerialMFC;
 using CSharedMemory = part003::CSharedMemory;
 using CWSocket = part003::CWSocket;
 using CMainFrame = part003::CMainFrame;
@@ -216,9 +215,16 @@ public unsafe class Part003Tests
             Assert.Equal(0, M.egr((int)doc));
             Assert.False(M.HasSerialHandle((part003::CSerial*)((byte*)doc + 1028)));
         }
-        var port = (CSerialMFC*)M.@new(56);
-        fixed (byte* device = System.Text.Encoding.ASCII.GetBytes("/dev/no-such-port\0"))
-            Assert.Equal(2, M.OpenSerialPort(port, (sbyte*)device, null, 1025u, 0, 0u, 0u));
+        // Started on a device that isn't there, the open thread reports the port's error.
+        CAutoImetDataLoggerDoc* document = Document;
+        M.SetStringText((byte*)document + 2444, "/dev/no-such-port");
+        string message = ErrorOutput(() =>
+        {
+            Click(View, 1030);
+            Pump(() => *(int*)(*(int*)((byte*)document + 3172) + 24) == 0);
+        });
+        M.ReleaseLoggerFrame(View);
+        Assert.Equal("Unable to open serial port /dev/no-such-port (error 2).", message);
     }
 
     [Fact]
