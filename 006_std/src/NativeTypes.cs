@@ -91,8 +91,8 @@ internal struct CAutomaticStartupDlg
 {
 }
 
-/// <summary>The cruise set-up dialog: the rider's name, phone and e-mail (CStrings at 200, 376 and
-/// 288), deployed XBTs at 464 and launches at 552; the cruise-report store at 556.</summary>
+/// <summary>The cruise set-up dialog: the rider's name, phone and e-mail (CStrings at 200, 288 and
+/// 376), deployed XBTs at 464 and launches at 552; the cruise-report store at 556.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 560)]
 [NativeCppClass]
 internal struct CCruiseSetupDlg
