@@ -43,7 +43,7 @@ internal partial class Module1
 	internal static unsafe void RestoreTrayIcon(CSystemTray* tray, uint uFlags, sbyte* lpszSection)
 	{
 		WndOnSettingChange((CWnd*)tray, uFlags, lpszSection);
-		// Only setting change 47 re-adds the icon. Other codes are passed on through ehq and
+		// Only setting change 47 re-adds the icon. Other codes are passed on through WndOnSettingChange and
 		// nothing else happens.
 		if (uFlags == 47u)
 		{
@@ -763,7 +763,7 @@ internal partial class Module1
 	internal static unsafe int GetAccessibleChildCount(CFormView* view, int* pcountChildren)
 	{
 		*pcountChildren = WndGetAccessibleChildCount((CWnd*)view);
-		// Always reports success (S_OK). The count comes only from ekg.
+		// Always reports success (S_OK). The count comes only from WndGetAccessibleChildCount.
 		return 0;
 	}
 
