@@ -151,8 +151,9 @@ internal partial class Module1
     Marshal.FreeHGlobal(mapping.Memory);
   }
 
-  /// <summary>CreateMutexA: a mutex, shared by name within the process (error 183 when it exists).</summary>
-  internal static unsafe void* CreateMutexA(void* lpMutexAttributes, int bInitialOwner, sbyte* lpName)
+  /// <summary>A new handle to the object of that name (error 183), or to a new one that make makes,
+  /// kept under its name.</summary>
+  private static unsafe void* OpenOrCreateNamedObject(sbyte* lpName, Func<object> make)
   {
     string name = lpName == null ? null : new string(lpName);
     lock (s_kernelObjects)
@@ -162,13 +163,16 @@ internal partial class Module1
         SetLastError(183u);
       else
       {
-        found = new Mutex(bInitialOwner != 0);
+        found = make();
         if (name != null)
           s_namedObjects[name] = found;
       }
       return NewKernelHandle(found);
     }
   }
+
+  /// <summary>CreateMutexA: a mutex, shared by name within the process (error 183 when it exists).</summary>
+  internal static unsafe void* CreateMutexA(void* lpMutexAttributes, int bInitialOwner, sbyte* lpName) => OpenOrCreateNamedObject(lpName, () => new Mutex(bInitialOwner != 0));
 
   /// <summary>WaitForSingleObject on a mutex, event or thread: WAIT_OBJECT_0 (0), WAIT_TIMEOUT (258),
   /// or WAIT_FAILED (uint.MaxValue) with error 6 for a handle that isn't one. INFINITE is uint.MaxValue.</summary>
@@ -225,23 +229,8 @@ internal partial class Module1
   }
 
   /// <summary>CreateEventA: an event, shared by name within the process (error 183 when it exists).</summary>
-  internal static unsafe void* CreateEventA(void* lpEventAttributes, int bManualReset, int bInitialState, sbyte* lpName)
-  {
-    string name = lpName == null ? null : new string(lpName);
-    lock (s_kernelObjects)
-    {
-      SetLastError(0u);
-      if (name != null && s_namedObjects.TryGetValue(name, out object found))
-        SetLastError(183u);
-      else
-      {
-        found = new EventWaitHandle(bInitialState != 0, bManualReset != 0 ? EventResetMode.ManualReset : EventResetMode.AutoReset);
-        if (name != null)
-          s_namedObjects[name] = found;
-      }
-      return NewKernelHandle(found);
-    }
-  }
+  internal static unsafe void* CreateEventA(void* lpEventAttributes, int bManualReset, int bInitialState, sbyte* lpName) =>
+    OpenOrCreateNamedObject(lpName, () => new EventWaitHandle(bInitialState != 0, bManualReset != 0 ? EventResetMode.ManualReset : EventResetMode.AutoReset));
 
   /// <summary>SetEvent: 0 with error 6 for a handle that isn't an event.</summary>
   internal static unsafe int SetEvent(void* hEvent)
