@@ -187,7 +187,7 @@ public unsafe class Part004Tests
         var byName = Open(M.PortSearchByNameDlgConstruct());
         Assert.Equal(3, Control(byName, 1017).Items.Count);
         Type(byName, (1105, "SAINT"));
-        M.dix(byName);
+        Click(byName, 1);
         Assert.Equal(new[] { "Saint John\t1240" }, Control(byName, 1017).Items);
         Assert.Equal("1 ports found", Control(byName, 1013).Text);
 
@@ -198,11 +198,11 @@ public unsafe class Part004Tests
         Open(byPosition);
         Assert.Equal("4500N", Control(byPosition, 1011).Text);
         Type(byPosition, (1015, "200"));
-        M.djq(byPosition);
+        Click(byPosition, 1);
         Assert.Equal(2, Control(byPosition, 1017).Items.Count);
         Assert.Equal("Halifax", Control(byPosition, 1013).Text);
         Type(byPosition, (1011, "4500Q"));
-        Assert.Equal("The position must be DDMMH and DDDMMH, as 4530N and 01230W.", ErrorOutput(() => M.djq(byPosition)));
+        Assert.Equal("The position must be DDMMH and DDDMMH, as 4530N and 01230W.", ErrorOutput(() => Click(byPosition, 1)));
 
         var contact = M.ContactInfoDlgConstruct();
         M.SetStringText((byte*)contact + 116, "amver@example.org");

@@ -106,9 +106,9 @@ internal partial class Module1
 
     internal static unsafe CExpectedPositionErrorMessageDlg* ExpectedPositionErrorMessageDlgConstruct() => (CExpectedPositionErrorMessageDlg*)NewDialog(820u, (delegate*<CExpectedPositionErrorMessageDlg*, CDataExchange*, void>)&dfg, (delegate*<CExpectedPositionErrorMessageDlg*, int>)&dfj, null);
 
-    internal static unsafe CPortSearchByNameDlg* PortSearchByNameDlgConstruct() => (CPortSearchByNameDlg*)NewDialog(376u, (delegate*<CPortSearchByNameDlg*, CDataExchange*, void>)&dim, (delegate*<CPortSearchByNameDlg*, int>)&div, null);
+    internal static unsafe CPortSearchByNameDlg* PortSearchByNameDlgConstruct() => (CPortSearchByNameDlg*)NewDialog(376u, (delegate*<CPortSearchByNameDlg*, CDataExchange*, void>)&dim, (delegate*<CPortSearchByNameDlg*, int>)&div, (delegate*<CPortSearchByNameDlg*, AFX_MSGMAP*>)&PortSearchByNameMap);
 
-    internal static unsafe CPortSearchDlg* PortSearchDlgConstruct() => (CPortSearchDlg*)NewDialog(844u, (delegate*<CPortSearchDlg*, CDataExchange*, void>)&djd, (delegate*<CPortSearchDlg*, int>)&djo, null);
+    internal static unsafe CPortSearchDlg* PortSearchDlgConstruct() => (CPortSearchDlg*)NewDialog(844u, (delegate*<CPortSearchDlg*, CDataExchange*, void>)&djd, (delegate*<CPortSearchDlg*, int>)&djo, (delegate*<CPortSearchDlg*, AFX_MSGMAP*>)&PortSearchMap);
 
     internal static unsafe CPositionReportDlg* PositionReportDlgConstruct() => (CPositionReportDlg*)NewDialog(2512u, (delegate*<CPositionReportDlg*, CDataExchange*, void>)&dki, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CPositionReportDlg*, AFX_MSGMAP*>)&dkj);
 

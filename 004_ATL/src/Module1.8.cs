@@ -10,7 +10,7 @@ using System.IO;
 internal partial class Module1
 {
     private const uint EN_CHANGE = 768u, DTN_DATETIMECHANGE = 4294966537u, LVN_ITEMCHANGED = 4294967195u;
-    private static unsafe AFX_MSGMAP* s_arrivalMap, s_contactInfoMap, s_frameMap, s_positionMap, s_sailingPlanMap, s_viewMap, s_statusBarMap;
+    private static unsafe AFX_MSGMAP* s_arrivalMap, s_contactInfoMap, s_frameMap, s_positionMap, s_sailingPlanMap, s_viewMap, s_statusBarMap, s_portByNameMap, s_portByPositionMap;
     private static IntPtr s_seasStatusBarClass;
 
     /// <summary>
@@ -156,6 +156,13 @@ internal partial class Module1
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0, 0, 0, AfxSig_vw, (IntPtr)(delegate*<CWnd*, uint, void>)&HandleWindowTimer))));
 
     internal static unsafe AFX_MSGMAP* def() => s_contactInfoMap != null ? s_contactInfoMap : (s_contactInfoMap = NewMessageMap(null));
+
+    /// <summary>The port searches: their OK (the search, their OnOK) as CDialog routes IDOK.</summary>
+    internal static unsafe AFX_MSGMAP* PortSearchByNameMap(CPortSearchByNameDlg* dlg) => s_portByNameMap != null ? s_portByNameMap : (s_portByNameMap = NewMessageMap(null,
+        Command(1, 0, (IntPtr)(delegate*<CPortSearchByNameDlg*, void>)&dix)));
+
+    internal static unsafe AFX_MSGMAP* PortSearchMap(CPortSearchDlg* dlg) => s_portByPositionMap != null ? s_portByPositionMap : (s_portByPositionMap = NewMessageMap(null,
+        Command(1, 0, (IntPtr)(delegate*<CPortSearchDlg*, void>)&djq)));
 
     /// <summary>The arrival report: OK, the latitude's hemisphere typed (on to the longitude), its dates changed.</summary>
     internal static unsafe AFX_MSGMAP* dcn() => s_arrivalMap != null ? s_arrivalMap : (s_arrivalMap = NewMessageMap(null,
