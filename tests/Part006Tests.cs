@@ -41,6 +41,9 @@ public unsafe class Part006Tests
         }
     }
 
+    /// <summary>Every test runs in the started program.</summary>
+    public Part006Tests() => _ = App;
+
     private static byte* Frame => *(byte**)((byte*)App + 232);
     private static byte* View => (byte*)M.GetWindowRecord(M.FindChildWindow(*(int*)(Frame + 32), 59648)).Object;
     private static CSeasConsoleDoc* Document => *(CSeasConsoleDoc**)(View + 84);
