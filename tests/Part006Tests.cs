@@ -134,7 +134,7 @@ public unsafe class Part006Tests
     {
         using (var pty = new Pty())
         {
-            var serial = (part006::CSerialMFC*)M.@new(52);
+            var serial = (part006::CSerialMFC*)M.calloc(1u, 52u); // a CSerial starts with no port, events or listener
             sbyte* path = (sbyte*)Marshal.StringToHGlobalAnsi(pty.Path);
             const uint message = 0x8123u;
             int received = 0;
