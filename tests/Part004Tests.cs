@@ -213,8 +213,9 @@ public unsafe class Part004Tests
         M.SetStringText((byte*)rename + 200, "plan.txt");
         Open(rename);
         Type(rename, (1021, "plan-2.txt"));
-        Assert.Equal(1, M.UpdateData((CWnd*)rename, 1));
+        Click(rename, 1);
         Assert.Equal("plan.txt plan-2.txt", Text(rename, 200) + " " + Text(rename, 288));
+        Assert.Null(M.GetWindowRecord(*(int*)((nint)rename + 32)));
     }
 
     private static void* Holder(string latitude, string longitude, string date, string time, string speed)

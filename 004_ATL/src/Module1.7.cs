@@ -104,7 +104,7 @@ internal partial class Module1
 
     internal static unsafe CContactInfoDlg* ContactInfoDlgConstruct() => (CContactInfoDlg*)NewDialog(124u, (delegate*<CContactInfoDlg*, CDataExchange*, void>)&ded, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CContactInfoDlg*, AFX_MSGMAP*>)&dee);
 
-    internal static unsafe CExpectedPositionErrorMessageDlg* ExpectedPositionErrorMessageDlgConstruct() => (CExpectedPositionErrorMessageDlg*)NewDialog(820u, (delegate*<CExpectedPositionErrorMessageDlg*, CDataExchange*, void>)&dfg, (delegate*<CExpectedPositionErrorMessageDlg*, int>)&dfj, null);
+    internal static unsafe CExpectedPositionErrorMessageDlg* ExpectedPositionErrorMessageDlgConstruct() => (CExpectedPositionErrorMessageDlg*)NewDialog(820u, (delegate*<CExpectedPositionErrorMessageDlg*, CDataExchange*, void>)&dfg, (delegate*<CExpectedPositionErrorMessageDlg*, int>)&dfj, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
 
     internal static unsafe CPortSearchByNameDlg* PortSearchByNameDlgConstruct() => (CPortSearchByNameDlg*)NewDialog(376u, (delegate*<CPortSearchByNameDlg*, CDataExchange*, void>)&dim, (delegate*<CPortSearchByNameDlg*, int>)&div, (delegate*<CPortSearchByNameDlg*, AFX_MSGMAP*>)&PortSearchByNameMap);
 
@@ -112,13 +112,13 @@ internal partial class Module1
 
     internal static unsafe CPositionReportDlg* PositionReportDlgConstruct() => (CPositionReportDlg*)NewDialog(2512u, (delegate*<CPositionReportDlg*, CDataExchange*, void>)&dki, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CPositionReportDlg*, AFX_MSGMAP*>)&dkj);
 
-    internal static unsafe CPositionReportErrorMessageDlg* PositionReportErrorMessageDlgConstruct() => (CPositionReportErrorMessageDlg*)NewDialog(1172u, (delegate*<CPositionReportErrorMessageDlg*, CDataExchange*, void>)&dlx, (delegate*<CPositionReportErrorMessageDlg*, int>)&dma, null);
+    internal static unsafe CPositionReportErrorMessageDlg* PositionReportErrorMessageDlgConstruct() => (CPositionReportErrorMessageDlg*)NewDialog(1172u, (delegate*<CPositionReportErrorMessageDlg*, CDataExchange*, void>)&dlx, (delegate*<CPositionReportErrorMessageDlg*, int>)&dma, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
 
-    internal static unsafe CRenameFileDlg* RenameFileDlgConstruct() => (CRenameFileDlg*)NewDialog(292u, (delegate*<CRenameFileDlg*, CDataExchange*, void>)&dmq, (delegate*<CDialog*, int>)&DialogOnInitDialog, null);
+    internal static unsafe CRenameFileDlg* RenameFileDlgConstruct() => (CRenameFileDlg*)NewDialog(292u, (delegate*<CRenameFileDlg*, CDataExchange*, void>)&dmq, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
 
     internal static unsafe CSailingPlanDlg* SailingPlanDlgConstruct() => (CSailingPlanDlg*)NewDialog(5800u, (delegate*<CSailingPlanDlg*, CDataExchange*, void>)&doc, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CSailingPlanDlg*, AFX_MSGMAP*>)&dod);
 
-    internal static unsafe CSailingPlanErrorMessageDlg* SailingPlanErrorMessageDlgConstruct() => (CSailingPlanErrorMessageDlg*)NewDialog(1704u, (delegate*<CSailingPlanErrorMessageDlg*, CDataExchange*, void>)&dtp, (delegate*<CSailingPlanErrorMessageDlg*, int>)&dtr, null);
+    internal static unsafe CSailingPlanErrorMessageDlg* SailingPlanErrorMessageDlgConstruct() => (CSailingPlanErrorMessageDlg*)NewDialog(1704u, (delegate*<CSailingPlanErrorMessageDlg*, CDataExchange*, void>)&dtp, (delegate*<CSailingPlanErrorMessageDlg*, int>)&dtr, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
 
     /// <summary>A report's way point holders and the sailing plan's route vector, then its reset.</summary>
     private static unsafe void ConstructReports(CAmverReporterDoc* document)

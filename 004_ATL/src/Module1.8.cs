@@ -155,24 +155,24 @@ internal partial class Module1
     internal static unsafe MessageMap* dam() => (MessageMap*)(s_viewMap != null ? s_viewMap : (s_viewMap = NewMessageMap(null,
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0, 0, 0, AfxSig_vw, (IntPtr)(delegate*<CWnd*, uint, void>)&HandleWindowTimer))));
 
-    internal static unsafe AFX_MSGMAP* def() => s_contactInfoMap != null ? s_contactInfoMap : (s_contactInfoMap = NewMessageMap(null));
+    internal static unsafe AFX_MSGMAP* def() => s_contactInfoMap != null ? s_contactInfoMap : (s_contactInfoMap = NewMessageMap(&DialogMessageMap));
 
-    /// <summary>The port searches: their OK (the search, their OnOK) as CDialog routes IDOK.</summary>
-    internal static unsafe AFX_MSGMAP* PortSearchByNameMap(CPortSearchByNameDlg* dlg) => s_portByNameMap != null ? s_portByNameMap : (s_portByNameMap = NewMessageMap(null,
+    /// <summary>The dialogs' maps rest on CDialog's (OK and Cancel). The port searches: their OK is their search (their OnOK).</summary>
+    internal static unsafe AFX_MSGMAP* PortSearchByNameMap(CPortSearchByNameDlg* dlg) => s_portByNameMap != null ? s_portByNameMap : (s_portByNameMap = NewMessageMap(&DialogMessageMap,
         Command(1, 0, (IntPtr)(delegate*<CPortSearchByNameDlg*, void>)&dix)));
 
-    internal static unsafe AFX_MSGMAP* PortSearchMap(CPortSearchDlg* dlg) => s_portByPositionMap != null ? s_portByPositionMap : (s_portByPositionMap = NewMessageMap(null,
+    internal static unsafe AFX_MSGMAP* PortSearchMap(CPortSearchDlg* dlg) => s_portByPositionMap != null ? s_portByPositionMap : (s_portByPositionMap = NewMessageMap(&DialogMessageMap,
         Command(1, 0, (IntPtr)(delegate*<CPortSearchDlg*, void>)&djq)));
 
     /// <summary>The arrival report: OK, the latitude's hemisphere typed (on to the longitude), its dates changed.</summary>
-    internal static unsafe AFX_MSGMAP* dcn() => s_arrivalMap != null ? s_arrivalMap : (s_arrivalMap = NewMessageMap(null,
+    internal static unsafe AFX_MSGMAP* dcn() => s_arrivalMap != null ? s_arrivalMap : (s_arrivalMap = NewMessageMap(&DialogMessageMap,
         Command(1, 0, (IntPtr)(delegate*<CArrivalReportDlg*, void>)&ddc),
         Command(1111, EN_CHANGE, (IntPtr)(delegate*<CArrivalReportDlg*, void>)&dcv),
         Notify(1123, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CArrivalReportDlg*, tagNMHDR*, int*, void>)&ddm),
         Notify(1043, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CArrivalReportDlg*, tagNMHDR*, int*, void>)&ddn)));
 
     /// <summary>The position report: OK, the hemispheres typed (on to the next field), its dates changed.</summary>
-    internal static unsafe AFX_MSGMAP* dkk() => s_positionMap != null ? s_positionMap : (s_positionMap = NewMessageMap(null,
+    internal static unsafe AFX_MSGMAP* dkk() => s_positionMap != null ? s_positionMap : (s_positionMap = NewMessageMap(&DialogMessageMap,
         Command(1, 0, (IntPtr)(delegate*<CPositionReportDlg*, void>)&dle),
         Command(1064, EN_CHANGE, (IntPtr)(delegate*<CPositionReportDlg*, void>)&dku),
         Command(1114, EN_CHANGE, (IntPtr)(delegate*<CPositionReportDlg*, void>)&dkx),
@@ -185,7 +185,7 @@ internal partial class Module1
     {
         if (s_sailingPlanMap == null)
         {
-            s_sailingPlanMap = NewMessageMap(null,
+            s_sailingPlanMap = NewMessageMap(&DialogMessageMap,
                 Command(1, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dpz),
                 Command(1073, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dqn),
                 Command(1079, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dqq),
