@@ -34,7 +34,7 @@ public unsafe class Part006Tests
             if (s_app == null)
             {
                 M.RunModuleStartup();
-                s_app = M.ConstructSeasConsoleApp((CSeasConsoleApp*)M.@new(248), s_folder);
+                s_app = M.ConstructSeasConsoleApp((CSeasConsoleApp*)M.calloc(248, 1), s_folder);
                 M.InitializeInstance(s_app);
             }
             return s_app;
