@@ -140,6 +140,72 @@ public unsafe class Part008DialogTests
     }
 
     [Fact]
+    public void EachDialogTakesWhatIsTypedAndClosesWithOk()
+    {
+        var plan = (part008::CNoneDropPlan*)M.calloc(1u, 64u);
+        var dialogs = new (IntPtr dialog, (int id, string text)[] typed, int offset)[]
+        {
+            ((IntPtr)M.NewIxvedorDiagnosticDlg(), new[] { (1131, "OPEN") }, 288),
+            ((IntPtr)M.NewAutolauncherSetupDlg(), new[] { (1204, "2"), (1321, "AL-7") }, 200),
+            ((IntPtr)M.NewManualLaunchDlg(), new[] { (1171, "5551234") }, 200),
+            ((IntPtr)M.NewProbeResistancesDlg(), new[] { (1098, "1.25") }, 200),
+            ((IntPtr)M.NewMk21DriverInfoDlg(), new[] { (1204, "2.1") }, 200),
+            ((IntPtr)M.NewMk21EthernetIpAddressSelectionDlg(), new[] { (1346, "10.0.0.5") }, 372),
+            ((IntPtr)M.NewNoneDropPlanDlg(plan), new[] { (1200, "3") }, 204),
+            ((IntPtr)M.NewTimeDropPlanDlg(), new[] { (1190, "hourly") }, 624),
+            ((IntPtr)M.NewPositionDropPlanDlg(), new[] { (1190, "leg 1") }, 368),
+            ((IntPtr)M.NewPositionDropPlanIncrementsDlg(), new[] { (1296, "45") }, 200),
+            ((IntPtr)M.NewPositionDropPlanLongitudeDlg(), new[] { (1069, "030"), (1070, "15.00"), (1071, "W") }, 376),
+            ((IntPtr)M.NewPeriodicPositionTimeInputDlg(), new[] { (1066, "45") }, 400),
+            ((IntPtr)M.NewNotificationsDisplayDlg(), new[] { (1202, "2") }, 1932),
+            ((IntPtr)M.NewNotificationsSetupDlg(), new[] { (1077, "12") }, 292),
+            ((IntPtr)M.NewProbeTypeDlg(), new[] { (1042, "T-7") }, 224),
+            ((IntPtr)M.NewProfileResolutionDlg(), new[] { (1006, "D0001") }, 200),
+            ((IntPtr)M.NewSetupInstrumentationDlg(), new[] { (1045, "COM2") }, 1092),
+            ((IntPtr)M.NewTerminationProbeDepthDlg(), new[] { (1051, "760"), (1050, "500") }, 376),
+            ((IntPtr)M.NewSioDiagnosticDlg(), new[] { (1338, "ready") }, 200),
+            ((IntPtr)M.NewAboutDlg(), new[] { (1042, "www.example.org") }, 200),
+        };
+        // The last field typed is the one checked in its member.
+        foreach (var (dialog, typed, offset) in dialogs)
+        {
+            Open((byte*)dialog);
+            Type((void*)dialog, typed);
+            Click((void*)dialog, 1);
+            Assert.False(IsOpen((void*)dialog), $"dialog with {typed[0].id} still open");
+            Assert.Equal(typed[typed.Length - 1].text, Text((void*)dialog, offset));
+        }
+        Assert.Equal(3, M.hqk(plan));
+        var transmission = Open(M.NewTransmissionSetupDlg());
+        Type(transmission, (1204, "4"), (1205, "2.5"));
+        Click(transmission, 1);
+        Assert.Equal(4, *(int*)((nint)transmission + 552));
+        var sheet = M.NewAutolauncherSetupSheet(2);
+        Assert.Equal(2, M.GetAutolauncher(M.GetDiagnosticsTab(sheet)));
+    }
+
+    [Fact]
+    public void BadValuesAreRefusedWithTheirMessage()
+    {
+        var setup = Open(M.NewAutolauncherSetupDlg());
+        Type(setup, (1204, "two"));
+        Assert.Equal("Please enter an integer.", ErrorOutput(() => Click(setup, 1)));
+        var depth = Open(M.NewTerminationProbeDepthDlg());
+        Type(depth, (1051, "760"), (1050, "800"));
+        Assert.Equal("Please enter a depth between 0 and 760.", ErrorOutput(() => Click(depth, 1)));
+        var none = Open(M.NewNoneDropPlanDlg((part008::CNoneDropPlan*)M.calloc(1u, 64u)));
+        Control(none, 1170).Check = 1;
+        Type(none, (1201, "cold"));
+        Assert.Equal("Please enter a number.", ErrorOutput(() => Click(none, 1)));
+        var periodic = Open(M.NewPeriodicPositionTimeInputDlg());
+        Type(periodic, (1066, "45"), (1067, "75.00"), (1068, "N"), (1069, "030"), (1070, "15.00"), (1071, "W"));
+        M.UpdateData((part008::CWnd*)periodic, 1);
+        Assert.Equal(0, M.huy(periodic));
+        Assert.Equal(1, M.huz(periodic));
+        Assert.True(IsOpen(setup) && IsOpen(depth) && IsOpen(none));
+    }
+
+    [Fact]
     public void LatitudeStepClosesOnlyWhenComplete()
     {
         var dialog = Open(M.NewPositionDropPlanLatitudeDlg());

@@ -187,3 +187,75 @@ internal unsafe partial class Module1
             DestroyStringVector((byte*)section + offset);
     }
 }
+
+/// <summary>The constructors of the other dialogs: their DoDataExchange, OnInitDialog (CDialog's
+/// where they have none) and message map (CDialog's where they have none).</summary>
+internal unsafe partial class Module1
+{
+    private static AFX_MSGMAP* s_noneDropPlanMap;
+
+    private static AFX_MSGMAP* OwnDialogMap(void* dialog) => DialogMessageMap();
+
+    private static T* NewDialog<T>(void* doDataExchange, void* onInitDialog = null, void* getMessageMap = null) where T : unmanaged
+        => (T*)NewRecorderDialog((uint)sizeof(T), doDataExchange, onInitDialog, getMessageMap == null ? (delegate*<void*, AFX_MSGMAP*>)&OwnDialogMap : getMessageMap);
+
+    internal static CAutolauncherManualLaunchDlg* NewManualLaunchDlg() => NewDialog<CAutolauncherManualLaunchDlg>((delegate*<CAutolauncherManualLaunchDlg*, CDataExchange*, void>)&DoDataExchange);
+
+    internal static CAutoLauncherProbeResistancesDlg* NewProbeResistancesDlg() => NewDialog<CAutoLauncherProbeResistancesDlg>((delegate*<CAutoLauncherProbeResistancesDlg*, CDataExchange*, void>)&DoDataExchange);
+
+    internal static CAutolauncherSetupDlg* NewAutolauncherSetupDlg() => NewDialog<CAutolauncherSetupDlg>((delegate*<CAutolauncherSetupDlg*, CDataExchange*, void>)&DoDataExchange, null, (delegate*<CAutolauncherSetupDlg*, AFX_MSGMAP*>)&GetMessageMap);
+
+    /// <summary>The autolauncher set-up sheet: its general set-up, manual launch, probe resistances and
+    /// diagnostics tabs, each for the autolauncher given.</summary>
+    internal static CAutolauncherSetupSheet* NewAutolauncherSetupSheet(int iAutolauncher)
+    {
+        var sheet = (CAutolauncherSetupSheet*)calloc(1u, (uint)sizeof(CAutolauncherSetupSheet));
+        CAutolauncherSetupTab** tabs = &sheet->mptabGeneralSetup;
+        for (int i = 0; i < 4; i++)
+        {
+            tabs[i] = (CAutolauncherSetupTab*)calloc(1u, (uint)sizeof(CAutolauncherSetupTab));
+            SetAutolauncher(tabs[i], iAutolauncher);
+        }
+        return sheet;
+    }
+
+    internal static CNotificationsSetupDlg* NewNotificationsSetupDlg() => NewDialog<CNotificationsSetupDlg>((delegate*<CNotificationsSetupDlg*, CDataExchange*, void>)&htr, null, (delegate*<CNotificationsSetupDlg*, AFX_MSGMAP*>)&hts);
+
+    internal static CPeriodicPositionTimeInputDlg* NewPeriodicPositionTimeInputDlg() => NewDialog<CPeriodicPositionTimeInputDlg>((delegate*<CPeriodicPositionTimeInputDlg*, CDataExchange*, void>)&hui, null, (delegate*<CPeriodicPositionTimeInputDlg*, AFX_MSGMAP*>)&huj);
+
+    internal static CMK21DriverInfoDlg* NewMk21DriverInfoDlg() => NewDialog<CMK21DriverInfoDlg>((delegate*<CMK21DriverInfoDlg*, CDataExchange*, void>)&hln);
+
+    internal static CMk21EthernetIpAddressSelectionDlg* NewMk21EthernetIpAddressSelectionDlg() => NewDialog<CMk21EthernetIpAddressSelectionDlg>((delegate*<CMk21EthernetIpAddressSelectionDlg*, CDataExchange*, void>)&hmg, null, (delegate*<CMk21EthernetIpAddressSelectionDlg*, AFX_MSGMAP*>)&hmh);
+
+    /// <summary>The none-drop plan's dialog on its owner's plan (at 116).</summary>
+    internal static CNoneDropPlanDlg* NewNoneDropPlanDlg(CNoneDropPlan* plan)
+    {
+        var dlg = NewDialog<CNoneDropPlanDlg>((delegate*<CNoneDropPlanDlg*, CDataExchange*, void>)&hqx, null, (delegate*<CNoneDropPlanDlg*, AFX_MSGMAP*>)&NoneDropPlanMap);
+        *(CNoneDropPlan**)((nint)dlg + 116) = plan;
+        return dlg;
+    }
+
+    private static AFX_MSGMAP* NoneDropPlanMap(CNoneDropPlanDlg* dlg) => Map(ref s_noneDropPlanMap,
+        Command(1, (delegate*<CNoneDropPlanDlg*, void>)&hre),
+        Command(1170, (delegate*<CNoneDropPlanDlg*, void>)&hrf));
+
+    internal static CTimeDropPlanDlg* NewTimeDropPlanDlg() => NewDialog<CTimeDropPlanDlg>((delegate*<CTimeDropPlanDlg*, CDataExchange*, void>)&ilu, null, (delegate*<CTimeDropPlanDlg*, AFX_MSGMAP*>)&ilv);
+
+    internal static CPositionDropPlanLongitudeDlg* NewPositionDropPlanLongitudeDlg() => NewDialog<CPositionDropPlanLongitudeDlg>((delegate*<CPositionDropPlanLongitudeDlg*, CDataExchange*, void>)&idf, null, (delegate*<CPositionDropPlanLongitudeDlg*, AFX_MSGMAP*>)&idg);
+
+    internal static CNotificationsDisplayDlg* NewNotificationsDisplayDlg() => NewDialog<CNotificationsDisplayDlg>((delegate*<CNotificationsDisplayDlg*, CDataExchange*, void>)&hro, (delegate*<CNotificationsDisplayDlg*, int>)&hrx, (delegate*<CNotificationsDisplayDlg*, AFX_MSGMAP*>)&hrp);
+
+    internal static CProbeTypeDlg* NewProbeTypeDlg() => NewDialog<CProbeTypeDlg>((delegate*<CProbeTypeDlg*, CDataExchange*, void>)&ieo, (delegate*<CProbeTypeDlg*, int>)&ier);
+
+    internal static CProfileResolutionDlg* NewProfileResolutionDlg() => NewDialog<CProfileResolutionDlg>((delegate*<CProfileResolutionDlg*, CDataExchange*, void>)&ifj, (delegate*<CProfileResolutionDlg*, int>)&ifo);
+
+    internal static CSetupInstrumentationDlg* NewSetupInstrumentationDlg() => NewDialog<CSetupInstrumentationDlg>((delegate*<CSetupInstrumentationDlg*, CDataExchange*, void>)&ifu, null, (delegate*<CSetupInstrumentationDlg*, AFX_MSGMAP*>)&ifv);
+
+    internal static CTerminationProbeDepthDlg* NewTerminationProbeDepthDlg() => NewDialog<CTerminationProbeDepthDlg>((delegate*<CTerminationProbeDepthDlg*, CDataExchange*, void>)&ijy, (delegate*<CTerminationProbeDepthDlg*, int>)&ike, (delegate*<CTerminationProbeDepthDlg*, AFX_MSGMAP*>)&ijz);
+
+    internal static CTransmissionSetupDlg* NewTransmissionSetupDlg() => NewDialog<CTransmissionSetupDlg>((delegate*<CTransmissionSetupDlg*, CDataExchange*, void>)&inn, null, (delegate*<CTransmissionSetupDlg*, AFX_MSGMAP*>)&ino);
+
+    internal static CSioAutoLauncherDiagnosticDlg* NewSioDiagnosticDlg() => NewDialog<CSioAutoLauncherDiagnosticDlg>((delegate*<CSioAutoLauncherDiagnosticDlg*, CDataExchange*, void>)&ijc, null, (delegate*<CSioAutoLauncherDiagnosticDlg*, AFX_MSGMAP*>)&ijd);
+
+    internal static CAboutDlg* NewAboutDlg() => NewDialog<CAboutDlg>((delegate*<CAboutDlg*, CDataExchange*, void>)&AboutDlgDoDataExchange);
+}

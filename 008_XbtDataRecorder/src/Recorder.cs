@@ -491,6 +491,14 @@ internal unsafe partial class Module1
         return (AFX_MSGMAP*)cache;
     }
 
+    /// <summary>A dialog's map: CDialog's (OK and Cancel) below its own entries.</summary>
+    private static AFX_MSGMAP* DialogMap(ref IntPtr cache, params AFX_MSGMAP_ENTRY[] entries)
+    {
+        if (cache == IntPtr.Zero)
+            cache = (IntPtr)NewMessageMap(&DialogMessageMap, entries);
+        return (AFX_MSGMAP*)cache;
+    }
+
     /// <summary>A button's click (or an edit's change, code 0x300) reaching a handler of the dialog.</summary>
     private static AFX_MSGMAP_ENTRY Command(uint code, uint id, uint lastId, void* handler) => new AFX_MSGMAP_ENTRY(WM_COMMAND, code, id, lastId, AfxSig_vv, (IntPtr)handler);
 
@@ -498,31 +506,31 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* hjh() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame));
 
-    internal static AFX_MSGMAP* hmi() => CachedMap(ref s_ethernetMap, Command(0u, 1360u, 1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(0x300u, 1327u, 1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx));
+    internal static AFX_MSGMAP* hmi() => DialogMap(ref s_ethernetMap, Command(0u, 1360u, 1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(0x300u, 1327u, 1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx));
 
-    internal static AFX_MSGMAP* hpw() => CachedMap(ref s_messageMap);
+    internal static AFX_MSGMAP* hpw() => DialogMap(ref s_messageMap);
 
-    internal static AFX_MSGMAP* hrq() => CachedMap(ref s_notificationsMap);
+    internal static AFX_MSGMAP* hrq() => DialogMap(ref s_notificationsMap);
 
-    internal static AFX_MSGMAP* idh() => CachedMap(ref s_longitudeMap, Command(0u, 1u, 1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&ids));
+    internal static AFX_MSGMAP* idh() => DialogMap(ref s_longitudeMap, Command(0u, 1u, 1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&ids));
 
     internal static AFX_MSGMAP* iec() => CachedMap(ref s_planListMap);
 
-    internal static AFX_MSGMAP* ifw() => CachedMap(ref s_instrumentationMap, Command(0u, 1034u, 1034u, (delegate*<CSetupInstrumentationDlg*, void>)&igz), Command(0u, 1035u, 1035u, (delegate*<CSetupInstrumentationDlg*, void>)&iha),
+    internal static AFX_MSGMAP* ifw() => DialogMap(ref s_instrumentationMap, Command(0u, 1034u, 1034u, (delegate*<CSetupInstrumentationDlg*, void>)&igz), Command(0u, 1035u, 1035u, (delegate*<CSetupInstrumentationDlg*, void>)&iha),
         Command(0u, 1036u, 1036u, (delegate*<CSetupInstrumentationDlg*, void>)&igy), Command(0u, 1038u, 1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(0u, 1039u, 1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
         Command(0u, 1379u, 1380u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(0x300u, 1095u, 1095u, (delegate*<CSetupInstrumentationDlg*, void>)&ihg));
 
-    internal static AFX_MSGMAP* ije() => CachedMap(ref s_sioMap, Command(0x300u, 1338u, 1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&iji));
+    internal static AFX_MSGMAP* ije() => DialogMap(ref s_sioMap, Command(0x300u, 1338u, 1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&iji));
 
-    internal static AFX_MSGMAP* ika() => CachedMap(ref s_depthMap, Command(0u, 1u, 1u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikg), Command(0x200u, 1050u, 1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikh));
+    internal static AFX_MSGMAP* ika() => DialogMap(ref s_depthMap, Command(0u, 1u, 1u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikg), Command(0x200u, 1050u, 1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikh));
 
-    internal static AFX_MSGMAP* ilw() => CachedMap(ref s_timePlanMap, Command(0u, 1170u, 1170u, (delegate*<CTimeDropPlanDlg*, void>)&inh), Command(1u, 1187u, 1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc));
+    internal static AFX_MSGMAP* ilw() => DialogMap(ref s_timePlanMap, Command(0u, 1170u, 1170u, (delegate*<CTimeDropPlanDlg*, void>)&inh), Command(1u, 1187u, 1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc));
 
-    internal static AFX_MSGMAP* inp() => CachedMap(ref s_transmissionMap);
+    internal static AFX_MSGMAP* inp() => DialogMap(ref s_transmissionMap);
 
     internal static AFX_MSGMAP* jeu() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&jjf),
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CXbtDataRecorderView*, void>)&jhc),
         new AFX_MSGMAP_ENTRY(bjt, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CXbtDataRecorderView*, uint, int, int>)&jfn));
 
-    internal static AFX_MSGMAP* jwa() => CachedMap(ref s_metaDataMap);
+    internal static AFX_MSGMAP* jwa() => DialogMap(ref s_metaDataMap);
 }
