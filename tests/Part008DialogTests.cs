@@ -185,6 +185,21 @@ public unsafe class Part008DialogTests
     }
 
     [Fact]
+    public void IxvedorDiagnosticsRunTheDatabasesCommands()
+    {
+        var database = *(part008::CSQLiteDataProvider**)((byte*)App + 252);
+        M.ltw(database, "DELETE FROM IxvedorAutolauncherCommand; INSERT INTO IxvedorAutolauncherCommand VALUES (1, 'OPEN'), (2, 'CLOSE')");
+        var dialog = Open(M.NewIxvedorDiagnosticDlg());
+        Assert.Equal(new[] { "OPEN", "CLOSE" }, Control(dialog, 1122).Items);
+        Control(dialog, 1122).Selection = 1;
+        Click(dialog, 1123);
+        Assert.Equal("CLOSE", Control(dialog, 1127).Text);
+        Control(dialog, 1122).Selection = 2;
+        Click(dialog, 1123);
+        Assert.Equal("CLOSE", Control(dialog, 1127).Text);
+    }
+
+    [Fact]
     public void BadValuesAreRefusedWithTheirMessage()
     {
         var setup = Open(M.NewAutolauncherSetupDlg());

@@ -86,7 +86,29 @@ internal unsafe partial class Module1
 
 internal unsafe partial class Module1
 {
-    internal static CIxvedorAutolauncherDiagnosticDlg* NewIxvedorDiagnosticDlg() => (CIxvedorAutolauncherDiagnosticDlg*)NewRecorderDialog((uint)sizeof(CIxvedorAutolauncherDiagnosticDlg), (delegate*<CIxvedorAutolauncherDiagnosticDlg*, CDataExchange*, void>)&DoDataExchange, null, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, AFX_MSGMAP*>)&GetMessageMap);
+    internal static CIxvedorAutolauncherDiagnosticDlg* NewIxvedorDiagnosticDlg() => (CIxvedorAutolauncherDiagnosticDlg*)NewRecorderDialog((uint)sizeof(CIxvedorAutolauncherDiagnosticDlg), (delegate*<CIxvedorAutolauncherDiagnosticDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, int>)&OnInitIxvedorDiagnosticDlg, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, AFX_MSGMAP*>)&GetMessageMap);
+
+    /// <summary>OnInitDialog: the tests to run are the XBT database's (the app's, at 252) Ixvedor
+    /// autolauncher commands, in the combo and in the method list, one text each.</summary>
+    internal static int OnInitIxvedorDiagnosticDlg(CIxvedorAutolauncherDiagnosticDlg* b)
+    {
+        DialogOnInitDialog((CDialog*)b);
+        void* app = AfxGetApp();
+        var database = app == null ? null : *(CSQLiteDataProvider**)((byte*)app + 252);
+        if (database == null || !CSQLiteDataProvider_IsTableExists(database, "IxvedorAutolauncherCommand"))
+            return 1;
+        DataRowCollection rows = CSQLiteDataProvider_ExecuteQuery(database, "SELECT Command FROM IxvedorAutolauncherCommand ORDER BY Id").Rows;
+        var names = (int*)calloc((uint)Math.Max(rows.Count, 1), 4u);
+        for (int i = 0; i < rows.Count; i++)
+        {
+            names[i] = (int)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(rows[i][0].ToString());
+            AddString((CComboBox*)&b->mComboTestNames, (sbyte*)names[i]);
+        }
+        b->methodList._Myfirst = (sbyte*)names;
+        b->methodList._Mylast = (sbyte*)(names + rows.Count);
+        b->miNumMethods = rows.Count;
+        return 1;
+    }
 
     internal static AFX_MSGMAP* gcv() => Map(ref s_ixvedorMap,
         Command(1123, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&OnExecute),
