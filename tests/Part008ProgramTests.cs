@@ -18,7 +18,7 @@ using PlanElement = part008::CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT;
 /// by its constructor, opened, typed into and closed by its buttons' commands; the position
 /// plans go through an archive to a file and back.
 /// </summary>
-public unsafe class Part008DialogTests
+public unsafe class Part008ProgramTests
 {
     private static readonly string s_folder = Path.Combine(Path.GetTempPath(), "part008-start-" + Guid.NewGuid().ToString("N"));
     private static part008::CXbtDataRecorderApp* s_app;
@@ -55,7 +55,7 @@ public unsafe class Part008DialogTests
     }
 
     [Fact]
-    public void StartMakesFrameStatusBarDocumentAndViewWhoseTimerTicks()
+    public void StartMakesFrameStatusBarDocumentAndViewThatShowsTheProfilesAndTicks()
     {
         Assert.Equal((nint)App, (nint)M.AfxGetApp());
         int frame = M.GetMainWindow();
@@ -63,6 +63,20 @@ public unsafe class Part008DialogTests
         int view = M.FindChildWindow(frame, 59648);
         byte* document = *(byte**)((byte*)M.GetWindowRecord(view).Object + 84);
         Assert.True(M.CSQLiteDataProvider_IsTableExists(*(part008::CSQLiteDataProvider**)((byte*)App + 256), "Admin"));
+        var profiles = (part008::std.co*)*(int*)(document + 2304);
+        foreach (string name in new[] { "D0001", "D0002" })
+        {
+            var profile = (part008::CProfile*)M.calloc(1u, 12u);
+            M.SetStringText(profile, name);
+            M.ProfileVectorPushBack(profiles, profile);
+        }
+        var viewObject = (part008::CXbtDataRecorderView*)M.GetWindowRecord(view).Object;
+        M.View_CallHandler(viewObject);
+        byte* plot = *(byte**)((byte*)viewObject + 260);
+        Assert.Equal(2, (*(int*)(plot + 1208 + 16) - *(int*)(plot + 1208 + 12)) / 84);
+        M.SendMessageA(view, M.bjt, 0u, 0);
+        Assert.Equal(1, (*(int*)((byte*)profiles + 16) - *(int*)((byte*)profiles + 12)) / 12);
+        Assert.Equal("D0002", M.GetStringText((void*)*(int*)((byte*)profiles + 12)));
         int noData = *(int*)(document + 2272);
         for (int tick = 0; tick < 300; tick++)
             M.SendMessageA(view, 275u, 1u, 0);
