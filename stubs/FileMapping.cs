@@ -111,7 +111,9 @@ internal partial class Module1
         SetLastError(8u); // ERROR_NOT_ENOUGH_MEMORY, as Windows gives for a view past the end
         return null;
       }
-      long view = (long) mapping.Memory + dwFileOffsetLow;
+      // Through a pointer (not IntPtr, which widens with its sign), so an address above 2 GB gives
+      // the same key as the one UnmapViewOfFile and FlushViewOfFile are handed.
+      long view = (long) (byte*) mapping.Memory + dwFileOffsetLow;
       mapping.References++;
       s_views[view] = mapping;
       s_viewCounts[view] = s_viewCounts.TryGetValue(view, out int count) ? count + 1 : 1;
