@@ -423,7 +423,7 @@ public unsafe class Part008Tests : IDisposable
     var mac = (CMACAddrEdit*) Control(112, (delegate*<CMACAddrEdit*, part008::AFX_MSGMAP*>) &Module1.kgv);
     int hWnd = *(int*) ((byte*) mac + 32);
     Module1.GetWindowRecord(hWnd).Text = "00:1A:2B:3C:4D:5E";
-    // Ctrl down and up arrive through the message map; the Delete key clears the address.
+    // Ctrl down and up arrive through the message map; WM_CUT, which the Delete key sends, clears the address.
     Module1.DispatchWindowMessage(hWnd, 256u, 17u, 1);
     Assert.Equal(1, *(int*) ((byte*) mac + 108));
     Module1.DispatchWindowMessage(hWnd, 257u, 17u, 1);

@@ -282,7 +282,7 @@ internal struct CXbtDataManager
 {
 }
 
-/// <summary>The JJVV message (laid out in Jjvv.cs).</summary>
+/// <summary>The JJVV message: its data type at 0, the number of values at 4, the values at 8 (see ValuesAndControls.cs).</summary>
 [StructLayout(LayoutKind.Sequential, Size = 24)]
 [NativeCppClass]
 internal struct JJVV
