@@ -211,6 +211,8 @@ public unsafe class Part008ProgramTests
         Control(dialog, 1122).Selection = 2;
         Click(dialog, 1123);
         Assert.Equal("CLOSE", Control(dialog, 1127).Text);
+        dialog->miNumMethods = 3;
+        Assert.Throws<ArgumentException>(() => Click(dialog, 1123));
     }
 
     [Fact]

@@ -455,7 +455,7 @@ internal partial class Module1 {
         if (currentIndex >= 0 && currentIndex < b->miNumMethods) {
             // A second bound against the list's actual length: if the count and the list disagree,
             // it throws instead of reading past the list.
-            if (currentIndex < b->methodList._Mylast - b->methodList._Myfirst) {
+            if (currentIndex < (b->methodList._Mylast - b->methodList._Myfirst) / 4) {
                 CopyStringHandle(&b->mstrStatus, *(int*)(b->methodList._Myfirst + currentIndex * 4));
                 UpdateData((CWnd*)b, 0);
                 // Read-only is set on the open-response box after the status is shown.
