@@ -249,6 +249,15 @@ public unsafe class Part008ProgramTests
         Assert.Equal(0, M.huy(periodic));
         Assert.Equal(1, M.huz(periodic));
         Assert.True(IsOpen(setup) && IsOpen(depth) && IsOpen(none));
+        var ethernet = Open(M.NewMk21EthernetIpAddressSelectionDlg());
+        Control(ethernet, 1360).Check = 0;
+        Control(ethernet, 1361).Check = 1;
+        Type(ethernet, (1327, "10.0.0.300"));
+        Click(ethernet, 1327, 0x300);
+        Assert.False(Control(ethernet, 1363).Enabled);
+        Type(ethernet, (1327, "10.0.0.30"));
+        Click(ethernet, 1327, 0x300);
+        Assert.True(Control(ethernet, 1363).Enabled);
     }
 
     [Fact]
