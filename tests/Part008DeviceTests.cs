@@ -107,7 +107,6 @@ public unsafe class Part008DeviceTests
       foreach (string name in new[] { "D0001", "D0002", "D0003" })
         Module1.ProfileVectorPushBack(profiles, Profile(name, 0f, 20.5f, 100f, 12.25f));
       Module1.iup(doc, 1);
-      Module1.iup(doc, 7);
       Assert.Equal(2, Count(profiles, 12));
       var second = (CProfile*) (*(int*) ((byte*) profiles + 12) + 12);
       Assert.Equal("D0003", Module1.GetStringText(second));
@@ -205,7 +204,8 @@ public unsafe class Part008DeviceTests
     Assert.Equal(14, *(int*) ((byte*) view + 264));
 
     Module1.jfn(view, 1u, 0);
-    Module1.jfn(view, 3u, 0);
+    // The plot still shows three series; index 2 is past the document's two profiles.
+    Module1.jfn(view, 2u, 0);
     Assert.Equal(2, Count(Module1.iuo(doc), 12));
     Assert.Equal("D0003", Module1.GetStringText((void*) (*(int*) ((byte*) Module1.iuo(doc) + 12) + 12)));
     Module1.hgw(plot);

@@ -218,10 +218,10 @@ internal unsafe partial class Module1
     /// is still recorded.
     /// </summary>
     internal unsafe static int jfn(CXbtDataRecorderView* view, uint wParam, int lParam)
-	{ if (irz(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { *(int*)((nint)view + 292) = (int)wParam; if ((int)wParam >= 0) { std.cl* items;
-	// The bound comes from a different vector, whose elements are 84 bytes. Negative and too-large
-	// indexes are ignored.
-	items = (std.cl*)(*(int*)((nint)view + 260) + 1208); if ((int)wParam < (*(int*)((nint)items + 16) - *(int*)((nint)items + 12)) / 84) {
+	{ if (irz(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { *(int*)((nint)view + 292) = (int)wParam; if ((int)wParam >= 0) { std.co* items;
+	// The bound is the document's profiles (12 bytes each), the vector the profile goes from.
+	// Negative and too-large indexes are ignored.
+	items = iuo(*(CXbtDataRecorderDoc**)((nint)view + 84)); if ((int)wParam < (*(int*)((nint)items + 16) - *(int*)((nint)items + 12)) / 12) {
 	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), (int)wParam); } } } return 0; }
     internal unsafe static int jfr(CXbtDataRecorderView* view) { return atoi(GetString((ATL.bm*)((nint)view + 4060))); }
     /// <summary>

@@ -34,14 +34,11 @@ internal unsafe partial class Module1
         return doc;
     }
 
-    /// <summary>Removes the profile at nIndex (destroyed, the rest moved down); an index out of range
-    /// changes nothing.</summary>
+    /// <summary>Removes the profile at nIndex (destroyed, the rest moved down).</summary>
     internal static void iup(CXbtDataRecorderDoc* doc, int nIndex)
     {
         std.co* profiles = iuo(doc);
         int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16);
-        if (nIndex < 0 || nIndex >= (last - first) / 12)
-            return;
         CProfile* removed = (CProfile*)(first + nIndex * 12);
         iev(removed);
         for (byte* p = (byte*)removed; p + 12 < (byte*)last; p++)
