@@ -278,7 +278,7 @@ public unsafe class Part008DeviceTests
   public void MetaDataDialogShowsItsFieldsAndRefusesAnOverlongSerialNumber()
   {
     var dialog = (CXbtMetaDataDlg*) New(2124);
-    *(void***) dialog = Module1.NewVtable((void*) (delegate*<CXbtMetaDataDlg*, part008::CDataExchange*, void>) &Module1.MetaDataDlg_DoDataExchange, (void*) (delegate*<CDialog*, int>) &Module1.DialogOnInitDialog);
+    *(void***) dialog = Module1.NewVtable((void*) (delegate*<CXbtMetaDataDlg*, part008::CDataExchange*, void>) &Module1.MetaDataDlg_DoDataExchange, (void*) (delegate*<CDialog*, int>) &Module1.DialogOnInitDialog, (void*) (delegate*<CXbtMetaDataDlg*, part008::AFX_MSGMAP*>) &Module1.MetaDataDlg_GetMessageMap);
     Module1.MetaDataDlg_SetLatDD(dialog, Text("45"));
     Module1.MetaDataDlg_SetProbeSerialNumber(dialog, Text("1234567"));
     int manual = 1;
@@ -288,6 +288,12 @@ public unsafe class Part008DeviceTests
     Assert.Equal("45", Module1.GetWindowRecord(Module1.FindChildWindow(hDlg, 1066)).Text);
     Assert.Equal(1, Module1.GetWindowRecord(Module1.FindChildWindow(hDlg, 1063)).Check);
     Assert.Equal(0, Module1.MetaDataDlg_IsPositionComplete(dialog));
+
+    // The date picker's change reaches the dialog's handler, which keeps the picked date.
+    Module1.GetWindowRecord(Module1.FindChildWindow(hDlg, 1232)).Text = "2026-12-13 06:30:00";
+    int* change = stackalloc[] { Module1.FindChildWindow(hDlg, 1232), 1232, -759 };
+    Module1.SendMessageA(hDlg, 0x4Eu, 1232u, (int) change);
+    Assert.Equal(1797143400L, *(long*) ((byte*) dialog + 2096));
 
     Module1.GetWindowRecord(Module1.FindChildWindow(hDlg, 1073)).Text = "12345678";
     var error = new StringWriter();

@@ -478,21 +478,15 @@ internal unsafe partial class Module1
 
     // ---- message maps ----
 
-    private static IntPtr s_plotMap, s_frameMap, s_ethernetMap, s_messageMap, s_notificationsMap, s_longitudeMap, s_planListMap,
-        s_instrumentationMap, s_sioMap, s_depthMap, s_timePlanMap, s_transmissionMap, s_viewMap, s_metaDataMap;
+    private static IntPtr s_plotMap, s_frameMap, s_planListMap, s_viewMap;
+
+    private static AFX_MSGMAP* s_ethernetMap, s_messageMap, s_notificationsMap, s_longitudeMap, s_instrumentationMap, s_sioMap, s_depthMap,
+        s_timePlanMap, s_transmissionMap, s_metaDataMap;
 
     private static AFX_MSGMAP* CachedMap(ref IntPtr cache, params AFX_MSGMAP_ENTRY[] entries)
     {
         if (cache == IntPtr.Zero)
             cache = (IntPtr)NewMessageMap(null, entries);
-        return (AFX_MSGMAP*)cache;
-    }
-
-    /// <summary>A dialog's map: CDialog's (OK and Cancel) below its own entries.</summary>
-    private static AFX_MSGMAP* DialogMap(ref IntPtr cache, params AFX_MSGMAP_ENTRY[] entries)
-    {
-        if (cache == IntPtr.Zero)
-            cache = (IntPtr)NewMessageMap(&DialogMessageMap, entries);
         return (AFX_MSGMAP*)cache;
     }
 
@@ -503,31 +497,32 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* hjh() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame));
 
-    internal static AFX_MSGMAP* hmi() => DialogMap(ref s_ethernetMap, Command(0u, 1360u, 1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(0x300u, 1327u, 1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx));
+    internal static AFX_MSGMAP* hmi() => Map(ref s_ethernetMap, Command(0u, 1360u, 1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(0x300u, 1327u, 1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx));
 
-    internal static AFX_MSGMAP* hpw() => DialogMap(ref s_messageMap);
+    internal static AFX_MSGMAP* hpw() => Map(ref s_messageMap);
 
-    internal static AFX_MSGMAP* hrq() => DialogMap(ref s_notificationsMap);
+    internal static AFX_MSGMAP* hrq() => Map(ref s_notificationsMap);
 
-    internal static AFX_MSGMAP* idh() => DialogMap(ref s_longitudeMap, Command(0u, 1u, 1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&ids));
+    internal static AFX_MSGMAP* idh() => Map(ref s_longitudeMap, Command(0u, 1u, 1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&ids));
 
     internal static AFX_MSGMAP* iec() => CachedMap(ref s_planListMap);
 
-    internal static AFX_MSGMAP* ifw() => DialogMap(ref s_instrumentationMap, Command(0u, 1034u, 1034u, (delegate*<CSetupInstrumentationDlg*, void>)&igz), Command(0u, 1035u, 1035u, (delegate*<CSetupInstrumentationDlg*, void>)&iha),
+    internal static AFX_MSGMAP* ifw() => Map(ref s_instrumentationMap, Command(0u, 1034u, 1034u, (delegate*<CSetupInstrumentationDlg*, void>)&igz), Command(0u, 1035u, 1035u, (delegate*<CSetupInstrumentationDlg*, void>)&iha),
         Command(0u, 1036u, 1036u, (delegate*<CSetupInstrumentationDlg*, void>)&igy), Command(0u, 1038u, 1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(0u, 1039u, 1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
         Command(0u, 1379u, 1380u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(0x300u, 1095u, 1095u, (delegate*<CSetupInstrumentationDlg*, void>)&ihg));
 
-    internal static AFX_MSGMAP* ije() => DialogMap(ref s_sioMap, Command(0x300u, 1338u, 1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&iji));
+    internal static AFX_MSGMAP* ije() => Map(ref s_sioMap, Command(0x300u, 1338u, 1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&iji));
 
-    internal static AFX_MSGMAP* ika() => DialogMap(ref s_depthMap, Command(0u, 1u, 1u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikg), Command(0x200u, 1050u, 1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikh));
+    internal static AFX_MSGMAP* ika() => Map(ref s_depthMap, Command(0u, 1u, 1u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikg), Command(0x200u, 1050u, 1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikh));
 
-    internal static AFX_MSGMAP* ilw() => DialogMap(ref s_timePlanMap, Command(0u, 1170u, 1170u, (delegate*<CTimeDropPlanDlg*, void>)&inh), Command(1u, 1187u, 1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc));
+    internal static AFX_MSGMAP* ilw() => Map(ref s_timePlanMap, Command(0u, 1170u, 1170u, (delegate*<CTimeDropPlanDlg*, void>)&inh), Command(1u, 1187u, 1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc));
 
-    internal static AFX_MSGMAP* inp() => DialogMap(ref s_transmissionMap);
+    internal static AFX_MSGMAP* inp() => Map(ref s_transmissionMap);
 
     internal static AFX_MSGMAP* jeu() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&jjf),
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CXbtDataRecorderView*, void>)&jhc),
         new AFX_MSGMAP_ENTRY(bjt, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CXbtDataRecorderView*, uint, int, int>)&jfn));
 
-    internal static AFX_MSGMAP* jwa() => DialogMap(ref s_metaDataMap);
+    internal static AFX_MSGMAP* jwa() => Map(ref s_metaDataMap, Notify(1232u, DTN_DATETIMECHANGE, (delegate*<CXbtMetaDataDlg*, tagNMHDR*, int*, void>)&MetaDataDlg_OnDateChange),
+        Notify(1025u, DTN_DATETIMECHANGE, (delegate*<CXbtMetaDataDlg*, tagNMHDR*, int*, void>)&MetaDataDlg_OnTimeChange));
 }
