@@ -1,5 +1,5 @@
 // Stand-in for kernel32's file calls on a serial device (CreateFileA, ReadFile, CloseHandle,
-// SetCommMask): the
+// SetCommMask, WaitCommEvent; the bytes waiting, for the serial library's watcher threads): the
 // device path (a tty or pseudo-terminal) is opened with libc's open, without becoming the
 // controlling terminal and without blocking, so a read with nothing waiting returns at once with
 // 0 bytes, as a port set to return immediately does. The HANDLE is the file descriptor;
@@ -65,6 +65,17 @@ internal partial class Module1
   }
 
   static unsafe partial void CloseKernelObject(void* hObject, ref int result);
+
+  [DllImport("libc", EntryPoint = "ioctl", SetLastError = true)]
+  private static extern unsafe int LibcIoctl(int fd, uint request, int* argument);
+
+  /// <summary>The bytes waiting to be read at the device (FIONREAD), for a serial library's watcher
+  /// thread; -1 when the handle can't say.</summary>
+  internal static unsafe int BytesWaiting(void* hFile)
+  {
+    int waiting = 0;
+    return LibcIoctl((int) hFile, 0x541Bu, &waiting) == 0 ? waiting : -1;
+  }
 
   [DllImport("libc", EntryPoint = "poll", SetLastError = true)]
   private static extern unsafe int LibcPoll(int* fds, uint nfds, int timeout);

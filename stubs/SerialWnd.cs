@@ -1,17 +1,14 @@
 // Stand-in for the serial library's CSerialWnd (a CSerial port whose watcher thread posts a window
 // message when the port has news): Open (the device through stubs/SerialFile.cs, a tty or
-// pseudo-terminal) and Close. Its layout is the library's: the last error at 4, the port handle at 8,
-// the watcher thread at 24 and its stop flag at 28, the window, message and lParam at 32, 36 and 40.
+// pseudo-terminal) and Close. Its layout is the library's as 006's copy of it shows: the last error at
+// 4, the port handle at 8, the watcher thread at 24 and its stop flag at 28, the window, message and
+// lParam at 40, 44 and 48.
 // Each time more bytes wait at the port than before, the window gets the message with EV_RXCHAR (1)
 // in wParam's low word; the window's handler reads them.
-using System.Runtime.InteropServices;
 using System.Threading;
 
 internal partial class Module1
 {
-  [DllImport("libc", EntryPoint = "ioctl", SetLastError = true)]
-  private static extern unsafe int LibcIoctl(int fd, int request, int* argument);
-
   /// <summary>CSerialWnd::Open: ERROR_SUCCESS (0), or the error that opening the device gave
   /// (kept at 4 as well).</summary>
   internal static unsafe int SerialWndOpen(void* serial, sbyte* lpszDevice, HWND__* hwndDest, uint nComMsg, int lParam, uint dwInQueue, uint dwOutQueue)
@@ -21,9 +18,9 @@ internal partial class Module1
     if ((int) file == -1)
       return *(int*) (port + 4) = (int) Module1.GetLastError();
     *(void**) (port + 8) = file;
-    *(HWND__**) (port + 32) = hwndDest;
-    *(uint*) (port + 36) = nComMsg;
-    *(int*) (port + 40) = lParam;
+    *(HWND__**) (port + 40) = hwndDest;
+    *(uint*) (port + 44) = nComMsg;
+    *(int*) (port + 48) = lParam;
     *(int*) (port + 28) = 0;
     var watcher = new Thread(() => Module1.SerialWndWatch(port)) { IsBackground = true };
     *(void**) (port + 24) = Module1.ThreadHandle(watcher);
@@ -33,11 +30,11 @@ internal partial class Module1
 
   private static unsafe void SerialWndWatch(byte* port)
   {
-    int waiting = 0, before = 0;
+    int waiting, before = 0;
     while (*(int*) (port + 28) == 0)
     {
-      if (Module1.LibcIoctl(*(int*) (port + 8), 0x541B, &waiting) == 0 && waiting > before) // FIONREAD
-        Module1.PostMessageA(*(int*) (port + 32), *(uint*) (port + 36), 1u, *(int*) (port + 40));
+      if ((waiting = Module1.BytesWaiting(*(void**) (port + 8))) > before)
+        Module1.PostMessageA(*(int*) (port + 40), *(uint*) (port + 44), 1u, *(int*) (port + 48));
       before = waiting;
       Thread.Sleep(10);
     }

@@ -118,9 +118,6 @@ internal partial class Module1
 		ResetAndStartWatching(serial);
 	}
 
-	[DllImport("libc", EntryPoint = "ioctl", SetLastError = true)]
-	private static extern unsafe int LibcIoctl(int fd, uint request, int* argument);
-
 	/// <summary>
 	/// CSerialEx's listener: until its stop flag (28) is set, it waits for the port's events; when
 	/// new data has arrived and the mask asks for it, the event (EEventRecv) goes to OnEvent.
@@ -130,8 +127,8 @@ internal partial class Module1
 		int seen = 0;
 		while (Volatile.Read(ref *Field(serial, 28)) == 0)
 		{
-			int waiting = 0;
-			if (LibcIoctl(*Field(serial, 8), 0x541Bu /* FIONREAD */, &waiting) != 0)
+			int waiting = BytesWaiting((void*)*Field(serial, 8));
+			if (waiting < 0)
 			{
 				break;
 			}

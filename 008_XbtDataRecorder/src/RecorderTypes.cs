@@ -69,7 +69,7 @@ using System.Runtime.InteropServices;
 }
 [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct CWaitCursor { }
 [StructLayout(LayoutKind.Sequential, Size = 72)] [NativeCppClass] internal struct CReadDevilSerialPortThread { }
-/// <summary>CSerialWnd: the port handle at 4, the thread at 8, the window and message at 12/16, lParam at 20, the stop flag at 24.</summary>
+/// <summary>CSerialWnd (stubs/SerialWnd.cs): the port handle at 8, the thread at 24, its stop flag at 28, the window, message and lParam at 40, 44 and 48.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 64)] [NativeCppClass] internal struct CSerialMFC { }
 [StructLayout(LayoutKind.Sequential, Size = 64)] [NativeCppClass] internal struct CSerialWnd { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CBitmap { }
