@@ -490,32 +490,29 @@ internal unsafe partial class Module1
         return (AFX_MSGMAP*)cache;
     }
 
-    /// <summary>A button's click (or an edit's change, code 0x300) reaching a handler of the dialog.</summary>
-    private static AFX_MSGMAP_ENTRY Command(uint code, uint id, uint lastId, void* handler) => new AFX_MSGMAP_ENTRY(WM_COMMAND, code, id, lastId, AfxSig_vv, (IntPtr)handler);
-
     internal static AFX_MSGMAP* hgf() => CachedMap(ref s_plotMap);
 
     internal static AFX_MSGMAP* hjh() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame));
 
-    internal static AFX_MSGMAP* hmi() => Map(ref s_ethernetMap, Command(0u, 1360u, 1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(0x300u, 1327u, 1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx));
+    internal static AFX_MSGMAP* hmi() => Map(ref s_ethernetMap, Command(1360u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx, 0x300u));
 
     internal static AFX_MSGMAP* hpw() => Map(ref s_messageMap);
 
     internal static AFX_MSGMAP* hrq() => Map(ref s_notificationsMap);
 
-    internal static AFX_MSGMAP* idh() => Map(ref s_longitudeMap, Command(0u, 1u, 1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&ids));
+    internal static AFX_MSGMAP* idh() => Map(ref s_longitudeMap, Command(1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&ids));
 
     internal static AFX_MSGMAP* iec() => CachedMap(ref s_planListMap);
 
-    internal static AFX_MSGMAP* ifw() => Map(ref s_instrumentationMap, Command(0u, 1034u, 1034u, (delegate*<CSetupInstrumentationDlg*, void>)&igz), Command(0u, 1035u, 1035u, (delegate*<CSetupInstrumentationDlg*, void>)&iha),
-        Command(0u, 1036u, 1036u, (delegate*<CSetupInstrumentationDlg*, void>)&igy), Command(0u, 1038u, 1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(0u, 1039u, 1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
-        Command(0u, 1379u, 1380u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(0x300u, 1095u, 1095u, (delegate*<CSetupInstrumentationDlg*, void>)&ihg));
+    internal static AFX_MSGMAP* ifw() => Map(ref s_instrumentationMap, Command(1034u, (delegate*<CSetupInstrumentationDlg*, void>)&igz), Command(1035u, (delegate*<CSetupInstrumentationDlg*, void>)&iha),
+        Command(1036u, (delegate*<CSetupInstrumentationDlg*, void>)&igy), Command(1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
+        Command(1379u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1380u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1095u, (delegate*<CSetupInstrumentationDlg*, void>)&ihg, 0x300u));
 
-    internal static AFX_MSGMAP* ije() => Map(ref s_sioMap, Command(0x300u, 1338u, 1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&iji));
+    internal static AFX_MSGMAP* ije() => Map(ref s_sioMap, Command(1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&iji, 0x300u));
 
-    internal static AFX_MSGMAP* ika() => Map(ref s_depthMap, Command(0u, 1u, 1u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikg), Command(0x200u, 1050u, 1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikh));
+    internal static AFX_MSGMAP* ika() => Map(ref s_depthMap, Command(1u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikg), Command(1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikh, 0x200u));
 
-    internal static AFX_MSGMAP* ilw() => Map(ref s_timePlanMap, Command(0u, 1170u, 1170u, (delegate*<CTimeDropPlanDlg*, void>)&inh), Command(1u, 1187u, 1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc));
+    internal static AFX_MSGMAP* ilw() => Map(ref s_timePlanMap, Command(1170u, (delegate*<CTimeDropPlanDlg*, void>)&inh), Command(1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc, 1u));
 
     internal static AFX_MSGMAP* inp() => Map(ref s_transmissionMap);
 
