@@ -658,7 +658,7 @@ internal partial class Module1
         {
             ATL.bm* editCtrl = (ATL.bm*)((byte*)b + 488);
 
-            // OK is enabled only when the edit field is not empty and lms accepts its text.
+            // OK is enabled only when the edit field is not empty and IsValidIpAddress accepts its text.
             if (IsStringEmpty(editCtrl) != val && IsValidIpAddress(new string(GetString(editCtrl))))
             {
                 EnableWindow((CWnd*)((byte*)b + 116), 1);

@@ -88,7 +88,7 @@ internal unsafe partial class Module1 {
     
     internal static unsafe void ieu(CProfile* b)
     {
-        // The buffer pointer is set to 0 before mef runs, so calling this again on the same
+        // The buffer pointer is set to 0 before EmptyString runs, so calling this again on the same
         // profile frees nothing twice.
         uint c = *(uint*) ((nint) b + 4);
         if (c != 0U) {
@@ -345,7 +345,7 @@ internal unsafe partial class Module1 {
             return false;
         }
         // Slots are 8 bytes each, so 536870911 is the largest count whose byte size, 4294967288,
-        // still fits in 32 bits. Anything larger goes to iip.
+        // still fits in 32 bits. Anything larger goes to ThrowVectorTooLong.
         if (536870911 < _Capacity) {
             ThrowVectorTooLong();
         }
@@ -471,7 +471,7 @@ internal unsafe partial class Module1 {
     }
     
     /// <summary>
-    /// When focus is on a child of this dialog and mgb reports 2 for it, ikf is skipped, so that
+    /// When focus is on a child of this dialog and GetDlgCtrlID reports 2 for it, ikf is skipped, so that
     /// control can take focus without triggering the check.
     /// </summary>
     internal static unsafe void ikh(CTerminationProbeDepthDlg* b) {
@@ -878,7 +878,7 @@ internal unsafe partial class Module1 {
         uint dwOutQueue)
     {
         HWND__* wnd;
-        // A null destination window sends a null handle to lbd; otherwise the handle comes from
+        // A null destination window sends a null handle to SerialWndOpen; otherwise the handle comes from
         // offset 32 of the window.
         if (pwndDest == null)
         {
@@ -1032,7 +1032,7 @@ internal unsafe partial class Module1 {
     }
 
     /// <summary>
-    /// Any nonzero result from lkr becomes exactly 1.
+    /// Any nonzero result from AmverSeasGpsDocComparePositions becomes exactly 1.
     /// </summary>
     internal static unsafe int irk(CXbtDataRecorderDoc* b) {
         int result;

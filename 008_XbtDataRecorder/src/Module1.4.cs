@@ -43,7 +43,7 @@ internal unsafe partial class Module1
 	{ *(int*)((nint)doc + 980) = *bStillSoundingAutoLauncherEmptyNotification; }
     internal unsafe static void iwl(CXbtDataRecorderDoc* doc, int* bXbtLeftInAutolauncherNotificationNoMore) { *(int*)((nint)doc + 984) = *bXbtLeftInAutolauncherNotificationNoMore; }
     /// <summary>
-    /// Returns the stored launch count. This is 0 when lta reports false or the table has no rows.
+    /// Returns the stored launch count. This is 0 when IsSetupTableExists reports false or the table has no rows.
     /// If there are several rows, the last one read wins. A value that is not an integer makes
     /// Convert.ToInt32 throw.
     /// </summary>
@@ -53,7 +53,7 @@ internal unsafe partial class Module1
 	return numberOfLaunches; }
     /// <summary>
     /// Does a read, add one, write. Two callers interleaving here could both write the same value.
-    /// Nothing is written when lta reports false.
+    /// Nothing is written when IsSetupTableExists reports false.
     /// </summary>
     internal unsafe static void ixe(CXbtDataRecorderDoc* doc)
 	{ int numberOfLaunches = ixd(doc) + 1; if (CCruiseReportProvider_IsSetupTableExists(App_GetCruiseReportProvider(*(CXbtDataRecorderApp**)((nint)AfxGetModuleState() + 4))) == true)
@@ -104,7 +104,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal unsafe static bool jcb(std.nd* self, uint _Capacity)
 	{ *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; if (_Capacity == 0) { return false; }
-	// The limit keeps _Capacity * 4 bytes within 32 bits. Anything larger goes to jde before any
+	// The limit keeps _Capacity * 4 bytes within 32 bits. Anything larger goes to ThrowVectorTooLong before any
 	// allocation.
 	if (_Capacity > 1073741823u) { ThrowVectorTooLong(); }
 	float* buffer = jdg((std.nj*)((nint)self + 8), _Capacity); *(int*)((nint)self + 12) = (int)buffer; *(int*)((nint)self + 16) = (int)buffer;
@@ -225,7 +225,7 @@ internal unsafe partial class Module1
 	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), (int)wParam); } } } return 0; }
     internal unsafe static int jfr(CXbtDataRecorderView* view) { return atoi(GetString((ATL.bm*)((nint)view + 4060))); }
     /// <summary>
-    /// Copies the tube fields one by one. The two string members go through mek instead of a raw
+    /// Copies the tube fields one by one. The two string members go through CopyStringHandle instead of a raw
     /// copy, and the target is returned so that assignments can be chained.
     /// </summary>
     internal unsafe static CXbtLauncherTube* jfv(CXbtLauncherTube* target, CXbtLauncherTube* source)

@@ -4,7 +4,7 @@ using System.Runtime.InteropServices;
 internal partial class Module1
 {
 	/// <summary>
-	/// This clears twelve string fields and sets the int at offset 292 to -1, then calls mfe with
+	/// This clears twelve string fields and sets the int at offset 292 to -1, then calls UpdateData with
 	/// 0. Offset 1216 is cleared before 1128.
 	/// </summary>
 	internal unsafe static void View_ResetFields(CXbtDataRecorderView* view)
@@ -289,7 +289,7 @@ internal partial class Module1
 			return false;
 		}
 		// 1073741823 × 4 is the largest byte count that still fits in 32 bits. Any larger request
-		// goes to jsa instead of overflowing the size.
+		// goes to ThrowVectorTooLong instead of overflowing the size.
 		if (_Capacity > 1073741823u)
 		{
 			ThrowVectorTooLong();
@@ -982,7 +982,7 @@ internal partial class Module1
 
 	/// <summary>
 	/// Returns 1 when the position may be accepted. Editing several profiles at once (offset 124)
-	/// always passes. Otherwise, any one of the six latitude and longitude strings that meh reports
+	/// always passes. Otherwise, any one of the six latitude and longitude strings that IsStringEmpty reports
 	/// on makes it 0.
 	/// </summary>
 	internal unsafe static int MetaDataDlg_IsPositionComplete(CXbtMetaDataDlg* dialog)
