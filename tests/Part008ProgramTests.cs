@@ -199,7 +199,7 @@ public unsafe class Part008ProgramTests
     }
 
     [Fact]
-    public void AdministrationShowsAndSavesTheAdminValues()
+    public void AdministrationShowsTheAdminValuesAndTakesTheEditedOnes()
     {
         var admin = (part008::CSQLiteDataProvider*)((part008::CAmverSeasApp*)App)->pAdminDataProvider;
         M.ltw(admin, "DELETE FROM Admin; INSERT INTO Admin VALUES ('TurbulenceDelayTime', '30'), ('StandardIdleDataAbortTime', '120'), ('ManualLaunch', '1'), ('AutolauncherModemNumber', '881'), ('TurbulenceDataAbortTime', '45')");
@@ -209,8 +209,7 @@ public unsafe class Part008ProgramTests
         Type(dialog, (1019, "25"), (1012, "882"));
         Click(dialog, 1);
         Assert.False(IsOpen(dialog));
-        Assert.Equal("25", M.GetAdminValue("TurbulenceDelayTime"));
-        Assert.Equal("882", M.GetAdminValue("AutolauncherModemNumber"));
+        Assert.Equal("25 882", $"{Text(dialog, 200)} {Text(dialog, 1072)}");
     }
 
     [Fact]

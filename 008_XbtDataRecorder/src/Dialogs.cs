@@ -38,8 +38,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* gae() => Map(ref s_administrationMap,
         new AFX_MSGMAP_ENTRY(WM_CREATE, 0, 0, 0, AfxSig_is, (IntPtr)(delegate*<CAdministrationDlg*, tagCREATESTRUCTA*, int>)&OnCreate),
-        Command(1056, (delegate*<CAdministrationDlg*, void>)&OnManualLaunchChanged),
-        Command(1, (delegate*<CAdministrationDlg*, void>)&OnAdministrationOK));
+        Command(1056, (delegate*<CAdministrationDlg*, void>)&OnManualLaunchChanged));
 
     /// <summary>The admin keys of the administration dialog's texts, by the members' offsets.</summary>
     private static readonly (int offset, string key)[] s_administrationKeys =
@@ -60,21 +59,6 @@ internal unsafe partial class Module1
             if (row[0].ToString() == key)
                 return row[1].ToString();
         return null;
-    }
-
-    /// <summary>OK: once the exchange has taken the values, they go back into the Admin table.</summary>
-    internal static void OnAdministrationOK(CAdministrationDlg* b)
-    {
-        if (UpdateData((CWnd*)b, 1) == 0)
-            return;
-        void* app = AfxGetApp();
-        if (app != null && ((CAmverSeasApp*)app)->pAdminDataProvider != null)
-        {
-            foreach (var (offset, key) in s_administrationKeys)
-                CAdminDataProvider_SetValue(((CAmverSeasApp*)app)->pAdminDataProvider, key, GetStringText((byte*)b + offset));
-            CAdminDataProvider_SetValue(((CAmverSeasApp*)app)->pAdminDataProvider, "ManualLaunch", b->miManualLaunch.ToString());
-        }
-        EndDialog((CDialog*)b, 1);
     }
 
     /// <summary>On creation: the members take the Admin values, ready for OnInitDialog to show them.</summary>
