@@ -162,7 +162,8 @@ internal partial class Module1
   /// old one; EM_SETREADONLY (207); CB_ADDSTRING (323) appends and returns the index;
   /// CB_GETCURSEL (327) and LVM_GETNEXTITEM (4108) for the selected item from the start (-1, LVNI_SELECTED)
   /// answer the selection (-1 for none); CB_SELECTSTRING (333) selects the first item after wParam (-1: from the start, wrapping
-  /// round) that starts with the text, ignoring case, and returns its index or CB_ERR (-1).
+  /// round) that starts with the text, ignoring case, and returns its index or CB_ERR (-1);
+  /// WM_NEXTDLGCTL (40) with lParam nonzero gives the focus to the control wParam names.
   /// Other messages, and windows that don't exist, answer 0.</summary>
   internal static unsafe int SendMessageA(int hWnd, uint Msg, uint wParam, int lParam)
   {
@@ -178,6 +179,9 @@ internal partial class Module1
         else
           w.SmallIcon = lParam;
         return old;
+      case 40u when lParam != 0:
+        SetFocus((int) wParam);
+        return 0;
       case 207u:
         w.ReadOnly = wParam != 0u;
         return 1;

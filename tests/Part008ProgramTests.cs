@@ -222,6 +222,8 @@ public unsafe class Part008ProgramTests
         Control(dialog, 1122).Selection = 1;
         Click(dialog, 1123);
         Assert.Equal("CLOSE", Control(dialog, 1127).Text);
+        Click(dialog, 1127, 0x501);
+        Assert.Equal(M.GetDlgItem(*(int*)((nint)dialog + 32), 1129), M.GetFocus());
         Control(dialog, 1122).Selection = 2;
         Click(dialog, 1123);
         Assert.Equal("CLOSE", Control(dialog, 1127).Text);

@@ -88,16 +88,16 @@ internal unsafe partial class Module1
 {
     internal static CIxvedorAutolauncherDiagnosticDlg* NewIxvedorDiagnosticDlg() => (CIxvedorAutolauncherDiagnosticDlg*)NewRecorderDialog((uint)sizeof(CIxvedorAutolauncherDiagnosticDlg), (delegate*<CIxvedorAutolauncherDiagnosticDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, int>)&OnInitIxvedorDiagnosticDlg, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, AFX_MSGMAP*>)&GetMessageMap);
 
-    /// <summary>OnInitDialog: the tests to run are the XBT database's (the app's, at 252) Ixvedor
+    /// <summary>OnInitDialog: the tests to run are the XBT database's (the app's) Ixvedor
     /// autolauncher commands, in the combo and in the method list, one text each.</summary>
     internal static int OnInitIxvedorDiagnosticDlg(CIxvedorAutolauncherDiagnosticDlg* b)
     {
         DialogOnInitDialog((CDialog*)b);
         void* app = AfxGetApp();
-        var database = app == null ? null : *(CSQLiteDataProvider**)((byte*)app + 252);
-        if (database == null || !CSQLiteDataProvider_IsTableExists(database, "IxvedorAutolauncherCommand"))
+        CXbtDatabaseDataProvider* database = app == null ? null : App_GetDatabaseDataProvider((CXbtDataRecorderApp*)app);
+        if (database == null || !lvn(database))
             return 1;
-        DataRowCollection rows = CSQLiteDataProvider_ExecuteQuery(database, "SELECT Command FROM IxvedorAutolauncherCommand ORDER BY Id").Rows;
+        DataRowCollection rows = CSQLiteDataProvider_ExecuteQuery((CSQLiteDataProvider*)database, "SELECT Command FROM IxvedorAutolauncherCommand ORDER BY Id").Rows;
         var names = (int*)calloc((uint)Math.Max(rows.Count, 1), 4u);
         for (int i = 0; i < rows.Count; i++)
         {
@@ -112,7 +112,8 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* gcv() => Map(ref s_ixvedorMap,
         Command(1123, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&OnExecute),
-        Command(1127, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&OnStatusChanged, EN_CHANGE));
+        Command(1127, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&OnStatusChanged, EN_CHANGE),
+        Command(1127, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&FocusOpenResponse, EN_MAXTEXT));
 
     internal static AFX_MSGMAP* ggf() => Map(ref s_setupMap);
 
