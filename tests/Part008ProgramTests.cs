@@ -1,6 +1,5 @@
 extern alias part008;
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Runtime.InteropServices;
 using Xunit;
@@ -40,16 +39,7 @@ public unsafe class Part008ProgramTests
     public void ProgramOpensItsFrameAndEndsWhenInputEnds()
     {
         string folder = s_folder + "-run";
-        var start = new ProcessStartInfo("/opt/mono32/bin/mono", $"\"{Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "008_XbtDataRecorder.exe")}\" \"{folder}\"")
-        { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardError = true };
-        using (Process program = Process.Start(start))
-        {
-            program.StandardInput.Close();
-            string error = program.StandardError.ReadToEnd();
-            Assert.True(program.WaitForExit(20000));
-            Assert.Equal(0, program.ExitCode);
-            Assert.Equal("window: CMainFrame \"XBT Data Recorder\"", error.Trim());
-        }
+        ProgramRun.OpensItsFrameAndEndsWhenInputEnds("008_XbtDataRecorder.exe", $"\"{folder}\"", "XBT Data Recorder");
         Assert.True(File.Exists(Path.Combine(folder, "XbtAdmin.db")));
         Assert.True(File.Exists(Path.Combine(folder, "CruiseReport.db")));
     }
