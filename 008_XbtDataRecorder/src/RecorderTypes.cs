@@ -77,7 +77,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 64)] [NativeCppClass] internal struct CWinThread { }
 /// <summary>A gcroot<DataTable>.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct ne { }
-[StructLayout(LayoutKind.Sequential, Size = 40)] [NativeCppClass] internal struct CCheckTempTransmissionQueue { }
+/// <summary>In the document at 1064, below its reader thread at 1084.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 20)] [NativeCppClass] internal struct CCheckTempTransmissionQueue { }
 [StructLayout(LayoutKind.Sequential, Size = 556)] [NativeCppClass] internal struct CMK21DriverInfoDlg { }
 [StructLayout(LayoutKind.Sequential, Size = 1216)] [NativeCppClass] internal struct CMk21EthernetIpAddressSelectionDlg { }
 [StructLayout(LayoutKind.Sequential, Size = 212)] [NativeCppClass] internal struct CModelessMsgDlg { }
