@@ -35,6 +35,9 @@ public unsafe class Part008ProgramTests
         }
     }
 
+    /// <summary>Every test runs in the started program.</summary>
+    public Part008ProgramTests() => _ = App;
+
     [Fact]
     public void ProgramOpensItsFrameAndEndsWhenInputEnds()
     {
