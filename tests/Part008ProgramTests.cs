@@ -238,10 +238,12 @@ public unsafe class Part008ProgramTests
         Type(none, (1201, "cold"));
         Assert.Equal("Please enter a number.", ErrorOutput(() => Click(none, 1)));
         var periodic = Open(M.NewPeriodicPositionTimeInputDlg());
-        Type(periodic, (1066, "45"), (1067, "75.00"), (1068, "N"), (1069, "030"), (1070, "15.00"), (1071, "W"));
+        Type(periodic, (1066, "45"), (1067, "75.00"), (1068, "N"), (1069, "030"), (1070, "15.00"), (1071, "W"), (1083, "6"), (1086, "0"));
         M.UpdateData((part008::CWnd*)periodic, 1);
-        Assert.Equal(0, M.huy(periodic));
-        Assert.Equal(1, M.huz(periodic));
+        Assert.Equal(0, M.hva(periodic));
+        Type(periodic, (1067, "30.50"));
+        M.UpdateData((part008::CWnd*)periodic, 1);
+        Assert.Equal(1, M.hva(periodic));
         Assert.True(IsOpen(setup) && IsOpen(depth) && IsOpen(none));
         var ethernet = Open(M.NewMk21EthernetIpAddressSelectionDlg());
         Control(ethernet, 1360).Check = 0;
