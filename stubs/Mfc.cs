@@ -138,11 +138,14 @@ internal partial class Module1
       ((byte*) c)[i] = 0;
   }
 
-  /// <summary>CDialog::~CDialog: its window, with the controls in it, goes.</summary>
+  /// <summary>CDialog::~CDialog: its window gets WM_DESTROY, then goes with the controls in it.</summary>
   internal static unsafe void DialogDestruct(CDialog* c)
   {
     if (*(int*) ((nint) c + 32) != 0)
+    {
+      Module1.SendMessageA(*(int*) ((nint) c + 32), 2u, 0u, 0);
       Module1.DestroyWindow(*(int*) ((nint) c + 32));
+    }
     *(int*) ((nint) c + 32) = 0;
   }
 
@@ -339,9 +342,7 @@ internal partial class Module1
   internal static unsafe void EndDialog(CDialog* c, int nResult)
   {
     *(int*) ((nint) c + 112) = nResult;
-    if (*(int*) ((nint) c + 32) != 0)
-      Module1.DestroyWindow(*(int*) ((nint) c + 32));
-    *(int*) ((nint) c + 32) = 0;
+    Module1.DialogDestruct(c);
   }
 
   /// <summary>CDialog::OnOK: saves the controls into the members, then ends the dialog with IDOK.</summary>

@@ -119,6 +119,9 @@ public unsafe class Part008ProgramTests
     public void DropNotesAreClearedAndKeptOnOk()
     {
         var dialog = Open(M.NewAddDropNotesDlg());
+        int window = *(int*)((nint)dialog + 32);
+        dialog->miTimerID = 7;
+        M.SetTimer(window, 7u, 60000u, null);
         Type(dialog, (1088, "wire broke"));
         Click(dialog, 1366);
         Assert.Equal("", Control(dialog, 1088).Text);
@@ -126,6 +129,7 @@ public unsafe class Part008ProgramTests
         Click(dialog, 1);
         Assert.False(IsOpen(dialog));
         Assert.Equal("fine drop", M.GetStringText(&dialog->mstrNotes));
+        Assert.Equal(0, M.KillTimer(window, 7u));
     }
 
     [Fact]
