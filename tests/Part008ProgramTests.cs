@@ -294,6 +294,7 @@ public unsafe class Part008ProgramTests
             M.hyi(plan, ar);
             M.ibz(steps, ar);
         }
+        Assert.Contains("first leg", File.ReadAllText(file));
         var loadedPlan = (dy*)M.calloc(1u, 20u);
         var loadedSteps = (CStringArray*)M.calloc(1u, 20u);
         using (var stream = File.OpenRead(file))
