@@ -500,7 +500,8 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* hrq() => Map(ref s_notificationsMap);
 
-    internal static AFX_MSGMAP* idh() => Map(ref s_longitudeMap, Command(1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&ids));
+    internal static AFX_MSGMAP* idh() => Map(ref s_longitudeMap, Command(1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&ids),
+        Command(1070u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&idw, EN_MAXTEXT), Command(1071u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&idx, EN_CHANGE));
 
     internal static AFX_MSGMAP* iec() => CachedMap(ref s_planListMap);
 
