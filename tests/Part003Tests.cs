@@ -55,15 +55,6 @@ public unsafe class Part003Tests
 
     private static void Click(void* window, int id, uint code = 0) => M.SendMessageA(*(int*)((nint)window + 32), 273u, code << 16 | (uint)id, 0);
 
-    private static string ErrorOutput(Action action)
-    {
-        var error = new StringWriter();
-        TextWriter old = Console.Error;
-        Console.SetError(error);
-        try { action(); } finally { Console.SetError(old); }
-        return error.ToString().Trim();
-    }
-
     private static void Pump(Func<bool> until)
     {
         for (int i = 0; i < 300 && !until(); i++)
@@ -86,16 +77,7 @@ public unsafe class Part003Tests
     {
         string database = Path.Combine(s_folder + "-" + program, "MetAdmin.db");
         Directory.CreateDirectory(Path.GetDirectoryName(database));
-        var start = new ProcessStartInfo("/opt/mono32/bin/mono", $"\"{Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "003_part.exe")}\" {program} \"{database}\"")
-        { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardError = true };
-        using (Process process = Process.Start(start))
-        {
-            process.StandardInput.Close();
-            string error = process.StandardError.ReadToEnd();
-            Assert.True(process.WaitForExit(20000));
-            Assert.Equal(0, process.ExitCode);
-            Assert.Equal($"window: CMainFrame \"{title}\"", error.Trim());
-        }
+        ProgramRun.OpensItsFrameAndEndsWhenInputEnds("003_part.exe", $"{program} \"{database}\"", title);
         Assert.True(File.Exists(database));
     }
 
@@ -218,7 +200,7 @@ public unsafe class Part003Tests
         // Started on a device that isn't there, the open thread reports the port's error.
         CAutoImetDataLoggerDoc* document = Document;
         M.SetStringText((byte*)document + 2444, "/dev/no-such-port");
-        string message = ErrorOutput(() =>
+        string message = ProgramRun.ErrorOutput(() =>
         {
             Click(View, 1030);
             Pump(() => *(int*)(*(int*)((byte*)document + 3172) + 24) == 0);
@@ -280,7 +262,7 @@ public unsafe class Part003Tests
             Control(rcs, id).Text = "1";
         Assert.Equal(1, M.ValidateSetupRcsMessageFormat(rcs));
         Control(rcs, 1070).Text = "";
-        string message = ErrorOutput(() => Assert.Equal(0, M.ValidateSetupRcsMessageFormat(rcs)));
+        string message = ProgramRun.ErrorOutput(() => Assert.Equal(0, M.ValidateSetupRcsMessageFormat(rcs)));
         Assert.Equal("Please enter the position of each field of the RCS message.", message);
         // Archive transmission: without transmitting, its control is off once shown.
         var archive = M.OpenArchiveTransmissionDlg(1, 0, (CWnd*)View);

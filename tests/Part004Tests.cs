@@ -54,15 +54,6 @@ public unsafe class Part004Tests
 
     private static void Click(void* dialog, int id, uint code = 0) => M.SendMessageA(*(int*)((nint)dialog + 32), 273u, (uint)id | code << 16, 0);
 
-    private static string ErrorOutput(Action action)
-    {
-        var error = new StringWriter();
-        TextWriter old = Console.Error;
-        Console.SetError(error);
-        try { action(); } finally { Console.SetError(old); }
-        return error.ToString().Trim();
-    }
-
     private static T* Open<T>(T* dialog) where T : unmanaged
     {
         M.DialogCreate((CDialog*)dialog, null, null);
@@ -148,7 +139,7 @@ public unsafe class Part004Tests
         Assert.Equal(1, M.IsDocumentDirty(Document));
 
         Type(dialog, (1070, "95"));
-        string shown = ErrorOutput(() => Click(dialog, 1));
+        string shown = ProgramRun.ErrorOutput(() => Click(dialog, 1));
         Assert.StartsWith("dialog: Departure: the latitude must be", shown);
     }
 
@@ -158,7 +149,7 @@ public unsafe class Part004Tests
         var dialog = Open(M.PositionReportDlgConstruct());
         Type(dialog, (1107, "2026-12-13 00:00:00"), (1108, "2026-12-13 12:00:00"), (1062, "45"), (1063, "00"), (1064, "N"), (1065, "050"), (1066, "00"), (1067, "W"),
             (1155, "2026-12-14 00:00:00"), (1125, "2026-12-14 12:00:00"), (1083, "44"), (1129, "00"), (1113, "N"), (1131, "049"), (1133, "00"), (1114, "W"), (1069, "14.5"), (1085, "400"), (1010, "All well"));
-        Assert.Equal("dialog: The course must be 0 to 359 degrees.", ErrorOutput(() => Click(dialog, 1)));
+        Assert.Equal("dialog: The course must be 0 to 359 degrees.", ProgramRun.ErrorOutput(() => Click(dialog, 1)));
         Type(dialog, (1085, "210"));
         Control(dialog, 1004).Check = 1;
         Click(dialog, 1);
@@ -169,9 +160,9 @@ public unsafe class Part004Tests
 
         var arrival = Open(M.ArrivalReportDlgConstruct());
         Type(arrival, (1123, "2026-12-15 00:00:00"), (1043, "2026-12-15 06:30:00"), (1127, "40"), (1088, "40"), (1111, "N"), (1089, "074"), (1090, "00"), (1112, "X"), (1068, "New York"));
-        Assert.Equal("dialog: Arrival: the longitude must be 0 to 180 degrees, 0 to 59 minutes, E or W.", ErrorOutput(() => Click(arrival, 1)));
+        Assert.Equal("dialog: Arrival: the longitude must be 0 to 180 degrees, 0 to 59 minutes, E or W.", ProgramRun.ErrorOutput(() => Click(arrival, 1)));
         Type(arrival, (1127, "400"));
-        Assert.Equal("Please enter no more than 2 characters.", ErrorOutput(() => Click(arrival, 1)));
+        Assert.Equal("Please enter no more than 2 characters.", ProgramRun.ErrorOutput(() => Click(arrival, 1)));
         Type(arrival, (1127, "40"), (1112, "W"));
         Click(arrival, 1);
         byte* arrived = Field(M.DocumentArrivalReport);
@@ -202,7 +193,7 @@ public unsafe class Part004Tests
         Assert.Equal(2, Control(byPosition, 1017).Items.Count);
         Assert.Equal("Halifax", Control(byPosition, 1013).Text);
         Type(byPosition, (1011, "4500Q"));
-        Assert.Equal("The position must be DDMMH and DDDMMH, as 4530N and 01230W.", ErrorOutput(() => Click(byPosition, 1)));
+        Assert.Equal("The position must be DDMMH and DDDMMH, as 4530N and 01230W.", ProgramRun.ErrorOutput(() => Click(byPosition, 1)));
 
         var contact = M.ContactInfoDlgConstruct();
         M.SetStringText((byte*)contact + 116, "amver@example.org");

@@ -52,15 +52,6 @@ public unsafe class Part006Tests
 
     private static part006::WindowRecord Control(void* window, int id) => M.GetWindowRecord(M.GetDlgItem(*(int*)((nint)window + 32), id));
 
-    private static string ErrorOutput(Action action)
-    {
-        var error = new StringWriter();
-        TextWriter old = Console.Error;
-        Console.SetError(error);
-        try { action(); } finally { Console.SetError(old); }
-        return error.ToString().Trim();
-    }
-
     /// <summary>The loop's work for the messages queued so far, until `until` holds (or 2 s pass).</summary>
     private static void Pump(Func<bool> until)
     {
@@ -233,7 +224,7 @@ public unsafe class Part006Tests
         Control(dialog, 1204).Text = "Bo";
         Control(dialog, 1014).Text = "555-0199";
         Control(dialog, 1205).Text = "2000";
-        Assert.Equal("Please enter an integer between 0 and 1000.", ErrorOutput(() => Click(dialog, 1)));
+        Assert.Equal("Please enter an integer between 0 and 1000.", ProgramRun.ErrorOutput(() => Click(dialog, 1)));
         Assert.NotEqual(0, *(int*)((byte*)dialog + 32));
 
         Control(dialog, 1205).Text = "7";

@@ -106,15 +106,6 @@ public unsafe class Part008ProgramTests
         return ar;
     }
 
-    private static string ErrorOutput(Action action)
-    {
-        var error = new StringWriter();
-        TextWriter old = Console.Error;
-        Console.SetError(error);
-        try { action(); } finally { Console.SetError(old); }
-        return error.ToString().Trim();
-    }
-
     [Fact]
     public void DropNotesAreClearedAndKeptOnOk()
     {
@@ -146,7 +137,7 @@ public unsafe class Part008ProgramTests
         Click(dialog, 1056);
         Assert.Equal("", Control(dialog, 1012).Text);
         Type(dialog, (1019, "12345"));
-        Assert.Equal("Please enter no more than 4 characters.", ErrorOutput(() => Click(dialog, 1)));
+        Assert.Equal("Please enter no more than 4 characters.", ProgramRun.ErrorOutput(() => Click(dialog, 1)));
         Assert.True(IsOpen(dialog));
     }
 
@@ -233,14 +224,14 @@ public unsafe class Part008ProgramTests
     {
         var setup = Open(M.NewAutolauncherSetupDlg());
         Type(setup, (1204, "two"));
-        Assert.Equal("Please enter an integer.", ErrorOutput(() => Click(setup, 1)));
+        Assert.Equal("Please enter an integer.", ProgramRun.ErrorOutput(() => Click(setup, 1)));
         var depth = Open(M.NewTerminationProbeDepthDlg());
         Type(depth, (1051, "760"), (1050, "800"));
-        Assert.Equal("Please enter a depth between 0 and 760.", ErrorOutput(() => Click(depth, 1)));
+        Assert.Equal("Please enter a depth between 0 and 760.", ProgramRun.ErrorOutput(() => Click(depth, 1)));
         var none = Open(M.NewNoneDropPlanDlg((part008::CNoneDropPlan*)M.calloc(1u, 64u)));
         Control(none, 1170).Check = 1;
         Type(none, (1201, "cold"));
-        Assert.Equal("Please enter a number.", ErrorOutput(() => Click(none, 1)));
+        Assert.Equal("Please enter a number.", ProgramRun.ErrorOutput(() => Click(none, 1)));
         var periodic = Open(M.NewPeriodicPositionTimeInputDlg());
         Type(periodic, (1066, "45"), (1067, "75.00"), (1068, "N"), (1069, "030"), (1070, "15.00"), (1071, "W"), (1083, "6"), (1086, "0"));
         M.UpdateData((part008::CWnd*)periodic, 1);

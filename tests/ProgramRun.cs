@@ -3,10 +3,12 @@ using System.Diagnostics;
 using System.IO;
 using Xunit;
 
-/// <summary>A program of the suite run as the README runs it: its standard input ends at once, so
-/// it opens its main frame, prints that one line and ends with 0.</summary>
+/// <summary>What the program tests share: a program of the suite run as the README runs it, and
+/// what an action prints to standard error.</summary>
 internal static class ProgramRun
 {
+    /// <summary>Its standard input ends at once, so it opens its main frame, prints that one line
+    /// and ends with 0.</summary>
     internal static void OpensItsFrameAndEndsWhenInputEnds(string exe, string arguments, string title)
     {
         var start = new ProcessStartInfo("/opt/mono32/bin/mono", $"\"{Path.Combine(AppDomain.CurrentDomain.BaseDirectory, exe)}\" {arguments}")
@@ -19,5 +21,15 @@ internal static class ProgramRun
             Assert.Equal(0, program.ExitCode);
             Assert.Equal($"window: CMainFrame \"{title}\"", error.Trim());
         }
+    }
+
+    /// <summary>What an action prints to standard error (message boxes, opened windows).</summary>
+    internal static string ErrorOutput(Action action)
+    {
+        var error = new StringWriter();
+        TextWriter old = Console.Error;
+        Console.SetError(error);
+        try { action(); } finally { Console.SetError(old); }
+        return error.ToString().Trim();
     }
 }
