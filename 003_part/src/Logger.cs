@@ -124,8 +124,6 @@ internal partial class Module1
 	/// <summary>The document acquires while its port threads run.</summary>
 	internal unsafe static int egr(int doc) => *(int*)(doc + 3172) != 0 ? 1 : 0;
 
-	internal unsafe static int egr(CAutoImetDataLoggerDoc* e) => Module1.egr((int)e);
-
 	internal unsafe static bool IsActive(CAutoImetDataLoggerDoc* e, int instrument) => *(int*)((byte*)e + 2448 + instrument * 4) != 0;
 
 	/// <summary>After the threads stopped: the port closes and the threads are forgotten.</summary>
@@ -135,7 +133,7 @@ internal partial class Module1
 		*(int*)((byte*)e + 3172) = *(int*)((byte*)e + 3176) = 0;
 	}
 
-	/// <summary>Stops the acquisition (when the view goes).</summary>
+	/// <summary>Stops the acquisition (when the view or the document goes, and before a restart).</summary>
 	internal unsafe static void egz(int doc)
 	{
 		if (Module1.egr(doc) == 1)

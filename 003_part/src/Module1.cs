@@ -861,15 +861,9 @@ internal unsafe partial class Module1
 
     internal static void CleanupDocumentData(CAutoImetDataLoggerDoc* e)
     {
-        // Only when egr returns 1 are the values at 3172 and 3176 passed to ewa and ewi, followed
-        // by egt. The base cleanup gth always runs last.
-        if (egr(e) == 1)
-        {
-            ewa(*(int*)((byte*)e + 3172), uint.MaxValue);
-            ewi(*(int*)((byte*)e + 3176), uint.MaxValue);
-            egt(e);
-        }
-
+        // The acquisition stops first (egz: only while egr returns 1 are the threads at 3172 and
+        // 3176 stopped, followed by egt). The base cleanup always runs last.
+        egz((int)e);
         DocumentOnCloseDocument((CDocument*)e);
     }
 
