@@ -6,9 +6,9 @@ using Microsoft.VisualC;
 internal partial class Module1
 {
 	/// <summary>
-	/// Copies every 4-byte field from offset 12 through 88 of f into e, using AssignValue so each
-	/// field goes through its own assignment rather than a raw byte copy. Offsets 0 to 11 are never
-	/// copied. Returns e, so assignments can be chained.
+	/// Copies every 4-byte field from offset 12 through 88 of f into e, using CopyStringHandle so
+	/// each field goes through its own assignment rather than a raw byte copy. Offsets 0 to 11 are
+	/// never copied. Returns e, so assignments can be chained.
 	/// </summary>
 	internal unsafe static CMeteorologicalData* CopyMeteorologicalData(CMeteorologicalData* e, CMeteorologicalData* f)
 	{

@@ -2,8 +2,8 @@ internal partial class Module1
 {
 	/// <summary>
 	/// The 1000 bytes at offsets 16 to 1015 are copied one byte at a time, as a fixed buffer. The
-	/// fields around them use AssignValue. The two raw ints at the end, the owner pointer at 1044
-	/// and the value at 1048, are copied as they are, so both copies refer to the same owner.
+	/// fields around them use CopyStringHandle. The two raw ints at the end, the owner pointer at
+	/// 1044 and the value at 1048, are copied as they are, so both copies refer to the same owner.
 	/// </summary>
 	internal unsafe static CSerialPortHandle* CopySerialPortHandle(CSerialPortHandle* e, CSerialPortHandle* f)
 	{

@@ -101,8 +101,8 @@ internal unsafe partial class Module1
     {
         _exit_callback();
         _dlldomain_is_passivated = false;
-        // _cexit runs only while __native_crt_initialized is set, and clearing __native_crt_initialized makes it run at most once each time __native_crt_initialized
-        // is set. The startup state goes back to uninitialized with it.
+        // _cexit runs only while __native_crt_initialized is set, and clearing it makes _cexit run
+        // at most once each time it is set. The startup state goes back to uninitialized with it.
         if (__native_crt_initialized)
         {
             _cexit();
@@ -118,12 +118,13 @@ internal unsafe partial class Module1
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     internal static void OnDomainUnload(object source, EventArgs arguments)
     {
-        // Runs at most once until ResetExitGuard clears UnloadHandlerEntered, because the exchange lets only the
-        // first caller that finds UnloadHandlerEntered at 0 through. Nothing happens while UnloadHandlerActive is 0.
+        // Runs at most once until ResetExitGuard clears UnloadHandlerEntered, because the exchange
+        // lets only the first caller that finds UnloadHandlerEntered at 0 through. Nothing happens
+        // while UnloadHandlerActive is 0.
         if (UnloadHandlerActive != 0 && Interlocked.Exchange(ref UnloadHandlerEntered, 1) == 0)
         {
-            // __lockCount is decremented before the callback runs, and eav follows only when this decrement
-            // brought __lockCount to zero.
+            // __lockCount is decremented before the callback runs, and ReleaseModule follows only
+            // when this decrement brought __lockCount to zero.
             bool lastReference = Interlocked.Decrement(ref __lockCount) == 0;
             _app_exit_callback();
             if (lastReference)
@@ -185,8 +186,8 @@ internal unsafe partial class Module1
         }
         catch (Exception exception)
         {
-            // The increment is undone only if it happened; otherwise __lockCount would drop below its true
-            // count.
+            // The increment is undone only if it happened; otherwise __lockCount would drop below
+            // its true count.
             if (counted)
             {
                 ReleaseAfterFailure(e, exception);
@@ -277,8 +278,8 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal static void EnsureLockObject()
     {
-        // Creating the lock object resets LockRefCount to 0, so after this call LockRefCount counts EnsureLockObject
-        // calls since creation.
+        // Creating the lock object resets LockRefCount to 0, so after this call LockRefCount counts
+        // EnsureLockObject calls since creation.
         if (!HasLockObject())
         {
             object lockObject = new object();
@@ -331,7 +332,7 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal static void ReleaseLockCount()
     {
-        // Each call must match one EnsureLockObject; when the count returns to 0, ebj runs.
+        // Each call must match one EnsureLockObject; when the count returns to 0, DestroyLockHandle runs.
         LockRefCount = LockRefCount - 1;
         if (LockRefCount == 0)
         {
@@ -347,7 +348,7 @@ internal unsafe partial class Module1
         // Returns 0 when the lock object could not be set up, and then the table is not allocated.
         if (EnsureAndCheckLock() == expected)
         {
-            // 128 bytes hold 32 entries of 4 bytes each, and ks records that capacity. The begin
+            // 128 bytes hold 32 entries of 4 bytes each, and __exit_list_size records that capacity. The begin
             // pointer is stored encoded, and begin equal to end means the list is empty.
             IntPtr table = Marshal.AllocHGlobal(128);
             __onexitbegin_m = (delegate*<void>*)_encode_pointer(table.ToPointer());
