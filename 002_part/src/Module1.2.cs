@@ -25,12 +25,6 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe sbyte* CStr(std.basic_string* c)
-    {
-        // A capacity below 16 keeps the text in the buffer at 4 itself; otherwise 4 points to it.
-        return *(uint*)((nint)c + 24) < 16u ? (sbyte*)((nint)c + 4) : *(sbyte**)((nint)c + 4);
-    }
-
     internal static unsafe std.basic_string* AllocateStrings(std.StringAllocator* c, uint count)
     {
         return (std.basic_string*)@new(count * 28u);
