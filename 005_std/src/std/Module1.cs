@@ -115,7 +115,7 @@ internal unsafe partial class Module1
 			return false;
 		}
 		// 153391689 is the largest count whose 28-byte total stays within 32 bits (153391689 * 28
-		// = 4294967292); a larger count goes to ban before anything is allocated.
+		// = 4294967292); a larger count goes to ThrowVectorTooLong before anything is allocated.
 		if (153391689u < _Capacity)
 		{
 			ThrowVectorTooLong();
@@ -292,7 +292,7 @@ internal unsafe partial class Module1
 			int last2 = *(int*)((nint)_Right + 16);
 			int first2 = *(int*)((nint)_Right + 12);
 			int num = (last2 - first2) / 28;
-			// An empty source goes to azu instead of any copy.
+			// An empty source goes to ClearStringVector instead of any copy.
 			if (num == 0)
 			{
 				ClearStringVector(vector);
@@ -332,7 +332,7 @@ internal unsafe partial class Module1
 						capacity = (*(int*)((nint)vector + 20) - first) / 28;
 					}
 					// If the spare capacity fits, the overlapping part is copied over the existing
-					// records and the rest of the source is handed to bbo starting at the old end.
+					// records and the rest of the source is handed to CopyConstructStrings starting at the old end.
 					if ((uint)num <= (uint)capacity)
 					{
 						int num3 = *(int*)((nint)_Right + 12);
@@ -381,7 +381,7 @@ internal unsafe partial class Module1
 		try
 		{
 			// A null slot is still marked done, so the placement delete in finally runs only if
-			// bcd throws.
+			// ConstructStdString throws.
 			if (_Ptr == null)
 			{
 				flag = true;
