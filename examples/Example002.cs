@@ -14,13 +14,6 @@ using ReaderThread = part002::CReadTsgSerialPortThread;
 /// </summary>
 static class Example002
 {
-    [DllImport("libc")] static extern int posix_openpt(int flags);
-    [DllImport("libc")] static extern int grantpt(int fd);
-    [DllImport("libc")] static extern int unlockpt(int fd);
-    [DllImport("libc")] static extern IntPtr ptsname(int fd);
-    [DllImport("libc")] static extern int write(int fd, byte[] buffer, int count);
-    [DllImport("libc")] static extern int close(int fd);
-
     static void AtExit() => Console.WriteLine("1. at-exit function ran at shutdown");
 
     static unsafe void* Zeroed(uint size)
@@ -90,23 +83,20 @@ static class Example002
         M.RemoteCommandSettingsDlgDestruct(remote);
 
         // 5. The TSG reader thread reads the pseudo-terminal until its stop flag is set.
-        int master = posix_openpt(2 | 0x100);
-        grantpt(master);
-        unlockpt(master);
-        string device = Marshal.PtrToStringAnsi(ptsname(master));
-        IntPtr path = Marshal.StringToHGlobalAnsi(device);
-        var reader = (ReaderThread*)Zeroed(16);
-        M.ReadTsgSerialPortThreadConstruct(reader, M.CreateFileA((sbyte*)path, 0xC0000000u, 0u, null, 3u, 0u, null));
-        var thread = new Thread(() => M.ThreadFunc((void*)reader));
-        thread.Start();
-        byte[] line = System.Text.Encoding.ASCII.GetBytes("$TSG,12.431,35.102,4.215\n");
-        write(master, line, line.Length);
-        for (int i = 0; i < 200 && M.GetStringText((byte*)reader + 12) == ""; i++) Thread.Sleep(10);
-        *(int*)((nint)reader + 4) = 1;
-        Console.WriteLine("5. reader thread read " + M.GetStringText((byte*)reader + 12).TrimEnd() + " from " + device);
-        Console.WriteLine("5. stopped after its flag was set: " + thread.Join(2000));
-        M.ReadTsgSerialPortThreadDestruct(reader);
-        close(master);
+        using (var pty = new Pty())
+        {
+            IntPtr path = Marshal.StringToHGlobalAnsi(pty.Path);
+            var reader = (ReaderThread*)Zeroed(16);
+            M.ReadTsgSerialPortThreadConstruct(reader, M.CreateFileA((sbyte*)path, 0xC0000000u, 0u, null, 3u, 0u, null));
+            var thread = new Thread(() => M.ThreadFunc((void*)reader));
+            thread.Start();
+            pty.Write("$TSG,12.431,35.102,4.215\n");
+            for (int i = 0; i < 200 && M.GetStringText((byte*)reader + 12) == ""; i++) Thread.Sleep(10);
+            *(int*)((nint)reader + 4) = 1;
+            Console.WriteLine("5. reader thread read " + M.GetStringText((byte*)reader + 12).TrimEnd() + " from " + pty.Path);
+            Console.WriteLine("5. stopped after its flag was set: " + thread.Join(2000));
+            M.ReadTsgSerialPortThreadDestruct(reader);
+        }
         return 0;
     }
 }

@@ -3,8 +3,8 @@ using System.Runtime.InteropServices;
 using System.Text;
 
 /// <summary>
-/// A pseudo-terminal from libc: the test writes to its master side, the code under test opens
-/// the device path of its slave side as a serial port.
+/// A pseudo-terminal from libc (for the tests and 002's example): the caller writes to its master
+/// side, the code under test opens the device path of its slave side as a serial port.
 /// </summary>
 public sealed class Pty : IDisposable
 {
