@@ -1,6 +1,5 @@
 extern alias part002;
 using System;
-using System.IO;
 using System.Threading;
 using Xunit;
 using M = part002::Module1;
@@ -101,18 +100,8 @@ public unsafe class Part002Tests
         *(void***)dialog = M.NewVtable((delegate*<CPasswordDlg*, CDataExchange*, void>)&PasswordWithMaxChars, (delegate*<CDialog*, int>)&M.DialogOnInitDialog);
         M.DialogCreate((CDialog*)dialog, 0u, null);
         Control(dialog, 1082).Text = "toolong";
-        var error = new StringWriter();
-        TextWriter old = Console.Error;
-        Console.SetError(error);
-        try
-        {
-            Assert.Equal(0, M.UpdateData((CWnd*)dialog, 1));
-        }
-        finally
-        {
-            Console.SetError(old);
-        }
-        Assert.Equal("Please enter no more than 4 characters.", error.ToString().Trim());
+        string error = ProgramRun.ErrorOutput(() => Assert.Equal(0, M.UpdateData((CWnd*)dialog, 1)));
+        Assert.Equal("Please enter no more than 4 characters.", error);
         M.PasswordDlgDestruct(dialog);
     }
 

@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using Xunit;
 
-/// <summary>What the program tests share: a program of the suite run as the README runs it, and
+/// <summary>What the tests share: a program of the suite run as the README runs it, and
 /// what an action prints to standard error.</summary>
 internal static class ProgramRun
 {
