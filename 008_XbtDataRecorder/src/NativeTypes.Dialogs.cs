@@ -68,7 +68,7 @@ internal unsafe struct CIxvedorAutolauncherDiagnosticDlg
     [FieldOffset(720)] internal CWnd mComboTestNames;
     [FieldOffset(804)] internal CWnd mButtonExecute;
     [FieldOffset(888)] internal CWnd mButtonClose;
-    [FieldOffset(972)] internal std.MethodList methodList;
+    [FieldOffset(972)] internal std.bu methodList;
     [FieldOffset(996)] internal int miNumMethods;
 }
 
@@ -214,7 +214,6 @@ internal struct dy
 {
 }
 
-
 /// <summary>A gcroot&lt;String^&gt; read through its GCHandle.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 4)]
 [NativeCppClass]
@@ -260,9 +259,8 @@ internal struct CAdvancedConfig
 
 namespace std
 {
-    /// <summary>Vectors: the iterator proxy at 0, the allocator at 8, begin, end and capacity end at
-    /// 12, 16 and 20. bq holds sections (72 bytes); bu, the autolauncher's
-    /// errors, and MethodList, the diagnostics' method names, are reached by bytes.</summary>
+    /// <summary>A vector reached by bytes: begin and end at 12 and 16 (the autolauncher's errors, 44
+    /// bytes each; the diagnostics' method names, 4 bytes each).</summary>
     [StructLayout(LayoutKind.Explicit, Size = 24)]
     [NativeCppClass]
     internal unsafe struct bu
@@ -270,15 +268,6 @@ namespace std
         [FieldOffset(12)] internal sbyte* _Myfirst;
         [FieldOffset(16)] internal sbyte* _Mylast;
     }
-
-    [StructLayout(LayoutKind.Explicit, Size = 24)]
-    [NativeCppClass]
-    internal unsafe struct MethodList
-    {
-        [FieldOffset(12)] internal sbyte* _Myfirst;
-        [FieldOffset(16)] internal sbyte* _Mylast;
-    }
-
 
     /// <summary>Checked iterators: the container at 0, the element at 4.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 8)]
@@ -356,17 +345,7 @@ namespace std
     internal struct lp
     {
     }
-}
 
-/// <summary>An element the CString vector's allocator frees.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4)]
-[NativeCppClass]
-internal struct bs
-{
-}
-
-namespace std
-{
     /// <summary>std::logic_error: its message, a std::string, at 12.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 40)]
     [NativeCppClass]
@@ -374,4 +353,11 @@ namespace std
     {
         [FieldOffset(12)] internal bi _Mywhat;
     }
+}
+
+/// <summary>An element the CString vector's allocator frees.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 4)]
+[NativeCppClass]
+internal struct bs
+{
 }

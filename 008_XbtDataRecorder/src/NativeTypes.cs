@@ -589,10 +589,7 @@ namespace ATL
             }
         }
     }
-}
 
-namespace ATL
-{
     /// <summary>CTimeSpan: seconds.</summary>
     [StructLayout(LayoutKind.Sequential)]
     [NativeCppClass]

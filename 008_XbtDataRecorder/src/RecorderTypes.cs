@@ -59,8 +59,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct kq { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct ky { }
 [StructLayout(LayoutKind.Sequential, Size = 40)] [NativeCppClass] internal struct XBTCARDDATA { }
-/// <summary>CArray<XBTCARDDATA>: the data at 4, size at 8, capacity at 12.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 16)] [NativeCppClass] internal struct dv { }
+/// <summary>CArray<XBTCARDDATA>: the data at 4, size at 8, capacity at 12, grow-by at 16.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 20)] [NativeCppClass] internal struct dv { }
 [StructLayout(LayoutKind.Sequential, Size = 72)] [NativeCppClass] internal struct CNoneDropPlan { }
 [StructLayout(LayoutKind.Sequential, Size = 128)] [NativeCppClass] internal struct CTimeDropPlan
 {
@@ -74,7 +74,6 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 64)] [NativeCppClass] internal struct CSerialWnd { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CBitmap { }
 [StructLayout(LayoutKind.Sequential, Size = 84)] [NativeCppClass] internal struct CStatic { }
-[StructLayout(LayoutKind.Sequential, Size = 64)] [NativeCppClass] internal struct CWinThread { }
 /// <summary>A gcroot<DataTable>.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct ne { }
 /// <summary>In the document at 1064, below its reader thread at 1084.</summary>
@@ -92,10 +91,10 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 380)] [NativeCppClass] internal struct CTerminationProbeDepthDlg { }
 [StructLayout(LayoutKind.Sequential, Size = 1540)] [NativeCppClass] internal struct CTimeDropPlanDlg
 {
-    /// <summary>CArray of TIME_DROP_PLAN_ELEMENT: the data at 4, size at 8, capacity at 12.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 16)] [NativeCppClass] internal struct ListItem { }
+    /// <summary>CArray of TIME_DROP_PLAN_ELEMENT: the data at 4, size at 8, capacity at 12, grow-by at 16.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 20)] [NativeCppClass] internal struct ListItem { }
     /// <summary>CArray of CTime, laid out as ListItem.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 16)] [NativeCppClass] internal struct TimeListItem { }
+    [StructLayout(LayoutKind.Sequential, Size = 20)] [NativeCppClass] internal struct TimeListItem { }
 }
 [StructLayout(LayoutKind.Sequential, Size = 728)] [NativeCppClass] internal struct CTransmissionSetupDlg { }
 [StructLayout(LayoutKind.Sequential, Size = 2124)] [NativeCppClass] internal struct CXbtMetaDataDlg { }
