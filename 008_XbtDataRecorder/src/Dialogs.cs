@@ -6,16 +6,18 @@ using System.Data;
 // the handlers call. A dialog's OK and Cancel come from CDialog's map (stubs/MfcApp.cs).
 internal unsafe partial class Module1
 {
-    private static AFX_MSGMAP* s_addDropNotesMap, s_administrationMap, s_ixvedorMap, s_setupMap, s_notificationsSetupMap,
+    private static AFX_MSGMAP* s_addDropNotesMap, s_administrationMap, s_ixvedorMap,
         s_periodicPositionMap, s_positionPlanMap, s_incrementsMap, s_latitudeMap;
 
-    /// <summary>A dialog object of size bytes, zeroed, with its vtable.</summary>
-    internal static void* NewRecorderDialog(uint size, void* doDataExchange, void* onInitDialog, void* getMessageMap)
+    /// <summary>A dialog object of T's size, zeroed, with its vtable: DoDataExchange, OnInitDialog and
+    /// GetMessageMap (CDialog's where the class has none).</summary>
+    private static T* NewDialog<T>(void* doDataExchange, void* onInitDialog = null, void* getMessageMap = null) where T : unmanaged
     {
-        var dialog = (CDialog*)calloc(1u, size);
+        var dialog = (CDialog*)calloc(1u, (uint)sizeof(T));
         DialogConstruct(dialog);
-        *(void***)dialog = NewVtable(doDataExchange, onInitDialog == null ? (delegate*<CDialog*, int>)&DialogOnInitDialog : onInitDialog, getMessageMap);
-        return dialog;
+        *(void***)dialog = NewVtable(doDataExchange, onInitDialog == null ? (delegate*<CDialog*, int>)&DialogOnInitDialog : onInitDialog,
+            getMessageMap == null ? (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap : getMessageMap);
+        return (T*)dialog;
     }
 
     private static AFX_MSGMAP* Map(ref AFX_MSGMAP* map, params AFX_MSGMAP_ENTRY[] entries) => map != null ? map : (map = NewMessageMap(&DialogMessageMap, entries));
@@ -28,13 +30,13 @@ internal unsafe partial class Module1
 
     private const int DTN_DATETIMECHANGE = -759;
 
-    internal static CAddDropNotesDlg* NewAddDropNotesDlg() => (CAddDropNotesDlg*)NewRecorderDialog((uint)sizeof(CAddDropNotesDlg), (delegate*<CAddDropNotesDlg*, CDataExchange*, void>)&DoDataExchange, null, (delegate*<CAddDropNotesDlg*, AFX_MSGMAP*>)&GetMessageMap);
+    internal static CAddDropNotesDlg* NewAddDropNotesDlg() => NewDialog<CAddDropNotesDlg>((delegate*<CAddDropNotesDlg*, CDataExchange*, void>)&DoDataExchange, null, (delegate*<CAddDropNotesDlg*, AFX_MSGMAP*>)&GetMessageMap);
 
     internal static AFX_MSGMAP* fwq() => Map(ref s_addDropNotesMap,
         new AFX_MSGMAP_ENTRY(WM_DESTROY, 0, 0, 0, AfxSig_vv, (IntPtr)(delegate*<CAddDropNotesDlg*, void>)&OnDestroy),
         Command(1366, (delegate*<CAddDropNotesDlg*, void>)&OnClearNotes));
 
-    internal static CAdministrationDlg* NewAdministrationDlg() => (CAdministrationDlg*)NewRecorderDialog((uint)sizeof(CAdministrationDlg), (delegate*<CAdministrationDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CAdministrationDlg*, int>)&OnInitDialog, (delegate*<CAdministrationDlg*, AFX_MSGMAP*>)&GetMessageMap);
+    internal static CAdministrationDlg* NewAdministrationDlg() => NewDialog<CAdministrationDlg>((delegate*<CAdministrationDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CAdministrationDlg*, int>)&OnInitDialog, (delegate*<CAdministrationDlg*, AFX_MSGMAP*>)&GetMessageMap);
 
     internal static AFX_MSGMAP* gae() => Map(ref s_administrationMap,
         new AFX_MSGMAP_ENTRY(WM_CREATE, 0, 0, 0, AfxSig_is, (IntPtr)(delegate*<CAdministrationDlg*, tagCREATESTRUCTA*, int>)&OnCreate),
@@ -86,7 +88,7 @@ internal unsafe partial class Module1
 
 internal unsafe partial class Module1
 {
-    internal static CIxvedorAutolauncherDiagnosticDlg* NewIxvedorDiagnosticDlg() => (CIxvedorAutolauncherDiagnosticDlg*)NewRecorderDialog((uint)sizeof(CIxvedorAutolauncherDiagnosticDlg), (delegate*<CIxvedorAutolauncherDiagnosticDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, int>)&OnInitIxvedorDiagnosticDlg, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, AFX_MSGMAP*>)&GetMessageMap);
+    internal static CIxvedorAutolauncherDiagnosticDlg* NewIxvedorDiagnosticDlg() => NewDialog<CIxvedorAutolauncherDiagnosticDlg>((delegate*<CIxvedorAutolauncherDiagnosticDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, int>)&OnInitIxvedorDiagnosticDlg, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, AFX_MSGMAP*>)&GetMessageMap);
 
     /// <summary>OnInitDialog: the tests to run are the XBT database's (the app's) Ixvedor
     /// autolauncher commands, in the combo and in the method list, one text each.</summary>
@@ -101,7 +103,7 @@ internal unsafe partial class Module1
         var names = (int*)calloc((uint)Math.Max(rows.Count, 1), 4u);
         for (int i = 0; i < rows.Count; i++)
         {
-            names[i] = (int)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(rows[i][0].ToString());
+            names[i] = (int)AnsiString(rows[i][0].ToString());
             AddString((CComboBox*)&b->mComboTestNames, (sbyte*)names[i]);
         }
         b->methodList._Myfirst = (sbyte*)names;
@@ -115,9 +117,9 @@ internal unsafe partial class Module1
         Command(1127, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&OnStatusChanged, EN_CHANGE),
         Command(1127, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&FocusOpenResponse, EN_MAXTEXT));
 
-    internal static AFX_MSGMAP* ggf() => Map(ref s_setupMap);
+    internal static AFX_MSGMAP* ggf() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* htt() => Map(ref s_notificationsSetupMap);
+    internal static AFX_MSGMAP* htt() => DialogMessageMap();
 
     internal static AFX_MSGMAP* huk() => Map(ref s_periodicPositionMap,
         Command(1067, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvj, EN_MAXTEXT),
@@ -134,7 +136,7 @@ internal unsafe partial class Module1
     {
         string direction = GetStringText((byte*)dlg + offset + 176).ToUpperInvariant();
         bool valid = int.TryParse(GetStringText((byte*)dlg + offset), out int degrees) && degrees >= 0 && degrees <= maxDegrees
-            && double.TryParse(GetStringText((byte*)dlg + offset + 88), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out double minutes)
+            && TryParseNumber((byte*)dlg + offset + 88, out double minutes)
             && minutes >= 0 && minutes < 60 && (degrees < maxDegrees || minutes == 0) && direction.Length == 1 && hemispheres.Contains(direction);
         return valid ? 1 : 0;
     }
@@ -149,29 +151,17 @@ internal unsafe partial class Module1
             DestroyStringHandle((byte*)element + i * 4);
     }
 
-    /// <summary>CArray&lt;POSITION_DROP_PLAN_ELEMENT&gt;::SetSize: new elements hold four empty
-    /// CStrings, those past the new size are destroyed; the storage only grows.</summary>
+    /// <summary>CArray&lt;POSITION_DROP_PLAN_ELEMENT&gt;::SetSize: the elements past the new size are
+    /// destroyed, new ones hold four empty CStrings.</summary>
     internal static void hyq(dy* array, int nNewSize, int nGrowBy)
     {
-        if (nNewSize < 0)
-            AfxThrowInvalidArgException();
         int size = *(int*)((nint)array + 8);
+        ArraySetSize(array, nNewSize, nGrowBy, 16);
         for (int i = nNewSize; i < size; i++)
             hwj((CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4) + i * 16));
-        if (nNewSize > *(int*)((nint)array + 12))
-        {
-            void* data = calloc((uint)nNewSize, 16u);
-            memcpy_s(data, (uint)nNewSize * 16u, (void*)*(int*)((nint)array + 4), (uint)Math.Min(size, nNewSize) * 16u);
-            delete((void*)*(int*)((nint)array + 4));
-            *(int*)((nint)array + 4) = (int)data;
-            *(int*)((nint)array + 12) = nNewSize;
-        }
-        for (int i = size; i < nNewSize; i++)
-            *(CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4) + i * 16) = default;
-        *(int*)((nint)array + 8) = nNewSize;
     }
 
-    internal static CPositionDropPlanDlg* NewPositionDropPlanDlg() => (CPositionDropPlanDlg*)NewRecorderDialog((uint)sizeof(CPositionDropPlanDlg), (delegate*<CPositionDropPlanDlg*, CDataExchange*, void>)&hze, null, (delegate*<CPositionDropPlanDlg*, AFX_MSGMAP*>)&hzf);
+    internal static CPositionDropPlanDlg* NewPositionDropPlanDlg() => NewDialog<CPositionDropPlanDlg>((delegate*<CPositionDropPlanDlg*, CDataExchange*, void>)&hze, null, (delegate*<CPositionDropPlanDlg*, AFX_MSGMAP*>)&hzf);
 
     internal static AFX_MSGMAP* hzg() => Map(ref s_positionPlanMap, Command(1170, (delegate*<CPositionDropPlanDlg*, void>)&iab));
 
@@ -186,7 +176,7 @@ internal unsafe partial class Module1
         EnableWindow((CWnd*)((nint)dlg + 464), on);
     }
 
-    internal static CPositionDropPlanIncrementsDlg* NewPositionDropPlanIncrementsDlg() => (CPositionDropPlanIncrementsDlg*)NewRecorderDialog((uint)sizeof(CPositionDropPlanIncrementsDlg), (delegate*<CPositionDropPlanIncrementsDlg*, CDataExchange*, void>)&iam, null, (delegate*<CPositionDropPlanIncrementsDlg*, AFX_MSGMAP*>)&ian);
+    internal static CPositionDropPlanIncrementsDlg* NewPositionDropPlanIncrementsDlg() => NewDialog<CPositionDropPlanIncrementsDlg>((delegate*<CPositionDropPlanIncrementsDlg*, CDataExchange*, void>)&iam, null, (delegate*<CPositionDropPlanIncrementsDlg*, AFX_MSGMAP*>)&ian);
 
     internal static AFX_MSGMAP* iao() => Map(ref s_incrementsMap,
         Command(1313, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&iay),
@@ -196,7 +186,7 @@ internal unsafe partial class Module1
         Command(1308, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibt, EN_MAXTEXT),
         Command(1306, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibu, EN_CHANGE));
 
-    internal static CPositionDropPlanLatitudeDlg* NewPositionDropPlanLatitudeDlg() => (CPositionDropPlanLatitudeDlg*)NewRecorderDialog((uint)sizeof(CPositionDropPlanLatitudeDlg), (delegate*<CPositionDropPlanLatitudeDlg*, CDataExchange*, void>)&ich, null, (delegate*<CPositionDropPlanLatitudeDlg*, AFX_MSGMAP*>)&ici);
+    internal static CPositionDropPlanLatitudeDlg* NewPositionDropPlanLatitudeDlg() => NewDialog<CPositionDropPlanLatitudeDlg>((delegate*<CPositionDropPlanLatitudeDlg*, CDataExchange*, void>)&ich, null, (delegate*<CPositionDropPlanLatitudeDlg*, AFX_MSGMAP*>)&ici);
 
     internal static AFX_MSGMAP* icj() => Map(ref s_latitudeMap,
         Command(1, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&icu),
@@ -216,11 +206,6 @@ internal unsafe partial class Module1
 internal unsafe partial class Module1
 {
     private static AFX_MSGMAP* s_noneDropPlanMap;
-
-    private static AFX_MSGMAP* OwnDialogMap(void* dialog) => DialogMessageMap();
-
-    private static T* NewDialog<T>(void* doDataExchange, void* onInitDialog = null, void* getMessageMap = null) where T : unmanaged
-        => (T*)NewRecorderDialog((uint)sizeof(T), doDataExchange, onInitDialog, getMessageMap == null ? (delegate*<void*, AFX_MSGMAP*>)&OwnDialogMap : getMessageMap);
 
     internal static CAutolauncherManualLaunchDlg* NewManualLaunchDlg() => NewDialog<CAutolauncherManualLaunchDlg>((delegate*<CAutolauncherManualLaunchDlg*, CDataExchange*, void>)&DoDataExchange);
 

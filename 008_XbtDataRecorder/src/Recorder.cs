@@ -9,7 +9,9 @@ using System.Threading;
 // scale, the MK21 library's load and call, the view's and dialogs' helpers and message maps.
 internal unsafe partial class Module1
 {
-    internal static unsafe void delete(void* b, void* c) {
+    /// <summary>Placement delete: the storage is the caller's, so nothing is freed.</summary>
+    internal static void delete(void* b, void* c)
+    {
     }
 
     // ---- document ----
@@ -426,13 +428,16 @@ internal unsafe partial class Module1
 
     // ---- dialogs ----
 
+    /// <summary>A CString's text read as a number, whatever the culture.</summary>
+    private static bool TryParseNumber(void* text, out double value) => double.TryParse(GetStringText(text), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
+
     /// <summary>The none-drop plan's limits must be numbers while they apply (the check box).</summary>
     internal static int hrc(CNoneDropPlanDlg* dlg)
     {
         if (*(int*)((nint)dlg + 468) == 0)
             return 1;
         foreach (int offset in new[] { 204, 292, 380 })
-            if (!double.TryParse(GetStringText((void*)((nint)dlg + offset)), NumberStyles.Float, CultureInfo.InvariantCulture, out _))
+            if (!TryParseNumber((byte*)dlg + offset, out _))
             {
                 AfxMessageBox("Please enter a number.", 48u, 0u);
                 return 0;
@@ -446,8 +451,8 @@ internal unsafe partial class Module1
     {
         CNoneDropPlan* plan = *(CNoneDropPlan**)((nint)dlg + 116);
         int breach = atoi(GetString((void*)((nint)dlg + 204)));
-        double.TryParse(GetStringText((void*)((nint)dlg + 292)), NumberStyles.Float, CultureInfo.InvariantCulture, out double min);
-        double.TryParse(GetStringText((void*)((nint)dlg + 380)), NumberStyles.Float, CultureInfo.InvariantCulture, out double max);
+        TryParseNumber((byte*)dlg + 292, out double min);
+        TryParseNumber((byte*)dlg + 380, out double max);
         float minTemp = (float)min, maxTemp = (float)max;
         hql(plan, &breach);
         hqn(plan, &minTemp);
@@ -459,8 +464,8 @@ internal unsafe partial class Module1
     internal static int ikf(CTerminationProbeDepthDlg* dlg)
     {
         UpdateData((CWnd*)dlg, 1);
-        if (double.TryParse(GetStringText((void*)((nint)dlg + 376)), NumberStyles.Float, CultureInfo.InvariantCulture, out double depth)
-            && double.TryParse(GetStringText((void*)((nint)dlg + 288)), NumberStyles.Float, CultureInfo.InvariantCulture, out double maximum)
+        if (TryParseNumber((byte*)dlg + 376, out double depth)
+            && TryParseNumber((byte*)dlg + 288, out double maximum)
             && depth > 0.0 && depth <= maximum)
             return 1;
         AfxMessageBox("Please enter a depth between 0 and " + GetStringText((void*)((nint)dlg + 288)) + ".", 48u, 0u);
@@ -478,32 +483,26 @@ internal unsafe partial class Module1
 
     // ---- message maps ----
 
-    private static IntPtr s_plotMap, s_frameMap, s_planListMap, s_viewMap;
+    private static AFX_MSGMAP* s_frameMap, s_viewMap, s_ethernetMap, s_longitudeMap, s_instrumentationMap, s_sioMap, s_depthMap,
+        s_timePlanMap, s_metaDataMap;
 
-    private static AFX_MSGMAP* s_ethernetMap, s_messageMap, s_notificationsMap, s_longitudeMap, s_instrumentationMap, s_sioMap, s_depthMap,
-        s_timePlanMap, s_transmissionMap, s_metaDataMap;
+    /// <summary>A window's message map with no base map.</summary>
+    private static AFX_MSGMAP* CachedMap(ref AFX_MSGMAP* map, params AFX_MSGMAP_ENTRY[] entries) => map != null ? map : (map = NewMessageMap(null, entries));
 
-    private static AFX_MSGMAP* CachedMap(ref IntPtr cache, params AFX_MSGMAP_ENTRY[] entries)
-    {
-        if (cache == IntPtr.Zero)
-            cache = (IntPtr)NewMessageMap(null, entries);
-        return (AFX_MSGMAP*)cache;
-    }
-
-    internal static AFX_MSGMAP* hgf() => CachedMap(ref s_plotMap);
+    internal static AFX_MSGMAP* hgf() => GetBaseMessageMap();
 
     internal static AFX_MSGMAP* hjh() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame));
 
     internal static AFX_MSGMAP* hmi() => Map(ref s_ethernetMap, Command(1360u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx, 0x300u));
 
-    internal static AFX_MSGMAP* hpw() => Map(ref s_messageMap);
+    internal static AFX_MSGMAP* hpw() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* hrq() => Map(ref s_notificationsMap);
+    internal static AFX_MSGMAP* hrq() => DialogMessageMap();
 
     internal static AFX_MSGMAP* idh() => Map(ref s_longitudeMap, Command(1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&ids),
         Command(1070u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&idw, EN_MAXTEXT), Command(1071u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&idx, EN_CHANGE));
 
-    internal static AFX_MSGMAP* iec() => CachedMap(ref s_planListMap);
+    internal static AFX_MSGMAP* iec() => GetBaseMessageMap();
 
     internal static AFX_MSGMAP* ifw() => Map(ref s_instrumentationMap, Command(1034u, (delegate*<CSetupInstrumentationDlg*, void>)&igz), Command(1035u, (delegate*<CSetupInstrumentationDlg*, void>)&iha),
         Command(1036u, (delegate*<CSetupInstrumentationDlg*, void>)&igy), Command(1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
@@ -515,7 +514,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* ilw() => Map(ref s_timePlanMap, Command(1170u, (delegate*<CTimeDropPlanDlg*, void>)&inh), Command(1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc, 1u));
 
-    internal static AFX_MSGMAP* inp() => Map(ref s_transmissionMap);
+    internal static AFX_MSGMAP* inp() => DialogMessageMap();
 
     internal static AFX_MSGMAP* jeu() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&jjf),
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CXbtDataRecorderView*, void>)&jhc),
