@@ -92,8 +92,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 56), NativeCppClass] internal struct CSerialWnd { }
 [StructLayout(LayoutKind.Sequential, Size = 56), NativeCppClass] internal struct CSerialMFC { }
 [StructLayout(LayoutKind.Sequential, Size = 1052), NativeCppClass] internal struct CSerialPortHandle { }
-/// <summary>The port threads: stop flag 4, the document 8, the port's device 12, the open request
-/// at 24.</summary>
+/// <summary>The port threads: stop flag 4, the document 8, the port's device 12, the view 16, the
+/// thread's handle 20, the open or read request at 24.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 28), NativeCppClass] internal struct COpenInputSerialPortThread { }
 [StructLayout(LayoutKind.Sequential, Size = 28), NativeCppClass] internal struct CReadInputSerialPortThread { }
 [StructLayout(LayoutKind.Sequential, Size = 28), NativeCppClass] internal struct CSerial

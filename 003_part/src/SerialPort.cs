@@ -7,12 +7,13 @@ using System.Threading;
 
 internal partial class Module1
 {
-	/// <summary>AfxBeginThread for a worker: the thread runs entry(arg); its GCHandle is returned.</summary>
+	/// <summary>AfxBeginThread for a worker: the thread runs entry(arg); its handle is returned.</summary>
 	internal unsafe static int BeginThread(delegate*<void*, uint> entry, void* arg)
 	{
 		var thread = new Thread(() => entry(arg)) { IsBackground = true };
+		void* handle = Module1.ThreadHandle(thread);
 		thread.Start();
-		return (int)GCHandle.ToIntPtr(GCHandle.Alloc(thread));
+		return (int)handle;
 	}
 
 	/// <summary>CSerialWnd::Open: CSerial::Open (the device read and write, no sharing), then the
@@ -39,9 +40,8 @@ internal partial class Module1
 		if (*(int*)((byte*)e + 28) != 0)
 		{
 			*(int*)((byte*)e + 36) = 0;
-			GCHandle thread = GCHandle.FromIntPtr((IntPtr)(*(int*)((byte*)e + 28)));
-			((Thread)thread.Target).Join();
-			thread.Free();
+			Module1.WaitForSingleObject(*(void**)((byte*)e + 28), uint.MaxValue);
+			Module1.CloseHandle(*(void**)((byte*)e + 28));
 			*(int*)((byte*)e + 28) = 0;
 		}
 		Module1.ReleaseHandles((CSerial*)e);
@@ -105,16 +105,15 @@ internal partial class Module1
 		return 0U;
 	}
 
-	/// <summary>Stops a port thread (its stop flag at 4), waits up to dwTimeout ms for it (all bits:
-	/// without end) and frees it.</summary>
+	/// <summary>Stops a port thread (its stop flag at 4), waits up to dwTimeout ms for its thread (at
+	/// 20) and frees it.</summary>
 	internal unsafe static void ewa(int thread, uint dwTimeout)
 	{
 		if (thread == 0)
 			return;
 		*(int*)(thread + 4) = 1;
-		GCHandle handle = GCHandle.FromIntPtr((IntPtr)(*(int*)(thread + 20)));
-		((Thread)handle.Target).Join(dwTimeout == uint.MaxValue ? -1 : (int)dwTimeout);
-		handle.Free();
+		Module1.WaitForSingleObject((void*)(*(int*)(thread + 20)), dwTimeout);
+		Module1.CloseHandle((void*)(*(int*)(thread + 20)));
 		Module1.DestroyStringHandle((void*)(thread + 12));
 		Module1.delete((void*)thread);
 	}
