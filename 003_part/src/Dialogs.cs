@@ -4,13 +4,12 @@ using System;
 
 internal partial class Module1
 {
-	/// <summary>A dialog of size bytes with its exchange and init-dialog members, created in the
-	/// windowless stand-in under parent and joined to its message map.</summary>
-	internal unsafe static CDialog* OpenDialog(uint size, void* exchange, void* initDialog, void* getMessageMap, CWnd* parent)
+	/// <summary>A dialog whose members are set, with its exchange and init-dialog members (null:
+	/// CDialog's), created in the windowless stand-in under parent and joined to its message map.</summary>
+	internal unsafe static void* OpenDialog(void* dialog, void* exchange, void* initDialog, void* getMessageMap, CWnd* parent)
 	{
-		CDialog* dialog = (CDialog*)Module1.NewZeroed(size);
 		*(void***)dialog = Module1.NewVtable(exchange, initDialog != null ? initDialog : (void*)(delegate*<CDialog*, int>)&Module1.DialogOnInitDialog, getMessageMap);
-		Module1.DialogCreate(dialog, null, parent);
+		Module1.DialogCreate((CDialog*)dialog, null, parent);
 		return dialog;
 	}
 
@@ -21,9 +20,7 @@ internal partial class Module1
 	{
 		CMetaDataDlg* dialog = (CMetaDataDlg*)Module1.NewZeroed(1084U);
 		*(int*)((byte*)dialog + 1080) = (int)((byte*)doc + 1420);
-		*(void***)dialog = Module1.NewVtable((delegate*<CMetaDataDlg*, CDataExchange*, void>)&Module1.ExchangeMetaDataData, (delegate*<CMetaDataDlg*, int>)&Module1.InitMetaDataDialog, (delegate*<CMetaDataDlg*, AFX_MSGMAP*>)&Module1.GetMetaDataMessageMap);
-		Module1.DialogCreate((CDialog*)dialog, null, parent);
-		return dialog;
+		return (CMetaDataDlg*)Module1.OpenDialog(dialog, (delegate*<CMetaDataDlg*, CDataExchange*, void>)&Module1.ExchangeMetaDataData, (delegate*<CMetaDataDlg*, int>)&Module1.InitMetaDataDialog, (delegate*<CMetaDataDlg*, AFX_MSGMAP*>)&Module1.GetMetaDataMessageMap, parent);
 	}
 
 	/// <summary>Meta data: WM_SHOWWINDOW, and the three instrument lists' selection changes.</summary>
@@ -66,9 +63,9 @@ internal partial class Module1
 	/// <summary>The set-up data source dialog on the document's port device (at 892).</summary>
 	internal unsafe static CSetupDataSourceDlg* OpenSetupDataSourceDlg(CAutoImetDataLoggerDoc* doc, CWnd* parent)
 	{
-		CSetupDataSourceDlg* dialog = (CSetupDataSourceDlg*)Module1.OpenDialog(896U, (delegate*<CSetupDataSourceDlg*, CDataExchange*, void>)&Module1.ExchangeSetupDataSourceData, null, (delegate*<CSetupDataSourceDlg*, AFX_MSGMAP*>)&Module1.GetSetupDataSourceMessageMap, parent);
+		CSetupDataSourceDlg* dialog = (CSetupDataSourceDlg*)Module1.NewZeroed(896U);
 		*(int*)((byte*)dialog + 892) = (int)doc;
-		return dialog;
+		return (CSetupDataSourceDlg*)Module1.OpenDialog(dialog, (delegate*<CSetupDataSourceDlg*, CDataExchange*, void>)&Module1.ExchangeSetupDataSourceData, null, (delegate*<CSetupDataSourceDlg*, AFX_MSGMAP*>)&Module1.GetSetupDataSourceMessageMap, parent);
 	}
 
 	/// <summary>Set-up data source: WM_SHOWWINDOW, the serial (1501) and network (1502) radios,
@@ -117,7 +114,7 @@ internal partial class Module1
 	/// <summary>The RCS message format dialog.</summary>
 	internal unsafe static CSetupRcsMessageFormatDlg* OpenSetupRcsMessageFormatDlg(CWnd* parent)
 	{
-		return (CSetupRcsMessageFormatDlg*)Module1.OpenDialog(1700U, (delegate*<CSetupRcsMessageFormatDlg*, CDataExchange*, void>)&Module1.ExchangeSetupRcsMessageFormatData, null, null, parent);
+		return (CSetupRcsMessageFormatDlg*)Module1.OpenDialog(Module1.NewZeroed(1700U), (delegate*<CSetupRcsMessageFormatDlg*, CDataExchange*, void>)&Module1.ExchangeSetupRcsMessageFormatData, null, null, parent);
 	}
 
 	/// <summary>A format field must not be empty: otherwise it is reported and 0 returned.</summary>
@@ -133,7 +130,7 @@ internal partial class Module1
 	/// <summary>The synoptic code dialog on the document's current code.</summary>
 	internal unsafe static CSynopticCodeDlg* OpenSynopticCodeDlg(CAutoImetDataLoggerDoc* doc, CWnd* parent)
 	{
-		CSynopticCodeDlg* dialog = (CSynopticCodeDlg*)Module1.OpenDialog(380U, (delegate*<CSynopticCodeDlg*, CDataExchange*, void>)&Module1.ExchangeSynopticCodeData, null, null, parent);
+		CSynopticCodeDlg* dialog = (CSynopticCodeDlg*)Module1.OpenDialog(Module1.NewZeroed(380U), (delegate*<CSynopticCodeDlg*, CDataExchange*, void>)&Module1.ExchangeSynopticCodeData, null, null, parent);
 		Module1.RefreshSynopticCodeDlg(doc, *(int*)((byte*)dialog + 32));
 		return dialog;
 	}
@@ -156,9 +153,7 @@ internal partial class Module1
 		CFilesLocationDlg* dialog = (CFilesLocationDlg*)Module1.NewZeroed(292U);
 		Module1.SetStringText((byte*)dialog + 200, dataFolder);
 		Module1.SetStringText((byte*)dialog + 288, archiveFolder);
-		*(void***)dialog = Module1.NewVtable((delegate*<CFilesLocationDlg*, CDataExchange*, void>)&Module1.ExchangeFilesLocationData, (delegate*<CDialog*, int>)&Module1.DialogOnInitDialog);
-		Module1.DialogCreate((CDialog*)dialog, null, parent);
-		return dialog;
+		return (CFilesLocationDlg*)Module1.OpenDialog(dialog, (delegate*<CFilesLocationDlg*, CDataExchange*, void>)&Module1.ExchangeFilesLocationData, null, null, parent);
 	}
 
 	/// <summary>The archive transmission dialog: archive (124) and transmit (128) checks.</summary>
@@ -167,9 +162,7 @@ internal partial class Module1
 		CArchiveTransmissionDlg* dialog = (CArchiveTransmissionDlg*)Module1.NewZeroed(216U);
 		*(int*)((byte*)dialog + 124) = archive;
 		*(int*)((byte*)dialog + 128) = transmit;
-		*(void***)dialog = Module1.NewVtable((delegate*<CArchiveTransmissionDlg*, CDataExchange*, void>)&Module1.ExchangeTransmissionDlgData, (delegate*<CDialog*, int>)&Module1.DialogOnInitDialog, (delegate*<CArchiveTransmissionDlg*, AFX_MSGMAP*>)&Module1.GetTransmissionDlgMessageMap);
-		Module1.DialogCreate((CDialog*)dialog, null, parent);
-		return dialog;
+		return (CArchiveTransmissionDlg*)Module1.OpenDialog(dialog, (delegate*<CArchiveTransmissionDlg*, CDataExchange*, void>)&Module1.ExchangeTransmissionDlgData, null, (delegate*<CArchiveTransmissionDlg*, AFX_MSGMAP*>)&Module1.GetTransmissionDlgMessageMap, parent);
 	}
 
 	/// <summary>Archive transmission: WM_SHOWWINDOW.</summary>
@@ -194,8 +187,6 @@ internal partial class Module1
 		Module1.SetStringText((byte*)dialog + 200, program);
 		Module1.SetStringText((byte*)dialog + 288, version);
 		Module1.SetStringText((byte*)dialog + 376, copyright);
-		*(void***)dialog = Module1.NewVtable((delegate*<CAboutDlg*, CDataExchange*, void>)&Module1.DoDataExchange, (delegate*<CDialog*, int>)&Module1.DialogOnInitDialog);
-		Module1.DialogCreate((CDialog*)dialog, null, parent);
-		return dialog;
+		return (CAboutDlg*)Module1.OpenDialog(dialog, (delegate*<CAboutDlg*, CDataExchange*, void>)&Module1.DoDataExchange, null, null, parent);
 	}
 }

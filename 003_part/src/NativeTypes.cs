@@ -29,8 +29,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 168), NativeCppClass] internal struct CSeasStatusBar { }
 
 /// <summary>The dialogs: CDialog (116) with their controls (84 each) and values.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 1080), NativeCppClass] internal struct CMetaDataDlg { }
-[StructLayout(LayoutKind.Sequential, Size = 892), NativeCppClass] internal struct CSetupDataSourceDlg { }
+[StructLayout(LayoutKind.Sequential, Size = 1084), NativeCppClass] internal struct CMetaDataDlg { }
+[StructLayout(LayoutKind.Sequential, Size = 896), NativeCppClass] internal struct CSetupDataSourceDlg { }
 [StructLayout(LayoutKind.Sequential, Size = 1700), NativeCppClass] internal struct CSetupRcsMessageFormatDlg { }
 [StructLayout(LayoutKind.Sequential, Size = 380), NativeCppClass] internal struct CSynopticCodeDlg { }
 [StructLayout(LayoutKind.Sequential, Size = 292), NativeCppClass] internal struct CFilesLocationDlg { }
