@@ -17,7 +17,7 @@ internal partial class Module1
             var offset = (nint)_Dest - (nint)_First;
             do
             {
-                // Each element goes through mgy rather than a raw byte copy, so any strings inside
+                // Each element goes through CopyElement rather than a raw byte copy, so any strings inside
                 // a 28-byte element are assigned properly.
                 CopyElement((std.bi*)(offset + (nint)current), current);
                 current = (std.bi*)((nint)current + 28);
@@ -65,8 +65,8 @@ internal partial class Module1
             int rightLast = *(int*)((byte*)_Right + 16);
             int rightFirst = *(int*)((byte*)_Right + 12);
             int newSize = (rightLast - rightFirst) / 28;
-            // An empty source only clears self through kam. Any storage self already holds is left
-            // to kam.
+            // An empty source only clears self through ClearStringVector. Any storage self already holds is left
+            // to ClearStringVector.
             if (newSize == 0)
             {
                 ClearStringVector(self);
@@ -110,7 +110,7 @@ internal partial class Module1
                         capacity = (*(int*)((byte*)self + 20) - myFirst) / 28;
                     }
                     // If the new count fits in capacity, the first oldSize elements are assigned
-                    // over the live ones. The rest are built into the free slots by kbj, starting
+                    // over the live ones. The rest are built into the free slots by CopyConstructStrings, starting
                     // at the old end.
                     if ((uint)newSize <= (uint)capacity)
                     {
@@ -122,7 +122,7 @@ internal partial class Module1
                     else
                     {
                         // Too small: every old element is cleaned up and the buffer freed before
-                        // fyb allocates room for the new count.
+                        // AllocateStringVector allocates room for the new count.
                         if (myFirst != 0)
                         {
                             var oldEnd = (std.bi*)myLast;
@@ -141,7 +141,7 @@ internal partial class Module1
                         // Counted from _Right again, because its fields are read after self's
                         // buffer has been freed.
                         uint count = (uint)((*(int*)((byte*)_Right + 16) - *(int*)((byte*)_Right + 12)) / 28);
-                        // The elements are copied only if fyb reports success. Otherwise the last
+                        // The elements are copied only if AllocateStringVector reports success. Otherwise the last
                         // pointer at +16 is left as it was.
                         if (AllocateStringVector(self, count))
                         {
@@ -1054,7 +1054,7 @@ internal partial class Module1
     {
         uint num = 0u;
         // Guards against unsigned overflow when adding the 8-byte header. If it would overflow,
-        // fuw is called with an error code.
+        // AtlThrow is called with an error code.
         if (uint.MaxValue - nRequestedSize >= 8u)
         {
             num = nRequestedSize + 8u;

@@ -847,7 +847,7 @@ internal partial class Module1
 
     internal static unsafe ATL.qz.INSTRUCTION* RegExpGetInstruction(ATL.qz* regExp, uint nIndex)
     {
-        // An index at or beyond the instruction count goes to fuw with an invalid-argument HRESULT
+        // An index at or beyond the instruction count goes to AtlThrow with an invalid-argument HRESULT
         // and does not return a pointer past the buffer.
         if (nIndex >= (uint)regExp->m_nInstructionCount)
         {
@@ -890,7 +890,7 @@ internal partial class Module1
         else if (nNewSize <= (uint)array->m_nMaxSize)
         {
             var oldSize = (uint)array->m_nSize;
-            // Slots between the old size and the new size go through lph, so entries that come
+            // Slots between the old size and the new size go through CallConstructors, so entries that come
             // into use do not expose whatever they held earlier. Shrinking only lowers m_nSize and
             // keeps the capacity.
             if (nNewSize > oldSize)
@@ -931,7 +931,7 @@ internal partial class Module1
             array->m_nGrowBy = nGrowBy;
         }
         // This follows the same rules as PointerArraySetSize, with 8-byte elements that are grown
-        // through lpi and prepared through lpj.
+        // through IncreaseWideSafeArray and prepared through CallConstructors.
         if (nNewSize == 0u)
         {
             var data = (uint)array->m_pData;

@@ -114,7 +114,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Initializes the base through ltl and returns b unchanged. luf and lva do the same.
+    /// Initializes the base through CSQLiteDataProvider_CSQLiteDataProvider and returns b unchanged. luf and lva do the same.
     /// </summary>
     internal static CTextMessageProvider* lub(CTextMessageProvider* b)
     {
@@ -183,7 +183,7 @@ internal unsafe partial class Module1
         return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
     /// <summary>
-    /// False whenever ltm reports false; ltq is consulted only after it. The lv* checks follow the
+    /// False whenever IsDataBaseExists reports false; IsTableExists is consulted only after it. The lv* checks follow the
     /// same gate.
     /// </summary>
     internal static bool luq(CXbtAdminDataProvider* b)
