@@ -605,7 +605,7 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Runs diu only when ezl reports false for the text at offset 200.
+    /// Runs diu only when IsStringEmpty reports false for the text at offset 200.
     /// </summary>
     internal unsafe static void dix(CPortSearchByNameDlg* b)
     {

@@ -825,7 +825,7 @@ internal partial class Module1
             int sourceEnd = *(int*)((nint)_Right + 16);
             int sourceBegin = *(int*)((nint)_Right + 12);
             int count = (sourceEnd - sourceBegin) / 28;
-            // An empty source is handled by passing the target to epk.
+            // An empty source is handled by passing the target to ClearStringVector.
             if (count == 0)
             {
                 ClearStringVector(target);
@@ -837,8 +837,8 @@ internal partial class Module1
                 int size = (targetEnd - targetBegin) / 28;
                 // Case one is a source that fits in the current size. Records are copied over the
                 // existing ones, each surplus record from the new end to the old end goes through
-                // eyy, and then end is moved. Example: with 5 target records and 3 source records,
-                // records 3 and 4 go through eyy.
+                // DestroyElement, and then end is moved. Example: with 5 target records and 3 source
+                // records, records 3 and 4 go through DestroyElement.
                 if ((uint)count <= (uint)size)
                 {
                     std.ElementRange* newEnd = CopyRecordsForward((std.ElementRange*)sourceBegin, (std.ElementRange*)sourceEnd, (std.ElementRange*)targetBegin);
@@ -868,7 +868,7 @@ internal partial class Module1
                         capacity = (*(int*)((nint)target + 20) - targetBegin) / 28;
                     }
                     // Case two is a source that fits in capacity but exceeds the size. The first
-                    // size records overwrite existing ones, and the rest go through eqh starting
+                    // size records overwrite existing ones, and the rest go through CopyConstructStrings starting
                     // at the old end. Example: size 3, capacity 8 and source 5 give 3 overwritten
                     // and 2 added.
                     if ((uint)count <= (uint)capacity)
@@ -880,7 +880,7 @@ internal partial class Module1
                     }
                     else
                     {
-                        // Case three: every existing record goes through eyy and the block is
+                        // Case three: every existing record goes through DestroyElement and the block is
                         // released before ReserveEntryBuffer makes room for the full source count.
                         if (targetBegin != 0)
                         {

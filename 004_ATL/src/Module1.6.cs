@@ -6,8 +6,7 @@ using System.Linq;
 /// <summary>
 /// The dialogs' logic that the first commit's handlers call and doesn't hold: the sailing plan's
 /// groups (departure 1087-1081, route way point 1093-1027 with its list 1002, destination
-/// 1115-1138), the position and arrival reports' checks, the port searches; and the dialogs'
-/// constructors, which give each its vtable (DoDataExchange, OnInitDialog, GetMessageMap).
+/// 1115-1138), and the position and arrival reports' checks.
 /// A dialog's position is three fields each way: degrees, minutes and hemisphere.
 /// </summary>
 internal partial class Module1

@@ -4,8 +4,9 @@ using System.Globalization;
 using System.Linq;
 
 /// <summary>
-/// The port searches over the ports database (Ports.db beside the program, made from
-/// sql/Ports.sql when missing), the dialogs' constructors, and the document's constructor.
+/// The port searches over the ports database (Ports.db, which InitInstance opens), the dialogs'
+/// constructors, which give each its vtable (DoDataExchange, OnInitDialog, GetMessageMap), and
+/// the document's reports.
 /// </summary>
 internal partial class Module1
 {

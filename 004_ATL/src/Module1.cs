@@ -465,7 +465,7 @@ internal partial class Module1
         }
 
         // 153391689 is the largest count whose byte size fits in 32 bits: 153391689 * 28 =
-        // 4294967292. Anything larger goes to cmq.
+        // 4294967292. Anything larger goes to ThrowVectorTooLong.
         if (153391689u < _Capacity)
         {
             ThrowVectorTooLong();
