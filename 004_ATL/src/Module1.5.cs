@@ -80,7 +80,7 @@ internal partial class Module1
     /// <summary>push_back on the route: a new holder for a copy of the way point.</summary>
     internal static unsafe void AppendWayPoint(std.gh* route, CWayPoint* wayPoint)
     {
-        int begin = *(int*)((nint)route + 12), count = (*(int*)((nint)route + 16) - begin) / 8;
+        int begin = *(int*)((nint)route + 12), count = (int)GetElementCount(route);
         if (*(int*)((nint)route + 16) == *(int*)((nint)route + 20))
         {
             int grown = (int)calloc((uint)(count * 2 + 1), 8u);
@@ -216,7 +216,7 @@ internal partial class Module1
     {
         CSailingPlan* plan = DocumentSailingPlanOf(document);
         std.gh* route = dni(plan);
-        int count = (*(int*)((nint)route + 16) - *(int*)((nint)route + 12)) / 8;
+        int count = (int)GetElementCount(route);
         OwnedPointer* from = (OwnedPointer*)((nint)plan + 12);
         double total = 0.0;
         for (int leg = 0; leg <= count; leg++)
@@ -293,7 +293,7 @@ internal partial class Module1
     {
         for (int offset = 0; offset < 72; offset += 24)
         {
-            DestroyStringVector((byte*)section + offset);
+            ClearEntryBuffer((std.ElementCell*)((nint)section + offset));
         }
     }
 
@@ -302,9 +302,6 @@ internal partial class Module1
     internal static unsafe CIniFile.section* AllocateSections(std.CellIteratorB* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
 
     internal static unsafe ATL.StringSlot* AllocateStrings(std.SlotIteratorB* allocator, uint count) => (ATL.StringSlot*)@new(count * 4u);
-
-    /// <summary>std::string::c_str: the stand-in's text always lives behind the pointer at 4.</summary>
-    internal static unsafe sbyte* CStr(std.ElementRange* s) => *(sbyte**)((nint)s + 4);
 
     /// <summary>The printer's resolution, which every print unit conversion scales by: the
     /// screen's 96 pixels per inch until the printing code (missing here) sets its device's

@@ -339,7 +339,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* GetLogicErrorMessage(std.logic_error* b)
     {
-        return CStr((ElementRange*)((nint)b + 12));
+        return GetStdStringChars((ElementRange*)((nint)b + 12));
     }
 
     [System.Diagnostics.DebuggerStepThrough]
