@@ -101,7 +101,7 @@ internal partial class Module1
 
     internal unsafe static AFX_MSGMAP* dee(CContactInfoDlg* b)
     {
-        return Module1.def();
+        return Module1.DialogMessageMap();
     }
 
     internal unsafe static HBRUSH__* dei(CContactInfoDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)

@@ -10,8 +10,7 @@ using System.IO;
 internal partial class Module1
 {
     private const uint EN_CHANGE = 768u, DTN_DATETIMECHANGE = 4294966537u, LVN_ITEMCHANGED = 4294967195u;
-    private static unsafe AFX_MSGMAP* s_arrivalMap, s_contactInfoMap, s_frameMap, s_positionMap, s_sailingPlanMap, s_viewMap, s_statusBarMap, s_portByNameMap, s_portByPositionMap;
-    private static IntPtr s_seasStatusBarClass;
+    private static unsafe AFX_MSGMAP* s_arrivalMap, s_frameMap, s_positionMap, s_sailingPlanMap, s_viewMap, s_portByNameMap, s_portByPositionMap;
 
     /// <summary>
     /// The program's start, as MFC's WinMain runs it: the module start-up, the app object,
@@ -134,16 +133,8 @@ internal partial class Module1
         return bar;
     }
 
-    internal static unsafe CRuntimeClass* GetStatusBarClass()
-    {
-        if (s_seasStatusBarClass == IntPtr.Zero)
-        {
-            s_seasStatusBarClass = (IntPtr)NewRuntimeClass("CSeasStatusBar", 168, (delegate*<CObject*>)&CreateStatusBar, (delegate*<CRuntimeClass*>)&StatusBarRuntimeClass);
-        }
-        return (CRuntimeClass*)s_seasStatusBarClass;
-    }
-
-    internal static unsafe MessageMap* GetThisMessageMap() => (MessageMap*)(s_statusBarMap != null ? s_statusBarMap : (s_statusBarMap = NewMessageMap(null)));
+    /// <summary>CSeasStatusBar adds no entries to CStatusBar's map.</summary>
+    internal static unsafe MessageMap* GetThisMessageMap() => (MessageMap*)GetBaseMessageMap();
 
     private static AFX_MSGMAP_ENTRY Command(uint id, uint code, IntPtr handler) => new AFX_MSGMAP_ENTRY(WM_COMMAND, code, id, id, AfxSig_vv, handler);
 
@@ -154,8 +145,6 @@ internal partial class Module1
 
     internal static unsafe MessageMap* dam() => (MessageMap*)(s_viewMap != null ? s_viewMap : (s_viewMap = NewMessageMap(null,
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0, 0, 0, AfxSig_vw, (IntPtr)(delegate*<CWnd*, uint, void>)&HandleWindowTimer))));
-
-    internal static unsafe AFX_MSGMAP* def() => s_contactInfoMap != null ? s_contactInfoMap : (s_contactInfoMap = NewMessageMap(&DialogMessageMap));
 
     /// <summary>The dialogs' maps rest on CDialog's (OK and Cancel). The port searches: their OK is their search (their OnOK).</summary>
     internal static unsafe AFX_MSGMAP* PortSearchByNameMap(CPortSearchByNameDlg* dlg) => s_portByNameMap != null ? s_portByNameMap : (s_portByNameMap = NewMessageMap(&DialogMessageMap,

@@ -767,7 +767,7 @@ internal partial class Module1
 
 	internal unsafe static CRuntimeClass* GetRuntimeClass()
 	{
-		return GetStatusBarClass();
+		return StatusBarRuntimeClass();
 	}
 
 	internal unsafe static MessageMap* GetMessageMap(CSeasStatusBar* self)
