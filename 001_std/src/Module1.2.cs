@@ -92,6 +92,7 @@ internal partial class Module1
     for (int offset = 0; offset <= 48; offset += 24)
       Module1.DestroyStringVector((void*) ((IntPtr) e + offset));
   }
+
   /// <summary>
   /// ObjectHandle's destructor: the GCHandle of the object it holds, at 0, is freed and cleared.
   /// </summary>
