@@ -70,9 +70,9 @@ internal struct QueuedMessage
 /// <summary>What Windows keeps for one window.</summary>
 internal sealed class WindowRecord
 {
-  internal int Parent, Id, Check, Selection = -1, BigIcon, SmallIcon, Object;
+  internal int Parent, Id, Check, Selection = -1, Object;
   internal string Text = "";
-  internal bool Enabled = true, ReadOnly, Visible, Invalid, AcceptsFiles;
+  internal bool Enabled = true, ReadOnly, Visible;
   internal readonly List<string> Items = new List<string>();
 }
 
@@ -155,11 +155,7 @@ internal partial class Module1
     return wasDisabled ? 1 : 0;
   }
 
-  /// <summary>SendMessageA with a string argument.</summary>
-  internal static unsafe int SendMessageA(int hWnd, uint Msg, uint wParam, sbyte* lParam) => SendMessageA(hWnd, Msg, wParam, (int) lParam);
-
-  /// <summary>SendMessageA: WM_SETICON (128) sets the big (1) or small (0) icon and returns the
-  /// old one; EM_SETREADONLY (207); CB_ADDSTRING (323) appends and returns the index;
+  /// <summary>SendMessageA: EM_SETREADONLY (207); CB_ADDSTRING (323) appends and returns the index;
   /// CB_GETCURSEL (327) and LVM_GETNEXTITEM (4108) for the selected item from the start (-1, LVNI_SELECTED)
   /// answer the selection (-1 for none); CB_SELECTSTRING (333) selects the first item after wParam (-1: from the start, wrapping
   /// round) that starts with the text, ignoring case, and returns its index or CB_ERR (-1);
@@ -172,13 +168,6 @@ internal partial class Module1
       return 0;
     switch (Msg)
     {
-      case 128u:
-        int old = wParam == 1u ? w.BigIcon : w.SmallIcon;
-        if (wParam == 1u)
-          w.BigIcon = lParam;
-        else
-          w.SmallIcon = lParam;
-        return old;
       case 40u when lParam != 0:
         SetFocus((int) wParam);
         return 0;
@@ -218,12 +207,9 @@ internal partial class Module1
 
   internal static int GetFocus() => s_focus;
 
-  /// <summary>DragAcceptFiles (shell32): whether the window takes files dropped on it.</summary>
+  /// <summary>DragAcceptFiles (shell32): nothing can be dropped on a window here.</summary>
   internal static void DragAcceptFiles(int hWnd, int fAccept)
   {
-    WindowRecord w = GetWindowRecord(hWnd);
-    if (w != null)
-      w.AcceptsFiles = fAccept != 0;
   }
 
   /// <summary>GetWindow: GW_CHILD (5) gives the first child; other relations, and none, give null.</summary>
@@ -249,9 +235,6 @@ internal partial class Module1
   internal static unsafe int SendMessageA(HWND__* hWnd, uint Msg, nuint wParam, void* lParam) => SendMessageA((int) hWnd, Msg, (uint) wParam, (int) lParam);
 
   internal static unsafe int SendMessageA(HWND__* hWnd, uint Msg, nuint wParam, int lParam) => SendMessageA((int) hWnd, Msg, (uint) wParam, lParam);
-
-  /// <summary>SendMessageA with an HWND__*.</summary>
-  internal static unsafe int SendMessageA(HWND__* hWnd, uint Msg, uint wParam, int lParam) => SendMessageA((int) hWnd, Msg, wParam, lParam);
 
   /// <summary>The messages that SendMessageA doesn't answer itself reach the window's owner.</summary>
   private static int DefaultSendMessage(int hWnd, uint Msg, uint wParam, int lParam)
@@ -330,8 +313,6 @@ internal partial class Module1
     return nIDEvent;
   }
 
-  internal static unsafe uint SetTimer(HWND__* hWnd, uint nIDEvent, uint uElapse, void* lpTimerFunc) => SetTimer((int) hWnd, nIDEvent, uElapse, lpTimerFunc);
-
   /// <summary>KillTimer: stops the timer; 0 when there was none.</summary>
   internal static int KillTimer(int hWnd, uint uIDEvent)
   {
@@ -345,27 +326,13 @@ internal partial class Module1
     }
   }
 
-  internal static unsafe int KillTimer(HWND__* hWnd, uint uIDEvent) => KillTimer((int) hWnd, uIDEvent);
-
   internal static unsafe int KillTimer(HWND__* hWnd, nuint uIDEvent) => KillTimer((int) hWnd, (uint) uIDEvent);
 
-  /// <summary>InvalidateRect: marks the window for repainting; nothing is drawn.</summary>
-  internal static unsafe int InvalidateRect(HWND__* hWnd, tagRECT* lpRect, int bErase)
-  {
-    WindowRecord w = GetWindowRecord((int) hWnd);
-    if (w != null)
-      w.Invalid = true;
-    return w == null ? 0 : 1;
-  }
+  /// <summary>InvalidateRect: nothing is drawn, so there is nothing to repaint; nonzero for a window.</summary>
+  internal static unsafe int InvalidateRect(HWND__* hWnd, tagRECT* lpRect, int bErase) => IsWindow(hWnd);
 
-  /// <summary>UpdateWindow: the pending repaint is done (there is nothing to draw).</summary>
-  internal static unsafe int UpdateWindow(HWND__* hWnd)
-  {
-    WindowRecord w = GetWindowRecord((int) hWnd);
-    if (w != null)
-      w.Invalid = false;
-    return w == null ? 0 : 1;
-  }
+  /// <summary>UpdateWindow: there is nothing to draw; nonzero for a window.</summary>
+  internal static unsafe int UpdateWindow(HWND__* hWnd) => IsWindow(hWnd);
 
   internal static unsafe HWND__* GetParent(HWND__* hWnd) => (HWND__*) (GetWindowRecord((int) hWnd)?.Parent ?? 0);
 
@@ -385,7 +352,7 @@ internal partial class Module1
   /// <summary>InvalidateRect with the HWND and rectangle as a window class keeps them.</summary>
   internal static unsafe int InvalidateRect(uint hWnd, int lpRect, int bErase) => InvalidateRect((HWND__*) hWnd, (tagRECT*) lpRect, bErase);
 
-  /// <summary>SendMessageA with a handle or pointer argument.</summary>
+  /// <summary>SendMessageA with a string, handle or pointer argument.</summary>
   internal static unsafe int SendMessageA(int hWnd, uint Msg, uint wParam, void* lParam) => SendMessageA(hWnd, Msg, wParam, (int) lParam);
 
   /// <summary>IsChild: nonzero when hWnd is a child (at any depth) of hWndParent.</summary>
