@@ -2,11 +2,12 @@
 // DDX_Control, DDX_Text for strings and numbers, DDX_Check, DDX_Radio, DDV_MaxChars and
 // DDV_MinMaxInt, UpdateData, CenterWindow, EndDialog, CWnd::FromHandle and GetDlgItem,
 // CStringArray::SetAtGrow, SetSize and destructor, CObArray::SetAtGrow and InsertAt, CWnd::EnableWindow
-// and SetFocus, DDX_DateTimeCtrl and CDateTimeCtrl::GetTime, DoModal, AfxMessageBox, AfxGetModuleState). A CWnd holds its HWND at +32 and its
+// and SetFocus, DDX_DateTimeCtrl and CDateTimeCtrl::GetTime, DoModal, AfxMessageBox, AfxGetModuleState,
+// CRuntimeClass and RUNTIME_CLASS(CDialog)). A CWnd holds its HWND at +32 and its
 // vtable at +0; of the vtable this stand-in calls three slots, [0] DoDataExchange, [1]
 // OnInitDialog and [2] GetMessageMap, which the parts' constructors fill (see NewVtable). The dialog templates are missing, so a dialog's
 // controls come into being when the code looks one up or binds it. A message box prints its text
-// to stderr and returns its default button. No screen is drawn.
+// to stderr and returns IDOK. No screen is drawn.
 using System;
 using System.Runtime.InteropServices;
 
@@ -121,14 +122,8 @@ internal partial class Module1
     return vtable;
   }
 
-  /// <summary>size zeroed bytes from operator new.</summary>
-  private static unsafe void* NewZeroed(uint size)
-  {
-    byte* p = (byte*) Module1.@new(size);
-    for (uint i = 0; i < size; i++)
-      p[i] = 0;
-    return p;
-  }
+  /// <summary>size zeroed bytes on the native heap.</summary>
+  private static unsafe void* NewZeroed(uint size) => Module1.calloc(size, 1u);
 
   /// <summary>CDialog::CDialog() for a dialog made with Create: the object starts zeroed, with
   /// no window; the derived class's constructor sets the vtable.</summary>
@@ -324,9 +319,6 @@ internal partial class Module1
   /// <summary>CWnd::ShowWindow.</summary>
   internal static unsafe int WndShowWindow(CWnd* c, int nCmdShow) => Module1.ShowWindow(c->_hWnd, nCmdShow);
 
-  /// <summary>CWnd::EnableWindow.</summary>
-  internal static unsafe int WndEnableWindow(CWnd* c, int bEnable) => Module1.EnableWindow((int) c->_hWnd, bEnable);
-
   /// <summary>CWnd::IsWindowEnabled.</summary>
   internal static unsafe int IsWndEnabled(CWnd* c) => Module1.GetWindowRecord((int) c->_hWnd)?.Enabled == false ? 0 : 1;
 
@@ -355,16 +347,8 @@ internal partial class Module1
   /// <summary>CStringArray::SetAtGrow: grows the array (new slots empty) to hold nIndex, then assigns.</summary>
   internal static unsafe void SetAtGrow(CStringArray* c, int nIndex, void* newElement)
   {
-    int size = *(int*) ((nint) c + 8);
-    if (nIndex >= size)
-    {
-      int* data = (int*) Module1.NewZeroed((uint) (nIndex + 1) * 4u);
-      for (int i = 0; i < size; i++)
-        data[i] = (*(int**) ((nint) c + 4))[i];
-      Module1.delete(*(void**) ((nint) c + 4));
-      *(int**) ((nint) c + 4) = data;
-      *(int*) ((nint) c + 8) = *(int*) ((nint) c + 12) = nIndex + 1;
-    }
+    if (nIndex >= *(int*) ((nint) c + 8))
+      Module1.SetSlotArraySize(c, nIndex + 1);
     Module1.CopyStringHandle(*(int**) ((nint) c + 4) + nIndex, newElement);
   }
 
@@ -490,17 +474,11 @@ internal partial class Module1
   /// <summary>CWnd::Default: the default window procedure has nothing to do.</summary>
   internal static unsafe int WindowDefault(CWnd* c) => 0;
 
-  /// <summary>AfxMessageBox: prints the text to stderr and returns the default (first) button.</summary>
+  /// <summary>AfxMessageBox: prints the text to stderr; the parts' boxes have one button, OK (IDOK, 1).</summary>
   internal static int AfxMessageBox(string lpszText, uint nType, uint nIDHelp)
   {
     Console.Error.WriteLine(lpszText);
-    switch (nType & 15u)
-    {
-      case 2u: return 3; // IDABORT
-      case 3u: case 4u: return 6; // IDYES
-      case 5u: return 4; // IDRETRY
-      default: return 1; // IDOK
-    }
+    return 1;
   }
 
   /// <summary>AfxGetModuleState: the module state; m_pCurrentWinApp at +4 is null in a library.</summary>
@@ -511,18 +489,28 @@ internal partial class Module1
     return (void*) s_moduleState;
   }
 
-  /// <summary>RUNTIME_CLASS(CDialog).</summary>
-  internal static unsafe CRuntimeClass* DialogRuntimeClass()
+  /// <summary>A CRuntimeClass: its name, object size, CreateObject factory and base-class getter.</summary>
+  internal static unsafe CRuntimeClass* NewRuntimeClass(string name, int size, void* createObject, void* getBaseClass)
   {
-    if (s_dialogClass == IntPtr.Zero)
-    {
-      s_dialogClass = (IntPtr) Module1.NewZeroed(28u);
-      *(IntPtr*) s_dialogClass = Marshal.StringToHGlobalAnsi("CDialog");
-      *(int*) ((nint) s_dialogClass + 4) = 116;
-      *(ushort*) ((nint) s_dialogClass + 8) = 65535;
-    }
-    return (CRuntimeClass*) s_dialogClass;
+    var c = (CRuntimeClass*) Module1.NewZeroed(28u);
+    *(IntPtr*) c = Marshal.StringToHGlobalAnsi(name);
+    *(int*) ((nint) c + 4) = size;
+    *(ushort*) ((nint) c + 8) = 65535;
+    *(void**) ((nint) c + 12) = createObject;
+    *(void**) ((nint) c + 16) = getBaseClass;
+    return c;
   }
+
+  /// <summary>The runtime class of an MFC base class, made once.</summary>
+  private static unsafe CRuntimeClass* BaseRuntimeClass(ref IntPtr cache, string name, int size)
+  {
+    if (cache == IntPtr.Zero)
+      cache = (IntPtr) Module1.NewRuntimeClass(name, size, null, null);
+    return (CRuntimeClass*) cache;
+  }
+
+  /// <summary>RUNTIME_CLASS(CDialog).</summary>
+  internal static unsafe CRuntimeClass* DialogRuntimeClass() => BaseRuntimeClass(ref s_dialogClass, "CDialog", 116);
 
   /// <summary>CWnd::GetDlgCtrlID: the control's id, 0 for a window that isn't one.</summary>
   internal static unsafe int GetDlgCtrlID(CWnd* c) => Module1.GetWindowRecord((int) c->_hWnd)?.Id ?? 0;

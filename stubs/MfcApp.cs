@@ -206,25 +206,6 @@ internal partial class Module1
   /// <summary>CDocument::SaveModified: with no one to ask, closing may go on.</summary>
   internal static unsafe int DocumentSaveModified(CDocument* document) => 1;
 
-  /// <summary>A CRuntimeClass: its name, object size, CreateObject factory and base-class getter.</summary>
-  internal static unsafe CRuntimeClass* NewRuntimeClass(string name, int size, void* createObject, void* getBaseClass)
-  {
-    var c = (CRuntimeClass*) Module1.NewZeroed(28u);
-    *(IntPtr*) c = Marshal.StringToHGlobalAnsi(name);
-    *(int*) ((nint) c + 4) = size;
-    *(ushort*) ((nint) c + 8) = 65535;
-    *(void**) ((nint) c + 12) = createObject;
-    *(void**) ((nint) c + 16) = getBaseClass;
-    return c;
-  }
-
-  private static unsafe CRuntimeClass* BaseRuntimeClass(ref IntPtr cache, string name, int size)
-  {
-    if (cache == IntPtr.Zero)
-      cache = (IntPtr) Module1.NewRuntimeClass(name, size, null, null);
-    return (CRuntimeClass*) cache;
-  }
-
   private static IntPtr s_propertySheetClass, s_propertyPageClass, s_objectClass, s_documentClass, s_formViewClass, s_frameClass, s_statusBarClass, s_windowClass;
 
   internal static unsafe CRuntimeClass* ObjectRuntimeClass() => BaseRuntimeClass(ref s_objectClass, "CObject", 4);

@@ -994,7 +994,7 @@ internal partial class Module1
         var edit = (CEdit*)WindowFromHandle(GetWindow(*(int*)((byte*)self + 32), 5u));
         if (edit != null)
         {
-            WndEnableWindow((CWnd*)edit, 1);
+            EnableWindow((CWnd*)edit, 1);
             uint num = 1u;
             if (bEnable != 0)
             {

@@ -118,7 +118,7 @@ internal unsafe partial class Module1
     /// <summary>Enables or disables the date-time control and keeps its background colour at +100.</summary>
     internal static void khv(CMyDateTimeCtrl* self, int bEnable, uint color)
     {
-        WndEnableWindow((CWnd*)self, bEnable);
+        EnableWindow((CWnd*)self, bEnable);
         *(uint*)((byte*)self + 100) = color;
     }
 
