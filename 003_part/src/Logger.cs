@@ -15,6 +15,9 @@ internal partial class Module1
 		840, 636, 40, 3, 844, 724, 36, 3, 848, 2264, 84, 3, 852, 2352, 88, 3, 856, 2176, 44, 2,
 	};
 
+	/// <summary>The instruments' checks (their ids, in the pairs' order).</summary>
+	private static readonly int[] s_checkIds = { 1007, 1015, 1017, 1019, 1021, 1024, 1032, 1035, 1040, 1026, 1038 };
+
 	private static readonly string[] s_instruments = { "GPS", "Barometer", "Thermometer", "Anemometer", "Hygrometer" };
 
 	/// <summary>The logger view's constructor: a form view with empty values.</summary>
@@ -48,12 +51,10 @@ internal partial class Module1
 			Module1.Entry(WM_COMMAND, 0U, 1062U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowLoggerTertiaryPane),
 			Module1.Entry(WM_DESTROY, 0U, 0U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ReleaseLoggerFrame),
 		};
-		for (int i = 0; i < s_viewPairs.Length; i += 4)
-			entries.Add(Module1.Entry(WM_COMMAND, 0U, (uint)s_checkIds[i / 4], AfxSig_vv, toggle));
+		foreach (int id in s_checkIds)
+			entries.Add(Module1.Entry(WM_COMMAND, 0U, (uint)id, AfxSig_vv, toggle));
 		return (AFX_MSGMAP*)(s_viewMap = (IntPtr)Module1.NewMessageMap(null, entries.ToArray()));
 	}
-
-	private static readonly int[] s_checkIds = { 1007, 1015, 1017, 1019, 1021, 1024, 1032, 1035, 1040, 1026, 1038 };
 
 	/// <summary>The main frame's map: WM_CREATE makes its status bar (at 332).</summary>
 	internal unsafe static AFX_MSGMAP* euh()
@@ -209,11 +210,15 @@ internal partial class Module1
 		}
 		else if (type == "RMC" && f.Length > 9 && f[2] == "A" && Module1.IsActive(e, 0) && f[1].Length >= 6 && f[3].Length >= 4 && f[5].Length >= 5 && f[9].Length == 6)
 		{
-			Module1.SetStringText(doc + 344, f[1].Substring(0, 2)); Module1.SetStringText(doc + 348, f[1].Substring(2, 2)); Module1.SetStringText(doc + 352, f[1].Substring(4, 2));
-			Module1.SetStringText(doc + 212, f[3].Substring(0, 2)); Module1.SetStringText(doc + 216, f[3].Substring(2)); Module1.SetStringText(doc + 220, f[4]);
-			Module1.SetStringText(doc + 240, f[5].Substring(0, 3)); Module1.SetStringText(doc + 244, f[5].Substring(3)); Module1.SetStringText(doc + 248, f[6]);
-			Module1.SetStringText(doc + 272, f[7]); Module1.SetStringText(doc + 276, "kn"); Module1.SetStringText(doc + 296, f[8]);
-			Module1.SetStringText(doc + 316, f[9].Substring(0, 2)); Module1.SetStringText(doc + 320, f[9].Substring(2, 2)); Module1.SetStringText(doc + 324, f[9].Substring(4, 2));
+			// Time, latitude, longitude, speed, course and date into the GPS values.
+			int[] offsets = { 344, 348, 352, 212, 216, 220, 240, 244, 248, 272, 276, 296, 316, 320, 324 };
+			string[] values =
+			{
+				f[1].Substring(0, 2), f[1].Substring(2, 2), f[1].Substring(4, 2), f[3].Substring(0, 2), f[3].Substring(2), f[4],
+				f[5].Substring(0, 3), f[5].Substring(3), f[6], f[7], "kn", f[8], f[9].Substring(0, 2), f[9].Substring(2, 2), f[9].Substring(4, 2),
+			};
+			for (int i = 0; i < offsets.Length; i++)
+				Module1.SetStringText(doc + offsets[i], values[i]);
 			foreach (int valid in new[] { 224, 252, 280, 300, 328, 356 })
 				*(int*)(doc + valid) = 1;
 			Module1.AddPositionRow(e, f);
