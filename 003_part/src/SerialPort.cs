@@ -68,7 +68,7 @@ internal partial class Module1
 		return 0U;
 	}
 
-	/// <summary>CSerial::Read: what waits, up to size - 1 bytes, as text.</summary>
+	/// <summary>CSerial::Read until nothing waits: the bytes read, as text.</summary>
 	internal unsafe static string ReadSerialText(CSerial* e)
 	{
 		sbyte* buffer = stackalloc sbyte[256];
@@ -151,8 +151,7 @@ internal partial class Module1
 	/// mapped yet.</summary>
 	internal unsafe static CSharedMemory* ConstructSharedMemory(CSharedMemory* e, string name, uint size)
 	{
-		for (int i = 0; i < 52; i++)
-			((byte*)e)[i] = 0;
+		Module1.Zero(e, 52);
 		*(int*)((byte*)e + 12) = -1;
 		*(int*)((byte*)e + 20) = (int)size;
 		Module1.SetStringText((byte*)e + 28, name);
