@@ -742,7 +742,7 @@ internal partial class Module1
 	{
 		*Field(document, 236) = 0;
 		EmptyString((SignString*)At(document, 264));
-		cul(dpt((DocumentCache*)At(document, 224)));
+		delete(dpt((DocumentCache*)At(document, 224)));
 	}
 
 	internal static unsafe int HasPendingChanges(CSeasConsoleDoc* document)

@@ -192,18 +192,12 @@ internal partial class Module1
 		dop(document);
 	}
 
-	/// <summary>The cache gives up its buffer...</summary>
+	/// <summary>The cache gives up its buffer, which its caller frees.</summary>
 	internal static unsafe void* dpt(DocumentCache* cache)
 	{
 		void* buffer = *(void**)cache;
 		ZeroBytes(cache, 12);
 		return buffer;
-	}
-
-	/// <summary>...which is freed.</summary>
-	internal static unsafe void cul(void* buffer)
-	{
-		delete(buffer);
 	}
 
 	/// <summary>CSeasConsoleView(): the group box 1000 at 180, no refresh interval yet.</summary>
