@@ -240,15 +240,12 @@ internal partial class Module1
 	{
 		*Field(system, 36) = hWnd;
 		*Field(system, 40) = (int)message;
-		*Field(system, 24) = 0;
-		var worker = new Thread(() => RemoteCommandThread(system)) { IsBackground = true };
-		*(void**)At(system, 20) = ThreadHandle(worker);
-		worker.Start();
+		StartWorker(system, 20, () => RemoteCommandThread(system));
 	}
 
 	/// <summary>
 	/// The remote-command worker: until its stop flag is set it takes the queued command (at 28, -1
-	/// for none) and posts it to the window; it counts its rounds at 32.
+	/// for none) and posts it to the window.
 	/// </summary>
 	internal static unsafe uint dlt(CRemoteCommandSystem* system)
 	{
@@ -257,9 +254,8 @@ internal partial class Module1
 			int command = Interlocked.Exchange(ref *Field(system, 28), -1);
 			if (command >= 0)
 			{
-				PostMessageA(*Field(system, 36), (uint)*Field(system, 40), (uint)command, *Field(system, 32));
+				PostMessageA(*Field(system, 36), (uint)*Field(system, 40), (uint)command, 0);
 			}
-			Interlocked.Increment(ref *Field(system, 32));
 			Sleep(50u);
 		}
 		return 0u;
@@ -268,13 +264,29 @@ internal partial class Module1
 	/// <summary>Stops the worker and waits for it (dwTimeout milliseconds).</summary>
 	internal static unsafe void dls(CRemoteCommandSystem* system, uint dwTimeout)
 	{
-		void* thread = *(void**)At(system, 20);
+		StopWorker(system, 20, dwTimeout);
+	}
+
+	/// <summary>Starts a worker thread: its handle is kept at handleOffset, its stop flag (cleared) just after.</summary>
+	private static unsafe void StartWorker(void* owner, int handleOffset, ThreadStart work)
+	{
+		*Field(owner, handleOffset + 4) = 0;
+		var worker = new Thread(work) { IsBackground = true };
+		*(void**)At(owner, handleOffset) = ThreadHandle(worker);
+		worker.Start();
+	}
+
+	/// <summary>Stops that worker: the stop flag is set, the thread is waited for (dwTimeout
+	/// milliseconds) and its handle closed.</summary>
+	private static unsafe void StopWorker(void* owner, int handleOffset, uint dwTimeout)
+	{
+		void* thread = *(void**)At(owner, handleOffset);
 		if (thread != null)
 		{
-			Volatile.Write(ref *Field(system, 24), 1);
+			Volatile.Write(ref *Field(owner, handleOffset + 4), 1);
 			WaitForSingleObject(thread, dwTimeout);
 			CloseHandle(thread);
-			*(void**)At(system, 20) = null;
+			*(void**)At(owner, handleOffset) = null;
 		}
 	}
 

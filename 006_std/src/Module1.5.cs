@@ -105,10 +105,7 @@ internal partial class Module1
 		*Field(serial, 44) = (int)nComMsg;
 		*Field(serial, 48) = lParam;
 		SetEventMask((CSerial*)serial, (uint)CSerial.EEvent.EEventRecv);
-		*Field(serial, 28) = 0;
-		var listener = new Thread(() => WaitEventThread(serial)) { IsBackground = true };
-		*(void**)At(serial, 24) = ThreadHandle(listener);
-		listener.Start();
+		StartWorker(serial, 24, () => WaitEventThread(serial));
 		return 0;
 	}
 
@@ -145,14 +142,7 @@ internal partial class Module1
 	/// <summary>CSerialEx::Close: the listener stops and is waited for, then the port closes.</summary>
 	internal static unsafe int dgt(CSerialEx* serial)
 	{
-		void* listener = *(void**)At(serial, 24);
-		if (listener != null)
-		{
-			Volatile.Write(ref *Field(serial, 28), 1);
-			WaitForSingleObject(listener, uint.MaxValue);
-			CloseHandle(listener);
-			*(void**)At(serial, 24) = null;
-		}
+		StopWorker(serial, 24, uint.MaxValue);
 		return ClosePort((CSerial*)serial);
 	}
 

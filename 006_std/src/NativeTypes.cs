@@ -43,8 +43,8 @@ internal struct CSeasConsoleView
 }
 
 /// <summary>The remote-command system: the command list (a CStringArray) at 0, the worker's thread
-/// handle at 20, its stop flag at 24, the selected command at 28, the worker's runs at 32, the target
-/// window at 36 and its message at 40.</summary>
+/// handle at 20, its stop flag at 24, the selected command at 28, the target window at 36 and its
+/// message at 40.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 44)]
 [NativeCppClass]
 internal struct CRemoteCommandSystem
