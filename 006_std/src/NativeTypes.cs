@@ -4,8 +4,8 @@ using System.Runtime.InteropServices;
 // The native classes this part reaches, sized from the largest offset the code uses (and the
 // constructors' new(N)); members that the code names are typed at their offsets.
 
-/// <summary>The console app: a CAmverSeasApp with the data folder (a CString) at 192 and the admin,
-/// cruise-report and Iridium SMS stores at 196, 208 and 220, the document template's classes from 232.</summary>
+/// <summary>The console app: a CAmverSeasApp with the data folder (a CString) at 192, the admin,
+/// cruise-report and Iridium SMS stores at 196, 208 and 220, and the main frame at 232.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 248)]
 [NativeCppClass]
 internal struct CSeasConsoleApp
@@ -27,7 +27,7 @@ internal struct CMainFrame
 
 /// <summary>The document: a CDocument (modified flag at 72), seven counters from 124, seven pending
 /// option flags from 152, the remote-command system at 180, the cache at 224, the update count at
-/// 236 and a CString at 264.</summary>
+/// 236, the view at 240 and a CString at 264.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 268)]
 [NativeCppClass]
 internal struct CSeasConsoleDoc
@@ -35,7 +35,7 @@ internal struct CSeasConsoleDoc
 }
 
 /// <summary>The view: a CFormView, the refresh interval at 164, the group box 1000 at 180 (180 bytes),
-/// controls 1041 at 360 and 1040 at 444, the counters' texts (CStrings) from 528, control 1038 at 696.</summary>
+/// controls 1041 at 360 and 1040 at 444, control 1038 at 696.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 780)]
 [NativeCppClass]
 internal struct CSeasConsoleView
@@ -106,8 +106,8 @@ internal struct CPasswordDlg
 {
 }
 
-/// <summary>The remote-command dialog: the command list box at 116, the radio at 284, the check at
-/// 288, the edit's CString at 376; the remote-command system at 380.</summary>
+/// <summary>The remote-command dialog: controls 1036 at 116 and 1035 at 200, the radio at 284, the
+/// check at 288, the edit's CString at 376; the remote-command system at 380.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 384)]
 [NativeCppClass]
 internal struct CRemoteCommandSystemDlg
@@ -263,7 +263,6 @@ internal unsafe struct CXGroupBox
   [FieldOffset(112)] internal int _bSoften;
   [FieldOffset(116)] internal int _bShowIcon;
   [FieldOffset(120)] internal int _bGrayIcon;
-  [FieldOffset(124)] internal ATL.HandleWrapper _strText;
 }
 
 /// <summary>The tray icon (a CWnd): its NOTIFYICONDATA at 84, the enabled, hidden, removed and
