@@ -161,15 +161,15 @@ internal struct ConnectionStringBuffer
 [NativeCppClass]
 internal struct CSerial
 {
-  internal enum EBaudrate { EBaudUnknown = -1, EBaud300 = 300, EBaud1200 = 1200, EBaud2400 = 2400, EBaud4800 = 4800, EBaud9600 = 9600, EBaud19200 = 19200, EBaud38400 = 38400, EBaud57600 = 57600, EBaud115200 = 115200, EBaud128000 = 128000, EBaud256000 = 256000 }
+    internal enum EBaudrate { EBaudUnknown = -1, EBaud300 = 300, EBaud1200 = 1200, EBaud2400 = 2400, EBaud4800 = 4800, EBaud9600 = 9600, EBaud19200 = 19200, EBaud38400 = 38400, EBaud57600 = 57600, EBaud115200 = 115200, EBaud128000 = 128000, EBaud256000 = 256000 }
 
-  internal enum EDataBits { EDataUnknown = -1, EData5 = 5, EData6 = 6, EData7 = 7, EData8 = 8 }
+    internal enum EDataBits { EDataUnknown = -1, EData5 = 5, EData6 = 6, EData7 = 7, EData8 = 8 }
 
-  internal enum EPort { EPortUnknownError = -1, EPortAvailable = 0, EPortNotAvailable = 1, EPortInUse = 2 }
+    internal enum EPort { EPortUnknownError = -1, EPortAvailable = 0, EPortNotAvailable = 1, EPortInUse = 2 }
 
-  internal enum EEvent { EEventUnknown = -1, EEventNone = 0, EEventRecv = 1, EEventRcvEv = 2, EEventSend = 4, EEventCTS = 8, EEventDSR = 16, EEventRLSD = 32, EEventBreak = 64, EEventError = 128, EEventRing = 256 }
+    internal enum EEvent { EEventUnknown = -1, EEventNone = 0, EEventRecv = 1, EEventRcvEv = 2, EEventSend = 4, EEventCTS = 8, EEventDSR = 16, EEventRLSD = 32, EEventBreak = 64, EEventError = 128, EEventRing = 256 }
 
-  internal enum EError { EErrorUnknown = 0, EErrorBreak = 16, EErrorFrame = 8, EErrorIOE = 1024, EErrorMode = 32768, EErrorOverrun = 2, EErrorRxOver = 1, EErrorParity = 4, EErrorTxFull = 256 }
+    internal enum EError { EErrorUnknown = 0, EErrorBreak = 16, EErrorFrame = 8, EErrorIOE = 1024, EErrorMode = 32768, EErrorOverrun = 2, EErrorRxOver = 1, EErrorParity = 4, EErrorTxFull = 256 }
 }
 
 /// <summary>CSerialEx: a CSerial with the listener thread's handle at 24 and its stop flag at 28.</summary>
@@ -209,7 +209,7 @@ internal struct CSyncObject
 [NativeCppClass]
 internal struct CCriticalSection
 {
-  [FieldOffset(8)] internal _RTL_CRITICAL_SECTION _sect;
+    [FieldOffset(8)] internal _RTL_CRITICAL_SECTION _sect;
 }
 
 /// <summary>Shared memory: the mapping at 12, the view at 16, its length at 20, the read-only flag at
@@ -219,15 +219,15 @@ internal struct CCriticalSection
 [NativeCppClass]
 internal unsafe struct CSharedMemory
 {
-  [FieldOffset(12)] internal void* _hSharedMemory;
-  [FieldOffset(16)] internal void* _lpBase;
-  [FieldOffset(20)] internal int _dwLength;
-  [FieldOffset(24)] internal int _bReadOnly;
-  [FieldOffset(28)] internal ATL.HandleWrapper _sName;
-  [FieldOffset(32)] internal int _bAlreadyExists;
-  [FieldOffset(36)] internal int _bInitialized;
-  [FieldOffset(40)] internal int _dwError;
-  [FieldOffset(48)] internal void* _sect;
+    [FieldOffset(12)] internal void* _hSharedMemory;
+    [FieldOffset(16)] internal void* _lpBase;
+    [FieldOffset(20)] internal int _dwLength;
+    [FieldOffset(24)] internal int _bReadOnly;
+    [FieldOffset(28)] internal ATL.HandleWrapper _sName;
+    [FieldOffset(32)] internal int _bAlreadyExists;
+    [FieldOffset(36)] internal int _bInitialized;
+    [FieldOffset(40)] internal int _dwError;
+    [FieldOffset(48)] internal void* _sect;
 }
 
 /// <summary>The ship: CStrings from 12 to 84, the call sign at 24.</summary>
@@ -235,16 +235,16 @@ internal unsafe struct CSharedMemory
 [NativeCppClass]
 internal struct CShip
 {
-  [FieldOffset(24)] internal ATL.HandleWrapper _sName;
+    [FieldOffset(24)] internal ATL.HandleWrapper _sName;
 }
 
 [StructLayout(LayoutKind.Explicit, Size = 16)]
 [NativeCppClass]
 internal unsafe struct CDllIsolationWrapperBase
 {
-  [FieldOffset(4)] internal HINSTANCE__* _hModule;
-  [FieldOffset(8)] internal sbyte _bLoadedDLL;
-  [FieldOffset(12)] internal ATL.HandleWrapper _sModuleName;
+    [FieldOffset(4)] internal HINSTANCE__* _hModule;
+    [FieldOffset(8)] internal sbyte _bLoadedDLL;
+    [FieldOffset(12)] internal ATL.HandleWrapper _sModuleName;
 }
 
 /// <summary>The group box control (a CButton): its icon, ghosted icon, icon size, spacing, text type
@@ -253,16 +253,16 @@ internal unsafe struct CDllIsolationWrapperBase
 [NativeCppClass]
 internal unsafe struct CXGroupBox
 {
-  [FieldOffset(32)] internal HWND__* _hWnd;
-  [FieldOffset(84)] internal HICON__* _hIcon;
-  [FieldOffset(88)] internal HICON__* _hGhostedIcon;
-  [FieldOffset(92)] internal tagSIZE _sizeIcon;
-  [FieldOffset(100)] internal int _nSpacing;
-  [FieldOffset(104)] internal uint _dwTextType;
-  [FieldOffset(108)] internal int _bHasBorder;
-  [FieldOffset(112)] internal int _bSoften;
-  [FieldOffset(116)] internal int _bShowIcon;
-  [FieldOffset(120)] internal int _bGrayIcon;
+    [FieldOffset(32)] internal HWND__* _hWnd;
+    [FieldOffset(84)] internal HICON__* _hIcon;
+    [FieldOffset(88)] internal HICON__* _hGhostedIcon;
+    [FieldOffset(92)] internal tagSIZE _sizeIcon;
+    [FieldOffset(100)] internal int _nSpacing;
+    [FieldOffset(104)] internal uint _dwTextType;
+    [FieldOffset(108)] internal int _bHasBorder;
+    [FieldOffset(112)] internal int _bSoften;
+    [FieldOffset(116)] internal int _bShowIcon;
+    [FieldOffset(120)] internal int _bGrayIcon;
 }
 
 /// <summary>The tray icon (a CWnd): its NOTIFYICONDATA at 84, the enabled, hidden, removed and
@@ -272,15 +272,15 @@ internal unsafe struct CXGroupBox
 [NativeCppClass]
 internal unsafe struct CSystemTray
 {
-  [FieldOffset(32)] internal HWND__* _hWnd;
-  [FieldOffset(84)] internal _NOTIFYICONDATAA _NotifyIconData;
-  [FieldOffset(592)] internal int _bTrayIcon;
-  [FieldOffset(596)] internal int _bHidden;
-  [FieldOffset(600)] internal int _bRemoved;
-  [FieldOffset(616)] internal uint _uTimer;
-  [FieldOffset(620)] internal HICON__* _hSavedIcon;
-  [FieldOffset(624)] internal int _bUseIconState;
-  [FieldOffset(628)] internal int _hrLastError;
+    [FieldOffset(32)] internal HWND__* _hWnd;
+    [FieldOffset(84)] internal _NOTIFYICONDATAA _NotifyIconData;
+    [FieldOffset(592)] internal int _bTrayIcon;
+    [FieldOffset(596)] internal int _bHidden;
+    [FieldOffset(600)] internal int _bRemoved;
+    [FieldOffset(616)] internal uint _uTimer;
+    [FieldOffset(620)] internal HICON__* _hSavedIcon;
+    [FieldOffset(624)] internal int _bUseIconState;
+    [FieldOffset(628)] internal int _hrLastError;
 }
 
 /// <summary>A CArray of icons: data at 4, size at 8, capacity at 12, growth at 16.</summary>
@@ -312,96 +312,96 @@ internal struct FormatBuffer
 
 namespace ATL
 {
-  internal struct ThunkData
-  {
-    /// <summary>The x86 thunk: mov dword ptr [esp+4], this; jmp proc (13 bytes, packed).</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 13, Pack = 1)]
-    internal struct INSTRUCTION
+    internal struct ThunkData
     {
+        /// <summary>The x86 thunk: mov dword ptr [esp+4], this; jmp proc (13 bytes, packed).</summary>
+        [StructLayout(LayoutKind.Sequential, Size = 13, Pack = 1)]
+        internal struct INSTRUCTION
+        {
+        }
     }
-  }
 
-  [StructLayout(LayoutKind.Sequential, Size = 16)]
-  internal struct COleDateTime
-  {
-    internal double _dt;
-    internal int _status;
-  }
+    [StructLayout(LayoutKind.Sequential, Size = 16)]
+    internal struct COleDateTime
+    {
+        internal double _dt;
+        internal int _status;
+    }
 
-  [StructLayout(LayoutKind.Sequential, Size = 16)]
-  internal struct COleDateTimeSpan
-  {
-    internal double _span;
-    internal int _status;
-  }
+    [StructLayout(LayoutKind.Sequential, Size = 16)]
+    internal struct COleDateTimeSpan
+    {
+        internal double _span;
+        internal int _status;
+    }
 }
 
 namespace std
 {
-  [StructLayout(LayoutKind.Sequential, Size = 1)]
-  internal struct forward_iterator_tag
-  {
-  }
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    internal struct forward_iterator_tag
+    {
+    }
 
-  [StructLayout(LayoutKind.Sequential, Size = 1)]
-  internal struct _Nonscalar_ptr_iterator_tag
-  {
-  }
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    internal struct _Nonscalar_ptr_iterator_tag
+    {
+    }
 
-  [StructLayout(LayoutKind.Sequential, Size = 1)]
-  internal struct _Range_checked_iterator_tag
-  {
-  }
+    [StructLayout(LayoutKind.Sequential, Size = 1)]
+    internal struct _Range_checked_iterator_tag
+    {
+    }
 
-  /// <summary>The allocator (at 0) and the first, last and end pointers (at 4, 8, 12) of a vector.</summary>
-  [StructLayout(LayoutKind.Explicit, Size = 16)]
-  internal unsafe struct EntryPair
-  {
-    [FieldOffset(4)] internal ResourceBlock* _Myfirst;
-    [FieldOffset(8)] internal ResourceBlock* _Mylast;
-    [FieldOffset(12)] internal ResourceBlock* _Myend;
-  }
+    /// <summary>The allocator (at 0) and the first, last and end pointers (at 4, 8, 12) of a vector.</summary>
+    [StructLayout(LayoutKind.Explicit, Size = 16)]
+    internal unsafe struct EntryPair
+    {
+        [FieldOffset(4)] internal ResourceBlock* _Myfirst;
+        [FieldOffset(8)] internal ResourceBlock* _Mylast;
+        [FieldOffset(12)] internal ResourceBlock* _Myend;
+    }
 
-  [StructLayout(LayoutKind.Explicit, Size = 16)]
-  internal unsafe struct SectionPair
-  {
-    [FieldOffset(4)] internal CIniFile.section* _Myfirst;
-    [FieldOffset(8)] internal CIniFile.section* _Mylast;
-    [FieldOffset(12)] internal CIniFile.section* _Myend;
-  }
+    [StructLayout(LayoutKind.Explicit, Size = 16)]
+    internal unsafe struct SectionPair
+    {
+        [FieldOffset(4)] internal CIniFile.section* _Myfirst;
+        [FieldOffset(8)] internal CIniFile.section* _Mylast;
+        [FieldOffset(12)] internal CIniFile.section* _Myend;
+    }
 
-  /// <summary>vector&lt;string&gt;: the iterator proxy at 0, the pointers at 12, 16 and 20.</summary>
-  [StructLayout(LayoutKind.Explicit, Size = 24)]
-  internal unsafe struct EntryVector
-  {
-    [FieldOffset(0)] internal void* _Myproxy;
-    [FieldOffset(8)] internal EntryPair _Mypair;
-  }
+    /// <summary>vector&lt;string&gt;: the iterator proxy at 0, the pointers at 12, 16 and 20.</summary>
+    [StructLayout(LayoutKind.Explicit, Size = 24)]
+    internal unsafe struct EntryVector
+    {
+        [FieldOffset(0)] internal void* _Myproxy;
+        [FieldOffset(8)] internal EntryPair _Mypair;
+    }
 
-  /// <summary>vector&lt;CIniFile::section&gt;, laid out as EntryVector.</summary>
-  [StructLayout(LayoutKind.Explicit, Size = 24)]
-  internal unsafe struct Range
-  {
-    [FieldOffset(0)] internal void* _Myproxy;
-    [FieldOffset(8)] internal SectionPair _Mypair;
-  }
+    /// <summary>vector&lt;CIniFile::section&gt;, laid out as EntryVector.</summary>
+    [StructLayout(LayoutKind.Explicit, Size = 24)]
+    internal unsafe struct Range
+    {
+        [FieldOffset(0)] internal void* _Myproxy;
+        [FieldOffset(8)] internal SectionPair _Mypair;
+    }
 
-  [StructLayout(LayoutKind.Sequential, Size = 8)]
-  internal unsafe struct EntryIterator
-  {
-    internal void* _Mycont;
-    internal ResourceBlock* _Ptr;
-  }
+    [StructLayout(LayoutKind.Sequential, Size = 8)]
+    internal unsafe struct EntryIterator
+    {
+        internal void* _Mycont;
+        internal ResourceBlock* _Ptr;
+    }
 
-  [StructLayout(LayoutKind.Sequential, Size = 4)]
-  internal unsafe struct EntryBufferHolder
-  {
-    internal ResourceBlock* _Myptr;
-  }
+    [StructLayout(LayoutKind.Sequential, Size = 4)]
+    internal unsafe struct EntryBufferHolder
+    {
+        internal ResourceBlock* _Myptr;
+    }
 
-  [StructLayout(LayoutKind.Sequential, Size = 4)]
-  internal unsafe struct SectionBufferHolder
-  {
-    internal CIniFile.section* _Myptr;
-  }
+    [StructLayout(LayoutKind.Sequential, Size = 4)]
+    internal unsafe struct SectionBufferHolder
+    {
+        internal CIniFile.section* _Myptr;
+    }
 }
