@@ -29,10 +29,8 @@ internal partial class Module1
 		handle.Target = text;
 	}
 
-	/// <summary>Runs a query and returns its rows; an error leaves its message in the status slot and gives null.</summary>
-	internal static unsafe DataTable ExecuteQuery(CSQLiteDataProvider* provider, string sql) => ExecuteQuery(provider, sql, null);
-
-	private static unsafe DataTable ExecuteQuery(CSQLiteDataProvider* provider, string sql, Dictionary<string, object> parameters)
+	/// <summary>Runs a query (with its parameters) and returns its rows; an error leaves its message in the status slot and gives null.</summary>
+	internal static unsafe DataTable ExecuteQuery(CSQLiteDataProvider* provider, string sql, Dictionary<string, object> parameters = null)
 	{
 		try
 		{
