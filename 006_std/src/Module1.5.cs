@@ -218,21 +218,15 @@ internal partial class Module1
 		}
 	}
 
-	/// <summary>CArray::SetSize for icons: the new slots are empty; growth is by nGrowBy (-1 keeps it).</summary>
+	/// <summary>CArray::SetSize for icons, laid out as MFC's other slot arrays: the new slots are empty;
+	/// growth is by nGrowBy (-1 keeps it).</summary>
 	internal static unsafe void dfg(HandleState* state, int nNewSize, int nGrowBy)
 	{
 		if (nGrowBy >= 0)
 		{
 			*Field(state, 16) = nGrowBy;
 		}
-		var data = (int*)NewZeroed((uint)Math.Max(nNewSize, 1) * 4u);
-		for (int i = 0; i < Math.Min(nNewSize, *Field(state, 8)); i++)
-		{
-			data[i] = (*(int**)At(state, 4))[i];
-		}
-		delete(*(void**)At(state, 4));
-		*(int**)At(state, 4) = data;
-		*Field(state, 8) = *Field(state, 12) = nNewSize;
+		SetSlotArraySize(state, nNewSize);
 	}
 
 	/// <summary>CXGroupBox(): text after an icon, with a border, 16-pixel icons spaced by 4.</summary>
