@@ -114,8 +114,8 @@ using lv = CStringArray;
         internal unsafe static int hva(CPeriodicPositionTimeInputDlg* dlg)
         {
             int result = 1;
-            // Returns 0 if either huy or huz reports 0, or if any of the eight text fields fails
-            // meh. Evaluation stops at the first failure.
+            // Returns 0 if either huy or huz reports 0, or if any of the eight text fields is
+            // empty. Evaluation stops at the first failure.
             if (huy(dlg) == 0 || huz(dlg) == 0 || IsStringEmpty((ATL.bm*)((nint)dlg + 400)) || IsStringEmpty((ATL.bm*)((nint)dlg + 488)) || IsStringEmpty((ATL.bm*)((nint)dlg + 576)) || IsStringEmpty((ATL.bm*)((nint)dlg + 664)) || IsStringEmpty((ATL.bm*)((nint)dlg + 752)) || IsStringEmpty((ATL.bm*)((nint)dlg + 840)) || IsStringEmpty((ATL.bm*)((nint)dlg + 928)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1016)))
             {
                 result = 0;
@@ -593,7 +593,7 @@ using lv = CStringArray;
 
         internal unsafe static void iat(CPositionDropPlanIncrementsDlg* dlg)
         {
-            // mfe is called with 1 before the eight fields are cleared and with 0 after, so the
+            // UpdateData is called with 1 before the eight fields are cleared and with 0 after, so the
             // dialog state and the cleared fields are exchanged in that order.
             UpdateData((CWnd*)dlg, 1);
             EmptyString((ATL.bm*)((nint)dlg + 200));
@@ -635,7 +635,7 @@ using lv = CStringArray;
         internal unsafe static int ibm(CPositionDropPlanIncrementsDlg* dlg)
         {
             int result = 1;
-            // Returns 1 only when none of the first group's eight fields fails meh.
+            // Returns 1 only when none of the first group's eight fields is empty.
             if (IsStringEmpty((ATL.bm*)((nint)dlg + 200)) || IsStringEmpty((ATL.bm*)((nint)dlg + 288)) || IsStringEmpty((ATL.bm*)((nint)dlg + 376)) || IsStringEmpty((ATL.bm*)((nint)dlg + 464)) || IsStringEmpty((ATL.bm*)((nint)dlg + 552)) || IsStringEmpty((ATL.bm*)((nint)dlg + 640)) || IsStringEmpty((ATL.bm*)((nint)dlg + 728)) || IsStringEmpty((ATL.bm*)((nint)dlg + 816)))
             {
                 result = 0;
@@ -720,7 +720,7 @@ using lv = CStringArray;
         internal unsafe static void ibz(lv* array, CArchive* ar)
         {
             // Same count-then-elements order as hyi, but for an array of 4-byte string entries
-            // written through mkq.
+            // written through SerializeStrings.
             if ((*(int*)((nint)ar + 24) & 1) == 0)
             {
                 ArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
@@ -728,7 +728,7 @@ using lv = CStringArray;
             else
             {
                 uint nCount = ArchiveReadCount(ar);
-                // The array is resized to the loaded count before mkq reads into it.
+                // The array is resized to the loaded count before SerializeStrings reads into it.
                 StringArraySetSize(array, (int)nCount, -1);
             }
             SerializeStrings(ar, (ATL.bh*)(*(int*)((nint)array + 4)), *(int*)((nint)array + 8));
@@ -788,7 +788,7 @@ using lv = CStringArray;
         internal unsafe static void icu(CPositionDropPlanLatitudeDlg* dlg)
         {
             UpdateData((CWnd*)dlg, 1);
-            // mgv is reached only when the degrees, minutes and direction fields all pass meh. The
+            // DialogOnOK is reached only when the degrees, minutes and direction fields are not empty. The
             // note field is not checked, and if the check fails the dialog stays open.
             if (!IsStringEmpty((ATL.bm*)((nint)dlg + 200)) && !IsStringEmpty((ATL.bm*)((nint)dlg + 288)) && !IsStringEmpty((ATL.bm*)((nint)dlg + 376)))
             {
