@@ -7,7 +7,7 @@ using System.Data;
 internal unsafe partial class Module1
 {
     private static AFX_MSGMAP* s_addDropNotesMap, s_administrationMap, s_ixvedorMap,
-        s_periodicPositionMap, s_positionPlanMap, s_incrementsMap, s_latitudeMap;
+        s_periodicPositionMap, s_positionPlanMap, s_incrementsMap, s_latitudeMap, s_noneDropPlanMap;
 
     /// <summary>A dialog object of T's size, zeroed, with its vtable: DoDataExchange, OnInitDialog and
     /// GetMessageMap (CDialog's where the class has none).</summary>
@@ -84,10 +84,7 @@ internal unsafe partial class Module1
 
     /// <summary>Nonzero when the standard idle data abort time may be edited: with a manual launch.</summary>
     internal static int gaf(CAdministrationDlg* b) => b->miManualLaunch;
-}
 
-internal unsafe partial class Module1
-{
     internal static CIxvedorAutolauncherDiagnosticDlg* NewIxvedorDiagnosticDlg() => NewDialog<CIxvedorAutolauncherDiagnosticDlg>((delegate*<CIxvedorAutolauncherDiagnosticDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, int>)&OnInitIxvedorDiagnosticDlg, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, AFX_MSGMAP*>)&GetMessageMap);
 
     /// <summary>OnInitDialog: the tests to run are the XBT database's (the app's) Ixvedor
@@ -193,19 +190,7 @@ internal unsafe partial class Module1
         Command(1067, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&icy, EN_MAXTEXT),
         Command(1068, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&icz, EN_CHANGE));
 
-    /// <summary>A section of the ini file: its three string vectors go.</summary>
-    internal static void DestroySection(CIniFile.section* section)
-    {
-        for (int offset = 0; offset < 72; offset += 24)
-            DestroyStringVector((byte*)section + offset);
-    }
-}
-
-/// <summary>The constructors of the other dialogs: their DoDataExchange, OnInitDialog (CDialog's
-/// where they have none) and message map (CDialog's where they have none).</summary>
-internal unsafe partial class Module1
-{
-    private static AFX_MSGMAP* s_noneDropPlanMap;
+    // ---- the other dialogs' constructors ----
 
     internal static CAutolauncherManualLaunchDlg* NewManualLaunchDlg() => NewDialog<CAutolauncherManualLaunchDlg>((delegate*<CAutolauncherManualLaunchDlg*, CDataExchange*, void>)&DoDataExchange);
 

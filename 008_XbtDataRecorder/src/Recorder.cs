@@ -195,6 +195,13 @@ internal unsafe partial class Module1
 
     // ---- std::vector storage ----
 
+    /// <summary>A section of the ini file: its three string vectors go.</summary>
+    internal static void DestroySection(CIniFile.section* section)
+    {
+        for (int offset = 0; offset < 72; offset += 24)
+            DestroyStringVector((byte*)section + offset);
+    }
+
     internal static CodeTable* iir(std.mh* allocator, uint count) => (CodeTable*)@new(count * 8u);
 
     internal static float* jdg(std.nj* allocator, uint count) => (float*)@new(count * 4u);
