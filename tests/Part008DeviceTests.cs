@@ -51,7 +51,8 @@ public unsafe class Part008DeviceTests
 
   private static int Count(void* vector, int size) => (*(int*) ((byte*) vector + 16) - *(int*) ((byte*) vector + 12)) / size;
 
-  private static CArchive* Archive(Stream stream, bool loading)
+  /// <summary>An archive as the stand-in reads it: the stream's GCHandle at 0, loading in bit 0 of 24.</summary>
+  internal static CArchive* Archive(Stream stream, bool loading)
   {
     var ar = (CArchive*) New(32);
     *(IntPtr*) ar = GCHandle.ToIntPtr(GCHandle.Alloc(stream));

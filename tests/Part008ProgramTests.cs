@@ -1,7 +1,6 @@
 extern alias part008;
 using System;
 using System.IO;
-using System.Runtime.InteropServices;
 using Xunit;
 using M = part008::Module1;
 using CDialog = part008::CDialog;
@@ -77,6 +76,7 @@ public unsafe class Part008ProgramTests
         M.SendMessageA(view, 275u, 1u, 0);
         Assert.Equal(noData + 1, *(int*)(document + 2272));
     }
+
     private static part008::WindowRecord Control(void* dialog, int id) => M.GetWindowRecord(M.GetDlgItem(*(int*)((nint)dialog + 32), id));
 
     private static void Type(void* dialog, params (int id, string text)[] fields)
@@ -96,15 +96,6 @@ public unsafe class Part008ProgramTests
     private static bool IsOpen(void* dialog) => *(int*)((nint)dialog + 32) != 0;
 
     private static string Text(void* p, int offset) => M.GetStringText((byte*)p + offset);
-
-    /// <summary>An archive as the stand-in reads it: the stream's GCHandle at 0, loading in bit 0 of 24.</summary>
-    private static CArchive* Archive(Stream stream, bool loading)
-    {
-        var ar = (CArchive*)M.calloc(1u, 32u);
-        *(IntPtr*)ar = GCHandle.ToIntPtr(GCHandle.Alloc(stream));
-        *(int*)((nint)ar + 24) = loading ? 1 : 0;
-        return ar;
-    }
 
     [Fact]
     public void DropNotesAreClearedAndKeptOnOk()
@@ -281,7 +272,7 @@ public unsafe class Part008ProgramTests
         M.ibx(steps, (part008::ATL.bh*)step);
         using (var stream = File.Create(file))
         {
-            CArchive* ar = Archive(stream, false);
+            CArchive* ar = Part008DeviceTests.Archive(stream, false);
             M.hyi(plan, ar);
             M.ibz(steps, ar);
         }
@@ -290,7 +281,7 @@ public unsafe class Part008ProgramTests
         var loadedSteps = (CStringArray*)M.calloc(1u, 20u);
         using (var stream = File.OpenRead(file))
         {
-            CArchive* ar = Archive(stream, true);
+            CArchive* ar = Part008DeviceTests.Archive(stream, true);
             M.hyi(loadedPlan, ar);
             M.ibz(loadedSteps, ar);
         }
@@ -300,7 +291,7 @@ public unsafe class Part008ProgramTests
         File.WriteAllBytes(file, new byte[] { 2, 0, 2, (byte)'4' });
         using (var stream = File.OpenRead(file))
         {
-            CArchive* ar = Archive(stream, true);
+            CArchive* ar = Part008DeviceTests.Archive(stream, true);
             Assert.Equal(3, Assert.Throws<part008::ArchiveException>(() => M.hyi(loadedPlan, ar)).Cause);
         }
         File.Delete(file);
