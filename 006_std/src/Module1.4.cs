@@ -78,13 +78,16 @@ internal partial class Module1
 		return 0;
 	}
 
+	/// <summary>Points the store at its database; a missing database is made from the shipped schemas.</summary>
 	private static unsafe void OpenDataStore(CSQLiteDataProvider* provider, string path, params string[] schemas)
 	{
-		bool exists = File.Exists(path);
 		SetDatabasePath(provider, path);
-		foreach (string schema in exists ? new string[0] : schemas)
+		if (!File.Exists(path))
 		{
-			ExecuteNonQuery(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)));
+			foreach (string schema in schemas)
+			{
+				ExecuteNonQuery(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)));
+			}
 		}
 	}
 
@@ -328,11 +331,15 @@ internal partial class Module1
 	{
 		foreach (var (offset, key) in fields)
 		{
-			string value = GetAdminValue(*(CAdminDataProvider**)At(dialog, 2604), key) ?? "";
+			string value = GetAdminValue(*(CAdminDataProvider**)At(dialog, 2604), key);
 			if (isCheck)
+			{
 				*Field(dialog, offset) = value == "1" ? 1 : 0;
+			}
 			else
+			{
 				SetStringText(At(dialog, offset), value);
+			}
 		}
 	}
 
