@@ -81,8 +81,8 @@ internal partial class Module1
 
 	/// <summary>
 	/// CSerialWnd::Open: opens the port, keeps the window, message and lParam that receive its
-	/// events (a message of 0 takes the registered default), watches for received data, and starts
-	/// the listener. Returns the error (0 on success), kept at 4 as well.
+	/// events, watches for received data, and starts the listener. Returns the error (0 on
+	/// success), kept at 4 as well.
 	/// </summary>
 	internal static unsafe int OpenSerialWnd(CSerialWnd* serial, sbyte* lpszDevice, HWND__* hwndDest, uint nComMsg, int lParam, uint dwInQueue, uint dwOutQueue)
 	{
@@ -93,12 +93,6 @@ internal partial class Module1
 			return *Field(serial, 4);
 		}
 		*Field(serial, 8) = (int)handle;
-		if (nComMsg == 0u)
-		{
-			sbyte* name = (sbyte*)Marshal.StringToHGlobalAnsi("CSerialWnd_DefaultComMsg");
-			nComMsg = RegisterWindowMessageA(name);
-			Marshal.FreeHGlobal((IntPtr)name);
-		}
 		*Field(serial, 40) = (int)hwndDest;
 		*Field(serial, 44) = (int)nComMsg;
 		*Field(serial, 48) = lParam;
