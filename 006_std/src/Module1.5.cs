@@ -254,14 +254,4 @@ internal partial class Module1
 		*(void***)bar = NewVtable(null, null, (delegate*<CSeasStatusBar*, AFX_MSGMAP*>)&GetStatusBarMessageMap);
 		return bar;
 	}
-
-	/// <summary>CSeasStatusBar's deleting destructor.</summary>
-	internal static unsafe void DeleteStatusBar(void* bar)
-	{
-		if (*Field(bar, 32) != 0)
-		{
-			DestroyWindow(*Field(bar, 32));
-		}
-		delete(bar);
-	}
 }

@@ -919,7 +919,7 @@ unsafe partial class Module1
 			if (!falseTest)
 			{
 				// Release the memory when construction throws.
-        ___CxxCallUnwindDelDtor((delegate*<void*, void>)&DeleteStatusBar, obj);
+        ___CxxCallUnwindDelDtor((delegate*<void*, void>)&delete, obj);
 			}
     }
     return (CObject*)value;
