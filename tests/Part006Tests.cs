@@ -173,8 +173,8 @@ public unsafe class Part006Tests
         var tooLarge = M.ConstructSharedMemory((CSharedMemory*)M.@new(52), "SeasConsoleTest", 128);
         M.OpenMapping(tooLarge, 0);
         Assert.Equal(new[] { 8, -1 }, new[] { tooLarge->_dwError, (int)tooLarge->_hSharedMemory });
-        M.DestructSharedMemory(reader);
-        M.DestructSharedMemory(writer);
+        M.CloseMapping(reader);
+        M.CloseMapping(writer);
 
         var missing = M.ConstructSharedMemory((CSharedMemory*)M.@new(52), "SeasConsoleTest", 64);
         M.OpenMapping(missing, 0);

@@ -182,14 +182,6 @@ internal partial class Module1
 		return memory;
 	}
 
-	/// <summary>~CSharedMemory: the view and mapping close, then the mutex.</summary>
-	internal static unsafe void DestructSharedMemory(CSharedMemory* memory)
-	{
-		CloseMapping(memory);
-		CloseHandle(memory->_sect);
-		DestroyStringHandle(&memory->_sName);
-	}
-
 	internal static unsafe std.ResourceBlock* AllocateEntries(std.CopyOnlyValue* allocator, uint count) => (std.ResourceBlock*)@new(count * 28u);
 
 	internal static unsafe CIniFile.section* AllocateSections(std.CopyOnlyHandle* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
