@@ -1,10 +1,10 @@
 using System;
 
 /// <summary>
-/// The part's own members that Module1.6.cs and Module1.7.cs call and no file holds: GPS value
-/// resets, the JJVV message's accessors and checks, the SIO box's report and sea state, the status
-/// bar, the MAC address edit and date-time control, documents, runtime classes and message maps,
-/// and the app's end.
+/// The part's own members that its code (mostly Module1.6.cs and Module1.7.cs) calls and no file
+/// holds: GPS value resets, the JJVV message's accessors and checks, the SIO box's report and sea
+/// state, the status bar, the MAC address edit and date-time control, documents, runtime classes
+/// and message maps, and the app's end.
 /// </summary>
 internal unsafe partial class Module1
 {
