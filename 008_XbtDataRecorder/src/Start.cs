@@ -37,9 +37,9 @@ internal unsafe partial class Module1
 
     /// <summary>A provider made by its constructor on the database file in the folder; the file is
     /// made from the shipped schema when it is missing and a schema is named.</summary>
-    private static void* OpenProvider(delegate*<CSQLiteDataProvider*, CSQLiteDataProvider*> construct, string folder, string file, string schema)
+    private static void* OpenProvider(void* construct, string folder, string file, string schema)
     {
-        var provider = construct((CSQLiteDataProvider*)calloc(1u, 12u));
+        var provider = ((delegate*<CSQLiteDataProvider*, CSQLiteDataProvider*>)construct)((CSQLiteDataProvider*)calloc(1u, 12u));
         string path = Path.Combine(folder, file);
         bool exists = File.Exists(path);
         CSQLiteDataProvider_SetDataBasePath(provider, path);
@@ -57,17 +57,17 @@ internal unsafe partial class Module1
     {
         Directory.CreateDirectory(folder);
         void** providers = (void**)((nint)app + 252);
-        providers[0] = OpenProvider((delegate*<CSQLiteDataProvider*, CSQLiteDataProvider*>)(delegate*<CXbtDatabaseDataProvider*, CXbtDatabaseDataProvider*>)&lva, folder, "XbtDatabase.db", "XbtDatabase.sql");
-        providers[1] = OpenProvider((delegate*<CSQLiteDataProvider*, CSQLiteDataProvider*>)(delegate*<CXbtAdminDataProvider*, CXbtAdminDataProvider*>)&luf, folder, "XbtAdmin.db", "XbtAdmin.sql");
-        providers[2] = OpenProvider((delegate*<CSQLiteDataProvider*, CSQLiteDataProvider*>)(delegate*<CBathymetryProvider*, CBathymetryProvider*>)&CBathymetryProvider_CBathymetryProvider, folder, "Bathymetry.db", "Bathymetry.sql");
-        providers[3] = OpenProvider((delegate*<CSQLiteDataProvider*, CSQLiteDataProvider*>)(delegate*<CCruiseReportProvider*, CCruiseReportProvider*>)&CCruiseReportProvider_CCruiseReportProvider, folder, "CruiseReport.db", "CruiseReport.sql");
-        providers[4] = OpenProvider((delegate*<CSQLiteDataProvider*, CSQLiteDataProvider*>)(delegate*<CClimatologyProvider*, CClimatologyProvider*>)&CClimatologyProvider_CClimatologyProvider, folder, "Climatology.db", "Climatology.sql");
-        providers[5] = OpenProvider((delegate*<CSQLiteDataProvider*, CSQLiteDataProvider*>)(delegate*<CBUFRTablesDataProvider*, CBUFRTablesDataProvider*>)&CBUFRTablesDataProvider_CBUFRTablesDataProvider, folder, "BUFRTables.db", null);
-        ((CAmverSeasApp*)app)->pTextMessageProvider = (CTextMessageProvider*)OpenProvider((delegate*<CSQLiteDataProvider*, CSQLiteDataProvider*>)(delegate*<CTextMessageProvider*, CTextMessageProvider*>)&lub, folder, "TextMessages.db", null);
-        ((CAmverSeasApp*)app)->pAdminDataProvider = (CAdminDataProvider*)OpenProvider((delegate*<CSQLiteDataProvider*, CSQLiteDataProvider*>)(delegate*<CAdminDataProvider*, CAdminDataProvider*>)&CAdminDataProvider_CAdminDataProvider, folder, "XbtAdmin.db", null);
-        CRuntimeClass* documentClass = NewRuntimeClass("CXbtDataRecorderDoc", 2384, (delegate*<CObject*>)&iop, (delegate*<CRuntimeClass*>)&ioq);
+        providers[0] = OpenProvider((delegate*<CXbtDatabaseDataProvider*, CXbtDatabaseDataProvider*>)&lva, folder, "XbtDatabase.db", "XbtDatabase.sql");
+        providers[1] = OpenProvider((delegate*<CXbtAdminDataProvider*, CXbtAdminDataProvider*>)&luf, folder, "XbtAdmin.db", "XbtAdmin.sql");
+        providers[2] = OpenProvider((delegate*<CBathymetryProvider*, CBathymetryProvider*>)&CBathymetryProvider_CBathymetryProvider, folder, "Bathymetry.db", "Bathymetry.sql");
+        providers[3] = OpenProvider((delegate*<CCruiseReportProvider*, CCruiseReportProvider*>)&CCruiseReportProvider_CCruiseReportProvider, folder, "CruiseReport.db", "CruiseReport.sql");
+        providers[4] = OpenProvider((delegate*<CClimatologyProvider*, CClimatologyProvider*>)&CClimatologyProvider_CClimatologyProvider, folder, "Climatology.db", "Climatology.sql");
+        providers[5] = OpenProvider((delegate*<CBUFRTablesDataProvider*, CBUFRTablesDataProvider*>)&CBUFRTablesDataProvider_CBUFRTablesDataProvider, folder, "BUFRTables.db", null);
+        ((CAmverSeasApp*)app)->pTextMessageProvider = (CTextMessageProvider*)OpenProvider((delegate*<CTextMessageProvider*, CTextMessageProvider*>)&lub, folder, "TextMessages.db", null);
+        ((CAmverSeasApp*)app)->pAdminDataProvider = (CAdminDataProvider*)OpenProvider((delegate*<CAdminDataProvider*, CAdminDataProvider*>)&CAdminDataProvider_CAdminDataProvider, folder, "XbtAdmin.db", null);
+        CRuntimeClass* documentClass = NewRuntimeClass("CXbtDataRecorderDoc", sizeof(CXbtDataRecorderDoc), (delegate*<CObject*>)&iop, (delegate*<CRuntimeClass*>)&ioq);
         CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", sizeof(CMainFrame), (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&hjd);
-        CRuntimeClass* viewClass = NewRuntimeClass("CXbtDataRecorderView", 6696, (delegate*<CObject*>)&jep, (delegate*<CRuntimeClass*>)&jeq);
+        CRuntimeClass* viewClass = NewRuntimeClass("CXbtDataRecorderView", sizeof(CXbtDataRecorderView), (delegate*<CObject*>)&jep, (delegate*<CRuntimeClass*>)&jeq);
         return OpenDocumentFile(documentClass, frameClass, viewClass, "XBT Data Recorder") != null ? 1 : 0;
     }
 
