@@ -103,16 +103,4 @@ internal partial class Module1
     Module1.delete((void*) *(int*) ((IntPtr) v + 12));
     *(int*) ((IntPtr) v + 12) = *(int*) ((IntPtr) v + 16) = *(int*) ((IntPtr) v + 20) = 0;
   }
-
-  /// <summary>std::string::c_str: the NUL-terminated text.</summary>
-  internal static unsafe sbyte* c_str(void* s)
-  {
-    if (*(IntPtr*) ((IntPtr) s + 4) != IntPtr.Zero)
-      return *(sbyte**) ((IntPtr) s + 4);
-    if (s_emptyStdString == IntPtr.Zero)
-      s_emptyStdString = Marshal.StringToHGlobalAnsi("");
-    return (sbyte*) s_emptyStdString;
-  }
-
-  private static IntPtr s_emptyStdString;
 }

@@ -59,9 +59,9 @@ internal partial class Module1
   internal static double ceil(double x) => Math.Ceiling(x);
 
   /// <summary>vsprintf_s: formats into buffer (at most sizeOfBuffer bytes with the NUL) from a va_list
-  /// whose ints and pointers take 4 bytes and doubles 8, as on 32-bit x86. Flags, width, precision and
-  /// the conversions d i u x X o c s f e E g G p % are supported. Returns the length, or -1 (with an
-  /// empty buffer) when the text doesn't fit or an argument is null.</summary>
+  /// whose ints and pointers take 4 bytes and doubles 8, as on 32-bit x86. The flags - 0 + and space,
+  /// width, precision and the conversions d i u x X c s f % are supported. Returns the length, or -1
+  /// (with an empty buffer) when the text doesn't fit, an argument is null or a conversion unknown.</summary>
   internal static unsafe int vsprintf_s(sbyte* buffer, uint sizeOfBuffer, sbyte* format, sbyte* argptr)
   {
     if (buffer == null || format == null || sizeOfBuffer == 0u)
@@ -75,20 +75,15 @@ internal partial class Module1
         continue;
       }
       string flags = "";
-      while (*++f == '-' || *f == '+' || *f == ' ' || *f == '#' || *f == '0')
+      while (*++f == '-' || *f == '+' || *f == ' ' || *f == '0')
         flags += (char) *f;
       int width = 0, precision = -1;
-      if (*f == '*') { width = *(int*) argptr; argptr += 4; f++; }
       for (; *f >= '0' && *f <= '9'; f++)
         width = width * 10 + (*f - '0');
       if (*f == '.')
-      {
-        precision = 0;
-        if (*++f == '*') { precision = *(int*) argptr; argptr += 4; f++; }
-        for (; *f >= '0' && *f <= '9'; f++)
+        for (precision = 0, f++; *f >= '0' && *f <= '9'; f++)
           precision = precision * 10 + (*f - '0');
-      }
-      while (*f == 'l' || *f == 'h' || *f == 'L')
+      while (*f == 'l' || *f == 'h')
         f++;
       string item, sign = "";
       char conversion = (char) *f;
@@ -100,11 +95,7 @@ internal partial class Module1
           sign = i < 0 ? "-" : flags.Contains("+") ? "+" : flags.Contains(" ") ? " " : "";
           break;
         case 'u': item = (*(uint*) argptr).ToString(); argptr += 4; break;
-        case 'x': case 'X': case 'p':
-          item = (*(uint*) argptr).ToString(conversion == 'x' ? "x" : "X"); argptr += 4;
-          if (conversion == 'p') item = item.PadLeft(8, '0');
-          break;
-        case 'o': item = Convert.ToString(*(int*) argptr, 8); argptr += 4; break;
+        case 'x': case 'X': item = (*(uint*) argptr).ToString(conversion.ToString()); argptr += 4; break;
         case 'c': item = ((char) (byte) *(int*) argptr).ToString(); argptr += 4; break;
         case 's':
           sbyte* str = *(sbyte**) argptr; argptr += 4;
@@ -112,22 +103,15 @@ internal partial class Module1
           item = new string(str);
           if (precision >= 0 && item.Length > precision) item = item.Substring(0, precision);
           break;
-        case 'f': case 'F': case 'e': case 'E': case 'g': case 'G':
+        case 'f':
           double d = *(double*) argptr; argptr += 8;
-          sign = d < 0 || (d == 0 && 1 / d < 0) ? "-" : flags.Contains("+") ? "+" : flags.Contains(" ") ? " " : "";
-          d = Math.Abs(d);
-          int digits = precision < 0 ? 6 : precision;
-          if (conversion == 'f' || conversion == 'F')
-            item = d.ToString("F" + digits, System.Globalization.CultureInfo.InvariantCulture);
-          else if (conversion == 'e' || conversion == 'E')
-            item = d.ToString((conversion == 'e' ? "0." + new string('0', digits) + "e+00" : "0." + new string('0', digits) + "E+00").Replace("0.e", "0e").Replace("0.E", "0E"), System.Globalization.CultureInfo.InvariantCulture);
-          else
-            item = d.ToString((conversion == 'g' ? "G" : "G") + Math.Max(digits, 1), System.Globalization.CultureInfo.InvariantCulture);
+          sign = d < 0 ? "-" : flags.Contains("+") ? "+" : flags.Contains(" ") ? " " : "";
+          item = Math.Abs(d).ToString("F" + (precision < 0 ? 6 : precision), System.Globalization.CultureInfo.InvariantCulture);
           break;
         case '%': item = "%"; break;
         default: *buffer = 0; return -1;
       }
-      if (precision >= 0 && "diuxXo".IndexOf(conversion) >= 0)
+      if (precision >= 0 && "diuxX".IndexOf(conversion) >= 0)
         item = item.PadLeft(precision, '0');
       int pad = width - sign.Length - item.Length;
       if (pad <= 0)
@@ -226,8 +210,6 @@ internal partial class Module1
   /// <summary>EncodePointer: the stand-in keeps pointers as they are.</summary>
   internal static unsafe void* _encode_pointer(void* p) => p;
 
-  internal static unsafe void* _decode_pointer(void* p) => p;
-
   /// <summary>_atexit_m_appdomain: records func in the domain's at-exit list, growing it when full;
   /// 0 on success, -1 when the list was never set up.</summary>
   internal static unsafe int _atexit_m_appdomain(delegate*<void> func) => AddToExitList(ref __onexitbegin_app_domain, ref __onexitend_app_domain, ref __exit_list_size_app_domain, func);
@@ -235,33 +217,33 @@ internal partial class Module1
   /// <summary>_atexit_m: the same for the process's managed at-exit list (_initatexit_m sets it up).</summary>
   internal static unsafe int _atexit_m(delegate*<void> func) => AddToExitList(ref __onexitbegin_m, ref __onexitend_m, ref __exit_list_size, func);
 
-  private static unsafe int AddToExitList(ref void* encodedBegin, ref void* encodedEnd, ref uint size, delegate*<void> func)
+  private static unsafe int AddToExitList(ref void* listBegin, ref void* listEnd, ref uint size, delegate*<void> func)
   {
-    if (encodedBegin == null)
+    if (listBegin == null)
       return -1;
-    void** begin = (void**) _decode_pointer(encodedBegin);
-    void** end = (void**) _decode_pointer(encodedEnd);
+    void** begin = (void**) listBegin;
+    void** end = (void**) listEnd;
     uint count = (uint) (end - begin);
     if (count == size)
     {
       size *= 2;
       begin = (void**) Marshal.ReAllocHGlobal((IntPtr) begin, (IntPtr) (size * 4));
       end = begin + count;
-      encodedBegin = _encode_pointer(begin);
+      listBegin = begin;
     }
     *end = func;
-    encodedEnd = _encode_pointer(end + 1);
+    listEnd = end + 1;
     return 0;
   }
 
   /// <summary>Runs a list's functions once, last registered first, and frees it.</summary>
-  private static unsafe void RunExitList(ref void* encodedBegin, ref void* encodedEnd)
+  private static unsafe void RunExitList(ref void* listBegin, ref void* listEnd)
   {
-    if (encodedBegin == null)
+    if (listBegin == null)
       return;
-    void** begin = (void**) _decode_pointer(encodedBegin);
-    void** end = (void**) _decode_pointer(encodedEnd);
-    encodedBegin = encodedEnd = null;
+    void** begin = (void**) listBegin;
+    void** end = (void**) listEnd;
+    listBegin = listEnd = null;
     while (end > begin)
     {
       void* func = *--end;

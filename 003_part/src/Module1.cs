@@ -378,7 +378,7 @@ internal unsafe partial class Module1
 
     internal static sbyte* GetLogicErrorMessage(std.logic_error* e)
     {
-        return c_str((NativeValueX*)((byte*)e + 12));
+        return GetStdStringChars((NativeValueX*)((byte*)e + 12));
     }
 
     [DebuggerStepThrough]
