@@ -2,8 +2,9 @@
 // DrawIconEx, BitBlt, LoadIconA, AfxFindResourceHandle, GetModuleHandleA, LoadLibraryA, GetProcAddress). Nothing is
 // drawn: a drawing call succeeds with no effect, a stock object or icon is a handle of its own (the
 // art is missing, so every icon is a blank placeholder), and no Windows library can be loaded.
-// Device contexts, fonts, pens, bitmaps and global memory blocks (the print layout's calls) are
-// records behind their handles: a font keeps its LOGFONT, a bitmap its size and bits, and a device
+// Device contexts, fonts, pens, bitmaps (the print layout's calls) and icons are records behind
+// their handles, and a global memory block is native heap whose handle is its address: a font
+// keeps its LOGFONT, a bitmap its size and bits, and a device
 // context answers GetDeviceCaps from its record (the screen: 96 pixels per inch and no margin; a
 // printer made by CreateDCA: 600 pixels per inch and a quarter-inch unprintable margin).
 using System;
@@ -78,7 +79,6 @@ internal sealed class GdiRecord
 internal partial class Module1
 {
   private static readonly Dictionary<int, IntPtr> s_fonts = new Dictionary<int, IntPtr>();
-  private static int s_lastGdiHandle = 0x60000000;
 
   /// <summary>GetStockObject: one handle per stock object (index 0 to 19), 0 for others.</summary>
   internal static unsafe void* GetStockObject(int i) => i < 0 || i > 19 ? null : (void*) (0x5F000000 + i * 4);
@@ -106,7 +106,7 @@ internal partial class Module1
   internal static unsafe int BitBlt(HDC__* hdc, int x, int y, int cx, int cy, HDC__* hdcSrc, int x1, int y1, uint rop) => hdc == null ? 0 : 1;
 
   /// <summary>LoadIconA: a new blank icon's handle for the resource id.</summary>
-  internal static unsafe HICON__* LoadIconA(HINSTANCE__* hInstance, uint lpIconName) => (HICON__*) (s_lastGdiHandle += 4);
+  internal static unsafe HICON__* LoadIconA(HINSTANCE__* hInstance, uint lpIconName) => (HICON__*) AddGdiRecord(new GdiRecord { Kind = "icon" });
 
   /// <summary>AfxFindResourceHandle: the program's own module holds every resource.</summary>
   internal static unsafe HINSTANCE__* AfxFindResourceHandle(uint lpszName, uint lpszType) => Module1.GetModuleHandleA(null);
@@ -293,14 +293,7 @@ internal partial class Module1
 
   /// <summary>GlobalAlloc: a block on the native heap, zeroed for GMEM_ZEROINITIAL (0x40); its
   /// handle is its address, which GlobalLock returns.</summary>
-  internal static unsafe int GlobalAlloc(uint uFlags, uint dwBytes)
-  {
-    byte* p = (byte*) Marshal.AllocHGlobal((int) Math.Max(dwBytes, 1u));
-    if ((uFlags & 0x40) != 0)
-      for (uint i = 0; i < dwBytes; i++)
-        p[i] = 0;
-    return (int) p;
-  }
+  internal static unsafe int GlobalAlloc(uint uFlags, uint dwBytes) => (int) ((uFlags & 0x40) != 0 ? Module1.calloc(dwBytes, 1u) : Module1.malloc(dwBytes));
 
   internal static unsafe void* GlobalLock(int hMem) => (void*) hMem;
 
@@ -308,9 +301,9 @@ internal partial class Module1
   internal static int GlobalUnlock(uint hMem) => 0;
 
   /// <summary>GlobalFree: frees the block; 0 on success.</summary>
-  internal static int GlobalFree(int hMem)
+  internal static unsafe int GlobalFree(int hMem)
   {
-    Marshal.FreeHGlobal((IntPtr) hMem);
+    Module1.free((void*) hMem);
     return 0;
   }
 
