@@ -14,7 +14,7 @@ internal partial class Module1
 
   /// <summary>The simulated device: its operation state (0 ready, 1 launching), load-detect mode,
   /// launches started, and the probe groups with a canister in the launcher (bits).</summary>
-  internal static uint Mk21OperationState, Mk21LoadDetectMode, Mk21Launches, Mk21Canisters = 1u;
+  private static uint Mk21OperationState, Mk21LoadDetectMode, Mk21Launches, Mk21Canisters = 1u;
 
   static unsafe partial void LoadDeviceLibrary(string path, ref HINSTANCE__* module)
   {
