@@ -1,7 +1,6 @@
 // Stand-in for the shell's notification-area (tray) icons, Shell_NotifyIconA: nothing is shown;
-// each icon (its window and id) is kept in memory with what the calls set (callback message, icon,
-// tip, hidden state), so NIM_ADD fails for an icon that is there and NIM_MODIFY/NIM_DELETE for one
-// that isn't, as the shell does.
+// each icon (its window and id) is kept in memory with its tip, so NIM_ADD fails for an icon that
+// is there and NIM_MODIFY/NIM_DELETE for one that isn't, as the shell does.
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 
@@ -23,10 +22,7 @@ internal unsafe struct _NOTIFYICONDATAA
 /// <summary>What the shell keeps for one tray icon.</summary>
 internal sealed class TrayIconRecord
 {
-  internal uint CallbackMessage;
-  internal int Icon;
   internal string Tip = "";
-  internal bool Hidden;
 }
 
 internal partial class Module1
@@ -40,8 +36,8 @@ internal partial class Module1
       return s_trayIcons.TryGetValue((long) hWnd << 32 | uID, out TrayIconRecord icon) ? icon : null;
   }
 
-  /// <summary>Shell_NotifyIconA: NIM_ADD (0), NIM_MODIFY (1), NIM_DELETE (2); the flags NIF_MESSAGE
-  /// (1), NIF_ICON (2), NIF_TIP (4) and NIF_STATE (8) say which members apply. Nonzero on success.</summary>
+  /// <summary>Shell_NotifyIconA: NIM_ADD (0), NIM_MODIFY (1), NIM_DELETE (2); with the flag NIF_TIP (4)
+  /// the tip is set (the callback message, icon and state show nothing here). Nonzero on success.</summary>
   internal static unsafe int Shell_NotifyIconA(uint dwMessage, _NOTIFYICONDATAA* lpData)
   {
     long key = (long) (int) lpData->hWnd << 32 | lpData->uID;
@@ -54,14 +50,8 @@ internal partial class Module1
         return 0;
       if (icon == null)
         s_trayIcons[key] = icon = new TrayIconRecord();
-      if ((lpData->uFlags & 1u) != 0)
-        icon.CallbackMessage = lpData->uCallbackMessage;
-      if ((lpData->uFlags & 2u) != 0)
-        icon.Icon = (int) lpData->hIcon;
       if ((lpData->uFlags & 4u) != 0)
         icon.Tip = new string(lpData->szTip);
-      if ((lpData->uFlags & 8u) != 0 && (lpData->dwStateMask & 1u) != 0)
-        icon.Hidden = (lpData->dwState & 1u) != 0;
       return 1;
     }
   }

@@ -222,8 +222,8 @@ internal partial class Module1
     return null;
   }
 
-  /// <summary>GetSysColor: the classic scheme's window (5), button face (15) and menu bar (30) colours; others black.</summary>
-  internal static uint GetSysColor(int nIndex) => nIndex == 5 ? 0xFFFFFFu : nIndex == 15 || nIndex == 30 ? 0xF0F0F0u : 0u;
+  /// <summary>GetSysColor: the classic scheme's window (5) and menu bar (30) colours; others black.</summary>
+  internal static uint GetSysColor(int nIndex) => nIndex == 5 ? 0xFFFFFFu : nIndex == 30 ? 0xF0F0F0u : 0u;
 
   /// <summary>Sleep: milliseconds.</summary>
   internal static void Sleep(uint dwMilliseconds) => Thread.Sleep((int) dwMilliseconds);
