@@ -253,7 +253,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* LogicErrorWhat(std.logic_error* c)
     {
-        return c_str((std.basic_string*)((nint)c + 12));
+        return GetStdStringChars((std.basic_string*)((nint)c + 12));
     }
 
     [DebuggerStepThrough]
