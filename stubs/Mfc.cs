@@ -144,14 +144,23 @@ internal partial class Module1
     *(int*) ((nint) c + 32) = 0;
   }
 
+  /// <summary>A window for a CWnd: its record, owned by the object, and its HWND at +32.</summary>
+  internal static unsafe int AttachNewWindow(void* c, int hWndParent, int id, string text)
+  {
+    int hWnd = Module1.CreateWindowRecord(hWndParent, id);
+    WindowRecord w = Module1.GetWindowRecord(hWnd);
+    w.Object = (int) c;
+    w.Text = text ?? "";
+    *(int*) ((nint) c + 32) = hWnd;
+    return hWnd;
+  }
+
   /// <summary>CDialog::Create: makes the dialog's window, sends it WM_CREATE (-1 from a handler
   /// fails the creation), then WM_INITDIALOG (OnInitDialog through the vtable). Nonzero when the
   /// window exists.</summary>
   internal static unsafe int DialogCreate(CDialog* c, sbyte* lpszTemplateName, CWnd* pParentWnd)
   {
-    int parent = pParentWnd == null ? 0 : *(int*) ((nint) pParentWnd + 32);
-    *(int*) ((nint) c + 32) = Module1.CreateWindowRecord(parent, 0);
-    Module1.GetWindowRecord(*(int*) ((nint) c + 32)).Object = (int) c;
+    Module1.AttachNewWindow(c, pParentWnd == null ? 0 : *(int*) ((nint) pParentWnd + 32), 0, null);
     if (Module1.SendMessageA(*(int*) ((nint) c + 32), 1u, 0u, 0) == -1)
     {
       Module1.DialogDestruct(c);

@@ -246,17 +246,6 @@ internal partial class Module1
 
   internal static unsafe string RuntimeClassName(CRuntimeClass* c) => Marshal.PtrToStringAnsi(*(IntPtr*) c);
 
-  /// <summary>A window for a CWnd: its record, owned by the object, and its HWND at +32.</summary>
-  internal static unsafe int AttachNewWindow(void* c, int hWndParent, int id, string text)
-  {
-    int hWnd = Module1.CreateWindowRecord(hWndParent, id);
-    WindowRecord w = Module1.GetWindowRecord(hWnd);
-    w.Object = (int) c;
-    w.Text = text ?? "";
-    *(int*) ((nint) c + 32) = hWnd;
-    return hWnd;
-  }
-
   /// <summary>CSingleDocTemplate::OpenDocumentFile(NULL): makes the document, the frame and its view
   /// from their runtime classes; the frame is created (WM_CREATE) before the view, the view
   /// (AFX_IDW_PANE_FIRST) gets the document at 84 and its first UpdateData(FALSE)
