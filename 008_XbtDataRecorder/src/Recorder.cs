@@ -23,28 +23,27 @@ internal unsafe partial class Module1
     internal static CXbtDataRecorderDoc* iql(CXbtDataRecorderDoc* doc)
     {
         lkd((CAmverSeasGpsDoc*)doc);
-        for (int i = 928; i < 2384; i++)
+        for (int i = sizeof(CAmverSeasGpsDoc); i < sizeof(CXbtDataRecorderDoc); i++)
             ((byte*)doc)[i] = 0;
         *(void***)doc = NewVtable((void*)(delegate*<CDocument*, void>)&DocumentOnCloseDocument, null);
-        *(void**)((nint)doc + 1136) = NewZeroed(68u);
+        *(void**)((nint)doc + 1136) = NewZeroed((uint)sizeof(CMk21DllInterface));
         *(void**)((nint)doc + 1164) = CreateEventA(null, 1, 0, null);
         *(void**)((nint)doc + 2264) = NewZeroed((uint)sizeof(CXbtDataManager));
-        *(void**)((nint)doc + 2304) = NewZeroed(24u);
+        *(void**)((nint)doc + 2304) = NewZeroed((uint)sizeof(std.co));
         *(void**)((nint)doc + 2344) = NewZeroed(24u);
         *(void**)((nint)doc + 2348) = NewZeroed(20u);
         jbb(jaz((ne*)((nint)doc + 2360)), new DataTable("XBT"));
         return doc;
     }
 
-    /// <summary>Removes the profile at nIndex (destroyed, the rest moved down).</summary>
+    /// <summary>Removes the profile at nIndex: the ones after it are copied down a place (jea), and
+    /// the last one is destroyed.</summary>
     internal static void iup(CXbtDataRecorderDoc* doc, int nIndex)
     {
         std.co* profiles = iuo(doc);
         int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16);
-        CProfile* removed = (CProfile*)(first + nIndex * 12);
-        iev(removed);
-        for (byte* p = (byte*)removed; p + 12 < (byte*)last; p++)
-            *p = p[12];
+        jea((CProfile*)(first + nIndex * 12 + 12), (CProfile*)last, (CProfile*)(first + nIndex * 12));
+        iev((CProfile*)(last - 12));
         *(int*)((nint)profiles + 16) = last - 12;
     }
 
@@ -235,7 +234,7 @@ internal unsafe partial class Module1
     /// <summary>CPlotData's copy constructor.</summary>
     internal static void hfz(CPlotData* data, CPlotData* other)
     {
-        for (int i = 0; i < 84; i++)
+        for (int i = 0; i < sizeof(CPlotData); i++)
             ((byte*)data)[i] = 0;
         hgb(data, other);
     }
@@ -372,10 +371,10 @@ internal unsafe partial class Module1
     /// 260) with no series selected, and no profile selected (292).</summary>
     internal static CXbtDataRecorderView* jev(CXbtDataRecorderView* view)
     {
-        for (int i = 0; i < 6696; i++)
+        for (int i = 0; i < sizeof(CXbtDataRecorderView); i++)
             ((byte*)view)[i] = 0;
         *(void***)view = NewVtable((void*)(delegate*<CXbtDataRecorderView*, CDataExchange*, void>)&jey, null, (void*)(delegate*<CXbtDataRecorderView*, AFX_MSGMAP*>)&jet);
-        CLinePlot* plot = (CLinePlot*)NewZeroed(1272u);
+        CLinePlot* plot = (CLinePlot*)NewZeroed((uint)sizeof(CLinePlot));
         *(int*)((nint)plot + 1052) = -1;
         *(int*)((nint)plot + 1208) = (int)((nint)plot + 1208);
         *(CLinePlot**)((nint)view + 260) = plot;
@@ -408,7 +407,7 @@ internal unsafe partial class Module1
         CLinePlot* plot = *(CLinePlot**)((nint)view + 260);
         hgw(plot);
         std.co* profiles = iuo(*(CXbtDataRecorderDoc**)((nint)view + 84));
-        CPlotData* data = (CPlotData*)NewZeroed(84u);
+        CPlotData* data = (CPlotData*)NewZeroed((uint)sizeof(CPlotData));
         for (int p = *(int*)((nint)profiles + 12); p != *(int*)((nint)profiles + 16); p += 12)
         {
             CopyStringHandle(data, (void*)p);
