@@ -10,7 +10,7 @@ using System.Threading;
 internal partial class Module1
 {
 	private const uint WM_SEASCONSOLE = WM_USER + 1u;
-	private static unsafe AFX_MSGMAP* s_trayMap, s_administrationMap, s_automaticStartupMap, s_listTaskMap, s_viewMap, s_smtpMap, s_frameMap, s_cruiseSetupMap;
+	private static unsafe AFX_MSGMAP* s_trayMap, s_administrationMap, s_viewMap, s_frameMap, s_cruiseSetupMap;
 
 	/// <summary>
 	/// The program's start, as MFC's WinMain runs it: module start-up, the app object, InitInstance,
@@ -293,7 +293,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe AFX_MSGMAP* dkz() => s_listTaskMap != null ? s_listTaskMap : (s_listTaskMap = NewMessageMap(null));
+	internal static unsafe AFX_MSGMAP* dkz() => GetBaseMessageMap();
 
 	private static unsafe void* NewDialog(uint size, void* doDataExchange, void* onInitDialog, void* getMessageMap)
 	{
@@ -371,7 +371,7 @@ internal partial class Module1
 		return dialog;
 	}
 
-	internal static unsafe AFX_MSGMAP* djn() => s_automaticStartupMap != null ? s_automaticStartupMap : (s_automaticStartupMap = NewMessageMap(&DialogMessageMap));
+	internal static unsafe AFX_MSGMAP* djn() => DialogMessageMap();
 
 	/// <summary>The checks show the three automatic start-up options (168 to 176), then the four pending flags (152 to 164).</summary>
 	internal static unsafe void djo(CAutomaticStartupDlg* dialog)
@@ -475,7 +475,7 @@ internal partial class Module1
 		return dialog;
 	}
 
-	internal static unsafe AFX_MSGMAP* dtf() => s_smtpMap != null ? s_smtpMap : (s_smtpMap = NewMessageMap(&DialogMessageMap));
+	internal static unsafe AFX_MSGMAP* dtf() => DialogMessageMap();
 
 	/// <summary>Loads the SMTP settings from the Admin values, then shows them.</summary>
 	internal static unsafe void dti(CSmtpServerSettingsDlg* dialog)

@@ -10,8 +10,6 @@ using System.Threading;
 // the group box and the status bar.
 internal partial class Module1
 {
-	private static unsafe AFX_MSGMAP* s_groupBoxMap, s_statusBarMap;
-
 	/// <summary>CSQLiteDataProvider(): GCHandles for the last error, the path and the connection string.</summary>
 	internal static unsafe void ConstructDataProvider(CSQLiteDataProvider* provider)
 	{
@@ -224,7 +222,7 @@ internal partial class Module1
 		box->_bHasBorder = 1;
 	}
 
-	internal static unsafe AFX_MSGMAP* GetThisGroupBoxMessageMap() => s_groupBoxMap != null ? s_groupBoxMap : (s_groupBoxMap = NewMessageMap(null));
+	internal static unsafe AFX_MSGMAP* GetThisGroupBoxMessageMap() => GetBaseMessageMap();
 
 	/// <summary>Draws the group box's title (nothing is drawn here): returns the text's right edge,
 	/// an average character taking 7 pixels.</summary>
@@ -237,7 +235,7 @@ internal partial class Module1
 	/// <summary>The disabled look of an icon: a blank icon of its own.</summary>
 	internal static unsafe HICON__* CreateGhostedIcon(CXGroupBox* box, HICON__* hIcon) => LoadIconA(null, 0u);
 
-	internal static unsafe AFX_MSGMAP* GetThisStatusBarMessageMap() => s_statusBarMap != null ? s_statusBarMap : (s_statusBarMap = NewMessageMap(null));
+	internal static unsafe AFX_MSGMAP* GetThisStatusBarMessageMap() => GetBaseMessageMap();
 
 	/// <summary>CSeasStatusBar(): a status bar with no window yet.</summary>
 	internal static unsafe CSeasStatusBar* ConstructStatusBar(CSeasStatusBar* bar)
