@@ -20,7 +20,7 @@ internal partial class Module1
 	internal static unsafe int Main(string[] args)
 	{
 		RunModuleStartup();
-		CSeasConsoleApp* application = ConstructSeasConsoleApp((CSeasConsoleApp*)NewZeroed(248u), args.Length > 0 ? args[0] : Directory.GetCurrentDirectory());
+		CSeasConsoleApp* application = ConstructSeasConsoleApp((CSeasConsoleApp*)calloc(248u, 1u), args.Length > 0 ? args[0] : Directory.GetCurrentDirectory());
 		InitializeInstance(application);
 		if (GetMainWindow() != 0)
 		{
@@ -295,9 +295,10 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* dkz() => GetBaseMessageMap();
 
+	/// <summary>A new dialog object of that size: zeroed (CDialog's constructor), with its vtable.</summary>
 	private static unsafe void* NewDialog(uint size, void* doDataExchange, void* onInitDialog, void* getMessageMap)
 	{
-		var dialog = (CDialog*)NewZeroed(size);
+		var dialog = (CDialog*)calloc(size, 1u);
 		DialogConstruct(dialog);
 		*(void***)dialog = NewVtable(doDataExchange, onInitDialog, getMessageMap);
 		return dialog;
