@@ -297,11 +297,7 @@ public unsafe class Part008DeviceTests
     Assert.Equal(1797143400L, *(long*) ((byte*) dialog + 2096));
 
     Module1.GetWindowRecord(Module1.FindChildWindow(hDlg, 1073)).Text = "12345678";
-    var error = new StringWriter();
-    TextWriter old = Console.Error;
-    Console.SetError(error);
-    try { Assert.Equal(0, Module1.UpdateData((CWnd*) dialog, 1)); } finally { Console.SetError(old); }
-    Assert.Contains("7 characters", error.ToString());
+    Assert.Contains("7 characters", ProgramRun.ErrorOutput(() => Assert.Equal(0, Module1.UpdateData((CWnd*) dialog, 1))));
 
     int several = 1;
     Module1.MetaDataDlg_SetEditingMultipleProfiles(dialog, &several);
