@@ -293,8 +293,6 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe AFX_MSGMAP* dkz() => GetBaseMessageMap();
-
 	/// <summary>A new dialog object of that size: zeroed (CDialog's constructor), with its vtable.</summary>
 	private static unsafe void* NewDialog(uint size, void* doDataExchange, void* onInitDialog, void* getMessageMap)
 	{
@@ -388,13 +386,14 @@ internal partial class Module1
 	/// <summary>CCruiseSetupDlg(): edits the cruise-report store's Setup row.</summary>
 	internal static unsafe CCruiseSetupDlg* NewCruiseSetupDlg(CCruiseReportProvider* store)
 	{
-		var dialog = (CCruiseSetupDlg*)NewDialog(560u, (delegate*<CCruiseSetupDlg*, CDataExchange*, void>)&DoCruiseSetupDataExchange, (delegate*<CCruiseSetupDlg*, int>)&InitCruiseSetupDialog, (delegate*<CCruiseSetupDlg*, AFX_MSGMAP*>)&GetCruiseSetupMessageMap);
+		var dialog = (CCruiseSetupDlg*)NewDialog(560u, (delegate*<CCruiseSetupDlg*, CDataExchange*, void>)&DoCruiseSetupDataExchange, (delegate*<CCruiseSetupDlg*, int>)&InitCruiseSetupDialog, (delegate*<CListTask*, AFX_MSGMAP*>)&GetListTaskMessageMap);
 		*(CCruiseReportProvider**)At(dialog, 556) = store;
 		return dialog;
 	}
 
-	/// <summary>CDialog's map, with OK going to the set-up's own OnOK.</summary>
-	private static unsafe AFX_MSGMAP* GetCruiseSetupMessageMap(CCruiseSetupDlg* dialog) => s_cruiseSetupMap != null ? s_cruiseSetupMap : (s_cruiseSetupMap = NewMessageMap(&DialogMessageMap,
+	/// <summary>The cruise set-up's map (GetListTaskMessageMap, among its members, returns it): CDialog's,
+	/// with OK going to the set-up's own OnOK.</summary>
+	internal static unsafe AFX_MSGMAP* dkz() => s_cruiseSetupMap != null ? s_cruiseSetupMap : (s_cruiseSetupMap = NewMessageMap(&DialogMessageMap,
 		new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr)(delegate*<CCruiseSetupDlg*, void>)&OnCruiseSetupOk)));
 
 	/// <summary>Loads the rider's details and the counts from Setup into the controls.</summary>
