@@ -126,7 +126,7 @@ internal partial class Module1 {
         if (_Capacity > 153391689) {
             ThrowVectorTooLong();
         }
-        var p = (std.bi*)@new(_Capacity * 28u);
+        var p = fyv(&b->_Alval, _Capacity);
         b->_Myfirst = p;
         b->_Mylast = p;
         // Capacity end is set while last equals first: storage is reserved but holds no elements
@@ -190,7 +190,7 @@ internal partial class Module1 {
         if (_Capacity > 59652323) {
             ThrowVectorTooLong();
         }
-        var p = (CIniFile.section*)@new(_Capacity * 72u);
+        var p = fyz(&b->_Alval, _Capacity);
         b->_Myfirst = p;
         b->_Mylast = p;
         b->_Myend = p + (int)_Capacity;

@@ -201,6 +201,10 @@ internal unsafe partial class Module1
             DestroyStringVector((byte*)section + offset);
     }
 
+    internal static std.bi* fyv(std.cq* allocator, uint count) => (std.bi*)@new(count * 28u);
+
+    internal static CIniFile.section* fyz(std.cu* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
+
     internal static CodeTable* iir(std.mh* allocator, uint count) => (CodeTable*)@new(count * 8u);
 
     internal static float* jdg(std.nj* allocator, uint count) => (float*)@new(count * 4u);
