@@ -61,7 +61,7 @@ internal struct CDialog
 {
 }
 
-/// <summary>m_bSaveAndValidate +0, m_pDlgWnd +4, m_idLastControl +8, m_bEditLastControl +12.</summary>
+/// <summary>m_bSaveAndValidate +0, m_pDlgWnd +4 (m_idLastControl +8 and m_bEditLastControl +12 go unused).</summary>
 [StructLayout(LayoutKind.Sequential, Size = 16)]
 internal struct CDataExchange
 {
@@ -184,8 +184,6 @@ internal partial class Module1
     int* dx = stackalloc int[4];
     dx[0] = bSaveAndValidate;
     dx[1] = (int) c;
-    dx[2] = 0;
-    dx[3] = 0;
     try
     {
       ((delegate*<CWnd*, CDataExchange*, void>) (*(void***) c)[0])(c, (CDataExchange*) dx);
@@ -197,27 +195,21 @@ internal partial class Module1
     }
   }
 
-  /// <summary>CDataExchange::PrepareCtrl and PrepareEditCtrl: the control's HWND, remembered as
-  /// the last one exchanged.</summary>
-  private static unsafe int PrepareCtrl(CDataExchange* pDX, int nIDC, bool edit)
-  {
-    *(int*) ((nint) pDX + 8) = nIDC;
-    *(int*) ((nint) pDX + 12) = edit ? 1 : 0;
-    return Module1.GetDlgItem(*(int*) (*(int*) ((nint) pDX + 4) + 32), nIDC);
-  }
+  /// <summary>CDataExchange::PrepareCtrl: the control's HWND in the dialog being exchanged.</summary>
+  private static unsafe int PrepareCtrl(CDataExchange* pDX, int nIDC) => Module1.GetDlgItem(*(int*) (*(int*) ((nint) pDX + 4) + 32), nIDC);
 
   /// <summary>DDX_Control: binds the member to the control once.</summary>
   internal static unsafe void DDX_Control(CDataExchange* pDX, int nIDC, CWnd* rControl)
   {
     if (*(int*) ((nint) rControl + 32) == 0)
-      *(int*) ((nint) rControl + 32) = Module1.PrepareCtrl(pDX, nIDC, false);
+      *(int*) ((nint) rControl + 32) = Module1.PrepareCtrl(pDX, nIDC);
   }
 
   /// <summary>DDX_Text for a CString: the control's text into the member when saving, the
   /// member into the control otherwise.</summary>
   internal static unsafe void DDX_Text(CDataExchange* pDX, int nIDC, void* value)
   {
-    WindowRecord w = Module1.GetWindowRecord(Module1.PrepareCtrl(pDX, nIDC, true));
+    WindowRecord w = Module1.GetWindowRecord(Module1.PrepareCtrl(pDX, nIDC));
     if (*(int*) pDX != 0)
       Module1.SetStringText(value, w.Text);
     else
@@ -225,7 +217,7 @@ internal partial class Module1
   }
 
   /// <summary>DDV_MaxChars: when saving, a value longer than nChars is reported and fails the
-  /// exchange; otherwise the last edit control is limited to nChars (EM_LIMITTEXT).</summary>
+  /// exchange (no one types here, so the edit's own limit is not set).</summary>
   internal static unsafe void DDV_MaxChars(CDataExchange* pDX, void* value, int nChars)
   {
     if (*(int*) pDX != 0 && Module1.GetStringText(value).Length > nChars)
@@ -233,15 +225,13 @@ internal partial class Module1
       Module1.AfxMessageBox($"Please enter no more than {nChars} characters.", 48u, 61704u);
       throw new UserException();
     }
-    if (*(int*) ((nint) pDX + 8) != 0 && *(int*) ((nint) pDX + 12) != 0)
-      Module1.SendMessageA(Module1.GetDlgItem(*(int*) (*(int*) ((nint) pDX + 4) + 32), *(int*) ((nint) pDX + 8)), 197u, (uint) nChars, 0);
   }
 
   /// <summary>DDX_Text for an int: the control's text parsed when saving (a text that isn't a
   /// number is reported and fails the exchange), the number as text otherwise.</summary>
   internal static unsafe void DDX_Text(CDataExchange* pDX, int nIDC, int* value)
   {
-    WindowRecord w = Module1.GetWindowRecord(Module1.PrepareCtrl(pDX, nIDC, true));
+    WindowRecord w = Module1.GetWindowRecord(Module1.PrepareCtrl(pDX, nIDC));
     if (*(int*) pDX == 0)
       w.Text = value->ToString();
     else if (!int.TryParse(w.Text.Trim(), out *value))
@@ -264,7 +254,7 @@ internal partial class Module1
   /// <summary>DDX_Check: the check box's state (0, 1, or 2 for indeterminate) to and from the member.</summary>
   internal static unsafe void DDX_Check(CDataExchange* pDX, int nIDC, int* value)
   {
-    WindowRecord w = Module1.GetWindowRecord(Module1.PrepareCtrl(pDX, nIDC, false));
+    WindowRecord w = Module1.GetWindowRecord(Module1.PrepareCtrl(pDX, nIDC));
     if (*(int*) pDX != 0)
       *value = w.Check;
     else
@@ -276,7 +266,7 @@ internal partial class Module1
   internal static unsafe void DDX_Radio(CDataExchange* pDX, int nIDC, int* value)
   {
     int dialog = *(int*) (*(int*) ((nint) pDX + 4) + 32);
-    Module1.PrepareCtrl(pDX, nIDC, false);
+    Module1.PrepareCtrl(pDX, nIDC);
     if (*(int*) pDX != 0)
     {
       *value = -1;
@@ -436,7 +426,7 @@ internal partial class Module1
   /// member's time into the picker otherwise.</summary>
   internal static unsafe void DDX_DateTimeCtrl(CDataExchange* pDX, int nIDC, void* value)
   {
-    int hWnd = Module1.PrepareCtrl(pDX, nIDC, false);
+    int hWnd = Module1.PrepareCtrl(pDX, nIDC);
     if (*(int*) pDX != 0)
       Module1.DateTimeGetTime((CDateTimeCtrl*) Module1.WindowFromHandle((HWND__*) hWnd), value);
     else
@@ -543,7 +533,7 @@ internal partial class Module1
   /// <summary>DDX_CBIndex: the combo box's selected index (-1 for none) to and from the member.</summary>
   internal static unsafe void DDX_CBIndex(CDataExchange* pDX, int nIDC, int* index)
   {
-    WindowRecord w = Module1.GetWindowRecord(Module1.PrepareCtrl(pDX, nIDC, false));
+    WindowRecord w = Module1.GetWindowRecord(Module1.PrepareCtrl(pDX, nIDC));
     if (*(int*) pDX != 0)
       *index = w.Selection;
     else
