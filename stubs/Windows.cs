@@ -117,10 +117,8 @@ internal partial class Module1
   {
     lock (s_windows)
     {
-      foreach (var w in s_windows)
-        if (w.Value.Parent == hDlg && w.Value.Id == id)
-          return w.Key;
-      return GetWindowRecord(hDlg) == null ? 0 : CreateWindowRecord(hDlg, id);
+      int found = FindChildWindow(hDlg, id);
+      return found != 0 || GetWindowRecord(hDlg) == null ? found : CreateWindowRecord(hDlg, id);
     }
   }
 
