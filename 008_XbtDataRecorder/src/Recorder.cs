@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Globalization;
-using System.Threading;
 
 // The recorder's own pieces that the native half held and the managed files call: the document's
 // constructor and its parts (MK21 handler, launch event, profiles, notifications, drop table), the
