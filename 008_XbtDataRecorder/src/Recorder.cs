@@ -158,21 +158,16 @@ internal unsafe partial class Module1
     // ---- arrays ----
 
     /// <summary>CArray::SetSize for elements of elementSize bytes: new elements zeroed, the storage
-    /// grown by nGrowBy (or MFC's default) when needed.</summary>
+    /// grown by MFC's default step when needed (every caller passes nGrowBy -1, keeping it).</summary>
     private static void ArraySetSize(void* array, int nNewSize, int nGrowBy, int elementSize)
     {
         if (nNewSize < 0)
             AfxThrowInvalidArgException();
-        if (nGrowBy >= 0)
-            *(int*)((nint)array + 16) = nGrowBy;
         int size = *(int*)((nint)array + 8), capacity = *(int*)((nint)array + 12);
         byte* data = *(byte**)((nint)array + 4);
         if (nNewSize > capacity)
         {
-            int grow = *(int*)((nint)array + 16);
-            if (grow <= 0)
-                grow = Math.Min(1024, Math.Max(4, size / 8));
-            capacity = Math.Max(nNewSize, capacity + grow);
+            capacity = Math.Max(nNewSize, capacity + Math.Min(1024, Math.Max(4, size / 8)));
             byte* grown = (byte*)@new((uint)(capacity * elementSize));
             if (size != 0)
                 Buffer.MemoryCopy(data, grown, size * elementSize, size * elementSize);
