@@ -85,12 +85,16 @@ internal partial class Module1
 			Module1.Group(code, 7, "00" + ff.ToString("000"));
 	}
 
-	/// <summary>1snTTT: air temperature.</summary>
-	internal unsafe static void gge(CSynopticCodeGenerator* e, SynopticCode* code)
+	/// <summary>A temperature group: its indicator, then sn and the tenths of the observation's value
+	/// at offset; left out when none is kept.</summary>
+	private unsafe static void TemperatureGroup(CSynopticCodeGenerator* e, SynopticCode* code, int slot, string indicator, int offset)
 	{
-		if (Module1.Number(Module1.Obs(e) + 28, out double t))
-			Module1.Group(code, 8, "1" + Module1.Temperature(t));
+		if (Module1.Number(Module1.Obs(e) + offset, out double t))
+			Module1.Group(code, slot, indicator + Module1.Temperature(t));
 	}
+
+	/// <summary>1snTTT: air temperature.</summary>
+	internal unsafe static void gge(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.TemperatureGroup(e, code, 8, "1", 28);
 
 	/// <summary>2snTdTdTd: dew point, or 29UUU from the humidity when no dew point is kept.</summary>
 	internal unsafe static void ggf(CSynopticCodeGenerator* e, SynopticCode* code)
@@ -125,18 +129,10 @@ internal partial class Module1
 	}
 
 	/// <summary>0ssTwTwTw: sea surface temperature (ss 0 or 1 by its sign).</summary>
-	internal unsafe static void ggj(CSynopticCodeGenerator* e, SynopticCode* code)
-	{
-		if (Module1.Number(Module1.Obs(e) + 32, out double t))
-			Module1.Group(code, 12, "0" + Module1.Temperature(t));
-	}
+	internal unsafe static void ggj(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.TemperatureGroup(e, code, 12, "0", 32);
 
 	/// <summary>8swTbTbTb: wet-bulb temperature, measured (sw 0 or 1 by its sign).</summary>
-	internal unsafe static void ggk(CSynopticCodeGenerator* e, SynopticCode* code)
-	{
-		if (Module1.Number(Module1.Obs(e) + 44, out double t))
-			Module1.Group(code, 13, "8" + Module1.Temperature(t));
-	}
+	internal unsafe static void ggk(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.TemperatureGroup(e, code, 13, "8", 44);
 
 	/// <summary>The document's synoptic code in its three parts: section 0 (identification, time,
 	/// position), section 1 (the observation) and section 2 (ship's movement and sea), ending "=".</summary>
