@@ -169,7 +169,6 @@ namespace ATL
 	}
 }
 
-/// <summary>Windows' handle and record types as the parts pass them.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 12)] internal struct _SECURITY_ATTRIBUTES { }
+/// <summary>MFC's synchronisation objects as the part passes them.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CSyncObject { }
 [StructLayout(LayoutKind.Sequential, Size = 32)] internal struct CCriticalSection { }
