@@ -81,7 +81,8 @@ internal partial class Module1
   private static extern unsafe int LibcPoll(int* fds, uint nfds, int timeout);
 
   /// <summary>WaitCommEvent, as a port waits for EV_RXCHAR: up to dwTimeout ms for bytes to read;
-  /// the mask is EV_RXCHAR (1) when they wait, 0 when the time ran out.</summary>
+  /// the mask is EV_RXCHAR (1) when they wait, 0 when the time ran out or a signal (EINTR, as the
+  /// runtime's collector sends) cut the wait short, which is no port error.</summary>
   internal static unsafe int WaitCommEvent(void* hFile, uint* lpEvtMask, uint dwTimeout)
   {
     int* pollfd = stackalloc int[2];
@@ -89,6 +90,6 @@ internal partial class Module1
     pollfd[1] = 1; // POLLIN
     int n = LibcPoll(pollfd, 1u, (int) dwTimeout);
     *lpEvtMask = n > 0 && (pollfd[1] >> 16 & 1) != 0 ? 1u : 0u;
-    return n >= 0 ? 1 : 0;
+    return n >= 0 || Marshal.GetLastWin32Error() == 4 ? 1 : 0;
   }
 }
