@@ -288,8 +288,6 @@ internal unsafe partial class Module1
         {
             int count = (last - first) / 84, capacity = count + Math.Max(1, count / 2);
             CPlotData* grown = (CPlotData*)NewZeroed((uint)capacity * 84u);
-            for (int i = 0; i < count; i++)
-                *(int*)((nint)grown + i * 84 + 8) = (int)((nint)grown + i * 84 + 8);
             hiv((CPlotData*)first, (CPlotData*)last, grown);
             hie(series);
             delete(first);
