@@ -235,7 +235,7 @@ internal partial class Module1
 			generator[i] = 0;
 		generator[0] = (int)((byte*)doc + 84);
 		generator[1] = (int)((byte*)doc + 176);
-		Module1.CopyStringHandle(generator + 2, (byte*)doc + 2468);
+		generator[2] = *(int*)((byte*)doc + 2468);
 		generator[3] = (int)((byte*)doc + 1084);
 		Module1.InitializeMessageGenerator((CImmtMessageGenerator*)generator);
 		Module1.InitializeMessageFields((CImmtMessageGenerator*)generator);
@@ -245,7 +245,6 @@ internal partial class Module1
 			record += Module1.GetStringText(generator + i);
 			Module1.DestroyStringHandle(generator + i);
 		}
-		Module1.DestroyStringHandle(generator + 2);
 		return record;
 	}
 }
