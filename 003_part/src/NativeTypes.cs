@@ -3,8 +3,9 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-/// <summary>CWinApp and CAmverSeasApp: the app objects; CMetApp keeps an app object at 236 and its
-/// met admin provider at 240, CAutoImetDataLoggerApp the same.</summary>
+/// <summary>CWinApp and CAmverSeasApp: the app objects, with the main frame at 28, the met admin
+/// database's path at 208, the logger (1: Met) at 232, the sensor set-up at 236 and the met admin
+/// provider at 240; CMetApp and CAutoImetDataLoggerApp the same.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 244), NativeCppClass] internal struct CAmverSeasApp { }
 [StructLayout(LayoutKind.Sequential, Size = 244), NativeCppClass] internal struct CMetApp { }
 [StructLayout(LayoutKind.Sequential, Size = 244), NativeCppClass] internal struct CAutoImetDataLoggerApp { }
