@@ -1,12 +1,12 @@
 // Stand-in for GDI and the resource calls that the parts make (GetStockObject, CFont::FromHandle,
-// DrawIconEx, BitBlt, LoadIconA, AfxFindResourceHandle, GetModuleHandleA, LoadLibraryA, GetProcAddress). Nothing is
-// drawn: a drawing call succeeds with no effect, a stock object or icon is a handle of its own (the
-// art is missing, so every icon is a blank placeholder), and no Windows library can be loaded.
-// Device contexts, fonts, pens, bitmaps (the print layout's calls) and icons are records behind
-// their handles, and a global memory block is native heap whose handle is its address: a font
-// keeps its LOGFONT, a bitmap its size and bits, and a device
-// context answers GetDeviceCaps from its record (the screen: 96 pixels per inch and no margin; a
-// printer made by CreateDCA: 600 pixels per inch and a quarter-inch unprintable margin).
+// DrawIconEx, BitBlt, LoadIconA, AfxFindResourceHandle, GetModuleHandleA, LoadLibraryA,
+// GetProcAddress). Nothing is drawn: a drawing call succeeds with no effect, a stock object or icon
+// is a handle of its own (the art is missing, so every icon is a blank placeholder), and no Windows
+// library can be loaded. Device contexts, fonts, pens, bitmaps (the print layout's calls) and icons
+// are records behind their handles, and a global memory block is native heap whose handle is its
+// address: a font keeps its LOGFONT, a bitmap its size and bits, and a device context answers
+// GetDeviceCaps from its record (the screen: 96 pixels per inch and no margin; a printer made by
+// CreateDCA: 600 pixels per inch and a quarter-inch unprintable margin).
 using System;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;

@@ -1,13 +1,14 @@
 // Stand-in for MFC's windows and dialogs as the parts call them (CWnd, CDialog, CDataExchange with
 // DDX_Control, DDX_Text for strings and numbers, DDX_Check, DDX_Radio, DDV_MaxChars and
 // DDV_MinMaxInt, UpdateData, CenterWindow, EndDialog, CWnd::FromHandle and GetDlgItem,
-// CStringArray::SetAtGrow, SetSize and destructor, CObArray::SetAtGrow and InsertAt, CWnd::EnableWindow
-// and SetFocus, DDX_DateTimeCtrl and CDateTimeCtrl::GetTime, DoModal, AfxMessageBox, AfxGetModuleState,
-// CRuntimeClass and RUNTIME_CLASS(CDialog)). A CWnd holds its HWND at +32 and its
-// vtable at +0; of the vtable this stand-in calls three slots, [0] DoDataExchange, [1]
-// OnInitDialog and [2] GetMessageMap, which the parts' constructors fill (see NewVtable). The dialog templates are missing, so a dialog's
-// controls come into being when the code looks one up or binds it. A message box prints its text
-// to stderr and returns IDOK. No screen is drawn.
+// CStringArray::SetAtGrow, SetSize and destructor, CObArray::SetAtGrow and InsertAt,
+// CWnd::EnableWindow and SetFocus, DDX_DateTimeCtrl and CDateTimeCtrl::GetTime, DoModal,
+// AfxMessageBox, AfxGetModuleState, CRuntimeClass and RUNTIME_CLASS(CDialog)). A CWnd holds its
+// HWND at +32 and its vtable at +0; of the vtable this stand-in calls three slots, [0]
+// DoDataExchange, [1] OnInitDialog and [2] GetMessageMap, which the parts' constructors fill (see
+// NewVtable). The dialog templates are missing, so a dialog's controls come into being when the
+// code looks one up or binds it. A message box prints its text to stderr and returns IDOK. No
+// screen is drawn.
 using System;
 using System.Runtime.InteropServices;
 

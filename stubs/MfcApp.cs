@@ -1,10 +1,11 @@
 // Stand-in for MFC's application side as the programs call it: CWinApp (the app object where
 // AfxGetApp finds it), runtime classes with their CreateObject factories, message maps and the
 // dispatch of a message to its handler, the single-document template that opens the document, the
-// main frame and its view, CFrameWnd::GetActiveDocument, CDocument::OnCloseDocument, and the message loop of CWinApp::Run. No
-// screen is drawn: a frame or view is a window record (stubs/Windows.cs) owned by its object, and
-// each top-level window prints one line (its class and title) to stderr. The loop ends on WM_QUIT;
-// when the program's standard input ends, the main frame is sent WM_CLOSE.
+// main frame and its view, CFrameWnd::GetActiveDocument, CDocument::OnCloseDocument, and the
+// message loop of CWinApp::Run. No screen is drawn: a frame or view is a window record
+// (stubs/Windows.cs) owned by its object, and each top-level window prints one line (its class and
+// title) to stderr. The loop ends on WM_QUIT; when the program's standard input ends, the main
+// frame is sent WM_CLOSE.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,9 +1,9 @@
 // Stand-in for the C runtime's heap and checks that the parts call (operator new/delete, malloc,
 // _invalid_parameter_noinfo, the unwinding delete of a half-built object), its string, number and
-// memory functions (atoi, ceil, vsprintf_s over a va_list of 4-byte slots), and the managed at-exit lists
-// (the process's and the domain's, which the module start-up sets up): functions recorded there
-// run once, last first, when the lists are run at unload. Memory lives on the native heap, so its
-// pointers fit the parts' 4-byte slots on the 32-bit runtime.
+// memory functions (atoi, ceil, vsprintf_s over a va_list of 4-byte slots), and the managed at-exit
+// lists (the process's and the domain's, which the module start-up sets up): functions recorded
+// there run once, last first, when the lists are run at unload. Memory lives on the native heap, so
+// its pointers fit the parts' 4-byte slots on the 32-bit runtime.
 using System;
 using System.Runtime.InteropServices;
 
