@@ -134,14 +134,11 @@ internal partial class Module1
       ((byte*) c)[i] = 0;
   }
 
-  /// <summary>CDialog::~CDialog: its window gets WM_DESTROY, then goes with the controls in it.</summary>
+  /// <summary>CDialog::~CDialog: its window goes (WM_DESTROY first) with the controls in it.</summary>
   internal static unsafe void DialogDestruct(CDialog* c)
   {
     if (*(int*) ((nint) c + 32) != 0)
-    {
-      Module1.SendMessageA(*(int*) ((nint) c + 32), 2u, 0u, 0);
       Module1.DestroyWindow(*(int*) ((nint) c + 32));
-    }
     *(int*) ((nint) c + 32) = 0;
   }
 
@@ -523,7 +520,7 @@ internal partial class Module1
       w.Text = new string(lpszString);
   }
 
-  /// <summary>CWnd::DestroyWindow: the window goes and the CWnd no longer has one.</summary>
+  /// <summary>CWnd::DestroyWindow: the window goes (WM_DESTROY first) and the CWnd no longer has one.</summary>
   internal static unsafe int WndDestroyWindow(CWnd* c)
   {
     int result = Module1.DestroyWindow((int) c->_hWnd);

@@ -162,7 +162,6 @@ internal partial class Module1
 
   private static void DestroyMainOrChild(int hWnd)
   {
-    Module1.DispatchWindowMessage(hWnd, WM_DESTROY, 0u, 0);
     Module1.DestroyWindow(hWnd);
     if (hWnd == s_mainWnd)
     {

@@ -99,9 +99,10 @@ internal partial class Module1
       return s_windows.TryGetValue(hWnd, out WindowRecord w) ? w : null;
   }
 
-  /// <summary>DestroyWindow: the window and its children go.</summary>
+  /// <summary>DestroyWindow: the window gets WM_DESTROY (2), then it and its children go.</summary>
   internal static int DestroyWindow(int hWnd)
   {
+    SendMessageA(hWnd, 2u, 0u, 0);
     lock (s_windows)
     {
       foreach (var child in new List<KeyValuePair<int, WindowRecord>>(s_windows))
