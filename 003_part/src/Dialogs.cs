@@ -60,7 +60,7 @@ internal partial class Module1
 		Module1.SetShipHeading((CVosClimMetadata*)(*(int*)((byte*)e + 1080)), (DwordValue*)((byte*)e + 208));
 	}
 
-	/// <summary>The set-up data source dialog on the document's port device (at 892).</summary>
+	/// <summary>The set-up data source dialog on the document (kept at 892) and its port's device.</summary>
 	internal unsafe static CSetupDataSourceDlg* OpenSetupDataSourceDlg(CAutoImetDataLoggerDoc* doc, CWnd* parent)
 	{
 		CSetupDataSourceDlg* dialog = (CSetupDataSourceDlg*)Module1.NewZeroed(896U);

@@ -1,6 +1,6 @@
-// The SQLite provider's construction and update, which the met admin provider calls: three
-// gcroot strings (message 0, path 4, connection string 8), and an UPDATE whose values are
-// parameters.
+// The SQLite provider's construction, release and update, which the met admin provider calls:
+// three gcroot strings (message 0, path 4, connection string 8), and an UPDATE whose values are
+// parameters; the met admin database made from its schema.
 using System;
 using System.Collections.Generic;
 using System.Data.SQLite;
@@ -33,8 +33,6 @@ internal partial class Module1
 			Module1.FreeHandleSlot((ConnectionString*)((byte*)e + offset));
 		Module1.delete(e);
 	}
-
-	internal unsafe static void ReleaseAppObject(void* e) => Module1.delete(e);
 
 	/// <summary>UPDATE table SET column = value, ... WHERE condition, each value a parameter;
 	/// the rows changed. Errors are thrown on as ExecuteNonQuery does.</summary>

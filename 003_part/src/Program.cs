@@ -148,6 +148,9 @@ internal partial class Module1
 		return 0;
 	}
 
+	/// <summary>The sensor set-up (236) that InitInstance made goes at ExitInstance.</summary>
+	internal unsafe static void ReleaseAppObject(void* e) => Module1.delete(e);
+
 	internal unsafe static CSeasStatusBar* ConstructStatusBar(CSeasStatusBar* e) => (CSeasStatusBar*)Module1.Zero(e, 168);
 
 	internal unsafe static CAmverSeasDoc* ConstructDocument(CAmverSeasDoc* e) => (CAmverSeasDoc*)Module1.Zero(e, 504);
