@@ -120,7 +120,8 @@ internal partial class Module1
 		return (CObject*)frame;
 	}
 
-	/// <summary>The Met document's view: a CView with nothing to exchange.</summary>
+	/// <summary>The Met document's view: a CView with nothing to exchange and no entries of its own
+	/// (the status bar's GetMessageMap gives the same empty base map).</summary>
 	internal unsafe static CObject* CreatePlainView()
 	{
 		void* view = Module1.NewZeroed(88U);
@@ -168,8 +169,7 @@ internal partial class Module1
 		Module1.Zero(e, 728);
 		Module1.ResetMeteorologicalData((CMeteorologicalData*)((byte*)e + 84));
 		Module1.InitializeString((byte*)e + 676);
-		*(void***)e = Module1.NewVtable(null, null, null);
-		**(void***)e = (delegate*<CDocument*, void>)&Module1.DocumentOnCloseDocument;
+		*(void***)e = Module1.NewVtable((delegate*<CDocument*, void>)&Module1.DocumentOnCloseDocument, null, null);
 		return e;
 	}
 
