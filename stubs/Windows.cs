@@ -293,8 +293,9 @@ internal partial class Module1
   {
     lock (s_messages)
     {
-      msg = s_messages.Count == 0 ? default(QueuedMessage) : s_messages.Dequeue();
-      return msg.Message == 0u && msg.HWnd == 0 ? 0 : 1;
+      bool any = s_messages.Count != 0;
+      msg = any ? s_messages.Dequeue() : default(QueuedMessage);
+      return any ? 1 : 0;
     }
   }
 
