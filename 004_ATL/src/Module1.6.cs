@@ -166,7 +166,11 @@ internal partial class Module1
 
     internal static unsafe int dpp(CSailingPlanDlg* dlg) => GroupEmpty(dlg, 1118, 1119, 1109, 1120, 1121, 1110);
 
-    internal static unsafe void dpq(CSailingPlanDlg* dlg) => ClearGroup(dlg, 204, s_departure);
+    internal static unsafe void dpq(CSailingPlanDlg* dlg)
+    {
+        ClearGroup(dlg, 204, s_departure);
+        EmptyString((byte*)dlg + 1004);
+    }
 
     internal static unsafe void dps(CSailingPlanDlg* dlg) => ClearGroup(dlg, 1268, s_route);
 
