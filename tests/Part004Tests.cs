@@ -157,6 +157,10 @@ public unsafe class Part004Tests
         byte* report = Field(M.DocumentPositionReport);
         Assert.Equal("4500N 04900W 14.5 210 All well 2026-12-13 12:00", $"{Text(*(CWayPoint**)(report + 12), 32)} {Text(*(CWayPoint**)(report + 52), 36)} {Text(report, 60)} {Text(report, 64)} {Text(report, 48)} {Text(*(CWayPoint**)(report + 12), 40)} {Text(*(CWayPoint**)(report + 12), 44)}");
         Assert.Equal("1 0 1", $"{*(int*)Field(964)} {*(int*)Field(320)} {*(int*)Field(324)}");
+        var cleared = Open(M.PositionReportDlgConstruct());
+        Type(cleared, (1062, "45"), (1069, "14.5"), (1010, "All well"));
+        Click(cleared, 1029);
+        Assert.Equal("|| 1", $"{Control(cleared, 1062).Text}|{Control(cleared, 1069).Text}|{Text(report, 60)} {M.duk(*(CWayPoint**)(report + 12))}");
 
         var arrival = Open(M.ArrivalReportDlgConstruct());
         Type(arrival, (1123, "2026-12-15 00:00:00"), (1043, "2026-12-15 06:30:00"), (1127, "40"), (1088, "40"), (1111, "N"), (1089, "074"), (1090, "00"), (1112, "X"), (1068, "New York"));

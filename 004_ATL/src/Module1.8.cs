@@ -160,9 +160,11 @@ internal partial class Module1
         Notify(1123, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CArrivalReportDlg*, tagNMHDR*, int*, void>)&ddm),
         Notify(1043, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CArrivalReportDlg*, tagNMHDR*, int*, void>)&ddn)));
 
-    /// <summary>The position report: OK, the hemispheres typed (on to the next field), its dates changed.</summary>
+    /// <summary>The position report: OK, its clear (1029: its template isn't here, so an id its DDX doesn't use), the hemispheres
+    /// typed (on to the next field), its dates changed.</summary>
     internal static unsafe AFX_MSGMAP* dkk() => s_positionMap != null ? s_positionMap : (s_positionMap = NewMessageMap(&DialogMessageMap,
         Command(1, 0, (IntPtr)(delegate*<CPositionReportDlg*, void>)&dle),
+        Command(1029, 0, (IntPtr)(delegate*<CPositionReportDlg*, void>)&dlk),
         Command(1064, EN_CHANGE, (IntPtr)(delegate*<CPositionReportDlg*, void>)&dku),
         Command(1114, EN_CHANGE, (IntPtr)(delegate*<CPositionReportDlg*, void>)&dkx),
         Notify(1107, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CPositionReportDlg*, tagNMHDR*, int*, void>)&dlm),
