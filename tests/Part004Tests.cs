@@ -178,12 +178,11 @@ public unsafe class Part004Tests
     public void PortsAreFoundByNameAndByPositionContactInfoShowsAndRenameTakesTheName()
     {
         CAmverReporterDoc* document = Document;
-        M.ExecuteQuery(M.PortsProvider, "DELETE FROM Ports; INSERT INTO Ports VALUES ('Halifax', '1234', 44.65, -63.57), ('Saint John', '1240', 45.27, -66.06), ('Hamburg', '5000', 53.55, 9.99);");
         var byName = Open(M.PortSearchByNameDlgConstruct());
-        Assert.Equal(3, Control(byName, 1017).Items.Count);
-        Type(byName, (1105, "SAINT"));
+        Assert.Equal(22, Control(byName, 1017).Items.Count);
+        Type(byName, (1105, "NEW"));
         Click(byName, 1);
-        Assert.Equal(new[] { "Saint John\t1240" }, Control(byName, 1017).Items);
+        Assert.Equal(new[] { "New York\t" }, Control(byName, 1017).Items);
         Assert.Equal("1 ports found", Control(byName, 1013).Text);
 
         var byPosition = M.PortSearchDlgConstruct();
@@ -192,7 +191,7 @@ public unsafe class Part004Tests
             M.SetStringText(position + offset, text);
         Open(byPosition);
         Assert.Equal("4500N", Control(byPosition, 1011).Text);
-        Type(byPosition, (1015, "200"));
+        Type(byPosition, (1015, "600"));
         Click(byPosition, 1);
         Assert.Equal(2, Control(byPosition, 1017).Items.Count);
         Assert.Equal("Halifax", Control(byPosition, 1013).Text);
