@@ -199,7 +199,6 @@ public unsafe class Part006Tests
 
         Assert.Equal("301434", Control(dialog, 1012).Text);
         Control(dialog, 1056).Check = 0;
-        M.UpdateData((CWnd*)dialog, 1);
         Click(dialog, 1056);
         Assert.Equal("", Control(dialog, 1012).Text);
     }

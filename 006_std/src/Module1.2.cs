@@ -439,6 +439,7 @@ internal partial class Module1
 
 	internal static unsafe void RefreshAdministrationView(CAdministrationDlg* dialog)
 	{
+		UpdateData((CWnd*)dialog, 1);
 		InvalidateRect((HWND__*)*Field(GetDlgItemWnd((CWnd*)dialog, 1039), 32), null, 1);
 		UpdateWindow((HWND__*)*Field(GetDlgItemWnd((CWnd*)dialog, 1039), 32));
 		// The flag at 912 is bound to check box 1056 (manual launch). Clearing it empties the
