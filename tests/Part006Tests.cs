@@ -91,12 +91,17 @@ public unsafe class Part006Tests
     }
 
     [Fact]
-    public void AdminValueIsWrittenAndShownAndMissingTableReported()
+    public void AdministrationOkSavesWhatReopeningShowsAndMissingTableReported()
     {
-        M.UpdateAdminValue(Admin, "TurbulenceDelayTime", "12");
         var dialog = M.NewAdministrationDlg(Admin);
         M.DialogCreate((CDialog*)dialog, null, null);
-        Assert.Equal("12", Control(dialog, 1019).Text);
+        Control(dialog, 1019).Text = "12";
+        Control(dialog, 1053).Check = 1;
+        Click(dialog, 1);
+        Assert.Equal(0, *(int*)((byte*)dialog + 32));
+        dialog = M.NewAdministrationDlg(Admin);
+        M.DialogCreate((CDialog*)dialog, null, null);
+        Assert.Equal("12 1", $"{Control(dialog, 1019).Text} {Control(dialog, 1053).Check}");
 
         var iridium = (CAdminDataProvider*)((byte*)App + 220);
         M.UpdateAdminValue(iridium, "TurbulenceDelayTime", "13");

@@ -319,48 +319,71 @@ internal partial class Module1
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1048, 1048, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnSecondCheckClicked),
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1049, 1049, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnThirdCheckClicked),
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1050, 1050, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnFourthCheckClicked),
-				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1056, 1056, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&RefreshAdministrationView));
+				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1056, 1056, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&RefreshAdministrationView),
+				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnAdministrationOk));
 		}
 		return s_administrationMap;
 	}
 
-	/// <summary>Loads the dialog's members at the offsets from the Admin values of the keys; a check
-	/// flag (isCheck) takes the value as a number.</summary>
-	private static unsafe void LoadAdminFields(CAdministrationDlg* dialog, bool isCheck, params (int offset, string key)[] fields)
+	/// <summary>The administration's OK: the controls are taken, each loader writes its values back
+	/// under its keys, and the dialog closes.</summary>
+	internal static unsafe void OnAdministrationOk(CAdministrationDlg* dialog)
 	{
+		if (UpdateData((CWnd*)dialog, 1) == 1)
+		{
+			dhp(dialog, true);
+			dhq(dialog, true);
+			dhr(dialog, true);
+			dhs(dialog, true);
+			dht(dialog, true);
+			dhu(dialog, true);
+			dhv(dialog, true);
+			dhw(dialog, true);
+			DialogOnOK((CDialog*)dialog);
+		}
+	}
+
+	/// <summary>Loads the dialog's members at the offsets from the Admin values of the keys, or (save)
+	/// writes them back under those keys; a check flag (isCheck) is its value as a number.</summary>
+	private static unsafe void LoadAdminFields(CAdministrationDlg* dialog, bool save, bool isCheck, params (int offset, string key)[] fields)
+	{
+		CAdminDataProvider* store = *(CAdminDataProvider**)At(dialog, 2604);
 		foreach (var (offset, key) in fields)
 		{
-			string value = GetAdminValue(*(CAdminDataProvider**)At(dialog, 2604), key);
-			if (isCheck)
+			if (save)
 			{
-				*Field(dialog, offset) = value == "1" ? 1 : 0;
+				UpdateAdminValue(store, key, isCheck ? (*Field(dialog, offset)).ToString() : GetStringText(At(dialog, offset)));
+			}
+			else if (isCheck)
+			{
+				*Field(dialog, offset) = GetAdminValue(store, key) == "1" ? 1 : 0;
 			}
 			else
 			{
-				SetStringText(At(dialog, offset), value);
+				SetStringText(At(dialog, offset), GetAdminValue(store, key));
 			}
 		}
 	}
 
-	internal static unsafe void dhp(CAdministrationDlg* dialog) => LoadAdminFields(dialog, false, (384, "TurbulenceDelayTime"), (472, "TurbulenceIdleDataAbortTime"), (560, "TurbulenceDataAbortTime"));
+	internal static unsafe void dhp(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (384, "TurbulenceDelayTime"), (472, "TurbulenceIdleDataAbortTime"), (560, "TurbulenceDataAbortTime"));
 
-	internal static unsafe void dhq(CAdministrationDlg* dialog) => LoadAdminFields(dialog, false, (648, "StandardIdleDataAbortDepth"), (736, "AccelerationPrecursorDataAbortDepth"));
+	internal static unsafe void dhq(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (648, "StandardIdleDataAbortDepth"), (736, "AccelerationPrecursorDataAbortDepth"));
 
-	internal static unsafe void dhr(CAdministrationDlg* dialog) => LoadAdminFields(dialog, false, (824, "StandardIdleDataAbortSalinity"), (1000, "AccelerationPrecursorDataAbortSalinity"));
+	internal static unsafe void dhr(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (824, "StandardIdleDataAbortSalinity"), (1000, "AccelerationPrecursorDataAbortSalinity"));
 
-	internal static unsafe void dhs(CAdministrationDlg* dialog)
+	internal static unsafe void dhs(CAdministrationDlg* dialog, bool save = false)
 	{
-		LoadAdminFields(dialog, true, (912, "ManualLaunch"));
-		LoadAdminFields(dialog, false, (1088, "AutolauncherModemNumber"));
+		LoadAdminFields(dialog, save, true, (912, "ManualLaunch"));
+		LoadAdminFields(dialog, save, false, (1088, "AutolauncherModemNumber"));
 	}
 
-	internal static unsafe void dht(CAdministrationDlg* dialog) => LoadAdminFields(dialog, false, (1176, "Field1013"), (1264, "Field1014"), (1352, "Field1015"), (1440, "Field1016"), (1528, "Field1017"), (1616, "Field1018"));
+	internal static unsafe void dht(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (1176, "Field1013"), (1264, "Field1014"), (1352, "Field1015"), (1440, "Field1016"), (1528, "Field1017"), (1616, "Field1018"));
 
-	internal static unsafe void dhu(CAdministrationDlg* dialog) => LoadAdminFields(dialog, true, (1896, "Option1047"), (1984, "Option1048"), (2072, "Option1049"), (2160, "Option1050"));
+	internal static unsafe void dhu(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, true, (1896, "Option1047"), (1984, "Option1048"), (2072, "Option1049"), (2160, "Option1050"));
 
-	internal static unsafe void dhv(CAdministrationDlg* dialog) => LoadAdminFields(dialog, true, (2248, "Option1051"), (2336, "Option1052"), (2424, "Option1053"));
+	internal static unsafe void dhv(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, true, (2248, "Option1051"), (2336, "Option1052"), (2424, "Option1053"));
 
-	internal static unsafe void dhw(CAdministrationDlg* dialog) => LoadAdminFields(dialog, false, (2512, "Field1045"), (2600, "Field1046"));
+	internal static unsafe void dhw(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (2512, "Field1045"), (2600, "Field1046"));
 
 	/// <summary>CAutomaticStartupDlg(): shows the document's options.</summary>
 	internal static unsafe CAutomaticStartupDlg* NewAutomaticStartupDlg(CSeasConsoleDoc* document)
