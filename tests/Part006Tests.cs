@@ -209,15 +209,23 @@ public unsafe class Part006Tests
     }
 
     [Fact]
-    public void AutomaticStartupShowsTheDocumentsOptions()
+    public void AutomaticStartupShowsTheDocumentsOptionsAndOkHandsThemBack()
     {
         int on = 1;
         M.SetSecondOption(Document, &on);
         var dialog = M.NewAutomaticStartupDlg(Document);
         M.DialogCreate((CDialog*)dialog, null, null);
         Assert.Equal(new[] { 0, 1, 0 }, new[] { Control(dialog, 1023).Check, Control(dialog, 1025).Check, Control(dialog, 1024).Check });
+        Control(dialog, 1023).Check = 1;
+        Control(dialog, 1025).Check = 0;
+        Control(dialog, 1026).Check = 1;
+        Click(dialog, 1);
+        Assert.Equal(0, *(int*)((byte*)dialog + 32));
+        var document = (byte*)Document;
+        Assert.Equal(new[] { 1, 0, 0, 1 }, new[] { *(int*)(document + 168), *(int*)(document + 172), *(int*)(document + 176), *(int*)(document + 156) });
         int off = 0;
-        M.SetSecondOption(Document, &off);
+        M.SetFirstOption(Document, &off);
+        *(int*)(document + 156) = 0;
     }
 
     [Fact]

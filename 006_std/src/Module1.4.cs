@@ -10,7 +10,7 @@ using System.Threading;
 internal partial class Module1
 {
 	private const uint WM_SEASCONSOLE = WM_USER + 1u;
-	private static unsafe AFX_MSGMAP* s_trayMap, s_administrationMap, s_viewMap, s_frameMap, s_cruiseSetupMap;
+	private static unsafe AFX_MSGMAP* s_trayMap, s_administrationMap, s_viewMap, s_frameMap, s_cruiseSetupMap, s_automaticStartupMap;
 
 	/// <summary>
 	/// The program's start, as MFC's WinMain runs it: module start-up, the app object, InitInstance,
@@ -393,7 +393,28 @@ internal partial class Module1
 		return dialog;
 	}
 
-	internal static unsafe AFX_MSGMAP* djn() => DialogMessageMap();
+	/// <summary>The start-up's map: CDialog's, with OK going to the start-up's own OnOK.</summary>
+	internal static unsafe AFX_MSGMAP* djn() => s_automaticStartupMap != null ? s_automaticStartupMap : (s_automaticStartupMap = NewMessageMap(&DialogMessageMap,
+		new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr)(delegate*<CAutomaticStartupDlg*, void>)&OnAutomaticStartupOk)));
+
+	/// <summary>The start-up's OK: the controls are taken, the three options go to the document's
+	/// setters and the four pending flags back where djo loaded them from; check 1042 (144) has no
+	/// value in the document and stays as it is.</summary>
+	internal static unsafe void OnAutomaticStartupOk(CAutomaticStartupDlg* dialog)
+	{
+		if (UpdateData((CWnd*)dialog, 1) == 1)
+		{
+			CSeasConsoleDoc* document = *(CSeasConsoleDoc**)At(dialog, 148);
+			SetFirstOption(document, Field(dialog, 116));
+			SetSecondOption(document, Field(dialog, 120));
+			SetThirdOption(document, Field(dialog, 124));
+			for (int i = 0; i < 4; i++)
+			{
+				*Field(document, 152 + 4 * i) = *Field(dialog, 128 + 4 * i);
+			}
+			DialogOnOK((CDialog*)dialog);
+		}
+	}
 
 	/// <summary>The checks show the three automatic start-up options (168 to 176), then the four pending flags (152 to 164).</summary>
 	internal static unsafe void djo(CAutomaticStartupDlg* dialog)
