@@ -61,11 +61,19 @@ internal partial class Module1
 	}
 
 	/// <summary>Makes the met admin database from the schema beside the program when the file is
-	/// missing.</summary>
+	/// missing; when it can't be made, the provider keeps the failure's message for its table checks
+	/// to report.</summary>
 	internal unsafe static void CreateMetAdminDatabase(CMetAdminDataProvider* e)
 	{
 		string path = Module1.GetHandleMessage((ConnectionString*)((byte*)e + 4));
-		if (!File.Exists(path))
-			Module1.ExecuteNonQuery((CSQLiteDataProvider*)e, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MetAdmin.sql")));
+		try
+		{
+			if (!File.Exists(path))
+				Module1.ExecuteNonQuery((CSQLiteDataProvider*)e, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "MetAdmin.sql")));
+		}
+		catch (Exception ex)
+		{
+			Module1.SetHandleMessage((ConnectionString*)e, ex.Message);
+		}
 	}
 }
