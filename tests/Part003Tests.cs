@@ -260,20 +260,27 @@ public unsafe class Part003Tests
         Click(source, 1502);
         Assert.False(Control(source, 1001).Enabled);
         Assert.True(Control(source, 1039).Enabled);
-        // RCS message format: OK refuses an empty field with its message.
+        // RCS message format: OK refuses an empty field with its message and stays open, then closes.
         var rcs = M.OpenSetupRcsMessageFormatDlg((CWnd*)View);
         for (int id = 1063; id <= 1080; id++)
-            Control(rcs, id).Text = "1";
-        Assert.Equal(1, M.ValidateSetupRcsMessageFormat(rcs));
-        Control(rcs, 1070).Text = "";
-        string message = ProgramRun.ErrorOutput(() => Assert.Equal(0, M.ValidateSetupRcsMessageFormat(rcs)));
+            Control(rcs, id).Text = id == 1070 ? "" : "1";
+        string message = ProgramRun.ErrorOutput(() => Click(rcs, 1));
         Assert.Equal("Please enter the position of each field of the RCS message.", message);
+        Assert.NotEqual(0, *(int*)((byte*)rcs + 32));
+        Control(rcs, 1070).Text = "1";
+        Click(rcs, 1);
+        Assert.Equal(0, *(int*)((byte*)rcs + 32));
+        Assert.Equal(1, *(int*)((byte*)rcs + 112));
         // Archive transmission: without transmitting, its control is off once shown.
         var archive = M.OpenArchiveTransmissionDlg(1, 0, (CWnd*)View);
         M.SendMessageA(*(int*)((byte*)archive + 32), 24u, 1u, 0);
         Assert.False(Control(archive, 1032).Enabled);
         Assert.Equal("C:\\Data", Control(M.OpenFilesLocationDlg("C:\\Data", "C:\\Archive", null), 1054).Text);
-        Assert.Equal("AutoIMET", Control(M.OpenAboutDlg("AutoIMET", "1.0", "(c)", null), 1042).Text);
+        var about = M.OpenAboutDlg("AutoIMET", "1.0", "(c)", null);
+        Assert.Equal("AutoIMET", Control(about, 1042).Text);
+        // A dialog with no map of its own closes on CDialog's Cancel.
+        Click(about, 2);
+        Assert.Equal(2, *(int*)((byte*)about + 112));
         byte* cs = stackalloc byte[48];
         Assert.Equal(1, M.ConfigureMainFrameWindow((CMainFrame*)Frame, (part003::tagCREATESTRUCTA*)cs));
         Assert.Equal(13500416, *(int*)(cs + 32));

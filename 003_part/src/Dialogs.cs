@@ -1,19 +1,21 @@
 // The loggers' dialogs as their classes make them (the templates are missing): constructors,
-// the handlers that came without bodies, and their message maps.
+// the handlers that came without bodies, and their message maps, which rest on CDialog's (OK and
+// Cancel, stubs/MfcApp.cs).
 using System;
 
 internal partial class Module1
 {
-	/// <summary>A dialog whose members are set, with its exchange and init-dialog members (null:
-	/// CDialog's), created in the windowless stand-in under parent and joined to its message map.</summary>
+	/// <summary>A dialog whose members are set, with its exchange, init-dialog and message map members
+	/// (null: CDialog's), created in the windowless stand-in under parent and joined to its message map.</summary>
 	internal unsafe static void* OpenDialog(void* dialog, void* exchange, void* initDialog, void* getMessageMap, CWnd* parent)
 	{
-		*(void***)dialog = Module1.NewVtable(exchange, initDialog != null ? initDialog : (void*)(delegate*<CDialog*, int>)&Module1.DialogOnInitDialog, getMessageMap);
+		*(void***)dialog = Module1.NewVtable(exchange, initDialog != null ? initDialog : (void*)(delegate*<CDialog*, int>)&Module1.DialogOnInitDialog,
+			getMessageMap != null ? getMessageMap : (void*)(delegate*<CDialog*, AFX_MSGMAP*>)&Module1.DialogGetMessageMap);
 		Module1.DialogCreate((CDialog*)dialog, null, parent);
 		return dialog;
 	}
 
-	private static IntPtr s_metaDataMap, s_dataSourceMap, s_transmissionMap;
+	private static IntPtr s_metaDataMap, s_dataSourceMap, s_transmissionMap, s_rcsFormatMap;
 
 	/// <summary>The meta data dialog on the document's meta data (at 1080 its pointer).</summary>
 	internal unsafe static CMetaDataDlg* OpenMetaDataDlg(CAutoImetDataLoggerDoc* doc, CWnd* parent)
@@ -29,7 +31,7 @@ internal partial class Module1
 		if (s_metaDataMap != IntPtr.Zero)
 			return (AFX_MSGMAP*)s_metaDataMap;
 		void* refresh = (delegate*<CMetaDataDlg*, void>)&Module1.RefreshMetaDataPanels;
-		return (AFX_MSGMAP*)(s_metaDataMap = (IntPtr)Module1.NewMessageMap(null, Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CMetaDataDlg*, int, uint, void>)&Module1.HandleMetaDataShow),
+		return (AFX_MSGMAP*)(s_metaDataMap = (IntPtr)Module1.NewMessageMap(&DialogMessageMap, Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CMetaDataDlg*, int, uint, void>)&Module1.HandleMetaDataShow),
 			Module1.Entry(WM_COMMAND, 1U, 1004U, AfxSig_vv, refresh), Module1.Entry(WM_COMMAND, 1U, 1005U, AfxSig_vv, refresh), Module1.Entry(WM_COMMAND, 1U, 1006U, AfxSig_vv, refresh)));
 	}
 
@@ -74,7 +76,7 @@ internal partial class Module1
 	{
 		if (s_dataSourceMap != IntPtr.Zero)
 			return (AFX_MSGMAP*)s_dataSourceMap;
-		return (AFX_MSGMAP*)(s_dataSourceMap = (IntPtr)Module1.NewMessageMap(null,
+		return (AFX_MSGMAP*)(s_dataSourceMap = (IntPtr)Module1.NewMessageMap(&DialogMessageMap,
 			Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CSetupDataSourceDlg*, int, uint, void>)&Module1.HandleSetupDataSourceShow),
 			Module1.Entry(WM_COMMAND, 0U, 1501U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableManualSourceControls),
 			Module1.Entry(WM_COMMAND, 0U, 1502U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableAutoSourceControls),
@@ -114,7 +116,22 @@ internal partial class Module1
 	/// <summary>The RCS message format dialog.</summary>
 	internal unsafe static CSetupRcsMessageFormatDlg* OpenSetupRcsMessageFormatDlg(CWnd* parent)
 	{
-		return (CSetupRcsMessageFormatDlg*)Module1.OpenDialog(Module1.NewZeroed(1700U), (delegate*<CSetupRcsMessageFormatDlg*, CDataExchange*, void>)&Module1.ExchangeSetupRcsMessageFormatData, null, null, parent);
+		return (CSetupRcsMessageFormatDlg*)Module1.OpenDialog(Module1.NewZeroed(1700U), (delegate*<CSetupRcsMessageFormatDlg*, CDataExchange*, void>)&Module1.ExchangeSetupRcsMessageFormatData, null, (delegate*<CSetupRcsMessageFormatDlg*, AFX_MSGMAP*>)&Module1.GetSetupRcsMessageFormatMessageMap, parent);
+	}
+
+	/// <summary>RCS message format: OK.</summary>
+	internal unsafe static AFX_MSGMAP* GetSetupRcsMessageFormatMessageMap(CSetupRcsMessageFormatDlg* e)
+	{
+		if (s_rcsFormatMap == IntPtr.Zero)
+			s_rcsFormatMap = (IntPtr)Module1.NewMessageMap(&DialogMessageMap, Module1.Entry(WM_COMMAND, 0U, 1U, AfxSig_vv, (delegate*<CSetupRcsMessageFormatDlg*, void>)&Module1.OnSetupRcsMessageFormatOK));
+		return (AFX_MSGMAP*)s_rcsFormatMap;
+	}
+
+	/// <summary>OK closes the dialog only when every format field holds a position.</summary>
+	internal unsafe static void OnSetupRcsMessageFormatOK(CSetupRcsMessageFormatDlg* e)
+	{
+		if (Module1.ValidateSetupRcsMessageFormat(e) != 0)
+			Module1.DialogOnOK((CDialog*)e);
 	}
 
 	/// <summary>A format field must not be empty: otherwise it is reported and 0 returned.</summary>
@@ -169,7 +186,7 @@ internal partial class Module1
 	internal unsafe static AFX_MSGMAP* GetTransmissionDlgMessageMap(CArchiveTransmissionDlg* e)
 	{
 		if (s_transmissionMap == IntPtr.Zero)
-			s_transmissionMap = (IntPtr)Module1.NewMessageMap(null, Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CArchiveTransmissionDlg*, int, uint, void>)&Module1.OnTransmissionDlgShow));
+			s_transmissionMap = (IntPtr)Module1.NewMessageMap(&DialogMessageMap, Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CArchiveTransmissionDlg*, int, uint, void>)&Module1.OnTransmissionDlgShow));
 		return (AFX_MSGMAP*)s_transmissionMap;
 	}
 
