@@ -68,10 +68,10 @@ internal partial class Module1
   /// void(this, UINT), vws void(this, UINT, LPCSTR), is int(this, LPCREATESTRUCT) (-1 fails the
   /// creation), vNMHDRpl void(this, NMHDR*, LRESULT*) for a WM_NOTIFY of its code from its control,
   /// vwww void(this, UINT, UINT, UINT) for keys (the key, its repeat count and flags from lParam),
-  /// vbw void(this, BOOL, UINT) for WM_SHOWWINDOW.</summary>
-  internal const uint AfxSig_end = 0u, AfxSig_vv = 1u, AfxSig_lwl = 2u, AfxSig_vw = 3u, AfxSig_vws = 4u, AfxSig_is = 5u, AfxSig_vNMHDRpl = 6u, AfxSig_vwww = 7u, AfxSig_vbw = 8u;
+  /// vbw void(this, BOOL, UINT) for WM_SHOWWINDOW, hDWw HBRUSH(this, CDC*, CWnd*, UINT) for WM_CTLCOLOR.</summary>
+  internal const uint AfxSig_end = 0u, AfxSig_vv = 1u, AfxSig_lwl = 2u, AfxSig_vw = 3u, AfxSig_vws = 4u, AfxSig_is = 5u, AfxSig_vNMHDRpl = 6u, AfxSig_vwww = 7u, AfxSig_vbw = 8u, AfxSig_hDWw = 9u;
 
-  internal const uint WM_CREATE = 1u, WM_DESTROY = 2u, WM_CLOSE = 16u, WM_QUIT = 18u, WM_SETTINGCHANGE = 26u, WM_NOTIFY = 78u, WM_COMMAND = 273u, WM_TIMER = 275u, WM_USER = 1024u;
+  internal const uint WM_CREATE = 1u, WM_DESTROY = 2u, WM_CLOSE = 16u, WM_QUIT = 18u, WM_CTLCOLOR = 25u, WM_SETTINGCHANGE = 26u, WM_NOTIFY = 78u, WM_COMMAND = 273u, WM_TIMER = 275u, WM_USER = 1024u;
 
   private static int s_mainWnd;
   private static uint s_lastRegisteredMessage = 0xC000u;
@@ -114,9 +114,13 @@ internal partial class Module1
 
   /// <summary>CWnd::WindowProc: the message reaches the first handler for it in the owner's map (or
   /// its base maps); what none handles gets the default: WM_CLOSE closes the window (a frame's
-  /// document first), and the main window's end posts WM_QUIT.</summary>
+  /// document first), and the main window's end posts WM_QUIT. WM_CTLCOLORMSGBOX to WM_CTLCOLORSTATIC
+  /// reach an ON_WM_CTLCOLOR entry (WM_CTLCOLOR) with their control type, as MFC sends them.</summary>
   internal static unsafe int DispatchWindowMessage(int hWnd, uint message, uint wParam, int lParam)
   {
+    uint ctlType = message - 0x132u;
+    if (ctlType <= 6u)
+      message = WM_CTLCOLOR;
     WindowRecord w = Module1.GetWindowRecord(hWnd);
     if (w == null || w.Object == 0)
       return 0;
@@ -144,6 +148,9 @@ internal partial class Module1
             ((delegate*<void*, void*, int*, void>) e->pfn)(self, (void*) lParam, &result);
             return result;
           case AfxSig_vwww: ((delegate*<void*, uint, uint, uint, void>) e->pfn)(self, wParam, (uint) lParam & 0xFFFFu, (uint) lParam >> 16); return 0;
+          case AfxSig_hDWw:
+            var dc = new CDC { _hDC = (HDC__*) wParam };
+            return (int) ((delegate*<void*, CDC*, CWnd*, uint, void*>) e->pfn)(self, &dc, Module1.WindowFromHandle((HWND__*) lParam), ctlType);
         }
       }
     }
