@@ -278,8 +278,7 @@ public unsafe class Part008DeviceTests
   [Fact]
   public void MetaDataDialogShowsItsFieldsAndRefusesAnOverlongSerialNumber()
   {
-    var dialog = (CXbtMetaDataDlg*) New(2124);
-    *(void***) dialog = Module1.NewVtable((void*) (delegate*<CXbtMetaDataDlg*, part008::CDataExchange*, void>) &Module1.MetaDataDlg_DoDataExchange, (void*) (delegate*<CDialog*, int>) &Module1.DialogOnInitDialog, (void*) (delegate*<CXbtMetaDataDlg*, part008::AFX_MSGMAP*>) &Module1.MetaDataDlg_GetMessageMap);
+    var dialog = Module1.NewMetaDataDlg();
     Module1.MetaDataDlg_SetLatDD(dialog, Text("45"));
     Module1.MetaDataDlg_SetProbeSerialNumber(dialog, Text("1234567"));
     int manual = 1;

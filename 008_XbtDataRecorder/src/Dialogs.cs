@@ -250,5 +250,7 @@ internal unsafe partial class Module1
 
     internal static CSioAutoLauncherDiagnosticDlg* NewSioDiagnosticDlg() => NewDialog<CSioAutoLauncherDiagnosticDlg>((delegate*<CSioAutoLauncherDiagnosticDlg*, CDataExchange*, void>)&ijc, null, (delegate*<CSioAutoLauncherDiagnosticDlg*, AFX_MSGMAP*>)&ijd);
 
+    internal static CXbtMetaDataDlg* NewMetaDataDlg() => NewDialog<CXbtMetaDataDlg>((delegate*<CXbtMetaDataDlg*, CDataExchange*, void>)&MetaDataDlg_DoDataExchange, null, (delegate*<CXbtMetaDataDlg*, AFX_MSGMAP*>)&MetaDataDlg_GetMessageMap);
+
     internal static CAboutDlg* NewAboutDlg() => NewDialog<CAboutDlg>((delegate*<CAboutDlg*, CDataExchange*, void>)&AboutDlgDoDataExchange);
 }
