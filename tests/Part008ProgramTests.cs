@@ -243,6 +243,30 @@ public unsafe class Part008ProgramTests
     }
 
     [Fact]
+    public void SioDiagnosticsStartOnTheFirstTestWithTheButtonOffAndTheTimePlanKeepsEachPickedTime()
+    {
+        var sio = M.NewSioDiagnosticDlg();
+        *(int*)((nint)sio + 288) = 1;
+        Open(sio);
+        Assert.Equal("1 0 False", $"{Control(sio, 1336).Check} {Control(sio, 1337).Check} {Control(sio, 1129).Enabled}");
+        Type(sio, (1338, "ready"));
+        Click(sio, 1338, 0x300);
+        Assert.True(Control(sio, 1129).Enabled);
+        var plan = Open(M.NewTimeDropPlanDlg());
+        int* change = stackalloc int[3];
+        for (int id = 1233; id <= 1236; id++)
+        {
+            Type(plan, (id, $"2026-12-13 0{id - 1230}:00:00"));
+            change[0] = M.GetDlgItem(*(int*)((nint)plan + 32), id);
+            change[1] = id;
+            change[2] = -759;
+            M.SendMessageA(*(int*)((nint)plan + 32), 0x4Eu, (uint)id, (int)change);
+        }
+        var times = (long*)((nint)plan + 1508);
+        Assert.Equal(new[] { 1797130800L, 1797134400L, 1797138000L, 1797141600L }, new[] { times[0], times[1], times[2], times[3] });
+    }
+
+    [Fact]
     public void LatitudeStepClosesOnlyWhenComplete()
     {
         var dialog = Open(M.NewPositionDropPlanLatitudeDlg());

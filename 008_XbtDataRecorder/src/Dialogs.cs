@@ -248,7 +248,7 @@ internal unsafe partial class Module1
 
     internal static CTransmissionSetupDlg* NewTransmissionSetupDlg() => NewDialog<CTransmissionSetupDlg>((delegate*<CTransmissionSetupDlg*, CDataExchange*, void>)&inn, null, (delegate*<CTransmissionSetupDlg*, AFX_MSGMAP*>)&ino);
 
-    internal static CSioAutoLauncherDiagnosticDlg* NewSioDiagnosticDlg() => NewDialog<CSioAutoLauncherDiagnosticDlg>((delegate*<CSioAutoLauncherDiagnosticDlg*, CDataExchange*, void>)&ijc, null, (delegate*<CSioAutoLauncherDiagnosticDlg*, AFX_MSGMAP*>)&ijd);
+    internal static CSioAutoLauncherDiagnosticDlg* NewSioDiagnosticDlg() => NewDialog<CSioAutoLauncherDiagnosticDlg>((delegate*<CSioAutoLauncherDiagnosticDlg*, CDataExchange*, void>)&ijc, (delegate*<CSioAutoLauncherDiagnosticDlg*, int>)&ijg, (delegate*<CSioAutoLauncherDiagnosticDlg*, AFX_MSGMAP*>)&ijd);
 
     internal static CXbtMetaDataDlg* NewMetaDataDlg() => NewDialog<CXbtMetaDataDlg>((delegate*<CXbtMetaDataDlg*, CDataExchange*, void>)&MetaDataDlg_DoDataExchange, null, (delegate*<CXbtMetaDataDlg*, AFX_MSGMAP*>)&MetaDataDlg_GetMessageMap);
 

@@ -514,7 +514,9 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* ika() => Map(ref s_depthMap, Command(1u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikg), Command(1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikh, 0x200u));
 
-    internal static AFX_MSGMAP* ilw() => Map(ref s_timePlanMap, Command(1170u, (delegate*<CTimeDropPlanDlg*, void>)&inh), Command(1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc, 1u));
+    internal static AFX_MSGMAP* ilw() => Map(ref s_timePlanMap, Command(1170u, (delegate*<CTimeDropPlanDlg*, void>)&inh), Command(1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc, 1u),
+        Notify(1233u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&ind), Notify(1234u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&ine),
+        Notify(1235u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&inf), Notify(1236u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&ing));
 
     internal static AFX_MSGMAP* inp() => DialogMessageMap();
 
