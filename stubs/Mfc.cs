@@ -239,6 +239,20 @@ internal partial class Module1
     }
   }
 
+  /// <summary>DDX_Text for a float, in the invariant culture: the control's text parsed when saving (a
+  /// text that isn't a number is reported and fails the exchange), the number as text otherwise.</summary>
+  internal static unsafe void DDX_Text(CDataExchange* pDX, int nIDC, float* value)
+  {
+    WindowRecord w = Module1.GetWindowRecord(Module1.PrepareCtrl(pDX, nIDC));
+    if (*(int*) pDX == 0)
+      w.Text = value->ToString("G6", System.Globalization.CultureInfo.InvariantCulture);
+    else if (!float.TryParse(w.Text.Trim(), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out *value))
+    {
+      Module1.AfxMessageBox("Please enter a number.", 48u, uint.MaxValue);
+      throw new UserException();
+    }
+  }
+
   /// <summary>DDV_MinMaxInt: when saving, a value outside [minVal, maxVal] is reported and fails the exchange.</summary>
   internal static unsafe void DDV_MinMaxInt(CDataExchange* pDX, int value, int minVal, int maxVal)
   {

@@ -172,7 +172,9 @@ public unsafe class Part008ProgramTests
         var transmission = Open(M.NewTransmissionSetupDlg());
         Type(transmission, (1204, "4"), (1205, "2.5"));
         Click(transmission, 1);
-        Assert.Equal(4, *(int*)((nint)transmission + 552));
+        Assert.Equal("4 2.5", $"{*(int*)((nint)transmission + 552)} {*(float*)((nint)transmission + 640)}");
+        Open(transmission);
+        Assert.Equal("2.5", Control(transmission, 1205).Text);
         var sheet = M.NewAutolauncherSetupSheet(2);
         Assert.Equal(2, M.GetAutolauncher(M.GetDiagnosticsTab(sheet)));
     }
@@ -216,6 +218,9 @@ public unsafe class Part008ProgramTests
         var setup = Open(M.NewAutolauncherSetupDlg());
         Type(setup, (1204, "two"));
         Assert.Equal("Please enter an integer.", ProgramRun.ErrorOutput(() => Click(setup, 1)));
+        var transmission = Open(M.NewTransmissionSetupDlg());
+        Type(transmission, (1204, "4"), (1205, "fast"));
+        Assert.Equal("Please enter a number.", ProgramRun.ErrorOutput(() => Click(transmission, 1)));
         var depth = Open(M.NewTerminationProbeDepthDlg());
         Type(depth, (1051, "760"), (1050, "800"));
         Assert.Equal("Please enter a depth between 0 and 760.", ProgramRun.ErrorOutput(() => Click(depth, 1)));
@@ -230,7 +235,7 @@ public unsafe class Part008ProgramTests
         Type(periodic, (1067, "30.50"));
         M.UpdateData((part008::CWnd*)periodic, 1);
         Assert.Equal(1, M.hva(periodic));
-        Assert.True(IsOpen(setup) && IsOpen(depth) && IsOpen(none));
+        Assert.True(IsOpen(setup) && IsOpen(transmission) && IsOpen(depth) && IsOpen(none));
         var ethernet = Open(M.NewMk21EthernetIpAddressSelectionDlg());
         Control(ethernet, 1360).Check = 0;
         Control(ethernet, 1361).Check = 1;
