@@ -24,9 +24,11 @@ internal partial class Module1
 {
   private static unsafe Stream ArchiveStream(CArchive* ar) => (Stream) GCHandle.FromIntPtr(*(IntPtr*) ar).Target;
 
-  /// <summary>CArchive::Read: up to nMax bytes; fewer at the stream's end.</summary>
+  /// <summary>CArchive::Read: up to nMax bytes; fewer at the stream's end. Reading none touches no buffer.</summary>
   internal static unsafe uint ArchiveRead(CArchive* ar, void* lpBuf, uint nMax)
   {
+    if (nMax == 0)
+      return 0;
     var bytes = new byte[nMax];
     int total = 0, n;
     while (total < bytes.Length && (n = ArchiveStream(ar).Read(bytes, total, bytes.Length - total)) > 0)
@@ -35,9 +37,11 @@ internal partial class Module1
     return (uint) total;
   }
 
-  /// <summary>CArchive::Write.</summary>
+  /// <summary>CArchive::Write. Writing none touches no buffer (an empty CString's).</summary>
   internal static unsafe void ArchiveWrite(CArchive* ar, void* lpBuf, uint nMax)
   {
+    if (nMax == 0)
+      return;
     var bytes = new byte[nMax];
     Marshal.Copy((IntPtr) lpBuf, bytes, 0, (int) nMax);
     ArchiveStream(ar).Write(bytes, 0, bytes.Length);

@@ -295,6 +295,7 @@ public unsafe class Part008ProgramTests
         for (int i = 0; i < 4; i++)
             M.SetStringText((byte*)element + i * 4, texts[i]);
         M.hyr(plan, 0, element);
+        M.SetStringText((byte*)element + 12, "");
         M.hyr(plan, 1, element);
         var step = (int*)M.calloc(1u, 4u);
         M.SetStringText(step, "+0.5");
@@ -315,7 +316,7 @@ public unsafe class Part008ProgramTests
             M.ibz(loadedSteps, ar);
         }
         Assert.Equal(2, *(int*)((nint)loadedPlan + 8));
-        Assert.Equal("first leg", Text((void*)*(int*)((nint)loadedPlan + 4), 16 + 12));
+        Assert.Equal("first leg|", Text((void*)*(int*)((nint)loadedPlan + 4), 12) + "|" + Text((void*)*(int*)((nint)loadedPlan + 4), 16 + 12));
         Assert.Equal("+0.5", Text((void*)*(int*)((nint)loadedSteps + 4), 0));
         File.WriteAllBytes(file, new byte[] { 2, 0, 2, (byte)'4' });
         using (var stream = File.OpenRead(file))
