@@ -423,12 +423,14 @@ public unsafe class Part008Tests : IDisposable
     var mac = (CMACAddrEdit*) Control(112, (delegate*<CMACAddrEdit*, part008::AFX_MSGMAP*>) &Module1.kgv);
     int hWnd = *(int*) ((byte*) mac + 32);
     Module1.GetWindowRecord(hWnd).Text = "00:1A:2B:3C:4D:5E";
-    // Ctrl down and up arrive through the message map; WM_CUT, which the Delete key sends, clears the address.
+    // The keys arrive through the message map: Ctrl+X and Delete send WM_CUT, which clears the address.
     Module1.DispatchWindowMessage(hWnd, 256u, 17u, 1);
-    Assert.Equal(1, *(int*) ((byte*) mac + 108));
+    Module1.DispatchWindowMessage(hWnd, 256u, 88u, 1);
+    Assert.Equal("", Module1.GetWindowRecord(hWnd).Text);
     Module1.DispatchWindowMessage(hWnd, 257u, 17u, 1);
     Assert.Equal(0, *(int*) ((byte*) mac + 108));
-    Assert.Equal(0, Module1.khb(mac, 768u, 0u, 0));
+    Module1.GetWindowRecord(hWnd).Text = "00:1A:2B:3C:4D:5E";
+    Module1.DispatchWindowMessage(hWnd, 256u, 46u, 1);
     Assert.Equal("", Module1.GetWindowRecord(hWnd).Text);
 
     var combo = (CMyComboBox*) Control(84);

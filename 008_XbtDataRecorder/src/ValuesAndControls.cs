@@ -95,10 +95,20 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* kgi() => s_statusBarMessageMap != null ? s_statusBarMessageMap : (s_statusBarMessageMap = NewMessageMap(null));
 
-    /// <summary>The MAC address edit's map: its key-down and key-up handlers.</summary>
+    /// <summary>The MAC address edit's map: its key-down and key-up handlers, and WM_CUT, WM_PASTE and
+    /// WM_CLEAR for its WindowProc (khb).</summary>
     internal static AFX_MSGMAP* kgw() => s_macEditMessageMap != null ? s_macEditMessageMap : (s_macEditMessageMap = NewMessageMap(null,
         new AFX_MSGMAP_ENTRY(256u, 0u, 0u, 0u, AfxSig_vwww, (IntPtr)(delegate*<CMACAddrEdit*, uint, uint, uint, void>)&kgz),
-        new AFX_MSGMAP_ENTRY(257u, 0u, 0u, 0u, AfxSig_vwww, (IntPtr)(delegate*<CMACAddrEdit*, uint, uint, uint, void>)&kha)));
+        new AFX_MSGMAP_ENTRY(257u, 0u, 0u, 0u, AfxSig_vwww, (IntPtr)(delegate*<CMACAddrEdit*, uint, uint, uint, void>)&kha),
+        new AFX_MSGMAP_ENTRY(768u, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CMACAddrEdit*, uint, int, int>)&MacEditCut),
+        new AFX_MSGMAP_ENTRY(770u, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CMACAddrEdit*, uint, int, int>)&MacEditPaste),
+        new AFX_MSGMAP_ENTRY(771u, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CMACAddrEdit*, uint, int, int>)&MacEditClear)));
+
+    private static int MacEditCut(CMACAddrEdit* self, uint wParam, int lParam) => khb(self, 768u, wParam, lParam);
+
+    private static int MacEditPaste(CMACAddrEdit* self, uint wParam, int lParam) => khb(self, 770u, wParam, lParam);
+
+    private static int MacEditClear(CMACAddrEdit* self, uint wParam, int lParam) => khb(self, 771u, wParam, lParam);
 
     internal static AFX_MSGMAP* khu() => s_dateTimeMessageMap != null ? s_dateTimeMessageMap : (s_dateTimeMessageMap = NewMessageMap(null));
 
