@@ -2,8 +2,9 @@
 // SetCommMask, WaitCommEvent; the bytes waiting, for the serial library's watcher threads): the
 // device path (a tty or pseudo-terminal) is opened with libc's open, without becoming the
 // controlling terminal and without blocking, so a read with nothing waiting returns at once with
-// 0 bytes, as a port set to return immediately does. The HANDLE is the file descriptor;
-// INVALID_HANDLE_VALUE (-1) reports a failure, with GetLastError as Windows gives it.
+// 0 bytes, as a port set to return immediately does; a terminal is put in raw mode (termios), so
+// its bytes come as sent and as they come, not a line at a time. The HANDLE is the file
+// descriptor; INVALID_HANDLE_VALUE (-1) reports a failure, with GetLastError as Windows gives it.
 using System.Runtime.InteropServices;
 
 internal partial class Module1
@@ -17,7 +18,17 @@ internal partial class Module1
   [DllImport("libc", EntryPoint = "close", SetLastError = true)]
   private static extern int LibcClose(int fd);
 
-  /// <summary>CreateFileA: GENERIC_READ and GENERIC_WRITE pick the open mode.</summary>
+  [DllImport("libc", EntryPoint = "tcgetattr")]
+  private static extern unsafe int LibcTcgetattr(int fd, byte* termios);
+
+  [DllImport("libc", EntryPoint = "tcsetattr")]
+  private static extern unsafe int LibcTcsetattr(int fd, int actions, byte* termios);
+
+  [DllImport("libc", EntryPoint = "cfmakeraw")]
+  private static extern unsafe void LibcCfmakeraw(byte* termios);
+
+  /// <summary>CreateFileA: GENERIC_READ and GENERIC_WRITE pick the open mode; a terminal is made raw
+  /// (glibc's struct termios: 60 bytes).</summary>
   internal static unsafe void* CreateFileA(sbyte* lpFileName, uint dwDesiredAccess, uint dwShareMode, void* lpSecurityAttributes, uint dwCreationDisposition, uint dwFlagsAndAttributes, void* hTemplateFile)
   {
     bool read = (dwDesiredAccess & 0x80000000u) != 0, write = (dwDesiredAccess & 0x40000000u) != 0;
@@ -28,6 +39,12 @@ internal partial class Module1
       int errno = Marshal.GetLastWin32Error();
       // ENOENT and ENXIO: ERROR_FILE_NOT_FOUND; EACCES and EBUSY: ERROR_ACCESS_DENIED.
       Module1.SetLastError(errno == 2 || errno == 6 ? 2u : errno == 13 || errno == 16 ? 5u : 31u);
+    }
+    byte* termios = stackalloc byte[60];
+    if (fd != -1 && LibcTcgetattr(fd, termios) == 0)
+    {
+      LibcCfmakeraw(termios);
+      LibcTcsetattr(fd, 0, termios); // TCSANOW
     }
     return (void*) fd;
   }

@@ -136,9 +136,10 @@ public unsafe class Part002Tests
             M.ReadTsgSerialPortThreadConstruct(reader, M.CreateFileA((sbyte*)path, 0xC0000000u, 0u, null, 3u, 0u, null));
             var thread = new Thread(() => M.ThreadFunc((void*)reader));
             thread.Start();
-            pty.Write("$TSG,12.431,35.102\n");
+            pty.Write("$TSG,12.431,35.102\r\n");
             for (int i = 0; i < 300 && M.GetStringText((byte*)reader + 12) == ""; i++) Thread.Sleep(10);
-            Assert.Equal("$TSG,12.431,35.102\n", M.GetStringText((byte*)reader + 12));
+            // The device's bytes come as sent (raw), the carriage return too.
+            Assert.Equal("$TSG,12.431,35.102\r\n", M.GetStringText((byte*)reader + 12));
             Assert.True(thread.IsAlive);
             *(int*)((nint)reader + 4) = 1;
             Assert.True(thread.Join(2000));
