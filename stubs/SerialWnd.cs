@@ -3,8 +3,8 @@
 // pseudo-terminal) and Close. Its layout is the library's as 006's copy of it shows: the last error at
 // 4, the port handle at 8, the watcher thread at 24 and its stop flag at 28, the window, message and
 // lParam at 40, 44 and 48.
-// Each time more bytes wait at the port than before, the window gets the message with EV_RXCHAR (1)
-// in wParam's low word; the window's handler reads them.
+// While bytes wait at the port (the stand-in's WaitCommEvent), the window gets the message with
+// EV_RXCHAR (1) in wParam's low word, every 10 ms until its handler has read them.
 using System.Threading;
 
 internal partial class Module1
@@ -30,12 +30,11 @@ internal partial class Module1
 
   private static unsafe void SerialWndWatch(byte* port)
   {
-    int waiting, before = 0;
-    while (*(int*) (port + 28) == 0)
+    uint mask;
+    while (*(int*) (port + 28) == 0 && Module1.WaitCommEvent(*(void**) (port + 8), &mask, 100u) != 0)
     {
-      if ((waiting = Module1.BytesWaiting(*(void**) (port + 8))) > before)
+      if (mask != 0)
         Module1.PostMessageA(*(int*) (port + 40), *(uint*) (port + 44), 1u, *(int*) (port + 48));
-      before = waiting;
       Thread.Sleep(10);
     }
   }

@@ -248,7 +248,7 @@ public unsafe class Part008DeviceTests
   }
 
   [Fact]
-  public void SerialPortPostsItsMessageWhenALineArrivesAndReportsAPortThatCannotOpen()
+  public void SerialPortPostsItsMessageWhenEachLineArrivesAndReportsAPortThatCannotOpen()
   {
     using (var pty = new Pty())
     {
@@ -257,18 +257,22 @@ public unsafe class Part008DeviceTests
       var serial = (CSerialMFC*) New(64);
       fixed (byte* device = System.Text.Encoding.ASCII.GetBytes(pty.Path + "\0"))
         Assert.Equal(0, Module1.ion(serial, (sbyte*) device, window, 0x8123u, 77, 0u, 0u));
-      while (Module1.PeekMessageA(out _) != 0)
-      {
-      }
-      pty.Write("T 12.5\r\n");
-      part008::QueuedMessage message = default;
-      for (int i = 0; i < 200 && Module1.PeekMessageA(out message) == 0; i++)
-        Thread.Sleep(10);
-      Assert.Equal(new[] { 0x8123u, 1u, 77u }, new[] { message.Message, message.WParam, (uint) message.LParam });
       byte* buffer = New(64);
-      uint read = 0;
-      Module1.ReadFile(*(void**) ((byte*) serial + 8), buffer, 64u, &read, null);
-      Assert.Equal("T 12.5", Marshal.PtrToStringAnsi((IntPtr) buffer, (int) read).Trim());
+      // The second line, of the same length, comes right after the first is read.
+      foreach (string line in new[] { "T 12.5\r\n", "T 12.6\r\n" })
+      {
+        while (Module1.PeekMessageA(out _) != 0)
+        {
+        }
+        pty.Write(line);
+        part008::QueuedMessage message = default;
+        for (int i = 0; i < 200 && Module1.PeekMessageA(out message) == 0; i++)
+          Thread.Sleep(10);
+        Assert.Equal(new[] { 0x8123u, 1u, 77u }, new[] { message.Message, message.WParam, (uint) message.LParam });
+        uint read = 0;
+        Module1.ReadFile(*(void**) ((byte*) serial + 8), buffer, 64u, &read, null);
+        Assert.Equal(line, Marshal.PtrToStringAnsi((IntPtr) buffer, (int) read));
+      }
       Module1.iqq(serial);
     }
     fixed (byte* missing = System.Text.Encoding.ASCII.GetBytes("/dev/no-such-port\0"))
