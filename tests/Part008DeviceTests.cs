@@ -266,7 +266,8 @@ public unsafe class Part008DeviceTests
         }
         pty.Write(line);
         part008::QueuedMessage message = default;
-        for (int i = 0; i < 200 && Module1.PeekMessageA(out message) == 0; i++)
+        // The started program's timers (tests of Part008ProgramTests) may post WM_TIMER meanwhile.
+        for (int i = 0; i < 200 && (Module1.PeekMessageA(out message) == 0 || message.Message == 275u); i++)
           Thread.Sleep(10);
         Assert.Equal(new[] { 0x8123u, 1u, 77u }, new[] { message.Message, message.WParam, (uint) message.LParam });
         uint read = 0;

@@ -75,6 +75,15 @@ public unsafe class Part008ProgramTests
         Assert.Equal(noData, *(int*)(document + 2272));
         M.SendMessageA(view, 275u, 1u, 0);
         Assert.Equal(noData + 1, *(int*)(document + 2272));
+        // The frame's own timer brings the status bar the current UTC time.
+        var pane = M.GetWindowRecord(M.FindChildWindow(frame, 59393));
+        pane.Text = "";
+        part008::QueuedMessage timer = default;
+        for (int i = 0; i < 300 && (M.PeekMessageA(out timer) == 0 || timer.HWnd != frame || timer.Message != 275u); i++)
+            System.Threading.Thread.Sleep(10);
+        M.DispatchWindowMessage(timer.HWnd, timer.Message, timer.WParam, timer.LParam);
+        var shown = DateTime.ParseExact(pane.Text, "dd/MM/yyyy HH:mm:ss 'UTC'", System.Globalization.CultureInfo.InvariantCulture);
+        Assert.InRange((DateTime.UtcNow - shown).TotalSeconds, 0.0, 2.0);
     }
 
     private static part008::WindowRecord Control(void* dialog, int id) => M.GetWindowRecord(M.GetDlgItem(*(int*)((nint)dialog + 32), id));

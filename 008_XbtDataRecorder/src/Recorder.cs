@@ -493,7 +493,8 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* hgf() => GetBaseMessageMap();
 
-    internal static AFX_MSGMAP* hjh() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame));
+    internal static AFX_MSGMAP* hjh() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame),
+        new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CMainFrame*, void>)&OnTimerMainFrame));
 
     internal static AFX_MSGMAP* hmi() => Map(ref s_ethernetMap, Command(1360u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx, 0x300u));
 

@@ -5,8 +5,8 @@ using System.IO;
 /// The recorder's start, written from its callers: the module start-up with the app's end on the
 /// exit list, the app object (its providers at 204, 208 and 252..272), InitInstance (each provider
 /// on its database in the data folder, made from the shipped schema when missing; the
-/// single-document template), the message loop and ExitInstance; the main frame's factory and
-/// its creation with the status bar.
+/// single-document template), the message loop and ExitInstance; the main frame's factory, its
+/// creation with the status bar and its timer that keeps the bar's time current.
 /// </summary>
 internal unsafe partial class Module1
 {
@@ -94,13 +94,21 @@ internal unsafe partial class Module1
         return (CObject*)frame;
     }
 
-    /// <summary>CMainFrame::OnCreate: the status bar (a member at 232) with its window, showing the time.</summary>
+    /// <summary>CMainFrame::OnCreate: the status bar (a member at 232) with its window, showing the time,
+    /// and the frame's one-second timer.</summary>
     internal static int OnCreateMainFrame(CMainFrame* frame, tagCREATESTRUCTA* lpCreateStruct)
     {
         CSeasStatusBar* bar = kgl((CSeasStatusBar*)((nint)frame + 232));
         AttachNewWindow(bar, *(int*)((nint)frame + 32), 59393, "");
+        OnTimerMainFrame(frame);
+        SetTimer(*(int*)((nint)frame + 32), 1u, 1000u, null);
+        return 0;
+    }
+
+    /// <summary>CMainFrame::OnTimer: the status bar shows the current UTC time (hjo).</summary>
+    internal static void OnTimerMainFrame(CMainFrame* frame)
+    {
         var now = new ATL.CTime { m_time = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
         hjo(frame, &now);
-        return 0;
     }
 }
