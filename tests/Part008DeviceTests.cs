@@ -188,6 +188,9 @@ public unsafe class Part008DeviceTests
     Assert.Equal("D0003", Module1.GetStringText(series));
     Assert.Equal(new[] { 20f, 0f, 8f, 500f }, new[] { (*(float**) ((byte*) series + 20))[0], (*(float**) ((byte*) series + 20))[1], (*(float**) ((byte*) series + 20))[2], (*(float**) ((byte*) series + 20))[3] });
     Assert.True(Module1.hht(plot, 3) == null);
+    // The axes span the points: 8..20 C (13 divisions) ticked every 2, 0..500 m every 50.
+    Assert.Equal(new[] { 8f, 20f, 0f, 500f, 2f, 50f }, new[] { *(float*) ((byte*) plot + 132), *(float*) ((byte*) plot + 136), *(float*) ((byte*) plot + 140), *(float*) ((byte*) plot + 144), *(float*) ((byte*) plot + 148), *(float*) ((byte*) plot + 152) });
+    Assert.Equal(13, *(int*) ((byte*) view + 264));
 
     float xMax = 30f, yMax = 1000f;
     Assert.True(Module1.hhn(plot, &xMax));

@@ -397,13 +397,15 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The plot shows the document's profiles again: one series a profile, its name and its
-    /// points (temperature across, depth down).</summary>
+    /// points (temperature across, depth down). The axes span the points: the temperature range (at
+    /// 272/276) widened to whole degrees with its divisions (jjj), the depths as they are.</summary>
     internal static void jkt(CXbtDataRecorderView* view)
     {
         CLinePlot* plot = *(CLinePlot**)((nint)view + 260);
         hgw(plot);
         std.co* profiles = iuo(*(CXbtDataRecorderDoc**)((nint)view + 84));
         CPlotData* data = (CPlotData*)NewZeroed((uint)sizeof(CPlotData));
+        float xMin = float.MaxValue, xMax = float.MinValue, yMin = float.MaxValue, yMax = float.MinValue;
         for (int p = *(int*)((nint)profiles + 12); p != *(int*)((nint)profiles + 16); p += 12)
         {
             CopyStringHandle(data, (void*)p);
@@ -413,6 +415,8 @@ internal unsafe partial class Module1
             {
                 points[i * 2] = (*(float**)((nint)p + 4))[i * 2 + 1];
                 points[i * 2 + 1] = (*(float**)((nint)p + 4))[i * 2];
+                xMin = Math.Min(xMin, points[i * 2]); xMax = Math.Max(xMax, points[i * 2]);
+                yMin = Math.Min(yMin, points[i * 2 + 1]); yMax = Math.Max(yMax, points[i * 2 + 1]);
             }
             *(int*)((nint)data + 20) = (int)points;
             *(int*)((nint)data + 24) = *(int*)((nint)data + 28) = (int)points + count * 8;
@@ -420,6 +424,16 @@ internal unsafe partial class Module1
             CPlotData_Destroy(data);
         }
         delete(data);
+        if (xMin > xMax)
+            return;
+        *(float*)((nint)view + 272) = xMin;
+        *(float*)((nint)view + 276) = xMax;
+        jjj(view);
+        float left = (float)Math.Floor(xMin), right = (float)Math.Ceiling(xMax);
+        hhm(plot, &left);
+        hhn(plot, &right);
+        hho(plot, &yMin);
+        hhp(plot, &yMax);
     }
 
     /// <summary>The zoom changed: the plot is repainted.</summary>
