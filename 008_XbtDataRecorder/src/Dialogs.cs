@@ -3,7 +3,8 @@ using System.Data;
 
 // The recorder's dialogs where the first commit lacks them: constructors (vtable: DoDataExchange,
 // OnInitDialog, GetMessageMap), message maps with the entries the handlers show, and the helpers
-// the handlers call. A dialog's OK and Cancel come from CDialog's map (stubs/MfcApp.cs).
+// the handlers call. A dialog's OK and Cancel come from CDialog's map (stubs/MfcApp.cs) unless
+// its map names its own.
 internal unsafe partial class Module1
 {
     private static AFX_MSGMAP* s_addDropNotesMap, s_administrationMap, s_ixvedorMap,
@@ -40,7 +41,8 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* gae() => Map(ref s_administrationMap,
         new AFX_MSGMAP_ENTRY(WM_CREATE, 0, 0, 0, AfxSig_is, (IntPtr)(delegate*<CAdministrationDlg*, tagCREATESTRUCTA*, int>)&OnCreate),
-        Command(1056, (delegate*<CAdministrationDlg*, void>)&OnManualLaunchChanged));
+        Command(1056, (delegate*<CAdministrationDlg*, void>)&OnManualLaunchChanged),
+        Command(1, (delegate*<CAdministrationDlg*, void>)&OnAdministrationOk));
 
     /// <summary>The admin keys of the administration dialog's texts, by the members' offsets.</summary>
     private static readonly (int offset, string key)[] s_administrationKeys =
@@ -77,6 +79,21 @@ internal unsafe partial class Module1
     {
         GetWindowRecord((int)b->mEditTurbulenceDataAbortTime._hWnd).Text = GetAdminValue("TurbulenceDataAbortTime") ?? "";
         GetWindowRecord((int)b->mEditTurbulencePostCastDelayTime._hWnd).Text = GetAdminValue("TurbulencePostCastDelayTime") ?? "";
+    }
+
+    /// <summary>OK: the controls go into the members, then each value that fzz and gac load goes back
+    /// under its key into the app's admin store (CAdminDataProvider::SetValue), and the dialog closes.</summary>
+    internal static void OnAdministrationOk(CAdministrationDlg* b)
+    {
+        if (UpdateData((CWnd*)b, 1) == 0)
+            return;
+        CAdminDataProvider* admin = ((CAmverSeasApp*)AfxGetApp())->pAdminDataProvider;
+        foreach (var (offset, key) in s_administrationKeys)
+            CAdminDataProvider_SetValue(admin, key, GetStringText((byte*)b + offset));
+        CAdminDataProvider_SetValue(admin, "ManualLaunch", b->miManualLaunch.ToString());
+        CAdminDataProvider_SetValue(admin, "TurbulenceDataAbortTime", GetWindowRecord((int)b->mEditTurbulenceDataAbortTime._hWnd).Text);
+        CAdminDataProvider_SetValue(admin, "TurbulencePostCastDelayTime", GetWindowRecord((int)b->mEditTurbulencePostCastDelayTime._hWnd).Text);
+        EndDialog((CDialog*)b, 1);
     }
 
     /// <summary>The modem number is only entered for a manual launch.</summary>
