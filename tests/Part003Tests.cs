@@ -114,6 +114,20 @@ public unsafe class Part003Tests
     }
 
     [Fact]
+    public void CallSignTypedInTheViewIsKeptAndShownWhenAViewOpens()
+    {
+        Control(View, 1029).Text = "KXYZ";
+        Click(View, 1029, 0x300);
+        Assert.Equal("KXYZ", M.GetStringText((byte*)Document + 2468));
+        Assert.Equal("KXYZ", M.ExecuteQuery((part003::CSQLiteDataProvider*)Provider, "SELECT Value FROM AutoImetBBXX WHERE Code = 'CallSign'").Rows[0][0]);
+        // A view opened as the template opens it, on a new document, shows the kept call sign.
+        var view = (CAutoImetDataLoggerView*)M.CreateLoggerView();
+        *(void**)((byte*)view + 84) = NewDocument();
+        M.SendMessageA(M.AttachNewWindow(view, *(int*)(Frame + 32), 0, ""), 1u, 0u, 0);
+        Assert.Equal("KXYZ", Control(view, 1029).Text);
+    }
+
+    [Fact]
     public void MissingDatabaseFailsTheChecksWithoutMakingIt()
     {
         string path = Path.Combine(s_folder, "none.db");

@@ -34,8 +34,8 @@ internal partial class Module1
 	private static IntPtr s_viewMap, s_frameMap;
 
 	/// <summary>The view's message map: WM_CREATE, the port's events (WM_USER + 1), the instruments'
-	/// checks, start (1030), the meta data, synoptic code and data source panes (1044, 1048, 1062),
-	/// and WM_DESTROY.</summary>
+	/// checks and the call sign typed (1029, EN_CHANGE), start (1030), the meta data, synoptic code and
+	/// data source panes (1044, 1048, 1062), and WM_DESTROY.</summary>
 	internal unsafe static AFX_MSGMAP* eql()
 	{
 		if (s_viewMap != IntPtr.Zero)
@@ -50,6 +50,7 @@ internal partial class Module1
 			Module1.Entry(WM_COMMAND, 0U, 1048U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowLoggerSecondaryPane),
 			Module1.Entry(WM_COMMAND, 0U, 1062U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowLoggerTertiaryPane),
 			Module1.Entry(WM_DESTROY, 0U, 0U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ReleaseLoggerFrame),
+			Module1.Entry(WM_COMMAND, 0x300U, 1029U, AfxSig_vv, toggle),
 		};
 		foreach (int id in s_checkIds)
 			entries.Add(Module1.Entry(WM_COMMAND, 0U, (uint)id, AfxSig_vv, toggle));
@@ -71,10 +72,15 @@ internal partial class Module1
 	}
 
 	/// <summary>The view's WM_CREATE: its three panes (meta data, synoptic code, data source; their
-	/// windows at 156, 160, 164) on the document, then the document's values.</summary>
+	/// windows at 156, 160, 164) on the document, then the document's values with the call sign kept
+	/// in AutoImetBBXX.</summary>
 	internal unsafe static int OnCreateLoggerView(CAutoImetDataLoggerView* e, void* cs)
 	{
 		CAutoImetDataLoggerDoc* doc = Module1.GetDataLoggerDoc(e);
+		CMetAdminDataProvider* provider = *(CMetAdminDataProvider**)((byte*)Module1.AfxGetApp() + 240);
+		if (Module1.AutoImetBBXXTableExists(provider))
+			foreach (System.Data.DataRow row in Module1.ExecuteQuery((CSQLiteDataProvider*)provider, "SELECT Value FROM AutoImetBBXX WHERE Code = 'CallSign'").Rows)
+				Module1.SetStringText((byte*)doc + 2468, row[0].ToString());
 		*(int*)((byte*)doc + 2436) = (int)e;
 		*(int*)((byte*)e + 156) = *(int*)((byte*)Module1.OpenMetaDataDlg(doc, (CWnd*)e) + 32);
 		*(int*)((byte*)e + 160) = *(int*)((byte*)Module1.OpenSynopticCodeDlg(doc, (CWnd*)e) + 32);
@@ -108,7 +114,7 @@ internal partial class Module1
 	}
 
 	/// <summary>The view's checks into the document's instruments and the met admin database, its
-	/// call sign (1029) into the document.</summary>
+	/// call sign (1029) into the document and AutoImetBBXX.</summary>
 	internal unsafe static void erd(CAutoImetDataLoggerView* e)
 	{
 		byte* doc = (byte*)Module1.GetDataLoggerDoc(e);
@@ -120,6 +126,7 @@ internal partial class Module1
 			*(int*)(doc + 2448 + i * 4) = *(int*)((byte*)e + checks[i]) != 0 ? 1 : 0;
 			Module1.SetInstrumentActive(provider, s_instruments[i], *(int*)((byte*)e + checks[i]) != 0);
 		}
+		Module1.SetAutoImetBBXXValue(provider, "CallSign", Module1.GetStringText((byte*)e + 2524));
 	}
 
 	/// <summary>The document acquires while its port threads run.</summary>
