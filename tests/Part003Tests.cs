@@ -86,8 +86,11 @@ public unsafe class Part003Tests
     {
         Assert.Equal((nint)App, (nint)M.AfxGetApp());
         M.ReadInstrumentLine(Document, Mda);
+        M.ReadInstrumentLine(Document, Rmc("174512", "4559.00"));
         M.UpdateLoggerView(View);
         Assert.Equal("1013.2", Control(View, 1016).Text);
+        Assert.Equal("13/12/26", Control(View, 1009).Text);
+        Assert.Equal("17:45:12", Control(View, 1010).Text);
         Assert.Equal(1, Control(View, 1015).Check);
         Assert.Equal("270.0", Control(View, 1033).Text);
         Assert.NotEqual(0, *(int*)(Frame + 332));

@@ -100,9 +100,10 @@ internal partial class Module1
 			string value = s_viewPairs[i + 2] == 0 ? Module1.PositionText(doc + 176) : Module1.GetStringText(doc + 84 + s_viewPairs[i + 2]);
 			Module1.SetStringText((byte*)e + s_viewPairs[i + 1], value);
 		}
-		int[] gps = { 944, 316, 1032, 344, 1120, 272, 1208, 296 };
-		for (int i = 0; i < gps.Length; i += 2)
-			Module1.SetStringText((byte*)e + gps[i], Module1.GetStringText(doc + gps[i + 1]));
+		Module1.SetStringText((byte*)e + 944, Module1.GpsFieldsText(doc + 316, "/"));
+		Module1.SetStringText((byte*)e + 1032, Module1.GpsFieldsText(doc + 344, ":"));
+		Module1.SetStringText((byte*)e + 1120, Module1.GetStringText(doc + 272));
+		Module1.SetStringText((byte*)e + 1208, Module1.GetStringText(doc + 296));
 		Module1.SetStringText((byte*)e + 1296, Module1.GetStringText(doc + 1084 + 332));
 		Module1.SetStringText((byte*)e + 1384, Module1.GetStringText(doc + 1084 + 328));
 		Module1.SetStringText((byte*)e + 1472, Module1.GetSampleCount((CAutoImetDataLoggerDoc*)doc).ToString());
@@ -281,6 +282,15 @@ internal partial class Module1
 			return "";
 		return Module1.GetStringText(gps + 36) + " " + Module1.GetStringText(gps + 40) + " " + Module1.GetStringText(gps + 44) + " "
 			+ Module1.GetStringText(gps + 64) + " " + Module1.GetStringText(gps + 68) + " " + Module1.GetStringText(gps + 72);
+	}
+
+	/// <summary>The GPS date (DD/MM/YY) or time (hh:mm:ss): its three fields from fields, their valid
+	/// flag after them; empty while unknown.</summary>
+	private unsafe static string GpsFieldsText(byte* fields, string separator)
+	{
+		if (*(int*)(fields + 12) == 0)
+			return "";
+		return Module1.GetStringText(fields) + separator + Module1.GetStringText(fields + 4) + separator + Module1.GetStringText(fields + 8);
 	}
 
 	/// <summary>The set-up's sensors, made when first asked for.</summary>
