@@ -168,15 +168,15 @@ public unsafe class Part003Tests
         CAutoImetDataLoggerDoc* doc = NewDocument();
         M.ReadInstrumentLine(doc, Rmc("091500", "4500.00"));
         Assert.Equal(-1d, *(double*)((byte*)doc + 656));
-        for (int quarter = 1; quarter < 12; quarter++)
+        for (int quarter = 1; quarter < 13; quarter++)
         {
             int minutes = 9 * 60 + 15 + quarter * 15;
             M.ReadInstrumentLine(doc, Rmc($"{minutes / 60:00}{minutes % 60:00}00", $"45{quarter * 15:00}.00"));
         }
-        // 11 quarters of 15' northward: 165 nm, over the 3 hours the code divides by.
-        Assert.Equal(55d, *(double*)((byte*)doc + 656), 6);
+        // 12 quarters of 15' northward: 180 nm in the 3 hours the code divides by.
+        Assert.Equal(60d, *(double*)((byte*)doc + 656), 6);
         Assert.Equal(0d, *(double*)((byte*)doc + 664), 6);
-        Assert.Equal(12, M.GetSampleCount(doc));
+        Assert.Equal(13, M.GetSampleCount(doc));
     }
 
     [Fact]

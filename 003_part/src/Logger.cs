@@ -233,7 +233,7 @@ internal partial class Module1
 		}
 	}
 
-	/// <summary>Every quarter hour of GPS time the position joins the 12 rows (3 hours, oldest
+	/// <summary>Every quarter hour of GPS time the position joins the 13 rows (3 hours, oldest
 	/// first), and the speed and course made good are worked out again and kept as RCS data.</summary>
 	private unsafe static void AddPositionRow(CAutoImetDataLoggerDoc* e, string[] f)
 	{
@@ -244,10 +244,10 @@ internal partial class Module1
 		double latitude = Module1.ParseDegrees(f[3], 2) * (f[4] == "S" ? -1d : 1d);
 		double longitude = Module1.ParseDegrees(f[5], 3) * (f[6] == "W" ? -1d : 1d);
 		RowVector* rows = Module1.GetDataBuffer(e);
-		for (uint i = 0; i < 11U; i++)
+		for (uint i = 0; i < 12U; i++)
 			Module1.AssignDoubleVector(Module1.eis(rows, i), Module1.eis(rows, i + 1U));
-		*Module1.ekm(Module1.eis(rows, 11U), 0U) = latitude;
-		*Module1.ekm(Module1.eis(rows, 11U), 1U) = longitude;
+		*Module1.ekm(Module1.eis(rows, 12U), 0U) = latitude;
+		*Module1.ekm(Module1.eis(rows, 12U), 1U) = longitude;
 		Module1.UpdateAverageValue(e);
 		Module1.UpdateSlopeValue(e);
 		Module1.SetMadeGood(e);

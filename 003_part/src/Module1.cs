@@ -833,16 +833,16 @@ internal unsafe partial class Module1
     internal static void UpdateAverageValue(CAutoImetDataLoggerDoc* e)
     {
         RowVector* rows = *(RowVector**)((byte*)e + 1024);
-        // Rows 0 and 11 must both have their first two columns set, and -1 marks a missing value.
+        // Rows 0 and 12 must both have their first two columns set, and -1 marks a missing value.
         // If any of the four is missing, the value at 656 keeps its old contents. The buffer must
-        // hold at least 12 rows. The rhumb distance between the two rows is divided by 3, so 36
+        // hold at least 13 rows. The rhumb distance between the two rows is divided by 3, so 36
         // becomes 12.
         if (*ekm(eis(rows, 0u), 0u) != -1d && *ekm(eis(rows, 0u), 1u) != -1d
-            && *ekm(eis(rows, 11u), 0u) != -1d && *ekm(eis(rows, 11u), 1u) != -1d)
+            && *ekm(eis(rows, 12u), 0u) != -1d && *ekm(eis(rows, 12u), 1u) != -1d)
         {
             *(double*)((byte*)e + 656) =
                 CalculateRhumbDistance(ekm(eis(rows, 0u), 0u), ekm(eis(rows, 0u), 1u),
-                                       ekm(eis(rows, 11u), 0u), ekm(eis(rows, 11u), 1u)) / 3d;
+                                       ekm(eis(rows, 12u), 0u), ekm(eis(rows, 12u), 1u)) / 3d;
         }
     }
 
@@ -850,13 +850,13 @@ internal unsafe partial class Module1
     {
         RowVector* rows = *(RowVector**)((byte*)e + 1024);
         // This uses the same -1 guard as UpdateAverageValue. The bearing runs from row 0 to row
-        // 11, and the value at 664 is kept when any coordinate is missing.
+        // 12, and the value at 664 is kept when any coordinate is missing.
         if (*ekm(eis(rows, 0u), 0u) != -1d && *ekm(eis(rows, 0u), 1u) != -1d
-            && *ekm(eis(rows, 11u), 0u) != -1d && *ekm(eis(rows, 11u), 1u) != -1d)
+            && *ekm(eis(rows, 12u), 0u) != -1d && *ekm(eis(rows, 12u), 1u) != -1d)
         {
             *(double*)((byte*)e + 664) =
                 ComputeBearing(ekm(eis(rows, 0u), 0u), ekm(eis(rows, 0u), 1u),
-                               ekm(eis(rows, 11u), 0u), ekm(eis(rows, 11u), 1u));
+                               ekm(eis(rows, 12u), 0u), ekm(eis(rows, 12u), 1u));
         }
     }
 

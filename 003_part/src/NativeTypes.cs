@@ -18,7 +18,7 @@ using System.Runtime.InteropServices;
 
 /// <summary>The AutoIMET document: its observation at 84, GPS at 176, 3-hour speed and course made
 /// good (doubles) at 656 and 664, connection state 968, socket client 980, sample count 984,
-/// the position rows (12 rows of latitude, longitude) 1024, the port (CSerialMFC) at 1028, RCS
+/// the position rows (13 rows of latitude, longitude) 1024, the port (CSerialMFC) at 1028, RCS
 /// data 1084, meta data 1420, its view 2436, the text not yet a line 2440, the port's device
 /// 2444, the instruments' active flags 2448 to 2464, call sign 2468, last line 2472, last position
 /// row's quarter hour 2476, its open and read threads at 3172 and 3176.</summary>
