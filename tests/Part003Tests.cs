@@ -190,10 +190,18 @@ public unsafe class Part003Tests
         M.SetStringText((byte*)doc + 1084 + 328, "93");
         M.SetStringText((byte*)doc + 1084 + 332, "5.3");
         string[] code = M.SynopticCodeOf(doc);
-        Assert.Equal("BBXX ABCD 13124 99459 70082", code[0]);
+        // GG is the nearest whole hour: 12:30 gives 13.
+        Assert.Equal("BBXX ABCD 13134 99459 70082", code[0]);
         Assert.Equal("46/// /2715 10123 20089 40132", code[1]);
         Assert.Equal("22221 00185=", code[2]);
         Assert.Equal("2026121312" + "74590082" + "427015" + "0123" + "0089" + "0132" + "0185" + "ABCD   " + "////" + "080" + "093" + "005", M.ImmtRecordOf(doc));
+        // No wind, sea or wet-bulb temperature: Nddff goes as solidi, section 2 keeps the ship's
+        // movement; 23:45 rounds to the next day's 00.
+        CAutoImetDataLoggerDoc* bare = NewDocument();
+        M.ReadInstrumentLine(bare, Rmc("234500", "4559.00"));
+        M.SetStringText((byte*)bare + 1084 + 328, "93");
+        M.SetStringText((byte*)bare + 1084 + 332, "5.3");
+        Assert.Equal(new[] { "BBXX 14004 99459 70082", "46/// /////", "22221=" }, M.SynopticCodeOf(bare));
         // The view's synoptic pane shows the document's code.
         M.ReadInstrumentLine(Document, Mda);
         M.UpdateLoggerView(View);

@@ -2,7 +2,8 @@
 // from the values the document keeps: the observation's CStrings (air 28, dew point 12,
 // humidity 24, pressure 16, sea 32, wet bulb 44, true wind speed in knots 36 and direction 40),
 // the GPS date, time and position, the ship's course and speed made good (RCS data 328, 332) and
-// its call sign. A value that isn't kept leaves its group out (BBXX) or fills it with solidi (IMMT).
+// its call sign. A value that isn't kept leaves its group out (BBXX; Nddff goes as solidi) or fills
+// it with solidi (IMMT).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -47,12 +48,13 @@ internal partial class Module1
 		Module1.Group(code, 1, Module1.GetStringText((byte*)e + 20));
 	}
 
-	/// <summary>YYGGiw: day and hour (UTC) of the GPS, wind in knots measured (iw 4).</summary>
+	/// <summary>YYGGiw: day and nearest whole hour (UTC) of the GPS, wind in knots measured (iw 4).</summary>
 	internal unsafe static void gfv(CSynopticCodeGenerator* e, SynopticCode* code)
 	{
 		byte* gps = Module1.Gps(e);
-		if (*(int*)(gps + 152) != 0 && *(int*)(gps + 180) != 0 && Module1.Number(gps + 140, out double day) && Module1.Number(gps + 168, out double hour))
-			Module1.Group(code, 2, ((int)day).ToString("00") + ((int)hour).ToString("00") + "4");
+		string time = Module1.GetStringText(gps + 140) + Module1.GetStringText(gps + 144) + Module1.GetStringText(gps + 148) + Module1.GetStringText(gps + 168) + Module1.GetStringText(gps + 172);
+		if (*(int*)(gps + 152) != 0 && *(int*)(gps + 180) != 0 && DateTime.TryParseExact(time, "ddMMyyHHmm", CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime observed))
+			Module1.Group(code, 2, observed.AddMinutes(30d).ToString("ddHH", CultureInfo.InvariantCulture) + "4");
 	}
 
 	/// <summary>99LaLaLa.</summary>
@@ -73,11 +75,15 @@ internal partial class Module1
 	/// group (iX 6), cloud base and visibility not kept.</summary>
 	internal unsafe static void ggc(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.Group(code, 5, "46///");
 
-	/// <summary>Nddff (cloud cover not kept), with 00fff when the speed reaches 99 knots.</summary>
+	/// <summary>Nddff (cloud cover not kept), ///// while the wind is unknown, with 00fff when the
+	/// speed reaches 99 knots.</summary>
 	internal unsafe static void ggd(CSynopticCodeGenerator* e, SynopticCode* code)
 	{
 		if (!Module1.Number(Module1.Obs(e) + 40, out double direction) || !Module1.Number(Module1.Obs(e) + 36, out double speed))
+		{
+			Module1.Group(code, 6, "/////");
 			return;
+		}
 		int ff = (int)Math.Round(speed), dd = ff == 0 ? 0 : (int)Math.Round(direction / 10d);
 		dd = ff != 0 && dd == 0 ? 36 : dd;
 		Module1.Group(code, 6, "/" + dd.ToString("00") + Math.Min(ff, 99).ToString("00"));
@@ -135,7 +141,8 @@ internal partial class Module1
 	internal unsafe static void ggk(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.TemperatureGroup(e, code, 13, "8", 44);
 
 	/// <summary>The document's synoptic code in its three parts: section 0 (identification, time,
-	/// position), section 1 (the observation) and section 2 (ship's movement and sea), ending "=".</summary>
+	/// position), section 1 (the observation) and section 2 (ship's movement and sea; left out when
+	/// none of it is known), ending "=".</summary>
 	internal unsafe static string[] SynopticCodeOf(CAutoImetDataLoggerDoc* doc)
 	{
 		int* generator = stackalloc int[7];
@@ -154,7 +161,7 @@ internal partial class Module1
 			Module1.DestroyStringHandle(code + i);
 		}
 		Func<int, int, string> join = (from, to) => string.Join(" ", groups.Skip(from).Take(to - from).Where(g => g.Length > 0));
-		string[] sections = { join(0, 5), join(5, 11), groups[12].Length + groups[13].Length > 0 ? join(11, 14) : "" };
+		string[] sections = { join(0, 5), join(5, 11), groups[11] != "222//" || groups[12].Length + groups[13].Length > 0 ? join(11, 14) : "" };
 		sections[sections[2].Length > 0 ? 2 : 1] += "=";
 		return sections;
 	}
