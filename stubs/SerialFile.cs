@@ -1,10 +1,11 @@
 // Stand-in for kernel32's file calls on a serial device (CreateFileA, ReadFile, CloseHandle,
-// SetCommMask, WaitCommEvent; the bytes waiting, for the serial library's watcher threads): the
-// device path (a tty or pseudo-terminal) is opened with libc's open, without becoming the
-// controlling terminal and without blocking, so a read with nothing waiting returns at once with
-// 0 bytes, as a port set to return immediately does; a terminal is put in raw mode (termios), so
-// its bytes come as sent and as they come, not a line at a time. The HANDLE is the file
-// descriptor; INVALID_HANDLE_VALUE (-1) reports a failure, with GetLastError as Windows gives it.
+// SetCommMask, SetCommState, WaitCommEvent; the bytes waiting, for the serial library's watcher
+// threads): the device path (a tty or pseudo-terminal) is opened with libc's open, without
+// becoming the controlling terminal and without blocking, so a read with nothing waiting returns
+// at once with 0 bytes, as a port set to return immediately does; a terminal is put in raw mode
+// (termios), so its bytes come as sent and as they come, not a line at a time, and SetCommState
+// gives it the port's rate and data bits. The HANDLE is the file descriptor;
+// INVALID_HANDLE_VALUE (-1) reports a failure, with GetLastError as Windows gives it.
 using System.Runtime.InteropServices;
 
 internal partial class Module1
@@ -26,6 +27,9 @@ internal partial class Module1
 
   [DllImport("libc", EntryPoint = "cfmakeraw")]
   private static extern unsafe void LibcCfmakeraw(byte* termios);
+
+  [DllImport("libc", EntryPoint = "cfsetspeed")]
+  private static extern unsafe int LibcCfsetspeed(byte* termios, uint speed);
 
   /// <summary>CreateFileA: GENERIC_READ and GENERIC_WRITE pick the open mode; a terminal is made raw
   /// (glibc's struct termios: 60 bytes).</summary>
@@ -79,6 +83,22 @@ internal partial class Module1
       return 1;
     Module1.SetLastError(6u);
     return 0;
+  }
+
+  /// <summary>SetCommState: the DCB's BaudRate (at 4) and ByteSize (at 18) go to the terminal
+  /// (cfsetspeed, and CSIZE in c_cflag at 8); 0 with ERROR_INVALID_PARAMETER (87) for a rate or
+  /// size it doesn't take.</summary>
+  internal static unsafe int SetCommState(void* hFile, void* lpDCB)
+  {
+    byte* termios = stackalloc byte[60];
+    uint size = ((byte*) lpDCB)[18];
+    if (size < 5 || size > 8 || LibcTcgetattr((int) hFile, termios) != 0 || LibcCfsetspeed(termios, *(uint*) ((byte*) lpDCB + 4)) != 0)
+    {
+      Module1.SetLastError(87u);
+      return 0;
+    }
+    *(uint*) (termios + 8) = *(uint*) (termios + 8) & ~0x30u | (size - 5) << 4; // CS5 to CS8
+    return LibcTcsetattr((int) hFile, 0, termios) == 0 ? 1 : 0;
   }
 
   static unsafe partial void CloseKernelObject(void* hObject, ref int result);

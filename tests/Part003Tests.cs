@@ -215,9 +215,20 @@ public unsafe class Part003Tests
         using (var pty = new Pty())
         {
             CAutoImetDataLoggerDoc* doc = Document;
-            M.SetStringText((byte*)doc + 2444, pty.Path);
-            Click(View, 1030);
-            Pump(() => M.HasSerialHandle((part003::CSerial*)((byte*)doc + 1028)));
+            // The data source pane's device, rate and data bits open the port: the pseudo-terminal
+            // takes the rate (its data bits stay 8 whatever is set, so 7 is seen to pass unreported).
+            byte* source = (byte*)M.GetWindowRecord(*(int*)((byte*)View + 164)).Object;
+            M.SendMessageA(*(int*)(source + 32), 24u, 1u, 0);
+            Control(source, 1001).Text = pty.Path;
+            Control(source, 1002).Selection = 1;
+            Control(source, 1003).Selection = 0;
+            Click(source, 1002, 1u);
+            Assert.Equal("", ProgramRun.ErrorOutput(() =>
+            {
+                Click(View, 1030);
+                Pump(() => *(int*)(*(int*)((byte*)doc + 3172) + 24) == 0);
+            }));
+            Assert.Equal(0x0Du, pty.ControlFlags & 0x100Fu); // B9600
             pty.Write("$WIMDA,29.50,I,0.9990,B,11.0,C,17.0,C,75.0,,6.5,C,180.0,T,175.0,M,9.0,N,4.6,M*00\r\n");
             Pump(() => Control(View, 1016).Text == "999.0");
             Assert.Equal("999.0", Control(View, 1016).Text);

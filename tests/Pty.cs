@@ -14,6 +14,7 @@ public sealed class Pty : IDisposable
     [DllImport("libc")] static extern IntPtr ptsname(int fd);
     [DllImport("libc")] static extern int write(int fd, byte[] buffer, int count);
     [DllImport("libc")] static extern int close(int fd);
+    [DllImport("libc")] static extern int tcgetattr(int fd, byte[] termios);
 
     private readonly int m_master;
     public readonly string Path;
@@ -30,6 +31,12 @@ public sealed class Pty : IDisposable
     {
         byte[] bytes = Encoding.ASCII.GetBytes(text);
         write(m_master, bytes, bytes.Length);
+    }
+
+    /// <summary>The slave side's c_cflag (its speed and data size among them), read through the master.</summary>
+    public uint ControlFlags
+    {
+        get { var termios = new byte[60]; tcgetattr(m_master, termios); return BitConverter.ToUInt32(termios, 8); }
     }
 
     public void Dispose() => close(m_master);

@@ -95,23 +95,29 @@ internal partial class Module1
 		new[] { "None", "Even", "Odd" }, new[] { "1", "2" }, new[] { "None", "Hardware" },
 	};
 
-	/// <summary>On show: the port lists are filled once, the port list shows the document's device.</summary>
+	/// <summary>The document's port device, rate and data bits, as the first three port lists show them.</summary>
+	private static readonly int[] s_portSettings = { 2444, 2480, 2484 };
+
+	/// <summary>On show: the port lists are filled once, the first three show the document's settings.</summary>
 	internal unsafe static void ewy(CSetupDataSourceDlg* e)
 	{
 		WindowRecord port = Module1.GetWindowRecord(*(int*)((byte*)e + 212 + 32));
 		if (port.Items.Count == 0)
 			for (int list = 0; list < 6; list++)
 				Module1.GetWindowRecord(*(int*)((byte*)e + 212 + list * 84 + 32)).Items.AddRange(s_portChoices[list]);
-		port.Text = Module1.GetStringText((byte*)(*(int*)((byte*)e + 892)) + 2444);
+		for (int list = 0; list < 3; list++)
+			Module1.GetWindowRecord(*(int*)((byte*)e + 212 + list * 84 + 32)).Text = Module1.GetStringText((byte*)(*(int*)((byte*)e + 892)) + s_portSettings[list]);
 	}
 
-	/// <summary>A port list changed: the chosen device becomes the document's (its acquisition is
-	/// started on it from the view).</summary>
+	/// <summary>A port list changed: the chosen device, rate and data bits become the document's (the
+	/// port opens with them when the acquisition is started from the view).</summary>
 	internal unsafe static void exh(CSetupDataSourceDlg* e)
 	{
-		WindowRecord port = Module1.GetWindowRecord(*(int*)((byte*)e + 212 + 32));
-		string device = port.Selection >= 0 ? port.Items[port.Selection] : port.Text;
-		Module1.SetStringText((byte*)(*(int*)((byte*)e + 892)) + 2444, device);
+		for (int list = 0; list < 3; list++)
+		{
+			WindowRecord choice = Module1.GetWindowRecord(*(int*)((byte*)e + 212 + list * 84 + 32));
+			Module1.SetStringText((byte*)(*(int*)((byte*)e + 892)) + s_portSettings[list], choice.Selection >= 0 ? choice.Items[choice.Selection] : choice.Text);
+		}
 	}
 
 	/// <summary>The RCS message format dialog.</summary>

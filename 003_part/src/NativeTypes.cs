@@ -21,7 +21,8 @@ using System.Runtime.InteropServices;
 /// the position rows (13 rows of latitude, longitude) 1024, the port (CSerialMFC) at 1028, RCS
 /// data 1084, meta data 1420, its view 2436, the text not yet a line 2440, the port's device
 /// 2444, the instruments' active flags 2448 to 2464, call sign 2468, last line 2472, last position
-/// row's quarter hour 2476, its open and read threads at 3172 and 3176.</summary>
+/// row's quarter hour 2476, the port's rate and data bits 2480 and 2484, its open and read threads
+/// at 3172 and 3176.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 3184), NativeCppClass] internal struct CAutoImetDataLoggerDoc { }
 
 /// <summary>The AutoIMET view, a CFormView (document at 84) with its controls and values.</summary>

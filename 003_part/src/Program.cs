@@ -175,8 +175,9 @@ internal partial class Module1
 
 	/// <summary>The AutoIMET document: its observation at 84 and GPS at 176, 3-hour speed and
 	/// course made good unknown (-1), 13 position rows of unknown latitude and longitude, no port
-	/// threads; the port's device at 2444, the instruments' active flags from 2448 (GPS, barometer,
-	/// thermometer, anemometer, hygrometer), the RCS data at 1084 and meta data at 1420.</summary>
+	/// threads; the port's device at 2444, its rate (4800) at 2480 and data bits (8) at 2484, the
+	/// instruments' active flags from 2448 (GPS, barometer, thermometer, anemometer, hygrometer),
+	/// the RCS data at 1084 and meta data at 1420.</summary>
 	internal unsafe static CAutoImetDataLoggerDoc* egi(CAutoImetDataLoggerDoc* e)
 	{
 		Module1.Zero(e, 3184);
@@ -185,6 +186,8 @@ internal partial class Module1
 		*(int*)((byte*)e + 1024) = (int)Module1.NewRowVector(13U, 2U, -1d);
 		for (int i = 0; i < 5; i++)
 			*(int*)((byte*)e + 2448 + i * 4) = 1;
+		Module1.SetStringText((byte*)e + 2480, "4800");
+		Module1.SetStringText((byte*)e + 2484, "8");
 		*(void***)e = Module1.NewVtable((delegate*<CAutoImetDataLoggerDoc*, void>)&Module1.CleanupDocumentData, null, null);
 		return e;
 	}

@@ -1,4 +1,4 @@
-// The serial port classes the loggers use (CSerial's open, CSerialEx's watcher thread,
+// The serial port classes the loggers use (CSerial's open and set-up, CSerialEx's watcher thread,
 // CSerialWnd's open and close), the document's port threads, and the socket's and shared
 // memory's missing members.
 using System;
@@ -32,6 +32,16 @@ internal partial class Module1
 		*(int*)((byte*)e + 36) = 1;
 		*(int*)((byte*)e + 28) = Module1.BeginThread(&Module1.SerialWorkerThread, e);
 		return 0;
+	}
+
+	/// <summary>CSerial::Setup for the rate and data bits: the port's DCB takes them (SetCommState).
+	/// ERROR_SUCCESS (0), or the error, kept at 4.</summary>
+	internal unsafe static int SetupSerialPort(CSerial* e, CSerial.EBaudrate eBaudrate, CSerial.EDataBits eDataBits)
+	{
+		byte* dcb = stackalloc byte[28];
+		*(int*)(dcb + 4) = (int)eBaudrate;
+		dcb[18] = (byte)eDataBits;
+		return *(int*)((byte*)e + 4) = Module1.SetCommState((void*)(*(int*)((byte*)e + 12)), dcb) != 0 ? 0 : (int)Module1.GetLastError();
 	}
 
 	/// <summary>CSerialWnd::Close: stops the watcher thread and waits for it, then closes the port.</summary>
@@ -80,11 +90,14 @@ internal partial class Module1
 	}
 
 	/// <summary>The open thread's request: opens the document's port on the thread's device for
-	/// the view (WM_USER + 1 brings its events); a port that can't be opened is reported.</summary>
+	/// the view (WM_USER + 1 brings its events) and sets it to the document's rate (2480) and data
+	/// bits (2484); a port that can't be opened or set is reported.</summary>
 	internal unsafe static void ewc(COpenInputSerialPortThread* e)
 	{
 		CAutoImetDataLoggerDoc* doc = *(CAutoImetDataLoggerDoc**)((byte*)e + 8);
 		int error = Module1.OpenSerialPort((CSerialMFC*)((byte*)doc + 1028), Module1.GetString((byte*)e + 12), *(CWnd**)((byte*)e + 16), 1025U, 0, 0U, 0U);
+		if (error == 0)
+			error = Module1.SetupSerialPort((CSerial*)((byte*)doc + 1028), Module1.ParseBaudRate((DwordValue*)((byte*)doc + 2480)), Module1.ParseDataBits((DwordValue*)((byte*)doc + 2484)));
 		if (error != 0)
 			Module1.AfxMessageBox("Unable to open serial port " + Module1.GetStringText((byte*)e + 12) + " (error " + error + ").", 16U, 0U);
 	}
