@@ -56,6 +56,7 @@ public unsafe class Part004Tests
 
     private static T* Open<T>(T* dialog) where T : unmanaged
     {
+        _ = Document; // the reporter runs, so the dialog reaches its document in any test's order
         M.DialogCreate((CDialog*)dialog, null, null);
         return dialog;
     }
