@@ -1,10 +1,10 @@
 // Stand-in for kernel32's file calls on a serial device (CreateFileA, ReadFile, CloseHandle,
-// SetCommMask, SetCommState, WaitCommEvent; the bytes waiting, for the serial library's watcher
-// threads): the device path (a tty or pseudo-terminal) is opened with libc's open, without
-// becoming the controlling terminal and without blocking, so a read with nothing waiting returns
-// at once with 0 bytes, as a port set to return immediately does; a terminal is put in raw mode
-// (termios), so its bytes come as sent and as they come, not a line at a time, and SetCommState
-// gives it the port's rate and data bits. The HANDLE is the file descriptor;
+// SetCommMask, SetCommState; WaitCommEvent, for the serial library's watcher threads): the
+// device path (a tty or pseudo-terminal) is opened with libc's open, without becoming the
+// controlling terminal and without blocking, so a read with nothing waiting returns at once with
+// 0 bytes, as a port set to return immediately does; a terminal is put in raw mode (termios), so
+// its bytes come as sent and as they come, not a line at a time, and SetCommState gives it the
+// port's rate and data bits. The HANDLE is the file descriptor;
 // INVALID_HANDLE_VALUE (-1) reports a failure, with GetLastError as Windows gives it.
 using System.Runtime.InteropServices;
 
@@ -102,17 +102,6 @@ internal partial class Module1
   }
 
   static unsafe partial void CloseKernelObject(void* hObject, ref int result);
-
-  [DllImport("libc", EntryPoint = "ioctl", SetLastError = true)]
-  private static extern unsafe int LibcIoctl(int fd, uint request, int* argument);
-
-  /// <summary>The bytes waiting to be read at the device (FIONREAD), for a serial library's watcher
-  /// thread; -1 when the handle can't say.</summary>
-  internal static unsafe int BytesWaiting(void* hFile)
-  {
-    int waiting = 0;
-    return LibcIoctl((int) hFile, 0x541Bu, &waiting) == 0 ? waiting : -1;
-  }
 
   [DllImport("libc", EntryPoint = "poll", SetLastError = true)]
   private static extern unsafe int LibcPoll(int* fds, uint nfds, int timeout);

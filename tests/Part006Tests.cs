@@ -126,26 +126,37 @@ public unsafe class Part006Tests
     }
 
     [Fact]
-    public void SerialPortPostsReceivedDataToItsWindowAndClosesAndMissingPortFails()
+    public void SerialPortPostsEachArrivalToItsWindowAndClosesAndMissingPortFails()
     {
         using (var pty = new Pty())
         {
             var serial = (part006::CSerialMFC*)M.calloc(1u, 52u); // a CSerial starts with no port, events or listener
             sbyte* path = (sbyte*)Marshal.StringToHGlobalAnsi(pty.Path);
             const uint message = 0x8123u;
-            int received = 0;
             Assert.Equal(0, M.CreateSerialPort(serial, path, (CWnd*)View, message, 7, 0u, 0u));
             Assert.Equal(0, M.SetEventMask((part006::CSerial*)serial, 1u | 4u));
             Assert.Equal(5u, M.GetEventMask((part006::CSerial*)serial));
-            pty.Write("$GPGGA\r\n");
-            for (int i = 0; i < 200 && received == 0; i++)
+            byte* buffer = (byte*)M.calloc(1u, 64u);
+            // The second line, of the same length, comes right after the first is read.
+            foreach (string line in new[] { "$GPGGA\r\n", "$GPRMC\r\n" })
             {
-                while (M.PeekMessageA(out var msg) != 0)
-                    if (msg.Message == message && msg.HWnd == *(int*)(View + 32) && msg.WParam == 1u && msg.LParam == 7)
-                        received++;
-                Thread.Sleep(10);
+                while (M.PeekMessageA(out _) != 0)
+                {
+                }
+                pty.Write(line);
+                int received = 0;
+                for (int i = 0; i < 200 && received == 0; i++)
+                {
+                    while (M.PeekMessageA(out var msg) != 0)
+                        if (msg.Message == message && msg.HWnd == *(int*)(View + 32) && msg.WParam == 1u && msg.LParam == 7)
+                            received++;
+                    Thread.Sleep(10);
+                }
+                Assert.NotEqual(0, received);
+                uint read = 0;
+                M.ReadFile((void*)*(int*)((byte*)serial + 8), buffer, 64u, &read, null);
+                Assert.Equal(line, Marshal.PtrToStringAnsi((IntPtr)buffer, (int)read));
             }
-            Assert.Equal(1, received);
             M.DestroySerialWindow(serial);
             Assert.Equal(0, *(int*)((byte*)serial + 8));
         }

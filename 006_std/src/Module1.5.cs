@@ -106,24 +106,18 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// CSerialEx's listener: until its stop flag (28) is set, it waits for the port's events; when
-	/// new data has arrived and the mask asks for it, the event (EEventRecv) goes to OnEvent.
+	/// CSerialEx's listener: until its stop flag (28) is set, it waits for the port's events; while
+	/// data waits to be read and the mask asks for it, the event (EEventRecv) goes to OnEvent.
 	/// </summary>
 	internal static unsafe uint dgw(CSerialEx* serial)
 	{
-		int seen = 0;
-		while (Volatile.Read(ref *Field(serial, 28)) == 0)
+		uint mask;
+		while (Volatile.Read(ref *Field(serial, 28)) == 0 && WaitCommEvent((void*)*Field(serial, 8), &mask, 100u) != 0)
 		{
-			int waiting = BytesWaiting((void*)*Field(serial, 8));
-			if (waiting < 0)
-			{
-				break;
-			}
-			if (waiting > seen && (*Field(serial, 16) & (int)CSerial.EEvent.EEventRecv) != 0)
+			if (mask != 0 && (*Field(serial, 16) & (int)CSerial.EEvent.EEventRecv) != 0)
 			{
 				PostSerialEvent((CSerialWnd*)serial, CSerial.EEvent.EEventRecv, 0);
 			}
-			seen = waiting;
 			Sleep(20u);
 		}
 		return 0u;
