@@ -142,6 +142,9 @@ public unsafe class Part004Tests
         Type(dialog, (1070, "95"));
         string shown = ProgramRun.ErrorOutput(() => Click(dialog, 1));
         Assert.StartsWith("dialog: Departure: the latitude must be", shown);
+        // The departure's clear empties its position and its port's name.
+        Click(dialog, 1023);
+        Assert.Equal("|", $"{Control(dialog, 1070).Text}|{Control(dialog, 1081).Text}");
     }
 
     [Fact]
