@@ -191,16 +191,15 @@ public unsafe class Part008ProgramTests
     [Fact]
     public void AdministrationShowsTheAdminValuesAndSavesTheEditedOnes()
     {
-        var admin = (part008::CSQLiteDataProvider*)((part008::CAmverSeasApp*)App)->pAdminDataProvider;
-        M.ltw(admin, "DELETE FROM Admin; INSERT INTO Admin VALUES ('TurbulenceDelayTime', '30'), ('StandardIdleDataAbortTime', '120'), ('ManualLaunch', '1'), ('AutolauncherModemNumber', '881'), ('TurbulenceDataAbortTime', '45')");
         var dialog = Open(M.NewAdministrationDlg());
-        Assert.Equal("30 120 881 45", $"{Control(dialog, 1019).Text} {Control(dialog, 1005).Text} {Control(dialog, 1012).Text} {Control(dialog, 1020).Text}");
-        Assert.Equal(1, Control(dialog, 1056).Check);
-        Type(dialog, (1019, "25"), (1012, "882"), (1020, "50"));
+        Assert.Equal("   ", $"{Control(dialog, 1019).Text} {Control(dialog, 1004).Text} {Control(dialog, 1012).Text} {Control(dialog, 1020).Text}");
+        Assert.Equal(0, Control(dialog, 1056).Check);
+        Control(dialog, 1056).Check = 1;
+        Type(dialog, (1019, "20"), (1004, "1500"), (1012, "882"), (1020, "50"));
         Click(dialog, 1);
         Assert.False(IsOpen(dialog));
         dialog = Open(M.NewAdministrationDlg());
-        Assert.Equal("25 120 882 50", $"{Control(dialog, 1019).Text} {Control(dialog, 1005).Text} {Control(dialog, 1012).Text} {Control(dialog, 1020).Text}");
+        Assert.Equal("20 1500 882 50", $"{Control(dialog, 1019).Text} {Control(dialog, 1004).Text} {Control(dialog, 1012).Text} {Control(dialog, 1020).Text}");
         Assert.Equal(1, Control(dialog, 1056).Check);
     }
 

@@ -110,7 +110,7 @@ public unsafe class Part008Tests : IDisposable
     Module1.ltw(p, "INSERT INTO Admin VALUES ('Ship''s name', 'old'); INSERT INTO AutolauncherSequence VALUES (1, 2, 'SN9', '2026-01', 0, 0);"
       + "INSERT INTO ProfileConfiguration (Id, Line, MaxDepth) VALUES (3, 'AX07', 760); INSERT INTO BatchesContent VALUES (1);");
     Module1.CAdminDataProvider_SetValue((CAdminDataProvider*) p, "Ship's name", "Oleander");
-    Assert.Equal("Oleander", Module1.CSQLiteDataProvider_ExecuteQuery(p, "SELECT Value FROM Admin;").Rows[0][0]);
+    Assert.Equal("Oleander", Module1.CSQLiteDataProvider_ExecuteQuery(p, "SELECT Value FROM Admin WHERE Key = 'Ship''s name';").Rows[0][0]);
     Assert.True(Module1.luj(admin, "1", "2") && Module1.luk(admin, "1", "2") && Module1.lup(admin, "1", "2", 3, 0.5));
     var row = Module1.CSQLiteDataProvider_ExecuteQuery(p, "SELECT * FROM AutolauncherSequence;").Rows[0];
     Assert.Equal(new object[] { "", "", 3L, 0.5 }, new[] { row["ProbeSerialNumber"], row["ProbeManufactureDate"], row["State"], row["Resistance"] });
