@@ -275,6 +275,8 @@ public unsafe class Part003Tests
         M.OpenSharedMapping(second, 0);
         Assert.NotEqual(0, *(int*)((byte*)second + 40));
         Assert.Equal(-1, *(int*)((byte*)second + 12));
+        M.CreateSharedMapping(second, 0);
+        Assert.Equal(-1, *(int*)((byte*)second + 12));
         M.CloseSharedMapping(first);
     }
 
