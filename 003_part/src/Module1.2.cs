@@ -479,6 +479,8 @@ internal unsafe partial class Module1
             num = 0;
         else if (exy(pThis, (CEdit*) ((nint) pThis + 1524L)) == 0)
             num = 0;
+        else if (exy(pThis, (CEdit*) ((nint) pThis + 1612L)) == 0)
+            num = 0;
         return num;
     }
 
