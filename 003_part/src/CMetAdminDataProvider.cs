@@ -10,12 +10,12 @@ using Microsoft.VisualC;
 internal partial class Module1
 {
 	/// <summary>
-	/// Doubles the double quotes so a value can sit inside a double-quoted SQL literal. For
-	/// example, a"b becomes a""b. A null value stays null.
+	/// Doubles the single quotes so a value can sit inside a single-quoted SQL literal. For
+	/// example, a'b becomes a''b. A null value stays null.
 	/// </summary>
 	private static string EscapeSqlQuotes(string value)
 	{
-		return value == null ? null : value.Replace("\"", "\"\"");
+		return value == null ? null : value.Replace("'", "''");
 	}
 
 	/// <summary>
@@ -74,9 +74,9 @@ internal partial class Module1
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			string valueIf = string.Concat(new object[]
 			{
-				"\"",
+				"'",
 				Module1.EscapeSqlQuotes(sInstrument),
-				"\""
+				"'"
 			});
 			dictionary.Add("Active", bActive ? "1" : "0");
 			Module1.gih((CSQLiteDataProvider*)e, "AutoImetInstruments", dictionary, string.Format("Instrument = {0}", valueIf));
@@ -99,9 +99,9 @@ internal partial class Module1
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			string valueIf = string.Concat(new object[]
 			{
-				"\"",
+				"'",
 				Module1.EscapeSqlQuotes(sInstrument),
-				"\""
+				"'"
 			});
 			int num = iSequence;
 			dictionary.Add("Sequence", num.ToString());
@@ -128,7 +128,7 @@ internal partial class Module1
 			bool flag = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetInstruments");
 			if (flag == result)
 			{
-				dataTable = Module1.ExecuteQuery((CSQLiteDataProvider*)e, "SELECT Instrument \"Instrument\", Sequence \"Sequence\" FROM AutoImetInstruments WHERE Instrument = \"" + Module1.EscapeSqlQuotes(sInstrument) + "\"");
+				dataTable = Module1.ExecuteQuery((CSQLiteDataProvider*)e, "SELECT Instrument \"Instrument\", Sequence \"Sequence\" FROM AutoImetInstruments WHERE Instrument = '" + Module1.EscapeSqlQuotes(sInstrument) + "'");
 			}
 		}
 		return dataTable;
@@ -160,9 +160,9 @@ internal partial class Module1
 			dictionary.Add("Value", sValue);
 			string valueIf = string.Concat(new object[]
 			{
-				"\"",
+				"'",
 				Module1.EscapeSqlQuotes(sCode),
-				"\""
+				"'"
 			});
 			Module1.gih((CSQLiteDataProvider*)e, "AutoImetBBXX", dictionary, string.Format("Code = {0}", valueIf));
 			IDisposable disposable = dictionary as IDisposable;
@@ -198,9 +198,9 @@ internal partial class Module1
 			dictionary.Add("Value", sValue);
 			string valueIf = string.Concat(new object[]
 			{
-				"\"",
+				"'",
 				Module1.EscapeSqlQuotes(sCode),
-				"\""
+				"'"
 			});
 			Module1.gih((CSQLiteDataProvider*)e, "MetBBXX", dictionary, string.Format("Code = {0}", valueIf));
 			IDisposable disposable = dictionary as IDisposable;
