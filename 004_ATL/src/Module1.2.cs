@@ -594,14 +594,14 @@ internal partial class Module1
 
     /// <summary>
     /// Runs the base dialog initialisation first, then dir, then gives focus to the control at
-    /// offset 116. Returning 1 lets the framework keep its default focus handling.
+    /// offset 116. Returning 0 tells the framework that the focus is set, so it stays there.
     /// </summary>
     internal unsafe static int div(CPortSearchByNameDlg* b)
     {
         Module1.DialogOnInitDialog((CDialog*)b);
         Module1.dir(b);
         Module1.SetFocus((CWnd*)((IntPtr)b + 116));
-        return 1;
+        return 0;
     }
 
     /// <summary>
