@@ -816,7 +816,7 @@ internal partial class Module1
 			{
 				disposableError.Dispose();
 			}
-			if (connection != null && connection.State == ConnectionState.Open)
+			if (connection != null)
 			{
 				connection.Close();
 				connection.Dispose();
@@ -862,7 +862,7 @@ internal partial class Module1
 			{
 				reader.Close();
 			}
-			if (connection != null && connection.State == ConnectionState.Open)
+			if (connection != null)
 			{
 				connection.Close();
 				connection.Dispose();
