@@ -185,9 +185,11 @@ public unsafe class Part006Tests
         Assert.Equal(1, writer->_bInitialized + reader->_bInitialized - 1);
         *(int*)writer->_lpBase = 4242;
         Assert.Equal(4242, *(int*)reader->_lpBase);
-        // A view larger than the mapping fails, and its handle is closed once.
+        // A view larger than the mapping fails, opened or created, and its handle is closed once.
         var tooLarge = M.ConstructSharedMemory((CSharedMemory*)M.@new(52), "SeasConsoleTest", 128);
         M.OpenMapping(tooLarge, 0);
+        Assert.Equal(new[] { 8, -1 }, new[] { tooLarge->_dwError, (int)tooLarge->_hSharedMemory });
+        M.CreateMapping(tooLarge, 0);
         Assert.Equal(new[] { 8, -1 }, new[] { tooLarge->_dwError, (int)tooLarge->_hSharedMemory });
         M.CloseMapping(reader);
         M.CloseMapping(writer);
