@@ -20,10 +20,10 @@ internal unsafe partial class Module1
         {
             Dictionary<string, string> dictionary = new();
             dictionary.Add("Value", sValue);
-            var sCondition = "\"";
-            // Quoting doubles any embedded double quote, so sKey a"b becomes the literal "a""b". A
-            // null sKey yields "" and matches Key = "".
-            UpdateRecords((CSQLiteDataProvider*)e, "Admin", dictionary, $"Key = {sCondition + sKey?.Replace("\"", "\"\"") + sCondition}");
+            var sCondition = "'";
+            // Single quotes make a string literal, never a column, and quoting doubles any embedded
+            // quote, so sKey a'b becomes 'a''b'. A null sKey yields '' and matches Key = ''.
+            UpdateRecords((CSQLiteDataProvider*)e, "Admin", dictionary, $"Key = {sCondition + sKey?.Replace("'", "''") + sCondition}");
             (dictionary as IDisposable)?.Dispose();
         }
     }
