@@ -195,9 +195,9 @@ internal unsafe partial class Module1
             var gCHandle2 = (GCHandle)handle2;
             gCHandle2.Target = text;
             (ex as IDisposable)?.Dispose();
-            // Opening can fail after the connection object is built, so the connection is closed
-            // here only if it reached the Open state.
-            if (sQLiteConnection != null && sQLiteConnection.State == ConnectionState.Open)
+            // Opening can fail after the connection object is built, so it is closed and disposed
+            // here whether or not it reached the Open state.
+            if (sQLiteConnection != null)
             {
                 sQLiteConnection.Close();
                 ((IDisposable)(object)sQLiteConnection).Dispose();
@@ -245,7 +245,7 @@ internal unsafe partial class Module1
                 var gCHandle2 = (GCHandle)handle2;
                 gCHandle2.Target = text;
                 (ex as IDisposable)?.Dispose();
-                if (sQLiteConnection != null && sQLiteConnection.State == ConnectionState.Open)
+                if (sQLiteConnection != null)
                 {
                     sQLiteConnection.Close();
                     ((IDisposable)(object)sQLiteConnection).Dispose();
