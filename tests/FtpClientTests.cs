@@ -23,7 +23,10 @@ public class FtpClientTests : IClassFixture<FtpServer>
     [Fact]
     public void UploadThenListNamesAndDetails()
     {
-        Assert.True(Client("a.txt").UploadFileOnServer(Local("hello")));
+        var upload = Client("a.txt");
+        Assert.True(upload.UploadFileOnServer(Local("hello")));
+        Assert.False(upload.UploadFileOnServer(Local("again")));
+        Assert.StartsWith("Generic Exception Handler: ", upload.GetLastResponse());
         Assert.True(Client("b.txt").UploadFileOnServer(Local("world!")));
         Assert.Equal("hello", File.ReadAllText(Path.Combine(m_server.Root, "a.txt")));
 

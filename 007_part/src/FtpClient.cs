@@ -21,7 +21,8 @@ class FileStruct
 
 /// <summary>
 /// Every operation sets Method on the single request built in the constructor, then reads the
-/// outcome from m_LastStatusCode and m_sLastResponse.
+/// outcome from m_LastStatusCode and m_sLastResponse. The request serves one operation: a later one
+/// on the same client returns false.
 /// </summary>
 class CFtpClient : IDisposable
 {
@@ -38,7 +39,7 @@ class CFtpClient : IDisposable
         // A relative or malformed path throws here.
         Uri url = new Uri(sRemotePath);
 
-        // Any other scheme leaves m_ftpRequest null, so each operation then throws when it assigns
+        // Any other scheme leaves m_ftpRequest null, so each operation then fails when it assigns
         // Method.
         if (url.Scheme == Uri.UriSchemeFtp)
         {
@@ -78,10 +79,9 @@ class CFtpClient : IDisposable
     {
         bool success = false;
 
-        m_ftpRequest.Method = WebRequestMethods.Ftp.UploadFile;
-
         try
         {
+            m_ftpRequest.Method = WebRequestMethods.Ftp.UploadFile;
             FileStream fileStream = File.OpenRead(sFileName);
             // ContentLength comes from the local file length before the request stream is opened.
             m_ftpRequest.ContentLength = fileStream.Length;
@@ -193,9 +193,9 @@ class CFtpClient : IDisposable
         Stream stream;
         bool success = false;
 
-        m_ftpRequest.Method = WebRequestMethods.Ftp.AppendFile;
         try
         {
+            m_ftpRequest.Method = WebRequestMethods.Ftp.AppendFile;
             cacheReader = new StreamReader(sSourceFileName);
 
             bufferCache = Encoding.UTF8.GetBytes(cacheReader.ReadToEnd());
@@ -234,11 +234,11 @@ class CFtpClient : IDisposable
     {
         bool bRetVal = false;
 
-        m_ftpRequest.Method = WebRequestMethods.Ftp.Rename;
-        m_ftpRequest.RenameTo = sRenameTo;
-
         try
         {
+            m_ftpRequest.Method = WebRequestMethods.Ftp.Rename;
+            m_ftpRequest.RenameTo = sRenameTo;
+
             // This calls GetResponse directly, so a failure lands in the catch below with the
             // "Generic" prefix.
             m_ftpResponse = m_ftpRequest.GetResponse() as FtpWebResponse;
@@ -270,16 +270,25 @@ class CFtpClient : IDisposable
     {
         bool bRetVal = false;
 
-        // There is no try here, because GetFtpResponse catches its own exceptions.
-        m_ftpRequest.Method = WebRequestMethods.Ftp.DeleteFile;
-
-        GetFtpResponse();
-        FtpStatusCode code = m_LastStatusCode;
-        if ((code == FtpStatusCode.CommandOK) ||
-            (code == FtpStatusCode.FileActionOK))
+        try
         {
-            m_ftpResponse.Close();
-            bRetVal = true;
+            m_ftpRequest.Method = WebRequestMethods.Ftp.DeleteFile;
+
+            GetFtpResponse();
+            FtpStatusCode code = m_LastStatusCode;
+            if ((code == FtpStatusCode.CommandOK) ||
+                (code == FtpStatusCode.FileActionOK))
+            {
+                m_ftpResponse.Close();
+                bRetVal = true;
+            }
+        }
+        catch (Exception ex)
+        {
+            m_sLastResponse = "Generic Exception Handler: " + ex.Message;
+
+            if (ex is IDisposable)
+                ((IDisposable)ex).Dispose();
         }
 
         return bRetVal;
@@ -294,10 +303,10 @@ class CFtpClient : IDisposable
     {
         bool bRetVal = false;
 
-        m_ftpRequest.Method = sMethod;
-
         try
         {
+            m_ftpRequest.Method = sMethod;
+
             GetFtpResponse();
 
             FtpStatusCode code = m_LastStatusCode;
@@ -351,14 +360,24 @@ class CFtpClient : IDisposable
 
         *nSize = -1;
               
-        m_ftpRequest.Method = WebRequestMethods.Ftp.GetFileSize;
-       
-        GetFtpResponse();
-        if (m_LastStatusCode == FtpStatusCode.FileStatus)
+        try
         {
-            *nSize = m_ftpResponse.ContentLength;
-            m_ftpResponse.Close();
-            bRetVal = true;
+            m_ftpRequest.Method = WebRequestMethods.Ftp.GetFileSize;
+
+            GetFtpResponse();
+            if (m_LastStatusCode == FtpStatusCode.FileStatus)
+            {
+                *nSize = m_ftpResponse.ContentLength;
+                m_ftpResponse.Close();
+                bRetVal = true;
+            }
+        }
+        catch (Exception ex)
+        {
+            m_sLastResponse = "Generic Exception Handler: " + ex.Message;
+
+            if (ex is IDisposable)
+                ((IDisposable)ex).Dispose();
         }
 
         return bRetVal;
