@@ -37,9 +37,11 @@ public class FtpClientTests : IClassFixture<FtpServer>
 
         string[] details = null;
         Assert.True(Client("").ListDirectoryDetails(ref details));
-        var record = Client("").ParseFileStructFromWindowsStyleRecord(details.Single(d => d.EndsWith("b.txt")));
+        string line = details.Single(d => d.EndsWith("b.txt"));
+        var record = Client("").ParseFileStructFromWindowsStyleRecord(line);
         Assert.Equal("b.txt", record.Name);
         Assert.Equal("6", record.FileSize);
+        Assert.Equal(line.Substring(1, 9), record.Permissions);
         Assert.False(record.IsDirectory);
     }
 

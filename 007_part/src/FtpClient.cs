@@ -403,9 +403,9 @@ class CFtpClient : IDisposable
     {
         FileStruct f = new FileStruct();
 
-        // Example: "-rw-r--r-- 1 u g 2048 Mar 14 09:30 a.txt" gives a file, Permissions "r--" (the
-        // repeated group keeps only the last triplet), FileSize "2048" and Name "a.txt".
-        Regex r = new Regex(@"^([d-])([rwxt-]{3}){3}\s+\d{1,}\s+.*?(\d{1,})\s+(\w+\s+\d{1,2}\s+(?:\d{4})?)(\d{1,2}:\d{2})?\s+(.+?)\s?$",
+        // Example: "-rw-r--r-- 1 u g 2048 Mar 14 09:30 a.txt" gives a file, Permissions "rw-r--r--",
+        // FileSize "2048" and Name "a.txt".
+        Regex r = new Regex(@"^([d-])([rwxt-]{9})\s+\d{1,}\s+.*?(\d{1,})\s+(\w+\s+\d{1,2}\s+(?:\d{4})?)(\d{1,2}:\d{2})?\s+(.+?)\s?$",
             RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.IgnorePatternWhitespace | RegexOptions.Compiled);
         Match m = r.Match(sRecord);
 
