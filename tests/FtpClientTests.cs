@@ -1,4 +1,5 @@
 extern alias part007;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -28,6 +29,7 @@ public class FtpClientTests : IClassFixture<FtpServer>
         Assert.False(upload.UploadFileOnServer(Local("again")));
         Assert.StartsWith("Generic Exception Handler: ", upload.GetLastResponse());
         Assert.True(Client("b.txt").UploadFileOnServer(Local("world!")));
+        Process.Start("ln", "-s a.txt " + Path.Combine(m_server.Root, "link")).WaitForExit();
         Assert.Equal("hello", File.ReadAllText(Path.Combine(m_server.Root, "a.txt")));
 
         string[] names = null;
@@ -43,6 +45,7 @@ public class FtpClientTests : IClassFixture<FtpServer>
         Assert.Equal("6", record.FileSize);
         Assert.Equal(line.Substring(1, 9), record.Permissions);
         Assert.False(record.IsDirectory);
+        Assert.Null(Client("").ParseFileStructFromWindowsStyleRecord(details.Single(d => d.Contains("link -> a.txt"))));
     }
 
     [Fact]

@@ -409,6 +409,10 @@ class CFtpClient : IDisposable
             RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.IgnorePatternWhitespace | RegexOptions.Compiled);
         Match m = r.Match(sRecord);
 
+        // A record that does not match (a symbolic link's "l" type, say) gives no FileStruct.
+        if (!m.Success)
+            return null;
+
         if (m.Groups[1].Value == "-")
             f.IsDirectory = false;
         else
@@ -417,8 +421,7 @@ class CFtpClient : IDisposable
         f.Permissions = m.Groups[2].Value;
         f.FileSize = m.Groups[3].Value;
 
-        // With no year in the record, Parse uses the current year. A record that does not match
-        // reaches Parse as a single space and throws FormatException.
+        // With no year in the record, Parse uses the current year.
         DateTime tempDate = DateTime.Parse(m.Groups[4].Value + " " + m.Groups[5].Value);
         f.LastModifiedDate = tempDate;
 
