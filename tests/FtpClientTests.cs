@@ -56,6 +56,13 @@ public class FtpClientTests : IClassFixture<FtpServer>
         Assert.True(Client("log.txt").AppendFileOnServer(Local("skip;three;"), 5));
         Assert.False(Client("log.txt").AppendFileOnServer(Local("none"), 0));
         Assert.Equal("one;two;three;", File.ReadAllText(Path.Combine(m_server.Root, "log.txt")));
+        string latin1 = Local("");
+        File.WriteAllBytes(latin1, new byte[] { 0x32, 0x35, 0xB0, 0x43 });
+        Assert.True(Client("temp.txt").UploadFileOnServer(latin1));
+        Assert.True(Client("temp.txt").AppendFileOnServer(latin1));
+        Assert.True(Client("temp.txt").AppendFileOnServer(latin1, 2));
+        Assert.Equal(new byte[] { 0x32, 0x35, 0xB0, 0x43, 0x32, 0x35, 0xB0, 0x43, 0xB0, 0x43 },
+            File.ReadAllBytes(Path.Combine(m_server.Root, "temp.txt")));
 
         long size;
         Assert.True(Client("log.txt").GetFileSize(&size));

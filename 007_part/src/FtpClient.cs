@@ -145,12 +145,13 @@ class CFtpClient : IDisposable
             try
             {
                 cacheReader = new StreamReader(sFileName);
-                // The seek comes before the first read, so decoding starts at offset.
+                // The seek comes before the first read, so the bytes are read from offset.
                 cacheReader.BaseStream.Seek(offset, System.IO.SeekOrigin.Begin);
 
-                // The text is decoded and re-encoded as UTF-8, so the count is the re-encoded
-                // length. For ASCII, a 1000-byte file at offset 400 sends 600 bytes.
-                bufferCache = Encoding.UTF8.GetBytes(cacheReader.ReadToEnd());
+                // The bytes go as they are, so a 1000-byte file at offset 400 sends 600 bytes.
+                MemoryStream cache = new MemoryStream();
+                cacheReader.BaseStream.CopyTo(cache);
+                bufferCache = cache.ToArray();
 
                 cacheReader.Close();
 
@@ -184,7 +185,7 @@ class CFtpClient : IDisposable
     }
 
     /// <summary>
-    /// Appends the whole local file, re-encoded as UTF-8.
+    /// Appends the whole local file, its bytes as they are.
     /// </summary>
     public bool AppendFileOnServer(string sSourceFileName)
     {
@@ -198,7 +199,9 @@ class CFtpClient : IDisposable
             m_ftpRequest.Method = WebRequestMethods.Ftp.AppendFile;
             cacheReader = new StreamReader(sSourceFileName);
 
-            bufferCache = Encoding.UTF8.GetBytes(cacheReader.ReadToEnd());
+            MemoryStream cache = new MemoryStream();
+            cacheReader.BaseStream.CopyTo(cache);
+            bufferCache = cache.ToArray();
 
             cacheReader.Close();
 
