@@ -455,6 +455,7 @@ class CFtpClient : IDisposable
                 // For FTP protocol errors, ex.Response is an FtpWebResponse.
                 m_sLastResponse += "\nStatus Code: " + ((FtpWebResponse)ex.Response).StatusCode;
                 m_sLastResponse += "\nStatus Description: " + ((FtpWebResponse)ex.Response).StatusDescription;
+                ex.Response.Close();
             }
 
             if (ex is IDisposable)
