@@ -129,11 +129,10 @@ public unsafe class Part008ProgramTests
         var dialog = Open(M.NewAdministrationDlg());
         Type(dialog, (1012, "5551234"));
         Control(dialog, 1056).Check = 1;
-        M.UpdateData((part008::CWnd*)dialog, 1);
         Click(dialog, 1056);
         Assert.Equal("5551234", Control(dialog, 1012).Text);
+        Assert.Equal(1, Control(dialog, 1056).Check);
         Control(dialog, 1056).Check = 0;
-        M.UpdateData((part008::CWnd*)dialog, 1);
         Click(dialog, 1056);
         Assert.Equal("", Control(dialog, 1012).Text);
         Type(dialog, (1019, "12345"));

@@ -313,6 +313,7 @@ internal partial class Module1 {
         return 1;
     }
     internal static unsafe void OnManualLaunchChanged(CAdministrationDlg* b) {
+        UpdateData((CWnd*)b, 1);
         // Control 1039 is repainted at once so it reflects the new manual-launch state without
         // waiting for a later paint.
         InvalidateRect(GetDlgItemWnd((CWnd*)b, 1039)->_hWnd, null, 1);
