@@ -223,7 +223,7 @@ public unsafe class Part008Tests : IDisposable
     foreach (var memory in new[] { writer, reader, second, readOnly })
     {
       Module1.CSharedMemory_Close(memory);
-      Assert.Equal(new[] { 0, -1 }, new[] { *(int*) ((byte*) memory + 16), *(int*) ((byte*) memory + 12) });
+      Assert.Equal(new[] { 0, -1, 0 }, new[] { *(int*) ((byte*) memory + 16), *(int*) ((byte*) memory + 12), Module1.CSharedMemory_getIsValid(memory) });
     }
     // Once every handle is closed the name is gone: opening it fails with ERROR_FILE_NOT_FOUND.
     var late = SharedMemory("XbtRecorderShared", 64);

@@ -145,6 +145,7 @@
                     *(int*)(p + 40) = (int)GetLastError();
                 }
                 *(int*)(p + 16) = 0;
+                *(int*)(p + 36) = 0;
             }
 
             // -1 marks no handle; a null handle from a failed open still passes this check.
@@ -178,7 +179,7 @@
         /////////////////////////////////////////////////////////////////////////////
         internal static unsafe int CSharedMemory_getIsValid(CSharedMemory* _this)
         {
-            // 1 only after both mapping and view succeeded; Close does not reset it.
+            // 1 only after both mapping and view succeeded, until Close unmaps the view.
             return *(int*)((byte*)_this + 36);
         }
     }
