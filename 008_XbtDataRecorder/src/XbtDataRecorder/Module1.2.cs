@@ -66,8 +66,9 @@ using System.Data.SQLite;
             float fLatMax = Lat + 0.016666668f;
             float fLatMin = Lat - 0.016666668f;
             // Longitudes are moved to the 0..360 range used by the bathy table; for example -10
-            // becomes 350 and 0 becomes 360.
-            if (Lon <= 0f)
+            // becomes 350 and 0 becomes 360. One within a minute east of 0 goes just over 360, so
+            // its box wraps as one just west of 360 does.
+            if (Lon < 0.016666668f)
             {
                 Lon = Lon + 360f;
             }
