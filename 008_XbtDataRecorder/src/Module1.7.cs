@@ -365,31 +365,37 @@ internal partial class Module1
             zip = Package.Open(zipPath, FileMode.OpenOrCreate, FileAccess.ReadWrite);
             openedHere = true;
         }
-        // Empty files are skipped entirely and keep their attributes.
-        if (new FileInfo(fileFullPath).Length != 0)
+        try
         {
-            // An incremental backup only takes files that still have the Archive bit set. Every
-            // file that gets processed then has its attributes reset to Normal, which clears that
-            // bit so the next incremental run skips the file.
-            if (bcktyp == CCompress.BackupType.BackupIncremental)
+            // Empty files are skipped entirely and keep their attributes.
+            if (new FileInfo(fileFullPath).Length != 0)
             {
-                _ = File.GetAttributes(fileFullPath);
-                if ((byte)((File.GetAttributes(fileFullPath) & FileAttributes.Archive) == FileAttributes.Archive ? 1 : 0) != 0)
+                // An incremental backup only takes files that still have the Archive bit set. Every
+                // file that gets processed then has its attributes reset to Normal, which clears that
+                // bit so the next incremental run skips the file.
+                if (bcktyp == CCompress.BackupType.BackupIncremental)
+                {
+                    _ = File.GetAttributes(fileFullPath);
+                    if ((byte)((File.GetAttributes(fileFullPath) & FileAttributes.Archive) == FileAttributes.Archive ? 1 : 0) != 0)
+                    {
+                        CompressAddFileToZip(compress, zip, fileFullPath);
+                    }
+                }
+                else
                 {
                     CompressAddFileToZip(compress, zip, fileFullPath);
                 }
+                File.SetAttributes(fileFullPath, FileAttributes.Normal);
             }
-            else
-            {
-                CompressAddFileToZip(compress, zip, fileFullPath);
-            }
-            File.SetAttributes(fileFullPath, FileAttributes.Normal);
         }
-        // A package passed in by the caller stays open for further files. Only a package opened
-        // here is closed.
-        if (openedHere == closeWhenDone)
+        finally
         {
-            zip.Close();
+            // A package passed in by the caller stays open for further files. Only a package opened
+            // here is closed.
+            if (openedHere == closeWhenDone)
+            {
+                zip.Close();
+            }
         }
     }
 
@@ -400,25 +406,31 @@ internal partial class Module1
     {
         // FileMode.Create overwrites any existing archive at zipPath.
         var package = Package.Open(zipPath, FileMode.Create);
-        var files = Directory.GetFiles(sourceDirectory, "*.*", SearchOption.AllDirectories);
-        var i = 0;
-        if (i < files.Length)
+        try
         {
-            do
+            var files = Directory.GetFiles(sourceDirectory, "*.*", SearchOption.AllDirectories);
+            var i = 0;
+            if (i < files.Length)
             {
-                var text = files[i];
-                // The source directory prefix is cut off after the replacement, which leaves the
-                // length unchanged. The result is a part path relative to the directory, taken
-                // from every subdirectory.
-                var uri = new Uri(text.Replace(" ", "_").Substring(sourceDirectory.Length), UriKind.Relative);
-                var part = package.CreatePart(PackUriHelper.CreatePartUri(uri), "application/zip", CompressionOption.Maximum);
-                var array = File.ReadAllBytes(text);
-                part.GetStream().Write(array, 0, array.Length);
-                i++;
+                do
+                {
+                    var text = files[i];
+                    // The source directory prefix is cut off after the replacement, which leaves the
+                    // length unchanged. The result is a part path relative to the directory, taken
+                    // from every subdirectory.
+                    var uri = new Uri(text.Replace(" ", "_").Substring(sourceDirectory.Length), UriKind.Relative);
+                    var part = package.CreatePart(PackUriHelper.CreatePartUri(uri), "application/zip", CompressionOption.Maximum);
+                    var array = File.ReadAllBytes(text);
+                    part.GetStream().Write(array, 0, array.Length);
+                    i++;
+                }
+                while (i < files.Length);
             }
-            while (i < files.Length);
         }
-        package.Close();
+        finally
+        {
+            package.Close();
+        }
     }
 
     internal static unsafe int BrowseCallbackProc(HWND__* hwnd, uint uMsg, int lParam, int lpData)
