@@ -1,4 +1,5 @@
 extern alias part007;
+using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -44,6 +45,7 @@ public class FtpClientTests : IClassFixture<FtpServer>
         Assert.Equal("b.txt", record.Name);
         Assert.Equal("6", record.FileSize);
         Assert.Equal(line.Substring(1, 9), record.Permissions);
+        Assert.InRange((DateTime)record.LastModifiedDate, DateTime.UtcNow.AddMinutes(-2), DateTime.UtcNow);
         Assert.False(record.IsDirectory);
         Assert.Null(Client("").ParseFileStructFromWindowsStyleRecord(details.Single(d => d.Contains("link -> a.txt"))));
     }

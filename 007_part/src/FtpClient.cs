@@ -424,8 +424,10 @@ class CFtpClient : IDisposable
         f.Permissions = m.Groups[2].Value;
         f.FileSize = m.Groups[3].Value;
 
-        // With no year in the record, Parse uses the current year.
-        DateTime tempDate = DateTime.Parse(m.Groups[4].Value + " " + m.Groups[5].Value);
+        // "Mar 14  09:30" or "Jan 05  2020", read in the listing's own month names; with no year in
+        // the record, the current year is used.
+        DateTime tempDate = DateTime.ParseExact(m.Groups[4].Value + " " + m.Groups[5].Value, new[] { "MMM d HH:mm", "MMM d yyyy" },
+            System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
         f.LastModifiedDate = tempDate;
 
         f.Name = m.Groups[6].Value;
