@@ -360,7 +360,8 @@ public unsafe class Part004Tests
         M.OpenMapping(writable, 0);
         Assert.Equal("0 -1", $"{*(int*)((byte*)writable + 36)} {*(int*)((byte*)writable + 12)}");
         Assert.NotEqual(0, *(int*)((byte*)writable + 40));
-        // Opened for reading it gives a view; made again for writing, its view fails and the handle is closed once.
+        // Opened for reading it gives a view; made again for writing, its view fails and the
+        // handle is closed once.
         var reading = SharedMemory("AmverReadOnly");
         M.OpenMapping(reading, 1);
         var creating = SharedMemory("AmverReadOnly");

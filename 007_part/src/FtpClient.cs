@@ -4,6 +4,7 @@ using System.Net;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Runtime.InteropServices;
 
 /// <summary>
@@ -426,8 +427,8 @@ class CFtpClient : IDisposable
 
         // "Mar 14  09:30" or "Jan 05  2020", read in the listing's own month names; with no year in
         // the record, the current year is used.
-        DateTime tempDate = DateTime.ParseExact(m.Groups[4].Value + " " + m.Groups[5].Value, new[] { "MMM d HH:mm", "MMM d yyyy" },
-            System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.AllowWhiteSpaces);
+        DateTime tempDate = DateTime.ParseExact(m.Groups[4].Value + " " + m.Groups[5].Value,
+            new[] { "MMM d HH:mm", "MMM d yyyy" }, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces);
         f.LastModifiedDate = tempDate;
 
         f.Name = m.Groups[6].Value;
