@@ -41,13 +41,13 @@ public class FtpClientTests : IClassFixture<FtpServer>
         string[] details = null;
         Assert.True(Client("").ListDirectoryDetails(ref details));
         string line = details.Single(d => d.EndsWith("b.txt"));
-        var record = Client("").ParseFileStructFromWindowsStyleRecord(line);
+        var record = Client("").ParseFileStructFromUnixStyleRecord(line);
         Assert.Equal("b.txt", record.Name);
         Assert.Equal("6", record.FileSize);
         Assert.Equal(line.Substring(1, 9), record.Permissions);
         Assert.InRange((DateTime)record.LastModifiedDate, DateTime.UtcNow.AddMinutes(-2), DateTime.UtcNow);
         Assert.False(record.IsDirectory);
-        Assert.Null(Client("").ParseFileStructFromWindowsStyleRecord(details.Single(d => d.Contains("link -> a.txt"))));
+        Assert.Null(Client("").ParseFileStructFromUnixStyleRecord(details.Single(d => d.Contains("link -> a.txt"))));
     }
 
     [Fact]

@@ -319,7 +319,7 @@ class CFtpClient : IDisposable
                 (code == FtpStatusCode.DataAlreadyOpen) ||
                 (code == FtpStatusCode.OpeningData))
             {
-                string line = new StreamReader(m_ftpResponse.GetResponseStream()).ReadToEnd();
+                string listing = new StreamReader(m_ftpResponse.GetResponseStream()).ReadToEnd();
 
                 m_ftpResponse.Close();
 
@@ -328,7 +328,7 @@ class CFtpClient : IDisposable
 
                 // The text is split on line ends, one entry a line. Empty pieces are dropped, so an
                 // empty listing gives a zero-length array.
-                List = line.Split(delim, StringSplitOptions.RemoveEmptyEntries);
+                List = listing.Split(delim, StringSplitOptions.RemoveEmptyEntries);
                 bRetVal = true;
             }
         }
@@ -390,20 +390,20 @@ class CFtpClient : IDisposable
     unsafe
     public bool IsFtpFileExists(long* nSize)
     {
-        bool bFileExits= false;
+        bool bFileExists= false;
 
            GetFileSize(nSize);
 
         // A zero-length file reports 0, so it still counts as existing.
         if (*nSize != -1 )
         {
-            bFileExits = true;
+            bFileExists = true;
         }
 
-        return bFileExits;
+        return bFileExists;
     }
 
-    public FileStruct ParseFileStructFromWindowsStyleRecord(string sRecord)
+    public FileStruct ParseFileStructFromUnixStyleRecord(string sRecord)
     {
         FileStruct f = new FileStruct();
 
