@@ -5,7 +5,7 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Runtime.InteropServices;
+using System.Threading;
 
 /// <summary>
 /// Holds one parsed listing record. FileSize stays as the matched text, and LastModifiedDate holds
@@ -56,7 +56,7 @@ class CFtpClient : IDisposable
             // Active mode, so the server opens the data connection back to this client.
             m_ftpRequest.UsePassive = false;
 
-            m_ftpRequest.Timeout = -1; // -1 = infinite
+            m_ftpRequest.Timeout = Timeout.Infinite;
         }
     }
     /// <summary>
@@ -91,14 +91,12 @@ class CFtpClient : IDisposable
             byte[] byteBuffer = new byte[iBufferSize];
             int read;
             var requestStream = m_ftpRequest.GetRequestStream();
-            int totalRead = 0;
 
             // The loop ends when Read returns 0, so its last pass writes zero bytes.
             do
             {
                 read = fileStream.Read(byteBuffer, 0, iBufferSize);
                 requestStream.Write(byteBuffer, 0, read);
-                totalRead = read + totalRead;
             } while (read != 0);
 
             fileStream.Close();
@@ -147,7 +145,7 @@ class CFtpClient : IDisposable
             {
                 cacheReader = new StreamReader(sFileName);
                 // The seek comes before the first read, so the bytes are read from offset.
-                cacheReader.BaseStream.Seek(offset, System.IO.SeekOrigin.Begin);
+                cacheReader.BaseStream.Seek(offset, SeekOrigin.Begin);
 
                 // The bytes go as they are, so a 1000-byte file at offset 400 sends 600 bytes.
                 MemoryStream cache = new MemoryStream();
@@ -301,7 +299,6 @@ class CFtpClient : IDisposable
     /// <summary>
     /// List is replaced only on success and keeps its old value otherwise.
     /// </summary>
-    unsafe
     private bool ListDirectory(string sMethod,        
                                ref string[] List)
     {
@@ -343,14 +340,12 @@ class CFtpClient : IDisposable
         return bRetVal;
     }
 
-    unsafe
     public bool ListDirectory(ref string[] List)
     {
         return ListDirectory(WebRequestMethods.Ftp.ListDirectory,
                              ref List);
     }
 
-    unsafe
     public bool ListDirectoryDetails(ref string[] List)
     {
         return ListDirectory(WebRequestMethods.Ftp.ListDirectoryDetails,
@@ -427,9 +422,8 @@ class CFtpClient : IDisposable
 
         // "Mar 14  09:30" or "Jan 05  2020", read in the listing's own month names; with no year in
         // the record, the current year is used.
-        DateTime tempDate = DateTime.ParseExact(m.Groups[4].Value + " " + m.Groups[5].Value,
+        f.LastModifiedDate = DateTime.ParseExact(m.Groups[4].Value + " " + m.Groups[5].Value,
             new[] { "MMM d HH:mm", "MMM d yyyy" }, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces);
-        f.LastModifiedDate = tempDate;
 
         f.Name = m.Groups[6].Value;
 
@@ -476,7 +470,7 @@ class CFtpClient : IDisposable
     }
 
     protected virtual 
-    void Dispose([MarshalAs(UnmanagedType.U1)] bool bDisposing)
+    void Dispose(bool bDisposing)
     {
     }
 
