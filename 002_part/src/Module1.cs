@@ -124,9 +124,9 @@ internal partial class Module1
         {
             // The decrement is read before the exit callback runs, so only the caller that drops
             // the count to zero releases the module.
-            bool flag = Interlocked.Decrement(ref __lockCount) == 0;
+            bool lastReference = Interlocked.Decrement(ref __lockCount) == 0;
             _app_exit_callback();
-            if (flag)
+            if (lastReference)
             {
                 ReleaseModule();
             }
@@ -236,11 +236,11 @@ internal partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal static unsafe GcRootString* GcRootAssign(GcRootString* c, string t)
+    internal static unsafe GcRootString* GcRootAssign(GcRootString* c, string value)
     {
         IntPtr pointer = new IntPtr(*(int*)c);
         GCHandle handle = (GCHandle)pointer;
-        handle.Target = t;
+        handle.Target = value;
         return c;
     }
 
