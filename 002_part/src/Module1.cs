@@ -199,7 +199,7 @@ internal partial class Module1
             {
                 CleanupAfterFailedLoad(c, null);
             }
-            ThrowModuleLoadException(GcRootGet((GcRootString*)c), (Exception)null);
+            ThrowModuleLoadException(GcRootGet((GcRootString*)c), null);
         }
     }
 
@@ -262,7 +262,7 @@ internal partial class Module1
         if (LockHandle != null)
         {
             IntPtr pointer = new IntPtr(LockHandle);
-            return (ValueType)GCHandle.FromIntPtr(pointer);
+            return GCHandle.FromIntPtr(pointer);
         }
         return null;
     }
@@ -692,18 +692,12 @@ internal partial class Module1
         // The commands must be loaded before their strings are read. Passing uint.MaxValue (-1) as
         // the start makes each search cover the whole list.
         RemoteCommandSettingsDlgLoadCommands(c);
-        sbyte* command1 = GetString((ATL.CSimpleStringA*)((nint)c + 624));
-        SendMessageA(*(int*)((nint)c + 152), 333u, uint.MaxValue, command1);
-        sbyte* command2 = GetString((ATL.CSimpleStringA*)((nint)c + 628));
-        SendMessageA(*(int*)((nint)c + 236), 333u, uint.MaxValue, command2);
-        sbyte* command3 = GetString((ATL.CSimpleStringA*)((nint)c + 632));
-        SendMessageA(*(int*)((nint)c + 320), 333u, uint.MaxValue, command3);
-        sbyte* command4 = GetString((ATL.CSimpleStringA*)((nint)c + 636));
-        SendMessageA(*(int*)((nint)c + 404), 333u, uint.MaxValue, command4);
-        sbyte* command5 = GetString((ATL.CSimpleStringA*)((nint)c + 640));
-        SendMessageA(*(int*)((nint)c + 488), 333u, uint.MaxValue, command5);
-        sbyte* command6 = GetString((ATL.CSimpleStringA*)((nint)c + 644));
-        SendMessageA(*(int*)((nint)c + 572), 333u, uint.MaxValue, command6);
+        SendMessageA(*(int*)((nint)c + 152), 333u, uint.MaxValue, GetString((ATL.CSimpleStringA*)((nint)c + 624)));
+        SendMessageA(*(int*)((nint)c + 236), 333u, uint.MaxValue, GetString((ATL.CSimpleStringA*)((nint)c + 628)));
+        SendMessageA(*(int*)((nint)c + 320), 333u, uint.MaxValue, GetString((ATL.CSimpleStringA*)((nint)c + 632)));
+        SendMessageA(*(int*)((nint)c + 404), 333u, uint.MaxValue, GetString((ATL.CSimpleStringA*)((nint)c + 636)));
+        SendMessageA(*(int*)((nint)c + 488), 333u, uint.MaxValue, GetString((ATL.CSimpleStringA*)((nint)c + 640)));
+        SendMessageA(*(int*)((nint)c + 572), 333u, uint.MaxValue, GetString((ATL.CSimpleStringA*)((nint)c + 644)));
     }
 
     internal static unsafe void DestroyStringVectorVal(std.StringVectorVal* c)
@@ -779,13 +773,13 @@ internal partial class Module1
         {
             last = (std.basic_string*)(*(int*)((nint)c + 16));
             current = (std.basic_string*)first;
-            if ((nint)current != (nint)last)
+            if (current != last)
             {
                 do
                 {
                     DestroyElement(current);
                     current = (std.basic_string*)((nint)current + 28);
-                } while ((nint)current != (nint)last);
+                } while (current != last);
             }
             delete((void*)(*(int*)((nint)c + 12)));
         }
@@ -853,13 +847,13 @@ internal partial class Module1
         {
             last = (CIniFile.section*)(*(int*)((nint)c + 16));
             current = (CIniFile.section*)first;
-            if ((nint)current != (nint)last)
+            if (current != last)
             {
                 do
                 {
                     DestroySection(current);
                     current = (CIniFile.section*)((nint)current + 72);
-                } while ((nint)current != (nint)last);
+                } while (current != last);
             }
             delete((void*)(*(int*)((nint)c + 12)));
         }
@@ -873,46 +867,44 @@ internal partial class Module1
         std.basic_string* current = _First;
         // An empty range with _First equal to _Last does nothing. Any other range must be
         // reachable from _First in 28-byte steps, or the loop never ends.
-        if ((nint)_First != (nint)_Last)
+        if (_First != _Last)
         {
             do
             {
                 DestroyElement(current);
                 current = (std.basic_string*)((nint)current + 28);
-            } while ((nint)current != (nint)_Last);
+            } while (current != _Last);
         }
     }
 
     internal static unsafe void DeallocateStrings(std.StringAllocator* c, std.basic_string* _Ptr, uint count)
     {
         // The count is ignored, and the block is released in one piece.
-        delete((void*)_Ptr);
+        delete(_Ptr);
     }
 
     internal static unsafe void DestroySectionRange(std.SectionVector* c, CIniFile.section* _First, CIniFile.section* _Last)
     {
         CIniFile.section* current = _First;
         // An empty range does nothing. The range must be a whole number of 72-byte sections apart.
-        if ((nint)_First != (nint)_Last)
+        if (_First != _Last)
         {
             do
             {
                 DestroySection(current);
                 current = (CIniFile.section*)((nint)current + 72);
-            } while ((nint)current != (nint)_Last);
+            } while (current != _Last);
         }
     }
 
     internal static unsafe void DeallocateSections(std.SectionAllocator* c, CIniFile.section* _Ptr, uint count)
     {
-        delete((void*)_Ptr);
+        delete(_Ptr);
     }
 
     internal static unsafe void ConstructStringAt(std.StringAllocator* c, std.basic_string* _Ptr, std.basic_string* _Val)
     {
-        std.basic_string* target;
-        void* place = (void*)_Ptr;
-        target = _Ptr;
+        void* place = _Ptr;
         bool constructed = false;
         try
         {
@@ -928,7 +920,7 @@ internal partial class Module1
         {
             if (!constructed)
             {
-                delete((void*)target, place);
+                delete(_Ptr, place);
             }
         }
     }
