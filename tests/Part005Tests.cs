@@ -10,7 +10,7 @@ using Module1 = part005::Module1;
 using CSQLiteDataProvider = part005::CSQLiteDataProvider;
 using CCruiseReportProvider = part005::CCruiseReportProvider;
 using CRtfCruiseReport = part005::CRtfCruiseReport;
-using Handle = part005::NativeTemplates.Handle;
+using Handle = part005::ATL.Handle;
 
 public unsafe class Part005Tests : IDisposable
 {

@@ -424,7 +424,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void ResetApplicationError(CApplicationException* pException)
     {
-        DestroyStringHandle((NativeTemplates.Handle*)((byte*)pException + 8));
+        DestroyStringHandle((ATL.Handle*)((byte*)pException + 8));
     }
 
     internal static unsafe void CopyMemorySafe(void* _S1, uint _S1max, void* _S2, uint _N)
@@ -481,7 +481,7 @@ internal unsafe partial class Module1
         return p;
     }
 
-    internal static unsafe void FreeInstructionBuffer(NativeTemplates.InstructionList* pList)
+    internal static unsafe void FreeInstructionBuffer(ATL.InstructionList* pList)
     {
         // The pointer is freed but not cleared, so the list must not be used or freed again
         // afterwards.
@@ -492,9 +492,9 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe bool IsPhoneNumberValid(NativeTemplates.Handle* sString)
+    internal static unsafe bool IsPhoneNumberValid(ATL.Handle* sString)
     {
-        string sStringValue = new string(GetString((NativeTemplates.CharData*)sString));
+        string sStringValue = new string(GetString((ATL.CharData*)sString));
 
         bool blIsOk = false;
         // The pattern accepts an optional country code of one or two digits with an optional plus,
@@ -510,7 +510,7 @@ internal unsafe partial class Module1
         return blIsOk;
     }
 
-    internal static unsafe void ReleaseReferenceHandle(NativeTemplates.ReferenceHandle* pHandle)
+    internal static unsafe void ReleaseReferenceHandle(ATL.ReferenceHandle* pHandle)
     {
         // The stored handle is released and then zeroed so a repeated release does not act on the
         // same handle.
@@ -518,13 +518,13 @@ internal unsafe partial class Module1
         *((int*)pHandle) = 0;
     }
 
-    internal static unsafe void ReleaseReferenceHandleAlt(NativeTemplates.ReferenceHandleAlt* pHandle)
+    internal static unsafe void ReleaseReferenceHandleAlt(ATL.ReferenceHandleAlt* pHandle)
     {
         bcg(*((int*)pHandle));
         *((int*)pHandle) = 0;
     }
 
-    internal static unsafe void ResetInstructionList(NativeTemplates.InstructionList* pList)
+    internal static unsafe void ResetInstructionList(ATL.InstructionList* pList)
     {
         // The buffer is freed and its pointer cleared so a second reset does not free it again.
         uint uiPtr = (uint)*((int*)pList + 1);
@@ -542,7 +542,7 @@ internal unsafe partial class Module1
         *((int*)pList) = 0;
     }
 
-    internal static unsafe NativeTemplates.InstructionList.INSTRUCTION* GetInstructionAt(NativeTemplates.InstructionList* pList, uint nIndex)
+    internal static unsafe ATL.InstructionList.INSTRUCTION* GetInstructionAt(ATL.InstructionList* pList, uint nIndex)
     {
         // The index is checked against the stored element count; an index equal to the count is
         // already out of range.
@@ -551,15 +551,15 @@ internal unsafe partial class Module1
             AtlThrow(-2147024809); // E_INVALIDARG
         }
         // Elements are 8 bytes apart, so index 5 is 40 bytes past the buffer start.
-        return (NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)pList + 1) + (int)(nIndex * 8u));
+        return (ATL.InstructionList.INSTRUCTION*)(*((int*)pList + 1) + (int)(nIndex * 8u));
     }
 
-    internal static unsafe NativeTemplates.MatchList.MatchGroup* GetMatchGroups(NativeTemplates.ReferenceHandleAlt* pHandle)
+    internal static unsafe ATL.MatchList.MatchGroup* GetMatchGroups(ATL.ReferenceHandleAlt* pHandle)
     {
-        return (NativeTemplates.MatchList.MatchGroup*)*((int*)pHandle);
+        return (ATL.MatchList.MatchGroup*)*((int*)pHandle);
     }
 
-    internal static unsafe bool SetPointerArraySize(NativeTemplates.PointerArray* clsString, uint nNewSize, int nGrowBy)
+    internal static unsafe bool SetPointerArraySize(ATL.PointerArray* clsString, uint nNewSize, int nGrowBy)
     {
         // A grow-by of -1 keeps the current grow-by setting; any other value replaces it before
         // resizing.
@@ -611,7 +611,7 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static unsafe void FreePointerArray(NativeTemplates.PointerArray* pArray)
+    internal static unsafe void FreePointerArray(ATL.PointerArray* pArray)
     {
         uint nPtr = *((uint*)pArray);
         if (nPtr != 0)
@@ -620,7 +620,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe bool SetInstructionArraySize(NativeTemplates.InstructionArray* clsString, uint nNewSize, int nGrowBy)
+    internal static unsafe bool SetInstructionArraySize(ATL.InstructionArray* clsString, uint nNewSize, int nGrowBy)
     {
         if (nGrowBy != -1)
             *((int*)clsString + 3) = nGrowBy;    // set new grow-by
@@ -645,7 +645,7 @@ internal unsafe partial class Module1
             if (nNewSize > nCurrentSize)
             {
                 // initialize the new elements
-                CallConstructors((NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)clsString) + (int)(nCurrentSize * 8u)),
+                CallConstructors((ATL.InstructionList.INSTRUCTION*)(*((int*)clsString) + (int)(nCurrentSize * 8u)),
                     nNewSize - nCurrentSize);
             } // if (nNewSize > nCurrentSize)
             *((uint*)clsString + 1) = nNewSize;
@@ -659,14 +659,14 @@ internal unsafe partial class Module1
             nCurrentSize = *((uint*)clsString + 1);
             // Each instruction is 8 bytes, so with 3 current elements the new ones start 24 bytes
             // into the buffer.
-            CallConstructors((NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)clsString) + (int)(nCurrentSize * 8u)),
+            CallConstructors((ATL.InstructionList.INSTRUCTION*)(*((int*)clsString) + (int)(nCurrentSize * 8u)),
                 nNewSize - nCurrentSize);
             *((uint*)clsString + 1) = nNewSize;
         } // else (nNewSize > m_nMaxSize)
         return true;
     }
 
-    internal static unsafe NativeTemplates.InstructionList.INSTRUCTION* GetInstructionElementAt(NativeTemplates.InstructionArray* pArray, uint iElement)
+    internal static unsafe ATL.InstructionList.INSTRUCTION* GetInstructionElementAt(ATL.InstructionArray* pArray, uint iElement)
     {
         // The bound is the current size, not the capacity, so reserved but unused slots cannot be
         // reached.
@@ -674,10 +674,10 @@ internal unsafe partial class Module1
         {
             AtlThrow(-2147024809); // E_INVALIDARG
         }
-        return (NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)pArray) + (int)(iElement * 8u));
+        return (ATL.InstructionList.INSTRUCTION*)(*((int*)pArray) + (int)(iElement * 8u));
     }
 
-    internal static unsafe void FreeInstructionArray(NativeTemplates.InstructionArray* pArray)
+    internal static unsafe void FreeInstructionArray(ATL.InstructionArray* pArray)
     {
         uint nPtr = *((uint*)pArray);
         if (nPtr != 0)
@@ -686,7 +686,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe bool GrowPointerArray(NativeTemplates.PointerArray* clsString, uint nNewSize)
+    internal static unsafe bool GrowPointerArray(ATL.PointerArray* clsString, uint nNewSize)
     {
         uint nOldMaxSize = *((uint*)clsString + 2);
         if (nNewSize > nOldMaxSize)
@@ -745,7 +745,7 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static unsafe bool GrowInstructionArray(NativeTemplates.InstructionArray* clsString, uint nNewSize)
+    internal static unsafe bool GrowInstructionArray(ATL.InstructionArray* clsString, uint nNewSize)
     {
         uint nOldMaxSize = *((uint*)clsString + 2);
         if (nNewSize > nOldMaxSize)
@@ -788,11 +788,11 @@ internal unsafe partial class Module1
                     nNewMaxSize = nOldMaxSize + nAllocSize;
                 else
                     nNewMaxSize = nNewSize;
-                NativeTemplates.InstructionList.INSTRUCTION* pNewArray = (NativeTemplates.InstructionList.INSTRUCTION*)calloc(nNewMaxSize, 8u);
+                ATL.InstructionList.INSTRUCTION* pNewArray = (ATL.InstructionList.INSTRUCTION*)calloc(nNewMaxSize, 8u);
                 if (pNewArray == null)
                     return false;
                 // copy new data from old
-                CopyInstructions(pNewArray, (NativeTemplates.InstructionList.INSTRUCTION*)*((int*)clsString), *((uint*)clsString + 1));
+                CopyInstructions(pNewArray, (ATL.InstructionList.INSTRUCTION*)*((int*)clsString), *((uint*)clsString + 1));
                 // get rid of old stuff (note: no destructors called)
                 free((void*)*((int*)clsString));
                 *((int*)clsString) = (int)pNewArray;

@@ -10,7 +10,7 @@ using Microsoft.VisualC;
 
 internal unsafe partial class Module1
 {
-	internal static void CopyInstructions(NativeTemplates.InstructionList.INSTRUCTION* pDest, NativeTemplates.InstructionList.INSTRUCTION* pSrc, uint nElements)
+	internal static void CopyInstructions(ATL.InstructionList.INSTRUCTION* pDest, ATL.InstructionList.INSTRUCTION* pSrc, uint nElements)
 	{
 		// Each instruction takes 8 bytes, so 10 elements move 80 bytes.
 		uint size = nElements * 8u;
@@ -776,7 +776,7 @@ namespace std
 		}
 	}
 }
-namespace NativeTemplates
+namespace ATL
 {
 	[StructLayout(LayoutKind.Sequential, Size = 4)]
 	[Microsoft.VisualC.DebugInfoInPDB]

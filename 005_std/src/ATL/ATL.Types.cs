@@ -2,7 +2,7 @@ using Microsoft.VisualC;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-namespace NativeTemplates
+namespace ATL
 {
     /// <summary>
     /// A list of 8-byte instructions: buffer at 4, count at 8, and state in the ints up to 28.
