@@ -44,8 +44,8 @@ internal unsafe partial class Module1
 
         // The row count is used as the Id of the latest launch, which holds only while Ids run
         // from 1 without gaps.
-        int nLastRecord = auz((CSQLiteDataProvider*)clsProvider, "XBT");
-        if (aub(clsProvider) == blIsFound)
+        int nLastRecord = GetRecordCount((CSQLiteDataProvider*)clsProvider, "XBT");
+        if (HasXbtTable(clsProvider) == blIsFound)
         {
             int nIndex = nLastRecord;
             String sQuery = "SELECT LaunchNo \"LaunchNo\" FROM XBT WHERE Id = " + nIndex.ToString();
@@ -63,7 +63,7 @@ internal unsafe partial class Module1
         bool blIsFound = true;
         bool bStatus = false;
 
-        if (aub(clsProvider) == blIsFound)
+        if (HasXbtTable(clsProvider) == blIsFound)
         {
             // sql update statement
             Dictionary<String, String> dctWhat = new Dictionary<String, String>();
@@ -73,7 +73,7 @@ internal unsafe partial class Module1
             String sWhere = String.Format("LaunchNo = {0}", QuoteSqlValue(sLaunchNo));
 
             // call update
-            bStatus = avg((CSQLiteDataProvider*)clsProvider, "XBT", dctWhat, sWhere);
+            bStatus = UpdateRows((CSQLiteDataProvider*)clsProvider, "XBT", dctWhat, sWhere);
         }
 
         return bStatus;
@@ -137,7 +137,7 @@ internal unsafe partial class Module1
 
     internal static unsafe int GetBuoyCount(CCruiseReportProvider* clsProvider)
     {
-        return auz((CSQLiteDataProvider*)clsProvider, "Buoy");
+        return GetRecordCount((CSQLiteDataProvider*)clsProvider, "Buoy");
     }
 
     internal static unsafe bool HasAdditionalInfoTable(CCruiseReportProvider* clsProvider)
@@ -196,7 +196,7 @@ internal unsafe partial class Module1
         {
             // Opening and closing one connection is the whole test; any exception makes the result
             // false.
-            connection = new SQLiteConnection(ahl((SqliteSettings*)((byte*)clsProvider + 8)));
+            connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
             connection.Open();
             connection.Close();
             connection.Dispose();
@@ -234,7 +234,7 @@ internal unsafe partial class Module1
             System.Data.SQLite.SQLiteConnection connection = null;
             try
             {
-                connection = new SQLiteConnection(ahl((SqliteSettings*)((byte*)clsProvider + 8)));
+                connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
                 connection.Open();
 
                 // The table name is placed inside a DataTable filter expression, so a quote in the
@@ -248,8 +248,8 @@ internal unsafe partial class Module1
                     blStatus = true;
                 else
                 {
-                    ahk((SqliteSettings*)clsProvider, "Table " + "'" + sTableName + "'" + " in " +
-                        ahl((SqliteSettings*)((byte*)clsProvider + 4)) + " doesn't exist.");
+                    SetGcRootString((SqliteSettings*)clsProvider, "Table " + "'" + sTableName + "'" + " in " +
+                        GetGcRootString((SqliteSettings*)((byte*)clsProvider + 4)) + " doesn't exist.");
                 }
                 connection.Close();
                 connection.Dispose();
@@ -296,7 +296,7 @@ internal unsafe partial class Module1
 
         try
         {
-            connection = new SQLiteConnection(ahl((SqliteSettings*)((byte*)clsProvider + 8)));
+            connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
             connection.Open();
             command = new SQLiteCommand(connection);
             command.CommandText = sql;
@@ -351,7 +351,7 @@ internal unsafe partial class Module1
         int nStatus = 0;
         try
         {
-            connection = new SQLiteConnection(ahl((SqliteSettings*)((byte*)clsProvider + 8)));
+            connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
             connection.Open();
             command = new SQLiteCommand(connection);
             command.CommandText = sql;
@@ -419,7 +419,7 @@ internal unsafe partial class Module1
 
     internal static unsafe CRuntimeClass* GetRuntimeClass()
     {
-        return bqe();
+        return GetThisClass();
     }
 
     internal static unsafe void ResetApplicationError(CApplicationException* pException)
@@ -447,7 +447,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void RegisterExitHandler()
     {
-        _atexit_m(&avw);
+        _atexit_m(&ModuleExitFunction);
     }
 
     internal static unsafe int CompareBytes(sbyte* szLeft, sbyte* szRight, uint nCount)
@@ -514,13 +514,13 @@ internal unsafe partial class Module1
     {
         // The stored handle is released and then zeroed so a repeated release does not act on the
         // same handle.
-        bcg(*((int*)pHandle));
+        DeleteArray(*((int*)pHandle));
         *((int*)pHandle) = 0;
     }
 
     internal static unsafe void ReleaseReferenceHandleAlt(ATL.ReferenceHandleAlt* pHandle)
     {
-        bcg(*((int*)pHandle));
+        DeleteArray(*((int*)pHandle));
         *((int*)pHandle) = 0;
     }
 

@@ -6,7 +6,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The allocator's allocate: raw storage for _Count records, none built.
 	/// </summary>
-	internal static std.RecordNode* bap(std.NodeAllocator* allocator, uint _Count)
+	internal static std.RecordNode* AllocateRecordNodes(std.NodeAllocator* allocator, uint _Count)
 	{
 		return (std.RecordNode*)@new(_Count * 28u);
 	}
@@ -14,7 +14,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// A section's destructor: its three record vectors, last member first.
 	/// </summary>
-	internal static void bac(CIniFile.section* section)
+	internal static void DestroySection(CIniFile.section* section)
 	{
 		ReleaseRecords((std.RecordVector*)((nint)section + 48));
 		ReleaseRecords((std.RecordVector*)((nint)section + 24));

@@ -120,7 +120,7 @@ internal unsafe partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		std.RecordNode* z = bap((std.NodeAllocator*)((nint)vector + 8), _Capacity);
+		std.RecordNode* z = AllocateRecordNodes((std.NodeAllocator*)((nint)vector + 8), _Capacity);
 		*(int*)((nint)vector + 12) = (int)z;
 		*(int*)((nint)vector + 16) = (int)z;
 		*(int*)((nint)vector + 20) = (int)((int)_Capacity * 28 + (nint)z);
@@ -175,7 +175,7 @@ internal unsafe partial class Module1
 		{
 			do
 			{
-				bac(z);
+				DestroySection(z);
 				z = (CIniFile.section*)((nint)z + 72);
 			}
 			while (z != _Last);
@@ -193,7 +193,7 @@ internal unsafe partial class Module1
 			{
 				do
 				{
-					bac(p);
+					DestroySection(p);
 					p = (CIniFile.section*)((nint)p + 72);
 				}
 				while (p != last);
@@ -813,7 +813,7 @@ internal struct CIniFile
 		[SpecialName]
 		unsafe public static void Destroy(CIniFile.section* self)
 		{
-			Module1.bac(self);
+			Module1.DestroySection(self);
 		}
 	}
 }
@@ -849,7 +849,7 @@ internal struct SyncHandle
 	[SpecialName]
 	unsafe public static void Destroy(SyncHandle* self)
 	{
-		Module1.aws(self);
+		Module1.DestroySyncObject(self);
 	}
 }
 [StructLayout(LayoutKind.Sequential, Size = 8)]
@@ -861,6 +861,6 @@ internal struct ResourceHandle
 	[SpecialName]
 	unsafe public static void Destroy(ResourceHandle* self)
 	{
-		Module1.awu(self);
+		Module1.DestroyResourceHandle(self);
 	}
 }

@@ -8,21 +8,21 @@ internal unsafe partial class Module1
 {
     // gcroot<String^> slots of the provider
 
-    internal static unsafe String ahl(SqliteSettings* pSlot)
+    internal static unsafe String GetGcRootString(SqliteSettings* pSlot)
     {
         IntPtr pTemp = (IntPtr)(*((Int32*)pSlot));
         System.Runtime.InteropServices.GCHandle ghSlot = (System.Runtime.InteropServices.GCHandle)pTemp;
         return (String)ghSlot.Target;
     }
 
-    internal static unsafe void ahk(SqliteSettings* pSlot, String sValue)
+    internal static unsafe void SetGcRootString(SqliteSettings* pSlot, String sValue)
     {
         IntPtr pTemp = (IntPtr)(*((Int32*)pSlot));
         System.Runtime.InteropServices.GCHandle ghSlot = (System.Runtime.InteropServices.GCHandle)pTemp;
         ghSlot.Target = sValue;
     }
 
-    internal static unsafe bool aub(CCruiseReportProvider* clsProvider)
+    internal static unsafe bool HasXbtTable(CCruiseReportProvider* clsProvider)
     {
         bool blIsFound = true;
         bool bStatus = false;
@@ -36,7 +36,7 @@ internal unsafe partial class Module1
         return bStatus;
     }
 
-    internal static unsafe int auz(CSQLiteDataProvider* clsProvider, String table)
+    internal static unsafe int GetRecordCount(CSQLiteDataProvider* clsProvider, String table)
     {
         int nCount = 0;
         try
@@ -48,19 +48,19 @@ internal unsafe partial class Module1
         catch (Exception err)
         {
             // A failed count (no such table) leaves the message in the status and counts 0 rows.
-            ahk((SqliteSettings*)clsProvider, err.Message);
+            SetGcRootString((SqliteSettings*)clsProvider, err.Message);
         } // catch (...)
         return nCount;
     }
 
-    internal static unsafe bool avg(CSQLiteDataProvider* clsProvider, String table, Dictionary<String, String> dctWhat, String sWhere)
+    internal static unsafe bool UpdateRows(CSQLiteDataProvider* clsProvider, String table, Dictionary<String, String> dctWhat, String sWhere)
     {
         bool bStatus = true;
         System.Data.SQLite.SQLiteConnection connection = null;
         System.Data.SQLite.SQLiteCommand command = null;
         try
         {
-            connection = new SQLiteConnection(ahl((SqliteSettings*)((byte*)clsProvider + 8)));
+            connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
             connection.Open();
             command = new SQLiteCommand(connection);
 
@@ -81,7 +81,7 @@ internal unsafe partial class Module1
         catch (Exception err)
         {
             bStatus = false;
-            ahk((SqliteSettings*)clsProvider, err.Message);
+            SetGcRootString((SqliteSettings*)clsProvider, err.Message);
 
             if (connection != null && connection.State == ConnectionState.Open)
             {
@@ -94,7 +94,7 @@ internal unsafe partial class Module1
         return bStatus;
     }
 
-    internal static unsafe void bcg(int pArray)
+    internal static unsafe void DeleteArray(int pArray)
     {
         // CAutoVectorPtr::Free: the array goes back to the heap.
         delete((void*)pArray);
@@ -102,7 +102,7 @@ internal unsafe partial class Module1
 
     private static CRuntimeClass* s_pApplicationExceptionClass;
 
-    internal static unsafe CRuntimeClass* bqe()
+    internal static unsafe CRuntimeClass* GetThisClass()
     {
         // CApplicationException's one runtime class record.
         if (s_pApplicationExceptionClass == null)
@@ -110,18 +110,18 @@ internal unsafe partial class Module1
         return s_pApplicationExceptionClass;
     }
 
-    internal static unsafe void avw()
+    internal static unsafe void ModuleExitFunction()
     {
         // The module's exit function: this part keeps no native static object to destroy.
     }
 
-    internal static unsafe void aws(SyncHandle* pObject)
+    internal static unsafe void DestroySyncObject(SyncHandle* pObject)
     {
         // ~CSyncObject: the handle at 4 is let go; this part opens no Win32 handle to close.
         *((int*)pObject + 1) = 0;
     }
 
-    internal static unsafe void awu(ResourceHandle* pObject)
+    internal static unsafe void DestroyResourceHandle(ResourceHandle* pObject)
     {
         *((int*)pObject + 1) = 0;
     }
