@@ -156,28 +156,28 @@ internal unsafe partial class Module1
 
     // standard tasks
 
-    internal static unsafe void SetConnectionString(CSQLiteDataProvider* clsPriveder, String sDataBasePath)
+    internal static unsafe void SetConnectionString(CSQLiteDataProvider* clsProvider, String sDataBasePath)
     {
         // The database path is written into the handle at the second field, then read back to
         // build the connection string.
-        IntPtr pTemp = (IntPtr)(*((Int32*)clsPriveder + 1));
+        IntPtr pTemp = (IntPtr)(*((Int32*)clsProvider + 1));
         System.Runtime.InteropServices.GCHandle ghDataBasePath = new System.Runtime.InteropServices.GCHandle();
         ghDataBasePath = (System.Runtime.InteropServices.GCHandle)pTemp;
         ghDataBasePath.Target = sDataBasePath;
 
-        pTemp = (IntPtr)(*((Int32*)clsPriveder + 1));
+        pTemp = (IntPtr)(*((Int32*)clsProvider + 1));
         System.Runtime.InteropServices.GCHandle ghDataPath = new System.Runtime.InteropServices.GCHandle();
         ghDataPath = (System.Runtime.InteropServices.GCHandle)pTemp;
         String sData = (String)ghDataPath.Target;
 
-        string sProvider = "Data Source=" + sData;
+        string sConnectionString = "Data Source=" + sData;
 
         // The third field receives the finished connection string "Data Source=" plus the path,
         // which the connection code reads from offset 8.
-        pTemp = (IntPtr)(*((Int32*)clsPriveder + 2));
-        System.Runtime.InteropServices.GCHandle ghStatus = new System.Runtime.InteropServices.GCHandle();
-        ghStatus = (System.Runtime.InteropServices.GCHandle)pTemp;
-        ghStatus.Target = sProvider;
+        pTemp = (IntPtr)(*((Int32*)clsProvider + 2));
+        System.Runtime.InteropServices.GCHandle ghConnectionString = new System.Runtime.InteropServices.GCHandle();
+        ghConnectionString = (System.Runtime.InteropServices.GCHandle)pTemp;
+        ghConnectionString.Target = sConnectionString;
     }
 
     internal static unsafe bool TestConnection(CSQLiteDataProvider* clsProvider)
@@ -503,8 +503,8 @@ internal unsafe partial class Module1
         // (555) 123-4567" matches.
         String pattern = "^(([+]?)[0-9]{1,2})?(( |-|\\.)?\\(?[0-9]{1,3})\\)?(( |-|\\.)[0-9]{1,3})(( |-|\\.)?[0-9]{4})$";
 
-        Regex rgxOperator = new Regex(pattern);
-        if (rgxOperator.IsMatch(sStringValue))
+        Regex rgxPhoneNumber = new Regex(pattern);
+        if (rgxPhoneNumber.IsMatch(sStringValue))
             blIsOk = true;
 
         return blIsOk;
@@ -559,12 +559,12 @@ internal unsafe partial class Module1
         return (ATL.MatchList.MatchGroup*)*((int*)pHandle);
     }
 
-    internal static unsafe bool SetPointerArraySize(ATL.PointerArray* clsString, uint nNewSize, int nGrowBy)
+    internal static unsafe bool SetPointerArraySize(ATL.PointerArray* pArray, uint nNewSize, int nGrowBy)
     {
         // A grow-by of -1 keeps the current grow-by setting; any other value replaces it before
         // resizing.
         if (nGrowBy != -1)
-            *((int*)clsString + 3) = nGrowBy;    // set new grow-by
+            *((int*)pArray + 3) = nGrowBy;    // set new grow-by
         uint nCurrentSize;
 
         // A size of zero frees the buffer and resets both size and capacity, so a later grow
@@ -572,41 +572,41 @@ internal unsafe partial class Module1
         if (nNewSize == 0)
         {
             // shrink to nothing
-            uint uiPtr = *((uint*)clsString);
+            uint uiPtr = *((uint*)pArray);
             if (uiPtr != 0)
             {
                 free((void*)uiPtr);
-                *((uint*)clsString) = 0;
+                *((uint*)pArray) = 0;
             } // if (pArray)
-            *((uint*)clsString + 1) = 0;
-            *((uint*)clsString + 2) = 0;
+            *((uint*)pArray + 1) = 0;
+            *((uint*)pArray + 2) = 0;
         }
-        else if (nNewSize <= *((uint*)clsString + 2))
+        else if (nNewSize <= *((uint*)pArray + 2))
         {
             // it fits
-            nCurrentSize = *((uint*)clsString + 1);
+            nCurrentSize = *((uint*)pArray + 1);
             // Only slots past the old size are initialized; shrinking within capacity keeps the
             // buffer and just lowers the size.
             if (nNewSize > nCurrentSize)
             {
                 // initialize the new elements
-                CallConstructors((void**)(*((int*)clsString) + (int)(nCurrentSize * 4u)),
+                CallConstructors((void**)(*((int*)pArray) + (int)(nCurrentSize * 4u)),
                     nNewSize - nCurrentSize);
             } // if (nNewSize > nCurrentSize)
-            *((uint*)clsString + 1) = nNewSize;
+            *((uint*)pArray + 1) = nNewSize;
         } // else if (nNewSize <= m_nMaxSize)
         else
         {
             // otherwise, grow array
-            if (!GrowPointerArray(clsString, nNewSize))
+            if (!GrowPointerArray(pArray, nNewSize))
                 return false;
             // initialize the new elements
-            nCurrentSize = *((uint*)clsString + 1);
+            nCurrentSize = *((uint*)pArray + 1);
             // Each pointer element is 4 bytes, so with 3 current elements the new ones start 12
             // bytes into the buffer.
-            CallConstructors((void**)(*((int*)clsString) + (int)(nCurrentSize * 4u)),
+            CallConstructors((void**)(*((int*)pArray) + (int)(nCurrentSize * 4u)),
                 nNewSize - nCurrentSize);
-            *((uint*)clsString + 1) = nNewSize;
+            *((uint*)pArray + 1) = nNewSize;
         } // else (nNewSize > m_nMaxSize)
         return true;
     }
@@ -620,48 +620,48 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe bool SetInstructionArraySize(ATL.InstructionArray* clsString, uint nNewSize, int nGrowBy)
+    internal static unsafe bool SetInstructionArraySize(ATL.InstructionArray* pArray, uint nNewSize, int nGrowBy)
     {
         if (nGrowBy != -1)
-            *((int*)clsString + 3) = nGrowBy;    // set new grow-by
+            *((int*)pArray + 3) = nGrowBy;    // set new grow-by
         uint nCurrentSize;
 
         if (nNewSize == 0)
         {
             // shrink to nothing
-            uint uiPtr = *((uint*)clsString);
+            uint uiPtr = *((uint*)pArray);
             if (uiPtr != 0)
             {
                 free((void*)uiPtr);
-                *((uint*)clsString) = 0;
+                *((uint*)pArray) = 0;
             } // if (pArray)
-            *((uint*)clsString + 1) = 0;
-            *((uint*)clsString + 2) = 0;
+            *((uint*)pArray + 1) = 0;
+            *((uint*)pArray + 2) = 0;
         }
-        else if (nNewSize <= *((uint*)clsString + 2))
+        else if (nNewSize <= *((uint*)pArray + 2))
         {
             // it fits
-            nCurrentSize = *((uint*)clsString + 1);
+            nCurrentSize = *((uint*)pArray + 1);
             if (nNewSize > nCurrentSize)
             {
                 // initialize the new elements
-                CallConstructors((ATL.InstructionList.INSTRUCTION*)(*((int*)clsString) + (int)(nCurrentSize * 8u)),
+                CallConstructors((ATL.InstructionList.INSTRUCTION*)(*((int*)pArray) + (int)(nCurrentSize * 8u)),
                     nNewSize - nCurrentSize);
             } // if (nNewSize > nCurrentSize)
-            *((uint*)clsString + 1) = nNewSize;
+            *((uint*)pArray + 1) = nNewSize;
         } // else if (nNewSize <= m_nMaxSize)
         else
         {
             // otherwise, grow array
-            if (!GrowInstructionArray(clsString, nNewSize))
+            if (!GrowInstructionArray(pArray, nNewSize))
                 return false;
             // initialize the new elements
-            nCurrentSize = *((uint*)clsString + 1);
+            nCurrentSize = *((uint*)pArray + 1);
             // Each instruction is 8 bytes, so with 3 current elements the new ones start 24 bytes
             // into the buffer.
-            CallConstructors((ATL.InstructionList.INSTRUCTION*)(*((int*)clsString) + (int)(nCurrentSize * 8u)),
+            CallConstructors((ATL.InstructionList.INSTRUCTION*)(*((int*)pArray) + (int)(nCurrentSize * 8u)),
                 nNewSize - nCurrentSize);
-            *((uint*)clsString + 1) = nNewSize;
+            *((uint*)pArray + 1) = nNewSize;
         } // else (nNewSize > m_nMaxSize)
         return true;
     }
@@ -686,35 +686,35 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe bool GrowPointerArray(ATL.PointerArray* clsString, uint nNewSize)
+    internal static unsafe bool GrowPointerArray(ATL.PointerArray* pArray, uint nNewSize)
     {
-        uint nOldMaxSize = *((uint*)clsString + 2);
+        uint nOldMaxSize = *((uint*)pArray + 2);
         if (nNewSize > nOldMaxSize)
         {
-            if (*((uint*)clsString) == 0)
+            if (*((uint*)pArray) == 0)
             {
                 // create new buffer
-                uint nAllocSize = *((uint*)clsString + 3);
+                uint nAllocSize = *((uint*)pArray + 3);
                 uint uiSize;
                 if (nAllocSize > nNewSize)
                     uiSize = nAllocSize;
                 else
                     uiSize = nNewSize;
                 void* pBuffer = calloc(uiSize, 4u);
-                *((int*)clsString) = (int)pBuffer;
+                *((int*)pArray) = (int)pBuffer;
                 if (pBuffer == null)
                     return false;
-                *((uint*)clsString + 2) = uiSize;
+                *((uint*)pArray + 2) = uiSize;
             } // if (m_pArray == NULL)
             else
             {
                 // grow it
-                uint nAllocSize = *((uint*)clsString + 3);
+                uint nAllocSize = *((uint*)pArray + 3);
                 if (nAllocSize == 0)
                 {
                     // heuristically determine growth when nGrowBy == 0
                     //  (this avoids heap fragmentation in many situations)
-                    uint nOldSize = *((uint*)clsString + 1) / 8;
+                    uint nOldSize = *((uint*)pArray + 1) / 8;
                     if (nOldSize < 4)
                         nAllocSize = 4;
                     else if (nOldSize > 1024)
@@ -734,26 +734,26 @@ internal unsafe partial class Module1
                 if (pNewArray == null)
                     return false;
                 // copy new data from old
-                CopyPointerElements(pNewArray, (void**)*((int*)clsString), *((uint*)clsString + 1));
+                CopyPointerElements(pNewArray, (void**)*((int*)pArray), *((uint*)pArray + 1));
                 // The old buffer is freed without running any per-element cleanup, so elements
                 // must not own resources that need releasing.
-                free((void*)*((int*)clsString));
-                *((int*)clsString) = (int)pNewArray;
-                *((uint*)clsString + 2) = nNewMaxSize;
+                free((void*)*((int*)pArray));
+                *((int*)pArray) = (int)pNewArray;
+                *((uint*)pArray + 2) = nNewMaxSize;
             } // else (if m_pArray==0)
         } // if (nNewSize > m_nMaxSize)
         return true;
     }
 
-    internal static unsafe bool GrowInstructionArray(ATL.InstructionArray* clsString, uint nNewSize)
+    internal static unsafe bool GrowInstructionArray(ATL.InstructionArray* pArray, uint nNewSize)
     {
-        uint nOldMaxSize = *((uint*)clsString + 2);
+        uint nOldMaxSize = *((uint*)pArray + 2);
         if (nNewSize > nOldMaxSize)
         {
-            if (*((uint*)clsString) == 0)
+            if (*((uint*)pArray) == 0)
             {
                 // create new buffer
-                uint nAllocSize = *((uint*)clsString + 3);
+                uint nAllocSize = *((uint*)pArray + 3);
                 uint uiSize = 0;
                 if (nAllocSize > nNewSize)
                     uiSize = nAllocSize;
@@ -762,20 +762,20 @@ internal unsafe partial class Module1
                 // Instruction elements are 8 bytes each, matching the 8-byte stride used when
                 // indexing them.
                 void* pBuffer = calloc(uiSize, 8u);
-                *((int*)clsString) = (int)pBuffer;
+                *((int*)pArray) = (int)pBuffer;
                 if (pBuffer == null)
                     return false;
-                *((uint*)clsString + 2) = uiSize;
+                *((uint*)pArray + 2) = uiSize;
             } // if (m_pArray == NULL)
             else
             {
                 // grow it
-                uint nAllocSize = *((uint*)clsString + 3);
+                uint nAllocSize = *((uint*)pArray + 3);
                 if (nAllocSize == 0)
                 {
                     // heuristically determine growth when nGrowBy == 0
                     //  (this avoids heap fragmentation in many situations)
-                    uint nOldSize = *((uint*)clsString + 1) / 8;
+                    uint nOldSize = *((uint*)pArray + 1) / 8;
                     if (nOldSize < 4)
                         nAllocSize = 4;
                     else if (nOldSize > 1024)
@@ -792,11 +792,11 @@ internal unsafe partial class Module1
                 if (pNewArray == null)
                     return false;
                 // copy new data from old
-                CopyInstructions(pNewArray, (ATL.InstructionList.INSTRUCTION*)*((int*)clsString), *((uint*)clsString + 1));
+                CopyInstructions(pNewArray, (ATL.InstructionList.INSTRUCTION*)*((int*)pArray), *((uint*)pArray + 1));
                 // get rid of old stuff (note: no destructors called)
-                free((void*)*((int*)clsString));
-                *((int*)clsString) = (int)pNewArray;
-                *((uint*)clsString + 2) = nNewMaxSize;
+                free((void*)*((int*)pArray));
+                *((int*)pArray) = (int)pNewArray;
+                *((uint*)pArray + 2) = nNewMaxSize;
             } // else (if m_pArray==0)
         } // if (nNewSize > m_nMaxSize)
         return true;

@@ -120,24 +120,24 @@ internal unsafe partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		std.RecordNode* z = AllocateRecordNodes((std.NodeAllocator*)((nint)vector + 8), _Capacity);
-		*(int*)((nint)vector + 12) = (int)z;
-		*(int*)((nint)vector + 16) = (int)z;
-		*(int*)((nint)vector + 20) = (int)((int)_Capacity * 28 + (nint)z);
+		std.RecordNode* buffer = AllocateRecordNodes((std.NodeAllocator*)((nint)vector + 8), _Capacity);
+		*(int*)((nint)vector + 12) = (int)buffer;
+		*(int*)((nint)vector + 16) = (int)buffer;
+		*(int*)((nint)vector + 20) = (int)((int)_Capacity * 28 + (nint)buffer);
 		return true;
 	}
 
 	internal static void DestroyRecordRange(std.RecordVector* vector, std.RecordNode* _First, std.RecordNode* _Last)
 	{
-		std.RecordNode* z = _First;
+		std.RecordNode* p = _First;
 		if (_First != _Last)
 		{
 			do
 			{
-				DestroyElement(z);
-				z = (std.RecordNode*)((nint)z + 28);
+				DestroyElement(p);
+				p = (std.RecordNode*)((nint)p + 28);
 			}
-			while (z != _Last);
+			while (p != _Last);
 		}
 	}
 
@@ -145,11 +145,11 @@ internal unsafe partial class Module1
 	{
 		// Offset 12 holds the begin pointer and not a count; zero means nothing was ever
 		// allocated.
-		uint capacity = (uint)(*(int*)((nint)vector + 12));
-		if (capacity != 0)
+		uint begin = (uint)(*(int*)((nint)vector + 12));
+		if (begin != 0)
 		{
 			std.RecordNode* last = (std.RecordNode*)(*(int*)((nint)vector + 16));
-			std.RecordNode* p = (std.RecordNode*)capacity;
+			std.RecordNode* p = (std.RecordNode*)begin;
 			if (p != last)
 			{
 				do
@@ -170,25 +170,25 @@ internal unsafe partial class Module1
 
 	internal static void DestroySectionRange(std.SectionVector* vector, CIniFile.section* _First, CIniFile.section* _Last)
 	{
-		CIniFile.section* z = _First;
+		CIniFile.section* p = _First;
 		if (_First != _Last)
 		{
 			do
 			{
-				DestroySection(z);
-				z = (CIniFile.section*)((nint)z + 72);
+				DestroySection(p);
+				p = (CIniFile.section*)((nint)p + 72);
 			}
-			while (z != _Last);
+			while (p != _Last);
 		}
 	}
 
 	internal static void ReleaseSections(std.SectionVector* vector)
 	{
-		uint capacity = (uint)(*(int*)((nint)vector + 12));
-		if (capacity != 0)
+		uint begin = (uint)(*(int*)((nint)vector + 12));
+		if (begin != 0)
 		{
 			CIniFile.section* last = (CIniFile.section*)(*(int*)((nint)vector + 16));
-			CIniFile.section* p = (CIniFile.section*)capacity;
+			CIniFile.section* p = (CIniFile.section*)begin;
 			if (p != last)
 			{
 				do
@@ -245,43 +245,43 @@ internal unsafe partial class Module1
 
 	internal static std.RecordNode* MoveRecordsForward(std.RecordNode* _First, std.RecordNode* _Last, std.RecordNode* _Dest)
 	{
-		std.RecordNode* z2;
+		std.RecordNode* p;
 		// Returns the end of the destination range: _Dest plus the source length rounded down to
 		// whole 28-byte records, e.g. 3 records (84 bytes) gives _Dest + 84.
-		std.RecordNode* z = (std.RecordNode*)(((nint)_Last - (nint)_First) / 28 * 28 + (nint)_Dest);
-		z2 = _First;
+		std.RecordNode* destEnd = (std.RecordNode*)(((nint)_Last - (nint)_First) / 28 * 28 + (nint)_Dest);
+		p = _First;
 		if (_First != _Last)
 		{
-			std.RecordNode* first = (std.RecordNode*)((nint)_Dest - (nint)_First);
+			std.RecordNode* offset = (std.RecordNode*)((nint)_Dest - (nint)_First);
 			do
 			{
-				CopyElement((std.RecordNode*)((nint)first + (nint)z2), z2);
-				z2 = (std.RecordNode*)((nint)z2 + 28);
+				CopyElement((std.RecordNode*)((nint)offset + (nint)p), p);
+				p = (std.RecordNode*)((nint)p + 28);
 			}
-			while (z2 != _Last);
+			while (p != _Last);
 		}
-		return z;
+		return destEnd;
 	}
 
 	internal static std.RecordNode* MoveRecordsBackward(std.RecordNode* _First, std.RecordNode* _Last, std.RecordNode* _Dest)
 	{
-		std.RecordNode* ptr;
+		std.RecordNode* p;
 		// Returns the start of the destination range, the records being copied last-to-first so
 		// that a destination overlapping the source's tail is written before it is read.
-		std.RecordNode* z = (std.RecordNode*)((nint)_Dest - ((nint)_Last - (nint)_First) / 28 * 28);
-		ptr = _Last;
+		std.RecordNode* destBegin = (std.RecordNode*)((nint)_Dest - ((nint)_Last - (nint)_First) / 28 * 28);
+		p = _Last;
 		if (_First != _Last)
 		{
-			std.RecordNode* first = (std.RecordNode*)((nint)_Dest - (nint)_Last);
+			std.RecordNode* offset = (std.RecordNode*)((nint)_Dest - (nint)_Last);
 			do
 			{
 				// Steps back before copying, because _Last points one past the final record.
-				ptr = (std.RecordNode*)((nint)ptr - 28);
-				MoveElement((std.RecordNode*)((nint)first + (nint)ptr), ptr);
+				p = (std.RecordNode*)((nint)p - 28);
+				MoveElement((std.RecordNode*)((nint)offset + (nint)p), p);
 			}
-			while (ptr != _First);
+			while (p != _First);
 		}
-		return z;
+		return destBegin;
 	}
 
 	internal static std.RecordVector* AssignRecords(std.RecordVector* vector, std.RecordVector* _Right)
@@ -289,11 +289,11 @@ internal unsafe partial class Module1
 		// Assigning a vector to itself does nothing.
 		if (vector != _Right)
 		{
-			int last2 = *(int*)((nint)_Right + 16);
-			int first2 = *(int*)((nint)_Right + 12);
-			int num = (last2 - first2) / 28;
+			int rightLast = *(int*)((nint)_Right + 16);
+			int rightFirst = *(int*)((nint)_Right + 12);
+			int rightCount = (rightLast - rightFirst) / 28;
 			// An empty source goes to ClearStringVector instead of any copy.
-			if (num == 0)
+			if (rightCount == 0)
 			{
 				ClearStringVector(vector);
 			}
@@ -301,22 +301,22 @@ internal unsafe partial class Module1
 			{
 				int last = *(int*)((nint)vector + 16);
 				int first = *(int*)((nint)vector + 12);
-				int num2 = (last - first) / 28;
+				int count = (last - first) / 28;
 				// If the target already holds at least as many records, the source is copied over
 				// the front and the leftover tail records are destroyed.
-				if ((uint)num <= (uint)num2)
+				if ((uint)rightCount <= (uint)count)
 				{
-					std.RecordNode* ptr = MoveRecordsForward((std.RecordNode*)first2, (std.RecordNode*)last2, (std.RecordNode*)first);
+					std.RecordNode* newEnd = MoveRecordsForward((std.RecordNode*)rightFirst, (std.RecordNode*)rightLast, (std.RecordNode*)first);
 					std.RecordNode* end = (std.RecordNode*)(*(int*)((nint)vector + 16));
-					std.RecordNode* ptr3 = ptr;
-					if (ptr != end)
+					std.RecordNode* p = newEnd;
+					if (newEnd != end)
 					{
 						do
 						{
-							DestroyElement(ptr3);
-							ptr3 = (std.RecordNode*)((nint)ptr3 + 28);
+							DestroyElement(p);
+							p = (std.RecordNode*)((nint)p + 28);
 						}
-						while (ptr3 != end);
+						while (p != end);
 					}
 					*(int*)((nint)vector + 16) = (*(int*)((nint)_Right + 16) - *(int*)((nint)_Right + 12)) / 28 * 28 + *(int*)((nint)vector + 12);
 				}
@@ -333,12 +333,12 @@ internal unsafe partial class Module1
 					}
 					// If the spare capacity fits, the overlapping part is copied over the existing
 					// records and the rest of the source is handed to CopyConstructStrings starting at the old end.
-					if ((uint)num <= (uint)capacity)
+					if ((uint)rightCount <= (uint)capacity)
 					{
-						int num3 = *(int*)((nint)_Right + 12);
-						int num4 = num2 * 28 + num3;
-						MoveRecordsForward((std.RecordNode*)num3, (std.RecordNode*)num4, (std.RecordNode*)first);
-						*(int*)((nint)vector + 16) = (int)CopyConstructStrings(vector, (std.RecordNode*)num4, (std.RecordNode*)(*(int*)((nint)_Right + 16)), (std.RecordNode*)(*(int*)((nint)vector + 16)));
+						int rightBegin = *(int*)((nint)_Right + 12);
+						int rightMiddle = count * 28 + rightBegin;
+						MoveRecordsForward((std.RecordNode*)rightBegin, (std.RecordNode*)rightMiddle, (std.RecordNode*)first);
+						*(int*)((nint)vector + 16) = (int)CopyConstructStrings(vector, (std.RecordNode*)rightMiddle, (std.RecordNode*)(*(int*)((nint)_Right + 16)), (std.RecordNode*)(*(int*)((nint)vector + 16)));
 					}
 					else
 					{
@@ -346,23 +346,23 @@ internal unsafe partial class Module1
 						// block of exactly the source size is allocated.
 						if (first != 0)
 						{
-							std.RecordNode* last3 = (std.RecordNode*)last;
+							std.RecordNode* lastRecord = (std.RecordNode*)last;
 							std.RecordNode* p = (std.RecordNode*)first;
-							if (p != last3)
+							if (p != lastRecord)
 							{
 								do
 								{
 									DestroyElement(p);
 									p = (std.RecordNode*)((nint)p + 28);
 								}
-								while (p != last3);
+								while (p != lastRecord);
 							}
 							delete((void*)(*(int*)((nint)vector + 12)));
 						}
-						uint capacity2 = (uint)((*(int*)((nint)_Right + 16) - *(int*)((nint)_Right + 12)) / 28);
+						uint newCapacity = (uint)((*(int*)((nint)_Right + 16) - *(int*)((nint)_Right + 12)) / 28);
 						// When the source is empty, AllocateRecords returns false and the vector
 						// stays empty.
-						if (AllocateRecords(vector, capacity2))
+						if (AllocateRecords(vector, newCapacity))
 						{
 							*(int*)((nint)vector + 16) = (int)CopyConstructStrings(vector, (std.RecordNode*)(*(int*)((nint)_Right + 12)), (std.RecordNode*)(*(int*)((nint)_Right + 16)), (std.RecordNode*)(*(int*)((nint)vector + 12)));
 						}
@@ -375,28 +375,28 @@ internal unsafe partial class Module1
 
 	internal static void ConstructRecord(std.NodeAllocator* allocator, std.RecordNode* _Ptr, std.RecordNode* _Val)
 	{
-		void* ptr = (void*)_Ptr;
-		std.RecordNode* ptr2 = _Ptr;
-		bool flag = false;
+		void* place = (void*)_Ptr;
+		std.RecordNode* slot = _Ptr;
+		bool constructed = false;
 		try
 		{
 			// A null slot is still marked done, so the placement delete in finally runs only if
 			// ConstructStdString throws.
 			if (_Ptr == null)
 			{
-				flag = true;
+				constructed = true;
 			}
 			else
 			{
 				ConstructStdString(_Ptr, _Val);
-				flag = true;
+				constructed = true;
 			}
 		}
 		finally
 		{
-			if (!flag)
+			if (!constructed)
 			{
-				delete((void*)ptr2, ptr);
+				delete((void*)slot, place);
 			}
 		}
 	}
@@ -521,32 +521,32 @@ internal partial class CRtfCruiseReport
 	/// </summary>
 	private void AppendLines(RichTextBox textBox, string[] lines)
 	{
-		string[] lines2 = textBox.Lines;
-		string[] array2 = new string[lines.Length + lines2.Length];
+		string[] oldLines = textBox.Lines;
+		string[] allLines = new string[lines.Length + oldLines.Length];
 		int i = 0;
-		int num = 0;
-		if (0 < lines2.Length)
+		int oldIndex = 0;
+		if (0 < oldLines.Length)
 		{
 			do
 			{
-				array2[i] = lines2[num];
+				allLines[i] = oldLines[oldIndex];
 				i++;
-				num++;
+				oldIndex++;
 			}
-			while (num < lines2.Length);
+			while (oldIndex < oldLines.Length);
 		}
-		int num2 = 0;
+		int newIndex = 0;
 		if (0 < lines.Length)
 		{
 			do
 			{
-				array2[i] = lines[num2];
+				allLines[i] = lines[newIndex];
 				i++;
-				num2++;
+				newIndex++;
 			}
-			while (num2 < lines.Length);
+			while (newIndex < lines.Length);
 		}
-		textBox.Lines = array2;
+		textBox.Lines = allLines;
 	}
 
 	private void FormatHeader(RichTextBox textBox)
@@ -554,9 +554,9 @@ internal partial class CRtfCruiseReport
 		int selectionStart = textBox.SelectionStart;
 		// Skips the first header line and its line break; the span covers lines 1 and 2 plus one
 		// break, and assumes at least three header lines.
-		int num = m_pHeaderLines[0].Length + 1;
-		int num2 = m_pHeaderLines[1].Length + m_pHeaderLines[2].Length + 1;
-		textBox.Select(num, num2);
+		int titleStart = m_pHeaderLines[0].Length + 1;
+		int titleLength = m_pHeaderLines[1].Length + m_pHeaderLines[2].Length + 1;
+		textBox.Select(titleStart, titleLength);
 		textBox.SelectionFont = new Font("Times New Roman", 20f);
 		textBox.SelectionAlignment = HorizontalAlignment.Center;
 		textBox.SelectionStart = selectionStart;
@@ -613,17 +613,17 @@ internal partial class CRtfCruiseReport
 	private void ChangeWordFontStyle(RichTextBox textBox, string word)
 	{
 		int selectionStart = textBox.SelectionStart;
-		int num = textBox.Text.IndexOf(word, 0);
-		if (num != -1)
+		int index = textBox.Text.IndexOf(word, 0);
+		if (index != -1)
 		{
 			do
 			{
-				textBox.Select(num, word.Length);
+				textBox.Select(index, word.Length);
 				textBox.SelectionFont = new Font(textBox.Font, FontStyle.Bold);
-				int start = word.Length + num;
-				num = textBox.Text.IndexOf(word, start);
+				int start = word.Length + index;
+				index = textBox.Text.IndexOf(word, start);
 			}
-			while (num != -1);
+			while (index != -1);
 		}
 		textBox.SelectionStart = selectionStart;
 		textBox.SelectionLength = 0;
@@ -635,11 +635,11 @@ internal partial class CRtfCruiseReport
 		int selectionStart = m_pIntroTextBox.SelectionStart;
 		// The span right-aligned starting at "Version:" is as long as the first intro line, so
 		// "Version:" should begin that line.
-		int num = m_pIntroTextBox.Find("Version:");
-		if (num >= 0)
+		int index = m_pIntroTextBox.Find("Version:");
+		if (index >= 0)
 		{
 			int length = m_pIntroLines[0].Length;
-			m_pIntroTextBox.Select(num, length);
+			m_pIntroTextBox.Select(index, length);
 			m_pIntroTextBox.SelectionAlignment = HorizontalAlignment.Right;
 		}
 		// Each label is bolded only at its first match, because Find returns the first hit.
@@ -665,14 +665,14 @@ internal partial class CRtfCruiseReport
 	/// <summary>
 	/// Leaves the text unchanged when the label is missing and restores the caret either way.
 	/// </summary>
-	private void FormatIntro(string s)
+	private void FormatIntro(string label)
 	{
 		int selectionStart = m_pIntroTextBox.SelectionStart;
-		int num = m_pIntroTextBox.Find(s);
-		if (num >= 0)
+		int index = m_pIntroTextBox.Find(label);
+		if (index >= 0)
 		{
-			int length = s.Length;
-			m_pIntroTextBox.Select(num, length);
+			int length = label.Length;
+			m_pIntroTextBox.Select(index, length);
 			m_pIntroTextBox.SelectionFont = new Font(m_pIntroTextBox.Font, FontStyle.Bold);
 		}
 		m_pIntroTextBox.SelectionStart = selectionStart;
@@ -683,11 +683,11 @@ internal partial class CRtfCruiseReport
 	{
 		int selectionStart = m_pXbtDeploymentsTextBox.SelectionStart;
 		string text = "XBT Deployment Log";
-		int num = m_pXbtDeploymentsTextBox.Find(text);
-		if (num >= 0)
+		int index = m_pXbtDeploymentsTextBox.Find(text);
+		if (index >= 0)
 		{
 			int length = text.Length;
-			m_pXbtDeploymentsTextBox.Select(num, length);
+			m_pXbtDeploymentsTextBox.Select(index, length);
 			m_pXbtDeploymentsTextBox.SelectionFont = new Font(m_pXbtDeploymentsTextBox.Font, FontStyle.Bold);
 		}
 		m_pXbtDeploymentsTextBox.SelectionStart = selectionStart;
@@ -698,11 +698,11 @@ internal partial class CRtfCruiseReport
 	{
 		int selectionStart = m_pXbtDeploymentNotesTextBox.SelectionStart;
 		string text = "XBT Deployment Note";
-		int num = m_pXbtDeploymentNotesTextBox.Find(text);
-		if (num >= 0)
+		int index = m_pXbtDeploymentNotesTextBox.Find(text);
+		if (index >= 0)
 		{
 			int length = text.Length;
-			m_pXbtDeploymentNotesTextBox.Select(num, length);
+			m_pXbtDeploymentNotesTextBox.Select(index, length);
 			m_pXbtDeploymentNotesTextBox.SelectionFont = new Font(m_pXbtDeploymentNotesTextBox.Font, FontStyle.Bold);
 		}
 		m_pXbtDeploymentNotesTextBox.SelectionStart = selectionStart;
@@ -713,11 +713,11 @@ internal partial class CRtfCruiseReport
 	{
 		int selectionStart = m_pBuoyDeploymentsTextBox.SelectionStart;
 		string text = "Buoy Deployment Log";
-		int num = m_pBuoyDeploymentsTextBox.Find(text);
-		if (num >= 0)
+		int index = m_pBuoyDeploymentsTextBox.Find(text);
+		if (index >= 0)
 		{
 			int length = text.Length;
-			m_pBuoyDeploymentsTextBox.Select(num, length);
+			m_pBuoyDeploymentsTextBox.Select(index, length);
 			// The bold font is based on the XBT log box's font, not this box's own.
 			m_pBuoyDeploymentsTextBox.SelectionFont = new Font(m_pXbtDeploymentsTextBox.Font, FontStyle.Bold);
 		}
@@ -729,11 +729,11 @@ internal partial class CRtfCruiseReport
 	{
 		int selectionStart = m_pAdditionalInformationTextBox.SelectionStart;
 		string text = "Additional equipment, tools, supplies needed, problems, recommendations, other narrative";
-		int num = m_pAdditionalInformationTextBox.Find(text);
-		if (num >= 0)
+		int index = m_pAdditionalInformationTextBox.Find(text);
+		if (index >= 0)
 		{
 			int length = text.Length;
-			m_pAdditionalInformationTextBox.Select(num, length);
+			m_pAdditionalInformationTextBox.Select(index, length);
 			m_pAdditionalInformationTextBox.SelectionFont = new Font(m_pAdditionalInformationTextBox.Font, FontStyle.Bold);
 		}
 		m_pAdditionalInformationTextBox.SelectionStart = selectionStart;
