@@ -47,8 +47,7 @@ internal unsafe partial class Module1
         int nLastRecord = GetRecordCount((CSQLiteDataProvider*)clsProvider, "XBT");
         if (HasXbtTable(clsProvider) == blIsFound)
         {
-            int nIndex = nLastRecord;
-            String sQuery = "SELECT LaunchNo \"LaunchNo\" FROM XBT WHERE Id = " + nIndex.ToString();
+            String sQuery = "SELECT LaunchNo \"LaunchNo\" FROM XBT WHERE Id = " + nLastRecord.ToString();
 
             DataTable dt = ExecuteQuery((CSQLiteDataProvider*)clsProvider, sQuery);
             // If no row has that Id the result stays 0; if several match, the last one wins.
@@ -422,7 +421,7 @@ internal unsafe partial class Module1
         return GetThisClass();
     }
 
-    internal static unsafe void ResetApplicationError(CApplicationException* pException)
+    internal static unsafe void DestroyApplicationException(CApplicationException* pException)
     {
         DestroyStringHandle((ATL.Handle*)((byte*)pException + 8));
     }
@@ -518,7 +517,7 @@ internal unsafe partial class Module1
         *((int*)pHandle) = 0;
     }
 
-    internal static unsafe void ReleaseReferenceHandleAlt(ATL.ReferenceHandleAlt* pHandle)
+    internal static unsafe void ReleaseReferenceHandle(ATL.ReferenceHandleAlt* pHandle)
     {
         DeleteArray(*((int*)pHandle));
         *((int*)pHandle) = 0;
@@ -807,7 +806,7 @@ internal unsafe partial class Module1
         // The byte count is the element count times 4, so 10 pointers move 40 bytes; the same size
         // is passed as the destination bound.
         uint uiSize = nElements * 4u;
-        switch (memmove_s((void*)pDest, uiSize, (void*)pSrc, uiSize))
+        switch (memmove_s(pDest, uiSize, pSrc, uiSize))
         {
             case 0:
             case 80:

@@ -14,7 +14,7 @@ internal unsafe partial class Module1
 	{
 		// Each instruction takes 8 bytes, so 10 elements move 80 bytes.
 		uint size = nElements * 8u;
-		switch (memmove_s((void*)pDest, size, (void*)pSrc, size))
+		switch (memmove_s(pDest, size, pSrc, size))
 		{
 		case 0:
 		// memmove_s results 0 and 80 return quietly; 12 throws a memory exception, and 22, 34 and
@@ -235,12 +235,12 @@ internal unsafe partial class Module1
 
 	internal static void DeallocateRecord(std.NodeAllocator* allocator, std.RecordNode* _Ptr, uint __unnamed001)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static void DeallocateSection(std.SectionAllocator* allocator, CIniFile.section* _Ptr, uint __unnamed001)
 	{
-		delete((void*)_Ptr);
+		delete(_Ptr);
 	}
 
 	internal static std.RecordNode* MoveRecordsForward(std.RecordNode* _First, std.RecordNode* _Last, std.RecordNode* _Dest)
@@ -375,7 +375,7 @@ internal unsafe partial class Module1
 
 	internal static void ConstructRecord(std.NodeAllocator* allocator, std.RecordNode* _Ptr, std.RecordNode* _Val)
 	{
-		void* place = (void*)_Ptr;
+		void* place = _Ptr;
 		std.RecordNode* slot = _Ptr;
 		bool constructed = false;
 		try
@@ -396,7 +396,7 @@ internal unsafe partial class Module1
 		{
 			if (!constructed)
 			{
-				delete((void*)slot, place);
+				delete(slot, place);
 			}
 		}
 	}
