@@ -44,11 +44,10 @@ internal unsafe partial class Module1
 
         // The row count is used as the Id of the latest launch, which holds only while Ids run
         // from 1 without gaps.
-        int nLastRecord = auz((CSQLiteDataProvider*)clsProvider, "XBT");
-        if (aub(clsProvider) == blIsFound)
+        int nLastRecord = GetRecordCount((CSQLiteDataProvider*)clsProvider, "XBT");
+        if (HasXbtTable(clsProvider) == blIsFound)
         {
-            int nIndex = nLastRecord;
-            String sQuery = "SELECT LaunchNo \"LaunchNo\" FROM XBT WHERE Id = " + nIndex.ToString();
+            String sQuery = "SELECT LaunchNo \"LaunchNo\" FROM XBT WHERE Id = " + nLastRecord.ToString();
 
             DataTable dt = ExecuteQuery((CSQLiteDataProvider*)clsProvider, sQuery);
             // If no row has that Id the result stays 0; if several match, the last one wins.
@@ -63,7 +62,7 @@ internal unsafe partial class Module1
         bool blIsFound = true;
         bool bStatus = false;
 
-        if (aub(clsProvider) == blIsFound)
+        if (HasXbtTable(clsProvider) == blIsFound)
         {
             // sql update statement
             Dictionary<String, String> dctWhat = new Dictionary<String, String>();
@@ -73,7 +72,7 @@ internal unsafe partial class Module1
             String sWhere = String.Format("LaunchNo = {0}", QuoteSqlValue(sLaunchNo));
 
             // call update
-            bStatus = avg((CSQLiteDataProvider*)clsProvider, "XBT", dctWhat, sWhere);
+            bStatus = UpdateRows((CSQLiteDataProvider*)clsProvider, "XBT", dctWhat, sWhere);
         }
 
         return bStatus;
@@ -137,7 +136,7 @@ internal unsafe partial class Module1
 
     internal static unsafe int GetBuoyCount(CCruiseReportProvider* clsProvider)
     {
-        return auz((CSQLiteDataProvider*)clsProvider, "Buoy");
+        return GetRecordCount((CSQLiteDataProvider*)clsProvider, "Buoy");
     }
 
     internal static unsafe bool HasAdditionalInfoTable(CCruiseReportProvider* clsProvider)
@@ -156,28 +155,28 @@ internal unsafe partial class Module1
 
     // standard tasks
 
-    internal static unsafe void SetConnectionString(CSQLiteDataProvider* clsPriveder, String sDataBasePath)
+    internal static unsafe void SetConnectionString(CSQLiteDataProvider* clsProvider, String sDataBasePath)
     {
         // The database path is written into the handle at the second field, then read back to
         // build the connection string.
-        IntPtr pTemp = (IntPtr)(*((Int32*)clsPriveder + 1));
+        IntPtr pTemp = (IntPtr)(*((Int32*)clsProvider + 1));
         System.Runtime.InteropServices.GCHandle ghDataBasePath = new System.Runtime.InteropServices.GCHandle();
         ghDataBasePath = (System.Runtime.InteropServices.GCHandle)pTemp;
         ghDataBasePath.Target = sDataBasePath;
 
-        pTemp = (IntPtr)(*((Int32*)clsPriveder + 1));
+        pTemp = (IntPtr)(*((Int32*)clsProvider + 1));
         System.Runtime.InteropServices.GCHandle ghDataPath = new System.Runtime.InteropServices.GCHandle();
         ghDataPath = (System.Runtime.InteropServices.GCHandle)pTemp;
         String sData = (String)ghDataPath.Target;
 
-        string sProvider = "Data Source=" + sData;
+        string sConnectionString = "Data Source=" + sData;
 
         // The third field receives the finished connection string "Data Source=" plus the path,
         // which the connection code reads from offset 8.
-        pTemp = (IntPtr)(*((Int32*)clsPriveder + 2));
-        System.Runtime.InteropServices.GCHandle ghStatus = new System.Runtime.InteropServices.GCHandle();
-        ghStatus = (System.Runtime.InteropServices.GCHandle)pTemp;
-        ghStatus.Target = sProvider;
+        pTemp = (IntPtr)(*((Int32*)clsProvider + 2));
+        System.Runtime.InteropServices.GCHandle ghConnectionString = new System.Runtime.InteropServices.GCHandle();
+        ghConnectionString = (System.Runtime.InteropServices.GCHandle)pTemp;
+        ghConnectionString.Target = sConnectionString;
     }
 
     internal static unsafe bool TestConnection(CSQLiteDataProvider* clsProvider)
@@ -196,7 +195,7 @@ internal unsafe partial class Module1
         {
             // Opening and closing one connection is the whole test; any exception makes the result
             // false.
-            connection = new SQLiteConnection(ahl((SqliteSettings*)((byte*)clsProvider + 8)));
+            connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
             connection.Open();
             connection.Close();
             connection.Dispose();
@@ -234,7 +233,7 @@ internal unsafe partial class Module1
             System.Data.SQLite.SQLiteConnection connection = null;
             try
             {
-                connection = new SQLiteConnection(ahl((SqliteSettings*)((byte*)clsProvider + 8)));
+                connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
                 connection.Open();
 
                 // The table name is placed inside a DataTable filter expression, so a quote in the
@@ -248,8 +247,8 @@ internal unsafe partial class Module1
                     blStatus = true;
                 else
                 {
-                    ahk((SqliteSettings*)clsProvider, "Table " + "'" + sTableName + "'" + " in " +
-                        ahl((SqliteSettings*)((byte*)clsProvider + 4)) + " doesn't exist.");
+                    SetGcRootString((SqliteSettings*)clsProvider, "Table " + "'" + sTableName + "'" + " in " +
+                        GetGcRootString((SqliteSettings*)((byte*)clsProvider + 4)) + " doesn't exist.");
                 }
                 connection.Close();
                 connection.Dispose();
@@ -296,7 +295,7 @@ internal unsafe partial class Module1
 
         try
         {
-            connection = new SQLiteConnection(ahl((SqliteSettings*)((byte*)clsProvider + 8)));
+            connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
             connection.Open();
             command = new SQLiteCommand(connection);
             command.CommandText = sql;
@@ -351,7 +350,7 @@ internal unsafe partial class Module1
         int nStatus = 0;
         try
         {
-            connection = new SQLiteConnection(ahl((SqliteSettings*)((byte*)clsProvider + 8)));
+            connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
             connection.Open();
             command = new SQLiteCommand(connection);
             command.CommandText = sql;
@@ -419,12 +418,12 @@ internal unsafe partial class Module1
 
     internal static unsafe CRuntimeClass* GetRuntimeClass()
     {
-        return bqe();
+        return GetThisClass();
     }
 
-    internal static unsafe void ResetApplicationError(CApplicationException* pException)
+    internal static unsafe void DestroyApplicationException(CApplicationException* pException)
     {
-        DestroyStringHandle((NativeTemplates.Handle*)((byte*)pException + 8));
+        DestroyStringHandle((ATL.Handle*)((byte*)pException + 8));
     }
 
     internal static unsafe void CopyMemorySafe(void* _S1, uint _S1max, void* _S2, uint _N)
@@ -447,7 +446,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void RegisterExitHandler()
     {
-        _atexit_m(&avw);
+        _atexit_m(&ModuleExitFunction);
     }
 
     internal static unsafe int CompareBytes(sbyte* szLeft, sbyte* szRight, uint nCount)
@@ -481,7 +480,7 @@ internal unsafe partial class Module1
         return p;
     }
 
-    internal static unsafe void FreeInstructionBuffer(NativeTemplates.InstructionList* pList)
+    internal static unsafe void FreeInstructionBuffer(ATL.InstructionList* pList)
     {
         // The pointer is freed but not cleared, so the list must not be used or freed again
         // afterwards.
@@ -492,9 +491,9 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe bool IsPhoneNumberValid(NativeTemplates.Handle* sString)
+    internal static unsafe bool IsPhoneNumberValid(ATL.Handle* sString)
     {
-        string sStringValue = new string(GetString((NativeTemplates.CharData*)sString));
+        string sStringValue = new string(GetString((ATL.CharData*)sString));
 
         bool blIsOk = false;
         // The pattern accepts an optional country code of one or two digits with an optional plus,
@@ -503,28 +502,28 @@ internal unsafe partial class Module1
         // (555) 123-4567" matches.
         String pattern = "^(([+]?)[0-9]{1,2})?(( |-|\\.)?\\(?[0-9]{1,3})\\)?(( |-|\\.)[0-9]{1,3})(( |-|\\.)?[0-9]{4})$";
 
-        Regex rgxOperator = new Regex(pattern);
-        if (rgxOperator.IsMatch(sStringValue))
+        Regex rgxPhoneNumber = new Regex(pattern);
+        if (rgxPhoneNumber.IsMatch(sStringValue))
             blIsOk = true;
 
         return blIsOk;
     }
 
-    internal static unsafe void ReleaseReferenceHandle(NativeTemplates.ReferenceHandle* pHandle)
+    internal static unsafe void ReleaseReferenceHandle(ATL.ReferenceHandle* pHandle)
     {
         // The stored handle is released and then zeroed so a repeated release does not act on the
         // same handle.
-        bcg(*((int*)pHandle));
+        DeleteArray(*((int*)pHandle));
         *((int*)pHandle) = 0;
     }
 
-    internal static unsafe void ReleaseReferenceHandleAlt(NativeTemplates.ReferenceHandleAlt* pHandle)
+    internal static unsafe void ReleaseReferenceHandle(ATL.ReferenceHandleAlt* pHandle)
     {
-        bcg(*((int*)pHandle));
+        DeleteArray(*((int*)pHandle));
         *((int*)pHandle) = 0;
     }
 
-    internal static unsafe void ResetInstructionList(NativeTemplates.InstructionList* pList)
+    internal static unsafe void ResetInstructionList(ATL.InstructionList* pList)
     {
         // The buffer is freed and its pointer cleared so a second reset does not free it again.
         uint uiPtr = (uint)*((int*)pList + 1);
@@ -542,7 +541,7 @@ internal unsafe partial class Module1
         *((int*)pList) = 0;
     }
 
-    internal static unsafe NativeTemplates.InstructionList.INSTRUCTION* GetInstructionAt(NativeTemplates.InstructionList* pList, uint nIndex)
+    internal static unsafe ATL.InstructionList.INSTRUCTION* GetInstructionAt(ATL.InstructionList* pList, uint nIndex)
     {
         // The index is checked against the stored element count; an index equal to the count is
         // already out of range.
@@ -551,20 +550,20 @@ internal unsafe partial class Module1
             AtlThrow(-2147024809); // E_INVALIDARG
         }
         // Elements are 8 bytes apart, so index 5 is 40 bytes past the buffer start.
-        return (NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)pList + 1) + (int)(nIndex * 8u));
+        return (ATL.InstructionList.INSTRUCTION*)(*((int*)pList + 1) + (int)(nIndex * 8u));
     }
 
-    internal static unsafe NativeTemplates.MatchList.MatchGroup* GetMatchGroups(NativeTemplates.ReferenceHandleAlt* pHandle)
+    internal static unsafe ATL.MatchList.MatchGroup* GetMatchGroups(ATL.ReferenceHandleAlt* pHandle)
     {
-        return (NativeTemplates.MatchList.MatchGroup*)*((int*)pHandle);
+        return (ATL.MatchList.MatchGroup*)*((int*)pHandle);
     }
 
-    internal static unsafe bool SetPointerArraySize(NativeTemplates.PointerArray* clsString, uint nNewSize, int nGrowBy)
+    internal static unsafe bool SetPointerArraySize(ATL.PointerArray* pArray, uint nNewSize, int nGrowBy)
     {
         // A grow-by of -1 keeps the current grow-by setting; any other value replaces it before
         // resizing.
         if (nGrowBy != -1)
-            *((int*)clsString + 3) = nGrowBy;    // set new grow-by
+            *((int*)pArray + 3) = nGrowBy;    // set new grow-by
         uint nCurrentSize;
 
         // A size of zero frees the buffer and resets both size and capacity, so a later grow
@@ -572,46 +571,46 @@ internal unsafe partial class Module1
         if (nNewSize == 0)
         {
             // shrink to nothing
-            uint uiPtr = *((uint*)clsString);
+            uint uiPtr = *((uint*)pArray);
             if (uiPtr != 0)
             {
                 free((void*)uiPtr);
-                *((uint*)clsString) = 0;
+                *((uint*)pArray) = 0;
             } // if (pArray)
-            *((uint*)clsString + 1) = 0;
-            *((uint*)clsString + 2) = 0;
+            *((uint*)pArray + 1) = 0;
+            *((uint*)pArray + 2) = 0;
         }
-        else if (nNewSize <= *((uint*)clsString + 2))
+        else if (nNewSize <= *((uint*)pArray + 2))
         {
             // it fits
-            nCurrentSize = *((uint*)clsString + 1);
+            nCurrentSize = *((uint*)pArray + 1);
             // Only slots past the old size are initialized; shrinking within capacity keeps the
             // buffer and just lowers the size.
             if (nNewSize > nCurrentSize)
             {
                 // initialize the new elements
-                CallConstructors((void**)(*((int*)clsString) + (int)(nCurrentSize * 4u)),
+                CallConstructors((void**)(*((int*)pArray) + (int)(nCurrentSize * 4u)),
                     nNewSize - nCurrentSize);
             } // if (nNewSize > nCurrentSize)
-            *((uint*)clsString + 1) = nNewSize;
+            *((uint*)pArray + 1) = nNewSize;
         } // else if (nNewSize <= m_nMaxSize)
         else
         {
             // otherwise, grow array
-            if (!GrowPointerArray(clsString, nNewSize))
+            if (!GrowPointerArray(pArray, nNewSize))
                 return false;
             // initialize the new elements
-            nCurrentSize = *((uint*)clsString + 1);
+            nCurrentSize = *((uint*)pArray + 1);
             // Each pointer element is 4 bytes, so with 3 current elements the new ones start 12
             // bytes into the buffer.
-            CallConstructors((void**)(*((int*)clsString) + (int)(nCurrentSize * 4u)),
+            CallConstructors((void**)(*((int*)pArray) + (int)(nCurrentSize * 4u)),
                 nNewSize - nCurrentSize);
-            *((uint*)clsString + 1) = nNewSize;
+            *((uint*)pArray + 1) = nNewSize;
         } // else (nNewSize > m_nMaxSize)
         return true;
     }
 
-    internal static unsafe void FreePointerArray(NativeTemplates.PointerArray* pArray)
+    internal static unsafe void FreePointerArray(ATL.PointerArray* pArray)
     {
         uint nPtr = *((uint*)pArray);
         if (nPtr != 0)
@@ -620,53 +619,53 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe bool SetInstructionArraySize(NativeTemplates.InstructionArray* clsString, uint nNewSize, int nGrowBy)
+    internal static unsafe bool SetInstructionArraySize(ATL.InstructionArray* pArray, uint nNewSize, int nGrowBy)
     {
         if (nGrowBy != -1)
-            *((int*)clsString + 3) = nGrowBy;    // set new grow-by
+            *((int*)pArray + 3) = nGrowBy;    // set new grow-by
         uint nCurrentSize;
 
         if (nNewSize == 0)
         {
             // shrink to nothing
-            uint uiPtr = *((uint*)clsString);
+            uint uiPtr = *((uint*)pArray);
             if (uiPtr != 0)
             {
                 free((void*)uiPtr);
-                *((uint*)clsString) = 0;
+                *((uint*)pArray) = 0;
             } // if (pArray)
-            *((uint*)clsString + 1) = 0;
-            *((uint*)clsString + 2) = 0;
+            *((uint*)pArray + 1) = 0;
+            *((uint*)pArray + 2) = 0;
         }
-        else if (nNewSize <= *((uint*)clsString + 2))
+        else if (nNewSize <= *((uint*)pArray + 2))
         {
             // it fits
-            nCurrentSize = *((uint*)clsString + 1);
+            nCurrentSize = *((uint*)pArray + 1);
             if (nNewSize > nCurrentSize)
             {
                 // initialize the new elements
-                CallConstructors((NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)clsString) + (int)(nCurrentSize * 8u)),
+                CallConstructors((ATL.InstructionList.INSTRUCTION*)(*((int*)pArray) + (int)(nCurrentSize * 8u)),
                     nNewSize - nCurrentSize);
             } // if (nNewSize > nCurrentSize)
-            *((uint*)clsString + 1) = nNewSize;
+            *((uint*)pArray + 1) = nNewSize;
         } // else if (nNewSize <= m_nMaxSize)
         else
         {
             // otherwise, grow array
-            if (!GrowInstructionArray(clsString, nNewSize))
+            if (!GrowInstructionArray(pArray, nNewSize))
                 return false;
             // initialize the new elements
-            nCurrentSize = *((uint*)clsString + 1);
+            nCurrentSize = *((uint*)pArray + 1);
             // Each instruction is 8 bytes, so with 3 current elements the new ones start 24 bytes
             // into the buffer.
-            CallConstructors((NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)clsString) + (int)(nCurrentSize * 8u)),
+            CallConstructors((ATL.InstructionList.INSTRUCTION*)(*((int*)pArray) + (int)(nCurrentSize * 8u)),
                 nNewSize - nCurrentSize);
-            *((uint*)clsString + 1) = nNewSize;
+            *((uint*)pArray + 1) = nNewSize;
         } // else (nNewSize > m_nMaxSize)
         return true;
     }
 
-    internal static unsafe NativeTemplates.InstructionList.INSTRUCTION* GetInstructionElementAt(NativeTemplates.InstructionArray* pArray, uint iElement)
+    internal static unsafe ATL.InstructionList.INSTRUCTION* GetInstructionElementAt(ATL.InstructionArray* pArray, uint iElement)
     {
         // The bound is the current size, not the capacity, so reserved but unused slots cannot be
         // reached.
@@ -674,10 +673,10 @@ internal unsafe partial class Module1
         {
             AtlThrow(-2147024809); // E_INVALIDARG
         }
-        return (NativeTemplates.InstructionList.INSTRUCTION*)(*((int*)pArray) + (int)(iElement * 8u));
+        return (ATL.InstructionList.INSTRUCTION*)(*((int*)pArray) + (int)(iElement * 8u));
     }
 
-    internal static unsafe void FreeInstructionArray(NativeTemplates.InstructionArray* pArray)
+    internal static unsafe void FreeInstructionArray(ATL.InstructionArray* pArray)
     {
         uint nPtr = *((uint*)pArray);
         if (nPtr != 0)
@@ -686,35 +685,35 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe bool GrowPointerArray(NativeTemplates.PointerArray* clsString, uint nNewSize)
+    internal static unsafe bool GrowPointerArray(ATL.PointerArray* pArray, uint nNewSize)
     {
-        uint nOldMaxSize = *((uint*)clsString + 2);
+        uint nOldMaxSize = *((uint*)pArray + 2);
         if (nNewSize > nOldMaxSize)
         {
-            if (*((uint*)clsString) == 0)
+            if (*((uint*)pArray) == 0)
             {
                 // create new buffer
-                uint nAllocSize = *((uint*)clsString + 3);
+                uint nAllocSize = *((uint*)pArray + 3);
                 uint uiSize;
                 if (nAllocSize > nNewSize)
                     uiSize = nAllocSize;
                 else
                     uiSize = nNewSize;
                 void* pBuffer = calloc(uiSize, 4u);
-                *((int*)clsString) = (int)pBuffer;
+                *((int*)pArray) = (int)pBuffer;
                 if (pBuffer == null)
                     return false;
-                *((uint*)clsString + 2) = uiSize;
+                *((uint*)pArray + 2) = uiSize;
             } // if (m_pArray == NULL)
             else
             {
                 // grow it
-                uint nAllocSize = *((uint*)clsString + 3);
+                uint nAllocSize = *((uint*)pArray + 3);
                 if (nAllocSize == 0)
                 {
                     // heuristically determine growth when nGrowBy == 0
                     //  (this avoids heap fragmentation in many situations)
-                    uint nOldSize = *((uint*)clsString + 1) / 8;
+                    uint nOldSize = *((uint*)pArray + 1) / 8;
                     if (nOldSize < 4)
                         nAllocSize = 4;
                     else if (nOldSize > 1024)
@@ -734,26 +733,26 @@ internal unsafe partial class Module1
                 if (pNewArray == null)
                     return false;
                 // copy new data from old
-                CopyPointerElements(pNewArray, (void**)*((int*)clsString), *((uint*)clsString + 1));
+                CopyPointerElements(pNewArray, (void**)*((int*)pArray), *((uint*)pArray + 1));
                 // The old buffer is freed without running any per-element cleanup, so elements
                 // must not own resources that need releasing.
-                free((void*)*((int*)clsString));
-                *((int*)clsString) = (int)pNewArray;
-                *((uint*)clsString + 2) = nNewMaxSize;
+                free((void*)*((int*)pArray));
+                *((int*)pArray) = (int)pNewArray;
+                *((uint*)pArray + 2) = nNewMaxSize;
             } // else (if m_pArray==0)
         } // if (nNewSize > m_nMaxSize)
         return true;
     }
 
-    internal static unsafe bool GrowInstructionArray(NativeTemplates.InstructionArray* clsString, uint nNewSize)
+    internal static unsafe bool GrowInstructionArray(ATL.InstructionArray* pArray, uint nNewSize)
     {
-        uint nOldMaxSize = *((uint*)clsString + 2);
+        uint nOldMaxSize = *((uint*)pArray + 2);
         if (nNewSize > nOldMaxSize)
         {
-            if (*((uint*)clsString) == 0)
+            if (*((uint*)pArray) == 0)
             {
                 // create new buffer
-                uint nAllocSize = *((uint*)clsString + 3);
+                uint nAllocSize = *((uint*)pArray + 3);
                 uint uiSize = 0;
                 if (nAllocSize > nNewSize)
                     uiSize = nAllocSize;
@@ -762,20 +761,20 @@ internal unsafe partial class Module1
                 // Instruction elements are 8 bytes each, matching the 8-byte stride used when
                 // indexing them.
                 void* pBuffer = calloc(uiSize, 8u);
-                *((int*)clsString) = (int)pBuffer;
+                *((int*)pArray) = (int)pBuffer;
                 if (pBuffer == null)
                     return false;
-                *((uint*)clsString + 2) = uiSize;
+                *((uint*)pArray + 2) = uiSize;
             } // if (m_pArray == NULL)
             else
             {
                 // grow it
-                uint nAllocSize = *((uint*)clsString + 3);
+                uint nAllocSize = *((uint*)pArray + 3);
                 if (nAllocSize == 0)
                 {
                     // heuristically determine growth when nGrowBy == 0
                     //  (this avoids heap fragmentation in many situations)
-                    uint nOldSize = *((uint*)clsString + 1) / 8;
+                    uint nOldSize = *((uint*)pArray + 1) / 8;
                     if (nOldSize < 4)
                         nAllocSize = 4;
                     else if (nOldSize > 1024)
@@ -788,15 +787,15 @@ internal unsafe partial class Module1
                     nNewMaxSize = nOldMaxSize + nAllocSize;
                 else
                     nNewMaxSize = nNewSize;
-                NativeTemplates.InstructionList.INSTRUCTION* pNewArray = (NativeTemplates.InstructionList.INSTRUCTION*)calloc(nNewMaxSize, 8u);
+                ATL.InstructionList.INSTRUCTION* pNewArray = (ATL.InstructionList.INSTRUCTION*)calloc(nNewMaxSize, 8u);
                 if (pNewArray == null)
                     return false;
                 // copy new data from old
-                CopyInstructions(pNewArray, (NativeTemplates.InstructionList.INSTRUCTION*)*((int*)clsString), *((uint*)clsString + 1));
+                CopyInstructions(pNewArray, (ATL.InstructionList.INSTRUCTION*)*((int*)pArray), *((uint*)pArray + 1));
                 // get rid of old stuff (note: no destructors called)
-                free((void*)*((int*)clsString));
-                *((int*)clsString) = (int)pNewArray;
-                *((uint*)clsString + 2) = nNewMaxSize;
+                free((void*)*((int*)pArray));
+                *((int*)pArray) = (int)pNewArray;
+                *((uint*)pArray + 2) = nNewMaxSize;
             } // else (if m_pArray==0)
         } // if (nNewSize > m_nMaxSize)
         return true;
@@ -807,7 +806,7 @@ internal unsafe partial class Module1
         // The byte count is the element count times 4, so 10 pointers move 40 bytes; the same size
         // is passed as the destination bound.
         uint uiSize = nElements * 4u;
-        switch (memmove_s((void*)pDest, uiSize, (void*)pSrc, uiSize))
+        switch (memmove_s(pDest, uiSize, pSrc, uiSize))
         {
             case 0:
             case 80:
