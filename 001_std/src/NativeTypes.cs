@@ -55,21 +55,21 @@ internal struct CCruiseReportProvider
 /// <summary>A gcroot&lt;String^&gt;: one GCHandle.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 4)]
 [NativeCppClass]
-internal struct d
+internal struct GcRootString
 {
 }
 
 /// <summary>vector&lt;string&gt;: begin, end and capacity-end pointers at 12, 16 and 20.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 24)]
 [NativeCppClass]
-internal struct dj
+internal struct StringVector
 {
 }
 
-/// <summary>vector&lt;CIniFile::section&gt;, laid out as dj.</summary>
+/// <summary>vector&lt;CIniFile::section&gt;, laid out as StringVector.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 24)]
 [NativeCppClass]
-internal struct dk
+internal struct SectionVector
 {
 }
 

@@ -25,12 +25,12 @@ internal partial class Module1
   /// <summary>
   /// The string that a gcroot slot holds.
   /// </summary>
-  internal static unsafe string anv(d* e) => (string) ((GCHandle) new IntPtr(*(int*) e)).Target;
+  internal static unsafe string anv(GcRootString* e) => (string) ((GCHandle) new IntPtr(*(int*) e)).Target;
 
   /// <summary>
   /// Replaces the string that a gcroot slot holds.
   /// </summary>
-  internal static unsafe void anu(d* e, string s)
+  internal static unsafe void anu(GcRootString* e, string s)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     gcHandle.Target = (object) s;
@@ -48,7 +48,7 @@ internal partial class Module1
     }
     catch (Exception ex)
     {
-      Module1.anu((d*) e, ex.Message);
+      Module1.anu((GcRootString*) e, ex.Message);
       return 0;
     }
   }
@@ -62,7 +62,7 @@ internal partial class Module1
   {
     try
     {
-      using (SQLiteConnection conn = new SQLiteConnection(Module1.anv((d*) ((IntPtr) e + 8))))
+      using (SQLiteConnection conn = new SQLiteConnection(Module1.anv((GcRootString*) ((IntPtr) e + 8))))
       using (SQLiteCommand command = new SQLiteCommand(conn))
       {
         conn.Open();
@@ -79,7 +79,7 @@ internal partial class Module1
     }
     catch (Exception ex)
     {
-      Module1.anu((d*) e, ex.Message);
+      Module1.anu((GcRootString*) e, ex.Message);
       return false;
     }
   }
