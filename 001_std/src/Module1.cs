@@ -149,7 +149,7 @@ internal partial class Module1
   /// Vector assignment over 28-byte records. Offsets 12, 16 and 20 hold the begin, end and
   /// capacity-end pointers.
   /// </summary>
-  internal static unsafe StringVector* AssignVectorHeader(StringVector* e, StringVector* _Right)
+  internal static unsafe StringVector* AssignStringVector(StringVector* e, StringVector* _Right)
   {
     if ((IntPtr) e != (IntPtr) _Right)
     {
@@ -224,9 +224,9 @@ internal partial class Module1
     {
       do
       {
-        Module1.AssignVectorHeader((StringVector*) _Dest, (StringVector*) _First);
-        Module1.AssignVectorHeader((StringVector*) ((IntPtr) _Dest + 24), (StringVector*) ((IntPtr) _First + 24));
-        Module1.AssignVectorHeader((StringVector*) ((IntPtr) _Dest + 48), (StringVector*) ((IntPtr) _First + 48));
+        Module1.AssignStringVector((StringVector*) _Dest, (StringVector*) _First);
+        Module1.AssignStringVector((StringVector*) ((IntPtr) _Dest + 24), (StringVector*) ((IntPtr) _First + 24));
+        Module1.AssignStringVector((StringVector*) ((IntPtr) _Dest + 48), (StringVector*) ((IntPtr) _First + 48));
         _Dest = (CIniFile.section*) ((IntPtr) _Dest + 72);
         _First = (CIniFile.section*) ((IntPtr) _First + 72);
       }
@@ -253,9 +253,9 @@ internal partial class Module1
       {
         _Last = (CIniFile.section*) ((IntPtr) _Last - 72);
         _Dest = (CIniFile.section*) ((IntPtr) _Dest - 72);
-        Module1.AssignVectorHeader((StringVector*) _Dest, (StringVector*) _Last);
-        Module1.AssignVectorHeader((StringVector*) ((IntPtr) _Dest + 24), (StringVector*) ((IntPtr) _Last + 24));
-        Module1.AssignVectorHeader((StringVector*) ((IntPtr) _Dest + 48), (StringVector*) ((IntPtr) _Last + 48));
+        Module1.AssignStringVector((StringVector*) _Dest, (StringVector*) _Last);
+        Module1.AssignStringVector((StringVector*) ((IntPtr) _Dest + 24), (StringVector*) ((IntPtr) _Last + 24));
+        Module1.AssignStringVector((StringVector*) ((IntPtr) _Dest + 48), (StringVector*) ((IntPtr) _Last + 48));
       }
       while ((IntPtr) _Last != (IntPtr) _First);
     }
@@ -324,10 +324,10 @@ internal partial class Module1
     dictionary.Add("ArgosProgramNumber", sArgosProgramNumber);
     dictionary.Add("WmoNumber", sWmoNumber);
     dictionary.Add("SubmittedBy", sSubmittedBy);
-    return Module1.blw((CSQLiteDataProvider*) e, "Buoy", dictionary);
+    return Module1.InsertRecord((CSQLiteDataProvider*) e, "Buoy", dictionary);
   }
 
-  internal static unsafe int GetBuoyCount(CCruiseReportProvider* e) => Module1.bls((CSQLiteDataProvider*) e, "Buoy");
+  internal static unsafe int GetBuoyCount(CCruiseReportProvider* e) => Module1.GetNumberOfRecords((CSQLiteDataProvider*) e, "Buoy");
 
   /// <summary>
   /// Offset 4 holds the path and offset 8 the connection string built from it, so "log.db" becomes
@@ -358,7 +358,7 @@ internal partial class Module1
     bool flag = true;
     try
     {
-      conn = new SQLiteConnection(Module1.anv((GcRootString*) ((IntPtr) e + 8)));
+      conn = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8)));
       conn.Open();
       conn.Close();
       IDisposable idisposable = (IDisposable) conn;
@@ -392,7 +392,7 @@ internal partial class Module1
     {
       try
       {
-        conn = new SQLiteConnection(Module1.anv((GcRootString*) ((IntPtr) e + 8)));
+        conn = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8)));
         conn.Open();
         // Single quotes are doubled so the name stays one literal in the DataTable.Select filter;
         // for example, O'X becomes 'O''X'.
@@ -400,7 +400,7 @@ internal partial class Module1
         if (dataRowArray != null && dataRowArray.Length != 0)
           flag1 = true;
         else
-          Module1.anu((GcRootString*) e, string.Concat("Table '", sTableName, "' in ", Module1.anv((GcRootString*) ((IntPtr) e + 4)), " doesn't exist."));
+          Module1.GcRootString_Assign((GcRootString*) e, string.Concat("Table '", sTableName, "' in ", Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 4)), " doesn't exist."));
         conn.Close();
         IDisposable idisposable = (IDisposable) conn;
         idisposable?.Dispose();
@@ -442,7 +442,7 @@ internal partial class Module1
     DataTable dataTable = new DataTable();
     try
     {
-      sqLiteConnection = new SQLiteConnection(Module1.anv((GcRootString*) ((IntPtr) e + 8)));
+      sqLiteConnection = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8)));
       sqLiteConnection.Open();
       sqLiteCommand1 = new SQLiteCommand(sqLiteConnection);
       sqLiteCommand1.CommandText = sql;
@@ -487,7 +487,7 @@ internal partial class Module1
     int num;
     try
     {
-      conn = new SQLiteConnection(Module1.anv((GcRootString*) ((IntPtr) e + 8)));
+      conn = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8)));
       conn.Open();
       sqLiteCommand1 = new SQLiteCommand(conn);
       sqLiteCommand1.CommandText = sql;

@@ -9,8 +9,8 @@ using System.Runtime.InteropServices;
 internal struct ObjectHandle
 {
   /// <summary>
-  /// An 8-byte native object; destroying it calls bac.
+  /// An 8-byte native object; destroying it calls DestroyObjectHandle.
   /// </summary>
   [SpecialName]
-  public static unsafe void Destruct(ObjectHandle* This) => Module1.bac(This);
+  public static unsafe void Destruct(ObjectHandle* This) => Module1.DestroyObjectHandle(This);
 }

@@ -9,11 +9,11 @@ using System.Runtime.InteropServices;
 internal struct ResourceGuard
 {
     /// <summary>
-    /// An 8-byte native object; destroying it calls atj.
+    /// An 8-byte native object; destroying it calls DestroyResourceGuard.
     /// </summary>
     [SpecialName]
     public unsafe static void Destruct(ResourceGuard* This)
     {
-        Module1.atj(This);
+        Module1.DestroyResourceGuard(This);
     }
 }

@@ -9,11 +9,11 @@ using System.Runtime.InteropServices;
 internal struct ResourceLock
 {
     /// <summary>
-    /// An 8-byte native object; destroying it calls atg.
+    /// An 8-byte native object; destroying it calls DestroyResourceLock.
     /// </summary>
     [SpecialName]
     public unsafe static void Destruct(ResourceLock* This)
     {
-        Module1.atg(This);
+        Module1.DestroyResourceLock(This);
     }
 }

@@ -25,12 +25,12 @@ internal partial class Module1
   /// <summary>
   /// The string that a gcroot slot holds.
   /// </summary>
-  internal static unsafe string anv(GcRootString* e) => (string) ((GCHandle) new IntPtr(*(int*) e)).Target;
+  internal static unsafe string GcRootString_ToString(GcRootString* e) => (string) ((GCHandle) new IntPtr(*(int*) e)).Target;
 
   /// <summary>
   /// Replaces the string that a gcroot slot holds.
   /// </summary>
-  internal static unsafe void anu(GcRootString* e, string s)
+  internal static unsafe void GcRootString_Assign(GcRootString* e, string s)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
     gcHandle.Target = (object) s;
@@ -40,7 +40,7 @@ internal partial class Module1
   /// The number of records in a table; on failure the message goes to the error text and 0 is
   /// returned.
   /// </summary>
-  internal static unsafe int bls(CSQLiteDataProvider* e, string sTableName)
+  internal static unsafe int GetNumberOfRecords(CSQLiteDataProvider* e, string sTableName)
   {
     try
     {
@@ -48,7 +48,7 @@ internal partial class Module1
     }
     catch (Exception ex)
     {
-      Module1.anu((GcRootString*) e, ex.Message);
+      Module1.GcRootString_Assign((GcRootString*) e, ex.Message);
       return 0;
     }
   }
@@ -58,11 +58,11 @@ internal partial class Module1
   /// go in as parameters. On failure the message goes to the error text and false is returned.
   /// </summary>
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static unsafe bool blw(CSQLiteDataProvider* e, string sTableName, Dictionary<string, string> data)
+  internal static unsafe bool InsertRecord(CSQLiteDataProvider* e, string sTableName, Dictionary<string, string> data)
   {
     try
     {
-      using (SQLiteConnection conn = new SQLiteConnection(Module1.anv((GcRootString*) ((IntPtr) e + 8))))
+      using (SQLiteConnection conn = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8))))
       using (SQLiteCommand command = new SQLiteCommand(conn))
       {
         conn.Open();
@@ -79,7 +79,7 @@ internal partial class Module1
     }
     catch (Exception ex)
     {
-      Module1.anu((GcRootString*) e, ex.Message);
+      Module1.GcRootString_Assign((GcRootString*) e, ex.Message);
       return false;
     }
   }
@@ -96,7 +96,7 @@ internal partial class Module1
   /// <summary>
   /// ObjectHandle's destructor: the GCHandle of the object it holds, at 0, is freed and cleared.
   /// </summary>
-  internal static unsafe void bac(ObjectHandle* e)
+  internal static unsafe void DestroyObjectHandle(ObjectHandle* e)
   {
     if (*(int*) e != 0)
       ((GCHandle) new IntPtr(*(int*) e)).Free();
@@ -107,7 +107,7 @@ internal partial class Module1
   /// ResourceGuard's destructor: the native object at 0 is deleted when the flag at 4 says the
   /// guard owns it.
   /// </summary>
-  internal static unsafe void atj(ResourceGuard* e)
+  internal static unsafe void DestroyResourceGuard(ResourceGuard* e)
   {
     if (*(int*) ((IntPtr) e + 4) != 0)
       Module1.delete(*(void**) e);
@@ -119,7 +119,7 @@ internal partial class Module1
   /// ResourceLock's destructor: the lock taken on the object whose GCHandle is at 0 is released
   /// when the flag at 4 says it is held, then the handle is freed.
   /// </summary>
-  internal static unsafe void atg(ResourceLock* e)
+  internal static unsafe void DestroyResourceLock(ResourceLock* e)
   {
     if (*(int*) e == 0)
       return;
