@@ -269,12 +269,10 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool HasXbtTable(CCruiseReportProvider* e)
   {
-    bool flag = true;
     // The path is stored as a GCHandle at offset 4.
     IntPtr target = new IntPtr(*(int*) ((IntPtr) e + 4));
-    GCHandle gcHandle1 = (GCHandle) target;
-    GCHandle gcHandle2 = gcHandle1;
-    if (System.IO.File.Exists((string) gcHandle2.Target) == flag)
+    GCHandle gcHandle = (GCHandle) target;
+    if (System.IO.File.Exists((string) gcHandle.Target))
       return Module1.TableExists((CSQLiteDataProvider*) e, "XBT");
     return false;
   }
@@ -282,11 +280,9 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool HasBuoyTable(CCruiseReportProvider* e)
   {
-    bool flag = true;
     IntPtr target = new IntPtr(*(int*) ((IntPtr) e + 4));
-    GCHandle gcHandle1 = (GCHandle) target;
-    GCHandle gcHandle2 = gcHandle1;
-    if (System.IO.File.Exists((string) gcHandle2.Target) == flag)
+    GCHandle gcHandle = (GCHandle) target;
+    if (System.IO.File.Exists((string) gcHandle.Target))
       return Module1.TableExists((CSQLiteDataProvider*) e, "Buoy");
     return false;
   }
@@ -311,8 +307,8 @@ internal partial class Module1
   {
     Dictionary<string, string> dictionary = new Dictionary<string, string>();
     // The Id is the row count plus one, so a table holding 5 rows gives the new row Id 6.
-    int num = Module1.GetBuoyCount(e) + 1;
-    dictionary.Add("Id", num.ToString());
+    int id = Module1.GetBuoyCount(e) + 1;
+    dictionary.Add("Id", id.ToString());
     dictionary.Add("BuoyId", sBuoyId);
     dictionary.Add("BuoyType", sBuoyType);
     dictionary.Add("Date", sDate);
@@ -337,14 +333,14 @@ internal partial class Module1
   {
     IntPtr target1 = new IntPtr(*(int*) ((IntPtr) e + 4));
     GCHandle gcHandle1 = (GCHandle) target1;
-    gcHandle1.Target = (object) sDataBasePath;
+    gcHandle1.Target = sDataBasePath;
     IntPtr target2 = new IntPtr(*(int*) ((IntPtr) e + 4));
     GCHandle gcHandle2 = (GCHandle) target2;
     string str = (string) gcHandle2.Target;
     string s = "Data Source=" + str;
     IntPtr target3 = new IntPtr(*(int*) ((IntPtr) e + 8));
     GCHandle gcHandle3 = (GCHandle) target3;
-    gcHandle3.Target = (object) s;
+    gcHandle3.Target = s;
   }
 
   /// <summary>
@@ -354,39 +350,38 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool TestConnection(CSQLiteDataProvider* e)
   {
-    SQLiteConnection conn = (SQLiteConnection) null;
-    bool flag = true;
+    SQLiteConnection conn = null;
+    bool connected = true;
     try
     {
       conn = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8)));
       conn.Open();
       conn.Close();
-      IDisposable idisposable = (IDisposable) conn;
-      idisposable?.Dispose();
+      conn.Dispose();
     }
     catch (Exception ex)
     {
-      flag = false;
+      connected = false;
       string message = ex.Message;
       IntPtr target1 = new IntPtr(*(int*) e);
       GCHandle gcHandle1 = (GCHandle) target1;
-      gcHandle1.Target = (object) message;
+      gcHandle1.Target = message;
       IDisposable disposable = ex as IDisposable;
       disposable?.Dispose();
       if (conn != null && conn.State == ConnectionState.Open)
       {
         conn.Close();
-        ((IDisposable) conn).Dispose();
+        conn.Dispose();
       }
     }
-    return flag;
+    return connected;
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool TableExists(CSQLiteDataProvider* e, string sTableName)
   {
-    SQLiteConnection conn = (SQLiteConnection) null;
-    bool flag1 = false;
+    SQLiteConnection conn = null;
+    bool exists = false;
     // An empty name is rejected without opening a connection.
     if (sTableName.Length != 0)
     {
@@ -398,25 +393,24 @@ internal partial class Module1
         // for example, O'X becomes 'O''X'.
         DataRow[] dataRowArray = conn.GetSchema("Tables").Select(string.Concat("Table_Name = '", sTableName.Replace("'", "''"), "'"));
         if (dataRowArray != null && dataRowArray.Length != 0)
-          flag1 = true;
+          exists = true;
         else
           Module1.GcRootString_Assign((GcRootString*) e, string.Concat("Table '", sTableName, "' in ", Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 4)), " doesn't exist."));
         conn.Close();
-        IDisposable idisposable = (IDisposable) conn;
-        idisposable?.Dispose();
+        conn.Dispose();
       }
       catch (Exception ex)
       {
         string message = ex.Message;
         IntPtr target2 = new IntPtr(*(int*) e);
         GCHandle gcHandle1 = (GCHandle) target2;
-        gcHandle1.Target = (object) message;
+        gcHandle1.Target = message;
         IDisposable disposable = ex as IDisposable;
         disposable?.Dispose();
         if (conn != null && conn.State == ConnectionState.Open)
         {
           conn.Close();
-          ((IDisposable) conn).Dispose();
+          conn.Dispose();
         }
       }
     }
@@ -425,9 +419,9 @@ internal partial class Module1
       string s = "CSQLiteDataProvider::IsTableExists - Table name empty.";
       IntPtr target2 = new IntPtr(*(int*) e);
       GCHandle gcHandle = (GCHandle) target2;
-      gcHandle.Target = (object) s;
+      gcHandle.Target = s;
     }
-    return flag1;
+    return exists;
   }
 
   /// <summary>
@@ -436,39 +430,37 @@ internal partial class Module1
   /// </summary>
   internal static unsafe DataTable ExecuteQueryTable(CSQLiteDataProvider* e, string sql)
   {
-    SQLiteConnection sqLiteConnection = (SQLiteConnection) null;
-    SQLiteCommand sqLiteCommand1 = (SQLiteCommand) null;
-    SQLiteDataReader sqLiteDataReader = (SQLiteDataReader) null;
+    SQLiteConnection conn = null;
+    SQLiteCommand command = null;
+    SQLiteDataReader reader = null;
     DataTable dataTable = new DataTable();
     try
     {
-      sqLiteConnection = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8)));
-      sqLiteConnection.Open();
-      sqLiteCommand1 = new SQLiteCommand(sqLiteConnection);
-      sqLiteCommand1.CommandText = sql;
-      sqLiteDataReader = sqLiteCommand1.ExecuteReader();
-      dataTable.Load((IDataReader) sqLiteDataReader);
-      sqLiteDataReader.Close();
-      sqLiteConnection.Close();
-      IDisposable idisposable1 = (IDisposable) sqLiteConnection;
-      idisposable1?.Dispose();
-      IDisposable idisposable2 = (IDisposable) sqLiteCommand1;
-      idisposable2?.Dispose();
+      conn = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8)));
+      conn.Open();
+      command = new SQLiteCommand(conn);
+      command.CommandText = sql;
+      reader = command.ExecuteReader();
+      dataTable.Load(reader);
+      reader.Close();
+      conn.Close();
+      conn.Dispose();
+      command.Dispose();
     }
     catch (Exception ex)
     {
       string message = ex.Message;
       IDisposable disposable = ex as IDisposable;
       disposable?.Dispose();
-      if (sqLiteDataReader != null && !sqLiteDataReader.IsClosed)
-        sqLiteDataReader.Close();
-      if (sqLiteConnection != null && sqLiteConnection.State == ConnectionState.Open)
+      if (reader != null && !reader.IsClosed)
+        reader.Close();
+      if (conn != null && conn.State == ConnectionState.Open)
       {
-        sqLiteConnection.Close();
-        ((IDisposable) sqLiteConnection).Dispose();
+        conn.Close();
+        conn.Dispose();
       }
-      if (sqLiteCommand1 != null)
-        ((IDisposable) sqLiteCommand1).Dispose();
+      if (command != null)
+        command.Dispose();
       // Only the message is kept, and the original exception type and stack trace are not passed
       // on.
       throw new Exception(message);
@@ -482,21 +474,19 @@ internal partial class Module1
   /// </summary>
   internal static unsafe int ExecuteNonQuery(CSQLiteDataProvider* e, string sql)
   {
-    SQLiteConnection conn = (SQLiteConnection) null;
-    SQLiteCommand sqLiteCommand1 = (SQLiteCommand) null;
-    int num;
+    SQLiteConnection conn = null;
+    SQLiteCommand command = null;
+    int rowsChanged;
     try
     {
       conn = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8)));
       conn.Open();
-      sqLiteCommand1 = new SQLiteCommand(conn);
-      sqLiteCommand1.CommandText = sql;
-      num = sqLiteCommand1.ExecuteNonQuery();
+      command = new SQLiteCommand(conn);
+      command.CommandText = sql;
+      rowsChanged = command.ExecuteNonQuery();
       conn.Close();
-      IDisposable idisposable1 = (IDisposable) conn;
-      idisposable1?.Dispose();
-      IDisposable idisposable2 = (IDisposable) sqLiteCommand1;
-      idisposable2?.Dispose();
+      conn.Dispose();
+      command.Dispose();
     }
     catch (Exception ex)
     {
@@ -506,12 +496,12 @@ internal partial class Module1
       if (conn != null && conn.State == ConnectionState.Open)
       {
         conn.Close();
-        ((IDisposable) conn).Dispose();
+        conn.Dispose();
       }
-      if (sqLiteCommand1 != null)
-        ((IDisposable) sqLiteCommand1).Dispose();
+      if (command != null)
+        command.Dispose();
       throw new Exception(message);
     }
-    return num;
+    return rowsChanged;
   }
 }
