@@ -119,13 +119,13 @@ internal partial class Module1
   {
     // The end pointer is worked out before the loop, so it does not depend on how far the loop
     // gets; 3 records give _Dest + 84.
-    ElementRecord* e1 = (ElementRecord*) ((IntPtr) _Dest + (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
+    ElementRecord* destEnd = (ElementRecord*) ((IntPtr) _Dest + (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
     for (; (IntPtr) _First != (IntPtr) _Last; _First = (ElementRecord*) ((IntPtr) _First + 28))
     {
       Module1.CopyElement(_Dest, _First);
       _Dest = (ElementRecord*) ((IntPtr) _Dest + 28);
     }
-    return e1;
+    return destEnd;
   }
 
   /// <summary>
@@ -135,14 +135,14 @@ internal partial class Module1
   internal static unsafe ElementRecord* CopyElementsBackward(ElementRecord* _First, ElementRecord* _Last, ElementRecord* _Dest)
   {
     // Returns the new start of the destination; _Dest is treated as one past its last record.
-    ElementRecord* e1 = (ElementRecord*) ((IntPtr) _Dest - (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
+    ElementRecord* destFirst = (ElementRecord*) ((IntPtr) _Dest - (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
     while ((IntPtr) _Last != (IntPtr) _First)
     {
       _Last = (ElementRecord*) ((IntPtr) _Last - 28);
       _Dest = (ElementRecord*) ((IntPtr) _Dest - 28);
       Module1.MoveElement(_Dest, _Last);
     }
-    return e1;
+    return destFirst;
   }
 
   /// <summary>
@@ -171,8 +171,8 @@ internal partial class Module1
         if ((uint) count <= (uint) size)
         {
           ElementRecord* newLast = Module1.CopyElementsForward(rightFirst, rightLast, first);
-          for (ElementRecord* pw = newLast; (IntPtr) pw != (IntPtr) last; pw = (ElementRecord*) ((IntPtr) pw + 28))
-            Module1.DestroyElement(pw);
+          for (ElementRecord* record = newLast; (IntPtr) record != (IntPtr) last; record = (ElementRecord*) ((IntPtr) record + 28))
+            Module1.DestroyElement(record);
           *(ElementRecord**) ((IntPtr) e + 16) = (ElementRecord*) ((IntPtr) first + count * 28);
         }
         else
@@ -194,8 +194,8 @@ internal partial class Module1
             // are gone even if allocation then fails.
             if ((IntPtr) first != IntPtr.Zero)
             {
-              for (ElementRecord* pw = first; (IntPtr) pw != (IntPtr) last; pw = (ElementRecord*) ((IntPtr) pw + 28))
-                Module1.DestroyElement(pw);
+              for (ElementRecord* record = first; (IntPtr) record != (IntPtr) last; record = (ElementRecord*) ((IntPtr) record + 28))
+                Module1.DestroyElement(record);
               Module1.delete(first);
             }
             // The end pointer is set only when allocation succeeds.
@@ -216,9 +216,9 @@ internal partial class Module1
     CIniFile.section* _First,
     CIniFile.section* _Last,
     CIniFile.section* _Dest,
-    forward_iterator_tag __unnamed003,
-    _Nonscalar_ptr_iterator_tag __unnamed004,
-    _Range_checked_iterator_tag __unnamed005)
+    forward_iterator_tag iteratorCategory,
+    _Nonscalar_ptr_iterator_tag pointerCategory,
+    _Range_checked_iterator_tag rangeCheck)
   {
     if ((IntPtr) _First != (IntPtr) _Last)
     {
@@ -243,9 +243,9 @@ internal partial class Module1
     CIniFile.section* _First,
     CIniFile.section* _Last,
     CIniFile.section* _Dest,
-    forward_iterator_tag __unnamed003,
-    _Nonscalar_ptr_iterator_tag __unnamed004,
-    _Range_checked_iterator_tag __unnamed005)
+    forward_iterator_tag iteratorCategory,
+    _Nonscalar_ptr_iterator_tag pointerCategory,
+    _Range_checked_iterator_tag rangeCheck)
   {
     if ((IntPtr) _First != (IntPtr) _Last)
     {
