@@ -12,7 +12,7 @@ internal partial class Module1
   internal static unsafe CSQLiteDataProvider* CSQLiteDataProvider_CSQLiteDataProvider(CSQLiteDataProvider* e)
   {
     for (int offset = 0; offset <= 8; offset += 4)
-      *(int*) ((IntPtr) e + offset) = (int) (IntPtr) GCHandle.Alloc((object) "");
+      *(int*) ((IntPtr) e + offset) = (int) (IntPtr) GCHandle.Alloc("");
     return e;
   }
 
@@ -33,7 +33,7 @@ internal partial class Module1
   internal static unsafe void GcRootString_Assign(GcRootString* e, string s)
   {
     GCHandle gcHandle = (GCHandle) new IntPtr(*(int*) e);
-    gcHandle.Target = (object) s;
+    gcHandle.Target = s;
   }
 
   /// <summary>
@@ -70,7 +70,7 @@ internal partial class Module1
         foreach (KeyValuePair<string, string> pair in data)
         {
           names.Add("@p" + names.Count);
-          command.Parameters.AddWithValue(names[names.Count - 1], (object) pair.Value);
+          command.Parameters.AddWithValue(names[names.Count - 1], pair.Value);
         }
         command.CommandText = "insert into " + sTableName + " (" + string.Join(", ", data.Keys) + ") values (" + string.Join(", ", names) + ");";
         command.ExecuteNonQuery();
