@@ -336,11 +336,11 @@ internal partial class Module1
     gcHandle1.Target = sDataBasePath;
     IntPtr target2 = new IntPtr(*(int*) ((IntPtr) e + 4));
     GCHandle gcHandle2 = (GCHandle) target2;
-    string str = (string) gcHandle2.Target;
-    string s = "Data Source=" + str;
+    string path = (string) gcHandle2.Target;
+    string connectionString = "Data Source=" + path;
     IntPtr target3 = new IntPtr(*(int*) ((IntPtr) e + 8));
     GCHandle gcHandle3 = (GCHandle) target3;
-    gcHandle3.Target = s;
+    gcHandle3.Target = connectionString;
   }
 
   /// <summary>
@@ -363,9 +363,9 @@ internal partial class Module1
     {
       connected = false;
       string message = ex.Message;
-      IntPtr target1 = new IntPtr(*(int*) e);
-      GCHandle gcHandle1 = (GCHandle) target1;
-      gcHandle1.Target = message;
+      IntPtr target = new IntPtr(*(int*) e);
+      GCHandle gcHandle = (GCHandle) target;
+      gcHandle.Target = message;
       IDisposable disposable = ex as IDisposable;
       disposable?.Dispose();
       if (conn != null && conn.State == ConnectionState.Open)
@@ -391,8 +391,8 @@ internal partial class Module1
         conn.Open();
         // Single quotes are doubled so the name stays one literal in the DataTable.Select filter;
         // for example, O'X becomes 'O''X'.
-        DataRow[] dataRowArray = conn.GetSchema("Tables").Select(string.Concat("Table_Name = '", sTableName.Replace("'", "''"), "'"));
-        if (dataRowArray != null && dataRowArray.Length != 0)
+        DataRow[] rows = conn.GetSchema("Tables").Select(string.Concat("Table_Name = '", sTableName.Replace("'", "''"), "'"));
+        if (rows != null && rows.Length != 0)
           exists = true;
         else
           Module1.GcRootString_Assign((GcRootString*) e, string.Concat("Table '", sTableName, "' in ", Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 4)), " doesn't exist."));
@@ -402,9 +402,9 @@ internal partial class Module1
       catch (Exception ex)
       {
         string message = ex.Message;
-        IntPtr target2 = new IntPtr(*(int*) e);
-        GCHandle gcHandle1 = (GCHandle) target2;
-        gcHandle1.Target = message;
+        IntPtr target = new IntPtr(*(int*) e);
+        GCHandle gcHandle = (GCHandle) target;
+        gcHandle.Target = message;
         IDisposable disposable = ex as IDisposable;
         disposable?.Dispose();
         if (conn != null && conn.State == ConnectionState.Open)
@@ -417,8 +417,8 @@ internal partial class Module1
     else
     {
       string s = "CSQLiteDataProvider::IsTableExists - Table name empty.";
-      IntPtr target2 = new IntPtr(*(int*) e);
-      GCHandle gcHandle = (GCHandle) target2;
+      IntPtr target = new IntPtr(*(int*) e);
+      GCHandle gcHandle = (GCHandle) target;
       gcHandle.Target = s;
     }
     return exists;
