@@ -104,7 +104,7 @@ internal partial class Module1
   /// Sections are 72 bytes each; the count is (end - begin) / 72, so with 144 bytes in use only
   /// positions 0 and 1 pass.
   /// </summary>
-  internal static unsafe CIniFile.section* GetSectionAt(dk* e, uint _Pos)
+  internal static unsafe CIniFile.section* GetSectionAt(SectionVector* e, uint _Pos)
   {
     if (_Pos >= (uint) ((*(int*) ((IntPtr) e + 16) - *(int*) ((IntPtr) e + 12)) / 72))
       Module1._invalid_parameter_noinfo();
@@ -119,13 +119,13 @@ internal partial class Module1
   {
     // The end pointer is worked out before the loop, so it does not depend on how far the loop
     // gets; 3 records give _Dest + 84.
-    ElementRecord* e1 = (ElementRecord*) ((IntPtr) _Dest + (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
+    ElementRecord* destEnd = (ElementRecord*) ((IntPtr) _Dest + (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
     for (; (IntPtr) _First != (IntPtr) _Last; _First = (ElementRecord*) ((IntPtr) _First + 28))
     {
       Module1.CopyElement(_Dest, _First);
       _Dest = (ElementRecord*) ((IntPtr) _Dest + 28);
     }
-    return e1;
+    return destEnd;
   }
 
   /// <summary>
@@ -135,21 +135,21 @@ internal partial class Module1
   internal static unsafe ElementRecord* CopyElementsBackward(ElementRecord* _First, ElementRecord* _Last, ElementRecord* _Dest)
   {
     // Returns the new start of the destination; _Dest is treated as one past its last record.
-    ElementRecord* e1 = (ElementRecord*) ((IntPtr) _Dest - (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
+    ElementRecord* destFirst = (ElementRecord*) ((IntPtr) _Dest - (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
     while ((IntPtr) _Last != (IntPtr) _First)
     {
       _Last = (ElementRecord*) ((IntPtr) _Last - 28);
       _Dest = (ElementRecord*) ((IntPtr) _Dest - 28);
       Module1.MoveElement(_Dest, _Last);
     }
-    return e1;
+    return destFirst;
   }
 
   /// <summary>
   /// Vector assignment over 28-byte records. Offsets 12, 16 and 20 hold the begin, end and
   /// capacity-end pointers.
   /// </summary>
-  internal static unsafe dj* AssignVectorHeader(dj* e, dj* _Right)
+  internal static unsafe StringVector* AssignStringVector(StringVector* e, StringVector* _Right)
   {
     if ((IntPtr) e != (IntPtr) _Right)
     {
@@ -171,8 +171,8 @@ internal partial class Module1
         if ((uint) count <= (uint) size)
         {
           ElementRecord* newLast = Module1.CopyElementsForward(rightFirst, rightLast, first);
-          for (ElementRecord* pw = newLast; (IntPtr) pw != (IntPtr) last; pw = (ElementRecord*) ((IntPtr) pw + 28))
-            Module1.DestroyElement(pw);
+          for (ElementRecord* record = newLast; (IntPtr) record != (IntPtr) last; record = (ElementRecord*) ((IntPtr) record + 28))
+            Module1.DestroyElement(record);
           *(ElementRecord**) ((IntPtr) e + 16) = (ElementRecord*) ((IntPtr) first + count * 28);
         }
         else
@@ -194,8 +194,8 @@ internal partial class Module1
             // are gone even if allocation then fails.
             if ((IntPtr) first != IntPtr.Zero)
             {
-              for (ElementRecord* pw = first; (IntPtr) pw != (IntPtr) last; pw = (ElementRecord*) ((IntPtr) pw + 28))
-                Module1.DestroyElement(pw);
+              for (ElementRecord* record = first; (IntPtr) record != (IntPtr) last; record = (ElementRecord*) ((IntPtr) record + 28))
+                Module1.DestroyElement(record);
               Module1.delete(first);
             }
             // The end pointer is set only when allocation succeeds.
@@ -216,17 +216,17 @@ internal partial class Module1
     CIniFile.section* _First,
     CIniFile.section* _Last,
     CIniFile.section* _Dest,
-    forward_iterator_tag __unnamed003,
-    _Nonscalar_ptr_iterator_tag __unnamed004,
-    _Range_checked_iterator_tag __unnamed005)
+    forward_iterator_tag iteratorCategory,
+    _Nonscalar_ptr_iterator_tag pointerCategory,
+    _Range_checked_iterator_tag rangeCheck)
   {
     if ((IntPtr) _First != (IntPtr) _Last)
     {
       do
       {
-        Module1.AssignVectorHeader((dj*) _Dest, (dj*) _First);
-        Module1.AssignVectorHeader((dj*) ((IntPtr) _Dest + 24), (dj*) ((IntPtr) _First + 24));
-        Module1.AssignVectorHeader((dj*) ((IntPtr) _Dest + 48), (dj*) ((IntPtr) _First + 48));
+        Module1.AssignStringVector((StringVector*) _Dest, (StringVector*) _First);
+        Module1.AssignStringVector((StringVector*) ((IntPtr) _Dest + 24), (StringVector*) ((IntPtr) _First + 24));
+        Module1.AssignStringVector((StringVector*) ((IntPtr) _Dest + 48), (StringVector*) ((IntPtr) _First + 48));
         _Dest = (CIniFile.section*) ((IntPtr) _Dest + 72);
         _First = (CIniFile.section*) ((IntPtr) _First + 72);
       }
@@ -243,9 +243,9 @@ internal partial class Module1
     CIniFile.section* _First,
     CIniFile.section* _Last,
     CIniFile.section* _Dest,
-    forward_iterator_tag __unnamed003,
-    _Nonscalar_ptr_iterator_tag __unnamed004,
-    _Range_checked_iterator_tag __unnamed005)
+    forward_iterator_tag iteratorCategory,
+    _Nonscalar_ptr_iterator_tag pointerCategory,
+    _Range_checked_iterator_tag rangeCheck)
   {
     if ((IntPtr) _First != (IntPtr) _Last)
     {
@@ -253,9 +253,9 @@ internal partial class Module1
       {
         _Last = (CIniFile.section*) ((IntPtr) _Last - 72);
         _Dest = (CIniFile.section*) ((IntPtr) _Dest - 72);
-        Module1.AssignVectorHeader((dj*) _Dest, (dj*) _Last);
-        Module1.AssignVectorHeader((dj*) ((IntPtr) _Dest + 24), (dj*) ((IntPtr) _Last + 24));
-        Module1.AssignVectorHeader((dj*) ((IntPtr) _Dest + 48), (dj*) ((IntPtr) _Last + 48));
+        Module1.AssignStringVector((StringVector*) _Dest, (StringVector*) _Last);
+        Module1.AssignStringVector((StringVector*) ((IntPtr) _Dest + 24), (StringVector*) ((IntPtr) _Last + 24));
+        Module1.AssignStringVector((StringVector*) ((IntPtr) _Dest + 48), (StringVector*) ((IntPtr) _Last + 48));
       }
       while ((IntPtr) _Last != (IntPtr) _First);
     }
@@ -269,12 +269,10 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool HasXbtTable(CCruiseReportProvider* e)
   {
-    bool flag = true;
     // The path is stored as a GCHandle at offset 4.
     IntPtr target = new IntPtr(*(int*) ((IntPtr) e + 4));
-    GCHandle gcHandle1 = (GCHandle) target;
-    GCHandle gcHandle2 = gcHandle1;
-    if (System.IO.File.Exists((string) gcHandle2.Target) == flag)
+    GCHandle gcHandle = (GCHandle) target;
+    if (System.IO.File.Exists((string) gcHandle.Target))
       return Module1.TableExists((CSQLiteDataProvider*) e, "XBT");
     return false;
   }
@@ -282,11 +280,9 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool HasBuoyTable(CCruiseReportProvider* e)
   {
-    bool flag = true;
     IntPtr target = new IntPtr(*(int*) ((IntPtr) e + 4));
-    GCHandle gcHandle1 = (GCHandle) target;
-    GCHandle gcHandle2 = gcHandle1;
-    if (System.IO.File.Exists((string) gcHandle2.Target) == flag)
+    GCHandle gcHandle = (GCHandle) target;
+    if (System.IO.File.Exists((string) gcHandle.Target))
       return Module1.TableExists((CSQLiteDataProvider*) e, "Buoy");
     return false;
   }
@@ -311,8 +307,8 @@ internal partial class Module1
   {
     Dictionary<string, string> dictionary = new Dictionary<string, string>();
     // The Id is the row count plus one, so a table holding 5 rows gives the new row Id 6.
-    int num = Module1.GetBuoyCount(e) + 1;
-    dictionary.Add("Id", num.ToString());
+    int id = Module1.GetBuoyCount(e) + 1;
+    dictionary.Add("Id", id.ToString());
     dictionary.Add("BuoyId", sBuoyId);
     dictionary.Add("BuoyType", sBuoyType);
     dictionary.Add("Date", sDate);
@@ -324,10 +320,10 @@ internal partial class Module1
     dictionary.Add("ArgosProgramNumber", sArgosProgramNumber);
     dictionary.Add("WmoNumber", sWmoNumber);
     dictionary.Add("SubmittedBy", sSubmittedBy);
-    return Module1.blw((CSQLiteDataProvider*) e, "Buoy", dictionary);
+    return Module1.InsertRecord((CSQLiteDataProvider*) e, "Buoy", dictionary);
   }
 
-  internal static unsafe int GetBuoyCount(CCruiseReportProvider* e) => Module1.bls((CSQLiteDataProvider*) e, "Buoy");
+  internal static unsafe int GetBuoyCount(CCruiseReportProvider* e) => Module1.GetNumberOfRecords((CSQLiteDataProvider*) e, "Buoy");
 
   /// <summary>
   /// Offset 4 holds the path and offset 8 the connection string built from it, so "log.db" becomes
@@ -337,14 +333,14 @@ internal partial class Module1
   {
     IntPtr target1 = new IntPtr(*(int*) ((IntPtr) e + 4));
     GCHandle gcHandle1 = (GCHandle) target1;
-    gcHandle1.Target = (object) sDataBasePath;
+    gcHandle1.Target = sDataBasePath;
     IntPtr target2 = new IntPtr(*(int*) ((IntPtr) e + 4));
     GCHandle gcHandle2 = (GCHandle) target2;
-    string str = (string) gcHandle2.Target;
-    string s = "Data Source=" + str;
+    string path = (string) gcHandle2.Target;
+    string connectionString = "Data Source=" + path;
     IntPtr target3 = new IntPtr(*(int*) ((IntPtr) e + 8));
     GCHandle gcHandle3 = (GCHandle) target3;
-    gcHandle3.Target = (object) s;
+    gcHandle3.Target = connectionString;
   }
 
   /// <summary>
@@ -354,80 +350,78 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool TestConnection(CSQLiteDataProvider* e)
   {
-    SQLiteConnection conn = (SQLiteConnection) null;
-    bool flag = true;
+    SQLiteConnection conn = null;
+    bool connected = true;
     try
     {
-      conn = new SQLiteConnection(Module1.anv((d*) ((IntPtr) e + 8)));
+      conn = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8)));
       conn.Open();
       conn.Close();
-      IDisposable idisposable = (IDisposable) conn;
-      idisposable?.Dispose();
+      conn.Dispose();
     }
     catch (Exception ex)
     {
-      flag = false;
+      connected = false;
       string message = ex.Message;
-      IntPtr target1 = new IntPtr(*(int*) e);
-      GCHandle gcHandle1 = (GCHandle) target1;
-      gcHandle1.Target = (object) message;
+      IntPtr target = new IntPtr(*(int*) e);
+      GCHandle gcHandle = (GCHandle) target;
+      gcHandle.Target = message;
       IDisposable disposable = ex as IDisposable;
       disposable?.Dispose();
       if (conn != null && conn.State == ConnectionState.Open)
       {
         conn.Close();
-        ((IDisposable) conn).Dispose();
+        conn.Dispose();
       }
     }
-    return flag;
+    return connected;
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool TableExists(CSQLiteDataProvider* e, string sTableName)
   {
-    SQLiteConnection conn = (SQLiteConnection) null;
-    bool flag1 = false;
+    SQLiteConnection conn = null;
+    bool exists = false;
     // An empty name is rejected without opening a connection.
     if (sTableName.Length != 0)
     {
       try
       {
-        conn = new SQLiteConnection(Module1.anv((d*) ((IntPtr) e + 8)));
+        conn = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8)));
         conn.Open();
         // Single quotes are doubled so the name stays one literal in the DataTable.Select filter;
         // for example, O'X becomes 'O''X'.
-        DataRow[] dataRowArray = conn.GetSchema("Tables").Select(string.Concat("Table_Name = '", sTableName.Replace("'", "''"), "'"));
-        if (dataRowArray != null && dataRowArray.Length != 0)
-          flag1 = true;
+        DataRow[] rows = conn.GetSchema("Tables").Select(string.Concat("Table_Name = '", sTableName.Replace("'", "''"), "'"));
+        if (rows != null && rows.Length != 0)
+          exists = true;
         else
-          Module1.anu((d*) e, string.Concat("Table '", sTableName, "' in ", Module1.anv((d*) ((IntPtr) e + 4)), " doesn't exist."));
+          Module1.GcRootString_Assign((GcRootString*) e, string.Concat("Table '", sTableName, "' in ", Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 4)), " doesn't exist."));
         conn.Close();
-        IDisposable idisposable = (IDisposable) conn;
-        idisposable?.Dispose();
+        conn.Dispose();
       }
       catch (Exception ex)
       {
         string message = ex.Message;
-        IntPtr target2 = new IntPtr(*(int*) e);
-        GCHandle gcHandle1 = (GCHandle) target2;
-        gcHandle1.Target = (object) message;
+        IntPtr target = new IntPtr(*(int*) e);
+        GCHandle gcHandle = (GCHandle) target;
+        gcHandle.Target = message;
         IDisposable disposable = ex as IDisposable;
         disposable?.Dispose();
         if (conn != null && conn.State == ConnectionState.Open)
         {
           conn.Close();
-          ((IDisposable) conn).Dispose();
+          conn.Dispose();
         }
       }
     }
     else
     {
       string s = "CSQLiteDataProvider::IsTableExists - Table name empty.";
-      IntPtr target2 = new IntPtr(*(int*) e);
-      GCHandle gcHandle = (GCHandle) target2;
-      gcHandle.Target = (object) s;
+      IntPtr target = new IntPtr(*(int*) e);
+      GCHandle gcHandle = (GCHandle) target;
+      gcHandle.Target = s;
     }
-    return flag1;
+    return exists;
   }
 
   /// <summary>
@@ -436,39 +430,37 @@ internal partial class Module1
   /// </summary>
   internal static unsafe DataTable ExecuteQueryTable(CSQLiteDataProvider* e, string sql)
   {
-    SQLiteConnection sqLiteConnection = (SQLiteConnection) null;
-    SQLiteCommand sqLiteCommand1 = (SQLiteCommand) null;
-    SQLiteDataReader sqLiteDataReader = (SQLiteDataReader) null;
+    SQLiteConnection conn = null;
+    SQLiteCommand command = null;
+    SQLiteDataReader reader = null;
     DataTable dataTable = new DataTable();
     try
     {
-      sqLiteConnection = new SQLiteConnection(Module1.anv((d*) ((IntPtr) e + 8)));
-      sqLiteConnection.Open();
-      sqLiteCommand1 = new SQLiteCommand(sqLiteConnection);
-      sqLiteCommand1.CommandText = sql;
-      sqLiteDataReader = sqLiteCommand1.ExecuteReader();
-      dataTable.Load((IDataReader) sqLiteDataReader);
-      sqLiteDataReader.Close();
-      sqLiteConnection.Close();
-      IDisposable idisposable1 = (IDisposable) sqLiteConnection;
-      idisposable1?.Dispose();
-      IDisposable idisposable2 = (IDisposable) sqLiteCommand1;
-      idisposable2?.Dispose();
+      conn = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8)));
+      conn.Open();
+      command = new SQLiteCommand(conn);
+      command.CommandText = sql;
+      reader = command.ExecuteReader();
+      dataTable.Load(reader);
+      reader.Close();
+      conn.Close();
+      conn.Dispose();
+      command.Dispose();
     }
     catch (Exception ex)
     {
       string message = ex.Message;
       IDisposable disposable = ex as IDisposable;
       disposable?.Dispose();
-      if (sqLiteDataReader != null && !sqLiteDataReader.IsClosed)
-        sqLiteDataReader.Close();
-      if (sqLiteConnection != null && sqLiteConnection.State == ConnectionState.Open)
+      if (reader != null && !reader.IsClosed)
+        reader.Close();
+      if (conn != null && conn.State == ConnectionState.Open)
       {
-        sqLiteConnection.Close();
-        ((IDisposable) sqLiteConnection).Dispose();
+        conn.Close();
+        conn.Dispose();
       }
-      if (sqLiteCommand1 != null)
-        ((IDisposable) sqLiteCommand1).Dispose();
+      if (command != null)
+        command.Dispose();
       // Only the message is kept, and the original exception type and stack trace are not passed
       // on.
       throw new Exception(message);
@@ -482,21 +474,19 @@ internal partial class Module1
   /// </summary>
   internal static unsafe int ExecuteNonQuery(CSQLiteDataProvider* e, string sql)
   {
-    SQLiteConnection conn = (SQLiteConnection) null;
-    SQLiteCommand sqLiteCommand1 = (SQLiteCommand) null;
-    int num;
+    SQLiteConnection conn = null;
+    SQLiteCommand command = null;
+    int rowsChanged;
     try
     {
-      conn = new SQLiteConnection(Module1.anv((d*) ((IntPtr) e + 8)));
+      conn = new SQLiteConnection(Module1.GcRootString_ToString((GcRootString*) ((IntPtr) e + 8)));
       conn.Open();
-      sqLiteCommand1 = new SQLiteCommand(conn);
-      sqLiteCommand1.CommandText = sql;
-      num = sqLiteCommand1.ExecuteNonQuery();
+      command = new SQLiteCommand(conn);
+      command.CommandText = sql;
+      rowsChanged = command.ExecuteNonQuery();
       conn.Close();
-      IDisposable idisposable1 = (IDisposable) conn;
-      idisposable1?.Dispose();
-      IDisposable idisposable2 = (IDisposable) sqLiteCommand1;
-      idisposable2?.Dispose();
+      conn.Dispose();
+      command.Dispose();
     }
     catch (Exception ex)
     {
@@ -506,12 +496,12 @@ internal partial class Module1
       if (conn != null && conn.State == ConnectionState.Open)
       {
         conn.Close();
-        ((IDisposable) conn).Dispose();
+        conn.Dispose();
       }
-      if (sqLiteCommand1 != null)
-        ((IDisposable) sqLiteCommand1).Dispose();
+      if (command != null)
+        command.Dispose();
       throw new Exception(message);
     }
-    return num;
+    return rowsChanged;
   }
 }
