@@ -171,7 +171,7 @@ public unsafe class Part006Tests
         byte[] pdu = { 0xE8, 0x32, 0x9B, 0xFD, 0x46, 0x97, 0xD9, 0xEC, 0x37 };
         sbyte* text;
         fixed (byte* p = pdu)
-            Assert.Equal(10, M.PackGsm7Bit(null, p, pdu.Length, &text));
+            Assert.Equal(10, M.UnpackSevenBitPdu(null, p, pdu.Length, &text));
         Assert.Equal("hellohello", new string(text));
     }
 

@@ -22,7 +22,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CSystemTray* tray)
 	{
-		return der();
+		return GetThisSystemTrayMessageMap();
 	}
 
 	internal static unsafe int AddTrayIcon(CSystemTray* tray, uint wParam, int lParam)
@@ -59,7 +59,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void ReleaseHandle(HandleState* state)
+	internal static unsafe void RemoveAllIcons(IconArray* state)
 	{
 		uint data = (uint)*Field(state, 4);
 		if (data != 0u)
@@ -73,7 +73,7 @@ internal partial class Module1
 		*Field(state, 8) = 0;
 	}
 
-	internal static unsafe void SerializeHandles(HandleState* state, CArchive* archive)
+	internal static unsafe void SerializeIcons(IconArray* state, CArchive* archive)
 	{
 		if ((*Field(archive, 24) & 1) == 0)
 		{
@@ -82,7 +82,7 @@ internal partial class Module1
 		else
 		{
 			uint count = ArchiveReadCount(archive);
-			dfg(state, (int)count, -1);
+			SetIconArraySize(state, (int)count, -1);
 		}
 		// Runs after the resize when loading, so the buffer pointer at offset 4 and the count at
 		// offset 8 are re-read and already sized for the incoming data.
@@ -102,7 +102,7 @@ internal partial class Module1
 		// bytes.
 		const uint MaxChunk = 536870911u;
 		// Bit 0 of the archive mode at offset 24 marks loading, and the same bit chooses read or
-		// write in SerializeHandles.
+		// write in SerializeIcons.
 		bool loading = (*Field(archive, 24) & 1) != 0;
 		uint remaining = (uint)count;
 		byte* position = (byte*)elements;
@@ -258,14 +258,14 @@ internal partial class Module1
 
 	internal static unsafe uint WaitEventThread(void* lpArg)
 	{
-		return dgw((CSerialEx*)lpArg);
+		return RunSerialListener((CSerialEx*)lpArg);
 	}
 
-	internal static unsafe int ResetAndStartWatching(CSerialWnd* serialWindow)
+	internal static unsafe int CloseSerialWnd(CSerialWnd* serialWindow)
 	{
 		*Field(serialWindow, 40) = 0;
 		*Field(serialWindow, 44) = 0;
-		return dgt((CSerialEx*)serialWindow);
+		return CloseSerialEx((CSerialEx*)serialWindow);
 	}
 
 	internal static unsafe void PostSerialEvent(CSerialWnd* serialWindow, CSerial.EEvent eEvent, CSerial.EError eError)
@@ -343,21 +343,21 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetAdministrationMessageMap(CAdministrationDlg* dialog)
 	{
-		return dhy();
+		return GetThisAdministrationMessageMap();
 	}
 
 	internal static unsafe int InitAdministrationDialog(CAdministrationDlg* dialog)
 	{
 		DialogOnInitDialog((CDialog*)dialog);
 		*Field(dialog, 1712) = 255;
-		dhp(dialog);
-		dhq(dialog);
-		dhr(dialog);
-		dhs(dialog);
-		dht(dialog);
-		dhu(dialog);
-		dhv(dialog);
-		dhw(dialog);
+		LoadTurbulenceTimes(dialog);
+		LoadDataAbortDepths(dialog);
+		LoadDataAbortSalinities(dialog);
+		LoadManualLaunch(dialog);
+		LoadFields1013To1018(dialog);
+		LoadOptions1047To1050(dialog);
+		LoadOptions1051To1053(dialog);
+		LoadFields1045And1046(dialog);
 		UpdateData((CWnd*)dialog, 0);
 		return 1;
 	}
@@ -437,7 +437,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void RefreshAdministrationView(CAdministrationDlg* dialog)
+	internal static unsafe void OnManualLaunchClicked(CAdministrationDlg* dialog)
 	{
 		UpdateData((CWnd*)dialog, 1);
 		InvalidateRect((HWND__*)*Field(GetDlgItemWnd((CWnd*)dialog, 1039), 32), null, 1);
@@ -470,13 +470,13 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetAutomaticStartupMessageMap(CAutomaticStartupDlg* dialog)
 	{
-		return djn();
+		return GetThisAutomaticStartupMessageMap();
 	}
 
 	internal static unsafe int InitAutomaticStartupDialog(CAutomaticStartupDlg* dialog)
 	{
 		DialogOnInitDialog((CDialog*)dialog);
-		djo(dialog);
+		LoadAutomaticStartupOptions(dialog);
 		UpdateData((CWnd*)dialog, 0);
 		return 1;
 	}
@@ -534,23 +534,23 @@ internal partial class Module1
 	internal static unsafe int InitCruiseSetupDialog(CCruiseSetupDlg* dialog)
 	{
 		DialogOnInitDialog((CDialog*)dialog);
-		dkm(dialog);
+		LoadCruiseSetup(dialog);
 		return 1;
 	}
 
 	internal static unsafe void OnCruiseSetupOk(CCruiseSetupDlg* dialog)
 	{
-		// dks is not called when dkr fails, and the dialog closes only after dkn has run.
-		if (dkr(dialog) == 1 && dks(dialog) == 1)
+		// SaveCruiseSetup is not called when ValidateCruiseSetup fails, and the dialog closes only after SaveCruiseLaunchStats has run.
+		if (ValidateCruiseSetup(dialog) == 1 && SaveCruiseSetup(dialog) == 1)
 		{
-			dkn(dialog);
+			SaveCruiseLaunchStats(dialog);
 			DialogOnOK((CDialog*)dialog);
 		}
 	}
 
 	internal static unsafe AFX_MSGMAP* GetListTaskMessageMap(CListTask* task)
 	{
-		return dkz();
+		return GetThisCruiseSetupMessageMap();
 	}
 
 	internal static unsafe CRuntimeClass* GetPasswordDlgClass()
@@ -574,7 +574,7 @@ internal partial class Module1
 
 	internal static unsafe uint RemoteCommandThread(void* lpArg)
 	{
-		return dlt((CRemoteCommandSystem*)lpArg);
+		return RunRemoteCommandSystem((CRemoteCommandSystem*)lpArg);
 	}
 
 	internal static unsafe CRuntimeClass* GetRemoteCommandSystemDlgClass()
@@ -595,9 +595,9 @@ internal partial class Module1
 	internal static unsafe int InitRemoteCommandDialog(CRemoteCommandSystemDlg* dialog)
 	{
 		DialogOnInitDialog((CDialog*)dialog);
-		dmq(dialog);
-		dmr(dialog);
-		dms(dialog);
+		ShowRemoteCommands(dialog);
+		ShowWorkerState(dialog);
+		ShowPendingCommand(dialog);
 		UpdateData((CWnd*)dialog, 0);
 		return 1;
 	}
@@ -621,7 +621,7 @@ internal partial class Module1
 		}
 		try
 		{
-			return (CObject*)dnm(document);
+			return (CObject*)ConstructSeasConsoleDoc(document);
 		}
 		catch
 		{
@@ -641,7 +641,7 @@ internal partial class Module1
 	{
 		// The remote command system inside the document is handled before the base document close
 		// runs.
-		dls((CRemoteCommandSystem*)At(document, 180), uint.MaxValue);
+		StopRemoteCommandSystem((CRemoteCommandSystem*)At(document, 180), uint.MaxValue);
 		DocumentOnCloseDocument((CDocument*)document);
 	}
 
@@ -701,31 +701,31 @@ internal partial class Module1
 		// 160, 156, 164 and then the three startup options, not offset order.
 		if (*Field(document, 152) == 1)
 		{
-			dor(document);
+			RunFirstStep(document);
 		}
 		if (*Field(document, 160) == 1)
 		{
-			dot(document);
+			RunThirdStep(document);
 		}
 		if (*Field(document, 156) == 1)
 		{
-			dos(document);
+			RunSecondStep(document);
 		}
 		if (*Field(document, 164) == 1)
 		{
-			dou(document);
+			RunFourthStep(document);
 		}
 		if (*Field(document, 168) == 1)
 		{
-			dov(document);
+			RunFifthStep(document);
 		}
 		if (*Field(document, 172) == 1)
 		{
-			dow(document);
+			RunSixthStep(document);
 		}
 		if (*Field(document, 176) == 1)
 		{
-			dox(document);
+			RunSeventhStep(document);
 		}
 	}
 
@@ -743,10 +743,10 @@ internal partial class Module1
 	{
 		*Field(document, 236) = 0;
 		EmptyString((SignString*)At(document, 264));
-		delete(dpt((DocumentCache*)At(document, 224)));
+		delete(DetachCacheBuffer((DocumentCache*)At(document, 224)));
 	}
 
-	internal static unsafe int HasPendingChanges(CSeasConsoleDoc* document)
+	internal static unsafe int SaveModifiedSeasConsoleDoc(CSeasConsoleDoc* document)
 	{
 		// Collapses any nonzero result to 1.
 		return DocumentSaveModified((CDocument*)document) != 0 ? 1 : 0;
@@ -797,7 +797,7 @@ internal partial class Module1
 		}
 		try
 		{
-			return (CObject*)dqx(view);
+			return (CObject*)ConstructSeasConsoleView(view);
 		}
 		catch
 		{
@@ -813,7 +813,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetSeasConsoleViewMessageMap(CSeasConsoleView* view)
 	{
-		return dqw();
+		return GetThisSeasConsoleViewMessageMap();
 	}
 
 	internal static unsafe void DoSeasConsoleViewDataExchange(CSeasConsoleView* view, CDataExchange* pDX)
@@ -831,7 +831,7 @@ internal partial class Module1
 
 	internal static unsafe int OnSeasConsoleMessage(CSeasConsoleView* view, uint wParam, int lParam)
 	{
-		dpj(GetSeasConsoleDoc(view), wParam, lParam);
+		OnRemoteCommand(GetSeasConsoleDoc(view), wParam, lParam);
 		return 0;
 	}
 
@@ -842,17 +842,17 @@ internal partial class Module1
 
 	internal static unsafe void RefreshDocumentPanel(CSeasConsoleView* view)
 	{
-		dop(GetSeasConsoleDoc(view));
+		RefreshPanel(GetSeasConsoleDoc(view));
 	}
 
 	internal static unsafe void ClearDocumentPanel(CSeasConsoleView* view)
 	{
-		doo(GetSeasConsoleDoc(view));
+		ClearPanel(GetSeasConsoleDoc(view));
 	}
 
 	internal static unsafe void UpdateDocumentPanel(CSeasConsoleView* view)
 	{
-		doq(GetSeasConsoleDoc(view));
+		UpdatePanel(GetSeasConsoleDoc(view));
 	}
 
 	internal static unsafe CRuntimeClass* GetSmtpSettingsDlgClass()
@@ -877,14 +877,14 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetSmtpSettingsMessageMap(CSmtpServerSettingsDlg* dialog)
 	{
-		return dtf();
+		return GetThisSmtpSettingsMessageMap();
 	}
 
 	internal static unsafe int InitSmtpSettingsDialog(CSmtpServerSettingsDlg* dialog)
 	{
 		DialogOnInitDialog((CDialog*)dialog);
-		dti(dialog);
-		dtg(dialog);
+		LoadSmtpSettings(dialog);
+		FillSecurityCombo(dialog);
 		sbyte* selection = GetString((SignString*)At(dialog, 556));
 		// The control at 472 is bound to id 1033, and its window handle sits at 472 + 32.
 		// CB_SELECTSTRING (333) with a start index of -1 searches the whole list for the saved
@@ -907,7 +907,7 @@ internal partial class Module1
 		}
 		try
 		{
-			return (CObject*)dub(frame);
+			return (CObject*)ConstructMainFrame(frame);
 		}
 		catch
 		{
@@ -923,7 +923,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* frame)
 	{
-		return dua();
+		return GetThisMainFrameMessageMap();
 	}
 
 	internal static unsafe int PreCreateMainFrame(CMainFrame* frame, tagCREATESTRUCTA* cs)
@@ -939,12 +939,12 @@ internal partial class Module1
 	internal static unsafe void InitializeTrayIcon(CMainFrame* frame)
 	{
 		WndShowWindow((CWnd*)frame, 0);
-		dep((CSystemTray*)At(frame, 232), 3u, 1);
+		SetMenuDefaultItem((CSystemTray*)At(frame, 232), 3u, 1);
 	}
 
 	internal static unsafe void UpdateMainFrame(CMainFrame* frame)
 	{
-		dui(frame);
+		RefreshFrameTrayIcon(frame);
 	}
 
 	internal static unsafe int FormatMessageBuffer(FormatBuffer* destination, sbyte* format, sbyte* arguments)
@@ -956,12 +956,12 @@ internal partial class Module1
 
 	internal static unsafe void InitializeInstance(CSeasConsoleApp* application)
 	{
-		cpv((CAmverSeasApp*)application);
+		AmverSeasAppInitInstance((CAmverSeasApp*)application);
 	}
 
 	internal static unsafe int ExitInstance(CSeasConsoleApp* application)
 	{
-		return cqc((CAmverSeasApp*)application);
+		return AmverSeasAppExitInstance((CAmverSeasApp*)application);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]

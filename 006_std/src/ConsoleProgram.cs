@@ -46,7 +46,7 @@ internal partial class Module1
 	/// the shipped schemas when missing), then the single-document template opens the document,
 	/// the main frame and the view; the shown frame then hides behind its tray icon.
 	/// </summary>
-	internal static unsafe int cpv(CAmverSeasApp* application)
+	internal static unsafe int AmverSeasAppInitInstance(CAmverSeasApp* application)
 	{
 		string folder = GetStringText(At(application, 192));
 		Directory.CreateDirectory(folder);
@@ -66,7 +66,7 @@ internal partial class Module1
 	}
 
 	/// <summary>CAmverSeasApp::ExitInstance: the stores' handles are freed; the exit code is 0.</summary>
-	internal static unsafe int cqc(CAmverSeasApp* application)
+	internal static unsafe int AmverSeasAppExitInstance(CAmverSeasApp* application)
 	{
 		for (int offset = 196; offset <= 220; offset += 12)
 		{
@@ -92,7 +92,7 @@ internal partial class Module1
 	}
 
 	/// <summary>CMainFrame(): the tray icon at 232 and the status bar at 912.</summary>
-	internal static unsafe CMainFrame* dub(CMainFrame* frame)
+	internal static unsafe CMainFrame* ConstructMainFrame(CMainFrame* frame)
 	{
 		ZeroBytes(frame, 1080);
 		*(void***)frame = NewVtable(null, null, (delegate*<CMainFrame*, AFX_MSGMAP*>)&GetMainFrameMessageMap);
@@ -101,7 +101,7 @@ internal partial class Module1
 		return frame;
 	}
 
-	internal static unsafe AFX_MSGMAP* dua()
+	internal static unsafe AFX_MSGMAP* GetThisMainFrameMessageMap()
 	{
 		if (s_frameMap == null)
 		{
@@ -123,14 +123,14 @@ internal partial class Module1
 	}
 
 	/// <summary>Refreshes the tray icon.</summary>
-	internal static unsafe void dui(CMainFrame* frame)
+	internal static unsafe void RefreshFrameTrayIcon(CMainFrame* frame)
 	{
 		RefreshTrayIcon((CSystemTray*)At(frame, 232));
 	}
 
 	/// <summary>CSeasConsoleDoc(): counters and flags clear, no pending command; the vtable's first
 	/// slot is its OnCloseDocument.</summary>
-	internal static unsafe CSeasConsoleDoc* dnm(CSeasConsoleDoc* document)
+	internal static unsafe CSeasConsoleDoc* ConstructSeasConsoleDoc(CSeasConsoleDoc* document)
 	{
 		ZeroBytes(document, 268);
 		*(void***)document = NewVtable((delegate*<CSeasConsoleDoc*, void>)&CloseSeasConsoleDoc, null);
@@ -145,36 +145,36 @@ internal partial class Module1
 		*Field(document, 124 + 4 * k) += 1;
 	}
 
-	internal static unsafe void dor(CSeasConsoleDoc* document) => RunOptionStep(document, 0);
+	internal static unsafe void RunFirstStep(CSeasConsoleDoc* document) => RunOptionStep(document, 0);
 
-	internal static unsafe void dos(CSeasConsoleDoc* document) => RunOptionStep(document, 1);
+	internal static unsafe void RunSecondStep(CSeasConsoleDoc* document) => RunOptionStep(document, 1);
 
-	internal static unsafe void dot(CSeasConsoleDoc* document) => RunOptionStep(document, 2);
+	internal static unsafe void RunThirdStep(CSeasConsoleDoc* document) => RunOptionStep(document, 2);
 
-	internal static unsafe void dou(CSeasConsoleDoc* document) => RunOptionStep(document, 3);
+	internal static unsafe void RunFourthStep(CSeasConsoleDoc* document) => RunOptionStep(document, 3);
 
-	internal static unsafe void dov(CSeasConsoleDoc* document) => RunOptionStep(document, 4);
+	internal static unsafe void RunFifthStep(CSeasConsoleDoc* document) => RunOptionStep(document, 4);
 
-	internal static unsafe void dow(CSeasConsoleDoc* document) => RunOptionStep(document, 5);
+	internal static unsafe void RunSixthStep(CSeasConsoleDoc* document) => RunOptionStep(document, 5);
 
-	internal static unsafe void dox(CSeasConsoleDoc* document) => RunOptionStep(document, 6);
+	internal static unsafe void RunSeventhStep(CSeasConsoleDoc* document) => RunOptionStep(document, 6);
 
 	/// <summary>Clears the panel: the seven counters start again.</summary>
-	internal static unsafe void doo(CSeasConsoleDoc* document)
+	internal static unsafe void ClearPanel(CSeasConsoleDoc* document)
 	{
 		ZeroBytes(At(document, 124), 28);
-		doq(document);
+		UpdatePanel(document);
 	}
 
 	/// <summary>Refreshes the panel: the pending steps run, then the panel shows their counters.</summary>
-	internal static unsafe void dop(CSeasConsoleDoc* document)
+	internal static unsafe void RefreshPanel(CSeasConsoleDoc* document)
 	{
 		ApplyPendingOptions(document);
-		doq(document);
+		UpdatePanel(document);
 	}
 
 	/// <summary>Updates the panel: the view's control 1038 shows the seven counters; the update is counted.</summary>
-	internal static unsafe void doq(CSeasConsoleDoc* document)
+	internal static unsafe void UpdatePanel(CSeasConsoleDoc* document)
 	{
 		IncrementUpdateCount(document);
 		CSeasConsoleView* view = *(CSeasConsoleView**)At(document, 240);
@@ -186,17 +186,17 @@ internal partial class Module1
 
 	/// <summary>The console message (a remote command): command wParam's option becomes pending, and
 	/// the panel is refreshed.</summary>
-	internal static unsafe void dpj(CSeasConsoleDoc* document, uint wParam, int lParam)
+	internal static unsafe void OnRemoteCommand(CSeasConsoleDoc* document, uint wParam, int lParam)
 	{
 		if (wParam < 7u)
 		{
 			*Field(document, 152 + 4 * (int)wParam) = 1;
 		}
-		dop(document);
+		RefreshPanel(document);
 	}
 
 	/// <summary>The cache gives up its buffer, which its caller frees.</summary>
-	internal static unsafe void* dpt(DocumentCache* cache)
+	internal static unsafe void* DetachCacheBuffer(DocumentCache* cache)
 	{
 		void* buffer = *(void**)cache;
 		ZeroBytes(cache, 12);
@@ -204,7 +204,7 @@ internal partial class Module1
 	}
 
 	/// <summary>CSeasConsoleView(): the group box 1000 at 180, no refresh interval yet.</summary>
-	internal static unsafe CSeasConsoleView* dqx(CSeasConsoleView* view)
+	internal static unsafe CSeasConsoleView* ConstructSeasConsoleView(CSeasConsoleView* view)
 	{
 		ZeroBytes(view, 780);
 		*(void***)view = NewVtable((delegate*<CSeasConsoleView*, CDataExchange*, void>)&DoSeasConsoleViewDataExchange, null, (delegate*<CSeasConsoleView*, AFX_MSGMAP*>)&GetSeasConsoleViewMessageMap);
@@ -212,7 +212,7 @@ internal partial class Module1
 		return view;
 	}
 
-	internal static unsafe AFX_MSGMAP* dqw()
+	internal static unsafe AFX_MSGMAP* GetThisSeasConsoleViewMessageMap()
 	{
 		if (s_viewMap == null)
 		{
@@ -250,7 +250,7 @@ internal partial class Module1
 	/// The remote-command worker: until its stop flag is set it takes the queued command (at 28, -1
 	/// for none) and posts it to the window.
 	/// </summary>
-	internal static unsafe uint dlt(CRemoteCommandSystem* system)
+	internal static unsafe uint RunRemoteCommandSystem(CRemoteCommandSystem* system)
 	{
 		while (Volatile.Read(ref *Field(system, 24)) == 0)
 		{
@@ -265,7 +265,7 @@ internal partial class Module1
 	}
 
 	/// <summary>Stops the worker and waits for it (dwTimeout milliseconds).</summary>
-	internal static unsafe void dls(CRemoteCommandSystem* system, uint dwTimeout)
+	internal static unsafe void StopRemoteCommandSystem(CRemoteCommandSystem* system, uint dwTimeout)
 	{
 		StopWorker(system, 20, dwTimeout);
 	}
@@ -310,7 +310,7 @@ internal partial class Module1
 		return dialog;
 	}
 
-	internal static unsafe AFX_MSGMAP* dhy()
+	internal static unsafe AFX_MSGMAP* GetThisAdministrationMessageMap()
 	{
 		if (s_administrationMap == null)
 		{
@@ -319,7 +319,7 @@ internal partial class Module1
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1048, 1048, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnSecondCheckClicked),
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1049, 1049, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnThirdCheckClicked),
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1050, 1050, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnFourthCheckClicked),
-				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1056, 1056, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&RefreshAdministrationView),
+				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1056, 1056, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnManualLaunchClicked),
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnAdministrationOk));
 		}
 		return s_administrationMap;
@@ -331,14 +331,14 @@ internal partial class Module1
 	{
 		if (UpdateData((CWnd*)dialog, 1) == 1)
 		{
-			dhp(dialog, true);
-			dhq(dialog, true);
-			dhr(dialog, true);
-			dhs(dialog, true);
-			dht(dialog, true);
-			dhu(dialog, true);
-			dhv(dialog, true);
-			dhw(dialog, true);
+			LoadTurbulenceTimes(dialog, true);
+			LoadDataAbortDepths(dialog, true);
+			LoadDataAbortSalinities(dialog, true);
+			LoadManualLaunch(dialog, true);
+			LoadFields1013To1018(dialog, true);
+			LoadOptions1047To1050(dialog, true);
+			LoadOptions1051To1053(dialog, true);
+			LoadFields1045And1046(dialog, true);
 			DialogOnOK((CDialog*)dialog);
 		}
 	}
@@ -365,25 +365,25 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void dhp(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (384, "TurbulenceDelayTime"), (472, "TurbulenceIdleDataAbortTime"), (560, "TurbulenceDataAbortTime"));
+	internal static unsafe void LoadTurbulenceTimes(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (384, "TurbulenceDelayTime"), (472, "TurbulenceIdleDataAbortTime"), (560, "TurbulenceDataAbortTime"));
 
-	internal static unsafe void dhq(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (648, "StandardIdleDataAbortDepth"), (736, "AccelerationPrecursorDataAbortDepth"));
+	internal static unsafe void LoadDataAbortDepths(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (648, "StandardIdleDataAbortDepth"), (736, "AccelerationPrecursorDataAbortDepth"));
 
-	internal static unsafe void dhr(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (824, "StandardIdleDataAbortSalinity"), (1000, "AccelerationPrecursorDataAbortSalinity"));
+	internal static unsafe void LoadDataAbortSalinities(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (824, "StandardIdleDataAbortSalinity"), (1000, "AccelerationPrecursorDataAbortSalinity"));
 
-	internal static unsafe void dhs(CAdministrationDlg* dialog, bool save = false)
+	internal static unsafe void LoadManualLaunch(CAdministrationDlg* dialog, bool save = false)
 	{
 		LoadAdminFields(dialog, save, true, (912, "ManualLaunch"));
 		LoadAdminFields(dialog, save, false, (1088, "AutolauncherModemNumber"));
 	}
 
-	internal static unsafe void dht(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (1176, "Field1013"), (1264, "Field1014"), (1352, "Field1015"), (1440, "Field1016"), (1528, "Field1017"), (1616, "Field1018"));
+	internal static unsafe void LoadFields1013To1018(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (1176, "Field1013"), (1264, "Field1014"), (1352, "Field1015"), (1440, "Field1016"), (1528, "Field1017"), (1616, "Field1018"));
 
-	internal static unsafe void dhu(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, true, (1896, "Option1047"), (1984, "Option1048"), (2072, "Option1049"), (2160, "Option1050"));
+	internal static unsafe void LoadOptions1047To1050(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, true, (1896, "Option1047"), (1984, "Option1048"), (2072, "Option1049"), (2160, "Option1050"));
 
-	internal static unsafe void dhv(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, true, (2248, "Option1051"), (2336, "Option1052"), (2424, "Option1053"));
+	internal static unsafe void LoadOptions1051To1053(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, true, (2248, "Option1051"), (2336, "Option1052"), (2424, "Option1053"));
 
-	internal static unsafe void dhw(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (2512, "Field1045"), (2600, "Field1046"));
+	internal static unsafe void LoadFields1045And1046(CAdministrationDlg* dialog, bool save = false) => LoadAdminFields(dialog, save, false, (2512, "Field1045"), (2600, "Field1046"));
 
 	/// <summary>CAutomaticStartupDlg(): shows the document's options.</summary>
 	internal static unsafe CAutomaticStartupDlg* NewAutomaticStartupDlg(CSeasConsoleDoc* document)
@@ -394,11 +394,11 @@ internal partial class Module1
 	}
 
 	/// <summary>The start-up's map: CDialog's, with OK going to the start-up's own OnOK.</summary>
-	internal static unsafe AFX_MSGMAP* djn() => s_automaticStartupMap != null ? s_automaticStartupMap : (s_automaticStartupMap = NewMessageMap(&DialogMessageMap,
+	internal static unsafe AFX_MSGMAP* GetThisAutomaticStartupMessageMap() => s_automaticStartupMap != null ? s_automaticStartupMap : (s_automaticStartupMap = NewMessageMap(&DialogMessageMap,
 		new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr)(delegate*<CAutomaticStartupDlg*, void>)&OnAutomaticStartupOk)));
 
 	/// <summary>The start-up's OK: the controls are taken, the three options go to the document's
-	/// setters and the four pending flags back where djo loaded them from; check 1042 (144) has no
+	/// setters and the four pending flags back where LoadAutomaticStartupOptions loaded them from; check 1042 (144) has no
 	/// value in the document and stays as it is.</summary>
 	internal static unsafe void OnAutomaticStartupOk(CAutomaticStartupDlg* dialog)
 	{
@@ -417,7 +417,7 @@ internal partial class Module1
 	}
 
 	/// <summary>The checks show the three automatic start-up options (168 to 176), then the four pending flags (152 to 164).</summary>
-	internal static unsafe void djo(CAutomaticStartupDlg* dialog)
+	internal static unsafe void LoadAutomaticStartupOptions(CAutomaticStartupDlg* dialog)
 	{
 		CSeasConsoleDoc* document = *(CSeasConsoleDoc**)At(dialog, 148);
 		int[] sources = { 168, 172, 176, 152, 156, 160, 164 };
@@ -437,11 +437,11 @@ internal partial class Module1
 
 	/// <summary>The cruise set-up's map (GetListTaskMessageMap, among its members, returns it): CDialog's,
 	/// with OK going to the set-up's own OnOK.</summary>
-	internal static unsafe AFX_MSGMAP* dkz() => s_cruiseSetupMap != null ? s_cruiseSetupMap : (s_cruiseSetupMap = NewMessageMap(&DialogMessageMap,
+	internal static unsafe AFX_MSGMAP* GetThisCruiseSetupMessageMap() => s_cruiseSetupMap != null ? s_cruiseSetupMap : (s_cruiseSetupMap = NewMessageMap(&DialogMessageMap,
 		new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr)(delegate*<CCruiseSetupDlg*, void>)&OnCruiseSetupOk)));
 
 	/// <summary>Loads the rider's details and the counts from Setup into the controls.</summary>
-	internal static unsafe void dkm(CCruiseSetupDlg* dialog)
+	internal static unsafe void LoadCruiseSetup(CCruiseSetupDlg* dialog)
 	{
 		DataTable rider = GetRiderInfo(*(CCruiseReportProvider**)At(dialog, 556));
 		if (rider != null && rider.Rows.Count > 0)
@@ -456,10 +456,10 @@ internal partial class Module1
 	}
 
 	/// <summary>The check on OK: the controls' values pass their exchange and checks.</summary>
-	internal static unsafe int dkr(CCruiseSetupDlg* dialog) => UpdateData((CWnd*)dialog, 1);
+	internal static unsafe int ValidateCruiseSetup(CCruiseSetupDlg* dialog) => UpdateData((CWnd*)dialog, 1);
 
 	/// <summary>Saves the rider's details and counts; a failed save is reported.</summary>
-	internal static unsafe int dks(CCruiseSetupDlg* dialog)
+	internal static unsafe int SaveCruiseSetup(CCruiseSetupDlg* dialog)
 	{
 		var store = *(CCruiseReportProvider**)At(dialog, 556);
 		if (SaveRiderInfo(store, GetStringText(At(dialog, 200)), GetStringText(At(dialog, 288)), GetStringText(At(dialog, 376)), *Field(dialog, 464), *Field(dialog, 552)))
@@ -471,7 +471,7 @@ internal partial class Module1
 	}
 
 	/// <summary>After the save: the counts go on as the launch statistics.</summary>
-	internal static unsafe void dkn(CCruiseSetupDlg* dialog)
+	internal static unsafe void SaveCruiseLaunchStats(CCruiseSetupDlg* dialog)
 	{
 		SaveLaunchStats(*(CCruiseReportProvider**)At(dialog, 556), *Field(dialog, 464), *Field(dialog, 552));
 	}
@@ -488,7 +488,7 @@ internal partial class Module1
 	}
 
 	/// <summary>Lists the commands, one a line, in the edit 1044.</summary>
-	internal static unsafe void dmq(CRemoteCommandSystemDlg* dialog)
+	internal static unsafe void ShowRemoteCommands(CRemoteCommandSystemDlg* dialog)
 	{
 		var commands = (CStringArray*)*(CRemoteCommandSystem**)At(dialog, 380);
 		var lines = new string[*Field(commands, 8)];
@@ -500,13 +500,13 @@ internal partial class Module1
 	}
 
 	/// <summary>The radio shows whether the worker runs (0) or is stopped (1).</summary>
-	internal static unsafe void dmr(CRemoteCommandSystemDlg* dialog)
+	internal static unsafe void ShowWorkerState(CRemoteCommandSystemDlg* dialog)
 	{
 		*Field(dialog, 284) = *(void**)At(*(CRemoteCommandSystem**)At(dialog, 380), 20) != null ? 0 : 1;
 	}
 
 	/// <summary>The check shows whether a command waits to be sent.</summary>
-	internal static unsafe void dms(CRemoteCommandSystemDlg* dialog)
+	internal static unsafe void ShowPendingCommand(CRemoteCommandSystemDlg* dialog)
 	{
 		*Field(dialog, 288) = *Field(*(CRemoteCommandSystem**)At(dialog, 380), 28) >= 0 ? 1 : 0;
 	}
@@ -519,10 +519,10 @@ internal partial class Module1
 		return dialog;
 	}
 
-	internal static unsafe AFX_MSGMAP* dtf() => DialogMessageMap();
+	internal static unsafe AFX_MSGMAP* GetThisSmtpSettingsMessageMap() => DialogMessageMap();
 
 	/// <summary>Loads the SMTP settings from the Admin values, then shows them.</summary>
-	internal static unsafe void dti(CSmtpServerSettingsDlg* dialog)
+	internal static unsafe void LoadSmtpSettings(CSmtpServerSettingsDlg* dialog)
 	{
 		var store = *(CAdminDataProvider**)At(dialog, 560);
 		string[] keys = { "SmtpServer", "SmtpPort", "SmtpUser", "SmtpPassword" };
@@ -536,7 +536,7 @@ internal partial class Module1
 	}
 
 	/// <summary>Fills the security combo (1033).</summary>
-	internal static unsafe void dtg(CSmtpServerSettingsDlg* dialog)
+	internal static unsafe void FillSecurityCombo(CSmtpServerSettingsDlg* dialog)
 	{
 		foreach (string security in new[] { "None", "SSL", "TLS" })
 		{
@@ -573,7 +573,7 @@ internal partial class Module1
 		ShowTrayIcon(tray);
 	}
 
-	internal static unsafe AFX_MSGMAP* der()
+	internal static unsafe AFX_MSGMAP* GetThisSystemTrayMessageMap()
 	{
 		if (s_trayMap == null)
 		{
@@ -586,7 +586,7 @@ internal partial class Module1
 	}
 
 	/// <summary>CSystemTray::SetMenuDefaultItem: the item at 608, by position at 612.</summary>
-	internal static unsafe int dep(CSystemTray* tray, uint uItem, int bByPos)
+	internal static unsafe int SetMenuDefaultItem(CSystemTray* tray, uint uItem, int bByPos)
 	{
 		*Field(tray, 608) = (int)uItem;
 		*Field(tray, 612) = bByPos;

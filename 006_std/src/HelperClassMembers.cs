@@ -102,14 +102,14 @@ internal partial class Module1
 	/// <summary>CSerialWnd's destructor: the port closes, with its listener.</summary>
 	internal static unsafe void DestroySerialWnd(CSerialWnd* serial)
 	{
-		ResetAndStartWatching(serial);
+		CloseSerialWnd(serial);
 	}
 
 	/// <summary>
 	/// CSerialEx's listener: until its stop flag (28) is set, it waits for the port's events; while
 	/// data waits to be read and the mask asks for it, the event (EEventRecv) goes to OnEvent.
 	/// </summary>
-	internal static unsafe uint dgw(CSerialEx* serial)
+	internal static unsafe uint RunSerialListener(CSerialEx* serial)
 	{
 		uint mask;
 		while (Volatile.Read(ref *Field(serial, 28)) == 0 && WaitCommEvent((void*)*Field(serial, 8), &mask, 100u) != 0)
@@ -124,7 +124,7 @@ internal partial class Module1
 	}
 
 	/// <summary>CSerialEx::Close: the listener stops and is waited for, then the port closes.</summary>
-	internal static unsafe int dgt(CSerialEx* serial)
+	internal static unsafe int CloseSerialEx(CSerialEx* serial)
 	{
 		StopWorker(serial, 24, uint.MaxValue);
 		return ClosePort((CSerial*)serial);
@@ -198,7 +198,7 @@ internal partial class Module1
 
 	/// <summary>CArray::SetSize for icons, laid out as MFC's other slot arrays: the new slots are empty;
 	/// growth is by nGrowBy (-1 keeps it).</summary>
-	internal static unsafe void dfg(HandleState* state, int nNewSize, int nGrowBy)
+	internal static unsafe void SetIconArraySize(IconArray* state, int nNewSize, int nGrowBy)
 	{
 		if (nGrowBy >= 0)
 		{

@@ -91,7 +91,7 @@ unsafe partial class Module1
 	}
 	// Converts a pdu array of 8 bit bytes to a string of 7 bit characters and
 	// returns the result of the conversion.
-	internal static int PackGsm7Bit(CPduConverter* self, byte* pdu, int pdulength, sbyte** ascii)
+	internal static int UnpackSevenBitPdu(CPduConverter* self, byte* pdu, int pdulength, sbyte** ascii)
 	{
 	  // Output is at most 8 characters per 7 bytes plus one, so twice the length plus 10 is
 	  // enough. For example, 7 bytes give 8 characters in a 24-byte buffer. With zero bytes the
@@ -445,7 +445,7 @@ unsafe partial class Module1
 		return rectLeft;
 	}
 
-	internal static int ReturnTrue(CXGroupBox* self, CDC* pDC)
+	internal static int OnEraseBkgnd(CXGroupBox* self, CDC* pDC)
 	{
     return 1;
   }
@@ -985,7 +985,7 @@ unsafe partial class Module1
 	}
 
 	internal static void
-	HandleTrayMenu
+	CustomizeMenu
 	(
 	  CSystemTray* self,
 	  CMenu* menu

@@ -287,7 +287,7 @@ internal unsafe struct CSystemTray
 /// <summary>A CArray of icons: data at 4, size at 8, capacity at 12, growth at 16.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 20)]
 [NativeCppClass]
-internal struct HandleState
+internal struct IconArray
 {
 }
 
