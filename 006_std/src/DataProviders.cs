@@ -13,65 +13,56 @@ internal unsafe partial class Module1
     /// Sets the Value column of the Admin row whose Key matches sKey, and does nothing when the
     /// Admin table or the database file is missing.
     /// </summary>
-    internal static void UpdateAdminValue(CAdminDataProvider* e, string sKey, string sValue)
+    internal static void UpdateAdminValue(CAdminDataProvider* provider, string sKey, string sValue)
     {
-        var fResult = true;
-        if (AdminDatabaseExists(e) == fResult)
+        if (AdminDatabaseExists(provider))
         {
             Dictionary<string, string> dictionary = new();
             dictionary.Add("Value", sValue);
-            var sCondition = "'";
             // Single quotes make a string literal, never a column, and quoting doubles any embedded
             // quote, so sKey a'b becomes 'a''b'. A null sKey yields '' and matches Key = ''.
-            UpdateRecords((CSQLiteDataProvider*)e, "Admin", dictionary, $"Key = {sCondition + sKey?.Replace("'", "''") + sCondition}");
-            (dictionary as IDisposable)?.Dispose();
+            UpdateRecords((CSQLiteDataProvider*)provider, "Admin", dictionary, $"Key = '{sKey?.Replace("'", "''")}'");
         }
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool HasXbtTable(CCruiseReportProvider* e)
+    internal static bool HasXbtTable(CCruiseReportProvider* provider)
     {
-        var fResult = true;
-        var fResult2 = false;
+        var exists = false;
         // The slot at offset 4 holds a GCHandle to the database path string, and offset 8 holds
         // the connection string.
-        var handle = new IntPtr(*(int*)((nint)e + 4));
-        var gCHandle = (GCHandle)handle;
+        var pathHandle = (GCHandle)new IntPtr(*(int*)((nint)provider + 4));
         // A missing file returns false without opening a connection, because opening one could
         // create an empty database at that path.
-        if (File.Exists((string)gCHandle.Target) == fResult)
+        if (File.Exists((string)pathHandle.Target))
         {
-            fResult2 = TableExists((CSQLiteDataProvider*)e, "XBT");
+            exists = TableExists((CSQLiteDataProvider*)provider, "XBT");
         }
-        return fResult2;
+        return exists;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool HasSetupTable(CCruiseReportProvider* e)
+    internal static bool HasSetupTable(CCruiseReportProvider* provider)
     {
-        var fResult = true;
-        var fResult2 = false;
-        var handle = new IntPtr(*(int*)((nint)e + 4));
-        var gCHandle = (GCHandle)handle;
-        if (File.Exists((string)gCHandle.Target) == fResult)
+        var exists = false;
+        var pathHandle = (GCHandle)new IntPtr(*(int*)((nint)provider + 4));
+        if (File.Exists((string)pathHandle.Target))
         {
-            fResult2 = TableExists((CSQLiteDataProvider*)e, "Setup");
+            exists = TableExists((CSQLiteDataProvider*)provider, "Setup");
         }
-        return fResult2;
+        return exists;
     }
     /// <summary>
     /// Returns null when the file or the Setup table is missing. Otherwise it returns every Setup
     /// row, not only Id 1.
     /// </summary>
-    internal static DataTable GetRiderInfo(CCruiseReportProvider* e)
+    internal static DataTable GetRiderInfo(CCruiseReportProvider* provider)
     {
-        var fResult = true;
         DataTable dataTable = null;
-        var handle = new IntPtr(*(int*)((nint)e + 4));
-        var gCHandle = (GCHandle)handle;
-        if (File.Exists((string)gCHandle.Target) == fResult && (TableExists((CSQLiteDataProvider*)e, "Setup")) == fResult)
+        var pathHandle = (GCHandle)new IntPtr(*(int*)((nint)provider + 4));
+        if (File.Exists((string)pathHandle.Target) && TableExists((CSQLiteDataProvider*)provider, "Setup"))
         {
             // Each column gets an alias so the DataTable column names stay fixed whatever the
             // stored case.
-            dataTable = ExecuteQuery((CSQLiteDataProvider*)e, "SELECT RiderName \"RiderName\", RiderPhone \"RiderPhone\", RiderEmail \"RiderEmail\", DeployedXbts \"DeployedXbts\", NumberOfLaunches \"NumberOfLaunches\" FROM Setup;");
+            dataTable = ExecuteQuery((CSQLiteDataProvider*)provider, "SELECT RiderName \"RiderName\", RiderPhone \"RiderPhone\", RiderEmail \"RiderEmail\", DeployedXbts \"DeployedXbts\", NumberOfLaunches \"NumberOfLaunches\" FROM Setup;");
         }
         return dataTable;
     }
@@ -80,11 +71,10 @@ internal unsafe partial class Module1
     /// row must already exist.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool SaveRiderInfo(CCruiseReportProvider* e, string sRiderName, string sRiderPhone, string sRiderEmail, int iDeployedXbts, int iNumberOfLaunches)
+    internal static bool SaveRiderInfo(CCruiseReportProvider* provider, string sRiderName, string sRiderPhone, string sRiderEmail, int iDeployedXbts, int iNumberOfLaunches)
     {
-        var fResult = true;
-        var fResult2 = false;
-        if (HasSetupTable(e) == fResult)
+        var saved = false;
+        if (HasSetupTable(provider))
         {
             Dictionary<string, string> dictionary = new();
             // Setting Id to 1 inside the row selected by Id = 1 leaves the key unchanged.
@@ -92,184 +82,156 @@ internal unsafe partial class Module1
             dictionary.Add("RiderName", sRiderName);
             dictionary.Add("RiderPhone", sRiderPhone);
             dictionary.Add("RiderEmail", sRiderEmail);
-            var num = iDeployedXbts;
-            dictionary.Add("DeployedXbts", num.ToString());
-            var num2 = iNumberOfLaunches;
-            dictionary.Add("NumberOfLaunches", num2.ToString());
-            fResult2 = UpdateRecords((CSQLiteDataProvider*)e, "Setup", dictionary, "Id = 1");
-            (dictionary as IDisposable)?.Dispose();
+            dictionary.Add("DeployedXbts", iDeployedXbts.ToString());
+            dictionary.Add("NumberOfLaunches", iNumberOfLaunches.ToString());
+            saved = UpdateRecords((CSQLiteDataProvider*)provider, "Setup", dictionary, "Id = 1");
         }
-        return fResult2;
+        return saved;
     }
     /// <summary>
     /// Updates only the two counters and leaves the observer's contact details as they are.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool SaveLaunchStats(CCruiseReportProvider* e, int iDeployedXbts, int iNumberOfLaunches)
+    internal static bool SaveLaunchStats(CCruiseReportProvider* provider, int iDeployedXbts, int iNumberOfLaunches)
     {
-        var fResult = true;
-        var fResult2 = false;
-        if (HasSetupTable(e) == fResult)
+        var saved = false;
+        if (HasSetupTable(provider))
         {
             Dictionary<string, string> dictionary = new();
-            var num = iDeployedXbts;
-            dictionary.Add("DeployedXbts", num.ToString());
-            var num2 = iNumberOfLaunches;
-            dictionary.Add("NumberOfLaunches", num2.ToString());
-            fResult2 = UpdateRecords((CSQLiteDataProvider*)e, "Setup", dictionary, "Id = 1");
-            (dictionary as IDisposable)?.Dispose();
+            dictionary.Add("DeployedXbts", iDeployedXbts.ToString());
+            dictionary.Add("NumberOfLaunches", iNumberOfLaunches.ToString());
+            saved = UpdateRecords((CSQLiteDataProvider*)provider, "Setup", dictionary, "Id = 1");
         }
-        return fResult2;
+        return saved;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool HasCmsCommandErrorTable(CIridiumSmsServiceDataProvider* e)
+    internal static bool HasCmsCommandErrorTable(CIridiumSmsServiceDataProvider* provider)
     {
-        var fResult = true;
-        var fResult2 = false;
-        var handle = new IntPtr(*(int*)((nint)e + 4));
-        var gCHandle = (GCHandle)handle;
-        if (File.Exists((string)gCHandle.Target) == fResult)
+        var exists = false;
+        var pathHandle = (GCHandle)new IntPtr(*(int*)((nint)provider + 4));
+        if (File.Exists((string)pathHandle.Target))
         {
-            fResult2 = TableExists((CSQLiteDataProvider*)e, "CmsCommandErrorMessages");
+            exists = TableExists((CSQLiteDataProvider*)provider, "CmsCommandErrorMessages");
         }
-        return fResult2;
+        return exists;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool HasIridiumSmsHandlerTable(CIridiumSmsServiceDataProvider* e)
+    internal static bool HasIridiumSmsHandlerTable(CIridiumSmsServiceDataProvider* provider)
     {
-        var fResult = true;
-        var fResult2 = false;
-        var handle = new IntPtr(*(int*)((nint)e + 4));
-        var gCHandle = (GCHandle)handle;
-        if (File.Exists((string)gCHandle.Target) == fResult)
+        var exists = false;
+        var pathHandle = (GCHandle)new IntPtr(*(int*)((nint)provider + 4));
+        if (File.Exists((string)pathHandle.Target))
         {
-            fResult2 = TableExists((CSQLiteDataProvider*)e, "IridiumSmsHandler");
+            exists = TableExists((CSQLiteDataProvider*)provider, "IridiumSmsHandler");
         }
-        return fResult2;
+        return exists;
     }
     /// <summary>
     /// The path must be set before any connection is opened, because the connection string at
     /// offset 8 is derived from it. For example, C:\x.db gives Data Source=C:\x.db.
     /// </summary>
-    internal static void SetDatabasePath(CSQLiteDataProvider* e, string sDataBasePath)
+    internal static void SetDatabasePath(CSQLiteDataProvider* provider, string sDataBasePath)
     {
-        var handle = new IntPtr(*(int*)((nint)e + 4));
-        var gCHandle = (GCHandle)handle;
-        gCHandle.Target = sDataBasePath;
+        var pathHandle = (GCHandle)new IntPtr(*(int*)((nint)provider + 4));
+        pathHandle.Target = sDataBasePath;
         // The path is read back through the handle rather than from sDataBasePath, so the stored
         // copy is the one used.
-        var handle2 = new IntPtr(*(int*)((nint)e + 4));
-        var gCHandle2 = (GCHandle)handle2;
-        var text = (string)gCHandle2.Target;
-        var text2 = "Data Source=" + text;
-        var handle3 = new IntPtr(*(int*)((nint)e + 8));
-        var gCHandle3 = (GCHandle)handle3;
-        gCHandle3.Target = text2;
+        var connectionStringHandle = (GCHandle)new IntPtr(*(int*)((nint)provider + 8));
+        connectionStringHandle.Target = "Data Source=" + (string)pathHandle.Target;
     }
     /// <summary>
     /// Opens and closes a connection only to prove the connection string works. On failure the
     /// exception message is stored in the slot at offset 0.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool TestConnection(CSQLiteDataProvider* e)
+    internal static bool TestConnection(CSQLiteDataProvider* provider)
     {
         SQLiteConnection sQLiteConnection = null;
-        var fResult = true;
-        var handle = new IntPtr(*(int*)e);
+        var connected = true;
+        var handle = new IntPtr(*(int*)provider);
         var gCHandle = (GCHandle)handle;
         _ = gCHandle.Target;
         try
         {
-            sQLiteConnection = new(GetBufferText((ConnectionStringBuffer*)((nint)e + 8)));
+            sQLiteConnection = new(GetBufferText((ConnectionStringBuffer*)((nint)provider + 8)));
             sQLiteConnection.Open();
             sQLiteConnection.Close();
-            ((IDisposable)(object)sQLiteConnection)?.Dispose();
+            sQLiteConnection.Dispose();
         }
         catch (Exception ex)
         {
             // Any failure, including a bad path or a locked file, is reported as false, and the
             // message goes to the error slot.
-            fResult = false;
-            var text = ex.Message;
-            var handle2 = new IntPtr(*(int*)e);
-            var gCHandle2 = (GCHandle)handle2;
-            gCHandle2.Target = text;
-            (ex as IDisposable)?.Dispose();
+            connected = false;
+            SetBufferText((ConnectionStringBuffer*)provider, ex.Message);
             // Opening can fail after the connection object is built, so it is closed and disposed
             // here whether or not it reached the Open state.
             if (sQLiteConnection != null)
             {
                 sQLiteConnection.Close();
-                ((IDisposable)(object)sQLiteConnection).Dispose();
+                sQLiteConnection.Dispose();
             }
         }
-        return fResult;
+        return connected;
     }
     /// <summary>
     /// Returns false for an empty name, a missing table or any error. Each case leaves a message in
     /// the slot at offset 0.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool TableExists(CSQLiteDataProvider* e, string sTableName)
+    internal static bool TableExists(CSQLiteDataProvider* provider, string sTableName)
     {
         SQLiteConnection sQLiteConnection = null;
-        var fResult = false;
-        var handle = new IntPtr(*(int*)e);
+        var exists = false;
+        var handle = new IntPtr(*(int*)provider);
         var gCHandle = (GCHandle)handle;
         _ = gCHandle.Target;
         if (sTableName.Length != 0)
         {
             try
             {
-                sQLiteConnection = new(GetBufferText((ConnectionStringBuffer*)((nint)e + 8)));
+                sQLiteConnection = new(GetBufferText((ConnectionStringBuffer*)((nint)provider + 8)));
                 sQLiteConnection.Open();
                 // Table_Name is matched through DataTable.Select, so a quote in sTableName changes
                 // the filter expression.
                 if (sQLiteConnection.GetSchema("Tables").Select("Table_Name = '" + sTableName + "'").Length != 0)
                 {
-                    fResult = true;
+                    exists = true;
                 }
                 else
                 {
                     // A missing table is not an exception. The message includes the path from
                     // offset 4 to show which file was checked.
-                    SetBufferText((ConnectionStringBuffer*)e, "Table '" + sTableName + "' in " + GetBufferText((ConnectionStringBuffer*)((nint)e + 4)) + " doesn't exist.");
+                    SetBufferText((ConnectionStringBuffer*)provider, "Table '" + sTableName + "' in " + GetBufferText((ConnectionStringBuffer*)((nint)provider + 4)) + " doesn't exist.");
                 }
                 sQLiteConnection.Close();
-                ((IDisposable)(object)sQLiteConnection)?.Dispose();
+                sQLiteConnection.Dispose();
             }
             catch (Exception ex)
             {
-                var text = ex.Message;
-                var handle2 = new IntPtr(*(int*)e);
-                var gCHandle2 = (GCHandle)handle2;
-                gCHandle2.Target = text;
-                (ex as IDisposable)?.Dispose();
+                SetBufferText((ConnectionStringBuffer*)provider, ex.Message);
                 if (sQLiteConnection != null)
                 {
                     sQLiteConnection.Close();
-                    ((IDisposable)(object)sQLiteConnection).Dispose();
+                    sQLiteConnection.Dispose();
                 }
             }
         }
         else
         {
-            var text2 = "CSQLiteDataProvider::IsTableExists - Table name empty.";
-            var handle3 = new IntPtr(*(int*)e);
-            var gCHandle3 = (GCHandle)handle3;
-            gCHandle3.Target = text2;
+            SetBufferText((ConnectionStringBuffer*)provider, "CSQLiteDataProvider::IsTableExists - Table name empty.");
         }
-        return fResult;
+        return exists;
     }
     /// <summary>
     /// Builds one UPDATE from the column to value pairs. Values are quoted with single quotes,
     /// while the table name and condition are inserted as given.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool UpdateRecords(CSQLiteDataProvider* e, string tableName, Dictionary<string, string> data, string condition)
+    internal static bool UpdateRecords(CSQLiteDataProvider* provider, string tableName, Dictionary<string, string> data, string condition)
     {
         string text = null;
-        var fResult = true;
+        var updated = true;
         // With an empty dictionary, text stays null and the statement becomes "set  where", which
         // fails and returns false.
         if (data.Count >= 1)
@@ -291,37 +253,29 @@ internal unsafe partial class Module1
         }
         try
         {
-            ExecuteNonQuery(e, $"update {tableName} set {text} where {condition};");
+            ExecuteNonQuery(provider, $"update {tableName} set {text} where {condition};");
         }
         catch (Exception ex)
         {
-            var text2 = ex.Message;
-            var handle = new IntPtr(*(int*)e);
-            var gCHandle = (GCHandle)handle;
-            gCHandle.Target = text2;
-            (ex as IDisposable)?.Dispose();
-            fResult = false;
+            SetBufferText((ConnectionStringBuffer*)provider, ex.Message);
+            updated = false;
         }
-        return fResult;
+        return updated;
     }
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool ClearTable(CSQLiteDataProvider* e, string table)
+    internal static bool ClearTable(CSQLiteDataProvider* provider, string table)
     {
-        var fResult = true;
+        var cleared = true;
         try
         {
             // Deletes every row but keeps the table and its schema.
-            ExecuteNonQuery(e, $"delete from {table};");
+            ExecuteNonQuery(provider, $"delete from {table};");
         }
         catch (Exception ex)
         {
-            var text = ex.Message;
-            var handle = new IntPtr(*(int*)e);
-            var gCHandle = (GCHandle)handle;
-            gCHandle.Target = text;
-            (ex as IDisposable)?.Dispose();
-            fResult = false;
+            SetBufferText((ConnectionStringBuffer*)provider, ex.Message);
+            cleared = false;
         }
-        return fResult;
+        return cleared;
     }
 }
