@@ -269,7 +269,7 @@ public unsafe class Part006Tests
             void* slot = M.@new(4);
             *(int*)slot = 0;
             M.SetStringText(slot, command);
-            M.AddString((part006::CStringArray*)system, (part006::ATL.HandleWrapper*)slot);
+            M.AddString((part006::CStringArray*)system, (part006::ATL.CStringT*)slot);
         }
         var dialog = M.NewRemoteCommandSystemDlg(system);
         M.DialogCreate((CDialog*)dialog, null, null);

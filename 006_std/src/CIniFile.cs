@@ -19,11 +19,11 @@ internal unsafe struct CIniFile
     internal struct section
     {
         [SpecialName]
-        public static void Release(section* e)
+        public static void Release(section* self)
         {
             // Frees the resources a 72-byte section holds. The section must not be used
             // afterwards.
-            Module1.DestroySection(e);
+            Module1.DestroySection(self);
         }
     }
 }

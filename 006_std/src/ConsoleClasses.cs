@@ -1,8 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
-using HandleWrapper = ATL.HandleWrapper;
-using SignString = ATL.HandleWrapper;
+using CStringT = ATL.CStringT;
 
 internal partial class Module1
 {
@@ -129,11 +128,11 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CSerial.EBaudrate ParseBaudRate(HandleWrapper* sBaudRate)
+	internal static unsafe CSerial.EBaudrate ParseBaudRate(CStringT* sBaudRate)
 	{
 		// atoi returns 0 for non-numeric text, so it maps to EBaudUnknown. Trailing junk is
 		// ignored, so "9600x" parses as 9600.
-		switch (atoi(GetString((SignString*)sBaudRate)))
+		switch (atoi(GetString(sBaudRate)))
 		{
 			case 300:
 				return CSerial.EBaudrate.EBaud300;
@@ -162,10 +161,10 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CSerial.EDataBits ParseDataBits(HandleWrapper* sDataBits)
+	internal static unsafe CSerial.EDataBits ParseDataBits(CStringT* sDataBits)
 	{
 		// Only 5 to 8 are accepted. Anything else, including empty text, gives EDataUnknown.
-		switch (atoi(GetString((SignString*)sDataBits)))
+		switch (atoi(GetString(sDataBits)))
 		{
 			case 5:
 				return CSerial.EDataBits.EData5;
@@ -286,39 +285,39 @@ internal partial class Module1
 		// Each control is bound before its value. A DDV_MaxChars call must directly follow the
 		// DDX_Text of the same field.
 		DDX_Control(pDX, 1019, (CWnd*)At(dialog, 300));
-		DDX_Text(pDX, 1019, (HandleWrapper*)At(dialog, 384));
-		DDV_MaxChars(pDX, (HandleWrapper*)At(dialog, 384), 4);
+		DDX_Text(pDX, 1019, (CStringT*)At(dialog, 384));
+		DDV_MaxChars(pDX, (CStringT*)At(dialog, 384), 4);
 		DDX_Control(pDX, 1021, (CWnd*)At(dialog, 388));
-		DDX_Text(pDX, 1021, (HandleWrapper*)At(dialog, 472));
+		DDX_Text(pDX, 1021, (CStringT*)At(dialog, 472));
 		DDX_Control(pDX, 1020, (CWnd*)At(dialog, 476));
-		DDX_Text(pDX, 1020, (HandleWrapper*)At(dialog, 560));
-		DDV_MaxChars(pDX, (HandleWrapper*)At(dialog, 560), 10);
+		DDX_Text(pDX, 1020, (CStringT*)At(dialog, 560));
+		DDV_MaxChars(pDX, (CStringT*)At(dialog, 560), 10);
 		DDX_Control(pDX, 1004, (CWnd*)At(dialog, 564));
-		DDX_Text(pDX, 1004, (HandleWrapper*)At(dialog, 648));
+		DDX_Text(pDX, 1004, (CStringT*)At(dialog, 648));
 		DDX_Control(pDX, 1006, (CWnd*)At(dialog, 652));
-		DDX_Text(pDX, 1006, (HandleWrapper*)At(dialog, 736));
+		DDX_Text(pDX, 1006, (CStringT*)At(dialog, 736));
 		DDX_Control(pDX, 1007, (CWnd*)At(dialog, 740));
-		DDX_Text(pDX, 1007, (HandleWrapper*)At(dialog, 824));
-		DDV_MaxChars(pDX, (HandleWrapper*)At(dialog, 824), 7);
+		DDX_Text(pDX, 1007, (CStringT*)At(dialog, 824));
+		DDV_MaxChars(pDX, (CStringT*)At(dialog, 824), 7);
 		DDX_Control(pDX, 1056, (CWnd*)At(dialog, 828));
 		DDX_Check(pDX, 1056, Field(dialog, 912));
 		DDX_Control(pDX, 1008, (CWnd*)At(dialog, 916));
-		DDX_Text(pDX, 1008, (HandleWrapper*)At(dialog, 1000));
-		DDV_MaxChars(pDX, (HandleWrapper*)At(dialog, 1000), 7);
+		DDX_Text(pDX, 1008, (CStringT*)At(dialog, 1000));
+		DDV_MaxChars(pDX, (CStringT*)At(dialog, 1000), 7);
 		DDX_Control(pDX, 1012, (CWnd*)At(dialog, 1004));
-		DDX_Text(pDX, 1012, (HandleWrapper*)At(dialog, 1088));
+		DDX_Text(pDX, 1012, (CStringT*)At(dialog, 1088));
 		DDX_Control(pDX, 1013, (CWnd*)At(dialog, 1092));
-		DDX_Text(pDX, 1013, (HandleWrapper*)At(dialog, 1176));
+		DDX_Text(pDX, 1013, (CStringT*)At(dialog, 1176));
 		DDX_Control(pDX, 1014, (CWnd*)At(dialog, 1180));
-		DDX_Text(pDX, 1014, (HandleWrapper*)At(dialog, 1264));
+		DDX_Text(pDX, 1014, (CStringT*)At(dialog, 1264));
 		DDX_Control(pDX, 1015, (CWnd*)At(dialog, 1268));
-		DDX_Text(pDX, 1015, (HandleWrapper*)At(dialog, 1352));
+		DDX_Text(pDX, 1015, (CStringT*)At(dialog, 1352));
 		DDX_Control(pDX, 1016, (CWnd*)At(dialog, 1356));
-		DDX_Text(pDX, 1016, (HandleWrapper*)At(dialog, 1440));
+		DDX_Text(pDX, 1016, (CStringT*)At(dialog, 1440));
 		DDX_Control(pDX, 1017, (CWnd*)At(dialog, 1444));
-		DDX_Text(pDX, 1017, (HandleWrapper*)At(dialog, 1528));
+		DDX_Text(pDX, 1017, (CStringT*)At(dialog, 1528));
 		DDX_Control(pDX, 1018, (CWnd*)At(dialog, 1532));
-		DDX_Text(pDX, 1018, (HandleWrapper*)At(dialog, 1616));
+		DDX_Text(pDX, 1018, (CStringT*)At(dialog, 1616));
 		DDX_Control(pDX, 1047, (CWnd*)At(dialog, 1812));
 		DDX_Check(pDX, 1047, Field(dialog, 1896));
 		DDX_Control(pDX, 1048, (CWnd*)At(dialog, 1900));
@@ -334,10 +333,10 @@ internal partial class Module1
 		DDX_Control(pDX, 1053, (CWnd*)At(dialog, 2340));
 		DDX_Check(pDX, 1053, Field(dialog, 2424));
 		DDX_Control(pDX, 1045, (CWnd*)At(dialog, 2428));
-		DDX_Text(pDX, 1045, (HandleWrapper*)At(dialog, 2512));
-		DDV_MaxChars(pDX, (HandleWrapper*)At(dialog, 2512), 9);
+		DDX_Text(pDX, 1045, (CStringT*)At(dialog, 2512));
+		DDV_MaxChars(pDX, (CStringT*)At(dialog, 2512), 9);
 		DDX_Control(pDX, 1046, (CWnd*)At(dialog, 2516));
-		DDX_Text(pDX, 1046, (HandleWrapper*)At(dialog, 2600));
+		DDX_Text(pDX, 1046, (CStringT*)At(dialog, 2600));
 		DDX_Control(pDX, 1005, (CWnd*)At(dialog, 1620));
 	}
 
@@ -446,7 +445,7 @@ internal partial class Module1
 		// autolauncher modem number at 1088, which is bound to edit 1012.
 		if (*Field(dialog, 912) == 0)
 		{
-			EmptyString((SignString*)At(dialog, 1088));
+			EmptyString(At(dialog, 1088));
 			UpdateData((CWnd*)dialog, 0);
 		}
 	}
@@ -517,11 +516,11 @@ internal partial class Module1
 	internal static unsafe void DoCruiseSetupDataExchange(CCruiseSetupDlg* dialog, CDataExchange* pDX)
 	{
 		DDX_Control(pDX, 1204, (CWnd*)At(dialog, 116));
-		DDX_Text(pDX, 1204, (HandleWrapper*)At(dialog, 200));
+		DDX_Text(pDX, 1204, (CStringT*)At(dialog, 200));
 		DDX_Control(pDX, 1014, (CWnd*)At(dialog, 204));
-		DDX_Text(pDX, 1014, (HandleWrapper*)At(dialog, 288));
+		DDX_Text(pDX, 1014, (CStringT*)At(dialog, 288));
 		DDX_Control(pDX, 1015, (CWnd*)At(dialog, 292));
-		DDX_Text(pDX, 1015, (HandleWrapper*)At(dialog, 376));
+		DDX_Text(pDX, 1015, (CStringT*)At(dialog, 376));
 		DDX_Control(pDX, 1205, (CWnd*)At(dialog, 380));
 		DDX_Text(pDX, 1205, Field(dialog, 464));
 		// Values outside 0 to 1000 fail validation for both numeric fields.
@@ -560,10 +559,10 @@ internal partial class Module1
 
 	internal static unsafe void DoPasswordDataExchange(CPasswordDlg* dialog, CDataExchange* pDX)
 	{
-		DDX_Text(pDX, 1003, (HandleWrapper*)At(dialog, 116));
+		DDX_Text(pDX, 1003, (CStringT*)At(dialog, 116));
 	}
 
-	internal static unsafe int AddString(CStringArray* array, HandleWrapper* newElement)
+	internal static unsafe int AddString(CStringArray* array, CStringT* newElement)
 	{
 		// Appends at the current size, so the returned index is the new element's. With 3 elements
 		// the string goes to index 3 and 3 is returned.
@@ -589,7 +588,7 @@ internal partial class Module1
 		DDX_Radio(pDX, 1036, Field(dialog, 284));
 		DDX_Check(pDX, 1034, Field(dialog, 288));
 		DDX_Control(pDX, 1044, (CWnd*)At(dialog, 292));
-		DDX_Text(pDX, 1044, (HandleWrapper*)At(dialog, 376));
+		DDX_Text(pDX, 1044, (CStringT*)At(dialog, 376));
 	}
 
 	internal static unsafe int InitRemoteCommandDialog(CRemoteCommandSystemDlg* dialog)
@@ -742,7 +741,7 @@ internal partial class Module1
 	internal static unsafe void ResetDocumentState(CSeasConsoleDoc* document)
 	{
 		*Field(document, 236) = 0;
-		EmptyString((SignString*)At(document, 264));
+		EmptyString(At(document, 264));
 		delete(DetachCacheBuffer((DocumentCache*)At(document, 224)));
 	}
 
@@ -863,16 +862,16 @@ internal partial class Module1
 	internal static unsafe void DoSmtpSettingsDataExchange(CSmtpServerSettingsDlg* dialog, CDataExchange* pDX)
 	{
 		DDX_Control(pDX, 1028, (CWnd*)At(dialog, 116));
-		DDX_Text(pDX, 1028, (HandleWrapper*)At(dialog, 200));
+		DDX_Text(pDX, 1028, (CStringT*)At(dialog, 200));
 		DDX_Control(pDX, 1030, (CWnd*)At(dialog, 204));
-		DDX_Text(pDX, 1030, (HandleWrapper*)At(dialog, 288));
+		DDX_Text(pDX, 1030, (CStringT*)At(dialog, 288));
 		DDX_Control(pDX, 1031, (CWnd*)At(dialog, 292));
-		DDX_Text(pDX, 1031, (HandleWrapper*)At(dialog, 376));
+		DDX_Text(pDX, 1031, (CStringT*)At(dialog, 376));
 		DDX_Control(pDX, 1003, (CWnd*)At(dialog, 380));
-		DDX_Text(pDX, 1003, (HandleWrapper*)At(dialog, 464));
+		DDX_Text(pDX, 1003, (CStringT*)At(dialog, 464));
 		DDX_Check(pDX, 1032, Field(dialog, 468));
 		DDX_Control(pDX, 1033, (CWnd*)At(dialog, 472));
-		DDX_Text(pDX, 1033, (HandleWrapper*)At(dialog, 556));
+		DDX_Text(pDX, 1033, (CStringT*)At(dialog, 556));
 	}
 
 	internal static unsafe AFX_MSGMAP* GetSmtpSettingsMessageMap(CSmtpServerSettingsDlg* dialog)
@@ -885,7 +884,7 @@ internal partial class Module1
 		DialogOnInitDialog((CDialog*)dialog);
 		LoadSmtpSettings(dialog);
 		FillSecurityCombo(dialog);
-		sbyte* selection = GetString((SignString*)At(dialog, 556));
+		sbyte* selection = GetString(At(dialog, 556));
 		// The control at 472 is bound to id 1033, and its window handle sits at 472 + 32.
 		// CB_SELECTSTRING (333) with a start index of -1 searches the whole list for the saved
 		// text at 556. Passing the pointer as int assumes a 32-bit process.

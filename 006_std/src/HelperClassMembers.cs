@@ -174,11 +174,11 @@ internal partial class Module1
 		return memory;
 	}
 
-	internal static unsafe std.ResourceBlock* AllocateEntries(std.CopyOnlyValue* allocator, uint count) => (std.ResourceBlock*)@new(count * 28u);
+	internal static unsafe std.basic_string* AllocateEntries(std.StringAllocator* allocator, uint count) => (std.basic_string*)@new(count * 28u);
 
-	internal static unsafe CIniFile.section* AllocateSections(std.CopyOnlyHandle* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
+	internal static unsafe CIniFile.section* AllocateSections(std.SectionAllocator* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
 
-	internal static unsafe std.ResourceBlock* CopyConstructEntries(std.EntryVector* vector, std.ResourceBlock* first, std.ResourceBlock* last, std.ResourceBlock* dest) => (std.ResourceBlock*)CopyConstructStrings(vector, first, last, dest);
+	internal static unsafe std.basic_string* CopyConstructEntries(std.EntryVector* vector, std.basic_string* first, std.basic_string* last, std.basic_string* dest) => (std.basic_string*)CopyConstructStrings(vector, first, last, dest);
 
 	/// <summary>vector::clear: the strings go, the storage stays.</summary>
 	internal static unsafe void EraseEntries(std.EntryVector* vector)

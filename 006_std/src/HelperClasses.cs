@@ -295,7 +295,7 @@ unsafe partial class Module1
 	  ReleaseMutex(self->_sect);
   }
 
-	internal static void SetCallSign(CShip* self, ATL.HandleWrapper* sCallSign)
+	internal static void SetCallSign(CShip* self, ATL.CStringT* sCallSign)
 	{
    CopyStringHandle(&self->_sName, sCallSign);
 	}
@@ -507,7 +507,7 @@ unsafe partial class Module1
 	{
 	}
 
-	internal static CIniFile.section* GetSectionAt(std.Range* self, uint _Pos)
+	internal static CIniFile.section* GetSectionAt(std.SectionVector* self, uint _Pos)
 	{
 	  // _Pos must be below the count; a _Pos equal to the count already fails.
 	  if (_Pos >= (uint)(self->_Mypair._Mylast - self->_Mypair._Myfirst))
@@ -554,7 +554,7 @@ unsafe partial class Module1
 	  // Storage held before the reset is dropped without being freed, so callers release it first,
 	  // as AssignEntries does. Because the pointers are already null, a throw from the length
 	  // check or the allocation leaves an empty vector.
-	  std.ResourceBlock* p= AllocateEntries((std.CopyOnlyValue*)&self->_Mypair, _Capacity);
+	  std.basic_string* p= AllocateEntries((std.StringAllocator*)&self->_Mypair, _Capacity);
 	  self->_Mypair._Myfirst= p;
 	  self->_Mypair._Mylast= p;
 	  self->_Mypair._Myend = p + _Capacity;
@@ -568,15 +568,15 @@ unsafe partial class Module1
 		// [in] the vector that owns the entries
 	  std.EntryVector* self,
 		// [in] the first entry to destroy
-	  std.ResourceBlock* _First,
+	  std.basic_string* _First,
 		// [in] the end of the range
-		std.ResourceBlock* _Last
+		std.basic_string* _Last
 	)
 	{
 	  // The range is half-open: _Last itself is not destroyed, and an empty range does nothing.
 	  if (_First != _Last)
 	  {
-      std.ResourceBlock* p;
+      std.basic_string* p;
       p= _First; 
       do
       {
@@ -588,11 +588,11 @@ unsafe partial class Module1
 
 	internal static void ClearEntries(std.EntryVector* self)
 	{
-	  std.ResourceBlock* first= self->_Mypair._Myfirst;
+	  std.basic_string* first= self->_Mypair._Myfirst;
 	  if (first != null)
 	  {
-		  std.ResourceBlock* last= self->_Mypair._Mylast;
-      std.ResourceBlock* p;
+		  std.basic_string* last= self->_Mypair._Mylast;
+      std.basic_string* p;
       p= first;
 		  if (p != last)
       {
@@ -613,7 +613,7 @@ unsafe partial class Module1
 	/// Resets the vector to empty and allocates room for _Capacity sections.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool TryReserveSections(std.Range* self, uint _Capacity)
+	internal static bool TryReserveSections(std.SectionVector* self, uint _Capacity)
 	{
 	  // The same rule as TryReserveEntries applies: earlier storage must already be released, and
 	  // a throw below leaves the vector empty.
@@ -630,13 +630,13 @@ unsafe partial class Module1
 		  ThrowVectorTooLong();
 	  }
   
-	  CIniFile.section* p= AllocateSections((std.CopyOnlyHandle*)&self->_Mypair,_Capacity);
+	  CIniFile.section* p= AllocateSections((std.SectionAllocator*)&self->_Mypair,_Capacity);
 	  self->_Mypair._Myfirst= p;
     self->_Mypair._Mylast= p;
     self->_Mypair._Myend = p + _Capacity;
 		return true;
   }
-	internal static void DestroySectionRange(std.Range* self, CIniFile.section* _First, CIniFile.section* _Last)
+	internal static void DestroySectionRange(std.SectionVector* self, CIniFile.section* _First, CIniFile.section* _Last)
 	{
 	  if (_First != _Last)
 	  {
@@ -649,7 +649,7 @@ unsafe partial class Module1
       }while (p != _Last);
 	  }
   }
-	internal static void ClearSections(std.Range* self)
+	internal static void ClearSections(std.SectionVector* self)
 	{
 	  CIniFile.section* first= self->_Mypair._Myfirst;
 	  if (first != null)
@@ -674,7 +674,7 @@ unsafe partial class Module1
 
 	internal static std.EntryIterator* GetBeginIterator(std.EntryVector* self, std.EntryIterator* result)
 	{
-    std.ResourceBlock* value= self->_Mypair._Myfirst;
+    std.basic_string* value= self->_Mypair._Myfirst;
     result->_Mycont= null;
 		if (!(value <= self->_Mypair._Mylast))
 		{
@@ -687,7 +687,7 @@ unsafe partial class Module1
 
 	internal static std.EntryIterator* GetEndIterator(std.EntryVector* self,std.EntryIterator* result)
 	{
-    std.ResourceBlock* value= self->_Mypair._Mylast;
+    std.basic_string* value= self->_Mypair._Mylast;
     result->_Mycont= null;
 		if (!(self->_Mypair._Myfirst <= value))
 		{
@@ -698,24 +698,24 @@ unsafe partial class Module1
 		return result;
 	}
 
-	internal static void DeallocateEntry(std.CopyOnlyValue* self, std.ResourceBlock* _Ptr, uint count)
+	internal static void DeallocateEntry(std.StringAllocator* self, std.basic_string* _Ptr, uint count)
 	{
 	  delete(_Ptr);
   }
-	internal static void DeallocateSection(std.CopyOnlyHandle* self, CIniFile.section* _Ptr,uint count)
+	internal static void DeallocateSection(std.SectionAllocator* self, CIniFile.section* _Ptr,uint count)
 	{
 	  delete(_Ptr);
   }
-	internal static std.ResourceBlock* CopyEntriesForward(std.ResourceBlock* _First,std.ResourceBlock* _Last,std.ResourceBlock* _Dest)
+	internal static std.basic_string* CopyEntriesForward(std.basic_string* _First,std.basic_string* _Last,std.basic_string* _Dest)
 	{
 		// The returned end is computed before copying: 3 entries copied to _Dest return _Dest + 3.
 		// Copying front to back is only correct when the destination does not start inside the
 		// source after _First.
-		std.ResourceBlock* result= _Dest + (_Last - _First);
-    std.ResourceBlock* i= _First;
+		std.basic_string* result= _Dest + (_Last - _First);
+    std.basic_string* i= _First;
     if (_First != _Last)
     {
-      std.ResourceBlock* d= _Dest;
+      std.basic_string* d= _Dest;
       do
       {
         CopyElement(d, i);
@@ -725,16 +725,16 @@ unsafe partial class Module1
 	  }
     return result;
   }
-	internal static std.ResourceBlock* CopyEntriesBackward(std.ResourceBlock* _First, std.ResourceBlock* _Last, std.ResourceBlock* _Dest)
+	internal static std.basic_string* CopyEntriesBackward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
 	{
 	  // Here _Dest is the end of the destination and entries are copied from the back. This keeps
 	  // overlapping ranges correct when the destination lies after the source. Copying 3 entries
 	  // to end D returns D - 3.
-	  std.ResourceBlock* result = _Dest - (_Last - _First);
-    std.ResourceBlock* i= _Last;
+	  std.basic_string* result = _Dest - (_Last - _First);
+    std.basic_string* i= _Last;
     if (_First != _Last)
 	  {
-		  std.ResourceBlock* d= _Dest;
+		  std.basic_string* d= _Dest;
 		  do
       {
         i= &i[-1];
@@ -748,8 +748,8 @@ unsafe partial class Module1
 	{
     if (self != _Right)
     {
-      std.ResourceBlock* rightFirst= _Right->_Mypair._Myfirst;
-      std.ResourceBlock* rightLast= _Right->_Mypair._Mylast;
+      std.basic_string* rightFirst= _Right->_Mypair._Myfirst;
+      std.basic_string* rightLast= _Right->_Mypair._Mylast;
       uint size = (uint)(rightLast - rightFirst);
       if (size == 0)
       {
@@ -757,16 +757,16 @@ unsafe partial class Module1
       }
       else
       {
-        std.ResourceBlock* myFirst = self->_Mypair._Myfirst;
-        std.ResourceBlock* myLast = self->_Mypair._Mylast;
+        std.basic_string* myFirst = self->_Mypair._Myfirst;
+        std.basic_string* myLast = self->_Mypair._Mylast;
         uint mySize = (uint)(myLast - myFirst);
         if (size <= mySize)
         {
           // For a shrink or equal size, entries are assigned over the front and the leftover tail
           // up to the old _Mylast is destroyed.
-          std.ResourceBlock* newLast = CopyEntriesForward(rightFirst, rightLast, myFirst);
-          std.ResourceBlock* oldLast = self->_Mypair._Mylast;
-          std.ResourceBlock* p= newLast;
+          std.basic_string* newLast = CopyEntriesForward(rightFirst, rightLast, myFirst);
+          std.basic_string* oldLast = self->_Mypair._Mylast;
+          std.basic_string* p= newLast;
           if (p != oldLast)
 			    {
 					  do
@@ -795,8 +795,8 @@ unsafe partial class Module1
             // Capacity suffices here. The first mySize entries are assigned over live objects, and
             // the rest are copy-constructed after _Mylast. With 2 live entries, capacity 4 and 3
             // to copy, 2 are assigned and 1 is constructed.
-            std.ResourceBlock* source = _Right->_Mypair._Myfirst;
-            std.ResourceBlock* middle = source + mySize;
+            std.basic_string* source = _Right->_Mypair._Myfirst;
+            std.basic_string* middle = source + mySize;
             CopyEntriesForward(source, middle, myFirst);
             self->_Mypair._Mylast = CopyConstructEntries(self, middle, _Right->_Mypair._Mylast, self->_Mypair._Mylast);
           }
@@ -804,7 +804,7 @@ unsafe partial class Module1
           {
             if (myFirst != null)
             {
-              std.ResourceBlock* i_1 = myFirst;
+              std.basic_string* i_1 = myFirst;
 			        if (i_1 != myLast)
               {
 				        do
@@ -829,9 +829,9 @@ unsafe partial class Module1
     return self;
   }
 
-	internal static void ConstructEntryAt(std.CopyOnlyValue* self, std.ResourceBlock* _Ptr, std.ResourceBlock* _Val)
+	internal static void ConstructEntryAt(std.StringAllocator* self, std.basic_string* _Ptr, std.basic_string* _Val)
 	{
-	  std.ResourceBlock* _Ptr_1;
+	  std.basic_string* _Ptr_1;
     void* _Constr_0;
 
     _Ptr_1= _Ptr;

@@ -224,7 +224,7 @@ internal unsafe struct CSharedMemory
     [FieldOffset(16)] internal void* _lpBase;
     [FieldOffset(20)] internal int _dwLength;
     [FieldOffset(24)] internal int _bReadOnly;
-    [FieldOffset(28)] internal ATL.HandleWrapper _sName;
+    [FieldOffset(28)] internal ATL.CStringT _sName;
     [FieldOffset(32)] internal int _bAlreadyExists;
     [FieldOffset(36)] internal int _bInitialized;
     [FieldOffset(40)] internal int _dwError;
@@ -236,7 +236,7 @@ internal unsafe struct CSharedMemory
 [NativeCppClass]
 internal struct CShip
 {
-    [FieldOffset(24)] internal ATL.HandleWrapper _sName;
+    [FieldOffset(24)] internal ATL.CStringT _sName;
 }
 
 [StructLayout(LayoutKind.Explicit, Size = 16)]
@@ -245,7 +245,7 @@ internal unsafe struct CDllIsolationWrapperBase
 {
     [FieldOffset(4)] internal HINSTANCE__* _hModule;
     [FieldOffset(8)] internal sbyte _bLoadedDLL;
-    [FieldOffset(12)] internal ATL.HandleWrapper _sModuleName;
+    [FieldOffset(12)] internal ATL.CStringT _sModuleName;
 }
 
 /// <summary>The group box control (a CButton): its icon, ghosted icon, icon size, spacing, text type
@@ -358,9 +358,9 @@ namespace std
     [StructLayout(LayoutKind.Explicit, Size = 16)]
     internal unsafe struct EntryPair
     {
-        [FieldOffset(4)] internal ResourceBlock* _Myfirst;
-        [FieldOffset(8)] internal ResourceBlock* _Mylast;
-        [FieldOffset(12)] internal ResourceBlock* _Myend;
+        [FieldOffset(4)] internal basic_string* _Myfirst;
+        [FieldOffset(8)] internal basic_string* _Mylast;
+        [FieldOffset(12)] internal basic_string* _Myend;
     }
 
     [StructLayout(LayoutKind.Explicit, Size = 16)]
@@ -381,7 +381,7 @@ namespace std
 
     /// <summary>vector&lt;CIniFile::section&gt;, laid out as EntryVector.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 24)]
-    internal unsafe struct Range
+    internal unsafe struct SectionVector
     {
         [FieldOffset(0)] internal void* _Myproxy;
         [FieldOffset(8)] internal SectionPair _Mypair;
@@ -391,13 +391,13 @@ namespace std
     internal unsafe struct EntryIterator
     {
         internal void* _Mycont;
-        internal ResourceBlock* _Ptr;
+        internal basic_string* _Ptr;
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     internal unsafe struct EntryBufferHolder
     {
-        internal ResourceBlock* _Myptr;
+        internal basic_string* _Myptr;
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 4)]
