@@ -97,7 +97,7 @@ unsafe partial class Module1
 	  // enough. For example, 7 bytes give 8 characters in a 24-byte buffer. With zero bytes the
 	  // loop is skipped and an empty buffer is converted.
 	  sbyte* pbuffer= (sbyte*)malloc((uint)(pdulength * 2 + 10));
-	  int l= 0;
+	  int count= 0;
 	  // take each 7 bytes of pdu data, split into 8 ascii bytes
 	  int i= 0;
 	  if (0 < pdulength)
@@ -109,35 +109,35 @@ unsafe partial class Module1
 		    int n= i % 7;
 		    if (n == 0)
 		    {
-			    pbuffer[l]= (sbyte)(pdu[i] & 0x7f);
-			    ++l;
+			    pbuffer[count]= (sbyte)(pdu[i] & 0x7f);
+			    ++count;
 	      }
         else
         {
           if (n == 6)
           {
-            byte u= pdu[i];
+            byte current= pdu[i];
             // This is the general rule with n = 6: six bits from the previous byte and the lowest
             // bit of this one. The second character is the top 7 bits left in this byte.
-            byte r= (byte)(pdu[i - 1] >> 2 | (u << 6) & 0xff);
-			      pbuffer[l]= (sbyte)(r & 0x7f);
-            ++l;
-			      pbuffer[l]= (sbyte)(u >> 1);
-            ++l;
+            byte septet= (byte)(pdu[i - 1] >> 2 | (current << 6) & 0xff);
+			      pbuffer[count]= (sbyte)(septet & 0x7f);
+            ++count;
+			      pbuffer[count]= (sbyte)(current >> 1);
+            ++count;
           }
           else
           {
 			      // Joins the top 8-n bits of the previous byte with this byte moved up by n, kept
 			      // to 7 bits. For n = 1 that is pdu[i-1] >> 7 plus pdu[i] << 1.
-			      pbuffer[l]= (sbyte)(((pdu[i - 1] >> (8 - n) | pdu[i] << n) & 0xff) & 0x7f);
-            ++l;
+			      pbuffer[count]= (sbyte)(((pdu[i - 1] >> (8 - n) | pdu[i] << n) & 0xff) & 0x7f);
+            ++count;
           }
         }
         ++i;
 	    }
       while(i < pdulength);
 	  }
-	  int retVal= ConvertGsmToAscii(self, pbuffer, l, ascii);
+	  int retVal= ConvertGsmToAscii(self, pbuffer, count, ascii);
 	  // The buffer is freed before returning, so whatever ConvertGsmToAscii stores in *ascii has
 	  // to live in separate memory.
 	  free(pbuffer);
@@ -200,11 +200,11 @@ unsafe partial class Module1
 	  WaitForSingleObject(self->_sect, uint.MaxValue);
 	  self->_dwError= 0;
 	  self->_bReadOnly= bReadOnly;
-    uint n= bReadOnly == 1 ? 2u /* PAGE_READONLY */ : 4u /* PAGE_READWRITE */;
+    uint pageProtection= bReadOnly == 1 ? 2u /* PAGE_READONLY */ : 4u /* PAGE_READWRITE */;
     uint viewAccess= bReadOnly == 1 ? 4u /* FILE_MAP_READ */ : 0xF001Fu /* FILE_MAP_ALL_ACCESS */;
     // A handle of -1 backs the mapping with the paging file. The high size word is 0, so the size
     // is limited to 32 bits.
-    self->_hSharedMemory= CreateFileMappingA((void*)(-1), null, n,0,(uint)self->_dwLength, GetString(&self->_sName));
+    self->_hSharedMemory= CreateFileMappingA((void*)(-1), null, pageProtection,0,(uint)self->_dwLength, GetString(&self->_sName));
     // GetLastError is read right after the create call, before anything can overwrite it. An
     // existing object still comes with a valid handle, so mapping goes on. _bAlreadyExists is only
     // set here, never cleared.
@@ -212,16 +212,16 @@ unsafe partial class Module1
     {
       self->_bAlreadyExists= 1;
     }
-    void* w= self->_hSharedMemory;
-    if(w == null)
+    void* mapping= self->_hSharedMemory;
+    if(mapping == null)
     {
       self->_dwError= (int)GetLastError();
     }
     else
     {
-      void* v= MapViewOfFile(w, viewAccess, 0,0,(uint)self->_dwLength);
-      self->_lpBase= v;
-      if(v == null)
+      void* view= MapViewOfFile(mapping, viewAccess, 0,0,(uint)self->_dwLength);
+      self->_lpBase= view;
+      if(view == null)
       {
         // The error is saved before CloseHandle, which could replace it.
         self->_dwError= (int)GetLastError();
@@ -244,18 +244,18 @@ unsafe partial class Module1
 	  self->_bReadOnly= bReadOnly;
     // The same FILE_MAP value serves as the access for opening the object and for mapping the
     // view. Only exactly 1 selects read-only; any other value asks for full access.
-    uint n= bReadOnly == 1 ? 4u /* FILE_MAP_READ */ : 0xF001Fu /* FILE_MAP_ALL_ACCESS */;
-    void* v= OpenFileMappingA(n, 0, GetString(&self->_sName));
-    self->_hSharedMemory= v;
-    if(v == null)
+    uint access= bReadOnly == 1 ? 4u /* FILE_MAP_READ */ : 0xF001Fu /* FILE_MAP_ALL_ACCESS */;
+    void* mapping= OpenFileMappingA(access, 0, GetString(&self->_sName));
+    self->_hSharedMemory= mapping;
+    if(mapping == null)
 	  {
       self->_dwError= (int)GetLastError();
     }
     else
     {
-      void* p= MapViewOfFile(v, n, 0, 0,(uint)self->_dwLength);
-      self->_lpBase= p;
-      if(p == null)
+      void* view= MapViewOfFile(mapping, access, 0, 0,(uint)self->_dwLength);
+      self->_lpBase= view;
+      if(view == null)
       {
         self->_dwError= (int)GetLastError();
         CloseHandle(self->_hSharedMemory);
@@ -273,11 +273,11 @@ unsafe partial class Module1
 	{
 	  WaitForSingleObject(self->_sect, uint.MaxValue);
     self->_dwError= 0;
-    void* v= self->_lpBase;
-    if(v != null)
+    void* view= self->_lpBase;
+    if(view != null)
     {
       // Passing 0 flushes the whole view before it is unmapped.
-      FlushViewOfFile(v, 0);
+      FlushViewOfFile(view, 0);
       if(UnmapViewOfFile(self->_lpBase) == 0)
       {
         self->_dwError= (int)GetLastError();
@@ -285,11 +285,11 @@ unsafe partial class Module1
       // _lpBase is cleared even when unmapping fails; the failure is kept only in _dwError.
       self->_lpBase= null;
     }
-    void* n= self->_hSharedMemory;
+    void* mapping= self->_hSharedMemory;
     // The closed state of this handle is -1, not null.
-    if(n != (void*)(-1))
+    if(mapping != (void*)(-1))
     {
-      CloseHandle(n);
+      CloseHandle(mapping);
       self->_hSharedMemory= (void*)(-1);
     }
 	  ReleaseMutex(self->_sect);
@@ -310,10 +310,10 @@ unsafe partial class Module1
 		  {
         HINSTANCE__* hModule= LoadLibraryA(GetString(&self->_sModuleName));
         self->_hModule= hModule;
-        int ne= hModule == null ? 0 : 1;
+        int loaded= hModule == null ? 0 : 1;
 			  // _bLoadedDLL is written only when LoadLibraryA was tried. A failed load leaves
 			  // _hModule null, so the next call tries again.
-			  self->_bLoadedDLL = (sbyte)ne;
+			  self->_bLoadedDLL = (sbyte)loaded;
 		  }
     }
     return self->_hModule;
@@ -453,7 +453,7 @@ unsafe partial class Module1
 	internal static CFont* GetWindowFont(CXGroupBox* self)
 	{
 		// Use the group box's window font first.
-		CFont* pFont = (CFont*)FontFromHandle(SendMessageA(self->_hWnd, 0x0031 /* WM_GETFONT */, 0, 0));
+		CFont* pFont = FontFromHandle(SendMessageA(self->_hWnd, 0x0031 /* WM_GETFONT */, 0, 0));
 
 		// Try using the font from the parent window then.
 		if (pFont == null)
@@ -463,7 +463,7 @@ unsafe partial class Module1
 			{
 				// Use parent's font instead, a stock font will be used as
 				// the fall-back if parent's font is NULL as well.
-				pFont = (CFont*)FontFromHandle(SendMessageA(pWndParent->_hWnd, 0x0031 /* WM_GETFONT */, 0, 0));
+				pFont = FontFromHandle(SendMessageA(pWndParent->_hWnd, 0x0031 /* WM_GETFONT */, 0, 0));
 			}
 
 			// If we don't have a font by now, use a stock font.
@@ -487,13 +487,13 @@ unsafe partial class Module1
 					// Use the stock font if one was found.
 					if (hFont != null)
 					{
-						pFont = (CFont*)FontFromHandle(hFont);
+						pFont = FontFromHandle(hFont);
 					}
 				}
 				else
 				{
 					// GUI font available, use it.
-          pFont = (CFont*)FontFromHandle(hFont);
+          pFont = FontFromHandle(hFont);
 				}
 			}
 		}
@@ -804,21 +804,21 @@ unsafe partial class Module1
           {
             if (myFirst != null)
             {
-              std.basic_string* i_1 = myFirst;
-			        if (i_1 != myLast)
+              std.basic_string* entry = myFirst;
+			        if (entry != myLast)
               {
 				        do
 				        {
-					        DestroyElement(i_1);
-					        i_1 = &i_1[1];
-				        }while (i_1 != myLast);
+					        DestroyElement(entry);
+					        entry = &entry[1];
+				        }while (entry != myLast);
               }
 			        // Everything is destroyed and freed before reserving. If the reservation
 			        // throws, the pointers are already null, so the vector is left empty.
 			        delete(self->_Mypair._Myfirst);
             }
-            uint uv2= (uint)(_Right->_Mypair._Mylast - _Right->_Mypair._Myfirst);
-            if (TryReserveEntries(self, uv2))
+            uint newSize= (uint)(_Right->_Mypair._Mylast - _Right->_Mypair._Myfirst);
+            if (TryReserveEntries(self, newSize))
             {
               self->_Mypair._Mylast = CopyConstructEntries(self, _Right->_Mypair._Myfirst, _Right->_Mypair._Mylast, self->_Mypair._Myfirst);
             }
@@ -831,27 +831,22 @@ unsafe partial class Module1
 
 	internal static void ConstructEntryAt(std.StringAllocator* self, std.basic_string* _Ptr, std.basic_string* _Val)
 	{
-	  std.basic_string* _Ptr_1;
-    void* _Constr_0;
-
-    _Ptr_1= _Ptr;
-		_Constr_0= _Ptr;
-		bool falseTest= false;
+		bool constructed= false;
     try
     {
 		  if (_Ptr != null)
 		  {
 		    ConstructStdString(_Ptr, _Val);
 		  }
-		  falseTest= true;
+		  constructed= true;
     }
     finally
     {
-		  if (!falseTest)
+		  if (!constructed)
 		  {
-		    // This runs only when ConstructEntry throws. The placement delete releases nothing, so
+		    // This runs only when ConstructStdString throws. The placement delete releases nothing, so
 		    // the storage stays with the caller.
-		    delete(_Ptr_1, _Constr_0);
+		    delete(_Ptr, _Ptr);
 		  }
     }
   }
@@ -898,7 +893,7 @@ unsafe partial class Module1
     // The 168 bytes must cover the whole CSeasStatusBar that ConstructStatusBar builds, so this
     // has to grow with the class.
     CSeasStatusBar* obj = (CSeasStatusBar*)@new(168u);
-		bool falseTest= false;
+		bool constructed= false;
     CSeasStatusBar* value;
     try
     {
@@ -912,11 +907,11 @@ unsafe partial class Module1
 			  // Allocation failed.
 			  value= null;
 		  }
-		  falseTest= true;
+		  constructed= true;
     }
     finally
     {
-			if (!falseTest)
+			if (!constructed)
 			{
 				// Release the memory when construction throws.
         ___CxxCallUnwindDelDtor((delegate*<void*, void>)&delete, obj);
@@ -947,19 +942,19 @@ unsafe partial class Module1
 	  ATL.COleDateTime* date
 	  )
 	{
-	  double mix= self->_dt;
+	  double dt= self->_dt;
 	  double left;
-	  if (mix >= 0)
+	  if (dt >= 0)
 	  {
-		  left = mix;
+		  left = dt;
 	  }
 	  else
 	  {
-		  double mValue1;
-		  mValue1 = ceil(mix);
+		  double whole;
+		  whole = ceil(dt);
 		  // Negative OLE dates keep a positive time-of-day fraction, so they are turned into a
 		  // linear day count first: -1.25 gives ceil -1, then -1 - (-0.25) = -0.75.
-		  left = mValue1 - (mix - mValue1);
+		  left = whole - (dt - whole);
 	  }
 	  double dtSrc = date->_dt;
 	  double right;
@@ -969,9 +964,9 @@ unsafe partial class Module1
   	}
 	  else
 	  {
-		  double mValue4;
-		  mValue4 = ceil(dtSrc);
-		  right = mValue4 - (dtSrc - mValue4);
+		  double srcWhole;
+		  srcWhole = ceil(dtSrc);
+		  right = srcWhole - (dtSrc - srcWhole);
 	  }
 	  double span= left - right;
 	  result->_span= span;
@@ -1076,11 +1071,10 @@ unsafe partial class Module1
 	internal static int StopTrayTimer(CSystemTray* self)
 	{
 		int nResult = 0;
-		uint nID = (uint)self->_uTimer;
+		uint nID = self->_uTimer;
 		if (nID != 0)
 		{
-			uint nIDEvent = nID;
-			nResult = KillTimer(self->_hWnd, nIDEvent);
+			nResult = KillTimer(self->_hWnd, nID);
 		}
 		self->_uTimer = 0;
 		HICON__* hIcon = self->_hSavedIcon;
