@@ -58,34 +58,34 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void RemoveAllIcons(IconArray* state)
+	internal static unsafe void RemoveAllIcons(IconArray* icons)
 	{
-		uint data = (uint)*Field(state, 4);
+		uint data = (uint)*Field(icons, 4);
 		if (data != 0u)
 		{
 			// Frees the buffer only when one exists. The count at 8 and the field at 12 are
-			// cleared either way, leaving an empty state.
+			// cleared either way, leaving an empty array.
 			delete((void*)data);
-			*Field(state, 4) = 0;
+			*Field(icons, 4) = 0;
 		}
-		*Field(state, 12) = 0;
-		*Field(state, 8) = 0;
+		*Field(icons, 12) = 0;
+		*Field(icons, 8) = 0;
 	}
 
-	internal static unsafe void SerializeIcons(IconArray* state, CArchive* archive)
+	internal static unsafe void SerializeIcons(IconArray* icons, CArchive* archive)
 	{
 		if ((*Field(archive, 24) & 1) == 0)
 		{
-			ArchiveWriteCount(archive, (uint)*Field(state, 8));
+			ArchiveWriteCount(archive, (uint)*Field(icons, 8));
 		}
 		else
 		{
 			uint count = ArchiveReadCount(archive);
-			SetIconArraySize(state, (int)count, -1);
+			SetIconArraySize(icons, (int)count, -1);
 		}
 		// Runs after the resize when loading, so the buffer pointer at offset 4 and the count at
 		// offset 8 are re-read and already sized for the incoming data.
-		SerializeIconArray(archive, (HICON__**)*Field(state, 4), *Field(state, 8));
+		SerializeIconArray(archive, (HICON__**)*Field(icons, 4), *Field(icons, 8));
 	}
 
 	internal static unsafe void SerializeIconArray(CArchive* archive, HICON__** elements, int count)
@@ -115,7 +115,7 @@ internal partial class Module1
 				// partially filled array is never returned as valid.
 				if (ArchiveRead(archive, position, bytes) != bytes)
 				{
-					AfxThrowArchiveException(3, null);
+					AfxThrowArchiveException(CArchiveException.endOfFile, null);
 					return;
 				}
 			}
@@ -271,7 +271,7 @@ internal partial class Module1
 	{
 		// Packs the error into the high 16 bits and the event into the low 16, each truncated to
 		// 16 bits. For example, event 0x0004 with error 0x0002 gives 0x00020004.
-		uint wParam = (uint)(ushort)(int)eError << 16 | (ushort)(int)eEvent;
+		uint wParam = (uint)(ushort)eError << 16 | (ushort)eEvent;
 		PostMessageA((HWND__*)*Field(serialWindow, 40), (uint)*Field(serialWindow, 44), wParam, *Field(serialWindow, 48));
 	}
 
@@ -626,7 +626,7 @@ internal partial class Module1
 		{
 			// Frees the raw allocation when the constructor throws, then rethrows so the caller
 			// sees the failure. The size passed to @new must match the type.
-			delete((void*)document);
+			delete(document);
 			throw;
 		}
 	}
@@ -800,7 +800,7 @@ internal partial class Module1
 		}
 		catch
 		{
-			delete((void*)view);
+			delete(view);
 			throw;
 		}
 	}
@@ -910,7 +910,7 @@ internal partial class Module1
 		}
 		catch
 		{
-			delete((void*)frame);
+			delete(frame);
 			throw;
 		}
 	}

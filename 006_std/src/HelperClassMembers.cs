@@ -198,13 +198,13 @@ internal partial class Module1
 
 	/// <summary>CArray::SetSize for icons, laid out as MFC's other slot arrays: the new slots are empty;
 	/// growth is by nGrowBy (-1 keeps it).</summary>
-	internal static unsafe void SetIconArraySize(IconArray* state, int nNewSize, int nGrowBy)
+	internal static unsafe void SetIconArraySize(IconArray* icons, int nNewSize, int nGrowBy)
 	{
 		if (nGrowBy >= 0)
 		{
-			*Field(state, 16) = nGrowBy;
+			*Field(icons, 16) = nGrowBy;
 		}
-		SetSlotArraySize(state, nNewSize);
+		SetSlotArraySize(icons, nNewSize);
 	}
 
 	/// <summary>CXGroupBox(): text after an icon, with a border, 16-pixel icons spaced by 4.</summary>
