@@ -547,7 +547,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe AFX_MSGMAP* GetListTaskMessageMap(CListTask* task)
+	internal static unsafe AFX_MSGMAP* GetCruiseSetupMessageMap(CListTask* dialog)
 	{
 		return GetThisCruiseSetupMessageMap();
 	}

@@ -430,12 +430,12 @@ internal partial class Module1
 	/// <summary>CCruiseSetupDlg(): edits the cruise-report store's Setup row.</summary>
 	internal static unsafe CCruiseSetupDlg* NewCruiseSetupDlg(CCruiseReportProvider* store)
 	{
-		var dialog = (CCruiseSetupDlg*)NewDialog(560u, (delegate*<CCruiseSetupDlg*, CDataExchange*, void>)&DoCruiseSetupDataExchange, (delegate*<CCruiseSetupDlg*, int>)&InitCruiseSetupDialog, (delegate*<CListTask*, AFX_MSGMAP*>)&GetListTaskMessageMap);
+		var dialog = (CCruiseSetupDlg*)NewDialog(560u, (delegate*<CCruiseSetupDlg*, CDataExchange*, void>)&DoCruiseSetupDataExchange, (delegate*<CCruiseSetupDlg*, int>)&InitCruiseSetupDialog, (delegate*<CListTask*, AFX_MSGMAP*>)&GetCruiseSetupMessageMap);
 		*(CCruiseReportProvider**)At(dialog, 556) = store;
 		return dialog;
 	}
 
-	/// <summary>The cruise set-up's map (GetListTaskMessageMap, among its members, returns it): CDialog's,
+	/// <summary>The cruise set-up's map (GetCruiseSetupMessageMap, among its members, returns it): CDialog's,
 	/// with OK going to the set-up's own OnOK.</summary>
 	internal static unsafe AFX_MSGMAP* GetThisCruiseSetupMessageMap() => s_cruiseSetupMap != null ? s_cruiseSetupMap : (s_cruiseSetupMap = NewMessageMap(&DialogMessageMap,
 		new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr)(delegate*<CCruiseSetupDlg*, void>)&OnCruiseSetupOk)));

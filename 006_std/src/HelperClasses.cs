@@ -950,8 +950,7 @@ unsafe partial class Module1
 	  }
 	  else
 	  {
-		  double whole;
-		  whole = ceil(dt);
+		  double whole = ceil(dt);
 		  // Negative OLE dates keep a positive time-of-day fraction, so they are turned into a
 		  // linear day count first: -1.25 gives ceil -1, then -1 - (-0.25) = -0.75.
 		  left = whole - (dt - whole);
@@ -964,8 +963,7 @@ unsafe partial class Module1
   	}
 	  else
 	  {
-		  double srcWhole;
-		  srcWhole = ceil(dtSrc);
+		  double srcWhole = ceil(dtSrc);
 		  right = srcWhole - (dtSrc - srcWhole);
 	  }
 	  double span= left - right;

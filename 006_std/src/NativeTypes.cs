@@ -64,7 +64,7 @@ internal struct CSeasStatusBar
 {
 }
 
-/// <summary>The type that GetListTaskMessageMap, the cruise set-up dialog's GetMessageMap, is declared with.</summary>
+/// <summary>The type that GetCruiseSetupMessageMap, the cruise set-up dialog's GetMessageMap, is declared with.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 84)]
 [NativeCppClass]
 internal struct CListTask
