@@ -480,30 +480,30 @@ internal partial class Module1
 		return 1;
 	}
 
-	internal static unsafe RangeResult* BeginRange(Range* range, RangeResult* result)
+	internal static unsafe VectorIterator* GetBeginIterator(Vector* vector, VectorIterator* result)
 	{
-		int first = *Field(range, 12);
+		int first = *Field(vector, 12);
 		*(int*)result = 0;
 		// Compares as unsigned, so a negative start also counts as past the end. The result is
 		// still filled after the invalid-parameter report.
-		if ((uint)first > (uint)*Field(range, 16))
+		if ((uint)first > (uint)*Field(vector, 16))
 		{
 			_invalid_parameter_noinfo();
 		}
-		*(int*)result = *(int*)range;
+		*(int*)result = *(int*)vector;
 		*Field(result, 4) = first;
 		return result;
 	}
 
-	internal static unsafe RangeResult* EndRange(Range* range, RangeResult* result)
+	internal static unsafe VectorIterator* GetEndIterator(Vector* vector, VectorIterator* result)
 	{
-		int last = *Field(range, 16);
+		int last = *Field(vector, 16);
 		*(int*)result = 0;
-		if ((uint)*Field(range, 12) > (uint)last)
+		if ((uint)*Field(vector, 12) > (uint)last)
 		{
 			_invalid_parameter_noinfo();
 		}
-		*(int*)result = *(int*)range;
+		*(int*)result = *(int*)vector;
 		*Field(result, 4) = last;
 		return result;
 	}

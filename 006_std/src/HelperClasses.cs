@@ -297,7 +297,7 @@ unsafe partial class Module1
 
 	internal static void SetCallSign(CShip* self, ATL.CStringT* sCallSign)
 	{
-   CopyStringHandle(&self->_sName, sCallSign);
+   CopyStringHandle(&self->_sCallSign, sCallSign);
 	}
 	internal static HINSTANCE__* LoadModule(CDllIsolationWrapperBase* self)
 	{

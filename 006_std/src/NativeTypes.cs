@@ -236,7 +236,7 @@ internal unsafe struct CSharedMemory
 [NativeCppClass]
 internal struct CShip
 {
-    [FieldOffset(24)] internal ATL.CStringT _sName;
+    [FieldOffset(24)] internal ATL.CStringT _sCallSign;
 }
 
 [StructLayout(LayoutKind.Explicit, Size = 16)]
@@ -291,17 +291,17 @@ internal struct IconArray
 {
 }
 
-/// <summary>A checked vector's range: the proxy at 0, first at 12, last at 16.</summary>
+/// <summary>A checked vector: the proxy at 0, first at 12, last at 16.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 24)]
 [NativeCppClass]
-internal struct Range
+internal struct Vector
 {
 }
 
-/// <summary>A checked iterator: its container at 0, its position at 4.</summary>
+/// <summary>A vector's checked iterator: its container at 0, its position at 4.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct RangeResult
+internal struct VectorIterator
 {
 }
 
