@@ -106,7 +106,7 @@ public unsafe class Part006Tests
         var iridium = (CAdminDataProvider*)((byte*)App + 220);
         M.UpdateAdminValue(iridium, "TurbulenceDelayTime", "13");
         Assert.False(M.AdminDatabaseExists(iridium));
-        Assert.StartsWith("Table 'Admin' in ", M.GetBufferText((part006::ConnectionStringBuffer*)iridium));
+        Assert.StartsWith("Table 'Admin' in ", M.GetBufferText((part006::GcRootString*)iridium));
     }
 
     [Fact]

@@ -466,7 +466,7 @@ internal partial class Module1
 		{
 			return 1;
 		}
-		AfxMessageBox("The cruise set-up could not be saved: " + GetBufferText((ConnectionStringBuffer*)store), 16u, 0u);
+		AfxMessageBox("The cruise set-up could not be saved: " + GetBufferText((GcRootString*)store), 16u, 0u);
 		return 0;
 	}
 

@@ -153,7 +153,7 @@ internal unsafe partial class Module1
         _ = gCHandle.Target;
         try
         {
-            sQLiteConnection = new(GetBufferText((ConnectionStringBuffer*)((nint)provider + 8)));
+            sQLiteConnection = new(GetBufferText((GcRootString*)((nint)provider + 8)));
             sQLiteConnection.Open();
             sQLiteConnection.Close();
             sQLiteConnection.Dispose();
@@ -163,7 +163,7 @@ internal unsafe partial class Module1
             // Any failure, including a bad path or a locked file, is reported as false, and the
             // message goes to the error slot.
             connected = false;
-            SetBufferText((ConnectionStringBuffer*)provider, ex.Message);
+            SetBufferText((GcRootString*)provider, ex.Message);
             // Opening can fail after the connection object is built, so it is closed and disposed
             // here whether or not it reached the Open state.
             if (sQLiteConnection != null)
@@ -190,7 +190,7 @@ internal unsafe partial class Module1
         {
             try
             {
-                sQLiteConnection = new(GetBufferText((ConnectionStringBuffer*)((nint)provider + 8)));
+                sQLiteConnection = new(GetBufferText((GcRootString*)((nint)provider + 8)));
                 sQLiteConnection.Open();
                 // Table_Name is matched through DataTable.Select, so a quote in sTableName changes
                 // the filter expression.
@@ -202,14 +202,14 @@ internal unsafe partial class Module1
                 {
                     // A missing table is not an exception. The message includes the path from
                     // offset 4 to show which file was checked.
-                    SetBufferText((ConnectionStringBuffer*)provider, "Table '" + sTableName + "' in " + GetBufferText((ConnectionStringBuffer*)((nint)provider + 4)) + " doesn't exist.");
+                    SetBufferText((GcRootString*)provider, "Table '" + sTableName + "' in " + GetBufferText((GcRootString*)((nint)provider + 4)) + " doesn't exist.");
                 }
                 sQLiteConnection.Close();
                 sQLiteConnection.Dispose();
             }
             catch (Exception ex)
             {
-                SetBufferText((ConnectionStringBuffer*)provider, ex.Message);
+                SetBufferText((GcRootString*)provider, ex.Message);
                 if (sQLiteConnection != null)
                 {
                     sQLiteConnection.Close();
@@ -219,7 +219,7 @@ internal unsafe partial class Module1
         }
         else
         {
-            SetBufferText((ConnectionStringBuffer*)provider, "CSQLiteDataProvider::IsTableExists - Table name empty.");
+            SetBufferText((GcRootString*)provider, "CSQLiteDataProvider::IsTableExists - Table name empty.");
         }
         return exists;
     }
@@ -257,7 +257,7 @@ internal unsafe partial class Module1
         }
         catch (Exception ex)
         {
-            SetBufferText((ConnectionStringBuffer*)provider, ex.Message);
+            SetBufferText((GcRootString*)provider, ex.Message);
             updated = false;
         }
         return updated;
@@ -273,7 +273,7 @@ internal unsafe partial class Module1
         }
         catch (Exception ex)
         {
-            SetBufferText((ConnectionStringBuffer*)provider, ex.Message);
+            SetBufferText((GcRootString*)provider, ex.Message);
             cleared = false;
         }
         return cleared;

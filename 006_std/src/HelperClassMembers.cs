@@ -19,9 +19,9 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe string GetBufferText(ConnectionStringBuffer* slot) => (string)GCHandle.FromIntPtr((IntPtr)(*(int*)slot)).Target;
+	internal static unsafe string GetBufferText(GcRootString* slot) => (string)GCHandle.FromIntPtr((IntPtr)(*(int*)slot)).Target;
 
-	internal static unsafe void SetBufferText(ConnectionStringBuffer* slot, string text)
+	internal static unsafe void SetBufferText(GcRootString* slot, string text)
 	{
 		GCHandle handle = GCHandle.FromIntPtr((IntPtr)(*(int*)slot));
 		handle.Target = text;
@@ -32,7 +32,7 @@ internal partial class Module1
 	{
 		try
 		{
-			using (var connection = new SQLiteConnection(GetBufferText((ConnectionStringBuffer*)At(provider, 8))))
+			using (var connection = new SQLiteConnection(GetBufferText((GcRootString*)At(provider, 8))))
 			using (var command = new SQLiteCommand(sql, connection))
 			{
 				foreach (var parameter in parameters ?? new Dictionary<string, object>())
@@ -50,7 +50,7 @@ internal partial class Module1
 		}
 		catch (Exception ex)
 		{
-			SetBufferText((ConnectionStringBuffer*)provider, ex.Message);
+			SetBufferText((GcRootString*)provider, ex.Message);
 			return null;
 		}
 	}
@@ -58,7 +58,7 @@ internal partial class Module1
 	/// <summary>Runs a statement; the error goes to the caller, which keeps its message.</summary>
 	internal static unsafe int ExecuteNonQuery(CSQLiteDataProvider* provider, string sql)
 	{
-		using (var connection = new SQLiteConnection(GetBufferText((ConnectionStringBuffer*)At(provider, 8))))
+		using (var connection = new SQLiteConnection(GetBufferText((GcRootString*)At(provider, 8))))
 		using (var command = new SQLiteCommand(sql, connection))
 		{
 			connection.Open();

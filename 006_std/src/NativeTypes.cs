@@ -152,7 +152,7 @@ internal struct CIridiumSmsServiceDataProvider
 /// <summary>One gcroot&lt;String^&gt; slot of the provider.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 4)]
 [NativeCppClass]
-internal struct ConnectionStringBuffer
+internal struct GcRootString
 {
 }
 
