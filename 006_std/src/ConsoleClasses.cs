@@ -539,7 +539,8 @@ internal partial class Module1
 
 	internal static unsafe void OnCruiseSetupOk(CCruiseSetupDlg* dialog)
 	{
-		// SaveCruiseSetup is not called when ValidateCruiseSetup fails, and the dialog closes only after SaveCruiseLaunchStats has run.
+		// SaveCruiseSetup is not called when ValidateCruiseSetup fails, and the dialog closes only
+		// after SaveCruiseLaunchStats has run.
 		if (ValidateCruiseSetup(dialog) == 1 && SaveCruiseSetup(dialog) == 1)
 		{
 			SaveCruiseLaunchStats(dialog);

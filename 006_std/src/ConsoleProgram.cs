@@ -398,8 +398,8 @@ internal partial class Module1
 		new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr)(delegate*<CAutomaticStartupDlg*, void>)&OnAutomaticStartupOk)));
 
 	/// <summary>The start-up's OK: the controls are taken, the three options go to the document's
-	/// setters and the four pending flags back where LoadAutomaticStartupOptions loaded them from; check 1042 (144) has no
-	/// value in the document and stays as it is.</summary>
+	/// setters and the four pending flags back where LoadAutomaticStartupOptions loaded them from;
+	/// check 1042 (144) has no value in the document and stays as it is.</summary>
 	internal static unsafe void OnAutomaticStartupOk(CAutomaticStartupDlg* dialog)
 	{
 		if (UpdateData((CWnd*)dialog, 1) == 1)
@@ -435,8 +435,8 @@ internal partial class Module1
 		return dialog;
 	}
 
-	/// <summary>The cruise set-up's map (GetCruiseSetupMessageMap, among its members, returns it): CDialog's,
-	/// with OK going to the set-up's own OnOK.</summary>
+	/// <summary>The cruise set-up's map, which its GetMessageMap (GetCruiseSetupMessageMap) returns:
+	/// CDialog's, with OK going to the set-up's own OnOK.</summary>
 	internal static unsafe AFX_MSGMAP* GetThisCruiseSetupMessageMap() => s_cruiseSetupMap != null ? s_cruiseSetupMap : (s_cruiseSetupMap = NewMessageMap(&DialogMessageMap,
 		new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr)(delegate*<CCruiseSetupDlg*, void>)&OnCruiseSetupOk)));
 
