@@ -106,7 +106,7 @@ public unsafe class Part006Tests
         var iridium = (CAdminDataProvider*)((byte*)App + 220);
         M.UpdateAdminValue(iridium, "TurbulenceDelayTime", "13");
         Assert.False(M.AdminDatabaseExists(iridium));
-        Assert.StartsWith("Table 'Admin' in ", M.GetBufferText((part006::ConnectionStringBuffer*)iridium));
+        Assert.StartsWith("Table 'Admin' in ", M.GetBufferText((part006::GcRootString*)iridium));
     }
 
     [Fact]
@@ -171,7 +171,7 @@ public unsafe class Part006Tests
         byte[] pdu = { 0xE8, 0x32, 0x9B, 0xFD, 0x46, 0x97, 0xD9, 0xEC, 0x37 };
         sbyte* text;
         fixed (byte* p = pdu)
-            Assert.Equal(10, M.PackGsm7Bit(null, p, pdu.Length, &text));
+            Assert.Equal(10, M.UnpackSevenBitPdu(null, p, pdu.Length, &text));
         Assert.Equal("hellohello", new string(text));
     }
 
@@ -269,7 +269,7 @@ public unsafe class Part006Tests
             void* slot = M.@new(4);
             *(int*)slot = 0;
             M.SetStringText(slot, command);
-            M.AddString((part006::CStringArray*)system, (part006::ATL.HandleWrapper*)slot);
+            M.AddString((part006::CStringArray*)system, (part006::ATL.CStringT*)slot);
         }
         var dialog = M.NewRemoteCommandSystemDlg(system);
         M.DialogCreate((CDialog*)dialog, null, null);

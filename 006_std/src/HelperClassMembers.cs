@@ -19,9 +19,9 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe string GetBufferText(ConnectionStringBuffer* slot) => (string)GCHandle.FromIntPtr((IntPtr)(*(int*)slot)).Target;
+	internal static unsafe string GetBufferText(GcRootString* slot) => (string)GCHandle.FromIntPtr((IntPtr)(*(int*)slot)).Target;
 
-	internal static unsafe void SetBufferText(ConnectionStringBuffer* slot, string text)
+	internal static unsafe void SetBufferText(GcRootString* slot, string text)
 	{
 		GCHandle handle = GCHandle.FromIntPtr((IntPtr)(*(int*)slot));
 		handle.Target = text;
@@ -32,7 +32,7 @@ internal partial class Module1
 	{
 		try
 		{
-			using (var connection = new SQLiteConnection(GetBufferText((ConnectionStringBuffer*)At(provider, 8))))
+			using (var connection = new SQLiteConnection(GetBufferText((GcRootString*)At(provider, 8))))
 			using (var command = new SQLiteCommand(sql, connection))
 			{
 				foreach (var parameter in parameters ?? new Dictionary<string, object>())
@@ -50,7 +50,7 @@ internal partial class Module1
 		}
 		catch (Exception ex)
 		{
-			SetBufferText((ConnectionStringBuffer*)provider, ex.Message);
+			SetBufferText((GcRootString*)provider, ex.Message);
 			return null;
 		}
 	}
@@ -58,7 +58,7 @@ internal partial class Module1
 	/// <summary>Runs a statement; the error goes to the caller, which keeps its message.</summary>
 	internal static unsafe int ExecuteNonQuery(CSQLiteDataProvider* provider, string sql)
 	{
-		using (var connection = new SQLiteConnection(GetBufferText((ConnectionStringBuffer*)At(provider, 8))))
+		using (var connection = new SQLiteConnection(GetBufferText((GcRootString*)At(provider, 8))))
 		using (var command = new SQLiteCommand(sql, connection))
 		{
 			connection.Open();
@@ -102,14 +102,14 @@ internal partial class Module1
 	/// <summary>CSerialWnd's destructor: the port closes, with its listener.</summary>
 	internal static unsafe void DestroySerialWnd(CSerialWnd* serial)
 	{
-		ResetAndStartWatching(serial);
+		CloseSerialWnd(serial);
 	}
 
 	/// <summary>
 	/// CSerialEx's listener: until its stop flag (28) is set, it waits for the port's events; while
 	/// data waits to be read and the mask asks for it, the event (EEventRecv) goes to OnEvent.
 	/// </summary>
-	internal static unsafe uint dgw(CSerialEx* serial)
+	internal static unsafe uint RunSerialListener(CSerialEx* serial)
 	{
 		uint mask;
 		while (Volatile.Read(ref *Field(serial, 28)) == 0 && WaitCommEvent((void*)*Field(serial, 8), &mask, 100u) != 0)
@@ -124,7 +124,7 @@ internal partial class Module1
 	}
 
 	/// <summary>CSerialEx::Close: the listener stops and is waited for, then the port closes.</summary>
-	internal static unsafe int dgt(CSerialEx* serial)
+	internal static unsafe int CloseSerialEx(CSerialEx* serial)
 	{
 		StopWorker(serial, 24, uint.MaxValue);
 		return ClosePort((CSerial*)serial);
@@ -174,11 +174,11 @@ internal partial class Module1
 		return memory;
 	}
 
-	internal static unsafe std.ResourceBlock* AllocateEntries(std.CopyOnlyValue* allocator, uint count) => (std.ResourceBlock*)@new(count * 28u);
+	internal static unsafe std.basic_string* AllocateEntries(std.StringAllocator* allocator, uint count) => (std.basic_string*)@new(count * 28u);
 
-	internal static unsafe CIniFile.section* AllocateSections(std.CopyOnlyHandle* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
+	internal static unsafe CIniFile.section* AllocateSections(std.SectionAllocator* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
 
-	internal static unsafe std.ResourceBlock* CopyConstructEntries(std.EntryVector* vector, std.ResourceBlock* first, std.ResourceBlock* last, std.ResourceBlock* dest) => (std.ResourceBlock*)CopyConstructStrings(vector, first, last, dest);
+	internal static unsafe std.basic_string* CopyConstructEntries(std.EntryVector* vector, std.basic_string* first, std.basic_string* last, std.basic_string* dest) => (std.basic_string*)CopyConstructStrings(vector, first, last, dest);
 
 	/// <summary>vector::clear: the strings go, the storage stays.</summary>
 	internal static unsafe void EraseEntries(std.EntryVector* vector)
@@ -198,13 +198,13 @@ internal partial class Module1
 
 	/// <summary>CArray::SetSize for icons, laid out as MFC's other slot arrays: the new slots are empty;
 	/// growth is by nGrowBy (-1 keeps it).</summary>
-	internal static unsafe void dfg(HandleState* state, int nNewSize, int nGrowBy)
+	internal static unsafe void SetIconArraySize(IconArray* icons, int nNewSize, int nGrowBy)
 	{
 		if (nGrowBy >= 0)
 		{
-			*Field(state, 16) = nGrowBy;
+			*Field(icons, 16) = nGrowBy;
 		}
-		SetSlotArraySize(state, nNewSize);
+		SetSlotArraySize(icons, nNewSize);
 	}
 
 	/// <summary>CXGroupBox(): text after an icon, with a border, 16-pixel icons spaced by 4.</summary>

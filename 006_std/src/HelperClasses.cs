@@ -91,13 +91,13 @@ unsafe partial class Module1
 	}
 	// Converts a pdu array of 8 bit bytes to a string of 7 bit characters and
 	// returns the result of the conversion.
-	internal static int PackGsm7Bit(CPduConverter* self, byte* pdu, int pdulength, sbyte** ascii)
+	internal static int UnpackSevenBitPdu(CPduConverter* self, byte* pdu, int pdulength, sbyte** ascii)
 	{
 	  // Output is at most 8 characters per 7 bytes plus one, so twice the length plus 10 is
 	  // enough. For example, 7 bytes give 8 characters in a 24-byte buffer. With zero bytes the
 	  // loop is skipped and an empty buffer is converted.
 	  sbyte* pbuffer= (sbyte*)malloc((uint)(pdulength * 2 + 10));
-	  int l= 0;
+	  int count= 0;
 	  // take each 7 bytes of pdu data, split into 8 ascii bytes
 	  int i= 0;
 	  if (0 < pdulength)
@@ -109,35 +109,35 @@ unsafe partial class Module1
 		    int n= i % 7;
 		    if (n == 0)
 		    {
-			    pbuffer[l]= (sbyte)(pdu[i] & 0x7f);
-			    ++l;
+			    pbuffer[count]= (sbyte)(pdu[i] & 0x7f);
+			    ++count;
 	      }
         else
         {
           if (n == 6)
           {
-            byte u= pdu[i];
+            byte current= pdu[i];
             // This is the general rule with n = 6: six bits from the previous byte and the lowest
             // bit of this one. The second character is the top 7 bits left in this byte.
-            byte r= (byte)(pdu[i - 1] >> 2 | (u << 6) & 0xff);
-			      pbuffer[l]= (sbyte)(r & 0x7f);
-            ++l;
-			      pbuffer[l]= (sbyte)(u >> 1);
-            ++l;
+            byte septet= (byte)(pdu[i - 1] >> 2 | (current << 6) & 0xff);
+			      pbuffer[count]= (sbyte)(septet & 0x7f);
+            ++count;
+			      pbuffer[count]= (sbyte)(current >> 1);
+            ++count;
           }
           else
           {
 			      // Joins the top 8-n bits of the previous byte with this byte moved up by n, kept
 			      // to 7 bits. For n = 1 that is pdu[i-1] >> 7 plus pdu[i] << 1.
-			      pbuffer[l]= (sbyte)(((pdu[i - 1] >> (8 - n) | pdu[i] << n) & 0xff) & 0x7f);
-            ++l;
+			      pbuffer[count]= (sbyte)(((pdu[i - 1] >> (8 - n) | pdu[i] << n) & 0xff) & 0x7f);
+            ++count;
           }
         }
         ++i;
 	    }
       while(i < pdulength);
 	  }
-	  int retVal= ConvertGsmToAscii(self, pbuffer, l, ascii);
+	  int retVal= ConvertGsmToAscii(self, pbuffer, count, ascii);
 	  // The buffer is freed before returning, so whatever ConvertGsmToAscii stores in *ascii has
 	  // to live in separate memory.
 	  free(pbuffer);
@@ -200,11 +200,11 @@ unsafe partial class Module1
 	  WaitForSingleObject(self->_sect, uint.MaxValue);
 	  self->_dwError= 0;
 	  self->_bReadOnly= bReadOnly;
-    uint n= bReadOnly == 1 ? 2u /* PAGE_READONLY */ : 4u /* PAGE_READWRITE */;
+    uint pageProtection= bReadOnly == 1 ? 2u /* PAGE_READONLY */ : 4u /* PAGE_READWRITE */;
     uint viewAccess= bReadOnly == 1 ? 4u /* FILE_MAP_READ */ : 0xF001Fu /* FILE_MAP_ALL_ACCESS */;
     // A handle of -1 backs the mapping with the paging file. The high size word is 0, so the size
     // is limited to 32 bits.
-    self->_hSharedMemory= CreateFileMappingA((void*)(-1), null, n,0,(uint)self->_dwLength, GetString(&self->_sName));
+    self->_hSharedMemory= CreateFileMappingA((void*)(-1), null, pageProtection,0,(uint)self->_dwLength, GetString(&self->_sName));
     // GetLastError is read right after the create call, before anything can overwrite it. An
     // existing object still comes with a valid handle, so mapping goes on. _bAlreadyExists is only
     // set here, never cleared.
@@ -212,16 +212,16 @@ unsafe partial class Module1
     {
       self->_bAlreadyExists= 1;
     }
-    void* w= self->_hSharedMemory;
-    if(w == null)
+    void* mapping= self->_hSharedMemory;
+    if(mapping == null)
     {
       self->_dwError= (int)GetLastError();
     }
     else
     {
-      void* v= MapViewOfFile(w, viewAccess, 0,0,(uint)self->_dwLength);
-      self->_lpBase= v;
-      if(v == null)
+      void* view= MapViewOfFile(mapping, viewAccess, 0,0,(uint)self->_dwLength);
+      self->_lpBase= view;
+      if(view == null)
       {
         // The error is saved before CloseHandle, which could replace it.
         self->_dwError= (int)GetLastError();
@@ -244,18 +244,18 @@ unsafe partial class Module1
 	  self->_bReadOnly= bReadOnly;
     // The same FILE_MAP value serves as the access for opening the object and for mapping the
     // view. Only exactly 1 selects read-only; any other value asks for full access.
-    uint n= bReadOnly == 1 ? 4u /* FILE_MAP_READ */ : 0xF001Fu /* FILE_MAP_ALL_ACCESS */;
-    void* v= OpenFileMappingA(n, 0, GetString(&self->_sName));
-    self->_hSharedMemory= v;
-    if(v == null)
+    uint access= bReadOnly == 1 ? 4u /* FILE_MAP_READ */ : 0xF001Fu /* FILE_MAP_ALL_ACCESS */;
+    void* mapping= OpenFileMappingA(access, 0, GetString(&self->_sName));
+    self->_hSharedMemory= mapping;
+    if(mapping == null)
 	  {
       self->_dwError= (int)GetLastError();
     }
     else
     {
-      void* p= MapViewOfFile(v, n, 0, 0,(uint)self->_dwLength);
-      self->_lpBase= p;
-      if(p == null)
+      void* view= MapViewOfFile(mapping, access, 0, 0,(uint)self->_dwLength);
+      self->_lpBase= view;
+      if(view == null)
       {
         self->_dwError= (int)GetLastError();
         CloseHandle(self->_hSharedMemory);
@@ -273,11 +273,11 @@ unsafe partial class Module1
 	{
 	  WaitForSingleObject(self->_sect, uint.MaxValue);
     self->_dwError= 0;
-    void* v= self->_lpBase;
-    if(v != null)
+    void* view= self->_lpBase;
+    if(view != null)
     {
       // Passing 0 flushes the whole view before it is unmapped.
-      FlushViewOfFile(v, 0);
+      FlushViewOfFile(view, 0);
       if(UnmapViewOfFile(self->_lpBase) == 0)
       {
         self->_dwError= (int)GetLastError();
@@ -285,19 +285,19 @@ unsafe partial class Module1
       // _lpBase is cleared even when unmapping fails; the failure is kept only in _dwError.
       self->_lpBase= null;
     }
-    void* n= self->_hSharedMemory;
+    void* mapping= self->_hSharedMemory;
     // The closed state of this handle is -1, not null.
-    if(n != (void*)(-1))
+    if(mapping != (void*)(-1))
     {
-      CloseHandle(n);
+      CloseHandle(mapping);
       self->_hSharedMemory= (void*)(-1);
     }
 	  ReleaseMutex(self->_sect);
   }
 
-	internal static void SetCallSign(CShip* self, ATL.HandleWrapper* sCallSign)
+	internal static void SetCallSign(CShip* self, ATL.CStringT* sCallSign)
 	{
-   CopyStringHandle(&self->_sName, sCallSign);
+   CopyStringHandle(&self->_sCallSign, sCallSign);
 	}
 	internal static HINSTANCE__* LoadModule(CDllIsolationWrapperBase* self)
 	{
@@ -310,10 +310,10 @@ unsafe partial class Module1
 		  {
         HINSTANCE__* hModule= LoadLibraryA(GetString(&self->_sModuleName));
         self->_hModule= hModule;
-        int ne= hModule == null ? 0 : 1;
+        int loaded= hModule == null ? 0 : 1;
 			  // _bLoadedDLL is written only when LoadLibraryA was tried. A failed load leaves
 			  // _hModule null, so the next call tries again.
-			  self->_bLoadedDLL = (sbyte)ne;
+			  self->_bLoadedDLL = (sbyte)loaded;
 		  }
     }
     return self->_hModule;
@@ -445,7 +445,7 @@ unsafe partial class Module1
 		return rectLeft;
 	}
 
-	internal static int ReturnTrue(CXGroupBox* self, CDC* pDC)
+	internal static int OnEraseBkgnd(CXGroupBox* self, CDC* pDC)
 	{
     return 1;
   }
@@ -453,7 +453,7 @@ unsafe partial class Module1
 	internal static CFont* GetWindowFont(CXGroupBox* self)
 	{
 		// Use the group box's window font first.
-		CFont* pFont = (CFont*)FontFromHandle(SendMessageA(self->_hWnd, 0x0031 /* WM_GETFONT */, 0, 0));
+		CFont* pFont = FontFromHandle(SendMessageA(self->_hWnd, 0x0031 /* WM_GETFONT */, 0, 0));
 
 		// Try using the font from the parent window then.
 		if (pFont == null)
@@ -463,7 +463,7 @@ unsafe partial class Module1
 			{
 				// Use parent's font instead, a stock font will be used as
 				// the fall-back if parent's font is NULL as well.
-				pFont = (CFont*)FontFromHandle(SendMessageA(pWndParent->_hWnd, 0x0031 /* WM_GETFONT */, 0, 0));
+				pFont = FontFromHandle(SendMessageA(pWndParent->_hWnd, 0x0031 /* WM_GETFONT */, 0, 0));
 			}
 
 			// If we don't have a font by now, use a stock font.
@@ -487,13 +487,13 @@ unsafe partial class Module1
 					// Use the stock font if one was found.
 					if (hFont != null)
 					{
-						pFont = (CFont*)FontFromHandle(hFont);
+						pFont = FontFromHandle(hFont);
 					}
 				}
 				else
 				{
 					// GUI font available, use it.
-          pFont = (CFont*)FontFromHandle(hFont);
+          pFont = FontFromHandle(hFont);
 				}
 			}
 		}
@@ -507,7 +507,7 @@ unsafe partial class Module1
 	{
 	}
 
-	internal static CIniFile.section* GetSectionAt(std.Range* self, uint _Pos)
+	internal static CIniFile.section* GetSectionAt(std.SectionVector* self, uint _Pos)
 	{
 	  // _Pos must be below the count; a _Pos equal to the count already fails.
 	  if (_Pos >= (uint)(self->_Mypair._Mylast - self->_Mypair._Myfirst))
@@ -554,7 +554,7 @@ unsafe partial class Module1
 	  // Storage held before the reset is dropped without being freed, so callers release it first,
 	  // as AssignEntries does. Because the pointers are already null, a throw from the length
 	  // check or the allocation leaves an empty vector.
-	  std.ResourceBlock* p= AllocateEntries((std.CopyOnlyValue*)&self->_Mypair, _Capacity);
+	  std.basic_string* p= AllocateEntries((std.StringAllocator*)&self->_Mypair, _Capacity);
 	  self->_Mypair._Myfirst= p;
 	  self->_Mypair._Mylast= p;
 	  self->_Mypair._Myend = p + _Capacity;
@@ -568,15 +568,15 @@ unsafe partial class Module1
 		// [in] the vector that owns the entries
 	  std.EntryVector* self,
 		// [in] the first entry to destroy
-	  std.ResourceBlock* _First,
+	  std.basic_string* _First,
 		// [in] the end of the range
-		std.ResourceBlock* _Last
+		std.basic_string* _Last
 	)
 	{
 	  // The range is half-open: _Last itself is not destroyed, and an empty range does nothing.
 	  if (_First != _Last)
 	  {
-      std.ResourceBlock* p;
+      std.basic_string* p;
       p= _First; 
       do
       {
@@ -588,11 +588,11 @@ unsafe partial class Module1
 
 	internal static void ClearEntries(std.EntryVector* self)
 	{
-	  std.ResourceBlock* first= self->_Mypair._Myfirst;
+	  std.basic_string* first= self->_Mypair._Myfirst;
 	  if (first != null)
 	  {
-		  std.ResourceBlock* last= self->_Mypair._Mylast;
-      std.ResourceBlock* p;
+		  std.basic_string* last= self->_Mypair._Mylast;
+      std.basic_string* p;
       p= first;
 		  if (p != last)
       {
@@ -613,7 +613,7 @@ unsafe partial class Module1
 	/// Resets the vector to empty and allocates room for _Capacity sections.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal static bool TryReserveSections(std.Range* self, uint _Capacity)
+	internal static bool TryReserveSections(std.SectionVector* self, uint _Capacity)
 	{
 	  // The same rule as TryReserveEntries applies: earlier storage must already be released, and
 	  // a throw below leaves the vector empty.
@@ -630,13 +630,13 @@ unsafe partial class Module1
 		  ThrowVectorTooLong();
 	  }
   
-	  CIniFile.section* p= AllocateSections((std.CopyOnlyHandle*)&self->_Mypair,_Capacity);
+	  CIniFile.section* p= AllocateSections((std.SectionAllocator*)&self->_Mypair,_Capacity);
 	  self->_Mypair._Myfirst= p;
     self->_Mypair._Mylast= p;
     self->_Mypair._Myend = p + _Capacity;
 		return true;
   }
-	internal static void DestroySectionRange(std.Range* self, CIniFile.section* _First, CIniFile.section* _Last)
+	internal static void DestroySectionRange(std.SectionVector* self, CIniFile.section* _First, CIniFile.section* _Last)
 	{
 	  if (_First != _Last)
 	  {
@@ -649,7 +649,7 @@ unsafe partial class Module1
       }while (p != _Last);
 	  }
   }
-	internal static void ClearSections(std.Range* self)
+	internal static void ClearSections(std.SectionVector* self)
 	{
 	  CIniFile.section* first= self->_Mypair._Myfirst;
 	  if (first != null)
@@ -674,7 +674,7 @@ unsafe partial class Module1
 
 	internal static std.EntryIterator* GetBeginIterator(std.EntryVector* self, std.EntryIterator* result)
 	{
-    std.ResourceBlock* value= self->_Mypair._Myfirst;
+    std.basic_string* value= self->_Mypair._Myfirst;
     result->_Mycont= null;
 		if (!(value <= self->_Mypair._Mylast))
 		{
@@ -687,7 +687,7 @@ unsafe partial class Module1
 
 	internal static std.EntryIterator* GetEndIterator(std.EntryVector* self,std.EntryIterator* result)
 	{
-    std.ResourceBlock* value= self->_Mypair._Mylast;
+    std.basic_string* value= self->_Mypair._Mylast;
     result->_Mycont= null;
 		if (!(self->_Mypair._Myfirst <= value))
 		{
@@ -698,24 +698,24 @@ unsafe partial class Module1
 		return result;
 	}
 
-	internal static void DeallocateEntry(std.CopyOnlyValue* self, std.ResourceBlock* _Ptr, uint count)
+	internal static void DeallocateEntry(std.StringAllocator* self, std.basic_string* _Ptr, uint count)
 	{
 	  delete(_Ptr);
   }
-	internal static void DeallocateSection(std.CopyOnlyHandle* self, CIniFile.section* _Ptr,uint count)
+	internal static void DeallocateSection(std.SectionAllocator* self, CIniFile.section* _Ptr,uint count)
 	{
 	  delete(_Ptr);
   }
-	internal static std.ResourceBlock* CopyEntriesForward(std.ResourceBlock* _First,std.ResourceBlock* _Last,std.ResourceBlock* _Dest)
+	internal static std.basic_string* CopyEntriesForward(std.basic_string* _First,std.basic_string* _Last,std.basic_string* _Dest)
 	{
 		// The returned end is computed before copying: 3 entries copied to _Dest return _Dest + 3.
 		// Copying front to back is only correct when the destination does not start inside the
 		// source after _First.
-		std.ResourceBlock* result= _Dest + (_Last - _First);
-    std.ResourceBlock* i= _First;
+		std.basic_string* result= _Dest + (_Last - _First);
+    std.basic_string* i= _First;
     if (_First != _Last)
     {
-      std.ResourceBlock* d= _Dest;
+      std.basic_string* d= _Dest;
       do
       {
         CopyElement(d, i);
@@ -725,16 +725,16 @@ unsafe partial class Module1
 	  }
     return result;
   }
-	internal static std.ResourceBlock* CopyEntriesBackward(std.ResourceBlock* _First, std.ResourceBlock* _Last, std.ResourceBlock* _Dest)
+	internal static std.basic_string* CopyEntriesBackward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
 	{
 	  // Here _Dest is the end of the destination and entries are copied from the back. This keeps
 	  // overlapping ranges correct when the destination lies after the source. Copying 3 entries
 	  // to end D returns D - 3.
-	  std.ResourceBlock* result = _Dest - (_Last - _First);
-    std.ResourceBlock* i= _Last;
+	  std.basic_string* result = _Dest - (_Last - _First);
+    std.basic_string* i= _Last;
     if (_First != _Last)
 	  {
-		  std.ResourceBlock* d= _Dest;
+		  std.basic_string* d= _Dest;
 		  do
       {
         i= &i[-1];
@@ -748,8 +748,8 @@ unsafe partial class Module1
 	{
     if (self != _Right)
     {
-      std.ResourceBlock* rightFirst= _Right->_Mypair._Myfirst;
-      std.ResourceBlock* rightLast= _Right->_Mypair._Mylast;
+      std.basic_string* rightFirst= _Right->_Mypair._Myfirst;
+      std.basic_string* rightLast= _Right->_Mypair._Mylast;
       uint size = (uint)(rightLast - rightFirst);
       if (size == 0)
       {
@@ -757,16 +757,16 @@ unsafe partial class Module1
       }
       else
       {
-        std.ResourceBlock* myFirst = self->_Mypair._Myfirst;
-        std.ResourceBlock* myLast = self->_Mypair._Mylast;
+        std.basic_string* myFirst = self->_Mypair._Myfirst;
+        std.basic_string* myLast = self->_Mypair._Mylast;
         uint mySize = (uint)(myLast - myFirst);
         if (size <= mySize)
         {
           // For a shrink or equal size, entries are assigned over the front and the leftover tail
           // up to the old _Mylast is destroyed.
-          std.ResourceBlock* newLast = CopyEntriesForward(rightFirst, rightLast, myFirst);
-          std.ResourceBlock* oldLast = self->_Mypair._Mylast;
-          std.ResourceBlock* p= newLast;
+          std.basic_string* newLast = CopyEntriesForward(rightFirst, rightLast, myFirst);
+          std.basic_string* oldLast = self->_Mypair._Mylast;
+          std.basic_string* p= newLast;
           if (p != oldLast)
 			    {
 					  do
@@ -795,8 +795,8 @@ unsafe partial class Module1
             // Capacity suffices here. The first mySize entries are assigned over live objects, and
             // the rest are copy-constructed after _Mylast. With 2 live entries, capacity 4 and 3
             // to copy, 2 are assigned and 1 is constructed.
-            std.ResourceBlock* source = _Right->_Mypair._Myfirst;
-            std.ResourceBlock* middle = source + mySize;
+            std.basic_string* source = _Right->_Mypair._Myfirst;
+            std.basic_string* middle = source + mySize;
             CopyEntriesForward(source, middle, myFirst);
             self->_Mypair._Mylast = CopyConstructEntries(self, middle, _Right->_Mypair._Mylast, self->_Mypair._Mylast);
           }
@@ -804,21 +804,21 @@ unsafe partial class Module1
           {
             if (myFirst != null)
             {
-              std.ResourceBlock* i_1 = myFirst;
-			        if (i_1 != myLast)
+              std.basic_string* entry = myFirst;
+			        if (entry != myLast)
               {
 				        do
 				        {
-					        DestroyElement(i_1);
-					        i_1 = &i_1[1];
-				        }while (i_1 != myLast);
+					        DestroyElement(entry);
+					        entry = &entry[1];
+				        }while (entry != myLast);
               }
 			        // Everything is destroyed and freed before reserving. If the reservation
 			        // throws, the pointers are already null, so the vector is left empty.
 			        delete(self->_Mypair._Myfirst);
             }
-            uint uv2= (uint)(_Right->_Mypair._Mylast - _Right->_Mypair._Myfirst);
-            if (TryReserveEntries(self, uv2))
+            uint newSize= (uint)(_Right->_Mypair._Mylast - _Right->_Mypair._Myfirst);
+            if (TryReserveEntries(self, newSize))
             {
               self->_Mypair._Mylast = CopyConstructEntries(self, _Right->_Mypair._Myfirst, _Right->_Mypair._Mylast, self->_Mypair._Myfirst);
             }
@@ -829,29 +829,24 @@ unsafe partial class Module1
     return self;
   }
 
-	internal static void ConstructEntryAt(std.CopyOnlyValue* self, std.ResourceBlock* _Ptr, std.ResourceBlock* _Val)
+	internal static void ConstructEntryAt(std.StringAllocator* self, std.basic_string* _Ptr, std.basic_string* _Val)
 	{
-	  std.ResourceBlock* _Ptr_1;
-    void* _Constr_0;
-
-    _Ptr_1= _Ptr;
-		_Constr_0= _Ptr;
-		bool falseTest= false;
+		bool constructed= false;
     try
     {
 		  if (_Ptr != null)
 		  {
 		    ConstructStdString(_Ptr, _Val);
 		  }
-		  falseTest= true;
+		  constructed= true;
     }
     finally
     {
-		  if (!falseTest)
+		  if (!constructed)
 		  {
-		    // This runs only when ConstructEntry throws. The placement delete releases nothing, so
+		    // This runs only when ConstructStdString throws. The placement delete releases nothing, so
 		    // the storage stays with the caller.
-		    delete(_Ptr_1, _Constr_0);
+		    delete(_Ptr, _Ptr);
 		  }
     }
   }
@@ -898,7 +893,7 @@ unsafe partial class Module1
     // The 168 bytes must cover the whole CSeasStatusBar that ConstructStatusBar builds, so this
     // has to grow with the class.
     CSeasStatusBar* obj = (CSeasStatusBar*)@new(168u);
-		bool falseTest= false;
+		bool constructed= false;
     CSeasStatusBar* value;
     try
     {
@@ -912,11 +907,11 @@ unsafe partial class Module1
 			  // Allocation failed.
 			  value= null;
 		  }
-		  falseTest= true;
+		  constructed= true;
     }
     finally
     {
-			if (!falseTest)
+			if (!constructed)
 			{
 				// Release the memory when construction throws.
         ___CxxCallUnwindDelDtor((delegate*<void*, void>)&delete, obj);
@@ -947,19 +942,18 @@ unsafe partial class Module1
 	  ATL.COleDateTime* date
 	  )
 	{
-	  double mix= self->_dt;
+	  double dt= self->_dt;
 	  double left;
-	  if (mix >= 0)
+	  if (dt >= 0)
 	  {
-		  left = mix;
+		  left = dt;
 	  }
 	  else
 	  {
-		  double mValue1;
-		  mValue1 = ceil(mix);
+		  double whole = ceil(dt);
 		  // Negative OLE dates keep a positive time-of-day fraction, so they are turned into a
 		  // linear day count first: -1.25 gives ceil -1, then -1 - (-0.25) = -0.75.
-		  left = mValue1 - (mix - mValue1);
+		  left = whole - (dt - whole);
 	  }
 	  double dtSrc = date->_dt;
 	  double right;
@@ -969,9 +963,8 @@ unsafe partial class Module1
   	}
 	  else
 	  {
-		  double mValue4;
-		  mValue4 = ceil(dtSrc);
-		  right = mValue4 - (dtSrc - mValue4);
+		  double srcWhole = ceil(dtSrc);
+		  right = srcWhole - (dtSrc - srcWhole);
 	  }
 	  double span= left - right;
 	  result->_span= span;
@@ -985,7 +978,7 @@ unsafe partial class Module1
 	}
 
 	internal static void
-	HandleTrayMenu
+	CustomizeMenu
 	(
 	  CSystemTray* self,
 	  CMenu* menu
@@ -1076,11 +1069,10 @@ unsafe partial class Module1
 	internal static int StopTrayTimer(CSystemTray* self)
 	{
 		int nResult = 0;
-		uint nID = (uint)self->_uTimer;
+		uint nID = self->_uTimer;
 		if (nID != 0)
 		{
-			uint nIDEvent = nID;
-			nResult = KillTimer(self->_hWnd, nIDEvent);
+			nResult = KillTimer(self->_hWnd, nID);
 		}
 		self->_uTimer = 0;
 		HICON__* hIcon = self->_hSavedIcon;

@@ -1,8 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
-using HandleWrapper = ATL.HandleWrapper;
-using SignString = ATL.HandleWrapper;
+using CStringT = ATL.CStringT;
 
 internal partial class Module1
 {
@@ -22,7 +21,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMessageMap(CSystemTray* tray)
 	{
-		return der();
+		return GetThisSystemTrayMessageMap();
 	}
 
 	internal static unsafe int AddTrayIcon(CSystemTray* tray, uint wParam, int lParam)
@@ -59,34 +58,34 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void ReleaseHandle(HandleState* state)
+	internal static unsafe void RemoveAllIcons(IconArray* icons)
 	{
-		uint data = (uint)*Field(state, 4);
+		uint data = (uint)*Field(icons, 4);
 		if (data != 0u)
 		{
 			// Frees the buffer only when one exists. The count at 8 and the field at 12 are
-			// cleared either way, leaving an empty state.
+			// cleared either way, leaving an empty array.
 			delete((void*)data);
-			*Field(state, 4) = 0;
+			*Field(icons, 4) = 0;
 		}
-		*Field(state, 12) = 0;
-		*Field(state, 8) = 0;
+		*Field(icons, 12) = 0;
+		*Field(icons, 8) = 0;
 	}
 
-	internal static unsafe void SerializeHandles(HandleState* state, CArchive* archive)
+	internal static unsafe void SerializeIcons(IconArray* icons, CArchive* archive)
 	{
 		if ((*Field(archive, 24) & 1) == 0)
 		{
-			ArchiveWriteCount(archive, (uint)*Field(state, 8));
+			ArchiveWriteCount(archive, (uint)*Field(icons, 8));
 		}
 		else
 		{
 			uint count = ArchiveReadCount(archive);
-			dfg(state, (int)count, -1);
+			SetIconArraySize(icons, (int)count, -1);
 		}
 		// Runs after the resize when loading, so the buffer pointer at offset 4 and the count at
 		// offset 8 are re-read and already sized for the incoming data.
-		SerializeIconArray(archive, (HICON__**)*Field(state, 4), *Field(state, 8));
+		SerializeIconArray(archive, (HICON__**)*Field(icons, 4), *Field(icons, 8));
 	}
 
 	internal static unsafe void SerializeIconArray(CArchive* archive, HICON__** elements, int count)
@@ -102,7 +101,7 @@ internal partial class Module1
 		// bytes.
 		const uint MaxChunk = 536870911u;
 		// Bit 0 of the archive mode at offset 24 marks loading, and the same bit chooses read or
-		// write in SerializeHandles.
+		// write in SerializeIcons.
 		bool loading = (*Field(archive, 24) & 1) != 0;
 		uint remaining = (uint)count;
 		byte* position = (byte*)elements;
@@ -116,7 +115,7 @@ internal partial class Module1
 				// partially filled array is never returned as valid.
 				if (ArchiveRead(archive, position, bytes) != bytes)
 				{
-					AfxThrowArchiveException(3, null);
+					AfxThrowArchiveException(CArchiveException.endOfFile, null);
 					return;
 				}
 			}
@@ -129,11 +128,11 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CSerial.EBaudrate ParseBaudRate(HandleWrapper* sBaudRate)
+	internal static unsafe CSerial.EBaudrate ParseBaudRate(CStringT* sBaudRate)
 	{
 		// atoi returns 0 for non-numeric text, so it maps to EBaudUnknown. Trailing junk is
 		// ignored, so "9600x" parses as 9600.
-		switch (atoi(GetString((SignString*)sBaudRate)))
+		switch (atoi(GetString(sBaudRate)))
 		{
 			case 300:
 				return CSerial.EBaudrate.EBaud300;
@@ -162,10 +161,10 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CSerial.EDataBits ParseDataBits(HandleWrapper* sDataBits)
+	internal static unsafe CSerial.EDataBits ParseDataBits(CStringT* sDataBits)
 	{
 		// Only 5 to 8 are accepted. Anything else, including empty text, gives EDataUnknown.
-		switch (atoi(GetString((SignString*)sDataBits)))
+		switch (atoi(GetString(sDataBits)))
 		{
 			case 5:
 				return CSerial.EDataBits.EData5;
@@ -258,21 +257,21 @@ internal partial class Module1
 
 	internal static unsafe uint WaitEventThread(void* lpArg)
 	{
-		return dgw((CSerialEx*)lpArg);
+		return RunSerialListener((CSerialEx*)lpArg);
 	}
 
-	internal static unsafe int ResetAndStartWatching(CSerialWnd* serialWindow)
+	internal static unsafe int CloseSerialWnd(CSerialWnd* serialWindow)
 	{
 		*Field(serialWindow, 40) = 0;
 		*Field(serialWindow, 44) = 0;
-		return dgt((CSerialEx*)serialWindow);
+		return CloseSerialEx((CSerialEx*)serialWindow);
 	}
 
 	internal static unsafe void PostSerialEvent(CSerialWnd* serialWindow, CSerial.EEvent eEvent, CSerial.EError eError)
 	{
 		// Packs the error into the high 16 bits and the event into the low 16, each truncated to
 		// 16 bits. For example, event 0x0004 with error 0x0002 gives 0x00020004.
-		uint wParam = (uint)(ushort)(int)eError << 16 | (ushort)(int)eEvent;
+		uint wParam = (uint)(ushort)eError << 16 | (ushort)eEvent;
 		PostMessageA((HWND__*)*Field(serialWindow, 40), (uint)*Field(serialWindow, 44), wParam, *Field(serialWindow, 48));
 	}
 
@@ -286,39 +285,39 @@ internal partial class Module1
 		// Each control is bound before its value. A DDV_MaxChars call must directly follow the
 		// DDX_Text of the same field.
 		DDX_Control(pDX, 1019, (CWnd*)At(dialog, 300));
-		DDX_Text(pDX, 1019, (HandleWrapper*)At(dialog, 384));
-		DDV_MaxChars(pDX, (HandleWrapper*)At(dialog, 384), 4);
+		DDX_Text(pDX, 1019, (CStringT*)At(dialog, 384));
+		DDV_MaxChars(pDX, (CStringT*)At(dialog, 384), 4);
 		DDX_Control(pDX, 1021, (CWnd*)At(dialog, 388));
-		DDX_Text(pDX, 1021, (HandleWrapper*)At(dialog, 472));
+		DDX_Text(pDX, 1021, (CStringT*)At(dialog, 472));
 		DDX_Control(pDX, 1020, (CWnd*)At(dialog, 476));
-		DDX_Text(pDX, 1020, (HandleWrapper*)At(dialog, 560));
-		DDV_MaxChars(pDX, (HandleWrapper*)At(dialog, 560), 10);
+		DDX_Text(pDX, 1020, (CStringT*)At(dialog, 560));
+		DDV_MaxChars(pDX, (CStringT*)At(dialog, 560), 10);
 		DDX_Control(pDX, 1004, (CWnd*)At(dialog, 564));
-		DDX_Text(pDX, 1004, (HandleWrapper*)At(dialog, 648));
+		DDX_Text(pDX, 1004, (CStringT*)At(dialog, 648));
 		DDX_Control(pDX, 1006, (CWnd*)At(dialog, 652));
-		DDX_Text(pDX, 1006, (HandleWrapper*)At(dialog, 736));
+		DDX_Text(pDX, 1006, (CStringT*)At(dialog, 736));
 		DDX_Control(pDX, 1007, (CWnd*)At(dialog, 740));
-		DDX_Text(pDX, 1007, (HandleWrapper*)At(dialog, 824));
-		DDV_MaxChars(pDX, (HandleWrapper*)At(dialog, 824), 7);
+		DDX_Text(pDX, 1007, (CStringT*)At(dialog, 824));
+		DDV_MaxChars(pDX, (CStringT*)At(dialog, 824), 7);
 		DDX_Control(pDX, 1056, (CWnd*)At(dialog, 828));
 		DDX_Check(pDX, 1056, Field(dialog, 912));
 		DDX_Control(pDX, 1008, (CWnd*)At(dialog, 916));
-		DDX_Text(pDX, 1008, (HandleWrapper*)At(dialog, 1000));
-		DDV_MaxChars(pDX, (HandleWrapper*)At(dialog, 1000), 7);
+		DDX_Text(pDX, 1008, (CStringT*)At(dialog, 1000));
+		DDV_MaxChars(pDX, (CStringT*)At(dialog, 1000), 7);
 		DDX_Control(pDX, 1012, (CWnd*)At(dialog, 1004));
-		DDX_Text(pDX, 1012, (HandleWrapper*)At(dialog, 1088));
+		DDX_Text(pDX, 1012, (CStringT*)At(dialog, 1088));
 		DDX_Control(pDX, 1013, (CWnd*)At(dialog, 1092));
-		DDX_Text(pDX, 1013, (HandleWrapper*)At(dialog, 1176));
+		DDX_Text(pDX, 1013, (CStringT*)At(dialog, 1176));
 		DDX_Control(pDX, 1014, (CWnd*)At(dialog, 1180));
-		DDX_Text(pDX, 1014, (HandleWrapper*)At(dialog, 1264));
+		DDX_Text(pDX, 1014, (CStringT*)At(dialog, 1264));
 		DDX_Control(pDX, 1015, (CWnd*)At(dialog, 1268));
-		DDX_Text(pDX, 1015, (HandleWrapper*)At(dialog, 1352));
+		DDX_Text(pDX, 1015, (CStringT*)At(dialog, 1352));
 		DDX_Control(pDX, 1016, (CWnd*)At(dialog, 1356));
-		DDX_Text(pDX, 1016, (HandleWrapper*)At(dialog, 1440));
+		DDX_Text(pDX, 1016, (CStringT*)At(dialog, 1440));
 		DDX_Control(pDX, 1017, (CWnd*)At(dialog, 1444));
-		DDX_Text(pDX, 1017, (HandleWrapper*)At(dialog, 1528));
+		DDX_Text(pDX, 1017, (CStringT*)At(dialog, 1528));
 		DDX_Control(pDX, 1018, (CWnd*)At(dialog, 1532));
-		DDX_Text(pDX, 1018, (HandleWrapper*)At(dialog, 1616));
+		DDX_Text(pDX, 1018, (CStringT*)At(dialog, 1616));
 		DDX_Control(pDX, 1047, (CWnd*)At(dialog, 1812));
 		DDX_Check(pDX, 1047, Field(dialog, 1896));
 		DDX_Control(pDX, 1048, (CWnd*)At(dialog, 1900));
@@ -334,30 +333,30 @@ internal partial class Module1
 		DDX_Control(pDX, 1053, (CWnd*)At(dialog, 2340));
 		DDX_Check(pDX, 1053, Field(dialog, 2424));
 		DDX_Control(pDX, 1045, (CWnd*)At(dialog, 2428));
-		DDX_Text(pDX, 1045, (HandleWrapper*)At(dialog, 2512));
-		DDV_MaxChars(pDX, (HandleWrapper*)At(dialog, 2512), 9);
+		DDX_Text(pDX, 1045, (CStringT*)At(dialog, 2512));
+		DDV_MaxChars(pDX, (CStringT*)At(dialog, 2512), 9);
 		DDX_Control(pDX, 1046, (CWnd*)At(dialog, 2516));
-		DDX_Text(pDX, 1046, (HandleWrapper*)At(dialog, 2600));
+		DDX_Text(pDX, 1046, (CStringT*)At(dialog, 2600));
 		DDX_Control(pDX, 1005, (CWnd*)At(dialog, 1620));
 	}
 
 	internal static unsafe AFX_MSGMAP* GetAdministrationMessageMap(CAdministrationDlg* dialog)
 	{
-		return dhy();
+		return GetThisAdministrationMessageMap();
 	}
 
 	internal static unsafe int InitAdministrationDialog(CAdministrationDlg* dialog)
 	{
 		DialogOnInitDialog((CDialog*)dialog);
 		*Field(dialog, 1712) = 255;
-		dhp(dialog);
-		dhq(dialog);
-		dhr(dialog);
-		dhs(dialog);
-		dht(dialog);
-		dhu(dialog);
-		dhv(dialog);
-		dhw(dialog);
+		LoadTurbulenceTimes(dialog);
+		LoadDataAbortDepths(dialog);
+		LoadDataAbortSalinities(dialog);
+		LoadManualLaunch(dialog);
+		LoadFields1013To1018(dialog);
+		LoadOptions1047To1050(dialog);
+		LoadOptions1051To1053(dialog);
+		LoadFields1045And1046(dialog);
 		UpdateData((CWnd*)dialog, 0);
 		return 1;
 	}
@@ -437,7 +436,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe void RefreshAdministrationView(CAdministrationDlg* dialog)
+	internal static unsafe void OnManualLaunchClicked(CAdministrationDlg* dialog)
 	{
 		UpdateData((CWnd*)dialog, 1);
 		InvalidateRect((HWND__*)*Field(GetDlgItemWnd((CWnd*)dialog, 1039), 32), null, 1);
@@ -446,7 +445,7 @@ internal partial class Module1
 		// autolauncher modem number at 1088, which is bound to edit 1012.
 		if (*Field(dialog, 912) == 0)
 		{
-			EmptyString((SignString*)At(dialog, 1088));
+			EmptyString(At(dialog, 1088));
 			UpdateData((CWnd*)dialog, 0);
 		}
 	}
@@ -470,41 +469,41 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetAutomaticStartupMessageMap(CAutomaticStartupDlg* dialog)
 	{
-		return djn();
+		return GetThisAutomaticStartupMessageMap();
 	}
 
 	internal static unsafe int InitAutomaticStartupDialog(CAutomaticStartupDlg* dialog)
 	{
 		DialogOnInitDialog((CDialog*)dialog);
-		djo(dialog);
+		LoadAutomaticStartupOptions(dialog);
 		UpdateData((CWnd*)dialog, 0);
 		return 1;
 	}
 
-	internal static unsafe RangeResult* BeginRange(Range* range, RangeResult* result)
+	internal static unsafe VectorIterator* GetBeginIterator(Vector* vector, VectorIterator* result)
 	{
-		int first = *Field(range, 12);
+		int first = *Field(vector, 12);
 		*(int*)result = 0;
 		// Compares as unsigned, so a negative start also counts as past the end. The result is
 		// still filled after the invalid-parameter report.
-		if ((uint)first > (uint)*Field(range, 16))
+		if ((uint)first > (uint)*Field(vector, 16))
 		{
 			_invalid_parameter_noinfo();
 		}
-		*(int*)result = *(int*)range;
+		*(int*)result = *(int*)vector;
 		*Field(result, 4) = first;
 		return result;
 	}
 
-	internal static unsafe RangeResult* EndRange(Range* range, RangeResult* result)
+	internal static unsafe VectorIterator* GetEndIterator(Vector* vector, VectorIterator* result)
 	{
-		int last = *Field(range, 16);
+		int last = *Field(vector, 16);
 		*(int*)result = 0;
-		if ((uint)*Field(range, 12) > (uint)last)
+		if ((uint)*Field(vector, 12) > (uint)last)
 		{
 			_invalid_parameter_noinfo();
 		}
-		*(int*)result = *(int*)range;
+		*(int*)result = *(int*)vector;
 		*Field(result, 4) = last;
 		return result;
 	}
@@ -517,11 +516,11 @@ internal partial class Module1
 	internal static unsafe void DoCruiseSetupDataExchange(CCruiseSetupDlg* dialog, CDataExchange* pDX)
 	{
 		DDX_Control(pDX, 1204, (CWnd*)At(dialog, 116));
-		DDX_Text(pDX, 1204, (HandleWrapper*)At(dialog, 200));
+		DDX_Text(pDX, 1204, (CStringT*)At(dialog, 200));
 		DDX_Control(pDX, 1014, (CWnd*)At(dialog, 204));
-		DDX_Text(pDX, 1014, (HandleWrapper*)At(dialog, 288));
+		DDX_Text(pDX, 1014, (CStringT*)At(dialog, 288));
 		DDX_Control(pDX, 1015, (CWnd*)At(dialog, 292));
-		DDX_Text(pDX, 1015, (HandleWrapper*)At(dialog, 376));
+		DDX_Text(pDX, 1015, (CStringT*)At(dialog, 376));
 		DDX_Control(pDX, 1205, (CWnd*)At(dialog, 380));
 		DDX_Text(pDX, 1205, Field(dialog, 464));
 		// Values outside 0 to 1000 fail validation for both numeric fields.
@@ -534,23 +533,24 @@ internal partial class Module1
 	internal static unsafe int InitCruiseSetupDialog(CCruiseSetupDlg* dialog)
 	{
 		DialogOnInitDialog((CDialog*)dialog);
-		dkm(dialog);
+		LoadCruiseSetup(dialog);
 		return 1;
 	}
 
 	internal static unsafe void OnCruiseSetupOk(CCruiseSetupDlg* dialog)
 	{
-		// dks is not called when dkr fails, and the dialog closes only after dkn has run.
-		if (dkr(dialog) == 1 && dks(dialog) == 1)
+		// SaveCruiseSetup is not called when ValidateCruiseSetup fails, and the dialog closes only
+		// after SaveCruiseLaunchStats has run.
+		if (ValidateCruiseSetup(dialog) == 1 && SaveCruiseSetup(dialog) == 1)
 		{
-			dkn(dialog);
+			SaveCruiseLaunchStats(dialog);
 			DialogOnOK((CDialog*)dialog);
 		}
 	}
 
-	internal static unsafe AFX_MSGMAP* GetListTaskMessageMap(CListTask* task)
+	internal static unsafe AFX_MSGMAP* GetCruiseSetupMessageMap(CListTask* dialog)
 	{
-		return dkz();
+		return GetThisCruiseSetupMessageMap();
 	}
 
 	internal static unsafe CRuntimeClass* GetPasswordDlgClass()
@@ -560,10 +560,10 @@ internal partial class Module1
 
 	internal static unsafe void DoPasswordDataExchange(CPasswordDlg* dialog, CDataExchange* pDX)
 	{
-		DDX_Text(pDX, 1003, (HandleWrapper*)At(dialog, 116));
+		DDX_Text(pDX, 1003, (CStringT*)At(dialog, 116));
 	}
 
-	internal static unsafe int AddString(CStringArray* array, HandleWrapper* newElement)
+	internal static unsafe int AddString(CStringArray* array, CStringT* newElement)
 	{
 		// Appends at the current size, so the returned index is the new element's. With 3 elements
 		// the string goes to index 3 and 3 is returned.
@@ -574,7 +574,7 @@ internal partial class Module1
 
 	internal static unsafe uint RemoteCommandThread(void* lpArg)
 	{
-		return dlt((CRemoteCommandSystem*)lpArg);
+		return RunRemoteCommandSystem((CRemoteCommandSystem*)lpArg);
 	}
 
 	internal static unsafe CRuntimeClass* GetRemoteCommandSystemDlgClass()
@@ -589,15 +589,15 @@ internal partial class Module1
 		DDX_Radio(pDX, 1036, Field(dialog, 284));
 		DDX_Check(pDX, 1034, Field(dialog, 288));
 		DDX_Control(pDX, 1044, (CWnd*)At(dialog, 292));
-		DDX_Text(pDX, 1044, (HandleWrapper*)At(dialog, 376));
+		DDX_Text(pDX, 1044, (CStringT*)At(dialog, 376));
 	}
 
 	internal static unsafe int InitRemoteCommandDialog(CRemoteCommandSystemDlg* dialog)
 	{
 		DialogOnInitDialog((CDialog*)dialog);
-		dmq(dialog);
-		dmr(dialog);
-		dms(dialog);
+		ShowRemoteCommands(dialog);
+		ShowWorkerState(dialog);
+		ShowPendingCommand(dialog);
 		UpdateData((CWnd*)dialog, 0);
 		return 1;
 	}
@@ -621,13 +621,13 @@ internal partial class Module1
 		}
 		try
 		{
-			return (CObject*)dnm(document);
+			return (CObject*)ConstructSeasConsoleDoc(document);
 		}
 		catch
 		{
 			// Frees the raw allocation when the constructor throws, then rethrows so the caller
 			// sees the failure. The size passed to @new must match the type.
-			delete((void*)document);
+			delete(document);
 			throw;
 		}
 	}
@@ -641,7 +641,7 @@ internal partial class Module1
 	{
 		// The remote command system inside the document is handled before the base document close
 		// runs.
-		dls((CRemoteCommandSystem*)At(document, 180), uint.MaxValue);
+		StopRemoteCommandSystem((CRemoteCommandSystem*)At(document, 180), uint.MaxValue);
 		DocumentOnCloseDocument((CDocument*)document);
 	}
 
@@ -701,31 +701,31 @@ internal partial class Module1
 		// 160, 156, 164 and then the three startup options, not offset order.
 		if (*Field(document, 152) == 1)
 		{
-			dor(document);
+			RunFirstStep(document);
 		}
 		if (*Field(document, 160) == 1)
 		{
-			dot(document);
+			RunThirdStep(document);
 		}
 		if (*Field(document, 156) == 1)
 		{
-			dos(document);
+			RunSecondStep(document);
 		}
 		if (*Field(document, 164) == 1)
 		{
-			dou(document);
+			RunFourthStep(document);
 		}
 		if (*Field(document, 168) == 1)
 		{
-			dov(document);
+			RunFifthStep(document);
 		}
 		if (*Field(document, 172) == 1)
 		{
-			dow(document);
+			RunSixthStep(document);
 		}
 		if (*Field(document, 176) == 1)
 		{
-			dox(document);
+			RunSeventhStep(document);
 		}
 	}
 
@@ -742,11 +742,11 @@ internal partial class Module1
 	internal static unsafe void ResetDocumentState(CSeasConsoleDoc* document)
 	{
 		*Field(document, 236) = 0;
-		EmptyString((SignString*)At(document, 264));
-		delete(dpt((DocumentCache*)At(document, 224)));
+		EmptyString(At(document, 264));
+		delete(DetachCacheBuffer((DocumentCache*)At(document, 224)));
 	}
 
-	internal static unsafe int HasPendingChanges(CSeasConsoleDoc* document)
+	internal static unsafe int SaveModifiedSeasConsoleDoc(CSeasConsoleDoc* document)
 	{
 		// Collapses any nonzero result to 1.
 		return DocumentSaveModified((CDocument*)document) != 0 ? 1 : 0;
@@ -797,11 +797,11 @@ internal partial class Module1
 		}
 		try
 		{
-			return (CObject*)dqx(view);
+			return (CObject*)ConstructSeasConsoleView(view);
 		}
 		catch
 		{
-			delete((void*)view);
+			delete(view);
 			throw;
 		}
 	}
@@ -813,7 +813,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetSeasConsoleViewMessageMap(CSeasConsoleView* view)
 	{
-		return dqw();
+		return GetThisSeasConsoleViewMessageMap();
 	}
 
 	internal static unsafe void DoSeasConsoleViewDataExchange(CSeasConsoleView* view, CDataExchange* pDX)
@@ -831,7 +831,7 @@ internal partial class Module1
 
 	internal static unsafe int OnSeasConsoleMessage(CSeasConsoleView* view, uint wParam, int lParam)
 	{
-		dpj(GetSeasConsoleDoc(view), wParam, lParam);
+		OnRemoteCommand(GetSeasConsoleDoc(view), wParam, lParam);
 		return 0;
 	}
 
@@ -842,17 +842,17 @@ internal partial class Module1
 
 	internal static unsafe void RefreshDocumentPanel(CSeasConsoleView* view)
 	{
-		dop(GetSeasConsoleDoc(view));
+		RefreshPanel(GetSeasConsoleDoc(view));
 	}
 
 	internal static unsafe void ClearDocumentPanel(CSeasConsoleView* view)
 	{
-		doo(GetSeasConsoleDoc(view));
+		ClearPanel(GetSeasConsoleDoc(view));
 	}
 
 	internal static unsafe void UpdateDocumentPanel(CSeasConsoleView* view)
 	{
-		doq(GetSeasConsoleDoc(view));
+		UpdatePanel(GetSeasConsoleDoc(view));
 	}
 
 	internal static unsafe CRuntimeClass* GetSmtpSettingsDlgClass()
@@ -863,29 +863,29 @@ internal partial class Module1
 	internal static unsafe void DoSmtpSettingsDataExchange(CSmtpServerSettingsDlg* dialog, CDataExchange* pDX)
 	{
 		DDX_Control(pDX, 1028, (CWnd*)At(dialog, 116));
-		DDX_Text(pDX, 1028, (HandleWrapper*)At(dialog, 200));
+		DDX_Text(pDX, 1028, (CStringT*)At(dialog, 200));
 		DDX_Control(pDX, 1030, (CWnd*)At(dialog, 204));
-		DDX_Text(pDX, 1030, (HandleWrapper*)At(dialog, 288));
+		DDX_Text(pDX, 1030, (CStringT*)At(dialog, 288));
 		DDX_Control(pDX, 1031, (CWnd*)At(dialog, 292));
-		DDX_Text(pDX, 1031, (HandleWrapper*)At(dialog, 376));
+		DDX_Text(pDX, 1031, (CStringT*)At(dialog, 376));
 		DDX_Control(pDX, 1003, (CWnd*)At(dialog, 380));
-		DDX_Text(pDX, 1003, (HandleWrapper*)At(dialog, 464));
+		DDX_Text(pDX, 1003, (CStringT*)At(dialog, 464));
 		DDX_Check(pDX, 1032, Field(dialog, 468));
 		DDX_Control(pDX, 1033, (CWnd*)At(dialog, 472));
-		DDX_Text(pDX, 1033, (HandleWrapper*)At(dialog, 556));
+		DDX_Text(pDX, 1033, (CStringT*)At(dialog, 556));
 	}
 
 	internal static unsafe AFX_MSGMAP* GetSmtpSettingsMessageMap(CSmtpServerSettingsDlg* dialog)
 	{
-		return dtf();
+		return GetThisSmtpSettingsMessageMap();
 	}
 
 	internal static unsafe int InitSmtpSettingsDialog(CSmtpServerSettingsDlg* dialog)
 	{
 		DialogOnInitDialog((CDialog*)dialog);
-		dti(dialog);
-		dtg(dialog);
-		sbyte* selection = GetString((SignString*)At(dialog, 556));
+		LoadSmtpSettings(dialog);
+		FillSecurityCombo(dialog);
+		sbyte* selection = GetString(At(dialog, 556));
 		// The control at 472 is bound to id 1033, and its window handle sits at 472 + 32.
 		// CB_SELECTSTRING (333) with a start index of -1 searches the whole list for the saved
 		// text at 556. Passing the pointer as int assumes a 32-bit process.
@@ -907,11 +907,11 @@ internal partial class Module1
 		}
 		try
 		{
-			return (CObject*)dub(frame);
+			return (CObject*)ConstructMainFrame(frame);
 		}
 		catch
 		{
-			delete((void*)frame);
+			delete(frame);
 			throw;
 		}
 	}
@@ -923,7 +923,7 @@ internal partial class Module1
 
 	internal static unsafe AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* frame)
 	{
-		return dua();
+		return GetThisMainFrameMessageMap();
 	}
 
 	internal static unsafe int PreCreateMainFrame(CMainFrame* frame, tagCREATESTRUCTA* cs)
@@ -939,12 +939,12 @@ internal partial class Module1
 	internal static unsafe void InitializeTrayIcon(CMainFrame* frame)
 	{
 		WndShowWindow((CWnd*)frame, 0);
-		dep((CSystemTray*)At(frame, 232), 3u, 1);
+		SetMenuDefaultItem((CSystemTray*)At(frame, 232), 3u, 1);
 	}
 
 	internal static unsafe void UpdateMainFrame(CMainFrame* frame)
 	{
-		dui(frame);
+		RefreshFrameTrayIcon(frame);
 	}
 
 	internal static unsafe int FormatMessageBuffer(FormatBuffer* destination, sbyte* format, sbyte* arguments)
@@ -956,12 +956,12 @@ internal partial class Module1
 
 	internal static unsafe void InitializeInstance(CSeasConsoleApp* application)
 	{
-		cpv((CAmverSeasApp*)application);
+		AmverSeasAppInitInstance((CAmverSeasApp*)application);
 	}
 
 	internal static unsafe int ExitInstance(CSeasConsoleApp* application)
 	{
-		return cqc((CAmverSeasApp*)application);
+		return AmverSeasAppExitInstance((CAmverSeasApp*)application);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
