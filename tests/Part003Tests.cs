@@ -232,9 +232,9 @@ public unsafe class Part003Tests
             pty.Write("$WIMDA,29.50,I,0.9990,B,11.0,C,17.0,C,75.0,,6.5,C,180.0,T,175.0,M,9.0,N,4.6,M*00\r\n");
             Pump(() => Control(View, 1016).Text == "999.0");
             Assert.Equal("999.0", Control(View, 1016).Text);
-            Assert.Equal(1, M.egr((int)doc));
+            Assert.Equal(1, M.IsAcquiring((int)doc));
             M.ReleaseLoggerFrame(View);
-            Assert.Equal(0, M.egr((int)doc));
+            Assert.Equal(0, M.IsAcquiring((int)doc));
             Assert.False(M.HasSerialHandle((part003::CSerial*)((byte*)doc + 1028)));
         }
         // Started on a device that isn't there, the open thread reports the port's error.

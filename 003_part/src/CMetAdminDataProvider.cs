@@ -79,7 +79,7 @@ internal partial class Module1
 				"'"
 			});
 			dictionary.Add("Active", bActive ? "1" : "0");
-			Module1.gih((CSQLiteDataProvider*)e, "AutoImetInstruments", dictionary, string.Format("Instrument = {0}", valueIf));
+			Module1.Update((CSQLiteDataProvider*)e, "AutoImetInstruments", dictionary, string.Format("Instrument = {0}", valueIf));
 			IDisposable disposable = dictionary as IDisposable;
 			if (disposable != null)
 			{
@@ -105,7 +105,7 @@ internal partial class Module1
 			});
 			int num = iSequence;
 			dictionary.Add("Sequence", num.ToString());
-			Module1.gih((CSQLiteDataProvider*)e, "AutoImetInstruments", dictionary, string.Format("Instrument = {0}", valueIf));
+			Module1.Update((CSQLiteDataProvider*)e, "AutoImetInstruments", dictionary, string.Format("Instrument = {0}", valueIf));
 			IDisposable disposable = dictionary as IDisposable;
 			if (disposable != null)
 			{
@@ -148,7 +148,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The code value is escaped, but the new value is passed as it is to gih. A code with no
+	/// The code value is escaped, but the new value is passed as it is to Update. A code with no
 	/// matching row updates nothing.
 	/// </summary>
 	internal unsafe static void SetAutoImetBBXXValue(CMetAdminDataProvider* e, string sCode, string sValue)
@@ -164,7 +164,7 @@ internal partial class Module1
 				Module1.EscapeSqlQuotes(sCode),
 				"'"
 			});
-			Module1.gih((CSQLiteDataProvider*)e, "AutoImetBBXX", dictionary, string.Format("Code = {0}", valueIf));
+			Module1.Update((CSQLiteDataProvider*)e, "AutoImetBBXX", dictionary, string.Format("Code = {0}", valueIf));
 			IDisposable disposable = dictionary as IDisposable;
 			if (disposable != null)
 			{
@@ -202,7 +202,7 @@ internal partial class Module1
 				Module1.EscapeSqlQuotes(sCode),
 				"'"
 			});
-			Module1.gih((CSQLiteDataProvider*)e, "MetBBXX", dictionary, string.Format("Code = {0}", valueIf));
+			Module1.Update((CSQLiteDataProvider*)e, "MetBBXX", dictionary, string.Format("Code = {0}", valueIf));
 			IDisposable disposable = dictionary as IDisposable;
 			if (disposable != null)
 			{
@@ -220,6 +220,6 @@ internal struct SharedPointer
 	[SpecialName]
 	public unsafe static void ReleaseShared(SharedPointer* e)
 	{
-		Module1.ekc(e);
+		Module1.ReleaseSharedPointer(e);
 	}
 }

@@ -257,7 +257,7 @@ internal struct OwnedPointer
 	[SpecialName]
 	public unsafe static void ReleaseOwned(OwnedPointer* e)
 	{
-		Module1.ejz(e);
+		Module1.ReleaseOwnedPointer(e);
 	}
 }
 [DebugInfoInPDB, MiscellaneousBits(64), NativeCppClass]

@@ -10,18 +10,18 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void InitializeSynopticCode(CSynopticCodeGenerator* e, SynopticCode* pSynopticCode)
 	{
-		Module1.gfu(e, pSynopticCode);
-		Module1.gfv(e, pSynopticCode);
-		Module1.gfy(e, pSynopticCode);
-		Module1.gfz(e, pSynopticCode);
-		Module1.ggc(e, pSynopticCode);
-		Module1.ggd(e, pSynopticCode);
-		Module1.gge(e, pSynopticCode);
-		Module1.ggf(e, pSynopticCode);
-		Module1.ggg(e, pSynopticCode);
-		Module1.ggh(e, pSynopticCode);
-		Module1.ggj(e, pSynopticCode);
-		Module1.ggk(e, pSynopticCode);
+		Module1.AddCallSignGroups(e, pSynopticCode);
+		Module1.AddDayHourGroup(e, pSynopticCode);
+		Module1.AddLatitudeGroup(e, pSynopticCode);
+		Module1.AddLongitudeGroup(e, pSynopticCode);
+		Module1.AddIndicatorGroup(e, pSynopticCode);
+		Module1.AddWindGroup(e, pSynopticCode);
+		Module1.AddAirTemperatureGroup(e, pSynopticCode);
+		Module1.AddDewPointGroup(e, pSynopticCode);
+		Module1.AddPressureGroup(e, pSynopticCode);
+		Module1.AddShipMovementGroup(e, pSynopticCode);
+		Module1.AddSeaTemperatureGroup(e, pSynopticCode);
+		Module1.AddWetBulbGroup(e, pSynopticCode);
 	}
 }
 /// <summary>
@@ -33,7 +33,7 @@ internal struct ResourceHandle
 	[SpecialName]
 	public unsafe static void Release(ResourceHandle* e)
 	{
-		Module1.ein(e);
+		Module1.ReleaseResourceHandle(e);
 	}
 }
 /// <summary>

@@ -26,7 +26,7 @@ internal partial class Module1
 	}
 
 	/// <summary>Meta data: WM_SHOWWINDOW, WM_CTLCOLOR, and the three instrument lists' selection changes.</summary>
-	internal unsafe static AFX_MSGMAP* euy()
+	internal unsafe static AFX_MSGMAP* MetaDataMessageMap()
 	{
 		if (s_metaDataMap != IntPtr.Zero)
 			return (AFX_MSGMAP*)s_metaDataMap;
@@ -42,7 +42,7 @@ internal partial class Module1
 	};
 
 	/// <summary>Fills the barometer, sea temperature and humidity method lists.</summary>
-	internal unsafe static void euz(CMetaDataDlg* e)
+	internal unsafe static void FillMetaDataLists(CMetaDataDlg* e)
 	{
 		for (int list = 0; list < 3; list++)
 			foreach (string choice in s_metaDataChoices[list])
@@ -51,13 +51,13 @@ internal partial class Module1
 	}
 
 	/// <summary>The heading of the document's meta data into its field.</summary>
-	internal unsafe static void eva(CMetaDataDlg* e)
+	internal unsafe static void ShowShipHeading(CMetaDataDlg* e)
 	{
 		Module1.CopyStringHandle((byte*)e + 208, (byte*)(*(int*)((byte*)e + 1080)) + 16);
 	}
 
 	/// <summary>The heading edited in the dialog back into the meta data.</summary>
-	internal unsafe static void evb(CMetaDataDlg* e)
+	internal unsafe static void StoreShipHeading(CMetaDataDlg* e)
 	{
 		Module1.UpdateData((CWnd*)e, 1);
 		Module1.SetShipHeading((CVosClimMetadata*)(*(int*)((byte*)e + 1080)), (DwordValue*)((byte*)e + 208));
@@ -73,7 +73,7 @@ internal partial class Module1
 
 	/// <summary>Set-up data source: WM_SHOWWINDOW, the serial (1501) and network (1502) radios,
 	/// the six port lists (1001 to 1006).</summary>
-	internal unsafe static AFX_MSGMAP* eww()
+	internal unsafe static AFX_MSGMAP* SetupDataSourceMessageMap()
 	{
 		if (s_dataSourceMap != IntPtr.Zero)
 			return (AFX_MSGMAP*)s_dataSourceMap;
@@ -99,7 +99,7 @@ internal partial class Module1
 	private static readonly int[] s_portSettings = { 2444, 2480, 2484 };
 
 	/// <summary>On show: the port lists are filled once, the first three show the document's settings.</summary>
-	internal unsafe static void ewy(CSetupDataSourceDlg* e)
+	internal unsafe static void FillPortLists(CSetupDataSourceDlg* e)
 	{
 		WindowRecord port = Module1.GetWindowRecord(*(int*)((byte*)e + 212 + 32));
 		if (port.Items.Count == 0)
@@ -111,7 +111,7 @@ internal partial class Module1
 
 	/// <summary>A port list changed: the chosen device, rate and data bits become the document's (the
 	/// port opens with them when the acquisition is started from the view).</summary>
-	internal unsafe static void exh(CSetupDataSourceDlg* e)
+	internal unsafe static void StorePortChoices(CSetupDataSourceDlg* e)
 	{
 		for (int list = 0; list < 3; list++)
 		{
@@ -142,7 +142,7 @@ internal partial class Module1
 	}
 
 	/// <summary>A format field must not be empty: otherwise it is reported and 0 returned.</summary>
-	internal unsafe static int exy(CSetupRcsMessageFormatDlg* e, CEdit* edit)
+	internal unsafe static int CheckFormatField(CSetupRcsMessageFormatDlg* e, CEdit* edit)
 	{
 		WindowRecord field = Module1.GetWindowRecord(*(int*)((byte*)edit + 32));
 		if (field != null && field.Text.Trim().Length > 0)
@@ -198,7 +198,7 @@ internal partial class Module1
 	}
 
 	/// <summary>The transmission's control (1032) is usable only while transmitting is ticked.</summary>
-	internal unsafe static void eea(CArchiveTransmissionDlg* e)
+	internal unsafe static void EnableTransmissionControl(CArchiveTransmissionDlg* e)
 	{
 		Module1.UpdateData((CWnd*)e, 1);
 		Module1.EnableWindow(*(int*)((byte*)e + 132 + 32), *(int*)((byte*)e + 128) != 0 ? 1 : 0);

@@ -21,7 +21,7 @@ internal partial class Module1
 	private static readonly string[] s_instruments = { "GPS", "Barometer", "Thermometer", "Anemometer", "Hygrometer" };
 
 	/// <summary>The logger view's constructor: a form view with empty values.</summary>
-	internal unsafe static CAutoImetDataLoggerView* eqm(CAutoImetDataLoggerView* e)
+	internal unsafe static CAutoImetDataLoggerView* ConstructLoggerView(CAutoImetDataLoggerView* e)
 	{
 		Module1.Zero(e, 4300);
 		*(void***)e = Module1.NewVtable((delegate*<CAutoImetDataLoggerView*, CDataExchange*, void>)&Module1.ExchangeLoggerViewData, null, (delegate*<CAutoImetDataLoggerView*, AFX_MSGMAP*>)&Module1.GetLoggerViewMessageMap);
@@ -36,7 +36,7 @@ internal partial class Module1
 	/// <summary>The view's message map: WM_CREATE, the port's events (WM_USER + 1), the instruments'
 	/// checks and the call sign typed (1029, EN_CHANGE), start (1030), the meta data, synoptic code and
 	/// data source panes (1044, 1048, 1062), and WM_DESTROY.</summary>
-	internal unsafe static AFX_MSGMAP* eql()
+	internal unsafe static AFX_MSGMAP* LoggerViewMessageMap()
 	{
 		if (s_viewMap != IntPtr.Zero)
 			return (AFX_MSGMAP*)s_viewMap;
@@ -58,7 +58,7 @@ internal partial class Module1
 	}
 
 	/// <summary>The main frame's map: WM_CREATE makes its status bar (at 332).</summary>
-	internal unsafe static AFX_MSGMAP* euh()
+	internal unsafe static AFX_MSGMAP* MainFrameMessageMap()
 	{
 		if (s_frameMap == IntPtr.Zero)
 			s_frameMap = (IntPtr)Module1.NewMessageMap(null, Module1.Entry(WM_CREATE, 0U, 0U, AfxSig_is, (delegate*<CMainFrame*, void*, int>)&Module1.OnCreateMainFrame));
@@ -116,7 +116,7 @@ internal partial class Module1
 
 	/// <summary>The view's checks into the document's instruments and the met admin database, its
 	/// call sign (1029) into the document and AutoImetBBXX.</summary>
-	internal unsafe static void erd(CAutoImetDataLoggerView* e)
+	internal unsafe static void SaveLoggerViewChoices(CAutoImetDataLoggerView* e)
 	{
 		byte* doc = (byte*)Module1.GetDataLoggerDoc(e);
 		Module1.CopyStringHandle(doc + 2468, (byte*)e + 2524);
@@ -131,33 +131,33 @@ internal partial class Module1
 	}
 
 	/// <summary>The document acquires while its port threads run.</summary>
-	internal unsafe static int egr(int doc) => *(int*)(doc + 3172) != 0 ? 1 : 0;
+	internal unsafe static int IsAcquiring(int doc) => *(int*)(doc + 3172) != 0 ? 1 : 0;
 
 	internal unsafe static bool IsActive(CAutoImetDataLoggerDoc* e, int instrument) => *(int*)((byte*)e + 2448 + instrument * 4) != 0;
 
 	/// <summary>After the threads stopped: the port closes and the threads are forgotten.</summary>
-	internal unsafe static void egt(CAutoImetDataLoggerDoc* e)
+	internal unsafe static void CloseAcquisitionPort(CAutoImetDataLoggerDoc* e)
 	{
 		Module1.CloseSerialPort((CSerialMFC*)((byte*)e + 1028));
 		*(int*)((byte*)e + 3172) = *(int*)((byte*)e + 3176) = 0;
 	}
 
 	/// <summary>Stops the acquisition (when the view or the document goes, and before a restart).</summary>
-	internal unsafe static void egz(int doc)
+	internal unsafe static void StopAcquisition(int doc)
 	{
-		if (Module1.egr(doc) == 1)
+		if (Module1.IsAcquiring(doc) == 1)
 		{
-			Module1.ewa(*(int*)(doc + 3172), uint.MaxValue);
-			Module1.ewi(*(int*)(doc + 3176), uint.MaxValue);
-			Module1.egt((CAutoImetDataLoggerDoc*)doc);
+			Module1.StopOpenPortThread(*(int*)(doc + 3172), uint.MaxValue);
+			Module1.StopReadPortThread(*(int*)(doc + 3176), uint.MaxValue);
+			Module1.CloseAcquisitionPort((CAutoImetDataLoggerDoc*)doc);
 		}
 	}
 
 	/// <summary>(Re)starts the acquisition on the port's device: the open thread opens the port for
 	/// the view, the read thread waits for read requests.</summary>
-	internal unsafe static void fws(int doc)
+	internal unsafe static void StartAcquisition(int doc)
 	{
-		Module1.egz(doc);
+		Module1.StopAcquisition(doc);
 		string device = Module1.GetStringText((void*)(doc + 2444));
 		CWnd* view = *(CWnd**)(doc + 2436);
 		*(int*)(doc + 3172) = Module1.NewPortThread((CAutoImetDataLoggerDoc*)doc, device, view, &Module1.RunSerialPortWorker);
@@ -167,7 +167,7 @@ internal partial class Module1
 
 	/// <summary>The port's event: received text is split into lines, each complete one read into
 	/// the document, and the views updated.</summary>
-	internal unsafe static void egu(int doc, uint wParam, int lParam)
+	internal unsafe static void OnPortEvent(int doc, uint wParam, int lParam)
 	{
 		if ((wParam & 0xFFFF) != (uint)CSerial.EEvent.EEventRecv || *(int*)(doc + 1028 + 12) == 0)
 			return;
@@ -245,9 +245,9 @@ internal partial class Module1
 		double longitude = Module1.ParseDegrees(f[5], 3) * (f[6] == "W" ? -1d : 1d);
 		RowVector* rows = Module1.GetDataBuffer(e);
 		for (uint i = 0; i < 12U; i++)
-			Module1.AssignDoubleVector(Module1.eis(rows, i), Module1.eis(rows, i + 1U));
-		*Module1.ekm(Module1.eis(rows, 12U), 0U) = latitude;
-		*Module1.ekm(Module1.eis(rows, 12U), 1U) = longitude;
+			Module1.AssignDoubleVector(Module1.RowAt(rows, i), Module1.RowAt(rows, i + 1U));
+		*Module1.DoubleAt(Module1.RowAt(rows, 12U), 0U) = latitude;
+		*Module1.DoubleAt(Module1.RowAt(rows, 12U), 1U) = longitude;
 		Module1.UpdateAverageValue(e);
 		Module1.UpdateSlopeValue(e);
 		Module1.SetMadeGood(e);

@@ -11,7 +11,7 @@ internal unsafe partial class Module1
         try
         {
             if ((UIntPtr) ptr1 != (UIntPtr) 0)
-                ptr2 = eqm(ptr1);
+                ptr2 = ConstructLoggerView(ptr1);
             else
                 ptr2 = (CAutoImetDataLoggerView*) 0;
             flag = true;
@@ -26,7 +26,7 @@ internal unsafe partial class Module1
 
     internal static CRuntimeClass* GetLoggerViewRuntimeClass() => FormViewRuntimeClass();
 
-    internal static AFX_MSGMAP* GetLoggerViewMessageMap(CAutoImetDataLoggerView* pThis) => eql();
+    internal static AFX_MSGMAP* GetLoggerViewMessageMap(CAutoImetDataLoggerView* pThis) => LoggerViewMessageMap();
 
     internal static void ExchangeLoggerViewData(CAutoImetDataLoggerView* pThis, CDataExchange* pDX)
     {
@@ -146,7 +146,7 @@ internal unsafe partial class Module1
 
     internal static void ReleaseLoggerFrame(CAutoImetDataLoggerView* pThis)
     {
-        egz(*(int*) ((nint) pThis + 84L));
+        StopAcquisition(*(int*) ((nint) pThis + 84L));
     }
 
     internal static void ShowLoggerPanel(CAutoImetDataLoggerView* pThis)
@@ -157,16 +157,16 @@ internal unsafe partial class Module1
     internal static void EnableLoggerAndRefresh(CAutoImetDataLoggerView* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
-        erd(pThis);
+        SaveLoggerViewChoices(pThis);
     }
 
     internal static void RefreshLoggerState(CAutoImetDataLoggerView* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
-        if (egr(*(int*) ((nint) pThis + 84L)) != 0)
-            fws(*(int*) ((nint) pThis + 84L));
+        if (IsAcquiring(*(int*) ((nint) pThis + 84L)) != 0)
+            StartAcquisition(*(int*) ((nint) pThis + 84L));
         else
-            fws(*(int*) ((nint) pThis + 84L));
+            StartAcquisition(*(int*) ((nint) pThis + 84L));
     }
 
     internal static void ShowLoggerSecondaryPane(CAutoImetDataLoggerView* pThis)
@@ -181,7 +181,7 @@ internal unsafe partial class Module1
 
     internal static int ForwardLoggerMessage(CAutoImetDataLoggerView* pThis, uint wParam, int lParam)
     {
-        egu(*(int*) ((nint) pThis + 84L), wParam, lParam);
+        OnPortEvent(*(int*) ((nint) pThis + 84L), wParam, lParam);
         return 0;
     }
 
@@ -202,7 +202,7 @@ internal unsafe partial class Module1
 
     internal static CRuntimeClass* GetMainFrameRuntimeClass() => FrameWndRuntimeClass();
 
-    internal static AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* pThis) => euh();
+    internal static AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* pThis) => MainFrameMessageMap();
 
     internal static int ConfigureMainFrameWindow(CMainFrame* pThis, tagCREATESTRUCTA* cs)
     {
@@ -242,24 +242,24 @@ internal unsafe partial class Module1
         DDX_Text(pDX, 1060, (DwordValue*) ((nint) pThis + 1076L));
     }
 
-    internal static AFX_MSGMAP* GetMetaDataMessageMap(CMetaDataDlg* pThis) => euy();
+    internal static AFX_MSGMAP* GetMetaDataMessageMap(CMetaDataDlg* pThis) => MetaDataMessageMap();
 
     internal static int InitMetaDataDialog(CMetaDataDlg* pThis)
     {
         DialogOnInitDialog((CDialog*) pThis);
         SendMessageA(*(int*) ((nint) pThis + 32L), 128U, 1U, *(int*) ((nint) pThis + 116L));
         SendMessageA(*(int*) ((nint) pThis + 32L), 128U, 0U, *(int*) ((nint) pThis + 116L));
-        euz(pThis);
-        eva(pThis);
-        evb(pThis);
+        FillMetaDataLists(pThis);
+        ShowShipHeading(pThis);
+        StoreShipHeading(pThis);
         return 1;
     }
 
     internal static void HandleMetaDataShow(CMetaDataDlg* pThis, int bShow, uint nStatus)
     {
         WindowDefault((CWnd*) pThis);
-        eva(pThis);
-        evb(pThis);
+        ShowShipHeading(pThis);
+        StoreShipHeading(pThis);
         UpdateData((CWnd*) pThis, 0);
     }
 
@@ -270,8 +270,8 @@ internal unsafe partial class Module1
 
     internal static void RefreshMetaDataPanels(CMetaDataDlg* pThis)
     {
-        eva(pThis);
-        evb(pThis);
+        ShowShipHeading(pThis);
+        StoreShipHeading(pThis);
         UpdateData((CWnd*) pThis, 0);
     }
 
@@ -283,7 +283,7 @@ internal unsafe partial class Module1
             {
                 if (*(int*) ((nint) lpArg + 24L) == 1)
                 {
-                    ewc((COpenInputSerialPortThread*) lpArg);
+                    OpenInputSerialPort((COpenInputSerialPortThread*) lpArg);
                     *(int*) ((nint) lpArg + 24L) = 0;
                 }
                 Sleep(10U);
@@ -299,7 +299,7 @@ internal unsafe partial class Module1
 
     internal static uint ReadSerialPortThreadEntry(void* lpArg)
     {
-        return ewj((CReadInputSerialPortThread*) lpArg);
+        return ReadInputSerialPortThreadProc((CReadInputSerialPortThread*) lpArg);
     }
 
     internal static CRuntimeClass* GetReadSerialRuntimeClass() => DialogRuntimeClass();
@@ -320,12 +320,12 @@ internal unsafe partial class Module1
         DDX_Text(pDX, 1000, (DwordValue*) ((nint) pThis + 888L));
     }
 
-    internal static AFX_MSGMAP* GetSetupDataSourceMessageMap(CSetupDataSourceDlg* pThis) => eww();
+    internal static AFX_MSGMAP* GetSetupDataSourceMessageMap(CSetupDataSourceDlg* pThis) => SetupDataSourceMessageMap();
 
     internal static void HandleSetupDataSourceShow(CSetupDataSourceDlg* pThis, int bShow, uint nStatus)
     {
         WindowDefault((CWnd*) pThis);
-        ewy(pThis);
+        FillPortLists(pThis);
         UpdateData((CWnd*) pThis, 0);
     }
 
@@ -362,37 +362,37 @@ internal unsafe partial class Module1
     internal static void RefreshSetupDataSourceFromButton1(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
-        exh(pThis);
+        StorePortChoices(pThis);
     }
 
     internal static void RefreshSetupDataSourceFromButton2(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
-        exh(pThis);
+        StorePortChoices(pThis);
     }
 
     internal static void RefreshSetupDataSourceFromButton3(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
-        exh(pThis);
+        StorePortChoices(pThis);
     }
 
     internal static void RefreshSetupDataSourceFromButton4(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
-        exh(pThis);
+        StorePortChoices(pThis);
     }
 
     internal static void RefreshSetupDataSourceFromButton5(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
-        exh(pThis);
+        StorePortChoices(pThis);
     }
 
     internal static void RefreshSetupDataSourceFromButton6(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
-        exh(pThis);
+        StorePortChoices(pThis);
     }
 
     internal static CRuntimeClass* GetSetupDlgRuntimeClass() => DialogRuntimeClass();
@@ -445,41 +445,41 @@ internal unsafe partial class Module1
     {
         int num = 1;
         UpdateData((CWnd*) pThis, 1);
-        if (exy(pThis, (CEdit*) ((nint) pThis + 116L)) == 0)
+        if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 116L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 204L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 204L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 292L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 292L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 380L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 380L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 468L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 468L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 556L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 556L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 644L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 644L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 732L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 732L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 820L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 820L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 908L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 908L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 996L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 996L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 1084L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1084L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 1172L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1172L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 1260L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1260L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 1348L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1348L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 1436L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1436L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 1524L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1524L)) == 0)
             num = 0;
-        else if (exy(pThis, (CEdit*) ((nint) pThis + 1612L)) == 0)
+        else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1612L)) == 0)
             num = 0;
         return num;
     }

@@ -36,7 +36,7 @@ internal partial class Module1
 
 	/// <summary>UPDATE table SET column = value, ... WHERE condition, each value a parameter;
 	/// the rows changed. Errors are thrown on as ExecuteNonQuery does.</summary>
-	internal unsafe static int gih(CSQLiteDataProvider* e, string table, Dictionary<string, string> values, string condition)
+	internal unsafe static int Update(CSQLiteDataProvider* e, string table, Dictionary<string, string> values, string condition)
 	{
 		var set = new List<string>();
 		using (var connection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8))))

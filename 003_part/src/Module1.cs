@@ -434,17 +434,17 @@ internal unsafe partial class Module1
 
     internal static void RegisterAtExitHandler()
     {
-        _atexit_m((delegate*<void>)&ecm);
+        _atexit_m((delegate*<void>)&DestroyTheApp);
     }
 
     internal static void ExitMetApp(CMetApp* e)
     {
-        fhc((CAmverSeasApp*)e);
+        DestroyAmverSeasApp((CAmverSeasApp*)e);
     }
 
     internal static void ExitDataLoggerApp(CAutoImetDataLoggerApp* e)
     {
-        fhc((CAmverSeasApp*)e);
+        DestroyAmverSeasApp((CAmverSeasApp*)e);
     }
 
     internal static int RunDataLoggerApp(CAutoImetDataLoggerApp* e)
@@ -494,7 +494,7 @@ internal unsafe partial class Module1
     internal static void OnTransmissionDlgShow(CArchiveTransmissionDlg* e, int bShow, uint nStatus)
     {
         WindowDefault((CWnd*)e);
-        eea(e);
+        EnableTransmissionControl(e);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -756,7 +756,7 @@ internal unsafe partial class Module1
     internal static int OpenSerialPort(CSerialMFC* e, sbyte* lpszDevice, CWnd* pwndDest, uint nComMsg, int lParam, uint dwInQueue, uint dwOutQueue)
     {
         HWND__* window;
-        // A null destination window passes a null window handle to gls.
+        // A null destination window passes a null window handle to OpenSerialWnd.
         if (pwndDest == null)
         {
             window = null;
@@ -766,7 +766,7 @@ internal unsafe partial class Module1
             window = *(HWND__**)((byte*)pwndDest + 32);
         }
 
-        return gls((CSerialWnd*)e, lpszDevice, window, nComMsg, lParam, dwInQueue, dwOutQueue);
+        return OpenSerialWnd((CSerialWnd*)e, lpszDevice, window, nComMsg, lParam, dwInQueue, dwOutQueue);
     }
 
     internal static CObject* CreateDataLoggerDoc()
@@ -778,7 +778,7 @@ internal unsafe partial class Module1
         {
             if (memory != null)
             {
-                document = egi(memory);
+                document = ConstructDataLoggerDoc(memory);
             }
             else
             {
@@ -802,7 +802,7 @@ internal unsafe partial class Module1
 
     internal static void CloseSerialPort(CSerialMFC* e)
     {
-        glr((CSerialWnd*)e);
+        CloseSerialWnd((CSerialWnd*)e);
     }
 
     internal static CWSocketClient* GetSocketClient(CAutoImetDataLoggerDoc* e)
@@ -837,12 +837,12 @@ internal unsafe partial class Module1
         // If any of the four is missing, the value at 656 keeps its old contents. The buffer must
         // hold at least 13 rows. The rhumb distance between the two rows is divided by 3, so 36
         // becomes 12.
-        if (*ekm(eis(rows, 0u), 0u) != -1d && *ekm(eis(rows, 0u), 1u) != -1d
-            && *ekm(eis(rows, 12u), 0u) != -1d && *ekm(eis(rows, 12u), 1u) != -1d)
+        if (*DoubleAt(RowAt(rows, 0u), 0u) != -1d && *DoubleAt(RowAt(rows, 0u), 1u) != -1d
+            && *DoubleAt(RowAt(rows, 12u), 0u) != -1d && *DoubleAt(RowAt(rows, 12u), 1u) != -1d)
         {
             *(double*)((byte*)e + 656) =
-                CalculateRhumbDistance(ekm(eis(rows, 0u), 0u), ekm(eis(rows, 0u), 1u),
-                                       ekm(eis(rows, 12u), 0u), ekm(eis(rows, 12u), 1u)) / 3d;
+                CalculateRhumbDistance(DoubleAt(RowAt(rows, 0u), 0u), DoubleAt(RowAt(rows, 0u), 1u),
+                                       DoubleAt(RowAt(rows, 12u), 0u), DoubleAt(RowAt(rows, 12u), 1u)) / 3d;
         }
     }
 
@@ -851,20 +851,20 @@ internal unsafe partial class Module1
         RowVector* rows = *(RowVector**)((byte*)e + 1024);
         // This uses the same -1 guard as UpdateAverageValue. The bearing runs from row 0 to row
         // 12, and the value at 664 is kept when any coordinate is missing.
-        if (*ekm(eis(rows, 0u), 0u) != -1d && *ekm(eis(rows, 0u), 1u) != -1d
-            && *ekm(eis(rows, 12u), 0u) != -1d && *ekm(eis(rows, 12u), 1u) != -1d)
+        if (*DoubleAt(RowAt(rows, 0u), 0u) != -1d && *DoubleAt(RowAt(rows, 0u), 1u) != -1d
+            && *DoubleAt(RowAt(rows, 12u), 0u) != -1d && *DoubleAt(RowAt(rows, 12u), 1u) != -1d)
         {
             *(double*)((byte*)e + 664) =
-                ComputeBearing(ekm(eis(rows, 0u), 0u), ekm(eis(rows, 0u), 1u),
-                               ekm(eis(rows, 12u), 0u), ekm(eis(rows, 12u), 1u));
+                ComputeBearing(DoubleAt(RowAt(rows, 0u), 0u), DoubleAt(RowAt(rows, 0u), 1u),
+                               DoubleAt(RowAt(rows, 12u), 0u), DoubleAt(RowAt(rows, 12u), 1u));
         }
     }
 
     internal static void CleanupDocumentData(CAutoImetDataLoggerDoc* e)
     {
-        // The acquisition stops first (egz: only while egr returns 1 are the threads at 3172 and
-        // 3176 stopped, followed by egt). The base cleanup always runs last.
-        egz((int)e);
+        // The acquisition stops first (StopAcquisition: only while IsAcquiring returns 1 are the threads at 3172 and
+        // 3176 stopped, followed by CloseAcquisitionPort). The base cleanup always runs last.
+        StopAcquisition((int)e);
         DocumentOnCloseDocument((CDocument*)e);
     }
 
@@ -906,8 +906,8 @@ internal unsafe partial class Module1
         if (first != 0u)
         {
             std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-            // eph releases each row's own storage before the row block itself is freed.
-            eph((DoubleVector*)first, *(DoubleVector**)((byte*)e + 16), (ByteBlockC*)((byte*)e + 8), tag);
+            // DestroyRows releases each row's own storage before the row block itself is freed.
+            DestroyRows((DoubleVector*)first, *(DoubleVector**)((byte*)e + 16), (ByteBlockC*)((byte*)e + 8), tag);
             delete(*(void**)((byte*)e + 12));
         }
 
@@ -932,7 +932,7 @@ internal unsafe partial class Module1
     internal static void DestroyRowRange(RowVector* e, DoubleVector* _First, DoubleVector* _Last)
     {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        eph(_First, _Last, (ByteBlockC*)((byte*)e + 8), tag);
+        DestroyRows(_First, _Last, (ByteBlockC*)((byte*)e + 8), tag);
     }
 
     internal static void DeallocateDoubles(ByteBlockC* e, DoubleVector* _Ptr, uint __unnamed001)
@@ -1024,7 +1024,7 @@ internal unsafe partial class Module1
         {
             if (_Ptr != null)
             {
-                eot(_Ptr, _Val);
+                CopyConstructDoubles(_Ptr, _Val);
             }
 
             done = true;
@@ -1049,10 +1049,10 @@ internal unsafe partial class Module1
             int rightLast = *(int*)((byte*)_Right + 16);
             rightFirst = *(int*)((byte*)_Right + 12);
             count = rightLast - rightFirst >> 3;
-            // An empty source just clears e through epm.
+            // An empty source just clears e through ClearDoubles.
             if (count == 0)
             {
-                epm(e);
+                ClearDoubles(e);
             }
             else
             {

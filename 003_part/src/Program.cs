@@ -66,7 +66,7 @@ internal partial class Module1
 	}
 
 	/// <summary>The at-exit destructor of the app object.</summary>
-	internal unsafe static void ecm()
+	internal unsafe static void DestroyTheApp()
 	{
 		if (s_theApp == null)
 			return;
@@ -78,7 +78,7 @@ internal partial class Module1
 	}
 
 	/// <summary>~CAmverSeasApp: the module state forgets the app.</summary>
-	internal unsafe static void fhc(CAmverSeasApp* e)
+	internal unsafe static void DestroyAmverSeasApp(CAmverSeasApp* e)
 	{
 		Module1.DestroyStringHandle((byte*)e + 208);
 		Module1.SetCurrentApp(null);
@@ -178,7 +178,7 @@ internal partial class Module1
 	/// threads; the port's device at 2444, its rate (4800) at 2480 and data bits (8) at 2484, the
 	/// instruments' active flags from 2448 (GPS, barometer, thermometer, anemometer, hygrometer),
 	/// the RCS data at 1084 and meta data at 1420.</summary>
-	internal unsafe static CAutoImetDataLoggerDoc* egi(CAutoImetDataLoggerDoc* e)
+	internal unsafe static CAutoImetDataLoggerDoc* ConstructDataLoggerDoc(CAutoImetDataLoggerDoc* e)
 	{
 		Module1.Zero(e, 3184);
 		Module1.ResetMeteorologicalData((CMeteorologicalData*)((byte*)e + 84));

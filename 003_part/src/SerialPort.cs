@@ -19,7 +19,7 @@ internal partial class Module1
 	/// <summary>CSerialWnd::Open: CSerial::Open (the device read and write, no sharing), then the
 	/// window, message and lParam its events are posted with, then CSerialEx's watcher thread.
 	/// ERROR_SUCCESS (0), or the error, kept at 4.</summary>
-	internal unsafe static int gls(CSerialWnd* e, sbyte* lpszDevice, HWND__* hwndDest, uint nComMsg, int lParam, uint dwInQueue, uint dwOutQueue)
+	internal unsafe static int OpenSerialWnd(CSerialWnd* e, sbyte* lpszDevice, HWND__* hwndDest, uint nComMsg, int lParam, uint dwInQueue, uint dwOutQueue)
 	{
 		void* handle = Module1.CreateFileA(lpszDevice, 3221225472U, 0U, null, 3U, 0U, null);
 		if ((int)handle == -1)
@@ -45,7 +45,7 @@ internal partial class Module1
 	}
 
 	/// <summary>CSerialWnd::Close: stops the watcher thread and waits for it, then closes the port.</summary>
-	internal unsafe static void glr(CSerialWnd* e)
+	internal unsafe static void CloseSerialWnd(CSerialWnd* e)
 	{
 		if (*(int*)((byte*)e + 28) != 0)
 		{
@@ -59,7 +59,7 @@ internal partial class Module1
 
 	/// <summary>CSerialEx's watcher: while it runs, waits for received bytes and posts each event
 	/// (CSerialWnd::OnEvent) to the window; an error ends it with EEventUnknown.</summary>
-	internal unsafe static uint gll(CSerialEx* e)
+	internal unsafe static uint SerialExThreadProc(CSerialEx* e)
 	{
 		uint mask;
 		while (!Module1.IsSerialExIdle(e))
@@ -92,7 +92,7 @@ internal partial class Module1
 	/// <summary>The open thread's request: opens the document's port on the thread's device for
 	/// the view (WM_USER + 1 brings its events) and sets it to the document's rate (2480) and data
 	/// bits (2484); a port that can't be opened or set is reported.</summary>
-	internal unsafe static void ewc(COpenInputSerialPortThread* e)
+	internal unsafe static void OpenInputSerialPort(COpenInputSerialPortThread* e)
 	{
 		CAutoImetDataLoggerDoc* doc = *(CAutoImetDataLoggerDoc**)((byte*)e + 8);
 		int error = Module1.OpenSerialPort((CSerialMFC*)((byte*)doc + 1028), Module1.GetString((byte*)e + 12), *(CWnd**)((byte*)e + 16), 1025U, 0, 0U, 0U);
@@ -104,13 +104,13 @@ internal partial class Module1
 
 	/// <summary>The read thread: until stopped, a read request (24) reads what waits on the port
 	/// into the document.</summary>
-	internal unsafe static uint ewj(CReadInputSerialPortThread* e)
+	internal unsafe static uint ReadInputSerialPortThreadProc(CReadInputSerialPortThread* e)
 	{
 		while (*(int*)((byte*)e + 4) == 0)
 		{
 			if (*(int*)((byte*)e + 24) == 1)
 			{
-				Module1.egu(*(int*)((byte*)e + 8), (uint)CSerial.EEvent.EEventRecv, 0);
+				Module1.OnPortEvent(*(int*)((byte*)e + 8), (uint)CSerial.EEvent.EEventRecv, 0);
 				*(int*)((byte*)e + 24) = 0;
 			}
 			Module1.Sleep(10U);
@@ -120,7 +120,7 @@ internal partial class Module1
 
 	/// <summary>Stops a port thread (its stop flag at 4), waits up to dwTimeout ms for its thread (at
 	/// 20) and frees it.</summary>
-	internal unsafe static void ewa(int thread, uint dwTimeout)
+	internal unsafe static void StopOpenPortThread(int thread, uint dwTimeout)
 	{
 		if (thread == 0)
 			return;
@@ -131,7 +131,7 @@ internal partial class Module1
 		Module1.delete((void*)thread);
 	}
 
-	internal unsafe static void ewi(int thread, uint dwTimeout) => Module1.ewa(thread, dwTimeout);
+	internal unsafe static void StopReadPortThread(int thread, uint dwTimeout) => Module1.StopOpenPortThread(thread, dwTimeout);
 
 	/// <summary>A port thread for doc on device, reporting to the view's window; started at once.</summary>
 	internal unsafe static int NewPortThread(CAutoImetDataLoggerDoc* doc, string device, CWnd* view, delegate*<void*, uint> entry)

@@ -5,6 +5,6 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static uint SerialWorkerThread(void* lpArg)
 	{
-		return Module1.gll((CSerialEx*)lpArg);
+		return Module1.SerialExThreadProc((CSerialEx*)lpArg);
 	}
 }

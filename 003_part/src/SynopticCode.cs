@@ -42,14 +42,14 @@ internal partial class Module1
 	}
 
 	/// <summary>MiMiMjMj and the ship's call sign.</summary>
-	internal unsafe static void gfu(CSynopticCodeGenerator* e, SynopticCode* code)
+	internal unsafe static void AddCallSignGroups(CSynopticCodeGenerator* e, SynopticCode* code)
 	{
 		Module1.Group(code, 0, "BBXX");
 		Module1.Group(code, 1, Module1.GetStringText((byte*)e + 20));
 	}
 
 	/// <summary>YYGGiw: day and nearest whole hour (UTC) of the GPS, wind in knots measured (iw 4).</summary>
-	internal unsafe static void gfv(CSynopticCodeGenerator* e, SynopticCode* code)
+	internal unsafe static void AddDayHourGroup(CSynopticCodeGenerator* e, SynopticCode* code)
 	{
 		byte* gps = Module1.Gps(e);
 		string time = Module1.GetStringText(gps + 140) + Module1.GetStringText(gps + 144) + Module1.GetStringText(gps + 148) + Module1.GetStringText(gps + 168) + Module1.GetStringText(gps + 172);
@@ -58,14 +58,14 @@ internal partial class Module1
 	}
 
 	/// <summary>99LaLaLa.</summary>
-	internal unsafe static void gfy(CSynopticCodeGenerator* e, SynopticCode* code)
+	internal unsafe static void AddLatitudeGroup(CSynopticCodeGenerator* e, SynopticCode* code)
 	{
 		if (Module1.Position(Module1.Gps(e), out int latitude, out int quadrant, out int longitude))
 			Module1.Group(code, 3, "99" + latitude.ToString("000"));
 	}
 
 	/// <summary>QcLoLoLoLo.</summary>
-	internal unsafe static void gfz(CSynopticCodeGenerator* e, SynopticCode* code)
+	internal unsafe static void AddLongitudeGroup(CSynopticCodeGenerator* e, SynopticCode* code)
 	{
 		if (Module1.Position(Module1.Gps(e), out int latitude, out int quadrant, out int longitude))
 			Module1.Group(code, 4, quadrant + longitude.ToString("0000"));
@@ -73,11 +73,11 @@ internal partial class Module1
 
 	/// <summary>iRiXhVV: no precipitation group (iR 4), an automatic station without the weather
 	/// group (iX 6), cloud base and visibility not kept.</summary>
-	internal unsafe static void ggc(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.Group(code, 5, "46///");
+	internal unsafe static void AddIndicatorGroup(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.Group(code, 5, "46///");
 
 	/// <summary>Nddff (cloud cover not kept), ///// while the wind is unknown, with 00fff when the
 	/// speed reaches 99 knots.</summary>
-	internal unsafe static void ggd(CSynopticCodeGenerator* e, SynopticCode* code)
+	internal unsafe static void AddWindGroup(CSynopticCodeGenerator* e, SynopticCode* code)
 	{
 		if (!Module1.Number(Module1.Obs(e) + 40, out double direction) || !Module1.Number(Module1.Obs(e) + 36, out double speed))
 		{
@@ -100,10 +100,10 @@ internal partial class Module1
 	}
 
 	/// <summary>1snTTT: air temperature.</summary>
-	internal unsafe static void gge(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.TemperatureGroup(e, code, 8, "1", 28);
+	internal unsafe static void AddAirTemperatureGroup(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.TemperatureGroup(e, code, 8, "1", 28);
 
 	/// <summary>2snTdTdTd: dew point, or 29UUU from the humidity when no dew point is kept.</summary>
-	internal unsafe static void ggf(CSynopticCodeGenerator* e, SynopticCode* code)
+	internal unsafe static void AddDewPointGroup(CSynopticCodeGenerator* e, SynopticCode* code)
 	{
 		if (Module1.Number(Module1.Obs(e) + 12, out double t))
 			Module1.Group(code, 9, "2" + Module1.Temperature(t));
@@ -112,7 +112,7 @@ internal partial class Module1
 	}
 
 	/// <summary>4PPPP: sea-level pressure in tenths of hPa, thousands left out.</summary>
-	internal unsafe static void ggg(CSynopticCodeGenerator* e, SynopticCode* code)
+	internal unsafe static void AddPressureGroup(CSynopticCodeGenerator* e, SynopticCode* code)
 	{
 		if (Module1.Number(Module1.Obs(e) + 16, out double p))
 			Module1.Group(code, 10, "4" + ((int)Math.Round(p * 10d) % 10000).ToString("0000"));
@@ -120,7 +120,7 @@ internal partial class Module1
 
 	/// <summary>222Dsvs: the ship's course made good in eight sectors (1 NE ... 8 N, 0 stopped) and
 	/// its speed in whole knots by steps of 5 (0: 0, 1: 1 to 5, ... 9: over 40).</summary>
-	internal unsafe static void ggh(CSynopticCodeGenerator* e, SynopticCode* code)
+	internal unsafe static void AddShipMovementGroup(CSynopticCodeGenerator* e, SynopticCode* code)
 	{
 		byte* rcs = *(byte**)((byte*)e + 24);
 		string group = "222//";
@@ -135,10 +135,10 @@ internal partial class Module1
 	}
 
 	/// <summary>0ssTwTwTw: sea surface temperature (ss 0 or 1 by its sign).</summary>
-	internal unsafe static void ggj(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.TemperatureGroup(e, code, 12, "0", 32);
+	internal unsafe static void AddSeaTemperatureGroup(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.TemperatureGroup(e, code, 12, "0", 32);
 
 	/// <summary>8swTbTbTb: wet-bulb temperature, measured (sw 0 or 1 by its sign).</summary>
-	internal unsafe static void ggk(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.TemperatureGroup(e, code, 13, "8", 44);
+	internal unsafe static void AddWetBulbGroup(CSynopticCodeGenerator* e, SynopticCode* code) => Module1.TemperatureGroup(e, code, 13, "8", 44);
 
 	/// <summary>The document's synoptic code in its three parts: section 0 (identification, time,
 	/// position), section 1 (the observation) and section 2 (ship's movement and sea; left out when

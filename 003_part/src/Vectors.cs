@@ -4,7 +4,7 @@
 internal partial class Module1
 {
 	/// <summary>rows[i]: the row's vector, range-checked.</summary>
-	internal unsafe static DoubleVector* eis(RowVector* rows, uint i)
+	internal unsafe static DoubleVector* RowAt(RowVector* rows, uint i)
 	{
 		if (i >= Module1.GetRowCount(rows))
 			Module1._invalid_parameter_noinfo();
@@ -12,7 +12,7 @@ internal partial class Module1
 	}
 
 	/// <summary>row[j]: the element, range-checked.</summary>
-	internal unsafe static double* ekm(DoubleVector* row, uint j)
+	internal unsafe static double* DoubleAt(DoubleVector* row, uint j)
 	{
 		if (j >= (uint)((*(int*)((byte*)row + 16) - *(int*)((byte*)row + 12)) >> 3))
 			Module1._invalid_parameter_noinfo();
@@ -20,7 +20,7 @@ internal partial class Module1
 	}
 
 	/// <summary>vector&lt;double&gt;'s copy constructor.</summary>
-	internal unsafe static void eot(DoubleVector* e, DoubleVector* other)
+	internal unsafe static void CopyConstructDoubles(DoubleVector* e, DoubleVector* other)
 	{
 		uint count = (uint)((*(int*)((byte*)other + 16) - *(int*)((byte*)other + 12)) >> 3);
 		if (Module1.ReserveDoubles(e, count))
@@ -28,14 +28,14 @@ internal partial class Module1
 	}
 
 	/// <summary>Destroys the rows [first, last).</summary>
-	internal unsafe static void eph(DoubleVector* first, DoubleVector* last, ByteBlockC* allocator, std._Nonscalar_ptr_iterator_tag tag)
+	internal unsafe static void DestroyRows(DoubleVector* first, DoubleVector* last, ByteBlockC* allocator, std._Nonscalar_ptr_iterator_tag tag)
 	{
 		for (; first != last; first = (DoubleVector*)((byte*)first + 24))
 			Module1.ClearDoubleVector(first);
 	}
 
 	/// <summary>vector&lt;double&gt;::clear: keeps the storage.</summary>
-	internal unsafe static void epm(DoubleVector* e)
+	internal unsafe static void ClearDoubles(DoubleVector* e)
 	{
 		*(int*)((byte*)e + 16) = *(int*)((byte*)e + 12);
 	}
@@ -96,17 +96,17 @@ internal partial class Module1
 	}
 
 	/// <summary>The owning holders (owns at 0, pointer at 4) delete what they own.</summary>
-	internal unsafe static void ein(ResourceHandle* e)
+	internal unsafe static void ReleaseResourceHandle(ResourceHandle* e)
 	{
 		if (*(int*)e != 0)
 			Module1.delete(*(void**)((byte*)e + 4));
 		*(int*)e = 0;
 	}
 
-	internal unsafe static void ejz(OwnedPointer* e) => Module1.ein((ResourceHandle*)e);
+	internal unsafe static void ReleaseOwnedPointer(OwnedPointer* e) => Module1.ReleaseResourceHandle((ResourceHandle*)e);
 
 	/// <summary>The shared holder (pointer at 0, reference count at 4): the last one deletes both.</summary>
-	internal unsafe static void ekc(SharedPointer* e)
+	internal unsafe static void ReleaseSharedPointer(SharedPointer* e)
 	{
 		int* count = *(int**)((byte*)e + 4);
 		if (count != null && --*count == 0)
