@@ -233,7 +233,7 @@ public unsafe class Part003Tests
             Pump(() => Control(View, 1016).Text == "999.0");
             Assert.Equal("999.0", Control(View, 1016).Text);
             Assert.Equal(1, M.IsAcquiring((int)doc));
-            M.ReleaseLoggerFrame(View);
+            M.OnDestroyLoggerView(View);
             Assert.Equal(0, M.IsAcquiring((int)doc));
             Assert.False(M.HasSerialHandle((part003::CSerial*)((byte*)doc + 1028)));
         }
@@ -245,7 +245,7 @@ public unsafe class Part003Tests
             Click(View, 1030);
             Pump(() => *(int*)(*(int*)((byte*)document + 3172) + 24) == 0);
         });
-        M.ReleaseLoggerFrame(View);
+        M.OnDestroyLoggerView(View);
         Assert.Equal("Unable to open serial port /dev/no-such-port (error 2).", message);
     }
 

@@ -79,14 +79,14 @@ internal partial class Module1
 			return (AFX_MSGMAP*)s_dataSourceMap;
 		return (AFX_MSGMAP*)(s_dataSourceMap = (IntPtr)Module1.NewMessageMap(&DialogMessageMap,
 			Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CSetupDataSourceDlg*, int, uint, void>)&Module1.HandleSetupDataSourceShow),
-			Module1.Entry(WM_COMMAND, 0U, 1501U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableManualSourceControls),
-			Module1.Entry(WM_COMMAND, 0U, 1502U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableAutoSourceControls),
-			Module1.Entry(WM_COMMAND, 1U, 1001U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton1),
-			Module1.Entry(WM_COMMAND, 1U, 1002U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton2),
-			Module1.Entry(WM_COMMAND, 1U, 1003U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton3),
-			Module1.Entry(WM_COMMAND, 1U, 1004U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton4),
-			Module1.Entry(WM_COMMAND, 1U, 1005U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton5),
-			Module1.Entry(WM_COMMAND, 1U, 1006U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton6)));
+			Module1.Entry(WM_COMMAND, 0U, 1501U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableSerialSourceControls),
+			Module1.Entry(WM_COMMAND, 0U, 1502U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableNetworkSourceControls),
+			Module1.Entry(WM_COMMAND, 1U, 1001U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeDevice),
+			Module1.Entry(WM_COMMAND, 1U, 1002U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeBaudRate),
+			Module1.Entry(WM_COMMAND, 1U, 1003U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeDataBits),
+			Module1.Entry(WM_COMMAND, 1U, 1004U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeParity),
+			Module1.Entry(WM_COMMAND, 1U, 1005U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeStopBits),
+			Module1.Entry(WM_COMMAND, 1U, 1006U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeFlowControl)));
 	}
 
 	private static readonly string[][] s_portChoices =

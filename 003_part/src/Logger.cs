@@ -40,16 +40,16 @@ internal partial class Module1
 	{
 		if (s_viewMap != IntPtr.Zero)
 			return (AFX_MSGMAP*)s_viewMap;
-		void* toggle = (delegate*<CAutoImetDataLoggerView*, void>)&Module1.EnableLoggerAndRefresh;
+		void* toggle = (delegate*<CAutoImetDataLoggerView*, void>)&Module1.OnLoggerChoiceChanged;
 		var entries = new System.Collections.Generic.List<AFX_MSGMAP_ENTRY>
 		{
 			Module1.Entry(WM_CREATE, 0U, 0U, AfxSig_is, (delegate*<CAutoImetDataLoggerView*, void*, int>)&Module1.OnCreateLoggerView),
-			Module1.Entry(WM_USER + 1U, 0U, 0U, AfxSig_lwl, (delegate*<CAutoImetDataLoggerView*, uint, int, int>)&Module1.ForwardLoggerMessage),
-			Module1.Entry(WM_COMMAND, 0U, 1030U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.RefreshLoggerState),
-			Module1.Entry(WM_COMMAND, 0U, 1044U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowLoggerPanel),
-			Module1.Entry(WM_COMMAND, 0U, 1048U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowLoggerSecondaryPane),
-			Module1.Entry(WM_COMMAND, 0U, 1062U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowLoggerTertiaryPane),
-			Module1.Entry(WM_DESTROY, 0U, 0U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ReleaseLoggerFrame),
+			Module1.Entry(WM_USER + 1U, 0U, 0U, AfxSig_lwl, (delegate*<CAutoImetDataLoggerView*, uint, int, int>)&Module1.OnSerialPortMessage),
+			Module1.Entry(WM_COMMAND, 0U, 1030U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.OnStartAcquisition),
+			Module1.Entry(WM_COMMAND, 0U, 1044U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowMetaDataPane),
+			Module1.Entry(WM_COMMAND, 0U, 1048U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowSynopticCodePane),
+			Module1.Entry(WM_COMMAND, 0U, 1062U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.ShowDataSourcePane),
+			Module1.Entry(WM_DESTROY, 0U, 0U, AfxSig_vv, (delegate*<CAutoImetDataLoggerView*, void>)&Module1.OnDestroyLoggerView),
 			Module1.Entry(WM_COMMAND, 0x300U, 1029U, AfxSig_vv, toggle),
 		};
 		foreach (int id in s_checkIds)

@@ -139,28 +139,28 @@ internal unsafe partial class Module1
         DDX_Text(pDX, 1041, (DwordValue*) ((nint) pThis + 2264L));
     }
 
-    internal static int InitLoggerViewWindow(CAutoImetDataLoggerView* pThis, tagCREATESTRUCTA* cs)
+    internal static int PreCreateLoggerView(CAutoImetDataLoggerView* pThis, tagCREATESTRUCTA* cs)
     {
         return WndPreCreateWindow(pThis, cs);
     }
 
-    internal static void ReleaseLoggerFrame(CAutoImetDataLoggerView* pThis)
+    internal static void OnDestroyLoggerView(CAutoImetDataLoggerView* pThis)
     {
         StopAcquisition(*(int*) ((nint) pThis + 84L));
     }
 
-    internal static void ShowLoggerPanel(CAutoImetDataLoggerView* pThis)
+    internal static void ShowMetaDataPane(CAutoImetDataLoggerView* pThis)
     {
         ShowWindow((HWND__*) *(int*) ((nint) pThis + 156L), 1);
     }
 
-    internal static void EnableLoggerAndRefresh(CAutoImetDataLoggerView* pThis)
+    internal static void OnLoggerChoiceChanged(CAutoImetDataLoggerView* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
         SaveLoggerViewChoices(pThis);
     }
 
-    internal static void RefreshLoggerState(CAutoImetDataLoggerView* pThis)
+    internal static void OnStartAcquisition(CAutoImetDataLoggerView* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
         if (IsAcquiring(*(int*) ((nint) pThis + 84L)) != 0)
@@ -169,17 +169,17 @@ internal unsafe partial class Module1
             StartAcquisition(*(int*) ((nint) pThis + 84L));
     }
 
-    internal static void ShowLoggerSecondaryPane(CAutoImetDataLoggerView* pThis)
+    internal static void ShowSynopticCodePane(CAutoImetDataLoggerView* pThis)
     {
         ShowWindow((HWND__*) *(int*) ((nint) pThis + 160L), 1);
     }
 
-    internal static void ShowLoggerTertiaryPane(CAutoImetDataLoggerView* pThis)
+    internal static void ShowDataSourcePane(CAutoImetDataLoggerView* pThis)
     {
         ShowWindow((HWND__*) *(int*) ((nint) pThis + 164L), 1);
     }
 
-    internal static int ForwardLoggerMessage(CAutoImetDataLoggerView* pThis, uint wParam, int lParam)
+    internal static int OnSerialPortMessage(CAutoImetDataLoggerView* pThis, uint wParam, int lParam)
     {
         OnPortEvent(*(int*) ((nint) pThis + 84L), wParam, lParam);
         return 0;
@@ -217,7 +217,7 @@ internal unsafe partial class Module1
         return vsprintf_s((sbyte*) _Dest, 256U, _Format, _Args);
     }
 
-    internal static CRuntimeClass* GetOptionsDlgRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetMetaDataRuntimeClass() => DialogRuntimeClass();
 
     internal static void ExchangeMetaDataData(CMetaDataDlg* pThis, CDataExchange* pDX)
     {
@@ -292,7 +292,7 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static int GetSerialHandle(CSerial* pThis) => *(int*) ((nint) pThis + 4L);
+    internal static int GetSerialLastError(CSerial* pThis) => *(int*) ((nint) pThis + 4L);
 
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool IsSerialExIdle(CSerialEx* pThis) => *(int*) ((nint) pThis + 36L) == 0;
@@ -302,7 +302,7 @@ internal unsafe partial class Module1
         return ReadInputSerialPortThreadProc((CReadInputSerialPortThread*) lpArg);
     }
 
-    internal static CRuntimeClass* GetReadSerialRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetSetupDataSourceRuntimeClass() => DialogRuntimeClass();
 
     internal static void ExchangeSetupDataSourceData(CSetupDataSourceDlg* pThis, CDataExchange* pDX)
     {
@@ -329,7 +329,7 @@ internal unsafe partial class Module1
         UpdateData((CWnd*) pThis, 0);
     }
 
-    internal static void EnableManualSourceControls(CSetupDataSourceDlg* pThis)
+    internal static void EnableSerialSourceControls(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
         if (*(int*) ((nint) pThis + 208L) != 0)
@@ -344,7 +344,7 @@ internal unsafe partial class Module1
         DisableWindow((CWnd*) ((nint) pThis + 804L));
     }
 
-    internal static void EnableAutoSourceControls(CSetupDataSourceDlg* pThis)
+    internal static void EnableNetworkSourceControls(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
         if (*(int*) ((nint) pThis + 208L) != 1)
@@ -359,43 +359,43 @@ internal unsafe partial class Module1
         EnableWindowHandle((CWnd*) ((nint) pThis + 804L));
     }
 
-    internal static void RefreshSetupDataSourceFromButton1(CSetupDataSourceDlg* pThis)
+    internal static void OnSelChangeDevice(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
         StorePortChoices(pThis);
     }
 
-    internal static void RefreshSetupDataSourceFromButton2(CSetupDataSourceDlg* pThis)
+    internal static void OnSelChangeBaudRate(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
         StorePortChoices(pThis);
     }
 
-    internal static void RefreshSetupDataSourceFromButton3(CSetupDataSourceDlg* pThis)
+    internal static void OnSelChangeDataBits(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
         StorePortChoices(pThis);
     }
 
-    internal static void RefreshSetupDataSourceFromButton4(CSetupDataSourceDlg* pThis)
+    internal static void OnSelChangeParity(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
         StorePortChoices(pThis);
     }
 
-    internal static void RefreshSetupDataSourceFromButton5(CSetupDataSourceDlg* pThis)
+    internal static void OnSelChangeStopBits(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
         StorePortChoices(pThis);
     }
 
-    internal static void RefreshSetupDataSourceFromButton6(CSetupDataSourceDlg* pThis)
+    internal static void OnSelChangeFlowControl(CSetupDataSourceDlg* pThis)
     {
         UpdateData((CWnd*) pThis, 1);
         StorePortChoices(pThis);
     }
 
-    internal static CRuntimeClass* GetSetupDlgRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetSetupRcsMessageFormatRuntimeClass() => DialogRuntimeClass();
 
     internal static void ExchangeSetupRcsMessageFormatData(CSetupRcsMessageFormatDlg* pThis, CDataExchange* pDX)
     {

@@ -44,7 +44,7 @@ internal unsafe partial class Module1
             || IsSecondaryAppDomain() && !__native_dllmain_reg && __native_startup_state == __enative_startup_state.__uninitialized;
     }
 
-    internal static void ResetAppExitCount()
+    internal static void ClearUnloadHandlerActive()
     {
         UnloadHandlerActive = 0;
     }
@@ -54,27 +54,27 @@ internal unsafe partial class Module1
         UnloadHandlerEntered = 0;
     }
 
-    internal static void ClearExitFlag()
+    internal static void ClearInitializationCompleted()
     {
         InitializationCompleted = false;
     }
 
-    internal static void ResetProgressKd()
+    internal static void ResetVtablesProgress()
     {
         VtablesState = b.Progress.State.NotStarted;
     }
 
-    internal static void ResetProgressJy()
+    internal static void ResetNativeProgress()
     {
         NativeState = b.Progress.State.NotStarted;
     }
 
-    internal static void ResetProgressKg()
+    internal static void ResetPerProcessProgress()
     {
         PerProcessState = b.Progress.State.NotStarted;
     }
 
-    internal static void ResetProgressJt()
+    internal static void ResetPerAppDomainProgress()
     {
         PerAppDomainState = b.Progress.State.NotStarted;
     }
@@ -477,7 +477,7 @@ internal unsafe partial class Module1
         return DialogCreate(e, (sbyte*)(ushort)nIDTemplate, pParentWnd);
     }
 
-    internal static CRuntimeClass* GetRuntimeClassPtr()
+    internal static CRuntimeClass* GetTransmissionDlgRuntimeClass()
     {
         return DialogRuntimeClass();
     }
@@ -498,7 +498,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool TextEquals(DwordValue* str1, DwordValue* str2)
+    internal static bool TextNotEquals(DwordValue* str1, DwordValue* str2)
     {
         return CompareStrings(str1, GetString((NativeCharPtr*)str2)) != 0;
     }
@@ -879,7 +879,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool TextEquals(DwordValue* str1, sbyte* psz2)
+    internal static bool TextNotEquals(DwordValue* str1, sbyte* psz2)
     {
         return CompareStrings(str1, psz2) != 0;
     }
