@@ -35,7 +35,7 @@ internal partial class Module1
 		bool result2;
 		try
 		{
-			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8)));
+			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
 			sqliteconnection.Open();
 			sqliteconnection.Close();
 			if (sqliteconnection != null)
@@ -81,7 +81,7 @@ internal partial class Module1
 		{
 			try
 			{
-				sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8)));
+				sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
 				sqliteconnection.Open();
 				if (sqliteconnection.GetSchema("Tables").Select("Table_Name = '" + sTableName.Replace("'", "''") + "'").Length > 0)
 				{
@@ -89,12 +89,12 @@ internal partial class Module1
 				}
 				else
 				{
-					Module1.SetHandleMessage((ConnectionString*)e, string.Concat(new string[]
+					Module1.SetHandleMessage((GcrootString*)e, string.Concat(new string[]
 					{
 						"Table '",
 						sTableName,
 						"' in ",
-						Module1.GetHandleMessage((ConnectionString*)((byte*)e + 4)),
+						Module1.GetHandleMessage((GcrootString*)((byte*)e + 4)),
 						" doesn't exist."
 					}));
 				}
@@ -146,7 +146,7 @@ internal partial class Module1
 		DataTable result;
 		try
 		{
-			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8)));
+			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
 			sqliteconnection.Open();
 			sqlitecommand = new SQLiteCommand(sqliteconnection);
 			sqlitecommand.CommandText = sql;
@@ -202,7 +202,7 @@ internal partial class Module1
 		int result;
 		try
 		{
-			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8)));
+			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
 			sqliteconnection.Open();
 			sqlitecommand = new SQLiteCommand(sqliteconnection);
 			sqlitecommand.CommandText = sql;
@@ -261,10 +261,10 @@ internal struct OwnedPointer
 	}
 }
 [DebugInfoInPDB, MiscellaneousBits(64), NativeCppClass]
-internal struct ByteBlockC
+internal struct RowAllocator
 {
 	[SpecialName]
-	public unsafe static void CopyFrom(ByteBlockC* e, ByteBlockC* f)
+	public unsafe static void CopyFrom(RowAllocator* e, RowAllocator* f)
 	{
 	}
 }

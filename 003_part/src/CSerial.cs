@@ -9,49 +9,49 @@ internal partial class Module1
 	/// Accepts only the listed standard rates. Any other number, or text that is not a number,
 	/// yields EBaudUnknown.
 	/// </summary>
-	internal unsafe static CSerial.EBaudrate ParseBaudRate(DwordValue* sBaudRate)
+	internal unsafe static CSerial.EBaudrate ParseBaudRate(CString* sBaudRate)
 	{
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 300)
+		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 300)
 		{
 			return CSerial.EBaudrate.EBaud300;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 1200)
+		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 1200)
 		{
 			return CSerial.EBaudrate.EBaud1200;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 2400)
+		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 2400)
 		{
 			return CSerial.EBaudrate.EBaud2400;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 4800)
+		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 4800)
 		{
 			return CSerial.EBaudrate.EBaud4800;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 9600)
+		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 9600)
 		{
 			return CSerial.EBaudrate.EBaud9600;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 19200)
+		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 19200)
 		{
 			return CSerial.EBaudrate.EBaud19200;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 38400)
+		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 38400)
 		{
 			return CSerial.EBaudrate.EBaud38400;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 57600)
+		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 57600)
 		{
 			return CSerial.EBaudrate.EBaud57600;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 115200)
+		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 115200)
 		{
 			return CSerial.EBaudrate.EBaud115200;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 128000)
+		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 128000)
 		{
 			return CSerial.EBaudrate.EBaud128000;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 256000)
+		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 256000)
 		{
 			return CSerial.EBaudrate.EBaud256000;
 		}
@@ -61,21 +61,21 @@ internal partial class Module1
 	/// <summary>
 	/// Only 5 to 8 data bits are valid. Anything else yields EDataUnknown.
 	/// </summary>
-	internal unsafe static CSerial.EDataBits ParseDataBits(DwordValue* sDataBits)
+	internal unsafe static CSerial.EDataBits ParseDataBits(CString* sDataBits)
 	{
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sDataBits)) == 5)
+		if (Module1.atoi(Module1.GetString((CString*)sDataBits)) == 5)
 		{
 			return CSerial.EDataBits.EData5;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sDataBits)) == 6)
+		if (Module1.atoi(Module1.GetString((CString*)sDataBits)) == 6)
 		{
 			return CSerial.EDataBits.EData6;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sDataBits)) == 7)
+		if (Module1.atoi(Module1.GetString((CString*)sDataBits)) == 7)
 		{
 			return CSerial.EDataBits.EData7;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sDataBits)) == 8)
+		if (Module1.atoi(Module1.GetString((CString*)sDataBits)) == 8)
 		{
 			return CSerial.EDataBits.EData8;
 		}
@@ -141,21 +141,24 @@ internal partial class Module1
 		return *(int*)((byte*)e + 4);
 	}
 }
-/// <summary>
-/// Native value of 28 bytes with its own copy and destroy hooks.
-/// </summary>
-[StructLayout(LayoutKind.Sequential, Size = 28), MiscellaneousBits(64), NativeCppClass, DebugInfoInPDB, UnsafeValueType]
-internal struct NativeValueX
+namespace std
 {
-	[SpecialName]
-	public unsafe static void CopyFrom(NativeValueX* e, NativeValueX* f)
+	/// <summary>
+	/// std::string, 28 bytes, with its own copy and destroy hooks.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Size = 28), MiscellaneousBits(64), NativeCppClass, DebugInfoInPDB, UnsafeValueType]
+	internal struct basic_string
 	{
-		Module1.ConstructStdString(e, f);
-	}
+		[SpecialName]
+		public unsafe static void CopyFrom(basic_string* e, basic_string* f)
+		{
+			Module1.ConstructStdString(e, f);
+		}
 
-	[SpecialName]
-	public unsafe static void Destroy(NativeValueX* e)
-	{
-		Module1.DestroyElement(e);
+		[SpecialName]
+		public unsafe static void Destroy(basic_string* e)
+		{
+			Module1.DestroyElement(e);
+		}
 	}
 }

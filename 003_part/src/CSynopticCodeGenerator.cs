@@ -41,18 +41,18 @@ internal struct ResourceHandle
 /// the hook.
 /// </summary>
 [NativeCppClass, MiscellaneousBits(64), DebugInfoInPDB]
-internal struct ByteBlockA
+internal struct StdStringAllocator
 {
 	[SpecialName]
-	public unsafe static void CopyFrom(ByteBlockA* e, ByteBlockA* f)
+	public unsafe static void CopyFrom(StdStringAllocator* e, StdStringAllocator* f)
 	{
 	}
 }
 [NativeCppClass, DebugInfoInPDB, MiscellaneousBits(64)]
-internal struct ByteBlockB
+internal struct SectionAllocator
 {
 	[SpecialName]
-	public unsafe static void CopyFrom(ByteBlockB* e, ByteBlockB* f)
+	public unsafe static void CopyFrom(SectionAllocator* e, SectionAllocator* f)
 	{
 	}
 }

@@ -60,7 +60,7 @@ internal partial class Module1
 	internal unsafe static void StoreShipHeading(CMetaDataDlg* e)
 	{
 		Module1.UpdateData((CWnd*)e, 1);
-		Module1.SetShipHeading((CVosClimMetadata*)(*(int*)((byte*)e + 1080)), (DwordValue*)((byte*)e + 208));
+		Module1.SetShipHeading((CVosClimMetadata*)(*(int*)((byte*)e + 1080)), (CString*)((byte*)e + 208));
 	}
 
 	/// <summary>The set-up data source dialog on the document (kept at 892) and its port's device.</summary>

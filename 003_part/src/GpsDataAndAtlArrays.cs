@@ -42,8 +42,8 @@ internal partial class Module1 {
     }
     internal static unsafe void DisposeFailure(CWSocketException* exception) {
     }
-    internal static unsafe void SetCourseText(CCourse* course, DwordValue* sValue) {
-        CopyStringHandle((DwordValue*)((nint)course + 12), sValue);
+    internal static unsafe void SetCourseText(CCourse* course, CString* sValue) {
+        CopyStringHandle((CString*)((nint)course + 12), sValue);
     }
     internal static unsafe int GetCourseValid(CCourse* course) {
         return *(int*)((nint)course + 16);
@@ -67,74 +67,74 @@ internal partial class Module1 {
             CSpeed* sourceSpeed = (CSpeed*)((nint)other + 84);
             CSpeed* targetSpeed = (CSpeed*)((nint)target + 84);
             if ((nint)targetSpeed != (nint)sourceSpeed) {
-                CopyStringHandle((DwordValue*)((nint)targetSpeed + 12), (DwordValue*)((nint)sourceSpeed + 12));
-                CopyStringHandle((DwordValue*)((nint)targetSpeed + 16), (DwordValue*)((nint)sourceSpeed + 16));
+                CopyStringHandle((CString*)((nint)targetSpeed + 12), (CString*)((nint)sourceSpeed + 12));
+                CopyStringHandle((CString*)((nint)targetSpeed + 16), (CString*)((nint)sourceSpeed + 16));
                 *(int*)((nint)targetSpeed + 20) = *(int*)((nint)sourceSpeed + 20);
             }
             CCourse* sourceCourse = (CCourse*)((nint)other + 108);
             CCourse* targetCourse = (CCourse*)((nint)target + 108);
             if ((nint)targetCourse != (nint)sourceCourse) {
-                CopyStringHandle((DwordValue*)((nint)targetCourse + 12), (DwordValue*)((nint)sourceCourse + 12));
+                CopyStringHandle((CString*)((nint)targetCourse + 12), (CString*)((nint)sourceCourse + 12));
                 *(int*)((nint)targetCourse + 16) = *(int*)((nint)sourceCourse + 16);
             }
             CopyDate((CGpsDate*)((nint)target + 128), (CGpsDate*)((nint)other + 128));
             CopyTime((CGpsTime*)((nint)target + 156), (CGpsTime*)((nint)other + 156));
             *(int*)((nint)target + 184) = *(int*)((nint)other + 184);
-            CopyStringHandle((DwordValue*)((nint)target + 188), (DwordValue*)((nint)other + 188));
+            CopyStringHandle((CString*)((nint)target + 188), (CString*)((nint)other + 188));
             *(int*)((nint)target + 192) = *(int*)((nint)other + 192);
         }
         return target;
     }
-    internal static unsafe void SetDay(CGpsDate* date, DwordValue* sDD) {
-        CopyStringHandle((DwordValue*)((nint)date + 12), sDD);
+    internal static unsafe void SetDay(CGpsDate* date, CString* sDD) {
+        CopyStringHandle((CString*)((nint)date + 12), sDD);
     }
-    internal static unsafe void SetMonth(CGpsDate* date, DwordValue* sMM) {
-        CopyStringHandle((DwordValue*)((nint)date + 16), sMM);
+    internal static unsafe void SetMonth(CGpsDate* date, CString* sMM) {
+        CopyStringHandle((CString*)((nint)date + 16), sMM);
     }
-    internal static unsafe void SetYear(CGpsDate* date, DwordValue* sYY) {
-        CopyStringHandle((DwordValue*)((nint)date + 20), sYY);
+    internal static unsafe void SetYear(CGpsDate* date, CString* sYY) {
+        CopyStringHandle((CString*)((nint)date + 20), sYY);
     }
     internal static unsafe void SetDateValid(CGpsDate* date, int* bValid) {
         *(int*)((nint)date + 24) = *bValid;
     }
     internal static unsafe CGpsDate* CopyDate(CGpsDate* date, CGpsDate* other) {
         if ((nint)date != (nint)other) {
-            CopyStringHandle((DwordValue*)((nint)date + 12), (DwordValue*)((nint)other + 12));
-            CopyStringHandle((DwordValue*)((nint)date + 16), (DwordValue*)((nint)other + 16));
-            CopyStringHandle((DwordValue*)((nint)date + 20), (DwordValue*)((nint)other + 20));
+            CopyStringHandle((CString*)((nint)date + 12), (CString*)((nint)other + 12));
+            CopyStringHandle((CString*)((nint)date + 16), (CString*)((nint)other + 16));
+            CopyStringHandle((CString*)((nint)date + 20), (CString*)((nint)other + 20));
             *(int*)((nint)date + 24) = *(int*)((nint)other + 24);
         }
         return date;
     }
-    internal static unsafe void SetLatitudeDegrees(CGpsLatitude* latitude, DwordValue* sDD) {
-        CopyStringHandle((DwordValue*)((nint)latitude + 12), sDD);
+    internal static unsafe void SetLatitudeDegrees(CGpsLatitude* latitude, CString* sDD) {
+        CopyStringHandle((CString*)((nint)latitude + 12), sDD);
     }
-    internal static unsafe void SetLatitudeMinutes(CGpsLatitude* latitude, DwordValue* sMM) {
-        CopyStringHandle((DwordValue*)((nint)latitude + 16), sMM);
+    internal static unsafe void SetLatitudeMinutes(CGpsLatitude* latitude, CString* sMM) {
+        CopyStringHandle((CString*)((nint)latitude + 16), sMM);
     }
-    internal static unsafe void SetLatitudeCardinal(CGpsLatitude* latitude, DwordValue* sCardinalPoint) {
-        CopyStringHandle((DwordValue*)((nint)latitude + 20), sCardinalPoint);
+    internal static unsafe void SetLatitudeCardinal(CGpsLatitude* latitude, CString* sCardinalPoint) {
+        CopyStringHandle((CString*)((nint)latitude + 20), sCardinalPoint);
     }
     internal static unsafe void SetLatitudeValid(CGpsLatitude* latitude, int* bValid) {
         *(int*)((nint)latitude + 24) = *bValid;
     }
     internal static unsafe CGpsLatitude* CopyLatitude(CGpsLatitude* latitude, CGpsLatitude* other) {
         if ((nint)latitude != (nint)other) {
-            CopyStringHandle((DwordValue*)((nint)latitude + 12), (DwordValue*)((nint)other + 12));
-            CopyStringHandle((DwordValue*)((nint)latitude + 16), (DwordValue*)((nint)other + 16));
-            CopyStringHandle((DwordValue*)((nint)latitude + 20), (DwordValue*)((nint)other + 20));
+            CopyStringHandle((CString*)((nint)latitude + 12), (CString*)((nint)other + 12));
+            CopyStringHandle((CString*)((nint)latitude + 16), (CString*)((nint)other + 16));
+            CopyStringHandle((CString*)((nint)latitude + 20), (CString*)((nint)other + 20));
             *(int*)((nint)latitude + 24) = *(int*)((nint)other + 24);
         }
         return latitude;
     }
-    internal static unsafe void SetLongitudeDegrees(CGpsLongitude* longitude, DwordValue* sDDD) {
-        CopyStringHandle((DwordValue*)((nint)longitude + 12), sDDD);
+    internal static unsafe void SetLongitudeDegrees(CGpsLongitude* longitude, CString* sDDD) {
+        CopyStringHandle((CString*)((nint)longitude + 12), sDDD);
     }
-    internal static unsafe void SetLongitudeMinutes(CGpsLongitude* longitude, DwordValue* sMM) {
-        CopyStringHandle((DwordValue*)((nint)longitude + 16), sMM);
+    internal static unsafe void SetLongitudeMinutes(CGpsLongitude* longitude, CString* sMM) {
+        CopyStringHandle((CString*)((nint)longitude + 16), sMM);
     }
-    internal static unsafe void SetLongitudeCardinal(CGpsLongitude* longitude, DwordValue* sCardinalPoint) {
-        CopyStringHandle((DwordValue*)((nint)longitude + 20), sCardinalPoint);
+    internal static unsafe void SetLongitudeCardinal(CGpsLongitude* longitude, CString* sCardinalPoint) {
+        CopyStringHandle((CString*)((nint)longitude + 20), sCardinalPoint);
     }
     internal static unsafe int GetLongitudeValid(CGpsLongitude* longitude) {
         return *(int*)((nint)longitude + 24);
@@ -144,39 +144,39 @@ internal partial class Module1 {
     }
     internal static unsafe CGpsLongitude* CopyLongitude(CGpsLongitude* longitude, CGpsLongitude* other) {
         if ((nint)longitude != (nint)other) {
-            CopyStringHandle((DwordValue*)((nint)longitude + 12), (DwordValue*)((nint)other + 12));
-            CopyStringHandle((DwordValue*)((nint)longitude + 16), (DwordValue*)((nint)other + 16));
-            CopyStringHandle((DwordValue*)((nint)longitude + 20), (DwordValue*)((nint)other + 20));
+            CopyStringHandle((CString*)((nint)longitude + 12), (CString*)((nint)other + 12));
+            CopyStringHandle((CString*)((nint)longitude + 16), (CString*)((nint)other + 16));
+            CopyStringHandle((CString*)((nint)longitude + 20), (CString*)((nint)other + 20));
             *(int*)((nint)longitude + 24) = *(int*)((nint)other + 24);
         }
         return longitude;
     }
-    internal static unsafe void SetTimeHours(CGpsTime* time, DwordValue* sHH) {
-        CopyStringHandle((DwordValue*)((nint)time + 12), sHH);
+    internal static unsafe void SetTimeHours(CGpsTime* time, CString* sHH) {
+        CopyStringHandle((CString*)((nint)time + 12), sHH);
     }
-    internal static unsafe void SetTimeMinutes(CGpsTime* time, DwordValue* sMM) {
-        CopyStringHandle((DwordValue*)((nint)time + 16), sMM);
+    internal static unsafe void SetTimeMinutes(CGpsTime* time, CString* sMM) {
+        CopyStringHandle((CString*)((nint)time + 16), sMM);
     }
-    internal static unsafe void SetTimeSeconds(CGpsTime* time, DwordValue* sSS) {
-        CopyStringHandle((DwordValue*)((nint)time + 20), sSS);
+    internal static unsafe void SetTimeSeconds(CGpsTime* time, CString* sSS) {
+        CopyStringHandle((CString*)((nint)time + 20), sSS);
     }
     internal static unsafe void SetTimeValid(CGpsTime* time, int* bValid) {
         *(int*)((nint)time + 24) = *bValid;
     }
     internal static unsafe CGpsTime* CopyTime(CGpsTime* time, CGpsTime* other) {
         if ((nint)time != (nint)other) {
-            CopyStringHandle((DwordValue*)((nint)time + 12), (DwordValue*)((nint)other + 12));
-            CopyStringHandle((DwordValue*)((nint)time + 16), (DwordValue*)((nint)other + 16));
-            CopyStringHandle((DwordValue*)((nint)time + 20), (DwordValue*)((nint)other + 20));
+            CopyStringHandle((CString*)((nint)time + 12), (CString*)((nint)other + 12));
+            CopyStringHandle((CString*)((nint)time + 16), (CString*)((nint)other + 16));
+            CopyStringHandle((CString*)((nint)time + 20), (CString*)((nint)other + 20));
             *(int*)((nint)time + 24) = *(int*)((nint)other + 24);
         }
         return time;
     }
-    internal static unsafe void SetSpeedValue(CSpeed* speed, DwordValue* sValue) {
-        CopyStringHandle((DwordValue*)((nint)speed + 12), sValue);
+    internal static unsafe void SetSpeedValue(CSpeed* speed, CString* sValue) {
+        CopyStringHandle((CString*)((nint)speed + 12), sValue);
     }
-    internal static unsafe void SetSpeedUnit(CSpeed* speed, DwordValue* sUnitOfMeasurement) {
-        CopyStringHandle((DwordValue*)((nint)speed + 16), sUnitOfMeasurement);
+    internal static unsafe void SetSpeedUnit(CSpeed* speed, CString* sUnitOfMeasurement) {
+        CopyStringHandle((CString*)((nint)speed + 16), sUnitOfMeasurement);
     }
     internal static unsafe int GetSpeedValid(CSpeed* speed) {
         return *(int*)((nint)speed + 20);
@@ -185,28 +185,28 @@ internal partial class Module1 {
         *(int*)((nint)speed + 20) = *bValid;
     }
     internal static unsafe CShip* CopyShip(CShip* ship, CShip* other) {
-        CopyStringHandle((DwordValue*)((nint)ship + 12), (DwordValue*)((nint)other + 12));
-        CopyStringHandle((DwordValue*)((nint)ship + 16), (DwordValue*)((nint)other + 16));
+        CopyStringHandle((CString*)((nint)ship + 12), (CString*)((nint)other + 12));
+        CopyStringHandle((CString*)((nint)ship + 16), (CString*)((nint)other + 16));
         *(int*)((nint)ship + 20) = *(int*)((nint)other + 20);
         // Copies the 16 string fields at offsets 24 through 84.
         for (int offset = 24; offset <= 84; offset += 4) {
-            CopyStringHandle((DwordValue*)((nint)ship + offset), (DwordValue*)((nint)other + offset));
+            CopyStringHandle((CString*)((nint)ship + offset), (CString*)((nint)other + offset));
         }
         return ship;
     }
-    internal static unsafe void SetCruiseName(CAdminInfo* adminInfo, DwordValue* sCruiseName) {
-        CopyStringHandle((DwordValue*)((nint)adminInfo + 132), sCruiseName);
+    internal static unsafe void SetCruiseName(CAdminInfo* adminInfo, CString* sCruiseName) {
+        CopyStringHandle((CString*)((nint)adminInfo + 132), sCruiseName);
     }
     /// <summary>
     /// Each control is bound before its text, for IDs 1042, 1497 and 1498.
     /// </summary>
     internal static unsafe void DoDataExchange(CAboutDlg* dialog, CDataExchange* pDX) {
         DDX_Control(pDX, 1042, (CWnd*)((nint)dialog + 116));
-        DDX_Text(pDX, 1042, (DwordValue*)((nint)dialog + 200));
+        DDX_Text(pDX, 1042, (CString*)((nint)dialog + 200));
         DDX_Control(pDX, 1497, (CWnd*)((nint)dialog + 204));
-        DDX_Text(pDX, 1497, (DwordValue*)((nint)dialog + 288));
+        DDX_Text(pDX, 1497, (CString*)((nint)dialog + 288));
         DDX_Control(pDX, 1498, (CWnd*)((nint)dialog + 292));
-        DDX_Text(pDX, 1498, (DwordValue*)((nint)dialog + 376));
+        DDX_Text(pDX, 1498, (CString*)((nint)dialog + 376));
     }
     /// <summary>
     /// Allocates 504 bytes for the document. If the constructor throws, the finally block frees the
@@ -251,7 +251,7 @@ internal partial class Module1 {
         return ObjectRuntimeClass();
     }
     internal static unsafe void ReleaseExceptionMessage(CApplicationException* exception) {
-        DestroyStringHandle((DwordValue*)((nint)exception + 8));
+        DestroyStringHandle((CString*)((nint)exception + 8));
     }
     /// <summary>
     /// Folder picker callback. On the initialized notification (1), it preselects the path held at

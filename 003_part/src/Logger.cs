@@ -260,12 +260,12 @@ internal partial class Module1
 		if (*(double*)((byte*)e + 656) != -1d)
 		{
 			Module1.SetStringText(&text, (*(double*)((byte*)e + 656)).ToString("F1", CultureInfo.InvariantCulture));
-			Module1.SetShipAverageSpeed3Hours((CRcsData*)((byte*)e + 1084), (DwordValue*)&text);
+			Module1.SetShipAverageSpeed3Hours((CRcsData*)((byte*)e + 1084), (CString*)&text);
 		}
 		if (*(double*)((byte*)e + 664) != -1d)
 		{
 			Module1.SetStringText(&text, (*(double*)((byte*)e + 664)).ToString("F0", CultureInfo.InvariantCulture));
-			Module1.SetShipTrueCourse((CRcsData*)((byte*)e + 1084), (DwordValue*)&text);
+			Module1.SetShipTrueCourse((CRcsData*)((byte*)e + 1084), (CString*)&text);
 		}
 		Module1.DestroyStringHandle(&text);
 	}

@@ -1,5 +1,6 @@
 using System;
 using System.Runtime.InteropServices;
+using std;
 
 internal unsafe partial class Module1
 {
@@ -31,13 +32,13 @@ internal unsafe partial class Module1
     internal static void ExchangeLoggerViewData(CAutoImetDataLoggerView* pThis, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1023, (CWnd*) ((nint) pThis + 464L));
-        DDX_Text(pDX, 1023, (DwordValue*) ((nint) pThis + 548L));
+        DDX_Text(pDX, 1023, (CString*) ((nint) pThis + 548L));
         DDX_Control(pDX, 1033, (CWnd*) ((nint) pThis + 552L));
-        DDX_Text(pDX, 1033, (DwordValue*) ((nint) pThis + 636L));
+        DDX_Text(pDX, 1033, (CString*) ((nint) pThis + 636L));
         DDX_Control(pDX, 1036, (CWnd*) ((nint) pThis + 640L));
-        DDX_Text(pDX, 1036, (DwordValue*) ((nint) pThis + 724L));
+        DDX_Text(pDX, 1036, (CString*) ((nint) pThis + 724L));
         DDX_Control(pDX, 1037, (CWnd*) ((nint) pThis + 728L));
-        DDX_Text(pDX, 1037, (DwordValue*) ((nint) pThis + 812L));
+        DDX_Text(pDX, 1037, (CString*) ((nint) pThis + 812L));
         DDX_Check(pDX, 1007, (int*) ((nint) pThis + 816L));
         DDX_Check(pDX, 1015, (int*) ((nint) pThis + 820L));
         DDX_Check(pDX, 1017, (int*) ((nint) pThis + 824L));
@@ -51,92 +52,92 @@ internal unsafe partial class Module1
         DDX_Check(pDX, 1038, (int*) ((nint) pThis + 856L));
         DDX_Control(pDX, 1043, (CWnd*) ((nint) pThis + 2356L));
         DDX_Control(pDX, 1029, (CWnd*) ((nint) pThis + 2440L));
-        DDX_Text(pDX, 1029, (DwordValue*) ((nint) pThis + 2524L));
+        DDX_Text(pDX, 1029, (CString*) ((nint) pThis + 2524L));
         DDX_Control(pDX, 1031, (CWnd*) ((nint) pThis + 2528L));
-        DDX_Text(pDX, 1031, (DwordValue*) ((nint) pThis + 2612L));
+        DDX_Text(pDX, 1031, (CString*) ((nint) pThis + 2612L));
         DDX_Check(pDX, 1052, (int*) ((nint) pThis + 2616L));
         DDX_Control(pDX, 1051, (CWnd*) ((nint) pThis + 2620L));
-        DDX_Text(pDX, 1051, (DwordValue*) ((nint) pThis + 188L));
+        DDX_Text(pDX, 1051, (CString*) ((nint) pThis + 188L));
         DDX_Control(pDX, 1056, (CWnd*) ((nint) pThis + 196L));
-        DDX_Text(pDX, 1056, (DwordValue*) ((nint) pThis + 2704L));
+        DDX_Text(pDX, 1056, (CString*) ((nint) pThis + 2704L));
         DDX_Control(pDX, 1055, (CWnd*) ((nint) pThis + 2708L));
-        DDX_Text(pDX, 1055, (DwordValue*) ((nint) pThis + 280L));
+        DDX_Text(pDX, 1055, (CString*) ((nint) pThis + 280L));
         DDX_Control(pDX, 1058, (CWnd*) ((nint) pThis + 288L));
-        DDX_Text(pDX, 1058, (DwordValue*) ((nint) pThis + 2792L));
+        DDX_Text(pDX, 1058, (CString*) ((nint) pThis + 2792L));
         DDX_Control(pDX, 1045, (CWnd*) ((nint) pThis + 376L));
-        DDX_Text(pDX, 1045, (DwordValue*) ((nint) pThis + 460L));
+        DDX_Text(pDX, 1045, (CString*) ((nint) pThis + 460L));
         DDX_Control(pDX, 1063, (CWnd*) ((nint) pThis + 2796L));
-        DDX_Text(pDX, 1063, (DwordValue*) ((nint) pThis + 2880L));
+        DDX_Text(pDX, 1063, (CString*) ((nint) pThis + 2880L));
         DDX_Control(pDX, 1064, (CWnd*) ((nint) pThis + 2884L));
-        DDX_Text(pDX, 1064, (DwordValue*) ((nint) pThis + 2968L));
+        DDX_Text(pDX, 1064, (CString*) ((nint) pThis + 2968L));
         DDX_Control(pDX, 1065, (CWnd*) ((nint) pThis + 2972L));
-        DDX_Text(pDX, 1065, (DwordValue*) ((nint) pThis + 3056L));
+        DDX_Text(pDX, 1065, (CString*) ((nint) pThis + 3056L));
         DDX_Control(pDX, 1066, (CWnd*) ((nint) pThis + 3060L));
-        DDX_Text(pDX, 1066, (DwordValue*) ((nint) pThis + 3144L));
+        DDX_Text(pDX, 1066, (CString*) ((nint) pThis + 3144L));
         CAutoImetDataLoggerView* pThis1 = (CAutoImetDataLoggerView*) ((nint) pThis + 3148L);
         DDX_Control(pDX, 1067, (CWnd*) pThis1);
         CAutoImetDataLoggerView* pThis2 = (CAutoImetDataLoggerView*) ((nint) pThis + 3232L);
-        DDX_Text(pDX, 1067, (DwordValue*) pThis2);
+        DDX_Text(pDX, 1067, (CString*) pThis2);
         DDX_Control(pDX, 1068, (CWnd*) ((nint) pThis + 3236L));
-        DDX_Text(pDX, 1068, (DwordValue*) ((nint) pThis + 3320L));
+        DDX_Text(pDX, 1068, (CString*) ((nint) pThis + 3320L));
         DDX_Control(pDX, 1067, (CWnd*) pThis1);
-        DDX_Text(pDX, 1067, (DwordValue*) pThis2);
+        DDX_Text(pDX, 1067, (CString*) pThis2);
         DDX_Control(pDX, 1069, (CWnd*) ((nint) pThis + 3324L));
-        DDX_Text(pDX, 1069, (DwordValue*) ((nint) pThis + 3408L));
+        DDX_Text(pDX, 1069, (CString*) ((nint) pThis + 3408L));
         DDX_Control(pDX, 1070, (CWnd*) ((nint) pThis + 3412L));
-        DDX_Text(pDX, 1070, (DwordValue*) ((nint) pThis + 3496L));
+        DDX_Text(pDX, 1070, (CString*) ((nint) pThis + 3496L));
         DDX_Control(pDX, 1071, (CWnd*) ((nint) pThis + 3500L));
-        DDX_Text(pDX, 1071, (DwordValue*) ((nint) pThis + 3584L));
+        DDX_Text(pDX, 1071, (CString*) ((nint) pThis + 3584L));
         DDX_Control(pDX, 1072, (CWnd*) ((nint) pThis + 3588L));
-        DDX_Text(pDX, 1072, (DwordValue*) ((nint) pThis + 3672L));
+        DDX_Text(pDX, 1072, (CString*) ((nint) pThis + 3672L));
         DDX_Control(pDX, 1075, (CWnd*) ((nint) pThis + 3676L));
-        DDX_Text(pDX, 1075, (DwordValue*) ((nint) pThis + 3760L));
+        DDX_Text(pDX, 1075, (CString*) ((nint) pThis + 3760L));
         DDX_Control(pDX, 1073, (CWnd*) ((nint) pThis + 3764L));
-        DDX_Text(pDX, 1073, (DwordValue*) ((nint) pThis + 3848L));
+        DDX_Text(pDX, 1073, (CString*) ((nint) pThis + 3848L));
         DDX_Control(pDX, 1074, (CWnd*) ((nint) pThis + 3852L));
-        DDX_Text(pDX, 1074, (DwordValue*) ((nint) pThis + 3936L));
+        DDX_Text(pDX, 1074, (CString*) ((nint) pThis + 3936L));
         DDX_Control(pDX, 1076, (CWnd*) ((nint) pThis + 3940L));
-        DDX_Text(pDX, 1076, (DwordValue*) ((nint) pThis + 4024L));
+        DDX_Text(pDX, 1076, (CString*) ((nint) pThis + 4024L));
         DDX_Control(pDX, 1077, (CWnd*) ((nint) pThis + 4028L));
-        DDX_Text(pDX, 1077, (DwordValue*) ((nint) pThis + 4112L));
+        DDX_Text(pDX, 1077, (CString*) ((nint) pThis + 4112L));
         DDX_Control(pDX, 1078, (CWnd*) ((nint) pThis + 4116L));
-        DDX_Text(pDX, 1078, (DwordValue*) ((nint) pThis + 4200L));
+        DDX_Text(pDX, 1078, (CString*) ((nint) pThis + 4200L));
         DDX_Control(pDX, 1079, (CWnd*) ((nint) pThis + 4204L));
-        DDX_Text(pDX, 1079, (DwordValue*) ((nint) pThis + 4288L));
+        DDX_Text(pDX, 1079, (CString*) ((nint) pThis + 4288L));
         DDX_Control(pDX, 1009, (CWnd*) ((nint) pThis + 860L));
-        DDX_Text(pDX, 1009, (DwordValue*) ((nint) pThis + 944L));
+        DDX_Text(pDX, 1009, (CString*) ((nint) pThis + 944L));
         DDX_Control(pDX, 1010, (CWnd*) ((nint) pThis + 948L));
-        DDX_Text(pDX, 1010, (DwordValue*) ((nint) pThis + 1032L));
+        DDX_Text(pDX, 1010, (CString*) ((nint) pThis + 1032L));
         DDX_Control(pDX, 1011, (CWnd*) ((nint) pThis + 1036L));
-        DDX_Text(pDX, 1011, (DwordValue*) ((nint) pThis + 1120L));
+        DDX_Text(pDX, 1011, (CString*) ((nint) pThis + 1120L));
         DDX_Control(pDX, 1012, (CWnd*) ((nint) pThis + 1124L));
-        DDX_Text(pDX, 1012, (DwordValue*) ((nint) pThis + 1208L));
+        DDX_Text(pDX, 1012, (CString*) ((nint) pThis + 1208L));
         DDX_Control(pDX, 1013, (CWnd*) ((nint) pThis + 1212L));
-        DDX_Text(pDX, 1013, (DwordValue*) ((nint) pThis + 1296L));
+        DDX_Text(pDX, 1013, (CString*) ((nint) pThis + 1296L));
         DDX_Control(pDX, 1014, (CWnd*) ((nint) pThis + 1300L));
-        DDX_Text(pDX, 1014, (DwordValue*) ((nint) pThis + 1384L));
+        DDX_Text(pDX, 1014, (CString*) ((nint) pThis + 1384L));
         DDX_Control(pDX, 1028, (CWnd*) ((nint) pThis + 1388L));
-        DDX_Text(pDX, 1028, (DwordValue*) ((nint) pThis + 1472L));
+        DDX_Text(pDX, 1028, (CString*) ((nint) pThis + 1472L));
         DDX_Control(pDX, 1008, (CWnd*) ((nint) pThis + 1476L));
-        DDX_Text(pDX, 1008, (DwordValue*) ((nint) pThis + 1560L));
+        DDX_Text(pDX, 1008, (CString*) ((nint) pThis + 1560L));
         DDX_Control(pDX, 1016, (CWnd*) ((nint) pThis + 1564L));
-        DDX_Text(pDX, 1016, (DwordValue*) ((nint) pThis + 1648L));
+        DDX_Text(pDX, 1016, (CString*) ((nint) pThis + 1648L));
         DDX_Control(pDX, 1018, (CWnd*) ((nint) pThis + 1652L));
-        DDX_Text(pDX, 1018, (DwordValue*) ((nint) pThis + 1736L));
+        DDX_Text(pDX, 1018, (CString*) ((nint) pThis + 1736L));
         DDX_Control(pDX, 1020, (CWnd*) ((nint) pThis + 1740L));
-        DDX_Text(pDX, 1020, (DwordValue*) ((nint) pThis + 1824L));
+        DDX_Text(pDX, 1020, (CString*) ((nint) pThis + 1824L));
         DDX_Control(pDX, 1022, (CWnd*) ((nint) pThis + 1828L));
-        DDX_Text(pDX, 1022, (DwordValue*) ((nint) pThis + 1912L));
+        DDX_Text(pDX, 1022, (CString*) ((nint) pThis + 1912L));
         DDX_Control(pDX, 1025, (CWnd*) ((nint) pThis + 1916L));
-        DDX_Text(pDX, 1025, (DwordValue*) ((nint) pThis + 2000L));
+        DDX_Text(pDX, 1025, (CString*) ((nint) pThis + 2000L));
         DDX_Control(pDX, 1027, (CWnd*) ((nint) pThis + 2268L));
-        DDX_Text(pDX, 1027, (DwordValue*) ((nint) pThis + 2352L));
+        DDX_Text(pDX, 1027, (CString*) ((nint) pThis + 2352L));
         DDX_Control(pDX, 1500, (CWnd*) ((nint) pThis + 2004L));
-        DDX_Text(pDX, 1500, (DwordValue*) ((nint) pThis + 2088L));
+        DDX_Text(pDX, 1500, (CString*) ((nint) pThis + 2088L));
         DDX_Control(pDX, 1039, (CWnd*) ((nint) pThis + 2092L));
-        DDX_Text(pDX, 1039, (DwordValue*) ((nint) pThis + 2176L));
+        DDX_Text(pDX, 1039, (CString*) ((nint) pThis + 2176L));
         DDX_Control(pDX, 1041, (CWnd*) ((nint) pThis + 2180L));
-        DDX_Text(pDX, 1041, (DwordValue*) ((nint) pThis + 2264L));
+        DDX_Text(pDX, 1041, (CString*) ((nint) pThis + 2264L));
     }
 
     internal static int PreCreateLoggerView(CAutoImetDataLoggerView* pThis, tagCREATESTRUCTA* cs)
@@ -190,9 +191,9 @@ internal unsafe partial class Module1
     internal static void ExchangeFilesLocationData(CFilesLocationDlg* pThis, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1054, (CWnd*) ((nint) pThis + 116L));
-        DDX_Text(pDX, 1054, (DwordValue*) ((nint) pThis + 200L));
+        DDX_Text(pDX, 1054, (CString*) ((nint) pThis + 200L));
         DDX_Control(pDX, 1057, (CWnd*) ((nint) pThis + 204L));
-        DDX_Text(pDX, 1057, (DwordValue*) ((nint) pThis + 288L));
+        DDX_Text(pDX, 1057, (CString*) ((nint) pThis + 288L));
     }
 
     internal static CWnd* GetChildControl(CWnd* pThis, int nID, int bOnlyPerm)
@@ -222,24 +223,24 @@ internal unsafe partial class Module1
     internal static void ExchangeMetaDataData(CMetaDataDlg* pThis, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1038, (CWnd*) ((nint) pThis + 124L));
-        DDX_Text(pDX, 1038, (DwordValue*) ((nint) pThis + 208L));
+        DDX_Text(pDX, 1038, (CString*) ((nint) pThis + 208L));
         DDX_Control(pDX, 1001, (CWnd*) ((nint) pThis + 212L));
-        DDX_Text(pDX, 1001, (DwordValue*) ((nint) pThis + 296L));
+        DDX_Text(pDX, 1001, (CString*) ((nint) pThis + 296L));
         DDX_Control(pDX, 1002, (CWnd*) ((nint) pThis + 300L));
-        DDX_Text(pDX, 1002, (DwordValue*) ((nint) pThis + 384L));
+        DDX_Text(pDX, 1002, (CString*) ((nint) pThis + 384L));
         DDX_Control(pDX, 1003, (CWnd*) ((nint) pThis + 388L));
-        DDX_Text(pDX, 1003, (DwordValue*) ((nint) pThis + 472L));
+        DDX_Text(pDX, 1003, (CString*) ((nint) pThis + 472L));
         DDX_Control(pDX, 1004, (CWnd*) ((nint) pThis + 476L));
         DDX_Control(pDX, 1005, (CWnd*) ((nint) pThis + 560L));
         DDX_Control(pDX, 1006, (CWnd*) ((nint) pThis + 644L));
         DDX_Control(pDX, 1034, (CWnd*) ((nint) pThis + 728L));
-        DDX_Text(pDX, 1034, (DwordValue*) ((nint) pThis + 812L));
+        DDX_Text(pDX, 1034, (CString*) ((nint) pThis + 812L));
         DDX_Control(pDX, 1035, (CWnd*) ((nint) pThis + 816L));
-        DDX_Text(pDX, 1035, (DwordValue*) ((nint) pThis + 900L));
+        DDX_Text(pDX, 1035, (CString*) ((nint) pThis + 900L));
         DDX_Control(pDX, 1061, (CWnd*) ((nint) pThis + 904L));
-        DDX_Text(pDX, 1061, (DwordValue*) ((nint) pThis + 988L));
+        DDX_Text(pDX, 1061, (CString*) ((nint) pThis + 988L));
         DDX_Control(pDX, 1060, (CWnd*) ((nint) pThis + 992L));
-        DDX_Text(pDX, 1060, (DwordValue*) ((nint) pThis + 1076L));
+        DDX_Text(pDX, 1060, (CString*) ((nint) pThis + 1076L));
     }
 
     internal static AFX_MSGMAP* GetMetaDataMessageMap(CMetaDataDlg* pThis) => MetaDataMessageMap();
@@ -315,9 +316,9 @@ internal unsafe partial class Module1
         DDX_Control(pDX, 1005, (CWnd*) ((nint) pThis + 548L));
         DDX_Control(pDX, 1006, (CWnd*) ((nint) pThis + 632L));
         DDX_Control(pDX, 1039, (CWnd*) ((nint) pThis + 716L));
-        DDX_Text(pDX, 1039, (DwordValue*) ((nint) pThis + 800L));
+        DDX_Text(pDX, 1039, (CString*) ((nint) pThis + 800L));
         DDX_Control(pDX, 1000, (CWnd*) ((nint) pThis + 804L));
-        DDX_Text(pDX, 1000, (DwordValue*) ((nint) pThis + 888L));
+        DDX_Text(pDX, 1000, (CString*) ((nint) pThis + 888L));
     }
 
     internal static AFX_MSGMAP* GetSetupDataSourceMessageMap(CSetupDataSourceDlg* pThis) => SetupDataSourceMessageMap();
@@ -400,45 +401,45 @@ internal unsafe partial class Module1
     internal static void ExchangeSetupRcsMessageFormatData(CSetupRcsMessageFormatDlg* pThis, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1063, (CWnd*) ((nint) pThis + 116L));
-        DDX_Text(pDX, 1063, (DwordValue*) ((nint) pThis + 200L));
+        DDX_Text(pDX, 1063, (CString*) ((nint) pThis + 200L));
         DDX_Control(pDX, 1064, (CWnd*) ((nint) pThis + 204L));
-        DDX_Text(pDX, 1064, (DwordValue*) ((nint) pThis + 288L));
+        DDX_Text(pDX, 1064, (CString*) ((nint) pThis + 288L));
         DDX_Control(pDX, 1065, (CWnd*) ((nint) pThis + 292L));
-        DDX_Text(pDX, 1065, (DwordValue*) ((nint) pThis + 376L));
+        DDX_Text(pDX, 1065, (CString*) ((nint) pThis + 376L));
         DDX_Control(pDX, 1066, (CWnd*) ((nint) pThis + 380L));
-        DDX_Text(pDX, 1066, (DwordValue*) ((nint) pThis + 464L));
+        DDX_Text(pDX, 1066, (CString*) ((nint) pThis + 464L));
         CSetupRcsMessageFormatDlg* pThis1 = (CSetupRcsMessageFormatDlg*) ((nint) pThis + 468L);
         DDX_Control(pDX, 1067, (CWnd*) pThis1);
         CSetupRcsMessageFormatDlg* pThis2 = (CSetupRcsMessageFormatDlg*) ((nint) pThis + 552L);
-        DDX_Text(pDX, 1067, (DwordValue*) pThis2);
+        DDX_Text(pDX, 1067, (CString*) pThis2);
         DDX_Control(pDX, 1068, (CWnd*) ((nint) pThis + 556L));
-        DDX_Text(pDX, 1068, (DwordValue*) ((nint) pThis + 640L));
+        DDX_Text(pDX, 1068, (CString*) ((nint) pThis + 640L));
         DDX_Control(pDX, 1067, (CWnd*) pThis1);
-        DDX_Text(pDX, 1067, (DwordValue*) pThis2);
+        DDX_Text(pDX, 1067, (CString*) pThis2);
         DDX_Control(pDX, 1069, (CWnd*) ((nint) pThis + 644L));
-        DDX_Text(pDX, 1069, (DwordValue*) ((nint) pThis + 728L));
+        DDX_Text(pDX, 1069, (CString*) ((nint) pThis + 728L));
         DDX_Control(pDX, 1070, (CWnd*) ((nint) pThis + 732L));
-        DDX_Text(pDX, 1070, (DwordValue*) ((nint) pThis + 816L));
+        DDX_Text(pDX, 1070, (CString*) ((nint) pThis + 816L));
         DDX_Control(pDX, 1071, (CWnd*) ((nint) pThis + 820L));
-        DDX_Text(pDX, 1071, (DwordValue*) ((nint) pThis + 904L));
+        DDX_Text(pDX, 1071, (CString*) ((nint) pThis + 904L));
         DDX_Control(pDX, 1072, (CWnd*) ((nint) pThis + 908L));
-        DDX_Text(pDX, 1072, (DwordValue*) ((nint) pThis + 992L));
+        DDX_Text(pDX, 1072, (CString*) ((nint) pThis + 992L));
         DDX_Control(pDX, 1075, (CWnd*) ((nint) pThis + 996L));
-        DDX_Text(pDX, 1075, (DwordValue*) ((nint) pThis + 1080L));
+        DDX_Text(pDX, 1075, (CString*) ((nint) pThis + 1080L));
         DDX_Control(pDX, 1073, (CWnd*) ((nint) pThis + 1084L));
-        DDX_Text(pDX, 1073, (DwordValue*) ((nint) pThis + 1168L));
+        DDX_Text(pDX, 1073, (CString*) ((nint) pThis + 1168L));
         DDX_Control(pDX, 1074, (CWnd*) ((nint) pThis + 1172L));
-        DDX_Text(pDX, 1074, (DwordValue*) ((nint) pThis + 1256L));
+        DDX_Text(pDX, 1074, (CString*) ((nint) pThis + 1256L));
         DDX_Control(pDX, 1076, (CWnd*) ((nint) pThis + 1260L));
-        DDX_Text(pDX, 1076, (DwordValue*) ((nint) pThis + 1344L));
+        DDX_Text(pDX, 1076, (CString*) ((nint) pThis + 1344L));
         DDX_Control(pDX, 1077, (CWnd*) ((nint) pThis + 1348L));
-        DDX_Text(pDX, 1077, (DwordValue*) ((nint) pThis + 1432L));
+        DDX_Text(pDX, 1077, (CString*) ((nint) pThis + 1432L));
         DDX_Control(pDX, 1078, (CWnd*) ((nint) pThis + 1436L));
-        DDX_Text(pDX, 1078, (DwordValue*) ((nint) pThis + 1520L));
+        DDX_Text(pDX, 1078, (CString*) ((nint) pThis + 1520L));
         DDX_Control(pDX, 1080, (CWnd*) ((nint) pThis + 1524L));
-        DDX_Text(pDX, 1080, (DwordValue*) ((nint) pThis + 1608L));
+        DDX_Text(pDX, 1080, (CString*) ((nint) pThis + 1608L));
         DDX_Control(pDX, 1079, (CWnd*) ((nint) pThis + 1612L));
-        DDX_Text(pDX, 1079, (DwordValue*) ((nint) pThis + 1696L));
+        DDX_Text(pDX, 1079, (CString*) ((nint) pThis + 1696L));
     }
 
     internal static int ValidateSetupRcsMessageFormat(CSetupRcsMessageFormatDlg* pThis)
@@ -489,42 +490,42 @@ internal unsafe partial class Module1
     internal static void ExchangeSynopticCodeData(CSynopticCodeDlg* pThis, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1046, (CWnd*) ((nint) pThis + 116L));
-        DDX_Text(pDX, 1046, (DwordValue*) ((nint) pThis + 200L));
+        DDX_Text(pDX, 1046, (CString*) ((nint) pThis + 200L));
         DDX_Control(pDX, 1047, (CWnd*) ((nint) pThis + 204L));
-        DDX_Text(pDX, 1047, (DwordValue*) ((nint) pThis + 288L));
+        DDX_Text(pDX, 1047, (CString*) ((nint) pThis + 288L));
         DDX_Control(pDX, 1049, (CWnd*) ((nint) pThis + 292L));
-        DDX_Text(pDX, 1049, (DwordValue*) ((nint) pThis + 376L));
+        DDX_Text(pDX, 1049, (CString*) ((nint) pThis + 376L));
     }
 
-    internal static CIniFile.section* GetSectionAt(std.cc* pThis, uint _Pos)
+    internal static CIniFile.section* GetSectionAt(SectionVector* pThis, uint _Pos)
     {
         if (_Pos >= (uint) ((*(int*) ((nint) pThis + 16L) - *(int*) ((nint) pThis + 12L)) / 72))
             _invalid_parameter_noinfo();
         return (CIniFile.section*) (_Pos * 72U + *(uint*) ((nint) pThis + 12L));
     }
 
-    internal static NativeValueX* CopyElementsForward(NativeValueX* _First, NativeValueX* _Last, NativeValueX* _Dest)
+    internal static basic_string* CopyElementsForward(basic_string* _First, basic_string* _Last, basic_string* _Dest)
     {
-        NativeValueX* pThis = (NativeValueX*) ((nint) _Dest + ((nint) _Last - (nint) _First) / 28L * 28L);
-        for (NativeValueX* sectionPtr = _First;
+        basic_string* pThis = (basic_string*) ((nint) _Dest + ((nint) _Last - (nint) _First) / 28L * 28L);
+        for (basic_string* sectionPtr = _First;
           (UIntPtr) sectionPtr != (UIntPtr) _Last;
-          sectionPtr = (NativeValueX*) ((nint) sectionPtr + 28L))
+          sectionPtr = (basic_string*) ((nint) sectionPtr + 28L))
         {
-            NativeValueX* _Right = (NativeValueX*) ((nint) _Dest - (nint) _First);
-            CopyElement((NativeValueX*) ((nint) _Right + (nint) sectionPtr), sectionPtr);
+            basic_string* _Right = (basic_string*) ((nint) _Dest - (nint) _First);
+            CopyElement((basic_string*) ((nint) _Right + (nint) sectionPtr), sectionPtr);
         }
         return pThis;
     }
 
-    internal static NativeValueX* CopyElementsBackward(NativeValueX* _First, NativeValueX* _Last, NativeValueX* _Dest)
+    internal static basic_string* CopyElementsBackward(basic_string* _First, basic_string* _Last, basic_string* _Dest)
     {
-        NativeValueX* pThis = (NativeValueX*) ((nint) _Dest - ((nint) _Last - (nint) _First) / 28L * 28L);
-        for (NativeValueX* sectionPtr = _Last;
+        basic_string* pThis = (basic_string*) ((nint) _Dest - ((nint) _Last - (nint) _First) / 28L * 28L);
+        for (basic_string* sectionPtr = _Last;
           (UIntPtr) sectionPtr != (UIntPtr) _First;
-          sectionPtr = (NativeValueX*) ((nint) sectionPtr - 28L))
+          sectionPtr = (basic_string*) ((nint) sectionPtr - 28L))
         {
-            NativeValueX* _Right = (NativeValueX*) ((nint) _Dest - (nint) _Last);
-            CopyElement((NativeValueX*) ((nint) _Right + (nint) sectionPtr - 28L), (NativeValueX*) ((nint) sectionPtr - 28L));
+            basic_string* _Right = (basic_string*) ((nint) _Dest - (nint) _Last);
+            CopyElement((basic_string*) ((nint) _Right + (nint) sectionPtr - 28L), (basic_string*) ((nint) sectionPtr - 28L));
         }
         return pThis;
     }
@@ -533,8 +534,8 @@ internal unsafe partial class Module1
     {
         if ((UIntPtr) pThis != (UIntPtr) _Right)
         {
-            NativeValueX* sectionPtr1 = *(NativeValueX**) ((nint) _Right + 12L);
-            NativeValueX* sectionPtr2 = *(NativeValueX**) ((nint) _Right + 16L);
+            basic_string* sectionPtr1 = *(basic_string**) ((nint) _Right + 12L);
+            basic_string* sectionPtr2 = *(basic_string**) ((nint) _Right + 16L);
             int num1 = ((int) sectionPtr2 - (int) sectionPtr1) / 28;
             if (num1 == 0)
             {
@@ -547,11 +548,11 @@ internal unsafe partial class Module1
                 int num4 = (num2 - num3) / 28;
                 if ((uint) num1 <= (uint) num4)
                 {
-                    NativeValueX* sectionPtr3 = CopyElementsForward(sectionPtr1, sectionPtr2, (NativeValueX*) num3);
-                    NativeValueX* sectionPtr4 = *(NativeValueX**) ((nint) pThis + 16L);
-                    for (NativeValueX* sectionPtr5 = sectionPtr3;
+                    basic_string* sectionPtr3 = CopyElementsForward(sectionPtr1, sectionPtr2, (basic_string*) num3);
+                    basic_string* sectionPtr4 = *(basic_string**) ((nint) pThis + 16L);
+                    for (basic_string* sectionPtr5 = sectionPtr3;
                       (UIntPtr) sectionPtr5 != (UIntPtr) sectionPtr4;
-                      sectionPtr5 = (NativeValueX*) ((nint) sectionPtr5 + 28L))
+                      sectionPtr5 = (basic_string*) ((nint) sectionPtr5 + 28L))
                         DestroyElement(sectionPtr5);
                     *(int*) ((nint) pThis + 16L) = (*(int*) ((nint) _Right + 16L) - *(int*) ((nint) _Right + 12L)) / 28 * 28 + *(int*) ((nint) pThis + 12L);
                 }
@@ -562,22 +563,22 @@ internal unsafe partial class Module1
                     {
                         int num6 = *(int*) ((nint) _Right + 12L);
                         int num7 = num4 * 28 + num6;
-                        CopyElementsForward((NativeValueX*) num6, (NativeValueX*) num7, (NativeValueX*) num3);
-                        *(int*) ((nint) pThis + 16L) = (int) CopyConstructStrings(pThis, (NativeValueX*) num7, (NativeValueX*) *(int*) ((nint) _Right + 16L), (NativeValueX*) *(int*) ((nint) pThis + 16L));
+                        CopyElementsForward((basic_string*) num6, (basic_string*) num7, (basic_string*) num3);
+                        *(int*) ((nint) pThis + 16L) = (int) CopyConstructStrings(pThis, (basic_string*) num7, (basic_string*) *(int*) ((nint) _Right + 16L), (basic_string*) *(int*) ((nint) pThis + 16L));
                     }
                     else
                     {
                         if (num3 != 0)
                         {
-                            NativeValueX* _First = *(NativeValueX**) ((nint) pThis + 16L);
-                            for (NativeValueX* sectionPtr6 = (NativeValueX*) num3;
+                            basic_string* _First = *(basic_string**) ((nint) pThis + 16L);
+                            for (basic_string* sectionPtr6 = (basic_string*) num3;
                               (UIntPtr) sectionPtr6 != (UIntPtr) _First;
-                              sectionPtr6 = (NativeValueX*) ((nint) sectionPtr6 + 28L))
+                              sectionPtr6 = (basic_string*) ((nint) sectionPtr6 + 28L))
                                 DestroyElement(sectionPtr6);
                             delete((void*) *(int*) ((nint) pThis + 12L));
                         }
                         if (AllocateStringVector(pThis, (uint) ((*(int*) ((nint) _Right + 16L) - *(int*) ((nint) _Right + 12L)) / 28)))
-                            *(int*) ((nint) pThis + 16L) = (int) CopyConstructStrings(pThis, (NativeValueX*) *(int*) ((nint) _Right + 12L), (NativeValueX*) *(int*) ((nint) _Right + 16L), (NativeValueX*) *(int*) ((nint) pThis + 12L));
+                            *(int*) ((nint) pThis + 16L) = (int) CopyConstructStrings(pThis, (basic_string*) *(int*) ((nint) _Right + 12L), (basic_string*) *(int*) ((nint) _Right + 16L), (basic_string*) *(int*) ((nint) pThis + 12L));
                     }
                 }
             }

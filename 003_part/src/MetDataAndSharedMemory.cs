@@ -47,8 +47,8 @@ internal partial class Module1
 	{
 		if (target != source)
 		{
-			DwordValue* sourceFirst = *(DwordValue**)((byte*)source + 12);
-			DwordValue* sourceLast = *(DwordValue**)((byte*)source + 16);
+			CString* sourceFirst = *(CString**)((byte*)source + 12);
+			CString* sourceLast = *(CString**)((byte*)source + 16);
 			int newSize = (int)(((nint)sourceLast - (nint)sourceFirst) >> 2);
 			if (newSize == 0)
 			{
@@ -56,20 +56,20 @@ internal partial class Module1
 			}
 			else
 			{
-				DwordValue* oldFirst = *(DwordValue**)((byte*)target + 12);
-				DwordValue* oldLast = *(DwordValue**)((byte*)target + 16);
+				CString* oldFirst = *(CString**)((byte*)target + 12);
+				CString* oldLast = *(CString**)((byte*)target + 16);
 				int oldSize = (int)(((nint)oldLast - (nint)oldFirst) >> 2);
 				// Shrinking or equal size: assign over the existing elements, destroy the surplus
 				// tail, then move last back.
 				if ((uint)newSize <= (uint)oldSize)
 				{
-					DwordValue* newLast = CopyRangeUninitialized(sourceFirst, sourceLast, oldFirst);
-					DwordValue* currentLast = *(DwordValue**)((byte*)target + 16);
-					for (DwordValue* p = newLast; p != currentLast; p = (DwordValue*)((byte*)p + 4))
+					CString* newLast = CopyRangeUninitialized(sourceFirst, sourceLast, oldFirst);
+					CString* currentLast = *(CString**)((byte*)target + 16);
+					for (CString* p = newLast; p != currentLast; p = (CString*)((byte*)p + 4))
 					{
 						DestroyStringHandle(p);
 					}
-					*(DwordValue**)((byte*)target + 16) = (DwordValue*)((byte*)*(DwordValue**)((byte*)target + 12) + newSize * 4);
+					*(CString**)((byte*)target + 16) = (CString*)((byte*)*(CString**)((byte*)target + 12) + newSize * 4);
 				}
 				else
 				{
@@ -77,15 +77,15 @@ internal partial class Module1
 					if (oldFirst == null)
 						capacity = 0;
 					else
-						capacity = (int)(((nint)(*(DwordValue**)((byte*)target + 20)) - (nint)oldFirst) >> 2);
+						capacity = (int)(((nint)(*(CString**)((byte*)target + 20)) - (nint)oldFirst) >> 2);
 
 					// Growing within capacity: assign over the oldSize live slots, then construct
 					// the rest in the raw space after oldLast.
 					if ((uint)newSize <= (uint)capacity)
 					{
-						DwordValue* middle = (DwordValue*)((byte*)sourceFirst + oldSize * 4);
+						CString* middle = (CString*)((byte*)sourceFirst + oldSize * 4);
 						CopyRangeUninitialized(sourceFirst, middle, oldFirst);
-						*(DwordValue**)((byte*)target + 16) = UninitializedCopy(target, middle, sourceLast, oldLast);
+						*(CString**)((byte*)target + 16) = UninitializedCopy(target, middle, sourceLast, oldLast);
 					}
 					else
 					{
@@ -94,7 +94,7 @@ internal partial class Module1
 						// here, so the allocation always goes ahead.
 						if (oldFirst != null)
 						{
-							for (DwordValue* p = oldFirst; p != oldLast; p = (DwordValue*)((byte*)p + 4))
+							for (CString* p = oldFirst; p != oldLast; p = (CString*)((byte*)p + 4))
 							{
 								DestroyStringHandle(p);
 							}
@@ -103,7 +103,7 @@ internal partial class Module1
 						uint count = (uint)newSize;
 						if (AllocateVectorBuffer(target, count))
 						{
-							*(DwordValue**)((byte*)target + 16) = UninitializedCopy(target, sourceFirst, sourceLast, *(DwordValue**)((byte*)target + 12));
+							*(CString**)((byte*)target + 16) = UninitializedCopy(target, sourceFirst, sourceLast, *(CString**)((byte*)target + 12));
 						}
 					}
 				}
@@ -123,23 +123,23 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe std.BufferIterator* GetBeginIterator(std.DataVector* vector, std.BufferIterator* iterator)
 	{
-		DwordValue* first = *(DwordValue**)((byte*)vector + 12);
+		CString* first = *(CString**)((byte*)vector + 12);
 		*(int*)iterator = 0;
-		if ((nuint)first > (nuint)(*(DwordValue**)((byte*)vector + 16)))
+		if ((nuint)first > (nuint)(*(CString**)((byte*)vector + 16)))
 			_invalid_parameter_noinfo();
 		*(int*)iterator = *(int*)vector;
-		*(DwordValue**)((byte*)iterator + 4) = first;
+		*(CString**)((byte*)iterator + 4) = first;
 		return iterator;
 	}
 
 	internal static unsafe std.BufferIterator* GetEndIterator(std.DataVector* vector, std.BufferIterator* iterator)
 	{
-		DwordValue* last = *(DwordValue**)((byte*)vector + 16);
+		CString* last = *(CString**)((byte*)vector + 16);
 		*(int*)iterator = 0;
-		if ((nuint)(*(DwordValue**)((byte*)vector + 12)) > (nuint)last)
+		if ((nuint)(*(CString**)((byte*)vector + 12)) > (nuint)last)
 			_invalid_parameter_noinfo();
 		*(int*)iterator = *(int*)vector;
-		*(DwordValue**)((byte*)iterator + 4) = last;
+		*(CString**)((byte*)iterator + 4) = last;
 		return iterator;
 	}
 
@@ -149,49 +149,49 @@ internal partial class Module1
 	/// </summary>
 	internal static unsafe bool AllocateVectorBuffer(std.DataVector* vector, uint capacity)
 	{
-		*(DwordValue**)((byte*)vector + 12) = null;
-		*(DwordValue**)((byte*)vector + 16) = null;
-		*(DwordValue**)((byte*)vector + 20) = null;
+		*(CString**)((byte*)vector + 12) = null;
+		*(CString**)((byte*)vector + 16) = null;
+		*(CString**)((byte*)vector + 20) = null;
 		if (capacity == 0u)
 			return false;
 		// 1073741823 is the largest count whose 4-byte buffer size still fits in 32 bits.
 		if (1073741823u < capacity)
 			ThrowVectorTooLong();
-		DwordValue* buffer = (DwordValue*)@new(capacity * 4u);
-		*(DwordValue**)((byte*)vector + 12) = buffer;
-		*(DwordValue**)((byte*)vector + 16) = buffer;
-		*(DwordValue**)((byte*)vector + 20) = (DwordValue*)((byte*)buffer + (int)capacity * 4);
+		CString* buffer = (CString*)@new(capacity * 4u);
+		*(CString**)((byte*)vector + 12) = buffer;
+		*(CString**)((byte*)vector + 16) = buffer;
+		*(CString**)((byte*)vector + 20) = (CString*)((byte*)buffer + (int)capacity * 4);
 		return true;
 	}
 
 	internal static unsafe void ReleaseVectorBuffer(std.DataVector* vector)
 	{
-		DwordValue* first = *(DwordValue**)((byte*)vector + 12);
+		CString* first = *(CString**)((byte*)vector + 12);
 		if (first != null)
 		{
-			DwordValue* last = *(DwordValue**)((byte*)vector + 16);
-			for (DwordValue* p = first; p != last; p = (DwordValue*)((byte*)p + 4))
+			CString* last = *(CString**)((byte*)vector + 16);
+			for (CString* p = first; p != last; p = (CString*)((byte*)p + 4))
 			{
 				DestroyStringHandle(p);
 			}
 			delete(*(void**)((byte*)vector + 12));
 		}
-		*(DwordValue**)((byte*)vector + 12) = null;
-		*(DwordValue**)((byte*)vector + 16) = null;
-		*(DwordValue**)((byte*)vector + 20) = null;
+		*(CString**)((byte*)vector + 12) = null;
+		*(CString**)((byte*)vector + 16) = null;
+		*(CString**)((byte*)vector + 20) = null;
 	}
 
 	/// <summary>
 	/// Assigns element by element, so every destination slot must already hold a live value.
 	/// Returns dest plus the element count.
 	/// </summary>
-	internal static unsafe DwordValue* CopyRangeUninitialized(DwordValue* first, DwordValue* last, DwordValue* dest)
+	internal static unsafe CString* CopyRangeUninitialized(CString* first, CString* last, CString* dest)
 	{
-		DwordValue* result = (DwordValue*)((byte*)dest + (((nint)last - (nint)first) >> 2) * 4);
+		CString* result = (CString*)((byte*)dest + (((nint)last - (nint)first) >> 2) * 4);
 		nint offset = (nint)dest - (nint)first;
-		for (DwordValue* p = first; p != last; p = (DwordValue*)((byte*)p + 4))
+		for (CString* p = first; p != last; p = (CString*)((byte*)p + 4))
 		{
-			CopyStringHandle((DwordValue*)((nint)p + offset), p);
+			CopyStringHandle((CString*)((nint)p + offset), p);
 		}
 		return result;
 	}
@@ -200,7 +200,7 @@ internal partial class Module1
 	/// A null slot is skipped. If the copy constructor throws, the matching placement delete runs
 	/// before the exception continues.
 	/// </summary>
-	internal static unsafe void ConstructAt(std.ByteBlockE* allocator, DwordValue* ptr, DwordValue* value)
+	internal static unsafe void ConstructAt(std.CStringAllocator* allocator, CString* ptr, CString* value)
 	{
 		bool constructed = false;
 		try
@@ -228,7 +228,7 @@ internal partial class Module1
 		// Only exactly 1 selects read-only; any other value, including other non-zero ones, maps
 		// read-write.
 		uint protect = bReadOnly != 1 ? PAGE_READWRITE : PAGE_READONLY;
-		*(void**)((byte*)memory + 12) = CreateFileMappingA((void*)(-1), null, protect, 0u, (uint)(*(int*)((byte*)memory + 20)), GetString((NativeCharPtr*)((byte*)memory + 28)));
+		*(void**)((byte*)memory + 12) = CreateFileMappingA((void*)(-1), null, protect, 0u, (uint)(*(int*)((byte*)memory + 20)), GetString((CString*)((byte*)memory + 28)));
 		// GetLastError is read straight after the create call, because ERROR_ALREADY_EXISTS is
 		// reported with a valid handle to the existing mapping; +32 records that case.
 		if (GetLastError() == ERROR_ALREADY_EXISTS)
@@ -265,7 +265,7 @@ internal partial class Module1
 		*(int*)((byte*)memory + 40) = 0;
 		*(int*)((byte*)memory + 24) = bReadOnly;
 		uint access = bReadOnly != 1 ? FILE_MAP_ALL_ACCESS : FILE_MAP_READ;
-		void* handle = OpenFileMappingA(access, 0, GetString((NativeCharPtr*)((byte*)memory + 28)));
+		void* handle = OpenFileMappingA(access, 0, GetString((CString*)((byte*)memory + 28)));
 		*(void**)((byte*)memory + 12) = handle;
 		if (handle == null)
 		{
@@ -349,33 +349,33 @@ internal partial class Module1
 
 	internal static unsafe void InitializeAnemometer(CAnemometer* anemometer)
 	{
-		InitializeString((NativeCharPtr*)((byte*)anemometer + 12));
-		InitializeString((NativeCharPtr*)((byte*)anemometer + 16));
-		InitializeString((NativeCharPtr*)((byte*)anemometer + 32));
+		InitializeString((CString*)((byte*)anemometer + 12));
+		InitializeString((CString*)((byte*)anemometer + 16));
+		InitializeString((CString*)((byte*)anemometer + 32));
 		*(int*)((byte*)anemometer + 28) = 1;
 		*(int*)((byte*)anemometer + 20) = -1;
 		*(int*)((byte*)anemometer + 24) = -1;
-		InitializeString((NativeCharPtr*)((byte*)anemometer + 36));
-		InitializeString((NativeCharPtr*)((byte*)anemometer + 40));
-		InitializeString((NativeCharPtr*)((byte*)anemometer + 44));
+		InitializeString((CString*)((byte*)anemometer + 36));
+		InitializeString((CString*)((byte*)anemometer + 40));
+		InitializeString((CString*)((byte*)anemometer + 44));
 	}
 
 	internal static unsafe void InitializeSensors(CMetSensorsSetup* setup)
 	{
 		*(int*)((byte*)setup + 12) = -1;
-		InitializeString((NativeCharPtr*)((byte*)setup + 16));
+		InitializeString((CString*)((byte*)setup + 16));
 
 		CBarograph* barograph = GetBarograph((BarographSlot*)((byte*)setup + 20));
-		InitializeString((NativeCharPtr*)((byte*)barograph + 12));
-		InitializeString((NativeCharPtr*)((byte*)barograph + 16));
+		InitializeString((CString*)((byte*)barograph + 12));
+		InitializeString((CString*)((byte*)barograph + 16));
 		*(int*)((byte*)barograph + 20) = -1;
 
 		CBarometer* barometer = GetBarometer((BarometerSlot*)((byte*)setup + 28));
-		InitializeString((NativeCharPtr*)((byte*)barometer + 12));
-		InitializeString((NativeCharPtr*)((byte*)barometer + 16));
+		InitializeString((CString*)((byte*)barometer + 12));
+		InitializeString((CString*)((byte*)barometer + 16));
 		*(int*)((byte*)barometer + 20) = -1;
 		*(int*)((byte*)barometer + 24) = -1;
-		InitializeString((NativeCharPtr*)((byte*)barometer + 28));
+		InitializeString((CString*)((byte*)barometer + 28));
 
 		InitializeThermometer(GetThermometer((ThermometerSlot*)((byte*)setup + 36)));
 		InitializeAnemometer(GetAnemometer((AnemometerSlot*)((byte*)setup + 44)));
@@ -383,17 +383,17 @@ internal partial class Module1
 
 	internal static unsafe void InitializeThermometer(CThermometer* thermometer)
 	{
-		InitializeString((NativeCharPtr*)((byte*)thermometer + 12));
-		InitializeString((NativeCharPtr*)((byte*)thermometer + 16));
+		InitializeString((CString*)((byte*)thermometer + 12));
+		InitializeString((CString*)((byte*)thermometer + 16));
 		*(int*)((byte*)thermometer + 20) = -1;
 		*(int*)((byte*)thermometer + 24) = -1;
 		*(int*)((byte*)thermometer + 28) = -1;
 		*(int*)((byte*)thermometer + 32) = -1;
 		*(int*)((byte*)thermometer + 36) = -1;
 		*(int*)((byte*)thermometer + 40) = -1;
-		InitializeString((NativeCharPtr*)((byte*)thermometer + 44));
-		InitializeString((NativeCharPtr*)((byte*)thermometer + 48));
-		InitializeString((NativeCharPtr*)((byte*)thermometer + 52));
+		InitializeString((CString*)((byte*)thermometer + 44));
+		InitializeString((CString*)((byte*)thermometer + 48));
+		InitializeString((CString*)((byte*)thermometer + 52));
 	}
 
 	internal static unsafe void InitializeMessageGenerator(CImmtMessageGenerator* generator)
@@ -431,7 +431,7 @@ internal partial class Module1
 		if (first != null)
 		{
 			std._Nonscalar_ptr_iterator_tag tag = default;
-			DestroyDataVectors(first, *(std.DataVector**)((byte*)vectors + 16), (std.ByteBlockF*)((byte*)vectors + 8), tag);
+			DestroyDataVectors(first, *(std.DataVector**)((byte*)vectors + 16), (std.DataVectorAllocator*)((byte*)vectors + 8), tag);
 			delete(*(void**)((byte*)vectors + 12));
 		}
 		*(std.DataVector**)((byte*)vectors + 12) = null;
@@ -442,10 +442,10 @@ internal partial class Module1
 	internal static unsafe void ConstructRange(std.VectorOfDataVectors* vectors, std.DataVector* first, std.DataVector* last)
 	{
 		std._Nonscalar_ptr_iterator_tag tag = default;
-		DestroyDataVectors(first, last, (std.ByteBlockF*)((byte*)vectors + 8), tag);
+		DestroyDataVectors(first, last, (std.DataVectorAllocator*)((byte*)vectors + 8), tag);
 	}
 
-	internal static unsafe void DeallocateBlock(std.ByteBlockF* allocator, std.DataVector* ptr, uint count)
+	internal static unsafe void DeallocateBlock(std.DataVectorAllocator* allocator, std.DataVector* ptr, uint count)
 	{
 		delete((void*)ptr);
 	}
@@ -491,9 +491,9 @@ internal partial class Module1
 		return (CObject*)document;
 	}
 
-	internal static unsafe void SetRawData(CMetDataLoggerDoc* document, DwordValue* sRcsRawData)
+	internal static unsafe void SetRawData(CMetDataLoggerDoc* document, CString* sRcsRawData)
 	{
-		CopyStringHandle((DwordValue*)((byte*)document + 676), sRcsRawData);
+		CopyStringHandle((CString*)((byte*)document + 676), sRcsRawData);
 	}
 
 	/// <summary>
@@ -536,76 +536,76 @@ internal partial class Module1
 
 	internal static unsafe void ResetMeteorologicalData(CMeteorologicalData* data)
 	{
-		InitializeString((NativeCharPtr*)((byte*)data + 12));
-		InitializeString((NativeCharPtr*)((byte*)data + 16));
-		InitializeString((NativeCharPtr*)((byte*)data + 20));
-		InitializeString((NativeCharPtr*)((byte*)data + 24));
-		InitializeString((NativeCharPtr*)((byte*)data + 28));
-		InitializeString((NativeCharPtr*)((byte*)data + 32));
-		InitializeString((NativeCharPtr*)((byte*)data + 36));
-		InitializeString((NativeCharPtr*)((byte*)data + 40));
-		InitializeString((NativeCharPtr*)((byte*)data + 44));
-		InitializeString((NativeCharPtr*)((byte*)data + 48));
-		InitializeString((NativeCharPtr*)((byte*)data + 52));
-		InitializeString((NativeCharPtr*)((byte*)data + 56));
-		InitializeString((NativeCharPtr*)((byte*)data + 60));
-		InitializeString((NativeCharPtr*)((byte*)data + 64));
-		InitializeString((NativeCharPtr*)((byte*)data + 68));
-		InitializeString((NativeCharPtr*)((byte*)data + 72));
-		InitializeString((NativeCharPtr*)((byte*)data + 76));
-		InitializeString((NativeCharPtr*)((byte*)data + 80));
-		InitializeString((NativeCharPtr*)((byte*)data + 84));
-		InitializeString((NativeCharPtr*)((byte*)data + 88));
+		InitializeString((CString*)((byte*)data + 12));
+		InitializeString((CString*)((byte*)data + 16));
+		InitializeString((CString*)((byte*)data + 20));
+		InitializeString((CString*)((byte*)data + 24));
+		InitializeString((CString*)((byte*)data + 28));
+		InitializeString((CString*)((byte*)data + 32));
+		InitializeString((CString*)((byte*)data + 36));
+		InitializeString((CString*)((byte*)data + 40));
+		InitializeString((CString*)((byte*)data + 44));
+		InitializeString((CString*)((byte*)data + 48));
+		InitializeString((CString*)((byte*)data + 52));
+		InitializeString((CString*)((byte*)data + 56));
+		InitializeString((CString*)((byte*)data + 60));
+		InitializeString((CString*)((byte*)data + 64));
+		InitializeString((CString*)((byte*)data + 68));
+		InitializeString((CString*)((byte*)data + 72));
+		InitializeString((CString*)((byte*)data + 76));
+		InitializeString((CString*)((byte*)data + 80));
+		InitializeString((CString*)((byte*)data + 84));
+		InitializeString((CString*)((byte*)data + 88));
 	}
 
-	internal static unsafe void SetDewPoint(CMeteorologicalData* data, DwordValue* sDewPoint)
+	internal static unsafe void SetDewPoint(CMeteorologicalData* data, CString* sDewPoint)
 	{
-		CopyStringHandle((DwordValue*)((byte*)data + 12), sDewPoint);
+		CopyStringHandle((CString*)((byte*)data + 12), sDewPoint);
 	}
 
-	internal static unsafe void SetBarometricPressure(CMeteorologicalData* data, DwordValue* sBarometricPressure)
+	internal static unsafe void SetBarometricPressure(CMeteorologicalData* data, CString* sBarometricPressure)
 	{
-		CopyStringHandle((DwordValue*)((byte*)data + 16), sBarometricPressure);
+		CopyStringHandle((CString*)((byte*)data + 16), sBarometricPressure);
 	}
 
-	internal static unsafe void SetRelativeHumidity(CMeteorologicalData* data, DwordValue* sRelativeHumidity)
+	internal static unsafe void SetRelativeHumidity(CMeteorologicalData* data, CString* sRelativeHumidity)
 	{
-		CopyStringHandle((DwordValue*)((byte*)data + 24), sRelativeHumidity);
+		CopyStringHandle((CString*)((byte*)data + 24), sRelativeHumidity);
 	}
 
-	internal static unsafe void SetAirTemperature(CMeteorologicalData* data, DwordValue* sAirTemperature)
+	internal static unsafe void SetAirTemperature(CMeteorologicalData* data, CString* sAirTemperature)
 	{
-		CopyStringHandle((DwordValue*)((byte*)data + 28), sAirTemperature);
+		CopyStringHandle((CString*)((byte*)data + 28), sAirTemperature);
 	}
 
-	internal static unsafe void SetSeaTemperature(CMeteorologicalData* data, DwordValue* sSeaTemperature)
+	internal static unsafe void SetSeaTemperature(CMeteorologicalData* data, CString* sSeaTemperature)
 	{
-		CopyStringHandle((DwordValue*)((byte*)data + 32), sSeaTemperature);
+		CopyStringHandle((CString*)((byte*)data + 32), sSeaTemperature);
 	}
 
-	internal static unsafe void SetTrueWindSpeed(CMeteorologicalData* data, DwordValue* sTrueWindSpeed)
+	internal static unsafe void SetTrueWindSpeed(CMeteorologicalData* data, CString* sTrueWindSpeed)
 	{
-		CopyStringHandle((DwordValue*)((byte*)data + 36), sTrueWindSpeed);
+		CopyStringHandle((CString*)((byte*)data + 36), sTrueWindSpeed);
 	}
 
-	internal static unsafe void SetTrueWindDirection(CMeteorologicalData* data, DwordValue* sTrueWindDirection)
+	internal static unsafe void SetTrueWindDirection(CMeteorologicalData* data, CString* sTrueWindDirection)
 	{
-		CopyStringHandle((DwordValue*)((byte*)data + 40), sTrueWindDirection);
+		CopyStringHandle((CString*)((byte*)data + 40), sTrueWindDirection);
 	}
 
-	internal static unsafe void SetWetBulb(CMeteorologicalData* data, DwordValue* sWetBulb)
+	internal static unsafe void SetWetBulb(CMeteorologicalData* data, CString* sWetBulb)
 	{
-		CopyStringHandle((DwordValue*)((byte*)data + 44), sWetBulb);
+		CopyStringHandle((CString*)((byte*)data + 44), sWetBulb);
 	}
 
-	internal static unsafe void SetRelativeWindDirection(CMeteorologicalData* data, DwordValue* sRelativeWindDirection)
+	internal static unsafe void SetRelativeWindDirection(CMeteorologicalData* data, CString* sRelativeWindDirection)
 	{
-		CopyStringHandle((DwordValue*)((byte*)data + 84), sRelativeWindDirection);
+		CopyStringHandle((CString*)((byte*)data + 84), sRelativeWindDirection);
 	}
 
-	internal static unsafe void SetRelativeWindSpeed(CMeteorologicalData* data, DwordValue* sRelativeWindSpeed)
+	internal static unsafe void SetRelativeWindSpeed(CMeteorologicalData* data, CString* sRelativeWindSpeed)
 	{
-		CopyStringHandle((DwordValue*)((byte*)data + 88), sRelativeWindSpeed);
+		CopyStringHandle((CString*)((byte*)data + 88), sRelativeWindSpeed);
 	}
 
 	/// <summary>
@@ -730,7 +730,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe void ConstructVectorElement(std.ByteBlockF* allocator, std.DataVector* ptr, std.DataVector* value)
+	internal static unsafe void ConstructVectorElement(std.DataVectorAllocator* allocator, std.DataVector* ptr, std.DataVector* value)
 	{
 		bool constructed = false;
 		try

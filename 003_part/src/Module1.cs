@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 using System.Threading;
+using std;
 using b = CrtImplementationDetails;
 
 internal unsafe partial class Module1
@@ -81,14 +82,14 @@ internal unsafe partial class Module1
 
     internal static void LoadDefaultDomain(b.LanguageSupport* e)
     {
-        SetHandleMessage((ConnectionString*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        SetHandleMessage((GcrootString*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         InitializeDefaultDomain();
     }
 
     [DebuggerStepThrough]
     internal static void RegisterUnloadHandler(b.LanguageSupport* e)
     {
-        SetHandleMessage((ConnectionString*)e, "The C++ module failed to load during registration for the unload events.\n");
+        SetHandleMessage((GcrootString*)e, "The C++ module failed to load during registration for the unload events.\n");
         RegisterDomainUnload(new EventHandler(OnDomainUnload));
     }
 
@@ -169,7 +170,7 @@ internal unsafe partial class Module1
         {
             // The message is stored first so that any failure below is reported with it through
             // GetHandleMessage.
-            SetHandleMessage((ConnectionString*)e, "The C++ module failed to load.\n");
+            SetHandleMessage((GcrootString*)e, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             // The increment sits in the finally of an empty try, so it and setting counted run as
             // one unit. The handlers use counted to tell whether __lockCount has to be given back.
@@ -193,7 +194,7 @@ internal unsafe partial class Module1
                 ReleaseAfterFailure(e, exception);
             }
 
-            ThrowModuleLoadException(GetHandleMessage((ConnectionString*)e), exception);
+            ThrowModuleLoadException(GetHandleMessage((GcrootString*)e), exception);
         }
         catch
         {
@@ -202,23 +203,23 @@ internal unsafe partial class Module1
                 ReleaseAfterFailure(e, null);
             }
 
-            ThrowModuleLoadException(GetHandleMessage((ConnectionString*)e), (Exception)null);
+            ThrowModuleLoadException(GetHandleMessage((GcrootString*)e), (Exception)null);
         }
     }
 
     internal static b.LanguageSupport* AttachNativeHandle(b.LanguageSupport* e)
     {
-        AllocHandleSlot((ConnectionString*)e);
+        AllocHandleSlot((GcrootString*)e);
         return e;
     }
 
     internal static void FreeNativeHandle(b.LanguageSupport* e)
     {
-        FreeHandleSlot((ConnectionString*)e);
+        FreeHandleSlot((GcrootString*)e);
     }
 
     [DebuggerStepThrough]
-    internal static ConnectionString* AllocHandleSlot(ConnectionString* e)
+    internal static GcrootString* AllocHandleSlot(GcrootString* e)
     {
         // The handle starts with a null target, and SetHandleMessage later swaps in a string. Its
         // pointer lives in the first word of e, so every accessor below needs this to have run and
@@ -229,7 +230,7 @@ internal unsafe partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal static void FreeHandleSlot(ConnectionString* e)
+    internal static void FreeHandleSlot(GcrootString* e)
     {
         IntPtr pointer = new IntPtr(*(void**)e);
         GCHandle handle = (GCHandle)pointer;
@@ -239,7 +240,7 @@ internal unsafe partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal static ConnectionString* SetHandleMessage(ConnectionString* e, string t)
+    internal static GcrootString* SetHandleMessage(GcrootString* e, string t)
     {
         IntPtr pointer = new IntPtr(*(void**)e);
         GCHandle handle = (GCHandle)pointer;
@@ -247,7 +248,7 @@ internal unsafe partial class Module1
         return e;
     }
 
-    internal static string GetHandleMessage(ConnectionString* e)
+    internal static string GetHandleMessage(GcrootString* e)
     {
         IntPtr pointer = new IntPtr(*(void**)e);
         GCHandle handle = (GCHandle)pointer;
@@ -378,7 +379,7 @@ internal unsafe partial class Module1
 
     internal static sbyte* GetLogicErrorMessage(std.logic_error* e)
     {
-        return GetStdStringChars((NativeValueX*)((byte*)e + 12));
+        return GetStdStringChars((basic_string*)((byte*)e + 12));
     }
 
     [DebuggerStepThrough]
@@ -498,9 +499,9 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool TextNotEquals(DwordValue* str1, DwordValue* str2)
+    internal static bool TextNotEquals(CString* str1, CString* str2)
     {
-        return CompareStrings(str1, GetString((NativeCharPtr*)str2)) != 0;
+        return CompareStrings(str1, GetString((CString*)str2)) != 0;
     }
 
     internal static void ReleaseAllocatorBuffer(ElementAllocator* e)
@@ -515,7 +516,7 @@ internal unsafe partial class Module1
 
     internal static ElementRange* GetElementRange(VectorState* e, ElementRange* f)
     {
-        NativeValueX* first = *(NativeValueX**)((byte*)e + 12);
+        basic_string* first = *(basic_string**)((byte*)e + 12);
         *(int*)f = 0;
         // An iterator is formed only when first is not past last; otherwise the invalid-parameter
         // handler runs. The range record holds the owner word from e at offset 0 and the position
@@ -526,13 +527,13 @@ internal unsafe partial class Module1
         }
 
         *(int*)f = *(int*)e;
-        *(NativeValueX**)((byte*)f + 4) = first;
+        *(basic_string**)((byte*)f + 4) = first;
         return f;
     }
 
     internal static ElementRange* GetElementRangeFromEnd(VectorState* e, ElementRange* f)
     {
-        NativeValueX* last = *(NativeValueX**)((byte*)e + 16);
+        basic_string* last = *(basic_string**)((byte*)e + 16);
         *(int*)f = 0;
         if (!(*(uint*)((byte*)e + 12) <= (uint)last))
         {
@@ -540,7 +541,7 @@ internal unsafe partial class Module1
         }
 
         *(int*)f = *(int*)e;
-        *(NativeValueX**)((byte*)f + 4) = last;
+        *(basic_string**)((byte*)f + 4) = last;
         return f;
     }
 
@@ -566,29 +567,29 @@ internal unsafe partial class Module1
 
         // The layout used throughout is allocator at +8, first at +12, last at +16 and end of
         // storage at +20. Last starts equal to first, so the vector is reserved but empty.
-        NativeValueX* block = (NativeValueX*)@new(_Capacity * 28u);
-        *(NativeValueX**)((byte*)e + 12) = block;
-        *(NativeValueX**)((byte*)e + 16) = block;
-        *(NativeValueX**)((byte*)e + 20) = (NativeValueX*)((byte*)block + (int)_Capacity * 28);
+        basic_string* block = (basic_string*)@new(_Capacity * 28u);
+        *(basic_string**)((byte*)e + 12) = block;
+        *(basic_string**)((byte*)e + 16) = block;
+        *(basic_string**)((byte*)e + 20) = (basic_string*)((byte*)block + (int)_Capacity * 28);
         return true;
     }
 
     internal static void ClearElements(VectorState* e)
     {
-        NativeValueX* current, last;
+        basic_string* current, last;
         uint first = *(uint*)((byte*)e + 12);
         // Each 28-byte element is destroyed before the block is freed. A null first skips both
         // steps and only resets the pointers.
         if (first != 0u)
         {
-            last = *(NativeValueX**)((byte*)e + 16);
-            current = (NativeValueX*)first;
+            last = *(basic_string**)((byte*)e + 16);
+            current = (basic_string*)first;
             if (current != last)
             {
                 do
                 {
                     DestroyElement(current);
-                    current = (NativeValueX*)((byte*)current + 28);
+                    current = (basic_string*)((byte*)current + 28);
                 }
                 while (current != last);
             }
@@ -680,21 +681,21 @@ internal unsafe partial class Module1
         *(int*)((byte*)e + 20) = 0;
     }
 
-    internal static void DestroyElementRange(VectorState* e, NativeValueX* _First, NativeValueX* _Last)
+    internal static void DestroyElementRange(VectorState* e, basic_string* _First, basic_string* _Last)
     {
-        NativeValueX* current = _First;
+        basic_string* current = _First;
         if (_First != _Last)
         {
             do
             {
                 DestroyElement(current);
-                current = (NativeValueX*)((byte*)current + 28);
+                current = (basic_string*)((byte*)current + 28);
             }
             while (current != _Last);
         }
     }
 
-    internal static void DeallocateElements(ByteBlockA* e, NativeValueX* _Ptr, uint __unnamed001)
+    internal static void DeallocateElements(StdStringAllocator* e, basic_string* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
@@ -713,14 +714,14 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void DeallocateSections(ByteBlockB* e, CIniFile.section* _Ptr, uint __unnamed001)
+    internal static void DeallocateSections(SectionAllocator* e, CIniFile.section* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
 
-    internal static void ConstructElementAt(ByteBlockA* e, NativeValueX* _Ptr, NativeValueX* _Val)
+    internal static void ConstructElementAt(StdStringAllocator* e, basic_string* _Ptr, basic_string* _Val)
     {
-        NativeValueX* local = _Ptr;
+        basic_string* local = _Ptr;
         void* place = (void*)_Ptr;
         bool done = false;
         try
@@ -873,13 +874,13 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool TextEqualsAnsi(DwordValue* str1, sbyte* psz2)
+    internal static bool TextEqualsAnsi(CString* str1, sbyte* psz2)
     {
         return CompareStrings(str1, psz2) == 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool TextNotEquals(DwordValue* str1, sbyte* psz2)
+    internal static bool TextNotEquals(CString* str1, sbyte* psz2)
     {
         return CompareStrings(str1, psz2) != 0;
     }
@@ -907,7 +908,7 @@ internal unsafe partial class Module1
         {
             std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
             // DestroyRows releases each row's own storage before the row block itself is freed.
-            DestroyRows((DoubleVector*)first, *(DoubleVector**)((byte*)e + 16), (ByteBlockC*)((byte*)e + 8), tag);
+            DestroyRows((DoubleVector*)first, *(DoubleVector**)((byte*)e + 16), (RowAllocator*)((byte*)e + 8), tag);
             delete(*(void**)((byte*)e + 12));
         }
 
@@ -932,10 +933,10 @@ internal unsafe partial class Module1
     internal static void DestroyRowRange(RowVector* e, DoubleVector* _First, DoubleVector* _Last)
     {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        DestroyRows(_First, _Last, (ByteBlockC*)((byte*)e + 8), tag);
+        DestroyRows(_First, _Last, (RowAllocator*)((byte*)e + 8), tag);
     }
 
-    internal static void DeallocateDoubles(ByteBlockC* e, DoubleVector* _Ptr, uint __unnamed001)
+    internal static void DeallocateDoubles(RowAllocator* e, DoubleVector* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
@@ -1015,7 +1016,7 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static void ConstructRowAt(ByteBlockC* e, DoubleVector* _Ptr, DoubleVector* _Val)
+    internal static void ConstructRowAt(RowAllocator* e, DoubleVector* _Ptr, DoubleVector* _Val)
     {
         DoubleVector* local = _Ptr;
         void* place = (void*)_Ptr;

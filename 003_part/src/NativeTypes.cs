@@ -44,9 +44,7 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 12), NativeCppClass] internal struct CMetAdminDataProvider { }
 [StructLayout(LayoutKind.Sequential, Size = 12), NativeCppClass] internal struct CWMOTablesDataProvider { }
 /// <summary>gcroot&lt;String^&gt;: a GCHandle in 4 bytes.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct ConnectionString { }
-/// <summary>A CString seen as its character pointer.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct NativeCharPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct GcrootString { }
 
 /// <summary>One observation: CStrings from 12 to 88 (dew point 12, pressure 16, pressure
 /// tendency 20, humidity 24, air 28, sea 32, true wind speed 36 and direction 40, wet bulb 44,
@@ -135,13 +133,12 @@ namespace std
 	[StructLayout(LayoutKind.Sequential, Size = 40), NativeCppClass] internal struct logic_error { }
 	[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct DataVector { }
 	[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct VectorOfDataVectors { }
-	[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct cc { }
 	[StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct BufferIterator { }
 	[StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct VectorIterator { }
 	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct PointerBlock { }
 	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct PointerHolder { }
-	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct ByteBlockE { }
-	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct ByteBlockF { }
+	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct CStringAllocator { }
+	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct DataVectorAllocator { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Nonscalar_ptr_iterator_tag { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Range_checked_iterator_tag { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct forward_iterator_tag { }

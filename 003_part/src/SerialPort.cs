@@ -97,7 +97,7 @@ internal partial class Module1
 		CAutoImetDataLoggerDoc* doc = *(CAutoImetDataLoggerDoc**)((byte*)e + 8);
 		int error = Module1.OpenSerialPort((CSerialMFC*)((byte*)doc + 1028), Module1.GetString((byte*)e + 12), *(CWnd**)((byte*)e + 16), 1025U, 0, 0U, 0U);
 		if (error == 0)
-			error = Module1.SetupSerialPort((CSerial*)((byte*)doc + 1028), Module1.ParseBaudRate((DwordValue*)((byte*)doc + 2480)), Module1.ParseDataBits((DwordValue*)((byte*)doc + 2484)));
+			error = Module1.SetupSerialPort((CSerial*)((byte*)doc + 1028), Module1.ParseBaudRate((CString*)((byte*)doc + 2480)), Module1.ParseDataBits((CString*)((byte*)doc + 2484)));
 		if (error != 0)
 			Module1.AfxMessageBox("Unable to open serial port " + Module1.GetStringText((byte*)e + 12) + " (error " + error + ").", 16U, 0U);
 	}

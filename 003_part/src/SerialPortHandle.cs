@@ -7,20 +7,20 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static CSerialPortHandle* CopySerialPortHandle(CSerialPortHandle* e, CSerialPortHandle* f)
 	{
-		Module1.CopyStringHandle((DwordValue*)((byte*)e + 12), (DwordValue*)((byte*)f + 12));
+		Module1.CopyStringHandle((CString*)((byte*)e + 12), (CString*)((byte*)f + 12));
 		CSerialPortHandle* ptr = (CSerialPortHandle*)((byte*)e + 16);
 		for (uint num = 1000u; num > 0u; num -= 1u)
 		{
 			*(sbyte*)ptr = *((sbyte*)ptr + ((byte*)f - (byte*)e));
 			ptr = (CSerialPortHandle*)((byte*)ptr + 1L);
 		}
-		Module1.CopyStringHandle((DwordValue*)((byte*)e + 1016), (DwordValue*)((byte*)f + 1016));
-		Module1.CopyStringHandle((DwordValue*)((byte*)e + 1020), (DwordValue*)((byte*)f + 1020));
-		Module1.CopyStringHandle((DwordValue*)((byte*)e + 1024), (DwordValue*)((byte*)f + 1024));
-		Module1.CopyStringHandle((DwordValue*)((byte*)e + 1028), (DwordValue*)((byte*)f + 1028));
-		Module1.CopyStringHandle((DwordValue*)((byte*)e + 1032), (DwordValue*)((byte*)f + 1032));
-		Module1.CopyStringHandle((DwordValue*)((byte*)e + 1036), (DwordValue*)((byte*)f + 1036));
-		Module1.CopyStringHandle((DwordValue*)((byte*)e + 1040), (DwordValue*)((byte*)f + 1040));
+		Module1.CopyStringHandle((CString*)((byte*)e + 1016), (CString*)((byte*)f + 1016));
+		Module1.CopyStringHandle((CString*)((byte*)e + 1020), (CString*)((byte*)f + 1020));
+		Module1.CopyStringHandle((CString*)((byte*)e + 1024), (CString*)((byte*)f + 1024));
+		Module1.CopyStringHandle((CString*)((byte*)e + 1028), (CString*)((byte*)f + 1028));
+		Module1.CopyStringHandle((CString*)((byte*)e + 1032), (CString*)((byte*)f + 1032));
+		Module1.CopyStringHandle((CString*)((byte*)e + 1036), (CString*)((byte*)f + 1036));
+		Module1.CopyStringHandle((CString*)((byte*)e + 1040), (CString*)((byte*)f + 1040));
 		*(int*)((byte*)e + 1044) = *(int*)((byte*)f + 1044);
 		*(int*)((byte*)e + 1048) = *(int*)((byte*)f + 1048);
 		return e;

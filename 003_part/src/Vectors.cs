@@ -28,7 +28,7 @@ internal partial class Module1
 	}
 
 	/// <summary>Destroys the rows [first, last).</summary>
-	internal unsafe static void DestroyRows(DoubleVector* first, DoubleVector* last, ByteBlockC* allocator, std._Nonscalar_ptr_iterator_tag tag)
+	internal unsafe static void DestroyRows(DoubleVector* first, DoubleVector* last, RowAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag)
 	{
 		for (; first != last; first = (DoubleVector*)((byte*)first + 24))
 			Module1.ClearDoubleVector(first);
@@ -57,7 +57,7 @@ internal partial class Module1
 	}
 
 	/// <summary>Copy-constructs the CStrings [first, last) into raw storage at dest; returns the end.</summary>
-	internal unsafe static DwordValue* UninitializedCopy(std.DataVector* vector, DwordValue* first, DwordValue* last, DwordValue* dest)
+	internal unsafe static CString* UninitializedCopy(std.DataVector* vector, CString* first, CString* last, CString* dest)
 	{
 		for (; first != last; first++, dest++)
 			Module1.ConstructStringHandle(dest, first);
@@ -67,7 +67,7 @@ internal partial class Module1
 	/// <summary>vector&lt;CString&gt;::clear.</summary>
 	internal unsafe static void ClearVector(std.DataVector* vector)
 	{
-		for (DwordValue* p = *(DwordValue**)((byte*)vector + 12); p != *(DwordValue**)((byte*)vector + 16); p++)
+		for (CString* p = *(CString**)((byte*)vector + 12); p != *(CString**)((byte*)vector + 16); p++)
 			Module1.DestroyStringHandle(p);
 		*(int*)((byte*)vector + 16) = *(int*)((byte*)vector + 12);
 	}
@@ -77,11 +77,11 @@ internal partial class Module1
 	{
 		uint count = (uint)((*(int*)((byte*)other + 16) - *(int*)((byte*)other + 12)) >> 2);
 		if (Module1.AllocateVectorBuffer(e, count))
-			*(DwordValue**)((byte*)e + 16) = Module1.UninitializedCopy(e, *(DwordValue**)((byte*)other + 12), *(DwordValue**)((byte*)other + 16), *(DwordValue**)((byte*)e + 12));
+			*(CString**)((byte*)e + 16) = Module1.UninitializedCopy(e, *(CString**)((byte*)other + 12), *(CString**)((byte*)other + 16), *(CString**)((byte*)e + 12));
 	}
 
 	/// <summary>Destroys the vectors [first, last).</summary>
-	internal unsafe static void DestroyDataVectors(std.DataVector* first, std.DataVector* last, std.ByteBlockF* allocator, std._Nonscalar_ptr_iterator_tag tag)
+	internal unsafe static void DestroyDataVectors(std.DataVector* first, std.DataVector* last, std.DataVectorAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag)
 	{
 		for (; first != last; first = (std.DataVector*)((byte*)first + 24))
 			Module1.ReleaseVectorBuffer(first);
