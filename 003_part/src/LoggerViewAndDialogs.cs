@@ -6,23 +6,23 @@ internal unsafe partial class Module1
 {
     internal static CObject* CreateLoggerView()
     {
-        CAutoImetDataLoggerView* ptr1 = (CAutoImetDataLoggerView*) @new(4300U);
-        bool flag = false;
-        CAutoImetDataLoggerView* ptr2;
+        CAutoImetDataLoggerView* memory = (CAutoImetDataLoggerView*) @new(4300U);
+        bool constructed = false;
+        CAutoImetDataLoggerView* view;
         try
         {
-            if ((UIntPtr) ptr1 != (UIntPtr) 0)
-                ptr2 = ConstructLoggerView(ptr1);
+            if ((UIntPtr) memory != (UIntPtr) 0)
+                view = ConstructLoggerView(memory);
             else
-                ptr2 = (CAutoImetDataLoggerView*) 0;
-            flag = true;
+                view = (CAutoImetDataLoggerView*) 0;
+            constructed = true;
         }
         finally
         {
-            if (!flag)
-                DeleteMemory((void*) ptr1);
+            if (!constructed)
+                DeleteMemory((void*) memory);
         }
-        return (CObject*) ptr2;
+        return (CObject*) view;
     }
 
     internal static CRuntimeClass* GetLoggerViewRuntimeClass() => FormViewRuntimeClass();
@@ -74,14 +74,14 @@ internal unsafe partial class Module1
         DDX_Text(pDX, 1065, (CString*) ((nint) pThis + 3056L));
         DDX_Control(pDX, 1066, (CWnd*) ((nint) pThis + 3060L));
         DDX_Text(pDX, 1066, (CString*) ((nint) pThis + 3144L));
-        CAutoImetDataLoggerView* pThis1 = (CAutoImetDataLoggerView*) ((nint) pThis + 3148L);
-        DDX_Control(pDX, 1067, (CWnd*) pThis1);
-        CAutoImetDataLoggerView* pThis2 = (CAutoImetDataLoggerView*) ((nint) pThis + 3232L);
-        DDX_Text(pDX, 1067, (CString*) pThis2);
+        CAutoImetDataLoggerView* control1067 = (CAutoImetDataLoggerView*) ((nint) pThis + 3148L);
+        DDX_Control(pDX, 1067, (CWnd*) control1067);
+        CAutoImetDataLoggerView* text1067 = (CAutoImetDataLoggerView*) ((nint) pThis + 3232L);
+        DDX_Text(pDX, 1067, (CString*) text1067);
         DDX_Control(pDX, 1068, (CWnd*) ((nint) pThis + 3236L));
         DDX_Text(pDX, 1068, (CString*) ((nint) pThis + 3320L));
-        DDX_Control(pDX, 1067, (CWnd*) pThis1);
-        DDX_Text(pDX, 1067, (CString*) pThis2);
+        DDX_Control(pDX, 1067, (CWnd*) control1067);
+        DDX_Text(pDX, 1067, (CString*) text1067);
         DDX_Control(pDX, 1069, (CWnd*) ((nint) pThis + 3324L));
         DDX_Text(pDX, 1069, (CString*) ((nint) pThis + 3408L));
         DDX_Control(pDX, 1070, (CWnd*) ((nint) pThis + 3412L));
@@ -408,14 +408,14 @@ internal unsafe partial class Module1
         DDX_Text(pDX, 1065, (CString*) ((nint) pThis + 376L));
         DDX_Control(pDX, 1066, (CWnd*) ((nint) pThis + 380L));
         DDX_Text(pDX, 1066, (CString*) ((nint) pThis + 464L));
-        CSetupRcsMessageFormatDlg* pThis1 = (CSetupRcsMessageFormatDlg*) ((nint) pThis + 468L);
-        DDX_Control(pDX, 1067, (CWnd*) pThis1);
-        CSetupRcsMessageFormatDlg* pThis2 = (CSetupRcsMessageFormatDlg*) ((nint) pThis + 552L);
-        DDX_Text(pDX, 1067, (CString*) pThis2);
+        CSetupRcsMessageFormatDlg* control1067 = (CSetupRcsMessageFormatDlg*) ((nint) pThis + 468L);
+        DDX_Control(pDX, 1067, (CWnd*) control1067);
+        CSetupRcsMessageFormatDlg* text1067 = (CSetupRcsMessageFormatDlg*) ((nint) pThis + 552L);
+        DDX_Text(pDX, 1067, (CString*) text1067);
         DDX_Control(pDX, 1068, (CWnd*) ((nint) pThis + 556L));
         DDX_Text(pDX, 1068, (CString*) ((nint) pThis + 640L));
-        DDX_Control(pDX, 1067, (CWnd*) pThis1);
-        DDX_Text(pDX, 1067, (CString*) pThis2);
+        DDX_Control(pDX, 1067, (CWnd*) control1067);
+        DDX_Text(pDX, 1067, (CString*) text1067);
         DDX_Control(pDX, 1069, (CWnd*) ((nint) pThis + 644L));
         DDX_Text(pDX, 1069, (CString*) ((nint) pThis + 728L));
         DDX_Control(pDX, 1070, (CWnd*) ((nint) pThis + 732L));
@@ -444,45 +444,45 @@ internal unsafe partial class Module1
 
     internal static int ValidateSetupRcsMessageFormat(CSetupRcsMessageFormatDlg* pThis)
     {
-        int num = 1;
+        int valid = 1;
         UpdateData((CWnd*) pThis, 1);
         if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 116L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 204L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 292L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 380L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 468L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 556L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 644L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 732L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 820L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 908L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 996L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1084L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1172L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1260L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1348L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1436L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1524L)) == 0)
-            num = 0;
+            valid = 0;
         else if (CheckFormatField(pThis, (CEdit*) ((nint) pThis + 1612L)) == 0)
-            num = 0;
-        return num;
+            valid = 0;
+        return valid;
     }
 
     internal static CRuntimeClass* GetSynopticCodeRuntimeClass() => DialogRuntimeClass();
@@ -506,75 +506,75 @@ internal unsafe partial class Module1
 
     internal static basic_string* CopyElementsForward(basic_string* _First, basic_string* _Last, basic_string* _Dest)
     {
-        basic_string* pThis = (basic_string*) ((nint) _Dest + ((nint) _Last - (nint) _First) / 28L * 28L);
-        for (basic_string* sectionPtr = _First;
-          (UIntPtr) sectionPtr != (UIntPtr) _Last;
-          sectionPtr = (basic_string*) ((nint) sectionPtr + 28L))
+        basic_string* result = (basic_string*) ((nint) _Dest + ((nint) _Last - (nint) _First) / 28L * 28L);
+        for (basic_string* current = _First;
+          (UIntPtr) current != (UIntPtr) _Last;
+          current = (basic_string*) ((nint) current + 28L))
         {
-            basic_string* _Right = (basic_string*) ((nint) _Dest - (nint) _First);
-            CopyElement((basic_string*) ((nint) _Right + (nint) sectionPtr), sectionPtr);
+            basic_string* offset = (basic_string*) ((nint) _Dest - (nint) _First);
+            CopyElement((basic_string*) ((nint) offset + (nint) current), current);
         }
-        return pThis;
+        return result;
     }
 
     internal static basic_string* CopyElementsBackward(basic_string* _First, basic_string* _Last, basic_string* _Dest)
     {
-        basic_string* pThis = (basic_string*) ((nint) _Dest - ((nint) _Last - (nint) _First) / 28L * 28L);
-        for (basic_string* sectionPtr = _Last;
-          (UIntPtr) sectionPtr != (UIntPtr) _First;
-          sectionPtr = (basic_string*) ((nint) sectionPtr - 28L))
+        basic_string* result = (basic_string*) ((nint) _Dest - ((nint) _Last - (nint) _First) / 28L * 28L);
+        for (basic_string* current = _Last;
+          (UIntPtr) current != (UIntPtr) _First;
+          current = (basic_string*) ((nint) current - 28L))
         {
-            basic_string* _Right = (basic_string*) ((nint) _Dest - (nint) _Last);
-            CopyElement((basic_string*) ((nint) _Right + (nint) sectionPtr - 28L), (basic_string*) ((nint) sectionPtr - 28L));
+            basic_string* offset = (basic_string*) ((nint) _Dest - (nint) _Last);
+            CopyElement((basic_string*) ((nint) offset + (nint) current - 28L), (basic_string*) ((nint) current - 28L));
         }
-        return pThis;
+        return result;
     }
 
     internal static VectorState* AssignBuffer(VectorState* pThis, VectorState* _Right)
     {
         if ((UIntPtr) pThis != (UIntPtr) _Right)
         {
-            basic_string* sectionPtr1 = *(basic_string**) ((nint) _Right + 12L);
-            basic_string* sectionPtr2 = *(basic_string**) ((nint) _Right + 16L);
-            int num1 = ((int) sectionPtr2 - (int) sectionPtr1) / 28;
-            if (num1 == 0)
+            basic_string* rightFirst = *(basic_string**) ((nint) _Right + 12L);
+            basic_string* rightLast = *(basic_string**) ((nint) _Right + 16L);
+            int newSize = ((int) rightLast - (int) rightFirst) / 28;
+            if (newSize == 0)
             {
                 ClearStringVector(pThis);
             }
             else
             {
-                int num2 = *(int*) ((nint) pThis + 16L);
-                int num3 = *(int*) ((nint) pThis + 12L);
-                int num4 = (num2 - num3) / 28;
-                if ((uint) num1 <= (uint) num4)
+                int last = *(int*) ((nint) pThis + 16L);
+                int first = *(int*) ((nint) pThis + 12L);
+                int oldSize = (last - first) / 28;
+                if ((uint) newSize <= (uint) oldSize)
                 {
-                    basic_string* sectionPtr3 = CopyElementsForward(sectionPtr1, sectionPtr2, (basic_string*) num3);
-                    basic_string* sectionPtr4 = *(basic_string**) ((nint) pThis + 16L);
-                    for (basic_string* sectionPtr5 = sectionPtr3;
-                      (UIntPtr) sectionPtr5 != (UIntPtr) sectionPtr4;
-                      sectionPtr5 = (basic_string*) ((nint) sectionPtr5 + 28L))
-                        DestroyElement(sectionPtr5);
+                    basic_string* newLast = CopyElementsForward(rightFirst, rightLast, (basic_string*) first);
+                    basic_string* currentLast = *(basic_string**) ((nint) pThis + 16L);
+                    for (basic_string* p = newLast;
+                      (UIntPtr) p != (UIntPtr) currentLast;
+                      p = (basic_string*) ((nint) p + 28L))
+                        DestroyElement(p);
                     *(int*) ((nint) pThis + 16L) = (*(int*) ((nint) _Right + 16L) - *(int*) ((nint) _Right + 12L)) / 28 * 28 + *(int*) ((nint) pThis + 12L);
                 }
                 else
                 {
-                    int num5 = num3 == 0 ? 0 : (*(int*) ((nint) pThis + 20L) - num3) / 28;
-                    if ((uint) num1 <= (uint) num5)
+                    int capacity = first == 0 ? 0 : (*(int*) ((nint) pThis + 20L) - first) / 28;
+                    if ((uint) newSize <= (uint) capacity)
                     {
-                        int num6 = *(int*) ((nint) _Right + 12L);
-                        int num7 = num4 * 28 + num6;
-                        CopyElementsForward((basic_string*) num6, (basic_string*) num7, (basic_string*) num3);
-                        *(int*) ((nint) pThis + 16L) = (int) CopyConstructStrings(pThis, (basic_string*) num7, (basic_string*) *(int*) ((nint) _Right + 16L), (basic_string*) *(int*) ((nint) pThis + 16L));
+                        int source = *(int*) ((nint) _Right + 12L);
+                        int middle = oldSize * 28 + source;
+                        CopyElementsForward((basic_string*) source, (basic_string*) middle, (basic_string*) first);
+                        *(int*) ((nint) pThis + 16L) = (int) CopyConstructStrings(pThis, (basic_string*) middle, (basic_string*) *(int*) ((nint) _Right + 16L), (basic_string*) *(int*) ((nint) pThis + 16L));
                     }
                     else
                     {
-                        if (num3 != 0)
+                        if (first != 0)
                         {
-                            basic_string* _First = *(basic_string**) ((nint) pThis + 16L);
-                            for (basic_string* sectionPtr6 = (basic_string*) num3;
-                              (UIntPtr) sectionPtr6 != (UIntPtr) _First;
-                              sectionPtr6 = (basic_string*) ((nint) sectionPtr6 + 28L))
-                                DestroyElement(sectionPtr6);
+                            basic_string* oldLast = *(basic_string**) ((nint) pThis + 16L);
+                            for (basic_string* p = (basic_string*) first;
+                              (UIntPtr) p != (UIntPtr) oldLast;
+                              p = (basic_string*) ((nint) p + 28L))
+                                DestroyElement(p);
                             delete((void*) *(int*) ((nint) pThis + 12L));
                         }
                         if (AllocateStringVector(pThis, (uint) ((*(int*) ((nint) _Right + 16L) - *(int*) ((nint) _Right + 12L)) / 28)))
