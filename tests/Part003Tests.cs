@@ -40,7 +40,7 @@ public unsafe class Part003Tests
                 Directory.CreateDirectory(s_folder);
                 M.ModuleInitializer();
                 s_app = M.ConstructApp(false, Path.Combine(s_folder, "MetAdmin.db"));
-                Assert.Equal(1, M.RunDataLoggerApp((CAutoImetDataLoggerApp*)s_app));
+                Assert.Equal(1, M.InitializeDataLoggerApp((CAutoImetDataLoggerApp*)s_app));
             }
             return s_app;
         }

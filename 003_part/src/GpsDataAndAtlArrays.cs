@@ -259,7 +259,7 @@ internal partial class Module1 {
     /// string rather than an item list. An empty path leaves the default selection. Always returns
     /// 0.
     /// </summary>
-    internal static unsafe int SendChildWindowMessage(HWND__* hwnd, uint uMsg, int lParam, int lpData) {
+    internal static unsafe int BrowseCallbackProc(HWND__* hwnd, uint uMsg, int lParam, int lpData) {
         if (uMsg == 1u) {
             int pathAddress = lpData + 12;
             if (!IsStringEmpty((void*)pathAddress)) {

@@ -243,13 +243,13 @@ internal partial class Module1
 		*(int*)((byte*)e + 2476) = slot + 1;
 		double latitude = Module1.ParseDegrees(f[3], 2) * (f[4] == "S" ? -1d : 1d);
 		double longitude = Module1.ParseDegrees(f[5], 3) * (f[6] == "W" ? -1d : 1d);
-		RowVector* rows = Module1.GetDataBuffer(e);
+		RowVector* rows = Module1.GetPositionRows(e);
 		for (uint i = 0; i < 12U; i++)
 			Module1.AssignDoubleVector(Module1.RowAt(rows, i), Module1.RowAt(rows, i + 1U));
 		*Module1.DoubleAt(Module1.RowAt(rows, 12U), 0U) = latitude;
 		*Module1.DoubleAt(Module1.RowAt(rows, 12U), 1U) = longitude;
-		Module1.UpdateAverageValue(e);
-		Module1.UpdateSlopeValue(e);
+		Module1.UpdateSpeedMadeGood(e);
+		Module1.UpdateCourseMadeGood(e);
 		Module1.SetMadeGood(e);
 	}
 

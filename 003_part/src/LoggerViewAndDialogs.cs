@@ -335,14 +335,14 @@ internal unsafe partial class Module1
         UpdateData((CWnd*) pThis, 1);
         if (*(int*) ((nint) pThis + 208L) != 0)
             return;
-        EnableWindowHandle((CWnd*) ((nint) pThis + 212L));
-        EnableWindowHandle((CWnd*) ((nint) pThis + 296L));
-        EnableWindowHandle((CWnd*) ((nint) pThis + 380L));
-        EnableWindowHandle((CWnd*) ((nint) pThis + 464L));
-        EnableWindowHandle((CWnd*) ((nint) pThis + 548L));
-        EnableWindowHandle((CWnd*) ((nint) pThis + 632L));
-        DisableWindow((CWnd*) ((nint) pThis + 716L));
-        DisableWindow((CWnd*) ((nint) pThis + 804L));
+        EnableControl((CWnd*) ((nint) pThis + 212L));
+        EnableControl((CWnd*) ((nint) pThis + 296L));
+        EnableControl((CWnd*) ((nint) pThis + 380L));
+        EnableControl((CWnd*) ((nint) pThis + 464L));
+        EnableControl((CWnd*) ((nint) pThis + 548L));
+        EnableControl((CWnd*) ((nint) pThis + 632L));
+        DisableControl((CWnd*) ((nint) pThis + 716L));
+        DisableControl((CWnd*) ((nint) pThis + 804L));
     }
 
     internal static void EnableNetworkSourceControls(CSetupDataSourceDlg* pThis)
@@ -350,14 +350,14 @@ internal unsafe partial class Module1
         UpdateData((CWnd*) pThis, 1);
         if (*(int*) ((nint) pThis + 208L) != 1)
             return;
-        DisableWindow((CWnd*) ((nint) pThis + 212L));
-        DisableWindow((CWnd*) ((nint) pThis + 296L));
-        DisableWindow((CWnd*) ((nint) pThis + 380L));
-        DisableWindow((CWnd*) ((nint) pThis + 464L));
-        DisableWindow((CWnd*) ((nint) pThis + 548L));
-        DisableWindow((CWnd*) ((nint) pThis + 632L));
-        EnableWindowHandle((CWnd*) ((nint) pThis + 716L));
-        EnableWindowHandle((CWnd*) ((nint) pThis + 804L));
+        DisableControl((CWnd*) ((nint) pThis + 212L));
+        DisableControl((CWnd*) ((nint) pThis + 296L));
+        DisableControl((CWnd*) ((nint) pThis + 380L));
+        DisableControl((CWnd*) ((nint) pThis + 464L));
+        DisableControl((CWnd*) ((nint) pThis + 548L));
+        DisableControl((CWnd*) ((nint) pThis + 632L));
+        EnableControl((CWnd*) ((nint) pThis + 716L));
+        EnableControl((CWnd*) ((nint) pThis + 804L));
     }
 
     internal static void OnSelChangeDevice(CSetupDataSourceDlg* pThis)

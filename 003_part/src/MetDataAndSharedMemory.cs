@@ -63,7 +63,7 @@ internal partial class Module1
 				// tail, then move last back.
 				if ((uint)newSize <= (uint)oldSize)
 				{
-					CString* newLast = CopyRangeUninitialized(sourceFirst, sourceLast, oldFirst);
+					CString* newLast = AssignRange(sourceFirst, sourceLast, oldFirst);
 					CString* currentLast = *(CString**)((byte*)target + 16);
 					for (CString* p = newLast; p != currentLast; p = (CString*)((byte*)p + 4))
 					{
@@ -84,7 +84,7 @@ internal partial class Module1
 					if ((uint)newSize <= (uint)capacity)
 					{
 						CString* middle = (CString*)((byte*)sourceFirst + oldSize * 4);
-						CopyRangeUninitialized(sourceFirst, middle, oldFirst);
+						AssignRange(sourceFirst, middle, oldFirst);
 						*(CString**)((byte*)target + 16) = UninitializedCopy(target, middle, sourceLast, oldLast);
 					}
 					else
@@ -185,7 +185,7 @@ internal partial class Module1
 	/// Assigns element by element, so every destination slot must already hold a live value.
 	/// Returns dest plus the element count.
 	/// </summary>
-	internal static unsafe CString* CopyRangeUninitialized(CString* first, CString* last, CString* dest)
+	internal static unsafe CString* AssignRange(CString* first, CString* last, CString* dest)
 	{
 		CString* result = (CString*)((byte*)dest + (((nint)last - (nint)first) >> 2) * 4);
 		nint offset = (nint)dest - (nint)first;
@@ -439,7 +439,7 @@ internal partial class Module1
 		*(std.DataVector**)((byte*)vectors + 20) = null;
 	}
 
-	internal static unsafe void ConstructRange(std.VectorOfDataVectors* vectors, std.DataVector* first, std.DataVector* last)
+	internal static unsafe void DestroyVectorRange(std.VectorOfDataVectors* vectors, std.DataVector* first, std.DataVector* last)
 	{
 		std._Nonscalar_ptr_iterator_tag tag = default;
 		DestroyDataVectors(first, last, (std.DataVectorAllocator*)((byte*)vectors + 8), tag);
@@ -462,7 +462,7 @@ internal partial class Module1
 	internal static unsafe int ExitInstance(CMetApp* app)
 	{
 		BaseExitInstance((CAmverSeasApp*)app);
-		ReleaseAppObject(*(void**)((byte*)app + 236));
+		ReleaseSensorsSetup(*(void**)((byte*)app + 236));
 		ReleaseDataProvider(*(CMetAdminDataProvider**)((byte*)app + 240));
 		return 1;
 	}

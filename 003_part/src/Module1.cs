@@ -438,17 +438,17 @@ internal unsafe partial class Module1
         _atexit_m((delegate*<void>)&DestroyTheApp);
     }
 
-    internal static void ExitMetApp(CMetApp* e)
+    internal static void DestroyMetApp(CMetApp* e)
     {
         DestroyAmverSeasApp((CAmverSeasApp*)e);
     }
 
-    internal static void ExitDataLoggerApp(CAutoImetDataLoggerApp* e)
+    internal static void DestroyDataLoggerApp(CAutoImetDataLoggerApp* e)
     {
         DestroyAmverSeasApp((CAmverSeasApp*)e);
     }
 
-    internal static int RunDataLoggerApp(CAutoImetDataLoggerApp* e)
+    internal static int InitializeDataLoggerApp(CAutoImetDataLoggerApp* e)
     {
         return BaseInitializeApp((CAmverSeasApp*)e);
     }
@@ -461,13 +461,13 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static void DisableWindow(CWnd* e)
+    internal static void DisableControl(CWnd* e)
     {
         // Offset 32 of the window object holds the window handle passed to EnableWindow.
         EnableWindow(*(int*)((byte*)e + 32), 0);
     }
 
-    internal static void EnableWindowHandle(CWnd* e)
+    internal static void EnableControl(CWnd* e)
     {
         EnableWindow(*(int*)((byte*)e + 32), 1);
     }
@@ -826,12 +826,12 @@ internal unsafe partial class Module1
         return GetDocumentModified((CDocument*)e) != 0 ? 1 : 0;
     }
 
-    internal static RowVector* GetDataBuffer(CAutoImetDataLoggerDoc* e)
+    internal static RowVector* GetPositionRows(CAutoImetDataLoggerDoc* e)
     {
         return *(RowVector**)((byte*)e + 1024);
     }
 
-    internal static void UpdateAverageValue(CAutoImetDataLoggerDoc* e)
+    internal static void UpdateSpeedMadeGood(CAutoImetDataLoggerDoc* e)
     {
         RowVector* rows = *(RowVector**)((byte*)e + 1024);
         // Rows 0 and 12 must both have their first two columns set, and -1 marks a missing value.
@@ -847,10 +847,10 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void UpdateSlopeValue(CAutoImetDataLoggerDoc* e)
+    internal static void UpdateCourseMadeGood(CAutoImetDataLoggerDoc* e)
     {
         RowVector* rows = *(RowVector**)((byte*)e + 1024);
-        // This uses the same -1 guard as UpdateAverageValue. The bearing runs from row 0 to row
+        // This uses the same -1 guard as UpdateSpeedMadeGood. The bearing runs from row 0 to row
         // 12, and the value at 664 is kept when any coordinate is missing.
         if (*DoubleAt(RowAt(rows, 0u), 0u) != -1d && *DoubleAt(RowAt(rows, 0u), 1u) != -1d
             && *DoubleAt(RowAt(rows, 12u), 0u) != -1d && *DoubleAt(RowAt(rows, 12u), 1u) != -1d)

@@ -56,7 +56,7 @@ internal partial class Module1
 	internal unsafe static int AfxWinMain(CAmverSeasApp* app)
 	{
 		bool met = *(int*)((byte*)app + 232) == 1;
-		int ok = met ? Module1.InitializeApp((CMetApp*)app) : Module1.RunDataLoggerApp((CAutoImetDataLoggerApp*)app);
+		int ok = met ? Module1.InitializeApp((CMetApp*)app) : Module1.InitializeDataLoggerApp((CAutoImetDataLoggerApp*)app);
 		int code = ok != 0 ? Module1.RunMessageLoop(Console.In) : 1;
 		if (met)
 			Module1.ExitInstance((CMetApp*)app);
@@ -71,9 +71,9 @@ internal partial class Module1
 		if (s_theApp == null)
 			return;
 		if (*(int*)((byte*)s_theApp + 232) == 1)
-			Module1.ExitMetApp((CMetApp*)s_theApp);
+			Module1.DestroyMetApp((CMetApp*)s_theApp);
 		else
-			Module1.ExitDataLoggerApp((CAutoImetDataLoggerApp*)s_theApp);
+			Module1.DestroyDataLoggerApp((CAutoImetDataLoggerApp*)s_theApp);
 		s_theApp = null;
 	}
 
@@ -150,7 +150,7 @@ internal partial class Module1
 	}
 
 	/// <summary>The sensor set-up (236) that InitInstance made goes at ExitInstance.</summary>
-	internal unsafe static void ReleaseAppObject(void* e) => Module1.delete(e);
+	internal unsafe static void ReleaseSensorsSetup(void* e) => Module1.delete(e);
 
 	internal unsafe static CSeasStatusBar* ConstructStatusBar(CSeasStatusBar* e) => (CSeasStatusBar*)Module1.Zero(e, 168);
 
