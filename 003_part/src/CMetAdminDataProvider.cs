@@ -26,40 +26,37 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool MetaDataTableExists(CMetAdminDataProvider* e)
 	{
-		bool result = true;
-		bool res = false;
+		bool exists = false;
 		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		if (File.Exists((string)gchandle.Target) == result)
+		if (File.Exists((string)gchandle.Target))
 		{
-			res = Module1.TableExists((CSQLiteDataProvider*)e, "MetaData");
+			exists = Module1.TableExists((CSQLiteDataProvider*)e, "MetaData");
 		}
-		return res;
+		return exists;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool LastTransmissionTableExists(CMetAdminDataProvider* e)
 	{
-		bool result = true;
-		bool res = false;
+		bool exists = false;
 		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		if (File.Exists((string)gchandle.Target) == result)
+		if (File.Exists((string)gchandle.Target))
 		{
-			res = Module1.TableExists((CSQLiteDataProvider*)e, "LastTransmission");
+			exists = Module1.TableExists((CSQLiteDataProvider*)e, "LastTransmission");
 		}
-		return res;
+		return exists;
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool AutoImetInstrumentsTableExists(CMetAdminDataProvider* e)
 	{
-		bool result = true;
-		bool res = false;
+		bool exists = false;
 		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		if (File.Exists((string)gchandle.Target) == result)
+		if (File.Exists((string)gchandle.Target))
 		{
-			res = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetInstruments");
+			exists = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetInstruments");
 		}
-		return res;
+		return exists;
 	}
 
 	/// <summary>
@@ -68,18 +65,17 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SetInstrumentActive(CMetAdminDataProvider* e, string sInstrument, [MarshalAs(UnmanagedType.U1)] bool bActive)
 	{
-		bool result = true;
-		if (Module1.AutoImetInstrumentsTableExists(e) == result)
+		if (Module1.AutoImetInstrumentsTableExists(e))
 		{
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			string valueIf = string.Concat(new object[]
+			string quotedInstrument = string.Concat(new object[]
 			{
 				"'",
 				Module1.EscapeSqlQuotes(sInstrument),
 				"'"
 			});
 			dictionary.Add("Active", bActive ? "1" : "0");
-			Module1.Update((CSQLiteDataProvider*)e, "AutoImetInstruments", dictionary, string.Format("Instrument = {0}", valueIf));
+			Module1.Update((CSQLiteDataProvider*)e, "AutoImetInstruments", dictionary, string.Format("Instrument = {0}", quotedInstrument));
 			IDisposable disposable = dictionary as IDisposable;
 			if (disposable != null)
 			{
@@ -93,19 +89,17 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SetInstrumentSequence(CMetAdminDataProvider* e, string sInstrument, int iSequence)
 	{
-		bool result = true;
-		if (Module1.AutoImetInstrumentsTableExists(e) == result)
+		if (Module1.AutoImetInstrumentsTableExists(e))
 		{
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
-			string valueIf = string.Concat(new object[]
+			string quotedInstrument = string.Concat(new object[]
 			{
 				"'",
 				Module1.EscapeSqlQuotes(sInstrument),
 				"'"
 			});
-			int num = iSequence;
-			dictionary.Add("Sequence", num.ToString());
-			Module1.Update((CSQLiteDataProvider*)e, "AutoImetInstruments", dictionary, string.Format("Instrument = {0}", valueIf));
+			dictionary.Add("Sequence", iSequence.ToString());
+			Module1.Update((CSQLiteDataProvider*)e, "AutoImetInstruments", dictionary, string.Format("Instrument = {0}", quotedInstrument));
 			IDisposable disposable = dictionary as IDisposable;
 			if (disposable != null)
 			{
@@ -120,13 +114,12 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static DataTable GetInstrumentRecord(CMetAdminDataProvider* e, string sInstrument)
 	{
-		bool result = true;
 		DataTable dataTable = null;
 		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		if (File.Exists((string)gchandle.Target) == result)
+		if (File.Exists((string)gchandle.Target))
 		{
-			bool flag = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetInstruments");
-			if (flag == result)
+			bool tableExists = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetInstruments");
+			if (tableExists)
 			{
 				dataTable = Module1.ExecuteQuery((CSQLiteDataProvider*)e, "SELECT Instrument \"Instrument\", Sequence \"Sequence\" FROM AutoImetInstruments WHERE Instrument = '" + Module1.EscapeSqlQuotes(sInstrument) + "'");
 			}
@@ -137,14 +130,13 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool AutoImetBBXXTableExists(CMetAdminDataProvider* e)
 	{
-		bool result = true;
-		bool res = false;
+		bool exists = false;
 		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		if (File.Exists((string)gchandle.Target) == result)
+		if (File.Exists((string)gchandle.Target))
 		{
-			res = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetBBXX");
+			exists = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetBBXX");
 		}
-		return res;
+		return exists;
 	}
 
 	/// <summary>
@@ -153,18 +145,17 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SetAutoImetBBXXValue(CMetAdminDataProvider* e, string sCode, string sValue)
 	{
-		bool result = true;
-		if (Module1.AutoImetBBXXTableExists(e) == result)
+		if (Module1.AutoImetBBXXTableExists(e))
 		{
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			dictionary.Add("Value", sValue);
-			string valueIf = string.Concat(new object[]
+			string quotedCode = string.Concat(new object[]
 			{
 				"'",
 				Module1.EscapeSqlQuotes(sCode),
 				"'"
 			});
-			Module1.Update((CSQLiteDataProvider*)e, "AutoImetBBXX", dictionary, string.Format("Code = {0}", valueIf));
+			Module1.Update((CSQLiteDataProvider*)e, "AutoImetBBXX", dictionary, string.Format("Code = {0}", quotedCode));
 			IDisposable disposable = dictionary as IDisposable;
 			if (disposable != null)
 			{
@@ -176,14 +167,13 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool MetBBXXTableExists(CMetAdminDataProvider* e)
 	{
-		bool result = true;
-		bool res = false;
+		bool exists = false;
 		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		if (File.Exists((string)gchandle.Target) == result)
+		if (File.Exists((string)gchandle.Target))
 		{
-			res = Module1.TableExists((CSQLiteDataProvider*)e, "MetBBXX");
+			exists = Module1.TableExists((CSQLiteDataProvider*)e, "MetBBXX");
 		}
-		return res;
+		return exists;
 	}
 
 	/// <summary>
@@ -191,18 +181,17 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SetMetBBXXValue(CMetAdminDataProvider* e, string sCode, string sValue)
 	{
-		bool result = true;
-		if (Module1.MetBBXXTableExists(e) == result)
+		if (Module1.MetBBXXTableExists(e))
 		{
 			Dictionary<string, string> dictionary = new Dictionary<string, string>();
 			dictionary.Add("Value", sValue);
-			string valueIf = string.Concat(new object[]
+			string quotedCode = string.Concat(new object[]
 			{
 				"'",
 				Module1.EscapeSqlQuotes(sCode),
 				"'"
 			});
-			Module1.Update((CSQLiteDataProvider*)e, "MetBBXX", dictionary, string.Format("Code = {0}", valueIf));
+			Module1.Update((CSQLiteDataProvider*)e, "MetBBXX", dictionary, string.Format("Code = {0}", quotedCode));
 			IDisposable disposable = dictionary as IDisposable;
 			if (disposable != null)
 			{

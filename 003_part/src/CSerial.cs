@@ -11,47 +11,47 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static CSerial.EBaudrate ParseBaudRate(CString* sBaudRate)
 	{
-		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 300)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 300)
 		{
 			return CSerial.EBaudrate.EBaud300;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 1200)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 1200)
 		{
 			return CSerial.EBaudrate.EBaud1200;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 2400)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 2400)
 		{
 			return CSerial.EBaudrate.EBaud2400;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 4800)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 4800)
 		{
 			return CSerial.EBaudrate.EBaud4800;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 9600)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 9600)
 		{
 			return CSerial.EBaudrate.EBaud9600;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 19200)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 19200)
 		{
 			return CSerial.EBaudrate.EBaud19200;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 38400)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 38400)
 		{
 			return CSerial.EBaudrate.EBaud38400;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 57600)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 57600)
 		{
 			return CSerial.EBaudrate.EBaud57600;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 115200)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 115200)
 		{
 			return CSerial.EBaudrate.EBaud115200;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 128000)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 128000)
 		{
 			return CSerial.EBaudrate.EBaud128000;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sBaudRate)) == 256000)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 256000)
 		{
 			return CSerial.EBaudrate.EBaud256000;
 		}
@@ -63,19 +63,19 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static CSerial.EDataBits ParseDataBits(CString* sDataBits)
 	{
-		if (Module1.atoi(Module1.GetString((CString*)sDataBits)) == 5)
+		if (Module1.atoi(Module1.GetString(sDataBits)) == 5)
 		{
 			return CSerial.EDataBits.EData5;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sDataBits)) == 6)
+		if (Module1.atoi(Module1.GetString(sDataBits)) == 6)
 		{
 			return CSerial.EDataBits.EData6;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sDataBits)) == 7)
+		if (Module1.atoi(Module1.GetString(sDataBits)) == 7)
 		{
 			return CSerial.EDataBits.EData7;
 		}
-		if (Module1.atoi(Module1.GetString((CString*)sDataBits)) == 8)
+		if (Module1.atoi(Module1.GetString(sDataBits)) == 8)
 		{
 			return CSerial.EDataBits.EData8;
 		}
