@@ -14,10 +14,10 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SetDataSourcePath(CSQLiteDataProvider* e, string sDataBasePath)
 	{
-		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		gchandle.Target = sDataBasePath;
-		GCHandle gchandle2 = (GCHandle)new IntPtr(*(int*)((byte*)e + 8));
-		gchandle2.Target = "Data Source=" + (string)((GCHandle)new IntPtr(*(int*)((byte*)e + 4))).Target;
+		GCHandle pathHandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		pathHandle.Target = sDataBasePath;
+		GCHandle connectionHandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 8));
+		connectionHandle.Target = "Data Source=" + (string)((GCHandle)new IntPtr(*(int*)((byte*)e + 4))).Target;
 	}
 
 	/// <summary>
@@ -48,8 +48,8 @@ internal partial class Module1
 		{
 			result = false;
 			string message = ex.Message;
-			GCHandle gchandle2 = (GCHandle)new IntPtr(*(int*)e);
-			gchandle2.Target = message;
+			GCHandle messageHandle = (GCHandle)new IntPtr(*(int*)e);
+			messageHandle.Target = message;
 			IDisposable disposable = ex as IDisposable;
 			if (disposable != null)
 			{
@@ -107,8 +107,8 @@ internal partial class Module1
 			catch (Exception ex)
 			{
 				string message = ex.Message;
-				GCHandle gchandle2 = (GCHandle)new IntPtr(*(int*)e);
-				gchandle2.Target = message;
+				GCHandle messageHandle = (GCHandle)new IntPtr(*(int*)e);
+				messageHandle.Target = message;
 				IDisposable disposable = ex as IDisposable;
 				if (disposable != null)
 				{
@@ -124,8 +124,8 @@ internal partial class Module1
 		else
 		{
 			string text = "CSQLiteDataProvider::IsTableExists - Table name empty.";
-			GCHandle gchandle3 = (GCHandle)new IntPtr(*(int*)e);
-			gchandle3.Target = text;
+			GCHandle messageHandle = (GCHandle)new IntPtr(*(int*)e);
+			messageHandle.Target = text;
 		}
 		return result;
 	}
@@ -206,7 +206,7 @@ internal partial class Module1
 			sqliteconnection.Open();
 			sqlitecommand = new SQLiteCommand(sqliteconnection);
 			sqlitecommand.CommandText = sql;
-			int num = sqlitecommand.ExecuteNonQuery();
+			int rowsAffected = sqlitecommand.ExecuteNonQuery();
 			sqliteconnection.Close();
 			if (sqliteconnection != null)
 			{
@@ -216,7 +216,7 @@ internal partial class Module1
 			{
 				sqlitecommand.Dispose();
 			}
-			result = num;
+			result = rowsAffected;
 		}
 		catch (Exception ex)
 		{

@@ -5,7 +5,6 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 using System.Threading;
 using std;
-using b = CrtImplementationDetails;
 
 internal unsafe partial class Module1
 {
@@ -62,32 +61,32 @@ internal unsafe partial class Module1
 
     internal static void ResetVtablesProgress()
     {
-        VtablesState = b.Progress.State.NotStarted;
+        VtablesState = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal static void ResetNativeProgress()
     {
-        NativeState = b.Progress.State.NotStarted;
+        NativeState = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal static void ResetPerProcessProgress()
     {
-        PerProcessState = b.Progress.State.NotStarted;
+        PerProcessState = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
     internal static void ResetPerAppDomainProgress()
     {
-        PerAppDomainState = b.Progress.State.NotStarted;
+        PerAppDomainState = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
-    internal static void LoadDefaultDomain(b.LanguageSupport* e)
+    internal static void LoadDefaultDomain(CrtImplementationDetails.LanguageSupport* e)
     {
         SetHandleMessage((GcrootString*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         InitializeDefaultDomain();
     }
 
     [DebuggerStepThrough]
-    internal static void RegisterUnloadHandler(b.LanguageSupport* e)
+    internal static void RegisterUnloadHandler(CrtImplementationDetails.LanguageSupport* e)
     {
         SetHandleMessage((GcrootString*)e, "The C++ module failed to load during registration for the unload events.\n");
         RegisterDomainUnload(new EventHandler(OnDomainUnload));
@@ -137,7 +136,7 @@ internal unsafe partial class Module1
 
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [DebuggerStepThrough]
-    internal static void ReleaseAfterFailure(b.LanguageSupport* e, Exception innerException)
+    internal static void ReleaseAfterFailure(CrtImplementationDetails.LanguageSupport* e, Exception innerException)
     {
         try
         {
@@ -162,7 +161,7 @@ internal unsafe partial class Module1
 
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [DebuggerStepThrough]
-    internal static void LoadNativeModuleSafely(b.LanguageSupport* e)
+    internal static void LoadNativeModuleSafely(CrtImplementationDetails.LanguageSupport* e)
     {
         bool counted = false;
         RuntimeHelpers.PrepareConstrainedRegions();
@@ -207,13 +206,13 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static b.LanguageSupport* AttachNativeHandle(b.LanguageSupport* e)
+    internal static CrtImplementationDetails.LanguageSupport* AttachNativeHandle(CrtImplementationDetails.LanguageSupport* e)
     {
         AllocHandleSlot((GcrootString*)e);
         return e;
     }
 
-    internal static void FreeNativeHandle(b.LanguageSupport* e)
+    internal static void FreeNativeHandle(CrtImplementationDetails.LanguageSupport* e)
     {
         FreeHandleSlot((GcrootString*)e);
     }
@@ -385,7 +384,7 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal static ModuleHandle GetThisModuleHandle()
     {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     [DebuggerStepThrough]
