@@ -320,7 +320,7 @@ public unsafe class Part003Tests
         Click(about, 2);
         Assert.Equal(2, *(int*)((byte*)about + 112));
         byte* cs = stackalloc byte[48];
-        Assert.Equal(1, M.ConfigureMainFrameWindow((CMainFrame*)Frame, (part003::tagCREATESTRUCTA*)cs));
+        Assert.Equal(1, M.PreCreateMainFrame((CMainFrame*)Frame, (part003::tagCREATESTRUCTA*)cs));
         Assert.Equal(13500416, *(int*)(cs + 32));
     }
 }

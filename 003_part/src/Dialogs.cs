@@ -30,7 +30,7 @@ internal partial class Module1
 	{
 		if (s_metaDataMap != IntPtr.Zero)
 			return (AFX_MSGMAP*)s_metaDataMap;
-		void* refresh = (delegate*<CMetaDataDlg*, void>)&Module1.RefreshMetaDataPanels;
+		void* refresh = (delegate*<CMetaDataDlg*, void>)&Module1.OnSelChangeMetaDataList;
 		return (AFX_MSGMAP*)(s_metaDataMap = (IntPtr)Module1.NewMessageMap(&DialogMessageMap, Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CMetaDataDlg*, int, uint, void>)&Module1.HandleMetaDataShow),
 			Module1.Entry(WM_CTLCOLOR, 0U, 0U, AfxSig_hDWw, (delegate*<CMetaDataDlg*, CDC*, CWnd*, uint, HBRUSH__*>)&Module1.ColorMetaDataControl),
 			Module1.Entry(WM_COMMAND, 1U, 1004U, AfxSig_vv, refresh), Module1.Entry(WM_COMMAND, 1U, 1005U, AfxSig_vv, refresh), Module1.Entry(WM_COMMAND, 1U, 1006U, AfxSig_vv, refresh)));

@@ -160,7 +160,7 @@ internal partial class Module1
 		Module1.StopAcquisition(doc);
 		string device = Module1.GetStringText((void*)(doc + 2444));
 		CWnd* view = *(CWnd**)(doc + 2436);
-		*(int*)(doc + 3172) = Module1.NewPortThread((CAutoImetDataLoggerDoc*)doc, device, view, &Module1.RunSerialPortWorker);
+		*(int*)(doc + 3172) = Module1.NewPortThread((CAutoImetDataLoggerDoc*)doc, device, view, &Module1.OpenSerialPortThreadEntry);
 		*(int*)(*(int*)(doc + 3172) + 24) = 1;
 		*(int*)(doc + 3176) = Module1.NewPortThread((CAutoImetDataLoggerDoc*)doc, device, view, &Module1.ReadSerialPortThreadEntry);
 	}

@@ -205,7 +205,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* pThis) => MainFrameMessageMap();
 
-    internal static int ConfigureMainFrameWindow(CMainFrame* pThis, tagCREATESTRUCTA* cs)
+    internal static int PreCreateMainFrame(CMainFrame* pThis, tagCREATESTRUCTA* cs)
     {
         if (WndPreCreateWindow(pThis, cs) == 0)
             return 0;
@@ -269,14 +269,14 @@ internal unsafe partial class Module1
         return DialogOnCtlColor((CWnd*) pThis, pDC, pWnd, nCtlColor);
     }
 
-    internal static void RefreshMetaDataPanels(CMetaDataDlg* pThis)
+    internal static void OnSelChangeMetaDataList(CMetaDataDlg* pThis)
     {
         ShowShipHeading(pThis);
         StoreShipHeading(pThis);
         UpdateData((CWnd*) pThis, 0);
     }
 
-    internal static uint RunSerialPortWorker(void* lpArg)
+    internal static uint OpenSerialPortThreadEntry(void* lpArg)
     {
         if (*(int*) ((nint) lpArg + 4L) == 0)
         {

@@ -860,7 +860,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void CleanupDocumentData(CAutoImetDataLoggerDoc* e)
+    internal static void OnCloseDataLoggerDoc(CAutoImetDataLoggerDoc* e)
     {
         // The acquisition stops first (StopAcquisition: only while IsAcquiring returns 1 are the threads at 3172 and
         // 3176 stopped, followed by CloseAcquisitionPort). The base cleanup always runs last.

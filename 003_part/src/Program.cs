@@ -188,7 +188,7 @@ internal partial class Module1
 			*(int*)((byte*)e + 2448 + i * 4) = 1;
 		Module1.SetStringText((byte*)e + 2480, "4800");
 		Module1.SetStringText((byte*)e + 2484, "8");
-		*(void***)e = Module1.NewVtable((delegate*<CAutoImetDataLoggerDoc*, void>)&Module1.CleanupDocumentData, null, null);
+		*(void***)e = Module1.NewVtable((delegate*<CAutoImetDataLoggerDoc*, void>)&Module1.OnCloseDataLoggerDoc, null, null);
 		return e;
 	}
 }
