@@ -277,9 +277,9 @@ internal partial class Module1 {
         int error = memcpy_s(destination, destinationSize, source, count);
         switch (error) {
         case 0:
-        case 80:
+        case STRUNCATE:
             return;
-        case 12:
+        case ENOMEM:
             AfxThrowMemoryException();
             break;
         }
@@ -304,9 +304,9 @@ internal partial class Module1 {
         int error = _strlwr_s(sz, (uint)nSize);
         switch (error) {
         case 0:
-        case 80:
+        case STRUNCATE:
             return sz;
-        case 12:
+        case ENOMEM:
             AfxThrowMemoryException();
             break;
         }

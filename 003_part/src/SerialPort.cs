@@ -95,7 +95,7 @@ internal partial class Module1
 	internal unsafe static void OpenInputSerialPort(COpenInputSerialPortThread* e)
 	{
 		CAutoImetDataLoggerDoc* doc = *(CAutoImetDataLoggerDoc**)((byte*)e + 8);
-		int error = Module1.OpenSerialPort((CSerialMFC*)((byte*)doc + 1028), Module1.GetString((byte*)e + 12), *(CWnd**)((byte*)e + 16), 1025U, 0, 0U, 0U);
+		int error = Module1.OpenSerialPort((CSerialMFC*)((byte*)doc + 1028), Module1.GetString((byte*)e + 12), *(CWnd**)((byte*)e + 16), WM_USER + 1U, 0, 0U, 0U);
 		if (error == 0)
 			error = Module1.SetupSerialPort((CSerial*)((byte*)doc + 1028), Module1.ParseBaudRate((CString*)((byte*)doc + 2480)), Module1.ParseDataBits((CString*)((byte*)doc + 2484)));
 		if (error != 0)
