@@ -56,24 +56,24 @@ internal partial class Module1 {
     /// Copying onto itself is skipped, and so is each nested copy when source and target coincide.
     /// </summary>
     internal static unsafe CGpsData* CopyGpsData(CGpsData* target, CGpsData* other) {
-        if ((nint)target != (nint)other) {
+        if (target != other) {
             CGpsPosition* sourcePosition = (CGpsPosition*)((nint)other + 12);
             CGpsPosition* targetPosition = (CGpsPosition*)((nint)target + 12);
-            if ((nint)targetPosition != (nint)sourcePosition) {
+            if (targetPosition != sourcePosition) {
                 CopyLatitude((CGpsLatitude*)((nint)targetPosition + 12), (CGpsLatitude*)((nint)sourcePosition + 12));
                 CopyLongitude((CGpsLongitude*)((nint)targetPosition + 40), (CGpsLongitude*)((nint)sourcePosition + 40));
                 *(int*)((nint)targetPosition + 68) = *(int*)((nint)sourcePosition + 68);
             }
             CSpeed* sourceSpeed = (CSpeed*)((nint)other + 84);
             CSpeed* targetSpeed = (CSpeed*)((nint)target + 84);
-            if ((nint)targetSpeed != (nint)sourceSpeed) {
+            if (targetSpeed != sourceSpeed) {
                 CopyStringHandle((CString*)((nint)targetSpeed + 12), (CString*)((nint)sourceSpeed + 12));
                 CopyStringHandle((CString*)((nint)targetSpeed + 16), (CString*)((nint)sourceSpeed + 16));
                 *(int*)((nint)targetSpeed + 20) = *(int*)((nint)sourceSpeed + 20);
             }
             CCourse* sourceCourse = (CCourse*)((nint)other + 108);
             CCourse* targetCourse = (CCourse*)((nint)target + 108);
-            if ((nint)targetCourse != (nint)sourceCourse) {
+            if (targetCourse != sourceCourse) {
                 CopyStringHandle((CString*)((nint)targetCourse + 12), (CString*)((nint)sourceCourse + 12));
                 *(int*)((nint)targetCourse + 16) = *(int*)((nint)sourceCourse + 16);
             }
@@ -98,7 +98,7 @@ internal partial class Module1 {
         *(int*)((nint)date + 24) = *bValid;
     }
     internal static unsafe CGpsDate* CopyDate(CGpsDate* date, CGpsDate* other) {
-        if ((nint)date != (nint)other) {
+        if (date != other) {
             CopyStringHandle((CString*)((nint)date + 12), (CString*)((nint)other + 12));
             CopyStringHandle((CString*)((nint)date + 16), (CString*)((nint)other + 16));
             CopyStringHandle((CString*)((nint)date + 20), (CString*)((nint)other + 20));
@@ -119,7 +119,7 @@ internal partial class Module1 {
         *(int*)((nint)latitude + 24) = *bValid;
     }
     internal static unsafe CGpsLatitude* CopyLatitude(CGpsLatitude* latitude, CGpsLatitude* other) {
-        if ((nint)latitude != (nint)other) {
+        if (latitude != other) {
             CopyStringHandle((CString*)((nint)latitude + 12), (CString*)((nint)other + 12));
             CopyStringHandle((CString*)((nint)latitude + 16), (CString*)((nint)other + 16));
             CopyStringHandle((CString*)((nint)latitude + 20), (CString*)((nint)other + 20));
@@ -143,7 +143,7 @@ internal partial class Module1 {
         *(int*)((nint)longitude + 24) = *bValid;
     }
     internal static unsafe CGpsLongitude* CopyLongitude(CGpsLongitude* longitude, CGpsLongitude* other) {
-        if ((nint)longitude != (nint)other) {
+        if (longitude != other) {
             CopyStringHandle((CString*)((nint)longitude + 12), (CString*)((nint)other + 12));
             CopyStringHandle((CString*)((nint)longitude + 16), (CString*)((nint)other + 16));
             CopyStringHandle((CString*)((nint)longitude + 20), (CString*)((nint)other + 20));
@@ -164,7 +164,7 @@ internal partial class Module1 {
         *(int*)((nint)time + 24) = *bValid;
     }
     internal static unsafe CGpsTime* CopyTime(CGpsTime* time, CGpsTime* other) {
-        if ((nint)time != (nint)other) {
+        if (time != other) {
             CopyStringHandle((CString*)((nint)time + 12), (CString*)((nint)other + 12));
             CopyStringHandle((CString*)((nint)time + 16), (CString*)((nint)other + 16));
             CopyStringHandle((CString*)((nint)time + 20), (CString*)((nint)other + 20));

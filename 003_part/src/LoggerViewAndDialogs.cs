@@ -11,10 +11,10 @@ internal unsafe partial class Module1
         CAutoImetDataLoggerView* view;
         try
         {
-            if ((UIntPtr) memory != (UIntPtr) 0)
+            if (memory != null)
                 view = ConstructLoggerView(memory);
             else
-                view = (CAutoImetDataLoggerView*) 0;
+                view = null;
             constructed = true;
         }
         finally
@@ -508,7 +508,7 @@ internal unsafe partial class Module1
     {
         basic_string* result = (basic_string*) ((nint) _Dest + ((nint) _Last - (nint) _First) / 28L * 28L);
         for (basic_string* current = _First;
-          (UIntPtr) current != (UIntPtr) _Last;
+          current != _Last;
           current = (basic_string*) ((nint) current + 28L))
         {
             basic_string* offset = (basic_string*) ((nint) _Dest - (nint) _First);
@@ -521,7 +521,7 @@ internal unsafe partial class Module1
     {
         basic_string* result = (basic_string*) ((nint) _Dest - ((nint) _Last - (nint) _First) / 28L * 28L);
         for (basic_string* current = _Last;
-          (UIntPtr) current != (UIntPtr) _First;
+          current != _First;
           current = (basic_string*) ((nint) current - 28L))
         {
             basic_string* offset = (basic_string*) ((nint) _Dest - (nint) _Last);
@@ -532,7 +532,7 @@ internal unsafe partial class Module1
 
     internal static VectorState* AssignBuffer(VectorState* pThis, VectorState* _Right)
     {
-        if ((UIntPtr) pThis != (UIntPtr) _Right)
+        if (pThis != _Right)
         {
             basic_string* rightFirst = *(basic_string**) ((nint) _Right + 12L);
             basic_string* rightLast = *(basic_string**) ((nint) _Right + 16L);
@@ -551,7 +551,7 @@ internal unsafe partial class Module1
                     basic_string* newLast = CopyElementsForward(rightFirst, rightLast, (basic_string*) first);
                     basic_string* currentLast = *(basic_string**) ((nint) pThis + 16L);
                     for (basic_string* p = newLast;
-                      (UIntPtr) p != (UIntPtr) currentLast;
+                      p != currentLast;
                       p = (basic_string*) ((nint) p + 28L))
                         DestroyElement(p);
                     *(int*) ((nint) pThis + 16L) = (*(int*) ((nint) _Right + 16L) - *(int*) ((nint) _Right + 12L)) / 28 * 28 + *(int*) ((nint) pThis + 12L);
@@ -572,7 +572,7 @@ internal unsafe partial class Module1
                         {
                             basic_string* oldLast = *(basic_string**) ((nint) pThis + 16L);
                             for (basic_string* p = (basic_string*) first;
-                              (UIntPtr) p != (UIntPtr) oldLast;
+                              p != oldLast;
                               p = (basic_string*) ((nint) p + 28L))
                                 DestroyElement(p);
                             delete((void*) *(int*) ((nint) pThis + 12L));
@@ -590,7 +590,7 @@ internal unsafe partial class Module1
       CIniFile.section* _Dest, std.forward_iterator_tag forwardTag,
       std._Nonscalar_ptr_iterator_tag nonscalarTag, std._Range_checked_iterator_tag rangeCheckedTag)
     {
-        if ((UIntPtr) _First != (UIntPtr) _Last)
+        if (_First != _Last)
         {
             do
             {
@@ -600,7 +600,7 @@ internal unsafe partial class Module1
                 _Dest = (CIniFile.section*) ((nint) _Dest + 72L);
                 _First = (CIniFile.section*) ((nint) _First + 72L);
             }
-            while ((UIntPtr) _First != (UIntPtr) _Last);
+            while (_First != _Last);
         }
         return _Dest;
     }
@@ -609,7 +609,7 @@ internal unsafe partial class Module1
       CIniFile.section* _Dest, std.forward_iterator_tag forwardTag,
       std._Nonscalar_ptr_iterator_tag nonscalarTag, std._Range_checked_iterator_tag rangeCheckedTag)
     {
-        if ((UIntPtr) _First != (UIntPtr) _Last)
+        if (_First != _Last)
         {
             do
             {
@@ -619,7 +619,7 @@ internal unsafe partial class Module1
                 AssignBuffer((VectorState*) ((nint) _Dest + 24L), (VectorState*) ((nint) _Last + 24L));
                 AssignBuffer((VectorState*) ((nint) _Dest + 48L), (VectorState*) ((nint) _Last + 48L));
             }
-            while ((UIntPtr) _Last != (UIntPtr) _First);
+            while (_Last != _First);
         }
         return _Dest;
     }
