@@ -43,7 +43,7 @@ internal partial class Module1
 	/// last at +16, end of capacity at +20. Self-assignment is a no-op, and an empty source clears
 	/// the target.
 	/// </summary>
-	internal static unsafe std.DataVector* AssignVector(std.DataVector* target, std.DataVector* source)
+	internal static unsafe std.CStringVector* AssignVector(std.CStringVector* target, std.CStringVector* source)
 	{
 		if (target != source)
 		{
@@ -121,7 +121,7 @@ internal partial class Module1
 	/// The iterator gets the vector's first word and the first pointer. A first pointer past last
 	/// goes to the invalid-parameter handler.
 	/// </summary>
-	internal static unsafe std.BufferIterator* GetBeginIterator(std.DataVector* vector, std.BufferIterator* iterator)
+	internal static unsafe std.BufferIterator* GetBeginIterator(std.CStringVector* vector, std.BufferIterator* iterator)
 	{
 		CString* first = *(CString**)((byte*)vector + 12);
 		*(int*)iterator = 0;
@@ -132,7 +132,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal static unsafe std.BufferIterator* GetEndIterator(std.DataVector* vector, std.BufferIterator* iterator)
+	internal static unsafe std.BufferIterator* GetEndIterator(std.CStringVector* vector, std.BufferIterator* iterator)
 	{
 		CString* last = *(CString**)((byte*)vector + 16);
 		*(int*)iterator = 0;
@@ -147,7 +147,7 @@ internal partial class Module1
 	/// All three pointers are cleared first, so a zero request returns false and leaves an empty
 	/// vector.
 	/// </summary>
-	internal static unsafe bool AllocateVectorBuffer(std.DataVector* vector, uint capacity)
+	internal static unsafe bool AllocateVectorBuffer(std.CStringVector* vector, uint capacity)
 	{
 		*(CString**)((byte*)vector + 12) = null;
 		*(CString**)((byte*)vector + 16) = null;
@@ -164,7 +164,7 @@ internal partial class Module1
 		return true;
 	}
 
-	internal static unsafe void ReleaseVectorBuffer(std.DataVector* vector)
+	internal static unsafe void ReleaseVectorBuffer(std.CStringVector* vector)
 	{
 		CString* first = *(CString**)((byte*)vector + 12);
 		if (first != null)
@@ -425,27 +425,27 @@ internal partial class Module1
 	/// Each inner vector is destroyed before the outer block is freed. The pointers are then
 	/// nulled, so a repeated release does nothing.
 	/// </summary>
-	internal static unsafe void ReleaseVectorOfVectors(std.VectorOfDataVectors* vectors)
+	internal static unsafe void ReleaseVectorOfVectors(std.CStringVectorVector* vectors)
 	{
-		std.DataVector* first = *(std.DataVector**)((byte*)vectors + 12);
+		std.CStringVector* first = *(std.CStringVector**)((byte*)vectors + 12);
 		if (first != null)
 		{
 			std._Nonscalar_ptr_iterator_tag tag = default;
-			DestroyDataVectors(first, *(std.DataVector**)((byte*)vectors + 16), (std.DataVectorAllocator*)((byte*)vectors + 8), tag);
+			DestroyCStringVectors(first, *(std.CStringVector**)((byte*)vectors + 16), (std.CStringVectorAllocator*)((byte*)vectors + 8), tag);
 			delete(*(void**)((byte*)vectors + 12));
 		}
-		*(std.DataVector**)((byte*)vectors + 12) = null;
-		*(std.DataVector**)((byte*)vectors + 16) = null;
-		*(std.DataVector**)((byte*)vectors + 20) = null;
+		*(std.CStringVector**)((byte*)vectors + 12) = null;
+		*(std.CStringVector**)((byte*)vectors + 16) = null;
+		*(std.CStringVector**)((byte*)vectors + 20) = null;
 	}
 
-	internal static unsafe void DestroyVectorRange(std.VectorOfDataVectors* vectors, std.DataVector* first, std.DataVector* last)
+	internal static unsafe void DestroyVectorRange(std.CStringVectorVector* vectors, std.CStringVector* first, std.CStringVector* last)
 	{
 		std._Nonscalar_ptr_iterator_tag tag = default;
-		DestroyDataVectors(first, last, (std.DataVectorAllocator*)((byte*)vectors + 8), tag);
+		DestroyCStringVectors(first, last, (std.CStringVectorAllocator*)((byte*)vectors + 8), tag);
 	}
 
-	internal static unsafe void DeallocateBlock(std.DataVectorAllocator* allocator, std.DataVector* ptr, uint count)
+	internal static unsafe void DeallocateBlock(std.CStringVectorAllocator* allocator, std.CStringVector* ptr, uint count)
 	{
 		delete((void*)ptr);
 	}
@@ -662,53 +662,53 @@ internal partial class Module1
 		InitializeSqliteProvider((CSQLiteDataProvider*)provider);
 	}
 
-	internal static unsafe std.VectorIterator* GetVectorBegin(std.VectorOfDataVectors* vectors, std.VectorIterator* iterator)
+	internal static unsafe std.VectorIterator* GetVectorBegin(std.CStringVectorVector* vectors, std.VectorIterator* iterator)
 	{
-		std.DataVector* first = *(std.DataVector**)((byte*)vectors + 12);
+		std.CStringVector* first = *(std.CStringVector**)((byte*)vectors + 12);
 		*(int*)iterator = 0;
-		if ((nuint)first > (nuint)(*(std.DataVector**)((byte*)vectors + 16)))
+		if ((nuint)first > (nuint)(*(std.CStringVector**)((byte*)vectors + 16)))
 			_invalid_parameter_noinfo();
 		*(int*)iterator = *(int*)vectors;
-		*(std.DataVector**)((byte*)iterator + 4) = first;
+		*(std.CStringVector**)((byte*)iterator + 4) = first;
 		return iterator;
 	}
 
-	internal static unsafe std.VectorIterator* GetVectorEnd(std.VectorOfDataVectors* vectors, std.VectorIterator* iterator)
+	internal static unsafe std.VectorIterator* GetVectorEnd(std.CStringVectorVector* vectors, std.VectorIterator* iterator)
 	{
-		std.DataVector* last = *(std.DataVector**)((byte*)vectors + 16);
+		std.CStringVector* last = *(std.CStringVector**)((byte*)vectors + 16);
 		*(int*)iterator = 0;
-		if ((nuint)(*(std.DataVector**)((byte*)vectors + 12)) > (nuint)last)
+		if ((nuint)(*(std.CStringVector**)((byte*)vectors + 12)) > (nuint)last)
 			_invalid_parameter_noinfo();
 		*(int*)iterator = *(int*)vectors;
-		*(std.DataVector**)((byte*)iterator + 4) = last;
+		*(std.CStringVector**)((byte*)iterator + 4) = last;
 		return iterator;
 	}
 
-	internal static unsafe bool ReserveVector(std.VectorOfDataVectors* vectors, uint capacity)
+	internal static unsafe bool ReserveVector(std.CStringVectorVector* vectors, uint capacity)
 	{
-		*(std.DataVector**)((byte*)vectors + 12) = null;
-		*(std.DataVector**)((byte*)vectors + 16) = null;
-		*(std.DataVector**)((byte*)vectors + 20) = null;
+		*(std.CStringVector**)((byte*)vectors + 12) = null;
+		*(std.CStringVector**)((byte*)vectors + 16) = null;
+		*(std.CStringVector**)((byte*)vectors + 20) = null;
 		if (capacity == 0u)
 			return false;
 		// 178956970 is the largest count of 24-byte elements whose size fits in 32 bits (2³² / 24
 		// ≈ 178956970.7).
 		if (178956970u < capacity)
 			ThrowVectorTooLong();
-		std.DataVector* buffer = (std.DataVector*)@new(capacity * 24u);
-		*(std.DataVector**)((byte*)vectors + 12) = buffer;
-		*(std.DataVector**)((byte*)vectors + 16) = buffer;
-		*(std.DataVector**)((byte*)vectors + 20) = (std.DataVector*)((byte*)buffer + (int)capacity * 24);
+		std.CStringVector* buffer = (std.CStringVector*)@new(capacity * 24u);
+		*(std.CStringVector**)((byte*)vectors + 12) = buffer;
+		*(std.CStringVector**)((byte*)vectors + 16) = buffer;
+		*(std.CStringVector**)((byte*)vectors + 20) = (std.CStringVector*)((byte*)buffer + (int)capacity * 24);
 		return true;
 	}
 
-	internal static unsafe std.DataVector* CopyRangeForward(std.DataVector* first, std.DataVector* last, std.DataVector* dest)
+	internal static unsafe std.CStringVector* CopyRangeForward(std.CStringVector* first, std.CStringVector* last, std.CStringVector* dest)
 	{
-		std.DataVector* result = (std.DataVector*)(((nint)last - (nint)first) / 24 * 24 + (nint)dest);
+		std.CStringVector* result = (std.CStringVector*)(((nint)last - (nint)first) / 24 * 24 + (nint)dest);
 		nint offset = (nint)dest - (nint)first;
-		for (std.DataVector* p = first; p != last; p = (std.DataVector*)((byte*)p + 24))
+		for (std.CStringVector* p = first; p != last; p = (std.CStringVector*)((byte*)p + 24))
 		{
-			AssignVector((std.DataVector*)((nint)p + offset), p);
+			AssignVector((std.CStringVector*)((nint)p + offset), p);
 		}
 		return result;
 	}
@@ -717,20 +717,20 @@ internal partial class Module1
 	/// Copies from the back, so dest is the end of the destination range and the return value is
 	/// its start. This keeps overlapping moves to higher addresses correct.
 	/// </summary>
-	internal static unsafe std.DataVector* CopyRangeBackward(std.DataVector* first, std.DataVector* last, std.DataVector* dest)
+	internal static unsafe std.CStringVector* CopyRangeBackward(std.CStringVector* first, std.CStringVector* last, std.CStringVector* dest)
 	{
-		std.DataVector* result = (std.DataVector*)((nint)dest - ((nint)last - (nint)first) / 24 * 24);
+		std.CStringVector* result = (std.CStringVector*)((nint)dest - ((nint)last - (nint)first) / 24 * 24);
 		nint offset = (nint)dest - (nint)last;
-		std.DataVector* p = last;
+		std.CStringVector* p = last;
 		while (p != first)
 		{
-			p = (std.DataVector*)((byte*)p - 24);
-			AssignVector((std.DataVector*)((nint)p + offset), p);
+			p = (std.CStringVector*)((byte*)p - 24);
+			AssignVector((std.CStringVector*)((nint)p + offset), p);
 		}
 		return result;
 	}
 
-	internal static unsafe void ConstructVectorElement(std.DataVectorAllocator* allocator, std.DataVector* ptr, std.DataVector* value)
+	internal static unsafe void ConstructVectorElement(std.CStringVectorAllocator* allocator, std.CStringVector* ptr, std.CStringVector* value)
 	{
 		bool constructed = false;
 		try

@@ -513,7 +513,7 @@ internal unsafe partial class Module1
         delete(*(void**)e);
     }
 
-    internal static ElementRange* GetElementRange(VectorState* e, ElementRange* f)
+    internal static StringRange* GetStringRange(StringVector* e, StringRange* f)
     {
         basic_string* first = *(basic_string**)((byte*)e + 12);
         *(int*)f = 0;
@@ -530,7 +530,7 @@ internal unsafe partial class Module1
         return f;
     }
 
-    internal static ElementRange* GetElementRangeFromEnd(VectorState* e, ElementRange* f)
+    internal static StringRange* GetStringRangeFromEnd(StringVector* e, StringRange* f)
     {
         basic_string* last = *(basic_string**)((byte*)e + 16);
         *(int*)f = 0;
@@ -545,7 +545,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool ReserveElements(VectorState* e, uint _Capacity)
+    internal static bool ReserveElements(StringVector* e, uint _Capacity)
     {
         *(int*)((byte*)e + 12) = 0;
         *(int*)((byte*)e + 16) = 0;
@@ -573,7 +573,7 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static void ClearElements(VectorState* e)
+    internal static void ClearElements(StringVector* e)
     {
         basic_string* current, last;
         uint first = *(uint*)((byte*)e + 12);
@@ -680,7 +680,7 @@ internal unsafe partial class Module1
         *(int*)((byte*)e + 20) = 0;
     }
 
-    internal static void DestroyElementRange(VectorState* e, basic_string* _First, basic_string* _Last)
+    internal static void DestroyElementRange(StringVector* e, basic_string* _First, basic_string* _Last)
     {
         basic_string* current = _First;
         if (_First != _Last)

@@ -117,10 +117,10 @@ using System.Runtime.InteropServices;
 /// <summary>Vectors: proxy 0, allocator 8, first 12, last 16, end 20. Rows are vectors of doubles.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct DoubleVector { }
 [StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct RowVector { }
-[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct VectorState { }
+[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct StringVector { }
 [StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct SectionVector { }
 [StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct DoubleRange { }
-[StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct ElementRange { }
+[StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct StringRange { }
 [StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct SectionRange { }
 [StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct RowBuffer { }
 [StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct RowBufferPtr { }
@@ -131,14 +131,14 @@ using System.Runtime.InteropServices;
 namespace std
 {
 	[StructLayout(LayoutKind.Sequential, Size = 40), NativeCppClass] internal struct logic_error { }
-	[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct DataVector { }
-	[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct VectorOfDataVectors { }
+	[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct CStringVector { }
+	[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct CStringVectorVector { }
 	[StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct BufferIterator { }
 	[StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct VectorIterator { }
 	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct PointerBlock { }
 	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct PointerHolder { }
 	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct CStringAllocator { }
-	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct DataVectorAllocator { }
+	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct CStringVectorAllocator { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Nonscalar_ptr_iterator_tag { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Range_checked_iterator_tag { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct forward_iterator_tag { }

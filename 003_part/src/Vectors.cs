@@ -57,7 +57,7 @@ internal partial class Module1
 	}
 
 	/// <summary>Copy-constructs the CStrings [first, last) into raw storage at dest; returns the end.</summary>
-	internal unsafe static CString* UninitializedCopy(std.DataVector* vector, CString* first, CString* last, CString* dest)
+	internal unsafe static CString* UninitializedCopy(std.CStringVector* vector, CString* first, CString* last, CString* dest)
 	{
 		for (; first != last; first++, dest++)
 			Module1.ConstructStringHandle(dest, first);
@@ -65,7 +65,7 @@ internal partial class Module1
 	}
 
 	/// <summary>vector&lt;CString&gt;::clear.</summary>
-	internal unsafe static void ClearVector(std.DataVector* vector)
+	internal unsafe static void ClearVector(std.CStringVector* vector)
 	{
 		for (CString* p = *(CString**)((byte*)vector + 12); p != *(CString**)((byte*)vector + 16); p++)
 			Module1.DestroyStringHandle(p);
@@ -73,7 +73,7 @@ internal partial class Module1
 	}
 
 	/// <summary>vector&lt;CString&gt;'s copy constructor.</summary>
-	internal unsafe static void CopyConstructVector(std.DataVector* e, std.DataVector* other)
+	internal unsafe static void CopyConstructVector(std.CStringVector* e, std.CStringVector* other)
 	{
 		uint count = (uint)((*(int*)((byte*)other + 16) - *(int*)((byte*)other + 12)) >> 2);
 		if (Module1.AllocateVectorBuffer(e, count))
@@ -81,18 +81,18 @@ internal partial class Module1
 	}
 
 	/// <summary>Destroys the vectors [first, last).</summary>
-	internal unsafe static void DestroyDataVectors(std.DataVector* first, std.DataVector* last, std.DataVectorAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag)
+	internal unsafe static void DestroyCStringVectors(std.CStringVector* first, std.CStringVector* last, std.CStringVectorAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag)
 	{
-		for (; first != last; first = (std.DataVector*)((byte*)first + 24))
+		for (; first != last; first = (std.CStringVector*)((byte*)first + 24))
 			Module1.ReleaseVectorBuffer(first);
 	}
 
 	/// <summary>CIniFile::section's destructor: its three string vectors.</summary>
 	internal unsafe static void DestroySection(CIniFile.section* section)
 	{
-		Module1.ClearElements((VectorState*)section);
-		Module1.ClearElements((VectorState*)((byte*)section + 24));
-		Module1.ClearElements((VectorState*)((byte*)section + 48));
+		Module1.ClearElements((StringVector*)section);
+		Module1.ClearElements((StringVector*)((byte*)section + 24));
+		Module1.ClearElements((StringVector*)((byte*)section + 48));
 	}
 
 	/// <summary>The owning holders (owns at 0, pointer at 4) delete what they own.</summary>
