@@ -87,14 +87,14 @@ internal partial class Module1
 	/// closes it straight away. Error 2 means the device does not exist. Error 5 means access is
 	/// denied, for example because another program holds the port.
 	/// </summary>
-	internal unsafe static CSerial.EPort OpenSerialDevice(sbyte* lpszDevice)
+	internal unsafe static CSerial.EPort CheckSerialPort(sbyte* lpszDevice)
 	{
-		void* ptr = Module1.CreateFileA(lpszDevice, 3221225472U, 0U, null, 3U, 0U, null);
-		if ((int)ptr != -1)
+		void* handle = Module1.CreateFileA(lpszDevice, 3221225472U, 0U, null, 3U, 0U, null);
+		if ((int)handle != -1)
 		{
-			if (ptr != null)
+			if (handle != null)
 			{
-				Module1.CloseHandle(ptr);
+				Module1.CloseHandle(handle);
 			}
 			return CSerial.EPort.EPortAvailable;
 		}
@@ -116,26 +116,26 @@ internal partial class Module1
 	/// and the invalid handle value (all bits set) is never passed to CloseHandle. Both fields end
 	/// up as 0, so calling this twice does no harm.
 	/// </summary>
-	internal unsafe static int ReleaseHandles(CSerial* e)
+	internal unsafe static int CloseSerial(CSerial* e)
 	{
 		*(int*)((byte*)e + 4) = 0;
 		if (*(int*)((byte*)e + 12) == 0)
 		{
 			return 0;
 		}
-		uint num = (uint)(*(int*)((byte*)e + 24));
-		if (num != 0U)
+		uint eventHandle = (uint)(*(int*)((byte*)e + 24));
+		if (eventHandle != 0U)
 		{
-			if (num != uint.MaxValue)
+			if (eventHandle != uint.MaxValue)
 			{
-				Module1.CloseHandle((void*)num);
+				Module1.CloseHandle((void*)eventHandle);
 			}
 			*(int*)((byte*)e + 24) = 0;
 		}
-		uint num2 = (uint)(*(int*)((byte*)e + 12));
-		if (num2 != 0U && num2 != uint.MaxValue)
+		uint portHandle = (uint)(*(int*)((byte*)e + 12));
+		if (portHandle != 0U && portHandle != uint.MaxValue)
 		{
-			Module1.CloseHandle((void*)num2);
+			Module1.CloseHandle((void*)portHandle);
 		}
 		*(int*)((byte*)e + 12) = 0;
 		return *(int*)((byte*)e + 4);

@@ -54,7 +54,7 @@ internal partial class Module1
 			Module1.CloseHandle(*(void**)((byte*)e + 28));
 			*(int*)((byte*)e + 28) = 0;
 		}
-		Module1.ReleaseHandles((CSerial*)e);
+		Module1.CloseSerial((CSerial*)e);
 	}
 
 	/// <summary>CSerialEx's watcher: while it runs, waits for received bytes and posts each event
