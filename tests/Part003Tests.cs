@@ -40,7 +40,7 @@ public unsafe class Part003Tests
                 Directory.CreateDirectory(s_folder);
                 M.ModuleInitializer();
                 s_app = M.ConstructApp(false, Path.Combine(s_folder, "MetAdmin.db"));
-                Assert.Equal(1, M.RunDataLoggerApp((CAutoImetDataLoggerApp*)s_app));
+                Assert.Equal(1, M.InitializeDataLoggerApp((CAutoImetDataLoggerApp*)s_app));
             }
             return s_app;
         }
@@ -142,7 +142,7 @@ public unsafe class Part003Tests
         // One in a missing folder can't be made: the provider keeps why, for the start's checks to report.
         CMetAdminDataProvider* lost = M.NewMetAdminDataProvider(Path.Combine(s_folder, "none", "MetAdmin.db"));
         M.CreateMetAdminDatabase(lost);
-        Assert.Equal("unable to open database file", M.GetHandleMessage((part003::ConnectionString*)lost));
+        Assert.Equal("unable to open database file", M.GetHandleMessage((part003::GcrootString*)lost));
     }
 
     [Fact]
@@ -232,9 +232,9 @@ public unsafe class Part003Tests
             pty.Write("$WIMDA,29.50,I,0.9990,B,11.0,C,17.0,C,75.0,,6.5,C,180.0,T,175.0,M,9.0,N,4.6,M*00\r\n");
             Pump(() => Control(View, 1016).Text == "999.0");
             Assert.Equal("999.0", Control(View, 1016).Text);
-            Assert.Equal(1, M.egr((int)doc));
-            M.ReleaseLoggerFrame(View);
-            Assert.Equal(0, M.egr((int)doc));
+            Assert.Equal(1, M.IsAcquiring((int)doc));
+            M.OnDestroyLoggerView(View);
+            Assert.Equal(0, M.IsAcquiring((int)doc));
             Assert.False(M.HasSerialHandle((part003::CSerial*)((byte*)doc + 1028)));
         }
         // Started on a device that isn't there, the open thread reports the port's error.
@@ -245,7 +245,7 @@ public unsafe class Part003Tests
             Click(View, 1030);
             Pump(() => *(int*)(*(int*)((byte*)document + 3172) + 24) == 0);
         });
-        M.ReleaseLoggerFrame(View);
+        M.OnDestroyLoggerView(View);
         Assert.Equal("Unable to open serial port /dev/no-such-port (error 2).", message);
     }
 
@@ -320,7 +320,7 @@ public unsafe class Part003Tests
         Click(about, 2);
         Assert.Equal(2, *(int*)((byte*)about + 112));
         byte* cs = stackalloc byte[48];
-        Assert.Equal(1, M.ConfigureMainFrameWindow((CMainFrame*)Frame, (part003::tagCREATESTRUCTA*)cs));
+        Assert.Equal(1, M.PreCreateMainFrame((CMainFrame*)Frame, (part003::tagCREATESTRUCTA*)cs));
         Assert.Equal(13500416, *(int*)(cs + 32));
     }
 }

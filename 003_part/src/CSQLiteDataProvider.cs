@@ -14,10 +14,10 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void SetDataSourcePath(CSQLiteDataProvider* e, string sDataBasePath)
 	{
-		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		gchandle.Target = sDataBasePath;
-		GCHandle gchandle2 = (GCHandle)new IntPtr(*(int*)((byte*)e + 8));
-		gchandle2.Target = "Data Source=" + (string)((GCHandle)new IntPtr(*(int*)((byte*)e + 4))).Target;
+		GCHandle pathHandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		pathHandle.Target = sDataBasePath;
+		GCHandle connectionHandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 8));
+		connectionHandle.Target = "Data Source=" + (string)((GCHandle)new IntPtr(*(int*)((byte*)e + 4))).Target;
 	}
 
 	/// <summary>
@@ -35,7 +35,7 @@ internal partial class Module1
 		bool result2;
 		try
 		{
-			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8)));
+			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
 			sqliteconnection.Open();
 			sqliteconnection.Close();
 			if (sqliteconnection != null)
@@ -48,8 +48,8 @@ internal partial class Module1
 		{
 			result = false;
 			string message = ex.Message;
-			GCHandle gchandle2 = (GCHandle)new IntPtr(*(int*)e);
-			gchandle2.Target = message;
+			GCHandle messageHandle = (GCHandle)new IntPtr(*(int*)e);
+			messageHandle.Target = message;
 			IDisposable disposable = ex as IDisposable;
 			if (disposable != null)
 			{
@@ -81,7 +81,7 @@ internal partial class Module1
 		{
 			try
 			{
-				sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8)));
+				sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
 				sqliteconnection.Open();
 				if (sqliteconnection.GetSchema("Tables").Select("Table_Name = '" + sTableName.Replace("'", "''") + "'").Length > 0)
 				{
@@ -89,12 +89,12 @@ internal partial class Module1
 				}
 				else
 				{
-					Module1.SetHandleMessage((ConnectionString*)e, string.Concat(new string[]
+					Module1.SetHandleMessage((GcrootString*)e, string.Concat(new string[]
 					{
 						"Table '",
 						sTableName,
 						"' in ",
-						Module1.GetHandleMessage((ConnectionString*)((byte*)e + 4)),
+						Module1.GetHandleMessage((GcrootString*)((byte*)e + 4)),
 						" doesn't exist."
 					}));
 				}
@@ -107,8 +107,8 @@ internal partial class Module1
 			catch (Exception ex)
 			{
 				string message = ex.Message;
-				GCHandle gchandle2 = (GCHandle)new IntPtr(*(int*)e);
-				gchandle2.Target = message;
+				GCHandle messageHandle = (GCHandle)new IntPtr(*(int*)e);
+				messageHandle.Target = message;
 				IDisposable disposable = ex as IDisposable;
 				if (disposable != null)
 				{
@@ -124,8 +124,8 @@ internal partial class Module1
 		else
 		{
 			string text = "CSQLiteDataProvider::IsTableExists - Table name empty.";
-			GCHandle gchandle3 = (GCHandle)new IntPtr(*(int*)e);
-			gchandle3.Target = text;
+			GCHandle messageHandle = (GCHandle)new IntPtr(*(int*)e);
+			messageHandle.Target = text;
 		}
 		return result;
 	}
@@ -146,7 +146,7 @@ internal partial class Module1
 		DataTable result;
 		try
 		{
-			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8)));
+			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
 			sqliteconnection.Open();
 			sqlitecommand = new SQLiteCommand(sqliteconnection);
 			sqlitecommand.CommandText = sql;
@@ -202,11 +202,11 @@ internal partial class Module1
 		int result;
 		try
 		{
-			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((ConnectionString*)((byte*)e + 8)));
+			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
 			sqliteconnection.Open();
 			sqlitecommand = new SQLiteCommand(sqliteconnection);
 			sqlitecommand.CommandText = sql;
-			int num = sqlitecommand.ExecuteNonQuery();
+			int rowsAffected = sqlitecommand.ExecuteNonQuery();
 			sqliteconnection.Close();
 			if (sqliteconnection != null)
 			{
@@ -216,7 +216,7 @@ internal partial class Module1
 			{
 				sqlitecommand.Dispose();
 			}
-			result = num;
+			result = rowsAffected;
 		}
 		catch (Exception ex)
 		{
@@ -257,14 +257,14 @@ internal struct OwnedPointer
 	[SpecialName]
 	public unsafe static void ReleaseOwned(OwnedPointer* e)
 	{
-		Module1.ejz(e);
+		Module1.ReleaseOwnedPointer(e);
 	}
 }
 [DebugInfoInPDB, MiscellaneousBits(64), NativeCppClass]
-internal struct ByteBlockC
+internal struct RowAllocator
 {
 	[SpecialName]
-	public unsafe static void CopyFrom(ByteBlockC* e, ByteBlockC* f)
+	public unsafe static void CopyFrom(RowAllocator* e, RowAllocator* f)
 	{
 	}
 }

@@ -9,49 +9,49 @@ internal partial class Module1
 	/// Accepts only the listed standard rates. Any other number, or text that is not a number,
 	/// yields EBaudUnknown.
 	/// </summary>
-	internal unsafe static CSerial.EBaudrate ParseBaudRate(DwordValue* sBaudRate)
+	internal unsafe static CSerial.EBaudrate ParseBaudRate(CString* sBaudRate)
 	{
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 300)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 300)
 		{
 			return CSerial.EBaudrate.EBaud300;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 1200)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 1200)
 		{
 			return CSerial.EBaudrate.EBaud1200;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 2400)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 2400)
 		{
 			return CSerial.EBaudrate.EBaud2400;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 4800)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 4800)
 		{
 			return CSerial.EBaudrate.EBaud4800;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 9600)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 9600)
 		{
 			return CSerial.EBaudrate.EBaud9600;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 19200)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 19200)
 		{
 			return CSerial.EBaudrate.EBaud19200;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 38400)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 38400)
 		{
 			return CSerial.EBaudrate.EBaud38400;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 57600)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 57600)
 		{
 			return CSerial.EBaudrate.EBaud57600;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 115200)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 115200)
 		{
 			return CSerial.EBaudrate.EBaud115200;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 128000)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 128000)
 		{
 			return CSerial.EBaudrate.EBaud128000;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sBaudRate)) == 256000)
+		if (Module1.atoi(Module1.GetString(sBaudRate)) == 256000)
 		{
 			return CSerial.EBaudrate.EBaud256000;
 		}
@@ -61,21 +61,21 @@ internal partial class Module1
 	/// <summary>
 	/// Only 5 to 8 data bits are valid. Anything else yields EDataUnknown.
 	/// </summary>
-	internal unsafe static CSerial.EDataBits ParseDataBits(DwordValue* sDataBits)
+	internal unsafe static CSerial.EDataBits ParseDataBits(CString* sDataBits)
 	{
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sDataBits)) == 5)
+		if (Module1.atoi(Module1.GetString(sDataBits)) == 5)
 		{
 			return CSerial.EDataBits.EData5;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sDataBits)) == 6)
+		if (Module1.atoi(Module1.GetString(sDataBits)) == 6)
 		{
 			return CSerial.EDataBits.EData6;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sDataBits)) == 7)
+		if (Module1.atoi(Module1.GetString(sDataBits)) == 7)
 		{
 			return CSerial.EDataBits.EData7;
 		}
-		if (Module1.atoi(Module1.GetString((NativeCharPtr*)sDataBits)) == 8)
+		if (Module1.atoi(Module1.GetString(sDataBits)) == 8)
 		{
 			return CSerial.EDataBits.EData8;
 		}
@@ -87,14 +87,14 @@ internal partial class Module1
 	/// closes it straight away. Error 2 means the device does not exist. Error 5 means access is
 	/// denied, for example because another program holds the port.
 	/// </summary>
-	internal unsafe static CSerial.EPort OpenSerialDevice(sbyte* lpszDevice)
+	internal unsafe static CSerial.EPort CheckSerialPort(sbyte* lpszDevice)
 	{
-		void* ptr = Module1.CreateFileA(lpszDevice, 3221225472U, 0U, null, 3U, 0U, null);
-		if ((int)ptr != -1)
+		void* handle = Module1.CreateFileA(lpszDevice, 3221225472U, 0U, null, 3U, 0U, null);
+		if ((int)handle != -1)
 		{
-			if (ptr != null)
+			if (handle != null)
 			{
-				Module1.CloseHandle(ptr);
+				Module1.CloseHandle(handle);
 			}
 			return CSerial.EPort.EPortAvailable;
 		}
@@ -116,46 +116,49 @@ internal partial class Module1
 	/// and the invalid handle value (all bits set) is never passed to CloseHandle. Both fields end
 	/// up as 0, so calling this twice does no harm.
 	/// </summary>
-	internal unsafe static int ReleaseHandles(CSerial* e)
+	internal unsafe static int CloseSerial(CSerial* e)
 	{
 		*(int*)((byte*)e + 4) = 0;
 		if (*(int*)((byte*)e + 12) == 0)
 		{
 			return 0;
 		}
-		uint num = (uint)(*(int*)((byte*)e + 24));
-		if (num != 0U)
+		uint eventHandle = (uint)(*(int*)((byte*)e + 24));
+		if (eventHandle != 0U)
 		{
-			if (num != uint.MaxValue)
+			if (eventHandle != uint.MaxValue)
 			{
-				Module1.CloseHandle((void*)num);
+				Module1.CloseHandle((void*)eventHandle);
 			}
 			*(int*)((byte*)e + 24) = 0;
 		}
-		uint num2 = (uint)(*(int*)((byte*)e + 12));
-		if (num2 != 0U && num2 != uint.MaxValue)
+		uint portHandle = (uint)(*(int*)((byte*)e + 12));
+		if (portHandle != 0U && portHandle != uint.MaxValue)
 		{
-			Module1.CloseHandle((void*)num2);
+			Module1.CloseHandle((void*)portHandle);
 		}
 		*(int*)((byte*)e + 12) = 0;
 		return *(int*)((byte*)e + 4);
 	}
 }
-/// <summary>
-/// Native value of 28 bytes with its own copy and destroy hooks.
-/// </summary>
-[StructLayout(LayoutKind.Sequential, Size = 28), MiscellaneousBits(64), NativeCppClass, DebugInfoInPDB, UnsafeValueType]
-internal struct NativeValueX
+namespace std
 {
-	[SpecialName]
-	public unsafe static void CopyFrom(NativeValueX* e, NativeValueX* f)
+	/// <summary>
+	/// std::string, 28 bytes, with its own copy and destroy hooks.
+	/// </summary>
+	[StructLayout(LayoutKind.Sequential, Size = 28), MiscellaneousBits(64), NativeCppClass, DebugInfoInPDB, UnsafeValueType]
+	internal struct basic_string
 	{
-		Module1.ConstructStdString(e, f);
-	}
+		[SpecialName]
+		public unsafe static void CopyFrom(basic_string* e, basic_string* f)
+		{
+			Module1.ConstructStdString(e, f);
+		}
 
-	[SpecialName]
-	public unsafe static void Destroy(NativeValueX* e)
-	{
-		Module1.DestroyElement(e);
+		[SpecialName]
+		public unsafe static void Destroy(basic_string* e)
+		{
+			Module1.DestroyElement(e);
+		}
 	}
 }

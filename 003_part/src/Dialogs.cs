@@ -26,11 +26,11 @@ internal partial class Module1
 	}
 
 	/// <summary>Meta data: WM_SHOWWINDOW, WM_CTLCOLOR, and the three instrument lists' selection changes.</summary>
-	internal unsafe static AFX_MSGMAP* euy()
+	internal unsafe static AFX_MSGMAP* MetaDataMessageMap()
 	{
 		if (s_metaDataMap != IntPtr.Zero)
 			return (AFX_MSGMAP*)s_metaDataMap;
-		void* refresh = (delegate*<CMetaDataDlg*, void>)&Module1.RefreshMetaDataPanels;
+		void* refresh = (delegate*<CMetaDataDlg*, void>)&Module1.OnSelChangeMetaDataList;
 		return (AFX_MSGMAP*)(s_metaDataMap = (IntPtr)Module1.NewMessageMap(&DialogMessageMap, Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CMetaDataDlg*, int, uint, void>)&Module1.HandleMetaDataShow),
 			Module1.Entry(WM_CTLCOLOR, 0U, 0U, AfxSig_hDWw, (delegate*<CMetaDataDlg*, CDC*, CWnd*, uint, HBRUSH__*>)&Module1.ColorMetaDataControl),
 			Module1.Entry(WM_COMMAND, 1U, 1004U, AfxSig_vv, refresh), Module1.Entry(WM_COMMAND, 1U, 1005U, AfxSig_vv, refresh), Module1.Entry(WM_COMMAND, 1U, 1006U, AfxSig_vv, refresh)));
@@ -42,7 +42,7 @@ internal partial class Module1
 	};
 
 	/// <summary>Fills the barometer, sea temperature and humidity method lists.</summary>
-	internal unsafe static void euz(CMetaDataDlg* e)
+	internal unsafe static void FillMetaDataLists(CMetaDataDlg* e)
 	{
 		for (int list = 0; list < 3; list++)
 			foreach (string choice in s_metaDataChoices[list])
@@ -51,16 +51,16 @@ internal partial class Module1
 	}
 
 	/// <summary>The heading of the document's meta data into its field.</summary>
-	internal unsafe static void eva(CMetaDataDlg* e)
+	internal unsafe static void ShowShipHeading(CMetaDataDlg* e)
 	{
 		Module1.CopyStringHandle((byte*)e + 208, (byte*)(*(int*)((byte*)e + 1080)) + 16);
 	}
 
 	/// <summary>The heading edited in the dialog back into the meta data.</summary>
-	internal unsafe static void evb(CMetaDataDlg* e)
+	internal unsafe static void StoreShipHeading(CMetaDataDlg* e)
 	{
 		Module1.UpdateData((CWnd*)e, 1);
-		Module1.SetShipHeading((CVosClimMetadata*)(*(int*)((byte*)e + 1080)), (DwordValue*)((byte*)e + 208));
+		Module1.SetShipHeading((CVosClimMetadata*)(*(int*)((byte*)e + 1080)), (CString*)((byte*)e + 208));
 	}
 
 	/// <summary>The set-up data source dialog on the document (kept at 892) and its port's device.</summary>
@@ -73,20 +73,20 @@ internal partial class Module1
 
 	/// <summary>Set-up data source: WM_SHOWWINDOW, the serial (1501) and network (1502) radios,
 	/// the six port lists (1001 to 1006).</summary>
-	internal unsafe static AFX_MSGMAP* eww()
+	internal unsafe static AFX_MSGMAP* SetupDataSourceMessageMap()
 	{
 		if (s_dataSourceMap != IntPtr.Zero)
 			return (AFX_MSGMAP*)s_dataSourceMap;
 		return (AFX_MSGMAP*)(s_dataSourceMap = (IntPtr)Module1.NewMessageMap(&DialogMessageMap,
 			Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CSetupDataSourceDlg*, int, uint, void>)&Module1.HandleSetupDataSourceShow),
-			Module1.Entry(WM_COMMAND, 0U, 1501U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableManualSourceControls),
-			Module1.Entry(WM_COMMAND, 0U, 1502U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableAutoSourceControls),
-			Module1.Entry(WM_COMMAND, 1U, 1001U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton1),
-			Module1.Entry(WM_COMMAND, 1U, 1002U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton2),
-			Module1.Entry(WM_COMMAND, 1U, 1003U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton3),
-			Module1.Entry(WM_COMMAND, 1U, 1004U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton4),
-			Module1.Entry(WM_COMMAND, 1U, 1005U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton5),
-			Module1.Entry(WM_COMMAND, 1U, 1006U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.RefreshSetupDataSourceFromButton6)));
+			Module1.Entry(WM_COMMAND, 0U, 1501U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableSerialSourceControls),
+			Module1.Entry(WM_COMMAND, 0U, 1502U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableNetworkSourceControls),
+			Module1.Entry(WM_COMMAND, 1U, 1001U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeDevice),
+			Module1.Entry(WM_COMMAND, 1U, 1002U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeBaudRate),
+			Module1.Entry(WM_COMMAND, 1U, 1003U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeDataBits),
+			Module1.Entry(WM_COMMAND, 1U, 1004U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeParity),
+			Module1.Entry(WM_COMMAND, 1U, 1005U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeStopBits),
+			Module1.Entry(WM_COMMAND, 1U, 1006U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeFlowControl)));
 	}
 
 	private static readonly string[][] s_portChoices =
@@ -99,7 +99,7 @@ internal partial class Module1
 	private static readonly int[] s_portSettings = { 2444, 2480, 2484 };
 
 	/// <summary>On show: the port lists are filled once, the first three show the document's settings.</summary>
-	internal unsafe static void ewy(CSetupDataSourceDlg* e)
+	internal unsafe static void FillPortLists(CSetupDataSourceDlg* e)
 	{
 		WindowRecord port = Module1.GetWindowRecord(*(int*)((byte*)e + 212 + 32));
 		if (port.Items.Count == 0)
@@ -111,7 +111,7 @@ internal partial class Module1
 
 	/// <summary>A port list changed: the chosen device, rate and data bits become the document's (the
 	/// port opens with them when the acquisition is started from the view).</summary>
-	internal unsafe static void exh(CSetupDataSourceDlg* e)
+	internal unsafe static void StorePortChoices(CSetupDataSourceDlg* e)
 	{
 		for (int list = 0; list < 3; list++)
 		{
@@ -142,7 +142,7 @@ internal partial class Module1
 	}
 
 	/// <summary>A format field must not be empty: otherwise it is reported and 0 returned.</summary>
-	internal unsafe static int exy(CSetupRcsMessageFormatDlg* e, CEdit* edit)
+	internal unsafe static int CheckFormatField(CSetupRcsMessageFormatDlg* e, CEdit* edit)
 	{
 		WindowRecord field = Module1.GetWindowRecord(*(int*)((byte*)edit + 32));
 		if (field != null && field.Text.Trim().Length > 0)
@@ -198,7 +198,7 @@ internal partial class Module1
 	}
 
 	/// <summary>The transmission's control (1032) is usable only while transmitting is ticked.</summary>
-	internal unsafe static void eea(CArchiveTransmissionDlg* e)
+	internal unsafe static void EnableTransmissionControl(CArchiveTransmissionDlg* e)
 	{
 		Module1.UpdateData((CWnd*)e, 1);
 		Module1.EnableWindow(*(int*)((byte*)e + 132 + 32), *(int*)((byte*)e + 128) != 0 ? 1 : 0);

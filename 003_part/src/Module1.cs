@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 using System.Threading;
-using b = CrtImplementationDetails;
+using std;
 
 internal unsafe partial class Module1
 {
@@ -44,7 +44,7 @@ internal unsafe partial class Module1
             || IsSecondaryAppDomain() && !__native_dllmain_reg && __native_startup_state == __enative_startup_state.__uninitialized;
     }
 
-    internal static void ResetAppExitCount()
+    internal static void ClearUnloadHandlerActive()
     {
         UnloadHandlerActive = 0;
     }
@@ -54,41 +54,41 @@ internal unsafe partial class Module1
         UnloadHandlerEntered = 0;
     }
 
-    internal static void ClearExitFlag()
+    internal static void ClearInitializationCompleted()
     {
         InitializationCompleted = false;
     }
 
-    internal static void ResetProgressKd()
+    internal static void ResetVtablesProgress()
     {
-        VtablesState = b.Progress.State.NotStarted;
+        VtablesState = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
-    internal static void ResetProgressJy()
+    internal static void ResetNativeProgress()
     {
-        NativeState = b.Progress.State.NotStarted;
+        NativeState = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
-    internal static void ResetProgressKg()
+    internal static void ResetPerProcessProgress()
     {
-        PerProcessState = b.Progress.State.NotStarted;
+        PerProcessState = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
-    internal static void ResetProgressJt()
+    internal static void ResetPerAppDomainProgress()
     {
-        PerAppDomainState = b.Progress.State.NotStarted;
+        PerAppDomainState = CrtImplementationDetails.Progress.State.NotStarted;
     }
 
-    internal static void LoadDefaultDomain(b.LanguageSupport* e)
+    internal static void LoadDefaultDomain(CrtImplementationDetails.LanguageSupport* e)
     {
-        SetHandleMessage((ConnectionString*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        SetHandleMessage((GcrootString*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         InitializeDefaultDomain();
     }
 
     [DebuggerStepThrough]
-    internal static void RegisterUnloadHandler(b.LanguageSupport* e)
+    internal static void RegisterUnloadHandler(CrtImplementationDetails.LanguageSupport* e)
     {
-        SetHandleMessage((ConnectionString*)e, "The C++ module failed to load during registration for the unload events.\n");
+        SetHandleMessage((GcrootString*)e, "The C++ module failed to load during registration for the unload events.\n");
         RegisterDomainUnload(new EventHandler(OnDomainUnload));
     }
 
@@ -136,7 +136,7 @@ internal unsafe partial class Module1
 
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [DebuggerStepThrough]
-    internal static void ReleaseAfterFailure(b.LanguageSupport* e, Exception innerException)
+    internal static void ReleaseAfterFailure(CrtImplementationDetails.LanguageSupport* e, Exception innerException)
     {
         try
         {
@@ -161,7 +161,7 @@ internal unsafe partial class Module1
 
     [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
     [DebuggerStepThrough]
-    internal static void LoadNativeModuleSafely(b.LanguageSupport* e)
+    internal static void LoadNativeModuleSafely(CrtImplementationDetails.LanguageSupport* e)
     {
         bool counted = false;
         RuntimeHelpers.PrepareConstrainedRegions();
@@ -169,7 +169,7 @@ internal unsafe partial class Module1
         {
             // The message is stored first so that any failure below is reported with it through
             // GetHandleMessage.
-            SetHandleMessage((ConnectionString*)e, "The C++ module failed to load.\n");
+            SetHandleMessage((GcrootString*)e, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             // The increment sits in the finally of an empty try, so it and setting counted run as
             // one unit. The handlers use counted to tell whether __lockCount has to be given back.
@@ -193,7 +193,7 @@ internal unsafe partial class Module1
                 ReleaseAfterFailure(e, exception);
             }
 
-            ThrowModuleLoadException(GetHandleMessage((ConnectionString*)e), exception);
+            ThrowModuleLoadException(GetHandleMessage((GcrootString*)e), exception);
         }
         catch
         {
@@ -202,23 +202,23 @@ internal unsafe partial class Module1
                 ReleaseAfterFailure(e, null);
             }
 
-            ThrowModuleLoadException(GetHandleMessage((ConnectionString*)e), (Exception)null);
+            ThrowModuleLoadException(GetHandleMessage((GcrootString*)e), (Exception)null);
         }
     }
 
-    internal static b.LanguageSupport* AttachNativeHandle(b.LanguageSupport* e)
+    internal static CrtImplementationDetails.LanguageSupport* AttachNativeHandle(CrtImplementationDetails.LanguageSupport* e)
     {
-        AllocHandleSlot((ConnectionString*)e);
+        AllocHandleSlot((GcrootString*)e);
         return e;
     }
 
-    internal static void FreeNativeHandle(b.LanguageSupport* e)
+    internal static void FreeNativeHandle(CrtImplementationDetails.LanguageSupport* e)
     {
-        FreeHandleSlot((ConnectionString*)e);
+        FreeHandleSlot((GcrootString*)e);
     }
 
     [DebuggerStepThrough]
-    internal static ConnectionString* AllocHandleSlot(ConnectionString* e)
+    internal static GcrootString* AllocHandleSlot(GcrootString* e)
     {
         // The handle starts with a null target, and SetHandleMessage later swaps in a string. Its
         // pointer lives in the first word of e, so every accessor below needs this to have run and
@@ -229,7 +229,7 @@ internal unsafe partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal static void FreeHandleSlot(ConnectionString* e)
+    internal static void FreeHandleSlot(GcrootString* e)
     {
         IntPtr pointer = new IntPtr(*(void**)e);
         GCHandle handle = (GCHandle)pointer;
@@ -239,7 +239,7 @@ internal unsafe partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal static ConnectionString* SetHandleMessage(ConnectionString* e, string t)
+    internal static GcrootString* SetHandleMessage(GcrootString* e, string t)
     {
         IntPtr pointer = new IntPtr(*(void**)e);
         GCHandle handle = (GCHandle)pointer;
@@ -247,7 +247,7 @@ internal unsafe partial class Module1
         return e;
     }
 
-    internal static string GetHandleMessage(ConnectionString* e)
+    internal static string GetHandleMessage(GcrootString* e)
     {
         IntPtr pointer = new IntPtr(*(void**)e);
         GCHandle handle = (GCHandle)pointer;
@@ -378,13 +378,13 @@ internal unsafe partial class Module1
 
     internal static sbyte* GetLogicErrorMessage(std.logic_error* e)
     {
-        return GetStdStringChars((NativeValueX*)((byte*)e + 12));
+        return GetStdStringChars((basic_string*)((byte*)e + 12));
     }
 
     [DebuggerStepThrough]
     internal static ModuleHandle GetThisModuleHandle()
     {
-        return typeof(b.ThisModule).Module.ModuleHandle;
+        return typeof(CrtImplementationDetails.ThisModule).Module.ModuleHandle;
     }
 
     [DebuggerStepThrough]
@@ -434,20 +434,20 @@ internal unsafe partial class Module1
 
     internal static void RegisterAtExitHandler()
     {
-        _atexit_m((delegate*<void>)&ecm);
+        _atexit_m((delegate*<void>)&DestroyTheApp);
     }
 
-    internal static void ExitMetApp(CMetApp* e)
+    internal static void DestroyMetApp(CMetApp* e)
     {
-        fhc((CAmverSeasApp*)e);
+        DestroyAmverSeasApp((CAmverSeasApp*)e);
     }
 
-    internal static void ExitDataLoggerApp(CAutoImetDataLoggerApp* e)
+    internal static void DestroyDataLoggerApp(CAutoImetDataLoggerApp* e)
     {
-        fhc((CAmverSeasApp*)e);
+        DestroyAmverSeasApp((CAmverSeasApp*)e);
     }
 
-    internal static int RunDataLoggerApp(CAutoImetDataLoggerApp* e)
+    internal static int InitializeDataLoggerApp(CAutoImetDataLoggerApp* e)
     {
         return BaseInitializeApp((CAmverSeasApp*)e);
     }
@@ -460,13 +460,13 @@ internal unsafe partial class Module1
     {
     }
 
-    internal static void DisableWindow(CWnd* e)
+    internal static void DisableControl(CWnd* e)
     {
         // Offset 32 of the window object holds the window handle passed to EnableWindow.
         EnableWindow(*(int*)((byte*)e + 32), 0);
     }
 
-    internal static void EnableWindowHandle(CWnd* e)
+    internal static void EnableControl(CWnd* e)
     {
         EnableWindow(*(int*)((byte*)e + 32), 1);
     }
@@ -477,7 +477,7 @@ internal unsafe partial class Module1
         return DialogCreate(e, (sbyte*)(ushort)nIDTemplate, pParentWnd);
     }
 
-    internal static CRuntimeClass* GetRuntimeClassPtr()
+    internal static CRuntimeClass* GetTransmissionDlgRuntimeClass()
     {
         return DialogRuntimeClass();
     }
@@ -494,13 +494,13 @@ internal unsafe partial class Module1
     internal static void OnTransmissionDlgShow(CArchiveTransmissionDlg* e, int bShow, uint nStatus)
     {
         WindowDefault((CWnd*)e);
-        eea(e);
+        EnableTransmissionControl(e);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool TextEquals(DwordValue* str1, DwordValue* str2)
+    internal static bool TextNotEquals(CString* str1, CString* str2)
     {
-        return CompareStrings(str1, GetString((NativeCharPtr*)str2)) != 0;
+        return CompareStrings(str1, GetString((CString*)str2)) != 0;
     }
 
     internal static void ReleaseAllocatorBuffer(ElementAllocator* e)
@@ -513,9 +513,9 @@ internal unsafe partial class Module1
         delete(*(void**)e);
     }
 
-    internal static ElementRange* GetElementRange(VectorState* e, ElementRange* f)
+    internal static StringRange* GetStringRange(StringVector* e, StringRange* f)
     {
-        NativeValueX* first = *(NativeValueX**)((byte*)e + 12);
+        basic_string* first = *(basic_string**)((byte*)e + 12);
         *(int*)f = 0;
         // An iterator is formed only when first is not past last; otherwise the invalid-parameter
         // handler runs. The range record holds the owner word from e at offset 0 and the position
@@ -526,13 +526,13 @@ internal unsafe partial class Module1
         }
 
         *(int*)f = *(int*)e;
-        *(NativeValueX**)((byte*)f + 4) = first;
+        *(basic_string**)((byte*)f + 4) = first;
         return f;
     }
 
-    internal static ElementRange* GetElementRangeFromEnd(VectorState* e, ElementRange* f)
+    internal static StringRange* GetStringRangeFromEnd(StringVector* e, StringRange* f)
     {
-        NativeValueX* last = *(NativeValueX**)((byte*)e + 16);
+        basic_string* last = *(basic_string**)((byte*)e + 16);
         *(int*)f = 0;
         if (!(*(uint*)((byte*)e + 12) <= (uint)last))
         {
@@ -540,12 +540,12 @@ internal unsafe partial class Module1
         }
 
         *(int*)f = *(int*)e;
-        *(NativeValueX**)((byte*)f + 4) = last;
+        *(basic_string**)((byte*)f + 4) = last;
         return f;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool ReserveElements(VectorState* e, uint _Capacity)
+    internal static bool ReserveElements(StringVector* e, uint _Capacity)
     {
         *(int*)((byte*)e + 12) = 0;
         *(int*)((byte*)e + 16) = 0;
@@ -566,29 +566,29 @@ internal unsafe partial class Module1
 
         // The layout used throughout is allocator at +8, first at +12, last at +16 and end of
         // storage at +20. Last starts equal to first, so the vector is reserved but empty.
-        NativeValueX* block = (NativeValueX*)@new(_Capacity * 28u);
-        *(NativeValueX**)((byte*)e + 12) = block;
-        *(NativeValueX**)((byte*)e + 16) = block;
-        *(NativeValueX**)((byte*)e + 20) = (NativeValueX*)((byte*)block + (int)_Capacity * 28);
+        basic_string* block = (basic_string*)@new(_Capacity * 28u);
+        *(basic_string**)((byte*)e + 12) = block;
+        *(basic_string**)((byte*)e + 16) = block;
+        *(basic_string**)((byte*)e + 20) = (basic_string*)((byte*)block + (int)_Capacity * 28);
         return true;
     }
 
-    internal static void ClearElements(VectorState* e)
+    internal static void ClearElements(StringVector* e)
     {
-        NativeValueX* current, last;
+        basic_string* current, last;
         uint first = *(uint*)((byte*)e + 12);
         // Each 28-byte element is destroyed before the block is freed. A null first skips both
         // steps and only resets the pointers.
         if (first != 0u)
         {
-            last = *(NativeValueX**)((byte*)e + 16);
-            current = (NativeValueX*)first;
+            last = *(basic_string**)((byte*)e + 16);
+            current = (basic_string*)first;
             if (current != last)
             {
                 do
                 {
                     DestroyElement(current);
-                    current = (NativeValueX*)((byte*)current + 28);
+                    current = (basic_string*)((byte*)current + 28);
                 }
                 while (current != last);
             }
@@ -680,21 +680,21 @@ internal unsafe partial class Module1
         *(int*)((byte*)e + 20) = 0;
     }
 
-    internal static void DestroyElementRange(VectorState* e, NativeValueX* _First, NativeValueX* _Last)
+    internal static void DestroyElementRange(StringVector* e, basic_string* _First, basic_string* _Last)
     {
-        NativeValueX* current = _First;
+        basic_string* current = _First;
         if (_First != _Last)
         {
             do
             {
                 DestroyElement(current);
-                current = (NativeValueX*)((byte*)current + 28);
+                current = (basic_string*)((byte*)current + 28);
             }
             while (current != _Last);
         }
     }
 
-    internal static void DeallocateElements(ByteBlockA* e, NativeValueX* _Ptr, uint __unnamed001)
+    internal static void DeallocateElements(StdStringAllocator* e, basic_string* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
@@ -713,14 +713,14 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void DeallocateSections(ByteBlockB* e, CIniFile.section* _Ptr, uint __unnamed001)
+    internal static void DeallocateSections(SectionAllocator* e, CIniFile.section* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
 
-    internal static void ConstructElementAt(ByteBlockA* e, NativeValueX* _Ptr, NativeValueX* _Val)
+    internal static void ConstructElementAt(StdStringAllocator* e, basic_string* _Ptr, basic_string* _Val)
     {
-        NativeValueX* local = _Ptr;
+        basic_string* local = _Ptr;
         void* place = (void*)_Ptr;
         bool done = false;
         try
@@ -756,7 +756,7 @@ internal unsafe partial class Module1
     internal static int OpenSerialPort(CSerialMFC* e, sbyte* lpszDevice, CWnd* pwndDest, uint nComMsg, int lParam, uint dwInQueue, uint dwOutQueue)
     {
         HWND__* window;
-        // A null destination window passes a null window handle to gls.
+        // A null destination window passes a null window handle to OpenSerialWnd.
         if (pwndDest == null)
         {
             window = null;
@@ -766,7 +766,7 @@ internal unsafe partial class Module1
             window = *(HWND__**)((byte*)pwndDest + 32);
         }
 
-        return gls((CSerialWnd*)e, lpszDevice, window, nComMsg, lParam, dwInQueue, dwOutQueue);
+        return OpenSerialWnd((CSerialWnd*)e, lpszDevice, window, nComMsg, lParam, dwInQueue, dwOutQueue);
     }
 
     internal static CObject* CreateDataLoggerDoc()
@@ -778,7 +778,7 @@ internal unsafe partial class Module1
         {
             if (memory != null)
             {
-                document = egi(memory);
+                document = ConstructDataLoggerDoc(memory);
             }
             else
             {
@@ -802,7 +802,7 @@ internal unsafe partial class Module1
 
     internal static void CloseSerialPort(CSerialMFC* e)
     {
-        glr((CSerialWnd*)e);
+        CloseSerialWnd((CSerialWnd*)e);
     }
 
     internal static CWSocketClient* GetSocketClient(CAutoImetDataLoggerDoc* e)
@@ -825,46 +825,46 @@ internal unsafe partial class Module1
         return GetDocumentModified((CDocument*)e) != 0 ? 1 : 0;
     }
 
-    internal static RowVector* GetDataBuffer(CAutoImetDataLoggerDoc* e)
+    internal static RowVector* GetPositionRows(CAutoImetDataLoggerDoc* e)
     {
         return *(RowVector**)((byte*)e + 1024);
     }
 
-    internal static void UpdateAverageValue(CAutoImetDataLoggerDoc* e)
+    internal static void UpdateSpeedMadeGood(CAutoImetDataLoggerDoc* e)
     {
         RowVector* rows = *(RowVector**)((byte*)e + 1024);
         // Rows 0 and 12 must both have their first two columns set, and -1 marks a missing value.
         // If any of the four is missing, the value at 656 keeps its old contents. The buffer must
         // hold at least 13 rows. The rhumb distance between the two rows is divided by 3, so 36
         // becomes 12.
-        if (*ekm(eis(rows, 0u), 0u) != -1d && *ekm(eis(rows, 0u), 1u) != -1d
-            && *ekm(eis(rows, 12u), 0u) != -1d && *ekm(eis(rows, 12u), 1u) != -1d)
+        if (*DoubleAt(RowAt(rows, 0u), 0u) != -1d && *DoubleAt(RowAt(rows, 0u), 1u) != -1d
+            && *DoubleAt(RowAt(rows, 12u), 0u) != -1d && *DoubleAt(RowAt(rows, 12u), 1u) != -1d)
         {
             *(double*)((byte*)e + 656) =
-                CalculateRhumbDistance(ekm(eis(rows, 0u), 0u), ekm(eis(rows, 0u), 1u),
-                                       ekm(eis(rows, 12u), 0u), ekm(eis(rows, 12u), 1u)) / 3d;
+                CalculateRhumbDistance(DoubleAt(RowAt(rows, 0u), 0u), DoubleAt(RowAt(rows, 0u), 1u),
+                                       DoubleAt(RowAt(rows, 12u), 0u), DoubleAt(RowAt(rows, 12u), 1u)) / 3d;
         }
     }
 
-    internal static void UpdateSlopeValue(CAutoImetDataLoggerDoc* e)
+    internal static void UpdateCourseMadeGood(CAutoImetDataLoggerDoc* e)
     {
         RowVector* rows = *(RowVector**)((byte*)e + 1024);
-        // This uses the same -1 guard as UpdateAverageValue. The bearing runs from row 0 to row
+        // This uses the same -1 guard as UpdateSpeedMadeGood. The bearing runs from row 0 to row
         // 12, and the value at 664 is kept when any coordinate is missing.
-        if (*ekm(eis(rows, 0u), 0u) != -1d && *ekm(eis(rows, 0u), 1u) != -1d
-            && *ekm(eis(rows, 12u), 0u) != -1d && *ekm(eis(rows, 12u), 1u) != -1d)
+        if (*DoubleAt(RowAt(rows, 0u), 0u) != -1d && *DoubleAt(RowAt(rows, 0u), 1u) != -1d
+            && *DoubleAt(RowAt(rows, 12u), 0u) != -1d && *DoubleAt(RowAt(rows, 12u), 1u) != -1d)
         {
             *(double*)((byte*)e + 664) =
-                ComputeBearing(ekm(eis(rows, 0u), 0u), ekm(eis(rows, 0u), 1u),
-                               ekm(eis(rows, 12u), 0u), ekm(eis(rows, 12u), 1u));
+                ComputeBearing(DoubleAt(RowAt(rows, 0u), 0u), DoubleAt(RowAt(rows, 0u), 1u),
+                               DoubleAt(RowAt(rows, 12u), 0u), DoubleAt(RowAt(rows, 12u), 1u));
         }
     }
 
-    internal static void CleanupDocumentData(CAutoImetDataLoggerDoc* e)
+    internal static void OnCloseDataLoggerDoc(CAutoImetDataLoggerDoc* e)
     {
-        // The acquisition stops first (egz: only while egr returns 1 are the threads at 3172 and
-        // 3176 stopped, followed by egt). The base cleanup always runs last.
-        egz((int)e);
+        // The acquisition stops first (StopAcquisition: only while IsAcquiring returns 1 are the threads at 3172 and
+        // 3176 stopped, followed by CloseAcquisitionPort). The base cleanup always runs last.
+        StopAcquisition((int)e);
         DocumentOnCloseDocument((CDocument*)e);
     }
 
@@ -873,13 +873,13 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool TextEqualsAnsi(DwordValue* str1, sbyte* psz2)
+    internal static bool TextEqualsAnsi(CString* str1, sbyte* psz2)
     {
         return CompareStrings(str1, psz2) == 0;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool TextEquals(DwordValue* str1, sbyte* psz2)
+    internal static bool TextNotEquals(CString* str1, sbyte* psz2)
     {
         return CompareStrings(str1, psz2) != 0;
     }
@@ -906,8 +906,8 @@ internal unsafe partial class Module1
         if (first != 0u)
         {
             std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-            // eph releases each row's own storage before the row block itself is freed.
-            eph((DoubleVector*)first, *(DoubleVector**)((byte*)e + 16), (ByteBlockC*)((byte*)e + 8), tag);
+            // DestroyRows releases each row's own storage before the row block itself is freed.
+            DestroyRows((DoubleVector*)first, *(DoubleVector**)((byte*)e + 16), (RowAllocator*)((byte*)e + 8), tag);
             delete(*(void**)((byte*)e + 12));
         }
 
@@ -932,10 +932,10 @@ internal unsafe partial class Module1
     internal static void DestroyRowRange(RowVector* e, DoubleVector* _First, DoubleVector* _Last)
     {
         std._Nonscalar_ptr_iterator_tag tag = default(std._Nonscalar_ptr_iterator_tag);
-        eph(_First, _Last, (ByteBlockC*)((byte*)e + 8), tag);
+        DestroyRows(_First, _Last, (RowAllocator*)((byte*)e + 8), tag);
     }
 
-    internal static void DeallocateDoubles(ByteBlockC* e, DoubleVector* _Ptr, uint __unnamed001)
+    internal static void DeallocateDoubles(RowAllocator* e, DoubleVector* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
@@ -1015,7 +1015,7 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static void ConstructRowAt(ByteBlockC* e, DoubleVector* _Ptr, DoubleVector* _Val)
+    internal static void ConstructRowAt(RowAllocator* e, DoubleVector* _Ptr, DoubleVector* _Val)
     {
         DoubleVector* local = _Ptr;
         void* place = (void*)_Ptr;
@@ -1024,7 +1024,7 @@ internal unsafe partial class Module1
         {
             if (_Ptr != null)
             {
-                eot(_Ptr, _Val);
+                CopyConstructDoubles(_Ptr, _Val);
             }
 
             done = true;
@@ -1049,10 +1049,10 @@ internal unsafe partial class Module1
             int rightLast = *(int*)((byte*)_Right + 16);
             rightFirst = *(int*)((byte*)_Right + 12);
             count = rightLast - rightFirst >> 3;
-            // An empty source just clears e through epm.
+            // An empty source just clears e through ClearDoubles.
             if (count == 0)
             {
-                epm(e);
+                ClearDoubles(e);
             }
             else
             {

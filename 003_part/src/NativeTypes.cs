@@ -44,9 +44,7 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 12), NativeCppClass] internal struct CMetAdminDataProvider { }
 [StructLayout(LayoutKind.Sequential, Size = 12), NativeCppClass] internal struct CWMOTablesDataProvider { }
 /// <summary>gcroot&lt;String^&gt;: a GCHandle in 4 bytes.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct ConnectionString { }
-/// <summary>A CString seen as its character pointer.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct NativeCharPtr { }
+[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct GcrootString { }
 
 /// <summary>One observation: CStrings from 12 to 88 (dew point 12, pressure 16, pressure
 /// tendency 20, humidity 24, air 28, sea 32, true wind speed 36 and direction 40, wet bulb 44,
@@ -119,10 +117,10 @@ using System.Runtime.InteropServices;
 /// <summary>Vectors: proxy 0, allocator 8, first 12, last 16, end 20. Rows are vectors of doubles.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct DoubleVector { }
 [StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct RowVector { }
-[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct VectorState { }
+[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct StringVector { }
 [StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct SectionVector { }
 [StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct DoubleRange { }
-[StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct ElementRange { }
+[StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct StringRange { }
 [StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct SectionRange { }
 [StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct RowBuffer { }
 [StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct RowBufferPtr { }
@@ -133,15 +131,14 @@ using System.Runtime.InteropServices;
 namespace std
 {
 	[StructLayout(LayoutKind.Sequential, Size = 40), NativeCppClass] internal struct logic_error { }
-	[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct DataVector { }
-	[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct VectorOfDataVectors { }
-	[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct cc { }
+	[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct CStringVector { }
+	[StructLayout(LayoutKind.Sequential, Size = 24), NativeCppClass] internal struct CStringVectorVector { }
 	[StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct BufferIterator { }
 	[StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct VectorIterator { }
 	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct PointerBlock { }
 	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct PointerHolder { }
-	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct ByteBlockE { }
-	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct ByteBlockF { }
+	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct CStringAllocator { }
+	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct CStringVectorAllocator { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Nonscalar_ptr_iterator_tag { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Range_checked_iterator_tag { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct forward_iterator_tag { }

@@ -56,7 +56,7 @@ internal partial class Module1
 	internal unsafe static int AfxWinMain(CAmverSeasApp* app)
 	{
 		bool met = *(int*)((byte*)app + 232) == 1;
-		int ok = met ? Module1.InitializeApp((CMetApp*)app) : Module1.RunDataLoggerApp((CAutoImetDataLoggerApp*)app);
+		int ok = met ? Module1.InitializeApp((CMetApp*)app) : Module1.InitializeDataLoggerApp((CAutoImetDataLoggerApp*)app);
 		int code = ok != 0 ? Module1.RunMessageLoop(Console.In) : 1;
 		if (met)
 			Module1.ExitInstance((CMetApp*)app);
@@ -66,19 +66,19 @@ internal partial class Module1
 	}
 
 	/// <summary>The at-exit destructor of the app object.</summary>
-	internal unsafe static void ecm()
+	internal unsafe static void DestroyTheApp()
 	{
 		if (s_theApp == null)
 			return;
 		if (*(int*)((byte*)s_theApp + 232) == 1)
-			Module1.ExitMetApp((CMetApp*)s_theApp);
+			Module1.DestroyMetApp((CMetApp*)s_theApp);
 		else
-			Module1.ExitDataLoggerApp((CAutoImetDataLoggerApp*)s_theApp);
+			Module1.DestroyDataLoggerApp((CAutoImetDataLoggerApp*)s_theApp);
 		s_theApp = null;
 	}
 
 	/// <summary>~CAmverSeasApp: the module state forgets the app.</summary>
-	internal unsafe static void fhc(CAmverSeasApp* e)
+	internal unsafe static void DestroyAmverSeasApp(CAmverSeasApp* e)
 	{
 		Module1.DestroyStringHandle((byte*)e + 208);
 		Module1.SetCurrentApp(null);
@@ -95,7 +95,7 @@ internal partial class Module1
 		Module1.CreateMetAdminDatabase(provider);
 		for (int check = 0; check < 5; check++)
 			if (!Module1.MetAdminTableCheck(provider, check))
-				Module1.AfxMessageBox(Module1.GetHandleMessage((ConnectionString*)provider), 48U, 0U);
+				Module1.AfxMessageBox(Module1.GetHandleMessage((GcrootString*)provider), 48U, 0U);
 		CMetSensorsSetup* sensors = (CMetSensorsSetup*)Module1.NewZeroed(52U);
 		Module1.InitializeSensors(sensors);
 		*(int*)((byte*)e + 236) = (int)sensors;
@@ -150,7 +150,7 @@ internal partial class Module1
 	}
 
 	/// <summary>The sensor set-up (236) that InitInstance made goes at ExitInstance.</summary>
-	internal unsafe static void ReleaseAppObject(void* e) => Module1.delete(e);
+	internal unsafe static void ReleaseSensorsSetup(void* e) => Module1.delete(e);
 
 	internal unsafe static CSeasStatusBar* ConstructStatusBar(CSeasStatusBar* e) => (CSeasStatusBar*)Module1.Zero(e, 168);
 
@@ -178,7 +178,7 @@ internal partial class Module1
 	/// threads; the port's device at 2444, its rate (4800) at 2480 and data bits (8) at 2484, the
 	/// instruments' active flags from 2448 (GPS, barometer, thermometer, anemometer, hygrometer),
 	/// the RCS data at 1084 and meta data at 1420.</summary>
-	internal unsafe static CAutoImetDataLoggerDoc* egi(CAutoImetDataLoggerDoc* e)
+	internal unsafe static CAutoImetDataLoggerDoc* ConstructDataLoggerDoc(CAutoImetDataLoggerDoc* e)
 	{
 		Module1.Zero(e, 3184);
 		Module1.ResetMeteorologicalData((CMeteorologicalData*)((byte*)e + 84));
@@ -188,7 +188,7 @@ internal partial class Module1
 			*(int*)((byte*)e + 2448 + i * 4) = 1;
 		Module1.SetStringText((byte*)e + 2480, "4800");
 		Module1.SetStringText((byte*)e + 2484, "8");
-		*(void***)e = Module1.NewVtable((delegate*<CAutoImetDataLoggerDoc*, void>)&Module1.CleanupDocumentData, null, null);
+		*(void***)e = Module1.NewVtable((delegate*<CAutoImetDataLoggerDoc*, void>)&Module1.OnCloseDataLoggerDoc, null, null);
 		return e;
 	}
 }

@@ -4,7 +4,7 @@
 internal partial class Module1
 {
 	/// <summary>rows[i]: the row's vector, range-checked.</summary>
-	internal unsafe static DoubleVector* eis(RowVector* rows, uint i)
+	internal unsafe static DoubleVector* RowAt(RowVector* rows, uint i)
 	{
 		if (i >= Module1.GetRowCount(rows))
 			Module1._invalid_parameter_noinfo();
@@ -12,7 +12,7 @@ internal partial class Module1
 	}
 
 	/// <summary>row[j]: the element, range-checked.</summary>
-	internal unsafe static double* ekm(DoubleVector* row, uint j)
+	internal unsafe static double* DoubleAt(DoubleVector* row, uint j)
 	{
 		if (j >= (uint)((*(int*)((byte*)row + 16) - *(int*)((byte*)row + 12)) >> 3))
 			Module1._invalid_parameter_noinfo();
@@ -20,7 +20,7 @@ internal partial class Module1
 	}
 
 	/// <summary>vector&lt;double&gt;'s copy constructor.</summary>
-	internal unsafe static void eot(DoubleVector* e, DoubleVector* other)
+	internal unsafe static void CopyConstructDoubles(DoubleVector* e, DoubleVector* other)
 	{
 		uint count = (uint)((*(int*)((byte*)other + 16) - *(int*)((byte*)other + 12)) >> 3);
 		if (Module1.ReserveDoubles(e, count))
@@ -28,14 +28,14 @@ internal partial class Module1
 	}
 
 	/// <summary>Destroys the rows [first, last).</summary>
-	internal unsafe static void eph(DoubleVector* first, DoubleVector* last, ByteBlockC* allocator, std._Nonscalar_ptr_iterator_tag tag)
+	internal unsafe static void DestroyRows(DoubleVector* first, DoubleVector* last, RowAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag)
 	{
 		for (; first != last; first = (DoubleVector*)((byte*)first + 24))
 			Module1.ClearDoubleVector(first);
 	}
 
 	/// <summary>vector&lt;double&gt;::clear: keeps the storage.</summary>
-	internal unsafe static void epm(DoubleVector* e)
+	internal unsafe static void ClearDoubles(DoubleVector* e)
 	{
 		*(int*)((byte*)e + 16) = *(int*)((byte*)e + 12);
 	}
@@ -57,7 +57,7 @@ internal partial class Module1
 	}
 
 	/// <summary>Copy-constructs the CStrings [first, last) into raw storage at dest; returns the end.</summary>
-	internal unsafe static DwordValue* UninitializedCopy(std.DataVector* vector, DwordValue* first, DwordValue* last, DwordValue* dest)
+	internal unsafe static CString* UninitializedCopy(std.CStringVector* vector, CString* first, CString* last, CString* dest)
 	{
 		for (; first != last; first++, dest++)
 			Module1.ConstructStringHandle(dest, first);
@@ -65,48 +65,48 @@ internal partial class Module1
 	}
 
 	/// <summary>vector&lt;CString&gt;::clear.</summary>
-	internal unsafe static void ClearVector(std.DataVector* vector)
+	internal unsafe static void ClearVector(std.CStringVector* vector)
 	{
-		for (DwordValue* p = *(DwordValue**)((byte*)vector + 12); p != *(DwordValue**)((byte*)vector + 16); p++)
+		for (CString* p = *(CString**)((byte*)vector + 12); p != *(CString**)((byte*)vector + 16); p++)
 			Module1.DestroyStringHandle(p);
 		*(int*)((byte*)vector + 16) = *(int*)((byte*)vector + 12);
 	}
 
 	/// <summary>vector&lt;CString&gt;'s copy constructor.</summary>
-	internal unsafe static void CopyConstructVector(std.DataVector* e, std.DataVector* other)
+	internal unsafe static void CopyConstructVector(std.CStringVector* e, std.CStringVector* other)
 	{
 		uint count = (uint)((*(int*)((byte*)other + 16) - *(int*)((byte*)other + 12)) >> 2);
 		if (Module1.AllocateVectorBuffer(e, count))
-			*(DwordValue**)((byte*)e + 16) = Module1.UninitializedCopy(e, *(DwordValue**)((byte*)other + 12), *(DwordValue**)((byte*)other + 16), *(DwordValue**)((byte*)e + 12));
+			*(CString**)((byte*)e + 16) = Module1.UninitializedCopy(e, *(CString**)((byte*)other + 12), *(CString**)((byte*)other + 16), *(CString**)((byte*)e + 12));
 	}
 
 	/// <summary>Destroys the vectors [first, last).</summary>
-	internal unsafe static void DestroyDataVectors(std.DataVector* first, std.DataVector* last, std.ByteBlockF* allocator, std._Nonscalar_ptr_iterator_tag tag)
+	internal unsafe static void DestroyCStringVectors(std.CStringVector* first, std.CStringVector* last, std.CStringVectorAllocator* allocator, std._Nonscalar_ptr_iterator_tag tag)
 	{
-		for (; first != last; first = (std.DataVector*)((byte*)first + 24))
+		for (; first != last; first = (std.CStringVector*)((byte*)first + 24))
 			Module1.ReleaseVectorBuffer(first);
 	}
 
 	/// <summary>CIniFile::section's destructor: its three string vectors.</summary>
 	internal unsafe static void DestroySection(CIniFile.section* section)
 	{
-		Module1.ClearElements((VectorState*)section);
-		Module1.ClearElements((VectorState*)((byte*)section + 24));
-		Module1.ClearElements((VectorState*)((byte*)section + 48));
+		Module1.ClearElements((StringVector*)section);
+		Module1.ClearElements((StringVector*)((byte*)section + 24));
+		Module1.ClearElements((StringVector*)((byte*)section + 48));
 	}
 
 	/// <summary>The owning holders (owns at 0, pointer at 4) delete what they own.</summary>
-	internal unsafe static void ein(ResourceHandle* e)
+	internal unsafe static void ReleaseResourceHandle(ResourceHandle* e)
 	{
 		if (*(int*)e != 0)
 			Module1.delete(*(void**)((byte*)e + 4));
 		*(int*)e = 0;
 	}
 
-	internal unsafe static void ejz(OwnedPointer* e) => Module1.ein((ResourceHandle*)e);
+	internal unsafe static void ReleaseOwnedPointer(OwnedPointer* e) => Module1.ReleaseResourceHandle((ResourceHandle*)e);
 
 	/// <summary>The shared holder (pointer at 0, reference count at 4): the last one deletes both.</summary>
-	internal unsafe static void ekc(SharedPointer* e)
+	internal unsafe static void ReleaseSharedPointer(SharedPointer* e)
 	{
 		int* count = *(int**)((byte*)e + 4);
 		if (count != null && --*count == 0)
