@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-/// <summary>The application: CWinApp's members, then CAmverSeasApp's (see Module1.8.cs: the data folder at 192, the main frame at 196).</summary>
+/// <summary>The application: CWinApp's members, then CAmverSeasApp's (see ProgramStartAndMessageMaps.cs: the data folder at 192, the main frame at 196).</summary>
 [StructLayout(LayoutKind.Sequential, Size = 256)]
 [NativeCppClass]
 internal struct CAmverReporterApp
