@@ -67,7 +67,7 @@ internal partial class Module1
 
     /// <summary>The arrival report's OK: its values into the document's arrival report, or the
     /// error list when its position is wrong.</summary>
-    internal static unsafe void dde(CArrivalReportDlg* dlg)
+    internal static unsafe void SaveArrivalReport(CArrivalReportDlg* dlg)
     {
         if (UpdateData((CWnd*)dlg, 1) == 0)
         {
@@ -95,7 +95,7 @@ internal partial class Module1
     /// <summary>The position report's OK: present and next positions, speed, course and remarks into
     /// the document's position report, its medical staff and relay checks (1003 to 1151) into the
     /// document's, or the error list.</summary>
-    internal static unsafe void dlg(CPositionReportDlg* dlg)
+    internal static unsafe void SavePositionReport(CPositionReportDlg* dlg)
     {
         if (UpdateData((CWnd*)dlg, 1) == 0)
         {
@@ -131,7 +131,7 @@ internal partial class Module1
     }
 
     /// <summary>The position report's clear: the report is reset and the fields emptied.</summary>
-    internal static unsafe void dll(CPositionReportDlg* dlg)
+    internal static unsafe void ClearPositionReport(CPositionReportDlg* dlg)
     {
         djv((CPositionReport*)((nint)ReporterDocument + DocumentPositionReport));
         foreach (int offset in new[] { 388, 476, 564, 652, 740, 828, 1100, 1188, 1276, 1364, 1452, 1540, 1628, 1716, 1804, 2508 })
@@ -160,21 +160,21 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int dpn(CSailingPlanDlg* dlg) => GroupEmpty(dlg, 1070, 1071, 1073, 1075, 1077, 1079);
+    internal static unsafe int IsDepartureEmpty(CSailingPlanDlg* dlg) => GroupEmpty(dlg, 1070, 1071, 1073, 1075, 1077, 1079);
 
-    internal static unsafe int dpo(CSailingPlanDlg* dlg) => GroupEmpty(dlg, 1126, 1128, 1092, 1130, 1132, 1091);
+    internal static unsafe int IsRouteWayPointEmpty(CSailingPlanDlg* dlg) => GroupEmpty(dlg, 1126, 1128, 1092, 1130, 1132, 1091);
 
-    internal static unsafe int dpp(CSailingPlanDlg* dlg) => GroupEmpty(dlg, 1118, 1119, 1109, 1120, 1121, 1110);
+    internal static unsafe int IsDestinationEmpty(CSailingPlanDlg* dlg) => GroupEmpty(dlg, 1118, 1119, 1109, 1120, 1121, 1110);
 
-    internal static unsafe void dpq(CSailingPlanDlg* dlg)
+    internal static unsafe void ClearDeparture(CSailingPlanDlg* dlg)
     {
         ClearGroup(dlg, 204, s_departure);
         EmptyString((byte*)dlg + 1004);
     }
 
-    internal static unsafe void dps(CSailingPlanDlg* dlg) => ClearGroup(dlg, 1268, s_route);
+    internal static unsafe void ClearRouteWayPoint(CSailingPlanDlg* dlg) => ClearGroup(dlg, 1268, s_route);
 
-    internal static unsafe void dpr(CSailingPlanDlg* dlg)
+    internal static unsafe void ClearDestination(CSailingPlanDlg* dlg)
     {
         ClearGroup(dlg, 2240, s_destination);
         EmptyString((byte*)dlg + 3040);
@@ -183,7 +183,7 @@ internal partial class Module1
     }
 
     /// <summary>The departure group into the plan's departure way point, port name and all.</summary>
-    internal static unsafe void dpw(CSailingPlanDlg* dlg)
+    internal static unsafe void TakeDeparture(CSailingPlanDlg* dlg)
     {
         CWayPoint* departure = coe((cl*)((nint)DocumentSailingPlanOf(ReporterDocument) + 12));
         TakeWayPoint(dlg, 204, 292, 384, s_departure, departure);
@@ -192,7 +192,7 @@ internal partial class Module1
 
     /// <summary>The route list's rows into the plan's route, and the medical staff and relay
     /// checks (1142 to 1148) into the document's MD_and_XMIT at 320.</summary>
-    internal static unsafe void dpx(CSailingPlanDlg* dlg)
+    internal static unsafe void TakeRoute(CSailingPlanDlg* dlg)
     {
         CSailingPlan* plan = DocumentSailingPlanOf(ReporterDocument);
         dnj(plan);
@@ -225,7 +225,7 @@ internal partial class Module1
     /// <summary>The destination group into the plan's destination (with the speed radio set, its
     /// arrival is worked out from the speed rather than taken from the pickers), then the plan's
     /// check: its errors open the error list, otherwise the legs are worked out and the plan is kept.</summary>
-    internal static unsafe void dpy(CSailingPlanDlg* dlg)
+    internal static unsafe void TakeDestination(CSailingPlanDlg* dlg)
     {
         CSailingPlan* plan = DocumentSailingPlanOf(ReporterDocument);
         CWayPoint* destination = cux((cm*)((nint)plan + 52));
@@ -273,7 +273,7 @@ internal partial class Module1
 
     /// <summary>The route group's way point into the list: it replaces the selected row, or is
     /// added when none is selected; a position that isn't one is reported instead.</summary>
-    internal static unsafe void dpd(CSailingPlanDlg* dlg)
+    internal static unsafe void AddRouteWayPoint(CSailingPlanDlg* dlg)
     {
         if (UpdateData((CWnd*)dlg, 1) == 0)
         {
@@ -295,23 +295,23 @@ internal partial class Module1
             list.Items.Add(string.Join("\t", cells));
         }
         list.Selection = -1;
-        drf(dlg);
+        OnRouteClear(dlg);
     }
 
     /// <summary>The selected way point goes from the list.</summary>
-    internal static unsafe void dsk(CSailingPlanDlg* dlg)
+    internal static unsafe void RemoveSelectedWayPoint(CSailingPlanDlg* dlg)
     {
         WindowRecord list = GetWindowRecord(*(int*)((nint)dlg + 4112));
         if (list.Selection >= 0 && list.Selection < list.Items.Count)
         {
             list.Items.RemoveAt(list.Selection);
             list.Selection = -1;
-            drf(dlg);
+            OnRouteClear(dlg);
         }
     }
 
     /// <summary>The selected row into the route group's fields.</summary>
-    internal static unsafe void dqd(CSailingPlanDlg* dlg)
+    internal static unsafe void ShowSelectedWayPoint(CSailingPlanDlg* dlg)
     {
         WindowRecord list = GetWindowRecord(*(int*)((nint)dlg + 4112));
         string[] cells = list.Items[list.Selection].Split('\t');
@@ -330,10 +330,10 @@ internal partial class Module1
 
     /// <summary>The destination's speed radio: the speed field when set, the arrival date and
     /// time otherwise.</summary>
-    internal static unsafe void drw(CSailingPlanDlg* dlg)
+    internal static unsafe void EnableSpeedOrArrival(CSailingPlanDlg* dlg)
     {
         int useSpeed = *(int*)((nint)dlg + 3384) == 1 ? 1 : 0, useTime = 1 - useSpeed;
         EnableWindow((CWnd*)((nint)dlg + 3388), useSpeed);
-        dop(dlg, &useTime);
+        EnableDestinationDateTime(dlg, &useTime);
     }
 }

@@ -8,7 +8,7 @@ internal partial class Module1
     /// control ID. MFC applies a DDV call to the control exchanged just before it, so a
     /// DDV_MaxChars must stay right after its DDX_Text.
     /// </summary>
-    internal unsafe static void dcl(CArrivalReportDlg* b, CDataExchange* pDX)
+    internal unsafe static void ArrivalReportDlgDoDataExchange(CArrivalReportDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 1123, (CWnd*)((IntPtr)b + 120));
         Module1.DDX_DateTimeCtrl(pDX, 1123, (ATL.CTime*)((IntPtr)b + 204));
@@ -48,12 +48,12 @@ internal partial class Module1
         Module1.DDX_Control(pDX, 1, (CWnd*)((IntPtr)b + 1184));
     }
 
-    internal unsafe static AFX_MSGMAP* dcm(CArrivalReportDlg* b)
+    internal unsafe static AFX_MSGMAP* ArrivalReportDlgGetMessageMap(CArrivalReportDlg* b)
     {
-        return Module1.dcn();
+        return Module1.ArrivalReportMessageMap();
     }
 
-    internal unsafe static void dcv(CArrivalReportDlg* b)
+    internal unsafe static void ArrivalReportOnLatitudeHemisphereChange(CArrivalReportDlg* b)
     {
         Module1.SetFocus((CWnd*)((IntPtr)b + 568));
     }
@@ -62,16 +62,16 @@ internal partial class Module1
     {
     }
 
-    internal unsafe static void ddc(CArrivalReportDlg* b)
+    internal unsafe static void ArrivalReportOnOK(CArrivalReportDlg* b)
     {
-        Module1.dde(b);
+        Module1.SaveArrivalReport(b);
     }
 
     /// <summary>
     /// Sets *pResult to 0 when done. The date is then re-read from control 1123 into the field at
     /// offset 204, so that field holds what the picker shows, whatever UpdateData left there.
     /// </summary>
-    internal unsafe static void ddm(CArrivalReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
+    internal unsafe static void ArrivalReportOnDateChange(CArrivalReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
     {
         Module1.UpdateData((CWnd*)b, 1);
         Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)b, 1123), (ATL.CTime*)((IntPtr)b + 204));
@@ -79,9 +79,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same as ddm, but for control 1043 and the field at offset 296.
+    /// Same as ArrivalReportOnDateChange, but for control 1043 and the field at offset 296.
     /// </summary>
-    internal unsafe static void ddn(CArrivalReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
+    internal unsafe static void ArrivalReportOnTimeChange(CArrivalReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
     {
         Module1.UpdateData((CWnd*)b, 1);
         Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)b, 1043), (ATL.CTime*)((IntPtr)b + 296));
@@ -93,18 +93,18 @@ internal partial class Module1
         return Module1.ObjectRuntimeClass();
     }
 
-    internal unsafe static void ded(CContactInfoDlg* b, CDataExchange* pDX)
+    internal unsafe static void ContactInfoDlgDoDataExchange(CContactInfoDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Text(pDX, 1061, (ATL.cf*)((IntPtr)b + 116));
         Module1.DDX_Text(pDX, 1158, (ATL.cf*)((IntPtr)b + 120));
     }
 
-    internal unsafe static AFX_MSGMAP* dee(CContactInfoDlg* b)
+    internal unsafe static AFX_MSGMAP* ContactInfoDlgGetMessageMap(CContactInfoDlg* b)
     {
         return Module1.DialogMessageMap();
     }
 
-    internal unsafe static HBRUSH__* dei(CContactInfoDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    internal unsafe static HBRUSH__* ContactInfoDlgOnCtlColor(CContactInfoDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
         return Module1.DialogOnCtlColor((CWnd*)b, pDC, pWnd, nCtlColor);
     }
@@ -124,7 +124,7 @@ internal partial class Module1
         return Module1.ObjectRuntimeClass();
     }
 
-    internal unsafe static void dfg(CExpectedPositionErrorMessageDlg* b, CDataExchange* pDX)
+    internal unsafe static void ExpectedPositionErrorDlgDoDataExchange(CExpectedPositionErrorMessageDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 1024, (CWnd*)((IntPtr)b + 148));
         Module1.DDX_Text(pDX, 1024, (ATL.cf*)((IntPtr)b + 116));
@@ -144,13 +144,13 @@ internal partial class Module1
         Module1.DDX_Text(pDX, 1178, (ATL.cf*)((IntPtr)b + 144));
     }
 
-    internal unsafe static int dfj(CExpectedPositionErrorMessageDlg* b)
+    internal unsafe static int ExpectedPositionErrorDlgOnInitDialog(CExpectedPositionErrorMessageDlg* b)
     {
         Module1.DialogOnInitDialog((CDialog*)b);
         return 1;
     }
 
-    internal unsafe static HBRUSH__* dfk(CExpectedPositionErrorMessageDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    internal unsafe static HBRUSH__* ExpectedPositionErrorDlgOnCtlColor(CExpectedPositionErrorMessageDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
         return Module1.DialogOnCtlColor((CWnd*)b, pDC, pWnd, nCtlColor);
     }
@@ -553,14 +553,14 @@ internal partial class Module1
         return b;
     }
 
-    internal unsafe static CRuntimeClass* dhw()
+    internal unsafe static CRuntimeClass* GetMainFrameRuntimeClass()
     {
         return Module1.FrameWndRuntimeClass();
     }
 
-    internal unsafe static AFX_MSGMAP* dhy(CMainFrame* b)
+    internal unsafe static AFX_MSGMAP* MainFrameGetMessageMap(CMainFrame* b)
     {
-        return Module1.dhz();
+        return Module1.MainFrameMessageMap();
     }
 
     /// <summary>
@@ -568,7 +568,7 @@ internal partial class Module1
     /// Otherwise the style word at offset 32 is overwritten with a fixed value rather than combined
     /// with the existing one.
     /// </summary>
-    internal unsafe static int die(CMainFrame* b, tagCREATESTRUCTA* cs)
+    internal unsafe static int MainFramePreCreateWindow(CMainFrame* b, tagCREATESTRUCTA* cs)
     {
         if (Module1.WndPreCreateWindow((CWnd*)b, cs) == 0)
         {
@@ -583,7 +583,7 @@ internal partial class Module1
         return Module1.ObjectRuntimeClass();
     }
 
-    internal unsafe static void dim(CPortSearchByNameDlg* b, CDataExchange* pDX)
+    internal unsafe static void PortSearchByNameDlgDoDataExchange(CPortSearchByNameDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 1105, (CWnd*)((IntPtr)b + 116));
         Module1.DDX_Text(pDX, 1105, (ATL.cf*)((IntPtr)b + 200));
@@ -593,26 +593,26 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Runs the base dialog initialisation first, then dir, then gives focus to the control at
+    /// Runs the base dialog initialisation first, then ListAllPorts, then gives focus to the control at
     /// offset 116. Returning 0 tells the framework that the focus is set, so it stays there.
     /// </summary>
-    internal unsafe static int div(CPortSearchByNameDlg* b)
+    internal unsafe static int PortSearchByNameDlgOnInitDialog(CPortSearchByNameDlg* b)
     {
         Module1.DialogOnInitDialog((CDialog*)b);
-        Module1.dir(b);
+        Module1.ListAllPorts(b);
         Module1.SetFocus((CWnd*)((IntPtr)b + 116));
         return 0;
     }
 
     /// <summary>
-    /// Runs diu only when IsStringEmpty reports false for the text at offset 200.
+    /// Runs SearchPortsByName only when IsStringEmpty reports false for the text at offset 200.
     /// </summary>
-    internal unsafe static void dix(CPortSearchByNameDlg* b)
+    internal unsafe static void PortSearchByNameOnOK(CPortSearchByNameDlg* b)
     {
         Module1.UpdateData((CWnd*)b, 1);
         if (!Module1.IsStringEmpty((ATL.ci*)((IntPtr)b + 200)))
         {
-            Module1.diu(b);
+            Module1.SearchPortsByName(b);
         }
     }
 
@@ -621,7 +621,7 @@ internal partial class Module1
         return Module1.ObjectRuntimeClass();
     }
 
-    internal unsafe static void djd(CPortSearchDlg* b, CDataExchange* pDX)
+    internal unsafe static void PortSearchDlgDoDataExchange(CPortSearchDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 1011, (CWnd*)((IntPtr)b + 116));
         Module1.DDX_Text(pDX, 1011, (ATL.cf*)((IntPtr)b + 200));
@@ -640,7 +640,7 @@ internal partial class Module1
     /// The self-check stops a position from being assigned onto itself. It copies latitude (offset
     /// 12), longitude (offset 40) and the int at offset 68; the other fields are left unchanged.
     /// </summary>
-    internal unsafe static void djf(CPortSearchDlg* b, cp* pPosition)
+    internal unsafe static void PortSearchSetPosition(CPortSearchDlg* b, cp* pPosition)
     {
         CGpsPosition* ptr = Module1.dif(pPosition);
         var ptr2 = (CGpsPosition*)((IntPtr)b + 772);
@@ -653,20 +653,20 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// djk runs before djn, so djn works on whatever djk has set up.
+    /// PortSearchShowPosition runs before SearchPortsByPosition, so SearchPortsByPosition works on whatever PortSearchShowPosition has set up.
     /// </summary>
-    internal unsafe static int djo(CPortSearchDlg* b)
+    internal unsafe static int PortSearchDlgOnInitDialog(CPortSearchDlg* b)
     {
         Module1.DialogOnInitDialog((CDialog*)b);
-        Module1.djk(b);
-        Module1.djn(b);
+        Module1.PortSearchShowPosition(b);
+        Module1.SearchPortsByPosition(b);
         return 1;
     }
 
-    internal unsafe static void djq(CPortSearchDlg* b)
+    internal unsafe static void PortSearchOnOK(CPortSearchDlg* b)
     {
         Module1.UpdateData((CWnd*)b, 1);
-        Module1.djn(b);
+        Module1.SearchPortsByPosition(b);
     }
 
     /// <summary>
@@ -708,7 +708,7 @@ internal partial class Module1
     /// Control 1010 maps to the field at offset 2508, after the check boxes at 1808 to 2420, so the
     /// member order here does not follow memory order.
     /// </summary>
-    internal unsafe static void dki(CPositionReportDlg* b, CDataExchange* pDX)
+    internal unsafe static void PositionReportDlgDoDataExchange(CPositionReportDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 1107, (CWnd*)((IntPtr)b + 120));
         Module1.DDX_DateTimeCtrl(pDX, 1107, (ATL.CTime*)((IntPtr)b + 204));
@@ -782,35 +782,35 @@ internal partial class Module1
         Module1.DDX_Text(pDX, 1085, (ATL.cf*)((IntPtr)b + 1804));
     }
 
-    internal unsafe static AFX_MSGMAP* dkj(CPositionReportDlg* b)
+    internal unsafe static AFX_MSGMAP* PositionReportDlgGetMessageMap(CPositionReportDlg* b)
     {
-        return Module1.dkk();
+        return Module1.PositionReportMessageMap();
     }
 
-    internal unsafe static void dku(CPositionReportDlg* b)
+    internal unsafe static void PositionReportOnPresentLatitudeHemisphereChange(CPositionReportDlg* b)
     {
         Module1.SetFocus((CWnd*)((IntPtr)b + 568));
     }
 
-    internal unsafe static void dkx(CPositionReportDlg* b)
+    internal unsafe static void PositionReportOnNextLongitudeHemisphereChange(CPositionReportDlg* b)
     {
         Module1.SetFocus((CWnd*)((IntPtr)b + 1632));
     }
 
-    internal unsafe static void dle(CPositionReportDlg* b)
+    internal unsafe static void PositionReportOnOK(CPositionReportDlg* b)
     {
-        Module1.dlg(b);
+        Module1.SavePositionReport(b);
     }
 
-    internal unsafe static void dlk(CPositionReportDlg* b)
+    internal unsafe static void PositionReportOnClear(CPositionReportDlg* b)
     {
-        Module1.dll(b);
+        Module1.ClearPositionReport(b);
     }
 
     /// <summary>
-    /// Same pattern as ddm, for control 1107 and the field at offset 204.
+    /// Same pattern as ArrivalReportOnDateChange, for control 1107 and the field at offset 204.
     /// </summary>
-    internal unsafe static void dlm(CPositionReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
+    internal unsafe static void PositionReportOnPresentDateChange(CPositionReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
     {
         Module1.UpdateData((CWnd*)b, 1);
         Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)b, 1107), (ATL.CTime*)((IntPtr)b + 204));
@@ -818,9 +818,9 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Same pattern as ddm, for control 1108 and the field at offset 296.
+    /// Same pattern as ArrivalReportOnDateChange, for control 1108 and the field at offset 296.
     /// </summary>
-    internal unsafe static void dln(CPositionReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
+    internal unsafe static void PositionReportOnPresentTimeChange(CPositionReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
     {
         Module1.UpdateData((CWnd*)b, 1);
         Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)b, 1108), (ATL.CTime*)((IntPtr)b + 296));
@@ -832,7 +832,7 @@ internal partial class Module1
         return Module1.ObjectRuntimeClass();
     }
 
-    internal unsafe static void dlx(CPositionReportErrorMessageDlg* b, CDataExchange* pDX)
+    internal unsafe static void PositionReportErrorDlgDoDataExchange(CPositionReportErrorMessageDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 1176, (CWnd*)((IntPtr)b + 248));
         Module1.DDX_Text(pDX, 1176, (ATL.cf*)((IntPtr)b + 116));
@@ -862,13 +862,13 @@ internal partial class Module1
         Module1.DDX_Text(pDX, 1174, (ATL.cf*)((IntPtr)b + 244));
     }
 
-    internal unsafe static int dma(CPositionReportErrorMessageDlg* b)
+    internal unsafe static int PositionReportErrorDlgOnInitDialog(CPositionReportErrorMessageDlg* b)
     {
         Module1.DialogOnInitDialog((CDialog*)b);
         return 1;
     }
 
-    internal unsafe static HBRUSH__* dmb(CPositionReportErrorMessageDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    internal unsafe static HBRUSH__* PositionReportErrorDlgOnCtlColor(CPositionReportErrorMessageDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
         return Module1.DialogOnCtlColor((CWnd*)b, pDC, pWnd, nCtlColor);
     }
@@ -878,7 +878,7 @@ internal partial class Module1
         return Module1.ObjectRuntimeClass();
     }
 
-    internal unsafe static void dmq(CRenameFileDlg* b, CDataExchange* pDX)
+    internal unsafe static void RenameFileDlgDoDataExchange(CRenameFileDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 1019, (CWnd*)((IntPtr)b + 116));
         Module1.DDX_Text(pDX, 1019, (ATL.cf*)((IntPtr)b + 200));

@@ -47,14 +47,14 @@ internal partial class Module1
     }
 
     /// <summary>Port search by name, on opening: every port in the list.</summary>
-    internal static unsafe void dir(CPortSearchByNameDlg* dlg)
+    internal static unsafe void ListAllPorts(CPortSearchByNameDlg* dlg)
     {
         UpdateData((CWnd*)dlg, 0);
         ListPorts((CWnd*)((nint)dlg + 292), ports => ports.Select(p => p["Name"] + "\t" + p["Number"]).ToArray());
     }
 
     /// <summary>Port search by name: the ports whose name holds the text, and their count.</summary>
-    internal static unsafe void diu(CPortSearchByNameDlg* dlg)
+    internal static unsafe void SearchPortsByName(CPortSearchByNameDlg* dlg)
     {
         string name = GetStringText((byte*)dlg + 200).Trim();
         ListPorts((CWnd*)((nint)dlg + 292), ports => ports.Where(p => p["Name"].ToString().IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0).Select(p => p["Name"] + "\t" + p["Number"]).ToArray());
@@ -63,7 +63,7 @@ internal partial class Module1
     }
 
     /// <summary>Port search by position, on opening: the position it was given into its fields.</summary>
-    internal static unsafe void djk(CPortSearchDlg* dlg)
+    internal static unsafe void PortSearchShowPosition(CPortSearchDlg* dlg)
     {
         byte* position = (byte*)dlg + 772;
         SetStringText((byte*)dlg + 200, GetStringText(position + 24) + GetStringText(position + 28) + GetStringText(position + 32));
@@ -73,7 +73,7 @@ internal partial class Module1
 
     /// <summary>Port search by position: the ports within the range (nautical miles, great circle),
     /// nearest first, their count and the nearest one's name.</summary>
-    internal static unsafe void djn(CPortSearchDlg* dlg)
+    internal static unsafe void SearchPortsByPosition(CPortSearchDlg* dlg)
     {
         if (!ParseCoordinate(GetStringText((byte*)dlg + 200), 2, "NS", out double latitude) || !ParseCoordinate(GetStringText((byte*)dlg + 288), 3, "EW", out double longitude))
         {
@@ -101,25 +101,25 @@ internal partial class Module1
         return dialog;
     }
 
-    internal static unsafe CArrivalReportDlg* ArrivalReportDlgConstruct() => (CArrivalReportDlg*)NewDialog(1268u, (delegate*<CArrivalReportDlg*, CDataExchange*, void>)&dcl, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CArrivalReportDlg*, AFX_MSGMAP*>)&dcm);
+    internal static unsafe CArrivalReportDlg* ArrivalReportDlgConstruct() => (CArrivalReportDlg*)NewDialog(1268u, (delegate*<CArrivalReportDlg*, CDataExchange*, void>)&ArrivalReportDlgDoDataExchange, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CArrivalReportDlg*, AFX_MSGMAP*>)&ArrivalReportDlgGetMessageMap);
 
-    internal static unsafe CContactInfoDlg* ContactInfoDlgConstruct() => (CContactInfoDlg*)NewDialog(124u, (delegate*<CContactInfoDlg*, CDataExchange*, void>)&ded, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CContactInfoDlg*, AFX_MSGMAP*>)&dee);
+    internal static unsafe CContactInfoDlg* ContactInfoDlgConstruct() => (CContactInfoDlg*)NewDialog(124u, (delegate*<CContactInfoDlg*, CDataExchange*, void>)&ContactInfoDlgDoDataExchange, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CContactInfoDlg*, AFX_MSGMAP*>)&ContactInfoDlgGetMessageMap);
 
-    internal static unsafe CExpectedPositionErrorMessageDlg* ExpectedPositionErrorMessageDlgConstruct() => (CExpectedPositionErrorMessageDlg*)NewDialog(820u, (delegate*<CExpectedPositionErrorMessageDlg*, CDataExchange*, void>)&dfg, (delegate*<CExpectedPositionErrorMessageDlg*, int>)&dfj, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
+    internal static unsafe CExpectedPositionErrorMessageDlg* ExpectedPositionErrorMessageDlgConstruct() => (CExpectedPositionErrorMessageDlg*)NewDialog(820u, (delegate*<CExpectedPositionErrorMessageDlg*, CDataExchange*, void>)&ExpectedPositionErrorDlgDoDataExchange, (delegate*<CExpectedPositionErrorMessageDlg*, int>)&ExpectedPositionErrorDlgOnInitDialog, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
 
-    internal static unsafe CPortSearchByNameDlg* PortSearchByNameDlgConstruct() => (CPortSearchByNameDlg*)NewDialog(376u, (delegate*<CPortSearchByNameDlg*, CDataExchange*, void>)&dim, (delegate*<CPortSearchByNameDlg*, int>)&div, (delegate*<CPortSearchByNameDlg*, AFX_MSGMAP*>)&PortSearchByNameMap);
+    internal static unsafe CPortSearchByNameDlg* PortSearchByNameDlgConstruct() => (CPortSearchByNameDlg*)NewDialog(376u, (delegate*<CPortSearchByNameDlg*, CDataExchange*, void>)&PortSearchByNameDlgDoDataExchange, (delegate*<CPortSearchByNameDlg*, int>)&PortSearchByNameDlgOnInitDialog, (delegate*<CPortSearchByNameDlg*, AFX_MSGMAP*>)&PortSearchByNameMap);
 
-    internal static unsafe CPortSearchDlg* PortSearchDlgConstruct() => (CPortSearchDlg*)NewDialog(844u, (delegate*<CPortSearchDlg*, CDataExchange*, void>)&djd, (delegate*<CPortSearchDlg*, int>)&djo, (delegate*<CPortSearchDlg*, AFX_MSGMAP*>)&PortSearchMap);
+    internal static unsafe CPortSearchDlg* PortSearchDlgConstruct() => (CPortSearchDlg*)NewDialog(844u, (delegate*<CPortSearchDlg*, CDataExchange*, void>)&PortSearchDlgDoDataExchange, (delegate*<CPortSearchDlg*, int>)&PortSearchDlgOnInitDialog, (delegate*<CPortSearchDlg*, AFX_MSGMAP*>)&PortSearchMap);
 
-    internal static unsafe CPositionReportDlg* PositionReportDlgConstruct() => (CPositionReportDlg*)NewDialog(2512u, (delegate*<CPositionReportDlg*, CDataExchange*, void>)&dki, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CPositionReportDlg*, AFX_MSGMAP*>)&dkj);
+    internal static unsafe CPositionReportDlg* PositionReportDlgConstruct() => (CPositionReportDlg*)NewDialog(2512u, (delegate*<CPositionReportDlg*, CDataExchange*, void>)&PositionReportDlgDoDataExchange, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CPositionReportDlg*, AFX_MSGMAP*>)&PositionReportDlgGetMessageMap);
 
-    internal static unsafe CPositionReportErrorMessageDlg* PositionReportErrorMessageDlgConstruct() => (CPositionReportErrorMessageDlg*)NewDialog(1172u, (delegate*<CPositionReportErrorMessageDlg*, CDataExchange*, void>)&dlx, (delegate*<CPositionReportErrorMessageDlg*, int>)&dma, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
+    internal static unsafe CPositionReportErrorMessageDlg* PositionReportErrorMessageDlgConstruct() => (CPositionReportErrorMessageDlg*)NewDialog(1172u, (delegate*<CPositionReportErrorMessageDlg*, CDataExchange*, void>)&PositionReportErrorDlgDoDataExchange, (delegate*<CPositionReportErrorMessageDlg*, int>)&PositionReportErrorDlgOnInitDialog, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
 
-    internal static unsafe CRenameFileDlg* RenameFileDlgConstruct() => (CRenameFileDlg*)NewDialog(292u, (delegate*<CRenameFileDlg*, CDataExchange*, void>)&dmq, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
+    internal static unsafe CRenameFileDlg* RenameFileDlgConstruct() => (CRenameFileDlg*)NewDialog(292u, (delegate*<CRenameFileDlg*, CDataExchange*, void>)&RenameFileDlgDoDataExchange, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
 
-    internal static unsafe CSailingPlanDlg* SailingPlanDlgConstruct() => (CSailingPlanDlg*)NewDialog(5800u, (delegate*<CSailingPlanDlg*, CDataExchange*, void>)&doc, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CSailingPlanDlg*, AFX_MSGMAP*>)&dod);
+    internal static unsafe CSailingPlanDlg* SailingPlanDlgConstruct() => (CSailingPlanDlg*)NewDialog(5800u, (delegate*<CSailingPlanDlg*, CDataExchange*, void>)&SailingPlanDlgDoDataExchange, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CSailingPlanDlg*, AFX_MSGMAP*>)&SailingPlanDlgGetMessageMap);
 
-    internal static unsafe CSailingPlanErrorMessageDlg* SailingPlanErrorMessageDlgConstruct() => (CSailingPlanErrorMessageDlg*)NewDialog(1704u, (delegate*<CSailingPlanErrorMessageDlg*, CDataExchange*, void>)&dtp, (delegate*<CSailingPlanErrorMessageDlg*, int>)&dtr, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
+    internal static unsafe CSailingPlanErrorMessageDlg* SailingPlanErrorMessageDlgConstruct() => (CSailingPlanErrorMessageDlg*)NewDialog(1704u, (delegate*<CSailingPlanErrorMessageDlg*, CDataExchange*, void>)&SailingPlanErrorDlgDoDataExchange, (delegate*<CSailingPlanErrorMessageDlg*, int>)&SailingPlanErrorDlgOnInitDialog, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
 
     /// <summary>A report's way point holders and the sailing plan's route vector, then its reset.</summary>
     private static unsafe void ConstructReports(CAmverReporterDoc* document)

@@ -63,7 +63,7 @@ internal partial class Module1
             ExecuteQuery(PortsProvider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Ports.sql")));
         }
         CRuntimeClass* documentClass = NewRuntimeClass("CAmverReporterDoc", 1040, (delegate*<CObject*>)&CreateAmverReporterDoc, (delegate*<CRuntimeClass*>)&GetDocumentRuntimeClass);
-        CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", 256, (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&dhw);
+        CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", 256, (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&GetMainFrameRuntimeClass);
         CRuntimeClass* viewClass = NewRuntimeClass("CAmverReporterView", 224, (delegate*<CObject*>)&CreateAmverReporterView, (delegate*<CRuntimeClass*>)&GetViewRuntimeClass);
         *(CFrameWnd**)((nint)application + 196) = OpenDocumentFile(documentClass, frameClass, viewClass, "AMVER Reporter");
         return *(int*)((nint)application + 196) != 0 ? 1 : 0;
@@ -108,7 +108,7 @@ internal partial class Module1
     internal static unsafe CObject* CreateMainFrame()
     {
         CMainFrame* frame = (CMainFrame*)calloc(256u, 1u);
-        *(void***)frame = NewVtable((delegate*<CWnd*, CDataExchange*, void>)&ExchangeDialogData, null, (delegate*<CMainFrame*, AFX_MSGMAP*>)&dhy);
+        *(void***)frame = NewVtable((delegate*<CWnd*, CDataExchange*, void>)&ExchangeDialogData, null, (delegate*<CMainFrame*, AFX_MSGMAP*>)&MainFrameGetMessageMap);
         return (CObject*)frame;
     }
 
@@ -140,7 +140,7 @@ internal partial class Module1
 
     private static AFX_MSGMAP_ENTRY Notify(uint id, uint code, IntPtr handler) => new AFX_MSGMAP_ENTRY(WM_NOTIFY, code, id, id, AfxSig_vNMHDRpl, handler);
 
-    internal static unsafe AFX_MSGMAP* dhz() => s_frameMap != null ? s_frameMap : (s_frameMap = NewMessageMap(null,
+    internal static unsafe AFX_MSGMAP* MainFrameMessageMap() => s_frameMap != null ? s_frameMap : (s_frameMap = NewMessageMap(null,
         new AFX_MSGMAP_ENTRY(WM_CREATE, 0, 0, 0, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, void*, int>)&OnCreateMainFrame)));
 
     internal static unsafe MessageMap* dam() => (MessageMap*)(s_viewMap != null ? s_viewMap : (s_viewMap = NewMessageMap(null,
@@ -148,58 +148,58 @@ internal partial class Module1
 
     /// <summary>The dialogs' maps rest on CDialog's (OK and Cancel). The port searches: their OK is their search (their OnOK).</summary>
     internal static unsafe AFX_MSGMAP* PortSearchByNameMap(CPortSearchByNameDlg* dlg) => s_portByNameMap != null ? s_portByNameMap : (s_portByNameMap = NewMessageMap(&DialogMessageMap,
-        Command(1, 0, (IntPtr)(delegate*<CPortSearchByNameDlg*, void>)&dix)));
+        Command(1, 0, (IntPtr)(delegate*<CPortSearchByNameDlg*, void>)&PortSearchByNameOnOK)));
 
     internal static unsafe AFX_MSGMAP* PortSearchMap(CPortSearchDlg* dlg) => s_portByPositionMap != null ? s_portByPositionMap : (s_portByPositionMap = NewMessageMap(&DialogMessageMap,
-        Command(1, 0, (IntPtr)(delegate*<CPortSearchDlg*, void>)&djq)));
+        Command(1, 0, (IntPtr)(delegate*<CPortSearchDlg*, void>)&PortSearchOnOK)));
 
     /// <summary>The arrival report: OK, the latitude's hemisphere typed (on to the longitude), its dates changed.</summary>
-    internal static unsafe AFX_MSGMAP* dcn() => s_arrivalMap != null ? s_arrivalMap : (s_arrivalMap = NewMessageMap(&DialogMessageMap,
-        Command(1, 0, (IntPtr)(delegate*<CArrivalReportDlg*, void>)&ddc),
-        Command(1111, EN_CHANGE, (IntPtr)(delegate*<CArrivalReportDlg*, void>)&dcv),
-        Notify(1123, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CArrivalReportDlg*, tagNMHDR*, int*, void>)&ddm),
-        Notify(1043, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CArrivalReportDlg*, tagNMHDR*, int*, void>)&ddn)));
+    internal static unsafe AFX_MSGMAP* ArrivalReportMessageMap() => s_arrivalMap != null ? s_arrivalMap : (s_arrivalMap = NewMessageMap(&DialogMessageMap,
+        Command(1, 0, (IntPtr)(delegate*<CArrivalReportDlg*, void>)&ArrivalReportOnOK),
+        Command(1111, EN_CHANGE, (IntPtr)(delegate*<CArrivalReportDlg*, void>)&ArrivalReportOnLatitudeHemisphereChange),
+        Notify(1123, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CArrivalReportDlg*, tagNMHDR*, int*, void>)&ArrivalReportOnDateChange),
+        Notify(1043, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CArrivalReportDlg*, tagNMHDR*, int*, void>)&ArrivalReportOnTimeChange)));
 
     /// <summary>The position report: OK, its clear (1029: its template isn't here, so an id its DDX doesn't use), the hemispheres
     /// typed (on to the next field), its dates changed.</summary>
-    internal static unsafe AFX_MSGMAP* dkk() => s_positionMap != null ? s_positionMap : (s_positionMap = NewMessageMap(&DialogMessageMap,
-        Command(1, 0, (IntPtr)(delegate*<CPositionReportDlg*, void>)&dle),
-        Command(1029, 0, (IntPtr)(delegate*<CPositionReportDlg*, void>)&dlk),
-        Command(1064, EN_CHANGE, (IntPtr)(delegate*<CPositionReportDlg*, void>)&dku),
-        Command(1114, EN_CHANGE, (IntPtr)(delegate*<CPositionReportDlg*, void>)&dkx),
-        Notify(1107, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CPositionReportDlg*, tagNMHDR*, int*, void>)&dlm),
-        Notify(1108, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CPositionReportDlg*, tagNMHDR*, int*, void>)&dln)));
+    internal static unsafe AFX_MSGMAP* PositionReportMessageMap() => s_positionMap != null ? s_positionMap : (s_positionMap = NewMessageMap(&DialogMessageMap,
+        Command(1, 0, (IntPtr)(delegate*<CPositionReportDlg*, void>)&PositionReportOnOK),
+        Command(1029, 0, (IntPtr)(delegate*<CPositionReportDlg*, void>)&PositionReportOnClear),
+        Command(1064, EN_CHANGE, (IntPtr)(delegate*<CPositionReportDlg*, void>)&PositionReportOnPresentLatitudeHemisphereChange),
+        Command(1114, EN_CHANGE, (IntPtr)(delegate*<CPositionReportDlg*, void>)&PositionReportOnNextLongitudeHemisphereChange),
+        Notify(1107, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CPositionReportDlg*, tagNMHDR*, int*, void>)&PositionReportOnPresentDateChange),
+        Notify(1108, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CPositionReportDlg*, tagNMHDR*, int*, void>)&PositionReportOnPresentTimeChange)));
 
     /// <summary>The sailing plan: OK takes the plan; in each group a field typed moves on to the next, its clear button, the route's
     /// add and remove buttons and its list, the speed radio, and the dates.</summary>
-    internal static unsafe AFX_MSGMAP* doe()
+    internal static unsafe AFX_MSGMAP* SailingPlanMessageMap()
     {
         if (s_sailingPlanMap == null)
         {
             s_sailingPlanMap = NewMessageMap(&DialogMessageMap,
-                Command(1, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dpz),
-                Command(1073, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dqn),
-                Command(1079, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dqq),
-                Command(1087, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dqr),
-                Command(1023, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dqx),
-                Command(1092, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dra),
-                Command(1091, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&drd),
-                Command(1093, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dre),
-                Command(1031, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&drf),
-                Notify(1002, LVN_ITEMCHANGED, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&drk),
-                Command(1109, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&drq),
-                Command(1110, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&drt),
-                Command(1115, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dru),
-                Command(1137, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&drv),
-                Command(1038, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&drx),
-                Command(1020, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dsj),
-                Command(1025, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&dsn),
-                Notify(1154, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&dsr),
-                Notify(1041, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&dss),
-                Notify(1122, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&dst),
-                Notify(1124, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&dsu),
-                Notify(1116, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&dsv),
-                Notify(1117, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&dsw));
+                Command(1, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&SailingPlanOnOK),
+                Command(1073, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnDepartureLatitudeHemisphereChange),
+                Command(1079, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnDepartureLongitudeHemisphereChange),
+                Command(1087, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnDepartureFirstFieldChange),
+                Command(1023, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnDepartureClear),
+                Command(1092, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnRouteLatitudeHemisphereChange),
+                Command(1091, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnRouteLongitudeHemisphereChange),
+                Command(1093, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnRouteFirstFieldChange),
+                Command(1031, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnRouteClear),
+                Notify(1002, LVN_ITEMCHANGED, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&OnRouteListItemChanged),
+                Command(1109, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnDestinationLatitudeHemisphereChange),
+                Command(1110, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnDestinationLongitudeHemisphereChange),
+                Command(1115, EN_CHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnDestinationFirstFieldChange),
+                Command(1137, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnUseSpeedRadio),
+                Command(1038, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnDestinationClear),
+                Command(1020, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnRouteRemove),
+                Command(1025, 0, (IntPtr)(delegate*<CSailingPlanDlg*, void>)&OnRouteAdd),
+                Notify(1154, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&OnDepartureDateChange),
+                Notify(1041, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&OnDepartureTimeChange),
+                Notify(1122, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&OnRouteDateChange),
+                Notify(1124, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&OnRouteTimeChange),
+                Notify(1116, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&OnDestinationDateChange),
+                Notify(1117, DTN_DATETIMECHANGE, (IntPtr)(delegate*<CSailingPlanDlg*, tagNMHDR*, int*, void>)&OnDestinationTimeChange));
         }
         return s_sailingPlanMap;
     }

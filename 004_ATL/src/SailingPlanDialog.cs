@@ -102,7 +102,7 @@ internal partial class Module1
         return ObjectRuntimeClass();
     }
 
-    internal static unsafe void dob(CSailingPlanDlg* dlg, int* bYes)
+    internal static unsafe void SailingPlanDlgSetYes(CSailingPlanDlg* dlg, int* bYes)
     {
         *(int*)((nint)dlg + 5796) = *bYes;
     }
@@ -112,7 +112,7 @@ internal partial class Module1
     /// the enable helpers below, because they pass the same offsets as the controls to enable or
     /// disable.
     /// </summary>
-    internal static unsafe void doc(CSailingPlanDlg* dlg, CDataExchange* pDX)
+    internal static unsafe void SailingPlanDlgDoDataExchange(CSailingPlanDlg* dlg, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1087, (CWnd*)((nint)dlg + 120));
         CSailingPlanDlg* text1121, text1120, text1119, text1118, text1115, text1132, text1130, text1128, text1126, text1093, text1077, text1075, text1071, text1070;
@@ -227,7 +227,7 @@ internal partial class Module1
         DDX_Text(pDX, 1138, (ATL.cf*)((nint)dlg + 3472));
         DDX_Control(pDX, 1136, (CWnd*)((nint)dlg + 3300));
         // DDX_Radio binds the radio group that begins at control 1136 to the index at offset 3384.
-        // drv sets that index to 1 and drx sets it to -1, which leaves no button selected.
+        // OnUseSpeedRadio sets that index to 1 and OnDestinationClear sets it to -1, which leaves no button selected.
         DDX_Radio(pDX, 1136, (int*)((nint)dlg + 3384));
         DDX_Control(pDX, 1137, (CWnd*)((nint)dlg + 3216));
         DDX_Control(pDX, 1056, (CWnd*)((nint)dlg + 3132));
@@ -254,34 +254,34 @@ internal partial class Module1
         DDX_Check(pDX, 1152, (int*)((nint)dlg + 1180));
     }
 
-    internal static unsafe AFX_MSGMAP* dod(CSailingPlanDlg* dlg)
+    internal static unsafe AFX_MSGMAP* SailingPlanDlgGetMessageMap(CSailingPlanDlg* dlg)
     {
-        return doe();
+        return SailingPlanMessageMap();
     }
 
     /// <summary>
     /// Enables or disables the two date-time controls at offsets 1272 and 1364, which are bound to
     /// IDs 1122 and 1124.
     /// </summary>
-    internal static unsafe void doo(CSailingPlanDlg* dlg, int* bEnable)
+    internal static unsafe void EnableRouteDateTime(CSailingPlanDlg* dlg, int* bEnable)
     {
         EnableWindow((CWnd*)((nint)dlg + 1272), *bEnable);
         EnableWindow((CWnd*)((nint)dlg + 1364), *bEnable);
     }
 
-    internal static unsafe void dop(CSailingPlanDlg* dlg, int* bEnable)
+    internal static unsafe void EnableDestinationDateTime(CSailingPlanDlg* dlg, int* bEnable)
     {
         EnableWindow((CWnd*)((nint)dlg + 2244), *bEnable);
         EnableWindow((CWnd*)((nint)dlg + 2336), *bEnable);
     }
 
-    internal static unsafe void doq(CSailingPlanDlg* dlg, int* bEnable)
+    internal static unsafe void EnableDepartureButtons(CSailingPlanDlg* dlg, int* bEnable)
     {
         EnableWindow((CWnd*)((nint)dlg + 4868), *bEnable);
         EnableWindow((CWnd*)((nint)dlg + 5036), *bEnable);
     }
 
-    internal static unsafe void dor(CSailingPlanDlg* dlg, int* bEnable)
+    internal static unsafe void EnableDestinationButtons(CSailingPlanDlg* dlg, int* bEnable)
     {
         EnableWindow((CWnd*)((nint)dlg + 5540), *bEnable);
         EnableWindow((CWnd*)((nint)dlg + 5708), *bEnable);
@@ -289,9 +289,9 @@ internal partial class Module1
 
     /// <summary>
     /// Sets the enabled state of the whole group bound around controls 1115 to 1141. The controls
-    /// at 2244 and 2336 are also handled by dop, so either routine can change them.
+    /// at 2244 and 2336 are also handled by EnableDestinationDateTime, so either routine can change them.
     /// </summary>
-    internal static unsafe void dos(CSailingPlanDlg* dlg, int* bEnable)
+    internal static unsafe void EnableDestinationGroup(CSailingPlanDlg* dlg, int* bEnable)
     {
         EnableWindow((CWnd*)((nint)dlg + 2156), *bEnable);
         EnableWindow((CWnd*)((nint)dlg + 2244), *bEnable);
@@ -312,7 +312,7 @@ internal partial class Module1
         EnableWindow((CWnd*)((nint)dlg + 5708), *bEnable);
     }
 
-    internal static unsafe void dot(CSailingPlanDlg* dlg, int* bEnable)
+    internal static unsafe void EnableRoutePosition(CSailingPlanDlg* dlg, int* bEnable)
     {
         EnableWindow((CWnd*)((nint)dlg + 1456), *bEnable);
         EnableWindow((CWnd*)((nint)dlg + 1544), *bEnable);
@@ -327,7 +327,7 @@ internal partial class Module1
     /// Besides enabling or disabling the group, this always clears the check value at offset 1092
     /// (control 1040), even when bEnable is nonzero, so the box comes back unchecked.
     /// </summary>
-    internal static unsafe void dou(CSailingPlanDlg* dlg, int* bEnable)
+    internal static unsafe void EnableDepartureGroup(CSailingPlanDlg* dlg, int* bEnable)
     {
         EnableWindow((CWnd*)((nint)dlg + 120), *bEnable);
         EnableWindow((CWnd*)((nint)dlg + 208), *bEnable);
@@ -344,28 +344,28 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// UpdateData(1) pulls the values from the controls into the fields before dpw, dpx and dpy run, and
+    /// UpdateData(1) pulls the values from the controls into the fields before TakeDeparture, TakeRoute and TakeDestination run, and
     /// UpdateData(0) pushes the results back afterwards. Without the first call the three routines would
     /// work on stale values.
     /// </summary>
-    internal static unsafe void dpz(CSailingPlanDlg* dlg)
+    internal static unsafe void SailingPlanOnOK(CSailingPlanDlg* dlg)
     {
         UpdateData((CWnd*)dlg, 1);
-        dpw(dlg);
-        dpx(dlg);
-        dpy(dlg);
+        TakeDeparture(dlg);
+        TakeRoute(dlg);
+        TakeDestination(dlg);
         UpdateData((CWnd*)dlg, 0);
     }
 
     /// <summary>
     /// The same pattern repeats in each of the handlers that follow. First focus moves to the field
-    /// that changed. Then the two buttons of the group are disabled when the matching check, dpn,
-    /// dpo or dpp, returns 1, and enabled for any other result.
+    /// that changed. Then the two buttons of the group are disabled when the matching check, IsDepartureEmpty,
+    /// IsRouteWayPointEmpty or IsDestinationEmpty, returns 1, and enabled for any other result.
     /// </summary>
-    internal static unsafe void dqn(CSailingPlanDlg* dlg)
+    internal static unsafe void OnDepartureLatitudeHemisphereChange(CSailingPlanDlg* dlg)
     {
         SetFocus((CWnd*)((nint)dlg + 656));
-        if (dpn(dlg) == 1) {
+        if (IsDepartureEmpty(dlg) == 1) {
             EnableWindow((CWnd*)((nint)dlg + 4868), 0);
             EnableWindow((CWnd*)((nint)dlg + 5036), 0);
         }
@@ -375,10 +375,10 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void dqq(CSailingPlanDlg* dlg)
+    internal static unsafe void OnDepartureLongitudeHemisphereChange(CSailingPlanDlg* dlg)
     {
         SetFocus((CWnd*)((nint)dlg + 920));
-        if (dpn(dlg) == 1) {
+        if (IsDepartureEmpty(dlg) == 1) {
             EnableWindow((CWnd*)((nint)dlg + 4868), 0);
             EnableWindow((CWnd*)((nint)dlg + 5036), 0);
         }
@@ -388,10 +388,10 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void dqr(CSailingPlanDlg* dlg)
+    internal static unsafe void OnDepartureFirstFieldChange(CSailingPlanDlg* dlg)
     {
         SetFocus((CWnd*)((nint)dlg + 208));
-        if (dpn(dlg) == 1) {
+        if (IsDepartureEmpty(dlg) == 1) {
             EnableWindow((CWnd*)((nint)dlg + 4868), 0);
             EnableWindow((CWnd*)((nint)dlg + 5036), 0);
         }
@@ -402,22 +402,22 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// After dpq runs, all three buttons of the first group are disabled, the one at 4952 included.
+    /// After ClearDeparture runs, all three buttons of the first group are disabled, the one at 4952 included.
     /// UpdateData(0) then refreshes the controls so they show the updated fields.
     /// </summary>
-    internal static unsafe void dqx(CSailingPlanDlg* dlg)
+    internal static unsafe void OnDepartureClear(CSailingPlanDlg* dlg)
     {
-        dpq(dlg);
+        ClearDeparture(dlg);
         EnableWindow((CWnd*)((nint)dlg + 4868), 0);
         EnableWindow((CWnd*)((nint)dlg + 5036), 0);
         EnableWindow((CWnd*)((nint)dlg + 4952), 0);
         UpdateData((CWnd*)dlg, 0);
     }
 
-    internal static unsafe void dra(CSailingPlanDlg* dlg)
+    internal static unsafe void OnRouteLatitudeHemisphereChange(CSailingPlanDlg* dlg)
     {
         SetFocus((CWnd*)((nint)dlg + 1720));
-        if (dpo(dlg) == 1) {
+        if (IsRouteWayPointEmpty(dlg) == 1) {
             EnableWindow((CWnd*)((nint)dlg + 5204), 0);
             EnableWindow((CWnd*)((nint)dlg + 5372), 0);
         }
@@ -427,10 +427,10 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void drd(CSailingPlanDlg* dlg)
+    internal static unsafe void OnRouteLongitudeHemisphereChange(CSailingPlanDlg* dlg)
     {
         SetFocus((CWnd*)((nint)dlg + 1984));
-        if (dpo(dlg) == 1) {
+        if (IsRouteWayPointEmpty(dlg) == 1) {
             EnableWindow((CWnd*)((nint)dlg + 5204), 0);
             EnableWindow((CWnd*)((nint)dlg + 5372), 0);
         }
@@ -440,10 +440,10 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void dre(CSailingPlanDlg* dlg)
+    internal static unsafe void OnRouteFirstFieldChange(CSailingPlanDlg* dlg)
     {
         SetFocus((CWnd*)((nint)dlg + 1272));
-        if (dpo(dlg) == 1) {
+        if (IsRouteWayPointEmpty(dlg) == 1) {
             EnableWindow((CWnd*)((nint)dlg + 5204), 0);
             EnableWindow((CWnd*)((nint)dlg + 5372), 0);
         }
@@ -453,9 +453,9 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void drf(CSailingPlanDlg* dlg)
+    internal static unsafe void OnRouteClear(CSailingPlanDlg* dlg)
     {
-        dps(dlg);
+        ClearRouteWayPoint(dlg);
         EnableWindow((CWnd*)((nint)dlg + 5204), 0);
         EnableWindow((CWnd*)((nint)dlg + 5372), 0);
         EnableWindow((CWnd*)((nint)dlg + 5288), 0);
@@ -467,10 +467,10 @@ internal partial class Module1
     /// the next selected item. The buttons are enabled only when an item is selected; with no
     /// selection they are left as they are. pResult is always set to 0.
     /// </summary>
-    internal static unsafe void drk(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
+    internal static unsafe void OnRouteListItemChanged(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
         if (SendMessageA(*(int*)((nint)dlg + 4112), 4108u, uint.MaxValue, 2) >= 0) {
-            dqd(dlg);
+            ShowSelectedWayPoint(dlg);
             EnableWindow((CWnd*)((nint)dlg + 5204), 1);
             EnableWindow((CWnd*)((nint)dlg + 5372), 1);
             EnableWindow((CWnd*)((nint)dlg + 5288), 1);
@@ -478,10 +478,10 @@ internal partial class Module1
         *pResult = 0;
     }
 
-    internal static unsafe void drq(CSailingPlanDlg* dlg)
+    internal static unsafe void OnDestinationLatitudeHemisphereChange(CSailingPlanDlg* dlg)
     {
         SetFocus((CWnd*)((nint)dlg + 2692));
-        if (dpp(dlg) == 1) {
+        if (IsDestinationEmpty(dlg) == 1) {
             EnableWindow((CWnd*)((nint)dlg + 5540), 0);
             EnableWindow((CWnd*)((nint)dlg + 5708), 0);
         }
@@ -491,10 +491,10 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void drt(CSailingPlanDlg* dlg)
+    internal static unsafe void OnDestinationLongitudeHemisphereChange(CSailingPlanDlg* dlg)
     {
         SetFocus((CWnd*)((nint)dlg + 2956));
-        if (dpp(dlg) == 1) {
+        if (IsDestinationEmpty(dlg) == 1) {
             EnableWindow((CWnd*)((nint)dlg + 5540), 0);
             EnableWindow((CWnd*)((nint)dlg + 5708), 0);
         }
@@ -504,10 +504,10 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void dru(CSailingPlanDlg* dlg)
+    internal static unsafe void OnDestinationFirstFieldChange(CSailingPlanDlg* dlg)
     {
         SetFocus((CWnd*)((nint)dlg + 2244));
-        if (dpp(dlg) == 1) {
+        if (IsDestinationEmpty(dlg) == 1) {
             EnableWindow((CWnd*)((nint)dlg + 5540), 0);
             EnableWindow((CWnd*)((nint)dlg + 5708), 0);
         }
@@ -519,18 +519,18 @@ internal partial class Module1
 
     /// <summary>
     /// The radio index is set before UpdateData(0) pushes the data, so the first button in the group is
-    /// shown as selected before drw runs.
+    /// shown as selected before EnableSpeedOrArrival runs.
     /// </summary>
-    internal static unsafe void drv(CSailingPlanDlg* dlg)
+    internal static unsafe void OnUseSpeedRadio(CSailingPlanDlg* dlg)
     {
         *(int*)((nint)dlg + 3384) = 1;
         UpdateData((CWnd*)dlg, 0);
-        drw(dlg);
+        EnableSpeedOrArrival(dlg);
     }
 
-    internal static unsafe void drx(CSailingPlanDlg* dlg)
+    internal static unsafe void OnDestinationClear(CSailingPlanDlg* dlg)
     {
-        dpr(dlg);
+        ClearDestination(dlg);
         *(int*)((nint)dlg + 3384) = -1;
         UpdateData((CWnd*)dlg, 0);
         EnableWindow((CWnd*)((nint)dlg + 5540), 0);
@@ -538,14 +538,14 @@ internal partial class Module1
         EnableWindow((CWnd*)((nint)dlg + 5624), 0);
     }
 
-    internal static unsafe void dsj(CSailingPlanDlg* dlg)
+    internal static unsafe void OnRouteRemove(CSailingPlanDlg* dlg)
     {
-        dsk(dlg);
+        RemoveSelectedWayPoint(dlg);
     }
 
-    internal static unsafe void dsn(CSailingPlanDlg* dlg)
+    internal static unsafe void OnRouteAdd(CSailingPlanDlg* dlg)
     {
-        dpd(dlg);
+        AddRouteWayPoint(dlg);
     }
 
     /// <summary>
@@ -553,42 +553,42 @@ internal partial class Module1
     /// written into the field at offset 292. Otherwise the refresh would overwrite them. The
     /// handlers below follow the same pattern for their own controls.
     /// </summary>
-    internal static unsafe void dsr(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
+    internal static unsafe void OnDepartureDateChange(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
         UpdateData((CWnd*)dlg, 1);
         DateTimeGetTime((CDateTimeCtrl*)GetDlgItemWnd((CWnd*)dlg, 1154), (ATL.CTime*)((nint)dlg + 292));
         *pResult = 0;
     }
 
-    internal static unsafe void dss(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
+    internal static unsafe void OnDepartureTimeChange(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
         UpdateData((CWnd*)dlg, 1);
         DateTimeGetTime((CDateTimeCtrl*)GetDlgItemWnd((CWnd*)dlg, 1041), (ATL.CTime*)((nint)dlg + 384));
         *pResult = 0;
     }
 
-    internal static unsafe void dst(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
+    internal static unsafe void OnRouteDateChange(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
         UpdateData((CWnd*)dlg, 1);
         DateTimeGetTime((CDateTimeCtrl*)GetDlgItemWnd((CWnd*)dlg, 1122), (ATL.CTime*)((nint)dlg + 1356));
         *pResult = 0;
     }
 
-    internal static unsafe void dsu(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
+    internal static unsafe void OnRouteTimeChange(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
         UpdateData((CWnd*)dlg, 1);
         DateTimeGetTime((CDateTimeCtrl*)GetDlgItemWnd((CWnd*)dlg, 1124), (ATL.CTime*)((nint)dlg + 1448));
         *pResult = 0;
     }
 
-    internal static unsafe void dsv(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
+    internal static unsafe void OnDestinationDateChange(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
         UpdateData((CWnd*)dlg, 1);
         DateTimeGetTime((CDateTimeCtrl*)GetDlgItemWnd((CWnd*)dlg, 1116), (ATL.CTime*)((nint)dlg + 2328));
         *pResult = 0;
     }
 
-    internal static unsafe void dsw(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
+    internal static unsafe void OnDestinationTimeChange(CSailingPlanDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
         UpdateData((CWnd*)dlg, 1);
         DateTimeGetTime((CDateTimeCtrl*)GetDlgItemWnd((CWnd*)dlg, 1117), (ATL.CTime*)((nint)dlg + 2420));
@@ -600,7 +600,7 @@ internal partial class Module1
         return ObjectRuntimeClass();
     }
 
-    internal static unsafe void dtp(CSailingPlanErrorMessageDlg* dlg, CDataExchange* pDX)
+    internal static unsafe void SailingPlanErrorDlgDoDataExchange(CSailingPlanErrorMessageDlg* dlg, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1175, (CWnd*)((nint)dlg + 192));
         DDX_Text(pDX, 1175, (ATL.cf*)((nint)dlg + 116));
@@ -643,7 +643,7 @@ internal partial class Module1
     /// The button at offset 1620 (ID 2) is shown with code 5 when the flag at offset 188 is 1, and
     /// hidden with code 0 otherwise. The method always returns 1.
     /// </summary>
-    internal static unsafe int dtr(CSailingPlanErrorMessageDlg* dlg)
+    internal static unsafe int SailingPlanErrorDlgOnInitDialog(CSailingPlanErrorMessageDlg* dlg)
     {
         DialogOnInitDialog((CDialog*)dlg);
         if (*(int*)((nint)dlg + 188) == 1) {
