@@ -32,7 +32,7 @@ public unsafe class Part004Tests
             {
                 s_app = M.StartReporter(s_folder);
                 M.InvokeBaseApplication(s_app);
-                s_startedEmpty = M.IsReportEmpty((CAmverReport*)Field(M.DocumentArrivalReport)) == 1 && M.dnc((CSailingPlan*)Field(M.DocumentSailingPlan)) == 1 && M.duk(WayPoint(M.DocumentPositionReport + 12)) == 1u;
+                s_startedEmpty = M.IsReportEmpty((CAmverReport*)Field(M.DocumentArrivalReport)) == 1 && M.IsSailingPlanEmpty((CSailingPlan*)Field(M.DocumentSailingPlan)) == 1 && M.IsWayPointEmpty(WayPoint(M.DocumentPositionReport + 12)) == 1u;
             }
             return M.ReporterDocument;
         }
@@ -136,7 +136,7 @@ public unsafe class Part004Tests
         Assert.NotEqual("", Text(destination, 40));
         Assert.Equal(1, *(int*)Field(320));
         Assert.Equal(1, *(int*)Field(344));
-        Assert.Equal(0, M.dnc(plan));
+        Assert.Equal(0, M.IsSailingPlanEmpty(plan));
         Assert.Equal(1, M.IsDocumentDirty(Document));
 
         Type(dialog, (1070, "95"));
@@ -164,7 +164,7 @@ public unsafe class Part004Tests
         var cleared = Open(M.PositionReportDlgConstruct());
         Type(cleared, (1062, "45"), (1069, "14.5"), (1010, "All well"));
         Click(cleared, 1029);
-        Assert.Equal("|| 1", $"{Control(cleared, 1062).Text}|{Control(cleared, 1069).Text}|{Text(report, 60)} {M.duk(*(CWayPoint**)(report + 12))}");
+        Assert.Equal("|| 1", $"{Control(cleared, 1062).Text}|{Control(cleared, 1069).Text}|{Text(report, 60)} {M.IsWayPointEmpty(*(CWayPoint**)(report + 12))}");
 
         var arrival = Open(M.ArrivalReportDlgConstruct());
         Type(arrival, (1123, "2026-12-15 00:00:00"), (1043, "2026-12-15 06:30:00"), (1127, "40"), (1088, "40"), (1111, "N"), (1089, "074"), (1090, "00"), (1112, "X"), (1068, "New York"));
@@ -270,16 +270,16 @@ public unsafe class Part004Tests
     public void ReportReaderTakesTimeGroupMedicalStaffRelaysAndNavigationValues()
     {
         var reader = (part004::CImoStandardFormattedReportReader*)M.calloc(228, 1);
-        Assert.True(M.dgo(reader, "131200Z"));
-        Assert.False(M.dgo(reader, "1312000Z"));
-        Assert.False(M.dgo(reader, "1312z"));
-        M.dgh(reader, new[] { "B", "131200Z" });
-        M.dgj(reader, new[] { "F", "145" });
-        M.dgh(reader, new[] { "B" });
+        Assert.True(M.IsDateTimeGroup(reader, "131200Z"));
+        Assert.False(M.IsDateTimeGroup(reader, "1312000Z"));
+        Assert.False(M.IsDateTimeGroup(reader, "1312z"));
+        M.ReadDateTimeGroup(reader, new[] { "B", "131200Z" });
+        M.ReadSpeed(reader, new[] { "F", "145" });
+        M.ReadDateTimeGroup(reader, new[] { "B" });
         Assert.Equal("131200 145", Text(reader, 4) + " " + Text(reader, 8));
         *(int*)((byte*)reader + 200) = 1;
-        M.dgr(reader, new[] { "V", "", "NURSE", "PA", "DENTIST" });
-        M.dgs(reader, new[] { "Y", "AMVER", "JASREP" });
+        M.ReadMedicalStaff(reader, new[] { "V", "", "NURSE", "PA", "DENTIST" });
+        M.ReadRelays(reader, new[] { "Y", "AMVER", "JASREP" });
         var flags = new int[7];
         for (int i = 0; i < 7; i++)
             flags[i] = *(int*)((byte*)reader + 200 + i * 4);

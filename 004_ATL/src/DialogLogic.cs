@@ -74,9 +74,9 @@ internal partial class Module1
             return;
         }
         CAmverReport* report = (CAmverReport*)((nint)ReporterDocument + DocumentArrivalReport);
-        CWayPoint* wayPoint = coe((cl*)((nint)report + 12));
+        CWayPoint* wayPoint = GetHeldWayPoint((cl*)((nint)report + 12));
         TakeWayPoint(dlg, 916, 204, 296, new[] { 388, 476, 564, 652, 740, 828 }, wayPoint);
-        dve(wayPoint, (ATL.cf*)((nint)dlg + 916));
+        SetWayPointPortName(wayPoint, (ATL.cf*)((nint)dlg + 916));
         List<string> errors = new List<string>();
         CheckPosition(errors, "Arrival", wayPoint);
         if (errors.Count > 0)
@@ -102,11 +102,11 @@ internal partial class Module1
             return;
         }
         CPositionReport* report = (CPositionReport*)((nint)ReporterDocument + DocumentPositionReport);
-        CWayPoint* present = coe((cl*)((nint)report + 12)), next = coh((cn*)((nint)report + 52));
+        CWayPoint* present = GetHeldWayPoint((cl*)((nint)report + 12)), next = GetHeldWayPoint((cn*)((nint)report + 52));
         TakeWayPoint(dlg, 1628, 204, 296, new[] { 388, 476, 564, 652, 740, 828 }, present);
         TakeWayPoint(dlg, 1628, 916, 1008, new[] { 1100, 1188, 1276, 1364, 1452, 1540 }, next);
-        djx(report, (ATL.cf*)((nint)dlg + 1716));
-        djz(report, (ATL.cf*)((nint)dlg + 1804));
+        SetPositionReportSpeed(report, (ATL.cf*)((nint)dlg + 1716));
+        SetPositionReportCourse(report, (ATL.cf*)((nint)dlg + 1804));
         SetReportComment((CAmverReport*)report, (ATL.StringSlot*)((nint)dlg + 2508));
         List<string> errors = new List<string>();
         CheckPosition(errors, "Present position", present);
@@ -133,7 +133,7 @@ internal partial class Module1
     /// <summary>The position report's clear: the report is reset and the fields emptied.</summary>
     internal static unsafe void ClearPositionReport(CPositionReportDlg* dlg)
     {
-        djv((CPositionReport*)((nint)ReporterDocument + DocumentPositionReport));
+        ResetPositionReport((CPositionReport*)((nint)ReporterDocument + DocumentPositionReport));
         foreach (int offset in new[] { 388, 476, 564, 652, 740, 828, 1100, 1188, 1276, 1364, 1452, 1540, 1628, 1716, 1804, 2508 })
         {
             EmptyString((byte*)dlg + offset);
@@ -185,9 +185,9 @@ internal partial class Module1
     /// <summary>The departure group into the plan's departure way point, port name and all.</summary>
     internal static unsafe void TakeDeparture(CSailingPlanDlg* dlg)
     {
-        CWayPoint* departure = coe((cl*)((nint)DocumentSailingPlanOf(ReporterDocument) + 12));
+        CWayPoint* departure = GetHeldWayPoint((cl*)((nint)DocumentSailingPlanOf(ReporterDocument) + 12));
         TakeWayPoint(dlg, 204, 292, 384, s_departure, departure);
-        dve(departure, (ATL.cf*)((nint)dlg + 1004));
+        SetWayPointPortName(departure, (ATL.cf*)((nint)dlg + 1004));
     }
 
     /// <summary>The route list's rows into the plan's route, and the medical staff and relay
@@ -195,7 +195,7 @@ internal partial class Module1
     internal static unsafe void TakeRoute(CSailingPlanDlg* dlg)
     {
         CSailingPlan* plan = DocumentSailingPlanOf(ReporterDocument);
-        dnj(plan);
+        ClearRoute(plan);
         CWayPoint* wayPoint = (CWayPoint*)calloc(68u, 1u);
         foreach (string row in GetWindowRecord(*(int*)((nint)dlg + 4112)).Items)
         {
@@ -205,9 +205,9 @@ internal partial class Module1
                 SetStringText((byte*)wayPoint + new[] { 12, 40, 44, 32, 36 }[i], cells[i]);
             }
             *(int*)((nint)wayPoint + 64) = cells[5] == "1" ? 1 : 0;
-            AppendWayPoint(dni(plan), wayPoint);
+            AppendWayPoint(GetRoute(plan), wayPoint);
         }
-        duj(wayPoint);
+        ResetWayPoint(wayPoint);
         free(wayPoint);
         TakeMedicalStaffAndRelays(dlg, 4248);
     }
@@ -228,14 +228,14 @@ internal partial class Module1
     internal static unsafe void TakeDestination(CSailingPlanDlg* dlg)
     {
         CSailingPlan* plan = DocumentSailingPlanOf(ReporterDocument);
-        CWayPoint* destination = cux((cm*)((nint)plan + 52));
+        CWayPoint* destination = GetHeldWayPoint((cm*)((nint)plan + 52));
         TakeWayPoint(dlg, 2240, 2328, 2420, s_destination, destination);
-        dve(destination, (ATL.cf*)((nint)dlg + 3040));
-        dvg(destination, (ATL.cf*)((nint)dlg + 3128));
-        duo(destination, (ATL.cf*)((nint)dlg + 3472));
+        SetWayPointPortName(destination, (ATL.cf*)((nint)dlg + 3040));
+        SetWayPointPortNumber(destination, (ATL.cf*)((nint)dlg + 3128));
+        SetWayPointSpeed(destination, (ATL.cf*)((nint)dlg + 3472));
         int useSpeed = *(int*)((nint)dlg + 3384) == 1 ? 1 : 0;
-        dvk(destination, &useSpeed);
-        if (dvj(destination) == 1)
+        SetWayPointUseSpeedRadio(destination, &useSpeed);
+        if (GetWayPointUseSpeedRadio(destination) == 1)
         {
             EmptyString((byte*)destination + 40);
             EmptyString((byte*)destination + 44);
@@ -244,8 +244,8 @@ internal partial class Module1
         SetLastSpeedForAll(ReporterDocument, (ATL.StringSlot*)((nint)dlg + 3472));
         SetReportComment((CAmverReport*)plan, (ATL.StringSlot*)((nint)dlg + 4864));
         List<string> errors = new List<string>();
-        CheckPosition(errors, "Departure", coe((cl*)((nint)plan + 12)));
-        std.gh* route = dni(plan);
+        CheckPosition(errors, "Departure", GetHeldWayPoint((cl*)((nint)plan + 12)));
+        std.gh* route = GetRoute(plan);
         for (int p = *(int*)((nint)route + 12), n = 1; p != *(int*)((nint)route + 16); p += 8, n++)
         {
             CheckPosition(errors, "Way point " + n, *(CWayPoint**)p);

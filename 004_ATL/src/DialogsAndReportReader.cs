@@ -155,7 +155,7 @@ internal partial class Module1
         return Module1.DialogOnCtlColor((CWnd*)b, pDC, pWnd, nCtlColor);
     }
 
-    internal unsafe static void dfl(CImoStandardFormattedReportBuilder* b)
+    internal unsafe static void ReportBuilderDestruct(CImoStandardFormattedReportBuilder* b)
     {
         Module1.DestroyStringHandle((ATL.cf*)((IntPtr)b + 8));
     }
@@ -166,7 +166,7 @@ internal partial class Module1
     /// and 34 (ERANGE), throws an invalid-argument exception, so a caller never sees a partial-copy
     /// error code.
     /// </summary>
-    internal unsafe static void dgd(void* _S1, uint _S1max, void* _S2, uint _N)
+    internal unsafe static void Checked_memcpy_s(void* _S1, uint _S1max, void* _S2, uint _N)
     {
         switch (Module1.memcpy_s(_S1, _S1max, _S2, _N))
         {
@@ -269,22 +269,22 @@ internal partial class Module1
     /// splitArray[0] is the field key, so nothing is parsed unless a value follows it. Only
     /// splitArray[1] is used; any further tokens are ignored.
     /// </summary>
-    internal unsafe static void dgh(CImoStandardFormattedReportReader* b, string[] splitArray)
+    internal unsafe static void ReadDateTimeGroup(CImoStandardFormattedReportReader* b, string[] splitArray)
     {
         if (splitArray.Length > 1)
         {
-            Module1.dgf(b, splitArray[1], (INPUT_CALC_NAVDATA*)((IntPtr)b + 4));
+            Module1.SetNavDataDateTimeGroup(b, splitArray[1], (INPUT_CALC_NAVDATA*)((IntPtr)b + 4));
         }
     }
 
     /// <summary>
-    /// Same guard as dgh: no value after the key leaves the navigation data untouched.
+    /// Same guard as ReadDateTimeGroup: no value after the key leaves the navigation data untouched.
     /// </summary>
-    internal unsafe static void dgj(CImoStandardFormattedReportReader* b, string[] splitArray)
+    internal unsafe static void ReadSpeed(CImoStandardFormattedReportReader* b, string[] splitArray)
     {
         if (splitArray.Length > 1)
         {
-            Module1.dgg(b, splitArray[1], (INPUT_CALC_NAVDATA*)((IntPtr)b + 4));
+            Module1.SetNavDataSpeed(b, splitArray[1], (INPUT_CALC_NAVDATA*)((IntPtr)b + 4));
         }
     }
 
@@ -293,7 +293,7 @@ internal partial class Module1
     /// "1234567Z", "12Z " and "12z" do not, because the pattern is anchored at both ends.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool dgo(CImoStandardFormattedReportReader* b, string sTime)
+    internal unsafe static bool IsDateTimeGroup(CImoStandardFormattedReportReader* b, string sTime)
     {
         bool result = false;
         var regex = new System.Text.RegularExpressions.Regex("^([0-9]{1,6})[Z]$");
@@ -314,7 +314,7 @@ internal partial class Module1
     /// ever set, never cleared, so more than one can end up at 1 when several tokens are given.
     /// Offsets: MD 0, NONE 4, NURSE 8, PA 12.
     /// </summary>
-    internal unsafe static void dgq(CImoStandardFormattedReportReader* b, string sMedicalStaff, MD_and_XMIT* structure)
+    internal unsafe static void SetMedicalStaffFlag(CImoStandardFormattedReportReader* b, string sMedicalStaff, MD_and_XMIT* structure)
     {
         if (sMedicalStaff == "NONE")
         {
@@ -339,9 +339,9 @@ internal partial class Module1
 
     /// <summary>
     /// Clears all four medical-staff flags first. Without that, flags set by an earlier report
-    /// would stay on, because dgq never clears any.
+    /// would stay on, because SetMedicalStaffFlag never clears any.
     /// </summary>
-    internal unsafe static void dgr(CImoStandardFormattedReportReader* b, string[] splitArray)
+    internal unsafe static void ReadMedicalStaff(CImoStandardFormattedReportReader* b, string[] splitArray)
     {
         *(int*)((IntPtr)b + 204) = 0;
         *(int*)((IntPtr)b + 208) = 0;
@@ -357,7 +357,7 @@ internal partial class Module1
                 string text = splitArray[num];
                 if (text.Length > 0)
                 {
-                    Module1.dgq(b, text, (MD_and_XMIT*)((IntPtr)b + 200));
+                    Module1.SetMedicalStaffFlag(b, text, (MD_and_XMIT*)((IntPtr)b + 200));
                 }
                 num++;
             }
@@ -367,9 +367,9 @@ internal partial class Module1
 
     /// <summary>
     /// The relay flags sit at 216, 220 and 224, which is offsets 16, 20 and 24 of the MD_and_XMIT
-    /// block at 200 that dgt writes. They are cleared before parsing for the same reason as in dgr.
+    /// block at 200 that SetRelayFlag writes. They are cleared before parsing for the same reason as in ReadMedicalStaff.
     /// </summary>
-    internal unsafe static void dgs(CImoStandardFormattedReportReader* b, string[] splitArray)
+    internal unsafe static void ReadRelays(CImoStandardFormattedReportReader* b, string[] splitArray)
     {
         *(int*)((IntPtr)b + 224) = 0;
         *(int*)((IntPtr)b + 220) = 0;
@@ -382,7 +382,7 @@ internal partial class Module1
                 string text = splitArray[num];
                 if (text.Length > 0)
                 {
-                    Module1.dgt(b, text, (MD_and_XMIT*)((IntPtr)b + 200));
+                    Module1.SetRelayFlag(b, text, (MD_and_XMIT*)((IntPtr)b + 200));
                 }
                 num++;
             }
@@ -394,7 +394,7 @@ internal partial class Module1
     /// Exact, case-sensitive match. Unknown relay names are ignored. Offsets: MAREP 16, JASREP 20,
     /// AMVER 24.
     /// </summary>
-    internal unsafe static void dgt(CImoStandardFormattedReportReader* b, string sRelay, MD_and_XMIT* structure)
+    internal unsafe static void SetRelayFlag(CImoStandardFormattedReportReader* b, string sRelay, MD_and_XMIT* structure)
     {
         if (sRelay == "AMVER")
         {
@@ -412,7 +412,7 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static void dhg(std.gp* b, cn* _Ptr, uint __unnamed001)
+    internal unsafe static void DeallocateWayPointHolder(std.gp* b, cn* _Ptr, uint __unnamed001)
     {
         Module1.delete((void*)_Ptr);
     }
@@ -422,7 +422,7 @@ internal partial class Module1
     /// pointer is at offset 4 and the count at offset 8. Index 3 gives base + 264. An index below 0
     /// or not below the count throws and never yields a pointer.
     /// </summary>
-    internal unsafe static INPUT_CALC_NAVDATA* dhi(go* b, int nIndex)
+    internal unsafe static INPUT_CALC_NAVDATA* GetNavDataAt(go* b, int nIndex)
     {
         if (nIndex >= 0 && nIndex < *(int*)((IntPtr)b + 8))
         {
@@ -434,11 +434,11 @@ internal partial class Module1
 
     /// <summary>
     /// Bit 1 of the archive mode word at offset 24 marks loading. When storing, the count is
-    /// written before the elements. When loading, the count is read and the array resized with dhp
-    /// before dhq reads into it. That order must match on both sides, or the reader misreads every
+    /// written before the elements. When loading, the count is read and the array resized with SetNavDataArraySize
+    /// before SerializeNavDataElements reads into it. That order must match on both sides, or the reader misreads every
     /// record after it.
     /// </summary>
-    internal unsafe static void dhl(go* b, CArchive* e)
+    internal unsafe static void SerializeNavDataArray(go* b, CArchive* e)
     {
         if ((*(int*)((IntPtr)e + 24) & 1) == 0)
         {
@@ -447,16 +447,16 @@ internal partial class Module1
         else
         {
             uint num = Module1.ArchiveReadCount(e);
-            Module1.dhp(b, (int)num, -1);
+            Module1.SetNavDataArraySize(b, (int)num, -1);
         }
-        Module1.dhq(e, (INPUT_CALC_NAVDATA*)(*(int*)((IntPtr)b + 4)), *(int*)((IntPtr)b + 8));
+        Module1.SerializeNavDataElements(e, (INPUT_CALC_NAVDATA*)(*(int*)((IntPtr)b + 4)), *(int*)((IntPtr)b + 8));
     }
 
     /// <summary>
     /// Moves nCount raw 88-byte records through the archive. A null buffer is allowed only when
     /// nCount is 0.
     /// </summary>
-    internal unsafe static void dhq(CArchive* ar, INPUT_CALC_NAVDATA* pElements, int nCount)
+    internal unsafe static void SerializeNavDataElements(CArchive* ar, INPUT_CALC_NAVDATA* pElements, int nCount)
     {
         if (nCount != 0 && pElements == null)
         {
@@ -524,9 +524,9 @@ internal partial class Module1
     /// <summary>
     /// Assigns one 88-byte record from e into b field by field. There are 21 string fields at
     /// 4-byte steps, with a plain int at offset 76 copied directly. Returns b so assignments can be
-    /// chained. Adding a field means changing this list and the 88-byte stride used in dhi and dhq.
+    /// chained. Adding a field means changing this list and the 88-byte stride used in GetNavDataAt and SerializeNavDataElements.
     /// </summary>
-    internal unsafe static INPUT_CALC_NAVDATA* dhs(INPUT_CALC_NAVDATA* b, INPUT_CALC_NAVDATA* e)
+    internal unsafe static INPUT_CALC_NAVDATA* AssignNavData(INPUT_CALC_NAVDATA* b, INPUT_CALC_NAVDATA* e)
     {
         Module1.CopyStringHandle((ATL.cf*)b, (ATL.cf*)e);
         Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 4), (ATL.cf*)((IntPtr)e + 4));
@@ -642,7 +642,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void PortSearchSetPosition(CPortSearchDlg* b, cp* pPosition)
     {
-        CGpsPosition* ptr = Module1.dif(pPosition);
+        CGpsPosition* ptr = Module1.GetHeldPosition(pPosition);
         var ptr2 = (CGpsPosition*)((IntPtr)b + 772);
         if (ptr2 != ptr)
         {
@@ -673,9 +673,9 @@ internal partial class Module1
     /// Resets the report. The int fields at 20 to 44 are set to 0, except offset 32, which is set
     /// to 1. The strings at 48, 60 and 64 are emptied.
     /// </summary>
-    internal unsafe static void djv(CPositionReport* b)
+    internal unsafe static void ResetPositionReport(CPositionReport* b)
     {
-        Module1.duj((CWayPoint*)Module1.coe((cl*)((IntPtr)b + 12)));
+        Module1.ResetWayPoint((CWayPoint*)Module1.GetHeldWayPoint((cl*)((IntPtr)b + 12)));
         *(int*)((IntPtr)b + 20) = 0;
         *(int*)((IntPtr)b + 24) = 0;
         *(int*)((IntPtr)b + 28) = 0;
@@ -684,17 +684,17 @@ internal partial class Module1
         *(int*)((IntPtr)b + 40) = 0;
         *(int*)((IntPtr)b + 44) = 0;
         Module1.EmptyString((ATL.ci*)((IntPtr)b + 48));
-        Module1.duj(Module1.coh((cn*)((IntPtr)b + 52)));
+        Module1.ResetWayPoint(Module1.GetHeldWayPoint((cn*)((IntPtr)b + 52)));
         Module1.EmptyString((ATL.ci*)((IntPtr)b + 60));
         Module1.EmptyString((ATL.ci*)((IntPtr)b + 64));
     }
 
-    internal unsafe static void djx(CPositionReport* b, ATL.cf* sSpeed)
+    internal unsafe static void SetPositionReportSpeed(CPositionReport* b, ATL.cf* sSpeed)
     {
         Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 60), sSpeed);
     }
 
-    internal unsafe static void djz(CPositionReport* b, ATL.cf* sCourse)
+    internal unsafe static void SetPositionReportCourse(CPositionReport* b, ATL.cf* sCourse)
     {
         Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 64), sCourse);
     }
@@ -890,17 +890,17 @@ internal partial class Module1
     /// Each setter copies through the pointer. The caller must pass a valid pointer, because null
     /// is not checked.
     /// </summary>
-    internal unsafe static void dmy(CSailingPlan* b, int* bNewSailingPlan)
+    internal unsafe static void SetNewSailingPlan(CSailingPlan* b, int* bNewSailingPlan)
     {
         *(int*)((IntPtr)b + 72) = *bNewSailingPlan;
     }
 
-    internal unsafe static void dmz(CSailingPlan* b, int* bTransmitted)
+    internal unsafe static void SetSailingPlanTransmitted(CSailingPlan* b, int* bTransmitted)
     {
         *(int*)((IntPtr)b + 76) = *bTransmitted;
     }
 
-    internal unsafe static void dna(CSailingPlan* b, int* bSavedForTransmission)
+    internal unsafe static void SetSailingPlanSavedForTransmission(CSailingPlan* b, int* bSavedForTransmission)
     {
         *(int*)((IntPtr)b + 80) = *bSavedForTransmission;
     }

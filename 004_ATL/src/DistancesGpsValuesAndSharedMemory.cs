@@ -479,7 +479,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void AssignSpeed(CGpsData* data, SpeedReading* pSpeed)
     {
-        CSpeed* source = emu(pSpeed);
+        CSpeed* source = GetHeldSpeed(pSpeed);
         CSpeed* target = (CSpeed*)((nint)data + 84);
         // Comparing addresses skips assigning a record onto itself.
         if (target == source)
@@ -493,7 +493,7 @@ internal partial class Module1
 
     internal static unsafe void AssignCourse(CGpsData* data, CourseReading* pCourse)
     {
-        CCourse* source = emw(pCourse);
+        CCourse* source = GetHeldCourse(pCourse);
         CCourse* target = (CCourse*)((nint)data + 108);
         if (target == source)
         {
@@ -505,7 +505,7 @@ internal partial class Module1
 
     internal static unsafe void AssignDate(CGpsData* data, BlobHandle* oDate)
     {
-        CGpsDate* source = emx(oDate);
+        CGpsDate* source = GetHeldDate(oDate);
         CGpsDate* target = (CGpsDate*)((nint)data + 128);
         if (target == source)
         {
@@ -519,7 +519,7 @@ internal partial class Module1
 
     internal static unsafe void AssignTime(CGpsData* data, BlobRef* pTime)
     {
-        CGpsTime* source = emy(pTime);
+        CGpsTime* source = GetHeldTime(pTime);
         CGpsTime* target = (CGpsTime*)((nint)data + 156);
         if (target == source)
         {

@@ -411,7 +411,7 @@ internal partial class Module1
 
     internal static unsafe int InvokeBaseApplication(CAmverReporterApp* b)
     {
-        return edl((CAmverSeasApp*)b);
+        return AmverSeasAppInitInstance((CAmverSeasApp*)b);
     }
 
     internal static unsafe void DeleteBufferA(std.cv* b)
@@ -628,7 +628,7 @@ internal partial class Module1
         // Resets counts A to C to 0 and the flag at offset 32 to 1, and clears the fields at 36 to
         // 44 and the comment. IsReportEmpty checks the cl-based count for 1 and these last three
         // fields.
-        duj((CWayPoint*)coe((cl*)((nint)b + 12)));
+        ResetWayPoint((CWayPoint*)GetHeldWayPoint((cl*)((nint)b + 12)));
         *(int*)((nint)b + 20) = 0;
         *(int*)((nint)b + 24) = 0;
         *(int*)((nint)b + 28) = 0;
@@ -643,7 +643,7 @@ internal partial class Module1
     {
         int result = 0;
         // Counts A to C at offsets 20 to 28 play no part in emptiness.
-        if (duk((CWayPoint*)coe((cl*)((nint)b + 12))) == 1u && *(int*)((nint)b + 36) == 0 && *(int*)((nint)b + 40) == 0 && *(int*)((nint)b + 44) == 0)
+        if (IsWayPointEmpty((CWayPoint*)GetHeldWayPoint((cl*)((nint)b + 12))) == 1u && *(int*)((nint)b + 36) == 0 && *(int*)((nint)b + 40) == 0 && *(int*)((nint)b + 44) == 0)
         {
             result = 1;
         }
@@ -729,7 +729,7 @@ internal partial class Module1
         {
             if (ptr != null)
             {
-                result = crl(ptr);
+                result = AmverReporterDocConstruct(ptr);
             }
 
             complete = true;
@@ -773,15 +773,15 @@ internal partial class Module1
     internal static unsafe int ComputeReportResult(CAmverReporterDoc* b)
     {
         int result = 1;
-        // csz runs only when cum, cun and cul all return nonzero. Otherwise the result is 0.
-        if (cum(b) == 0 || cun(b) == 0 || cul(b) == 0)
+        // ComputeLegs runs only when IsDepartureComplete, IsDestinationComplete and IsRouteComplete all return nonzero. Otherwise the result is 0.
+        if (IsDepartureComplete(b) == 0 || IsDestinationComplete(b) == 0 || IsRouteComplete(b) == 0)
         {
             result = 0;
         }
 
         if (result == 1)
         {
-            result = csz(b);
+            result = ComputeLegs(b);
         }
 
         return result;
@@ -847,13 +847,13 @@ internal partial class Module1
     {
         // Tries three methods in a fixed order with the same arguments and stops at the first
         // nonzero result. Returns 0 only if all three return 0.
-        int num = cyy(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
+        int num = LegFromPositionsAndTimes(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
         if (num == 0)
         {
-            num = cyz(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
+            num = LegFromPositionsAndSpeed(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
             if (num == 0)
             {
-                num = cza(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
+                num = LegFromTimesAndSpeed(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
             }
         }
 
@@ -1041,7 +1041,7 @@ internal partial class Module1
         {
             if (ptr != null)
             {
-                result = dan(ptr);
+                result = AmverReporterViewConstruct(ptr);
             }
 
             complete = true;
@@ -1064,7 +1064,7 @@ internal partial class Module1
 
     internal static unsafe MessageMap* GetViewMessageMap(CAmverReporterView* b)
     {
-        return dam();
+        return ViewMessageMap();
     }
 
     internal static unsafe int HandleViewCreate(CAmverReporterView* b, tagCREATESTRUCTA* cs)

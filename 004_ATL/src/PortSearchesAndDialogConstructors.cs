@@ -128,11 +128,11 @@ internal partial class Module1
         NewWayPoint((byte*)plan + 12);
         NewWayPoint((byte*)plan + 52);
         *(void**)((nint)plan + 60) = calloc(24u, 1u);
-        dnb(plan);
+        ResetSailingPlan(plan);
         CPositionReport* position = (CPositionReport*)((nint)document + DocumentPositionReport);
         NewWayPoint((byte*)position + 12);
         NewWayPoint((byte*)position + 52);
-        djv(position);
+        ResetPositionReport(position);
         CAmverReport* arrival = (CAmverReport*)((nint)document + DocumentArrivalReport);
         NewWayPoint((byte*)arrival + 12);
         ResetReport(arrival);

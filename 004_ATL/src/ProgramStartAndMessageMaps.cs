@@ -52,7 +52,7 @@ internal partial class Module1
     /// shipped schema when missing), then the single-document template opens the document, the
     /// main frame and the view. 0 when the frame can't be made.
     /// </summary>
-    internal static unsafe int edl(CAmverSeasApp* application)
+    internal static unsafe int AmverSeasAppInitInstance(CAmverSeasApp* application)
     {
         string folder = GetStringText((byte*)application + 192), path = Path.Combine(folder, "Ports.db");
         Directory.CreateDirectory(folder);
@@ -82,7 +82,7 @@ internal partial class Module1
     }
 
     /// <summary>CAmverReporterDoc(): its reports, empty; the vtable's first slot is its OnCloseDocument.</summary>
-    internal static unsafe CAmverReporterDoc* crl(CAmverReporterDoc* document)
+    internal static unsafe CAmverReporterDoc* AmverReporterDocConstruct(CAmverReporterDoc* document)
     {
         for (int i = 0; i < 1040; i++)
         {
@@ -94,7 +94,7 @@ internal partial class Module1
     }
 
     /// <summary>CAmverReporterView(): a form view with no controls of its own.</summary>
-    internal static unsafe CAmverReporterView* dan(CAmverReporterView* view)
+    internal static unsafe CAmverReporterView* AmverReporterViewConstruct(CAmverReporterView* view)
     {
         for (int i = 0; i < 224; i++)
         {
@@ -143,7 +143,7 @@ internal partial class Module1
     internal static unsafe AFX_MSGMAP* MainFrameMessageMap() => s_frameMap != null ? s_frameMap : (s_frameMap = NewMessageMap(null,
         new AFX_MSGMAP_ENTRY(WM_CREATE, 0, 0, 0, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, void*, int>)&OnCreateMainFrame)));
 
-    internal static unsafe MessageMap* dam() => (MessageMap*)(s_viewMap != null ? s_viewMap : (s_viewMap = NewMessageMap(null,
+    internal static unsafe MessageMap* ViewMessageMap() => (MessageMap*)(s_viewMap != null ? s_viewMap : (s_viewMap = NewMessageMap(null,
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0, 0, 0, AfxSig_vw, (IntPtr)(delegate*<CWnd*, uint, void>)&HandleWindowTimer))));
 
     /// <summary>The dialogs' maps rest on CDialog's (OK and Cancel). The port searches: their OK is their search (their OnOK).</summary>

@@ -14,21 +14,21 @@ internal partial class Module1
     /// and the arrival report.</summary>
     internal const int DocumentSailingPlan = 116, DocumentPositionReport = 200, DocumentArrivalReport = 268;
 
-    internal static unsafe CWayPoint* coe(cl* holder) => *(CWayPoint**)holder;
+    internal static unsafe CWayPoint* GetHeldWayPoint(cl* holder) => *(CWayPoint**)holder;
 
-    internal static unsafe CWayPoint* cux(cm* holder) => *(CWayPoint**)holder;
+    internal static unsafe CWayPoint* GetHeldWayPoint(cm* holder) => *(CWayPoint**)holder;
 
-    internal static unsafe CWayPoint* coh(cn* holder) => *(CWayPoint**)holder;
+    internal static unsafe CWayPoint* GetHeldWayPoint(cn* holder) => *(CWayPoint**)holder;
 
-    internal static unsafe CGpsPosition* dif(cp* holder) => *(CGpsPosition**)holder;
+    internal static unsafe CGpsPosition* GetHeldPosition(cp* holder) => *(CGpsPosition**)holder;
 
-    internal static unsafe CSpeed* emu(SpeedReading* holder) => *(CSpeed**)holder;
+    internal static unsafe CSpeed* GetHeldSpeed(SpeedReading* holder) => *(CSpeed**)holder;
 
-    internal static unsafe CCourse* emw(CourseReading* holder) => *(CCourse**)holder;
+    internal static unsafe CCourse* GetHeldCourse(CourseReading* holder) => *(CCourse**)holder;
 
-    internal static unsafe CGpsDate* emx(BlobHandle* holder) => *(CGpsDate**)holder;
+    internal static unsafe CGpsDate* GetHeldDate(BlobHandle* holder) => *(CGpsDate**)holder;
 
-    internal static unsafe CGpsTime* emy(BlobRef* holder) => *(CGpsTime**)holder;
+    internal static unsafe CGpsTime* GetHeldTime(BlobRef* holder) => *(CGpsTime**)holder;
 
     /// <summary>A holder's release: the object it holds is freed and the holder left empty.</summary>
     internal static unsafe void ReleaseHolder(void* holder)
@@ -44,7 +44,7 @@ internal partial class Module1
     }
 
     /// <summary>CWayPoint's reset: every text from 12 to 60 emptied, the speed radio cleared.</summary>
-    internal static unsafe void duj(CWayPoint* wayPoint)
+    internal static unsafe void ResetWayPoint(CWayPoint* wayPoint)
     {
         for (int offset = 12; offset <= 60; offset += 4)
         {
@@ -54,7 +54,7 @@ internal partial class Module1
     }
 
     /// <summary>1 when the way point holds no text.</summary>
-    internal static unsafe uint duk(CWayPoint* wayPoint)
+    internal static unsafe uint IsWayPointEmpty(CWayPoint* wayPoint)
     {
         for (int offset = 12; offset <= 60; offset += 4)
         {
@@ -67,9 +67,9 @@ internal partial class Module1
     }
 
     /// <summary>CSailingPlan's route cleared: its way points released, the vector left empty.</summary>
-    internal static unsafe void dnj(CSailingPlan* plan)
+    internal static unsafe void ClearRoute(CSailingPlan* plan)
     {
-        std.gh* route = dni(plan);
+        std.gh* route = GetRoute(plan);
         for (int p = *(int*)((nint)route + 12); p != *(int*)((nint)route + 16); p += 8)
         {
             ReleaseHolder((void*)p);
@@ -135,7 +135,7 @@ internal partial class Module1
     }
 
     /// <summary>A leg from positions and times: the rhumb-line distance and the hours between.</summary>
-    internal static unsafe int cyy(CAmverReporterDoc* pDocument, OwnedPointer* pSource, OwnedPointer* pDestination, double* dTime, double* dDistance)
+    internal static unsafe int LegFromPositionsAndTimes(CAmverReporterDoc* pDocument, OwnedPointer* pSource, OwnedPointer* pDestination, double* dTime, double* dDistance)
     {
         CWayPoint* source = *(CWayPoint**)pSource, destination = *(CWayPoint**)pDestination;
         double latitude1, longitude1, latitude2, longitude2;
@@ -150,7 +150,7 @@ internal partial class Module1
     }
 
     /// <summary>A leg from positions and speed: the rhumb-line distance and the hours it takes.</summary>
-    internal static unsafe int cyz(CAmverReporterDoc* pDocument, OwnedPointer* pSource, OwnedPointer* pDestination, double* dTime, double* dDistance)
+    internal static unsafe int LegFromPositionsAndSpeed(CAmverReporterDoc* pDocument, OwnedPointer* pSource, OwnedPointer* pDestination, double* dTime, double* dDistance)
     {
         CWayPoint* source = *(CWayPoint**)pSource, destination = *(CWayPoint**)pDestination;
         double latitude1, longitude1, latitude2, longitude2, speed = WayPointSpeed(pDocument, source);
@@ -164,7 +164,7 @@ internal partial class Module1
     }
 
     /// <summary>A leg from times and speed: the hours between and the distance run at that speed.</summary>
-    internal static unsafe int cza(CAmverReporterDoc* pDocument, OwnedPointer* pSource, OwnedPointer* pDestination, double* dTime, double* dDistance)
+    internal static unsafe int LegFromTimesAndSpeed(CAmverReporterDoc* pDocument, OwnedPointer* pSource, OwnedPointer* pDestination, double* dTime, double* dDistance)
     {
         CWayPoint* source = *(CWayPoint**)pSource, destination = *(CWayPoint**)pDestination;
         double speed = WayPointSpeed(pDocument, source);
@@ -180,24 +180,24 @@ internal partial class Module1
     internal static unsafe CSailingPlan* DocumentSailingPlanOf(CAmverReporterDoc* document) => (CSailingPlan*)((nint)document + DocumentSailingPlan);
 
     /// <summary>The sailing plan's departure has a position and a time.</summary>
-    internal static unsafe int cum(CAmverReporterDoc* document)
+    internal static unsafe int IsDepartureComplete(CAmverReporterDoc* document)
     {
-        CWayPoint* departure = coe((cl*)((nint)DocumentSailingPlanOf(document) + 12));
+        CWayPoint* departure = GetHeldWayPoint((cl*)((nint)DocumentSailingPlanOf(document) + 12));
         double latitude, longitude;
         return WayPointPosition(departure, &latitude, &longitude) && WayPointTime(departure, out _) ? 1 : 0;
     }
 
     /// <summary>The sailing plan's destination has a position.</summary>
-    internal static unsafe int cun(CAmverReporterDoc* document)
+    internal static unsafe int IsDestinationComplete(CAmverReporterDoc* document)
     {
         double latitude, longitude;
-        return WayPointPosition(cux((cm*)((nint)DocumentSailingPlanOf(document) + 52)), &latitude, &longitude) ? 1 : 0;
+        return WayPointPosition(GetHeldWayPoint((cm*)((nint)DocumentSailingPlanOf(document) + 52)), &latitude, &longitude) ? 1 : 0;
     }
 
     /// <summary>Every way point of the route has a position.</summary>
-    internal static unsafe int cul(CAmverReporterDoc* document)
+    internal static unsafe int IsRouteComplete(CAmverReporterDoc* document)
     {
-        std.gh* route = dni(DocumentSailingPlanOf(document));
+        std.gh* route = GetRoute(DocumentSailingPlanOf(document));
         double latitude, longitude;
         for (int p = *(int*)((nint)route + 12); p != *(int*)((nint)route + 16); p += 8)
         {
@@ -212,10 +212,10 @@ internal partial class Module1
     /// <summary>Each leg from the departure through the route to the destination: its distance
     /// and the total so far are written to the leg's end, its arrival time too when the leg's time
     /// came from a speed. 0 when a leg can't be worked out.</summary>
-    internal static unsafe int csz(CAmverReporterDoc* document)
+    internal static unsafe int ComputeLegs(CAmverReporterDoc* document)
     {
         CSailingPlan* plan = DocumentSailingPlanOf(document);
-        std.gh* route = dni(plan);
+        std.gh* route = GetRoute(plan);
         int count = (int)GetElementCount(route);
         OwnedPointer* from = (OwnedPointer*)((nint)plan + 12);
         double total = 0.0;
@@ -243,16 +243,16 @@ internal partial class Module1
     }
 
     /// <summary>The date-time group ("DDHHMMZ") into the navigation data's first text, when it is one.</summary>
-    internal static unsafe void dgf(CImoStandardFormattedReportReader* reader, string sValue, INPUT_CALC_NAVDATA* data)
+    internal static unsafe void SetNavDataDateTimeGroup(CImoStandardFormattedReportReader* reader, string sValue, INPUT_CALC_NAVDATA* data)
     {
-        if (dgo(reader, sValue))
+        if (IsDateTimeGroup(reader, sValue))
         {
             SetStringText(data, sValue.Substring(0, sValue.Length - 1));
         }
     }
 
     /// <summary>The speed into the navigation data's second text.</summary>
-    internal static unsafe void dgg(CImoStandardFormattedReportReader* reader, string sValue, INPUT_CALC_NAVDATA* data)
+    internal static unsafe void SetNavDataSpeed(CImoStandardFormattedReportReader* reader, string sValue, INPUT_CALC_NAVDATA* data)
     {
         SetStringText((byte*)data + 4, sValue);
     }
@@ -270,7 +270,7 @@ internal partial class Module1
     }
 
     /// <summary>CArray&lt;INPUT_CALC_NAVDATA&gt;::SetSize: new records start empty, dropped ones are destroyed.</summary>
-    internal static unsafe void dhp(go* array, int nNewSize, int nGrowBy)
+    internal static unsafe void SetNavDataArraySize(go* array, int nNewSize, int nGrowBy)
     {
         int data = *(int*)((nint)array + 4), count = *(int*)((nint)array + 8);
         for (int i = nNewSize; i < count; i++)

@@ -1,13 +1,13 @@
 internal partial class Module1
 {
-    internal static unsafe void dnb(CSailingPlan* plan)
+    internal static unsafe void ResetSailingPlan(CSailingPlan* plan)
     {
-        // Clears the waypoint embedded at offset 52 first, then dnj, then the waypoint at offset
+        // Clears the waypoint embedded at offset 52 first, then ClearRoute, then the waypoint at offset
         // 12, before the scalar fields below are reset; the counters from offset 20 on are set
         // after the waypoints, so nothing read during clearing sees the new values.
-        duj((CWayPoint*)cux((cm*)((nint)plan + 52)));
-        dnj(plan);
-        duj((CWayPoint*)coe((cl*)((nint)plan + 12)));
+        ResetWayPoint((CWayPoint*)GetHeldWayPoint((cm*)((nint)plan + 52)));
+        ClearRoute(plan);
+        ResetWayPoint((CWayPoint*)GetHeldWayPoint((cl*)((nint)plan + 12)));
         *(int*)((nint)plan + 20) = 0;
         *(int*)((nint)plan + 24) = 0;
         *(int*)((nint)plan + 28) = 0;
@@ -25,11 +25,11 @@ internal partial class Module1
     /// list at offset 60 holds no entries, and the base report check IsReportEmpty also returns 1. Any other
     /// combination gives 0.
     /// </summary>
-    internal static unsafe int dnc(CSailingPlan* plan)
+    internal static unsafe int IsSailingPlanEmpty(CSailingPlan* plan)
     {
         std.gh* wayPoints;
         int result = 0;
-        if (duk((CWayPoint*)cux((cm*)((nint)plan + 52))) == 1) {
+        if (IsWayPointEmpty((CWayPoint*)GetHeldWayPoint((cm*)((nint)plan + 52))) == 1) {
             wayPoints = (std.gh*)*(int*)((nint)plan + 60);
             // The end pointer minus the begin pointer, masked with -8, is the byte span rounded
             // down to whole 8-byte elements. A span of 16 bytes gives 16, so the test fails; a
@@ -45,7 +45,7 @@ internal partial class Module1
     /// Hands back the list pointer stored at offset 60 as it is; the caller gets the same list the
     /// plan holds, not a copy.
     /// </summary>
-    internal static unsafe std.gh* dni(CSailingPlan* plan)
+    internal static unsafe std.gh* GetRoute(CSailingPlan* plan)
     {
         return (std.gh*)*(int*)((nint)plan + 60);
     }
@@ -59,7 +59,7 @@ internal partial class Module1
     /// Loads the library on first use and caches the handle at offset 4. Every later call returns
     /// that cached handle without touching the loader again.
     /// </summary>
-    internal static unsafe HINSTANCE__* dns(CDllIsolationWrapperBase* wrapper)
+    internal static unsafe HINSTANCE__* DllIsolationWrapperGetModuleHandle(CDllIsolationWrapperBase* wrapper)
     {
         if (*(int*)((nint)wrapper + 4) == 0) {
             HINSTANCE__* library, moduleHandle;
@@ -90,7 +90,7 @@ internal partial class Module1
         return (HINSTANCE__*)*(int*)((nint)wrapper + 4);
     }
 
-    internal static unsafe int dnv(CComboBox* comboBox)
+    internal static unsafe int ComboBoxGetCurSel(CComboBox* comboBox)
     {
         // Sends window message 327 with wParam and lParam both 0 to the control whose handle is at
         // offset 32, and returns the control's reply unchanged.
@@ -659,71 +659,71 @@ internal partial class Module1
     /// The setters below each copy one string into its own slot, at offsets 20 to 60 in steps of 4.
     /// The offset has to match the field named in the parameter.
     /// </summary>
-    internal static unsafe void duo(CWayPoint* wayPoint, ATL.cf* sSpeed)
+    internal static unsafe void SetWayPointSpeed(CWayPoint* wayPoint, ATL.cf* sSpeed)
     {
         CopyStringHandle((ATL.cf*)((nint)wayPoint + 20), sSpeed);
     }
 
-    internal static unsafe void duq(CWayPoint* wayPoint, ATL.cf* sDistance)
+    internal static unsafe void SetWayPointDistance(CWayPoint* wayPoint, ATL.cf* sDistance)
     {
         CopyStringHandle((ATL.cf*)((nint)wayPoint + 24), sDistance);
     }
 
-    internal static unsafe void dus(CWayPoint* wayPoint, ATL.cf* sTotalDistance)
+    internal static unsafe void SetWayPointTotalDistance(CWayPoint* wayPoint, ATL.cf* sTotalDistance)
     {
         CopyStringHandle((ATL.cf*)((nint)wayPoint + 28), sTotalDistance);
     }
 
-    internal static unsafe void duu(CWayPoint* wayPoint, ATL.cf* sLat)
+    internal static unsafe void SetWayPointLatitude(CWayPoint* wayPoint, ATL.cf* sLat)
     {
         CopyStringHandle((ATL.cf*)((nint)wayPoint + 32), sLat);
     }
 
-    internal static unsafe void duw(CWayPoint* wayPoint, ATL.cf* sLon)
+    internal static unsafe void SetWayPointLongitude(CWayPoint* wayPoint, ATL.cf* sLon)
     {
         CopyStringHandle((ATL.cf*)((nint)wayPoint + 36), sLon);
     }
 
-    internal static unsafe void duy(CWayPoint* wayPoint, ATL.cf* sDate)
+    internal static unsafe void SetWayPointDate(CWayPoint* wayPoint, ATL.cf* sDate)
     {
         CopyStringHandle((ATL.cf*)((nint)wayPoint + 40), sDate);
     }
 
-    internal static unsafe void dva(CWayPoint* wayPoint, ATL.cf* sTime)
+    internal static unsafe void SetWayPointTime(CWayPoint* wayPoint, ATL.cf* sTime)
     {
         CopyStringHandle((ATL.cf*)((nint)wayPoint + 44), sTime);
     }
 
-    internal static unsafe void dvc(CWayPoint* wayPoint, ATL.cf* sNotes)
+    internal static unsafe void SetWayPointNotes(CWayPoint* wayPoint, ATL.cf* sNotes)
     {
         CopyStringHandle((ATL.cf*)((nint)wayPoint + 48), sNotes);
     }
 
-    internal static unsafe void dve(CWayPoint* wayPoint, ATL.cf* sPortName)
+    internal static unsafe void SetWayPointPortName(CWayPoint* wayPoint, ATL.cf* sPortName)
     {
         CopyStringHandle((ATL.cf*)((nint)wayPoint + 52), sPortName);
     }
 
-    internal static unsafe void dvg(CWayPoint* wayPoint, ATL.cf* sPortNumber)
+    internal static unsafe void SetWayPointPortNumber(CWayPoint* wayPoint, ATL.cf* sPortNumber)
     {
         CopyStringHandle((ATL.cf*)((nint)wayPoint + 56), sPortNumber);
     }
 
-    internal static unsafe void dvi(CWayPoint* wayPoint, ATL.cf* sPriorityType)
+    internal static unsafe void SetWayPointPriorityType(CWayPoint* wayPoint, ATL.cf* sPriorityType)
     {
         CopyStringHandle((ATL.cf*)((nint)wayPoint + 60), sPriorityType);
     }
 
     /// <summary>
-    /// The flag at offset 64 is stored as an int and not limited to 0 or 1; dvk writes whatever
+    /// The flag at offset 64 is stored as an int and not limited to 0 or 1; SetWayPointUseSpeedRadio writes whatever
     /// value the caller passes.
     /// </summary>
-    internal static unsafe int dvj(CWayPoint* wayPoint)
+    internal static unsafe int GetWayPointUseSpeedRadio(CWayPoint* wayPoint)
     {
         return *(int*)((nint)wayPoint + 64);
     }
 
-    internal static unsafe void dvk(CWayPoint* wayPoint, int* bUseSpeedRadio)
+    internal static unsafe void SetWayPointUseSpeedRadio(CWayPoint* wayPoint, int* bUseSpeedRadio)
     {
         *(int*)((nint)wayPoint + 64) = *bUseSpeedRadio;
     }

@@ -271,7 +271,7 @@ internal struct INPUT_CALC_NAVDATA
     [SpecialName]
     public unsafe static void CopyCalcNavData(INPUT_CALC_NAVDATA* begin, INPUT_CALC_NAVDATA* end)
     {
-        Module1.dhs(begin, end);
+        Module1.AssignNavData(begin, end);
     }
 
     [SpecialName]
