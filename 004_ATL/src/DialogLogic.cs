@@ -74,9 +74,9 @@ internal partial class Module1
             return;
         }
         CAmverReport* report = (CAmverReport*)((nint)ReporterDocument + DocumentArrivalReport);
-        CWayPoint* wayPoint = GetHeldWayPoint((cl*)((nint)report + 12));
+        CWayPoint* wayPoint = GetHeldWayPoint((ReportWayPointHolder*)((nint)report + 12));
         TakeWayPoint(dlg, 916, 204, 296, new[] { 388, 476, 564, 652, 740, 828 }, wayPoint);
-        SetWayPointPortName(wayPoint, (ATL.cf*)((nint)dlg + 916));
+        SetWayPointPortName(wayPoint, (ATL.CStringT*)((nint)dlg + 916));
         List<string> errors = new List<string>();
         CheckPosition(errors, "Arrival", wayPoint);
         if (errors.Count > 0)
@@ -102,11 +102,11 @@ internal partial class Module1
             return;
         }
         CPositionReport* report = (CPositionReport*)((nint)ReporterDocument + DocumentPositionReport);
-        CWayPoint* present = GetHeldWayPoint((cl*)((nint)report + 12)), next = GetHeldWayPoint((cn*)((nint)report + 52));
+        CWayPoint* present = GetHeldWayPoint((ReportWayPointHolder*)((nint)report + 12)), next = GetHeldWayPoint((NextPositionHolder*)((nint)report + 52));
         TakeWayPoint(dlg, 1628, 204, 296, new[] { 388, 476, 564, 652, 740, 828 }, present);
         TakeWayPoint(dlg, 1628, 916, 1008, new[] { 1100, 1188, 1276, 1364, 1452, 1540 }, next);
-        SetPositionReportSpeed(report, (ATL.cf*)((nint)dlg + 1716));
-        SetPositionReportCourse(report, (ATL.cf*)((nint)dlg + 1804));
+        SetPositionReportSpeed(report, (ATL.CStringT*)((nint)dlg + 1716));
+        SetPositionReportCourse(report, (ATL.CStringT*)((nint)dlg + 1804));
         SetReportComment((CAmverReport*)report, (ATL.StringSlot*)((nint)dlg + 2508));
         List<string> errors = new List<string>();
         CheckPosition(errors, "Present position", present);
@@ -185,9 +185,9 @@ internal partial class Module1
     /// <summary>The departure group into the plan's departure way point, port name and all.</summary>
     internal static unsafe void TakeDeparture(CSailingPlanDlg* dlg)
     {
-        CWayPoint* departure = GetHeldWayPoint((cl*)((nint)DocumentSailingPlanOf(ReporterDocument) + 12));
+        CWayPoint* departure = GetHeldWayPoint((ReportWayPointHolder*)((nint)DocumentSailingPlanOf(ReporterDocument) + 12));
         TakeWayPoint(dlg, 204, 292, 384, s_departure, departure);
-        SetWayPointPortName(departure, (ATL.cf*)((nint)dlg + 1004));
+        SetWayPointPortName(departure, (ATL.CStringT*)((nint)dlg + 1004));
     }
 
     /// <summary>The route list's rows into the plan's route, and the medical staff and relay
@@ -228,11 +228,11 @@ internal partial class Module1
     internal static unsafe void TakeDestination(CSailingPlanDlg* dlg)
     {
         CSailingPlan* plan = DocumentSailingPlanOf(ReporterDocument);
-        CWayPoint* destination = GetHeldWayPoint((cm*)((nint)plan + 52));
+        CWayPoint* destination = GetHeldWayPoint((DestinationHolder*)((nint)plan + 52));
         TakeWayPoint(dlg, 2240, 2328, 2420, s_destination, destination);
-        SetWayPointPortName(destination, (ATL.cf*)((nint)dlg + 3040));
-        SetWayPointPortNumber(destination, (ATL.cf*)((nint)dlg + 3128));
-        SetWayPointSpeed(destination, (ATL.cf*)((nint)dlg + 3472));
+        SetWayPointPortName(destination, (ATL.CStringT*)((nint)dlg + 3040));
+        SetWayPointPortNumber(destination, (ATL.CStringT*)((nint)dlg + 3128));
+        SetWayPointSpeed(destination, (ATL.CStringT*)((nint)dlg + 3472));
         int useSpeed = *(int*)((nint)dlg + 3384) == 1 ? 1 : 0;
         SetWayPointUseSpeedRadio(destination, &useSpeed);
         if (GetWayPointUseSpeedRadio(destination) == 1)
@@ -244,8 +244,8 @@ internal partial class Module1
         SetLastSpeedForAll(ReporterDocument, (ATL.StringSlot*)((nint)dlg + 3472));
         SetReportComment((CAmverReport*)plan, (ATL.StringSlot*)((nint)dlg + 4864));
         List<string> errors = new List<string>();
-        CheckPosition(errors, "Departure", GetHeldWayPoint((cl*)((nint)plan + 12)));
-        std.gh* route = GetRoute(plan);
+        CheckPosition(errors, "Departure", GetHeldWayPoint((ReportWayPointHolder*)((nint)plan + 12)));
+        std.WayPointVector* route = GetRoute(plan);
         for (int p = *(int*)((nint)route + 12), n = 1; p != *(int*)((nint)route + 16); p += 8, n++)
         {
             CheckPosition(errors, "Way point " + n, *(CWayPoint**)p);

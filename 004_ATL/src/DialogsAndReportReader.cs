@@ -16,29 +16,29 @@ internal partial class Module1
         Module1.DDX_DateTimeCtrl(pDX, 1043, (ATL.CTime*)((IntPtr)b + 296));
         Module1.DDX_Control(pDX, 1127, (CWnd*)((IntPtr)b + 304));
         CArrivalReportDlg* ptr = (CArrivalReportDlg*)((IntPtr)b + 388);
-        Module1.DDX_Text(pDX, 1127, (ATL.cf*)ptr);
+        Module1.DDX_Text(pDX, 1127, (ATL.CStringT*)ptr);
         // Caps this field at 2 characters. When saving, a longer entry fails validation and stops
         // the exchange, so no later field in this method is read.
-        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr, 2);
+        Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr, 2);
         Module1.DDX_Control(pDX, 1088, (CWnd*)((IntPtr)b + 392));
         CArrivalReportDlg* ptr2 = (CArrivalReportDlg*)((IntPtr)b + 476);
-        Module1.DDX_Text(pDX, 1088, (ATL.cf*)ptr2);
-        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr2, 2);
+        Module1.DDX_Text(pDX, 1088, (ATL.CStringT*)ptr2);
+        Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr2, 2);
         Module1.DDX_Control(pDX, 1111, (CWnd*)((IntPtr)b + 480));
-        Module1.DDX_Text(pDX, 1111, (ATL.cf*)((IntPtr)b + 564));
+        Module1.DDX_Text(pDX, 1111, (ATL.CStringT*)((IntPtr)b + 564));
         Module1.DDX_Control(pDX, 1089, (CWnd*)((IntPtr)b + 568));
         CArrivalReportDlg* ptr3 = (CArrivalReportDlg*)((IntPtr)b + 652);
-        Module1.DDX_Text(pDX, 1089, (ATL.cf*)ptr3);
+        Module1.DDX_Text(pDX, 1089, (ATL.CStringT*)ptr3);
         // This field allows 3 characters, unlike the 2-character fields around it.
-        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr3, 3);
+        Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr3, 3);
         Module1.DDX_Control(pDX, 1090, (CWnd*)((IntPtr)b + 656));
         CArrivalReportDlg* ptr4 = (CArrivalReportDlg*)((IntPtr)b + 740);
-        Module1.DDX_Text(pDX, 1090, (ATL.cf*)ptr4);
-        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr4, 2);
+        Module1.DDX_Text(pDX, 1090, (ATL.CStringT*)ptr4);
+        Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr4, 2);
         Module1.DDX_Control(pDX, 1112, (CWnd*)((IntPtr)b + 744));
-        Module1.DDX_Text(pDX, 1112, (ATL.cf*)((IntPtr)b + 828));
+        Module1.DDX_Text(pDX, 1112, (ATL.CStringT*)((IntPtr)b + 828));
         Module1.DDX_Control(pDX, 1068, (CWnd*)((IntPtr)b + 832));
-        Module1.DDX_Text(pDX, 1068, (ATL.cf*)((IntPtr)b + 916));
+        Module1.DDX_Text(pDX, 1068, (ATL.CStringT*)((IntPtr)b + 916));
         Module1.DDX_Control(pDX, 1007, (CWnd*)((IntPtr)b + 920));
         Module1.DDX_Check(pDX, 1007, (int*)((IntPtr)b + 1004));
         Module1.DDX_Control(pDX, 1009, (CWnd*)((IntPtr)b + 1008));
@@ -95,8 +95,8 @@ internal partial class Module1
 
     internal unsafe static void ContactInfoDlgDoDataExchange(CContactInfoDlg* b, CDataExchange* pDX)
     {
-        Module1.DDX_Text(pDX, 1061, (ATL.cf*)((IntPtr)b + 116));
-        Module1.DDX_Text(pDX, 1158, (ATL.cf*)((IntPtr)b + 120));
+        Module1.DDX_Text(pDX, 1061, (ATL.CStringT*)((IntPtr)b + 116));
+        Module1.DDX_Text(pDX, 1158, (ATL.CStringT*)((IntPtr)b + 120));
     }
 
     internal unsafe static AFX_MSGMAP* ContactInfoDlgGetMessageMap(CContactInfoDlg* b)
@@ -127,21 +127,21 @@ internal partial class Module1
     internal unsafe static void ExpectedPositionErrorDlgDoDataExchange(CExpectedPositionErrorMessageDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 1024, (CWnd*)((IntPtr)b + 148));
-        Module1.DDX_Text(pDX, 1024, (ATL.cf*)((IntPtr)b + 116));
+        Module1.DDX_Text(pDX, 1024, (ATL.CStringT*)((IntPtr)b + 116));
         Module1.DDX_Control(pDX, 1074, (CWnd*)((IntPtr)b + 232));
-        Module1.DDX_Text(pDX, 1074, (ATL.cf*)((IntPtr)b + 120));
+        Module1.DDX_Text(pDX, 1074, (ATL.CStringT*)((IntPtr)b + 120));
         Module1.DDX_Control(pDX, 1076, (CWnd*)((IntPtr)b + 316));
-        Module1.DDX_Text(pDX, 1076, (ATL.cf*)((IntPtr)b + 124));
+        Module1.DDX_Text(pDX, 1076, (ATL.CStringT*)((IntPtr)b + 124));
         Module1.DDX_Control(pDX, 1078, (CWnd*)((IntPtr)b + 400));
-        Module1.DDX_Text(pDX, 1078, (ATL.cf*)((IntPtr)b + 128));
+        Module1.DDX_Text(pDX, 1078, (ATL.CStringT*)((IntPtr)b + 128));
         Module1.DDX_Control(pDX, 1080, (CWnd*)((IntPtr)b + 484));
-        Module1.DDX_Text(pDX, 1080, (ATL.cf*)((IntPtr)b + 132));
+        Module1.DDX_Text(pDX, 1080, (ATL.CStringT*)((IntPtr)b + 132));
         Module1.DDX_Control(pDX, 1082, (CWnd*)((IntPtr)b + 568));
-        Module1.DDX_Text(pDX, 1082, (ATL.cf*)((IntPtr)b + 136));
+        Module1.DDX_Text(pDX, 1082, (ATL.CStringT*)((IntPtr)b + 136));
         Module1.DDX_Control(pDX, 1084, (CWnd*)((IntPtr)b + 652));
-        Module1.DDX_Text(pDX, 1084, (ATL.cf*)((IntPtr)b + 140));
+        Module1.DDX_Text(pDX, 1084, (ATL.CStringT*)((IntPtr)b + 140));
         Module1.DDX_Control(pDX, 1178, (CWnd*)((IntPtr)b + 736));
-        Module1.DDX_Text(pDX, 1178, (ATL.cf*)((IntPtr)b + 144));
+        Module1.DDX_Text(pDX, 1178, (ATL.CStringT*)((IntPtr)b + 144));
     }
 
     internal unsafe static int ExpectedPositionErrorDlgOnInitDialog(CExpectedPositionErrorMessageDlg* b)
@@ -157,7 +157,7 @@ internal partial class Module1
 
     internal unsafe static void ReportBuilderDestruct(CImoStandardFormattedReportBuilder* b)
     {
-        Module1.DestroyStringHandle((ATL.cf*)((IntPtr)b + 8));
+        Module1.DestroyStringHandle((ATL.CStringT*)((IntPtr)b + 8));
     }
 
     /// <summary>
@@ -412,7 +412,7 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static void DeallocateWayPointHolder(std.gp* b, cn* _Ptr, uint __unnamed001)
+    internal unsafe static void DeallocateWayPointHolder(std.gp* b, NextPositionHolder* _Ptr, uint __unnamed001)
     {
         Module1.delete((void*)_Ptr);
     }
@@ -422,7 +422,7 @@ internal partial class Module1
     /// pointer is at offset 4 and the count at offset 8. Index 3 gives base + 264. An index below 0
     /// or not below the count throws and never yields a pointer.
     /// </summary>
-    internal unsafe static INPUT_CALC_NAVDATA* GetNavDataAt(go* b, int nIndex)
+    internal unsafe static INPUT_CALC_NAVDATA* GetNavDataAt(NavDataArray* b, int nIndex)
     {
         if (nIndex >= 0 && nIndex < *(int*)((IntPtr)b + 8))
         {
@@ -438,7 +438,7 @@ internal partial class Module1
     /// before SerializeNavDataElements reads into it. That order must match on both sides, or the reader misreads every
     /// record after it.
     /// </summary>
-    internal unsafe static void SerializeNavDataArray(go* b, CArchive* e)
+    internal unsafe static void SerializeNavDataArray(NavDataArray* b, CArchive* e)
     {
         if ((*(int*)((IntPtr)e + 24) & 1) == 0)
         {
@@ -528,28 +528,28 @@ internal partial class Module1
     /// </summary>
     internal unsafe static INPUT_CALC_NAVDATA* AssignNavData(INPUT_CALC_NAVDATA* b, INPUT_CALC_NAVDATA* e)
     {
-        Module1.CopyStringHandle((ATL.cf*)b, (ATL.cf*)e);
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 4), (ATL.cf*)((IntPtr)e + 4));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 8), (ATL.cf*)((IntPtr)e + 8));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 12), (ATL.cf*)((IntPtr)e + 12));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 16), (ATL.cf*)((IntPtr)e + 16));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 20), (ATL.cf*)((IntPtr)e + 20));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 24), (ATL.cf*)((IntPtr)e + 24));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 28), (ATL.cf*)((IntPtr)e + 28));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 32), (ATL.cf*)((IntPtr)e + 32));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 36), (ATL.cf*)((IntPtr)e + 36));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 40), (ATL.cf*)((IntPtr)e + 40));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 44), (ATL.cf*)((IntPtr)e + 44));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 48), (ATL.cf*)((IntPtr)e + 48));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 52), (ATL.cf*)((IntPtr)e + 52));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 56), (ATL.cf*)((IntPtr)e + 56));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 60), (ATL.cf*)((IntPtr)e + 60));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 64), (ATL.cf*)((IntPtr)e + 64));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 68), (ATL.cf*)((IntPtr)e + 68));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 72), (ATL.cf*)((IntPtr)e + 72));
+        Module1.CopyStringHandle((ATL.CStringT*)b, (ATL.CStringT*)e);
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 4), (ATL.CStringT*)((IntPtr)e + 4));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 8), (ATL.CStringT*)((IntPtr)e + 8));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 12), (ATL.CStringT*)((IntPtr)e + 12));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 16), (ATL.CStringT*)((IntPtr)e + 16));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 20), (ATL.CStringT*)((IntPtr)e + 20));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 24), (ATL.CStringT*)((IntPtr)e + 24));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 28), (ATL.CStringT*)((IntPtr)e + 28));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 32), (ATL.CStringT*)((IntPtr)e + 32));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 36), (ATL.CStringT*)((IntPtr)e + 36));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 40), (ATL.CStringT*)((IntPtr)e + 40));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 44), (ATL.CStringT*)((IntPtr)e + 44));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 48), (ATL.CStringT*)((IntPtr)e + 48));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 52), (ATL.CStringT*)((IntPtr)e + 52));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 56), (ATL.CStringT*)((IntPtr)e + 56));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 60), (ATL.CStringT*)((IntPtr)e + 60));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 64), (ATL.CStringT*)((IntPtr)e + 64));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 68), (ATL.CStringT*)((IntPtr)e + 68));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 72), (ATL.CStringT*)((IntPtr)e + 72));
         *(int*)((IntPtr)b + 76) = *(int*)((IntPtr)e + 76);
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 80), (ATL.cf*)((IntPtr)e + 80));
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 84), (ATL.cf*)((IntPtr)e + 84));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 80), (ATL.CStringT*)((IntPtr)e + 80));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 84), (ATL.CStringT*)((IntPtr)e + 84));
         return b;
     }
 
@@ -586,9 +586,9 @@ internal partial class Module1
     internal unsafe static void PortSearchByNameDlgDoDataExchange(CPortSearchByNameDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 1105, (CWnd*)((IntPtr)b + 116));
-        Module1.DDX_Text(pDX, 1105, (ATL.cf*)((IntPtr)b + 200));
+        Module1.DDX_Text(pDX, 1105, (ATL.CStringT*)((IntPtr)b + 200));
         Module1.DDX_Control(pDX, 1013, (CWnd*)((IntPtr)b + 204));
-        Module1.DDX_Text(pDX, 1013, (ATL.cf*)((IntPtr)b + 288));
+        Module1.DDX_Text(pDX, 1013, (ATL.CStringT*)((IntPtr)b + 288));
         Module1.DDX_Control(pDX, 1017, (CWnd*)((IntPtr)b + 292));
     }
 
@@ -610,7 +610,7 @@ internal partial class Module1
     internal unsafe static void PortSearchByNameOnOK(CPortSearchByNameDlg* b)
     {
         Module1.UpdateData((CWnd*)b, 1);
-        if (!Module1.IsStringEmpty((ATL.ci*)((IntPtr)b + 200)))
+        if (!Module1.IsStringEmpty((ATL.CSimpleStringT*)((IntPtr)b + 200)))
         {
             Module1.SearchPortsByName(b);
         }
@@ -624,15 +624,15 @@ internal partial class Module1
     internal unsafe static void PortSearchDlgDoDataExchange(CPortSearchDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 1011, (CWnd*)((IntPtr)b + 116));
-        Module1.DDX_Text(pDX, 1011, (ATL.cf*)((IntPtr)b + 200));
+        Module1.DDX_Text(pDX, 1011, (ATL.CStringT*)((IntPtr)b + 200));
         Module1.DDX_Control(pDX, 1012, (CWnd*)((IntPtr)b + 204));
-        Module1.DDX_Text(pDX, 1012, (ATL.cf*)((IntPtr)b + 288));
+        Module1.DDX_Text(pDX, 1012, (ATL.CStringT*)((IntPtr)b + 288));
         Module1.DDX_Control(pDX, 1015, (CWnd*)((IntPtr)b + 292));
         Module1.DDX_Text(pDX, 1015, (int*)((IntPtr)b + 376));
         Module1.DDX_Control(pDX, 1014, (CWnd*)((IntPtr)b + 380));
-        Module1.DDX_Text(pDX, 1014, (ATL.cf*)((IntPtr)b + 464));
+        Module1.DDX_Text(pDX, 1014, (ATL.CStringT*)((IntPtr)b + 464));
         Module1.DDX_Control(pDX, 1013, (CWnd*)((IntPtr)b + 468));
-        Module1.DDX_Text(pDX, 1013, (ATL.cf*)((IntPtr)b + 552));
+        Module1.DDX_Text(pDX, 1013, (ATL.CStringT*)((IntPtr)b + 552));
         Module1.DDX_Control(pDX, 1017, (CWnd*)((IntPtr)b + 556));
     }
 
@@ -640,7 +640,7 @@ internal partial class Module1
     /// The self-check stops a position from being assigned onto itself. It copies latitude (offset
     /// 12), longitude (offset 40) and the int at offset 68; the other fields are left unchanged.
     /// </summary>
-    internal unsafe static void PortSearchSetPosition(CPortSearchDlg* b, cp* pPosition)
+    internal unsafe static void PortSearchSetPosition(CPortSearchDlg* b, PositionHolder* pPosition)
     {
         CGpsPosition* ptr = Module1.GetHeldPosition(pPosition);
         var ptr2 = (CGpsPosition*)((IntPtr)b + 772);
@@ -675,7 +675,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void ResetPositionReport(CPositionReport* b)
     {
-        Module1.ResetWayPoint((CWayPoint*)Module1.GetHeldWayPoint((cl*)((IntPtr)b + 12)));
+        Module1.ResetWayPoint((CWayPoint*)Module1.GetHeldWayPoint((ReportWayPointHolder*)((IntPtr)b + 12)));
         *(int*)((IntPtr)b + 20) = 0;
         *(int*)((IntPtr)b + 24) = 0;
         *(int*)((IntPtr)b + 28) = 0;
@@ -683,20 +683,20 @@ internal partial class Module1
         *(int*)((IntPtr)b + 36) = 0;
         *(int*)((IntPtr)b + 40) = 0;
         *(int*)((IntPtr)b + 44) = 0;
-        Module1.EmptyString((ATL.ci*)((IntPtr)b + 48));
-        Module1.ResetWayPoint(Module1.GetHeldWayPoint((cn*)((IntPtr)b + 52)));
-        Module1.EmptyString((ATL.ci*)((IntPtr)b + 60));
-        Module1.EmptyString((ATL.ci*)((IntPtr)b + 64));
+        Module1.EmptyString((ATL.CSimpleStringT*)((IntPtr)b + 48));
+        Module1.ResetWayPoint(Module1.GetHeldWayPoint((NextPositionHolder*)((IntPtr)b + 52)));
+        Module1.EmptyString((ATL.CSimpleStringT*)((IntPtr)b + 60));
+        Module1.EmptyString((ATL.CSimpleStringT*)((IntPtr)b + 64));
     }
 
-    internal unsafe static void SetPositionReportSpeed(CPositionReport* b, ATL.cf* sSpeed)
+    internal unsafe static void SetPositionReportSpeed(CPositionReport* b, ATL.CStringT* sSpeed)
     {
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 60), sSpeed);
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 60), sSpeed);
     }
 
-    internal unsafe static void SetPositionReportCourse(CPositionReport* b, ATL.cf* sCourse)
+    internal unsafe static void SetPositionReportCourse(CPositionReport* b, ATL.CStringT* sCourse)
     {
-        Module1.CopyStringHandle((ATL.cf*)((IntPtr)b + 64), sCourse);
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 64), sCourse);
     }
 
     internal unsafe static CRuntimeClass* dkd()
@@ -716,52 +716,52 @@ internal partial class Module1
         Module1.DDX_DateTimeCtrl(pDX, 1108, (ATL.CTime*)((IntPtr)b + 296));
         Module1.DDX_Control(pDX, 1062, (CWnd*)((IntPtr)b + 304));
         CPositionReportDlg* ptr = (CPositionReportDlg*)((IntPtr)b + 388);
-        Module1.DDX_Text(pDX, 1062, (ATL.cf*)ptr);
-        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr, 2);
+        Module1.DDX_Text(pDX, 1062, (ATL.CStringT*)ptr);
+        Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr, 2);
         Module1.DDX_Control(pDX, 1063, (CWnd*)((IntPtr)b + 392));
         CPositionReportDlg* ptr2 = (CPositionReportDlg*)((IntPtr)b + 476);
-        Module1.DDX_Text(pDX, 1063, (ATL.cf*)ptr2);
-        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr2, 2);
+        Module1.DDX_Text(pDX, 1063, (ATL.CStringT*)ptr2);
+        Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr2, 2);
         Module1.DDX_Control(pDX, 1064, (CWnd*)((IntPtr)b + 480));
-        Module1.DDX_Text(pDX, 1064, (ATL.cf*)((IntPtr)b + 564));
+        Module1.DDX_Text(pDX, 1064, (ATL.CStringT*)((IntPtr)b + 564));
         Module1.DDX_Control(pDX, 1065, (CWnd*)((IntPtr)b + 568));
         CPositionReportDlg* ptr3 = (CPositionReportDlg*)((IntPtr)b + 652);
-        Module1.DDX_Text(pDX, 1065, (ATL.cf*)ptr3);
-        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr3, 3);
+        Module1.DDX_Text(pDX, 1065, (ATL.CStringT*)ptr3);
+        Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr3, 3);
         Module1.DDX_Control(pDX, 1066, (CWnd*)((IntPtr)b + 656));
         CPositionReportDlg* ptr4 = (CPositionReportDlg*)((IntPtr)b + 740);
-        Module1.DDX_Text(pDX, 1066, (ATL.cf*)ptr4);
-        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr4, 2);
+        Module1.DDX_Text(pDX, 1066, (ATL.CStringT*)ptr4);
+        Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr4, 2);
         Module1.DDX_Control(pDX, 1067, (CWnd*)((IntPtr)b + 744));
-        Module1.DDX_Text(pDX, 1067, (ATL.cf*)((IntPtr)b + 828));
+        Module1.DDX_Text(pDX, 1067, (ATL.CStringT*)((IntPtr)b + 828));
         Module1.DDX_Control(pDX, 1155, (CWnd*)((IntPtr)b + 832));
         Module1.DDX_DateTimeCtrl(pDX, 1155, (ATL.CTime*)((IntPtr)b + 916));
         Module1.DDX_Control(pDX, 1125, (CWnd*)((IntPtr)b + 924));
         Module1.DDX_DateTimeCtrl(pDX, 1125, (ATL.CTime*)((IntPtr)b + 1008));
         Module1.DDX_Control(pDX, 1083, (CWnd*)((IntPtr)b + 1016));
         CPositionReportDlg* ptr5 = (CPositionReportDlg*)((IntPtr)b + 1100);
-        Module1.DDX_Text(pDX, 1083, (ATL.cf*)ptr5);
-        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr5, 2);
+        Module1.DDX_Text(pDX, 1083, (ATL.CStringT*)ptr5);
+        Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr5, 2);
         Module1.DDX_Control(pDX, 1129, (CWnd*)((IntPtr)b + 1104));
         CPositionReportDlg* ptr6 = (CPositionReportDlg*)((IntPtr)b + 1188);
-        Module1.DDX_Text(pDX, 1129, (ATL.cf*)ptr6);
-        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr6, 2);
+        Module1.DDX_Text(pDX, 1129, (ATL.CStringT*)ptr6);
+        Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr6, 2);
         Module1.DDX_Control(pDX, 1113, (CWnd*)((IntPtr)b + 1192));
-        Module1.DDX_Text(pDX, 1113, (ATL.cf*)((IntPtr)b + 1276));
+        Module1.DDX_Text(pDX, 1113, (ATL.CStringT*)((IntPtr)b + 1276));
         Module1.DDX_Control(pDX, 1131, (CWnd*)((IntPtr)b + 1280));
         CPositionReportDlg* ptr7 = (CPositionReportDlg*)((IntPtr)b + 1364);
-        Module1.DDX_Text(pDX, 1131, (ATL.cf*)ptr7);
-        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr7, 3);
+        Module1.DDX_Text(pDX, 1131, (ATL.CStringT*)ptr7);
+        Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr7, 3);
         Module1.DDX_Control(pDX, 1133, (CWnd*)((IntPtr)b + 1368));
         CPositionReportDlg* ptr8 = (CPositionReportDlg*)((IntPtr)b + 1452);
-        Module1.DDX_Text(pDX, 1133, (ATL.cf*)ptr8);
-        Module1.DDV_MaxChars(pDX, (ATL.cf*)ptr8, 2);
+        Module1.DDX_Text(pDX, 1133, (ATL.CStringT*)ptr8);
+        Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr8, 2);
         Module1.DDX_Control(pDX, 1114, (CWnd*)((IntPtr)b + 1456));
-        Module1.DDX_Text(pDX, 1114, (ATL.cf*)((IntPtr)b + 1540));
+        Module1.DDX_Text(pDX, 1114, (ATL.CStringT*)((IntPtr)b + 1540));
         Module1.DDX_Control(pDX, 1153, (CWnd*)((IntPtr)b + 1544));
-        Module1.DDX_Text(pDX, 1153, (ATL.cf*)((IntPtr)b + 1628));
+        Module1.DDX_Text(pDX, 1153, (ATL.CStringT*)((IntPtr)b + 1628));
         Module1.DDX_Control(pDX, 1010, (CWnd*)((IntPtr)b + 2424));
-        Module1.DDX_Text(pDX, 1010, (ATL.cf*)((IntPtr)b + 2508));
+        Module1.DDX_Text(pDX, 1010, (ATL.CStringT*)((IntPtr)b + 2508));
         Module1.DDX_Control(pDX, 1003, (CWnd*)((IntPtr)b + 1808));
         Module1.DDX_Check(pDX, 1003, (int*)((IntPtr)b + 1892));
         Module1.DDX_Control(pDX, 1004, (CWnd*)((IntPtr)b + 1896));
@@ -777,9 +777,9 @@ internal partial class Module1
         Module1.DDX_Control(pDX, 1150, (CWnd*)((IntPtr)b + 2336));
         Module1.DDX_Check(pDX, 1150, (int*)((IntPtr)b + 2420));
         Module1.DDX_Control(pDX, 1069, (CWnd*)((IntPtr)b + 1632));
-        Module1.DDX_Text(pDX, 1069, (ATL.cf*)((IntPtr)b + 1716));
+        Module1.DDX_Text(pDX, 1069, (ATL.CStringT*)((IntPtr)b + 1716));
         Module1.DDX_Control(pDX, 1085, (CWnd*)((IntPtr)b + 1720));
-        Module1.DDX_Text(pDX, 1085, (ATL.cf*)((IntPtr)b + 1804));
+        Module1.DDX_Text(pDX, 1085, (ATL.CStringT*)((IntPtr)b + 1804));
     }
 
     internal unsafe static AFX_MSGMAP* PositionReportDlgGetMessageMap(CPositionReportDlg* b)
@@ -835,31 +835,31 @@ internal partial class Module1
     internal unsafe static void PositionReportErrorDlgDoDataExchange(CPositionReportErrorMessageDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 1176, (CWnd*)((IntPtr)b + 248));
-        Module1.DDX_Text(pDX, 1176, (ATL.cf*)((IntPtr)b + 116));
+        Module1.DDX_Text(pDX, 1176, (ATL.CStringT*)((IntPtr)b + 116));
         Module1.DDX_Control(pDX, 1034, (CWnd*)((IntPtr)b + 332));
-        Module1.DDX_Text(pDX, 1034, (ATL.cf*)((IntPtr)b + 120));
+        Module1.DDX_Text(pDX, 1034, (ATL.CStringT*)((IntPtr)b + 120));
         Module1.DDX_Control(pDX, 1036, (CWnd*)((IntPtr)b + 416));
-        Module1.DDX_Text(pDX, 1036, (ATL.cf*)((IntPtr)b + 124));
+        Module1.DDX_Text(pDX, 1036, (ATL.CStringT*)((IntPtr)b + 124));
         Module1.DDX_Control(pDX, 1039, (CWnd*)((IntPtr)b + 500));
-        Module1.DDX_Text(pDX, 1039, (ATL.cf*)((IntPtr)b + 128));
+        Module1.DDX_Text(pDX, 1039, (ATL.CStringT*)((IntPtr)b + 128));
         Module1.DDX_Control(pDX, 1163, (CWnd*)((IntPtr)b + 584));
-        Module1.DDX_Text(pDX, 1163, (ATL.cf*)((IntPtr)b + 132));
+        Module1.DDX_Text(pDX, 1163, (ATL.CStringT*)((IntPtr)b + 132));
         Module1.DDX_Control(pDX, 1042, (CWnd*)((IntPtr)b + 668));
-        Module1.DDX_Text(pDX, 1042, (ATL.cf*)((IntPtr)b + 136));
+        Module1.DDX_Text(pDX, 1042, (ATL.CStringT*)((IntPtr)b + 136));
         Module1.DDX_Control(pDX, 1044, (CWnd*)((IntPtr)b + 752));
-        Module1.DDX_Text(pDX, 1044, (ATL.cf*)((IntPtr)b + 140));
+        Module1.DDX_Text(pDX, 1044, (ATL.CStringT*)((IntPtr)b + 140));
         Module1.DDX_Control(pDX, 1046, (CWnd*)((IntPtr)b + 836));
-        Module1.DDX_Text(pDX, 1046, (ATL.cf*)((IntPtr)b + 144));
+        Module1.DDX_Text(pDX, 1046, (ATL.CStringT*)((IntPtr)b + 144));
         Module1.DDX_Control(pDX, 1047, (CWnd*)((IntPtr)b + 920));
-        Module1.DDX_Text(pDX, 1047, (ATL.cf*)((IntPtr)b + 148));
+        Module1.DDX_Text(pDX, 1047, (ATL.CStringT*)((IntPtr)b + 148));
         // Control 1051 maps to offsets 152 and 236, inside the range the other string members use.
         // Its members are not laid out in sequence with the others.
         Module1.DDX_Control(pDX, 1051, (CWnd*)((IntPtr)b + 152));
-        Module1.DDX_Text(pDX, 1051, (ATL.cf*)((IntPtr)b + 236));
+        Module1.DDX_Text(pDX, 1051, (ATL.CStringT*)((IntPtr)b + 236));
         Module1.DDX_Control(pDX, 1048, (CWnd*)((IntPtr)b + 1004));
-        Module1.DDX_Text(pDX, 1048, (ATL.cf*)((IntPtr)b + 240));
+        Module1.DDX_Text(pDX, 1048, (ATL.CStringT*)((IntPtr)b + 240));
         Module1.DDX_Control(pDX, 1174, (CWnd*)((IntPtr)b + 1088));
-        Module1.DDX_Text(pDX, 1174, (ATL.cf*)((IntPtr)b + 244));
+        Module1.DDX_Text(pDX, 1174, (ATL.CStringT*)((IntPtr)b + 244));
     }
 
     internal unsafe static int PositionReportErrorDlgOnInitDialog(CPositionReportErrorMessageDlg* b)
@@ -881,9 +881,9 @@ internal partial class Module1
     internal unsafe static void RenameFileDlgDoDataExchange(CRenameFileDlg* b, CDataExchange* pDX)
     {
         Module1.DDX_Control(pDX, 1019, (CWnd*)((IntPtr)b + 116));
-        Module1.DDX_Text(pDX, 1019, (ATL.cf*)((IntPtr)b + 200));
+        Module1.DDX_Text(pDX, 1019, (ATL.CStringT*)((IntPtr)b + 200));
         Module1.DDX_Control(pDX, 1021, (CWnd*)((IntPtr)b + 204));
-        Module1.DDX_Text(pDX, 1021, (ATL.cf*)((IntPtr)b + 288));
+        Module1.DDX_Text(pDX, 1021, (ATL.CStringT*)((IntPtr)b + 288));
     }
 
     /// <summary>

@@ -424,7 +424,7 @@ internal partial class Module1
         delete((void*)*(int*)b);
     }
 
-    internal static unsafe std.cb* GetEntryBegin(ElementCell* b, std.cb* e)
+    internal static unsafe std.EntryIterator* GetEntryBegin(ElementCell* b, std.EntryIterator* e)
     {
         ElementRange* d = (ElementRange*)*(int*)((nint)b + 12);
         *(int*)e = 0;
@@ -440,7 +440,7 @@ internal partial class Module1
         return e;
     }
 
-    internal static unsafe std.cb* GetEntryEnd(ElementCell* b, std.cb* e)
+    internal static unsafe std.EntryIterator* GetEntryEnd(ElementCell* b, std.EntryIterator* e)
     {
         ElementRange* d = (ElementRange*)*(int*)((nint)b + 16);
         *(int*)e = 0;
@@ -501,7 +501,7 @@ internal partial class Module1
         *(int*)((nint)b + 20) = 0;
     }
 
-    internal static unsafe std.cc* GetSectionBegin(SectionVector* b, std.cc* e)
+    internal static unsafe std.SectionIterator* GetSectionBegin(SectionVector* b, std.SectionIterator* e)
     {
         CIniFile.section* sec = (CIniFile.section*)*(int*)((nint)b + 12);
         *(int*)e = 0;
@@ -515,7 +515,7 @@ internal partial class Module1
         return e;
     }
 
-    internal static unsafe std.cc* GetSectionEnd(SectionVector* b, std.cc* e)
+    internal static unsafe std.SectionIterator* GetSectionEnd(SectionVector* b, std.SectionIterator* e)
     {
         CIniFile.section* sec = (CIniFile.section*)*(int*)((nint)b + 16);
         *(int*)e = 0;
@@ -626,9 +626,9 @@ internal partial class Module1
     internal static unsafe void ResetReport(CAmverReport* b)
     {
         // Resets counts A to C to 0 and the flag at offset 32 to 1, and clears the fields at 36 to
-        // 44 and the comment. IsReportEmpty checks the cl-based count for 1 and these last three
+        // 44 and the comment. IsReportEmpty checks the way point for emptiness and these last three
         // fields.
-        ResetWayPoint((CWayPoint*)GetHeldWayPoint((cl*)((nint)b + 12)));
+        ResetWayPoint((CWayPoint*)GetHeldWayPoint((ReportWayPointHolder*)((nint)b + 12)));
         *(int*)((nint)b + 20) = 0;
         *(int*)((nint)b + 24) = 0;
         *(int*)((nint)b + 28) = 0;
@@ -636,14 +636,14 @@ internal partial class Module1
         *(int*)((nint)b + 36) = 0;
         *(int*)((nint)b + 40) = 0;
         *(int*)((nint)b + 44) = 0;
-        EmptyString((StringText*)((nint)b + 48));
+        EmptyString((CSimpleStringT*)((nint)b + 48));
     }
 
     internal static unsafe int IsReportEmpty(CAmverReport* b)
     {
         int result = 0;
         // Counts A to C at offsets 20 to 28 play no part in emptiness.
-        if (IsWayPointEmpty((CWayPoint*)GetHeldWayPoint((cl*)((nint)b + 12))) == 1u && *(int*)((nint)b + 36) == 0 && *(int*)((nint)b + 40) == 0 && *(int*)((nint)b + 44) == 0)
+        if (IsWayPointEmpty((CWayPoint*)GetHeldWayPoint((ReportWayPointHolder*)((nint)b + 12))) == 1u && *(int*)((nint)b + 36) == 0 && *(int*)((nint)b + 40) == 0 && *(int*)((nint)b + 44) == 0)
         {
             result = 1;
         }
@@ -799,7 +799,7 @@ internal partial class Module1
 
     internal static unsafe bool EqualsNativeStringPair(StringSlot* str1, StringSlot* str2)
     {
-        return CompareStrings(str1, GetString((StringText*)str2)) == 0;
+        return CompareStrings(str1, GetString((CSimpleStringT*)str2)) == 0;
     }
 
     internal static unsafe bool EqualsNativeStringPointer(StringSlot* str1, sbyte* psz2)
@@ -809,7 +809,7 @@ internal partial class Module1
 
     internal static unsafe bool NotEqualsNativeStringPair(StringSlot* str1, StringSlot* str2)
     {
-        return CompareStrings(str1, GetString((StringText*)str2)) != 0;
+        return CompareStrings(str1, GetString((CSimpleStringT*)str2)) != 0;
     }
 
     internal static unsafe bool NotEqualsNativeStringPointer(StringSlot* str1, sbyte* psz2)
@@ -817,7 +817,7 @@ internal partial class Module1
         return CompareStrings(str1, psz2) != 0;
     }
 
-    internal static unsafe std.gi* GetWayPointBegin(std.gh* b, std.gi* e)
+    internal static unsafe std.WayPointIterator* GetWayPointBegin(std.WayPointVector* b, std.WayPointIterator* e)
     {
         OwnedPointer* first = (OwnedPointer*)*(int*)((nint)b + 12);
         *(int*)e = 0;
@@ -831,7 +831,7 @@ internal partial class Module1
         return e;
     }
 
-    internal static unsafe uint GetElementCount(std.gh* b)
+    internal static unsafe uint GetElementCount(std.WayPointVector* b)
     {
         // Elements are 8 bytes wide. Example: begin and end 24 bytes apart give a count of 3.
         return (uint)(*(int*)((nint)b + 16) - *(int*)((nint)b + 12) >> 3);
@@ -865,7 +865,7 @@ internal partial class Module1
         delete((void*)*(int*)b);
     }
 
-    internal static unsafe std.gy* GetStringBegin(std.gz* b, std.gy* e)
+    internal static unsafe std.StringIterator* GetStringBegin(std.StringVector* b, std.StringIterator* e)
     {
         StringSlot* first = (StringSlot*)*(int*)((nint)b + 12);
         *(int*)e = 0;
@@ -879,7 +879,7 @@ internal partial class Module1
         return e;
     }
 
-    internal static unsafe std.gy* GetStringEnd(std.gz* b, std.gy* e)
+    internal static unsafe std.StringIterator* GetStringEnd(std.StringVector* b, std.StringIterator* e)
     {
         StringSlot* last = (StringSlot*)*(int*)((nint)b + 16);
         *(int*)e = 0;
@@ -893,7 +893,7 @@ internal partial class Module1
         return e;
     }
 
-    internal static unsafe bool ReserveStringBuffer(std.gz* b, uint _Capacity)
+    internal static unsafe bool ReserveStringBuffer(std.StringVector* b, uint _Capacity)
     {
         *(int*)((nint)b + 12) = 0;
         *(int*)((nint)b + 16) = 0;
@@ -917,7 +917,7 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe void ClearStringBuffer(std.gz* b)
+    internal static unsafe void ClearStringBuffer(std.StringVector* b)
     {
         uint num = (uint)(*(int*)((nint)b + 12));
         if (num != 0u)
@@ -936,7 +936,7 @@ internal partial class Module1
         *(int*)((nint)b + 20) = 0;
     }
 
-    internal static unsafe void DestroyStringRange(std.gz* b, StringSlot* _First, StringSlot* _Last)
+    internal static unsafe void DestroyStringRange(std.StringVector* b, StringSlot* _First, StringSlot* _Last)
     {
         for (StringSlot* ptr = _First; (nint)ptr != (nint)_Last; ptr = (StringSlot*)((nint)ptr + 4))
         {

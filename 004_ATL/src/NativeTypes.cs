@@ -70,25 +70,25 @@ internal struct CWayPoint
 /// <summary>A holder of one object: its pointer at 0.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct cl
+internal struct ReportWayPointHolder
 {
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct cm
+internal struct DestinationHolder
 {
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct cn
+internal struct NextPositionHolder
 {
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct cp
+internal struct PositionHolder
 {
 }
 
@@ -187,7 +187,7 @@ internal struct MD_and_XMIT
 /// <summary>An array of 88-byte navigation records: data at 4, count at 8.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 20)]
 [NativeCppClass]
-internal struct go
+internal struct NavDataArray
 {
 }
 

@@ -14,13 +14,13 @@ internal partial class Module1
     /// and the arrival report.</summary>
     internal const int DocumentSailingPlan = 116, DocumentPositionReport = 200, DocumentArrivalReport = 268;
 
-    internal static unsafe CWayPoint* GetHeldWayPoint(cl* holder) => *(CWayPoint**)holder;
+    internal static unsafe CWayPoint* GetHeldWayPoint(ReportWayPointHolder* holder) => *(CWayPoint**)holder;
 
-    internal static unsafe CWayPoint* GetHeldWayPoint(cm* holder) => *(CWayPoint**)holder;
+    internal static unsafe CWayPoint* GetHeldWayPoint(DestinationHolder* holder) => *(CWayPoint**)holder;
 
-    internal static unsafe CWayPoint* GetHeldWayPoint(cn* holder) => *(CWayPoint**)holder;
+    internal static unsafe CWayPoint* GetHeldWayPoint(NextPositionHolder* holder) => *(CWayPoint**)holder;
 
-    internal static unsafe CGpsPosition* GetHeldPosition(cp* holder) => *(CGpsPosition**)holder;
+    internal static unsafe CGpsPosition* GetHeldPosition(PositionHolder* holder) => *(CGpsPosition**)holder;
 
     internal static unsafe CSpeed* GetHeldSpeed(SpeedReading* holder) => *(CSpeed**)holder;
 
@@ -69,7 +69,7 @@ internal partial class Module1
     /// <summary>CSailingPlan's route cleared: its way points released, the vector left empty.</summary>
     internal static unsafe void ClearRoute(CSailingPlan* plan)
     {
-        std.gh* route = GetRoute(plan);
+        std.WayPointVector* route = GetRoute(plan);
         for (int p = *(int*)((nint)route + 12); p != *(int*)((nint)route + 16); p += 8)
         {
             ReleaseHolder((void*)p);
@@ -78,7 +78,7 @@ internal partial class Module1
     }
 
     /// <summary>push_back on the route: a new holder for a copy of the way point.</summary>
-    internal static unsafe void AppendWayPoint(std.gh* route, CWayPoint* wayPoint)
+    internal static unsafe void AppendWayPoint(std.WayPointVector* route, CWayPoint* wayPoint)
     {
         int begin = *(int*)((nint)route + 12), count = (int)GetElementCount(route);
         if (*(int*)((nint)route + 16) == *(int*)((nint)route + 20))
@@ -182,7 +182,7 @@ internal partial class Module1
     /// <summary>The sailing plan's departure has a position and a time.</summary>
     internal static unsafe int IsDepartureComplete(CAmverReporterDoc* document)
     {
-        CWayPoint* departure = GetHeldWayPoint((cl*)((nint)DocumentSailingPlanOf(document) + 12));
+        CWayPoint* departure = GetHeldWayPoint((ReportWayPointHolder*)((nint)DocumentSailingPlanOf(document) + 12));
         double latitude, longitude;
         return WayPointPosition(departure, &latitude, &longitude) && WayPointTime(departure, out _) ? 1 : 0;
     }
@@ -191,13 +191,13 @@ internal partial class Module1
     internal static unsafe int IsDestinationComplete(CAmverReporterDoc* document)
     {
         double latitude, longitude;
-        return WayPointPosition(GetHeldWayPoint((cm*)((nint)DocumentSailingPlanOf(document) + 52)), &latitude, &longitude) ? 1 : 0;
+        return WayPointPosition(GetHeldWayPoint((DestinationHolder*)((nint)DocumentSailingPlanOf(document) + 52)), &latitude, &longitude) ? 1 : 0;
     }
 
     /// <summary>Every way point of the route has a position.</summary>
     internal static unsafe int IsRouteComplete(CAmverReporterDoc* document)
     {
-        std.gh* route = GetRoute(DocumentSailingPlanOf(document));
+        std.WayPointVector* route = GetRoute(DocumentSailingPlanOf(document));
         double latitude, longitude;
         for (int p = *(int*)((nint)route + 12); p != *(int*)((nint)route + 16); p += 8)
         {
@@ -215,7 +215,7 @@ internal partial class Module1
     internal static unsafe int ComputeLegs(CAmverReporterDoc* document)
     {
         CSailingPlan* plan = DocumentSailingPlanOf(document);
-        std.gh* route = GetRoute(plan);
+        std.WayPointVector* route = GetRoute(plan);
         int count = (int)GetElementCount(route);
         OwnedPointer* from = (OwnedPointer*)((nint)plan + 12);
         double total = 0.0;
@@ -270,7 +270,7 @@ internal partial class Module1
     }
 
     /// <summary>CArray&lt;INPUT_CALC_NAVDATA&gt;::SetSize: new records start empty, dropped ones are destroyed.</summary>
-    internal static unsafe void SetNavDataArraySize(go* array, int nNewSize, int nGrowBy)
+    internal static unsafe void SetNavDataArraySize(NavDataArray* array, int nNewSize, int nGrowBy)
     {
         int data = *(int*)((nint)array + 4), count = *(int*)((nint)array + 8);
         for (int i = nNewSize; i < count; i++)

@@ -5,9 +5,9 @@ internal partial class Module1
         // Clears the waypoint embedded at offset 52 first, then ClearRoute, then the waypoint at offset
         // 12, before the scalar fields below are reset; the counters from offset 20 on are set
         // after the waypoints, so nothing read during clearing sees the new values.
-        ResetWayPoint((CWayPoint*)GetHeldWayPoint((cm*)((nint)plan + 52)));
+        ResetWayPoint((CWayPoint*)GetHeldWayPoint((DestinationHolder*)((nint)plan + 52)));
         ClearRoute(plan);
-        ResetWayPoint((CWayPoint*)GetHeldWayPoint((cl*)((nint)plan + 12)));
+        ResetWayPoint((CWayPoint*)GetHeldWayPoint((ReportWayPointHolder*)((nint)plan + 12)));
         *(int*)((nint)plan + 20) = 0;
         *(int*)((nint)plan + 24) = 0;
         *(int*)((nint)plan + 28) = 0;
@@ -17,7 +17,7 @@ internal partial class Module1
         *(int*)((nint)plan + 44) = 0;
         // The object at offset 48 is reset last, after every integer field has been given its
         // default; offset 32 is the only one of those defaults that starts at 1 rather than 0.
-        EmptyString((ATL.ci*)((nint)plan + 48));
+        EmptyString((ATL.CSimpleStringT*)((nint)plan + 48));
     }
 
     /// <summary>
@@ -27,10 +27,10 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int IsSailingPlanEmpty(CSailingPlan* plan)
     {
-        std.gh* wayPoints;
+        std.WayPointVector* wayPoints;
         int result = 0;
-        if (IsWayPointEmpty((CWayPoint*)GetHeldWayPoint((cm*)((nint)plan + 52))) == 1) {
-            wayPoints = (std.gh*)*(int*)((nint)plan + 60);
+        if (IsWayPointEmpty((CWayPoint*)GetHeldWayPoint((DestinationHolder*)((nint)plan + 52))) == 1) {
+            wayPoints = (std.WayPointVector*)*(int*)((nint)plan + 60);
             // The end pointer minus the begin pointer, masked with -8, is the byte span rounded
             // down to whole 8-byte elements. A span of 16 bytes gives 16, so the test fails; a
             // span of 0 or of 1 to 7 bytes gives 0, so the list counts as empty.
@@ -45,9 +45,9 @@ internal partial class Module1
     /// Hands back the list pointer stored at offset 60 as it is; the caller gets the same list the
     /// plan holds, not a copy.
     /// </summary>
-    internal static unsafe std.gh* GetRoute(CSailingPlan* plan)
+    internal static unsafe std.WayPointVector* GetRoute(CSailingPlan* plan)
     {
-        return (std.gh*)*(int*)((nint)plan + 60);
+        return (std.WayPointVector*)*(int*)((nint)plan + 60);
     }
 
     internal static unsafe void dnq(std.ie* proxy)
@@ -66,13 +66,13 @@ internal partial class Module1
             CDllIsolationWrapperBase* libraryName = (CDllIsolationWrapperBase*)((nint)wrapper + 12);
             // An already loaded module is tried first through GetModuleHandleA. This call does not
             // raise the module's reference count, so nothing has to be freed for it.
-            moduleHandle = GetModuleHandleA(GetString((ATL.ci*)libraryName));
+            moduleHandle = GetModuleHandleA(GetString((ATL.CSimpleStringT*)libraryName));
             *(int*)((nint)wrapper + 4) = (int)moduleHandle;
             // LoadLibraryA is reached only when the module was not already in the process. The
             // byte at offset 8 is written only on this path, so it records whether this wrapper
             // did the load itself.
             if (moduleHandle == null) {
-                library = LoadLibraryA(GetString((ATL.ci*)libraryName));
+                library = LoadLibraryA(GetString((ATL.CSimpleStringT*)libraryName));
                 *(int*)((nint)wrapper + 4) = (int)library;
                 int loaded;
                 // A failed load leaves 0 in the cached handle at offset 4. The outer test then
@@ -117,36 +117,36 @@ internal partial class Module1
         DDX_Control(pDX, 1087, (CWnd*)((nint)dlg + 120));
         CSailingPlanDlg* text1121, text1120, text1119, text1118, text1115, text1132, text1130, text1128, text1126, text1093, text1077, text1075, text1071, text1070;
         CSailingPlanDlg* text1087 = (CSailingPlanDlg*)((nint)dlg + 204);
-        DDX_Text(pDX, 1087, (ATL.cf*)text1087);
+        DDX_Text(pDX, 1087, (ATL.CStringT*)text1087);
         // DDV_MaxChars runs right after its DDX_Text on the same field, so while saving, text that
         // is too long fails validation. Fields with no DDV call here have no length limit.
-        DDV_MaxChars(pDX, (ATL.cf*)text1087, 2);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1087, 2);
         DDX_Control(pDX, 1154, (CWnd*)((nint)dlg + 208));
         DDX_DateTimeCtrl(pDX, 1154, (ATL.CTime*)((nint)dlg + 292));
         DDX_Control(pDX, 1041, (CWnd*)((nint)dlg + 300));
         DDX_DateTimeCtrl(pDX, 1041, (ATL.CTime*)((nint)dlg + 384));
         DDX_Control(pDX, 1070, (CWnd*)((nint)dlg + 392));
         text1070 = (CSailingPlanDlg*)((nint)dlg + 476);
-        DDX_Text(pDX, 1070, (ATL.cf*)text1070);
-        DDV_MaxChars(pDX, (ATL.cf*)text1070, 2);
+        DDX_Text(pDX, 1070, (ATL.CStringT*)text1070);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1070, 2);
         DDX_Control(pDX, 1071, (CWnd*)((nint)dlg + 480));
         text1071 = (CSailingPlanDlg*)((nint)dlg + 564);
-        DDX_Text(pDX, 1071, (ATL.cf*)text1071);
-        DDV_MaxChars(pDX, (ATL.cf*)text1071, 2);
+        DDX_Text(pDX, 1071, (ATL.CStringT*)text1071);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1071, 2);
         DDX_Control(pDX, 1073, (CWnd*)((nint)dlg + 568));
-        DDX_Text(pDX, 1073, (ATL.cf*)((nint)dlg + 652));
+        DDX_Text(pDX, 1073, (ATL.CStringT*)((nint)dlg + 652));
         DDX_Control(pDX, 1075, (CWnd*)((nint)dlg + 656));
         text1075 = (CSailingPlanDlg*)((nint)dlg + 740);
-        DDX_Text(pDX, 1075, (ATL.cf*)text1075);
-        DDV_MaxChars(pDX, (ATL.cf*)text1075, 3);
+        DDX_Text(pDX, 1075, (ATL.CStringT*)text1075);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1075, 3);
         DDX_Control(pDX, 1077, (CWnd*)((nint)dlg + 744));
         text1077 = (CSailingPlanDlg*)((nint)dlg + 828);
-        DDX_Text(pDX, 1077, (ATL.cf*)text1077);
-        DDV_MaxChars(pDX, (ATL.cf*)text1077, 2);
+        DDX_Text(pDX, 1077, (ATL.CStringT*)text1077);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1077, 2);
         DDX_Control(pDX, 1079, (CWnd*)((nint)dlg + 832));
-        DDX_Text(pDX, 1079, (ATL.cf*)((nint)dlg + 916));
+        DDX_Text(pDX, 1079, (ATL.CStringT*)((nint)dlg + 916));
         DDX_Control(pDX, 1081, (CWnd*)((nint)dlg + 920));
-        DDX_Text(pDX, 1081, (ATL.cf*)((nint)dlg + 1004));
+        DDX_Text(pDX, 1081, (ATL.CStringT*)((nint)dlg + 1004));
         DDX_Control(pDX, 1040, (CWnd*)((nint)dlg + 1008));
         DDX_Check(pDX, 1040, (int*)((nint)dlg + 1092));
         DDX_Control(pDX, 1022, (CWnd*)((nint)dlg + 4868));
@@ -155,32 +155,32 @@ internal partial class Module1
         DDX_Control(pDX, 1104, (CWnd*)((nint)dlg + 5120));
         DDX_Control(pDX, 1093, (CWnd*)((nint)dlg + 1184));
         text1093 = (CSailingPlanDlg*)((nint)dlg + 1268);
-        DDX_Text(pDX, 1093, (ATL.cf*)text1093);
-        DDV_MaxChars(pDX, (ATL.cf*)text1093, 2);
+        DDX_Text(pDX, 1093, (ATL.CStringT*)text1093);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1093, 2);
         DDX_Control(pDX, 1122, (CWnd*)((nint)dlg + 1272));
         DDX_DateTimeCtrl(pDX, 1122, (ATL.CTime*)((nint)dlg + 1356));
         DDX_Control(pDX, 1124, (CWnd*)((nint)dlg + 1364));
         DDX_DateTimeCtrl(pDX, 1124, (ATL.CTime*)((nint)dlg + 1448));
         DDX_Control(pDX, 1126, (CWnd*)((nint)dlg + 1456));
         text1126 = (CSailingPlanDlg*)((nint)dlg + 1540);
-        DDX_Text(pDX, 1126, (ATL.cf*)text1126);
-        DDV_MaxChars(pDX, (ATL.cf*)text1126, 2);
+        DDX_Text(pDX, 1126, (ATL.CStringT*)text1126);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1126, 2);
         DDX_Control(pDX, 1128, (CWnd*)((nint)dlg + 1544));
         text1128 = (CSailingPlanDlg*)((nint)dlg + 1628);
-        DDX_Text(pDX, 1128, (ATL.cf*)text1128);
-        DDV_MaxChars(pDX, (ATL.cf*)text1128, 2);
+        DDX_Text(pDX, 1128, (ATL.CStringT*)text1128);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1128, 2);
         DDX_Control(pDX, 1092, (CWnd*)((nint)dlg + 1632));
-        DDX_Text(pDX, 1092, (ATL.cf*)((nint)dlg + 1716));
+        DDX_Text(pDX, 1092, (ATL.CStringT*)((nint)dlg + 1716));
         DDX_Control(pDX, 1130, (CWnd*)((nint)dlg + 1720));
         text1130 = (CSailingPlanDlg*)((nint)dlg + 1804);
-        DDX_Text(pDX, 1130, (ATL.cf*)text1130);
-        DDV_MaxChars(pDX, (ATL.cf*)text1130, 3);
+        DDX_Text(pDX, 1130, (ATL.CStringT*)text1130);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1130, 3);
         DDX_Control(pDX, 1132, (CWnd*)((nint)dlg + 1808));
         text1132 = (CSailingPlanDlg*)((nint)dlg + 1892);
-        DDX_Text(pDX, 1132, (ATL.cf*)text1132);
-        DDV_MaxChars(pDX, (ATL.cf*)text1132, 2);
+        DDX_Text(pDX, 1132, (ATL.CStringT*)text1132);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1132, 2);
         DDX_Control(pDX, 1091, (CWnd*)((nint)dlg + 1896));
-        DDX_Text(pDX, 1091, (ATL.cf*)((nint)dlg + 1980));
+        DDX_Text(pDX, 1091, (ATL.CStringT*)((nint)dlg + 1980));
         DDX_Control(pDX, 1027, (CWnd*)((nint)dlg + 1984));
         DDX_Check(pDX, 1027, (int*)((nint)dlg + 2068));
         DDX_Control(pDX, 1025, (CWnd*)((nint)dlg + 5204));
@@ -190,41 +190,41 @@ internal partial class Module1
         DDX_Control(pDX, 1140, (CWnd*)((nint)dlg + 2072));
         DDX_Control(pDX, 1115, (CWnd*)((nint)dlg + 2156));
         text1115 = (CSailingPlanDlg*)((nint)dlg + 2240);
-        DDX_Text(pDX, 1115, (ATL.cf*)text1115);
-        DDV_MaxChars(pDX, (ATL.cf*)text1115, 2);
+        DDX_Text(pDX, 1115, (ATL.CStringT*)text1115);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1115, 2);
         DDX_Control(pDX, 1116, (CWnd*)((nint)dlg + 2244));
         DDX_DateTimeCtrl(pDX, 1116, (ATL.CTime*)((nint)dlg + 2328));
         DDX_Control(pDX, 1117, (CWnd*)((nint)dlg + 2336));
         DDX_DateTimeCtrl(pDX, 1117, (ATL.CTime*)((nint)dlg + 2420));
         DDX_Control(pDX, 1118, (CWnd*)((nint)dlg + 2428));
         text1118 = (CSailingPlanDlg*)((nint)dlg + 2512);
-        DDX_Text(pDX, 1118, (ATL.cf*)text1118);
-        DDV_MaxChars(pDX, (ATL.cf*)text1118, 2);
+        DDX_Text(pDX, 1118, (ATL.CStringT*)text1118);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1118, 2);
         DDX_Control(pDX, 1119, (CWnd*)((nint)dlg + 2516));
         text1119 = (CSailingPlanDlg*)((nint)dlg + 2600);
-        DDX_Text(pDX, 1119, (ATL.cf*)text1119);
-        DDV_MaxChars(pDX, (ATL.cf*)text1119, 2);
+        DDX_Text(pDX, 1119, (ATL.CStringT*)text1119);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1119, 2);
         DDX_Control(pDX, 1109, (CWnd*)((nint)dlg + 2604));
-        DDX_Text(pDX, 1109, (ATL.cf*)((nint)dlg + 2688));
+        DDX_Text(pDX, 1109, (ATL.CStringT*)((nint)dlg + 2688));
         DDX_Control(pDX, 1120, (CWnd*)((nint)dlg + 2692));
         text1120 = (CSailingPlanDlg*)((nint)dlg + 2776);
-        DDX_Text(pDX, 1120, (ATL.cf*)text1120);
-        DDV_MaxChars(pDX, (ATL.cf*)text1120, 3);
+        DDX_Text(pDX, 1120, (ATL.CStringT*)text1120);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1120, 3);
         DDX_Control(pDX, 1121, (CWnd*)((nint)dlg + 2780));
         text1121 = (CSailingPlanDlg*)((nint)dlg + 2864);
-        DDX_Text(pDX, 1121, (ATL.cf*)text1121);
-        DDV_MaxChars(pDX, (ATL.cf*)text1121, 2);
+        DDX_Text(pDX, 1121, (ATL.CStringT*)text1121);
+        DDV_MaxChars(pDX, (ATL.CStringT*)text1121, 2);
         DDX_Control(pDX, 1110, (CWnd*)((nint)dlg + 2868));
-        DDX_Text(pDX, 1110, (ATL.cf*)((nint)dlg + 2952));
+        DDX_Text(pDX, 1110, (ATL.CStringT*)((nint)dlg + 2952));
         DDX_Control(pDX, 1134, (CWnd*)((nint)dlg + 2956));
-        DDX_Text(pDX, 1134, (ATL.cf*)((nint)dlg + 3040));
+        DDX_Text(pDX, 1134, (ATL.CStringT*)((nint)dlg + 3040));
         DDX_Control(pDX, 1141, (CWnd*)((nint)dlg + 5540));
         DDX_Control(pDX, 1038, (CWnd*)((nint)dlg + 5624));
         DDX_Control(pDX, 1033, (CWnd*)((nint)dlg + 5708));
         DDX_Control(pDX, 1135, (CWnd*)((nint)dlg + 3044));
-        DDX_Text(pDX, 1135, (ATL.cf*)((nint)dlg + 3128));
+        DDX_Text(pDX, 1135, (ATL.CStringT*)((nint)dlg + 3128));
         DDX_Control(pDX, 1138, (CWnd*)((nint)dlg + 3388));
-        DDX_Text(pDX, 1138, (ATL.cf*)((nint)dlg + 3472));
+        DDX_Text(pDX, 1138, (ATL.CStringT*)((nint)dlg + 3472));
         DDX_Control(pDX, 1136, (CWnd*)((nint)dlg + 3300));
         // DDX_Radio binds the radio group that begins at control 1136 to the index at offset 3384.
         // OnUseSpeedRadio sets that index to 1 and OnDestinationClear sets it to -1, which leaves no button selected.
@@ -235,7 +235,7 @@ internal partial class Module1
         DDX_Control(pDX, 1000, (CWnd*)((nint)dlg + 3912));
         DDX_Control(pDX, 1002, (CWnd*)((nint)dlg + 4080));
         DDX_Control(pDX, 1139, (CWnd*)((nint)dlg + 4780));
-        DDX_Text(pDX, 1139, (ATL.cf*)((nint)dlg + 4864));
+        DDX_Text(pDX, 1139, (ATL.CStringT*)((nint)dlg + 4864));
         DDX_Control(pDX, 1142, (CWnd*)((nint)dlg + 4164));
         DDX_Check(pDX, 1142, (int*)((nint)dlg + 4248));
         DDX_Control(pDX, 1143, (CWnd*)((nint)dlg + 4252));
@@ -603,40 +603,40 @@ internal partial class Module1
     internal static unsafe void SailingPlanErrorDlgDoDataExchange(CSailingPlanErrorMessageDlg* dlg, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1175, (CWnd*)((nint)dlg + 192));
-        DDX_Text(pDX, 1175, (ATL.cf*)((nint)dlg + 116));
+        DDX_Text(pDX, 1175, (ATL.CStringT*)((nint)dlg + 116));
         DDX_Control(pDX, 1026, (CWnd*)((nint)dlg + 276));
-        DDX_Text(pDX, 1026, (ATL.cf*)((nint)dlg + 120));
+        DDX_Text(pDX, 1026, (ATL.CStringT*)((nint)dlg + 120));
         DDX_Control(pDX, 1028, (CWnd*)((nint)dlg + 360));
-        DDX_Text(pDX, 1028, (ATL.cf*)((nint)dlg + 124));
+        DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)dlg + 124));
         DDX_Control(pDX, 1030, (CWnd*)((nint)dlg + 444));
-        DDX_Text(pDX, 1030, (ATL.cf*)((nint)dlg + 128));
+        DDX_Text(pDX, 1030, (ATL.CStringT*)((nint)dlg + 128));
         DDX_Control(pDX, 1032, (CWnd*)((nint)dlg + 528));
-        DDX_Text(pDX, 1032, (ATL.cf*)((nint)dlg + 132));
+        DDX_Text(pDX, 1032, (ATL.CStringT*)((nint)dlg + 132));
         DDX_Control(pDX, 1164, (CWnd*)((nint)dlg + 612));
-        DDX_Text(pDX, 1164, (ATL.cf*)((nint)dlg + 136));
+        DDX_Text(pDX, 1164, (ATL.CStringT*)((nint)dlg + 136));
         DDX_Control(pDX, 1165, (CWnd*)((nint)dlg + 696));
-        DDX_Text(pDX, 1165, (ATL.cf*)((nint)dlg + 140));
+        DDX_Text(pDX, 1165, (ATL.CStringT*)((nint)dlg + 140));
         DDX_Control(pDX, 1166, (CWnd*)((nint)dlg + 780));
-        DDX_Text(pDX, 1166, (ATL.cf*)((nint)dlg + 144));
+        DDX_Text(pDX, 1166, (ATL.CStringT*)((nint)dlg + 144));
         DDX_Control(pDX, 1167, (CWnd*)((nint)dlg + 864));
-        DDX_Text(pDX, 1167, (ATL.cf*)((nint)dlg + 148));
+        DDX_Text(pDX, 1167, (ATL.CStringT*)((nint)dlg + 148));
         DDX_Control(pDX, 1168, (CWnd*)((nint)dlg + 948));
-        DDX_Text(pDX, 1168, (ATL.cf*)((nint)dlg + 152));
+        DDX_Text(pDX, 1168, (ATL.CStringT*)((nint)dlg + 152));
         DDX_Control(pDX, 1169, (CWnd*)((nint)dlg + 1032));
-        DDX_Text(pDX, 1169, (ATL.cf*)((nint)dlg + 156));
+        DDX_Text(pDX, 1169, (ATL.CStringT*)((nint)dlg + 156));
         DDX_Control(pDX, 1170, (CWnd*)((nint)dlg + 1116));
-        DDX_Text(pDX, 1170, (ATL.cf*)((nint)dlg + 160));
+        DDX_Text(pDX, 1170, (ATL.CStringT*)((nint)dlg + 160));
         DDX_Control(pDX, 1171, (CWnd*)((nint)dlg + 1200));
-        DDX_Text(pDX, 1171, (ATL.cf*)((nint)dlg + 164));
+        DDX_Text(pDX, 1171, (ATL.CStringT*)((nint)dlg + 164));
         DDX_Control(pDX, 1172, (CWnd*)((nint)dlg + 1368));
-        DDX_Text(pDX, 1172, (ATL.cf*)((nint)dlg + 172));
+        DDX_Text(pDX, 1172, (ATL.CStringT*)((nint)dlg + 172));
         DDX_Control(pDX, 1049, (CWnd*)((nint)dlg + 1452));
-        DDX_Text(pDX, 1049, (ATL.cf*)((nint)dlg + 176));
+        DDX_Text(pDX, 1049, (ATL.CStringT*)((nint)dlg + 176));
         DDX_Control(pDX, 1173, (CWnd*)((nint)dlg + 1536));
-        DDX_Text(pDX, 1173, (ATL.cf*)((nint)dlg + 180));
+        DDX_Text(pDX, 1173, (ATL.CStringT*)((nint)dlg + 180));
         DDX_Control(pDX, 2, (CWnd*)((nint)dlg + 1620));
         DDX_Control(pDX, 1177, (CWnd*)((nint)dlg + 1284));
-        DDX_Text(pDX, 1177, (ATL.cf*)((nint)dlg + 168));
+        DDX_Text(pDX, 1177, (ATL.CStringT*)((nint)dlg + 168));
     }
 
     /// <summary>
@@ -659,59 +659,59 @@ internal partial class Module1
     /// The setters below each copy one string into its own slot, at offsets 20 to 60 in steps of 4.
     /// The offset has to match the field named in the parameter.
     /// </summary>
-    internal static unsafe void SetWayPointSpeed(CWayPoint* wayPoint, ATL.cf* sSpeed)
+    internal static unsafe void SetWayPointSpeed(CWayPoint* wayPoint, ATL.CStringT* sSpeed)
     {
-        CopyStringHandle((ATL.cf*)((nint)wayPoint + 20), sSpeed);
+        CopyStringHandle((ATL.CStringT*)((nint)wayPoint + 20), sSpeed);
     }
 
-    internal static unsafe void SetWayPointDistance(CWayPoint* wayPoint, ATL.cf* sDistance)
+    internal static unsafe void SetWayPointDistance(CWayPoint* wayPoint, ATL.CStringT* sDistance)
     {
-        CopyStringHandle((ATL.cf*)((nint)wayPoint + 24), sDistance);
+        CopyStringHandle((ATL.CStringT*)((nint)wayPoint + 24), sDistance);
     }
 
-    internal static unsafe void SetWayPointTotalDistance(CWayPoint* wayPoint, ATL.cf* sTotalDistance)
+    internal static unsafe void SetWayPointTotalDistance(CWayPoint* wayPoint, ATL.CStringT* sTotalDistance)
     {
-        CopyStringHandle((ATL.cf*)((nint)wayPoint + 28), sTotalDistance);
+        CopyStringHandle((ATL.CStringT*)((nint)wayPoint + 28), sTotalDistance);
     }
 
-    internal static unsafe void SetWayPointLatitude(CWayPoint* wayPoint, ATL.cf* sLat)
+    internal static unsafe void SetWayPointLatitude(CWayPoint* wayPoint, ATL.CStringT* sLat)
     {
-        CopyStringHandle((ATL.cf*)((nint)wayPoint + 32), sLat);
+        CopyStringHandle((ATL.CStringT*)((nint)wayPoint + 32), sLat);
     }
 
-    internal static unsafe void SetWayPointLongitude(CWayPoint* wayPoint, ATL.cf* sLon)
+    internal static unsafe void SetWayPointLongitude(CWayPoint* wayPoint, ATL.CStringT* sLon)
     {
-        CopyStringHandle((ATL.cf*)((nint)wayPoint + 36), sLon);
+        CopyStringHandle((ATL.CStringT*)((nint)wayPoint + 36), sLon);
     }
 
-    internal static unsafe void SetWayPointDate(CWayPoint* wayPoint, ATL.cf* sDate)
+    internal static unsafe void SetWayPointDate(CWayPoint* wayPoint, ATL.CStringT* sDate)
     {
-        CopyStringHandle((ATL.cf*)((nint)wayPoint + 40), sDate);
+        CopyStringHandle((ATL.CStringT*)((nint)wayPoint + 40), sDate);
     }
 
-    internal static unsafe void SetWayPointTime(CWayPoint* wayPoint, ATL.cf* sTime)
+    internal static unsafe void SetWayPointTime(CWayPoint* wayPoint, ATL.CStringT* sTime)
     {
-        CopyStringHandle((ATL.cf*)((nint)wayPoint + 44), sTime);
+        CopyStringHandle((ATL.CStringT*)((nint)wayPoint + 44), sTime);
     }
 
-    internal static unsafe void SetWayPointNotes(CWayPoint* wayPoint, ATL.cf* sNotes)
+    internal static unsafe void SetWayPointNotes(CWayPoint* wayPoint, ATL.CStringT* sNotes)
     {
-        CopyStringHandle((ATL.cf*)((nint)wayPoint + 48), sNotes);
+        CopyStringHandle((ATL.CStringT*)((nint)wayPoint + 48), sNotes);
     }
 
-    internal static unsafe void SetWayPointPortName(CWayPoint* wayPoint, ATL.cf* sPortName)
+    internal static unsafe void SetWayPointPortName(CWayPoint* wayPoint, ATL.CStringT* sPortName)
     {
-        CopyStringHandle((ATL.cf*)((nint)wayPoint + 52), sPortName);
+        CopyStringHandle((ATL.CStringT*)((nint)wayPoint + 52), sPortName);
     }
 
-    internal static unsafe void SetWayPointPortNumber(CWayPoint* wayPoint, ATL.cf* sPortNumber)
+    internal static unsafe void SetWayPointPortNumber(CWayPoint* wayPoint, ATL.CStringT* sPortNumber)
     {
-        CopyStringHandle((ATL.cf*)((nint)wayPoint + 56), sPortNumber);
+        CopyStringHandle((ATL.CStringT*)((nint)wayPoint + 56), sPortNumber);
     }
 
-    internal static unsafe void SetWayPointPriorityType(CWayPoint* wayPoint, ATL.cf* sPriorityType)
+    internal static unsafe void SetWayPointPriorityType(CWayPoint* wayPoint, ATL.CStringT* sPriorityType)
     {
-        CopyStringHandle((ATL.cf*)((nint)wayPoint + 60), sPriorityType);
+        CopyStringHandle((ATL.CStringT*)((nint)wayPoint + 60), sPriorityType);
     }
 
     /// <summary>

@@ -19,19 +19,14 @@ namespace ATL
     /// <summary>A CString slot (stubs/CString.cs).</summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct cf
+    internal struct CStringT
     {
     }
 
+    /// <summary>CStringT's base, whose GetString, IsEmpty and Empty the code calls.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct ci
-    {
-    }
-
-    [StructLayout(LayoutKind.Sequential, Size = 4)]
-    [NativeCppClass]
-    internal struct StringText
+    internal struct CSimpleStringT
     {
     }
 

@@ -666,7 +666,7 @@ internal partial class Module1
 			if (nIndex >= 0)
 			{
 				ATL.StringSlot* token = (ATL.StringSlot*)(nIndex * 4 + *(int*)((byte*)self + 4));
-				*var = atoi(GetString((ATL.StringText*)token));
+				*var = atoi(GetString((ATL.CSimpleStringT*)token));
 				return;
 			}
 			AfxThrowInvalidArgException();
@@ -684,7 +684,7 @@ internal partial class Module1
 			if (nIndex >= 0)
 			{
 				ATL.StringSlot* token = (ATL.StringSlot*)(nIndex * 4 + *(int*)((byte*)self + 4));
-				*(int*)var = atoi(GetString((ATL.StringText*)token));
+				*(int*)var = atoi(GetString((ATL.CSimpleStringT*)token));
 				return;
 			}
 			AfxThrowInvalidArgException();

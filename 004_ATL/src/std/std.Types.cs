@@ -20,14 +20,14 @@ namespace std
     /// <summary>A vector of 8-byte way point holders, laid out as ElementCell.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
-    internal struct gh
+    internal struct WayPointVector
     {
     }
 
     /// <summary>A vector of 4-byte CStrings, laid out as ElementCell.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
-    internal struct gz
+    internal struct StringVector
     {
     }
 
@@ -52,25 +52,25 @@ namespace std
     /// <summary>A checked iterator: container at 0, pointer at 4.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct cb
+    internal struct EntryIterator
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct cc
+    internal struct SectionIterator
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct gi
+    internal struct WayPointIterator
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct gy
+    internal struct StringIterator
     {
     }
 
