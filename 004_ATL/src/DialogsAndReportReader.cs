@@ -8,83 +8,83 @@ internal partial class Module1
     /// control ID. MFC applies a DDV call to the control exchanged just before it, so a
     /// DDV_MaxChars must stay right after its DDX_Text.
     /// </summary>
-    internal unsafe static void ArrivalReportDlgDoDataExchange(CArrivalReportDlg* b, CDataExchange* pDX)
+    internal unsafe static void ArrivalReportDlgDoDataExchange(CArrivalReportDlg* dlg, CDataExchange* pDX)
     {
-        Module1.DDX_Control(pDX, 1123, (CWnd*)((IntPtr)b + 120));
-        Module1.DDX_DateTimeCtrl(pDX, 1123, (ATL.CTime*)((IntPtr)b + 204));
-        Module1.DDX_Control(pDX, 1043, (CWnd*)((IntPtr)b + 212));
-        Module1.DDX_DateTimeCtrl(pDX, 1043, (ATL.CTime*)((IntPtr)b + 296));
-        Module1.DDX_Control(pDX, 1127, (CWnd*)((IntPtr)b + 304));
-        CArrivalReportDlg* ptr = (CArrivalReportDlg*)((IntPtr)b + 388);
+        Module1.DDX_Control(pDX, 1123, (CWnd*)((IntPtr)dlg + 120));
+        Module1.DDX_DateTimeCtrl(pDX, 1123, (ATL.CTime*)((IntPtr)dlg + 204));
+        Module1.DDX_Control(pDX, 1043, (CWnd*)((IntPtr)dlg + 212));
+        Module1.DDX_DateTimeCtrl(pDX, 1043, (ATL.CTime*)((IntPtr)dlg + 296));
+        Module1.DDX_Control(pDX, 1127, (CWnd*)((IntPtr)dlg + 304));
+        CArrivalReportDlg* ptr = (CArrivalReportDlg*)((IntPtr)dlg + 388);
         Module1.DDX_Text(pDX, 1127, (ATL.CStringT*)ptr);
         // Caps this field at 2 characters. When saving, a longer entry fails validation and stops
         // the exchange, so no later field in this method is read.
         Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr, 2);
-        Module1.DDX_Control(pDX, 1088, (CWnd*)((IntPtr)b + 392));
-        CArrivalReportDlg* ptr2 = (CArrivalReportDlg*)((IntPtr)b + 476);
+        Module1.DDX_Control(pDX, 1088, (CWnd*)((IntPtr)dlg + 392));
+        CArrivalReportDlg* ptr2 = (CArrivalReportDlg*)((IntPtr)dlg + 476);
         Module1.DDX_Text(pDX, 1088, (ATL.CStringT*)ptr2);
         Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr2, 2);
-        Module1.DDX_Control(pDX, 1111, (CWnd*)((IntPtr)b + 480));
-        Module1.DDX_Text(pDX, 1111, (ATL.CStringT*)((IntPtr)b + 564));
-        Module1.DDX_Control(pDX, 1089, (CWnd*)((IntPtr)b + 568));
-        CArrivalReportDlg* ptr3 = (CArrivalReportDlg*)((IntPtr)b + 652);
+        Module1.DDX_Control(pDX, 1111, (CWnd*)((IntPtr)dlg + 480));
+        Module1.DDX_Text(pDX, 1111, (ATL.CStringT*)((IntPtr)dlg + 564));
+        Module1.DDX_Control(pDX, 1089, (CWnd*)((IntPtr)dlg + 568));
+        CArrivalReportDlg* ptr3 = (CArrivalReportDlg*)((IntPtr)dlg + 652);
         Module1.DDX_Text(pDX, 1089, (ATL.CStringT*)ptr3);
         // This field allows 3 characters, unlike the 2-character fields around it.
         Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr3, 3);
-        Module1.DDX_Control(pDX, 1090, (CWnd*)((IntPtr)b + 656));
-        CArrivalReportDlg* ptr4 = (CArrivalReportDlg*)((IntPtr)b + 740);
+        Module1.DDX_Control(pDX, 1090, (CWnd*)((IntPtr)dlg + 656));
+        CArrivalReportDlg* ptr4 = (CArrivalReportDlg*)((IntPtr)dlg + 740);
         Module1.DDX_Text(pDX, 1090, (ATL.CStringT*)ptr4);
         Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr4, 2);
-        Module1.DDX_Control(pDX, 1112, (CWnd*)((IntPtr)b + 744));
-        Module1.DDX_Text(pDX, 1112, (ATL.CStringT*)((IntPtr)b + 828));
-        Module1.DDX_Control(pDX, 1068, (CWnd*)((IntPtr)b + 832));
-        Module1.DDX_Text(pDX, 1068, (ATL.CStringT*)((IntPtr)b + 916));
-        Module1.DDX_Control(pDX, 1007, (CWnd*)((IntPtr)b + 920));
-        Module1.DDX_Check(pDX, 1007, (int*)((IntPtr)b + 1004));
-        Module1.DDX_Control(pDX, 1009, (CWnd*)((IntPtr)b + 1008));
-        Module1.DDX_Check(pDX, 1009, (int*)((IntPtr)b + 1092));
-        Module1.DDX_Control(pDX, 1008, (CWnd*)((IntPtr)b + 1096));
-        Module1.DDX_Check(pDX, 1008, (int*)((IntPtr)b + 1180));
-        Module1.DDX_Control(pDX, 1, (CWnd*)((IntPtr)b + 1184));
+        Module1.DDX_Control(pDX, 1112, (CWnd*)((IntPtr)dlg + 744));
+        Module1.DDX_Text(pDX, 1112, (ATL.CStringT*)((IntPtr)dlg + 828));
+        Module1.DDX_Control(pDX, 1068, (CWnd*)((IntPtr)dlg + 832));
+        Module1.DDX_Text(pDX, 1068, (ATL.CStringT*)((IntPtr)dlg + 916));
+        Module1.DDX_Control(pDX, 1007, (CWnd*)((IntPtr)dlg + 920));
+        Module1.DDX_Check(pDX, 1007, (int*)((IntPtr)dlg + 1004));
+        Module1.DDX_Control(pDX, 1009, (CWnd*)((IntPtr)dlg + 1008));
+        Module1.DDX_Check(pDX, 1009, (int*)((IntPtr)dlg + 1092));
+        Module1.DDX_Control(pDX, 1008, (CWnd*)((IntPtr)dlg + 1096));
+        Module1.DDX_Check(pDX, 1008, (int*)((IntPtr)dlg + 1180));
+        Module1.DDX_Control(pDX, 1, (CWnd*)((IntPtr)dlg + 1184));
     }
 
-    internal unsafe static AFX_MSGMAP* ArrivalReportDlgGetMessageMap(CArrivalReportDlg* b)
+    internal unsafe static AFX_MSGMAP* ArrivalReportDlgGetMessageMap(CArrivalReportDlg* dlg)
     {
         return Module1.ArrivalReportMessageMap();
     }
 
-    internal unsafe static void ArrivalReportOnLatitudeHemisphereChange(CArrivalReportDlg* b)
+    internal unsafe static void ArrivalReportOnLatitudeHemisphereChange(CArrivalReportDlg* dlg)
     {
-        Module1.SetFocus((CWnd*)((IntPtr)b + 568));
+        Module1.SetFocus((CWnd*)((IntPtr)dlg + 568));
     }
 
-    internal unsafe static void dcy(CArrivalReportDlg* b)
+    internal unsafe static void dcy(CArrivalReportDlg* dlg)
     {
     }
 
-    internal unsafe static void ArrivalReportOnOK(CArrivalReportDlg* b)
+    internal unsafe static void ArrivalReportOnOK(CArrivalReportDlg* dlg)
     {
-        Module1.SaveArrivalReport(b);
+        Module1.SaveArrivalReport(dlg);
     }
 
     /// <summary>
     /// Sets *pResult to 0 when done. The date is then re-read from control 1123 into the field at
     /// offset 204, so that field holds what the picker shows, whatever UpdateData left there.
     /// </summary>
-    internal unsafe static void ArrivalReportOnDateChange(CArrivalReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
+    internal unsafe static void ArrivalReportOnDateChange(CArrivalReportDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
-        Module1.UpdateData((CWnd*)b, 1);
-        Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)b, 1123), (ATL.CTime*)((IntPtr)b + 204));
+        Module1.UpdateData((CWnd*)dlg, 1);
+        Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)dlg, 1123), (ATL.CTime*)((IntPtr)dlg + 204));
         *(int*)pResult = 0;
     }
 
     /// <summary>
     /// Same as ArrivalReportOnDateChange, but for control 1043 and the field at offset 296.
     /// </summary>
-    internal unsafe static void ArrivalReportOnTimeChange(CArrivalReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
+    internal unsafe static void ArrivalReportOnTimeChange(CArrivalReportDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
-        Module1.UpdateData((CWnd*)b, 1);
-        Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)b, 1043), (ATL.CTime*)((IntPtr)b + 296));
+        Module1.UpdateData((CWnd*)dlg, 1);
+        Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)dlg, 1043), (ATL.CTime*)((IntPtr)dlg + 296));
         *(int*)pResult = 0;
     }
 
@@ -93,20 +93,20 @@ internal partial class Module1
         return Module1.ObjectRuntimeClass();
     }
 
-    internal unsafe static void ContactInfoDlgDoDataExchange(CContactInfoDlg* b, CDataExchange* pDX)
+    internal unsafe static void ContactInfoDlgDoDataExchange(CContactInfoDlg* dlg, CDataExchange* pDX)
     {
-        Module1.DDX_Text(pDX, 1061, (ATL.CStringT*)((IntPtr)b + 116));
-        Module1.DDX_Text(pDX, 1158, (ATL.CStringT*)((IntPtr)b + 120));
+        Module1.DDX_Text(pDX, 1061, (ATL.CStringT*)((IntPtr)dlg + 116));
+        Module1.DDX_Text(pDX, 1158, (ATL.CStringT*)((IntPtr)dlg + 120));
     }
 
-    internal unsafe static AFX_MSGMAP* ContactInfoDlgGetMessageMap(CContactInfoDlg* b)
+    internal unsafe static AFX_MSGMAP* ContactInfoDlgGetMessageMap(CContactInfoDlg* dlg)
     {
         return Module1.DialogMessageMap();
     }
 
-    internal unsafe static HBRUSH__* ContactInfoDlgOnCtlColor(CContactInfoDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    internal unsafe static HBRUSH__* ContactInfoDlgOnCtlColor(CContactInfoDlg* dlg, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
-        return Module1.DialogOnCtlColor((CWnd*)b, pDC, pWnd, nCtlColor);
+        return Module1.DialogOnCtlColor((CWnd*)dlg, pDC, pWnd, nCtlColor);
     }
 
     internal unsafe static CRuntimeClass* dem()
@@ -124,40 +124,40 @@ internal partial class Module1
         return Module1.ObjectRuntimeClass();
     }
 
-    internal unsafe static void ExpectedPositionErrorDlgDoDataExchange(CExpectedPositionErrorMessageDlg* b, CDataExchange* pDX)
+    internal unsafe static void ExpectedPositionErrorDlgDoDataExchange(CExpectedPositionErrorMessageDlg* dlg, CDataExchange* pDX)
     {
-        Module1.DDX_Control(pDX, 1024, (CWnd*)((IntPtr)b + 148));
-        Module1.DDX_Text(pDX, 1024, (ATL.CStringT*)((IntPtr)b + 116));
-        Module1.DDX_Control(pDX, 1074, (CWnd*)((IntPtr)b + 232));
-        Module1.DDX_Text(pDX, 1074, (ATL.CStringT*)((IntPtr)b + 120));
-        Module1.DDX_Control(pDX, 1076, (CWnd*)((IntPtr)b + 316));
-        Module1.DDX_Text(pDX, 1076, (ATL.CStringT*)((IntPtr)b + 124));
-        Module1.DDX_Control(pDX, 1078, (CWnd*)((IntPtr)b + 400));
-        Module1.DDX_Text(pDX, 1078, (ATL.CStringT*)((IntPtr)b + 128));
-        Module1.DDX_Control(pDX, 1080, (CWnd*)((IntPtr)b + 484));
-        Module1.DDX_Text(pDX, 1080, (ATL.CStringT*)((IntPtr)b + 132));
-        Module1.DDX_Control(pDX, 1082, (CWnd*)((IntPtr)b + 568));
-        Module1.DDX_Text(pDX, 1082, (ATL.CStringT*)((IntPtr)b + 136));
-        Module1.DDX_Control(pDX, 1084, (CWnd*)((IntPtr)b + 652));
-        Module1.DDX_Text(pDX, 1084, (ATL.CStringT*)((IntPtr)b + 140));
-        Module1.DDX_Control(pDX, 1178, (CWnd*)((IntPtr)b + 736));
-        Module1.DDX_Text(pDX, 1178, (ATL.CStringT*)((IntPtr)b + 144));
+        Module1.DDX_Control(pDX, 1024, (CWnd*)((IntPtr)dlg + 148));
+        Module1.DDX_Text(pDX, 1024, (ATL.CStringT*)((IntPtr)dlg + 116));
+        Module1.DDX_Control(pDX, 1074, (CWnd*)((IntPtr)dlg + 232));
+        Module1.DDX_Text(pDX, 1074, (ATL.CStringT*)((IntPtr)dlg + 120));
+        Module1.DDX_Control(pDX, 1076, (CWnd*)((IntPtr)dlg + 316));
+        Module1.DDX_Text(pDX, 1076, (ATL.CStringT*)((IntPtr)dlg + 124));
+        Module1.DDX_Control(pDX, 1078, (CWnd*)((IntPtr)dlg + 400));
+        Module1.DDX_Text(pDX, 1078, (ATL.CStringT*)((IntPtr)dlg + 128));
+        Module1.DDX_Control(pDX, 1080, (CWnd*)((IntPtr)dlg + 484));
+        Module1.DDX_Text(pDX, 1080, (ATL.CStringT*)((IntPtr)dlg + 132));
+        Module1.DDX_Control(pDX, 1082, (CWnd*)((IntPtr)dlg + 568));
+        Module1.DDX_Text(pDX, 1082, (ATL.CStringT*)((IntPtr)dlg + 136));
+        Module1.DDX_Control(pDX, 1084, (CWnd*)((IntPtr)dlg + 652));
+        Module1.DDX_Text(pDX, 1084, (ATL.CStringT*)((IntPtr)dlg + 140));
+        Module1.DDX_Control(pDX, 1178, (CWnd*)((IntPtr)dlg + 736));
+        Module1.DDX_Text(pDX, 1178, (ATL.CStringT*)((IntPtr)dlg + 144));
     }
 
-    internal unsafe static int ExpectedPositionErrorDlgOnInitDialog(CExpectedPositionErrorMessageDlg* b)
+    internal unsafe static int ExpectedPositionErrorDlgOnInitDialog(CExpectedPositionErrorMessageDlg* dlg)
     {
-        Module1.DialogOnInitDialog((CDialog*)b);
+        Module1.DialogOnInitDialog((CDialog*)dlg);
         return 1;
     }
 
-    internal unsafe static HBRUSH__* ExpectedPositionErrorDlgOnCtlColor(CExpectedPositionErrorMessageDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    internal unsafe static HBRUSH__* ExpectedPositionErrorDlgOnCtlColor(CExpectedPositionErrorMessageDlg* dlg, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
-        return Module1.DialogOnCtlColor((CWnd*)b, pDC, pWnd, nCtlColor);
+        return Module1.DialogOnCtlColor((CWnd*)dlg, pDC, pWnd, nCtlColor);
     }
 
-    internal unsafe static void ReportBuilderDestruct(CImoStandardFormattedReportBuilder* b)
+    internal unsafe static void ReportBuilderDestruct(CImoStandardFormattedReportBuilder* builder)
     {
-        Module1.DestroyStringHandle((ATL.CStringT*)((IntPtr)b + 8));
+        Module1.DestroyStringHandle((ATL.CStringT*)((IntPtr)builder + 8));
     }
 
     /// <summary>
@@ -269,22 +269,22 @@ internal partial class Module1
     /// splitArray[0] is the field key, so nothing is parsed unless a value follows it. Only
     /// splitArray[1] is used; any further tokens are ignored.
     /// </summary>
-    internal unsafe static void ReadDateTimeGroup(CImoStandardFormattedReportReader* b, string[] splitArray)
+    internal unsafe static void ReadDateTimeGroup(CImoStandardFormattedReportReader* reader, string[] splitArray)
     {
         if (splitArray.Length > 1)
         {
-            Module1.SetNavDataDateTimeGroup(b, splitArray[1], (INPUT_CALC_NAVDATA*)((IntPtr)b + 4));
+            Module1.SetNavDataDateTimeGroup(reader, splitArray[1], (INPUT_CALC_NAVDATA*)((IntPtr)reader + 4));
         }
     }
 
     /// <summary>
     /// Same guard as ReadDateTimeGroup: no value after the key leaves the navigation data untouched.
     /// </summary>
-    internal unsafe static void ReadSpeed(CImoStandardFormattedReportReader* b, string[] splitArray)
+    internal unsafe static void ReadSpeed(CImoStandardFormattedReportReader* reader, string[] splitArray)
     {
         if (splitArray.Length > 1)
         {
-            Module1.SetNavDataSpeed(b, splitArray[1], (INPUT_CALC_NAVDATA*)((IntPtr)b + 4));
+            Module1.SetNavDataSpeed(reader, splitArray[1], (INPUT_CALC_NAVDATA*)((IntPtr)reader + 4));
         }
     }
 
@@ -293,7 +293,7 @@ internal partial class Module1
     /// "1234567Z", "12Z " and "12z" do not, because the pattern is anchored at both ends.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool IsDateTimeGroup(CImoStandardFormattedReportReader* b, string sTime)
+    internal unsafe static bool IsDateTimeGroup(CImoStandardFormattedReportReader* reader, string sTime)
     {
         bool result = false;
         var regex = new System.Text.RegularExpressions.Regex("^([0-9]{1,6})[Z]$");
@@ -314,7 +314,7 @@ internal partial class Module1
     /// ever set, never cleared, so more than one can end up at 1 when several tokens are given.
     /// Offsets: MD 0, NONE 4, NURSE 8, PA 12.
     /// </summary>
-    internal unsafe static void SetMedicalStaffFlag(CImoStandardFormattedReportReader* b, string sMedicalStaff, MD_and_XMIT* structure)
+    internal unsafe static void SetMedicalStaffFlag(CImoStandardFormattedReportReader* reader, string sMedicalStaff, MD_and_XMIT* structure)
     {
         if (sMedicalStaff == "NONE")
         {
@@ -341,12 +341,12 @@ internal partial class Module1
     /// Clears all four medical-staff flags first. Without that, flags set by an earlier report
     /// would stay on, because SetMedicalStaffFlag never clears any.
     /// </summary>
-    internal unsafe static void ReadMedicalStaff(CImoStandardFormattedReportReader* b, string[] splitArray)
+    internal unsafe static void ReadMedicalStaff(CImoStandardFormattedReportReader* reader, string[] splitArray)
     {
-        *(int*)((IntPtr)b + 204) = 0;
-        *(int*)((IntPtr)b + 208) = 0;
-        *(int*)((IntPtr)b + 212) = 0;
-        *(int*)((IntPtr)b + 200) = 0;
+        *(int*)((IntPtr)reader + 204) = 0;
+        *(int*)((IntPtr)reader + 208) = 0;
+        *(int*)((IntPtr)reader + 212) = 0;
+        *(int*)((IntPtr)reader + 200) = 0;
         // Starts at 1 to skip the field key. Empty tokens, such as those left by adjacent
         // separators, are skipped.
         int num = 1;
@@ -357,7 +357,7 @@ internal partial class Module1
                 string text = splitArray[num];
                 if (text.Length > 0)
                 {
-                    Module1.SetMedicalStaffFlag(b, text, (MD_and_XMIT*)((IntPtr)b + 200));
+                    Module1.SetMedicalStaffFlag(reader, text, (MD_and_XMIT*)((IntPtr)reader + 200));
                 }
                 num++;
             }
@@ -369,11 +369,11 @@ internal partial class Module1
     /// The relay flags sit at 216, 220 and 224, which is offsets 16, 20 and 24 of the MD_and_XMIT
     /// block at 200 that SetRelayFlag writes. They are cleared before parsing for the same reason as in ReadMedicalStaff.
     /// </summary>
-    internal unsafe static void ReadRelays(CImoStandardFormattedReportReader* b, string[] splitArray)
+    internal unsafe static void ReadRelays(CImoStandardFormattedReportReader* reader, string[] splitArray)
     {
-        *(int*)((IntPtr)b + 224) = 0;
-        *(int*)((IntPtr)b + 220) = 0;
-        *(int*)((IntPtr)b + 216) = 0;
+        *(int*)((IntPtr)reader + 224) = 0;
+        *(int*)((IntPtr)reader + 220) = 0;
+        *(int*)((IntPtr)reader + 216) = 0;
         int num = 1;
         if (1 < splitArray.Length)
         {
@@ -382,7 +382,7 @@ internal partial class Module1
                 string text = splitArray[num];
                 if (text.Length > 0)
                 {
-                    Module1.SetRelayFlag(b, text, (MD_and_XMIT*)((IntPtr)b + 200));
+                    Module1.SetRelayFlag(reader, text, (MD_and_XMIT*)((IntPtr)reader + 200));
                 }
                 num++;
             }
@@ -394,7 +394,7 @@ internal partial class Module1
     /// Exact, case-sensitive match. Unknown relay names are ignored. Offsets: MAREP 16, JASREP 20,
     /// AMVER 24.
     /// </summary>
-    internal unsafe static void SetRelayFlag(CImoStandardFormattedReportReader* b, string sRelay, MD_and_XMIT* structure)
+    internal unsafe static void SetRelayFlag(CImoStandardFormattedReportReader* reader, string sRelay, MD_and_XMIT* structure)
     {
         if (sRelay == "AMVER")
         {
@@ -412,7 +412,7 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static void DeallocateWayPointHolder(std.gp* b, NextPositionHolder* _Ptr, uint __unnamed001)
+    internal unsafe static void DeallocateWayPointHolder(std.gp* allocator, NextPositionHolder* _Ptr, uint __unnamed001)
     {
         Module1.delete((void*)_Ptr);
     }
@@ -422,11 +422,11 @@ internal partial class Module1
     /// pointer is at offset 4 and the count at offset 8. Index 3 gives base + 264. An index below 0
     /// or not below the count throws and never yields a pointer.
     /// </summary>
-    internal unsafe static INPUT_CALC_NAVDATA* GetNavDataAt(NavDataArray* b, int nIndex)
+    internal unsafe static INPUT_CALC_NAVDATA* GetNavDataAt(NavDataArray* array, int nIndex)
     {
-        if (nIndex >= 0 && nIndex < *(int*)((IntPtr)b + 8))
+        if (nIndex >= 0 && nIndex < *(int*)((IntPtr)array + 8))
         {
-            return (INPUT_CALC_NAVDATA*)(nIndex * 88 + *(int*)((IntPtr)b + 4));
+            return (INPUT_CALC_NAVDATA*)(nIndex * 88 + *(int*)((IntPtr)array + 4));
         }
         Module1.AfxThrowInvalidArgException();
         return null;
@@ -438,18 +438,18 @@ internal partial class Module1
     /// before SerializeNavDataElements reads into it. That order must match on both sides, or the reader misreads every
     /// record after it.
     /// </summary>
-    internal unsafe static void SerializeNavDataArray(NavDataArray* b, CArchive* e)
+    internal unsafe static void SerializeNavDataArray(NavDataArray* array, CArchive* ar)
     {
-        if ((*(int*)((IntPtr)e + 24) & 1) == 0)
+        if ((*(int*)((IntPtr)ar + 24) & 1) == 0)
         {
-            Module1.ArchiveWriteCount(e, (uint)(*(int*)((IntPtr)b + 8)));
+            Module1.ArchiveWriteCount(ar, (uint)(*(int*)((IntPtr)array + 8)));
         }
         else
         {
-            uint num = Module1.ArchiveReadCount(e);
-            Module1.SetNavDataArraySize(b, (int)num, -1);
+            uint num = Module1.ArchiveReadCount(ar);
+            Module1.SetNavDataArraySize(array, (int)num, -1);
         }
-        Module1.SerializeNavDataElements(e, (INPUT_CALC_NAVDATA*)(*(int*)((IntPtr)b + 4)), *(int*)((IntPtr)b + 8));
+        Module1.SerializeNavDataElements(ar, (INPUT_CALC_NAVDATA*)(*(int*)((IntPtr)array + 4)), *(int*)((IntPtr)array + 8));
     }
 
     /// <summary>
@@ -522,35 +522,35 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Assigns one 88-byte record from e into b field by field. There are 21 string fields at
-    /// 4-byte steps, with a plain int at offset 76 copied directly. Returns b so assignments can be
+    /// Assigns one 88-byte record from other into data field by field. There are 21 string fields at
+    /// 4-byte steps, with a plain int at offset 76 copied directly. Returns data so assignments can be
     /// chained. Adding a field means changing this list and the 88-byte stride used in GetNavDataAt and SerializeNavDataElements.
     /// </summary>
-    internal unsafe static INPUT_CALC_NAVDATA* AssignNavData(INPUT_CALC_NAVDATA* b, INPUT_CALC_NAVDATA* e)
+    internal unsafe static INPUT_CALC_NAVDATA* AssignNavData(INPUT_CALC_NAVDATA* data, INPUT_CALC_NAVDATA* other)
     {
-        Module1.CopyStringHandle((ATL.CStringT*)b, (ATL.CStringT*)e);
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 4), (ATL.CStringT*)((IntPtr)e + 4));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 8), (ATL.CStringT*)((IntPtr)e + 8));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 12), (ATL.CStringT*)((IntPtr)e + 12));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 16), (ATL.CStringT*)((IntPtr)e + 16));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 20), (ATL.CStringT*)((IntPtr)e + 20));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 24), (ATL.CStringT*)((IntPtr)e + 24));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 28), (ATL.CStringT*)((IntPtr)e + 28));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 32), (ATL.CStringT*)((IntPtr)e + 32));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 36), (ATL.CStringT*)((IntPtr)e + 36));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 40), (ATL.CStringT*)((IntPtr)e + 40));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 44), (ATL.CStringT*)((IntPtr)e + 44));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 48), (ATL.CStringT*)((IntPtr)e + 48));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 52), (ATL.CStringT*)((IntPtr)e + 52));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 56), (ATL.CStringT*)((IntPtr)e + 56));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 60), (ATL.CStringT*)((IntPtr)e + 60));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 64), (ATL.CStringT*)((IntPtr)e + 64));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 68), (ATL.CStringT*)((IntPtr)e + 68));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 72), (ATL.CStringT*)((IntPtr)e + 72));
-        *(int*)((IntPtr)b + 76) = *(int*)((IntPtr)e + 76);
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 80), (ATL.CStringT*)((IntPtr)e + 80));
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 84), (ATL.CStringT*)((IntPtr)e + 84));
-        return b;
+        Module1.CopyStringHandle((ATL.CStringT*)data, (ATL.CStringT*)other);
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 4), (ATL.CStringT*)((IntPtr)other + 4));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 8), (ATL.CStringT*)((IntPtr)other + 8));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 12), (ATL.CStringT*)((IntPtr)other + 12));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 16), (ATL.CStringT*)((IntPtr)other + 16));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 20), (ATL.CStringT*)((IntPtr)other + 20));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 24), (ATL.CStringT*)((IntPtr)other + 24));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 28), (ATL.CStringT*)((IntPtr)other + 28));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 32), (ATL.CStringT*)((IntPtr)other + 32));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 36), (ATL.CStringT*)((IntPtr)other + 36));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 40), (ATL.CStringT*)((IntPtr)other + 40));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 44), (ATL.CStringT*)((IntPtr)other + 44));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 48), (ATL.CStringT*)((IntPtr)other + 48));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 52), (ATL.CStringT*)((IntPtr)other + 52));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 56), (ATL.CStringT*)((IntPtr)other + 56));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 60), (ATL.CStringT*)((IntPtr)other + 60));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 64), (ATL.CStringT*)((IntPtr)other + 64));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 68), (ATL.CStringT*)((IntPtr)other + 68));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 72), (ATL.CStringT*)((IntPtr)other + 72));
+        *(int*)((IntPtr)data + 76) = *(int*)((IntPtr)other + 76);
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 80), (ATL.CStringT*)((IntPtr)other + 80));
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)data + 84), (ATL.CStringT*)((IntPtr)other + 84));
+        return data;
     }
 
     internal unsafe static CRuntimeClass* GetMainFrameRuntimeClass()
@@ -558,7 +558,7 @@ internal partial class Module1
         return Module1.FrameWndRuntimeClass();
     }
 
-    internal unsafe static AFX_MSGMAP* MainFrameGetMessageMap(CMainFrame* b)
+    internal unsafe static AFX_MSGMAP* MainFrameGetMessageMap(CMainFrame* frame)
     {
         return Module1.MainFrameMessageMap();
     }
@@ -568,9 +568,9 @@ internal partial class Module1
     /// Otherwise the style word at offset 32 is overwritten with a fixed value rather than combined
     /// with the existing one.
     /// </summary>
-    internal unsafe static int MainFramePreCreateWindow(CMainFrame* b, tagCREATESTRUCTA* cs)
+    internal unsafe static int MainFramePreCreateWindow(CMainFrame* frame, tagCREATESTRUCTA* cs)
     {
-        if (Module1.WndPreCreateWindow((CWnd*)b, cs) == 0)
+        if (Module1.WndPreCreateWindow((CWnd*)frame, cs) == 0)
         {
             return 0;
         }
@@ -583,36 +583,36 @@ internal partial class Module1
         return Module1.ObjectRuntimeClass();
     }
 
-    internal unsafe static void PortSearchByNameDlgDoDataExchange(CPortSearchByNameDlg* b, CDataExchange* pDX)
+    internal unsafe static void PortSearchByNameDlgDoDataExchange(CPortSearchByNameDlg* dlg, CDataExchange* pDX)
     {
-        Module1.DDX_Control(pDX, 1105, (CWnd*)((IntPtr)b + 116));
-        Module1.DDX_Text(pDX, 1105, (ATL.CStringT*)((IntPtr)b + 200));
-        Module1.DDX_Control(pDX, 1013, (CWnd*)((IntPtr)b + 204));
-        Module1.DDX_Text(pDX, 1013, (ATL.CStringT*)((IntPtr)b + 288));
-        Module1.DDX_Control(pDX, 1017, (CWnd*)((IntPtr)b + 292));
+        Module1.DDX_Control(pDX, 1105, (CWnd*)((IntPtr)dlg + 116));
+        Module1.DDX_Text(pDX, 1105, (ATL.CStringT*)((IntPtr)dlg + 200));
+        Module1.DDX_Control(pDX, 1013, (CWnd*)((IntPtr)dlg + 204));
+        Module1.DDX_Text(pDX, 1013, (ATL.CStringT*)((IntPtr)dlg + 288));
+        Module1.DDX_Control(pDX, 1017, (CWnd*)((IntPtr)dlg + 292));
     }
 
     /// <summary>
     /// Runs the base dialog initialisation first, then ListAllPorts, then gives focus to the control at
     /// offset 116. Returning 0 tells the framework that the focus is set, so it stays there.
     /// </summary>
-    internal unsafe static int PortSearchByNameDlgOnInitDialog(CPortSearchByNameDlg* b)
+    internal unsafe static int PortSearchByNameDlgOnInitDialog(CPortSearchByNameDlg* dlg)
     {
-        Module1.DialogOnInitDialog((CDialog*)b);
-        Module1.ListAllPorts(b);
-        Module1.SetFocus((CWnd*)((IntPtr)b + 116));
+        Module1.DialogOnInitDialog((CDialog*)dlg);
+        Module1.ListAllPorts(dlg);
+        Module1.SetFocus((CWnd*)((IntPtr)dlg + 116));
         return 0;
     }
 
     /// <summary>
     /// Runs SearchPortsByName only when IsStringEmpty reports false for the text at offset 200.
     /// </summary>
-    internal unsafe static void PortSearchByNameOnOK(CPortSearchByNameDlg* b)
+    internal unsafe static void PortSearchByNameOnOK(CPortSearchByNameDlg* dlg)
     {
-        Module1.UpdateData((CWnd*)b, 1);
-        if (!Module1.IsStringEmpty((ATL.CSimpleStringT*)((IntPtr)b + 200)))
+        Module1.UpdateData((CWnd*)dlg, 1);
+        if (!Module1.IsStringEmpty((ATL.CSimpleStringT*)((IntPtr)dlg + 200)))
         {
-            Module1.SearchPortsByName(b);
+            Module1.SearchPortsByName(dlg);
         }
     }
 
@@ -621,29 +621,29 @@ internal partial class Module1
         return Module1.ObjectRuntimeClass();
     }
 
-    internal unsafe static void PortSearchDlgDoDataExchange(CPortSearchDlg* b, CDataExchange* pDX)
+    internal unsafe static void PortSearchDlgDoDataExchange(CPortSearchDlg* dlg, CDataExchange* pDX)
     {
-        Module1.DDX_Control(pDX, 1011, (CWnd*)((IntPtr)b + 116));
-        Module1.DDX_Text(pDX, 1011, (ATL.CStringT*)((IntPtr)b + 200));
-        Module1.DDX_Control(pDX, 1012, (CWnd*)((IntPtr)b + 204));
-        Module1.DDX_Text(pDX, 1012, (ATL.CStringT*)((IntPtr)b + 288));
-        Module1.DDX_Control(pDX, 1015, (CWnd*)((IntPtr)b + 292));
-        Module1.DDX_Text(pDX, 1015, (int*)((IntPtr)b + 376));
-        Module1.DDX_Control(pDX, 1014, (CWnd*)((IntPtr)b + 380));
-        Module1.DDX_Text(pDX, 1014, (ATL.CStringT*)((IntPtr)b + 464));
-        Module1.DDX_Control(pDX, 1013, (CWnd*)((IntPtr)b + 468));
-        Module1.DDX_Text(pDX, 1013, (ATL.CStringT*)((IntPtr)b + 552));
-        Module1.DDX_Control(pDX, 1017, (CWnd*)((IntPtr)b + 556));
+        Module1.DDX_Control(pDX, 1011, (CWnd*)((IntPtr)dlg + 116));
+        Module1.DDX_Text(pDX, 1011, (ATL.CStringT*)((IntPtr)dlg + 200));
+        Module1.DDX_Control(pDX, 1012, (CWnd*)((IntPtr)dlg + 204));
+        Module1.DDX_Text(pDX, 1012, (ATL.CStringT*)((IntPtr)dlg + 288));
+        Module1.DDX_Control(pDX, 1015, (CWnd*)((IntPtr)dlg + 292));
+        Module1.DDX_Text(pDX, 1015, (int*)((IntPtr)dlg + 376));
+        Module1.DDX_Control(pDX, 1014, (CWnd*)((IntPtr)dlg + 380));
+        Module1.DDX_Text(pDX, 1014, (ATL.CStringT*)((IntPtr)dlg + 464));
+        Module1.DDX_Control(pDX, 1013, (CWnd*)((IntPtr)dlg + 468));
+        Module1.DDX_Text(pDX, 1013, (ATL.CStringT*)((IntPtr)dlg + 552));
+        Module1.DDX_Control(pDX, 1017, (CWnd*)((IntPtr)dlg + 556));
     }
 
     /// <summary>
     /// The self-check stops a position from being assigned onto itself. It copies latitude (offset
     /// 12), longitude (offset 40) and the int at offset 68; the other fields are left unchanged.
     /// </summary>
-    internal unsafe static void PortSearchSetPosition(CPortSearchDlg* b, PositionHolder* pPosition)
+    internal unsafe static void PortSearchSetPosition(CPortSearchDlg* dlg, PositionHolder* pPosition)
     {
         CGpsPosition* ptr = Module1.GetHeldPosition(pPosition);
-        var ptr2 = (CGpsPosition*)((IntPtr)b + 772);
+        var ptr2 = (CGpsPosition*)((IntPtr)dlg + 772);
         if (ptr2 != ptr)
         {
             Module1.CopyLatitude((CGpsLatitude*)((IntPtr)ptr2 + 12), (CGpsLatitude*)((IntPtr)ptr + 12));
@@ -655,48 +655,48 @@ internal partial class Module1
     /// <summary>
     /// PortSearchShowPosition runs before SearchPortsByPosition, so SearchPortsByPosition works on whatever PortSearchShowPosition has set up.
     /// </summary>
-    internal unsafe static int PortSearchDlgOnInitDialog(CPortSearchDlg* b)
+    internal unsafe static int PortSearchDlgOnInitDialog(CPortSearchDlg* dlg)
     {
-        Module1.DialogOnInitDialog((CDialog*)b);
-        Module1.PortSearchShowPosition(b);
-        Module1.SearchPortsByPosition(b);
+        Module1.DialogOnInitDialog((CDialog*)dlg);
+        Module1.PortSearchShowPosition(dlg);
+        Module1.SearchPortsByPosition(dlg);
         return 1;
     }
 
-    internal unsafe static void PortSearchOnOK(CPortSearchDlg* b)
+    internal unsafe static void PortSearchOnOK(CPortSearchDlg* dlg)
     {
-        Module1.UpdateData((CWnd*)b, 1);
-        Module1.SearchPortsByPosition(b);
+        Module1.UpdateData((CWnd*)dlg, 1);
+        Module1.SearchPortsByPosition(dlg);
     }
 
     /// <summary>
     /// Resets the report. The int fields at 20 to 44 are set to 0, except offset 32, which is set
     /// to 1. The strings at 48, 60 and 64 are emptied.
     /// </summary>
-    internal unsafe static void ResetPositionReport(CPositionReport* b)
+    internal unsafe static void ResetPositionReport(CPositionReport* report)
     {
-        Module1.ResetWayPoint((CWayPoint*)Module1.GetHeldWayPoint((ReportWayPointHolder*)((IntPtr)b + 12)));
-        *(int*)((IntPtr)b + 20) = 0;
-        *(int*)((IntPtr)b + 24) = 0;
-        *(int*)((IntPtr)b + 28) = 0;
-        *(int*)((IntPtr)b + 32) = 1;
-        *(int*)((IntPtr)b + 36) = 0;
-        *(int*)((IntPtr)b + 40) = 0;
-        *(int*)((IntPtr)b + 44) = 0;
-        Module1.EmptyString((ATL.CSimpleStringT*)((IntPtr)b + 48));
-        Module1.ResetWayPoint(Module1.GetHeldWayPoint((NextPositionHolder*)((IntPtr)b + 52)));
-        Module1.EmptyString((ATL.CSimpleStringT*)((IntPtr)b + 60));
-        Module1.EmptyString((ATL.CSimpleStringT*)((IntPtr)b + 64));
+        Module1.ResetWayPoint((CWayPoint*)Module1.GetHeldWayPoint((ReportWayPointHolder*)((IntPtr)report + 12)));
+        *(int*)((IntPtr)report + 20) = 0;
+        *(int*)((IntPtr)report + 24) = 0;
+        *(int*)((IntPtr)report + 28) = 0;
+        *(int*)((IntPtr)report + 32) = 1;
+        *(int*)((IntPtr)report + 36) = 0;
+        *(int*)((IntPtr)report + 40) = 0;
+        *(int*)((IntPtr)report + 44) = 0;
+        Module1.EmptyString((ATL.CSimpleStringT*)((IntPtr)report + 48));
+        Module1.ResetWayPoint(Module1.GetHeldWayPoint((NextPositionHolder*)((IntPtr)report + 52)));
+        Module1.EmptyString((ATL.CSimpleStringT*)((IntPtr)report + 60));
+        Module1.EmptyString((ATL.CSimpleStringT*)((IntPtr)report + 64));
     }
 
-    internal unsafe static void SetPositionReportSpeed(CPositionReport* b, ATL.CStringT* sSpeed)
+    internal unsafe static void SetPositionReportSpeed(CPositionReport* report, ATL.CStringT* sSpeed)
     {
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 60), sSpeed);
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)report + 60), sSpeed);
     }
 
-    internal unsafe static void SetPositionReportCourse(CPositionReport* b, ATL.CStringT* sCourse)
+    internal unsafe static void SetPositionReportCourse(CPositionReport* report, ATL.CStringT* sCourse)
     {
-        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)b + 64), sCourse);
+        Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)report + 64), sCourse);
     }
 
     internal unsafe static CRuntimeClass* dkd()
@@ -708,122 +708,122 @@ internal partial class Module1
     /// Control 1010 maps to the field at offset 2508, after the check boxes at 1808 to 2420, so the
     /// member order here does not follow memory order.
     /// </summary>
-    internal unsafe static void PositionReportDlgDoDataExchange(CPositionReportDlg* b, CDataExchange* pDX)
+    internal unsafe static void PositionReportDlgDoDataExchange(CPositionReportDlg* dlg, CDataExchange* pDX)
     {
-        Module1.DDX_Control(pDX, 1107, (CWnd*)((IntPtr)b + 120));
-        Module1.DDX_DateTimeCtrl(pDX, 1107, (ATL.CTime*)((IntPtr)b + 204));
-        Module1.DDX_Control(pDX, 1108, (CWnd*)((IntPtr)b + 212));
-        Module1.DDX_DateTimeCtrl(pDX, 1108, (ATL.CTime*)((IntPtr)b + 296));
-        Module1.DDX_Control(pDX, 1062, (CWnd*)((IntPtr)b + 304));
-        CPositionReportDlg* ptr = (CPositionReportDlg*)((IntPtr)b + 388);
+        Module1.DDX_Control(pDX, 1107, (CWnd*)((IntPtr)dlg + 120));
+        Module1.DDX_DateTimeCtrl(pDX, 1107, (ATL.CTime*)((IntPtr)dlg + 204));
+        Module1.DDX_Control(pDX, 1108, (CWnd*)((IntPtr)dlg + 212));
+        Module1.DDX_DateTimeCtrl(pDX, 1108, (ATL.CTime*)((IntPtr)dlg + 296));
+        Module1.DDX_Control(pDX, 1062, (CWnd*)((IntPtr)dlg + 304));
+        CPositionReportDlg* ptr = (CPositionReportDlg*)((IntPtr)dlg + 388);
         Module1.DDX_Text(pDX, 1062, (ATL.CStringT*)ptr);
         Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr, 2);
-        Module1.DDX_Control(pDX, 1063, (CWnd*)((IntPtr)b + 392));
-        CPositionReportDlg* ptr2 = (CPositionReportDlg*)((IntPtr)b + 476);
+        Module1.DDX_Control(pDX, 1063, (CWnd*)((IntPtr)dlg + 392));
+        CPositionReportDlg* ptr2 = (CPositionReportDlg*)((IntPtr)dlg + 476);
         Module1.DDX_Text(pDX, 1063, (ATL.CStringT*)ptr2);
         Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr2, 2);
-        Module1.DDX_Control(pDX, 1064, (CWnd*)((IntPtr)b + 480));
-        Module1.DDX_Text(pDX, 1064, (ATL.CStringT*)((IntPtr)b + 564));
-        Module1.DDX_Control(pDX, 1065, (CWnd*)((IntPtr)b + 568));
-        CPositionReportDlg* ptr3 = (CPositionReportDlg*)((IntPtr)b + 652);
+        Module1.DDX_Control(pDX, 1064, (CWnd*)((IntPtr)dlg + 480));
+        Module1.DDX_Text(pDX, 1064, (ATL.CStringT*)((IntPtr)dlg + 564));
+        Module1.DDX_Control(pDX, 1065, (CWnd*)((IntPtr)dlg + 568));
+        CPositionReportDlg* ptr3 = (CPositionReportDlg*)((IntPtr)dlg + 652);
         Module1.DDX_Text(pDX, 1065, (ATL.CStringT*)ptr3);
         Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr3, 3);
-        Module1.DDX_Control(pDX, 1066, (CWnd*)((IntPtr)b + 656));
-        CPositionReportDlg* ptr4 = (CPositionReportDlg*)((IntPtr)b + 740);
+        Module1.DDX_Control(pDX, 1066, (CWnd*)((IntPtr)dlg + 656));
+        CPositionReportDlg* ptr4 = (CPositionReportDlg*)((IntPtr)dlg + 740);
         Module1.DDX_Text(pDX, 1066, (ATL.CStringT*)ptr4);
         Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr4, 2);
-        Module1.DDX_Control(pDX, 1067, (CWnd*)((IntPtr)b + 744));
-        Module1.DDX_Text(pDX, 1067, (ATL.CStringT*)((IntPtr)b + 828));
-        Module1.DDX_Control(pDX, 1155, (CWnd*)((IntPtr)b + 832));
-        Module1.DDX_DateTimeCtrl(pDX, 1155, (ATL.CTime*)((IntPtr)b + 916));
-        Module1.DDX_Control(pDX, 1125, (CWnd*)((IntPtr)b + 924));
-        Module1.DDX_DateTimeCtrl(pDX, 1125, (ATL.CTime*)((IntPtr)b + 1008));
-        Module1.DDX_Control(pDX, 1083, (CWnd*)((IntPtr)b + 1016));
-        CPositionReportDlg* ptr5 = (CPositionReportDlg*)((IntPtr)b + 1100);
+        Module1.DDX_Control(pDX, 1067, (CWnd*)((IntPtr)dlg + 744));
+        Module1.DDX_Text(pDX, 1067, (ATL.CStringT*)((IntPtr)dlg + 828));
+        Module1.DDX_Control(pDX, 1155, (CWnd*)((IntPtr)dlg + 832));
+        Module1.DDX_DateTimeCtrl(pDX, 1155, (ATL.CTime*)((IntPtr)dlg + 916));
+        Module1.DDX_Control(pDX, 1125, (CWnd*)((IntPtr)dlg + 924));
+        Module1.DDX_DateTimeCtrl(pDX, 1125, (ATL.CTime*)((IntPtr)dlg + 1008));
+        Module1.DDX_Control(pDX, 1083, (CWnd*)((IntPtr)dlg + 1016));
+        CPositionReportDlg* ptr5 = (CPositionReportDlg*)((IntPtr)dlg + 1100);
         Module1.DDX_Text(pDX, 1083, (ATL.CStringT*)ptr5);
         Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr5, 2);
-        Module1.DDX_Control(pDX, 1129, (CWnd*)((IntPtr)b + 1104));
-        CPositionReportDlg* ptr6 = (CPositionReportDlg*)((IntPtr)b + 1188);
+        Module1.DDX_Control(pDX, 1129, (CWnd*)((IntPtr)dlg + 1104));
+        CPositionReportDlg* ptr6 = (CPositionReportDlg*)((IntPtr)dlg + 1188);
         Module1.DDX_Text(pDX, 1129, (ATL.CStringT*)ptr6);
         Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr6, 2);
-        Module1.DDX_Control(pDX, 1113, (CWnd*)((IntPtr)b + 1192));
-        Module1.DDX_Text(pDX, 1113, (ATL.CStringT*)((IntPtr)b + 1276));
-        Module1.DDX_Control(pDX, 1131, (CWnd*)((IntPtr)b + 1280));
-        CPositionReportDlg* ptr7 = (CPositionReportDlg*)((IntPtr)b + 1364);
+        Module1.DDX_Control(pDX, 1113, (CWnd*)((IntPtr)dlg + 1192));
+        Module1.DDX_Text(pDX, 1113, (ATL.CStringT*)((IntPtr)dlg + 1276));
+        Module1.DDX_Control(pDX, 1131, (CWnd*)((IntPtr)dlg + 1280));
+        CPositionReportDlg* ptr7 = (CPositionReportDlg*)((IntPtr)dlg + 1364);
         Module1.DDX_Text(pDX, 1131, (ATL.CStringT*)ptr7);
         Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr7, 3);
-        Module1.DDX_Control(pDX, 1133, (CWnd*)((IntPtr)b + 1368));
-        CPositionReportDlg* ptr8 = (CPositionReportDlg*)((IntPtr)b + 1452);
+        Module1.DDX_Control(pDX, 1133, (CWnd*)((IntPtr)dlg + 1368));
+        CPositionReportDlg* ptr8 = (CPositionReportDlg*)((IntPtr)dlg + 1452);
         Module1.DDX_Text(pDX, 1133, (ATL.CStringT*)ptr8);
         Module1.DDV_MaxChars(pDX, (ATL.CStringT*)ptr8, 2);
-        Module1.DDX_Control(pDX, 1114, (CWnd*)((IntPtr)b + 1456));
-        Module1.DDX_Text(pDX, 1114, (ATL.CStringT*)((IntPtr)b + 1540));
-        Module1.DDX_Control(pDX, 1153, (CWnd*)((IntPtr)b + 1544));
-        Module1.DDX_Text(pDX, 1153, (ATL.CStringT*)((IntPtr)b + 1628));
-        Module1.DDX_Control(pDX, 1010, (CWnd*)((IntPtr)b + 2424));
-        Module1.DDX_Text(pDX, 1010, (ATL.CStringT*)((IntPtr)b + 2508));
-        Module1.DDX_Control(pDX, 1003, (CWnd*)((IntPtr)b + 1808));
-        Module1.DDX_Check(pDX, 1003, (int*)((IntPtr)b + 1892));
-        Module1.DDX_Control(pDX, 1004, (CWnd*)((IntPtr)b + 1896));
-        Module1.DDX_Check(pDX, 1004, (int*)((IntPtr)b + 1980));
-        Module1.DDX_Control(pDX, 1005, (CWnd*)((IntPtr)b + 1984));
-        Module1.DDX_Check(pDX, 1005, (int*)((IntPtr)b + 2068));
-        Module1.DDX_Control(pDX, 1006, (CWnd*)((IntPtr)b + 2072));
-        Module1.DDX_Check(pDX, 1006, (int*)((IntPtr)b + 2156));
-        Module1.DDX_Control(pDX, 1149, (CWnd*)((IntPtr)b + 2160));
-        Module1.DDX_Check(pDX, 1149, (int*)((IntPtr)b + 2244));
-        Module1.DDX_Control(pDX, 1151, (CWnd*)((IntPtr)b + 2248));
-        Module1.DDX_Check(pDX, 1151, (int*)((IntPtr)b + 2332));
-        Module1.DDX_Control(pDX, 1150, (CWnd*)((IntPtr)b + 2336));
-        Module1.DDX_Check(pDX, 1150, (int*)((IntPtr)b + 2420));
-        Module1.DDX_Control(pDX, 1069, (CWnd*)((IntPtr)b + 1632));
-        Module1.DDX_Text(pDX, 1069, (ATL.CStringT*)((IntPtr)b + 1716));
-        Module1.DDX_Control(pDX, 1085, (CWnd*)((IntPtr)b + 1720));
-        Module1.DDX_Text(pDX, 1085, (ATL.CStringT*)((IntPtr)b + 1804));
+        Module1.DDX_Control(pDX, 1114, (CWnd*)((IntPtr)dlg + 1456));
+        Module1.DDX_Text(pDX, 1114, (ATL.CStringT*)((IntPtr)dlg + 1540));
+        Module1.DDX_Control(pDX, 1153, (CWnd*)((IntPtr)dlg + 1544));
+        Module1.DDX_Text(pDX, 1153, (ATL.CStringT*)((IntPtr)dlg + 1628));
+        Module1.DDX_Control(pDX, 1010, (CWnd*)((IntPtr)dlg + 2424));
+        Module1.DDX_Text(pDX, 1010, (ATL.CStringT*)((IntPtr)dlg + 2508));
+        Module1.DDX_Control(pDX, 1003, (CWnd*)((IntPtr)dlg + 1808));
+        Module1.DDX_Check(pDX, 1003, (int*)((IntPtr)dlg + 1892));
+        Module1.DDX_Control(pDX, 1004, (CWnd*)((IntPtr)dlg + 1896));
+        Module1.DDX_Check(pDX, 1004, (int*)((IntPtr)dlg + 1980));
+        Module1.DDX_Control(pDX, 1005, (CWnd*)((IntPtr)dlg + 1984));
+        Module1.DDX_Check(pDX, 1005, (int*)((IntPtr)dlg + 2068));
+        Module1.DDX_Control(pDX, 1006, (CWnd*)((IntPtr)dlg + 2072));
+        Module1.DDX_Check(pDX, 1006, (int*)((IntPtr)dlg + 2156));
+        Module1.DDX_Control(pDX, 1149, (CWnd*)((IntPtr)dlg + 2160));
+        Module1.DDX_Check(pDX, 1149, (int*)((IntPtr)dlg + 2244));
+        Module1.DDX_Control(pDX, 1151, (CWnd*)((IntPtr)dlg + 2248));
+        Module1.DDX_Check(pDX, 1151, (int*)((IntPtr)dlg + 2332));
+        Module1.DDX_Control(pDX, 1150, (CWnd*)((IntPtr)dlg + 2336));
+        Module1.DDX_Check(pDX, 1150, (int*)((IntPtr)dlg + 2420));
+        Module1.DDX_Control(pDX, 1069, (CWnd*)((IntPtr)dlg + 1632));
+        Module1.DDX_Text(pDX, 1069, (ATL.CStringT*)((IntPtr)dlg + 1716));
+        Module1.DDX_Control(pDX, 1085, (CWnd*)((IntPtr)dlg + 1720));
+        Module1.DDX_Text(pDX, 1085, (ATL.CStringT*)((IntPtr)dlg + 1804));
     }
 
-    internal unsafe static AFX_MSGMAP* PositionReportDlgGetMessageMap(CPositionReportDlg* b)
+    internal unsafe static AFX_MSGMAP* PositionReportDlgGetMessageMap(CPositionReportDlg* dlg)
     {
         return Module1.PositionReportMessageMap();
     }
 
-    internal unsafe static void PositionReportOnPresentLatitudeHemisphereChange(CPositionReportDlg* b)
+    internal unsafe static void PositionReportOnPresentLatitudeHemisphereChange(CPositionReportDlg* dlg)
     {
-        Module1.SetFocus((CWnd*)((IntPtr)b + 568));
+        Module1.SetFocus((CWnd*)((IntPtr)dlg + 568));
     }
 
-    internal unsafe static void PositionReportOnNextLongitudeHemisphereChange(CPositionReportDlg* b)
+    internal unsafe static void PositionReportOnNextLongitudeHemisphereChange(CPositionReportDlg* dlg)
     {
-        Module1.SetFocus((CWnd*)((IntPtr)b + 1632));
+        Module1.SetFocus((CWnd*)((IntPtr)dlg + 1632));
     }
 
-    internal unsafe static void PositionReportOnOK(CPositionReportDlg* b)
+    internal unsafe static void PositionReportOnOK(CPositionReportDlg* dlg)
     {
-        Module1.SavePositionReport(b);
+        Module1.SavePositionReport(dlg);
     }
 
-    internal unsafe static void PositionReportOnClear(CPositionReportDlg* b)
+    internal unsafe static void PositionReportOnClear(CPositionReportDlg* dlg)
     {
-        Module1.ClearPositionReport(b);
+        Module1.ClearPositionReport(dlg);
     }
 
     /// <summary>
     /// Same pattern as ArrivalReportOnDateChange, for control 1107 and the field at offset 204.
     /// </summary>
-    internal unsafe static void PositionReportOnPresentDateChange(CPositionReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
+    internal unsafe static void PositionReportOnPresentDateChange(CPositionReportDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
-        Module1.UpdateData((CWnd*)b, 1);
-        Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)b, 1107), (ATL.CTime*)((IntPtr)b + 204));
+        Module1.UpdateData((CWnd*)dlg, 1);
+        Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)dlg, 1107), (ATL.CTime*)((IntPtr)dlg + 204));
         *(int*)pResult = 0;
     }
 
     /// <summary>
     /// Same pattern as ArrivalReportOnDateChange, for control 1108 and the field at offset 296.
     /// </summary>
-    internal unsafe static void PositionReportOnPresentTimeChange(CPositionReportDlg* b, tagNMHDR* pNMHDR, int* pResult)
+    internal unsafe static void PositionReportOnPresentTimeChange(CPositionReportDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
     {
-        Module1.UpdateData((CWnd*)b, 1);
-        Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)b, 1108), (ATL.CTime*)((IntPtr)b + 296));
+        Module1.UpdateData((CWnd*)dlg, 1);
+        Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)dlg, 1108), (ATL.CTime*)((IntPtr)dlg + 296));
         *(int*)pResult = 0;
     }
 
@@ -832,45 +832,45 @@ internal partial class Module1
         return Module1.ObjectRuntimeClass();
     }
 
-    internal unsafe static void PositionReportErrorDlgDoDataExchange(CPositionReportErrorMessageDlg* b, CDataExchange* pDX)
+    internal unsafe static void PositionReportErrorDlgDoDataExchange(CPositionReportErrorMessageDlg* dlg, CDataExchange* pDX)
     {
-        Module1.DDX_Control(pDX, 1176, (CWnd*)((IntPtr)b + 248));
-        Module1.DDX_Text(pDX, 1176, (ATL.CStringT*)((IntPtr)b + 116));
-        Module1.DDX_Control(pDX, 1034, (CWnd*)((IntPtr)b + 332));
-        Module1.DDX_Text(pDX, 1034, (ATL.CStringT*)((IntPtr)b + 120));
-        Module1.DDX_Control(pDX, 1036, (CWnd*)((IntPtr)b + 416));
-        Module1.DDX_Text(pDX, 1036, (ATL.CStringT*)((IntPtr)b + 124));
-        Module1.DDX_Control(pDX, 1039, (CWnd*)((IntPtr)b + 500));
-        Module1.DDX_Text(pDX, 1039, (ATL.CStringT*)((IntPtr)b + 128));
-        Module1.DDX_Control(pDX, 1163, (CWnd*)((IntPtr)b + 584));
-        Module1.DDX_Text(pDX, 1163, (ATL.CStringT*)((IntPtr)b + 132));
-        Module1.DDX_Control(pDX, 1042, (CWnd*)((IntPtr)b + 668));
-        Module1.DDX_Text(pDX, 1042, (ATL.CStringT*)((IntPtr)b + 136));
-        Module1.DDX_Control(pDX, 1044, (CWnd*)((IntPtr)b + 752));
-        Module1.DDX_Text(pDX, 1044, (ATL.CStringT*)((IntPtr)b + 140));
-        Module1.DDX_Control(pDX, 1046, (CWnd*)((IntPtr)b + 836));
-        Module1.DDX_Text(pDX, 1046, (ATL.CStringT*)((IntPtr)b + 144));
-        Module1.DDX_Control(pDX, 1047, (CWnd*)((IntPtr)b + 920));
-        Module1.DDX_Text(pDX, 1047, (ATL.CStringT*)((IntPtr)b + 148));
+        Module1.DDX_Control(pDX, 1176, (CWnd*)((IntPtr)dlg + 248));
+        Module1.DDX_Text(pDX, 1176, (ATL.CStringT*)((IntPtr)dlg + 116));
+        Module1.DDX_Control(pDX, 1034, (CWnd*)((IntPtr)dlg + 332));
+        Module1.DDX_Text(pDX, 1034, (ATL.CStringT*)((IntPtr)dlg + 120));
+        Module1.DDX_Control(pDX, 1036, (CWnd*)((IntPtr)dlg + 416));
+        Module1.DDX_Text(pDX, 1036, (ATL.CStringT*)((IntPtr)dlg + 124));
+        Module1.DDX_Control(pDX, 1039, (CWnd*)((IntPtr)dlg + 500));
+        Module1.DDX_Text(pDX, 1039, (ATL.CStringT*)((IntPtr)dlg + 128));
+        Module1.DDX_Control(pDX, 1163, (CWnd*)((IntPtr)dlg + 584));
+        Module1.DDX_Text(pDX, 1163, (ATL.CStringT*)((IntPtr)dlg + 132));
+        Module1.DDX_Control(pDX, 1042, (CWnd*)((IntPtr)dlg + 668));
+        Module1.DDX_Text(pDX, 1042, (ATL.CStringT*)((IntPtr)dlg + 136));
+        Module1.DDX_Control(pDX, 1044, (CWnd*)((IntPtr)dlg + 752));
+        Module1.DDX_Text(pDX, 1044, (ATL.CStringT*)((IntPtr)dlg + 140));
+        Module1.DDX_Control(pDX, 1046, (CWnd*)((IntPtr)dlg + 836));
+        Module1.DDX_Text(pDX, 1046, (ATL.CStringT*)((IntPtr)dlg + 144));
+        Module1.DDX_Control(pDX, 1047, (CWnd*)((IntPtr)dlg + 920));
+        Module1.DDX_Text(pDX, 1047, (ATL.CStringT*)((IntPtr)dlg + 148));
         // Control 1051 maps to offsets 152 and 236, inside the range the other string members use.
         // Its members are not laid out in sequence with the others.
-        Module1.DDX_Control(pDX, 1051, (CWnd*)((IntPtr)b + 152));
-        Module1.DDX_Text(pDX, 1051, (ATL.CStringT*)((IntPtr)b + 236));
-        Module1.DDX_Control(pDX, 1048, (CWnd*)((IntPtr)b + 1004));
-        Module1.DDX_Text(pDX, 1048, (ATL.CStringT*)((IntPtr)b + 240));
-        Module1.DDX_Control(pDX, 1174, (CWnd*)((IntPtr)b + 1088));
-        Module1.DDX_Text(pDX, 1174, (ATL.CStringT*)((IntPtr)b + 244));
+        Module1.DDX_Control(pDX, 1051, (CWnd*)((IntPtr)dlg + 152));
+        Module1.DDX_Text(pDX, 1051, (ATL.CStringT*)((IntPtr)dlg + 236));
+        Module1.DDX_Control(pDX, 1048, (CWnd*)((IntPtr)dlg + 1004));
+        Module1.DDX_Text(pDX, 1048, (ATL.CStringT*)((IntPtr)dlg + 240));
+        Module1.DDX_Control(pDX, 1174, (CWnd*)((IntPtr)dlg + 1088));
+        Module1.DDX_Text(pDX, 1174, (ATL.CStringT*)((IntPtr)dlg + 244));
     }
 
-    internal unsafe static int PositionReportErrorDlgOnInitDialog(CPositionReportErrorMessageDlg* b)
+    internal unsafe static int PositionReportErrorDlgOnInitDialog(CPositionReportErrorMessageDlg* dlg)
     {
-        Module1.DialogOnInitDialog((CDialog*)b);
+        Module1.DialogOnInitDialog((CDialog*)dlg);
         return 1;
     }
 
-    internal unsafe static HBRUSH__* PositionReportErrorDlgOnCtlColor(CPositionReportErrorMessageDlg* b, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    internal unsafe static HBRUSH__* PositionReportErrorDlgOnCtlColor(CPositionReportErrorMessageDlg* dlg, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
-        return Module1.DialogOnCtlColor((CWnd*)b, pDC, pWnd, nCtlColor);
+        return Module1.DialogOnCtlColor((CWnd*)dlg, pDC, pWnd, nCtlColor);
     }
 
     internal unsafe static CRuntimeClass* dml()
@@ -878,30 +878,30 @@ internal partial class Module1
         return Module1.ObjectRuntimeClass();
     }
 
-    internal unsafe static void RenameFileDlgDoDataExchange(CRenameFileDlg* b, CDataExchange* pDX)
+    internal unsafe static void RenameFileDlgDoDataExchange(CRenameFileDlg* dlg, CDataExchange* pDX)
     {
-        Module1.DDX_Control(pDX, 1019, (CWnd*)((IntPtr)b + 116));
-        Module1.DDX_Text(pDX, 1019, (ATL.CStringT*)((IntPtr)b + 200));
-        Module1.DDX_Control(pDX, 1021, (CWnd*)((IntPtr)b + 204));
-        Module1.DDX_Text(pDX, 1021, (ATL.CStringT*)((IntPtr)b + 288));
+        Module1.DDX_Control(pDX, 1019, (CWnd*)((IntPtr)dlg + 116));
+        Module1.DDX_Text(pDX, 1019, (ATL.CStringT*)((IntPtr)dlg + 200));
+        Module1.DDX_Control(pDX, 1021, (CWnd*)((IntPtr)dlg + 204));
+        Module1.DDX_Text(pDX, 1021, (ATL.CStringT*)((IntPtr)dlg + 288));
     }
 
     /// <summary>
     /// Each setter copies through the pointer. The caller must pass a valid pointer, because null
     /// is not checked.
     /// </summary>
-    internal unsafe static void SetNewSailingPlan(CSailingPlan* b, int* bNewSailingPlan)
+    internal unsafe static void SetNewSailingPlan(CSailingPlan* plan, int* bNewSailingPlan)
     {
-        *(int*)((IntPtr)b + 72) = *bNewSailingPlan;
+        *(int*)((IntPtr)plan + 72) = *bNewSailingPlan;
     }
 
-    internal unsafe static void SetSailingPlanTransmitted(CSailingPlan* b, int* bTransmitted)
+    internal unsafe static void SetSailingPlanTransmitted(CSailingPlan* plan, int* bTransmitted)
     {
-        *(int*)((IntPtr)b + 76) = *bTransmitted;
+        *(int*)((IntPtr)plan + 76) = *bTransmitted;
     }
 
-    internal unsafe static void SetSailingPlanSavedForTransmission(CSailingPlan* b, int* bSavedForTransmission)
+    internal unsafe static void SetSailingPlanSavedForTransmission(CSailingPlan* plan, int* bSavedForTransmission)
     {
-        *(int*)((IntPtr)b + 80) = *bSavedForTransmission;
+        *(int*)((IntPtr)plan + 80) = *bSavedForTransmission;
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using ATL;
 using std;
+using CrtImplementationDetails;
 using Native = CrtImplementationDetails;
 
 internal partial class Module1
@@ -61,16 +62,16 @@ internal partial class Module1
         PerAppDomainState = Native.Progress.State.NotStarted;
     }
 
-    internal static unsafe void LoadDefaultDomain(Native.LanguageSupport* b)
+    internal static unsafe void LoadDefaultDomain(Native.LanguageSupport* support)
     {
-        SetNativeHandleMessage((ConnectionSettings*)b, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        GcRootAssign((GcRootString*)support, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         InitializeDefaultDomain();
     }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void RegisterUnloadHandler(Native.LanguageSupport* b)
+    internal static unsafe void RegisterUnloadHandler(Native.LanguageSupport* support)
     {
-        SetNativeHandleMessage((ConnectionSettings*)b, "The C++ module failed to load during registration for the unload events.\n");
+        GcRootAssign((GcRootString*)support, "The C++ module failed to load during registration for the unload events.\n");
         RegisterDomainUnload(new EventHandler(OnAppDomainUnload));
     }
 
@@ -116,7 +117,7 @@ internal partial class Module1
     }
 
     [System.Diagnostics.DebuggerStepThrough, System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static unsafe void HandleUnloadException(Native.LanguageSupport* b, Exception innerException)
+    internal static unsafe void HandleUnloadException(Native.LanguageSupport* support, Exception innerException)
     {
         try
         {
@@ -136,18 +137,18 @@ internal partial class Module1
     }
 
     [System.Diagnostics.DebuggerStepThrough, System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static unsafe void InitializeNativeModule(Native.LanguageSupport* b)
+    internal static unsafe void InitializeNativeModule(Native.LanguageSupport* support)
     {
-        bool e = false;
+        bool lockTaken = false;
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
         try
         {
             // The message is set before each stage, so the text handed to ThrowModuleLoadException names the stage that
             // failed.
-            SetNativeHandleMessage((ConnectionSettings*)b, "The C++ module failed to load.\n");
+            GcRootAssign((GcRootString*)support, "The C++ module failed to load.\n");
             System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
             // The increment sits in the finally of an empty try inside a constrained region, so it
-            // cannot be cut off between the increment and setting e. The catch blocks then undo it
+            // cannot be cut off between the increment and setting lockTaken. The catch blocks then undo it
             // only when it really happened.
             try
             {
@@ -155,70 +156,70 @@ internal partial class Module1
             finally
             {
                 System.Threading.Interlocked.Increment(ref __lockCount);
-                e = true;
+                lockTaken = true;
             }
-            InitializeModuleCore(b);
+            InitializeModuleCore(support);
         }
         catch (Exception ex) when (!(ex is System.Runtime.CompilerServices.RuntimeWrappedException)) {
             // The rollback runs before ThrowModuleLoadException, so the count in __lockCount is decremented even though ThrowModuleLoadException
             // reports the failure.
-            if (e)
+            if (lockTaken)
             {
                 Exception innerException = ex;
-                HandleUnloadException(b, innerException);
+                HandleUnloadException(support, innerException);
             }
-            ThrowModuleLoadException(GetNativeHandleMessage((ConnectionSettings*)b), ex);
+            ThrowModuleLoadException(GcRootGet((GcRootString*)support), ex);
         }
         catch (Exception) {
-            if (e)
+            if (lockTaken)
             {
-                HandleUnloadException(b, null);
+                HandleUnloadException(support, null);
             }
-            ThrowModuleLoadException(GetNativeHandleMessage((ConnectionSettings*)b), null);
+            ThrowModuleLoadException(GcRootGet((GcRootString*)support), null);
         }
     }
 
-    internal static unsafe Native.LanguageSupport* PassThroughNative(Native.LanguageSupport* b)
+    internal static unsafe Native.LanguageSupport* PassThroughNative(Native.LanguageSupport* support)
     {
-        AllocateNativeHandle((ConnectionSettings*)b);
-        return b;
+        GcRootConstruct((GcRootString*)support);
+        return support;
     }
 
-    internal static unsafe void ReleaseNativeModule(Native.LanguageSupport* b)
+    internal static unsafe void ReleaseNativeModule(Native.LanguageSupport* support)
     {
-        FreeNativeHandle((ConnectionSettings*)b);
+        GcRootDestruct((GcRootString*)support);
     }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ConnectionSettings* AllocateNativeHandle(ConnectionSettings* b)
+    internal static unsafe GcRootString* GcRootConstruct(GcRootString* root)
     {
         // The handle starts with a null target. Its value is kept as an int in the first word of
-        // b, and SetNativeHandleMessage, GetNativeHandleMessage and FreeNativeHandle read it back
+        // root, and GcRootAssign, GcRootGet and GcRootDestruct read it back
         // from there, so this call must come first.
         IntPtr value = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(null));
-        *(int*)b = value.ToInt32();
-        return b;
+        *(int*)root = value.ToInt32();
+        return root;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeNativeHandle(ConnectionSettings* b)
+    internal static unsafe void GcRootDestruct(GcRootString* root)
     {
-        System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)b));
+        System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)root));
         handle.Free();
-        *(int*)b = 0;
+        *(int*)root = 0;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ConnectionSettings* SetNativeHandleMessage(ConnectionSettings* b, string t)
+    internal static unsafe GcRootString* GcRootAssign(GcRootString* root, string t)
     {
-        System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)b));
+        System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)root));
         handle.Target = t;
-        return b;
+        return root;
     }
 
-    internal static unsafe string GetNativeHandleMessage(ConnectionSettings* b)
+    internal static unsafe string GcRootGet(GcRootString* root)
     {
-        System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)b));
+        System.Runtime.InteropServices.GCHandle handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(new IntPtr(*(int*)root));
         return (string)handle.Target;
     }
 
@@ -337,9 +338,9 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe sbyte* GetLogicErrorMessage(std.logic_error* b)
+    internal static unsafe sbyte* GetLogicErrorMessage(std.logic_error* error)
     {
-        return GetStdStringChars((ElementRange*)((nint)b + 12));
+        return GetStdStringChars((ElementRange*)((nint)error + 12));
     }
 
     [System.Diagnostics.DebuggerStepThrough]
@@ -375,7 +376,7 @@ internal partial class Module1
         AfxThrowOleException(hr);
     }
 
-    internal static unsafe void SerializeObject(CObject* b, CArchive* ar)
+    internal static unsafe void SerializeObject(CObject* obj, CArchive* ar)
     {
     }
 
@@ -389,76 +390,76 @@ internal partial class Module1
         return @new(nSize);
     }
 
-    internal static unsafe void AssertObjectValid(CObject* b)
+    internal static unsafe void AssertObjectValid(CObject* obj)
     {
     }
 
-    internal static unsafe void DumpObject(CObject* b, CDumpContext* dc)
+    internal static unsafe void DumpObject(CObject* obj, CDumpContext* dc)
     {
     }
 
-    internal static unsafe void EnableFileDrop(CWnd* b, int bAccept)
+    internal static unsafe void EnableFileDrop(CWnd* wnd, int bAccept)
     {
         // The word at offset 32 is passed where Win32 expects a window handle. The wrappers below
         // use the same offset.
-        DragAcceptFiles(*(int*)((nint)b + 32), bAccept);
+        DragAcceptFiles(*(int*)((nint)wnd + 32), bAccept);
     }
 
-    internal static unsafe void UpdateWindowView(CWnd* b)
+    internal static unsafe void UpdateWindowView(CWnd* wnd)
     {
-        UpdateWindow((HWND__*)*(int*)((nint)b + 32));
+        UpdateWindow((HWND__*)*(int*)((nint)wnd + 32));
     }
 
-    internal static unsafe int InvokeBaseApplication(CAmverReporterApp* b)
+    internal static unsafe int InvokeBaseApplication(CAmverReporterApp* application)
     {
-        return AmverSeasAppInitInstance((CAmverSeasApp*)b);
+        return AmverSeasAppInitInstance((CAmverSeasApp*)application);
     }
 
-    internal static unsafe void DeleteBufferA(std.cv* b)
+    internal static unsafe void DeleteBufferA(std.cv* proxy)
     {
-        delete((void*)*(int*)b);
+        delete((void*)*(int*)proxy);
     }
 
-    internal static unsafe void DeleteBufferB(std.cx* b)
+    internal static unsafe void DeleteBufferB(std.cx* proxy)
     {
-        delete((void*)*(int*)b);
+        delete((void*)*(int*)proxy);
     }
 
-    internal static unsafe std.EntryIterator* GetEntryBegin(ElementCell* b, std.EntryIterator* e)
+    internal static unsafe std.EntryIterator* GetEntryBegin(ElementCell* vector, std.EntryIterator* iterator)
     {
-        ElementRange* d = (ElementRange*)*(int*)((nint)b + 12);
-        *(int*)e = 0;
+        ElementRange* d = (ElementRange*)*(int*)((nint)vector + 12);
+        *(int*)iterator = 0;
         // Checked access: a begin pointer past the end pointer goes to the invalid-parameter
         // handler. The iterator gets the container's first word and then the begin pointer.
-        if ((nuint)d > (uint)(*(int*)((nint)b + 16)))
+        if ((nuint)d > (uint)(*(int*)((nint)vector + 16)))
         {
             _invalid_parameter_noinfo();
         }
 
-        *(int*)e = *(int*)b;
-        *(int*)((nint)e + 4) = (int)d;
-        return e;
+        *(int*)iterator = *(int*)vector;
+        *(int*)((nint)iterator + 4) = (int)d;
+        return iterator;
     }
 
-    internal static unsafe std.EntryIterator* GetEntryEnd(ElementCell* b, std.EntryIterator* e)
+    internal static unsafe std.EntryIterator* GetEntryEnd(ElementCell* vector, std.EntryIterator* iterator)
     {
-        ElementRange* d = (ElementRange*)*(int*)((nint)b + 16);
-        *(int*)e = 0;
-        if ((uint)(*(int*)((nint)b + 12)) > (nuint)d)
+        ElementRange* d = (ElementRange*)*(int*)((nint)vector + 16);
+        *(int*)iterator = 0;
+        if ((uint)(*(int*)((nint)vector + 12)) > (nuint)d)
         {
             _invalid_parameter_noinfo();
         }
 
-        *(int*)e = *(int*)b;
-        *(int*)((nint)e + 4) = (int)d;
-        return e;
+        *(int*)iterator = *(int*)vector;
+        *(int*)((nint)iterator + 4) = (int)d;
+        return iterator;
     }
 
-    internal static unsafe bool ReserveEntryBuffer(ElementCell* b, uint _Capacity)
+    internal static unsafe bool ReserveEntryBuffer(ElementCell* vector, uint _Capacity)
     {
-        *(int*)((nint)b + 12) = 0;
-        *(int*)((nint)b + 16) = 0;
-        *(int*)((nint)b + 20) = 0;
+        *(int*)((nint)vector + 12) = 0;
+        *(int*)((nint)vector + 16) = 0;
+        *(int*)((nint)vector + 20) = 0;
         if (_Capacity == 0u)
         {
             return false;
@@ -471,20 +472,20 @@ internal partial class Module1
             ThrowVectorTooLong();
         }
 
-        CellIteratorA* ptr = (CellIteratorA*)((nint)b + 8);
+        CellIteratorA* ptr = (CellIteratorA*)((nint)vector + 8);
         ElementRange* result = AllocateEntries(ptr, _Capacity);
-        *(int*)((nint)b + 12) = (int)result;
-        *(int*)((nint)b + 16) = (int)result;
-        *(int*)((nint)b + 20) = (int)((int)_Capacity * 28 + (nint)result);
+        *(int*)((nint)vector + 12) = (int)result;
+        *(int*)((nint)vector + 16) = (int)result;
+        *(int*)((nint)vector + 20) = (int)((int)_Capacity * 28 + (nint)result);
         return true;
     }
 
-    internal static unsafe void ClearEntryBuffer(ElementCell* b)
+    internal static unsafe void ClearEntryBuffer(ElementCell* vector)
     {
-        uint num = (uint)(*(int*)((nint)b + 12));
+        uint num = (uint)(*(int*)((nint)vector + 12));
         if (num != 0u)
         {
-            ElementRange* last = (ElementRange*)*(int*)((nint)b + 16);
+            ElementRange* last = (ElementRange*)*(int*)((nint)vector + 16);
             // Destroys only the constructed elements, from begin to end, not up to the capacity
             // end. It then frees the block. All three pointers are zeroed afterwards, so a second
             // call does nothing.
@@ -493,47 +494,47 @@ internal partial class Module1
                 DestroyElement(value);
             }
 
-            delete((void*)*(int*)((nint)b + 12));
+            delete((void*)*(int*)((nint)vector + 12));
         }
 
-        *(int*)((nint)b + 12) = 0;
-        *(int*)((nint)b + 16) = 0;
-        *(int*)((nint)b + 20) = 0;
+        *(int*)((nint)vector + 12) = 0;
+        *(int*)((nint)vector + 16) = 0;
+        *(int*)((nint)vector + 20) = 0;
     }
 
-    internal static unsafe std.SectionIterator* GetSectionBegin(SectionVector* b, std.SectionIterator* e)
+    internal static unsafe std.SectionIterator* GetSectionBegin(SectionVector* vector, std.SectionIterator* iterator)
     {
-        CIniFile.section* sec = (CIniFile.section*)*(int*)((nint)b + 12);
-        *(int*)e = 0;
-        if ((nuint)sec > (uint)(*(int*)((nint)b + 16)))
+        CIniFile.section* sec = (CIniFile.section*)*(int*)((nint)vector + 12);
+        *(int*)iterator = 0;
+        if ((nuint)sec > (uint)(*(int*)((nint)vector + 16)))
         {
             _invalid_parameter_noinfo();
         }
 
-        *(int*)e = *(int*)b;
-        *(int*)((nint)e + 4) = (int)sec;
-        return e;
+        *(int*)iterator = *(int*)vector;
+        *(int*)((nint)iterator + 4) = (int)sec;
+        return iterator;
     }
 
-    internal static unsafe std.SectionIterator* GetSectionEnd(SectionVector* b, std.SectionIterator* e)
+    internal static unsafe std.SectionIterator* GetSectionEnd(SectionVector* vector, std.SectionIterator* iterator)
     {
-        CIniFile.section* sec = (CIniFile.section*)*(int*)((nint)b + 16);
-        *(int*)e = 0;
-        if ((uint)(*(int*)((nint)b + 12)) > (nuint)sec)
+        CIniFile.section* sec = (CIniFile.section*)*(int*)((nint)vector + 16);
+        *(int*)iterator = 0;
+        if ((uint)(*(int*)((nint)vector + 12)) > (nuint)sec)
         {
             _invalid_parameter_noinfo();
         }
 
-        *(int*)e = *(int*)b;
-        *(int*)((nint)e + 4) = (int)sec;
-        return e;
+        *(int*)iterator = *(int*)vector;
+        *(int*)((nint)iterator + 4) = (int)sec;
+        return iterator;
     }
 
-    internal static unsafe bool ReserveSectionBuffer(SectionVector* b, uint _Capacity)
+    internal static unsafe bool ReserveSectionBuffer(SectionVector* vector, uint _Capacity)
     {
-        *(int*)((nint)b + 12) = 0;
-        *(int*)((nint)b + 16) = 0;
-        *(int*)((nint)b + 20) = 0;
+        *(int*)((nint)vector + 12) = 0;
+        *(int*)((nint)vector + 16) = 0;
+        *(int*)((nint)vector + 20) = 0;
         if (_Capacity == 0u)
         {
             return false;
@@ -546,34 +547,34 @@ internal partial class Module1
             ThrowVectorTooLong();
         }
 
-        CellIteratorB* ptr = (CellIteratorB*)((nint)b + 8);
+        CellIteratorB* ptr = (CellIteratorB*)((nint)vector + 8);
         CIniFile.section* result = AllocateSections(ptr, _Capacity);
-        *(int*)((nint)b + 12) = (int)result;
-        *(int*)((nint)b + 16) = (int)result;
-        *(int*)((nint)b + 20) = (int)((int)_Capacity * 72 + (nint)result);
+        *(int*)((nint)vector + 12) = (int)result;
+        *(int*)((nint)vector + 16) = (int)result;
+        *(int*)((nint)vector + 20) = (int)((int)_Capacity * 72 + (nint)result);
         return true;
     }
 
-    internal static unsafe void ClearSectionBuffer(SectionVector* b)
+    internal static unsafe void ClearSectionBuffer(SectionVector* vector)
     {
-        uint num = (uint)(*(int*)((nint)b + 12));
+        uint num = (uint)(*(int*)((nint)vector + 12));
         if (num != 0u)
         {
-            CIniFile.section* last = (CIniFile.section*)*(int*)((nint)b + 16);
+            CIniFile.section* last = (CIniFile.section*)*(int*)((nint)vector + 16);
             for (CIniFile.section* value = (CIniFile.section*)num; (nint)value != (nint)last; value = (CIniFile.section*)((nint)value + 72))
             {
                 DestroySection(value);
             }
 
-            delete((void*)*(int*)((nint)b + 12));
+            delete((void*)*(int*)((nint)vector + 12));
         }
 
-        *(int*)((nint)b + 12) = 0;
-        *(int*)((nint)b + 16) = 0;
-        *(int*)((nint)b + 20) = 0;
+        *(int*)((nint)vector + 12) = 0;
+        *(int*)((nint)vector + 16) = 0;
+        *(int*)((nint)vector + 20) = 0;
     }
 
-    internal static unsafe void DestroyEntryRange(ElementCell* b, ElementRange* _First, ElementRange* _Last)
+    internal static unsafe void DestroyEntryRange(ElementCell* vector, ElementRange* _First, ElementRange* _Last)
     {
         for (ElementRange* ptr = _First; (nint)ptr != (nint)_Last; ptr = (ElementRange*)((nint)ptr + 28))
         {
@@ -581,12 +582,12 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void DeallocateEntries(CellIteratorA* b, ElementRange* _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateEntries(CellIteratorA* allocator, ElementRange* _Ptr, uint __unnamed001)
     {
         delete(_Ptr);
     }
 
-    internal static unsafe void DestroySectionRange(SectionVector* b, CIniFile.section* _First, CIniFile.section* _Last)
+    internal static unsafe void DestroySectionRange(SectionVector* vector, CIniFile.section* _First, CIniFile.section* _Last)
     {
         for (CIniFile.section* ptr = _First; (nint)ptr != (nint)_Last; ptr = (CIniFile.section*)((nint)ptr + 72))
         {
@@ -594,12 +595,12 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void DeallocateSections(CellIteratorB* b, CIniFile.section* _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateSections(CellIteratorB* allocator, CIniFile.section* _Ptr, uint __unnamed001)
     {
         delete(_Ptr);
     }
 
-    internal static unsafe void ConstructEntry(CellIteratorA* b, ElementRange* _Ptr, ElementRange* _Val)
+    internal static unsafe void ConstructEntry(CellIteratorA* allocator, ElementRange* _Ptr, ElementRange* _Val)
     {
         void* place = _Ptr;
         bool complete = false;
@@ -623,27 +624,27 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ResetReport(CAmverReport* b)
+    internal static unsafe void ResetReport(CAmverReport* report)
     {
         // Resets counts A to C to 0 and the flag at offset 32 to 1, and clears the fields at 36 to
         // 44 and the comment. IsReportEmpty checks the way point for emptiness and these last three
         // fields.
-        ResetWayPoint((CWayPoint*)GetHeldWayPoint((ReportWayPointHolder*)((nint)b + 12)));
-        *(int*)((nint)b + 20) = 0;
-        *(int*)((nint)b + 24) = 0;
-        *(int*)((nint)b + 28) = 0;
-        *(int*)((nint)b + 32) = 1;
-        *(int*)((nint)b + 36) = 0;
-        *(int*)((nint)b + 40) = 0;
-        *(int*)((nint)b + 44) = 0;
-        EmptyString((CSimpleStringT*)((nint)b + 48));
+        ResetWayPoint((CWayPoint*)GetHeldWayPoint((ReportWayPointHolder*)((nint)report + 12)));
+        *(int*)((nint)report + 20) = 0;
+        *(int*)((nint)report + 24) = 0;
+        *(int*)((nint)report + 28) = 0;
+        *(int*)((nint)report + 32) = 1;
+        *(int*)((nint)report + 36) = 0;
+        *(int*)((nint)report + 40) = 0;
+        *(int*)((nint)report + 44) = 0;
+        EmptyString((CSimpleStringT*)((nint)report + 48));
     }
 
-    internal static unsafe int IsReportEmpty(CAmverReport* b)
+    internal static unsafe int IsReportEmpty(CAmverReport* report)
     {
         int result = 0;
         // Counts A to C at offsets 20 to 28 play no part in emptiness.
-        if (IsWayPointEmpty((CWayPoint*)GetHeldWayPoint((ReportWayPointHolder*)((nint)b + 12))) == 1u && *(int*)((nint)b + 36) == 0 && *(int*)((nint)b + 40) == 0 && *(int*)((nint)b + 44) == 0)
+        if (IsWayPointEmpty((CWayPoint*)GetHeldWayPoint((ReportWayPointHolder*)((nint)report + 12))) == 1u && *(int*)((nint)report + 36) == 0 && *(int*)((nint)report + 40) == 0 && *(int*)((nint)report + 44) == 0)
         {
             result = 1;
         }
@@ -651,36 +652,36 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe int GetReportCountA(CAmverReport* b)
+    internal static unsafe int GetReportCountA(CAmverReport* report)
     {
-        return *(int*)((nint)b + 20);
+        return *(int*)((nint)report + 20);
     }
 
-    internal static unsafe int GetReportCountB(CAmverReport* b)
+    internal static unsafe int GetReportCountB(CAmverReport* report)
     {
-        return *(int*)((nint)b + 24);
+        return *(int*)((nint)report + 24);
     }
 
-    internal static unsafe int GetReportCountC(CAmverReport* b)
+    internal static unsafe int GetReportCountC(CAmverReport* report)
     {
-        return *(int*)((nint)b + 28);
+        return *(int*)((nint)report + 28);
     }
 
-    internal static unsafe int GetReportFlag(CAmverReport* b)
+    internal static unsafe int GetReportFlag(CAmverReport* report)
     {
         // This getter writes: when all three counts are zero it forces the flag back to 1 before
         // returning it.
-        if (*(int*)((nint)b + 20) == 0 && *(int*)((nint)b + 24) == 0 && *(int*)((nint)b + 28) == 0)
+        if (*(int*)((nint)report + 20) == 0 && *(int*)((nint)report + 24) == 0 && *(int*)((nint)report + 28) == 0)
         {
-            *(int*)((nint)b + 32) = 1;
+            *(int*)((nint)report + 32) = 1;
         }
 
-        return *(int*)((nint)b + 32);
+        return *(int*)((nint)report + 32);
     }
 
-    internal static unsafe void SetReportComment(CAmverReport* b, StringSlot* sComment)
+    internal static unsafe void SetReportComment(CAmverReport* report, StringSlot* sComment)
     {
-        CopyStringHandle((StringSlot*)((nint)b + 48), sComment);
+        CopyStringHandle((StringSlot*)((nint)report + 48), sComment);
     }
 
     internal static unsafe bool EqualsNativeString(sbyte* psz1, StringSlot* str2)
@@ -688,34 +689,34 @@ internal partial class Module1
         return CompareStrings(str2, psz1) == 0;
     }
 
-    internal static unsafe void ExchangeDialogData(CWnd* b, CDataExchange* pDX)
+    internal static unsafe void ExchangeDialogData(CWnd* wnd, CDataExchange* pDX)
     {
     }
 
-    internal static unsafe void DisableWindowInput(CWnd* b)
+    internal static unsafe void DisableWindowInput(CWnd* wnd)
     {
-        EnableWindow(*(int*)((nint)b + 32), 0);
+        EnableWindow(*(int*)((nint)wnd + 32), 0);
     }
 
-    internal static unsafe void EnableWindowInput(CWnd* b)
+    internal static unsafe void EnableWindowInput(CWnd* wnd)
     {
-        EnableWindow(*(int*)((nint)b + 32), 1);
+        EnableWindow(*(int*)((nint)wnd + 32), 1);
     }
 
-    internal static unsafe int CreateDialogFromId(CDialog* b, uint nIDTemplate, CWnd* pParentWnd)
+    internal static unsafe int CreateDialogFromId(CDialog* dialog, uint nIDTemplate, CWnd* pParentWnd)
     {
         // Only the low 16 bits of the template id are passed on.
-        return DialogCreate(b, (sbyte*)(ushort)nIDTemplate, pParentWnd);
+        return DialogCreate(dialog, (sbyte*)(ushort)nIDTemplate, pParentWnd);
     }
 
-    internal static unsafe int GetDocumentModified(CDocument* b)
+    internal static unsafe int GetDocumentModified(CDocument* document)
     {
-        return *(int*)((nint)b + 72);
+        return *(int*)((nint)document + 72);
     }
 
-    internal static unsafe void SetDocumentModified(CDocument* b, int bModified)
+    internal static unsafe void SetDocumentModified(CDocument* document, int bModified)
     {
-        *(int*)((nint)b + 72) = bModified;
+        *(int*)((nint)document + 72) = bModified;
     }
 
     internal static unsafe CObject* CreateAmverReporterDoc()
@@ -745,55 +746,55 @@ internal partial class Module1
         return (CObject*)result;
     }
 
-    internal static unsafe void SetLastSpeedForAll(CAmverReporterDoc* b, StringSlot* sLastSpeedForAll)
+    internal static unsafe void SetLastSpeedForAll(CAmverReporterDoc* document, StringSlot* sLastSpeedForAll)
     {
-        CopyStringHandle((StringSlot*)((nint)b + 1012), sLastSpeedForAll);
+        CopyStringHandle((StringSlot*)((nint)document + 1012), sLastSpeedForAll);
     }
 
-    internal static unsafe CAmverReporterDoc.EAmverReportType GetAmverReportType(CAmverReporterDoc* b)
+    internal static unsafe CAmverReporterDoc.EAmverReportType GetAmverReportType(CAmverReporterDoc* document)
     {
-        return (CAmverReporterDoc.EAmverReportType)(*(int*)((nint)b + 964));
+        return (CAmverReporterDoc.EAmverReportType)(*(int*)((nint)document + 964));
     }
 
-    internal static unsafe void SetPosition(CAmverReporterDoc* b, int* iPosition)
+    internal static unsafe void SetPosition(CAmverReporterDoc* document, int* iPosition)
     {
-        *(int*)((nint)b + 1016) = *iPosition;
+        *(int*)((nint)document + 1016) = *iPosition;
     }
 
-    internal static unsafe int GetUseSpeedRadio(CAmverReporterDoc* b)
+    internal static unsafe int GetUseSpeedRadio(CAmverReporterDoc* document)
     {
-        return *(int*)((nint)b + 956);
+        return *(int*)((nint)document + 956);
     }
 
-    internal static unsafe void SetUseSpeedRadio(CAmverReporterDoc* b, int* bUseSpeedRadio)
+    internal static unsafe void SetUseSpeedRadio(CAmverReporterDoc* document, int* bUseSpeedRadio)
     {
-        *(int*)((nint)b + 956) = *bUseSpeedRadio;
+        *(int*)((nint)document + 956) = *bUseSpeedRadio;
     }
 
-    internal static unsafe int ComputeReportResult(CAmverReporterDoc* b)
+    internal static unsafe int ComputeReportResult(CAmverReporterDoc* document)
     {
         int result = 1;
         // ComputeLegs runs only when IsDepartureComplete, IsDestinationComplete and IsRouteComplete all return nonzero. Otherwise the result is 0.
-        if (IsDepartureComplete(b) == 0 || IsDestinationComplete(b) == 0 || IsRouteComplete(b) == 0)
+        if (IsDepartureComplete(document) == 0 || IsDestinationComplete(document) == 0 || IsRouteComplete(document) == 0)
         {
             result = 0;
         }
 
         if (result == 1)
         {
-            result = ComputeLegs(b);
+            result = ComputeLegs(document);
         }
 
         return result;
     }
 
-    internal static unsafe int IsDocumentDirty(CAmverReporterDoc* b)
+    internal static unsafe int IsDocumentDirty(CAmverReporterDoc* document)
     {
         // The result is normalized to 0 or 1.
-        return GetDocumentModified((CDocument*)b) != 0 ? 1 : 0;
+        return GetDocumentModified((CDocument*)document) != 0 ? 1 : 0;
     }
 
-    internal static unsafe void SerializeDocument(CAmverReporterDoc* b, CArchive* ar)
+    internal static unsafe void SerializeDocument(CAmverReporterDoc* document, CArchive* ar)
     {
     }
 
@@ -817,30 +818,30 @@ internal partial class Module1
         return CompareStrings(str1, psz2) != 0;
     }
 
-    internal static unsafe std.WayPointIterator* GetWayPointBegin(std.WayPointVector* b, std.WayPointIterator* e)
+    internal static unsafe std.WayPointIterator* GetWayPointBegin(std.WayPointVector* vector, std.WayPointIterator* iterator)
     {
-        OwnedPointer* first = (OwnedPointer*)*(int*)((nint)b + 12);
-        *(int*)e = 0;
-        if ((nuint)first > (uint)(*(int*)((nint)b + 16)))
+        OwnedPointer* first = (OwnedPointer*)*(int*)((nint)vector + 12);
+        *(int*)iterator = 0;
+        if ((nuint)first > (uint)(*(int*)((nint)vector + 16)))
         {
             _invalid_parameter_noinfo();
         }
 
-        *(int*)e = *(int*)b;
-        *(int*)((nint)e + 4) = (int)first;
-        return e;
+        *(int*)iterator = *(int*)vector;
+        *(int*)((nint)iterator + 4) = (int)first;
+        return iterator;
     }
 
-    internal static unsafe uint GetElementCount(std.WayPointVector* b)
+    internal static unsafe uint GetElementCount(std.WayPointVector* vector)
     {
         // Elements are 8 bytes wide. Example: begin and end 24 bytes apart give a count of 3.
-        return (uint)(*(int*)((nint)b + 16) - *(int*)((nint)b + 12) >> 3);
+        return (uint)(*(int*)((nint)vector + 16) - *(int*)((nint)vector + 12) >> 3);
     }
 
-    internal static unsafe ATL.CTimeSpan* SetTimeSpanTicks(ATL.CTimeSpan* b, long time)
+    internal static unsafe ATL.CTimeSpan* SetTimeSpanTicks(ATL.CTimeSpan* span, long time)
     {
-        *(long*)b = time;
-        return b;
+        *(long*)span = time;
+        return span;
     }
 
     internal static unsafe int ComputeWayPointDistance(CAmverReporterDoc* pDocument, OwnedPointer* pSourceWayPoint, OwnedPointer* pDestinationWayPoint, double* dTimeElapsedBetweenWayPoints, double* dDistance)
@@ -860,44 +861,44 @@ internal partial class Module1
         return num;
     }
 
-    internal static unsafe void DeleteStringBlock(std.hc* b)
+    internal static unsafe void DeleteStringBlock(std.hc* proxy)
     {
-        delete((void*)*(int*)b);
+        delete((void*)*(int*)proxy);
     }
 
-    internal static unsafe std.StringIterator* GetStringBegin(std.StringVector* b, std.StringIterator* e)
+    internal static unsafe std.StringIterator* GetStringBegin(std.StringVector* vector, std.StringIterator* iterator)
     {
-        StringSlot* first = (StringSlot*)*(int*)((nint)b + 12);
-        *(int*)e = 0;
-        if ((nuint)first > (uint)(*(int*)((nint)b + 16)))
+        StringSlot* first = (StringSlot*)*(int*)((nint)vector + 12);
+        *(int*)iterator = 0;
+        if ((nuint)first > (uint)(*(int*)((nint)vector + 16)))
         {
             _invalid_parameter_noinfo();
         }
 
-        *(int*)e = *(int*)b;
-        *(int*)((nint)e + 4) = (int)first;
-        return e;
+        *(int*)iterator = *(int*)vector;
+        *(int*)((nint)iterator + 4) = (int)first;
+        return iterator;
     }
 
-    internal static unsafe std.StringIterator* GetStringEnd(std.StringVector* b, std.StringIterator* e)
+    internal static unsafe std.StringIterator* GetStringEnd(std.StringVector* vector, std.StringIterator* iterator)
     {
-        StringSlot* last = (StringSlot*)*(int*)((nint)b + 16);
-        *(int*)e = 0;
-        if ((uint)(*(int*)((nint)b + 12)) > (nuint)last)
+        StringSlot* last = (StringSlot*)*(int*)((nint)vector + 16);
+        *(int*)iterator = 0;
+        if ((uint)(*(int*)((nint)vector + 12)) > (nuint)last)
         {
             _invalid_parameter_noinfo();
         }
 
-        *(int*)e = *(int*)b;
-        *(int*)((nint)e + 4) = (int)last;
-        return e;
+        *(int*)iterator = *(int*)vector;
+        *(int*)((nint)iterator + 4) = (int)last;
+        return iterator;
     }
 
-    internal static unsafe bool ReserveStringBuffer(std.StringVector* b, uint _Capacity)
+    internal static unsafe bool ReserveStringBuffer(std.StringVector* vector, uint _Capacity)
     {
-        *(int*)((nint)b + 12) = 0;
-        *(int*)((nint)b + 16) = 0;
-        *(int*)((nint)b + 20) = 0;
+        *(int*)((nint)vector + 12) = 0;
+        *(int*)((nint)vector + 16) = 0;
+        *(int*)((nint)vector + 20) = 0;
         if (_Capacity == 0u)
         {
             return false;
@@ -909,34 +910,34 @@ internal partial class Module1
             ThrowVectorTooLong();
         }
 
-        SlotIteratorB* ptr = (SlotIteratorB*)((nint)b + 8);
+        SlotIteratorB* ptr = (SlotIteratorB*)((nint)vector + 8);
         StringSlot* result = AllocateStrings(ptr, _Capacity);
-        *(int*)((nint)b + 12) = (int)result;
-        *(int*)((nint)b + 16) = (int)result;
-        *(int*)((nint)b + 20) = (int)((int)_Capacity * 4 + (nint)result);
+        *(int*)((nint)vector + 12) = (int)result;
+        *(int*)((nint)vector + 16) = (int)result;
+        *(int*)((nint)vector + 20) = (int)((int)_Capacity * 4 + (nint)result);
         return true;
     }
 
-    internal static unsafe void ClearStringBuffer(std.StringVector* b)
+    internal static unsafe void ClearStringBuffer(std.StringVector* vector)
     {
-        uint num = (uint)(*(int*)((nint)b + 12));
+        uint num = (uint)(*(int*)((nint)vector + 12));
         if (num != 0u)
         {
-            StringSlot* last = (StringSlot*)*(int*)((nint)b + 16);
+            StringSlot* last = (StringSlot*)*(int*)((nint)vector + 16);
             for (StringSlot* value = (StringSlot*)num; (nint)value != (nint)last; value = (StringSlot*)((nint)value + 4))
             {
                 DestroyStringHandle(value);
             }
 
-            delete((void*)*(int*)((nint)b + 12));
+            delete((void*)*(int*)((nint)vector + 12));
         }
 
-        *(int*)((nint)b + 12) = 0;
-        *(int*)((nint)b + 16) = 0;
-        *(int*)((nint)b + 20) = 0;
+        *(int*)((nint)vector + 12) = 0;
+        *(int*)((nint)vector + 16) = 0;
+        *(int*)((nint)vector + 20) = 0;
     }
 
-    internal static unsafe void DestroyStringRange(std.StringVector* b, StringSlot* _First, StringSlot* _Last)
+    internal static unsafe void DestroyStringRange(std.StringVector* vector, StringSlot* _First, StringSlot* _Last)
     {
         for (StringSlot* ptr = _First; (nint)ptr != (nint)_Last; ptr = (StringSlot*)((nint)ptr + 4))
         {
@@ -944,7 +945,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void DeallocateStrings(SlotIteratorB* b, StringSlot* _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateStrings(SlotIteratorB* allocator, StringSlot* _Ptr, uint __unnamed001)
     {
         delete(_Ptr);
     }
@@ -972,7 +973,7 @@ internal partial class Module1
         return ptr;
     }
 
-    internal static unsafe void ConstructString(SlotIteratorB* b, StringSlot* _Ptr, StringSlot* _Val)
+    internal static unsafe void ConstructString(SlotIteratorB* allocator, StringSlot* _Ptr, StringSlot* _Val)
     {
         void* place = _Ptr;
         bool complete = false;
@@ -994,40 +995,40 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe int PostWindowMessage(CWnd* b, uint message, uint wParam, int lParam)
+    internal static unsafe int PostWindowMessage(CWnd* wnd, uint message, uint wParam, int lParam)
     {
-        return PostMessageA(*(int*)((nint)b + 32), message, wParam, lParam);
+        return PostMessageA(*(int*)((nint)wnd + 32), message, wParam, lParam);
     }
 
-    internal static unsafe void HandleWindowTimer(CWnd* b, uint nIDEvent)
+    internal static unsafe void HandleWindowTimer(CWnd* wnd, uint nIDEvent)
     {
-        WindowDefault(b);
+        WindowDefault(wnd);
     }
 
-    internal static unsafe int GetAccessibleChild(CFormView* b, tagVARIANT varChild, IDispatch** ppdispChild)
+    internal static unsafe int GetAccessibleChild(CFormView* view, tagVARIANT varChild, IDispatch** ppdispChild)
     {
-        return WndGetAccessibleChild((CWnd*)b, varChild, ppdispChild);
+        return WndGetAccessibleChild((CWnd*)view, varChild, ppdispChild);
     }
 
-    internal static unsafe int GetChildCount(CFormView* b, int* pcountChildren)
+    internal static unsafe int GetChildCount(CFormView* view, int* pcountChildren)
     {
-        *pcountChildren = WndGetAccessibleChildCount((CWnd*)b);
+        *pcountChildren = WndGetAccessibleChildCount((CWnd*)view);
         return 0;
     }
 
-    internal static unsafe int GetAccessibleName(CFormView* b, tagVARIANT varChild, char** pszName)
+    internal static unsafe int GetAccessibleName(CFormView* view, tagVARIANT varChild, char** pszName)
     {
-        return WndGetAccessibleName((CWnd*)b, varChild, pszName);
+        return WndGetAccessibleName((CWnd*)view, varChild, pszName);
     }
 
-    internal static unsafe int LocateAccessible(CFormView* b, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild)
+    internal static unsafe int LocateAccessible(CFormView* view, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild)
     {
-        return WndGetAccessibleLocation((CWnd*)b, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
+        return WndGetAccessibleLocation((CWnd*)view, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
     }
 
-    internal static unsafe int HitTestAccessible(CFormView* b, int xLeft, int yTop, tagVARIANT* pvarChild)
+    internal static unsafe int HitTestAccessible(CFormView* view, int xLeft, int yTop, tagVARIANT* pvarChild)
     {
-        return WndHitTestAccessible((CWnd*)b, xLeft, yTop, pvarChild);
+        return WndHitTestAccessible((CWnd*)view, xLeft, yTop, pvarChild);
     }
 
     internal static unsafe CObject* CreateAmverReporterView()
@@ -1062,14 +1063,14 @@ internal partial class Module1
         return FormViewRuntimeClass();
     }
 
-    internal static unsafe MessageMap* GetViewMessageMap(CAmverReporterView* b)
+    internal static unsafe MessageMap* GetViewMessageMap(CAmverReporterView* view)
     {
         return ViewMessageMap();
     }
 
-    internal static unsafe int HandleViewCreate(CAmverReporterView* b, tagCREATESTRUCTA* cs)
+    internal static unsafe int HandleViewCreate(CAmverReporterView* view, tagCREATESTRUCTA* cs)
     {
-        return WndPreCreateWindow((CWnd*)b, cs);
+        return WndPreCreateWindow((CWnd*)view, cs);
     }
 
     internal static unsafe CRuntimeClass* GetDocumentRuntimeClass()

@@ -255,13 +255,6 @@ internal struct CSQLiteDataProvider
 {
 }
 
-/// <summary>A gcroot&lt;String^&gt;: a 4-byte GCHandle slot.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4)]
-[NativeCppClass]
-internal struct ConnectionSettings
-{
-}
-
 [StructLayout(LayoutKind.Sequential, Size = 16)]
 [NativeCppClass]
 internal struct CDllIsolationWrapperBase

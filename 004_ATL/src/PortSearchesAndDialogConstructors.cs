@@ -1,3 +1,4 @@
+using CrtImplementationDetails;
 using System;
 using System.Data;
 using System.Globalization;
@@ -19,7 +20,7 @@ internal partial class Module1
         CSQLiteDataProvider* provider = (CSQLiteDataProvider*)calloc(12u, 1u);
         for (int offset = 0; offset < 12; offset += 4)
         {
-            AllocateNativeHandle((ConnectionSettings*)((nint)provider + offset));
+            GcRootConstruct((GcRootString*)((nint)provider + offset));
         }
         SetConnectionString(provider, sDataBasePath);
         return provider;

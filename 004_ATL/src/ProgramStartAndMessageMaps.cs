@@ -1,3 +1,4 @@
+using CrtImplementationDetails;
 using System;
 using System.IO;
 
@@ -74,7 +75,7 @@ internal partial class Module1
     {
         for (int offset = 0; offset < 12; offset += 4)
         {
-            FreeNativeHandle((ConnectionSettings*)((nint)PortsProvider + offset));
+            GcRootDestruct((GcRootString*)((nint)PortsProvider + offset));
         }
         free(PortsProvider);
         PortsProvider = null;

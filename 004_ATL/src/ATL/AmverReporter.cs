@@ -1,4 +1,5 @@
 using Microsoft.VisualC;
+using CrtImplementationDetails;
 using System;
 using System.Data;
 using System.Data.SQLite;
@@ -801,7 +802,7 @@ internal partial class Module1
 		bool result = true;
 		try
 		{
-			connection = new SQLiteConnection(GetNativeHandleMessage((ConnectionSettings*)((byte*)self + 8)));
+			connection = new SQLiteConnection(GcRootGet((GcRootString*)((byte*)self + 8)));
 			connection.Open();
 			connection.Close();
 			connection.Dispose();
@@ -839,7 +840,7 @@ internal partial class Module1
 		DataTable dataTable = new DataTable();
 		try
 		{
-			connection = new SQLiteConnection(GetNativeHandleMessage((ConnectionSettings*)((byte*)self + 8)));
+			connection = new SQLiteConnection(GcRootGet((GcRootString*)((byte*)self + 8)));
 			connection.Open();
 			command = new SQLiteCommand(connection);
 			command.CommandText = sql;
