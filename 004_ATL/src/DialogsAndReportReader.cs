@@ -75,7 +75,7 @@ internal partial class Module1
     {
         Module1.UpdateData((CWnd*)dlg, 1);
         Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)dlg, 1123), (ATL.CTime*)((IntPtr)dlg + 204));
-        *(int*)pResult = 0;
+        *pResult = 0;
     }
 
     /// <summary>
@@ -85,7 +85,7 @@ internal partial class Module1
     {
         Module1.UpdateData((CWnd*)dlg, 1);
         Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)dlg, 1043), (ATL.CTime*)((IntPtr)dlg + 296));
-        *(int*)pResult = 0;
+        *pResult = 0;
     }
 
     internal unsafe static CRuntimeClass* ddy()
@@ -675,7 +675,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void ResetPositionReport(CPositionReport* report)
     {
-        Module1.ResetWayPoint((CWayPoint*)Module1.GetHeldWayPoint((ReportWayPointHolder*)((IntPtr)report + 12)));
+        Module1.ResetWayPoint(Module1.GetHeldWayPoint((ReportWayPointHolder*)((IntPtr)report + 12)));
         *(int*)((IntPtr)report + 20) = 0;
         *(int*)((IntPtr)report + 24) = 0;
         *(int*)((IntPtr)report + 28) = 0;
@@ -814,7 +814,7 @@ internal partial class Module1
     {
         Module1.UpdateData((CWnd*)dlg, 1);
         Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)dlg, 1107), (ATL.CTime*)((IntPtr)dlg + 204));
-        *(int*)pResult = 0;
+        *pResult = 0;
     }
 
     /// <summary>
@@ -824,7 +824,7 @@ internal partial class Module1
     {
         Module1.UpdateData((CWnd*)dlg, 1);
         Module1.DateTimeGetTime((CDateTimeCtrl*)Module1.GetDlgItemWnd((CWnd*)dlg, 1108), (ATL.CTime*)((IntPtr)dlg + 296));
-        *(int*)pResult = 0;
+        *pResult = 0;
     }
 
     internal unsafe static CRuntimeClass* dls()

@@ -477,7 +477,7 @@ internal partial class Module1
     /// The speed record sits 84 bytes into CGpsData, with value at 12, unit at 16 and validity at
     /// 20.
     /// </summary>
-    internal static unsafe void AssignSpeed(CGpsData* data, SpeedReading* pSpeed)
+    internal static unsafe void AssignSpeed(CGpsData* data, SpeedHolder* pSpeed)
     {
         CSpeed* source = GetHeldSpeed(pSpeed);
         CSpeed* target = (CSpeed*)((nint)data + 84);
@@ -491,7 +491,7 @@ internal partial class Module1
         *(int*)((nint)target + 20) = *(int*)((nint)source + 20);
     }
 
-    internal static unsafe void AssignCourse(CGpsData* data, CourseReading* pCourse)
+    internal static unsafe void AssignCourse(CGpsData* data, CourseHolder* pCourse)
     {
         CCourse* source = GetHeldCourse(pCourse);
         CCourse* target = (CCourse*)((nint)data + 108);
@@ -503,7 +503,7 @@ internal partial class Module1
         *(int*)((nint)target + 16) = *(int*)((nint)source + 16);
     }
 
-    internal static unsafe void AssignDate(CGpsData* data, BlobHandle* oDate)
+    internal static unsafe void AssignDate(CGpsData* data, DateHolder* oDate)
     {
         CGpsDate* source = GetHeldDate(oDate);
         CGpsDate* target = (CGpsDate*)((nint)data + 128);
@@ -517,7 +517,7 @@ internal partial class Module1
         *(int*)((nint)target + 24) = *(int*)((nint)source + 24);
     }
 
-    internal static unsafe void AssignTime(CGpsData* data, BlobRef* pTime)
+    internal static unsafe void AssignTime(CGpsData* data, TimeHolder* pTime)
     {
         CGpsTime* source = GetHeldTime(pTime);
         CGpsTime* target = (CGpsTime*)((nint)data + 156);

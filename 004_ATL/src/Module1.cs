@@ -629,7 +629,7 @@ internal partial class Module1
         // Resets counts A to C to 0 and the flag at offset 32 to 1, and clears the fields at 36 to
         // 44 and the comment. IsReportEmpty checks the way point for emptiness and these last three
         // fields.
-        ResetWayPoint((CWayPoint*)GetHeldWayPoint((ReportWayPointHolder*)((nint)report + 12)));
+        ResetWayPoint(GetHeldWayPoint((ReportWayPointHolder*)((nint)report + 12)));
         *(int*)((nint)report + 20) = 0;
         *(int*)((nint)report + 24) = 0;
         *(int*)((nint)report + 28) = 0;
@@ -644,7 +644,7 @@ internal partial class Module1
     {
         int result = 0;
         // Counts A to C at offsets 20 to 28 play no part in emptiness.
-        if (IsWayPointEmpty((CWayPoint*)GetHeldWayPoint((ReportWayPointHolder*)((nint)report + 12))) == 1u && *(int*)((nint)report + 36) == 0 && *(int*)((nint)report + 40) == 0 && *(int*)((nint)report + 44) == 0)
+        if (IsWayPointEmpty(GetHeldWayPoint((ReportWayPointHolder*)((nint)report + 12))) == 1u && *(int*)((nint)report + 36) == 0 && *(int*)((nint)report + 40) == 0 && *(int*)((nint)report + 44) == 0)
         {
             result = 1;
         }

@@ -94,13 +94,13 @@ internal struct PositionHolder
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct SpeedReading
+internal struct SpeedHolder
 {
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct CourseReading
+internal struct CourseHolder
 {
 }
 

@@ -22,13 +22,13 @@ internal partial class Module1
 
     internal static unsafe CGpsPosition* GetHeldPosition(PositionHolder* holder) => *(CGpsPosition**)holder;
 
-    internal static unsafe CSpeed* GetHeldSpeed(SpeedReading* holder) => *(CSpeed**)holder;
+    internal static unsafe CSpeed* GetHeldSpeed(SpeedHolder* holder) => *(CSpeed**)holder;
 
-    internal static unsafe CCourse* GetHeldCourse(CourseReading* holder) => *(CCourse**)holder;
+    internal static unsafe CCourse* GetHeldCourse(CourseHolder* holder) => *(CCourse**)holder;
 
-    internal static unsafe CGpsDate* GetHeldDate(BlobHandle* holder) => *(CGpsDate**)holder;
+    internal static unsafe CGpsDate* GetHeldDate(DateHolder* holder) => *(CGpsDate**)holder;
 
-    internal static unsafe CGpsTime* GetHeldTime(BlobRef* holder) => *(CGpsTime**)holder;
+    internal static unsafe CGpsTime* GetHeldTime(TimeHolder* holder) => *(CGpsTime**)holder;
 
     /// <summary>A holder's release: the object it holds is freed and the holder left empty.</summary>
     internal static unsafe void ReleaseHolder(void* holder)

@@ -5,9 +5,9 @@ internal partial class Module1
         // Clears the waypoint embedded at offset 52 first, then ClearRoute, then the waypoint at offset
         // 12, before the scalar fields below are reset; the counters from offset 20 on are set
         // after the waypoints, so nothing read during clearing sees the new values.
-        ResetWayPoint((CWayPoint*)GetHeldWayPoint((DestinationHolder*)((nint)plan + 52)));
+        ResetWayPoint(GetHeldWayPoint((DestinationHolder*)((nint)plan + 52)));
         ClearRoute(plan);
-        ResetWayPoint((CWayPoint*)GetHeldWayPoint((ReportWayPointHolder*)((nint)plan + 12)));
+        ResetWayPoint(GetHeldWayPoint((ReportWayPointHolder*)((nint)plan + 12)));
         *(int*)((nint)plan + 20) = 0;
         *(int*)((nint)plan + 24) = 0;
         *(int*)((nint)plan + 28) = 0;
@@ -29,7 +29,7 @@ internal partial class Module1
     {
         std.WayPointVector* wayPoints;
         int result = 0;
-        if (IsWayPointEmpty((CWayPoint*)GetHeldWayPoint((DestinationHolder*)((nint)plan + 52))) == 1) {
+        if (IsWayPointEmpty(GetHeldWayPoint((DestinationHolder*)((nint)plan + 52))) == 1) {
             wayPoints = (std.WayPointVector*)*(int*)((nint)plan + 60);
             // The end pointer minus the begin pointer, masked with -8, is the byte span rounded
             // down to whole 8-byte elements. A span of 16 bytes gives 16, so the test fails; a

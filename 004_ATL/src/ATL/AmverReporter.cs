@@ -180,10 +180,10 @@ namespace std
 [NativeCppClass]
 [DebugInfoInPDB]
 [MiscellaneousBits(64)]
-internal struct BlobHandle
+internal struct DateHolder
 {
     [SpecialName]
-    public unsafe static void ResetBlobHandle(BlobHandle* item)
+    public unsafe static void ResetDateHolder(DateHolder* item)
     {
         Module1.ReleaseHolder(item);
     }
@@ -205,10 +205,10 @@ namespace std
 [NativeCppClass]
 [MiscellaneousBits(64)]
 [DebugInfoInPDB]
-internal struct BlobRef
+internal struct TimeHolder
 {
     [SpecialName]
-    public unsafe static void ResetBlobRef(BlobRef* item)
+    public unsafe static void ResetTimeHolder(TimeHolder* item)
     {
         Module1.ReleaseHolder(item);
     }
