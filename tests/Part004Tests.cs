@@ -310,8 +310,8 @@ public unsafe class Part004Tests
         Assert.Equal(1, M.GetPageCount((part004::CReportGenerator*)generator));
         var name = stackalloc int[1];
         M.SetStringText(name, "ShipName");
-        Assert.Equal(42, M.GetTemplateHeight((part004::CReportGenerator*)generator, (part004::ATL.StringSlot*)name, 1));
-        Assert.Equal(0, M.GetTemplateHeight((part004::CReportGenerator*)generator, (part004::ATL.StringSlot*)name, 2));
+        Assert.Equal(42, M.GetTemplateHeight((part004::CReportGenerator*)generator, (part004::ATL.CStringT*)name, 1));
+        Assert.Equal(0, M.GetTemplateHeight((part004::CReportGenerator*)generator, (part004::ATL.CStringT*)name, 2));
 
         var bits = stackalloc byte[] { 1, 2, 3, 4, 5, 6, 7, 8, 9, 0, 11, 12, 13, 14, 15, 16, 17, 18, 19, 0 };
         int bitmap = M.CreateBitmap(3, 2, 1, 24, bits);

@@ -107,7 +107,7 @@ internal partial class Module1
         TakeWayPoint(dlg, 1628, 916, 1008, new[] { 1100, 1188, 1276, 1364, 1452, 1540 }, next);
         SetPositionReportSpeed(report, (ATL.CStringT*)((nint)dlg + 1716));
         SetPositionReportCourse(report, (ATL.CStringT*)((nint)dlg + 1804));
-        SetReportComment((CAmverReport*)report, (ATL.StringSlot*)((nint)dlg + 2508));
+        SetReportComment((CAmverReport*)report, (ATL.CStringT*)((nint)dlg + 2508));
         List<string> errors = new List<string>();
         CheckPosition(errors, "Present position", present);
         CheckPosition(errors, "Next position", next);
@@ -241,8 +241,8 @@ internal partial class Module1
             EmptyString((byte*)destination + 44);
         }
         SetUseSpeedRadio(ReporterDocument, &useSpeed);
-        SetLastSpeedForAll(ReporterDocument, (ATL.StringSlot*)((nint)dlg + 3472));
-        SetReportComment((CAmverReport*)plan, (ATL.StringSlot*)((nint)dlg + 4864));
+        SetLastSpeedForAll(ReporterDocument, (ATL.CStringT*)((nint)dlg + 3472));
+        SetReportComment((CAmverReport*)plan, (ATL.CStringT*)((nint)dlg + 4864));
         List<string> errors = new List<string>();
         CheckPosition(errors, "Departure", GetHeldWayPoint((ReportWayPointHolder*)((nint)plan + 12)));
         std.WayPointVector* route = GetRoute(plan);

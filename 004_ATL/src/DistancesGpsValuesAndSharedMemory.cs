@@ -458,9 +458,9 @@ internal partial class Module1
         ReleaseMutex((void*)*(int*)((nint)memory + 48));
     }
 
-    internal static unsafe void SetCourseText(CCourse* course, ATL.StringSlot* sValue)
+    internal static unsafe void SetCourseText(CCourse* course, ATL.CStringT* sValue)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)course + 12), sValue);
+        CopyStringHandle((ATL.CStringT*)((nint)course + 12), sValue);
     }
 
     internal static unsafe int GetCourseIsValid(CCourse* course)
@@ -486,8 +486,8 @@ internal partial class Module1
         {
             return;
         }
-        CopyStringHandle((ATL.StringSlot*)((nint)target + 12), (ATL.StringSlot*)((nint)source + 12));
-        CopyStringHandle((ATL.StringSlot*)((nint)target + 16), (ATL.StringSlot*)((nint)source + 16));
+        CopyStringHandle((ATL.CStringT*)((nint)target + 12), (ATL.CStringT*)((nint)source + 12));
+        CopyStringHandle((ATL.CStringT*)((nint)target + 16), (ATL.CStringT*)((nint)source + 16));
         *(int*)((nint)target + 20) = *(int*)((nint)source + 20);
     }
 
@@ -499,7 +499,7 @@ internal partial class Module1
         {
             return;
         }
-        CopyStringHandle((ATL.StringSlot*)((nint)target + 12), (ATL.StringSlot*)((nint)source + 12));
+        CopyStringHandle((ATL.CStringT*)((nint)target + 12), (ATL.CStringT*)((nint)source + 12));
         *(int*)((nint)target + 16) = *(int*)((nint)source + 16);
     }
 
@@ -511,9 +511,9 @@ internal partial class Module1
         {
             return;
         }
-        CopyStringHandle((ATL.StringSlot*)((nint)target + 12), (ATL.StringSlot*)((nint)source + 12));
-        CopyStringHandle((ATL.StringSlot*)((nint)target + 16), (ATL.StringSlot*)((nint)source + 16));
-        CopyStringHandle((ATL.StringSlot*)((nint)target + 20), (ATL.StringSlot*)((nint)source + 20));
+        CopyStringHandle((ATL.CStringT*)((nint)target + 12), (ATL.CStringT*)((nint)source + 12));
+        CopyStringHandle((ATL.CStringT*)((nint)target + 16), (ATL.CStringT*)((nint)source + 16));
+        CopyStringHandle((ATL.CStringT*)((nint)target + 20), (ATL.CStringT*)((nint)source + 20));
         *(int*)((nint)target + 24) = *(int*)((nint)source + 24);
     }
 
@@ -525,9 +525,9 @@ internal partial class Module1
         {
             return;
         }
-        CopyStringHandle((ATL.StringSlot*)((nint)target + 12), (ATL.StringSlot*)((nint)source + 12));
-        CopyStringHandle((ATL.StringSlot*)((nint)target + 16), (ATL.StringSlot*)((nint)source + 16));
-        CopyStringHandle((ATL.StringSlot*)((nint)target + 20), (ATL.StringSlot*)((nint)source + 20));
+        CopyStringHandle((ATL.CStringT*)((nint)target + 12), (ATL.CStringT*)((nint)source + 12));
+        CopyStringHandle((ATL.CStringT*)((nint)target + 16), (ATL.CStringT*)((nint)source + 16));
+        CopyStringHandle((ATL.CStringT*)((nint)target + 20), (ATL.CStringT*)((nint)source + 20));
         *(int*)((nint)target + 24) = *(int*)((nint)source + 24);
     }
 
@@ -563,39 +563,39 @@ internal partial class Module1
             CSpeed* targetSpeed = (CSpeed*)((nint)data + 84);
             if (targetSpeed != sourceSpeed)
             {
-                CopyStringHandle((ATL.StringSlot*)((nint)targetSpeed + 12), (ATL.StringSlot*)((nint)sourceSpeed + 12));
-                CopyStringHandle((ATL.StringSlot*)((nint)targetSpeed + 16), (ATL.StringSlot*)((nint)sourceSpeed + 16));
+                CopyStringHandle((ATL.CStringT*)((nint)targetSpeed + 12), (ATL.CStringT*)((nint)sourceSpeed + 12));
+                CopyStringHandle((ATL.CStringT*)((nint)targetSpeed + 16), (ATL.CStringT*)((nint)sourceSpeed + 16));
                 *(int*)((nint)targetSpeed + 20) = *(int*)((nint)sourceSpeed + 20);
             }
             CCourse* sourceCourse = (CCourse*)((nint)other + 108);
             CCourse* targetCourse = (CCourse*)((nint)data + 108);
             if (targetCourse != sourceCourse)
             {
-                CopyStringHandle((ATL.StringSlot*)((nint)targetCourse + 12), (ATL.StringSlot*)((nint)sourceCourse + 12));
+                CopyStringHandle((ATL.CStringT*)((nint)targetCourse + 12), (ATL.CStringT*)((nint)sourceCourse + 12));
                 *(int*)((nint)targetCourse + 16) = *(int*)((nint)sourceCourse + 16);
             }
             CopyGpsDate((CGpsDate*)((nint)data + 128), (CGpsDate*)((nint)other + 128));
             CopyTime((CGpsTime*)((nint)data + 156), (CGpsTime*)((nint)other + 156));
             *(int*)((nint)data + 184) = *(int*)((nint)other + 184);
-            CopyStringHandle((ATL.StringSlot*)((nint)data + 188), (ATL.StringSlot*)((nint)other + 188));
+            CopyStringHandle((ATL.CStringT*)((nint)data + 188), (ATL.CStringT*)((nint)other + 188));
             *(int*)((nint)data + 192) = *(int*)((nint)other + 192);
         }
         return data;
     }
 
-    internal static unsafe void SetDateDay(CGpsDate* date, ATL.StringSlot* sDD)
+    internal static unsafe void SetDateDay(CGpsDate* date, ATL.CStringT* sDD)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)date + 12), sDD);
+        CopyStringHandle((ATL.CStringT*)((nint)date + 12), sDD);
     }
 
-    internal static unsafe void SetDateMonth(CGpsDate* date, ATL.StringSlot* sMM)
+    internal static unsafe void SetDateMonth(CGpsDate* date, ATL.CStringT* sMM)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)date + 16), sMM);
+        CopyStringHandle((ATL.CStringT*)((nint)date + 16), sMM);
     }
 
-    internal static unsafe void SetDateYear(CGpsDate* date, ATL.StringSlot* sYY)
+    internal static unsafe void SetDateYear(CGpsDate* date, ATL.CStringT* sYY)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)date + 20), sYY);
+        CopyStringHandle((ATL.CStringT*)((nint)date + 20), sYY);
     }
 
     internal static unsafe int GetDateIsValid(CGpsDate* date)
@@ -612,27 +612,27 @@ internal partial class Module1
     {
         if (date != other)
         {
-            CopyStringHandle((ATL.StringSlot*)((nint)date + 12), (ATL.StringSlot*)((nint)other + 12));
-            CopyStringHandle((ATL.StringSlot*)((nint)date + 16), (ATL.StringSlot*)((nint)other + 16));
-            CopyStringHandle((ATL.StringSlot*)((nint)date + 20), (ATL.StringSlot*)((nint)other + 20));
+            CopyStringHandle((ATL.CStringT*)((nint)date + 12), (ATL.CStringT*)((nint)other + 12));
+            CopyStringHandle((ATL.CStringT*)((nint)date + 16), (ATL.CStringT*)((nint)other + 16));
+            CopyStringHandle((ATL.CStringT*)((nint)date + 20), (ATL.CStringT*)((nint)other + 20));
             *(int*)((nint)date + 24) = *(int*)((nint)other + 24);
         }
         return date;
     }
 
-    internal static unsafe void SetLatitudeDegrees(CGpsLatitude* latitude, ATL.StringSlot* sDD)
+    internal static unsafe void SetLatitudeDegrees(CGpsLatitude* latitude, ATL.CStringT* sDD)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)latitude + 12), sDD);
+        CopyStringHandle((ATL.CStringT*)((nint)latitude + 12), sDD);
     }
 
-    internal static unsafe void SetLatitudeMinutes(CGpsLatitude* latitude, ATL.StringSlot* sMM)
+    internal static unsafe void SetLatitudeMinutes(CGpsLatitude* latitude, ATL.CStringT* sMM)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)latitude + 16), sMM);
+        CopyStringHandle((ATL.CStringT*)((nint)latitude + 16), sMM);
     }
 
-    internal static unsafe void SetLatitudeCardinal(CGpsLatitude* latitude, ATL.StringSlot* sCardinalPoint)
+    internal static unsafe void SetLatitudeCardinal(CGpsLatitude* latitude, ATL.CStringT* sCardinalPoint)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)latitude + 20), sCardinalPoint);
+        CopyStringHandle((ATL.CStringT*)((nint)latitude + 20), sCardinalPoint);
     }
 
     internal static unsafe int GetLatitudeIsValid(CGpsLatitude* latitude)
@@ -649,27 +649,27 @@ internal partial class Module1
     {
         if (latitude != other)
         {
-            CopyStringHandle((ATL.StringSlot*)((nint)latitude + 12), (ATL.StringSlot*)((nint)other + 12));
-            CopyStringHandle((ATL.StringSlot*)((nint)latitude + 16), (ATL.StringSlot*)((nint)other + 16));
-            CopyStringHandle((ATL.StringSlot*)((nint)latitude + 20), (ATL.StringSlot*)((nint)other + 20));
+            CopyStringHandle((ATL.CStringT*)((nint)latitude + 12), (ATL.CStringT*)((nint)other + 12));
+            CopyStringHandle((ATL.CStringT*)((nint)latitude + 16), (ATL.CStringT*)((nint)other + 16));
+            CopyStringHandle((ATL.CStringT*)((nint)latitude + 20), (ATL.CStringT*)((nint)other + 20));
             *(int*)((nint)latitude + 24) = *(int*)((nint)other + 24);
         }
         return latitude;
     }
 
-    internal static unsafe void SetLongitudeDegrees(CGpsLongitude* longitude, ATL.StringSlot* sDDD)
+    internal static unsafe void SetLongitudeDegrees(CGpsLongitude* longitude, ATL.CStringT* sDDD)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)longitude + 12), sDDD);
+        CopyStringHandle((ATL.CStringT*)((nint)longitude + 12), sDDD);
     }
 
-    internal static unsafe void SetLongitudeMinutes(CGpsLongitude* longitude, ATL.StringSlot* sMM)
+    internal static unsafe void SetLongitudeMinutes(CGpsLongitude* longitude, ATL.CStringT* sMM)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)longitude + 16), sMM);
+        CopyStringHandle((ATL.CStringT*)((nint)longitude + 16), sMM);
     }
 
-    internal static unsafe void SetLongitudeCardinal(CGpsLongitude* longitude, ATL.StringSlot* sCardinalPoint)
+    internal static unsafe void SetLongitudeCardinal(CGpsLongitude* longitude, ATL.CStringT* sCardinalPoint)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)longitude + 20), sCardinalPoint);
+        CopyStringHandle((ATL.CStringT*)((nint)longitude + 20), sCardinalPoint);
     }
 
     internal static unsafe int GetLongitudeIsValid(CGpsLongitude* longitude)
@@ -686,9 +686,9 @@ internal partial class Module1
     {
         if (longitude != other)
         {
-            CopyStringHandle((ATL.StringSlot*)((nint)longitude + 12), (ATL.StringSlot*)((nint)other + 12));
-            CopyStringHandle((ATL.StringSlot*)((nint)longitude + 16), (ATL.StringSlot*)((nint)other + 16));
-            CopyStringHandle((ATL.StringSlot*)((nint)longitude + 20), (ATL.StringSlot*)((nint)other + 20));
+            CopyStringHandle((ATL.CStringT*)((nint)longitude + 12), (ATL.CStringT*)((nint)other + 12));
+            CopyStringHandle((ATL.CStringT*)((nint)longitude + 16), (ATL.CStringT*)((nint)other + 16));
+            CopyStringHandle((ATL.CStringT*)((nint)longitude + 20), (ATL.CStringT*)((nint)other + 20));
             *(int*)((nint)longitude + 24) = *(int*)((nint)other + 24);
         }
         return longitude;
@@ -704,19 +704,19 @@ internal partial class Module1
         *(int*)((nint)position + 68) = *bValid;
     }
 
-    internal static unsafe void SetTimeHours(CGpsTime* time, ATL.StringSlot* sHH)
+    internal static unsafe void SetTimeHours(CGpsTime* time, ATL.CStringT* sHH)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)time + 12), sHH);
+        CopyStringHandle((ATL.CStringT*)((nint)time + 12), sHH);
     }
 
-    internal static unsafe void SetTimeMinutes(CGpsTime* time, ATL.StringSlot* sMM)
+    internal static unsafe void SetTimeMinutes(CGpsTime* time, ATL.CStringT* sMM)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)time + 16), sMM);
+        CopyStringHandle((ATL.CStringT*)((nint)time + 16), sMM);
     }
 
-    internal static unsafe void SetTimeSeconds(CGpsTime* time, ATL.StringSlot* sSS)
+    internal static unsafe void SetTimeSeconds(CGpsTime* time, ATL.CStringT* sSS)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)time + 20), sSS);
+        CopyStringHandle((ATL.CStringT*)((nint)time + 20), sSS);
     }
 
     internal static unsafe int GetTimeIsValid(CGpsTime* time)
@@ -733,22 +733,22 @@ internal partial class Module1
     {
         if (time != other)
         {
-            CopyStringHandle((ATL.StringSlot*)((nint)time + 12), (ATL.StringSlot*)((nint)other + 12));
-            CopyStringHandle((ATL.StringSlot*)((nint)time + 16), (ATL.StringSlot*)((nint)other + 16));
-            CopyStringHandle((ATL.StringSlot*)((nint)time + 20), (ATL.StringSlot*)((nint)other + 20));
+            CopyStringHandle((ATL.CStringT*)((nint)time + 12), (ATL.CStringT*)((nint)other + 12));
+            CopyStringHandle((ATL.CStringT*)((nint)time + 16), (ATL.CStringT*)((nint)other + 16));
+            CopyStringHandle((ATL.CStringT*)((nint)time + 20), (ATL.CStringT*)((nint)other + 20));
             *(int*)((nint)time + 24) = *(int*)((nint)other + 24);
         }
         return time;
     }
 
-    internal static unsafe void SetSpeedValue(CSpeed* speed, ATL.StringSlot* sValue)
+    internal static unsafe void SetSpeedValue(CSpeed* speed, ATL.CStringT* sValue)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)speed + 12), sValue);
+        CopyStringHandle((ATL.CStringT*)((nint)speed + 12), sValue);
     }
 
-    internal static unsafe void SetSpeedUnit(CSpeed* speed, ATL.StringSlot* sUnitOfMeasurement)
+    internal static unsafe void SetSpeedUnit(CSpeed* speed, ATL.CStringT* sUnitOfMeasurement)
     {
-        CopyStringHandle((ATL.StringSlot*)((nint)speed + 16), sUnitOfMeasurement);
+        CopyStringHandle((ATL.CStringT*)((nint)speed + 16), sUnitOfMeasurement);
     }
 
     internal static unsafe int GetSpeedIsValid(CSpeed* speed)
@@ -772,12 +772,12 @@ internal partial class Module1
         return (CIniFile.section*)((int)(_Pos * 72u) + *(int*)((nint)sections + 12));
     }
 
-    internal static unsafe std.ElementRange* CopyRecordsForward(std.ElementRange* _First, std.ElementRange* _Last, std.ElementRange* _Dest)
+    internal static unsafe std.basic_string* CopyRecordsForward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
     {
         // Records are 28 bytes. The return value is _Dest plus the source span, which is one past
         // the last record written. Example: 3 records span 84 bytes, so the result is _Dest + 84.
-        std.ElementRange* result = (std.ElementRange*)(((nint)_Last - (nint)_First) / 28 * 28 + (nint)_Dest);
-        std.ElementRange* current = _First;
+        std.basic_string* result = (std.basic_string*)(((nint)_Last - (nint)_First) / 28 * 28 + (nint)_Dest);
+        std.basic_string* current = _First;
         if (_First != _Last)
         {
             nint offset = (nint)_Dest - (nint)_First;
@@ -785,20 +785,20 @@ internal partial class Module1
             // before _First.
             do
             {
-                CopyElement((std.ElementRange*)(offset + (nint)current), current);
-                current = (std.ElementRange*)((nint)current + 28);
+                CopyElement((std.basic_string*)(offset + (nint)current), current);
+                current = (std.basic_string*)((nint)current + 28);
             }
             while (current != _Last);
         }
         return result;
     }
 
-    internal static unsafe std.ElementRange* CopyRecordsBackward(std.ElementRange* _First, std.ElementRange* _Last, std.ElementRange* _Dest)
+    internal static unsafe std.basic_string* CopyRecordsBackward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
     {
         // Here _Dest is the end of the destination. The result is _Dest minus the source span,
         // which is the first record written.
-        std.ElementRange* result = (std.ElementRange*)((nint)_Dest - ((nint)_Last - (nint)_First) / 28 * 28);
-        std.ElementRange* current = _Last;
+        std.basic_string* result = (std.basic_string*)((nint)_Dest - ((nint)_Last - (nint)_First) / 28 * 28);
+        std.basic_string* current = _Last;
         if (_First != _Last)
         {
             nint offset = (nint)_Dest - (nint)_Last;
@@ -806,8 +806,8 @@ internal partial class Module1
             // lies after the source.
             do
             {
-                current = (std.ElementRange*)((nint)current - 28);
-                CopyElement((std.ElementRange*)(offset + (nint)current), current);
+                current = (std.basic_string*)((nint)current - 28);
+                CopyElement((std.basic_string*)(offset + (nint)current), current);
             }
             while (current != _First);
         }
@@ -818,7 +818,7 @@ internal partial class Module1
     /// Vector layout as 32-bit ints: begin at 12, end at 16 and end of capacity at 20. Each element
     /// is 28 bytes.
     /// </summary>
-    internal static unsafe std.ElementCell* AssignRecordVector(std.ElementCell* target, std.ElementCell* _Right)
+    internal static unsafe std.EntryVector* AssignRecordVector(std.EntryVector* target, std.EntryVector* _Right)
     {
         if (target != _Right)
         {
@@ -841,15 +841,15 @@ internal partial class Module1
                 // records, records 3 and 4 go through DestroyElement.
                 if ((uint)count <= (uint)size)
                 {
-                    std.ElementRange* newEnd = CopyRecordsForward((std.ElementRange*)sourceBegin, (std.ElementRange*)sourceEnd, (std.ElementRange*)targetBegin);
-                    std.ElementRange* oldEnd = (std.ElementRange*)(*(int*)((nint)target + 16));
-                    std.ElementRange* current = newEnd;
+                    std.basic_string* newEnd = CopyRecordsForward((std.basic_string*)sourceBegin, (std.basic_string*)sourceEnd, (std.basic_string*)targetBegin);
+                    std.basic_string* oldEnd = (std.basic_string*)(*(int*)((nint)target + 16));
+                    std.basic_string* current = newEnd;
                     if (newEnd != oldEnd)
                     {
                         do
                         {
                             DestroyElement(current);
-                            current = (std.ElementRange*)((nint)current + 28);
+                            current = (std.basic_string*)((nint)current + 28);
                         }
                         while (current != oldEnd);
                     }
@@ -874,9 +874,9 @@ internal partial class Module1
                     if ((uint)count <= (uint)capacity)
                     {
                         int begin = *(int*)((nint)_Right + 12);
-                        std.ElementRange* middle = (std.ElementRange*)(size * 28 + begin);
-                        CopyRecordsForward((std.ElementRange*)begin, middle, (std.ElementRange*)targetBegin);
-                        *(int*)((nint)target + 16) = (int)CopyConstructStrings(target, middle, (std.ElementRange*)(*(int*)((nint)_Right + 16)), (std.ElementRange*)(*(int*)((nint)target + 16)));
+                        std.basic_string* middle = (std.basic_string*)(size * 28 + begin);
+                        CopyRecordsForward((std.basic_string*)begin, middle, (std.basic_string*)targetBegin);
+                        *(int*)((nint)target + 16) = (int)CopyConstructStrings(target, middle, (std.basic_string*)(*(int*)((nint)_Right + 16)), (std.basic_string*)(*(int*)((nint)target + 16)));
                     }
                     else
                     {
@@ -884,14 +884,14 @@ internal partial class Module1
                         // released before ReserveEntryBuffer makes room for the full source count.
                         if (targetBegin != 0)
                         {
-                            std.ElementRange* last = (std.ElementRange*)targetEnd;
-                            std.ElementRange* current = (std.ElementRange*)targetBegin;
+                            std.basic_string* last = (std.basic_string*)targetEnd;
+                            std.basic_string* current = (std.basic_string*)targetBegin;
                             if (current != last)
                             {
                                 do
                                 {
                                     DestroyElement(current);
-                                    current = (std.ElementRange*)((nint)current + 28);
+                                    current = (std.basic_string*)((nint)current + 28);
                                 }
                                 while (current != last);
                             }
@@ -900,7 +900,7 @@ internal partial class Module1
                         uint newCount = (uint)((*(int*)((nint)_Right + 16) - *(int*)((nint)_Right + 12)) / 28);
                         if (ReserveEntryBuffer(target, newCount))
                         {
-                            *(int*)((nint)target + 16) = (int)CopyConstructStrings(target, (std.ElementRange*)(*(int*)((nint)_Right + 12)), (std.ElementRange*)(*(int*)((nint)_Right + 16)), (std.ElementRange*)(*(int*)((nint)target + 12)));
+                            *(int*)((nint)target + 16) = (int)CopyConstructStrings(target, (std.basic_string*)(*(int*)((nint)_Right + 12)), (std.basic_string*)(*(int*)((nint)_Right + 16)), (std.basic_string*)(*(int*)((nint)target + 12)));
                         }
                     }
                 }

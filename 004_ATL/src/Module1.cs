@@ -340,7 +340,7 @@ internal partial class Module1
 
     internal static unsafe sbyte* GetLogicErrorMessage(std.logic_error* error)
     {
-        return GetStdStringChars((ElementRange*)((nint)error + 12));
+        return GetStdStringChars((basic_string*)((nint)error + 12));
     }
 
     [System.Diagnostics.DebuggerStepThrough]
@@ -425,9 +425,9 @@ internal partial class Module1
         delete((void*)*(int*)proxy);
     }
 
-    internal static unsafe std.EntryIterator* GetEntryBegin(ElementCell* vector, std.EntryIterator* iterator)
+    internal static unsafe std.EntryIterator* GetEntryBegin(EntryVector* vector, std.EntryIterator* iterator)
     {
-        ElementRange* d = (ElementRange*)*(int*)((nint)vector + 12);
+        basic_string* d = (basic_string*)*(int*)((nint)vector + 12);
         *(int*)iterator = 0;
         // Checked access: a begin pointer past the end pointer goes to the invalid-parameter
         // handler. The iterator gets the container's first word and then the begin pointer.
@@ -441,9 +441,9 @@ internal partial class Module1
         return iterator;
     }
 
-    internal static unsafe std.EntryIterator* GetEntryEnd(ElementCell* vector, std.EntryIterator* iterator)
+    internal static unsafe std.EntryIterator* GetEntryEnd(EntryVector* vector, std.EntryIterator* iterator)
     {
-        ElementRange* d = (ElementRange*)*(int*)((nint)vector + 16);
+        basic_string* d = (basic_string*)*(int*)((nint)vector + 16);
         *(int*)iterator = 0;
         if ((uint)(*(int*)((nint)vector + 12)) > (nuint)d)
         {
@@ -455,7 +455,7 @@ internal partial class Module1
         return iterator;
     }
 
-    internal static unsafe bool ReserveEntryBuffer(ElementCell* vector, uint _Capacity)
+    internal static unsafe bool ReserveEntryBuffer(EntryVector* vector, uint _Capacity)
     {
         *(int*)((nint)vector + 12) = 0;
         *(int*)((nint)vector + 16) = 0;
@@ -472,24 +472,24 @@ internal partial class Module1
             ThrowVectorTooLong();
         }
 
-        CellIteratorA* ptr = (CellIteratorA*)((nint)vector + 8);
-        ElementRange* result = AllocateEntries(ptr, _Capacity);
+        EntryAllocator* ptr = (EntryAllocator*)((nint)vector + 8);
+        basic_string* result = AllocateEntries(ptr, _Capacity);
         *(int*)((nint)vector + 12) = (int)result;
         *(int*)((nint)vector + 16) = (int)result;
         *(int*)((nint)vector + 20) = (int)((int)_Capacity * 28 + (nint)result);
         return true;
     }
 
-    internal static unsafe void ClearEntryBuffer(ElementCell* vector)
+    internal static unsafe void ClearEntryBuffer(EntryVector* vector)
     {
         uint num = (uint)(*(int*)((nint)vector + 12));
         if (num != 0u)
         {
-            ElementRange* last = (ElementRange*)*(int*)((nint)vector + 16);
+            basic_string* last = (basic_string*)*(int*)((nint)vector + 16);
             // Destroys only the constructed elements, from begin to end, not up to the capacity
             // end. It then frees the block. All three pointers are zeroed afterwards, so a second
             // call does nothing.
-            for (ElementRange* value = (ElementRange*)num; (nint)value != (nint)last; value = (ElementRange*)((nint)value + 28))
+            for (basic_string* value = (basic_string*)num; (nint)value != (nint)last; value = (basic_string*)((nint)value + 28))
             {
                 DestroyElement(value);
             }
@@ -547,7 +547,7 @@ internal partial class Module1
             ThrowVectorTooLong();
         }
 
-        CellIteratorB* ptr = (CellIteratorB*)((nint)vector + 8);
+        SectionAllocator* ptr = (SectionAllocator*)((nint)vector + 8);
         CIniFile.section* result = AllocateSections(ptr, _Capacity);
         *(int*)((nint)vector + 12) = (int)result;
         *(int*)((nint)vector + 16) = (int)result;
@@ -574,15 +574,15 @@ internal partial class Module1
         *(int*)((nint)vector + 20) = 0;
     }
 
-    internal static unsafe void DestroyEntryRange(ElementCell* vector, ElementRange* _First, ElementRange* _Last)
+    internal static unsafe void DestroyEntryRange(EntryVector* vector, basic_string* _First, basic_string* _Last)
     {
-        for (ElementRange* ptr = _First; (nint)ptr != (nint)_Last; ptr = (ElementRange*)((nint)ptr + 28))
+        for (basic_string* ptr = _First; (nint)ptr != (nint)_Last; ptr = (basic_string*)((nint)ptr + 28))
         {
             DestroyElement(ptr);
         }
     }
 
-    internal static unsafe void DeallocateEntries(CellIteratorA* allocator, ElementRange* _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateEntries(EntryAllocator* allocator, basic_string* _Ptr, uint __unnamed001)
     {
         delete(_Ptr);
     }
@@ -595,12 +595,12 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void DeallocateSections(CellIteratorB* allocator, CIniFile.section* _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateSections(SectionAllocator* allocator, CIniFile.section* _Ptr, uint __unnamed001)
     {
         delete(_Ptr);
     }
 
-    internal static unsafe void ConstructEntry(CellIteratorA* allocator, ElementRange* _Ptr, ElementRange* _Val)
+    internal static unsafe void ConstructEntry(EntryAllocator* allocator, basic_string* _Ptr, basic_string* _Val)
     {
         void* place = _Ptr;
         bool complete = false;
@@ -679,12 +679,12 @@ internal partial class Module1
         return *(int*)((nint)report + 32);
     }
 
-    internal static unsafe void SetReportComment(CAmverReport* report, StringSlot* sComment)
+    internal static unsafe void SetReportComment(CAmverReport* report, CStringT* sComment)
     {
-        CopyStringHandle((StringSlot*)((nint)report + 48), sComment);
+        CopyStringHandle((CStringT*)((nint)report + 48), sComment);
     }
 
-    internal static unsafe bool EqualsNativeString(sbyte* psz1, StringSlot* str2)
+    internal static unsafe bool EqualsNativeString(sbyte* psz1, CStringT* str2)
     {
         return CompareStrings(str2, psz1) == 0;
     }
@@ -746,9 +746,9 @@ internal partial class Module1
         return (CObject*)result;
     }
 
-    internal static unsafe void SetLastSpeedForAll(CAmverReporterDoc* document, StringSlot* sLastSpeedForAll)
+    internal static unsafe void SetLastSpeedForAll(CAmverReporterDoc* document, CStringT* sLastSpeedForAll)
     {
-        CopyStringHandle((StringSlot*)((nint)document + 1012), sLastSpeedForAll);
+        CopyStringHandle((CStringT*)((nint)document + 1012), sLastSpeedForAll);
     }
 
     internal static unsafe CAmverReporterDoc.EAmverReportType GetAmverReportType(CAmverReporterDoc* document)
@@ -798,22 +798,22 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe bool EqualsNativeStringPair(StringSlot* str1, StringSlot* str2)
+    internal static unsafe bool EqualsNativeStringPair(CStringT* str1, CStringT* str2)
     {
         return CompareStrings(str1, GetString((CSimpleStringT*)str2)) == 0;
     }
 
-    internal static unsafe bool EqualsNativeStringPointer(StringSlot* str1, sbyte* psz2)
+    internal static unsafe bool EqualsNativeStringPointer(CStringT* str1, sbyte* psz2)
     {
         return CompareStrings(str1, psz2) == 0;
     }
 
-    internal static unsafe bool NotEqualsNativeStringPair(StringSlot* str1, StringSlot* str2)
+    internal static unsafe bool NotEqualsNativeStringPair(CStringT* str1, CStringT* str2)
     {
         return CompareStrings(str1, GetString((CSimpleStringT*)str2)) != 0;
     }
 
-    internal static unsafe bool NotEqualsNativeStringPointer(StringSlot* str1, sbyte* psz2)
+    internal static unsafe bool NotEqualsNativeStringPointer(CStringT* str1, sbyte* psz2)
     {
         return CompareStrings(str1, psz2) != 0;
     }
@@ -868,7 +868,7 @@ internal partial class Module1
 
     internal static unsafe std.StringIterator* GetStringBegin(std.StringVector* vector, std.StringIterator* iterator)
     {
-        StringSlot* first = (StringSlot*)*(int*)((nint)vector + 12);
+        CStringT* first = (CStringT*)*(int*)((nint)vector + 12);
         *(int*)iterator = 0;
         if ((nuint)first > (uint)(*(int*)((nint)vector + 16)))
         {
@@ -882,7 +882,7 @@ internal partial class Module1
 
     internal static unsafe std.StringIterator* GetStringEnd(std.StringVector* vector, std.StringIterator* iterator)
     {
-        StringSlot* last = (StringSlot*)*(int*)((nint)vector + 16);
+        CStringT* last = (CStringT*)*(int*)((nint)vector + 16);
         *(int*)iterator = 0;
         if ((uint)(*(int*)((nint)vector + 12)) > (nuint)last)
         {
@@ -910,8 +910,8 @@ internal partial class Module1
             ThrowVectorTooLong();
         }
 
-        SlotIteratorB* ptr = (SlotIteratorB*)((nint)vector + 8);
-        StringSlot* result = AllocateStrings(ptr, _Capacity);
+        CStringAllocator* ptr = (CStringAllocator*)((nint)vector + 8);
+        CStringT* result = AllocateStrings(ptr, _Capacity);
         *(int*)((nint)vector + 12) = (int)result;
         *(int*)((nint)vector + 16) = (int)result;
         *(int*)((nint)vector + 20) = (int)((int)_Capacity * 4 + (nint)result);
@@ -923,8 +923,8 @@ internal partial class Module1
         uint num = (uint)(*(int*)((nint)vector + 12));
         if (num != 0u)
         {
-            StringSlot* last = (StringSlot*)*(int*)((nint)vector + 16);
-            for (StringSlot* value = (StringSlot*)num; (nint)value != (nint)last; value = (StringSlot*)((nint)value + 4))
+            CStringT* last = (CStringT*)*(int*)((nint)vector + 16);
+            for (CStringT* value = (CStringT*)num; (nint)value != (nint)last; value = (CStringT*)((nint)value + 4))
             {
                 DestroyStringHandle(value);
             }
@@ -937,35 +937,35 @@ internal partial class Module1
         *(int*)((nint)vector + 20) = 0;
     }
 
-    internal static unsafe void DestroyStringRange(std.StringVector* vector, StringSlot* _First, StringSlot* _Last)
+    internal static unsafe void DestroyStringRange(std.StringVector* vector, CStringT* _First, CStringT* _Last)
     {
-        for (StringSlot* ptr = _First; (nint)ptr != (nint)_Last; ptr = (StringSlot*)((nint)ptr + 4))
+        for (CStringT* ptr = _First; (nint)ptr != (nint)_Last; ptr = (CStringT*)((nint)ptr + 4))
         {
             DestroyStringHandle(ptr);
         }
     }
 
-    internal static unsafe void DeallocateStrings(SlotIteratorB* allocator, StringSlot* _Ptr, uint __unnamed001)
+    internal static unsafe void DeallocateStrings(CStringAllocator* allocator, CStringT* _Ptr, uint __unnamed001)
     {
         delete(_Ptr);
     }
 
-    internal static unsafe StringSlot* CopyStringRange(StringSlot* _First, StringSlot* _Last, StringSlot* _Dest)
+    internal static unsafe CStringT* CopyStringRange(CStringT* _First, CStringT* _Last, CStringT* _Dest)
     {
         // Copies backward from the last slot, so a destination that overlaps the source from above
         // is read before it is overwritten. Example: First 0x100, Last 0x10C and Dest 0x200 give
         // 12 bytes, three slots, and the return value 0x1F4, the new start of the copied range.
-        StringSlot* ptr = (StringSlot*)((nint)_Dest - ((nint)_Last - (nint)_First >> 2 << 2));
-        StringSlot* ptr2 = _Last;
+        CStringT* ptr = (CStringT*)((nint)_Dest - ((nint)_Last - (nint)_First >> 2 << 2));
+        CStringT* ptr2 = _Last;
         if ((nint)_First != (nint)_Last)
         {
             // Holds Dest minus Last, so adding a source slot address gives its matching
             // destination slot.
-            StringSlot* ptr3 = (StringSlot*)((nint)_Dest - (nint)_Last);
+            CStringT* ptr3 = (CStringT*)((nint)_Dest - (nint)_Last);
             do
             {
-                ptr2 = (StringSlot*)((nint)ptr2 - 4);
-                CopyStringHandle((StringSlot*)((nint)ptr3 + (nint)ptr2), ptr2);
+                ptr2 = (CStringT*)((nint)ptr2 - 4);
+                CopyStringHandle((CStringT*)((nint)ptr3 + (nint)ptr2), ptr2);
             }
             while ((nint)ptr2 != (nint)_First);
         }
@@ -973,7 +973,7 @@ internal partial class Module1
         return ptr;
     }
 
-    internal static unsafe void ConstructString(SlotIteratorB* allocator, StringSlot* _Ptr, StringSlot* _Val)
+    internal static unsafe void ConstructString(CStringAllocator* allocator, CStringT* _Ptr, CStringT* _Val)
     {
         void* place = _Ptr;
         bool complete = false;

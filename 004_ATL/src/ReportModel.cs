@@ -293,15 +293,15 @@ internal partial class Module1
     {
         for (int offset = 0; offset < 72; offset += 24)
         {
-            ClearEntryBuffer((std.ElementCell*)((nint)section + offset));
+            ClearEntryBuffer((std.EntryVector*)((nint)section + offset));
         }
     }
 
-    internal static unsafe std.ElementRange* AllocateEntries(std.CellIteratorA* allocator, uint count) => (std.ElementRange*)@new(count * 28u);
+    internal static unsafe std.basic_string* AllocateEntries(std.EntryAllocator* allocator, uint count) => (std.basic_string*)@new(count * 28u);
 
-    internal static unsafe CIniFile.section* AllocateSections(std.CellIteratorB* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
+    internal static unsafe CIniFile.section* AllocateSections(std.SectionAllocator* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
 
-    internal static unsafe ATL.StringSlot* AllocateStrings(std.SlotIteratorB* allocator, uint count) => (ATL.StringSlot*)@new(count * 4u);
+    internal static unsafe ATL.CStringT* AllocateStrings(std.CStringAllocator* allocator, uint count) => (ATL.CStringT*)@new(count * 4u);
 
     /// <summary>The printer's resolution, which every print unit conversion scales by: the
     /// screen's 96 pixels per inch until the printing code (missing here) sets its device's
@@ -315,7 +315,7 @@ internal partial class Module1
     }
 
     /// <summary>The object of that field name in template number tplate; null when none.</summary>
-    internal static unsafe CDrawObject* FindTemplateObject(CReportGenerator* generator, ATL.StringSlot* field, int tplate)
+    internal static unsafe CDrawObject* FindTemplateObject(CReportGenerator* generator, ATL.CStringT* field, int tplate)
     {
         string name = GetStringText(field);
         for (int i = 0; i < *(int*)((nint)generator + 20); i++)

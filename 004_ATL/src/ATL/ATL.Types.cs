@@ -16,13 +16,6 @@ namespace ATL
     {
     }
 
-    /// <summary>A CString slot (stubs/CString.cs).</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 4)]
-    [NativeCppClass]
-    internal struct CStringT
-    {
-    }
-
     /// <summary>CStringT's base, whose GetString, IsEmpty and Empty the code calls.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]

@@ -9,23 +9,23 @@ using System.Runtime.InteropServices;
 namespace ATL
 {
     /// <summary>
-    /// Four bytes per slot; the token and string-array accessors index slots as nIndex * 4 from the
+    /// ATL/MFC's CString (stubs/CString.cs): four bytes per slot; the token and string-array accessors index slots as nIndex * 4 from the
     /// array's data pointer.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [MiscellaneousBits(64)]
     [DebugInfoInPDB]
     [NativeCppClass]
-    internal struct StringSlot
+    internal struct CStringT
     {
         [SpecialName]
-        public unsafe static void CopyStringRange(StringSlot* begin, StringSlot* end)
+        public unsafe static void CopyStringRange(CStringT* begin, CStringT* end)
         {
             Module1.ConstructStringHandle(begin, end);
         }
 
         [SpecialName]
-        public unsafe static void DestroyStringSlot(StringSlot* item)
+        public unsafe static void DestroyStringSlot(CStringT* item)
         {
             Module1.DestroyStringHandle(item);
         }
@@ -62,16 +62,16 @@ namespace std
     [MiscellaneousBits(64)]
     [UnsafeValueType]
     [NativeCppClass]
-    internal struct ElementRange
+    internal struct basic_string
     {
         [SpecialName]
-        public unsafe static void CopyRange(ElementRange* begin, ElementRange* end)
+        public unsafe static void CopyRange(basic_string* begin, basic_string* end)
         {
             Module1.ConstructStdString(begin, end);
         }
 
         [SpecialName]
-        public unsafe static void DestroyRange(ElementRange* item)
+        public unsafe static void DestroyRange(basic_string* item)
         {
             Module1.DestroyElement(item);
         }
@@ -94,10 +94,10 @@ namespace std
     [NativeCppClass]
     [MiscellaneousBits(64)]
     [DebugInfoInPDB]
-    internal struct CellIteratorA
+    internal struct EntryAllocator
     {
         [SpecialName]
-        public unsafe static void CopyCellRangeA(CellIteratorA* begin, CellIteratorA* end)
+        public unsafe static void CopyEntryAllocator(EntryAllocator* begin, EntryAllocator* end)
         {
         }
     }
@@ -119,10 +119,10 @@ namespace std
     [DebugInfoInPDB]
     [MiscellaneousBits(64)]
     [NativeCppClass]
-    internal struct CellIteratorB
+    internal struct SectionAllocator
     {
         [SpecialName]
-        public unsafe static void CopyCellRangeB(CellIteratorB* begin, CellIteratorB* end)
+        public unsafe static void CopySectionAllocator(SectionAllocator* begin, SectionAllocator* end)
         {
         }
     }
@@ -218,10 +218,10 @@ namespace std
     [NativeCppClass]
     [MiscellaneousBits(64)]
     [DebugInfoInPDB]
-    internal struct SlotIteratorB
+    internal struct CStringAllocator
     {
         [SpecialName]
-        public unsafe static void CopySlotRangeB(SlotIteratorB* begin, SlotIteratorB* end)
+        public unsafe static void CopyCStringAllocator(CStringAllocator* begin, CStringAllocator* end)
         {
         }
     }
@@ -295,9 +295,9 @@ internal partial class Module1
 		{
 			do
 			{
-				AssignRecordVector((std.ElementCell*)_Dest, (std.ElementCell*)_First);
-				AssignRecordVector((std.ElementCell*)((byte*)_Dest + 24), (std.ElementCell*)((byte*)_First + 24));
-				AssignRecordVector((std.ElementCell*)((byte*)_Dest + 48), (std.ElementCell*)((byte*)_First + 48));
+				AssignRecordVector((std.EntryVector*)_Dest, (std.EntryVector*)_First);
+				AssignRecordVector((std.EntryVector*)((byte*)_Dest + 24), (std.EntryVector*)((byte*)_First + 24));
+				AssignRecordVector((std.EntryVector*)((byte*)_Dest + 48), (std.EntryVector*)((byte*)_First + 48));
 				_Dest = (CIniFile.section*)((byte*)_Dest + 72);
 				_First = (CIniFile.section*)((byte*)_First + 72);
 			}
@@ -318,9 +318,9 @@ internal partial class Module1
 			{
 				_Last = (CIniFile.section*)((byte*)_Last - 72);
 				_Dest = (CIniFile.section*)((byte*)_Dest - 72);
-				AssignRecordVector((std.ElementCell*)_Dest, (std.ElementCell*)_Last);
-				AssignRecordVector((std.ElementCell*)((byte*)_Dest + 24), (std.ElementCell*)((byte*)_Last + 24));
-				AssignRecordVector((std.ElementCell*)((byte*)_Dest + 48), (std.ElementCell*)((byte*)_Last + 48));
+				AssignRecordVector((std.EntryVector*)_Dest, (std.EntryVector*)_Last);
+				AssignRecordVector((std.EntryVector*)((byte*)_Dest + 24), (std.EntryVector*)((byte*)_Last + 24));
+				AssignRecordVector((std.EntryVector*)((byte*)_Dest + 48), (std.EntryVector*)((byte*)_Last + 48));
 			}
 			while (_Last != _First);
 		}
@@ -456,7 +456,7 @@ internal partial class Module1
 	/// <summary>
 	/// SetAtGrow at the current size, read from offset 208, appends one string.
 	/// </summary>
-	internal unsafe static void AppendGridString(CDrawGrid* self, ATL.StringSlot* line)
+	internal unsafe static void AppendGridString(CDrawGrid* self, ATL.CStringT* line)
 	{
 		SetAtGrow((CStringArray*)((byte*)self + 200), *(int*)((byte*)self + 200 + 8), line);
 	}
@@ -592,11 +592,11 @@ internal partial class Module1
 	/// Index must be in [0, count), with count at offset 8. Any other index raises the MFC
 	/// invalid-argument exception and never returns a slot.
 	/// </summary>
-	internal unsafe static ATL.StringSlot* GetStringAt(CStringArray* self, int nIndex)
+	internal unsafe static ATL.CStringT* GetStringAt(CStringArray* self, int nIndex)
 	{
 		if (nIndex >= 0 && nIndex < *(int*)((byte*)self + 8))
 		{
-			return (ATL.StringSlot*)(nIndex * 4 + *(int*)((byte*)self + 4));
+			return (ATL.CStringT*)(nIndex * 4 + *(int*)((byte*)self + 4));
 		}
 		AfxThrowInvalidArgException();
 		return null;
@@ -627,9 +627,9 @@ internal partial class Module1
 		return *(int*)((byte*)self + 20);
 	}
 
-	internal unsafe static void SetReportError(CReportGenerator* self, ATL.StringSlot* error)
+	internal unsafe static void SetReportError(CReportGenerator* self, ATL.CStringT* error)
 	{
-		CopyStringHandle((ATL.StringSlot*)((byte*)self + 36), error);
+		CopyStringHandle((ATL.CStringT*)((byte*)self + 36), error);
 	}
 
 	internal unsafe static CContainerArray* GetContainers(CReportGenerator* self)
@@ -640,7 +640,7 @@ internal partial class Module1
 	/// <summary>
 	/// Returns 0 when no template object matches the field.
 	/// </summary>
-	internal unsafe static int GetTemplateHeight(CReportGenerator* self, ATL.StringSlot* field, int tplate)
+	internal unsafe static int GetTemplateHeight(CReportGenerator* self, ATL.CStringT* field, int tplate)
 	{
 		int result = 0;
 		CDrawObject* drawObject = FindTemplateObject(self, field, tplate);
@@ -666,7 +666,7 @@ internal partial class Module1
 		{
 			if (nIndex >= 0)
 			{
-				ATL.StringSlot* token = (ATL.StringSlot*)(nIndex * 4 + *(int*)((byte*)self + 4));
+				ATL.CStringT* token = (ATL.CStringT*)(nIndex * 4 + *(int*)((byte*)self + 4));
 				*var = atoi(GetString((ATL.CSimpleStringT*)token));
 				return;
 			}
@@ -684,7 +684,7 @@ internal partial class Module1
 		{
 			if (nIndex >= 0)
 			{
-				ATL.StringSlot* token = (ATL.StringSlot*)(nIndex * 4 + *(int*)((byte*)self + 4));
+				ATL.CStringT* token = (ATL.CStringT*)(nIndex * 4 + *(int*)((byte*)self + 4));
 				*(int*)var = atoi(GetString((ATL.CSimpleStringT*)token));
 				return;
 			}

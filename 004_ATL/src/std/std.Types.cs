@@ -6,25 +6,25 @@ namespace std
     /// <summary>A vector of 28-byte std::strings: begin at 12, end at 16, capacity end at 20.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
-    internal struct ElementCell
+    internal struct EntryVector
     {
     }
 
-    /// <summary>A vector of 72-byte CIniFile sections, laid out as ElementCell.</summary>
+    /// <summary>A vector of 72-byte CIniFile sections, laid out as EntryVector.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
     internal struct SectionVector
     {
     }
 
-    /// <summary>A vector of 8-byte way point holders, laid out as ElementCell.</summary>
+    /// <summary>A vector of 8-byte way point holders, laid out as EntryVector.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
     internal struct WayPointVector
     {
     }
 
-    /// <summary>A vector of 4-byte CStrings, laid out as ElementCell.</summary>
+    /// <summary>A vector of 4-byte CStrings, laid out as EntryVector.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
     internal struct StringVector
