@@ -360,7 +360,7 @@ internal partial class Module1
         return (delegate*<void*>)functionPointer.ToPointer();
     }
 
-    internal static unsafe void delete(void* b, void* e)
+    internal static unsafe void delete(void* p, void* place)
     {
     }
 
@@ -427,31 +427,31 @@ internal partial class Module1
 
     internal static unsafe std.EntryIterator* GetEntryBegin(EntryVector* vector, std.EntryIterator* iterator)
     {
-        basic_string* d = (basic_string*)*(int*)((nint)vector + 12);
+        basic_string* first = (basic_string*)*(int*)((nint)vector + 12);
         *(int*)iterator = 0;
         // Checked access: a begin pointer past the end pointer goes to the invalid-parameter
         // handler. The iterator gets the container's first word and then the begin pointer.
-        if ((nuint)d > (uint)(*(int*)((nint)vector + 16)))
+        if ((nuint)first > (uint)(*(int*)((nint)vector + 16)))
         {
             _invalid_parameter_noinfo();
         }
 
         *(int*)iterator = *(int*)vector;
-        *(int*)((nint)iterator + 4) = (int)d;
+        *(int*)((nint)iterator + 4) = (int)first;
         return iterator;
     }
 
     internal static unsafe std.EntryIterator* GetEntryEnd(EntryVector* vector, std.EntryIterator* iterator)
     {
-        basic_string* d = (basic_string*)*(int*)((nint)vector + 16);
+        basic_string* last = (basic_string*)*(int*)((nint)vector + 16);
         *(int*)iterator = 0;
-        if ((uint)(*(int*)((nint)vector + 12)) > (nuint)d)
+        if ((uint)(*(int*)((nint)vector + 12)) > (nuint)last)
         {
             _invalid_parameter_noinfo();
         }
 
         *(int*)iterator = *(int*)vector;
-        *(int*)((nint)iterator + 4) = (int)d;
+        *(int*)((nint)iterator + 4) = (int)last;
         return iterator;
     }
 
@@ -472,8 +472,8 @@ internal partial class Module1
             ThrowVectorTooLong();
         }
 
-        EntryAllocator* ptr = (EntryAllocator*)((nint)vector + 8);
-        basic_string* result = AllocateEntries(ptr, _Capacity);
+        EntryAllocator* allocator = (EntryAllocator*)((nint)vector + 8);
+        basic_string* result = AllocateEntries(allocator, _Capacity);
         *(int*)((nint)vector + 12) = (int)result;
         *(int*)((nint)vector + 16) = (int)result;
         *(int*)((nint)vector + 20) = (int)((int)_Capacity * 28 + (nint)result);
@@ -482,14 +482,14 @@ internal partial class Module1
 
     internal static unsafe void ClearEntryBuffer(EntryVector* vector)
     {
-        uint num = (uint)(*(int*)((nint)vector + 12));
-        if (num != 0u)
+        uint first = (uint)(*(int*)((nint)vector + 12));
+        if (first != 0u)
         {
             basic_string* last = (basic_string*)*(int*)((nint)vector + 16);
             // Destroys only the constructed elements, from begin to end, not up to the capacity
             // end. It then frees the block. All three pointers are zeroed afterwards, so a second
             // call does nothing.
-            for (basic_string* value = (basic_string*)num; (nint)value != (nint)last; value = (basic_string*)((nint)value + 28))
+            for (basic_string* value = (basic_string*)first; (nint)value != (nint)last; value = (basic_string*)((nint)value + 28))
             {
                 DestroyElement(value);
             }
@@ -504,29 +504,29 @@ internal partial class Module1
 
     internal static unsafe std.SectionIterator* GetSectionBegin(SectionVector* vector, std.SectionIterator* iterator)
     {
-        CIniFile.section* sec = (CIniFile.section*)*(int*)((nint)vector + 12);
+        CIniFile.section* first = (CIniFile.section*)*(int*)((nint)vector + 12);
         *(int*)iterator = 0;
-        if ((nuint)sec > (uint)(*(int*)((nint)vector + 16)))
+        if ((nuint)first > (uint)(*(int*)((nint)vector + 16)))
         {
             _invalid_parameter_noinfo();
         }
 
         *(int*)iterator = *(int*)vector;
-        *(int*)((nint)iterator + 4) = (int)sec;
+        *(int*)((nint)iterator + 4) = (int)first;
         return iterator;
     }
 
     internal static unsafe std.SectionIterator* GetSectionEnd(SectionVector* vector, std.SectionIterator* iterator)
     {
-        CIniFile.section* sec = (CIniFile.section*)*(int*)((nint)vector + 16);
+        CIniFile.section* last = (CIniFile.section*)*(int*)((nint)vector + 16);
         *(int*)iterator = 0;
-        if ((uint)(*(int*)((nint)vector + 12)) > (nuint)sec)
+        if ((uint)(*(int*)((nint)vector + 12)) > (nuint)last)
         {
             _invalid_parameter_noinfo();
         }
 
         *(int*)iterator = *(int*)vector;
-        *(int*)((nint)iterator + 4) = (int)sec;
+        *(int*)((nint)iterator + 4) = (int)last;
         return iterator;
     }
 
@@ -547,8 +547,8 @@ internal partial class Module1
             ThrowVectorTooLong();
         }
 
-        SectionAllocator* ptr = (SectionAllocator*)((nint)vector + 8);
-        CIniFile.section* result = AllocateSections(ptr, _Capacity);
+        SectionAllocator* allocator = (SectionAllocator*)((nint)vector + 8);
+        CIniFile.section* result = AllocateSections(allocator, _Capacity);
         *(int*)((nint)vector + 12) = (int)result;
         *(int*)((nint)vector + 16) = (int)result;
         *(int*)((nint)vector + 20) = (int)((int)_Capacity * 72 + (nint)result);
@@ -557,11 +557,11 @@ internal partial class Module1
 
     internal static unsafe void ClearSectionBuffer(SectionVector* vector)
     {
-        uint num = (uint)(*(int*)((nint)vector + 12));
-        if (num != 0u)
+        uint first = (uint)(*(int*)((nint)vector + 12));
+        if (first != 0u)
         {
             CIniFile.section* last = (CIniFile.section*)*(int*)((nint)vector + 16);
-            for (CIniFile.section* value = (CIniFile.section*)num; (nint)value != (nint)last; value = (CIniFile.section*)((nint)value + 72))
+            for (CIniFile.section* value = (CIniFile.section*)first; (nint)value != (nint)last; value = (CIniFile.section*)((nint)value + 72))
             {
                 DestroySection(value);
             }
@@ -723,14 +723,14 @@ internal partial class Module1
     {
         // 1040 bytes are allocated for the document. A null allocation returns null. If the
         // constructor throws, the block is freed through FreeRaw.
-        CAmverReporterDoc* ptr = (CAmverReporterDoc*)@new(1040u);
+        CAmverReporterDoc* memory = (CAmverReporterDoc*)@new(1040u);
         CAmverReporterDoc* result = null;
         bool complete = false;
         try
         {
-            if (ptr != null)
+            if (memory != null)
             {
-                result = AmverReporterDocConstruct(ptr);
+                result = AmverReporterDocConstruct(memory);
             }
 
             complete = true;
@@ -739,7 +739,7 @@ internal partial class Module1
         {
             if (!complete)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&FreeRaw), ptr);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&FreeRaw), memory);
             }
         }
 
@@ -848,17 +848,17 @@ internal partial class Module1
     {
         // Tries three methods in a fixed order with the same arguments and stops at the first
         // nonzero result. Returns 0 only if all three return 0.
-        int num = LegFromPositionsAndTimes(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
-        if (num == 0)
+        int found = LegFromPositionsAndTimes(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
+        if (found == 0)
         {
-            num = LegFromPositionsAndSpeed(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
-            if (num == 0)
+            found = LegFromPositionsAndSpeed(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
+            if (found == 0)
             {
-                num = LegFromTimesAndSpeed(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
+                found = LegFromTimesAndSpeed(pDocument, pSourceWayPoint, pDestinationWayPoint, dTimeElapsedBetweenWayPoints, dDistance);
             }
         }
 
-        return num;
+        return found;
     }
 
     internal static unsafe void DeleteStringBlock(std.hc* proxy)
@@ -910,8 +910,8 @@ internal partial class Module1
             ThrowVectorTooLong();
         }
 
-        CStringAllocator* ptr = (CStringAllocator*)((nint)vector + 8);
-        CStringT* result = AllocateStrings(ptr, _Capacity);
+        CStringAllocator* allocator = (CStringAllocator*)((nint)vector + 8);
+        CStringT* result = AllocateStrings(allocator, _Capacity);
         *(int*)((nint)vector + 12) = (int)result;
         *(int*)((nint)vector + 16) = (int)result;
         *(int*)((nint)vector + 20) = (int)((int)_Capacity * 4 + (nint)result);
@@ -920,11 +920,11 @@ internal partial class Module1
 
     internal static unsafe void ClearStringBuffer(std.StringVector* vector)
     {
-        uint num = (uint)(*(int*)((nint)vector + 12));
-        if (num != 0u)
+        uint first = (uint)(*(int*)((nint)vector + 12));
+        if (first != 0u)
         {
             CStringT* last = (CStringT*)*(int*)((nint)vector + 16);
-            for (CStringT* value = (CStringT*)num; (nint)value != (nint)last; value = (CStringT*)((nint)value + 4))
+            for (CStringT* value = (CStringT*)first; (nint)value != (nint)last; value = (CStringT*)((nint)value + 4))
             {
                 DestroyStringHandle(value);
             }
