@@ -349,19 +349,19 @@ internal partial class Module1
         *(int*)((IntPtr)reader + 200) = 0;
         // Starts at 1 to skip the field key. Empty tokens, such as those left by adjacent
         // separators, are skipped.
-        int num = 1;
+        int index = 1;
         if (1 < splitArray.Length)
         {
             do
             {
-                string text = splitArray[num];
+                string text = splitArray[index];
                 if (text.Length > 0)
                 {
                     Module1.SetMedicalStaffFlag(reader, text, (MD_and_XMIT*)((IntPtr)reader + 200));
                 }
-                num++;
+                index++;
             }
-            while (num < splitArray.Length);
+            while (index < splitArray.Length);
         }
     }
 
@@ -374,19 +374,19 @@ internal partial class Module1
         *(int*)((IntPtr)reader + 224) = 0;
         *(int*)((IntPtr)reader + 220) = 0;
         *(int*)((IntPtr)reader + 216) = 0;
-        int num = 1;
+        int index = 1;
         if (1 < splitArray.Length)
         {
             do
             {
-                string text = splitArray[num];
+                string text = splitArray[index];
                 if (text.Length > 0)
                 {
                     Module1.SetRelayFlag(reader, text, (MD_and_XMIT*)((IntPtr)reader + 200));
                 }
-                num++;
+                index++;
             }
-            while (num < splitArray.Length);
+            while (index < splitArray.Length);
         }
     }
 
@@ -446,8 +446,8 @@ internal partial class Module1
         }
         else
         {
-            uint num = Module1.ArchiveReadCount(ar);
-            Module1.SetNavDataArraySize(array, (int)num, -1);
+            uint count = Module1.ArchiveReadCount(ar);
+            Module1.SetNavDataArraySize(array, (int)count, -1);
         }
         Module1.SerializeNavDataElements(ar, (INPUT_CALC_NAVDATA*)(*(int*)((IntPtr)array + 4)), *(int*)((IntPtr)array + 8));
     }
@@ -462,32 +462,32 @@ internal partial class Module1
         {
             Module1.AfxThrowInvalidArgException();
         }
-        uint num = (uint)nCount;
-        INPUT_CALC_NAVDATA* ptr = pElements;
+        uint remaining = (uint)nCount;
+        INPUT_CALC_NAVDATA* element = pElements;
         if ((*(int*)((IntPtr)ar + 24) & 1) == 0)
         {
             if ((uint)nCount > 0U)
             {
                 do
                 {
-                    uint num2;
+                    uint chunk;
                     // Caps each chunk at 24403223 records. 24403223 * 88 = 2147483624 bytes, just
                     // under 2^31, so the byte count still fits after the (int) cast used to
-                    // advance ptr. A larger chunk would overflow and move the pointer backwards.
-                    if (num < 24403223U)
+                    // advance element. A larger chunk would overflow and move the pointer backwards.
+                    if (remaining < 24403223U)
                     {
-                        num2 = num;
+                        chunk = remaining;
                     }
                     else
                     {
-                        num2 = 24403223U;
+                        chunk = 24403223U;
                     }
-                    uint num3 = num2 * 88U;
-                    Module1.ArchiveWrite(ar, (void*)ptr, num3);
-                    num -= num2;
-                    ptr = (INPUT_CALC_NAVDATA*)((IntPtr)ptr + (int)num3);
+                    uint bytes = chunk * 88U;
+                    Module1.ArchiveWrite(ar, (void*)element, bytes);
+                    remaining -= chunk;
+                    element = (INPUT_CALC_NAVDATA*)((IntPtr)element + (int)bytes);
                 }
-                while (num > 0U);
+                while (remaining > 0U);
             }
             return;
         }
@@ -496,28 +496,28 @@ internal partial class Module1
         {
             do
             {
-                uint num2;
-                if (num < 24403223U)
+                uint chunk;
+                if (remaining < 24403223U)
                 {
-                    num2 = num;
+                    chunk = remaining;
                 }
                 else
                 {
-                    num2 = 24403223U;
+                    chunk = 24403223U;
                 }
-                uint num3 = num2 * 88U;
-                uint num4 = num3;
+                uint bytes = chunk * 88U;
+                uint expected = bytes;
                 // A short read means the archive ended early. It throws an archive exception with
                 // code 3 and stops, so the rest of the buffer keeps its earlier contents.
-                if (Module1.ArchiveRead(ar, (void*)ptr, num4) != num4)
+                if (Module1.ArchiveRead(ar, (void*)element, expected) != expected)
                 {
                     Module1.AfxThrowArchiveException(3, 0);
                     break;
                 }
-                num -= num2;
-                ptr = (INPUT_CALC_NAVDATA*)((IntPtr)ptr + (int)num3);
+                remaining -= chunk;
+                element = (INPUT_CALC_NAVDATA*)((IntPtr)element + (int)bytes);
             }
-            while (num > 0U);
+            while (remaining > 0U);
         }
     }
 
