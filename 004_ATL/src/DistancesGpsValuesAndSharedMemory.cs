@@ -298,7 +298,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe int InitCriticalSection(CCriticalSection* section)
+    internal static unsafe int CCriticalSectionInit(CCriticalSection* section)
     {
         // Only a structured exception with this one code is caught, and it becomes a 0 result. Any
         // other exception propagates. The critical section itself lies 8 bytes into the object.
@@ -313,7 +313,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe int EnterCriticalSection3(CCriticalSection* section)
+    internal static unsafe int CCriticalSectionLock(CCriticalSection* section)
     {
         // The same exception code raised while entering is rethrown as an MFC memory exception.
         // Callers therefore see 1 or an exception, never 0.
@@ -328,12 +328,12 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe int EnterCriticalSection2(CCriticalSection* section, uint dwTimeout)
+    internal static unsafe int CCriticalSectionLock(CCriticalSection* section, uint dwTimeout)
     {
-        return EnterCriticalSection3(section);
+        return CCriticalSectionLock(section);
     }
 
-    internal static unsafe int LeaveCriticalSection2(CCriticalSection* section)
+    internal static unsafe int CCriticalSectionUnlock(CCriticalSection* section)
     {
         LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((nint)section + 8));
         return 1;
