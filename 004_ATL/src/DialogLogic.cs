@@ -102,7 +102,7 @@ internal partial class Module1
             return;
         }
         CPositionReport* report = (CPositionReport*)((nint)ReporterDocument + DocumentPositionReport);
-        CWayPoint* present = GetHeldWayPoint((ReportWayPointHolder*)((nint)report + 12)), next = GetHeldWayPoint((NextPositionHolder*)((nint)report + 52));
+        CWayPoint* present = GetHeldWayPoint((ReportWayPointHolder*)((nint)report + 12)), next = GetHeldWayPoint((WayPointHolder*)((nint)report + 52));
         TakeWayPoint(dlg, 1628, 204, 296, new[] { 388, 476, 564, 652, 740, 828 }, present);
         TakeWayPoint(dlg, 1628, 916, 1008, new[] { 1100, 1188, 1276, 1364, 1452, 1540 }, next);
         SetPositionReportSpeed(report, (ATL.CStringT*)((nint)dlg + 1716));

@@ -412,7 +412,7 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static void DeallocateWayPointHolder(std.gp* allocator, NextPositionHolder* _Ptr, uint __unnamed001)
+    internal unsafe static void DeallocateWayPointHolder(std.WayPointHolderAllocator* allocator, WayPointHolder* _Ptr, uint __unnamed001)
     {
         Module1.delete((void*)_Ptr);
     }
@@ -684,7 +684,7 @@ internal partial class Module1
         *(int*)((IntPtr)report + 40) = 0;
         *(int*)((IntPtr)report + 44) = 0;
         Module1.EmptyString((ATL.CSimpleStringT*)((IntPtr)report + 48));
-        Module1.ResetWayPoint(Module1.GetHeldWayPoint((NextPositionHolder*)((IntPtr)report + 52)));
+        Module1.ResetWayPoint(Module1.GetHeldWayPoint((WayPointHolder*)((IntPtr)report + 52)));
         Module1.EmptyString((ATL.CSimpleStringT*)((IntPtr)report + 60));
         Module1.EmptyString((ATL.CSimpleStringT*)((IntPtr)report + 64));
     }

@@ -67,25 +67,28 @@ internal struct CWayPoint
 {
 }
 
-/// <summary>A holder of one object: its pointer at 0.</summary>
+/// <summary>A holder of one object: its pointer at 0. This one holds a report's way point (at 12).</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
 internal struct ReportWayPointHolder
 {
 }
 
+/// <summary>The sailing plan's destination holder (at 52): its way point at 0.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
 internal struct DestinationHolder
 {
 }
 
+/// <summary>A way point holder of the route's kind, as the position report's next position (at 52): its way point at 0.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct NextPositionHolder
+internal struct WayPointHolder
 {
 }
 
+/// <summary>A position's holder: its CGpsPosition at 0.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
 internal struct PositionHolder

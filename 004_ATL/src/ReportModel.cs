@@ -18,7 +18,7 @@ internal partial class Module1
 
     internal static unsafe CWayPoint* GetHeldWayPoint(DestinationHolder* holder) => *(CWayPoint**)holder;
 
-    internal static unsafe CWayPoint* GetHeldWayPoint(NextPositionHolder* holder) => *(CWayPoint**)holder;
+    internal static unsafe CWayPoint* GetHeldWayPoint(WayPointHolder* holder) => *(CWayPoint**)holder;
 
     internal static unsafe CGpsPosition* GetHeldPosition(PositionHolder* holder) => *(CGpsPosition**)holder;
 

@@ -101,7 +101,7 @@ namespace std
 
     [StructLayout(LayoutKind.Sequential, Size = 1)]
     [NativeCppClass]
-    internal struct gp
+    internal struct WayPointHolderAllocator
     {
     }
 
