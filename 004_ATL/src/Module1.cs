@@ -27,37 +27,37 @@ internal partial class Module1
             IsSecondaryAppDomain() && !__native_dllmain_reg && __native_startup_state == __enative_startup_state.__uninitialized;
     }
 
-    internal static void ResetAppExitFlag()
+    internal static void ResetUnloadHandlerActive()
     {
         UnloadHandlerActive = 0;
     }
 
-    internal static void ResetExitCallbackFlag()
+    internal static void ResetUnloadHandlerEntered()
     {
         UnloadHandlerEntered = 0;
     }
 
-    internal static void ClearExitRequested()
+    internal static void ResetInitializationCompleted()
     {
         InitializationCompleted = false;
     }
 
-    internal static void ResetLoadProgress()
+    internal static void ResetVtablesState()
     {
         VtablesState = Native.Progress.State.NotStarted;
     }
 
-    internal static void ResetInitProgress()
+    internal static void ResetNativeState()
     {
         NativeState = Native.Progress.State.NotStarted;
     }
 
-    internal static void ResetUnloadProgress()
+    internal static void ResetPerProcessState()
     {
         PerProcessState = Native.Progress.State.NotStarted;
     }
 
-    internal static void ResetShutdownProgress()
+    internal static void ResetPerAppDomainState()
     {
         PerAppDomainState = Native.Progress.State.NotStarted;
     }
@@ -75,7 +75,7 @@ internal partial class Module1
         RegisterDomainUnload(new EventHandler(OnAppDomainUnload));
     }
 
-    internal static void InvokeAppExit()
+    internal static void InvokeAppExitCallback()
     {
         _app_exit_callback();
     }
@@ -102,14 +102,14 @@ internal partial class Module1
     internal static void OnAppDomainUnload(object source, EventArgs arguments)
     {
         // Runs only when UnloadHandlerActive is set, and only once: the exchange lets just the first caller through
-        // until ResetExitCallbackFlag sets UnloadHandlerEntered back to 0.
+        // until ResetUnloadHandlerEntered sets UnloadHandlerEntered back to 0.
         if (UnloadHandlerActive != 0 && System.Threading.Interlocked.Exchange(ref UnloadHandlerEntered, 1) == 0)
         {
             // The decrement comes before the exit callback, but ReleaseModule runs only for the caller that
             // brought __lockCount to zero.
-            bool b = System.Threading.Interlocked.Decrement(ref __lockCount) == 0;
+            bool lastReference = System.Threading.Interlocked.Decrement(ref __lockCount) == 0;
             _app_exit_callback();
-            if (b)
+            if (lastReference)
             {
                 ReleaseModule();
             }
@@ -117,13 +117,13 @@ internal partial class Module1
     }
 
     [System.Diagnostics.DebuggerStepThrough, System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static unsafe void HandleUnloadException(Native.LanguageSupport* support, Exception innerException)
+    internal static unsafe void CleanupAfterFailedLoad(Native.LanguageSupport* support, Exception innerException)
     {
         try
         {
-            bool f = System.Threading.Interlocked.Decrement(ref __lockCount) == 0;
-            InvokeAppExit();
-            if (f)
+            bool lastReference = System.Threading.Interlocked.Decrement(ref __lockCount) == 0;
+            InvokeAppExitCallback();
+            if (lastReference)
             {
                 ReleaseModule();
             }
@@ -137,7 +137,7 @@ internal partial class Module1
     }
 
     [System.Diagnostics.DebuggerStepThrough, System.Runtime.ConstrainedExecution.ReliabilityContract(System.Runtime.ConstrainedExecution.Consistency.WillNotCorruptState, System.Runtime.ConstrainedExecution.Cer.Success)]
-    internal static unsafe void InitializeNativeModule(Native.LanguageSupport* support)
+    internal static unsafe void LanguageSupportInitialize(Native.LanguageSupport* support)
     {
         bool lockTaken = false;
         System.Runtime.CompilerServices.RuntimeHelpers.PrepareConstrainedRegions();
@@ -166,26 +166,26 @@ internal partial class Module1
             if (lockTaken)
             {
                 Exception innerException = ex;
-                HandleUnloadException(support, innerException);
+                CleanupAfterFailedLoad(support, innerException);
             }
             ThrowModuleLoadException(GcRootGet((GcRootString*)support), ex);
         }
         catch (Exception) {
             if (lockTaken)
             {
-                HandleUnloadException(support, null);
+                CleanupAfterFailedLoad(support, null);
             }
             ThrowModuleLoadException(GcRootGet((GcRootString*)support), null);
         }
     }
 
-    internal static unsafe Native.LanguageSupport* PassThroughNative(Native.LanguageSupport* support)
+    internal static unsafe Native.LanguageSupport* LanguageSupportConstruct(Native.LanguageSupport* support)
     {
         GcRootConstruct((GcRootString*)support);
         return support;
     }
 
-    internal static unsafe void ReleaseNativeModule(Native.LanguageSupport* support)
+    internal static unsafe void LanguageSupportDestruct(Native.LanguageSupport* support)
     {
         GcRootDestruct((GcRootString*)support);
     }
@@ -224,7 +224,7 @@ internal partial class Module1
     }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe ValueType GetNativeValue()
+    internal static unsafe ValueType GetLockHandleValue()
     {
         if (LockHandle != null)
         {
@@ -236,17 +236,17 @@ internal partial class Module1
     }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static bool HasNativeState()
+    internal static bool IsLockInitialized()
     {
         return GetLockObject() != null;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void EnsureNativeState()
+    internal static unsafe void AddLockReference()
     {
         // On the first use, CreateLockHandle receives a new lock object and the counters are reset. Every call
         // then adds one reference in LockRefCount.
-        if (!HasNativeState())
+        if (!IsLockInitialized())
         {
             object obj = new object();
             LockHandle = null;
@@ -258,43 +258,43 @@ internal partial class Module1
     }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static bool TryEnterNativeLock()
+    internal static bool EnterLock()
     {
-        bool b = false;
-        if (HasNativeState())
+        bool entered = false;
+        if (IsLockInitialized())
         {
             System.Threading.Monitor.Enter(GetLockObject());
-            b = true;
+            entered = true;
         }
 
-        return b;
+        return entered;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static bool TryExitNativeLock()
+    internal static bool ExitLock()
     {
-        bool b = false;
-        if (HasNativeState())
+        bool exited = false;
+        if (IsLockInitialized())
         {
             System.Threading.Monitor.Exit(GetLockObject());
-            b = true;
+            exited = true;
         }
 
-        return b;
+        return exited;
     }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static bool EnsureAndCheckNativeState()
+    internal static bool EnsureLock()
     {
-        EnsureNativeState();
-        return HasNativeState();
+        AddLockReference();
+        return IsLockInitialized();
     }
 
     [System.Diagnostics.DebuggerStepThrough]
-    internal static void ReleaseNativeRef()
+    internal static void ReleaseLockReference()
     {
         // The native state is released through DestroyLockHandle only when the last reference is dropped. Every
-        // call here must be paired with an earlier EnsureNativeState.
+        // call here must be paired with an earlier AddLockReference.
         LockRefCount--;
         if (LockRefCount == 0)
         {
@@ -307,7 +307,7 @@ internal partial class Module1
     {
         bool obj = true;
         int result = 0;
-        if (EnsureAndCheckNativeState() == obj)
+        if (EnsureLock() == obj)
         {
             // 128 bytes hold 32 four-byte function pointers, which matches the size of 32. Begin
             // and end start equal, so the exit list starts empty. The stored pointers are encoded.
@@ -327,7 +327,7 @@ internal partial class Module1
     internal static unsafe int _initatexit_app_domain()
     {
         bool obj = true;
-        if (EnsureAndCheckNativeState() == obj)
+        if (EnsureLock() == obj)
         {
             IntPtr handle = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(handle.ToPointer());

@@ -33,14 +33,14 @@ internal partial class Module1
     internal static unsafe CAmverReporterApp* StartReporter(string dataFolder)
     {
         CrtImplementationDetails.LanguageSupport support;
-        PassThroughNative(&support);
+        LanguageSupportConstruct(&support);
         try
         {
-            InitializeNativeModule(&support);
+            LanguageSupportInitialize(&support);
         }
         finally
         {
-            ReleaseNativeModule(&support);
+            LanguageSupportDestruct(&support);
         }
         CAmverReporterApp* application = (CAmverReporterApp*)calloc(256u, 1u);
         SetStringText((byte*)application + 192, dataFolder);
