@@ -576,9 +576,9 @@ internal partial class Module1
 
     internal static unsafe void DestroyEntryRange(EntryVector* vector, basic_string* _First, basic_string* _Last)
     {
-        for (basic_string* ptr = _First; (nint)ptr != (nint)_Last; ptr = (basic_string*)((nint)ptr + 28))
+        for (basic_string* entry = _First; (nint)entry != (nint)_Last; entry = (basic_string*)((nint)entry + 28))
         {
-            DestroyElement(ptr);
+            DestroyElement(entry);
         }
     }
 
@@ -589,9 +589,9 @@ internal partial class Module1
 
     internal static unsafe void DestroySectionRange(SectionVector* vector, CIniFile.section* _First, CIniFile.section* _Last)
     {
-        for (CIniFile.section* ptr = _First; (nint)ptr != (nint)_Last; ptr = (CIniFile.section*)((nint)ptr + 72))
+        for (CIniFile.section* item = _First; (nint)item != (nint)_Last; item = (CIniFile.section*)((nint)item + 72))
         {
-            DestroySection(ptr);
+            DestroySection(item);
         }
     }
 
@@ -939,9 +939,9 @@ internal partial class Module1
 
     internal static unsafe void DestroyStringRange(std.StringVector* vector, CStringT* _First, CStringT* _Last)
     {
-        for (CStringT* ptr = _First; (nint)ptr != (nint)_Last; ptr = (CStringT*)((nint)ptr + 4))
+        for (CStringT* slot = _First; (nint)slot != (nint)_Last; slot = (CStringT*)((nint)slot + 4))
         {
-            DestroyStringHandle(ptr);
+            DestroyStringHandle(slot);
         }
     }
 
@@ -955,22 +955,22 @@ internal partial class Module1
         // Copies backward from the last slot, so a destination that overlaps the source from above
         // is read before it is overwritten. Example: First 0x100, Last 0x10C and Dest 0x200 give
         // 12 bytes, three slots, and the return value 0x1F4, the new start of the copied range.
-        CStringT* ptr = (CStringT*)((nint)_Dest - ((nint)_Last - (nint)_First >> 2 << 2));
-        CStringT* ptr2 = _Last;
+        CStringT* start = (CStringT*)((nint)_Dest - ((nint)_Last - (nint)_First >> 2 << 2));
+        CStringT* source = _Last;
         if ((nint)_First != (nint)_Last)
         {
             // Holds Dest minus Last, so adding a source slot address gives its matching
             // destination slot.
-            CStringT* ptr3 = (CStringT*)((nint)_Dest - (nint)_Last);
+            CStringT* offset = (CStringT*)((nint)_Dest - (nint)_Last);
             do
             {
-                ptr2 = (CStringT*)((nint)ptr2 - 4);
-                CopyStringHandle((CStringT*)((nint)ptr3 + (nint)ptr2), ptr2);
+                source = (CStringT*)((nint)source - 4);
+                CopyStringHandle((CStringT*)((nint)offset + (nint)source), source);
             }
-            while ((nint)ptr2 != (nint)_First);
+            while ((nint)source != (nint)_First);
         }
 
-        return ptr;
+        return start;
     }
 
     internal static unsafe void ConstructString(CStringAllocator* allocator, CStringT* _Ptr, CStringT* _Val)
@@ -1035,14 +1035,14 @@ internal partial class Module1
     {
         // 224 bytes for the view. Null and unwinding are handled the same way as in
         // CreateAmverReporterDoc.
-        CAmverReporterView* ptr = (CAmverReporterView*)@new(224u);
+        CAmverReporterView* memory = (CAmverReporterView*)@new(224u);
         CAmverReporterView* result = null;
         bool complete = false;
         try
         {
-            if (ptr != null)
+            if (memory != null)
             {
-                result = AmverReporterViewConstruct(ptr);
+                result = AmverReporterViewConstruct(memory);
             }
 
             complete = true;
@@ -1051,7 +1051,7 @@ internal partial class Module1
         {
             if (!complete)
             {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&FreeRaw), ptr);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&FreeRaw), memory);
             }
         }
 
@@ -1068,7 +1068,7 @@ internal partial class Module1
         return ViewMessageMap();
     }
 
-    internal static unsafe int HandleViewCreate(CAmverReporterView* view, tagCREATESTRUCTA* cs)
+    internal static unsafe int ViewPreCreateWindow(CAmverReporterView* view, tagCREATESTRUCTA* cs)
     {
         return WndPreCreateWindow((CWnd*)view, cs);
     }
