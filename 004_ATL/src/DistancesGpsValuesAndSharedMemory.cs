@@ -772,7 +772,7 @@ internal partial class Module1
         return (CIniFile.section*)((int)(_Pos * 72u) + *(int*)((nint)sections + 12));
     }
 
-    internal static unsafe std.basic_string* CopyRecordsForward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
+    internal static unsafe std.basic_string* CopyEntriesForward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
     {
         // Records are 28 bytes. The return value is _Dest plus the source span, which is one past
         // the last record written. Example: 3 records span 84 bytes, so the result is _Dest + 84.
@@ -793,7 +793,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe std.basic_string* CopyRecordsBackward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
+    internal static unsafe std.basic_string* CopyEntriesBackward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
     {
         // Here _Dest is the end of the destination. The result is _Dest minus the source span,
         // which is the first record written.
@@ -818,7 +818,7 @@ internal partial class Module1
     /// Vector layout as 32-bit ints: begin at 12, end at 16 and end of capacity at 20. Each element
     /// is 28 bytes.
     /// </summary>
-    internal static unsafe std.EntryVector* AssignRecordVector(std.EntryVector* target, std.EntryVector* _Right)
+    internal static unsafe std.EntryVector* AssignEntryVector(std.EntryVector* target, std.EntryVector* _Right)
     {
         if (target != _Right)
         {
@@ -841,7 +841,7 @@ internal partial class Module1
                 // records, records 3 and 4 go through DestroyElement.
                 if ((uint)count <= (uint)size)
                 {
-                    std.basic_string* newEnd = CopyRecordsForward((std.basic_string*)sourceBegin, (std.basic_string*)sourceEnd, (std.basic_string*)targetBegin);
+                    std.basic_string* newEnd = CopyEntriesForward((std.basic_string*)sourceBegin, (std.basic_string*)sourceEnd, (std.basic_string*)targetBegin);
                     std.basic_string* oldEnd = (std.basic_string*)(*(int*)((nint)target + 16));
                     std.basic_string* current = newEnd;
                     if (newEnd != oldEnd)
@@ -875,7 +875,7 @@ internal partial class Module1
                     {
                         int begin = *(int*)((nint)_Right + 12);
                         std.basic_string* middle = (std.basic_string*)(size * 28 + begin);
-                        CopyRecordsForward((std.basic_string*)begin, middle, (std.basic_string*)targetBegin);
+                        CopyEntriesForward((std.basic_string*)begin, middle, (std.basic_string*)targetBegin);
                         *(int*)((nint)target + 16) = (int)CopyConstructStrings(target, middle, (std.basic_string*)(*(int*)((nint)_Right + 16)), (std.basic_string*)(*(int*)((nint)target + 16)));
                     }
                     else

@@ -295,9 +295,9 @@ internal partial class Module1
 		{
 			do
 			{
-				AssignRecordVector((std.EntryVector*)_Dest, (std.EntryVector*)_First);
-				AssignRecordVector((std.EntryVector*)((byte*)_Dest + 24), (std.EntryVector*)((byte*)_First + 24));
-				AssignRecordVector((std.EntryVector*)((byte*)_Dest + 48), (std.EntryVector*)((byte*)_First + 48));
+				AssignEntryVector((std.EntryVector*)_Dest, (std.EntryVector*)_First);
+				AssignEntryVector((std.EntryVector*)((byte*)_Dest + 24), (std.EntryVector*)((byte*)_First + 24));
+				AssignEntryVector((std.EntryVector*)((byte*)_Dest + 48), (std.EntryVector*)((byte*)_First + 48));
 				_Dest = (CIniFile.section*)((byte*)_Dest + 72);
 				_First = (CIniFile.section*)((byte*)_First + 72);
 			}
@@ -318,9 +318,9 @@ internal partial class Module1
 			{
 				_Last = (CIniFile.section*)((byte*)_Last - 72);
 				_Dest = (CIniFile.section*)((byte*)_Dest - 72);
-				AssignRecordVector((std.EntryVector*)_Dest, (std.EntryVector*)_Last);
-				AssignRecordVector((std.EntryVector*)((byte*)_Dest + 24), (std.EntryVector*)((byte*)_Last + 24));
-				AssignRecordVector((std.EntryVector*)((byte*)_Dest + 48), (std.EntryVector*)((byte*)_Last + 48));
+				AssignEntryVector((std.EntryVector*)_Dest, (std.EntryVector*)_Last);
+				AssignEntryVector((std.EntryVector*)((byte*)_Dest + 24), (std.EntryVector*)((byte*)_Last + 24));
+				AssignEntryVector((std.EntryVector*)((byte*)_Dest + 48), (std.EntryVector*)((byte*)_Last + 48));
 			}
 			while (_Last != _First);
 		}
