@@ -553,7 +553,7 @@ internal partial class Module1
         return data;
     }
 
-    internal unsafe static CRuntimeClass* GetMainFrameRuntimeClass()
+    internal unsafe static CRuntimeClass* MainFrameGetBaseClass()
     {
         return Module1.FrameWndRuntimeClass();
     }

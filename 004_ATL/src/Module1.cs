@@ -1058,7 +1058,7 @@ internal partial class Module1
         return (CObject*)result;
     }
 
-    internal static unsafe CRuntimeClass* GetViewRuntimeClass()
+    internal static unsafe CRuntimeClass* ViewGetBaseClass()
     {
         return FormViewRuntimeClass();
     }

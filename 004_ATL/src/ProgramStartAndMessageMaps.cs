@@ -64,8 +64,8 @@ internal partial class Module1
             ExecuteQuery(PortsProvider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Ports.sql")));
         }
         CRuntimeClass* documentClass = NewRuntimeClass("CAmverReporterDoc", 1040, (delegate*<CObject*>)&CreateAmverReporterDoc, (delegate*<CRuntimeClass*>)&GetDocumentRuntimeClass);
-        CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", 256, (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&GetMainFrameRuntimeClass);
-        CRuntimeClass* viewClass = NewRuntimeClass("CAmverReporterView", 224, (delegate*<CObject*>)&CreateAmverReporterView, (delegate*<CRuntimeClass*>)&GetViewRuntimeClass);
+        CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", 256, (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&MainFrameGetBaseClass);
+        CRuntimeClass* viewClass = NewRuntimeClass("CAmverReporterView", 224, (delegate*<CObject*>)&CreateAmverReporterView, (delegate*<CRuntimeClass*>)&ViewGetBaseClass);
         *(CFrameWnd**)((nint)application + 196) = OpenDocumentFile(documentClass, frameClass, viewClass, "AMVER Reporter");
         return *(int*)((nint)application + 196) != 0 ? 1 : 0;
     }
