@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Linq;
 
 /// <summary>
-/// The dialogs' logic that the first commit's handlers call and doesn't hold: the sailing plan's
+/// The dialogs' logic that their handlers call: the sailing plan's
 /// groups (departure 1087-1081, route way point 1093-1027 with its list 1002, destination
 /// 1115-1138), and the position and arrival reports' checks.
 /// A dialog's position is three fields each way: degrees, minutes and hemisphere.

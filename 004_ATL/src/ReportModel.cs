@@ -2,7 +2,7 @@ using System;
 using System.Globalization;
 
 /// <summary>
-/// The reporter's own pieces that the first commit calls and doesn't hold: the report model (way
+/// The reporter's own pieces that the rest of the code calls: the report model (way
 /// points, their holders and the route), the document's report checks and leg distances, the
 /// report reader's values, the navigation records' array, and the print layout's helpers.
 /// A way point keeps its position as text, latitude "DDMMH" and longitude "DDDMMH" (H the
