@@ -367,7 +367,8 @@ internal partial class Module1
 
     /// <summary>
     /// The relay flags sit at 216, 220 and 224, which is offsets 16, 20 and 24 of the MD_and_XMIT
-    /// block at 200 that SetRelayFlag writes. They are cleared before parsing for the same reason as in ReadMedicalStaff.
+    /// block at 200 that SetRelayFlag writes. They are cleared before parsing for the same reason
+    /// as in ReadMedicalStaff.
     /// </summary>
     internal unsafe static void ReadRelays(CImoStandardFormattedReportReader* reader, string[] splitArray)
     {
@@ -434,9 +435,9 @@ internal partial class Module1
 
     /// <summary>
     /// Bit 1 of the archive mode word at offset 24 marks loading. When storing, the count is
-    /// written before the elements. When loading, the count is read and the array resized with SetNavDataArraySize
-    /// before SerializeNavDataElements reads into it. That order must match on both sides, or the reader misreads every
-    /// record after it.
+    /// written before the elements. When loading, the count is read and the array resized with
+    /// SetNavDataArraySize before SerializeNavDataElements reads into it. That order must match on
+    /// both sides, or the reader misreads every record after it.
     /// </summary>
     internal unsafe static void SerializeNavDataArray(NavDataArray* array, CArchive* ar)
     {
@@ -522,9 +523,10 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Assigns one 88-byte record from other into data field by field. There are 21 string fields at
-    /// 4-byte steps, with a plain int at offset 76 copied directly. Returns data so assignments can be
-    /// chained. Adding a field means changing this list and the 88-byte stride used in GetNavDataAt and SerializeNavDataElements.
+    /// Assigns one 88-byte record from other into data field by field. There are 21 string fields
+    /// at 4-byte steps, with a plain int at offset 76 copied directly. Returns data so assignments
+    /// can be chained. Adding a field means changing this list and the 88-byte stride used in
+    /// GetNavDataAt and SerializeNavDataElements.
     /// </summary>
     internal unsafe static INPUT_CALC_NAVDATA* AssignNavData(INPUT_CALC_NAVDATA* data, INPUT_CALC_NAVDATA* other)
     {
@@ -653,7 +655,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// PortSearchShowPosition runs before SearchPortsByPosition, so SearchPortsByPosition works on whatever PortSearchShowPosition has set up.
+    /// PortSearchShowPosition runs before SearchPortsByPosition, so SearchPortsByPosition works on
+    /// whatever PortSearchShowPosition has set up.
     /// </summary>
     internal unsafe static int PortSearchDlgOnInitDialog(CPortSearchDlg* dlg)
     {

@@ -774,7 +774,8 @@ internal partial class Module1
     internal static unsafe int ComputeReportResult(CAmverReporterDoc* document)
     {
         int result = 1;
-        // ComputeLegs runs only when IsDepartureComplete, IsDestinationComplete and IsRouteComplete all return nonzero. Otherwise the result is 0.
+        // ComputeLegs runs only when IsDepartureComplete, IsDestinationComplete and IsRouteComplete
+        // all return nonzero. Otherwise the result is 0.
         if (IsDepartureComplete(document) == 0 || IsDestinationComplete(document) == 0 || IsRouteComplete(document) == 0)
         {
             result = 0;

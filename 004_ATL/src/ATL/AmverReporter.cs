@@ -9,8 +9,8 @@ using System.Runtime.InteropServices;
 namespace ATL
 {
     /// <summary>
-    /// ATL/MFC's CString (stubs/CString.cs): four bytes per slot; the token and string-array accessors index slots as nIndex * 4 from the
-    /// array's data pointer.
+    /// ATL/MFC's CString (stubs/CString.cs): four bytes per slot; the token and string-array
+    /// accessors index slots as nIndex * 4 from the array's data pointer.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [MiscellaneousBits(64)]
