@@ -415,12 +415,12 @@ internal partial class Module1
         return AmverSeasAppInitInstance((CAmverSeasApp*)application);
     }
 
-    internal static unsafe void DeleteBufferA(std.cv* proxy)
+    internal static unsafe void DestroyEntryVectorProxy(std.EntryVectorProxy* proxy)
     {
         delete((void*)*(int*)proxy);
     }
 
-    internal static unsafe void DeleteBufferB(std.cx* proxy)
+    internal static unsafe void DestroySectionVectorProxy(std.SectionVectorProxy* proxy)
     {
         delete((void*)*(int*)proxy);
     }
@@ -862,7 +862,7 @@ internal partial class Module1
         return found;
     }
 
-    internal static unsafe void DeleteStringBlock(std.hc* proxy)
+    internal static unsafe void DestroyStringVectorProxy(std.StringVectorProxy* proxy)
     {
         delete((void*)*(int*)proxy);
     }

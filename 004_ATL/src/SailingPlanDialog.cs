@@ -50,7 +50,7 @@ internal partial class Module1
         return (std.WayPointVector*)*(int*)((nint)plan + 60);
     }
 
-    internal static unsafe void dnq(std.ie* proxy)
+    internal static unsafe void DestroyWayPointVectorProxy(std.WayPointVectorProxy* proxy)
     {
         delete((void*)*(int*)proxy);
     }

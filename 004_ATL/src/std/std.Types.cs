@@ -74,28 +74,28 @@ namespace std
     {
     }
 
-    /// <summary>A vector's iterator proxy: the block at 0.</summary>
+    /// <summary>A vector's iterator proxy (its owned block at 0), here the entry vector's; the section, string and way point vectors have their own.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct cv
+    internal struct EntryVectorProxy
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct cx
+    internal struct SectionVectorProxy
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct hc
+    internal struct StringVectorProxy
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct ie
+    internal struct WayPointVectorProxy
     {
     }
 
