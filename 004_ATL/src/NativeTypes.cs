@@ -1,7 +1,7 @@
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-/// <summary>The application: CWinApp's members, then CAmverSeasApp's (see Module1.8.cs: the data folder at 192, the main frame at 196).</summary>
+/// <summary>The application: CWinApp's members, then CAmverSeasApp's (see ProgramStartAndMessageMaps.cs: the data folder at 192, the main frame at 196).</summary>
 [StructLayout(LayoutKind.Sequential, Size = 256)]
 [NativeCppClass]
 internal struct CAmverReporterApp
@@ -67,40 +67,43 @@ internal struct CWayPoint
 {
 }
 
-/// <summary>A holder of one object: its pointer at 0.</summary>
+/// <summary>A holder of one object: its pointer at 0. This one holds a report's way point (at 12).</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct cl
+internal struct ReportWayPointHolder
+{
+}
+
+/// <summary>The sailing plan's destination holder (at 52): its way point at 0.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+[NativeCppClass]
+internal struct DestinationHolder
+{
+}
+
+/// <summary>A way point holder of the route's kind, as the position report's next position (at 52): its way point at 0.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+[NativeCppClass]
+internal struct WayPointHolder
+{
+}
+
+/// <summary>A position's holder: its CGpsPosition at 0.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 8)]
+[NativeCppClass]
+internal struct PositionHolder
 {
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct cm
+internal struct SpeedHolder
 {
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 8)]
 [NativeCppClass]
-internal struct cn
-{
-}
-
-[StructLayout(LayoutKind.Sequential, Size = 8)]
-[NativeCppClass]
-internal struct cp
-{
-}
-
-[StructLayout(LayoutKind.Sequential, Size = 8)]
-[NativeCppClass]
-internal struct SpeedReading
-{
-}
-
-[StructLayout(LayoutKind.Sequential, Size = 8)]
-[NativeCppClass]
-internal struct CourseReading
+internal struct CourseHolder
 {
 }
 
@@ -187,7 +190,7 @@ internal struct MD_and_XMIT
 /// <summary>An array of 88-byte navigation records: data at 4, count at 8.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 20)]
 [NativeCppClass]
-internal struct go
+internal struct NavDataArray
 {
 }
 
@@ -252,13 +255,6 @@ internal struct CSharedMemory
 [StructLayout(LayoutKind.Sequential, Size = 12)]
 [NativeCppClass]
 internal struct CSQLiteDataProvider
-{
-}
-
-/// <summary>A gcroot&lt;String^&gt;: a 4-byte GCHandle slot.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4)]
-[NativeCppClass]
-internal struct ConnectionSettings
 {
 }
 

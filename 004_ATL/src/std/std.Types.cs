@@ -6,28 +6,28 @@ namespace std
     /// <summary>A vector of 28-byte std::strings: begin at 12, end at 16, capacity end at 20.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
-    internal struct ElementCell
+    internal struct EntryVector
     {
     }
 
-    /// <summary>A vector of 72-byte CIniFile sections, laid out as ElementCell.</summary>
+    /// <summary>A vector of 72-byte CIniFile sections, laid out as EntryVector.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
     internal struct SectionVector
     {
     }
 
-    /// <summary>A vector of 8-byte way point holders, laid out as ElementCell.</summary>
+    /// <summary>A vector of 8-byte way point holders, laid out as EntryVector.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
-    internal struct gh
+    internal struct WayPointVector
     {
     }
 
-    /// <summary>A vector of 4-byte CStrings, laid out as ElementCell.</summary>
+    /// <summary>A vector of 4-byte CStrings, laid out as EntryVector.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
-    internal struct gz
+    internal struct StringVector
     {
     }
 
@@ -52,56 +52,56 @@ namespace std
     /// <summary>A checked iterator: container at 0, pointer at 4.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct cb
+    internal struct EntryIterator
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct cc
+    internal struct SectionIterator
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct gi
+    internal struct WayPointIterator
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct gy
+    internal struct StringIterator
     {
     }
 
-    /// <summary>A vector's iterator proxy: the block at 0.</summary>
+    /// <summary>A vector's iterator proxy (its owned block at 0), here the entry vector's; the section, string and way point vectors have their own.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct cv
-    {
-    }
-
-    [StructLayout(LayoutKind.Sequential, Size = 4)]
-    [NativeCppClass]
-    internal struct cx
+    internal struct EntryVectorProxy
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct hc
+    internal struct SectionVectorProxy
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct ie
+    internal struct StringVectorProxy
+    {
+    }
+
+    [StructLayout(LayoutKind.Sequential, Size = 4)]
+    [NativeCppClass]
+    internal struct WayPointVectorProxy
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 1)]
     [NativeCppClass]
-    internal struct gp
+    internal struct WayPointHolderAllocator
     {
     }
 
