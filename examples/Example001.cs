@@ -47,19 +47,19 @@ static unsafe class Example001
 
     Console.WriteLine("== GPS fix values");
     var lon = (CGpsLongitude*) New(28);
-    Module1.SetGpsLongitudeDegrees(lon, (part001::ATL.StringHandle*) Text("045"));
-    Module1.SetGpsLongitudeMinutes(lon, (part001::ATL.StringHandle*) Text("30.25"));
-    Module1.SetGpsLongitudeCardinalPoint(lon, (part001::ATL.StringHandle*) Text("W"));
+    Module1.SetGpsLongitudeDegrees(lon, (part001::ATL.CStringT*) Text("045"));
+    Module1.SetGpsLongitudeMinutes(lon, (part001::ATL.CStringT*) Text("30.25"));
+    Module1.SetGpsLongitudeCardinalPoint(lon, (part001::ATL.CStringT*) Text("W"));
     int valid = 1;
     Module1.SetGpsLongitudeValid(lon, &valid);
     var time = (CGpsTime*) New(28);
-    Module1.SetGpsTimeHours(time, (part001::ATL.StringHandle*) Text("12"));
-    Module1.SetGpsTimeMinutes(time, (part001::ATL.StringHandle*) Text("05"));
-    Module1.SetGpsTimeSeconds(time, (part001::ATL.StringHandle*) Text("59"));
+    Module1.SetGpsTimeHours(time, (part001::ATL.CStringT*) Text("12"));
+    Module1.SetGpsTimeMinutes(time, (part001::ATL.CStringT*) Text("05"));
+    Module1.SetGpsTimeSeconds(time, (part001::ATL.CStringT*) Text("59"));
     Module1.SetGpsTimeValid(time, &valid);
     var speed = (CSpeed*) New(24);
-    Module1.SetSpeedValue(speed, (part001::ATL.StringHandle*) Text("12.5"));
-    Module1.SetSpeedUnitOfMeasurement(speed, (part001::ATL.StringHandle*) Text("kn"));
+    Module1.SetSpeedValue(speed, (part001::ATL.CStringT*) Text("12.5"));
+    Module1.SetSpeedUnitOfMeasurement(speed, (part001::ATL.CStringT*) Text("kn"));
     Module1.SetSpeedValid(speed, &valid);
     var lat = (CGpsLatitude*) New(28);
     Module1.SetStringText((byte*) lat + 12, "38");

@@ -4,7 +4,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using Xunit;
 using Module1 = part001::Module1;
-using StringHandle = part001::ATL.StringHandle;
+using CStringT = part001::ATL.CStringT;
 using CGpsLatitude = part001::CGpsLatitude;
 using CGpsLongitude = part001::CGpsLongitude;
 using CGpsTime = part001::CGpsTime;
@@ -37,9 +37,9 @@ public unsafe class Part001Tests : IDisposable
     return p;
   }
 
-  private static StringHandle* Text(string s)
+  private static CStringT* Text(string s)
   {
-    var slot = (StringHandle*) New(4);
+    var slot = (CStringT*) New(4);
     Module1.SetStringText(slot, s);
     return slot;
   }

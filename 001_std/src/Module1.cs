@@ -19,9 +19,9 @@ internal partial class Module1
     {
       // The three string handles at offsets 12, 16 and 20 are copied before the valid flag at 24,
       // so the flag arrives together with its text.
-      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 12), (ATL.StringHandle*) ((IntPtr) other + 12));
-      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 16), (ATL.StringHandle*) ((IntPtr) other + 16));
-      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 20), (ATL.StringHandle*) ((IntPtr) other + 20));
+      Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 12), (ATL.CStringT*) ((IntPtr) other + 12));
+      Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 16), (ATL.CStringT*) ((IntPtr) other + 16));
+      Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 20), (ATL.CStringT*) ((IntPtr) other + 20));
       *(int*) ((IntPtr) e + 24) = *(int*) ((IntPtr) other + 24);
     }
     return e;
@@ -31,11 +31,11 @@ internal partial class Module1
   /// Longitude keeps the same layout as latitude: degrees at 12, minutes at 16, cardinal point at
   /// 20, valid flag at 24.
   /// </summary>
-  internal static unsafe void SetGpsLongitudeDegrees(CGpsLongitude* e, ATL.StringHandle* sDDD) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 12), sDDD);
+  internal static unsafe void SetGpsLongitudeDegrees(CGpsLongitude* e, ATL.CStringT* sDDD) => Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 12), sDDD);
 
-  internal static unsafe void SetGpsLongitudeMinutes(CGpsLongitude* e, ATL.StringHandle* sMM) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 16), sMM);
+  internal static unsafe void SetGpsLongitudeMinutes(CGpsLongitude* e, ATL.CStringT* sMM) => Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 16), sMM);
 
-  internal static unsafe void SetGpsLongitudeCardinalPoint(CGpsLongitude* e, ATL.StringHandle* sCardinalPoint) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 20), sCardinalPoint);
+  internal static unsafe void SetGpsLongitudeCardinalPoint(CGpsLongitude* e, ATL.CStringT* sCardinalPoint) => Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 20), sCardinalPoint);
 
   internal static unsafe int GetGpsLongitudeValid(CGpsLongitude* e) => *(int*) ((IntPtr) e + 24);
 
@@ -49,9 +49,9 @@ internal partial class Module1
   {
     if ((IntPtr) e != (IntPtr) other)
     {
-      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 12), (ATL.StringHandle*) ((IntPtr) other + 12));
-      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 16), (ATL.StringHandle*) ((IntPtr) other + 16));
-      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 20), (ATL.StringHandle*) ((IntPtr) other + 20));
+      Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 12), (ATL.CStringT*) ((IntPtr) other + 12));
+      Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 16), (ATL.CStringT*) ((IntPtr) other + 16));
+      Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 20), (ATL.CStringT*) ((IntPtr) other + 20));
       *(int*) ((IntPtr) e + 24) = *(int*) ((IntPtr) other + 24);
     }
     return e;
@@ -67,11 +67,11 @@ internal partial class Module1
   /// <summary>
   /// Time uses the latitude layout: hours, minutes and seconds at 12, 16 and 20, valid flag at 24.
   /// </summary>
-  internal static unsafe void SetGpsTimeHours(CGpsTime* e, ATL.StringHandle* sHH) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 12), sHH);
+  internal static unsafe void SetGpsTimeHours(CGpsTime* e, ATL.CStringT* sHH) => Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 12), sHH);
 
-  internal static unsafe void SetGpsTimeMinutes(CGpsTime* e, ATL.StringHandle* sMM) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 16), sMM);
+  internal static unsafe void SetGpsTimeMinutes(CGpsTime* e, ATL.CStringT* sMM) => Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 16), sMM);
 
-  internal static unsafe void SetGpsTimeSeconds(CGpsTime* e, ATL.StringHandle* sSS) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 20), sSS);
+  internal static unsafe void SetGpsTimeSeconds(CGpsTime* e, ATL.CStringT* sSS) => Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 20), sSS);
 
   internal static unsafe int GetGpsTimeValid(CGpsTime* e) => *(int*) ((IntPtr) e + 24);
 
@@ -81,9 +81,9 @@ internal partial class Module1
   {
     if ((IntPtr) e != (IntPtr) other)
     {
-      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 12), (ATL.StringHandle*) ((IntPtr) other + 12));
-      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 16), (ATL.StringHandle*) ((IntPtr) other + 16));
-      Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 20), (ATL.StringHandle*) ((IntPtr) other + 20));
+      Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 12), (ATL.CStringT*) ((IntPtr) other + 12));
+      Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 16), (ATL.CStringT*) ((IntPtr) other + 16));
+      Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 20), (ATL.CStringT*) ((IntPtr) other + 20));
       *(int*) ((IntPtr) e + 24) = *(int*) ((IntPtr) other + 24);
     }
     return e;
@@ -92,9 +92,9 @@ internal partial class Module1
   /// <summary>
   /// Speed has only two strings, so its valid flag is at 20 rather than 24.
   /// </summary>
-  internal static unsafe void SetSpeedValue(CSpeed* e, ATL.StringHandle* sValue) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 12), sValue);
+  internal static unsafe void SetSpeedValue(CSpeed* e, ATL.CStringT* sValue) => Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 12), sValue);
 
-  internal static unsafe void SetSpeedUnitOfMeasurement(CSpeed* e, ATL.StringHandle* sUnitOfMeasurement) => Module1.CopyStringHandle((ATL.StringHandle*) ((IntPtr) e + 16), sUnitOfMeasurement);
+  internal static unsafe void SetSpeedUnitOfMeasurement(CSpeed* e, ATL.CStringT* sUnitOfMeasurement) => Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 16), sUnitOfMeasurement);
 
   internal static unsafe int GetSpeedValid(CSpeed* e) => *(int*) ((IntPtr) e + 20);
 
@@ -115,15 +115,15 @@ internal partial class Module1
   /// Copies 28-byte records in ascending order, which is only correct when the destination does not
   /// start inside the source range.
   /// </summary>
-  internal static unsafe ElementRecord* CopyElementsForward(ElementRecord* _First, ElementRecord* _Last, ElementRecord* _Dest)
+  internal static unsafe basic_string* CopyElementsForward(basic_string* _First, basic_string* _Last, basic_string* _Dest)
   {
     // The end pointer is worked out before the loop, so it does not depend on how far the loop
     // gets; 3 records give _Dest + 84.
-    ElementRecord* destEnd = (ElementRecord*) ((IntPtr) _Dest + (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
-    for (; (IntPtr) _First != (IntPtr) _Last; _First = (ElementRecord*) ((IntPtr) _First + 28))
+    basic_string* destEnd = (basic_string*) ((IntPtr) _Dest + (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
+    for (; (IntPtr) _First != (IntPtr) _Last; _First = (basic_string*) ((IntPtr) _First + 28))
     {
       Module1.CopyElement(_Dest, _First);
-      _Dest = (ElementRecord*) ((IntPtr) _Dest + 28);
+      _Dest = (basic_string*) ((IntPtr) _Dest + 28);
     }
     return destEnd;
   }
@@ -132,14 +132,14 @@ internal partial class Module1
   /// Walks from the end toward the start, so a range can move to a higher, overlapping address
   /// without overwriting records it has not read yet.
   /// </summary>
-  internal static unsafe ElementRecord* CopyElementsBackward(ElementRecord* _First, ElementRecord* _Last, ElementRecord* _Dest)
+  internal static unsafe basic_string* CopyElementsBackward(basic_string* _First, basic_string* _Last, basic_string* _Dest)
   {
     // Returns the new start of the destination; _Dest is treated as one past its last record.
-    ElementRecord* destFirst = (ElementRecord*) ((IntPtr) _Dest - (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
+    basic_string* destFirst = (basic_string*) ((IntPtr) _Dest - (int) ((byte*) _Last - (byte*) _First) / 28 * 28);
     while ((IntPtr) _Last != (IntPtr) _First)
     {
-      _Last = (ElementRecord*) ((IntPtr) _Last - 28);
-      _Dest = (ElementRecord*) ((IntPtr) _Dest - 28);
+      _Last = (basic_string*) ((IntPtr) _Last - 28);
+      _Dest = (basic_string*) ((IntPtr) _Dest - 28);
       Module1.MoveElement(_Dest, _Last);
     }
     return destFirst;
@@ -153,8 +153,8 @@ internal partial class Module1
   {
     if ((IntPtr) e != (IntPtr) _Right)
     {
-      ElementRecord* rightFirst = *(ElementRecord**) ((IntPtr) _Right + 12);
-      ElementRecord* rightLast = *(ElementRecord**) ((IntPtr) _Right + 16);
+      basic_string* rightFirst = *(basic_string**) ((IntPtr) _Right + 12);
+      basic_string* rightLast = *(basic_string**) ((IntPtr) _Right + 16);
       int count = (int) ((byte*) rightLast - (byte*) rightFirst) / 28;
       // An empty source only clears the target, and the target's storage is not freed here.
       if (count == 0)
@@ -163,30 +163,30 @@ internal partial class Module1
       }
       else
       {
-        ElementRecord* first = *(ElementRecord**) ((IntPtr) e + 12);
-        ElementRecord* last = *(ElementRecord**) ((IntPtr) e + 16);
+        basic_string* first = *(basic_string**) ((IntPtr) e + 12);
+        basic_string* last = *(basic_string**) ((IntPtr) e + 16);
         int size = (int) ((byte*) last - (byte*) first) / 28;
         // The target already holds enough live records: the new records are assigned over them,
         // and any surplus records are destroyed.
         if ((uint) count <= (uint) size)
         {
-          ElementRecord* newLast = Module1.CopyElementsForward(rightFirst, rightLast, first);
-          for (ElementRecord* record = newLast; (IntPtr) record != (IntPtr) last; record = (ElementRecord*) ((IntPtr) record + 28))
+          basic_string* newLast = Module1.CopyElementsForward(rightFirst, rightLast, first);
+          for (basic_string* record = newLast; (IntPtr) record != (IntPtr) last; record = (basic_string*) ((IntPtr) record + 28))
             Module1.DestroyElement(record);
-          *(ElementRecord**) ((IntPtr) e + 16) = (ElementRecord*) ((IntPtr) first + count * 28);
+          *(basic_string**) ((IntPtr) e + 16) = (basic_string*) ((IntPtr) first + count * 28);
         }
         else
         {
           // With no buffer, the capacity counts as 0, so the path that reuses storage is never
           // taken with a null begin pointer.
-          int capacity = (IntPtr) first == IntPtr.Zero ? 0 : (int) ((byte*) *(ElementRecord**) ((IntPtr) e + 20) - (byte*) first) / 28;
+          int capacity = (IntPtr) first == IntPtr.Zero ? 0 : (int) ((byte*) *(basic_string**) ((IntPtr) e + 20) - (byte*) first) / 28;
           if ((uint) count <= (uint) capacity)
           {
             // The first size records are assigned over live ones, and the rest are built into the
             // unused capacity past the old end.
-            ElementRecord* middle = (ElementRecord*) ((IntPtr) rightFirst + size * 28);
+            basic_string* middle = (basic_string*) ((IntPtr) rightFirst + size * 28);
             Module1.CopyElementsForward(rightFirst, middle, first);
-            *(ElementRecord**) ((IntPtr) e + 16) = (ElementRecord*) Module1.CopyConstructStrings(e, middle, rightLast, last);
+            *(basic_string**) ((IntPtr) e + 16) = (basic_string*) Module1.CopyConstructStrings(e, middle, rightLast, last);
           }
           else
           {
@@ -194,13 +194,13 @@ internal partial class Module1
             // are gone even if allocation then fails.
             if ((IntPtr) first != IntPtr.Zero)
             {
-              for (ElementRecord* record = first; (IntPtr) record != (IntPtr) last; record = (ElementRecord*) ((IntPtr) record + 28))
+              for (basic_string* record = first; (IntPtr) record != (IntPtr) last; record = (basic_string*) ((IntPtr) record + 28))
                 Module1.DestroyElement(record);
               Module1.delete(first);
             }
             // The end pointer is set only when allocation succeeds.
             if (Module1.AllocateStringVector(e, (uint) count))
-              *(ElementRecord**) ((IntPtr) e + 16) = (ElementRecord*) Module1.CopyConstructStrings(e, rightFirst, rightLast, *(ElementRecord**) ((IntPtr) e + 12));
+              *(basic_string**) ((IntPtr) e + 16) = (basic_string*) Module1.CopyConstructStrings(e, rightFirst, rightLast, *(basic_string**) ((IntPtr) e + 12));
           }
         }
       }
@@ -209,7 +209,7 @@ internal partial class Module1
   }
 
   /// <summary>
-  /// Each section is 72 bytes made of three 24-byte vector headers at 0, 24 and 48, assigned one by
+  /// Each section is 72 bytes made of three 24-byte string vectors at 0, 24 and 48, assigned one by
   /// one.
   /// </summary>
   internal static unsafe CIniFile.section* CopySectionsForward(
@@ -270,9 +270,8 @@ internal partial class Module1
   internal static unsafe bool HasXbtTable(CCruiseReportProvider* e)
   {
     // The path is stored as a GCHandle at offset 4.
-    IntPtr target = new IntPtr(*(int*) ((IntPtr) e + 4));
-    GCHandle gcHandle = (GCHandle) target;
-    if (System.IO.File.Exists((string) gcHandle.Target))
+    GCHandle pathHandle = (GCHandle) new IntPtr(*(int*) ((IntPtr) e + 4));
+    if (System.IO.File.Exists((string) pathHandle.Target))
       return Module1.TableExists((CSQLiteDataProvider*) e, "XBT");
     return false;
   }
@@ -280,9 +279,8 @@ internal partial class Module1
   [return: MarshalAs(UnmanagedType.U1)]
   internal static unsafe bool HasBuoyTable(CCruiseReportProvider* e)
   {
-    IntPtr target = new IntPtr(*(int*) ((IntPtr) e + 4));
-    GCHandle gcHandle = (GCHandle) target;
-    if (System.IO.File.Exists((string) gcHandle.Target))
+    GCHandle pathHandle = (GCHandle) new IntPtr(*(int*) ((IntPtr) e + 4));
+    if (System.IO.File.Exists((string) pathHandle.Target))
       return Module1.TableExists((CSQLiteDataProvider*) e, "Buoy");
     return false;
   }
@@ -331,16 +329,13 @@ internal partial class Module1
   /// </summary>
   internal static unsafe void SetDataSourcePath(CSQLiteDataProvider* e, string sDataBasePath)
   {
-    IntPtr target1 = new IntPtr(*(int*) ((IntPtr) e + 4));
-    GCHandle gcHandle1 = (GCHandle) target1;
-    gcHandle1.Target = sDataBasePath;
-    IntPtr target2 = new IntPtr(*(int*) ((IntPtr) e + 4));
-    GCHandle gcHandle2 = (GCHandle) target2;
-    string path = (string) gcHandle2.Target;
+    GCHandle pathHandle = (GCHandle) new IntPtr(*(int*) ((IntPtr) e + 4));
+    pathHandle.Target = sDataBasePath;
+    GCHandle storedPathHandle = (GCHandle) new IntPtr(*(int*) ((IntPtr) e + 4));
+    string path = (string) storedPathHandle.Target;
     string connectionString = "Data Source=" + path;
-    IntPtr target3 = new IntPtr(*(int*) ((IntPtr) e + 8));
-    GCHandle gcHandle3 = (GCHandle) target3;
-    gcHandle3.Target = connectionString;
+    GCHandle connectionHandle = (GCHandle) new IntPtr(*(int*) ((IntPtr) e + 8));
+    connectionHandle.Target = connectionString;
   }
 
   /// <summary>
@@ -363,9 +358,9 @@ internal partial class Module1
     {
       connected = false;
       string message = ex.Message;
-      IntPtr target = new IntPtr(*(int*) e);
-      GCHandle gcHandle = (GCHandle) target;
-      gcHandle.Target = message;
+      IntPtr errorSlot = new IntPtr(*(int*) e);
+      GCHandle errorHandle = (GCHandle) errorSlot;
+      errorHandle.Target = message;
       IDisposable disposable = ex as IDisposable;
       disposable?.Dispose();
       if (conn != null && conn.State == ConnectionState.Open)
@@ -402,9 +397,9 @@ internal partial class Module1
       catch (Exception ex)
       {
         string message = ex.Message;
-        IntPtr target = new IntPtr(*(int*) e);
-        GCHandle gcHandle = (GCHandle) target;
-        gcHandle.Target = message;
+        IntPtr errorSlot = new IntPtr(*(int*) e);
+        GCHandle errorHandle = (GCHandle) errorSlot;
+        errorHandle.Target = message;
         IDisposable disposable = ex as IDisposable;
         disposable?.Dispose();
         if (conn != null && conn.State == ConnectionState.Open)
@@ -416,10 +411,10 @@ internal partial class Module1
     }
     else
     {
-      string s = "CSQLiteDataProvider::IsTableExists - Table name empty.";
-      IntPtr target = new IntPtr(*(int*) e);
-      GCHandle gcHandle = (GCHandle) target;
-      gcHandle.Target = s;
+      string message = "CSQLiteDataProvider::IsTableExists - Table name empty.";
+      IntPtr errorSlot = new IntPtr(*(int*) e);
+      GCHandle errorHandle = (GCHandle) errorSlot;
+      errorHandle.Target = message;
     }
     return exists;
   }

@@ -5,22 +5,22 @@ using System.Runtime.InteropServices;
 namespace ATL
 {
     /// <summary>
-    /// A 4-byte native string handle. Copies must go through ConstructStringHandle and release through DestroyStringHandle.
+    /// ATL's CString, a 4-byte slot (stubs/CString.cs). Copies must go through ConstructStringHandle and release through DestroyStringHandle.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
     [DebugInfoInPDB]
     [MiscellaneousBits(64)]
-    internal struct StringHandle
+    internal struct CStringT
     {
         [SpecialName]
-        public unsafe static void CopyConstruct(StringHandle* This, StringHandle* other)
+        public unsafe static void CopyConstruct(CStringT* This, CStringT* other)
         {
             Module1.ConstructStringHandle(This, other);
         }
 
         [SpecialName]
-        public unsafe static void Destruct(StringHandle* This)
+        public unsafe static void Destruct(CStringT* This)
         {
             Module1.DestroyStringHandle(This);
         }

@@ -5,7 +5,7 @@ using System.Runtime.InteropServices;
 namespace std
 {
     /// <summary>
-    /// A 28-byte native record; copying and destruction go through the module helpers, never
+    /// std::string, 28 bytes (stubs/StdString.cs); copying and destruction go through the module helpers, never
     /// through a bitwise copy.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 28)]
@@ -13,16 +13,16 @@ namespace std
     [NativeCppClass]
     [DebugInfoInPDB]
     [UnsafeValueType]
-    internal struct ElementRecord
+    internal struct basic_string
     {
         [SpecialName]
-        public unsafe static void CopyConstruct(ElementRecord* This, ElementRecord* other)
+        public unsafe static void CopyConstruct(basic_string* This, basic_string* other)
         {
             Module1.ConstructStdString(This, other);
         }
 
         [SpecialName]
-        public unsafe static void Destruct(ElementRecord* This)
+        public unsafe static void Destruct(basic_string* This)
         {
             Module1.DestroyElement(This);
         }
