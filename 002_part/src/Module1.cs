@@ -229,8 +229,7 @@ internal partial class Module1
     {
         // The handle is freed and the slot zeroed. A second destruct would then fail on a zero
         // handle instead of freeing a stale one.
-        IntPtr pointer = new IntPtr(*(int*)c);
-        GCHandle handle = (GCHandle)pointer;
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)c);
         handle.Free();
         *(int*)c = 0;
     }
@@ -238,16 +237,14 @@ internal partial class Module1
     [DebuggerStepThrough]
     internal static unsafe GcRootString* GcRootAssign(GcRootString* c, string value)
     {
-        IntPtr pointer = new IntPtr(*(int*)c);
-        GCHandle handle = (GCHandle)pointer;
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)c);
         handle.Target = value;
         return c;
     }
 
     internal static unsafe string GcRootGet(GcRootString* c)
     {
-        IntPtr pointer = new IntPtr(*(int*)c);
-        GCHandle handle = (GCHandle)pointer;
+        GCHandle handle = (GCHandle)new IntPtr(*(int*)c);
         return (string)handle.Target;
     }
 
@@ -261,8 +258,7 @@ internal partial class Module1
     {
         if (LockHandle != null)
         {
-            IntPtr pointer = new IntPtr(LockHandle);
-            return GCHandle.FromIntPtr(pointer);
+            return GCHandle.FromIntPtr(new IntPtr(LockHandle));
         }
         return null;
     }
@@ -455,7 +451,7 @@ internal partial class Module1
         return SendMessageA(*(int*)((nint)c + 32), 207u, (uint)bReadOnly, 0);
     }
 
-    internal static unsafe CRuntimeClass* CalibrationCoefficientsDlgGetRuntimeClass()
+    internal static unsafe CRuntimeClass* CalibrationCoefficientsDlgGetBaseClass()
     {
         return DialogRuntimeClass();
     }
@@ -627,7 +623,7 @@ internal partial class Module1
         return CompareStrings(str1, GetString((ATL.CSimpleStringA*)str2)) != 0;
     }
 
-    internal static unsafe CRuntimeClass* PasswordDlgGetRuntimeClass()
+    internal static unsafe CRuntimeClass* PasswordDlgGetBaseClass()
     {
         return DialogRuntimeClass();
     }
@@ -658,7 +654,7 @@ internal partial class Module1
         return SendMessageA(*(int*)((nint)c + 32), 333u, (uint)nStartAfter, lpszString);
     }
 
-    internal static unsafe CRuntimeClass* RemoteCommandSettingsDlgGetRuntimeClass()
+    internal static unsafe CRuntimeClass* RemoteCommandSettingsDlgGetBaseClass()
     {
         return DialogRuntimeClass();
     }
