@@ -400,34 +400,34 @@ class CFtpClient : IDisposable
 
     public FileStruct ParseFileStructFromUnixStyleRecord(string sRecord)
     {
-        FileStruct f = new FileStruct();
+        FileStruct fileStruct = new FileStruct();
 
         // Example: "-rw-r--r-- 1 u g 2048 Mar 14 09:30 a.txt" gives a file, Permissions "rw-r--r--",
         // FileSize "2048" and Name "a.txt".
-        Regex r = new Regex(@"^([d-])([rwxt-]{9})\s+\d{1,}\s+.*?(\d{1,})\s+(\w+\s+\d{1,2}\s+(?:\d{4})?)(\d{1,2}:\d{2})?\s+(.+?)\s?$",
+        Regex regex = new Regex(@"^([d-])([rwxt-]{9})\s+\d{1,}\s+.*?(\d{1,})\s+(\w+\s+\d{1,2}\s+(?:\d{4})?)(\d{1,2}:\d{2})?\s+(.+?)\s?$",
             RegexOptions.IgnoreCase | RegexOptions.Multiline | RegexOptions.IgnorePatternWhitespace | RegexOptions.Compiled);
-        Match m = r.Match(sRecord);
+        Match match = regex.Match(sRecord);
 
         // A record that does not match (a symbolic link's "l" type, say) gives no FileStruct.
-        if (!m.Success)
+        if (!match.Success)
             return null;
 
-        if (m.Groups[1].Value == "-")
-            f.IsDirectory = false;
+        if (match.Groups[1].Value == "-")
+            fileStruct.IsDirectory = false;
         else
-            f.IsDirectory = true;
+            fileStruct.IsDirectory = true;
 
-        f.Permissions = m.Groups[2].Value;
-        f.FileSize = m.Groups[3].Value;
+        fileStruct.Permissions = match.Groups[2].Value;
+        fileStruct.FileSize = match.Groups[3].Value;
 
         // "Mar 14  09:30" or "Jan 05  2020", read in the listing's own month names; with no year in
         // the record, the current year is used.
-        f.LastModifiedDate = DateTime.ParseExact(m.Groups[4].Value + " " + m.Groups[5].Value,
+        fileStruct.LastModifiedDate = DateTime.ParseExact(match.Groups[4].Value + " " + match.Groups[5].Value,
             new[] { "MMM d HH:mm", "MMM d yyyy" }, CultureInfo.InvariantCulture, DateTimeStyles.AllowWhiteSpaces);
 
-        f.Name = m.Groups[6].Value;
+        fileStruct.Name = match.Groups[6].Value;
 
-        return f;
+        return fileStruct;
     }
 
     private
