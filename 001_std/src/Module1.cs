@@ -17,7 +17,7 @@ internal partial class Module1
   {
     if ((IntPtr) e != (IntPtr) other)
     {
-      // The three string handles at offsets 12, 16 and 20 are copied before the valid flag at 24,
+      // The three CStrings at offsets 12, 16 and 20 are copied before the valid flag at 24,
       // so the flag arrives together with its text.
       Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 12), (ATL.CStringT*) ((IntPtr) other + 12));
       Module1.CopyStringHandle((ATL.CStringT*) ((IntPtr) e + 16), (ATL.CStringT*) ((IntPtr) other + 16));
