@@ -94,7 +94,7 @@ static unsafe class Example005
       void* slot = Module1.@new(4);
       *(int*) slot = 0;
       Module1.SetStringText(slot, phone);
-      Console.WriteLine("IsPhoneNumberValid(\"" + phone + "\"): " + Module1.IsPhoneNumberValid((part005::ATL.Handle*) slot));
+      Console.WriteLine("IsPhoneNumberValid(\"" + phone + "\"): " + Module1.IsPhoneNumberValid((part005::ATL.CStringT*) slot));
     }
 
     Console.WriteLine("DeleteAllRows(Buoy): " + Module1.DeleteAllRows(sql, "Buoy") + ", buoy count " + Module1.GetBuoyCount(store));

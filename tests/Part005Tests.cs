@@ -10,7 +10,7 @@ using Module1 = part005::Module1;
 using CSQLiteDataProvider = part005::CSQLiteDataProvider;
 using CCruiseReportProvider = part005::CCruiseReportProvider;
 using CRtfCruiseReport = part005::CRtfCruiseReport;
-using Handle = part005::ATL.Handle;
+using CStringT = part005::ATL.CStringT;
 
 public unsafe class Part005Tests : IDisposable
 {
@@ -90,9 +90,9 @@ public unsafe class Part005Tests : IDisposable
     void* slot = Module1.@new(4);
     *(int*) slot = 0;
     Module1.SetStringText(slot, "+1 (555) 123-4567");
-    Assert.True(Module1.IsPhoneNumberValid((Handle*) slot));
+    Assert.True(Module1.IsPhoneNumberValid((CStringT*) slot));
     Module1.SetStringText(slot, "555-12");
-    Assert.False(Module1.IsPhoneNumberValid((Handle*) slot));
+    Assert.False(Module1.IsPhoneNumberValid((CStringT*) slot));
   }
 
   [Fact]

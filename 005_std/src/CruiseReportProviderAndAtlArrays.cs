@@ -195,7 +195,7 @@ internal unsafe partial class Module1
         {
             // Opening and closing one connection is the whole test; any exception makes the result
             // false.
-            connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
+            connection = new SQLiteConnection(GetGcRootString((GcRootString*)((byte*)clsProvider + 8)));
             connection.Open();
             connection.Close();
             connection.Dispose();
@@ -233,7 +233,7 @@ internal unsafe partial class Module1
             System.Data.SQLite.SQLiteConnection connection = null;
             try
             {
-                connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
+                connection = new SQLiteConnection(GetGcRootString((GcRootString*)((byte*)clsProvider + 8)));
                 connection.Open();
 
                 // The table name is placed inside a DataTable filter expression, so a quote in the
@@ -247,8 +247,8 @@ internal unsafe partial class Module1
                     blStatus = true;
                 else
                 {
-                    SetGcRootString((SqliteSettings*)clsProvider, "Table " + "'" + sTableName + "'" + " in " +
-                        GetGcRootString((SqliteSettings*)((byte*)clsProvider + 4)) + " doesn't exist.");
+                    SetGcRootString((GcRootString*)clsProvider, "Table " + "'" + sTableName + "'" + " in " +
+                        GetGcRootString((GcRootString*)((byte*)clsProvider + 4)) + " doesn't exist.");
                 }
                 connection.Close();
                 connection.Dispose();
@@ -295,7 +295,7 @@ internal unsafe partial class Module1
 
         try
         {
-            connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
+            connection = new SQLiteConnection(GetGcRootString((GcRootString*)((byte*)clsProvider + 8)));
             connection.Open();
             command = new SQLiteCommand(connection);
             command.CommandText = sql;
@@ -350,7 +350,7 @@ internal unsafe partial class Module1
         int nStatus = 0;
         try
         {
-            connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
+            connection = new SQLiteConnection(GetGcRootString((GcRootString*)((byte*)clsProvider + 8)));
             connection.Open();
             command = new SQLiteCommand(connection);
             command.CommandText = sql;
@@ -423,7 +423,7 @@ internal unsafe partial class Module1
 
     internal static unsafe void DestroyApplicationException(CApplicationException* pException)
     {
-        DestroyStringHandle((ATL.Handle*)((byte*)pException + 8));
+        DestroyStringHandle((ATL.CStringT*)((byte*)pException + 8));
     }
 
     internal static unsafe void CopyMemorySafe(void* _S1, uint _S1max, void* _S2, uint _N)
@@ -480,7 +480,7 @@ internal unsafe partial class Module1
         return p;
     }
 
-    internal static unsafe void FreeInstructionBuffer(ATL.InstructionList* pList)
+    internal static unsafe void FreeInstructionBuffer(ATL.CAtlRegExp* pList)
     {
         // The pointer is freed but not cleared, so the list must not be used or freed again
         // afterwards.
@@ -491,9 +491,9 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe bool IsPhoneNumberValid(ATL.Handle* sString)
+    internal static unsafe bool IsPhoneNumberValid(ATL.CStringT* sString)
     {
-        string sStringValue = new string(GetString((ATL.CharData*)sString));
+        string sStringValue = new string(GetString((ATL.CSimpleStringT*)sString));
 
         bool blIsOk = false;
         // The pattern accepts an optional country code of one or two digits with an optional plus,
@@ -509,7 +509,7 @@ internal unsafe partial class Module1
         return blIsOk;
     }
 
-    internal static unsafe void ReleaseReferenceHandle(ATL.ReferenceHandle* pHandle)
+    internal static unsafe void ReleaseReferenceHandle(ATL.CAutoVectorPtrOfPointers* pHandle)
     {
         // The stored handle is released and then zeroed so a repeated release does not act on the
         // same handle.
@@ -517,13 +517,13 @@ internal unsafe partial class Module1
         *((int*)pHandle) = 0;
     }
 
-    internal static unsafe void ReleaseReferenceHandle(ATL.ReferenceHandleAlt* pHandle)
+    internal static unsafe void ReleaseReferenceHandle(ATL.CAutoVectorPtrOfMatchGroups* pHandle)
     {
         DeleteArray(*((int*)pHandle));
         *((int*)pHandle) = 0;
     }
 
-    internal static unsafe void ResetInstructionList(ATL.InstructionList* pList)
+    internal static unsafe void ResetInstructionList(ATL.CAtlRegExp* pList)
     {
         // The buffer is freed and its pointer cleared so a second reset does not free it again.
         uint uiPtr = (uint)*((int*)pList + 1);
@@ -541,7 +541,7 @@ internal unsafe partial class Module1
         *((int*)pList) = 0;
     }
 
-    internal static unsafe ATL.InstructionList.INSTRUCTION* GetInstructionAt(ATL.InstructionList* pList, uint nIndex)
+    internal static unsafe ATL.CAtlRegExp.INSTRUCTION* GetInstructionAt(ATL.CAtlRegExp* pList, uint nIndex)
     {
         // The index is checked against the stored element count; an index equal to the count is
         // already out of range.
@@ -550,15 +550,15 @@ internal unsafe partial class Module1
             AtlThrow(-2147024809); // E_INVALIDARG
         }
         // Elements are 8 bytes apart, so index 5 is 40 bytes past the buffer start.
-        return (ATL.InstructionList.INSTRUCTION*)(*((int*)pList + 1) + (int)(nIndex * 8u));
+        return (ATL.CAtlRegExp.INSTRUCTION*)(*((int*)pList + 1) + (int)(nIndex * 8u));
     }
 
-    internal static unsafe ATL.MatchList.MatchGroup* GetMatchGroups(ATL.ReferenceHandleAlt* pHandle)
+    internal static unsafe ATL.CAtlREMatchContext.MatchGroup* GetMatchGroups(ATL.CAutoVectorPtrOfMatchGroups* pHandle)
     {
-        return (ATL.MatchList.MatchGroup*)*((int*)pHandle);
+        return (ATL.CAtlREMatchContext.MatchGroup*)*((int*)pHandle);
     }
 
-    internal static unsafe bool SetPointerArraySize(ATL.PointerArray* pArray, uint nNewSize, int nGrowBy)
+    internal static unsafe bool SetPointerArraySize(ATL.CAtlArrayOfPointers* pArray, uint nNewSize, int nGrowBy)
     {
         // A grow-by of -1 keeps the current grow-by setting; any other value replaces it before
         // resizing.
@@ -610,7 +610,7 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static unsafe void FreePointerArray(ATL.PointerArray* pArray)
+    internal static unsafe void FreePointerArray(ATL.CAtlArrayOfPointers* pArray)
     {
         uint nPtr = *((uint*)pArray);
         if (nPtr != 0)
@@ -619,7 +619,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe bool SetInstructionArraySize(ATL.InstructionArray* pArray, uint nNewSize, int nGrowBy)
+    internal static unsafe bool SetInstructionArraySize(ATL.CAtlArrayOfInstructions* pArray, uint nNewSize, int nGrowBy)
     {
         if (nGrowBy != -1)
             *((int*)pArray + 3) = nGrowBy;    // set new grow-by
@@ -644,7 +644,7 @@ internal unsafe partial class Module1
             if (nNewSize > nCurrentSize)
             {
                 // initialize the new elements
-                CallConstructors((ATL.InstructionList.INSTRUCTION*)(*((int*)pArray) + (int)(nCurrentSize * 8u)),
+                CallConstructors((ATL.CAtlRegExp.INSTRUCTION*)(*((int*)pArray) + (int)(nCurrentSize * 8u)),
                     nNewSize - nCurrentSize);
             } // if (nNewSize > nCurrentSize)
             *((uint*)pArray + 1) = nNewSize;
@@ -658,14 +658,14 @@ internal unsafe partial class Module1
             nCurrentSize = *((uint*)pArray + 1);
             // Each instruction is 8 bytes, so with 3 current elements the new ones start 24 bytes
             // into the buffer.
-            CallConstructors((ATL.InstructionList.INSTRUCTION*)(*((int*)pArray) + (int)(nCurrentSize * 8u)),
+            CallConstructors((ATL.CAtlRegExp.INSTRUCTION*)(*((int*)pArray) + (int)(nCurrentSize * 8u)),
                 nNewSize - nCurrentSize);
             *((uint*)pArray + 1) = nNewSize;
         } // else (nNewSize > m_nMaxSize)
         return true;
     }
 
-    internal static unsafe ATL.InstructionList.INSTRUCTION* GetInstructionElementAt(ATL.InstructionArray* pArray, uint iElement)
+    internal static unsafe ATL.CAtlRegExp.INSTRUCTION* GetInstructionElementAt(ATL.CAtlArrayOfInstructions* pArray, uint iElement)
     {
         // The bound is the current size, not the capacity, so reserved but unused slots cannot be
         // reached.
@@ -673,10 +673,10 @@ internal unsafe partial class Module1
         {
             AtlThrow(-2147024809); // E_INVALIDARG
         }
-        return (ATL.InstructionList.INSTRUCTION*)(*((int*)pArray) + (int)(iElement * 8u));
+        return (ATL.CAtlRegExp.INSTRUCTION*)(*((int*)pArray) + (int)(iElement * 8u));
     }
 
-    internal static unsafe void FreeInstructionArray(ATL.InstructionArray* pArray)
+    internal static unsafe void FreeInstructionArray(ATL.CAtlArrayOfInstructions* pArray)
     {
         uint nPtr = *((uint*)pArray);
         if (nPtr != 0)
@@ -685,7 +685,7 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static unsafe bool GrowPointerArray(ATL.PointerArray* pArray, uint nNewSize)
+    internal static unsafe bool GrowPointerArray(ATL.CAtlArrayOfPointers* pArray, uint nNewSize)
     {
         uint nOldMaxSize = *((uint*)pArray + 2);
         if (nNewSize > nOldMaxSize)
@@ -744,7 +744,7 @@ internal unsafe partial class Module1
         return true;
     }
 
-    internal static unsafe bool GrowInstructionArray(ATL.InstructionArray* pArray, uint nNewSize)
+    internal static unsafe bool GrowInstructionArray(ATL.CAtlArrayOfInstructions* pArray, uint nNewSize)
     {
         uint nOldMaxSize = *((uint*)pArray + 2);
         if (nNewSize > nOldMaxSize)
@@ -787,11 +787,11 @@ internal unsafe partial class Module1
                     nNewMaxSize = nOldMaxSize + nAllocSize;
                 else
                     nNewMaxSize = nNewSize;
-                ATL.InstructionList.INSTRUCTION* pNewArray = (ATL.InstructionList.INSTRUCTION*)calloc(nNewMaxSize, 8u);
+                ATL.CAtlRegExp.INSTRUCTION* pNewArray = (ATL.CAtlRegExp.INSTRUCTION*)calloc(nNewMaxSize, 8u);
                 if (pNewArray == null)
                     return false;
                 // copy new data from old
-                CopyInstructions(pNewArray, (ATL.InstructionList.INSTRUCTION*)*((int*)pArray), *((uint*)pArray + 1));
+                CopyInstructions(pNewArray, (ATL.CAtlRegExp.INSTRUCTION*)*((int*)pArray), *((uint*)pArray + 1));
                 // get rid of old stuff (note: no destructors called)
                 free((void*)*((int*)pArray));
                 *((int*)pArray) = (int)pNewArray;

@@ -6,9 +6,9 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The allocator's allocate: raw storage for _Count records, none built.
 	/// </summary>
-	internal static std.RecordNode* AllocateRecordNodes(std.NodeAllocator* allocator, uint _Count)
+	internal static std.basic_string* AllocateRecordNodes(std.RecordAllocator* allocator, uint _Count)
 	{
-		return (std.RecordNode*)@new(_Count * 28u);
+		return (std.basic_string*)@new(_Count * 28u);
 	}
 
 	/// <summary>

@@ -10,7 +10,7 @@ using Microsoft.VisualC;
 
 internal unsafe partial class Module1
 {
-	internal static void CopyInstructions(ATL.InstructionList.INSTRUCTION* pDest, ATL.InstructionList.INSTRUCTION* pSrc, uint nElements)
+	internal static void CopyInstructions(ATL.CAtlRegExp.INSTRUCTION* pDest, ATL.CAtlRegExp.INSTRUCTION* pSrc, uint nElements)
 	{
 		// Each instruction takes 8 bytes, so 10 elements move 80 bytes.
 		uint size = nElements * 8u;
@@ -120,22 +120,22 @@ internal unsafe partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		std.RecordNode* buffer = AllocateRecordNodes((std.NodeAllocator*)((nint)vector + 8), _Capacity);
+		std.basic_string* buffer = AllocateRecordNodes((std.RecordAllocator*)((nint)vector + 8), _Capacity);
 		*(int*)((nint)vector + 12) = (int)buffer;
 		*(int*)((nint)vector + 16) = (int)buffer;
 		*(int*)((nint)vector + 20) = (int)((int)_Capacity * 28 + (nint)buffer);
 		return true;
 	}
 
-	internal static void DestroyRecordRange(std.RecordVector* vector, std.RecordNode* _First, std.RecordNode* _Last)
+	internal static void DestroyRecordRange(std.RecordVector* vector, std.basic_string* _First, std.basic_string* _Last)
 	{
-		std.RecordNode* p = _First;
+		std.basic_string* p = _First;
 		if (_First != _Last)
 		{
 			do
 			{
 				DestroyElement(p);
-				p = (std.RecordNode*)((nint)p + 28);
+				p = (std.basic_string*)((nint)p + 28);
 			}
 			while (p != _Last);
 		}
@@ -148,14 +148,14 @@ internal unsafe partial class Module1
 		uint begin = (uint)(*(int*)((nint)vector + 12));
 		if (begin != 0)
 		{
-			std.RecordNode* last = (std.RecordNode*)(*(int*)((nint)vector + 16));
-			std.RecordNode* p = (std.RecordNode*)begin;
+			std.basic_string* last = (std.basic_string*)(*(int*)((nint)vector + 16));
+			std.basic_string* p = (std.basic_string*)begin;
 			if (p != last)
 			{
 				do
 				{
 					DestroyElement(p);
-					p = (std.RecordNode*)((nint)p + 28);
+					p = (std.basic_string*)((nint)p + 28);
 				}
 				while (p != last);
 			}
@@ -205,9 +205,9 @@ internal unsafe partial class Module1
 		*(int*)((nint)vector + 20) = 0;
 	}
 
-	internal static std.IteratorPair* GetRecordRange(std.RecordVector* vector, std.IteratorPair* result)
+	internal static std.RecordIterator* GetRecordRange(std.RecordVector* vector, std.RecordIterator* result)
 	{
-		std.RecordNode* first = (std.RecordNode*)(*(int*)((nint)vector + 12));
+		std.basic_string* first = (std.basic_string*)(*(int*)((nint)vector + 12));
 		*(int*)result = 0;
 		// A begin past end makes _invalid_parameter_noinfo run before the pair is filled.
 		if ((nuint)first > (uint)(*(int*)((nint)vector + 16)))
@@ -219,9 +219,9 @@ internal unsafe partial class Module1
 		return result;
 	}
 
-	internal static std.IteratorPair* GetRecordRangeEnd(std.RecordVector* vector, std.IteratorPair* result)
+	internal static std.RecordIterator* GetRecordRangeEnd(std.RecordVector* vector, std.RecordIterator* result)
 	{
-		std.RecordNode* last = (std.RecordNode*)(*(int*)((nint)vector + 16));
+		std.basic_string* last = (std.basic_string*)(*(int*)((nint)vector + 16));
 		*(int*)result = 0;
 		// Begin must not lie past end; otherwise _invalid_parameter_noinfo runs.
 		if ((uint)(*(int*)((nint)vector + 12)) > (nuint)last)
@@ -233,7 +233,7 @@ internal unsafe partial class Module1
 		return result;
 	}
 
-	internal static void DeallocateRecord(std.NodeAllocator* allocator, std.RecordNode* _Ptr, uint __unnamed001)
+	internal static void DeallocateRecord(std.RecordAllocator* allocator, std.basic_string* _Ptr, uint __unnamed001)
 	{
 		delete(_Ptr);
 	}
@@ -243,41 +243,41 @@ internal unsafe partial class Module1
 		delete(_Ptr);
 	}
 
-	internal static std.RecordNode* MoveRecordsForward(std.RecordNode* _First, std.RecordNode* _Last, std.RecordNode* _Dest)
+	internal static std.basic_string* MoveRecordsForward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
 	{
-		std.RecordNode* p;
+		std.basic_string* p;
 		// Returns the end of the destination range: _Dest plus the source length rounded down to
 		// whole 28-byte records, e.g. 3 records (84 bytes) gives _Dest + 84.
-		std.RecordNode* destEnd = (std.RecordNode*)(((nint)_Last - (nint)_First) / 28 * 28 + (nint)_Dest);
+		std.basic_string* destEnd = (std.basic_string*)(((nint)_Last - (nint)_First) / 28 * 28 + (nint)_Dest);
 		p = _First;
 		if (_First != _Last)
 		{
-			std.RecordNode* offset = (std.RecordNode*)((nint)_Dest - (nint)_First);
+			std.basic_string* offset = (std.basic_string*)((nint)_Dest - (nint)_First);
 			do
 			{
-				CopyElement((std.RecordNode*)((nint)offset + (nint)p), p);
-				p = (std.RecordNode*)((nint)p + 28);
+				CopyElement((std.basic_string*)((nint)offset + (nint)p), p);
+				p = (std.basic_string*)((nint)p + 28);
 			}
 			while (p != _Last);
 		}
 		return destEnd;
 	}
 
-	internal static std.RecordNode* MoveRecordsBackward(std.RecordNode* _First, std.RecordNode* _Last, std.RecordNode* _Dest)
+	internal static std.basic_string* MoveRecordsBackward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
 	{
-		std.RecordNode* p;
+		std.basic_string* p;
 		// Returns the start of the destination range, the records being copied last-to-first so
 		// that a destination overlapping the source's tail is written before it is read.
-		std.RecordNode* destBegin = (std.RecordNode*)((nint)_Dest - ((nint)_Last - (nint)_First) / 28 * 28);
+		std.basic_string* destBegin = (std.basic_string*)((nint)_Dest - ((nint)_Last - (nint)_First) / 28 * 28);
 		p = _Last;
 		if (_First != _Last)
 		{
-			std.RecordNode* offset = (std.RecordNode*)((nint)_Dest - (nint)_Last);
+			std.basic_string* offset = (std.basic_string*)((nint)_Dest - (nint)_Last);
 			do
 			{
 				// Steps back before copying, because _Last points one past the final record.
-				p = (std.RecordNode*)((nint)p - 28);
-				MoveElement((std.RecordNode*)((nint)offset + (nint)p), p);
+				p = (std.basic_string*)((nint)p - 28);
+				MoveElement((std.basic_string*)((nint)offset + (nint)p), p);
 			}
 			while (p != _First);
 		}
@@ -306,15 +306,15 @@ internal unsafe partial class Module1
 				// the front and the leftover tail records are destroyed.
 				if ((uint)rightCount <= (uint)count)
 				{
-					std.RecordNode* newEnd = MoveRecordsForward((std.RecordNode*)rightFirst, (std.RecordNode*)rightLast, (std.RecordNode*)first);
-					std.RecordNode* end = (std.RecordNode*)(*(int*)((nint)vector + 16));
-					std.RecordNode* p = newEnd;
+					std.basic_string* newEnd = MoveRecordsForward((std.basic_string*)rightFirst, (std.basic_string*)rightLast, (std.basic_string*)first);
+					std.basic_string* end = (std.basic_string*)(*(int*)((nint)vector + 16));
+					std.basic_string* p = newEnd;
 					if (newEnd != end)
 					{
 						do
 						{
 							DestroyElement(p);
-							p = (std.RecordNode*)((nint)p + 28);
+							p = (std.basic_string*)((nint)p + 28);
 						}
 						while (p != end);
 					}
@@ -337,8 +337,8 @@ internal unsafe partial class Module1
 					{
 						int rightBegin = *(int*)((nint)_Right + 12);
 						int rightMiddle = count * 28 + rightBegin;
-						MoveRecordsForward((std.RecordNode*)rightBegin, (std.RecordNode*)rightMiddle, (std.RecordNode*)first);
-						*(int*)((nint)vector + 16) = (int)CopyConstructStrings(vector, (std.RecordNode*)rightMiddle, (std.RecordNode*)(*(int*)((nint)_Right + 16)), (std.RecordNode*)(*(int*)((nint)vector + 16)));
+						MoveRecordsForward((std.basic_string*)rightBegin, (std.basic_string*)rightMiddle, (std.basic_string*)first);
+						*(int*)((nint)vector + 16) = (int)CopyConstructStrings(vector, (std.basic_string*)rightMiddle, (std.basic_string*)(*(int*)((nint)_Right + 16)), (std.basic_string*)(*(int*)((nint)vector + 16)));
 					}
 					else
 					{
@@ -346,14 +346,14 @@ internal unsafe partial class Module1
 						// block of exactly the source size is allocated.
 						if (first != 0)
 						{
-							std.RecordNode* lastRecord = (std.RecordNode*)last;
-							std.RecordNode* p = (std.RecordNode*)first;
+							std.basic_string* lastRecord = (std.basic_string*)last;
+							std.basic_string* p = (std.basic_string*)first;
 							if (p != lastRecord)
 							{
 								do
 								{
 									DestroyElement(p);
-									p = (std.RecordNode*)((nint)p + 28);
+									p = (std.basic_string*)((nint)p + 28);
 								}
 								while (p != lastRecord);
 							}
@@ -364,7 +364,7 @@ internal unsafe partial class Module1
 						// stays empty.
 						if (AllocateRecords(vector, newCapacity))
 						{
-							*(int*)((nint)vector + 16) = (int)CopyConstructStrings(vector, (std.RecordNode*)(*(int*)((nint)_Right + 12)), (std.RecordNode*)(*(int*)((nint)_Right + 16)), (std.RecordNode*)(*(int*)((nint)vector + 12)));
+							*(int*)((nint)vector + 16) = (int)CopyConstructStrings(vector, (std.basic_string*)(*(int*)((nint)_Right + 12)), (std.basic_string*)(*(int*)((nint)_Right + 16)), (std.basic_string*)(*(int*)((nint)vector + 12)));
 						}
 					}
 				}
@@ -373,10 +373,10 @@ internal unsafe partial class Module1
 		return vector;
 	}
 
-	internal static void ConstructRecord(std.NodeAllocator* allocator, std.RecordNode* _Ptr, std.RecordNode* _Val)
+	internal static void ConstructRecord(std.RecordAllocator* allocator, std.basic_string* _Ptr, std.basic_string* _Val)
 	{
 		void* place = _Ptr;
-		std.RecordNode* slot = _Ptr;
+		std.basic_string* slot = _Ptr;
 		bool constructed = false;
 		try
 		{
@@ -761,16 +761,16 @@ namespace std
 	[Microsoft.VisualC.DebugInfoInPDB]
 	[UnsafeValueType]
 	[Microsoft.VisualC.MiscellaneousBits(64)]
-	internal struct RecordNode
+	internal struct basic_string
 	{
 		[SpecialName]
-		unsafe public static void CopyFrom(RecordNode* self, RecordNode* other)
+		unsafe public static void CopyFrom(basic_string* self, basic_string* other)
 		{
 			Module1.ConstructStdString(self, other);
 		}
 
 		[SpecialName]
-		unsafe public static void Destroy(RecordNode* self)
+		unsafe public static void Destroy(basic_string* self)
 		{
 			Module1.DestroyElement(self);
 		}
@@ -782,16 +782,16 @@ namespace ATL
 	[Microsoft.VisualC.DebugInfoInPDB]
 	[Microsoft.VisualC.MiscellaneousBits(64)]
 	[NativeCppClass]
-	internal struct Handle
+	internal struct CStringT
 	{
 		[SpecialName]
-		unsafe public static void CopyFrom(Handle* self, Handle* other)
+		unsafe public static void CopyFrom(CStringT* self, CStringT* other)
 		{
 			Module1.ConstructStringHandle(self, other);
 		}
 
 		[SpecialName]
-		unsafe public static void Destroy(Handle* self)
+		unsafe public static void Destroy(CStringT* self)
 		{
 			Module1.DestroyStringHandle(self);
 		}
@@ -822,10 +822,10 @@ namespace std
 	[NativeCppClass]
 	[Microsoft.VisualC.DebugInfoInPDB]
 	[Microsoft.VisualC.MiscellaneousBits(64)]
-	internal struct NodeAllocator
+	internal struct RecordAllocator
 	{
 		[SpecialName]
-		unsafe public static void CopyFrom(NodeAllocator* self, NodeAllocator* other)
+		unsafe public static void CopyFrom(RecordAllocator* self, RecordAllocator* other)
 		{
 		}
 	}
@@ -844,10 +844,10 @@ namespace std
 [Microsoft.VisualC.MiscellaneousBits(64)]
 [Microsoft.VisualC.DebugInfoInPDB]
 [NativeCppClass]
-internal struct SyncHandle
+internal struct CSyncObject
 {
 	[SpecialName]
-	unsafe public static void Destroy(SyncHandle* self)
+	unsafe public static void Destroy(CSyncObject* self)
 	{
 		Module1.DestroySyncObject(self);
 	}

@@ -22,11 +22,11 @@ internal struct CCruiseReportProvider
 }
 
 /// <summary>
-/// One gcroot slot of the provider: a GCHandle to a string.
+/// A gcroot&lt;String^&gt; of the provider: one GCHandle to a string.
 /// </summary>
 [StructLayout(LayoutKind.Sequential, Size = 4)]
 [NativeCppClass]
-internal struct SqliteSettings
+internal struct GcRootString
 {
 }
 
@@ -41,11 +41,6 @@ internal struct CRuntimeClass
 [StructLayout(LayoutKind.Sequential, Size = 12)]
 [NativeCppClass]
 internal struct CApplicationException
-{
-}
-
-[NativeCppClass]
-internal struct CSyncObject
 {
 }
 

@@ -8,14 +8,14 @@ internal unsafe partial class Module1
 {
     // gcroot<String^> slots of the provider
 
-    internal static unsafe String GetGcRootString(SqliteSettings* pSlot)
+    internal static unsafe String GetGcRootString(GcRootString* pSlot)
     {
         IntPtr pTemp = (IntPtr)(*((Int32*)pSlot));
         System.Runtime.InteropServices.GCHandle ghSlot = (System.Runtime.InteropServices.GCHandle)pTemp;
         return (String)ghSlot.Target;
     }
 
-    internal static unsafe void SetGcRootString(SqliteSettings* pSlot, String sValue)
+    internal static unsafe void SetGcRootString(GcRootString* pSlot, String sValue)
     {
         IntPtr pTemp = (IntPtr)(*((Int32*)pSlot));
         System.Runtime.InteropServices.GCHandle ghSlot = (System.Runtime.InteropServices.GCHandle)pTemp;
@@ -48,7 +48,7 @@ internal unsafe partial class Module1
         catch (Exception err)
         {
             // A failed count (no such table) leaves the message in the status and counts 0 rows.
-            SetGcRootString((SqliteSettings*)clsProvider, err.Message);
+            SetGcRootString((GcRootString*)clsProvider, err.Message);
         } // catch (...)
         return nCount;
     }
@@ -60,7 +60,7 @@ internal unsafe partial class Module1
         System.Data.SQLite.SQLiteCommand command = null;
         try
         {
-            connection = new SQLiteConnection(GetGcRootString((SqliteSettings*)((byte*)clsProvider + 8)));
+            connection = new SQLiteConnection(GetGcRootString((GcRootString*)((byte*)clsProvider + 8)));
             connection.Open();
             command = new SQLiteCommand(connection);
 
@@ -81,7 +81,7 @@ internal unsafe partial class Module1
         catch (Exception err)
         {
             bStatus = false;
-            SetGcRootString((SqliteSettings*)clsProvider, err.Message);
+            SetGcRootString((GcRootString*)clsProvider, err.Message);
 
             if (connection != null && connection.State == ConnectionState.Open)
             {
@@ -115,7 +115,7 @@ internal unsafe partial class Module1
         // The module's exit function: this part keeps no native static object to destroy.
     }
 
-    internal static unsafe void DestroySyncObject(SyncHandle* pObject)
+    internal static unsafe void DestroySyncObject(CSyncObject* pObject)
     {
         // ~CSyncObject: the handle at 4 is let go; this part opens no Win32 handle to close.
         *((int*)pObject + 1) = 0;

@@ -5,11 +5,12 @@ using System.Runtime.InteropServices;
 namespace ATL
 {
     /// <summary>
-    /// A list of 8-byte instructions: buffer at 4, count at 8, and state in the ints up to 28.
+    /// The regular expression: its CAtlArray of 8-byte instructions at 4 (buffer at 4, count at
+    /// 8), and its state in the ints up to 28.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 32)]
     [NativeCppClass]
-    internal struct InstructionList
+    internal struct CAtlRegExp
     {
         [StructLayout(LayoutKind.Sequential, Size = 8)]
         [NativeCppClass]
@@ -19,7 +20,7 @@ namespace ATL
     }
 
     [NativeCppClass]
-    internal struct MatchList
+    internal struct CAtlREMatchContext
     {
         [NativeCppClass]
         internal struct MatchGroup
@@ -28,44 +29,48 @@ namespace ATL
     }
 
     /// <summary>
-    /// A pointer that the holder releases.
+    /// CAutoVectorPtr&lt;void*&gt;: a pointer to an array that Free deletes.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct ReferenceHandle
-    {
-    }
-
-    [StructLayout(LayoutKind.Sequential, Size = 4)]
-    [NativeCppClass]
-    internal struct ReferenceHandleAlt
+    internal struct CAutoVectorPtrOfPointers
     {
     }
 
     /// <summary>
-    /// An array: buffer at 0, size at 4, capacity at 8, grow-by at 12; 4-byte pointer elements.
+    /// CAutoVectorPtr&lt;CAtlREMatchContext::MatchGroup&gt;, the match context's groups.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential, Size = 4)]
+    [NativeCppClass]
+    internal struct CAutoVectorPtrOfMatchGroups
+    {
+    }
+
+    /// <summary>
+    /// CAtlArray&lt;void*&gt;: buffer at 0, size at 4, capacity at 8, grow-by at 12; 4-byte
+    /// pointer elements.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     [NativeCppClass]
-    internal struct PointerArray
+    internal struct CAtlArrayOfPointers
     {
     }
 
     /// <summary>
-    /// The same array with 8-byte instruction elements.
+    /// CAtlArray&lt;CAtlRegExp::INSTRUCTION&gt;: the same array with 8-byte instruction elements.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     [NativeCppClass]
-    internal struct InstructionArray
+    internal struct CAtlArrayOfInstructions
     {
     }
 
     /// <summary>
-    /// A CString slot read as its characters.
+    /// CStringT's base, whose GetString the phone check calls.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct CharData
+    internal struct CSimpleStringT
     {
     }
 }

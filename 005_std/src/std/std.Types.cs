@@ -5,7 +5,8 @@ using System.Runtime.InteropServices;
 namespace std
 {
     /// <summary>
-    /// A vector of 28-byte records: allocator at 8, begin at 12, end at 16, capacity end at 20.
+    /// A vector of 28-byte records (std::strings): allocator at 8, begin at 12, end at 16,
+    /// capacity end at 20.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
@@ -38,11 +39,11 @@ namespace std
     }
 
     /// <summary>
-    /// A checked iterator: its container at 0 and its position at 4.
+    /// A checked iterator into a RecordVector: its container at 0 and its position at 4.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)]
     [NativeCppClass]
-    internal struct IteratorPair
+    internal struct RecordIterator
     {
     }
 
