@@ -426,7 +426,7 @@ internal unsafe partial class Module1
         DestroyStringHandle((ATL.CStringT*)((byte*)pException + 8));
     }
 
-    internal static unsafe void CopyMemorySafe(void* _S1, uint _S1max, void* _S2, uint _N)
+    internal static unsafe void Checked_memcpy_s(void* _S1, uint _S1max, void* _S2, uint _N)
     {
         // A result of 0 or 80 counts as success; 12 throws a memory exception and any other code
         // throws an invalid-argument exception.
@@ -449,17 +449,17 @@ internal unsafe partial class Module1
         _atexit_m(&ModuleExitFunction);
     }
 
-    internal static unsafe int CompareBytes(sbyte* szLeft, sbyte* szRight, uint nCount)
+    internal static unsafe int Strncmp(sbyte* szLeft, sbyte* szRight, uint nCount)
     {
         return strncmp(szLeft, szRight, nCount);
     }
 
-    internal static unsafe int CompareBytesIgnoreCase(sbyte* szLeft, sbyte* szRight, uint nCount)
+    internal static unsafe int Strnicmp(sbyte* szLeft, sbyte* szRight, uint nCount)
     {
         return _strnicmp(szLeft, szRight, nCount);
     }
 
-    internal static unsafe sbyte* ToLowerInPlace(sbyte* sz, int nSize)
+    internal static unsafe sbyte* Strlwr(sbyte* sz, int nSize)
     {
         sbyte* p = null;
         // On success the same buffer is returned; the result is null only if an exception path
@@ -480,11 +480,11 @@ internal unsafe partial class Module1
         return p;
     }
 
-    internal static unsafe void FreeInstructionBuffer(ATL.CAtlRegExp* pList)
+    internal static unsafe void DestroyRegExp(ATL.CAtlRegExp* pRegExp)
     {
-        // The pointer is freed but not cleared, so the list must not be used or freed again
-        // afterwards.
-        uint uiPtr = (uint)*((int*)pList + 1);
+        // The instruction buffer is freed but not cleared, so the object must not be used or
+        // freed again afterwards.
+        uint uiPtr = (uint)*((int*)pRegExp + 1);
         if (uiPtr != 0)
         {
             free((void*)uiPtr);
@@ -509,53 +509,53 @@ internal unsafe partial class Module1
         return blIsOk;
     }
 
-    internal static unsafe void ReleaseReferenceHandle(ATL.CAutoVectorPtrOfPointers* pHandle)
+    internal static unsafe void FreeAutoVectorPtr(ATL.CAutoVectorPtrOfPointers* pAutoPtr)
     {
-        // The stored handle is released and then zeroed so a repeated release does not act on the
-        // same handle.
-        DeleteArray(*((int*)pHandle));
-        *((int*)pHandle) = 0;
+        // The array is deleted and the pointer then zeroed so a repeated Free does not delete the
+        // same array.
+        DeleteArray(*((int*)pAutoPtr));
+        *((int*)pAutoPtr) = 0;
     }
 
-    internal static unsafe void ReleaseReferenceHandle(ATL.CAutoVectorPtrOfMatchGroups* pHandle)
+    internal static unsafe void FreeAutoVectorPtr(ATL.CAutoVectorPtrOfMatchGroups* pAutoPtr)
     {
-        DeleteArray(*((int*)pHandle));
-        *((int*)pHandle) = 0;
+        DeleteArray(*((int*)pAutoPtr));
+        *((int*)pAutoPtr) = 0;
     }
 
-    internal static unsafe void ResetInstructionList(ATL.CAtlRegExp* pList)
+    internal static unsafe void ResetRegExp(ATL.CAtlRegExp* pRegExp)
     {
         // The buffer is freed and its pointer cleared so a second reset does not free it again.
-        uint uiPtr = (uint)*((int*)pList + 1);
+        uint uiPtr = (uint)*((int*)pRegExp + 1);
         if (uiPtr != 0)
         {
             free((void*)uiPtr);
-            *((int*)pList + 1) = 0;
+            *((int*)pRegExp + 1) = 0;
         }
 
-        *((int*)pList + 2) = 0;
-        *((int*)pList + 3) = 0;
-        *((int*)pList + 6) = 0;
-        *((int*)pList + 7) = 1;
-        *((int*)pList + 5) = 0;
-        *((int*)pList) = 0;
+        *((int*)pRegExp + 2) = 0;
+        *((int*)pRegExp + 3) = 0;
+        *((int*)pRegExp + 6) = 0;
+        *((int*)pRegExp + 7) = 1;
+        *((int*)pRegExp + 5) = 0;
+        *((int*)pRegExp) = 0;
     }
 
-    internal static unsafe ATL.CAtlRegExp.INSTRUCTION* GetInstructionAt(ATL.CAtlRegExp* pList, uint nIndex)
+    internal static unsafe ATL.CAtlRegExp.INSTRUCTION* GetInstructionAt(ATL.CAtlRegExp* pRegExp, uint nIndex)
     {
         // The index is checked against the stored element count; an index equal to the count is
         // already out of range.
-        if (nIndex >= (uint)*((int*)pList + 2))
+        if (nIndex >= (uint)*((int*)pRegExp + 2))
         {
             AtlThrow(-2147024809); // E_INVALIDARG
         }
         // Elements are 8 bytes apart, so index 5 is 40 bytes past the buffer start.
-        return (ATL.CAtlRegExp.INSTRUCTION*)(*((int*)pList + 1) + (int)(nIndex * 8u));
+        return (ATL.CAtlRegExp.INSTRUCTION*)(*((int*)pRegExp + 1) + (int)(nIndex * 8u));
     }
 
-    internal static unsafe ATL.CAtlREMatchContext.MatchGroup* GetMatchGroups(ATL.CAutoVectorPtrOfMatchGroups* pHandle)
+    internal static unsafe ATL.CAtlREMatchContext.MatchGroup* GetMatchGroups(ATL.CAutoVectorPtrOfMatchGroups* pAutoPtr)
     {
-        return (ATL.CAtlREMatchContext.MatchGroup*)*((int*)pHandle);
+        return (ATL.CAtlREMatchContext.MatchGroup*)*((int*)pAutoPtr);
     }
 
     internal static unsafe bool SetPointerArraySize(ATL.CAtlArrayOfPointers* pArray, uint nNewSize, int nGrowBy)

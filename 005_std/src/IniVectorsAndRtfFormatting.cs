@@ -38,7 +38,7 @@ internal unsafe partial class Module1
 		return 1;
 	}
 
-	internal static int InitCriticalSection(CCriticalSection* section)
+	internal static int CCriticalSectionInit(CCriticalSection* section)
 	{
 		try
 		{
@@ -52,7 +52,7 @@ internal unsafe partial class Module1
 		return 1;
 	}
 
-	internal static int EnterSection(CCriticalSection* section)
+	internal static int CCriticalSectionLock(CCriticalSection* section)
 	{
 		try
 		{
@@ -68,12 +68,12 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The timeout is ignored, so this waits with no limit.
 	/// </summary>
-	internal static int EnterSection(CCriticalSection* section, uint dwTimeout)
+	internal static int CCriticalSectionLock(CCriticalSection* section, uint dwTimeout)
 	{
-		return EnterSection(section);
+		return CCriticalSectionLock(section);
 	}
 
-	internal static int LeaveSection(CCriticalSection* section)
+	internal static int CCriticalSectionUnlock(CCriticalSection* section)
 	{
 		LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((nint)section + 8));
 		return 1;
