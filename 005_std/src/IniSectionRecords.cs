@@ -6,7 +6,7 @@ internal unsafe partial class Module1
 	/// <summary>
 	/// The allocator's allocate: raw storage for _Count records, none built.
 	/// </summary>
-	internal static std.basic_string* AllocateRecordNodes(std.RecordAllocator* allocator, uint _Count)
+	internal static std.basic_string* AllocateRecordStorage(std.RecordAllocator* allocator, uint _Count)
 	{
 		return (std.basic_string*)@new(_Count * 28u);
 	}

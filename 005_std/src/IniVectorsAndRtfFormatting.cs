@@ -120,7 +120,7 @@ internal unsafe partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		std.basic_string* buffer = AllocateRecordNodes((std.RecordAllocator*)((nint)vector + 8), _Capacity);
+		std.basic_string* buffer = AllocateRecordStorage((std.RecordAllocator*)((nint)vector + 8), _Capacity);
 		*(int*)((nint)vector + 12) = (int)buffer;
 		*(int*)((nint)vector + 16) = (int)buffer;
 		*(int*)((nint)vector + 20) = (int)((int)_Capacity * 28 + (nint)buffer);
@@ -205,11 +205,11 @@ internal unsafe partial class Module1
 		*(int*)((nint)vector + 20) = 0;
 	}
 
-	internal static std.RecordIterator* GetRecordRange(std.RecordVector* vector, std.RecordIterator* result)
+	internal static std.RecordIterator* GetRecordsBegin(std.RecordVector* vector, std.RecordIterator* result)
 	{
 		std.basic_string* first = (std.basic_string*)(*(int*)((nint)vector + 12));
 		*(int*)result = 0;
-		// A begin past end makes _invalid_parameter_noinfo run before the pair is filled.
+		// A begin past end makes _invalid_parameter_noinfo run before the iterator is filled.
 		if ((nuint)first > (uint)(*(int*)((nint)vector + 16)))
 		{
 			_invalid_parameter_noinfo();
@@ -219,7 +219,7 @@ internal unsafe partial class Module1
 		return result;
 	}
 
-	internal static std.RecordIterator* GetRecordRangeEnd(std.RecordVector* vector, std.RecordIterator* result)
+	internal static std.RecordIterator* GetRecordsEnd(std.RecordVector* vector, std.RecordIterator* result)
 	{
 		std.basic_string* last = (std.basic_string*)(*(int*)((nint)vector + 16));
 		*(int*)result = 0;
@@ -233,12 +233,12 @@ internal unsafe partial class Module1
 		return result;
 	}
 
-	internal static void DeallocateRecord(std.RecordAllocator* allocator, std.basic_string* _Ptr, uint __unnamed001)
+	internal static void DeallocateRecord(std.RecordAllocator* allocator, std.basic_string* _Ptr, uint _Count)
 	{
 		delete(_Ptr);
 	}
 
-	internal static void DeallocateSection(std.SectionAllocator* allocator, CIniFile.section* _Ptr, uint __unnamed001)
+	internal static void DeallocateSection(std.SectionAllocator* allocator, CIniFile.section* _Ptr, uint _Count)
 	{
 		delete(_Ptr);
 	}
@@ -401,7 +401,7 @@ internal unsafe partial class Module1
 		}
 	}
 
-	internal static CIniFile.section* CopySections(CIniFile.section* _First, CIniFile.section* _Last, CIniFile.section* _Dest, std.forward_iterator_tag __unnamed003, std._Nonscalar_ptr_iterator_tag __unnamed004, std._Range_checked_iterator_tag __unnamed005)
+	internal static CIniFile.section* CopySections(CIniFile.section* _First, CIniFile.section* _Last, CIniFile.section* _Dest, std.forward_iterator_tag _IterCat, std._Nonscalar_ptr_iterator_tag _PtrCat, std._Range_checked_iterator_tag _CheckedCat)
 	{
 		if (_First != _Last)
 		{
@@ -420,7 +420,7 @@ internal unsafe partial class Module1
 		return _Dest;
 	}
 
-	internal static CIniFile.section* CopySectionsBackward(CIniFile.section* _First, CIniFile.section* _Last, CIniFile.section* _Dest, std.forward_iterator_tag __unnamed003, std._Nonscalar_ptr_iterator_tag __unnamed004, std._Range_checked_iterator_tag __unnamed005)
+	internal static CIniFile.section* CopySectionsBackward(CIniFile.section* _First, CIniFile.section* _Last, CIniFile.section* _Dest, std.forward_iterator_tag _IterCat, std._Nonscalar_ptr_iterator_tag _PtrCat, std._Range_checked_iterator_tag _CheckedCat)
 	{
 		if (_First != _Last)
 		{
@@ -575,30 +575,30 @@ internal partial class CRtfCruiseReport
 	/// </summary>
 	private void MergeAllContent()
 	{
-		bool flag = true;
+		bool paste = true;
 		m_pIntroTextBox.SelectAll();
 		// The copy goes through the system clipboard, so whatever it held before is replaced.
 		m_pIntroTextBox.Copy();
 		m_pGlobalTextBox.Paste();
-		if (pasteXbtDeploymentsTextBox == flag)
+		if (pasteXbtDeploymentsTextBox == paste)
 		{
 			m_pXbtDeploymentsTextBox.SelectAll();
 			m_pXbtDeploymentsTextBox.Copy();
 			m_pGlobalTextBox.Paste();
 		}
-		if (pasteXbtDeploymentNotesTextBox == flag)
+		if (pasteXbtDeploymentNotesTextBox == paste)
 		{
 			m_pXbtDeploymentNotesTextBox.SelectAll();
 			m_pXbtDeploymentNotesTextBox.Copy();
 			m_pGlobalTextBox.Paste();
 		}
-		if (pasteBuoyDeploymentsTextBox == flag)
+		if (pasteBuoyDeploymentsTextBox == paste)
 		{
 			m_pBuoyDeploymentsTextBox.SelectAll();
 			m_pBuoyDeploymentsTextBox.Copy();
 			m_pGlobalTextBox.Paste();
 		}
-		if (pasteAdditionalInformationTextBox == flag)
+		if (pasteAdditionalInformationTextBox == paste)
 		{
 			m_pAdditionalInformationTextBox.SelectAll();
 			m_pAdditionalInformationTextBox.Copy();
