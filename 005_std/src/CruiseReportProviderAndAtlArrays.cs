@@ -183,11 +183,6 @@ internal unsafe partial class Module1
     {
         // The first field holds a GCHandle to the status text, which is overwritten with the
         // exception message on failure.
-        IntPtr pTemp = (IntPtr)(*((Int32*)(clsProvider)));
-        System.Runtime.InteropServices.GCHandle ghStatus = new System.Runtime.InteropServices.GCHandle();
-        ghStatus = (System.Runtime.InteropServices.GCHandle)pTemp;
-        String sStatus = (String)ghStatus.Target;
-
         bool blStatus = true;
 
         System.Data.SQLite.SQLiteConnection connection = null;
@@ -221,11 +216,6 @@ internal unsafe partial class Module1
 
     internal static unsafe bool TableExists(CSQLiteDataProvider* clsProvider, String sTableName)
     {
-        IntPtr pTemp = (IntPtr)(*((Int32*)(clsProvider)));
-        System.Runtime.InteropServices.GCHandle ghStatus = new System.Runtime.InteropServices.GCHandle();
-        ghStatus = (System.Runtime.InteropServices.GCHandle)pTemp;
-        String sStatus = (String)ghStatus.Target;
-
         bool blStatus = false;
 
         if (sTableName.Length > 0)
@@ -283,11 +273,6 @@ internal unsafe partial class Module1
 
     internal static unsafe System.Data.DataTable ExecuteQuery(CSQLiteDataProvider* clsProvider, String sql)
     {
-        IntPtr pTemp = (IntPtr)(*((Int32*)(clsProvider)));
-        System.Runtime.InteropServices.GCHandle ghStatus = new System.Runtime.InteropServices.GCHandle();
-        ghStatus = (System.Runtime.InteropServices.GCHandle)pTemp;
-        String sStatus = (String)ghStatus.Target;
-
         System.Data.DataTable dataBaseTable = new System.Data.DataTable();
         System.Data.SQLite.SQLiteConnection connection = null;
         System.Data.SQLite.SQLiteCommand command = null;
@@ -340,11 +325,6 @@ internal unsafe partial class Module1
 
     internal static unsafe int ExecuteNonQuery(CSQLiteDataProvider* clsProvider, String sql)
     {
-        IntPtr pTemp = (IntPtr)(*((Int32*)(clsProvider)));
-        System.Runtime.InteropServices.GCHandle ghStatus = new System.Runtime.InteropServices.GCHandle();
-        ghStatus = (System.Runtime.InteropServices.GCHandle)pTemp;
-        String sStatus = (String)ghStatus.Target;
-
         System.Data.SQLite.SQLiteConnection connection = null;
         System.Data.SQLite.SQLiteCommand command = null;
         int nStatus = 0;
