@@ -243,7 +243,7 @@ internal unsafe partial class Module1
 		delete(_Ptr);
 	}
 
-	internal static std.basic_string* MoveRecordsForward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
+	internal static std.basic_string* CopyRecordsForward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
 	{
 		std.basic_string* p;
 		// Returns the end of the destination range: _Dest plus the source length rounded down to
@@ -306,7 +306,7 @@ internal unsafe partial class Module1
 				// the front and the leftover tail records are destroyed.
 				if ((uint)rightCount <= (uint)count)
 				{
-					std.basic_string* newEnd = MoveRecordsForward((std.basic_string*)rightFirst, (std.basic_string*)rightLast, (std.basic_string*)first);
+					std.basic_string* newEnd = CopyRecordsForward((std.basic_string*)rightFirst, (std.basic_string*)rightLast, (std.basic_string*)first);
 					std.basic_string* end = (std.basic_string*)(*(int*)((nint)vector + 16));
 					std.basic_string* p = newEnd;
 					if (newEnd != end)
@@ -337,7 +337,7 @@ internal unsafe partial class Module1
 					{
 						int rightBegin = *(int*)((nint)_Right + 12);
 						int rightMiddle = count * 28 + rightBegin;
-						MoveRecordsForward((std.basic_string*)rightBegin, (std.basic_string*)rightMiddle, (std.basic_string*)first);
+						CopyRecordsForward((std.basic_string*)rightBegin, (std.basic_string*)rightMiddle, (std.basic_string*)first);
 						*(int*)((nint)vector + 16) = (int)CopyConstructStrings(vector, (std.basic_string*)rightMiddle, (std.basic_string*)(*(int*)((nint)_Right + 16)), (std.basic_string*)(*(int*)((nint)vector + 16)));
 					}
 					else
