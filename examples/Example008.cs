@@ -120,7 +120,7 @@ static unsafe class Example008
     var plot = *(part008::CLinePlot**) ((byte*) view + 260);
     float* axes = (float*) ((byte*) plot + 132);
     Console.WriteLine($"plot: {Module1.hfu(plot)} series, second '{Module1.GetStringText(Module1.hht(plot, 1))}', X axis {axes[0]}..{axes[1]} ticks every {axes[4]}, Y axis {axes[2]}..{axes[3]} ticks every {axes[5]}, {*(int*) ((byte*) view + 264)} divisions");
-    var cards = (part008::dv*) Module1.calloc(1, 20);
+    var cards = (part008::XbtCardDataArray*) Module1.calloc(1, 20);
     Module1.hlg(cards, 2, -1);
     var archive = new MemoryStream();
     var ar = (part008::CArchive*) Module1.calloc(1, 32);
@@ -128,11 +128,11 @@ static unsafe class Example008
     Module1.hle(cards, ar);
     archive.Position = 0;
     *(int*) ((byte*) ar + 24) = 1;
-    var loaded = (part008::dv*) Module1.calloc(1, 20);
+    var loaded = (part008::XbtCardDataArray*) Module1.calloc(1, 20);
     Module1.hle(loaded, ar);
     Console.WriteLine($"XBT cards: {archive.Length} bytes archived, {Module1.jdq(loaded)} cards loaded back");
     var mk21 = (part008::CMk21DllInterface*) Module1.calloc(1, 68);
-    var path = (part008::ATL.bh*) Module1.calloc(1, 4);
+    var path = (part008::ATL.CStringT*) Module1.calloc(1, 4);
     Module1.SetStringText(path, "MK21Interface.dll");
     Module1.hjv(mk21, path);
     byte* info = (byte*) Module1.calloc(1, 80);

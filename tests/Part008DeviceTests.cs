@@ -14,7 +14,7 @@ using CPlotData = part008::CPlotData;
 using CProfile = part008::CProfile;
 using CSerialMFC = part008::CSerialMFC;
 using CSQLiteDataProvider = part008::CSQLiteDataProvider;
-using CString = part008::ATL.bh;
+using CString = part008::ATL.CStringT;
 using CWnd = part008::CWnd;
 using CXbtDataRecorderApp = part008::CXbtDataRecorderApp;
 using CXbtDataRecorderDoc = part008::CXbtDataRecorderDoc;
@@ -24,7 +24,7 @@ using CXbtLauncherTube = part008::CXbtLauncherTube;
 using CXbtMetaDataDlg = part008::CXbtMetaDataDlg;
 using ListItem = part008::CTimeDropPlanDlg.ListItem;
 using TimeListItem = part008::CTimeDropPlanDlg.TimeListItem;
-using dv = part008::dv;
+using XbtCardDataArray = part008::XbtCardDataArray;
 
 /// <summary>008's devices, document, archives and profile plot (Module1.2 to Module1.5).</summary>
 public unsafe class Part008DeviceTests
@@ -135,7 +135,7 @@ public unsafe class Part008DeviceTests
   [Fact]
   public void XbtCardsAndTimeDropPlansGoToAnArchiveAndBack()
   {
-    var cards = (dv*) New(20);
+    var cards = (XbtCardDataArray*) New(20);
     Module1.hlg(cards, 3, -1);
     for (int i = 0; i < 120; i++)
       (*(byte**) ((byte*) cards + 4))[i] = (byte) (i * 7);
@@ -155,7 +155,7 @@ public unsafe class Part008DeviceTests
 
     stream.Position = 0;
     var load = Archive(stream, true);
-    var cards2 = (dv*) New(20);
+    var cards2 = (XbtCardDataArray*) New(20);
     var plan2 = (ListItem*) New(20);
     var times2 = (TimeListItem*) New(20);
     Module1.hle(cards2, load);
@@ -169,7 +169,7 @@ public unsafe class Part008DeviceTests
 
     // An archive that ends inside the elements throws endOfFile.
     var cut = new MemoryStream(stream.ToArray(), 0, 50);
-    Assert.StartsWith("Archive exception 3", Assert.ThrowsAny<Exception>(() => Module1.hle((dv*) New(20), Archive(cut, true))).Message);
+    Assert.StartsWith("Archive exception 3", Assert.ThrowsAny<Exception>(() => Module1.hle((XbtCardDataArray*) New(20), Archive(cut, true))).Message);
   }
 
   [Fact]

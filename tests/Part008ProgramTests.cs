@@ -6,7 +6,7 @@ using M = part008::Module1;
 using CDialog = part008::CDialog;
 using CArchive = part008::CArchive;
 using CStringArray = part008::CStringArray;
-using dy = part008::dy;
+using PositionDropPlanElementArray = part008::PositionDropPlanElementArray;
 using PlanElement = part008::CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT;
 
 /// <summary>
@@ -297,7 +297,7 @@ public unsafe class Part008ProgramTests
     public void PositionPlansAreSavedAndLoaded()
     {
         string file = Path.GetTempFileName();
-        var plan = (dy*)M.calloc(1u, 20u);
+        var plan = (PositionDropPlanElementArray*)M.calloc(1u, 20u);
         var steps = (CStringArray*)M.calloc(1u, 20u);
         var element = (PlanElement*)M.calloc(1u, 16u);
         string[] texts = { "45", "30.50", "N", "first leg" };
@@ -308,7 +308,7 @@ public unsafe class Part008ProgramTests
         M.hyr(plan, 1, element);
         var step = (int*)M.calloc(1u, 4u);
         M.SetStringText(step, "+0.5");
-        M.ibx(steps, (part008::ATL.bh*)step);
+        M.ibx(steps, (part008::ATL.CStringT*)step);
         using (var stream = File.Create(file))
         {
             CArchive* ar = Part008DeviceTests.Archive(stream, false);
@@ -316,7 +316,7 @@ public unsafe class Part008ProgramTests
             M.ibz(steps, ar);
         }
         Assert.Contains("first leg", File.ReadAllText(file));
-        var loadedPlan = (dy*)M.calloc(1u, 20u);
+        var loadedPlan = (PositionDropPlanElementArray*)M.calloc(1u, 20u);
         var loadedSteps = (CStringArray*)M.calloc(1u, 20u);
         using (var stream = File.OpenRead(file))
         {

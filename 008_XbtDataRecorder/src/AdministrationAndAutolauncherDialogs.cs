@@ -62,7 +62,7 @@ internal partial class Module1 {
     internal static unsafe void OnClearNotes(CAddDropNotesDlg* b) {
         // Empties the notes string, then pushes it back to the controls (save flag 0) so the edit
         // box clears too.
-        EmptyString((ATL.bm*)&b->mstrNotes);
+        EmptyString((ATL.CSimpleStringT*)&b->mstrNotes);
         UpdateData((CWnd*)b, 0);
     }
     internal static unsafe int PreTranslateMessage(CAddDropNotesDlg* b, tagMSG* pMsg) {
@@ -321,7 +321,7 @@ internal partial class Module1 {
         // Turning manual launch off clears the modem number, then writes the empty value back to
         // the dialog.
         if (b->miManualLaunch == 0) {
-            EmptyString((ATL.bm*)&b->mstrAutolauncherModemNumber);
+            EmptyString((ATL.CSimpleStringT*)&b->mstrAutolauncherModemNumber);
             UpdateData((CWnd*)b, 0);
         }
     }
@@ -334,17 +334,17 @@ internal partial class Module1 {
         return 0;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool AreNotEqual(ATL.bh* str1, ATL.bh* str2) {
+    internal static unsafe bool AreNotEqual(ATL.CStringT* str1, ATL.CStringT* str2) {
         bool result;
         // A compare result of 0 means equal; any other value, either sign, counts as not equal.
-        if (CompareStrings(str1, GetString((ATL.bm*)str2)) == 0)
+        if (CompareStrings(str1, GetString((ATL.CSimpleStringT*)str2)) == 0)
             result = false;
         else
             result = true;
         return result;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool AreNotEqual(ATL.bh* str1, sbyte* psz2) {
+    internal static unsafe bool AreNotEqual(ATL.CStringT* str1, sbyte* psz2) {
         bool result;
         if (CompareStrings(str1, psz2) == 0)
             result = false;
@@ -353,14 +353,14 @@ internal partial class Module1 {
         return result;
     }
     [System.Diagnostics.DebuggerStepThrough]
-    internal static unsafe void FreeHandle(gx* b) {
+    internal static unsafe void FreeHandle(GcRootStringSlot* b) {
         // The field holds a GCHandle stored as an integer. Freeing it and then zeroing the field
         // keeps GetString and a second free from using a stale handle.
         var pinnedHandle = (System.Runtime.InteropServices.GCHandle)new IntPtr(b->str);
         pinnedHandle.Free();
         b->str = 0;
     }
-    internal static unsafe string GetString(gx* b) {
+    internal static unsafe string GetString(GcRootStringSlot* b) {
         var pinnedHandle = (System.Runtime.InteropServices.GCHandle)new IntPtr(b->str);
         return (string)pinnedHandle.Target;
     }
@@ -408,7 +408,7 @@ internal partial class Module1 {
         return (int)(timeSpan / 60L - timeSpan / 3600L * 60L);
     }
     internal static unsafe long GetTimeSpan(ATL.CTimeSpan* b) => b->m_timeSpan;
-    internal static unsafe int Add(CStringArray* b, ATL.bh* newElement) {
+    internal static unsafe int Add(CStringArray* b, ATL.CStringT* newElement) {
         // The element is appended at the old size, so the index returned is where it landed.
         var index = b->m_nSize;
         SetAtGrow(b, index, newElement);
@@ -470,7 +470,7 @@ internal partial class Module1 {
         UpdateData((CWnd*)b, 1);
         // The open-response box is read-only only when this status check is true, and editable
         // otherwise.
-        if (IsStringEmpty((ATL.bm*)&b->mstrStatus)) {
+        if (IsStringEmpty((ATL.CSimpleStringT*)&b->mstrStatus)) {
             EnableWindow(&b->mEditOpenResponse, 0);
         } else {
             EnableWindow(&b->mEditOpenResponse, 1);
@@ -483,7 +483,7 @@ internal partial class Module1 {
         SendMessageA(((CWnd*)b)->_hWnd, 0x0028, (uint)wnd->_hWnd, 1);
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool AreEqual(ATL.bh* str1, sbyte* psz2) => CompareStrings(str1, psz2) == 0;
+    internal static unsafe bool AreEqual(ATL.CStringT* str1, sbyte* psz2) => CompareStrings(str1, psz2) == 0;
     internal static unsafe uint Count(std.bu* b) => (uint)(b->_Mylast - b->_Myfirst) / 44;
     /// <summary>
     /// CB_SELECTSTRING searches after nStartAfter (-1 searches the whole list) and returns the
@@ -500,7 +500,7 @@ internal partial class Module1 {
     /// atoi returns 0 for an empty or non-numeric entry, so 0 cannot be told apart from a bad
     /// entry.
     /// </summary>
-    internal static unsafe int GetAutolauncherModemNumber(CAutolauncherManualLaunchDlg* b) => atoi(GetString((ATL.bm*)&b->mstrAutolauncherModemNumber));
+    internal static unsafe int GetAutolauncherModemNumber(CAutolauncherManualLaunchDlg* b) => atoi(GetString((ATL.CSimpleStringT*)&b->mstrAutolauncherModemNumber));
     internal static unsafe uint GetUserErrorCount(CXbtAutolauncher* b) {
         var pAOM_RESULTS = b->mLaunchParams.mpOpenResults;
         return (uint)(pAOM_RESULTS->userErrors._Mylast - pAOM_RESULTS->userErrors._Myfirst) / 44;

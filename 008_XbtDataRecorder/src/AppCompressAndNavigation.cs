@@ -94,39 +94,39 @@ internal partial class Module1
         // directly between them. Any change to the CShip layout must be matched here.
         var target = (nint)ship;
         var from = (nint)source;
-        CopyStringHandle((ATL.bh*)(target + 12), (ATL.bh*)(from + 12));
-        CopyStringHandle((ATL.bh*)(target + 16), (ATL.bh*)(from + 16));
+        CopyStringHandle((ATL.CStringT*)(target + 12), (ATL.CStringT*)(from + 12));
+        CopyStringHandle((ATL.CStringT*)(target + 16), (ATL.CStringT*)(from + 16));
         ship->CruiseID = source->CruiseID;
-        CopyStringHandle((ATL.bh*)(target + 24), (ATL.bh*)(from + 24));
-        CopyStringHandle((ATL.bh*)(target + 28), (ATL.bh*)(from + 28));
-        CopyStringHandle((ATL.bh*)(target + 32), (ATL.bh*)(from + 32));
-        CopyStringHandle((ATL.bh*)(target + 36), (ATL.bh*)(from + 36));
-        CopyStringHandle((ATL.bh*)(target + 40), (ATL.bh*)(from + 40));
-        CopyStringHandle((ATL.bh*)(target + 44), (ATL.bh*)(from + 44));
-        CopyStringHandle((ATL.bh*)(target + 48), (ATL.bh*)(from + 48));
-        CopyStringHandle((ATL.bh*)(target + 52), (ATL.bh*)(from + 52));
-        CopyStringHandle((ATL.bh*)(target + 56), (ATL.bh*)(from + 56));
-        CopyStringHandle((ATL.bh*)(target + 60), (ATL.bh*)(from + 60));
-        CopyStringHandle((ATL.bh*)(target + 64), (ATL.bh*)(from + 64));
-        CopyStringHandle((ATL.bh*)(target + 68), (ATL.bh*)(from + 68));
-        CopyStringHandle((ATL.bh*)(target + 72), (ATL.bh*)(from + 72));
-        CopyStringHandle((ATL.bh*)(target + 76), (ATL.bh*)(from + 76));
-        CopyStringHandle((ATL.bh*)(target + 80), (ATL.bh*)(from + 80));
-        CopyStringHandle((ATL.bh*)(target + 84), (ATL.bh*)(from + 84));
+        CopyStringHandle((ATL.CStringT*)(target + 24), (ATL.CStringT*)(from + 24));
+        CopyStringHandle((ATL.CStringT*)(target + 28), (ATL.CStringT*)(from + 28));
+        CopyStringHandle((ATL.CStringT*)(target + 32), (ATL.CStringT*)(from + 32));
+        CopyStringHandle((ATL.CStringT*)(target + 36), (ATL.CStringT*)(from + 36));
+        CopyStringHandle((ATL.CStringT*)(target + 40), (ATL.CStringT*)(from + 40));
+        CopyStringHandle((ATL.CStringT*)(target + 44), (ATL.CStringT*)(from + 44));
+        CopyStringHandle((ATL.CStringT*)(target + 48), (ATL.CStringT*)(from + 48));
+        CopyStringHandle((ATL.CStringT*)(target + 52), (ATL.CStringT*)(from + 52));
+        CopyStringHandle((ATL.CStringT*)(target + 56), (ATL.CStringT*)(from + 56));
+        CopyStringHandle((ATL.CStringT*)(target + 60), (ATL.CStringT*)(from + 60));
+        CopyStringHandle((ATL.CStringT*)(target + 64), (ATL.CStringT*)(from + 64));
+        CopyStringHandle((ATL.CStringT*)(target + 68), (ATL.CStringT*)(from + 68));
+        CopyStringHandle((ATL.CStringT*)(target + 72), (ATL.CStringT*)(from + 72));
+        CopyStringHandle((ATL.CStringT*)(target + 76), (ATL.CStringT*)(from + 76));
+        CopyStringHandle((ATL.CStringT*)(target + 80), (ATL.CStringT*)(from + 80));
+        CopyStringHandle((ATL.CStringT*)(target + 84), (ATL.CStringT*)(from + 84));
         return ship;
     }
 
-    internal static unsafe void AdminInfoSetCruiseLine(CAdminInfo* info, ATL.bh* sCruiseLine)
+    internal static unsafe void AdminInfoSetCruiseLine(CAdminInfo* info, ATL.CStringT* sCruiseLine)
     {
         CopyStringHandle(&info->Cruiseline, sCruiseLine);
     }
 
-    internal static unsafe void AdminInfoSetCruiseName(CAdminInfo* info, ATL.bh* sCruiseName)
+    internal static unsafe void AdminInfoSetCruiseName(CAdminInfo* info, ATL.CStringT* sCruiseName)
     {
         CopyStringHandle(&info->CruiseName, sCruiseName);
     }
 
-    internal static unsafe void AdminInfoSetTransectNumber(CAdminInfo* info, ATL.bh* sTransectNumber)
+    internal static unsafe void AdminInfoSetTransectNumber(CAdminInfo* info, ATL.CStringT* sTransectNumber)
     {
         CopyStringHandle(&info->TransectNumber, sTransectNumber);
     }
@@ -161,17 +161,17 @@ internal partial class Module1
         info->bMAREP = *bMAREP;
     }
 
-    internal static unsafe void AppSetApplicationName(CAmverSeasApp* app, ATL.bh* sApplicationName)
+    internal static unsafe void AppSetApplicationName(CAmverSeasApp* app, ATL.CStringT* sApplicationName)
     {
         CopyStringHandle(&app->ApplicationName, sApplicationName);
     }
 
-    internal static unsafe void AppSetModuleVersion(CAmverSeasApp* app, ATL.bh* sModuleVersion)
+    internal static unsafe void AppSetModuleVersion(CAmverSeasApp* app, ATL.CStringT* sModuleVersion)
     {
         CopyStringHandle(&app->moduleVersion, sModuleVersion);
     }
 
-    internal static unsafe void AppSetTransmissionQueueDirectory(CAmverSeasApp* app, ATL.bh* sTransmissionQueueDirectory)
+    internal static unsafe void AppSetTransmissionQueueDirectory(CAmverSeasApp* app, ATL.CStringT* sTransmissionQueueDirectory)
     {
         CopyStringHandle(&app->transmissionQueueDirectory, sTransmissionQueueDirectory);
     }
@@ -186,7 +186,7 @@ internal partial class Module1
         return app->pAdminDataProvider;
     }
 
-    internal static unsafe void AppSetClassName(CAmverSeasApp* app, ATL.bh* sClassName)
+    internal static unsafe void AppSetClassName(CAmverSeasApp* app, ATL.CStringT* sClassName)
     {
         CopyStringHandle(&app->m_sClassName, sClassName);
     }
@@ -249,7 +249,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void AmverSeasDocSetErrorText(CAmverSeasDoc* doc, ATL.bh* sErrorText)
+    internal static unsafe void AmverSeasDocSetErrorText(CAmverSeasDoc* doc, ATL.CStringT* sErrorText)
     {
         CopyStringHandle(&doc->m_sErrorText, sErrorText);
     }
@@ -258,7 +258,7 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe void AmverSeasDocSetDirectory(CAmverSeasDoc* doc, ATL.bh* sDirectory)
+    internal static unsafe void AmverSeasDocSetDirectory(CAmverSeasDoc* doc, ATL.CStringT* sDirectory)
     {
         CopyStringHandle(&doc->m_sDirectory, sDirectory);
     }
@@ -565,10 +565,10 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe int GetProcessCount(ATL.bh* processName)
+    internal static unsafe int GetProcessCount(ATL.CStringT* processName)
     {
         // The name is matched without the ".exe" extension, and 0 means no process is running.
-        return Process.GetProcessesByName(new string(GetString((ATL.bm*)processName))).Length;
+        return Process.GetProcessesByName(new string(GetString((ATL.CSimpleStringT*)processName))).Length;
     }
 
     internal static unsafe double RhumbLineBearing(

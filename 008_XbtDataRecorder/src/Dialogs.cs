@@ -167,7 +167,7 @@ internal unsafe partial class Module1
 
     /// <summary>CArray&lt;POSITION_DROP_PLAN_ELEMENT&gt;::SetSize: the elements past the new size are
     /// destroyed, new ones hold four empty CStrings.</summary>
-    internal static void hyq(dy* array, int nNewSize, int nGrowBy)
+    internal static void hyq(PositionDropPlanElementArray* array, int nNewSize, int nGrowBy)
     {
         int size = *(int*)((nint)array + 8);
         ArraySetSize(array, nNewSize, nGrowBy, 16);

@@ -14,18 +14,18 @@ internal unsafe partial class Module1
     internal unsafe static int irz(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2308); }
     internal unsafe static void isa(CXbtDataRecorderDoc* doc, int* bRealTime) { *(int*)((nint)doc + 2308) = *bRealTime; }
     internal unsafe static void isc(FXY1036* elem) { isd((AgencyTableElem*)elem); }
-    internal unsafe static void isp(CXbtDataRecorderDoc* doc) { hjx(hls((bt*)((nint)doc + 1136))); }
+    internal unsafe static void isp(CXbtDataRecorderDoc* doc) { hjx(hls((CMk21MessageHandlerBase*)((nint)doc + 1136))); }
     /// <summary>
     /// The flag at offset 2308 is cleared only when no launch is in progress. During a launch it
     /// keeps its value.
     /// </summary>
     internal unsafe static void isr(CXbtDataRecorderDoc* doc, int* bDoingLaunch)
-	{ SetEvent(ihr((bw*)((nint)doc + 1160))); if (*bDoingLaunch == 0) { *(int*)((nint)doc + 2308) = 0; } }
+	{ SetEvent(ihr((CEvent*)((nint)doc + 1160))); if (*bDoingLaunch == 0) { *(int*)((nint)doc + 2308) = 0; } }
     internal unsafe static int ist(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2364); }
     internal unsafe static int isv(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2368); }
     internal unsafe static void isw(CXbtDataRecorderDoc* doc, int* iNumberOfAutolaunchers) { *(int*)((nint)doc + 2368) = *iNumberOfAutolaunchers; }
-    internal unsafe static void itf(CXbtDataRecorderDoc* doc, ATL.bh* sOperationStateBeforeStop)
-	{ CopyStringHandle((ATL.bh*)((nint)doc + 1156), sOperationStateBeforeStop); }
+    internal unsafe static void itf(CXbtDataRecorderDoc* doc, ATL.CStringT* sOperationStateBeforeStop)
+	{ CopyStringHandle((ATL.CStringT*)((nint)doc + 1156), sOperationStateBeforeStop); }
     internal unsafe static int iti(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2272); }
     internal unsafe static void itj(CXbtDataRecorderDoc* doc, int* iNoDataCollectedCounter) { *(int*)((nint)doc + 2272) = *iNoDataCollectedCounter; }
     internal unsafe static int itk(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2276); }
@@ -68,31 +68,31 @@ internal unsafe partial class Module1
 	{ int directoryIndex; int fileIndex; if (Directory.Exists(directoryName)) { string[] files = Directory.GetFiles(directoryName); fileIndex = 0;
 	if (files.Length > 0) { do { File.Delete(files[fileIndex]); fileIndex++; } while (fileIndex < files.Length); } string[] directories = Directory.GetDirectories(directoryName); directoryIndex = 0;
 	if (directories.Length > 0) { do { Directory.Delete(directories[directoryIndex], true); directoryIndex++; } while (directoryIndex < directories.Length); } } }
-    internal unsafe static void iya(CXbtDataRecorderDoc* doc, ATL.bh* sLaunchMethod)
-	{ CopyStringHandle((ATL.bh*)((nint)doc + 2376), sLaunchMethod); }
+    internal unsafe static void iya(CXbtDataRecorderDoc* doc, ATL.CStringT* sLaunchMethod)
+	{ CopyStringHandle((ATL.CStringT*)((nint)doc + 2376), sLaunchMethod); }
     internal unsafe static int iym(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 1000); }
     internal unsafe static void iyn(CXbtDataRecorderDoc* doc, int* bManualLaunch) { *(int*)((nint)doc + 1000) = *bManualLaunch; }
     internal unsafe static int iyo(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 1004); }
     internal unsafe static void iyp(CXbtDataRecorderDoc* doc, int* bLaunchingInCycle) { *(int*)((nint)doc + 1004) = *bLaunchingInCycle; }
-    internal unsafe static int izp(CXbtDataRecorderDoc* doc) { return kon((JJVV*)((nint)ihu((cf*)((nint)doc + 2264)) + 16)); }
+    internal unsafe static int izp(CXbtDataRecorderDoc* doc) { return kon((JJVV*)((nint)ihu((XbtDataManagerPtr*)((nint)doc + 2264)) + 16)); }
     /// <summary>
     /// Allocates a GCHandle with a null target and keeps it as a 32-bit int inside self. Each call
     /// needs exactly one matching jba, or the handle stays allocated.
     /// </summary>
     [DebuggerStepThrough]
-    internal unsafe static ne* jaz(ne* self) { IntPtr handle = (IntPtr)GCHandle.Alloc((object)null); *(int*)self = handle.ToInt32(); return self; }
+    internal unsafe static GcRootDataTable* jaz(GcRootDataTable* self) { IntPtr handle = (IntPtr)GCHandle.Alloc((object)null); *(int*)self = handle.ToInt32(); return self; }
     /// <summary>
     /// Frees the handle and zeroes the slot. The slot has to hold a live handle from jaz when this
     /// is called.
     /// </summary>
     [DebuggerStepThrough]
-    internal unsafe static void jba(ne* self) { GCHandle handle = (GCHandle)new IntPtr(*(int*)self); handle.Free(); *(int*)self = 0; }
+    internal unsafe static void jba(GcRootDataTable* self) { GCHandle handle = (GCHandle)new IntPtr(*(int*)self); handle.Free(); *(int*)self = 0; }
     /// <summary>
     /// Repoints the existing handle at the table. No new handle is allocated, so only the one jba
     /// from the jaz pairing is needed.
     /// </summary>
     [DebuggerStepThrough]
-    internal unsafe static ne* jbb(ne* self, DataTable t)
+    internal unsafe static GcRootDataTable* jbb(GcRootDataTable* self, DataTable t)
 	{ GCHandle handle = (GCHandle)new IntPtr(*(int*)self); handle.Target = (object)t; return self; }
     internal unsafe static void jbq(std.ni* self) { delete((void*)*(int*)self); } internal unsafe static void jbs(std.nk* self) { delete((void*)*(int*)self); }
     internal unsafe static void jbu(std.nm* self) { delete((void*)*(int*)self); } internal unsafe static void jbv(std.no* self) { delete((void*)*(int*)self); }
@@ -132,12 +132,12 @@ internal unsafe partial class Module1
     internal unsafe static void jdf(std.nj* self, float* _Ptr, uint count) { delete((void*)_Ptr); }
     internal unsafe static void jdj(std.nl* self, ky* _Ptr, uint count) { delete((void*)_Ptr); }
     internal unsafe static void jdm(std.nn* self, CProfile* _Ptr, uint count) { delete((void*)_Ptr); }
-    internal unsafe static int jdq(dv* self) { return *(int*)((nint)self + 8); }
+    internal unsafe static int jdq(XbtCardDataArray* self) { return *(int*)((nint)self + 8); }
     /// <summary>
     /// Each entry is 40 bytes. An index outside 0..count-1 throws through
     /// AfxThrowInvalidArgException instead of returning a pointer.
     /// </summary>
-    internal unsafe static XBTCARDDATA* jdr(dv* self, int nIndex) { if (nIndex >= 0 && nIndex < *(int*)((nint)self + 8)) { return (XBTCARDDATA*)(nIndex * 40 + *(int*)((nint)self + 4)); } AfxThrowInvalidArgException(); return null; }
+    internal unsafe static XBTCARDDATA* jdr(XbtCardDataArray* self, int nIndex) { if (nIndex >= 0 && nIndex < *(int*)((nint)self + 8)) { return (XBTCARDDATA*)(nIndex * 40 + *(int*)((nint)self + 4)); } AfxThrowInvalidArgException(); return null; }
     /// <summary>
     /// Copy-constructs each profile into _Dest in order and returns _Dest plus the same number of
     /// 12-byte elements. Because copying runs front to back, the ranges must not overlap with _Dest
@@ -174,23 +174,23 @@ internal unsafe partial class Module1
     /// 45xx to 66xx range only get a control binding. 1170 and 1251 are the two check boxes.
     /// </summary>
     internal unsafe static void jey(CXbtDataRecorderView* view, CDataExchange* pDX)
-	{ DDX_Control(pDX, 1007, (CWnd*)((nint)view + 428)); DDX_Text(pDX, 1007, (ATL.bh*)((nint)view + 512)); DDX_Control(pDX, 1008, (CWnd*)((nint)view + 516)); DDX_Text(pDX, 1008, (ATL.bh*)((nint)view + 600));
-	DDX_Control(pDX, 1010, (CWnd*)((nint)view + 604)); DDX_Text(pDX, 1010, (ATL.bh*)((nint)view + 688)); DDX_Control(pDX, 1011, (CWnd*)((nint)view + 692)); DDX_Text(pDX, 1011, (ATL.bh*)((nint)view + 776));
-	DDX_Control(pDX, 1013, (CWnd*)((nint)view + 780)); DDX_Text(pDX, 1013, (ATL.bh*)((nint)view + 864)); DDX_Control(pDX, 1015, (CWnd*)((nint)view + 868)); DDX_Text(pDX, 1015, (ATL.bh*)((nint)view + 952));
-	DDX_Control(pDX, 1016, (CWnd*)((nint)view + 956)); DDX_Text(pDX, 1016, (ATL.bh*)((nint)view + 1040)); DDX_Control(pDX, 1025, (CWnd*)((nint)view + 1044)); DDX_Text(pDX, 1025, (ATL.bh*)((nint)view + 1128));
-	DDX_Control(pDX, 1018, (CWnd*)((nint)view + 1132)); DDX_Text(pDX, 1018, (ATL.bh*)((nint)view + 1216)); DDX_Control(pDX, 1019, (CWnd*)((nint)view + 1220)); DDX_Text(pDX, 1019, (ATL.bh*)((nint)view + 1304));
-	DDX_Control(pDX, 1020, (CWnd*)((nint)view + 1308)); DDX_Text(pDX, 1020, (ATL.bh*)((nint)view + 1392)); DDX_Control(pDX, 1021, (CWnd*)((nint)view + 1396)); DDX_Text(pDX, 1021, (ATL.bh*)((nint)view + 1484));
-	DDX_Control(pDX, 1009, (CWnd*)((nint)view + 1488)); DDX_Text(pDX, 1009, (ATL.bh*)((nint)view + 1572)); DDX_Control(pDX, 1022, (CWnd*)((nint)view + 1576)); DDX_Text(pDX, 1022, (ATL.bh*)((nint)view + 1660));
-	DDX_Control(pDX, 1023, (CWnd*)((nint)view + 1664)); DDX_Text(pDX, 1023, (ATL.bh*)((nint)view + 1748)); DDX_Control(pDX, 1024, (CWnd*)((nint)view + 1752)); DDX_Text(pDX, 1024, (ATL.bh*)((nint)view + 1836));
-	DDX_Control(pDX, 1026, (CWnd*)((nint)view + 1840)); DDX_Text(pDX, 1026, (ATL.bh*)((nint)view + 1924)); DDX_Control(pDX, 1027, (CWnd*)((nint)view + 1928)); DDX_Text(pDX, 1027, (ATL.bh*)((nint)view + 2012));
-	DDX_Control(pDX, 1028, (CWnd*)((nint)view + 2016)); DDX_Text(pDX, 1028, (ATL.bh*)((nint)view + 2100)); DDX_Control(pDX, 1029, (CWnd*)((nint)view + 2104)); DDX_Control(pDX, 1031, (CWnd*)((nint)view + 2188));
+	{ DDX_Control(pDX, 1007, (CWnd*)((nint)view + 428)); DDX_Text(pDX, 1007, (ATL.CStringT*)((nint)view + 512)); DDX_Control(pDX, 1008, (CWnd*)((nint)view + 516)); DDX_Text(pDX, 1008, (ATL.CStringT*)((nint)view + 600));
+	DDX_Control(pDX, 1010, (CWnd*)((nint)view + 604)); DDX_Text(pDX, 1010, (ATL.CStringT*)((nint)view + 688)); DDX_Control(pDX, 1011, (CWnd*)((nint)view + 692)); DDX_Text(pDX, 1011, (ATL.CStringT*)((nint)view + 776));
+	DDX_Control(pDX, 1013, (CWnd*)((nint)view + 780)); DDX_Text(pDX, 1013, (ATL.CStringT*)((nint)view + 864)); DDX_Control(pDX, 1015, (CWnd*)((nint)view + 868)); DDX_Text(pDX, 1015, (ATL.CStringT*)((nint)view + 952));
+	DDX_Control(pDX, 1016, (CWnd*)((nint)view + 956)); DDX_Text(pDX, 1016, (ATL.CStringT*)((nint)view + 1040)); DDX_Control(pDX, 1025, (CWnd*)((nint)view + 1044)); DDX_Text(pDX, 1025, (ATL.CStringT*)((nint)view + 1128));
+	DDX_Control(pDX, 1018, (CWnd*)((nint)view + 1132)); DDX_Text(pDX, 1018, (ATL.CStringT*)((nint)view + 1216)); DDX_Control(pDX, 1019, (CWnd*)((nint)view + 1220)); DDX_Text(pDX, 1019, (ATL.CStringT*)((nint)view + 1304));
+	DDX_Control(pDX, 1020, (CWnd*)((nint)view + 1308)); DDX_Text(pDX, 1020, (ATL.CStringT*)((nint)view + 1392)); DDX_Control(pDX, 1021, (CWnd*)((nint)view + 1396)); DDX_Text(pDX, 1021, (ATL.CStringT*)((nint)view + 1484));
+	DDX_Control(pDX, 1009, (CWnd*)((nint)view + 1488)); DDX_Text(pDX, 1009, (ATL.CStringT*)((nint)view + 1572)); DDX_Control(pDX, 1022, (CWnd*)((nint)view + 1576)); DDX_Text(pDX, 1022, (ATL.CStringT*)((nint)view + 1660));
+	DDX_Control(pDX, 1023, (CWnd*)((nint)view + 1664)); DDX_Text(pDX, 1023, (ATL.CStringT*)((nint)view + 1748)); DDX_Control(pDX, 1024, (CWnd*)((nint)view + 1752)); DDX_Text(pDX, 1024, (ATL.CStringT*)((nint)view + 1836));
+	DDX_Control(pDX, 1026, (CWnd*)((nint)view + 1840)); DDX_Text(pDX, 1026, (ATL.CStringT*)((nint)view + 1924)); DDX_Control(pDX, 1027, (CWnd*)((nint)view + 1928)); DDX_Text(pDX, 1027, (ATL.CStringT*)((nint)view + 2012));
+	DDX_Control(pDX, 1028, (CWnd*)((nint)view + 2016)); DDX_Text(pDX, 1028, (ATL.CStringT*)((nint)view + 2100)); DDX_Control(pDX, 1029, (CWnd*)((nint)view + 2104)); DDX_Control(pDX, 1031, (CWnd*)((nint)view + 2188));
 	DDX_Control(pDX, 1033, (CWnd*)((nint)view + 2272)); DDX_Control(pDX, 1035, (CWnd*)((nint)view + 2356)); DDX_Control(pDX, 1037, (CWnd*)((nint)view + 2440)); DDX_Control(pDX, 1039, (CWnd*)((nint)view + 2524));
 	DDX_Control(pDX, 1041, (CWnd*)((nint)view + 2608)); DDX_Control(pDX, 1043, (CWnd*)((nint)view + 2692)); DDX_Control(pDX, 1052, (CWnd*)((nint)view + 3080)); DDX_Control(pDX, 1053, (CWnd*)((nint)view + 3164));
 	DDX_Control(pDX, 1054, (CWnd*)((nint)view + 3248)); DDX_Control(pDX, 1055, (CWnd*)((nint)view + 3332)); DDX_Control(pDX, 1056, (CWnd*)((nint)view + 3416)); DDX_Control(pDX, 1057, (CWnd*)((nint)view + 3500));
-	DDX_Control(pDX, 1172, (CWnd*)((nint)view + 3632)); DDX_Control(pDX, 1193, (CWnd*)((nint)view + 3716)); DDX_Control(pDX, 1192, (CWnd*)((nint)view + 3800)); DDX_Text(pDX, 1192, (ATL.bh*)((nint)view + 3884));
-	DDX_Control(pDX, 1194, (CWnd*)((nint)view + 3888)); DDX_Text(pDX, 1194, (ATL.bh*)((nint)view + 3972)); DDX_Control(pDX, 1204, (CWnd*)((nint)view + 3976)); DDX_Text(pDX, 1204, (ATL.bh*)((nint)view + 4060));
-	DDX_Control(pDX, 1173, (CWnd*)((nint)view + 4064)); DDX_Control(pDX, 1317, (CWnd*)((nint)view + 4148)); DDX_Text(pDX, 1317, (ATL.bh*)((nint)view + 4232)); DDX_Control(pDX, 1318, (CWnd*)((nint)view + 4236));
-	DDX_Control(pDX, 1047, (CWnd*)((nint)view + 4320)); DDX_Text(pDX, 1047, (ATL.bh*)((nint)view + 4404)); DDX_Control(pDX, 1235, (CWnd*)((nint)view + 4408)); DDX_Control(pDX, 1170, (CWnd*)((nint)view + 2992));
+	DDX_Control(pDX, 1172, (CWnd*)((nint)view + 3632)); DDX_Control(pDX, 1193, (CWnd*)((nint)view + 3716)); DDX_Control(pDX, 1192, (CWnd*)((nint)view + 3800)); DDX_Text(pDX, 1192, (ATL.CStringT*)((nint)view + 3884));
+	DDX_Control(pDX, 1194, (CWnd*)((nint)view + 3888)); DDX_Text(pDX, 1194, (ATL.CStringT*)((nint)view + 3972)); DDX_Control(pDX, 1204, (CWnd*)((nint)view + 3976)); DDX_Text(pDX, 1204, (ATL.CStringT*)((nint)view + 4060));
+	DDX_Control(pDX, 1173, (CWnd*)((nint)view + 4064)); DDX_Control(pDX, 1317, (CWnd*)((nint)view + 4148)); DDX_Text(pDX, 1317, (ATL.CStringT*)((nint)view + 4232)); DDX_Control(pDX, 1318, (CWnd*)((nint)view + 4236));
+	DDX_Control(pDX, 1047, (CWnd*)((nint)view + 4320)); DDX_Text(pDX, 1047, (ATL.CStringT*)((nint)view + 4404)); DDX_Control(pDX, 1235, (CWnd*)((nint)view + 4408)); DDX_Control(pDX, 1170, (CWnd*)((nint)view + 2992));
 	DDX_Check(pDX, 1170, (int*)((nint)view + 3076)); DDX_Control(pDX, 1251, (CWnd*)((nint)view + 2904)); DDX_Check(pDX, 1251, (int*)((nint)view + 2988));
 	DDX_Control(pDX, 1252, (CWnd*)((nint)view + 4512)); DDX_Control(pDX, 1253, (CWnd*)((nint)view + 4596)); DDX_Control(pDX, 1254, (CWnd*)((nint)view + 4680)); DDX_Control(pDX, 1255, (CWnd*)((nint)view + 4764));
 	DDX_Control(pDX, 1259, (CWnd*)((nint)view + 4848)); DDX_Control(pDX, 1260, (CWnd*)((nint)view + 4932)); DDX_Control(pDX, 1261, (CWnd*)((nint)view + 5016)); DDX_Control(pDX, 1262, (CWnd*)((nint)view + 5100));
@@ -200,8 +200,8 @@ internal unsafe partial class Module1
 	DDX_Control(pDX, 1277, (CWnd*)((nint)view + 6192)); DDX_Control(pDX, 1278, (CWnd*)((nint)view + 6276)); DDX_Control(pDX, 1279, (CWnd*)((nint)view + 6360)); DDX_Control(pDX, 1280, (CWnd*)((nint)view + 6444));
 	DDX_Control(pDX, 1281, (CWnd*)((nint)view + 6528)); DDX_Control(pDX, 1282, (CWnd*)((nint)view + 6612)); }
     internal unsafe static void jfa(CTextMessageProvider* provider) { CSQLiteDataProvider_Destroy((CSQLiteDataProvider*)provider); }
-    internal unsafe static void jfb(CXbtDataRecorderView* view, ATL.bh* sTitle, ATL.bh* sText)
-	{ if (!IsStringEmpty((ATL.bm*)sText)) { jez(view, sTitle, sText); } }
+    internal unsafe static void jfb(CXbtDataRecorderView* view, ATL.CStringT* sTitle, ATL.CStringT* sText)
+	{ if (!IsStringEmpty((ATL.CSimpleStringT*)sText)) { jez(view, sTitle, sText); } }
     /// <summary>
     /// Clears every profile, one by one, but only when the flag at doc offset 2308 (set by isa,
     /// read by irz) is zero. The count is recomputed from the vector's begin and end pointers after
@@ -223,14 +223,14 @@ internal unsafe partial class Module1
 	// Negative and too-large indexes are ignored.
 	items = iuo(*(CXbtDataRecorderDoc**)((nint)view + 84)); if ((int)wParam < (*(int*)((nint)items + 16) - *(int*)((nint)items + 12)) / 12) {
 	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), (int)wParam); } } } return 0; }
-    internal unsafe static int jfr(CXbtDataRecorderView* view) { return atoi(GetString((ATL.bm*)((nint)view + 4060))); }
+    internal unsafe static int jfr(CXbtDataRecorderView* view) { return atoi(GetString((ATL.CSimpleStringT*)((nint)view + 4060))); }
     /// <summary>
     /// Copies the tube fields one by one. The two string members go through CopyStringHandle instead of a raw
     /// copy, and the target is returned so that assignments can be chained.
     /// </summary>
     internal unsafe static CXbtLauncherTube* jfv(CXbtLauncherTube* target, CXbtLauncherTube* source)
-	{ *(int*)((nint)target + 12) = *(int*)((nint)source + 12); *(int*)((nint)target + 16) = *(int*)((nint)source + 16); *(int*)((nint)target + 20) = *(int*)((nint)source + 20); CopyStringHandle((ATL.bh*)((nint)target + 24), (ATL.bh*)((nint)source + 24));
-	CopyStringHandle((ATL.bh*)((nint)target + 28), (ATL.bh*)((nint)source + 28)); *(float*)((nint)target + 32) = *(float*)((nint)source + 32); *(float*)((nint)target + 36) = *(float*)((nint)source + 36); *(int*)((nint)target + 40) = *(int*)((nint)source + 40); return target; }
+	{ *(int*)((nint)target + 12) = *(int*)((nint)source + 12); *(int*)((nint)target + 16) = *(int*)((nint)source + 16); *(int*)((nint)target + 20) = *(int*)((nint)source + 20); CopyStringHandle((ATL.CStringT*)((nint)target + 24), (ATL.CStringT*)((nint)source + 24));
+	CopyStringHandle((ATL.CStringT*)((nint)target + 28), (ATL.CStringT*)((nint)source + 28)); *(float*)((nint)target + 32) = *(float*)((nint)source + 32); *(float*)((nint)target + 36) = *(float*)((nint)source + 36); *(int*)((nint)target + 40) = *(int*)((nint)source + 40); return target; }
     internal unsafe static int jgc(CXbtDataRecorderView* view, tagCREATESTRUCTA* cs) { return WndPreCreateWindow((CView*)view, cs); }
     /// <summary>
     /// This is a tick counter at offset 240. The work below runs on every 301st call, after which

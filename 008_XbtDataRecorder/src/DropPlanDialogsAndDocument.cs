@@ -11,50 +11,50 @@ internal unsafe partial class Module1 {
         CPositionDropPlanLongitudeDlg* cPositionDropPlanLongitudeDlg;
 
         CPositionDropPlanLongitudeDlg* cPositionDropPlanLongitudeDlg2 = (CPositionDropPlanLongitudeDlg*)((nint)b + 200);
-        DDX_Text(pDX, 1069, (ATL.bh*)cPositionDropPlanLongitudeDlg2);
-        DDV_MaxChars(pDX, (ATL.bh*)cPositionDropPlanLongitudeDlg2, 3);
+        DDX_Text(pDX, 1069, (ATL.CStringT*)cPositionDropPlanLongitudeDlg2);
+        DDV_MaxChars(pDX, (ATL.CStringT*)cPositionDropPlanLongitudeDlg2, 3);
         
         DDX_Control(pDX, 1070, (CWnd*)((nint)b + 204));
         // The minute text is capped at 5 characters.
         cPositionDropPlanLongitudeDlg = (CPositionDropPlanLongitudeDlg*)((nint)b + 288);
-        DDX_Text(pDX, 1070, (ATL.bh*)cPositionDropPlanLongitudeDlg);
-        DDV_MaxChars(pDX, (ATL.bh*)cPositionDropPlanLongitudeDlg, 5);
+        DDX_Text(pDX, 1070, (ATL.CStringT*)cPositionDropPlanLongitudeDlg);
+        DDV_MaxChars(pDX, (ATL.CStringT*)cPositionDropPlanLongitudeDlg, 5);
         
         DDX_Control(pDX, 1071, (CWnd*)((nint)b + 292));
-        DDX_Text(pDX, 1071, (ATL.bh*)((nint)b + 376));
+        DDX_Text(pDX, 1071, (ATL.CStringT*)((nint)b + 376));
         DDX_Control(pDX, 1204, (CWnd*)((nint)b + 380));
-        DDX_Text(pDX, 1204, (ATL.bh*)((nint)b + 464));
+        DDX_Text(pDX, 1204, (ATL.CStringT*)((nint)b + 464));
     }
     
     internal static unsafe AFX_MSGMAP* idg(CPositionDropPlanLongitudeDlg* b) {
         return idh();
     }
     
-    internal static unsafe void idj(CPositionDropPlanLongitudeDlg* b, ATL.bh* sLonDDD) {
-        CopyStringHandle((ATL.bh*)((nint)b + 200), sLonDDD);
+    internal static unsafe void idj(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sLonDDD) {
+        CopyStringHandle((ATL.CStringT*)((nint)b + 200), sLonDDD);
     }
     
-    internal static unsafe void idl(CPositionDropPlanLongitudeDlg* b, ATL.bh* sLonMMMM) {
-        CopyStringHandle((ATL.bh*)((nint)b + 288), sLonMMMM);
+    internal static unsafe void idl(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sLonMMMM) {
+        CopyStringHandle((ATL.CStringT*)((nint)b + 288), sLonMMMM);
     }
     
-    internal static unsafe void idn(CPositionDropPlanLongitudeDlg* b, ATL.bh* sLonDir) {
-        CopyStringHandle((ATL.bh*)((nint)b + 376), sLonDir);
+    internal static unsafe void idn(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sLonDir) {
+        CopyStringHandle((ATL.CStringT*)((nint)b + 376), sLonDir);
     }
     
-    internal static unsafe void idp(CPositionDropPlanLongitudeDlg* b, ATL.bh* sNote) {
-        CopyStringHandle((ATL.bh*)((nint)b + 464), sNote);
+    internal static unsafe void idp(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sNote) {
+        CopyStringHandle((ATL.CStringT*)((nint)b + 464), sNote);
     }
     
-    internal static unsafe void idq(CPositionDropPlanLongitudeDlg* b, ATL.bh* sOperation) {
-        CopyStringHandle((ATL.bh*)((nint)b + 468), sOperation);
+    internal static unsafe void idq(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sOperation) {
+        CopyStringHandle((ATL.CStringT*)((nint)b + 468), sOperation);
     }
     
     internal static unsafe void ids(CPositionDropPlanLongitudeDlg* b) {
         UpdateData((CWnd*)b, 1);
         // The dialog closes only when all three checks on the degree, minute and direction fields
         // return false. Otherwise it stays open.
-        if (!IsStringEmpty((ATL.bm*)((nint)b + 200)) && !IsStringEmpty((ATL.bm*)((nint)b + 288)) && !IsStringEmpty((ATL.bm*)((nint)b + 376))) {
+        if (!IsStringEmpty((ATL.CSimpleStringT*)((nint)b + 200)) && !IsStringEmpty((ATL.CSimpleStringT*)((nint)b + 288)) && !IsStringEmpty((ATL.CSimpleStringT*)((nint)b + 376))) {
             DialogOnOK((CDialog*)b);
         }
     }
@@ -77,7 +77,7 @@ internal unsafe partial class Module1 {
     
     internal static unsafe void ieo(CProbeTypeDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1042, (CWnd*)((nint)b + 140));
-        DDX_Text(pDX, 1042, (ATL.bh*)((nint)b + 224));
+        DDX_Text(pDX, 1042, (ATL.CStringT*)((nint)b + 224));
     }
     
     internal static unsafe int ier(CProbeTypeDlg* b) {
@@ -94,12 +94,12 @@ internal unsafe partial class Module1 {
         if (c != 0U) {
             delete(c);
             *(uint*) ((nint) b + 4) = 0;
-            EmptyString((ATL.bm*)b);
+            EmptyString((ATL.CSimpleStringT*)b);
         }
     }
     
-    internal static unsafe void iey(CProfile* b, ATL.bh* sName) {
-        CopyStringHandle((ATL.bh*)b, sName);
+    internal static unsafe void iey(CProfile* b, ATL.CStringT* sName) {
+        CopyStringHandle((ATL.CStringT*)b, sName);
     }
     
     /// <summary>
@@ -124,7 +124,7 @@ internal unsafe partial class Module1 {
         DDX_Text(
             pDX,
             1006,
-            (ATL.bh*)((nint)b + 200));
+            (ATL.CStringT*)((nint)b + 200));
         DDX_Control(
             pDX,
             1002,
@@ -137,8 +137,8 @@ internal unsafe partial class Module1 {
             (int*)byteP);
     }
     
-    internal static unsafe void ifl(CProfileResolutionDlg* b, ATL.bh* sProfileInfo) {
-        CopyStringHandle((ATL.bh*)((nint)b + 200), sProfileInfo);
+    internal static unsafe void ifl(CProfileResolutionDlg* b, ATL.CStringT* sProfileInfo) {
+        CopyStringHandle((ATL.CStringT*)((nint)b + 200), sProfileInfo);
     }
     
     internal static unsafe int ifm(CProfileResolutionDlg* b) {
@@ -172,13 +172,13 @@ internal unsafe partial class Module1 {
     
     internal static unsafe void ifu(CSetupInstrumentationDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1045, (CWnd*)((nint)b + 1008));
-        DDX_Text(pDX, 1045, (ATL.bh*)((nint)b + 1092));
+        DDX_Text(pDX, 1045, (ATL.CStringT*)((nint)b + 1092));
         DDX_Control(pDX, 1044, (CWnd*)((nint)b + 920));
-        DDX_Text(pDX, 1044, (ATL.bh*)((nint)b + 1004));
+        DDX_Text(pDX, 1044, (ATL.CStringT*)((nint)b + 1004));
         DDX_Control(pDX, 1042, (CWnd*)((nint)b + 832));
-        DDX_Text(pDX, 1042, (ATL.bh*)((nint)b + 916));
+        DDX_Text(pDX, 1042, (ATL.CStringT*)((nint)b + 916));
         DDX_Control(pDX, 1032, (CWnd*)((nint)b + 392));
-        DDX_Text(pDX, 1032, (ATL.bh*)((nint)b + 476));
+        DDX_Text(pDX, 1032, (ATL.CStringT*)((nint)b + 476));
         DDX_Control(pDX, 1034, (CWnd*)((nint)b + 568));
 
         byte* byteP = (byte*) ((nint)b + 652);
@@ -196,23 +196,23 @@ internal unsafe partial class Module1 {
             (int*)byteP2);
         
         DDX_Control(pDX, 1082, (CWnd*)((nint)b + 1096));
-        DDX_Text(pDX, 1082, (ATL.bh*)((nint)b + 1180));
+        DDX_Text(pDX, 1082, (ATL.CStringT*)((nint)b + 1180));
         DDX_Control(pDX, 1084, (CWnd*)((nint)b + 1184));
-        DDX_Text(pDX, 1084, (ATL.bh*)((nint)b + 1268));
+        DDX_Text(pDX, 1084, (ATL.CStringT*)((nint)b + 1268));
         DDX_Control(pDX, 1204, (CWnd*)((nint)b + 480));
-        DDX_Text(pDX, 1204, (ATL.bh*)((nint)b + 564));
+        DDX_Text(pDX, 1204, (ATL.CStringT*)((nint)b + 564));
         DDX_Control(pDX, 1339, (CWnd*)((nint)b + 1272));
-        DDX_Text(pDX, 1339, (ATL.bh*)((nint)b + 1356));
+        DDX_Text(pDX, 1339, (ATL.CStringT*)((nint)b + 1356));
         DDX_Control(pDX, 1205, (CWnd*)((nint)b + 1360));
         DDX_Control(pDX, 1349, (CWnd*)((nint)b + 1460));
         DDX_Control(pDX, 1342, (CWnd*)((nint)b + 1544));
         DDX_Control(pDX, 1341, (CWnd*)((nint)b + 1628));
-        DDX_Text(pDX, 1341, (ATL.bh*)((nint)b + 1712));
+        DDX_Text(pDX, 1341, (ATL.CStringT*)((nint)b + 1712));
         DDX_Control(pDX, 1319, (CWnd*)((nint)b + 1716));
         DDX_Control(pDX, 1321, (CWnd*)((nint)b + 216));
-        DDX_Text(pDX, 1321, (ATL.bh*)((nint)b + 300));
+        DDX_Text(pDX, 1321, (ATL.CStringT*)((nint)b + 300));
         DDX_Control(pDX, 1095, (CWnd*)((nint)b + 304));
-        DDX_Text(pDX, 1095, (ATL.bh*)((nint)b + 388));
+        DDX_Text(pDX, 1095, (ATL.CStringT*)((nint)b + 388));
         DDX_Control(pDX, 1379, (CWnd*)((nint)b + 744));
 
         byte* byteP3 = (byte*) ((nint)b + 828);
@@ -302,7 +302,7 @@ internal unsafe partial class Module1 {
     /// value from before the update.
     /// </summary>
     internal static unsafe void ihg(CSetupInstrumentationDlg* b) {
-        CopyStringHandle((ATL.bh*)((nint)b + 212), (ATL.bh*)((nint)b + 388));
+        CopyStringHandle((ATL.CStringT*)((nint)b + 212), (ATL.CStringT*)((nint)b + 388));
         UpdateData((CWnd*)b, 1);
     }
     
@@ -384,7 +384,7 @@ internal unsafe partial class Module1 {
         CDataExchange* pDX)
     {
         DDX_Control(pDX, 1338, (CWnd*)((nint)b + 116));
-        DDX_Text(pDX, 1338, (ATL.bh*)((nint)b + 200));
+        DDX_Text(pDX, 1338, (ATL.CStringT*)((nint)b + 200));
         DDX_Control(pDX, 1336, (CWnd*)((nint)b + 204));
         
         byte* byteP = (byte*) ((nint)b + 288);
@@ -423,7 +423,7 @@ internal unsafe partial class Module1 {
         UpdateData((CWnd*)b, 1);
         // The control at offset 292 is disabled when the check on the text at offset 200 returns
         // true, and enabled otherwise.
-        if (IsStringEmpty((ATL.bm*)((nint)b + 200)) == flag) {
+        if (IsStringEmpty((ATL.CSimpleStringT*)((nint)b + 200)) == flag) {
             EnableWindow((CWnd*)((nint)b + 292), 0);
         } else {
             EnableWindow((CWnd*)((nint)b + 292), 1);
@@ -436,23 +436,23 @@ internal unsafe partial class Module1 {
     
     internal static unsafe void ijy(CTerminationProbeDepthDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1047, (CWnd*)((nint)b + 116));
-        DDX_Text(pDX, 1047, (ATL.bh*)((nint)b + 200));
+        DDX_Text(pDX, 1047, (ATL.CStringT*)((nint)b + 200));
         DDX_Control(pDX, 1051, (CWnd*)((nint)b + 204));
-        DDX_Text(pDX, 1051, (ATL.bh*)((nint)b + 288));
+        DDX_Text(pDX, 1051, (ATL.CStringT*)((nint)b + 288));
         DDX_Control(pDX, 1050, (CWnd*)((nint)b + 292));
-        DDX_Text(pDX, 1050, (ATL.bh*)((nint)b + 376));
+        DDX_Text(pDX, 1050, (ATL.CStringT*)((nint)b + 376));
     }
     
     internal static unsafe AFX_MSGMAP* ijz(CTerminationProbeDepthDlg* b) {
         return ika();
     }
     
-    internal static unsafe void ikb(CTerminationProbeDepthDlg* b, ATL.bh* sProbeType) {
-        CopyStringHandle((ATL.bh*)((nint)b + 200), sProbeType);
+    internal static unsafe void ikb(CTerminationProbeDepthDlg* b, ATL.CStringT* sProbeType) {
+        CopyStringHandle((ATL.CStringT*)((nint)b + 200), sProbeType);
     }
     
-    internal static unsafe void ikc(CTerminationProbeDepthDlg* b, ATL.bh* sMaxAllowedDepth) {
-        CopyStringHandle((ATL.bh*)((nint)b + 288), sMaxAllowedDepth);
+    internal static unsafe void ikc(CTerminationProbeDepthDlg* b, ATL.CStringT* sMaxAllowedDepth) {
+        CopyStringHandle((ATL.CStringT*)((nint)b + 288), sMaxAllowedDepth);
     }
     
     internal static unsafe int ike(CTerminationProbeDepthDlg* b) {
@@ -676,11 +676,11 @@ internal unsafe partial class Module1 {
         DDX_Control(pDX, 1187, (CWnd*)((nint)b + 452));
         DDX_CBIndex(pDX, 1187, (int*)((nint)b + 536));
         DDX_Control(pDX, 1190, (CWnd*)((nint)b + 540));
-        DDX_Text(pDX, 1190, (ATL.bh*)((nint)b + 624));
+        DDX_Text(pDX, 1190, (ATL.CStringT*)((nint)b + 624));
         DDX_Control(pDX, 1194, (CWnd*)((nint)b + 628));
-        DDX_Text(pDX, 1194, (ATL.bh*)((nint)b + 712));
+        DDX_Text(pDX, 1194, (ATL.CStringT*)((nint)b + 712));
         DDX_Control(pDX, 1195, (CWnd*)((nint)b + 716));
-        DDX_Text(pDX, 1195, (ATL.bh*)((nint)b + 800));
+        DDX_Text(pDX, 1195, (ATL.CStringT*)((nint)b + 800));
         DDX_Control(pDX, 1193, (CWnd*)((nint)b + 804));
         DDX_Control(pDX, 1196, (CWnd*)((nint)b + 892));
         DDX_Control(pDX, 1197, (CWnd*)((nint)b + 980));
@@ -689,13 +689,13 @@ internal unsafe partial class Module1 {
         DDX_Radio(pDX, 1197, (int*)byteP);
 
         DDX_Control(pDX, 1199, (CWnd*)((nint)b + 1068));
-        DDX_Text(pDX, 1199, (ATL.bh*)((nint)b + 1152));
+        DDX_Text(pDX, 1199, (ATL.CStringT*)((nint)b + 1152));
         DDX_Control(pDX, 1200, (CWnd*)((nint)b + 1156));
-        DDX_Text(pDX, 1200, (ATL.bh*)((nint)b + 1240));
+        DDX_Text(pDX, 1200, (ATL.CStringT*)((nint)b + 1240));
         DDX_Control(pDX, 1201, (CWnd*)((nint)b + 1244));
-        DDX_Text(pDX, 1201, (ATL.bh*)((nint)b + 1328));
+        DDX_Text(pDX, 1201, (ATL.CStringT*)((nint)b + 1328));
         DDX_Control(pDX, 1202, (CWnd*)((nint)b + 1332));
-        DDX_Text(pDX, 1202, (ATL.bh*)((nint)b + 1416));
+        DDX_Text(pDX, 1202, (ATL.CStringT*)((nint)b + 1416));
         DDX_Control(pDX, 1170, (CWnd*)((nint)b + 1420));
 
         byte* byteP2 = (byte*) ((nint)b + 1504);
@@ -971,7 +971,7 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe void iqn(CMk21MessageHandler* b) {
-        hlr((bt*)b);
+        hlr((CMk21MessageHandlerBase*)b);
     }
     
     internal static unsafe void iqq(CSerialMFC* b) {

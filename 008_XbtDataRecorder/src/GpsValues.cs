@@ -262,9 +262,9 @@ internal partial class Module1
     }
 
 
-    internal static unsafe void kcm(CCourse* self, ATL.bh* sValue)
+    internal static unsafe void kcm(CCourse* self, ATL.CStringT* sValue)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 12), sValue);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sValue);
     }
 
 
@@ -286,7 +286,7 @@ internal partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static unsafe bool kcp(CCourse* self, CCourse* other)
     {
-        return CompareStrings((ATL.bh*)((byte*)self + 12), GetString((ATL.bm*)((byte*)other + 12))) != 0 || *(int*)((byte*)self + 16) != *(int*)((byte*)other + 16);
+        return CompareStrings((ATL.CStringT*)((byte*)self + 12), GetString((ATL.CSimpleStringT*)((byte*)other + 12))) != 0 || *(int*)((byte*)self + 16) != *(int*)((byte*)other + 16);
     }
 
 
@@ -297,7 +297,7 @@ internal partial class Module1
     {
         if (self != other)
         {
-            CopyStringHandle((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 12), (ATL.CStringT*)((byte*)other + 12));
             *(int*)((byte*)self + 16) = *(int*)((byte*)other + 16);
         }
         return self;
@@ -362,7 +362,7 @@ internal partial class Module1
         {
             equal = false;
         }
-        else if (CompareStrings((ATL.bh*)((byte*)self + 188), GetString((ATL.bh*)((byte*)other + 188))) != 0)
+        else if (CompareStrings((ATL.CStringT*)((byte*)self + 188), GetString((ATL.CStringT*)((byte*)other + 188))) != 0)
         {
             equal = false;
         }
@@ -395,28 +395,28 @@ internal partial class Module1
             kdx((CGpsDate*)((byte*)self + 128), (CGpsDate*)((byte*)other + 128));
             kft((CGpsTime*)((byte*)self + 156), (CGpsTime*)((byte*)other + 156));
             *(int*)((nint)self + 184) = *(int*)((nint)other + 184);
-            CopyStringHandle((ATL.bh*)((byte*)self + 188), (ATL.bh*)((byte*)other + 188));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 188), (ATL.CStringT*)((byte*)other + 188));
             *(int*)((nint)self + 192) = *(int*)((nint)other + 192);
         }
         return self;
     }
 
 
-    internal static unsafe void kdo(CGpsDate* self, ATL.bh* sDD)
+    internal static unsafe void kdo(CGpsDate* self, ATL.CStringT* sDD)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 12), sDD);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sDD);
     }
 
 
-    internal static unsafe void kdq(CGpsDate* self, ATL.bh* sMM)
+    internal static unsafe void kdq(CGpsDate* self, ATL.CStringT* sMM)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 16), sMM);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 16), sMM);
     }
 
 
-    internal static unsafe void kds(CGpsDate* self, ATL.bh* sYY)
+    internal static unsafe void kds(CGpsDate* self, ATL.CStringT* sYY)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 20), sYY);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 20), sYY);
     }
 
 
@@ -440,15 +440,15 @@ internal partial class Module1
     internal static unsafe bool kdv(CGpsDate* self, CGpsDate* other)
     {
         var equal = true;
-        if (CompareStrings((ATL.bh*)((byte*)self + 12), GetString((ATL.bm*)((byte*)other + 12))) != 0)
+        if (CompareStrings((ATL.CStringT*)((byte*)self + 12), GetString((ATL.CSimpleStringT*)((byte*)other + 12))) != 0)
         {
             equal = false;
         }
-        else if (CompareStrings((ATL.bh*)((byte*)self + 16), GetString((ATL.bm*)((byte*)other + 16))) != 0)
+        else if (CompareStrings((ATL.CStringT*)((byte*)self + 16), GetString((ATL.CSimpleStringT*)((byte*)other + 16))) != 0)
         {
             equal = false;
         }
-        else if (CompareStrings((ATL.bh*)((byte*)self + 20), GetString((ATL.bm*)((byte*)other + 20))) != 0)
+        else if (CompareStrings((ATL.CStringT*)((byte*)self + 20), GetString((ATL.CSimpleStringT*)((byte*)other + 20))) != 0)
         {
             equal = false;
         }
@@ -471,30 +471,30 @@ internal partial class Module1
     {
         if (self != other)
         {
-            CopyStringHandle((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
-            CopyStringHandle((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
-            CopyStringHandle((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 12), (ATL.CStringT*)((byte*)other + 12));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 16), (ATL.CStringT*)((byte*)other + 16));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 20), (ATL.CStringT*)((byte*)other + 20));
             *(int*)((nint)self + 24) = *(int*)((nint)other + 24);
         }
         return self;
     }
 
 
-    internal static unsafe void keb(CGpsLatitude* self, ATL.bh* sDD)
+    internal static unsafe void keb(CGpsLatitude* self, ATL.CStringT* sDD)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 12), sDD);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sDD);
     }
 
 
-    internal static unsafe void ked(CGpsLatitude* self, ATL.bh* sMM)
+    internal static unsafe void ked(CGpsLatitude* self, ATL.CStringT* sMM)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 16), sMM);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 16), sMM);
     }
 
 
-    internal static unsafe void kef(CGpsLatitude* self, ATL.bh* sCardinalPoint)
+    internal static unsafe void kef(CGpsLatitude* self, ATL.CStringT* sCardinalPoint)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 20), sCardinalPoint);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 20), sCardinalPoint);
     }
 
 
@@ -514,15 +514,15 @@ internal partial class Module1
     internal static unsafe bool kei(CGpsLatitude* self, CGpsLatitude* other)
     {
         var equal = true;
-        if (CompareStrings((ATL.bh*)((byte*)self + 12), GetString((ATL.bm*)((byte*)other + 12))) != 0)
+        if (CompareStrings((ATL.CStringT*)((byte*)self + 12), GetString((ATL.CSimpleStringT*)((byte*)other + 12))) != 0)
         {
             equal = false;
         }
-        else if (CompareStrings((ATL.bh*)((byte*)self + 16), GetString((ATL.bm*)((byte*)other + 16))) != 0)
+        else if (CompareStrings((ATL.CStringT*)((byte*)self + 16), GetString((ATL.CSimpleStringT*)((byte*)other + 16))) != 0)
         {
             equal = false;
         }
-        else if (CompareStrings((ATL.bh*)((byte*)self + 20), GetString((ATL.bm*)((byte*)other + 20))) != 0)
+        else if (CompareStrings((ATL.CStringT*)((byte*)self + 20), GetString((ATL.CSimpleStringT*)((byte*)other + 20))) != 0)
         {
             equal = false;
         }
@@ -545,30 +545,30 @@ internal partial class Module1
     {
         if (self != other)
         {
-            CopyStringHandle((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
-            CopyStringHandle((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
-            CopyStringHandle((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 12), (ATL.CStringT*)((byte*)other + 12));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 16), (ATL.CStringT*)((byte*)other + 16));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 20), (ATL.CStringT*)((byte*)other + 20));
             *(int*)((nint)self + 24) = *(int*)((nint)other + 24);
         }
         return self;
     }
 
 
-    internal static unsafe void keo(CGpsLongitude* self, ATL.bh* sDDD)
+    internal static unsafe void keo(CGpsLongitude* self, ATL.CStringT* sDDD)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 12), sDDD);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sDDD);
     }
 
 
-    internal static unsafe void keq(CGpsLongitude* self, ATL.bh* sMM)
+    internal static unsafe void keq(CGpsLongitude* self, ATL.CStringT* sMM)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 16), sMM);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 16), sMM);
     }
 
 
-    internal static unsafe void kes(CGpsLongitude* self, ATL.bh* sCardinalPoint)
+    internal static unsafe void kes(CGpsLongitude* self, ATL.CStringT* sCardinalPoint)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 20), sCardinalPoint);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 20), sCardinalPoint);
     }
 
 
@@ -588,15 +588,15 @@ internal partial class Module1
     internal static unsafe bool kev(CGpsLongitude* self, CGpsLongitude* other)
     {
         var equal = true;
-        if (CompareStrings((ATL.bh*)((byte*)self + 12), GetString((ATL.bm*)((byte*)other + 12))) != 0)
+        if (CompareStrings((ATL.CStringT*)((byte*)self + 12), GetString((ATL.CSimpleStringT*)((byte*)other + 12))) != 0)
         {
             equal = false;
         }
-        else if (CompareStrings((ATL.bh*)((byte*)self + 16), GetString((ATL.bm*)((byte*)other + 16))) != 0)
+        else if (CompareStrings((ATL.CStringT*)((byte*)self + 16), GetString((ATL.CSimpleStringT*)((byte*)other + 16))) != 0)
         {
             equal = false;
         }
-        else if (CompareStrings((ATL.bh*)((byte*)self + 20), GetString((ATL.bm*)((byte*)other + 20))) != 0)
+        else if (CompareStrings((ATL.CStringT*)((byte*)self + 20), GetString((ATL.CSimpleStringT*)((byte*)other + 20))) != 0)
         {
             equal = false;
         }
@@ -619,9 +619,9 @@ internal partial class Module1
     {
         if (self != other)
         {
-            CopyStringHandle((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
-            CopyStringHandle((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
-            CopyStringHandle((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 12), (ATL.CStringT*)((byte*)other + 12));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 16), (ATL.CStringT*)((byte*)other + 16));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 20), (ATL.CStringT*)((byte*)other + 20));
             *(int*)((nint)self + 24) = *(int*)((nint)other + 24);
         }
         return self;
@@ -693,21 +693,21 @@ internal partial class Module1
     }
 
 
-    internal static unsafe void kfk(CGpsTime* self, ATL.bh* sHH)
+    internal static unsafe void kfk(CGpsTime* self, ATL.CStringT* sHH)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 12), sHH);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sHH);
     }
 
 
-    internal static unsafe void kfm(CGpsTime* self, ATL.bh* sMM)
+    internal static unsafe void kfm(CGpsTime* self, ATL.CStringT* sMM)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 16), sMM);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 16), sMM);
     }
 
 
-    internal static unsafe void kfo(CGpsTime* self, ATL.bh* sSS)
+    internal static unsafe void kfo(CGpsTime* self, ATL.CStringT* sSS)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 20), sSS);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 20), sSS);
     }
 
 
@@ -727,15 +727,15 @@ internal partial class Module1
     internal static unsafe bool kfr(CGpsTime* self, CGpsTime* other)
     {
         var equal = true;
-        if (CompareStrings((ATL.bh*)((byte*)self + 12), GetString((ATL.bm*)((byte*)other + 12))) != 0)
+        if (CompareStrings((ATL.CStringT*)((byte*)self + 12), GetString((ATL.CSimpleStringT*)((byte*)other + 12))) != 0)
         {
             equal = false;
         }
-        else if (CompareStrings((ATL.bh*)((byte*)self + 16), GetString((ATL.bm*)((byte*)other + 16))) != 0)
+        else if (CompareStrings((ATL.CStringT*)((byte*)self + 16), GetString((ATL.CSimpleStringT*)((byte*)other + 16))) != 0)
         {
             equal = false;
         }
-        else if (CompareStrings((ATL.bh*)((byte*)self + 20), GetString((ATL.bm*)((byte*)other + 20))) != 0)
+        else if (CompareStrings((ATL.CStringT*)((byte*)self + 20), GetString((ATL.CSimpleStringT*)((byte*)other + 20))) != 0)
         {
             equal = false;
         }
@@ -758,24 +758,24 @@ internal partial class Module1
     {
         if (self != other)
         {
-            CopyStringHandle((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
-            CopyStringHandle((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
-            CopyStringHandle((ATL.bh*)((byte*)self + 20), (ATL.bh*)((byte*)other + 20));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 12), (ATL.CStringT*)((byte*)other + 12));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 16), (ATL.CStringT*)((byte*)other + 16));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 20), (ATL.CStringT*)((byte*)other + 20));
             *(int*)((nint)self + 24) = *(int*)((nint)other + 24);
         }
         return self;
     }
 
 
-    internal static unsafe void kfx(CSpeed* self, ATL.bh* sValue)
+    internal static unsafe void kfx(CSpeed* self, ATL.CStringT* sValue)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 12), sValue);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sValue);
     }
 
 
-    internal static unsafe void kfy(CSpeed* self, ATL.bh* sUnitOfMeasurement)
+    internal static unsafe void kfy(CSpeed* self, ATL.CStringT* sUnitOfMeasurement)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 16), sUnitOfMeasurement);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 16), sUnitOfMeasurement);
     }
 
 
@@ -798,11 +798,11 @@ internal partial class Module1
     internal static unsafe bool kgb(CSpeed* self, CSpeed* other)
     {
         var equal = true;
-        if (CompareStrings((ATL.bh*)((byte*)self + 12), GetString((ATL.bm*)((byte*)other + 12))) != 0)
+        if (CompareStrings((ATL.CStringT*)((byte*)self + 12), GetString((ATL.CSimpleStringT*)((byte*)other + 12))) != 0)
         {
             equal = false;
         }
-        else if (CompareStrings((ATL.bh*)((byte*)self + 16), GetString((ATL.bm*)((byte*)other + 16))) != 0)
+        else if (CompareStrings((ATL.CStringT*)((byte*)self + 16), GetString((ATL.CSimpleStringT*)((byte*)other + 16))) != 0)
         {
             equal = false;
         }
@@ -825,8 +825,8 @@ internal partial class Module1
     {
         if (self != other)
         {
-            CopyStringHandle((ATL.bh*)((byte*)self + 12), (ATL.bh*)((byte*)other + 12));
-            CopyStringHandle((ATL.bh*)((byte*)self + 16), (ATL.bh*)((byte*)other + 16));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 12), (ATL.CStringT*)((byte*)other + 12));
+            CopyStringHandle((ATL.CStringT*)((byte*)self + 16), (ATL.CStringT*)((byte*)other + 16));
             *(int*)((nint)self + 20) = *(int*)((nint)other + 20);
         }
         return self;
@@ -1040,7 +1040,7 @@ internal partial class Module1
     /// </summary>
     internal static unsafe int khz(CMyDateTimeCtrl* self, sbyte* pstrFormat)
     {
-        SetStringText((ATL.bh*)((byte*)self + 96), new string(pstrFormat));
+        SetStringText((ATL.CStringT*)((byte*)self + 96), new string(pstrFormat));
         return SendMessageA(*(int*)((byte*)self + 32), 4101u, 0u, pstrFormat);
     }
 
@@ -1091,9 +1091,9 @@ internal partial class Module1
     }
 
 
-    internal static unsafe void kik(CAdminInfoDecoder* self, ATL.bh* sAdminInfoString)
+    internal static unsafe void kik(CAdminInfoDecoder* self, ATL.CStringT* sAdminInfoString)
     {
-        CopyStringHandle((ATL.bh*)((byte*)self + 12), sAdminInfoString);
+        CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sAdminInfoString);
     }
 
 

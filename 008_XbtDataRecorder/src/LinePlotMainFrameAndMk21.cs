@@ -384,15 +384,15 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe int hjq(a.kg* _Dest, sbyte* _Format, sbyte* _Args)
+    internal static unsafe int hjq(CharArray256* _Dest, sbyte* _Format, sbyte* _Args)
     {
         // The output buffer is limited to 256 bytes, including the terminator.
         return vsprintf_s((sbyte*)_Dest, 256u, _Format, _Args);
     }
 
-    internal static unsafe void hjv(CMk21DllInterface* b, ATL.bh* sLibraryPath)
+    internal static unsafe void hjv(CMk21DllInterface* b, ATL.CStringT* sLibraryPath)
     {
-        CopyStringHandle((ATL.bh*)((byte*)b + 52), sLibraryPath);
+        CopyStringHandle((ATL.CStringT*)((byte*)b + 52), sLibraryPath);
     }
 
     internal static unsafe int hjw(CMk21DllInterface* b)
@@ -414,7 +414,7 @@ internal partial class Module1
 
     internal static unsafe void hkd(t_MK21Error* b)
     {
-        DestroyStringHandle((ATL.bh*)((byte*)b + 4));
+        DestroyStringHandle((ATL.CStringT*)((byte*)b + 4));
     }
 
     internal static unsafe int hkg(CMk21DllInterface* b, MK21InfoRec* pMK21Info)
@@ -488,7 +488,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void hlb(dv* b)
+    internal static unsafe void hlb(XbtCardDataArray* b)
     {
         // Frees the memory block only when a handle is present, then zeroes the handle and both
         // size fields, so a second call is harmless.
@@ -502,7 +502,7 @@ internal partial class Module1
         *(int*)((byte*)b + 8) = 0;
     }
 
-    internal static unsafe void hle(dv* b, CArchive* c)
+    internal static unsafe void hle(XbtCardDataArray* b, CArchive* c)
     {
         // Bit 0 of the archive mode means loading. On store the count is written first; on load it
         // is read first and the array resized to it before any elements are read.
@@ -602,15 +602,15 @@ internal partial class Module1
     internal static unsafe void hln(CMK21DriverInfoDlg* b, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1204, (CWnd*)((byte*)b + 116));
-        DDX_Text(pDX, 1204, (ATL.bh*)((byte*)b + 200));
+        DDX_Text(pDX, 1204, (ATL.CStringT*)((byte*)b + 200));
         DDX_Control(pDX, 1205, (CWnd*)((byte*)b + 204));
-        DDX_Text(pDX, 1205, (ATL.bh*)((byte*)b + 288));
+        DDX_Text(pDX, 1205, (ATL.CStringT*)((byte*)b + 288));
         DDX_Control(pDX, 1206, (CWnd*)((byte*)b + 292));
-        DDX_Text(pDX, 1206, (ATL.bh*)((byte*)b + 376));
+        DDX_Text(pDX, 1206, (ATL.CStringT*)((byte*)b + 376));
         DDX_Control(pDX, 1207, (CWnd*)((byte*)b + 380));
-        DDX_Text(pDX, 1207, (ATL.bh*)((byte*)b + 464));
+        DDX_Text(pDX, 1207, (ATL.CStringT*)((byte*)b + 464));
         DDX_Control(pDX, 1208, (CWnd*)((byte*)b + 468));
-        DDX_Text(pDX, 1208, (ATL.bh*)((byte*)b + 552));
+        DDX_Text(pDX, 1208, (ATL.CStringT*)((byte*)b + 552));
     }
 
     internal static unsafe void hlz(CWaitCursor* b)
@@ -628,11 +628,11 @@ internal partial class Module1
         DDX_Control(pDX, 1360, (CWnd*)((byte*)b + 200));
         DDX_Radio(pDX, 1360, (int*)((byte*)b + 284));
         DDX_Control(pDX, 1346, (CWnd*)((byte*)b + 288));
-        DDX_Text(pDX, 1346, (ATL.bh*)((byte*)b + 372));
+        DDX_Text(pDX, 1346, (ATL.CStringT*)((byte*)b + 372));
         DDX_Control(pDX, 1327, (CWnd*)((byte*)b + 376));
-        DDX_Text(pDX, 1327, (ATL.bh*)((byte*)b + 488));
+        DDX_Text(pDX, 1327, (ATL.CStringT*)((byte*)b + 488));
         DDX_Control(pDX, 1348, (CWnd*)((byte*)b + 492));
-        DDX_Text(pDX, 1348, (ATL.bh*)((byte*)b + 576));
+        DDX_Text(pDX, 1348, (ATL.CStringT*)((byte*)b + 576));
         DDX_Control(pDX, 1351, (CWnd*)((byte*)b + 580));
         DDX_Control(pDX, 1352, (CWnd*)((byte*)b + 796));
         DDX_Control(pDX, 1353, (CWnd*)((byte*)b + 880));
@@ -656,7 +656,7 @@ internal partial class Module1
         // The OK control is checked only when the radio selection is the second option, index 1.
         if (*(int*)((byte*)b + 284) == 1)
         {
-            ATL.bm* editCtrl = (ATL.bm*)((byte*)b + 488);
+            ATL.CSimpleStringT* editCtrl = (ATL.CSimpleStringT*)((byte*)b + 488);
 
             // OK is enabled only when the edit field is not empty and IsValidIpAddress accepts its text.
             if (IsStringEmpty(editCtrl) != val && IsValidIpAddress(new string(GetString(editCtrl))))
@@ -744,10 +744,10 @@ internal partial class Module1
     internal static unsafe void hpu(CModelessMsgDlg* b, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1176, (CWnd*)((byte*)b + 120));
-        DDX_Text(pDX, 1176, (ATL.bh*)((byte*)b + 204));
+        DDX_Text(pDX, 1176, (ATL.CStringT*)((byte*)b + 204));
         // The window title is set from the stored title each time data exchange runs, in either
         // direction.
-        SetWindowText((CWnd*)b, GetString((ATL.bm*)((byte*)b + 208)));
+        SetWindowText((CWnd*)b, GetString((ATL.CSimpleStringT*)((byte*)b + 208)));
     }
 
     internal static unsafe AFX_MSGMAP* hpv(CModelessMsgDlg* b)
@@ -755,14 +755,14 @@ internal partial class Module1
         return hpw();
     }
 
-    internal static unsafe void hpx(CModelessMsgDlg* b, ATL.bh* sText)
+    internal static unsafe void hpx(CModelessMsgDlg* b, ATL.CStringT* sText)
     {
-        CopyStringHandle((ATL.bh*)((byte*)b + 204), sText);
+        CopyStringHandle((ATL.CStringT*)((byte*)b + 204), sText);
     }
 
-    internal static unsafe void hpy(CModelessMsgDlg* b, ATL.bh* sTitle)
+    internal static unsafe void hpy(CModelessMsgDlg* b, ATL.CStringT* sTitle)
     {
-        CopyStringHandle((ATL.bh*)((byte*)b + 208), sTitle);
+        CopyStringHandle((ATL.CStringT*)((byte*)b + 208), sTitle);
     }
 
     internal static unsafe void hqb(CModelessMsgDlg* b)
@@ -821,11 +821,11 @@ internal partial class Module1
     internal static unsafe void hqx(CNoneDropPlanDlg* b, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1200, (CWnd*)((byte*)b + 120));
-        DDX_Text(pDX, 1200, (ATL.bh*)((byte*)b + 204));
+        DDX_Text(pDX, 1200, (ATL.CStringT*)((byte*)b + 204));
         DDX_Control(pDX, 1201, (CWnd*)((byte*)b + 208));
-        DDX_Text(pDX, 1201, (ATL.bh*)((byte*)b + 292));
+        DDX_Text(pDX, 1201, (ATL.CStringT*)((byte*)b + 292));
         DDX_Control(pDX, 1202, (CWnd*)((byte*)b + 296));
-        DDX_Text(pDX, 1202, (ATL.bh*)((byte*)b + 380));
+        DDX_Text(pDX, 1202, (ATL.CStringT*)((byte*)b + 380));
         DDX_Control(pDX, 1170, (CWnd*)((byte*)b + 384));
         DDX_Check(pDX, 1170, (int*)((byte*)b + 468));
     }
@@ -915,43 +915,43 @@ internal partial class Module1
         DDX_Control(pDX, 1257, (CWnd*)((byte*)b + 1640));
         DDX_Control(pDX, 1253, (CWnd*)((byte*)b + 1724));
         DDX_Control(pDX, 1202, (CWnd*)((byte*)b + 1848));
-        DDX_Text(pDX, 1202, (ATL.bh*)((byte*)b + 1932));
+        DDX_Text(pDX, 1202, (ATL.CStringT*)((byte*)b + 1932));
         DDX_Control(pDX, 1204, (CWnd*)((byte*)b + 1936));
-        DDX_Text(pDX, 1204, (ATL.bh*)((byte*)b + 2020));
+        DDX_Text(pDX, 1204, (ATL.CStringT*)((byte*)b + 2020));
         DDX_Control(pDX, 1206, (CWnd*)((byte*)b + 2024));
-        DDX_Text(pDX, 1206, (ATL.bh*)((byte*)b + 2108));
+        DDX_Text(pDX, 1206, (ATL.CStringT*)((byte*)b + 2108));
         DDX_Control(pDX, 1208, (CWnd*)((byte*)b + 2112));
-        DDX_Text(pDX, 1208, (ATL.bh*)((byte*)b + 2196));
+        DDX_Text(pDX, 1208, (ATL.CStringT*)((byte*)b + 2196));
         DDX_Control(pDX, 1210, (CWnd*)((byte*)b + 2200));
-        DDX_Text(pDX, 1210, (ATL.bh*)((byte*)b + 2284));
+        DDX_Text(pDX, 1210, (ATL.CStringT*)((byte*)b + 2284));
         DDX_Control(pDX, 1212, (CWnd*)((byte*)b + 2288));
-        DDX_Text(pDX, 1212, (ATL.bh*)((byte*)b + 2372));
+        DDX_Text(pDX, 1212, (ATL.CStringT*)((byte*)b + 2372));
         DDX_Control(pDX, 1218, (CWnd*)((byte*)b + 2376));
-        DDX_Text(pDX, 1218, (ATL.bh*)((byte*)b + 2460));
+        DDX_Text(pDX, 1218, (ATL.CStringT*)((byte*)b + 2460));
         DDX_Control(pDX, 1223, (CWnd*)((byte*)b + 2464));
-        DDX_Text(pDX, 1223, (ATL.bh*)((byte*)b + 2548));
+        DDX_Text(pDX, 1223, (ATL.CStringT*)((byte*)b + 2548));
         DDX_Control(pDX, 1229, (CWnd*)((byte*)b + 2552));
-        DDX_Text(pDX, 1229, (ATL.bh*)((byte*)b + 2636));
+        DDX_Text(pDX, 1229, (ATL.CStringT*)((byte*)b + 2636));
         DDX_Control(pDX, 1227, (CWnd*)((byte*)b + 2640));
-        DDX_Text(pDX, 1227, (ATL.bh*)((byte*)b + 2724));
+        DDX_Text(pDX, 1227, (ATL.CStringT*)((byte*)b + 2724));
         DDX_Control(pDX, 1233, (CWnd*)((byte*)b + 2728));
-        DDX_Text(pDX, 1233, (ATL.bh*)((byte*)b + 2812));
+        DDX_Text(pDX, 1233, (ATL.CStringT*)((byte*)b + 2812));
         DDX_Control(pDX, 1236, (CWnd*)((byte*)b + 2816));
-        DDX_Text(pDX, 1236, (ATL.bh*)((byte*)b + 2900));
+        DDX_Text(pDX, 1236, (ATL.CStringT*)((byte*)b + 2900));
         DDX_Control(pDX, 1239, (CWnd*)((byte*)b + 2904));
-        DDX_Text(pDX, 1239, (ATL.bh*)((byte*)b + 2988));
+        DDX_Text(pDX, 1239, (ATL.CStringT*)((byte*)b + 2988));
         DDX_Control(pDX, 1242, (CWnd*)((byte*)b + 2992));
-        DDX_Text(pDX, 1242, (ATL.bh*)((byte*)b + 3076));
+        DDX_Text(pDX, 1242, (ATL.CStringT*)((byte*)b + 3076));
         DDX_Control(pDX, 1245, (CWnd*)((byte*)b + 3080));
-        DDX_Text(pDX, 1245, (ATL.bh*)((byte*)b + 3164));
+        DDX_Text(pDX, 1245, (ATL.CStringT*)((byte*)b + 3164));
         DDX_Control(pDX, 1248, (CWnd*)((byte*)b + 3168));
-        DDX_Text(pDX, 1248, (ATL.bh*)((byte*)b + 3252));
+        DDX_Text(pDX, 1248, (ATL.CStringT*)((byte*)b + 3252));
         DDX_Control(pDX, 1251, (CWnd*)((byte*)b + 3256));
-        DDX_Text(pDX, 1251, (ATL.bh*)((byte*)b + 3340));
+        DDX_Text(pDX, 1251, (ATL.CStringT*)((byte*)b + 3340));
         DDX_Control(pDX, 1255, (CWnd*)((byte*)b + 3344));
-        DDX_Text(pDX, 1255, (ATL.bh*)((byte*)b + 3428));
+        DDX_Text(pDX, 1255, (ATL.CStringT*)((byte*)b + 3428));
         DDX_Control(pDX, 1258, (CWnd*)((byte*)b + 3432));
-        DDX_Text(pDX, 1258, (ATL.bh*)((byte*)b + 3516));
+        DDX_Text(pDX, 1258, (ATL.CStringT*)((byte*)b + 3516));
         DDX_Control(pDX, 1355, (CWnd*)((byte*)b + 3520));
     }
 

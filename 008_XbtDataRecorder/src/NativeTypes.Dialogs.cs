@@ -13,7 +13,7 @@ internal unsafe struct CAddDropNotesDlg
 {
     [FieldOffset(32)] internal HWND__* _hWnd;
     [FieldOffset(116)] internal CWnd mEditNotes;
-    [FieldOffset(200)] internal ATL.bh mstrNotes;
+    [FieldOffset(200)] internal ATL.CStringT mstrNotes;
     [FieldOffset(204)] internal CWnd mEditWaitLabel;
     [FieldOffset(288)] internal CWnd mEditWait;
     [FieldOffset(372)] internal CWnd mButtonOk;
@@ -28,25 +28,25 @@ internal unsafe struct CAddDropNotesDlg
 internal unsafe struct CAdministrationDlg
 {
     [FieldOffset(116)] internal CWnd mEditTurbulenceDelayTime;
-    [FieldOffset(200)] internal ATL.bh mstrTurbulenceDelayTime;
+    [FieldOffset(200)] internal ATL.CStringT mstrTurbulenceDelayTime;
     [FieldOffset(204)] internal CWnd mEditStandardIdleDataAbortTime;
-    [FieldOffset(288)] internal ATL.bh mstrStandardIdleDataAbortTime;
+    [FieldOffset(288)] internal ATL.CStringT mstrStandardIdleDataAbortTime;
     [FieldOffset(292)] internal CWnd mEditTurbulenceIdleDataAbortTime;
-    [FieldOffset(376)] internal ATL.bh mstrTurbulenceIdleDataAbortTime;
+    [FieldOffset(376)] internal ATL.CStringT mstrTurbulenceIdleDataAbortTime;
     [FieldOffset(380)] internal CWnd mEditTurbulenceDataAbortTime;
     [FieldOffset(464)] internal CWnd mEditTurbulencePostCastDelayTime;
     [FieldOffset(548)] internal CWnd mEditStandardIdleDataAbortDepth;
-    [FieldOffset(632)] internal ATL.bh mstrStandardIdleDataAbortDepth;
+    [FieldOffset(632)] internal ATL.CStringT mstrStandardIdleDataAbortDepth;
     [FieldOffset(636)] internal CWnd mEditAccelerationPrecursorDataAbortDepth;
-    [FieldOffset(720)] internal ATL.bh mstrAccelerationPrecursorDataAbortDepth;
+    [FieldOffset(720)] internal ATL.CStringT mstrAccelerationPrecursorDataAbortDepth;
     [FieldOffset(724)] internal CWnd mEditStandardIdleDataAbortSalinity;
-    [FieldOffset(808)] internal ATL.bh mstrStandardIdleDataAbortSalinity;
+    [FieldOffset(808)] internal ATL.CStringT mstrStandardIdleDataAbortSalinity;
     [FieldOffset(812)] internal CWnd mCheckManualLaunch;
     [FieldOffset(896)] internal int miManualLaunch;
     [FieldOffset(900)] internal CWnd mEditAccelerationPrecursorDataAbortSalinity;
-    [FieldOffset(984)] internal ATL.bh mstrAccelerationPrecursorDataAbortSalinity;
+    [FieldOffset(984)] internal ATL.CStringT mstrAccelerationPrecursorDataAbortSalinity;
     [FieldOffset(988)] internal CWnd mEditAutolauncherModemNumber;
-    [FieldOffset(1072)] internal ATL.bh mstrAutolauncherModemNumber;
+    [FieldOffset(1072)] internal ATL.CStringT mstrAutolauncherModemNumber;
 }
 
 /// <summary>The Ixvedor autolauncher diagnostics dialog.</summary>
@@ -55,13 +55,13 @@ internal unsafe struct CAdministrationDlg
 internal unsafe struct CIxvedorAutolauncherDiagnosticDlg
 {
     [FieldOffset(116)] internal CWnd mEditStatus;
-    [FieldOffset(200)] internal ATL.bh mstrStatus;
+    [FieldOffset(200)] internal ATL.CStringT mstrStatus;
     [FieldOffset(204)] internal CWnd mEditOpenType;
-    [FieldOffset(288)] internal ATL.bh mstrOpenType;
+    [FieldOffset(288)] internal ATL.CStringT mstrOpenType;
     [FieldOffset(292)] internal CWnd mEditOpenResponseSource;
-    [FieldOffset(376)] internal ATL.bh mstrOpenResponseSource;
+    [FieldOffset(376)] internal ATL.CStringT mstrOpenResponseSource;
     [FieldOffset(380)] internal CWnd mEditCloseResponseSource;
-    [FieldOffset(464)] internal ATL.bh mstrCloseResponseSource;
+    [FieldOffset(464)] internal ATL.CStringT mstrCloseResponseSource;
     [FieldOffset(468)] internal CWnd mEditCloseType;
     [FieldOffset(552)] internal CWnd mEditOpenResponse;
     [FieldOffset(636)] internal CWnd mEditCloseResponse;
@@ -78,7 +78,7 @@ internal unsafe struct CIxvedorAutolauncherDiagnosticDlg
 internal unsafe struct CAutolauncherManualLaunchDlg
 {
     [FieldOffset(116)] internal CWnd mEditAutolauncherModemNumber;
-    [FieldOffset(200)] internal ATL.bh mstrAutolauncherModemNumber;
+    [FieldOffset(200)] internal ATL.CStringT mstrAutolauncherModemNumber;
     [FieldOffset(204)] internal int miDumpDataInFileCount;
 }
 
@@ -88,37 +88,37 @@ internal unsafe struct CAutolauncherManualLaunchDlg
 internal unsafe struct CAutoLauncherProbeResistancesDlg
 {
     [FieldOffset(116)] internal CWnd mEditProbe1Section1;
-    [FieldOffset(200)] internal ATL.bh mstrProbe1Section1;
+    [FieldOffset(200)] internal ATL.CStringT mstrProbe1Section1;
     [FieldOffset(204)] internal CWnd mEditProbe1Section2;
-    [FieldOffset(288)] internal ATL.bh mstrProbe1Section2;
+    [FieldOffset(288)] internal ATL.CStringT mstrProbe1Section2;
     [FieldOffset(292)] internal CWnd mEditProbe1Section3;
-    [FieldOffset(376)] internal ATL.bh mstrProbe1Section3;
+    [FieldOffset(376)] internal ATL.CStringT mstrProbe1Section3;
     [FieldOffset(380)] internal CWnd mEditProbe1Section4;
-    [FieldOffset(464)] internal ATL.bh mstrProbe1Section4;
+    [FieldOffset(464)] internal ATL.CStringT mstrProbe1Section4;
     [FieldOffset(468)] internal CWnd mEditProbe2Section1;
-    [FieldOffset(552)] internal ATL.bh mstrProbe2Section1;
+    [FieldOffset(552)] internal ATL.CStringT mstrProbe2Section1;
     [FieldOffset(556)] internal CWnd mEditProbe2Section2;
-    [FieldOffset(640)] internal ATL.bh mstrProbe2Section2;
+    [FieldOffset(640)] internal ATL.CStringT mstrProbe2Section2;
     [FieldOffset(644)] internal CWnd mEditProbe2Section3;
-    [FieldOffset(728)] internal ATL.bh mstrProbe2Section3;
+    [FieldOffset(728)] internal ATL.CStringT mstrProbe2Section3;
     [FieldOffset(732)] internal CWnd mEditProbe2Section4;
-    [FieldOffset(816)] internal ATL.bh mstrProbe2Section4;
+    [FieldOffset(816)] internal ATL.CStringT mstrProbe2Section4;
     [FieldOffset(820)] internal CWnd mEditProbe3Section1;
-    [FieldOffset(904)] internal ATL.bh mstrProbe3Section1;
+    [FieldOffset(904)] internal ATL.CStringT mstrProbe3Section1;
     [FieldOffset(908)] internal CWnd mEditProbe3Section2;
-    [FieldOffset(992)] internal ATL.bh mstrProbe3Section2;
+    [FieldOffset(992)] internal ATL.CStringT mstrProbe3Section2;
     [FieldOffset(996)] internal CWnd mEditProbe3Section3;
-    [FieldOffset(1080)] internal ATL.bh mstrProbe3Section3;
+    [FieldOffset(1080)] internal ATL.CStringT mstrProbe3Section3;
     [FieldOffset(1084)] internal CWnd mEditProbe3Section4;
-    [FieldOffset(1168)] internal ATL.bh mstrProbe3Section4;
+    [FieldOffset(1168)] internal ATL.CStringT mstrProbe3Section4;
     [FieldOffset(1172)] internal CWnd mEditProbe4Section1;
-    [FieldOffset(1256)] internal ATL.bh mstrProbe4Section1;
+    [FieldOffset(1256)] internal ATL.CStringT mstrProbe4Section1;
     [FieldOffset(1260)] internal CWnd mEditProbe4Section2;
-    [FieldOffset(1344)] internal ATL.bh mstrProbe4Section2;
+    [FieldOffset(1344)] internal ATL.CStringT mstrProbe4Section2;
     [FieldOffset(1348)] internal CWnd mEditProbe4Section3;
-    [FieldOffset(1432)] internal ATL.bh mstrProbe4Section3;
+    [FieldOffset(1432)] internal ATL.CStringT mstrProbe4Section3;
     [FieldOffset(1436)] internal CWnd mEditProbe4Section4;
-    [FieldOffset(1520)] internal ATL.bh mstrProbe4Section4;
+    [FieldOffset(1520)] internal ATL.CStringT mstrProbe4Section4;
 }
 
 /// <summary>The autolauncher set-up dialog.</summary>
@@ -127,9 +127,9 @@ internal unsafe struct CAutoLauncherProbeResistancesDlg
 internal unsafe struct CAutolauncherSetupDlg
 {
     [FieldOffset(116)] internal CWnd mEditAutolauncherSerialNumber;
-    [FieldOffset(200)] internal ATL.bh mstrAutolauncherSerialNumber;
+    [FieldOffset(200)] internal ATL.CStringT mstrAutolauncherSerialNumber;
     [FieldOffset(204)] internal CWnd mEditAutolauncherPhoneNumber;
-    [FieldOffset(288)] internal ATL.bh mstrAutolauncherPhoneNumber;
+    [FieldOffset(288)] internal ATL.CStringT mstrAutolauncherPhoneNumber;
     [FieldOffset(292)] internal int miIxvedor;
     [FieldOffset(296)] internal CWnd mEditNumExtraTextLinesInErrorMessageFromAutolauncher;
     [FieldOffset(380)] internal int miNumExtraTextLinesInErrorMessageFromAutolauncher;
@@ -210,14 +210,14 @@ internal struct CPositionDropPlanLatitudeDlg
 /// <summary>CArray of plan elements: vtable, data at 4, size at 8, capacity at 12, grow-by at 16.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 20)]
 [NativeCppClass]
-internal struct dy
+internal struct PositionDropPlanElementArray
 {
 }
 
 /// <summary>A gcroot&lt;String^&gt; read through its GCHandle.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 4)]
 [NativeCppClass]
-internal struct gx
+internal struct GcRootStringSlot
 {
     [FieldOffset(0)] internal int str;
 }

@@ -294,14 +294,14 @@ namespace ATL
     /// <summary>CString: a 4-byte slot, the stand-in in stubs/CString.cs.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct bh
+    internal struct CStringT
     {
     }
 
     /// <summary>CSimpleString: the same slot seen through the base class.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct bm
+    internal struct CSimpleStringT
     {
     }
 }
@@ -378,9 +378,9 @@ internal struct CCriticalSection
 [NativeCppClass]
 internal struct CAdminInfo
 {
-    [FieldOffset(128)] internal ATL.bh Cruiseline;
-    [FieldOffset(132)] internal ATL.bh CruiseName;
-    [FieldOffset(136)] internal ATL.bh TransectNumber;
+    [FieldOffset(128)] internal ATL.CStringT Cruiseline;
+    [FieldOffset(132)] internal ATL.CStringT CruiseName;
+    [FieldOffset(136)] internal ATL.CStringT TransectNumber;
     [FieldOffset(140)] internal int bNurse;
     [FieldOffset(144)] internal int bPA;
     [FieldOffset(148)] internal int bMD;
@@ -401,12 +401,12 @@ internal struct CAdminInfoDecoder
 [NativeCppClass]
 internal unsafe struct CAmverSeasApp
 {
-    [FieldOffset(192)] internal ATL.bh ApplicationName;
-    [FieldOffset(196)] internal ATL.bh moduleVersion;
-    [FieldOffset(200)] internal ATL.bh transmissionQueueDirectory;
+    [FieldOffset(192)] internal ATL.CStringT ApplicationName;
+    [FieldOffset(196)] internal ATL.CStringT moduleVersion;
+    [FieldOffset(200)] internal ATL.CStringT transmissionQueueDirectory;
     [FieldOffset(204)] internal CTextMessageProvider* pTextMessageProvider;
     [FieldOffset(208)] internal CAdminDataProvider* pAdminDataProvider;
-    [FieldOffset(212)] internal ATL.bh m_sClassName;
+    [FieldOffset(212)] internal ATL.CStringT m_sClassName;
 }
 
 /// <summary>The AMVER/SEAS document (new(504)): a CDocument, then its error text and folder.</summary>
@@ -414,8 +414,8 @@ internal unsafe struct CAmverSeasApp
 [NativeCppClass]
 internal struct CAmverSeasDoc
 {
-    [FieldOffset(496)] internal ATL.bh m_sErrorText;
-    [FieldOffset(500)] internal ATL.bh m_sDirectory;
+    [FieldOffset(496)] internal ATL.CStringT m_sErrorText;
+    [FieldOffset(500)] internal ATL.CStringT m_sDirectory;
 }
 
 /// <summary>The GPS document (new(928)): a CAmverSeasDoc and the current and last known positions.</summary>
@@ -433,11 +433,11 @@ internal struct CAmverSeasGpsDoc
 internal struct CAboutDlg
 {
     [FieldOffset(116)] internal CEdit m_editLink;
-    [FieldOffset(200)] internal ATL.bh m_sHomePage;
+    [FieldOffset(200)] internal ATL.CStringT m_sHomePage;
     [FieldOffset(204)] internal CEdit m_editEmail;
-    [FieldOffset(288)] internal ATL.bh m_sZenritixMail;
+    [FieldOffset(288)] internal ATL.CStringT m_sZenritixMail;
     [FieldOffset(292)] internal CEdit m_editGmail;
-    [FieldOffset(376)] internal ATL.bh m_sGeneralMail;
+    [FieldOffset(376)] internal ATL.CStringT m_sGeneralMail;
 }
 
 /// <summary>A CException with its text at 8.</summary>
@@ -445,7 +445,7 @@ internal struct CAboutDlg
 [NativeCppClass]
 internal struct CApplicationException
 {
-    [FieldOffset(8)] internal ATL.bh m_Text;
+    [FieldOffset(8)] internal ATL.CStringT m_Text;
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 1)]

@@ -1,7 +1,6 @@
 using System;
 using System.Management;
 using System.Runtime.CompilerServices;
-using lv = CStringArray;
 
     internal partial class Module1
     {
@@ -10,13 +9,13 @@ using lv = CStringArray;
             DDX_Control(pDX, 1200, (CWnd*)((nint)dlg + 120));
             DDX_Check(pDX, 1200, (int*)((nint)dlg + 204));
             DDX_Control(pDX, 1077, (CWnd*)((nint)dlg + 208));
-            ATL.bh* text1077 = (ATL.bh*)((nint)dlg + 292);
+            ATL.CStringT* text1077 = (ATL.CStringT*)((nint)dlg + 292);
             DDX_Text(pDX, 1077, text1077);
             // DDV_MaxChars limits the entered text to 2 characters; entries that are too long fail
             // validation during the exchange.
             DDV_MaxChars(pDX, text1077, 2);
             DDX_Control(pDX, 1182, (CWnd*)((nint)dlg + 296));
-            ATL.bh* text1182 = (ATL.bh*)((nint)dlg + 380);
+            ATL.CStringT* text1182 = (ATL.CStringT*)((nint)dlg + 380);
             DDX_Text(pDX, 1182, text1182);
             DDV_MaxChars(pDX, text1182, 2);
             DDX_Control(pDX, 1201, (CWnd*)((nint)dlg + 384));
@@ -44,19 +43,19 @@ using lv = CStringArray;
             DDX_Control(pDX, 1214, (CWnd*)((nint)dlg + 1440));
             DDX_Check(pDX, 1214, (int*)((nint)dlg + 1524));
             DDX_Control(pDX, 1323, (CWnd*)((nint)dlg + 1528));
-            DDX_Text(pDX, 1323, (ATL.bh*)((nint)dlg + 1612));
+            DDX_Text(pDX, 1323, (ATL.CStringT*)((nint)dlg + 1612));
             DDX_Control(pDX, 1202, (CWnd*)((nint)dlg + 1616));
             DDX_Check(pDX, 1202, (int*)((nint)dlg + 1700));
             DDX_Control(pDX, 1322, (CWnd*)((nint)dlg + 1704));
-            DDX_Text(pDX, 1322, (ATL.bh*)((nint)dlg + 1788));
+            DDX_Text(pDX, 1322, (ATL.CStringT*)((nint)dlg + 1788));
             DDX_Control(pDX, 1327, (CWnd*)((nint)dlg + 824));
-            ATL.bh* text1327 = (ATL.bh*)((nint)dlg + 908);
+            ATL.CStringT* text1327 = (ATL.CStringT*)((nint)dlg + 908);
             DDX_Text(pDX, 1327, text1327);
             DDV_MaxChars(pDX, text1327, 2);
             DDX_Control(pDX, 1369, (CWnd*)((nint)dlg + 1792));
             DDX_Check(pDX, 1369, (int*)((nint)dlg + 1876));
             DDX_Control(pDX, 1183, (CWnd*)((nint)dlg + 1880));
-            ATL.bh* text1183 = (ATL.bh*)((nint)dlg + 1964);
+            ATL.CStringT* text1183 = (ATL.CStringT*)((nint)dlg + 1964);
             DDX_Text(pDX, 1183, text1183);
             // This field takes at most 1 character.
             DDV_MaxChars(pDX, text1183, 1);
@@ -79,31 +78,31 @@ using lv = CStringArray;
             DDX_Control(pDX, 1314, (CWnd*)((nint)dlg + 116));
             DDX_Control(pDX, 1315, (CWnd*)((nint)dlg + 216));
             DDX_Control(pDX, 1066, (CWnd*)((nint)dlg + 316));
-            ATL.bh* text1066 = (ATL.bh*)((nint)dlg + 400);
+            ATL.CStringT* text1066 = (ATL.CStringT*)((nint)dlg + 400);
             DDX_Text(pDX, 1066, text1066);
             // Degree and minute fields are limited to 2/3 and 5 characters; the direction fields
             // have no limit.
             DDV_MaxChars(pDX, text1066, 2);
             DDX_Control(pDX, 1067, (CWnd*)((nint)dlg + 404));
-            ATL.bh* text1067 = (ATL.bh*)((nint)dlg + 488);
+            ATL.CStringT* text1067 = (ATL.CStringT*)((nint)dlg + 488);
             DDX_Text(pDX, 1067, text1067);
             DDV_MaxChars(pDX, text1067, 5);
             DDX_Control(pDX, 1068, (CWnd*)((nint)dlg + 492));
-            DDX_Text(pDX, 1068, (ATL.bh*)((nint)dlg + 576));
+            DDX_Text(pDX, 1068, (ATL.CStringT*)((nint)dlg + 576));
             DDX_Control(pDX, 1069, (CWnd*)((nint)dlg + 580));
-            ATL.bh* text1069 = (ATL.bh*)((nint)dlg + 664);
+            ATL.CStringT* text1069 = (ATL.CStringT*)((nint)dlg + 664);
             DDX_Text(pDX, 1069, text1069);
             DDV_MaxChars(pDX, text1069, 3);
             DDX_Control(pDX, 1070, (CWnd*)((nint)dlg + 668));
-            ATL.bh* text1070 = (ATL.bh*)((nint)dlg + 752);
+            ATL.CStringT* text1070 = (ATL.CStringT*)((nint)dlg + 752);
             DDX_Text(pDX, 1070, text1070);
             DDV_MaxChars(pDX, text1070, 5);
             DDX_Control(pDX, 1071, (CWnd*)((nint)dlg + 756));
-            DDX_Text(pDX, 1071, (ATL.bh*)((nint)dlg + 840));
+            DDX_Text(pDX, 1071, (ATL.CStringT*)((nint)dlg + 840));
             DDX_Control(pDX, 1083, (CWnd*)((nint)dlg + 844));
-            DDX_Text(pDX, 1083, (ATL.bh*)((nint)dlg + 928));
+            DDX_Text(pDX, 1083, (ATL.CStringT*)((nint)dlg + 928));
             DDX_Control(pDX, 1086, (CWnd*)((nint)dlg + 932));
-            DDX_Text(pDX, 1086, (ATL.bh*)((nint)dlg + 1016));
+            DDX_Text(pDX, 1086, (ATL.CStringT*)((nint)dlg + 1016));
         }
 
         internal unsafe static AFX_MSGMAP* huj(CPeriodicPositionTimeInputDlg* dlg)
@@ -116,7 +115,7 @@ using lv = CStringArray;
             int result = 1;
             // Returns 0 if either huy or huz reports 0, or if any of the eight text fields is
             // empty. Evaluation stops at the first failure.
-            if (huy(dlg) == 0 || huz(dlg) == 0 || IsStringEmpty((ATL.bm*)((nint)dlg + 400)) || IsStringEmpty((ATL.bm*)((nint)dlg + 488)) || IsStringEmpty((ATL.bm*)((nint)dlg + 576)) || IsStringEmpty((ATL.bm*)((nint)dlg + 664)) || IsStringEmpty((ATL.bm*)((nint)dlg + 752)) || IsStringEmpty((ATL.bm*)((nint)dlg + 840)) || IsStringEmpty((ATL.bm*)((nint)dlg + 928)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1016)))
+            if (huy(dlg) == 0 || huz(dlg) == 0 || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 400)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 488)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 576)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 664)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 752)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 840)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 928)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1016)))
             {
                 result = 0;
             }
@@ -192,9 +191,9 @@ using lv = CStringArray;
             delete((void*)(*(int*)container));
         }
 
-        internal unsafe static void hxk(std.lh* container, ATL.bh* _First, ATL.bh* _Last)
+        internal unsafe static void hxk(std.lh* container, ATL.CStringT* _First, ATL.CStringT* _Last)
         {
-            ATL.bh* ptr = _First;
+            ATL.CStringT* ptr = _First;
             // Destroys every 4-byte entry in the half-open range [_First, _Last); an empty range
             // does nothing.
             if ((nint)_First != (nint)_Last)
@@ -202,7 +201,7 @@ using lv = CStringArray;
                 do
                 {
                     DestroyStringHandle(ptr);
-                    ptr = (ATL.bh*)((nint)ptr + 4);
+                    ptr = (ATL.CStringT*)((nint)ptr + 4);
                 }
                 while ((nint)ptr != (nint)_Last);
             }
@@ -215,14 +214,14 @@ using lv = CStringArray;
             uint first = (uint)(*(int*)((nint)container + 12));
             if (first != 0u)
             {
-                ATL.bh* last = (ATL.bh*)(*(int*)((nint)container + 16));
-                ATL.bh* ptr = (ATL.bh*)first;
+                ATL.CStringT* last = (ATL.CStringT*)(*(int*)((nint)container + 16));
+                ATL.CStringT* ptr = (ATL.CStringT*)first;
                 if ((nint)ptr != (nint)last)
                 {
                     do
                     {
                         DestroyStringHandle(ptr);
-                        ptr = (ATL.bh*)((nint)ptr + 4);
+                        ptr = (ATL.CStringT*)((nint)ptr + 4);
                     }
                     while ((nint)ptr != (nint)last);
                 }
@@ -238,12 +237,12 @@ using lv = CStringArray;
             delete((void*)_Ptr);
         }
 
-        internal unsafe static void hyc(std.lo* container, ATL.bh* _Ptr, uint count)
+        internal unsafe static void hyc(std.lo* container, ATL.CStringT* _Ptr, uint count)
         {
             delete((void*)_Ptr);
         }
 
-        internal unsafe static void hyg(dy* array)
+        internal unsafe static void hyg(PositionDropPlanElementArray* array)
         {
             // Every element is destroyed with a 16-byte stride before the buffer is freed. Size
             // and capacity are reset even when no buffer exists.
@@ -268,7 +267,7 @@ using lv = CStringArray;
             *(int*)((nint)array + 8) = 0;
         }
 
-        internal unsafe static void hyi(dy* array, CArchive* ar)
+        internal unsafe static void hyi(PositionDropPlanElementArray* array, CArchive* ar)
         {
             // On store, the count is written first and then the elements. On load, the count is
             // read and the array resized before the elements are read into it. Both sides must
@@ -287,12 +286,12 @@ using lv = CStringArray;
             hys(ar, (CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4)), *(int*)((nint)array + 8));
         }
 
-        internal unsafe static ATL.bh* hyk(ATL.bh* _First, ATL.bh* _Last, ATL.bh* _Dest)
+        internal unsafe static ATL.CStringT* hyk(ATL.CStringT* _First, ATL.CStringT* _Last, ATL.CStringT* _Dest)
         {
             // The return value points just past the last destination slot: destination + count *
             // 4. Copying 3 entries to D returns D + 12.
-            ATL.bh* result = (ATL.bh*)((((nint)_Last - (nint)_First) >> 2) * 4 + (nint)_Dest);
-            ATL.bh* source = _First;
+            ATL.CStringT* result = (ATL.CStringT*)((((nint)_Last - (nint)_First) >> 2) * 4 + (nint)_Dest);
+            ATL.CStringT* source = _First;
             if ((nint)_First != (nint)_Last)
             {
                 nint offset = (nint)_Dest - (nint)_First;
@@ -300,20 +299,20 @@ using lv = CStringArray;
                 // overlap the source ahead of it.
                 do
                 {
-                    CopyStringHandle((ATL.bh*)(offset + (nint)source), source);
-                    source = (ATL.bh*)((nint)source + 4);
+                    CopyStringHandle((ATL.CStringT*)(offset + (nint)source), source);
+                    source = (ATL.CStringT*)((nint)source + 4);
                 }
                 while ((nint)source != (nint)_Last);
             }
             return result;
         }
 
-        internal unsafe static ATL.bh* hyo(ATL.bh* _First, ATL.bh* _Last, ATL.bh* _Dest)
+        internal unsafe static ATL.CStringT* hyo(ATL.CStringT* _First, ATL.CStringT* _Last, ATL.CStringT* _Dest)
         {
             // The mirror of hyk. It returns the start of the destination range, which is _Dest
             // minus count * 4.
-            ATL.bh* result = (ATL.bh*)((nint)_Dest - (((nint)_Last - (nint)_First) >> 2 << 2));
-            ATL.bh* source = _Last;
+            ATL.CStringT* result = (ATL.CStringT*)((nint)_Dest - (((nint)_Last - (nint)_First) >> 2 << 2));
+            ATL.CStringT* source = _Last;
             if ((nint)_First != (nint)_Last)
             {
                 nint offset = (nint)_Dest - (nint)_Last;
@@ -321,15 +320,15 @@ using lv = CStringArray;
                 // overwrite source entries before they are read.
                 do
                 {
-                    source = (ATL.bh*)((nint)source - 4);
-                    CopyStringHandle((ATL.bh*)(offset + (nint)source), source);
+                    source = (ATL.CStringT*)((nint)source - 4);
+                    CopyStringHandle((ATL.CStringT*)(offset + (nint)source), source);
                 }
                 while ((nint)source != (nint)_First);
             }
             return result;
         }
 
-        internal unsafe static void hyr(dy* array, int nIndex, CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* newElement)
+        internal unsafe static void hyr(PositionDropPlanElementArray* array, int nIndex, CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* newElement)
         {
             // A negative index raises an invalid-argument exception before any memory is touched.
             if (nIndex < 0)
@@ -345,10 +344,10 @@ using lv = CStringArray;
             // Each plan element is 16 bytes, made of four 4-byte string members that are assigned
             // one by one below.
             CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* element = (CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(nIndex * 16 + *(int*)((nint)array + 4));
-            CopyStringHandle((ATL.bh*)element, (ATL.bh*)newElement);
-            CopyStringHandle((ATL.bh*)((nint)element + 4), (ATL.bh*)((nint)newElement + 4));
-            CopyStringHandle((ATL.bh*)((nint)element + 8), (ATL.bh*)((nint)newElement + 8));
-            CopyStringHandle((ATL.bh*)((nint)element + 12), (ATL.bh*)((nint)newElement + 12));
+            CopyStringHandle((ATL.CStringT*)element, (ATL.CStringT*)newElement);
+            CopyStringHandle((ATL.CStringT*)((nint)element + 4), (ATL.CStringT*)((nint)newElement + 4));
+            CopyStringHandle((ATL.CStringT*)((nint)element + 8), (ATL.CStringT*)((nint)newElement + 8));
+            CopyStringHandle((ATL.CStringT*)((nint)element + 12), (ATL.CStringT*)((nint)newElement + 12));
         }
 
         internal unsafe static void hys(CArchive* ar, CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* pElements, int nCount)
@@ -417,10 +416,10 @@ using lv = CStringArray;
             }
         }
 
-        internal unsafe static void hyw(std.lo* container, ATL.bh* _Ptr, ATL.bh* _Val)
+        internal unsafe static void hyw(std.lo* container, ATL.CStringT* _Ptr, ATL.CStringT* _Val)
         {
             void* memory = (void*)_Ptr;
-            ATL.bh* target = _Ptr;
+            ATL.CStringT* target = _Ptr;
             bool constructed = false;
             try
             {
@@ -453,10 +452,10 @@ using lv = CStringArray;
         internal unsafe static void hze(CPositionDropPlanDlg* dlg, CDataExchange* pDX)
         {
             DDX_Control(pDX, 1190, (CWnd*)((nint)dlg + 284));
-            DDX_Text(pDX, 1190, (ATL.bh*)((nint)dlg + 368));
+            DDX_Text(pDX, 1190, (ATL.CStringT*)((nint)dlg + 368));
             DDX_Control(pDX, 1193, (CWnd*)((nint)dlg + 372));
             DDX_Control(pDX, 1324, (CWnd*)((nint)dlg + 464));
-            DDX_Text(pDX, 1324, (ATL.bh*)((nint)dlg + 548));
+            DDX_Text(pDX, 1324, (ATL.CStringT*)((nint)dlg + 548));
             DDX_Control(pDX, 1286, (CWnd*)((nint)dlg + 552));
             DDX_Control(pDX, 1294, (CWnd*)((nint)dlg + 116));
             DDX_Control(pDX, 1296, (CWnd*)((nint)dlg + 200));
@@ -484,61 +483,61 @@ using lv = CStringArray;
             // exchanged with the member at +1608, which iaq sets directly.
             DDX_Radio(pDX, 1197, (int*)((nint)dlg + 1608));
             DDX_Control(pDX, 1296, (CWnd*)((nint)dlg + 116));
-            ATL.bh* text1296 = (ATL.bh*)((nint)dlg + 200);
+            ATL.CStringT* text1296 = (ATL.CStringT*)((nint)dlg + 200);
             DDX_Text(pDX, 1296, text1296);
             DDV_MaxChars(pDX, text1296, 2);
             DDX_Control(pDX, 1297, (CWnd*)((nint)dlg + 204));
-            ATL.bh* text1297 = (ATL.bh*)((nint)dlg + 288);
+            ATL.CStringT* text1297 = (ATL.CStringT*)((nint)dlg + 288);
             DDX_Text(pDX, 1297, text1297);
             DDV_MaxChars(pDX, text1297, 5);
             DDX_Control(pDX, 1299, (CWnd*)((nint)dlg + 292));
-            ATL.bh* text1299 = (ATL.bh*)((nint)dlg + 376);
+            ATL.CStringT* text1299 = (ATL.CStringT*)((nint)dlg + 376);
             DDX_Text(pDX, 1299, text1299);
             DDV_MaxChars(pDX, text1299, 2);
             DDX_Control(pDX, 1300, (CWnd*)((nint)dlg + 380));
-            ATL.bh* text1300 = (ATL.bh*)((nint)dlg + 464);
+            ATL.CStringT* text1300 = (ATL.CStringT*)((nint)dlg + 464);
             DDX_Text(pDX, 1300, text1300);
             DDV_MaxChars(pDX, text1300, 5);
             DDX_Control(pDX, 1298, (CWnd*)((nint)dlg + 468));
-            DDX_Text(pDX, 1298, (ATL.bh*)((nint)dlg + 552));
+            DDX_Text(pDX, 1298, (ATL.CStringT*)((nint)dlg + 552));
             DDX_Control(pDX, 1304, (CWnd*)((nint)dlg + 556));
-            ATL.bh* text1304 = (ATL.bh*)((nint)dlg + 640);
+            ATL.CStringT* text1304 = (ATL.CStringT*)((nint)dlg + 640);
             DDX_Text(pDX, 1304, text1304);
             DDV_MaxChars(pDX, text1304, 2);
             DDX_Control(pDX, 1305, (CWnd*)((nint)dlg + 644));
-            ATL.bh* text1305 = (ATL.bh*)((nint)dlg + 728);
+            ATL.CStringT* text1305 = (ATL.CStringT*)((nint)dlg + 728);
             DDX_Text(pDX, 1305, text1305);
             DDV_MaxChars(pDX, text1305, 5);
             DDX_Control(pDX, 1303, (CWnd*)((nint)dlg + 732));
-            DDX_Text(pDX, 1303, (ATL.bh*)((nint)dlg + 816));
+            DDX_Text(pDX, 1303, (ATL.CStringT*)((nint)dlg + 816));
             DDX_Control(pDX, 1301, (CWnd*)((nint)dlg + 820));
-            ATL.bh* text1301 = (ATL.bh*)((nint)dlg + 904);
+            ATL.CStringT* text1301 = (ATL.CStringT*)((nint)dlg + 904);
             DDX_Text(pDX, 1301, text1301);
             DDV_MaxChars(pDX, text1301, 3);
             DDX_Control(pDX, 1302, (CWnd*)((nint)dlg + 908));
-            ATL.bh* text1302 = (ATL.bh*)((nint)dlg + 992);
+            ATL.CStringT* text1302 = (ATL.CStringT*)((nint)dlg + 992);
             DDX_Text(pDX, 1302, text1302);
             DDV_MaxChars(pDX, text1302, 5);
             DDX_Control(pDX, 1307, (CWnd*)((nint)dlg + 996));
-            ATL.bh* text1307 = (ATL.bh*)((nint)dlg + 1080);
+            ATL.CStringT* text1307 = (ATL.CStringT*)((nint)dlg + 1080);
             DDX_Text(pDX, 1307, text1307);
             DDV_MaxChars(pDX, text1307, 3);
             DDX_Control(pDX, 1308, (CWnd*)((nint)dlg + 1084));
-            ATL.bh* text1308 = (ATL.bh*)((nint)dlg + 1168);
+            ATL.CStringT* text1308 = (ATL.CStringT*)((nint)dlg + 1168);
             DDX_Text(pDX, 1308, text1308);
             DDV_MaxChars(pDX, text1308, 5);
             DDX_Control(pDX, 1306, (CWnd*)((nint)dlg + 1172));
-            DDX_Text(pDX, 1306, (ATL.bh*)((nint)dlg + 1256));
+            DDX_Text(pDX, 1306, (ATL.CStringT*)((nint)dlg + 1256));
             DDX_Control(pDX, 1310, (CWnd*)((nint)dlg + 1260));
-            ATL.bh* text1310 = (ATL.bh*)((nint)dlg + 1344);
+            ATL.CStringT* text1310 = (ATL.CStringT*)((nint)dlg + 1344);
             DDX_Text(pDX, 1310, text1310);
             DDV_MaxChars(pDX, text1310, 3);
             DDX_Control(pDX, 1311, (CWnd*)((nint)dlg + 1348));
-            ATL.bh* text1311 = (ATL.bh*)((nint)dlg + 1432);
+            ATL.CStringT* text1311 = (ATL.CStringT*)((nint)dlg + 1432);
             DDX_Text(pDX, 1311, text1311);
             DDV_MaxChars(pDX, text1311, 5);
             DDX_Control(pDX, 1309, (CWnd*)((nint)dlg + 1436));
-            DDX_Text(pDX, 1309, (ATL.bh*)((nint)dlg + 1520));
+            DDX_Text(pDX, 1309, (ATL.CStringT*)((nint)dlg + 1520));
             DDX_Control(pDX, 1313, (CWnd*)((nint)dlg + 1612));
             DDX_Control(pDX, 1314, (CWnd*)((nint)dlg + 1696));
             DDX_Control(pDX, 1312, (CWnd*)((nint)dlg + 1524));
@@ -596,14 +595,14 @@ using lv = CStringArray;
             // UpdateData is called with 1 before the eight fields are cleared and with 0 after, so the
             // dialog state and the cleared fields are exchanged in that order.
             UpdateData((CWnd*)dlg, 1);
-            EmptyString((ATL.bm*)((nint)dlg + 200));
-            EmptyString((ATL.bm*)((nint)dlg + 288));
-            EmptyString((ATL.bm*)((nint)dlg + 376));
-            EmptyString((ATL.bm*)((nint)dlg + 464));
-            EmptyString((ATL.bm*)((nint)dlg + 552));
-            EmptyString((ATL.bm*)((nint)dlg + 640));
-            EmptyString((ATL.bm*)((nint)dlg + 728));
-            EmptyString((ATL.bm*)((nint)dlg + 816));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 200));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 288));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 376));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 464));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 552));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 640));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 728));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 816));
             UpdateData((CWnd*)dlg, 0);
         }
 
@@ -611,14 +610,14 @@ using lv = CStringArray;
         {
             // Clears the second field group, bracketed by the same 1 and 0 calls as iat.
             UpdateData((CWnd*)dlg, 1);
-            EmptyString((ATL.bm*)((nint)dlg + 904));
-            EmptyString((ATL.bm*)((nint)dlg + 992));
-            EmptyString((ATL.bm*)((nint)dlg + 1080));
-            EmptyString((ATL.bm*)((nint)dlg + 1168));
-            EmptyString((ATL.bm*)((nint)dlg + 1256));
-            EmptyString((ATL.bm*)((nint)dlg + 1344));
-            EmptyString((ATL.bm*)((nint)dlg + 1432));
-            EmptyString((ATL.bm*)((nint)dlg + 1520));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 904));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 992));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 1080));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 1168));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 1256));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 1344));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 1432));
+            EmptyString((ATL.CSimpleStringT*)((nint)dlg + 1520));
             UpdateData((CWnd*)dlg, 0);
         }
 
@@ -636,7 +635,7 @@ using lv = CStringArray;
         {
             int result = 1;
             // Returns 1 only when none of the first group's eight fields is empty.
-            if (IsStringEmpty((ATL.bm*)((nint)dlg + 200)) || IsStringEmpty((ATL.bm*)((nint)dlg + 288)) || IsStringEmpty((ATL.bm*)((nint)dlg + 376)) || IsStringEmpty((ATL.bm*)((nint)dlg + 464)) || IsStringEmpty((ATL.bm*)((nint)dlg + 552)) || IsStringEmpty((ATL.bm*)((nint)dlg + 640)) || IsStringEmpty((ATL.bm*)((nint)dlg + 728)) || IsStringEmpty((ATL.bm*)((nint)dlg + 816)))
+            if (IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 200)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 288)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 376)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 464)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 552)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 640)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 728)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 816)))
             {
                 result = 0;
             }
@@ -647,7 +646,7 @@ using lv = CStringArray;
         {
             int result = 1;
             // The same check as ibm, for the second group of fields.
-            if (IsStringEmpty((ATL.bm*)((nint)dlg + 904)) || IsStringEmpty((ATL.bm*)((nint)dlg + 992)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1080)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1168)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1256)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1344)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1432)) || IsStringEmpty((ATL.bm*)((nint)dlg + 1520)))
+            if (IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 904)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 992)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1080)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1168)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1256)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1344)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1432)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1520)))
             {
                 result = 0;
             }
@@ -674,14 +673,14 @@ using lv = CStringArray;
             SetFocus((CWnd*)((nint)dlg + 1260));
         }
 
-        internal unsafe static lv* ibv(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static CStringArray* ibv(CPositionDropPlanIncrementsDlg* dlg)
         {
             // Returns the array pointer stored in the dialog without copying it, so the caller
             // shares the dialog's array.
-            return (lv*)(*(int*)((nint)dlg + 1780));
+            return (CStringArray*)(*(int*)((nint)dlg + 1780));
         }
 
-        internal unsafe static void ibw(lv* array)
+        internal unsafe static void ibw(CStringArray* array)
         {
             // Same teardown as hyg, with a 4-byte stride for string entries.
             if (*(int*)((nint)array + 4) != 0)
@@ -691,7 +690,7 @@ using lv = CStringArray;
                 {
                     do
                     {
-                        DestroyStringHandle((ATL.bh*)(index * 4 + *(int*)((nint)array + 4)));
+                        DestroyStringHandle((ATL.CStringT*)(index * 4 + *(int*)((nint)array + 4)));
                         index++;
                     }
                     while (index < *(int*)((nint)array + 8));
@@ -703,7 +702,7 @@ using lv = CStringArray;
             *(int*)((nint)array + 8) = 0;
         }
 
-        internal unsafe static int ibx(lv* array, ATL.bh* newElement)
+        internal unsafe static int ibx(CStringArray* array, ATL.CStringT* newElement)
         {
             // The new entry goes at the current size. The array grows by one and the index of the
             // new entry is returned; with 3 entries the call returns 3.
@@ -713,11 +712,11 @@ using lv = CStringArray;
                 AfxThrowInvalidArgException();
             }
             StringArraySetSize(array, index + 1, -1);
-            CopyStringHandle((ATL.bh*)(index * 4 + *(int*)((nint)array + 4)), newElement);
+            CopyStringHandle((ATL.CStringT*)(index * 4 + *(int*)((nint)array + 4)), newElement);
             return index;
         }
 
-        internal unsafe static void ibz(lv* array, CArchive* ar)
+        internal unsafe static void ibz(CStringArray* array, CArchive* ar)
         {
             // Same count-then-elements order as hyi, but for an array of 4-byte string entries
             // written through SerializeStrings.
@@ -731,7 +730,7 @@ using lv = CStringArray;
                 // The array is resized to the loaded count before SerializeStrings reads into it.
                 StringArraySetSize(array, (int)nCount, -1);
             }
-            SerializeStrings(ar, (ATL.bh*)(*(int*)((nint)array + 4)), *(int*)((nint)array + 8));
+            SerializeStrings(ar, (ATL.CStringT*)(*(int*)((nint)array + 4)), *(int*)((nint)array + 8));
         }
 
         internal unsafe static CRuntimeClass* icc()
@@ -742,17 +741,17 @@ using lv = CStringArray;
         internal unsafe static void ich(CPositionDropPlanLatitudeDlg* dlg, CDataExchange* pDX)
         {
             DDX_Control(pDX, 1066, (CWnd*)((nint)dlg + 116));
-            ATL.bh* text1066 = (ATL.bh*)((nint)dlg + 200);
+            ATL.CStringT* text1066 = (ATL.CStringT*)((nint)dlg + 200);
             DDX_Text(pDX, 1066, text1066);
             DDV_MaxChars(pDX, text1066, 2);
             DDX_Control(pDX, 1067, (CWnd*)((nint)dlg + 204));
-            ATL.bh* text1067 = (ATL.bh*)((nint)dlg + 288);
+            ATL.CStringT* text1067 = (ATL.CStringT*)((nint)dlg + 288);
             DDX_Text(pDX, 1067, text1067);
             DDV_MaxChars(pDX, text1067, 5);
             DDX_Control(pDX, 1068, (CWnd*)((nint)dlg + 292));
-            DDX_Text(pDX, 1068, (ATL.bh*)((nint)dlg + 376));
+            DDX_Text(pDX, 1068, (ATL.CStringT*)((nint)dlg + 376));
             DDX_Control(pDX, 1204, (CWnd*)((nint)dlg + 380));
-            DDX_Text(pDX, 1204, (ATL.bh*)((nint)dlg + 464));
+            DDX_Text(pDX, 1204, (ATL.CStringT*)((nint)dlg + 464));
         }
 
         internal unsafe static AFX_MSGMAP* ici(CPositionDropPlanLatitudeDlg* dlg)
@@ -760,29 +759,29 @@ using lv = CStringArray;
             return icj();
         }
 
-        internal unsafe static void icl(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sLatDD)
+        internal unsafe static void icl(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sLatDD)
         {
-            CopyStringHandle((ATL.bh*)((nint)dlg + 200), sLatDD);
+            CopyStringHandle((ATL.CStringT*)((nint)dlg + 200), sLatDD);
         }
 
-        internal unsafe static void icn(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sLatMMMM)
+        internal unsafe static void icn(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sLatMMMM)
         {
-            CopyStringHandle((ATL.bh*)((nint)dlg + 288), sLatMMMM);
+            CopyStringHandle((ATL.CStringT*)((nint)dlg + 288), sLatMMMM);
         }
 
-        internal unsafe static void icp(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sLatDir)
+        internal unsafe static void icp(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sLatDir)
         {
-            CopyStringHandle((ATL.bh*)((nint)dlg + 376), sLatDir);
+            CopyStringHandle((ATL.CStringT*)((nint)dlg + 376), sLatDir);
         }
 
-        internal unsafe static void icr(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sNote)
+        internal unsafe static void icr(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sNote)
         {
-            CopyStringHandle((ATL.bh*)((nint)dlg + 464), sNote);
+            CopyStringHandle((ATL.CStringT*)((nint)dlg + 464), sNote);
         }
 
-        internal unsafe static void ics(CPositionDropPlanLatitudeDlg* dlg, ATL.bh* sOperation)
+        internal unsafe static void ics(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sOperation)
         {
-            CopyStringHandle((ATL.bh*)((nint)dlg + 468), sOperation);
+            CopyStringHandle((ATL.CStringT*)((nint)dlg + 468), sOperation);
         }
 
         internal unsafe static void icu(CPositionDropPlanLatitudeDlg* dlg)
@@ -790,7 +789,7 @@ using lv = CStringArray;
             UpdateData((CWnd*)dlg, 1);
             // DialogOnOK is reached only when the degrees, minutes and direction fields are not empty. The
             // note field is not checked, and if the check fails the dialog stays open.
-            if (!IsStringEmpty((ATL.bm*)((nint)dlg + 200)) && !IsStringEmpty((ATL.bm*)((nint)dlg + 288)) && !IsStringEmpty((ATL.bm*)((nint)dlg + 376)))
+            if (!IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 200)) && !IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 288)) && !IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 376)))
             {
                 DialogOnOK((CDialog*)dlg);
             }

@@ -31,7 +31,7 @@ internal unsafe partial class Module1
         *(void**)((nint)doc + 2304) = NewZeroed((uint)sizeof(std.co));
         *(void**)((nint)doc + 2344) = NewZeroed(24u);
         *(void**)((nint)doc + 2348) = NewZeroed(20u);
-        jbb(jaz((ne*)((nint)doc + 2360)), new DataTable("XBT"));
+        jbb(jaz((GcRootDataTable*)((nint)doc + 2360)), new DataTable("XBT"));
         return doc;
     }
 
@@ -73,24 +73,24 @@ internal unsafe partial class Module1
     /// <summary>A notification entry: the notification at 0.</summary>
     internal static CNotification* hta(void* entry) => *(CNotification**)entry;
 
-    internal static CMk21DllInterface* hls(bt* handler) => *(CMk21DllInterface**)handler;
+    internal static CMk21DllInterface* hls(CMk21MessageHandlerBase* handler) => *(CMk21DllInterface**)handler;
 
     /// <summary>~CMk21MessageHandler: its library is unloaded and its interface freed.</summary>
-    internal static void hlr(bt* handler)
+    internal static void hlr(CMk21MessageHandlerBase* handler)
     {
         CMk21DllInterface* mk21 = hls(handler);
         if (mk21 == null)
             return;
         hkb(mk21);
-        DestroyStringHandle((ATL.bh*)((nint)mk21 + 52));
+        DestroyStringHandle((ATL.CStringT*)((nint)mk21 + 52));
         delete(mk21);
         *(int*)handler = 0;
     }
 
     /// <summary>CSyncObject's handle (operator HANDLE).</summary>
-    internal static void* ihr(bw* syncObject) => *(void**)((nint)syncObject + 4);
+    internal static void* ihr(CEvent* syncObject) => *(void**)((nint)syncObject + 4);
 
-    internal static CXbtDataManager* ihu(cf* holder) => *(CXbtDataManager**)holder;
+    internal static CXbtDataManager* ihu(XbtDataManagerPtr* holder) => *(CXbtDataManager**)holder;
 
     /// <summary>The temperature transmission queue's check: what it sends is held by the native half
     /// that is missing, so nothing is queued here.</summary>
@@ -180,7 +180,7 @@ internal unsafe partial class Module1
         *(int*)((nint)array + 8) = nNewSize;
     }
 
-    internal static void hlg(dv* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 40);
+    internal static void hlg(XbtCardDataArray* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 40);
 
     internal static void ilk(CTimeDropPlanDlg.ListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 12);
 
@@ -336,7 +336,7 @@ internal unsafe partial class Module1
     /// point at 44, and the loaded flag at 60. 0 when it can't be loaded.</summary>
     internal static int CMk21DllInterface_Load(CMk21DllInterface* mk21)
     {
-        HINSTANCE__* module = LoadLibraryA(GetString((ATL.bh*)((nint)mk21 + 52)));
+        HINSTANCE__* module = LoadLibraryA(GetString((ATL.CStringT*)((nint)mk21 + 52)));
         void* entry = module == null ? null : GetProcAddress(module, AnsiString("MK21Command"));
         *(void**)((nint)mk21 + 56) = module;
         *(void**)((nint)mk21 + 44) = entry;
@@ -440,7 +440,7 @@ internal unsafe partial class Module1
     internal static void jkw(CXbtDataRecorderView* view) => InvalidateRect(*(uint*)(*(int*)((nint)view + 260) + 32), 0, 1);
 
     /// <summary>A message for the operator, in a message box titled as given.</summary>
-    internal static void jez(CXbtDataRecorderView* view, ATL.bh* sTitle, ATL.bh* sText) => AfxMessageBox(GetStringText(sTitle) + ": " + GetStringText(sText), 64u, 0u);
+    internal static void jez(CXbtDataRecorderView* view, ATL.CStringT* sTitle, ATL.CStringT* sText) => AfxMessageBox(GetStringText(sTitle) + ": " + GetStringText(sText), 64u, 0u);
 
     // ---- dialogs ----
 

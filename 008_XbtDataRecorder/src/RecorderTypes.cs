@@ -39,10 +39,11 @@ using System.Runtime.InteropServices;
 /// <summary>Its CMk21DllInterface pointer at 0.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct CMk21MessageHandler { }
 /// <summary>CMk21MessageHandler's base: the interface pointer at 0.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct bt { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct CMk21MessageHandlerBase { }
 /// <summary>A CEvent: its handle at 4.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 12)] [NativeCppClass] internal struct bw { }
-[StructLayout(LayoutKind.Sequential, Size = 48)] [NativeCppClass] internal struct cf { }
+[StructLayout(LayoutKind.Sequential, Size = 12)] [NativeCppClass] internal struct CEvent { }
+/// <summary>The document's data manager holder (at 2264): the CXbtDataManager pointer at 0.</summary>
+[StructLayout(LayoutKind.Sequential, Size = 48)] [NativeCppClass] internal struct XbtDataManagerPtr { }
 /// <summary>An MK21 error: its code at 0, its text (CString) at 4.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct t_MK21Error { }
 /// <summary>The MK21 info: the operation state at 0, the load-detect mode at 4, the launcher state at 8, the probe group at 12, the data at 16.</summary>
@@ -60,7 +61,7 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct ky { }
 [StructLayout(LayoutKind.Sequential, Size = 40)] [NativeCppClass] internal struct XBTCARDDATA { }
 /// <summary>CArray<XBTCARDDATA>: the data at 4, size at 8, capacity at 12, grow-by at 16.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 20)] [NativeCppClass] internal struct dv { }
+[StructLayout(LayoutKind.Sequential, Size = 20)] [NativeCppClass] internal struct XbtCardDataArray { }
 [StructLayout(LayoutKind.Sequential, Size = 72)] [NativeCppClass] internal struct CNoneDropPlan { }
 [StructLayout(LayoutKind.Sequential, Size = 128)] [NativeCppClass] internal struct CTimeDropPlan
 {
@@ -75,7 +76,7 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CBitmap { }
 [StructLayout(LayoutKind.Sequential, Size = 84)] [NativeCppClass] internal struct CStatic { }
 /// <summary>A gcroot<DataTable>.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct ne { }
+[StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct GcRootDataTable { }
 /// <summary>In the document at 1064, below its reader thread at 1084.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 20)] [NativeCppClass] internal struct CCheckTempTransmissionQueue { }
 [StructLayout(LayoutKind.Sequential, Size = 556)] [NativeCppClass] internal struct CMK21DriverInfoDlg { }
@@ -136,11 +137,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FXY6001 { }
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FXY7062S { }
 [StructLayout(LayoutKind.Sequential, Size = 248)] [NativeCppClass] internal struct FXY22042S { }
-namespace a
-{
-    /// <summary>A 256-byte text buffer.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 256)] [NativeCppClass] internal struct kg { }
-}
+/// <summary>A 256-byte text buffer (char[256]).</summary>
+[StructLayout(LayoutKind.Sequential, Size = 256)] [NativeCppClass] internal struct CharArray256 { }
 
 namespace ATL
 {

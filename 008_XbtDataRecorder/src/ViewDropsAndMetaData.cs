@@ -9,18 +9,18 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void View_ResetFields(CXbtDataRecorderView* view)
 	{
-		EmptyString((ATL.bm*)((long)view + 512));
-		EmptyString((ATL.bm*)((long)view + 600));
-		EmptyString((ATL.bm*)((long)view + 688));
-		EmptyString((ATL.bm*)((long)view + 776));
-		EmptyString((ATL.bm*)((long)view + 864));
-		EmptyString((ATL.bm*)((long)view + 952));
-		EmptyString((ATL.bm*)((long)view + 1040));
-		EmptyString((ATL.bm*)((long)view + 1216));
-		EmptyString((ATL.bm*)((long)view + 1128));
-		EmptyString((ATL.bm*)((long)view + 1304));
-		EmptyString((ATL.bm*)((long)view + 1392));
-		EmptyString((ATL.bm*)((long)view + 1484));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 512));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 600));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 688));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 776));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 864));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 952));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 1040));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 1216));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 1128));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 1304));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 1392));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 1484));
 		*(int*)((long)view + 292) = -1;
 		UpdateData((CWnd*)view, 0);
 	}
@@ -603,20 +603,20 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void Drop_Reset(CXbtDrop* drop)
 	{
-		EmptyString((ATL.bm*)((long)drop + 12));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 12));
 		*(int*)((long)drop + 16) = 0;
-		EmptyString((ATL.bm*)((long)drop + 20));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 20));
 		*(int*)((long)drop + 24) = 0;
 		*(int*)((long)drop + 28) = 0;
 		*(int*)((long)drop + 32) = 0;
-		EmptyString((ATL.bm*)((long)drop + 36));
-		EmptyString((ATL.bm*)((long)drop + 40));
-		EmptyString((ATL.bm*)((long)drop + 44));
-		EmptyString((ATL.bm*)((long)drop + 48));
-		EmptyString((ATL.bm*)((long)drop + 52));
-		EmptyString((ATL.bm*)((long)drop + 56));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 36));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 40));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 44));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 48));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 52));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 56));
 		*(float*)((long)drop + 60) = 0f;
-		EmptyString((ATL.bm*)((long)drop + 64));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 64));
 		*(int*)((long)drop + 68) = 0;
 		*(float*)((long)drop + 72) = 0f;
 		*(int*)((long)drop + 76) = 0;
@@ -642,29 +642,29 @@ internal partial class Module1
 		*(int*)((long)drop + 32) = *iTubeNo;
 	}
 
-	internal unsafe static void Drop_SetDate(CXbtDrop* drop, ATL.bh* sDate)
+	internal unsafe static void Drop_SetDate(CXbtDrop* drop, ATL.CStringT* sDate)
 	{
-		CopyStringHandle((ATL.bh*)((long)drop + 36), sDate);
+		CopyStringHandle((ATL.CStringT*)((long)drop + 36), sDate);
 	}
 
-	internal unsafe static void Drop_SetTime(CXbtDrop* drop, ATL.bh* sTime)
+	internal unsafe static void Drop_SetTime(CXbtDrop* drop, ATL.CStringT* sTime)
 	{
-		CopyStringHandle((ATL.bh*)((long)drop + 40), sTime);
+		CopyStringHandle((ATL.CStringT*)((long)drop + 40), sTime);
 	}
 
-	internal unsafe static void Drop_SetLatitude(CXbtDrop* drop, ATL.bh* sLatitude)
+	internal unsafe static void Drop_SetLatitude(CXbtDrop* drop, ATL.CStringT* sLatitude)
 	{
-		CopyStringHandle((ATL.bh*)((long)drop + 44), sLatitude);
+		CopyStringHandle((ATL.CStringT*)((long)drop + 44), sLatitude);
 	}
 
-	internal unsafe static void Drop_SetLongitude(CXbtDrop* drop, ATL.bh* sLongitude)
+	internal unsafe static void Drop_SetLongitude(CXbtDrop* drop, ATL.CStringT* sLongitude)
 	{
-		CopyStringHandle((ATL.bh*)((long)drop + 48), sLongitude);
+		CopyStringHandle((ATL.CStringT*)((long)drop + 48), sLongitude);
 	}
 
-	internal unsafe static void Drop_SetEdited(CXbtDrop* drop, ATL.bh* sEdited)
+	internal unsafe static void Drop_SetEdited(CXbtDrop* drop, ATL.CStringT* sEdited)
 	{
-		CopyStringHandle((ATL.bh*)((long)drop + 52), sEdited);
+		CopyStringHandle((ATL.CStringT*)((long)drop + 52), sEdited);
 	}
 
 	/// <summary>
@@ -681,9 +681,9 @@ internal partial class Module1
 		*(float*)((long)drop + 60) = *f700m;
 	}
 
-	internal unsafe static void Drop_SetCheckProf(CXbtDrop* drop, ATL.bh* sCheckProf)
+	internal unsafe static void Drop_SetCheckProf(CXbtDrop* drop, ATL.CStringT* sCheckProf)
 	{
-		CopyStringHandle((ATL.bh*)((long)drop + 64), sCheckProf);
+		CopyStringHandle((ATL.CStringT*)((long)drop + 64), sCheckProf);
 	}
 
 	internal unsafe static int Drop_GetNavNo(CXbtDrop* drop)
@@ -764,14 +764,14 @@ internal partial class Module1
 		*(int*)((long)tube + 16) = *iPinNumber;
 	}
 
-	internal unsafe static void Tube_SetProbeSerialNumber(CXbtLauncherTube* tube, ATL.bh* sProbeSerialNumber)
+	internal unsafe static void Tube_SetProbeSerialNumber(CXbtLauncherTube* tube, ATL.CStringT* sProbeSerialNumber)
 	{
-		CopyStringHandle((ATL.bh*)((long)tube + 24), sProbeSerialNumber);
+		CopyStringHandle((ATL.CStringT*)((long)tube + 24), sProbeSerialNumber);
 	}
 
-	internal unsafe static void Tube_SetProbeManufactureDate(CXbtLauncherTube* tube, ATL.bh* sProbeManufactureDate)
+	internal unsafe static void Tube_SetProbeManufactureDate(CXbtLauncherTube* tube, ATL.CStringT* sProbeManufactureDate)
 	{
-		CopyStringHandle((ATL.bh*)((long)tube + 28), sProbeManufactureDate);
+		CopyStringHandle((ATL.CStringT*)((long)tube + 28), sProbeManufactureDate);
 	}
 
 	internal unsafe static int Tube_GetProbeType(CXbtLauncherTube* tube)
@@ -837,52 +837,52 @@ internal partial class Module1
 		DDX_Control(pDX, 1025, (CWnd*)((long)dialog + 316));
 		DDX_Control(pDX, 1066, (CWnd*)((long)dialog + 416));
 		CXbtMetaDataDlg* latDegrees = (CXbtMetaDataDlg*)((long)dialog + 500);
-		DDX_Text(pDX, 1066, (ATL.bh*)latDegrees);
-		DDV_MaxChars(pDX, (ATL.bh*)latDegrees, 2);
+		DDX_Text(pDX, 1066, (ATL.CStringT*)latDegrees);
+		DDV_MaxChars(pDX, (ATL.CStringT*)latDegrees, 2);
 		DDX_Control(pDX, 1067, (CWnd*)((long)dialog + 504));
 		CXbtMetaDataDlg* latMinutes = (CXbtMetaDataDlg*)((long)dialog + 588);
-		DDX_Text(pDX, 1067, (ATL.bh*)latMinutes);
-		DDV_MaxChars(pDX, (ATL.bh*)latMinutes, 5);
+		DDX_Text(pDX, 1067, (ATL.CStringT*)latMinutes);
+		DDV_MaxChars(pDX, (ATL.CStringT*)latMinutes, 5);
 		DDX_Control(pDX, 1068, (CWnd*)((long)dialog + 592));
-		DDX_Text(pDX, 1068, (ATL.bh*)((long)dialog + 676));
+		DDX_Text(pDX, 1068, (ATL.CStringT*)((long)dialog + 676));
 		DDX_Control(pDX, 1069, (CWnd*)((long)dialog + 680));
 		CXbtMetaDataDlg* lonDegrees = (CXbtMetaDataDlg*)((long)dialog + 764);
-		DDX_Text(pDX, 1069, (ATL.bh*)lonDegrees);
-		DDV_MaxChars(pDX, (ATL.bh*)lonDegrees, 3);
+		DDX_Text(pDX, 1069, (ATL.CStringT*)lonDegrees);
+		DDV_MaxChars(pDX, (ATL.CStringT*)lonDegrees, 3);
 		DDX_Control(pDX, 1070, (CWnd*)((long)dialog + 768));
 		CXbtMetaDataDlg* lonMinutes = (CXbtMetaDataDlg*)((long)dialog + 852);
-		DDX_Text(pDX, 1070, (ATL.bh*)lonMinutes);
-		DDV_MaxChars(pDX, (ATL.bh*)lonMinutes, 5);
+		DDX_Text(pDX, 1070, (ATL.CStringT*)lonMinutes);
+		DDV_MaxChars(pDX, (ATL.CStringT*)lonMinutes, 5);
 		DDX_Control(pDX, 1071, (CWnd*)((long)dialog + 856));
-		DDX_Text(pDX, 1071, (ATL.bh*)((long)dialog + 940));
+		DDX_Text(pDX, 1071, (ATL.CStringT*)((long)dialog + 940));
 		DDX_Control(pDX, 1073, (CWnd*)((long)dialog + 944));
 		CXbtMetaDataDlg* serialNumber = (CXbtMetaDataDlg*)((long)dialog + 1028);
-		DDX_Text(pDX, 1073, (ATL.bh*)serialNumber);
-		DDV_MaxChars(pDX, (ATL.bh*)serialNumber, 7);
+		DDX_Text(pDX, 1073, (ATL.CStringT*)serialNumber);
+		DDV_MaxChars(pDX, (ATL.CStringT*)serialNumber, 7);
 		DDX_Control(pDX, 1074, (CWnd*)((long)dialog + 1032));
 		DDX_Control(pDX, 1063, (CWnd*)((long)dialog + 128));
 		// The check box shares offset 212 with MetaDataDlg_SetManualEntry, so a value set
 		// beforehand appears as the box's initial state.
 		DDX_Check(pDX, 1063, (int*)((long)dialog + 212));
 		DDX_Control(pDX, 1080, (CWnd*)((long)dialog + 1132));
-		DDX_Text(pDX, 1080, (ATL.bh*)((long)dialog + 1216));
+		DDX_Text(pDX, 1080, (ATL.CStringT*)((long)dialog + 1216));
 		DDX_Control(pDX, 1081, (CWnd*)((long)dialog + 1220));
-		DDX_Text(pDX, 1081, (ATL.bh*)((long)dialog + 1304));
+		DDX_Text(pDX, 1081, (ATL.CStringT*)((long)dialog + 1304));
 		DDX_Control(pDX, 1083, (CWnd*)((long)dialog + 1308));
-		DDX_Text(pDX, 1083, (ATL.bh*)((long)dialog + 1392));
+		DDX_Text(pDX, 1083, (ATL.CStringT*)((long)dialog + 1392));
 		DDX_Control(pDX, 1086, (CWnd*)((long)dialog + 1396));
-		DDX_Text(pDX, 1086, (ATL.bh*)((long)dialog + 1480));
+		DDX_Text(pDX, 1086, (ATL.CStringT*)((long)dialog + 1480));
 		DDX_Control(pDX, 1089, (CWnd*)((long)dialog + 1484));
-		DDX_Text(pDX, 1089, (ATL.bh*)((long)dialog + 1568));
+		DDX_Text(pDX, 1089, (ATL.CStringT*)((long)dialog + 1568));
 		DDX_Control(pDX, 1091, (CWnd*)((long)dialog + 1572));
-		DDX_Text(pDX, 1091, (ATL.bh*)((long)dialog + 1656));
+		DDX_Text(pDX, 1091, (ATL.CStringT*)((long)dialog + 1656));
 		DDX_Control(pDX, 1093, (CWnd*)((long)dialog + 1660));
-		DDX_Text(pDX, 1093, (ATL.bh*)((long)dialog + 1744));
+		DDX_Text(pDX, 1093, (ATL.CStringT*)((long)dialog + 1744));
 		DDX_Control(pDX, 1094, (CWnd*)((long)dialog + 1748));
-		DDX_Text(pDX, 1094, (ATL.bh*)((long)dialog + 1832));
+		DDX_Text(pDX, 1094, (ATL.CStringT*)((long)dialog + 1832));
 		DDX_Control(pDX, 1072, (CWnd*)((long)dialog + 1836));
 		DDX_Control(pDX, 1204, (CWnd*)((long)dialog + 1924));
-		DDX_Text(pDX, 1204, (ATL.bh*)((long)dialog + 2008));
+		DDX_Text(pDX, 1204, (ATL.CStringT*)((long)dialog + 2008));
 	}
 
 	internal unsafe static AFX_MSGMAP* MetaDataDlg_GetMessageMap(CXbtMetaDataDlg* dialog)
@@ -905,79 +905,79 @@ internal partial class Module1
 		*(int*)((long)dialog + 212) = *bManualEntry;
 	}
 
-	internal unsafe static void MetaDataDlg_SetLatDD(CXbtMetaDataDlg* dialog, ATL.bh* sLatDD)
+	internal unsafe static void MetaDataDlg_SetLatDD(CXbtMetaDataDlg* dialog, ATL.CStringT* sLatDD)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 500), sLatDD);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 500), sLatDD);
 	}
 
-	internal unsafe static void MetaDataDlg_SetLatMMMM(CXbtMetaDataDlg* dialog, ATL.bh* sLatMMMM)
+	internal unsafe static void MetaDataDlg_SetLatMMMM(CXbtMetaDataDlg* dialog, ATL.CStringT* sLatMMMM)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 588), sLatMMMM);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 588), sLatMMMM);
 	}
 
-	internal unsafe static void MetaDataDlg_SetLatDir(CXbtMetaDataDlg* dialog, ATL.bh* sLatDir)
+	internal unsafe static void MetaDataDlg_SetLatDir(CXbtMetaDataDlg* dialog, ATL.CStringT* sLatDir)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 676), sLatDir);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 676), sLatDir);
 	}
 
-	internal unsafe static void MetaDataDlg_SetLonDDD(CXbtMetaDataDlg* dialog, ATL.bh* sLonDDD)
+	internal unsafe static void MetaDataDlg_SetLonDDD(CXbtMetaDataDlg* dialog, ATL.CStringT* sLonDDD)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 764), sLonDDD);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 764), sLonDDD);
 	}
 
-	internal unsafe static void MetaDataDlg_SetLonMMMM(CXbtMetaDataDlg* dialog, ATL.bh* sLonMMMM)
+	internal unsafe static void MetaDataDlg_SetLonMMMM(CXbtMetaDataDlg* dialog, ATL.CStringT* sLonMMMM)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 852), sLonMMMM);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 852), sLonMMMM);
 	}
 
-	internal unsafe static void MetaDataDlg_SetLonDir(CXbtMetaDataDlg* dialog, ATL.bh* sLonDir)
+	internal unsafe static void MetaDataDlg_SetLonDir(CXbtMetaDataDlg* dialog, ATL.CStringT* sLonDir)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 940), sLonDir);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 940), sLonDir);
 	}
 
-	internal unsafe static void MetaDataDlg_SetShipSpeed(CXbtMetaDataDlg* dialog, ATL.bh* sShipSpeed)
+	internal unsafe static void MetaDataDlg_SetShipSpeed(CXbtMetaDataDlg* dialog, ATL.CStringT* sShipSpeed)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1392), sShipSpeed);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1392), sShipSpeed);
 	}
 
-	internal unsafe static void MetaDataDlg_SetShipDirection(CXbtMetaDataDlg* dialog, ATL.bh* sShipDirection)
+	internal unsafe static void MetaDataDlg_SetShipDirection(CXbtMetaDataDlg* dialog, ATL.CStringT* sShipDirection)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1480), sShipDirection);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1480), sShipDirection);
 	}
 
-	internal unsafe static void MetaDataDlg_SetProbeSerialNumber(CXbtMetaDataDlg* dialog, ATL.bh* sProbeSerialNumber)
+	internal unsafe static void MetaDataDlg_SetProbeSerialNumber(CXbtMetaDataDlg* dialog, ATL.CStringT* sProbeSerialNumber)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1028), sProbeSerialNumber);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1028), sProbeSerialNumber);
 	}
 
-	internal unsafe static void MetaDataDlg_SetProbeManufactureDate(CXbtMetaDataDlg* dialog, ATL.bh* sProbeManufactureDate)
+	internal unsafe static void MetaDataDlg_SetProbeManufactureDate(CXbtMetaDataDlg* dialog, ATL.CStringT* sProbeManufactureDate)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 2120), sProbeManufactureDate);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 2120), sProbeManufactureDate);
 	}
 
-	internal unsafe static void MetaDataDlg_SetTotalWaterDepth(CXbtMetaDataDlg* dialog, ATL.bh* sTotalWaterDepth)
+	internal unsafe static void MetaDataDlg_SetTotalWaterDepth(CXbtMetaDataDlg* dialog, ATL.CStringT* sTotalWaterDepth)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1216), sTotalWaterDepth);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1216), sTotalWaterDepth);
 	}
 
-	internal unsafe static void MetaDataDlg_SetCurrentSpeed(CXbtMetaDataDlg* dialog, ATL.bh* sCurrentSpeed)
+	internal unsafe static void MetaDataDlg_SetCurrentSpeed(CXbtMetaDataDlg* dialog, ATL.CStringT* sCurrentSpeed)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1744), sCurrentSpeed);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1744), sCurrentSpeed);
 	}
 
-	internal unsafe static void MetaDataDlg_SetCurrentDirection(CXbtMetaDataDlg* dialog, ATL.bh* sCurrentDirection)
+	internal unsafe static void MetaDataDlg_SetCurrentDirection(CXbtMetaDataDlg* dialog, ATL.CStringT* sCurrentDirection)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1832), sCurrentDirection);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1832), sCurrentDirection);
 	}
 
-	internal unsafe static void MetaDataDlg_SetFileName(CXbtMetaDataDlg* dialog, ATL.bh* sFileName)
+	internal unsafe static void MetaDataDlg_SetFileName(CXbtMetaDataDlg* dialog, ATL.CStringT* sFileName)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1920), sFileName);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1920), sFileName);
 	}
 
-	internal unsafe static void MetaDataDlg_SetLaunchHeight(CXbtMetaDataDlg* dialog, ATL.bh* sLaunchHeight)
+	internal unsafe static void MetaDataDlg_SetLaunchHeight(CXbtMetaDataDlg* dialog, ATL.CStringT* sLaunchHeight)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 2008), sLaunchHeight);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 2008), sLaunchHeight);
 	}
 
 	/// <summary>
@@ -988,7 +988,7 @@ internal partial class Module1
 	internal unsafe static int MetaDataDlg_IsPositionComplete(CXbtMetaDataDlg* dialog)
 	{
 		int result = 1;
-		if (*(int*)((long)dialog + 124) == 0 && (IsStringEmpty((ATL.bm*)((long)dialog + 500)) || IsStringEmpty((ATL.bm*)((long)dialog + 588)) || IsStringEmpty((ATL.bm*)((long)dialog + 676)) || IsStringEmpty((ATL.bm*)((long)dialog + 764)) || IsStringEmpty((ATL.bm*)((long)dialog + 852)) || IsStringEmpty((ATL.bm*)((long)dialog + 940))))
+		if (*(int*)((long)dialog + 124) == 0 && (IsStringEmpty((ATL.CSimpleStringT*)((long)dialog + 500)) || IsStringEmpty((ATL.CSimpleStringT*)((long)dialog + 588)) || IsStringEmpty((ATL.CSimpleStringT*)((long)dialog + 676)) || IsStringEmpty((ATL.CSimpleStringT*)((long)dialog + 764)) || IsStringEmpty((ATL.CSimpleStringT*)((long)dialog + 852)) || IsStringEmpty((ATL.CSimpleStringT*)((long)dialog + 940))))
 		{
 			result = 0;
 		}
