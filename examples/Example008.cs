@@ -25,7 +25,7 @@ static unsafe class Example008
   {
     var provider = Module1.CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*) Module1.calloc(1, 12));
     Module1.CSQLiteDataProvider_SetDataBasePath(provider, Path.Combine(s_folder, file));
-    Module1.ltw(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)) + rows);
+    Module1.CSQLiteDataProvider_ExecuteNonQuery(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)) + rows);
     return provider;
   }
 
@@ -54,10 +54,10 @@ static unsafe class Example008
       + "INSERT INTO ProfileConfiguration (Id, Line, MaxDepth, Note) VALUES (1, 'AX07', 760, 'default');");
     Module1.CAdminDataProvider_SetValue((CAdminDataProvider*) admin, "CruiseLine", "AX08");
     Console.WriteLine("Admin CruiseLine: " + Module1.CSQLiteDataProvider_ExecuteQuery(admin, "SELECT Value FROM Admin WHERE Key = 'CruiseLine';").Rows[0][0]);
-    Module1.lup((CXbtAdminDataProvider*) admin, "1", "1", 2, 1.25);
+    Module1.CXbtAdminDataProvider_UpdateTubeStateAndResistance((CXbtAdminDataProvider*) admin, "1", "1", 2, 1.25);
     row = Module1.CSQLiteDataProvider_ExecuteQuery(admin, "SELECT State, Resistance FROM AutolauncherSequence;").Rows[0];
     Console.WriteLine($"autolauncher 1 tube 1: state {row["State"]}, resistance {row["Resistance"]}");
-    Console.WriteLine("profile configuration 1: line " + Module1.lut((CXbtAdminDataProvider*) admin, "1").Rows[0]["Line"]);
+    Console.WriteLine("profile configuration 1: line " + Module1.CXbtAdminDataProvider_GetProfileConfiguration((CXbtAdminDataProvider*) admin, "1").Rows[0]["Line"]);
 
     Console.WriteLine("== Bathymetry and climatology");
     var bathy = (CBathymetryProvider*) Provider("Bathy.db", "Bathymetry.sql", "INSERT INTO bathy VALUES (38.0, 315.0, -4200); INSERT INTO bathy VALUES (38.01, 315.01, -4000);");

@@ -92,8 +92,8 @@ public unsafe class Part008DeviceTests
     {
       var store = Module1.CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*) New(12));
       Module1.CSQLiteDataProvider_SetDataBasePath(store, Path.Combine(folder, "cruise.db"));
-      Module1.ltw(store, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CruiseReport.sql")));
-      Module1.ltw(store, "INSERT INTO Setup (Id, NumberOfLaunches) VALUES (1, 4);");
+      Module1.CSQLiteDataProvider_ExecuteNonQuery(store, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CruiseReport.sql")));
+      Module1.CSQLiteDataProvider_ExecuteNonQuery(store, "INSERT INTO Setup (Id, NumberOfLaunches) VALUES (1, 4);");
       var app = (CXbtDataRecorderApp*) New(276);
       *(CCruiseReportProvider**) ((byte*) app + 264) = (CCruiseReportProvider*) store;
       Module1.SetCurrentApp(app);

@@ -206,7 +206,7 @@ public unsafe class Part008ProgramTests
     public void IxvedorDiagnosticsRunTheDatabasesCommands()
     {
         var database = *(part008::CSQLiteDataProvider**)((byte*)App + 252);
-        M.ltw(database, "DELETE FROM IxvedorAutolauncherCommand; INSERT INTO IxvedorAutolauncherCommand VALUES (1, 'OPEN'), (2, 'CLOSE')");
+        M.CSQLiteDataProvider_ExecuteNonQuery(database, "DELETE FROM IxvedorAutolauncherCommand; INSERT INTO IxvedorAutolauncherCommand VALUES (1, 'OPEN'), (2, 'CLOSE')");
         var dialog = Open(M.NewIxvedorDiagnosticDlg());
         Assert.Equal(new[] { "OPEN", "CLOSE" }, Control(dialog, 1122).Items);
         Control(dialog, 1122).Selection = 1;

@@ -61,7 +61,7 @@ public unsafe class Part008Tests : IDisposable
     var provider = Module1.CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*) New(12));
     Module1.CSQLiteDataProvider_SetDataBasePath(provider, Path.Combine(m_folder, file));
     if (schema != null)
-      Module1.ltw(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)));
+      Module1.CSQLiteDataProvider_ExecuteNonQuery(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)));
     return provider;
   }
 
@@ -71,7 +71,7 @@ public unsafe class Part008Tests : IDisposable
   public void CruiseReportLogsXbtLaunches()
   {
     var store = (CCruiseReportProvider*) Provider("CruiseReport.sql");
-    Module1.ltw((CSQLiteDataProvider*) store, "INSERT INTO Setup (Id, NumberOfLaunches) VALUES (1, 4);");
+    Module1.CSQLiteDataProvider_ExecuteNonQuery((CSQLiteDataProvider*) store, "INSERT INTO Setup (Id, NumberOfLaunches) VALUES (1, 4);");
     Assert.True(Module1.CCruiseReportProvider_AddXBTRecord(store, "5", "T-7", "4000", "2026-12-13", "12:00", "45 30.00N", "010 15.00W", "Manual", "", "", "D0005.RDF", "S1", "", "t1"));
     Assert.True(Module1.CCruiseReportProvider_AddXBTRecord(store, "6", "T-5", "3900", "2026-12-13", "13:00", "45 40.00N", "010 25.00W", "Auto", "1", "2", "D0006.RDF", "S1", "", "t2"));
     Assert.True(Module1.CCruiseReportProvider_UpdateXBT_Note(store, "6", "O'Neil's note", "t3"));
@@ -107,17 +107,17 @@ public unsafe class Part008Tests : IDisposable
   {
     var p = Provider("XbtAdmin.sql");
     var admin = (CXbtAdminDataProvider*) p;
-    Module1.ltw(p, "INSERT INTO Admin VALUES ('Ship''s name', 'old'); INSERT INTO AutolauncherSequence VALUES (1, 2, 'SN9', '2026-01', 0, 0);"
+    Module1.CSQLiteDataProvider_ExecuteNonQuery(p, "INSERT INTO Admin VALUES ('Ship''s name', 'old'); INSERT INTO AutolauncherSequence VALUES (1, 2, 'SN9', '2026-01', 0, 0);"
       + "INSERT INTO ProfileConfiguration (Id, Line, MaxDepth) VALUES (3, 'AX07', 760); INSERT INTO BatchesContent VALUES (1);");
     Module1.CAdminDataProvider_SetValue((CAdminDataProvider*) p, "Ship's name", "Oleander");
     Assert.Equal("Oleander", Module1.CSQLiteDataProvider_ExecuteQuery(p, "SELECT Value FROM Admin WHERE Key = 'Ship''s name';").Rows[0][0]);
-    Assert.True(Module1.luj(admin, "1", "2") && Module1.luk(admin, "1", "2") && Module1.lup(admin, "1", "2", 3, 0.5));
+    Assert.True(Module1.CXbtAdminDataProvider_ClearProbeSerialNumber(admin, "1", "2") && Module1.CXbtAdminDataProvider_ClearProbeManufactureDate(admin, "1", "2") && Module1.CXbtAdminDataProvider_UpdateTubeStateAndResistance(admin, "1", "2", 3, 0.5));
     var row = Module1.CSQLiteDataProvider_ExecuteQuery(p, "SELECT * FROM AutolauncherSequence;").Rows[0];
     Assert.Equal(new object[] { "", "", 3L, 0.5 }, new[] { row["ProbeSerialNumber"], row["ProbeManufactureDate"], row["State"], row["Resistance"] });
-    Assert.Equal("AX07", Module1.lut(admin, "3").Rows[0]["Line"]);
-    Assert.Empty(Module1.lut(admin, "4").Rows.Cast<object>());
-    Assert.True(Module1.luq(admin) && Module1.luv(admin));
-    Assert.True(Module1.luy(admin));
+    Assert.Equal("AX07", Module1.CXbtAdminDataProvider_GetProfileConfiguration(admin, "3").Rows[0]["Line"]);
+    Assert.Empty(Module1.CXbtAdminDataProvider_GetProfileConfiguration(admin, "4").Rows.Cast<object>());
+    Assert.True(Module1.CXbtAdminDataProvider_IsNotificationsTableExists(admin) && Module1.CXbtAdminDataProvider_IsBatchesContentTableExists(admin));
+    Assert.True(Module1.CXbtAdminDataProvider_DeleteBatchesContent(admin));
     Assert.Equal(0, Module1.CSQLiteDataProvider_GetNumberOfRecords(p, "BatchesContent"));
   }
 
@@ -125,21 +125,21 @@ public unsafe class Part008Tests : IDisposable
   public void XbtAdminErrorPaths()
   {
     var missing = (CXbtAdminDataProvider*) Provider(null, "missing.db");
-    Assert.Null(Module1.lut(missing, "1"));
-    Assert.False(Module1.luq(missing) || Module1.luv(missing));
+    Assert.Null(Module1.CXbtAdminDataProvider_GetProfileConfiguration(missing, "1"));
+    Assert.False(Module1.CXbtAdminDataProvider_IsNotificationsTableExists(missing) || Module1.CXbtAdminDataProvider_IsBatchesContentTableExists(missing));
     var empty = Provider(null, "empty.db");
-    Assert.False(Module1.luy((CXbtAdminDataProvider*) empty));
+    Assert.False(Module1.CXbtAdminDataProvider_DeleteBatchesContent((CXbtAdminDataProvider*) empty));
     Assert.Contains("no such table: BatchesContent", LastError(empty));
-    Assert.False(Module1.lun((CXbtAdminDataProvider*) empty, "1", "2", 1));
+    Assert.False(Module1.CXbtAdminDataProvider_UpdateTubeState((CXbtAdminDataProvider*) empty, "1", "2", 1));
   }
 
   [Fact]
   public void XbtDatabaseTablesAreChecked()
   {
     var db = (CXbtDatabaseDataProvider*) Provider("XbtDatabase.sql");
-    Assert.True(Module1.lvi(db) && Module1.lvj(db) && Module1.lvk(db) && Module1.lvl(db) && Module1.lvm(db) && Module1.lvn(db) && Module1.lvr(db));
+    Assert.True(Module1.CXbtDatabaseDataProvider_IsMK21MessagesTableExists(db) && Module1.CXbtDatabaseDataProvider_IsMK21ErrorMessagesTableExists(db) && Module1.CXbtDatabaseDataProvider_IsMK21OperationStateTableExists(db) && Module1.CXbtDatabaseDataProvider_IsMK21LauncherStateTableExists(db) && Module1.CXbtDatabaseDataProvider_IsXbtProbesTableExists(db) && Module1.CXbtDatabaseDataProvider_IsIxvedorAutolauncherCommandTableExists(db) && Module1.CXbtDatabaseDataProvider_IsSioErrorMessagesTableExists(db));
     var missing = (CXbtDatabaseDataProvider*) Provider(null, "missing.db");
-    Assert.False(Module1.lvi(missing) || Module1.lvr(missing));
+    Assert.False(Module1.CXbtDatabaseDataProvider_IsMK21MessagesTableExists(missing) || Module1.CXbtDatabaseDataProvider_IsSioErrorMessagesTableExists(missing));
   }
 
   [Fact]
@@ -147,7 +147,7 @@ public unsafe class Part008Tests : IDisposable
   {
     var p = Provider("Bathymetry.sql");
     // -10.0 is taken as 350.0; land (positive depth) and points out of the box don't count.
-    Module1.ltw(p, "INSERT INTO bathy VALUES (45.0, 350.0, -4000); INSERT INTO bathy VALUES (45.01, 350.01, -3000);"
+    Module1.CSQLiteDataProvider_ExecuteNonQuery(p, "INSERT INTO bathy VALUES (45.0, 350.0, -4000); INSERT INTO bathy VALUES (45.01, 350.01, -3000);"
       + "INSERT INTO bathy VALUES (45.0, 350.005, 20); INSERT INTO bathy VALUES (46.0, 350.0, -100);");
     var bathy = (CBathymetryProvider*) p;
     Assert.True(Module1.CBathymetryProvider_IsBathyTableExists(bathy));
@@ -159,7 +159,7 @@ public unsafe class Part008Tests : IDisposable
   public void ClimatologyGivesTheWoa13Profile()
   {
     var p = Provider("Climatology.sql");
-    Module1.ltw(p, "INSERT INTO Position VALUES (1, 12.5, -30.5); INSERT INTO Depth VALUES (1, 0); INSERT INTO Depth VALUES (2, 500); INSERT INTO Depth VALUES (3, 1000);"
+    Module1.CSQLiteDataProvider_ExecuteNonQuery(p, "INSERT INTO Position VALUES (1, 12.5, -30.5); INSERT INTO Depth VALUES (1, 0); INSERT INTO Depth VALUES (2, 500); INSERT INTO Depth VALUES (3, 1000);"
       + "INSERT INTO WOA13_Temperature VALUES (25.1, 0.5, 1, 1); INSERT INTO WOA13_Temperature VALUES (8.2, 0.3, 2, 1); INSERT INTO WOA13_Temperature VALUES (4.9, 0.2, 3, 1);");
     var climatology = (CClimatologyProvider*) p;
     Assert.True(Module1.CClimatologyProvider_IsClimatologyTableExists(climatology));

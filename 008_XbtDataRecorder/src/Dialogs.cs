@@ -111,7 +111,7 @@ internal unsafe partial class Module1
         DialogOnInitDialog((CDialog*)b);
         void* app = AfxGetApp();
         CXbtDatabaseDataProvider* database = app == null ? null : App_GetDatabaseDataProvider((CXbtDataRecorderApp*)app);
-        if (database == null || !lvn(database))
+        if (database == null || !CXbtDatabaseDataProvider_IsIxvedorAutolauncherCommandTableExists(database))
             return 1;
         DataRowCollection rows = CSQLiteDataProvider_ExecuteQuery((CSQLiteDataProvider*)database, "SELECT Command FROM IxvedorAutolauncherCommand ORDER BY Id").Rows;
         var names = (int*)calloc((uint)Math.Max(rows.Count, 1), 4u);

@@ -12,7 +12,7 @@ internal unsafe partial class Module1
     internal static CSQLiteDataProvider* CSQLiteDataProvider_CSQLiteDataProvider(CSQLiteDataProvider* _this)
     {
         for (int offset = 0; offset <= 8; offset += 4)
-            lua((GcRootString*)((byte*)_this + offset));
+            GcRootString_GcRootString((GcRootString*)((byte*)_this + offset));
         return _this;
     }
 

@@ -44,7 +44,7 @@ internal unsafe partial class Module1
         bool exists = File.Exists(path);
         CSQLiteDataProvider_SetDataBasePath(provider, path);
         if (!exists && schema != null)
-            ltw(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)));
+            CSQLiteDataProvider_ExecuteNonQuery(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)));
         return provider;
     }
 
@@ -57,13 +57,13 @@ internal unsafe partial class Module1
     {
         Directory.CreateDirectory(folder);
         void** providers = (void**)((nint)app + 252);
-        providers[0] = OpenProvider((delegate*<CXbtDatabaseDataProvider*, CXbtDatabaseDataProvider*>)&lva, folder, "XbtDatabase.db", "XbtDatabase.sql");
-        providers[1] = OpenProvider((delegate*<CXbtAdminDataProvider*, CXbtAdminDataProvider*>)&luf, folder, "XbtAdmin.db", "XbtAdmin.sql");
+        providers[0] = OpenProvider((delegate*<CXbtDatabaseDataProvider*, CXbtDatabaseDataProvider*>)&CXbtDatabaseDataProvider_CXbtDatabaseDataProvider, folder, "XbtDatabase.db", "XbtDatabase.sql");
+        providers[1] = OpenProvider((delegate*<CXbtAdminDataProvider*, CXbtAdminDataProvider*>)&CXbtAdminDataProvider_CXbtAdminDataProvider, folder, "XbtAdmin.db", "XbtAdmin.sql");
         providers[2] = OpenProvider((delegate*<CBathymetryProvider*, CBathymetryProvider*>)&CBathymetryProvider_CBathymetryProvider, folder, "Bathymetry.db", "Bathymetry.sql");
         providers[3] = OpenProvider((delegate*<CCruiseReportProvider*, CCruiseReportProvider*>)&CCruiseReportProvider_CCruiseReportProvider, folder, "CruiseReport.db", "CruiseReport.sql");
         providers[4] = OpenProvider((delegate*<CClimatologyProvider*, CClimatologyProvider*>)&CClimatologyProvider_CClimatologyProvider, folder, "Climatology.db", "Climatology.sql");
         providers[5] = OpenProvider((delegate*<CBUFRTablesDataProvider*, CBUFRTablesDataProvider*>)&CBUFRTablesDataProvider_CBUFRTablesDataProvider, folder, "BUFRTables.db", null);
-        ((CAmverSeasApp*)app)->pTextMessageProvider = (CTextMessageProvider*)OpenProvider((delegate*<CTextMessageProvider*, CTextMessageProvider*>)&lub, folder, "TextMessages.db", null);
+        ((CAmverSeasApp*)app)->pTextMessageProvider = (CTextMessageProvider*)OpenProvider((delegate*<CTextMessageProvider*, CTextMessageProvider*>)&CTextMessageProvider_CTextMessageProvider, folder, "TextMessages.db", null);
         ((CAmverSeasApp*)app)->pAdminDataProvider = (CAdminDataProvider*)OpenProvider((delegate*<CAdminDataProvider*, CAdminDataProvider*>)&CAdminDataProvider_CAdminDataProvider, folder, "XbtAdmin.db", null);
         CRuntimeClass* documentClass = NewRuntimeClass("CXbtDataRecorderDoc", sizeof(CXbtDataRecorderDoc), (delegate*<CObject*>)&iop, (delegate*<CRuntimeClass*>)&ioq);
         CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", sizeof(CMainFrame), (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&hjd);

@@ -51,7 +51,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Same pattern for statements without results. Returns the affected-row count.
     /// </summary>
-    internal static int ltw(CSQLiteDataProvider* b, string sql)
+    internal static int CSQLiteDataProvider_ExecuteNonQuery(CSQLiteDataProvider* b, string sql)
     {
         SQLiteConnection connection = null;
         SQLiteCommand command = null;
@@ -85,13 +85,13 @@ internal unsafe partial class Module1
     /// Deletes every row of the table. Never throws: on failure it returns false and stores the
     /// message as the target of the GCHandle in b's first 4 bytes.
     /// </summary>
-    internal static bool ltz(CSQLiteDataProvider* b, string table)
+    internal static bool CSQLiteDataProvider_EmptyTable(CSQLiteDataProvider* b, string table)
     {
         var result = true;
         IDisposable disposable;
         try
         {
-            ltw(b, "delete from " + table + ";");
+            CSQLiteDataProvider_ExecuteNonQuery(b, "delete from " + table + ";");
         }
         catch (Exception ex)
         {
@@ -105,7 +105,7 @@ internal unsafe partial class Module1
         return result;
     }
     [DebuggerStepThrough]
-    internal static GcRootString* lua(GcRootString* b)
+    internal static GcRootString* GcRootString_GcRootString(GcRootString* b)
     {
         // The handle starts with a null target, and its value goes into the first 4 bytes of b.
         IntPtr handle = (IntPtr)GCHandle.Alloc(null);
@@ -114,9 +114,11 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Initializes the base through CSQLiteDataProvider_CSQLiteDataProvider and returns b unchanged. luf and lva do the same.
+    /// Initializes the base through CSQLiteDataProvider_CSQLiteDataProvider and returns b unchanged.
+    /// CXbtAdminDataProvider_CXbtAdminDataProvider and CXbtDatabaseDataProvider_CXbtDatabaseDataProvider
+    /// do the same.
     /// </summary>
-    internal static CTextMessageProvider* lub(CTextMessageProvider* b)
+    internal static CTextMessageProvider* CTextMessageProvider_CTextMessageProvider(CTextMessageProvider* b)
     {
         CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)b);
         CTextMessageProvider* result = b;
@@ -138,35 +140,35 @@ internal unsafe partial class Module1
         return "'" + (value ?? string.Empty).Replace("'", "''") + "'";
     }
 
-    internal static CXbtAdminDataProvider* luf(CXbtAdminDataProvider* b)
+    internal static CXbtAdminDataProvider* CXbtAdminDataProvider_CXbtAdminDataProvider(CXbtAdminDataProvider* b)
     {
         CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)b);
         CXbtAdminDataProvider* result = b;
         return result;
     }
     /// <summary>
-    /// Writes an empty ProbeSerialNumber on every row matching the launcher and tube. luk does the
+    /// Writes an empty ProbeSerialNumber on every row matching the launcher and tube. CXbtAdminDataProvider_ClearProbeManufactureDate does the
     /// same for ProbeManufactureDate.
     /// </summary>
-    internal static bool luj(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo)
+    internal static bool CXbtAdminDataProvider_ClearProbeSerialNumber(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("ProbeSerialNumber", "");
         return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
-    internal static bool luk(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo)
+    internal static bool CXbtAdminDataProvider_ClearProbeManufactureDate(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("ProbeManufactureDate", "");
         return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
-    internal static bool lun(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo, int iState)
+    internal static bool CXbtAdminDataProvider_UpdateTubeState(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo, int iState)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("State", iState.ToString());
         return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
-    internal static bool luo(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo, double dResistance)
+    internal static bool CXbtAdminDataProvider_UpdateTubeResistance(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo, double dResistance)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("Resistance", dResistance.ToString(CultureInfo.InvariantCulture));
@@ -175,7 +177,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// State and Resistance change together in one update.
     /// </summary>
-    internal static bool lup(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo, int iState, double dResistance)
+    internal static bool CXbtAdminDataProvider_UpdateTubeStateAndResistance(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo, int iState, double dResistance)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("State", iState.ToString());
@@ -183,10 +185,11 @@ internal unsafe partial class Module1
         return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
     /// <summary>
-    /// False whenever IsDataBaseExists reports false; IsTableExists is consulted only after it. The lv* checks follow the
+    /// False whenever IsDataBaseExists reports false; IsTableExists is consulted only after it. The
+    /// CXbtDatabaseDataProvider checks follow the
     /// same gate.
     /// </summary>
-    internal static bool luq(CXbtAdminDataProvider* b)
+    internal static bool CXbtAdminDataProvider_IsNotificationsTableExists(CXbtAdminDataProvider* b)
     {
         bool result = false;
         if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
@@ -199,7 +202,7 @@ internal unsafe partial class Module1
     /// Null when either check fails. Otherwise the rows matching Id, possibly none, with each
     /// column aliased to its own name.
     /// </summary>
-    internal static DataTable lut(CXbtAdminDataProvider* b, string sId)
+    internal static DataTable CXbtAdminDataProvider_GetProfileConfiguration(CXbtAdminDataProvider* b, string sId)
     {
         DataTable result = null;
         if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
@@ -211,7 +214,7 @@ internal unsafe partial class Module1
         }
         return result;
     }
-    internal static bool luv(CXbtAdminDataProvider* b)
+    internal static bool CXbtAdminDataProvider_IsBatchesContentTableExists(CXbtAdminDataProvider* b)
     {
         bool result = false;
         if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
@@ -221,22 +224,23 @@ internal unsafe partial class Module1
         return result;
     }
     /// <summary>
-    /// Unlike luv, there is no prior check: the delete is attempted directly and failure comes back
+    /// Unlike CXbtAdminDataProvider_IsBatchesContentTableExists, there is no prior check: the delete
+    /// is attempted directly and failure comes back
     /// as false.
     /// </summary>
-    internal static bool luy(CXbtAdminDataProvider* b)
+    internal static bool CXbtAdminDataProvider_DeleteBatchesContent(CXbtAdminDataProvider* b)
     {
-        bool result = ltz((CSQLiteDataProvider*)b, "BatchesContent");
+        bool result = CSQLiteDataProvider_EmptyTable((CSQLiteDataProvider*)b, "BatchesContent");
         return result;
     }
 
-    internal static CXbtDatabaseDataProvider* lva(CXbtDatabaseDataProvider* b)
+    internal static CXbtDatabaseDataProvider* CXbtDatabaseDataProvider_CXbtDatabaseDataProvider(CXbtDatabaseDataProvider* b)
     {
         CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)b);
         CXbtDatabaseDataProvider* result = b;
         return result;
     }
-    internal static bool lvi(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsMK21MessagesTableExists(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
         if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
@@ -245,7 +249,7 @@ internal unsafe partial class Module1
         }
         return result;
     }
-    internal static bool lvj(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsMK21ErrorMessagesTableExists(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
         if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
@@ -254,7 +258,7 @@ internal unsafe partial class Module1
         }
         return result;
     }
-    internal static bool lvk(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsMK21OperationStateTableExists(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
         if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
@@ -263,7 +267,7 @@ internal unsafe partial class Module1
         }
         return result;
     }
-    internal static bool lvl(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsMK21LauncherStateTableExists(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
         if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
@@ -272,7 +276,7 @@ internal unsafe partial class Module1
         }
         return result;
     }
-    internal static bool lvm(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsXbtProbesTableExists(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
         if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
@@ -281,7 +285,7 @@ internal unsafe partial class Module1
         }
         return result;
     }
-    internal static bool lvn(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsIxvedorAutolauncherCommandTableExists(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
         if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
@@ -290,7 +294,7 @@ internal unsafe partial class Module1
         }
         return result;
     }
-    internal static bool lvr(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsSioErrorMessagesTableExists(CXbtDatabaseDataProvider* b)
     {
         bool result = false;
         if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
