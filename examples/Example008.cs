@@ -114,34 +114,34 @@ static unsafe class Example008
       points[0] = 0f; points[1] = 18.5f; points[2] = 500f; points[3] = 7.25f;
       *(float**) ((byte*) drop + 4) = points;
       *(int*) ((byte*) drop + 8) = 2;
-      Module1.ProfileVectorPushBack(Module1.iuo(doc), drop);
+      Module1.ProfileVectorPushBack(Module1.Doc_GetProfiles(doc), drop);
     }
     Module1.jkt(view);
     var plot = *(part008::CLinePlot**) ((byte*) view + 260);
     float* axes = (float*) ((byte*) plot + 132);
     Console.WriteLine($"plot: {Module1.hfu(plot)} series, second '{Module1.GetStringText(Module1.hht(plot, 1))}', X axis {axes[0]}..{axes[1]} ticks every {axes[4]}, Y axis {axes[2]}..{axes[3]} ticks every {axes[5]}, {*(int*) ((byte*) view + 264)} divisions");
     var cards = (part008::XbtCardDataArray*) Module1.calloc(1, 20);
-    Module1.hlg(cards, 2, -1);
+    Module1.XbtCardDataArray_SetSize(cards, 2, -1);
     var archive = new MemoryStream();
     var ar = (part008::CArchive*) Module1.calloc(1, 32);
     *(IntPtr*) ar = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(archive));
-    Module1.hle(cards, ar);
+    Module1.XbtCardDataArray_Serialize(cards, ar);
     archive.Position = 0;
     *(int*) ((byte*) ar + 24) = 1;
     var loaded = (part008::XbtCardDataArray*) Module1.calloc(1, 20);
-    Module1.hle(loaded, ar);
-    Console.WriteLine($"XBT cards: {archive.Length} bytes archived, {Module1.jdq(loaded)} cards loaded back");
+    Module1.XbtCardDataArray_Serialize(loaded, ar);
+    Console.WriteLine($"XBT cards: {archive.Length} bytes archived, {Module1.XbtCardDataArray_GetSize(loaded)} cards loaded back");
     var mk21 = (part008::CMk21DllInterface*) Module1.calloc(1, 68);
     var path = (part008::ATL.CStringT*) Module1.calloc(1, 4);
     Module1.SetStringText(path, "MK21Interface.dll");
-    Module1.hjv(mk21, path);
+    Module1.Mk21_SetLibraryPath(mk21, path);
     byte* info = (byte*) Module1.calloc(1, 80);
     uint state;
-    Console.WriteLine($"MK21 loaded: {Module1.CMk21DllInterface_Load(mk21)}, driver info reply {Module1.hkh(mk21, (part008::MK21DriverInfoRec*) info)}: "
+    Console.WriteLine($"MK21 loaded: {Module1.CMk21DllInterface_Load(mk21)}, driver info reply {Module1.Mk21_GetDriverInfo(mk21, (part008::MK21DriverInfoRec*) info)}: "
       + System.Runtime.InteropServices.Marshal.PtrToStringAnsi((IntPtr) (info + 48)));
-    int launch = Module1.hkt(mk21);
-    Module1.hkl(mk21, &state);
-    Console.WriteLine($"launch reply {launch}, operation state {state}, second launch reply {Module1.hkt(mk21)} (busy), stop reply {Module1.hkq(mk21)}");
+    int launch = Module1.Mk21_Launch(mk21);
+    Module1.Mk21_GetOperationState(mk21, &state);
+    Console.WriteLine($"launch reply {launch}, operation state {state}, second launch reply {Module1.Mk21_Launch(mk21)} (busy), stop reply {Module1.Mk21_Stop(mk21)}");
     Directory.Delete(s_folder, true);
     return 0;
   }

@@ -75,7 +75,7 @@ public unsafe class Part008DeviceTests
     Module1.Tube_SetResistance(tube, &resistance);
     Module1.Tube_SetState(tube, (CXbtLauncherTube.EXbtTubeState*) &state);
     Module1.Tube_SetProbeSerialNumber(tube, Text("1234567"));
-    var copy = Module1.jfv((CXbtLauncherTube*) New(44), tube);
+    var copy = Module1.Tube_Assign((CXbtLauncherTube*) New(44), tube);
     Module1.Tube_SetProbeSerialNumber(tube, Text("7654321"));
     Assert.Equal(8123.5f, Module1.Tube_GetResistance(copy));
     Assert.Equal(2, (int) Module1.Tube_GetState(copy));
@@ -99,12 +99,12 @@ public unsafe class Part008DeviceTests
       Module1.SetCurrentApp(app);
 
       var doc = (CXbtDataRecorderDoc*) Module1.iop();
-      Assert.Equal(4, Module1.ixd(doc));
-      Module1.ixe(doc);
-      Assert.Equal(5, Module1.ixd(doc));
+      Assert.Equal(4, Module1.Doc_GetNumberOfLaunches(doc));
+      Module1.Doc_IncrementNumberOfLaunches(doc);
+      Assert.Equal(5, Module1.Doc_GetNumberOfLaunches(doc));
       Assert.NotNull(Module1.iqe(doc));
 
-      var profiles = Module1.iuo(doc);
+      var profiles = Module1.Doc_GetProfiles(doc);
       foreach (string name in new[] { "D0001", "D0002", "D0003" })
         Module1.ProfileVectorPushBack(profiles, Profile(name, 0f, 20.5f, 100f, 12.25f));
       Module1.iup(doc, 1);
@@ -136,7 +136,7 @@ public unsafe class Part008DeviceTests
   public void XbtCardsAndTimeDropPlansGoToAnArchiveAndBack()
   {
     var cards = (XbtCardDataArray*) New(20);
-    Module1.hlg(cards, 3, -1);
+    Module1.XbtCardDataArray_SetSize(cards, 3, -1);
     for (int i = 0; i < 120; i++)
       (*(byte**) ((byte*) cards + 4))[i] = (byte) (i * 7);
     var plan = (ListItem*) New(20);
@@ -148,7 +148,7 @@ public unsafe class Part008DeviceTests
 
     var stream = new MemoryStream();
     var store = Archive(stream, false);
-    Module1.hle(cards, store);
+    Module1.XbtCardDataArray_Serialize(cards, store);
     Module1.ile(plan, store);
     Module1.ilg(times, store);
     Assert.Equal(2 + 120 + 2 + 24 + 2 + 8, stream.Length);
@@ -158,18 +158,18 @@ public unsafe class Part008DeviceTests
     var cards2 = (XbtCardDataArray*) New(20);
     var plan2 = (ListItem*) New(20);
     var times2 = (TimeListItem*) New(20);
-    Module1.hle(cards2, load);
+    Module1.XbtCardDataArray_Serialize(cards2, load);
     Module1.ile(plan2, load);
     Module1.ilg(times2, load);
-    Assert.Equal(3, Module1.jdq(cards2));
-    Assert.Equal(unchecked((byte) (119 * 7)), ((byte*) Module1.jdr(cards2, 2))[39]);
+    Assert.Equal(3, Module1.XbtCardDataArray_GetSize(cards2));
+    Assert.Equal(unchecked((byte) (119 * 7)), ((byte*) Module1.XbtCardDataArray_GetAt(cards2, 2))[39]);
     Assert.Equal(1234, *(int*) (*(int*) ((byte*) plan2 + 4) + 12));
     Assert.Equal(1765627200L, **(long**) ((byte*) times2 + 4));
-    Assert.ThrowsAny<Exception>(() => Module1.jdr(cards2, 3));
+    Assert.ThrowsAny<Exception>(() => Module1.XbtCardDataArray_GetAt(cards2, 3));
 
     // An archive that ends inside the elements throws endOfFile.
     var cut = new MemoryStream(stream.ToArray(), 0, 50);
-    Assert.StartsWith("Archive exception 3", Assert.ThrowsAny<Exception>(() => Module1.hle((XbtCardDataArray*) New(20), Archive(cut, true))).Message);
+    Assert.StartsWith("Archive exception 3", Assert.ThrowsAny<Exception>(() => Module1.XbtCardDataArray_Serialize((XbtCardDataArray*) New(20), Archive(cut, true))).Message);
   }
 
   [Fact]
@@ -180,7 +180,7 @@ public unsafe class Part008DeviceTests
     *(CXbtDataRecorderDoc**) ((byte*) view + 84) = doc;
     var plot = *(CLinePlot**) ((byte*) view + 260);
     foreach (string name in new[] { "D0001", "D0002", "D0003" })
-      Module1.ProfileVectorPushBack(Module1.iuo(doc), Profile(name, 0f, 20f, 500f, 8f));
+      Module1.ProfileVectorPushBack(Module1.Doc_GetProfiles(doc), Profile(name, 0f, 20f, 500f, 8f));
 
     Module1.jkt(view);
     Assert.Equal(3, Module1.hfu(plot));
@@ -204,14 +204,14 @@ public unsafe class Part008DeviceTests
 
     *(float*) ((byte*) view + 272) = 2.3f;
     *(float*) ((byte*) view + 276) = 30.7f;
-    Module1.jjj(view);
+    Module1.View_CalculateAxisDivisions(view);
     Assert.Equal(14, *(int*) ((byte*) view + 264));
 
-    Module1.jfn(view, 1u, 0);
+    Module1.View_OnRemoveProfile(view, 1u, 0);
     // The plot still shows three series; index 2 is past the document's two profiles.
-    Module1.jfn(view, 2u, 0);
-    Assert.Equal(2, Count(Module1.iuo(doc), 12));
-    Assert.Equal("D0003", Module1.GetStringText((void*) (*(int*) ((byte*) Module1.iuo(doc) + 12) + 12)));
+    Module1.View_OnRemoveProfile(view, 2u, 0);
+    Assert.Equal(2, Count(Module1.Doc_GetProfiles(doc), 12));
+    Assert.Equal("D0003", Module1.GetStringText((void*) (*(int*) ((byte*) Module1.Doc_GetProfiles(doc) + 12) + 12)));
     Module1.hgw(plot);
     Assert.Equal(0, Module1.hfu(plot));
     Assert.Equal(-1, *(int*) ((byte*) plot + 1052));
@@ -221,33 +221,33 @@ public unsafe class Part008DeviceTests
   public void Mk21AnswersItsDriverInfoRunsALaunchAndRepliesWithErrors()
   {
     var mk21 = (CMk21DllInterface*) New(68);
-    Assert.Equal(2, Module1.hkg(mk21, null));
-    Module1.hjv(mk21, Text(Path.Combine("drivers", "MK21Interface.dll")));
+    Assert.Equal(2, Module1.Mk21_GetInfo(mk21, null));
+    Module1.Mk21_SetLibraryPath(mk21, Text(Path.Combine("drivers", "MK21Interface.dll")));
     Assert.Equal(1, Module1.CMk21DllInterface_Load(mk21));
-    Assert.Equal(1, Module1.hkz(mk21));
+    Assert.Equal(1, Module1.Mk21_HasEntryPoint(mk21));
 
     byte* driver = New(80);
-    Assert.Equal(0, Module1.hkh(mk21, (part008::MK21DriverInfoRec*) driver));
+    Assert.Equal(0, Module1.Mk21_GetDriverInfo(mk21, (part008::MK21DriverInfoRec*) driver));
     Assert.Equal("MK21 simulated", Marshal.PtrToStringAnsi((IntPtr) (driver + 48)));
 
     uint state = 9, group = 0;
     byte* canister = New(8);
-    Assert.Equal(0, Module1.hkr(mk21, 1));
-    Assert.Equal(0, Module1.hks(mk21, group, (part008::MK21CanisterInLauncherRec*) canister));
+    Assert.Equal(0, Module1.Mk21_SetLoadDetectMode(mk21, 1));
+    Assert.Equal(0, Module1.Mk21_GetCanisterInLauncher(mk21, group, (part008::MK21CanisterInLauncherRec*) canister));
     Assert.Equal(1u, *(uint*) (canister + 4));
-    Assert.Equal(0, Module1.hkt(mk21));
-    Module1.hkl(mk21, &state);
+    Assert.Equal(0, Module1.Mk21_Launch(mk21));
+    Module1.Mk21_GetOperationState(mk21, &state);
     Assert.Equal(1u, state);
-    Assert.Equal(3, Module1.hkt(mk21));
-    Assert.Equal(0, Module1.hkq(mk21));
-    Module1.hkl(mk21, &state);
+    Assert.Equal(3, Module1.Mk21_Launch(mk21));
+    Assert.Equal(0, Module1.Mk21_Stop(mk21));
+    Module1.Mk21_GetOperationState(mk21, &state);
     Assert.Equal(0u, state);
 
-    Assert.Equal(4, Module1.hks(mk21, 5u, (part008::MK21CanisterInLauncherRec*) canister));
-    Assert.Equal(4, Module1.hkr(mk21, 7));
-    Module1.hjx(mk21);
-    Assert.Equal(0, Module1.hjw(mk21));
-    Assert.Equal(2, Module1.hkq(mk21));
+    Assert.Equal(4, Module1.Mk21_GetCanisterInLauncher(mk21, 5u, (part008::MK21CanisterInLauncherRec*) canister));
+    Assert.Equal(4, Module1.Mk21_SetLoadDetectMode(mk21, 7));
+    Module1.Mk21_Unload(mk21);
+    Assert.Equal(0, Module1.Mk21_IsLoaded(mk21));
+    Assert.Equal(2, Module1.Mk21_Stop(mk21));
   }
 
   [Fact]

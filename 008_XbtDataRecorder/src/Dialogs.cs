@@ -233,9 +233,9 @@ internal unsafe partial class Module1
 
     internal static CPeriodicPositionTimeInputDlg* NewPeriodicPositionTimeInputDlg() => NewDialog<CPeriodicPositionTimeInputDlg>((delegate*<CPeriodicPositionTimeInputDlg*, CDataExchange*, void>)&hui, null, (delegate*<CPeriodicPositionTimeInputDlg*, AFX_MSGMAP*>)&huj);
 
-    internal static CMK21DriverInfoDlg* NewMk21DriverInfoDlg() => NewDialog<CMK21DriverInfoDlg>((delegate*<CMK21DriverInfoDlg*, CDataExchange*, void>)&hln);
+    internal static CMK21DriverInfoDlg* NewMk21DriverInfoDlg() => NewDialog<CMK21DriverInfoDlg>((delegate*<CMK21DriverInfoDlg*, CDataExchange*, void>)&MK21DriverInfoDlg_DoDataExchange);
 
-    internal static CMk21EthernetIpAddressSelectionDlg* NewMk21EthernetIpAddressSelectionDlg() => NewDialog<CMk21EthernetIpAddressSelectionDlg>((delegate*<CMk21EthernetIpAddressSelectionDlg*, CDataExchange*, void>)&hmg, null, (delegate*<CMk21EthernetIpAddressSelectionDlg*, AFX_MSGMAP*>)&hmh);
+    internal static CMk21EthernetIpAddressSelectionDlg* NewMk21EthernetIpAddressSelectionDlg() => NewDialog<CMk21EthernetIpAddressSelectionDlg>((delegate*<CMk21EthernetIpAddressSelectionDlg*, CDataExchange*, void>)&Mk21EthernetIpAddressSelectionDlg_DoDataExchange, null, (delegate*<CMk21EthernetIpAddressSelectionDlg*, AFX_MSGMAP*>)&Mk21EthernetIpAddressSelectionDlg_GetMessageMap);
 
     /// <summary>The none-drop plan's dialog on its owner's plan (at 116).</summary>
     internal static CNoneDropPlanDlg* NewNoneDropPlanDlg(CNoneDropPlan* plan)

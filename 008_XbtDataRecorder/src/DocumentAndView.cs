@@ -6,48 +6,48 @@ using System.Runtime.InteropServices;
 
 internal unsafe partial class Module1
 {
-    internal unsafe static void irt(CXbtDataRecorderDoc* doc, int* bSaveWithoutQuestion) { *(int*)((nint)doc + 2280) = *bSaveWithoutQuestion; }
-    internal unsafe static void iru(CXbtDataRecorderDoc* doc, CArchive* ar) { }
-    internal unsafe static int irw(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2296); }
-    internal unsafe static void irx(CXbtDataRecorderDoc* doc, int* iWindInstType) { *(int*)((nint)doc + 2296) = *iWindInstType; }
-    internal unsafe static void iry(CXbtDataRecorderDoc* doc, int* iWindMeasurementMethod) { *(int*)((nint)doc + 2300) = *iWindMeasurementMethod; }
-    internal unsafe static int irz(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2308); }
-    internal unsafe static void isa(CXbtDataRecorderDoc* doc, int* bRealTime) { *(int*)((nint)doc + 2308) = *bRealTime; }
+    internal unsafe static void Doc_SetSaveWithoutQuestion(CXbtDataRecorderDoc* doc, int* bSaveWithoutQuestion) { *(int*)((nint)doc + 2280) = *bSaveWithoutQuestion; }
+    internal unsafe static void Doc_Serialize(CXbtDataRecorderDoc* doc, CArchive* ar) { }
+    internal unsafe static int Doc_GetWindInstType(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2296); }
+    internal unsafe static void Doc_SetWindInstType(CXbtDataRecorderDoc* doc, int* iWindInstType) { *(int*)((nint)doc + 2296) = *iWindInstType; }
+    internal unsafe static void Doc_SetWindMeasurementMethod(CXbtDataRecorderDoc* doc, int* iWindMeasurementMethod) { *(int*)((nint)doc + 2300) = *iWindMeasurementMethod; }
+    internal unsafe static int Doc_GetRealTime(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2308); }
+    internal unsafe static void Doc_SetRealTime(CXbtDataRecorderDoc* doc, int* bRealTime) { *(int*)((nint)doc + 2308) = *bRealTime; }
     internal unsafe static void isc(FXY1036* elem) { isd((AgencyTableElem*)elem); }
-    internal unsafe static void isp(CXbtDataRecorderDoc* doc) { hjx(hls((CMk21MessageHandlerBase*)((nint)doc + 1136))); }
+    internal unsafe static void Doc_UnloadMk21(CXbtDataRecorderDoc* doc) { Mk21_Unload(Mk21MessageHandler_GetDllInterface((CMk21MessageHandlerBase*)((nint)doc + 1136))); }
     /// <summary>
     /// The flag at offset 2308 is cleared only when no launch is in progress. During a launch it
     /// keeps its value.
     /// </summary>
-    internal unsafe static void isr(CXbtDataRecorderDoc* doc, int* bDoingLaunch)
+    internal unsafe static void Doc_SetDoingLaunch(CXbtDataRecorderDoc* doc, int* bDoingLaunch)
 	{ SetEvent(ihr((CEvent*)((nint)doc + 1160))); if (*bDoingLaunch == 0) { *(int*)((nint)doc + 2308) = 0; } }
     internal unsafe static int ist(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2364); }
-    internal unsafe static int isv(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2368); }
-    internal unsafe static void isw(CXbtDataRecorderDoc* doc, int* iNumberOfAutolaunchers) { *(int*)((nint)doc + 2368) = *iNumberOfAutolaunchers; }
-    internal unsafe static void itf(CXbtDataRecorderDoc* doc, ATL.CStringT* sOperationStateBeforeStop)
+    internal unsafe static int Doc_GetNumberOfAutolaunchers(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2368); }
+    internal unsafe static void Doc_SetNumberOfAutolaunchers(CXbtDataRecorderDoc* doc, int* iNumberOfAutolaunchers) { *(int*)((nint)doc + 2368) = *iNumberOfAutolaunchers; }
+    internal unsafe static void Doc_SetOperationStateBeforeStop(CXbtDataRecorderDoc* doc, ATL.CStringT* sOperationStateBeforeStop)
 	{ CopyStringHandle((ATL.CStringT*)((nint)doc + 1156), sOperationStateBeforeStop); }
-    internal unsafe static int iti(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2272); }
-    internal unsafe static void itj(CXbtDataRecorderDoc* doc, int* iNoDataCollectedCounter) { *(int*)((nint)doc + 2272) = *iNoDataCollectedCounter; }
-    internal unsafe static int itk(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2276); }
-    internal unsafe static void itl(CXbtDataRecorderDoc* doc, int* iBadDataBeingReadCounter) { *(int*)((nint)doc + 2276) = *iBadDataBeingReadCounter; }
-    internal unsafe static void itm(CXbtDataRecorderDoc* doc, float* fTerminationProbeDepth) { *(float*)((nint)doc + 1172) = *fTerminationProbeDepth; }
-    internal unsafe static void itv(CXbtDataRecorderDoc* doc, int* bDataEnteredManually) { *(int*)((nint)doc + 972) = *bDataEnteredManually; }
-    internal unsafe static std.co* iuo(CXbtDataRecorderDoc* doc) { return *(std.co**)((nint)doc + 2304); }
+    internal unsafe static int Doc_GetNoDataCollectedCounter(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2272); }
+    internal unsafe static void Doc_SetNoDataCollectedCounter(CXbtDataRecorderDoc* doc, int* iNoDataCollectedCounter) { *(int*)((nint)doc + 2272) = *iNoDataCollectedCounter; }
+    internal unsafe static int Doc_GetBadDataBeingReadCounter(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2276); }
+    internal unsafe static void Doc_SetBadDataBeingReadCounter(CXbtDataRecorderDoc* doc, int* iBadDataBeingReadCounter) { *(int*)((nint)doc + 2276) = *iBadDataBeingReadCounter; }
+    internal unsafe static void Doc_SetTerminationProbeDepth(CXbtDataRecorderDoc* doc, float* fTerminationProbeDepth) { *(float*)((nint)doc + 1172) = *fTerminationProbeDepth; }
+    internal unsafe static void Doc_SetDataEnteredManually(CXbtDataRecorderDoc* doc, int* bDataEnteredManually) { *(int*)((nint)doc + 972) = *bDataEnteredManually; }
+    internal unsafe static std.co* Doc_GetProfiles(CXbtDataRecorderDoc* doc) { return *(std.co**)((nint)doc + 2304); }
     internal unsafe static int ivh(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 968); }
-    internal unsafe static void iwf(CXbtDataRecorderDoc* doc, int* bDeadReckoningStartNotificationNoMore) { *(int*)((nint)doc + 996) = *bDeadReckoningStartNotificationNoMore; }
-    internal unsafe static void iwg(CXbtDataRecorderDoc* doc, int* bMaxSpanBetweenDropsNotificationNoMore) { *(int*)((nint)doc + 992) = *bMaxSpanBetweenDropsNotificationNoMore; }
-    internal unsafe static void iwh(CXbtDataRecorderDoc* doc, int* bAutoLauncherEmptyNotificationNoMore) { *(int*)((nint)doc + 976) = *bAutoLauncherEmptyNotificationNoMore; }
-    internal unsafe static void iwi(CXbtDataRecorderDoc* doc, int* bAlertBeforeDropNotificationNoMore) { *(int*)((nint)doc + 988) = *bAlertBeforeDropNotificationNoMore; }
-    internal unsafe static int iwj(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 980); }
-    internal unsafe static void iwk(CXbtDataRecorderDoc* doc, int* bStillSoundingAutoLauncherEmptyNotification)
+    internal unsafe static void Doc_SetDeadReckoningStartNotificationNoMore(CXbtDataRecorderDoc* doc, int* bDeadReckoningStartNotificationNoMore) { *(int*)((nint)doc + 996) = *bDeadReckoningStartNotificationNoMore; }
+    internal unsafe static void Doc_SetMaxSpanBetweenDropsNotificationNoMore(CXbtDataRecorderDoc* doc, int* bMaxSpanBetweenDropsNotificationNoMore) { *(int*)((nint)doc + 992) = *bMaxSpanBetweenDropsNotificationNoMore; }
+    internal unsafe static void Doc_SetAutoLauncherEmptyNotificationNoMore(CXbtDataRecorderDoc* doc, int* bAutoLauncherEmptyNotificationNoMore) { *(int*)((nint)doc + 976) = *bAutoLauncherEmptyNotificationNoMore; }
+    internal unsafe static void Doc_SetAlertBeforeDropNotificationNoMore(CXbtDataRecorderDoc* doc, int* bAlertBeforeDropNotificationNoMore) { *(int*)((nint)doc + 988) = *bAlertBeforeDropNotificationNoMore; }
+    internal unsafe static int Doc_GetStillSoundingAutoLauncherEmptyNotification(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 980); }
+    internal unsafe static void Doc_SetStillSoundingAutoLauncherEmptyNotification(CXbtDataRecorderDoc* doc, int* bStillSoundingAutoLauncherEmptyNotification)
 	{ *(int*)((nint)doc + 980) = *bStillSoundingAutoLauncherEmptyNotification; }
-    internal unsafe static void iwl(CXbtDataRecorderDoc* doc, int* bXbtLeftInAutolauncherNotificationNoMore) { *(int*)((nint)doc + 984) = *bXbtLeftInAutolauncherNotificationNoMore; }
+    internal unsafe static void Doc_SetXbtLeftInAutolauncherNotificationNoMore(CXbtDataRecorderDoc* doc, int* bXbtLeftInAutolauncherNotificationNoMore) { *(int*)((nint)doc + 984) = *bXbtLeftInAutolauncherNotificationNoMore; }
     /// <summary>
     /// Returns the stored launch count. This is 0 when IsSetupTableExists reports false or the table has no rows.
     /// If there are several rows, the last one read wins. A value that is not an integer makes
     /// Convert.ToInt32 throw.
     /// </summary>
-    internal unsafe static int ixd(CXbtDataRecorderDoc* doc)
+    internal unsafe static int Doc_GetNumberOfLaunches(CXbtDataRecorderDoc* doc)
 	{ int numberOfLaunches = 0; if (CCruiseReportProvider_IsSetupTableExists(App_GetCruiseReportProvider(*(CXbtDataRecorderApp**)((nint)AfxGetModuleState() + 4))) == true)
 	{ foreach (DataRow row in CCruiseReportProvider_GetNumberOfLaunches(App_GetCruiseReportProvider(*(CXbtDataRecorderApp**)((nint)AfxGetModuleState() + 4))).Rows) { numberOfLaunches = Convert.ToInt32(row["NumberOfLaunches"].ToString()); } }
 	return numberOfLaunches; }
@@ -55,8 +55,8 @@ internal unsafe partial class Module1
     /// Does a read, add one, write. Two callers interleaving here could both write the same value.
     /// Nothing is written when IsSetupTableExists reports false.
     /// </summary>
-    internal unsafe static void ixe(CXbtDataRecorderDoc* doc)
-	{ int numberOfLaunches = ixd(doc) + 1; if (CCruiseReportProvider_IsSetupTableExists(App_GetCruiseReportProvider(*(CXbtDataRecorderApp**)((nint)AfxGetModuleState() + 4))) == true)
+    internal unsafe static void Doc_IncrementNumberOfLaunches(CXbtDataRecorderDoc* doc)
+	{ int numberOfLaunches = Doc_GetNumberOfLaunches(doc) + 1; if (CCruiseReportProvider_IsSetupTableExists(App_GetCruiseReportProvider(*(CXbtDataRecorderApp**)((nint)AfxGetModuleState() + 4))) == true)
 	{ CCruiseReportProvider_UpdateNumberOfLaunches(App_GetCruiseReportProvider(*(CXbtDataRecorderApp**)((nint)AfxGetModuleState() + 4)), numberOfLaunches); } }
     /// <summary>
     /// Empties the directory but keeps the directory itself. All files are deleted first, then
@@ -64,35 +64,35 @@ internal unsafe partial class Module1
     /// File.Delete or Directory.Delete stops the process partway through, leaving the rest in
     /// place.
     /// </summary>
-    internal unsafe static void ixl(CXbtDataRecorderDoc* doc, string directoryName)
+    internal unsafe static void Doc_EmptyDirectory(CXbtDataRecorderDoc* doc, string directoryName)
 	{ int directoryIndex; int fileIndex; if (Directory.Exists(directoryName)) { string[] files = Directory.GetFiles(directoryName); fileIndex = 0;
 	if (files.Length > 0) { do { File.Delete(files[fileIndex]); fileIndex++; } while (fileIndex < files.Length); } string[] directories = Directory.GetDirectories(directoryName); directoryIndex = 0;
 	if (directories.Length > 0) { do { Directory.Delete(directories[directoryIndex], true); directoryIndex++; } while (directoryIndex < directories.Length); } } }
-    internal unsafe static void iya(CXbtDataRecorderDoc* doc, ATL.CStringT* sLaunchMethod)
+    internal unsafe static void Doc_SetLaunchMethod(CXbtDataRecorderDoc* doc, ATL.CStringT* sLaunchMethod)
 	{ CopyStringHandle((ATL.CStringT*)((nint)doc + 2376), sLaunchMethod); }
-    internal unsafe static int iym(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 1000); }
-    internal unsafe static void iyn(CXbtDataRecorderDoc* doc, int* bManualLaunch) { *(int*)((nint)doc + 1000) = *bManualLaunch; }
-    internal unsafe static int iyo(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 1004); }
-    internal unsafe static void iyp(CXbtDataRecorderDoc* doc, int* bLaunchingInCycle) { *(int*)((nint)doc + 1004) = *bLaunchingInCycle; }
-    internal unsafe static int izp(CXbtDataRecorderDoc* doc) { return kon((JJVV*)((nint)ihu((XbtDataManagerPtr*)((nint)doc + 2264)) + 16)); }
+    internal unsafe static int Doc_GetManualLaunch(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 1000); }
+    internal unsafe static void Doc_SetManualLaunch(CXbtDataRecorderDoc* doc, int* bManualLaunch) { *(int*)((nint)doc + 1000) = *bManualLaunch; }
+    internal unsafe static int Doc_GetLaunchingInCycle(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 1004); }
+    internal unsafe static void Doc_SetLaunchingInCycle(CXbtDataRecorderDoc* doc, int* bLaunchingInCycle) { *(int*)((nint)doc + 1004) = *bLaunchingInCycle; }
+    internal unsafe static int Doc_HasJjvvValues(CXbtDataRecorderDoc* doc) { return JJVV_HasValues((JJVV*)((nint)ihu((XbtDataManagerPtr*)((nint)doc + 2264)) + 16)); }
     /// <summary>
     /// Allocates a GCHandle with a null target and keeps it as a 32-bit int inside self. Each call
-    /// needs exactly one matching jba, or the handle stays allocated.
+    /// needs exactly one matching GcRootDataTable_Destroy, or the handle stays allocated.
     /// </summary>
     [DebuggerStepThrough]
-    internal unsafe static GcRootDataTable* jaz(GcRootDataTable* self) { IntPtr handle = (IntPtr)GCHandle.Alloc((object)null); *(int*)self = handle.ToInt32(); return self; }
+    internal unsafe static GcRootDataTable* GcRootDataTable_GcRootDataTable(GcRootDataTable* self) { IntPtr handle = (IntPtr)GCHandle.Alloc((object)null); *(int*)self = handle.ToInt32(); return self; }
     /// <summary>
-    /// Frees the handle and zeroes the slot. The slot has to hold a live handle from jaz when this
+    /// Frees the handle and zeroes the slot. The slot has to hold a live handle from GcRootDataTable_GcRootDataTable when this
     /// is called.
     /// </summary>
     [DebuggerStepThrough]
-    internal unsafe static void jba(GcRootDataTable* self) { GCHandle handle = (GCHandle)new IntPtr(*(int*)self); handle.Free(); *(int*)self = 0; }
+    internal unsafe static void GcRootDataTable_Destroy(GcRootDataTable* self) { GCHandle handle = (GCHandle)new IntPtr(*(int*)self); handle.Free(); *(int*)self = 0; }
     /// <summary>
-    /// Repoints the existing handle at the table. No new handle is allocated, so only the one jba
-    /// from the jaz pairing is needed.
+    /// Repoints the existing handle at the table. No new handle is allocated, so only the one GcRootDataTable_Destroy
+    /// from the GcRootDataTable_GcRootDataTable pairing is needed.
     /// </summary>
     [DebuggerStepThrough]
-    internal unsafe static GcRootDataTable* jbb(GcRootDataTable* self, DataTable t)
+    internal unsafe static GcRootDataTable* GcRootDataTable_Assign(GcRootDataTable* self, DataTable t)
 	{ GCHandle handle = (GCHandle)new IntPtr(*(int*)self); handle.Target = (object)t; return self; }
     internal unsafe static void jbq(std.ni* self) { delete((void*)*(int*)self); } internal unsafe static void jbs(std.nk* self) { delete((void*)*(int*)self); }
     internal unsafe static void jbu(std.nm* self) { delete((void*)*(int*)self); } internal unsafe static void jbv(std.no* self) { delete((void*)*(int*)self); }
@@ -132,12 +132,12 @@ internal unsafe partial class Module1
     internal unsafe static void jdf(std.nj* self, float* _Ptr, uint count) { delete((void*)_Ptr); }
     internal unsafe static void jdj(std.nl* self, ky* _Ptr, uint count) { delete((void*)_Ptr); }
     internal unsafe static void jdm(std.nn* self, CProfile* _Ptr, uint count) { delete((void*)_Ptr); }
-    internal unsafe static int jdq(XbtCardDataArray* self) { return *(int*)((nint)self + 8); }
+    internal unsafe static int XbtCardDataArray_GetSize(XbtCardDataArray* self) { return *(int*)((nint)self + 8); }
     /// <summary>
     /// Each entry is 40 bytes. An index outside 0..count-1 throws through
     /// AfxThrowInvalidArgException instead of returning a pointer.
     /// </summary>
-    internal unsafe static XBTCARDDATA* jdr(XbtCardDataArray* self, int nIndex) { if (nIndex >= 0 && nIndex < *(int*)((nint)self + 8)) { return (XBTCARDDATA*)(nIndex * 40 + *(int*)((nint)self + 4)); } AfxThrowInvalidArgException(); return null; }
+    internal unsafe static XBTCARDDATA* XbtCardDataArray_GetAt(XbtCardDataArray* self, int nIndex) { if (nIndex >= 0 && nIndex < *(int*)((nint)self + 8)) { return (XBTCARDDATA*)(nIndex * 40 + *(int*)((nint)self + 4)); } AfxThrowInvalidArgException(); return null; }
     /// <summary>
     /// Copy-constructs each profile into _Dest in order and returns _Dest plus the same number of
     /// 12-byte elements. Because copying runs front to back, the ranges must not overlap with _Dest
@@ -165,15 +165,15 @@ internal unsafe partial class Module1
     internal unsafe static int jem(CFormView* view, tagVARIANT varChild, char** pszName) { return WndGetAccessibleName((CWnd*)view, varChild, pszName); }
     internal unsafe static int jen(CFormView* view, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild) { return WndGetAccessibleLocation((CWnd*)view, varChild, pxLeft, pyTop, pcxWidth, pcyHeight); }
     internal unsafe static int jeo(CFormView* view, int xLeft, int yTop, tagVARIANT* pvarChild) { return WndHitTestAccessible((CWnd*)view, xLeft, yTop, pvarChild); }
-    internal unsafe static CObject* jep() { CXbtDataRecorderView* view = (CXbtDataRecorderView*)@new(6696u); bool constructed = false; CXbtDataRecorderView* result; try {
+    internal unsafe static CObject* View_CreateObject() { CXbtDataRecorderView* view = (CXbtDataRecorderView*)@new(6696u); bool constructed = false; CXbtDataRecorderView* result; try {
 	if (view != null) { result = jev(view); } else { result = null; } constructed = true; } finally { if (!constructed) { ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&delete), (void*)view); } } return (CObject*)result; }
-    internal unsafe static CRuntimeClass* jeq() { return FormViewRuntimeClass(); }
-    internal unsafe static AFX_MSGMAP* jet(CXbtDataRecorderView* view) { return jeu(); }
+    internal unsafe static CRuntimeClass* View_GetBaseClass() { return FormViewRuntimeClass(); }
+    internal unsafe static AFX_MSGMAP* View_GetMessageMap(CXbtDataRecorderView* view) { return jeu(); }
     /// <summary>
     /// Each control is bound before its text member. 2104 through 2692, 3080 through 3500 and the
     /// 45xx to 66xx range only get a control binding. 1170 and 1251 are the two check boxes.
     /// </summary>
-    internal unsafe static void jey(CXbtDataRecorderView* view, CDataExchange* pDX)
+    internal unsafe static void View_DoDataExchange(CXbtDataRecorderView* view, CDataExchange* pDX)
 	{ DDX_Control(pDX, 1007, (CWnd*)((nint)view + 428)); DDX_Text(pDX, 1007, (ATL.CStringT*)((nint)view + 512)); DDX_Control(pDX, 1008, (CWnd*)((nint)view + 516)); DDX_Text(pDX, 1008, (ATL.CStringT*)((nint)view + 600));
 	DDX_Control(pDX, 1010, (CWnd*)((nint)view + 604)); DDX_Text(pDX, 1010, (ATL.CStringT*)((nint)view + 688)); DDX_Control(pDX, 1011, (CWnd*)((nint)view + 692)); DDX_Text(pDX, 1011, (ATL.CStringT*)((nint)view + 776));
 	DDX_Control(pDX, 1013, (CWnd*)((nint)view + 780)); DDX_Text(pDX, 1013, (ATL.CStringT*)((nint)view + 864)); DDX_Control(pDX, 1015, (CWnd*)((nint)view + 868)); DDX_Text(pDX, 1015, (ATL.CStringT*)((nint)view + 952));
@@ -199,51 +199,51 @@ internal unsafe partial class Module1
 	DDX_Control(pDX, 1268, (CWnd*)((nint)view + 5856)); DDX_Control(pDX, 1269, (CWnd*)((nint)view + 5940)); DDX_Control(pDX, 1275, (CWnd*)((nint)view + 6024)); DDX_Control(pDX, 1276, (CWnd*)((nint)view + 6108));
 	DDX_Control(pDX, 1277, (CWnd*)((nint)view + 6192)); DDX_Control(pDX, 1278, (CWnd*)((nint)view + 6276)); DDX_Control(pDX, 1279, (CWnd*)((nint)view + 6360)); DDX_Control(pDX, 1280, (CWnd*)((nint)view + 6444));
 	DDX_Control(pDX, 1281, (CWnd*)((nint)view + 6528)); DDX_Control(pDX, 1282, (CWnd*)((nint)view + 6612)); }
-    internal unsafe static void jfa(CTextMessageProvider* provider) { CSQLiteDataProvider_Destroy((CSQLiteDataProvider*)provider); }
+    internal unsafe static void CTextMessageProvider_Destroy(CTextMessageProvider* provider) { CSQLiteDataProvider_Destroy((CSQLiteDataProvider*)provider); }
     internal unsafe static void jfb(CXbtDataRecorderView* view, ATL.CStringT* sTitle, ATL.CStringT* sText)
 	{ if (!IsStringEmpty((ATL.CSimpleStringT*)sText)) { jez(view, sTitle, sText); } }
     /// <summary>
-    /// Clears every profile, one by one, but only when the flag at doc offset 2308 (set by isa,
-    /// read by irz) is zero. The count is recomputed from the vector's begin and end pointers after
+    /// Clears every profile, one by one, but only when the flag at doc offset 2308 (set by Doc_SetRealTime,
+    /// read by Doc_GetRealTime) is zero. The count is recomputed from the vector's begin and end pointers after
     /// each removal, because iup changes them. Each profile is 12 bytes.
     /// </summary>
-    internal unsafe static int jfm(CXbtDataRecorderView* view, uint wParam, int lParam)
-	{ if (irz(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { CXbtDataRecorderDoc* doc = *(CXbtDataRecorderDoc**)((nint)view + 84); std.co* profiles = iuo(doc);
+    internal unsafe static int View_OnRemoveAllProfiles(CXbtDataRecorderView* view, uint wParam, int lParam)
+	{ if (Doc_GetRealTime(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { CXbtDataRecorderDoc* doc = *(CXbtDataRecorderDoc**)((nint)view + 84); std.co* profiles = Doc_GetProfiles(doc);
 	if ((uint)((*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12) > 0u) { do {
-	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), 0); doc = *(CXbtDataRecorderDoc**)((nint)view + 84); profiles = iuo(doc);
+	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), 0); doc = *(CXbtDataRecorderDoc**)((nint)view + 84); profiles = Doc_GetProfiles(doc);
 	} while ((uint)((*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12) > 0u); } jjn(view); } return 0; }
     /// <summary>
     /// Removes the profile at the index passed in wParam, again only when the doc flag at 2308 is
     /// zero. wParam is stored at view offset 292 before the bounds check, so an out-of-range index
     /// is still recorded.
     /// </summary>
-    internal unsafe static int jfn(CXbtDataRecorderView* view, uint wParam, int lParam)
-	{ if (irz(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { *(int*)((nint)view + 292) = (int)wParam; if ((int)wParam >= 0) { std.co* items;
+    internal unsafe static int View_OnRemoveProfile(CXbtDataRecorderView* view, uint wParam, int lParam)
+	{ if (Doc_GetRealTime(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { *(int*)((nint)view + 292) = (int)wParam; if ((int)wParam >= 0) { std.co* items;
 	// The bound is the document's profiles (12 bytes each), the vector the profile goes from.
 	// Negative and too-large indexes are ignored.
-	items = iuo(*(CXbtDataRecorderDoc**)((nint)view + 84)); if ((int)wParam < (*(int*)((nint)items + 16) - *(int*)((nint)items + 12)) / 12) {
+	items = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84)); if ((int)wParam < (*(int*)((nint)items + 16) - *(int*)((nint)items + 12)) / 12) {
 	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), (int)wParam); } } } return 0; }
     internal unsafe static int jfr(CXbtDataRecorderView* view) { return atoi(GetString((ATL.CSimpleStringT*)((nint)view + 4060))); }
     /// <summary>
     /// Copies the tube fields one by one. The two string members go through CopyStringHandle instead of a raw
     /// copy, and the target is returned so that assignments can be chained.
     /// </summary>
-    internal unsafe static CXbtLauncherTube* jfv(CXbtLauncherTube* target, CXbtLauncherTube* source)
+    internal unsafe static CXbtLauncherTube* Tube_Assign(CXbtLauncherTube* target, CXbtLauncherTube* source)
 	{ *(int*)((nint)target + 12) = *(int*)((nint)source + 12); *(int*)((nint)target + 16) = *(int*)((nint)source + 16); *(int*)((nint)target + 20) = *(int*)((nint)source + 20); CopyStringHandle((ATL.CStringT*)((nint)target + 24), (ATL.CStringT*)((nint)source + 24));
 	CopyStringHandle((ATL.CStringT*)((nint)target + 28), (ATL.CStringT*)((nint)source + 28)); *(float*)((nint)target + 32) = *(float*)((nint)source + 32); *(float*)((nint)target + 36) = *(float*)((nint)source + 36); *(int*)((nint)target + 40) = *(int*)((nint)source + 40); return target; }
-    internal unsafe static int jgc(CXbtDataRecorderView* view, tagCREATESTRUCTA* cs) { return WndPreCreateWindow((CView*)view, cs); }
+    internal unsafe static int View_PreCreateWindow(CXbtDataRecorderView* view, tagCREATESTRUCTA* cs) { return WndPreCreateWindow((CView*)view, cs); }
     /// <summary>
     /// This is a tick counter at offset 240. The work below runs on every 301st call, after which
     /// the counter restarts at 0.
     /// </summary>
-    internal unsafe static void jhc(CXbtDataRecorderView* view)
+    internal unsafe static void View_OnTimer(CXbtDataRecorderView* view)
 	{ *(int*)((nint)view + 240) = *(int*)((nint)view + 240) + 1; if (*(int*)((nint)view + 240) > 300) { *(int*)((nint)view + 240) = 0; if (iqh(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { iyw(*(CXbtDataRecorderDoc**)((nint)view + 84)); } ixw(*(CXbtDataRecorderDoc**)((nint)view + 84)); jha(view); } }
     /// <summary>
     /// Trims the oldest profiles so that one slot stays free below the display limit. With 10
     /// profiles and a limit of 8, surplus is 3, and 7 profiles remain for the next one to be added.
     /// Nothing happens while the count is under the limit.
     /// </summary>
-    internal unsafe static void jhs(CXbtDataRecorderView* view, int iNumberOfProfilesToDisplay) { int remaining, surplus, profileCount; std.co* profiles = iuo(*(CXbtDataRecorderDoc**)((nint)view + 84)); profileCount = (*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12;
+    internal unsafe static void View_TrimProfiles(CXbtDataRecorderView* view, int iNumberOfProfilesToDisplay) { int remaining, surplus, profileCount; std.co* profiles = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84)); profileCount = (*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12;
 	// hgw runs once before the removals and jkt once after them, not once per removed profile.
 	if (profileCount >= iNumberOfProfilesToDisplay) { surplus = profileCount - iNumberOfProfilesToDisplay + 1; if (surplus > 0) { hgw(*(CLinePlot**)((nint)view + 260)); if (0 < surplus) { remaining = surplus; do {
 	// Index 0 is removed on each pass, so the oldest entries go first. The loop runs exactly
@@ -266,14 +266,14 @@ internal unsafe partial class Module1
     /// <summary>
     /// If base creation returns -1, that is passed on and jgd and jjd are skipped.
     /// </summary>
-    internal unsafe static int jjf(CXbtDataRecorderView* view, tagCREATESTRUCTA* lpCreateStruct)
+    internal unsafe static int View_OnCreate(CXbtDataRecorderView* view, tagCREATESTRUCTA* lpCreateStruct)
 	{ if (FormViewOnCreate((CFormView*)view, lpCreateStruct) == -1) { return -1; } jgd(view); jjd(view); return 0; }
     /// <summary>
     /// Works out the axis division count from the displayed range at offsets 272 (lower) and 276
     /// (upper). The bounds are widened outward to whole numbers before subtracting, and the +1
     /// counts both end marks. For example, lower 2.3 and upper 30.7 give 31 - 2 + 1 = 30.
     /// </summary>
-    internal unsafe static void jjj(CXbtDataRecorderView* view) { int span; float upper = *(float*)((nint)view + 276); float upperCeiling = (float)Math.Ceiling(upper);
+    internal unsafe static void View_CalculateAxisDivisions(CXbtDataRecorderView* view) { int span; float upper = *(float*)((nint)view + 276); float upperCeiling = (float)Math.Ceiling(upper);
 	float lower = *(float*)((nint)view + 272); span = (int)(upperCeiling - (float)Math.Floor(lower) + 1.0); *(int*)((nint)view + 264) = span;
 	// Spans above 16 are roughly halved so labels do not crowd. An even span gives span/2 - 1 and
 	// an odd one gives span/2, so 30 becomes 14 and 17 becomes 8.

@@ -970,8 +970,8 @@ internal unsafe partial class Module1 {
         return *(int*)((nint)b + 1060);
     }
     
-    internal static unsafe void iqn(CMk21MessageHandler* b) {
-        hlr((CMk21MessageHandlerBase*)b);
+    internal static unsafe void Mk21MessageHandler_Destroy(CMk21MessageHandler* b) {
+        Mk21MessageHandlerBase_Destroy((CMk21MessageHandlerBase*)b);
     }
     
     internal static unsafe void iqq(CSerialMFC* b) {

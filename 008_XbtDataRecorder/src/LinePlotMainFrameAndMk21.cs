@@ -347,22 +347,22 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe CWnd* hjb(CWnd* b, int nID, int bOnlyPerm)
+    internal static unsafe CWnd* GetDescendantWindow(CWnd* b, int nID, int bOnlyPerm)
     {
         return GetDescendantWindow(*(HWND__**)((byte*)b + 32), nID, bOnlyPerm);
     }
 
-    internal static unsafe CRuntimeClass* hjd()
+    internal static unsafe CRuntimeClass* MainFrame_GetBaseClass()
     {
         return FrameWndRuntimeClass();
     }
 
-    internal static unsafe AFX_MSGMAP* hjg(CMainFrame* b)
+    internal static unsafe AFX_MSGMAP* MainFrame_GetMessageMap(CMainFrame* b)
     {
-        return hjh();
+        return MainFrame_MessageMap();
     }
 
-    internal static unsafe int hjm(CMainFrame* b, tagCREATESTRUCTA* cs)
+    internal static unsafe int MainFrame_PreCreateWindow(CMainFrame* b, tagCREATESTRUCTA* cs)
     {
         // The base frame's pre-create runs first; if it fails, window creation stops before the
         // style is changed.
@@ -375,7 +375,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe void hjo(CMainFrame* b, ATL.CTime* tTime)
+    internal static unsafe void MainFrame_SetStatusBarTime(CMainFrame* b, ATL.CTime* tTime)
     {
         kgo((CSeasStatusBar*)((byte*)b + 232), tTime);
     }
@@ -384,100 +384,100 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe int hjq(CharArray256* _Dest, sbyte* _Format, sbyte* _Args)
+    internal static unsafe int vsprintf_s(CharArray256* _Dest, sbyte* _Format, sbyte* _Args)
     {
         // The output buffer is limited to 256 bytes, including the terminator.
         return vsprintf_s((sbyte*)_Dest, 256u, _Format, _Args);
     }
 
-    internal static unsafe void hjv(CMk21DllInterface* b, ATL.CStringT* sLibraryPath)
+    internal static unsafe void Mk21_SetLibraryPath(CMk21DllInterface* b, ATL.CStringT* sLibraryPath)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)b + 52), sLibraryPath);
     }
 
-    internal static unsafe int hjw(CMk21DllInterface* b)
+    internal static unsafe int Mk21_IsLoaded(CMk21DllInterface* b)
     {
         return *(int*)((byte*)b + 60);
     }
 
-    internal static unsafe void hjx(CMk21DllInterface* b)
+    internal static unsafe void Mk21_Unload(CMk21DllInterface* b)
     {
-        // hkb runs before the flag is cleared, so the flag still reads as set while hkb runs.
-        hkb(b);
+        // Mk21_FreeLibrary runs before the flag is cleared, so the flag still reads as set while Mk21_FreeLibrary runs.
+        Mk21_FreeLibrary(b);
         *(int*)((byte*)b + 60) = 0;
     }
 
-    internal static unsafe int hjy(CMk21DllInterface* b)
+    internal static unsafe int Mk21_IsInterfaceOpen(CMk21DllInterface* b)
     {
         return *(int*)((byte*)b + 64);
     }
 
-    internal static unsafe void hkd(t_MK21Error* b)
+    internal static unsafe void MK21Error_Destroy(t_MK21Error* b)
     {
         DestroyStringHandle((ATL.CStringT*)((byte*)b + 4));
     }
 
-    internal static unsafe int hkg(CMk21DllInterface* b, MK21InfoRec* pMK21Info)
+    internal static unsafe int Mk21_GetInfo(CMk21DllInterface* b, MK21InfoRec* pMK21Info)
     {
         // When the flag at offset 60 is zero, returns 2 without calling into the interface.
         if (*(int*)((byte*)b + 60) != 0)
         {
-            return hkc(b, 3u, 1u, pMK21Info);
+            return Mk21_Command(b, 3u, 1u, pMK21Info);
         }
         return 2;
     }
 
-    internal static unsafe int hkh(CMk21DllInterface* b, MK21DriverInfoRec* pMK21DriverInfo)
+    internal static unsafe int Mk21_GetDriverInfo(CMk21DllInterface* b, MK21DriverInfoRec* pMK21DriverInfo)
     {
-        return hkc(b, 20u, 0u, pMK21DriverInfo);
+        return Mk21_Command(b, 20u, 0u, pMK21DriverInfo);
     }
 
-    internal static unsafe int hki(CMk21DllInterface* b, MK21DeviceFWInfoRec* pMK21DeviceFWInfo)
+    internal static unsafe int Mk21_GetDeviceFWInfo(CMk21DllInterface* b, MK21DeviceFWInfoRec* pMK21DeviceFWInfo)
     {
-        return hkc(b, 0x25u, 0u, pMK21DeviceFWInfo);
+        return Mk21_Command(b, 0x25u, 0u, pMK21DeviceFWInfo);
     }
 
-    internal static unsafe int hkl(CMk21DllInterface* b, uint* pulOperationState)
+    internal static unsafe int Mk21_GetOperationState(CMk21DllInterface* b, uint* pulOperationState)
     {
-        return hkc(b, 9u, 0u, pulOperationState);
+        return Mk21_Command(b, 9u, 0u, pulOperationState);
     }
 
-    internal static unsafe int hkn(CMk21DllInterface* b, uint* pulNumDevices)
+    internal static unsafe int Mk21_GetNumEthernetDevices(CMk21DllInterface* b, uint* pulNumDevices)
     {
-        return hkc(b, 0x20u, 0u, pulNumDevices);
+        return Mk21_Command(b, 0x20u, 0u, pulNumDevices);
     }
 
-    internal static unsafe int hko(CMk21DllInterface* b, uint uIndex, MK21EthernetDeviceRec* pMK21EthernetDevice)
+    internal static unsafe int Mk21_GetEthernetDevice(CMk21DllInterface* b, uint uIndex, MK21EthernetDeviceRec* pMK21EthernetDevice)
     {
-        return hkc(b, 0x21u, uIndex, pMK21EthernetDevice);
+        return Mk21_Command(b, 0x21u, uIndex, pMK21EthernetDevice);
     }
 
-    internal static unsafe int hkp(CMk21DllInterface* b, MK21IPv4Rec* pMK21IPv4)
+    internal static unsafe int Mk21_GetIPv4(CMk21DllInterface* b, MK21IPv4Rec* pMK21IPv4)
     {
-        return hkc(b, 0x1Eu, 0u, pMK21IPv4);
+        return Mk21_Command(b, 0x1Eu, 0u, pMK21IPv4);
     }
 
-    internal static unsafe int hkq(CMk21DllInterface* b)
+    internal static unsafe int Mk21_Stop(CMk21DllInterface* b)
     {
-        return hkc(b, 0xFu, 0u, null);
+        return Mk21_Command(b, 0xFu, 0u, null);
     }
 
-    internal static unsafe int hkr(CMk21DllInterface* b, ushort uiLoadDetectMode)
+    internal static unsafe int Mk21_SetLoadDetectMode(CMk21DllInterface* b, ushort uiLoadDetectMode)
     {
-        return hkc(b, 0x15u, uiLoadDetectMode, null);
+        return Mk21_Command(b, 0x15u, uiLoadDetectMode, null);
     }
 
-    internal static unsafe int hks(CMk21DllInterface* b, uint ulProbeGroup, MK21CanisterInLauncherRec* pcilr)
+    internal static unsafe int Mk21_GetCanisterInLauncher(CMk21DllInterface* b, uint ulProbeGroup, MK21CanisterInLauncherRec* pcilr)
     {
-        return hkc(b, 0x11u, ulProbeGroup, pcilr);
+        return Mk21_Command(b, 0x11u, ulProbeGroup, pcilr);
     }
 
-    internal static unsafe int hkt(CMk21DllInterface* b)
+    internal static unsafe int Mk21_Launch(CMk21DllInterface* b)
     {
-        return hkc(b, 0xAu, 1u, null);
+        return Mk21_Command(b, 0xAu, 1u, null);
     }
 
-    internal static unsafe int hkz(CMk21DllInterface* b)
+    internal static unsafe int Mk21_HasEntryPoint(CMk21DllInterface* b)
     {
         int result = 0;
         // Returns 1 only when both stored values are nonzero.
@@ -488,7 +488,7 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void hlb(XbtCardDataArray* b)
+    internal static unsafe void XbtCardDataArray_RemoveAll(XbtCardDataArray* b)
     {
         // Frees the memory block only when a handle is present, then zeroes the handle and both
         // size fields, so a second call is harmless.
@@ -502,7 +502,7 @@ internal partial class Module1
         *(int*)((byte*)b + 8) = 0;
     }
 
-    internal static unsafe void hle(XbtCardDataArray* b, CArchive* c)
+    internal static unsafe void XbtCardDataArray_Serialize(XbtCardDataArray* b, CArchive* c)
     {
         // Bit 0 of the archive mode means loading. On store the count is written first; on load it
         // is read first and the array resized to it before any elements are read.
@@ -513,13 +513,13 @@ internal partial class Module1
         else
         {
             uint val = ArchiveReadCount(c);
-            hlg(b, (int)val, -1);
+            XbtCardDataArray_SetSize(b, (int)val, -1);
         }
 
-        hlh(c, (XBTCARDDATA*)*(int*)((byte*)b + 4), *(int*)((byte*)b + 8));
+        SerializeElements(c, (XBTCARDDATA*)*(int*)((byte*)b + 4), *(int*)((byte*)b + 8));
     }
 
-    internal static unsafe void hlh(CArchive* ar, XBTCARDDATA* pElements, int nCount)
+    internal static unsafe void SerializeElements(CArchive* ar, XBTCARDDATA* pElements, int nCount)
     {
         // A non-empty count with a null buffer throws; a zero count with a null buffer is
         // accepted.
@@ -594,12 +594,12 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe CRuntimeClass* hli()
+    internal static unsafe CRuntimeClass* MK21DriverInfoDlg_GetBaseClass()
     {
         return DialogRuntimeClass();
     }
 
-    internal static unsafe void hln(CMK21DriverInfoDlg* b, CDataExchange* pDX)
+    internal static unsafe void MK21DriverInfoDlg_DoDataExchange(CMK21DriverInfoDlg* b, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1204, (CWnd*)((byte*)b + 116));
         DDX_Text(pDX, 1204, (ATL.CStringT*)((byte*)b + 200));
@@ -613,17 +613,17 @@ internal partial class Module1
         DDX_Text(pDX, 1208, (ATL.CStringT*)((byte*)b + 552));
     }
 
-    internal static unsafe void hlz(CWaitCursor* b)
+    internal static unsafe void WaitCursor_Destroy(CWaitCursor* b)
     {
         EndWaitCursor(*(int*)((byte*)AfxGetModuleState() + 4));
     }
 
-    internal static unsafe CRuntimeClass* hmb()
+    internal static unsafe CRuntimeClass* Mk21EthernetIpAddressSelectionDlg_GetBaseClass()
     {
         return DialogRuntimeClass();
     }
 
-    internal static unsafe void hmg(CMk21EthernetIpAddressSelectionDlg* b, CDataExchange* pDX)
+    internal static unsafe void Mk21EthernetIpAddressSelectionDlg_DoDataExchange(CMk21EthernetIpAddressSelectionDlg* b, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1360, (CWnd*)((byte*)b + 200));
         DDX_Radio(pDX, 1360, (int*)((byte*)b + 284));
@@ -642,12 +642,12 @@ internal partial class Module1
         DDX_Control(pDX, 1363, (CWnd*)((byte*)b + 116));
     }
 
-    internal static unsafe AFX_MSGMAP* hmh(CMk21EthernetIpAddressSelectionDlg* b)
+    internal static unsafe AFX_MSGMAP* Mk21EthernetIpAddressSelectionDlg_GetMessageMap(CMk21EthernetIpAddressSelectionDlg* b)
     {
-        return hmi();
+        return Mk21EthernetIpAddressSelectionDlg_MessageMap();
     }
 
-    internal static unsafe void hmx(CMk21EthernetIpAddressSelectionDlg* b)
+    internal static unsafe void Mk21EthernetIpAddressSelectionDlg_UpdateOkButton(CMk21EthernetIpAddressSelectionDlg* b)
     {
         bool val = true;
 

@@ -31,7 +31,7 @@ internal unsafe partial class Module1
         *(void**)((nint)doc + 2304) = NewZeroed((uint)sizeof(std.co));
         *(void**)((nint)doc + 2344) = NewZeroed(24u);
         *(void**)((nint)doc + 2348) = NewZeroed(20u);
-        jbb(jaz((GcRootDataTable*)((nint)doc + 2360)), new DataTable("XBT"));
+        GcRootDataTable_Assign(GcRootDataTable_GcRootDataTable((GcRootDataTable*)((nint)doc + 2360)), new DataTable("XBT"));
         return doc;
     }
 
@@ -39,7 +39,7 @@ internal unsafe partial class Module1
     /// the last one is destroyed.</summary>
     internal static void iup(CXbtDataRecorderDoc* doc, int nIndex)
     {
-        std.co* profiles = iuo(doc);
+        std.co* profiles = Doc_GetProfiles(doc);
         int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16);
         jea((CProfile*)(first + nIndex * 12 + 12), (CProfile*)last, (CProfile*)(first + nIndex * 12));
         iev((CProfile*)(last - 12));
@@ -73,15 +73,15 @@ internal unsafe partial class Module1
     /// <summary>A notification entry: the notification at 0.</summary>
     internal static CNotification* hta(void* entry) => *(CNotification**)entry;
 
-    internal static CMk21DllInterface* hls(CMk21MessageHandlerBase* handler) => *(CMk21DllInterface**)handler;
+    internal static CMk21DllInterface* Mk21MessageHandler_GetDllInterface(CMk21MessageHandlerBase* handler) => *(CMk21DllInterface**)handler;
 
     /// <summary>~CMk21MessageHandler: its library is unloaded and its interface freed.</summary>
-    internal static void hlr(CMk21MessageHandlerBase* handler)
+    internal static void Mk21MessageHandlerBase_Destroy(CMk21MessageHandlerBase* handler)
     {
-        CMk21DllInterface* mk21 = hls(handler);
+        CMk21DllInterface* mk21 = Mk21MessageHandler_GetDllInterface(handler);
         if (mk21 == null)
             return;
-        hkb(mk21);
+        Mk21_FreeLibrary(mk21);
         DestroyStringHandle((ATL.CStringT*)((nint)mk21 + 52));
         delete(mk21);
         *(int*)handler = 0;
@@ -180,7 +180,7 @@ internal unsafe partial class Module1
         *(int*)((nint)array + 8) = nNewSize;
     }
 
-    internal static void hlg(XbtCardDataArray* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 40);
+    internal static void XbtCardDataArray_SetSize(XbtCardDataArray* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 40);
 
     internal static void ilk(CTimeDropPlanDlg.ListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 12);
 
@@ -346,14 +346,14 @@ internal unsafe partial class Module1
 
     /// <summary>One command to the MK21 through the library's entry point: its reply code (0 is
     /// success); 2 when the library isn't loaded.</summary>
-    internal static int hkc(CMk21DllInterface* mk21, uint command, uint parameter, void* buffer)
+    internal static int Mk21_Command(CMk21DllInterface* mk21, uint command, uint parameter, void* buffer)
     {
         void* entry = *(void**)((nint)mk21 + 44);
         return entry == null ? 2 : ((delegate*<uint, uint, void*, int>)entry)(command, parameter, buffer);
     }
 
     /// <summary>Unloads the MK21 library.</summary>
-    internal static void hkb(CMk21DllInterface* mk21)
+    internal static void Mk21_FreeLibrary(CMk21DllInterface* mk21)
     {
         if (*(void**)((nint)mk21 + 56) != null)
             FreeLibrary(*(HINSTANCE__**)((nint)mk21 + 56));
@@ -369,7 +369,7 @@ internal unsafe partial class Module1
     {
         for (int i = 0; i < sizeof(CXbtDataRecorderView); i++)
             ((byte*)view)[i] = 0;
-        *(void***)view = NewVtable((void*)(delegate*<CXbtDataRecorderView*, CDataExchange*, void>)&jey, null, (void*)(delegate*<CXbtDataRecorderView*, AFX_MSGMAP*>)&jet);
+        *(void***)view = NewVtable((void*)(delegate*<CXbtDataRecorderView*, CDataExchange*, void>)&View_DoDataExchange, null, (void*)(delegate*<CXbtDataRecorderView*, AFX_MSGMAP*>)&View_GetMessageMap);
         CLinePlot* plot = (CLinePlot*)NewZeroed((uint)sizeof(CLinePlot));
         *(int*)((nint)plot + 1052) = -1;
         *(int*)((nint)plot + 1208) = (int)((nint)plot + 1208);
@@ -398,12 +398,12 @@ internal unsafe partial class Module1
 
     /// <summary>The plot shows the document's profiles again: one series a profile, its name and its
     /// points (temperature across, depth down). The axes span the points: the temperature range (at
-    /// 272/276) widened to whole degrees with its divisions (jjj), the depths as they are.</summary>
+    /// 272/276) widened to whole degrees with its divisions (View_CalculateAxisDivisions), the depths as they are.</summary>
     internal static void jkt(CXbtDataRecorderView* view)
     {
         CLinePlot* plot = *(CLinePlot**)((nint)view + 260);
         hgw(plot);
-        std.co* profiles = iuo(*(CXbtDataRecorderDoc**)((nint)view + 84));
+        std.co* profiles = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84));
         CPlotData* data = (CPlotData*)NewZeroed((uint)sizeof(CPlotData));
         float xMin = float.MaxValue, xMax = float.MinValue, yMin = float.MaxValue, yMax = float.MinValue;
         for (int p = *(int*)((nint)profiles + 12); p != *(int*)((nint)profiles + 16); p += 12)
@@ -428,7 +428,7 @@ internal unsafe partial class Module1
             return;
         *(float*)((nint)view + 272) = xMin;
         *(float*)((nint)view + 276) = xMax;
-        jjj(view);
+        View_CalculateAxisDivisions(view);
         float left = (float)Math.Floor(xMin), right = (float)Math.Ceiling(xMax);
         hhm(plot, &left);
         hhn(plot, &right);
@@ -507,10 +507,10 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* hgf() => GetBaseMessageMap();
 
-    internal static AFX_MSGMAP* hjh() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame),
+    internal static AFX_MSGMAP* MainFrame_MessageMap() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame),
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CMainFrame*, void>)&OnTimerMainFrame));
 
-    internal static AFX_MSGMAP* hmi() => Map(ref s_ethernetMap, Command(1360u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx, 0x300u));
+    internal static AFX_MSGMAP* Mk21EthernetIpAddressSelectionDlg_MessageMap() => Map(ref s_ethernetMap, Command(1360u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton), Command(1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton), Command(1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton, 0x300u));
 
     internal static AFX_MSGMAP* hpw() => DialogMessageMap();
 
@@ -535,9 +535,9 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* inp() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* jeu() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&jjf),
-        new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CXbtDataRecorderView*, void>)&jhc),
-        new AFX_MSGMAP_ENTRY(bjt, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CXbtDataRecorderView*, uint, int, int>)&jfn));
+    internal static AFX_MSGMAP* jeu() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&View_OnCreate),
+        new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CXbtDataRecorderView*, void>)&View_OnTimer),
+        new AFX_MSGMAP_ENTRY(bjt, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CXbtDataRecorderView*, uint, int, int>)&View_OnRemoveProfile));
 
     internal static AFX_MSGMAP* jwa() => Map(ref s_metaDataMap, Notify(1232u, DTN_DATETIMECHANGE, (delegate*<CXbtMetaDataDlg*, tagNMHDR*, int*, void>)&MetaDataDlg_OnDateChange),
         Notify(1025u, DTN_DATETIMECHANGE, (delegate*<CXbtMetaDataDlg*, tagNMHDR*, int*, void>)&MetaDataDlg_OnTimeChange));

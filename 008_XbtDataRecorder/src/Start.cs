@@ -66,8 +66,8 @@ internal unsafe partial class Module1
         ((CAmverSeasApp*)app)->pTextMessageProvider = (CTextMessageProvider*)OpenProvider((delegate*<CTextMessageProvider*, CTextMessageProvider*>)&CTextMessageProvider_CTextMessageProvider, folder, "TextMessages.db", null);
         ((CAmverSeasApp*)app)->pAdminDataProvider = (CAdminDataProvider*)OpenProvider((delegate*<CAdminDataProvider*, CAdminDataProvider*>)&CAdminDataProvider_CAdminDataProvider, folder, "XbtAdmin.db", null);
         CRuntimeClass* documentClass = NewRuntimeClass("CXbtDataRecorderDoc", sizeof(CXbtDataRecorderDoc), (delegate*<CObject*>)&iop, (delegate*<CRuntimeClass*>)&ioq);
-        CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", sizeof(CMainFrame), (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&hjd);
-        CRuntimeClass* viewClass = NewRuntimeClass("CXbtDataRecorderView", sizeof(CXbtDataRecorderView), (delegate*<CObject*>)&jep, (delegate*<CRuntimeClass*>)&jeq);
+        CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", sizeof(CMainFrame), (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&MainFrame_GetBaseClass);
+        CRuntimeClass* viewClass = NewRuntimeClass("CXbtDataRecorderView", sizeof(CXbtDataRecorderView), (delegate*<CObject*>)&View_CreateObject, (delegate*<CRuntimeClass*>)&View_GetBaseClass);
         return OpenDocumentFile(documentClass, frameClass, viewClass, "XBT Data Recorder") != null ? 1 : 0;
     }
 
@@ -90,7 +90,7 @@ internal unsafe partial class Module1
     internal static CObject* CreateMainFrame()
     {
         var frame = (CMainFrame*)calloc(1u, (uint)sizeof(CMainFrame));
-        *(void***)frame = NewVtable(null, null, (delegate*<CMainFrame*, AFX_MSGMAP*>)&hjg);
+        *(void***)frame = NewVtable(null, null, (delegate*<CMainFrame*, AFX_MSGMAP*>)&MainFrame_GetMessageMap);
         return (CObject*)frame;
     }
 
@@ -105,10 +105,10 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    /// <summary>CMainFrame::OnTimer: the status bar shows the current UTC time (hjo).</summary>
+    /// <summary>CMainFrame::OnTimer: the status bar shows the current UTC time (MainFrame_SetStatusBarTime).</summary>
     internal static void OnTimerMainFrame(CMainFrame* frame)
     {
         var now = new ATL.CTime { m_time = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
-        hjo(frame, &now);
+        MainFrame_SetStatusBarTime(frame, &now);
     }
 }

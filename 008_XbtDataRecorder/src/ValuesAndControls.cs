@@ -59,7 +59,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>1 when the message holds values to send, else 0.</summary>
-    internal static int kon(JJVV* self) => kpl(self) > 0 ? 1 : 0;
+    internal static int JJVV_HasValues(JJVV* self) => kpl(self) > 0 ? 1 : 0;
 
     /// <summary>CXbtSioInterfaceBox's error report: the library's code in a message box.</summary>
     internal static void lgi(CXbtSioInterfaceBox* box, int error)
