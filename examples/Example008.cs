@@ -104,7 +104,7 @@ static unsafe class Example008
     double ohms = 10000.0;
     Console.WriteLine($"probe at 10000 ohm: {Module1.ResistanceToTemperature(&ohms):F2} C");
     var view = Module1.jev((part008::CXbtDataRecorderView*) Module1.@new(6696u));
-    var doc = (part008::CXbtDataRecorderDoc*) Module1.iop();
+    var doc = (part008::CXbtDataRecorderDoc*) Module1.Doc_CreateObject();
     *(part008::CXbtDataRecorderDoc**) ((byte*) view + 84) = doc;
     foreach (string name in new[] { "D0001", "D0002" })
     {

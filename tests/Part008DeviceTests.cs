@@ -42,7 +42,7 @@ public unsafe class Part008DeviceTests
   private static CProfile* Profile(string name, params float[] points)
   {
     var profile = (CProfile*) New(12);
-    Module1.iey(profile, Text(name));
+    Module1.Profile_SetName(profile, Text(name));
     *(float**) ((byte*) profile + 4) = (float*) Module1.@new((uint) points.Length * 4u);
     Marshal.Copy(points, 0, *(IntPtr*) ((byte*) profile + 4), points.Length);
     *(int*) ((byte*) profile + 8) = points.Length / 2;
@@ -98,11 +98,11 @@ public unsafe class Part008DeviceTests
       *(CCruiseReportProvider**) ((byte*) app + 264) = (CCruiseReportProvider*) store;
       Module1.SetCurrentApp(app);
 
-      var doc = (CXbtDataRecorderDoc*) Module1.iop();
+      var doc = (CXbtDataRecorderDoc*) Module1.Doc_CreateObject();
       Assert.Equal(4, Module1.Doc_GetNumberOfLaunches(doc));
       Module1.Doc_IncrementNumberOfLaunches(doc);
       Assert.Equal(5, Module1.Doc_GetNumberOfLaunches(doc));
-      Assert.NotNull(Module1.iqe(doc));
+      Assert.NotNull(Module1.Doc_GetDropTable(doc));
 
       var profiles = Module1.Doc_GetProfiles(doc);
       foreach (string name in new[] { "D0001", "D0002", "D0003" })
@@ -111,7 +111,7 @@ public unsafe class Part008DeviceTests
       Assert.Equal(2, Count(profiles, 12));
       var second = (CProfile*) (*(int*) ((byte*) profiles + 12) + 12);
       Assert.Equal("D0003", Module1.GetStringText(second));
-      Assert.Equal(12.25f, ((float*) Module1.iez(second))[3]);
+      Assert.Equal(12.25f, ((float*) Module1.Profile_GetPoints(second))[3]);
       Module1.VectorPopBack(profiles);
       Assert.Equal(1, Count(profiles, 12));
 
@@ -149,8 +149,8 @@ public unsafe class Part008DeviceTests
     var stream = new MemoryStream();
     var store = Archive(stream, false);
     Module1.XbtCardDataArray_Serialize(cards, store);
-    Module1.ile(plan, store);
-    Module1.ilg(times, store);
+    Module1.TimeDropPlanList_Serialize(plan, store);
+    Module1.TimeList_Serialize(times, store);
     Assert.Equal(2 + 120 + 2 + 24 + 2 + 8, stream.Length);
 
     stream.Position = 0;
@@ -159,8 +159,8 @@ public unsafe class Part008DeviceTests
     var plan2 = (ListItem*) New(20);
     var times2 = (TimeListItem*) New(20);
     Module1.XbtCardDataArray_Serialize(cards2, load);
-    Module1.ile(plan2, load);
-    Module1.ilg(times2, load);
+    Module1.TimeDropPlanList_Serialize(plan2, load);
+    Module1.TimeList_Serialize(times2, load);
     Assert.Equal(3, Module1.XbtCardDataArray_GetSize(cards2));
     Assert.Equal(unchecked((byte) (119 * 7)), ((byte*) Module1.XbtCardDataArray_GetAt(cards2, 2))[39]);
     Assert.Equal(1234, *(int*) (*(int*) ((byte*) plan2 + 4) + 12));
@@ -176,7 +176,7 @@ public unsafe class Part008DeviceTests
   public void PlotTakesSeriesScalesItsAxesAndRemovesTheSelectedProfile()
   {
     var view = Module1.jev((CXbtDataRecorderView*) Module1.@new(6696u));
-    var doc = (CXbtDataRecorderDoc*) Module1.iop();
+    var doc = (CXbtDataRecorderDoc*) Module1.Doc_CreateObject();
     *(CXbtDataRecorderDoc**) ((byte*) view + 84) = doc;
     var plot = *(CLinePlot**) ((byte*) view + 260);
     foreach (string name in new[] { "D0001", "D0002", "D0003" })
@@ -259,7 +259,7 @@ public unsafe class Part008DeviceTests
       *(int*) ((byte*) window + 32) = Module1.CreateWindowRecord(0, 0);
       var serial = (CSerialMFC*) New(64);
       fixed (byte* device = System.Text.Encoding.ASCII.GetBytes(pty.Path + "\0"))
-        Assert.Equal(0, Module1.ion(serial, (sbyte*) device, window, 0x8123u, 77, 0u, 0u));
+        Assert.Equal(0, Module1.SerialMFC_Open(serial, (sbyte*) device, window, 0x8123u, 77, 0u, 0u));
       byte* buffer = New(64);
       // The second line, of the same length, comes right after the first is read.
       foreach (string line in new[] { "T 12.5\r\n", "T 12.6\r\n" })
@@ -277,10 +277,10 @@ public unsafe class Part008DeviceTests
         Module1.ReadFile(*(void**) ((byte*) serial + 8), buffer, 64u, &read, null);
         Assert.Equal(line, Marshal.PtrToStringAnsi((IntPtr) buffer, (int) read));
       }
-      Module1.iqq(serial);
+      Module1.SerialMFC_Close(serial);
     }
     fixed (byte* missing = System.Text.Encoding.ASCII.GetBytes("/dev/no-such-port\0"))
-      Assert.Equal(2, Module1.ion((CSerialMFC*) New(64), (sbyte*) missing, null, 0x8123u, 0, 0u, 0u));
+      Assert.Equal(2, Module1.SerialMFC_Open((CSerialMFC*) New(64), (sbyte*) missing, null, 0x8123u, 0, 0u, 0u));
   }
 
   [Fact]

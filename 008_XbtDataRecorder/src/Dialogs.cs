@@ -249,23 +249,23 @@ internal unsafe partial class Module1
         Command(1, (delegate*<CNoneDropPlanDlg*, void>)&hre),
         Command(1170, (delegate*<CNoneDropPlanDlg*, void>)&hrf));
 
-    internal static CTimeDropPlanDlg* NewTimeDropPlanDlg() => NewDialog<CTimeDropPlanDlg>((delegate*<CTimeDropPlanDlg*, CDataExchange*, void>)&ilu, null, (delegate*<CTimeDropPlanDlg*, AFX_MSGMAP*>)&ilv);
+    internal static CTimeDropPlanDlg* NewTimeDropPlanDlg() => NewDialog<CTimeDropPlanDlg>((delegate*<CTimeDropPlanDlg*, CDataExchange*, void>)&TimeDropPlanDlg_DoDataExchange, null, (delegate*<CTimeDropPlanDlg*, AFX_MSGMAP*>)&TimeDropPlanDlg_GetMessageMap);
 
-    internal static CPositionDropPlanLongitudeDlg* NewPositionDropPlanLongitudeDlg() => NewDialog<CPositionDropPlanLongitudeDlg>((delegate*<CPositionDropPlanLongitudeDlg*, CDataExchange*, void>)&idf, null, (delegate*<CPositionDropPlanLongitudeDlg*, AFX_MSGMAP*>)&idg);
+    internal static CPositionDropPlanLongitudeDlg* NewPositionDropPlanLongitudeDlg() => NewDialog<CPositionDropPlanLongitudeDlg>((delegate*<CPositionDropPlanLongitudeDlg*, CDataExchange*, void>)&LongitudeDlg_DoDataExchange, null, (delegate*<CPositionDropPlanLongitudeDlg*, AFX_MSGMAP*>)&LongitudeDlg_GetMessageMap);
 
     internal static CNotificationsDisplayDlg* NewNotificationsDisplayDlg() => NewDialog<CNotificationsDisplayDlg>((delegate*<CNotificationsDisplayDlg*, CDataExchange*, void>)&hro, (delegate*<CNotificationsDisplayDlg*, int>)&hrx, (delegate*<CNotificationsDisplayDlg*, AFX_MSGMAP*>)&hrp);
 
-    internal static CProbeTypeDlg* NewProbeTypeDlg() => NewDialog<CProbeTypeDlg>((delegate*<CProbeTypeDlg*, CDataExchange*, void>)&ieo, (delegate*<CProbeTypeDlg*, int>)&ier);
+    internal static CProbeTypeDlg* NewProbeTypeDlg() => NewDialog<CProbeTypeDlg>((delegate*<CProbeTypeDlg*, CDataExchange*, void>)&ProbeTypeDlg_DoDataExchange, (delegate*<CProbeTypeDlg*, int>)&ProbeTypeDlg_OnInitDialog);
 
-    internal static CProfileResolutionDlg* NewProfileResolutionDlg() => NewDialog<CProfileResolutionDlg>((delegate*<CProfileResolutionDlg*, CDataExchange*, void>)&ifj, (delegate*<CProfileResolutionDlg*, int>)&ifo);
+    internal static CProfileResolutionDlg* NewProfileResolutionDlg() => NewDialog<CProfileResolutionDlg>((delegate*<CProfileResolutionDlg*, CDataExchange*, void>)&ProfileResolutionDlg_DoDataExchange, (delegate*<CProfileResolutionDlg*, int>)&ProfileResolutionDlg_OnInitDialog);
 
-    internal static CSetupInstrumentationDlg* NewSetupInstrumentationDlg() => NewDialog<CSetupInstrumentationDlg>((delegate*<CSetupInstrumentationDlg*, CDataExchange*, void>)&ifu, null, (delegate*<CSetupInstrumentationDlg*, AFX_MSGMAP*>)&ifv);
+    internal static CSetupInstrumentationDlg* NewSetupInstrumentationDlg() => NewDialog<CSetupInstrumentationDlg>((delegate*<CSetupInstrumentationDlg*, CDataExchange*, void>)&SetupInstrumentationDlg_DoDataExchange, null, (delegate*<CSetupInstrumentationDlg*, AFX_MSGMAP*>)&SetupInstrumentationDlg_GetMessageMap);
 
-    internal static CTerminationProbeDepthDlg* NewTerminationProbeDepthDlg() => NewDialog<CTerminationProbeDepthDlg>((delegate*<CTerminationProbeDepthDlg*, CDataExchange*, void>)&ijy, (delegate*<CTerminationProbeDepthDlg*, int>)&ike, (delegate*<CTerminationProbeDepthDlg*, AFX_MSGMAP*>)&ijz);
+    internal static CTerminationProbeDepthDlg* NewTerminationProbeDepthDlg() => NewDialog<CTerminationProbeDepthDlg>((delegate*<CTerminationProbeDepthDlg*, CDataExchange*, void>)&TerminationProbeDepthDlg_DoDataExchange, (delegate*<CTerminationProbeDepthDlg*, int>)&TerminationProbeDepthDlg_OnInitDialog, (delegate*<CTerminationProbeDepthDlg*, AFX_MSGMAP*>)&TerminationProbeDepthDlg_GetMessageMap);
 
-    internal static CTransmissionSetupDlg* NewTransmissionSetupDlg() => NewDialog<CTransmissionSetupDlg>((delegate*<CTransmissionSetupDlg*, CDataExchange*, void>)&inn, null, (delegate*<CTransmissionSetupDlg*, AFX_MSGMAP*>)&ino);
+    internal static CTransmissionSetupDlg* NewTransmissionSetupDlg() => NewDialog<CTransmissionSetupDlg>((delegate*<CTransmissionSetupDlg*, CDataExchange*, void>)&TransmissionSetupDlg_DoDataExchange, null, (delegate*<CTransmissionSetupDlg*, AFX_MSGMAP*>)&TransmissionSetupDlg_GetMessageMap);
 
-    internal static CSioAutoLauncherDiagnosticDlg* NewSioDiagnosticDlg() => NewDialog<CSioAutoLauncherDiagnosticDlg>((delegate*<CSioAutoLauncherDiagnosticDlg*, CDataExchange*, void>)&ijc, (delegate*<CSioAutoLauncherDiagnosticDlg*, int>)&ijg, (delegate*<CSioAutoLauncherDiagnosticDlg*, AFX_MSGMAP*>)&ijd);
+    internal static CSioAutoLauncherDiagnosticDlg* NewSioDiagnosticDlg() => NewDialog<CSioAutoLauncherDiagnosticDlg>((delegate*<CSioAutoLauncherDiagnosticDlg*, CDataExchange*, void>)&SioAutoLauncherDiagnosticDlg_DoDataExchange, (delegate*<CSioAutoLauncherDiagnosticDlg*, int>)&SioAutoLauncherDiagnosticDlg_OnInitDialog, (delegate*<CSioAutoLauncherDiagnosticDlg*, AFX_MSGMAP*>)&SioAutoLauncherDiagnosticDlg_GetMessageMap);
 
     internal static CXbtMetaDataDlg* NewMetaDataDlg() => NewDialog<CXbtMetaDataDlg>((delegate*<CXbtMetaDataDlg*, CDataExchange*, void>)&MetaDataDlg_DoDataExchange, null, (delegate*<CXbtMetaDataDlg*, AFX_MSGMAP*>)&MetaDataDlg_GetMessageMap);
 

@@ -120,13 +120,13 @@ internal unsafe partial class Module1
     /// <summary>
     /// Destroys each 12-byte profile in [_First, _Last) without freeing the storage.
     /// </summary>
-    internal unsafe static void jck(std.co* self, CProfile* _First, CProfile* _Last) { CProfile* current = _First; if (_First != _Last) { do { iev(current); current = (CProfile*)((nint)current + 12); } while (current != _Last); } }
+    internal unsafe static void jck(std.co* self, CProfile* _First, CProfile* _Last) { CProfile* current = _First; if (_First != _Last) { do { Profile_Destroy(current); current = (CProfile*)((nint)current + 12); } while (current != _Last); } }
     /// <summary>
     /// Destroys every profile, frees the buffer and nulls all three pointers. A vector that was
     /// never allocated (begin null) only gets its pointers zeroed.
     /// </summary>
     internal unsafe static void jcl(std.co* self)
-	{ CProfile* current, last; CProfile* first = *(CProfile**)((nint)self + 12); if (first != null) { last = *(CProfile**)((nint)self + 16); current = first; if (current != last) { do { iev(current); current = (CProfile*)((nint)current + 12); } while (current != last); } delete((void*)*(int*)((nint)self + 12)); }
+	{ CProfile* current, last; CProfile* first = *(CProfile**)((nint)self + 12); if (first != null) { last = *(CProfile**)((nint)self + 16); current = first; if (current != last) { do { Profile_Destroy(current); current = (CProfile*)((nint)current + 12); } while (current != last); } delete((void*)*(int*)((nint)self + 12)); }
 	*(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
     internal unsafe static void jdc(std.ns* self, AgencyTable* _Ptr, uint count) { delete((void*)_Ptr); }
     internal unsafe static void jdf(std.nj* self, float* _Ptr, uint count) { delete((void*)_Ptr); }

@@ -1,7 +1,7 @@
 using System.Data;
 
 internal unsafe partial class Module1 {
-    internal static unsafe void idf(
+    internal static unsafe void LongitudeDlg_DoDataExchange(
         CPositionDropPlanLongitudeDlg* b,
         CDataExchange* pDX)
     {
@@ -26,31 +26,31 @@ internal unsafe partial class Module1 {
         DDX_Text(pDX, 1204, (ATL.CStringT*)((nint)b + 464));
     }
     
-    internal static unsafe AFX_MSGMAP* idg(CPositionDropPlanLongitudeDlg* b) {
-        return idh();
+    internal static unsafe AFX_MSGMAP* LongitudeDlg_GetMessageMap(CPositionDropPlanLongitudeDlg* b) {
+        return LongitudeDlg_MessageMap();
     }
     
-    internal static unsafe void idj(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sLonDDD) {
+    internal static unsafe void LongitudeDlg_SetLonDDD(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sLonDDD) {
         CopyStringHandle((ATL.CStringT*)((nint)b + 200), sLonDDD);
     }
     
-    internal static unsafe void idl(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sLonMMMM) {
+    internal static unsafe void LongitudeDlg_SetLonMMMM(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sLonMMMM) {
         CopyStringHandle((ATL.CStringT*)((nint)b + 288), sLonMMMM);
     }
     
-    internal static unsafe void idn(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sLonDir) {
+    internal static unsafe void LongitudeDlg_SetLonDir(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sLonDir) {
         CopyStringHandle((ATL.CStringT*)((nint)b + 376), sLonDir);
     }
     
-    internal static unsafe void idp(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sNote) {
+    internal static unsafe void LongitudeDlg_SetNote(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sNote) {
         CopyStringHandle((ATL.CStringT*)((nint)b + 464), sNote);
     }
     
-    internal static unsafe void idq(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sOperation) {
+    internal static unsafe void LongitudeDlg_SetOperation(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sOperation) {
         CopyStringHandle((ATL.CStringT*)((nint)b + 468), sOperation);
     }
     
-    internal static unsafe void ids(CPositionDropPlanLongitudeDlg* b) {
+    internal static unsafe void LongitudeDlg_OnOK(CPositionDropPlanLongitudeDlg* b) {
         UpdateData((CWnd*)b, 1);
         // The dialog closes only when all three checks on the degree, minute and direction fields
         // return false. Otherwise it stays open.
@@ -59,34 +59,34 @@ internal unsafe partial class Module1 {
         }
     }
     
-    internal static unsafe void idw(CPositionDropPlanLongitudeDlg* b) {
+    internal static unsafe void LongitudeDlg_OnMinutesMaxText(CPositionDropPlanLongitudeDlg* b) {
         SetFocus((CWnd*)((nint)b + 380));
     }
     
-    internal static unsafe void idx(CPositionDropPlanLongitudeDlg* b) {
+    internal static unsafe void LongitudeDlg_OnDirectionChange(CPositionDropPlanLongitudeDlg* b) {
         SetFocus((CWnd*)((nint)b + 380));
     }
     
-    internal static unsafe AFX_MSGMAP* ieb(CPositionPlanListCtrl* b) {
-        return iec();
+    internal static unsafe AFX_MSGMAP* PositionPlanListCtrl_GetMessageMap(CPositionPlanListCtrl* b) {
+        return PositionPlanListCtrl_MessageMap();
     }
     
-    internal static unsafe CRuntimeClass* iej() {
+    internal static unsafe CRuntimeClass* ProbeTypeDlg_GetBaseClass() {
         return DialogRuntimeClass();
     }
     
-    internal static unsafe void ieo(CProbeTypeDlg* b, CDataExchange* pDX) {
+    internal static unsafe void ProbeTypeDlg_DoDataExchange(CProbeTypeDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1042, (CWnd*)((nint)b + 140));
         DDX_Text(pDX, 1042, (ATL.CStringT*)((nint)b + 224));
     }
     
-    internal static unsafe int ier(CProbeTypeDlg* b) {
+    internal static unsafe int ProbeTypeDlg_OnInitDialog(CProbeTypeDlg* b) {
         DialogOnInitDialog((CDialog*)b);
         ieq(b);
         return 1;
     }
     
-    internal static unsafe void ieu(CProfile* b)
+    internal static unsafe void Profile_Clear(CProfile* b)
     {
         // The buffer pointer is set to 0 before EmptyString runs, so calling this again on the same
         // profile frees nothing twice.
@@ -98,22 +98,22 @@ internal unsafe partial class Module1 {
         }
     }
     
-    internal static unsafe void iey(CProfile* b, ATL.CStringT* sName) {
+    internal static unsafe void Profile_SetName(CProfile* b, ATL.CStringT* sName) {
         CopyStringHandle((ATL.CStringT*)b, sName);
     }
     
     /// <summary>
-    /// The point buffer is returned as is, so it is null after ieu has released it.
+    /// The point buffer is returned as is, so it is null after Profile_Clear has released it.
     /// </summary>
-    internal static unsafe t_PROFILEPOINT* iez(CProfile* b) {
+    internal static unsafe t_PROFILEPOINT* Profile_GetPoints(CProfile* b) {
         return (t_PROFILEPOINT*)*(int*)((nint)b + 4);
     }
     
-    internal static unsafe CRuntimeClass* ife() {
+    internal static unsafe CRuntimeClass* ProfileResolutionDlg_GetBaseClass() {
         return DialogRuntimeClass();
     }
     
-    internal static unsafe void ifj(
+    internal static unsafe void ProfileResolutionDlg_DoDataExchange(
         CProfileResolutionDlg* b,
         CDataExchange* pDX)
     {
@@ -137,26 +137,26 @@ internal unsafe partial class Module1 {
             (int*)byteP);
     }
     
-    internal static unsafe void ifl(CProfileResolutionDlg* b, ATL.CStringT* sProfileInfo) {
+    internal static unsafe void ProfileResolutionDlg_SetProfileInfo(CProfileResolutionDlg* b, ATL.CStringT* sProfileInfo) {
         CopyStringHandle((ATL.CStringT*)((nint)b + 200), sProfileInfo);
     }
     
-    internal static unsafe int ifm(CProfileResolutionDlg* b) {
+    internal static unsafe int ProfileResolutionDlg_GetSelection(CProfileResolutionDlg* b) {
         return *(int*)((nint)b + 288);
     }
     
     /// <summary>
-    /// This only takes effect when it is called before the dialog initializes; ifo reads the flag
+    /// This only takes effect when it is called before the dialog initializes; ProfileResolutionDlg_OnInitDialog reads the flag
     /// just once.
     /// </summary>
-    internal static unsafe void ifn(CProfileResolutionDlg* b) {
+    internal static unsafe void ProfileResolutionDlg_LockSelection(CProfileResolutionDlg* b) {
         *(int*)((nint)b + 292) = 1;
     }
     /// <summary>
-    /// A flag set by ifn forces the radio value to 1 and locks the matching control, both before
+    /// A flag set by ProfileResolutionDlg_LockSelection forces the radio value to 1 and locks the matching control, both before
     /// the form update that follows.
     /// </summary>
-    internal static unsafe int ifo(CProfileResolutionDlg* b) {
+    internal static unsafe int ProfileResolutionDlg_OnInitDialog(CProfileResolutionDlg* b) {
         DialogOnInitDialog((CDialog*)b);
         if (*(int*)((nint)b + 292) == 1) {
             *(int*)((nint)b + 288) = 1;
@@ -166,11 +166,11 @@ internal unsafe partial class Module1 {
         return 1;
     }
     
-    internal static unsafe CRuntimeClass* ifp() {
+    internal static unsafe CRuntimeClass* SetupInstrumentationDlg_GetBaseClass() {
         return DialogRuntimeClass();
     }
     
-    internal static unsafe void ifu(CSetupInstrumentationDlg* b, CDataExchange* pDX) {
+    internal static unsafe void SetupInstrumentationDlg_DoDataExchange(CSetupInstrumentationDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1045, (CWnd*)((nint)b + 1008));
         DDX_Text(pDX, 1045, (ATL.CStringT*)((nint)b + 1092));
         DDX_Control(pDX, 1044, (CWnd*)((nint)b + 920));
@@ -222,8 +222,8 @@ internal unsafe partial class Module1 {
             (int*)byteP3);
     }
     
-    internal static unsafe AFX_MSGMAP* ifv(CSetupInstrumentationDlg* b) {
-        return ifw();
+    internal static unsafe AFX_MSGMAP* SetupInstrumentationDlg_GetMessageMap(CSetupInstrumentationDlg* b) {
+        return SetupInstrumentationDlg_MessageMap();
     }
 
     internal static unsafe int ify(CSetupInstrumentationDlg* b) {
@@ -375,11 +375,11 @@ internal unsafe partial class Module1 {
         delete((void*)_Ptr);
     }
     
-    internal static unsafe CRuntimeClass* iix() {
+    internal static unsafe CRuntimeClass* SioAutoLauncherDiagnosticDlg_GetBaseClass() {
         return DialogRuntimeClass();
     }
     
-    internal static unsafe void ijc(
+    internal static unsafe void SioAutoLauncherDiagnosticDlg_DoDataExchange(
         CSioAutoLauncherDiagnosticDlg* b,
         CDataExchange* pDX)
     {
@@ -394,17 +394,17 @@ internal unsafe partial class Module1 {
         DDX_Control(pDX, 2, (CWnd*)((nint)b + 376));
     }
     
-    internal static unsafe AFX_MSGMAP* ijd(
+    internal static unsafe AFX_MSGMAP* SioAutoLauncherDiagnosticDlg_GetMessageMap(
         CSioAutoLauncherDiagnosticDlg* b)
     {
-        return ije();
+        return SioAutoLauncherDiagnosticDlg_MessageMap();
     }
     
     /// <summary>
     /// The radio value is reset to the first button, and the control at offset 292 starts disabled
     /// whatever DDX loaded.
     /// </summary>
-    internal static unsafe int ijg(
+    internal static unsafe int SioAutoLauncherDiagnosticDlg_OnInitDialog(
         CSioAutoLauncherDiagnosticDlg* b)
     {
         DialogOnInitDialog((CDialog*)b);
@@ -416,7 +416,7 @@ internal unsafe partial class Module1 {
         return 1;
     }
     
-    internal static unsafe void iji(
+    internal static unsafe void SioAutoLauncherDiagnosticDlg_OnTextChange(
         CSioAutoLauncherDiagnosticDlg* b)
     {
         bool flag = true;
@@ -430,11 +430,11 @@ internal unsafe partial class Module1 {
         }
     }
     
-    internal static unsafe CRuntimeClass* ijt() {
+    internal static unsafe CRuntimeClass* TerminationProbeDepthDlg_GetBaseClass() {
         return DialogRuntimeClass();
     }
     
-    internal static unsafe void ijy(CTerminationProbeDepthDlg* b, CDataExchange* pDX) {
+    internal static unsafe void TerminationProbeDepthDlg_DoDataExchange(CTerminationProbeDepthDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1047, (CWnd*)((nint)b + 116));
         DDX_Text(pDX, 1047, (ATL.CStringT*)((nint)b + 200));
         DDX_Control(pDX, 1051, (CWnd*)((nint)b + 204));
@@ -443,38 +443,38 @@ internal unsafe partial class Module1 {
         DDX_Text(pDX, 1050, (ATL.CStringT*)((nint)b + 376));
     }
     
-    internal static unsafe AFX_MSGMAP* ijz(CTerminationProbeDepthDlg* b) {
-        return ika();
+    internal static unsafe AFX_MSGMAP* TerminationProbeDepthDlg_GetMessageMap(CTerminationProbeDepthDlg* b) {
+        return TerminationProbeDepthDlg_MessageMap();
     }
     
-    internal static unsafe void ikb(CTerminationProbeDepthDlg* b, ATL.CStringT* sProbeType) {
+    internal static unsafe void TerminationProbeDepthDlg_SetProbeType(CTerminationProbeDepthDlg* b, ATL.CStringT* sProbeType) {
         CopyStringHandle((ATL.CStringT*)((nint)b + 200), sProbeType);
     }
     
-    internal static unsafe void ikc(CTerminationProbeDepthDlg* b, ATL.CStringT* sMaxAllowedDepth) {
+    internal static unsafe void TerminationProbeDepthDlg_SetMaxAllowedDepth(CTerminationProbeDepthDlg* b, ATL.CStringT* sMaxAllowedDepth) {
         CopyStringHandle((ATL.CStringT*)((nint)b + 288), sMaxAllowedDepth);
     }
     
-    internal static unsafe int ike(CTerminationProbeDepthDlg* b) {
+    internal static unsafe int TerminationProbeDepthDlg_OnInitDialog(CTerminationProbeDepthDlg* b) {
         DialogOnInitDialog((CDialog*)b);
         return 1;
     }
     
     /// <summary>
-    /// The dialog closes only when ikf returns exactly 1.
+    /// The dialog closes only when TerminationProbeDepthDlg_IsDepthValid returns exactly 1.
     /// </summary>
-    internal static unsafe void ikg(CTerminationProbeDepthDlg* b) {
+    internal static unsafe void TerminationProbeDepthDlg_OnOK(CTerminationProbeDepthDlg* b) {
         UpdateData((CWnd*)b, 1);
-        if (ikf(b) == 1) {
+        if (TerminationProbeDepthDlg_IsDepthValid(b) == 1) {
             DialogOnOK((CDialog*)b);
         }
     }
     
     /// <summary>
-    /// When focus is on a child of this dialog and GetDlgCtrlID reports 2 for it, ikf is skipped, so that
+    /// When focus is on a child of this dialog and GetDlgCtrlID reports 2 for it, TerminationProbeDepthDlg_IsDepthValid is skipped, so that
     /// control can take focus without triggering the check.
     /// </summary>
-    internal static unsafe void ikh(CTerminationProbeDepthDlg* b) {
+    internal static unsafe void TerminationProbeDepthDlg_OnDepthKillFocus(CTerminationProbeDepthDlg* b) {
         CWnd* cWnd = WindowFromHandle((HWND__*)GetFocus());
         if (cWnd != null) {
             int num;
@@ -486,35 +486,35 @@ internal unsafe partial class Module1 {
                 }
             }
         }
-        ikf(b);
+        TerminationProbeDepthDlg_IsDepthValid(b);
     }
     
-    internal static unsafe int ikt(CTimeDropPlan* b) {
+    internal static unsafe int TimeDropPlan_GetFrequency(CTimeDropPlan* b) {
         return *(int*)((nint)b + 124);
     }
 
-    internal static unsafe void iku(CTimeDropPlan* b, int* iFrequency) {
+    internal static unsafe void TimeDropPlan_SetFrequency(CTimeDropPlan* b, int* iFrequency) {
         *(int*)((nint)b + 124) = *iFrequency;
     }
     
-    internal static unsafe void ile(CTimeDropPlanDlg.ListItem* b, CArchive* c) {
+    internal static unsafe void TimeDropPlanList_Serialize(CTimeDropPlanDlg.ListItem* b, CArchive* c) {
         // The count is stored ahead of the elements. On load it is read first and the array is
         // resized to it, so the element read that follows fills exactly that many slots.
         if ((*(int*)((nint)c + 24) & 1) == 0) {
             ArchiveWriteCount(c, (uint)(*(int*)((nint)b + 8)));
         } else {
             uint num = ArchiveReadCount(c);
-            // The array must be resized before ill runs, because ill reads into the buffer at
-            // offset 4 using the count at offset 8.
+            // The array must be resized before SerializeElements runs, because it reads into the
+            // buffer at offset 4 using the count at offset 8.
             ilk(b, (int) num, -1);
         }
-        ill(
+        SerializeElements(
             c,
             *(CTimeDropPlan.TIME_DROP_PLAN_ELEMENT**) ((nint) b + 4),
             *(int*) ((nint) b + 8));
     }
     
-    internal static unsafe void ilg(CTimeDropPlanDlg.TimeListItem* b, CArchive* c) {
+    internal static unsafe void TimeList_Serialize(CTimeDropPlanDlg.TimeListItem* b, CArchive* c) {
         // This has the same layout as the list item: the count first, then raw 8-byte time values.
         if ((*(int*)((nint)c + 24) & 1) == 0) {
             ArchiveWriteCount(c, (uint)(*(int*)((nint)b + 8)));
@@ -523,13 +523,13 @@ internal unsafe partial class Module1 {
             ilm(b, (int) num, -1);
         }
         
-        iln(
+        SerializeElements(
             c,
             *(ATL.CTime**) ((nint) b + 4),
             *(int*) ((nint) b + 8));
     }
     
-    internal static unsafe void ill(
+    internal static unsafe void SerializeElements(
         CArchive* ar,
         CTimeDropPlan.TIME_DROP_PLAN_ELEMENT* pElements,
         int nCount)
@@ -602,7 +602,7 @@ internal unsafe partial class Module1 {
         AfxThrowArchiveException(CArchiveException.endOfFile, null);
     }
     
-    internal static unsafe void iln(CArchive* ar, ATL.CTime* pElements, int nCount) {
+    internal static unsafe void SerializeElements(CArchive* ar, ATL.CTime* pElements, int nCount) {
         // The same null check as the 12-byte element version: only a nonzero count needs a buffer.
         if (nCount != 0 && pElements == null) {
             AfxThrowInvalidArgException();
@@ -664,11 +664,11 @@ internal unsafe partial class Module1 {
         }
     }
     
-    internal static unsafe CRuntimeClass* ilp() {
+    internal static unsafe CRuntimeClass* TimeDropPlanDlg_GetBaseClass() {
         return DialogRuntimeClass();
     }
     
-    internal static unsafe void ilu(CTimeDropPlanDlg* b, CDataExchange* pDX) {
+    internal static unsafe void TimeDropPlanDlg_DoDataExchange(CTimeDropPlanDlg* b, CDataExchange* pDX) {
         DDX_Control(pDX, 1233, (CWnd*)((nint)b + 116));
         DDX_Control(pDX, 1234, (CWnd*)((nint)b + 200));
         DDX_Control(pDX, 1235, (CWnd*)((nint)b + 284));
@@ -702,8 +702,8 @@ internal unsafe partial class Module1 {
         DDX_Check(pDX, 1170, (int*)byteP2);
     }
     
-    internal static unsafe AFX_MSGMAP* ilv(CTimeDropPlanDlg* b) {
-        return ilw();
+    internal static unsafe AFX_MSGMAP* TimeDropPlanDlg_GetMessageMap(CTimeDropPlanDlg* b) {
+        return TimeDropPlanDlg_MessageMap();
     }
     
     /// <summary>
@@ -749,7 +749,7 @@ internal unsafe partial class Module1 {
         UpdateData((CWnd*)b, 0);
     }
     
-    internal static unsafe void ind(
+    internal static unsafe void TimeDropPlanDlg_OnTime1Change(
         CTimeDropPlanDlg* b,
         tagNMHDR* pNMHDR,
         int* pResult)
@@ -760,7 +760,7 @@ internal unsafe partial class Module1 {
         *pResult = 0;
     }
     
-    internal static unsafe void ine(
+    internal static unsafe void TimeDropPlanDlg_OnTime2Change(
         CTimeDropPlanDlg* b,
         tagNMHDR* pNMHDR,
         int* pResult)
@@ -769,7 +769,7 @@ internal unsafe partial class Module1 {
         *pResult = 0;
     }
     
-    internal static unsafe void inf(
+    internal static unsafe void TimeDropPlanDlg_OnTime3Change(
         CTimeDropPlanDlg* b,
         tagNMHDR* pNMHDR,
         int* pResult)
@@ -778,7 +778,7 @@ internal unsafe partial class Module1 {
         *pResult = 0;
     }
     
-    internal static unsafe void ing(
+    internal static unsafe void TimeDropPlanDlg_OnTime4Change(
         CTimeDropPlanDlg* b,
         tagNMHDR* pNMHDR,
         int* pResult)
@@ -791,7 +791,7 @@ internal unsafe partial class Module1 {
     /// A cleared check box disables the four dependent fields and returns early; a set check box
     /// enables them.
     /// </summary>
-    internal static unsafe void inh(CTimeDropPlanDlg* b) {
+    internal static unsafe void TimeDropPlanDlg_OnPlanCheck(CTimeDropPlanDlg* b) {
         UpdateData((CWnd*)b, 1);
         if (*(int*)((nint)b + 1504) == 0) {
             EnableWindow((CWnd*)((nint)b + 1068), 0);
@@ -806,11 +806,11 @@ internal unsafe partial class Module1 {
         EnableWindow((CWnd*)((nint)b + 1332), 1);
     }
     
-    internal static unsafe CRuntimeClass* ini() {
+    internal static unsafe CRuntimeClass* TransmissionSetupDlg_GetBaseClass() {
         return DialogRuntimeClass();
     }
     
-    internal static unsafe void inn(
+    internal static unsafe void TransmissionSetupDlg_DoDataExchange(
         CTransmissionSetupDlg* b,
         CDataExchange* pDX)
     {
@@ -842,8 +842,8 @@ internal unsafe partial class Module1 {
         DDX_Control(pDX, 1328, (CWnd*)((nint)b + 644));
     }
     
-    internal static unsafe AFX_MSGMAP* ino(CTransmissionSetupDlg* b) {
-        return inp();
+    internal static unsafe AFX_MSGMAP* TransmissionSetupDlg_GetMessageMap(CTransmissionSetupDlg* b) {
+        return TransmissionSetupDlg_MessageMap();
     }
 
     internal static unsafe int inq(CTransmissionSetupDlg* b) {
@@ -854,21 +854,21 @@ internal unsafe partial class Module1 {
     /// The element count at offset 8 is read before the insert, so the return value is the index of
     /// the new element.
     /// </summary>
-    internal static unsafe int gcc(CStringArray* b, sbyte* newElement) {
+    internal static unsafe int Add(CStringArray* b, sbyte* newElement) {
         int num = *(int*) ((nint) b + 8);
         SetAtGrow(b, num, newElement);
         return num;
     }
 
-    internal static unsafe int ioc(CDocument* b) {
+    internal static unsafe int Document_IsModified(CDocument* b) {
         return *(int*)((nint)b + 72);
     }
     
-    internal static unsafe void iod(CDocument* b, int bModified) {
+    internal static unsafe void Document_SetModifiedFlag(CDocument* b, int bModified) {
         *(int*) ((nint) b + 72) = bModified;
     }
 
-    internal static unsafe int ion(
+    internal static unsafe int SerialMFC_Open(
         CSerialMFC* b,
         sbyte* lpszDevice,
         CWnd* pwndDest,
@@ -891,17 +891,17 @@ internal unsafe partial class Module1 {
         return SerialWndOpen((CSerialWnd*)b, lpszDevice, wnd, nComMsg, lParam, dwInQueue, dwOutQueue);
     }
     
-    internal static unsafe CObject* iop() {
+    internal static unsafe CObject* Doc_CreateObject() {
         CXbtDataRecorderDoc* cXbtDataRecorderDoc = (CXbtDataRecorderDoc*)@new(0x950);
         bool flag = false;
         CXbtDataRecorderDoc* result;
-        // The flag becomes true only once construction finishes. If iql throws, the finally block
+        // The flag becomes true only once construction finishes. If Doc_CXbtDataRecorderDoc throws, the finally block
         // hands the raw 0x950-byte block to the unwind helper, so it is not leaked.
         try {
             // A failed allocation gives null here, and the constructor is skipped.
             if (cXbtDataRecorderDoc != null)
             {
-                result = iql(cXbtDataRecorderDoc);
+                result = Doc_CXbtDataRecorderDoc(cXbtDataRecorderDoc);
             }
             else
             {
@@ -916,11 +916,11 @@ internal unsafe partial class Module1 {
         return (CObject*)result;
     }
     
-    internal static unsafe CRuntimeClass* ioq() {
+    internal static unsafe CRuntimeClass* Doc_GetBaseClass() {
         return lix();
     }
     
-    internal static unsafe int iqc(CXbtDataRecorderDoc* b) {
+    internal static unsafe int Doc_IsAnyNotificationBreached(CXbtDataRecorderDoc* b) {
         int result = 0;
         uint num = 0U;
         int num2 = *(int*)((nint)b + 2344);
@@ -950,7 +950,7 @@ internal unsafe partial class Module1 {
         return *(float*)((nint)b + 2356);
     }
     
-    internal static unsafe DataTable iqe(CXbtDataRecorderDoc* b) {
+    internal static unsafe DataTable Doc_GetDropTable(CXbtDataRecorderDoc* b) {
         // Offset 2360 holds a GCHandle value turned into an int. The handle must still be
         // allocated when this runs, or FromIntPtr cannot recover the table.
         var handlePointer = new System.IntPtr(*(int*)((nint)b + 2360));
@@ -958,11 +958,11 @@ internal unsafe partial class Module1 {
         return (DataTable) handle.Target;
     }
     
-    internal static unsafe void iqf(CXbtDataRecorderDoc* b, int* bButtonEndLaunchPressed) {
+    internal static unsafe void Doc_SetButtonEndLaunchPressed(CXbtDataRecorderDoc* b, int* bButtonEndLaunchPressed) {
         *(int*)((nint)b + 2372) = *bButtonEndLaunchPressed;
     }
     
-    internal static unsafe void iqg(CXbtDataRecorderDoc* b, int* bStopSendingPulseToSioWatchdog) {
+    internal static unsafe void Doc_SetStopSendingPulseToSioWatchdog(CXbtDataRecorderDoc* b, int* bStopSendingPulseToSioWatchdog) {
         *(int*)((nint)b + 1048) = *bStopSendingPulseToSioWatchdog;
     }
     
@@ -974,7 +974,7 @@ internal unsafe partial class Module1 {
         Mk21MessageHandlerBase_Destroy((CMk21MessageHandlerBase*)b);
     }
     
-    internal static unsafe void iqq(CSerialMFC* b) {
+    internal static unsafe void SerialMFC_Close(CSerialMFC* b) {
         SerialWndClose((CSerialWnd*)b);
     }
 
@@ -1010,15 +1010,15 @@ internal unsafe partial class Module1 {
         *(CXbtLauncher.EXbtLauncherType*)((nint)b + 1176) = *eXbtLauncherType;
     }
     
-    internal static unsafe void iqy(CXbtDataRecorderDoc* b) {
+    internal static unsafe void Doc_CheckTempTransmissionQueue(CXbtDataRecorderDoc* b) {
         gnv((CCheckTempTransmissionQueue*)((nint)b + 1064));
     }
     
-    internal static unsafe CStringArray* irc(CXbtDataRecorderDoc* b) {
+    internal static unsafe CStringArray* Doc_GetLaunchNotes(CXbtDataRecorderDoc* b) {
         return (CStringArray*)*(int*)((nint)b + 2348);
     }
     
-    internal static unsafe CReadDevilSerialPortThread* ire(CXbtDataRecorderDoc* b) {
+    internal static unsafe CReadDevilSerialPortThread* Doc_GetReadSerialPortThread(CXbtDataRecorderDoc* b) {
         return (CReadDevilSerialPortThread*)*(int*)((nint)b + 1084);
     }
     
@@ -1027,14 +1027,14 @@ internal unsafe partial class Module1 {
     /// timeout 0xFFFFFFFF, which is INFINITE for the Win32 wait functions, so it blocks until the
     /// thread has ended.
     /// </summary>
-    internal static unsafe void irh(CXbtDataRecorderDoc* b) {
+    internal static unsafe void Doc_WaitForReaderThread(CXbtDataRecorderDoc* b) {
         WaitForSingleObject(*(void**)(*(int*)((nint)b + 1084) + 44), 0xFFFFFFFF);
     }
 
     /// <summary>
     /// Any nonzero result from AmverSeasGpsDocComparePositions becomes exactly 1.
     /// </summary>
-    internal static unsafe int irk(CXbtDataRecorderDoc* b) {
+    internal static unsafe int Doc_ComparePositions(CXbtDataRecorderDoc* b) {
         int result;
         if (AmverSeasGpsDocComparePositions((CAmverSeasGpsDoc*)b) != 0) {
             result = 1;
@@ -1044,23 +1044,23 @@ internal unsafe partial class Module1 {
         return result;
     }
     
-    internal static unsafe int iro(CXbtDataRecorderDoc* b) {
+    internal static unsafe int Doc_GetHardwareSystem(CXbtDataRecorderDoc* b) {
         return *(int*)((nint)b + 1128);
     }
     
-    internal static unsafe void irp(CXbtDataRecorderDoc* b, int* iHardwareSystem) {
+    internal static unsafe void Doc_SetHardwareSystem(CXbtDataRecorderDoc* b, int* iHardwareSystem) {
         *(int*)((nint)b + 1128) = *iHardwareSystem;
     }
     
-    internal static unsafe int irq(CXbtDataRecorderDoc* b) {
+    internal static unsafe int Doc_GetDriverMode(CXbtDataRecorderDoc* b) {
         return *(int*)((nint)b + 1132);
     }
     
-    internal static unsafe void irr(CXbtDataRecorderDoc* b, int* iDriverMode) {
+    internal static unsafe void Doc_SetDriverMode(CXbtDataRecorderDoc* b, int* iDriverMode) {
         *(int*)((nint)b + 1132) = *iDriverMode;
     }
     
-    internal static unsafe int irs(CXbtDataRecorderDoc* b) {
+    internal static unsafe int Doc_GetSaveWithoutQuestion(CXbtDataRecorderDoc* b) {
         return *(int*)((nint)b + 2280);
     }
 }

@@ -19,7 +19,7 @@ internal unsafe partial class Module1
     /// parts: the MK21 handler with its library interface (at 1136), the launch event (1160), the data
     /// manager (2264), the profiles (2304), the notifications (2344), the launch notes (2348) and the
     /// drop table (2360). Its vtable's first slot is OnCloseDocument.</summary>
-    internal static CXbtDataRecorderDoc* iql(CXbtDataRecorderDoc* doc)
+    internal static CXbtDataRecorderDoc* Doc_CXbtDataRecorderDoc(CXbtDataRecorderDoc* doc)
     {
         lkd((CAmverSeasGpsDoc*)doc);
         for (int i = sizeof(CAmverSeasGpsDoc); i < sizeof(CXbtDataRecorderDoc); i++)
@@ -42,7 +42,7 @@ internal unsafe partial class Module1
         std.co* profiles = Doc_GetProfiles(doc);
         int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16);
         jea((CProfile*)(first + nIndex * 12 + 12), (CProfile*)last, (CProfile*)(first + nIndex * 12));
-        iev((CProfile*)(last - 12));
+        Profile_Destroy((CProfile*)(last - 12));
         *(int*)((nint)profiles + 16) = last - 12;
     }
 
@@ -102,7 +102,7 @@ internal unsafe partial class Module1
     internal static void ixp(CXbtDataRecorderDoc* doc) => DocumentOnCloseDocument((CDocument*)doc);
 
     /// <summary>The periodic check (every 301st tick of the view): the transmission queue.</summary>
-    internal static void ixw(CXbtDataRecorderDoc* doc) => iqy(doc);
+    internal static void ixw(CXbtDataRecorderDoc* doc) => Doc_CheckTempTransmissionQueue(doc);
 
     /// <summary>While no data comes in (1060 clear), the no-data counter (2272) goes up.</summary>
     internal static void iyw(CXbtDataRecorderDoc* doc) => *(int*)((nint)doc + 2272) += 1;
@@ -135,9 +135,9 @@ internal unsafe partial class Module1
     }
 
     /// <summary>~CProfile: the points and the name go.</summary>
-    internal static void iev(CProfile* profile)
+    internal static void Profile_Destroy(CProfile* profile)
     {
-        ieu(profile);
+        Profile_Clear(profile);
         DestroyStringHandle(profile);
     }
 
@@ -188,7 +188,7 @@ internal unsafe partial class Module1
 
     // ---- std::vector storage ----
 
-    /// <summary>A section of the ini file: its three string vectors go.</summary>
+    /// <summary>A section of the TransmissionSetupDlg_GetBaseClass file: its three string vectors go.</summary>
     internal static void DestroySection(CIniFile.section* section)
     {
         for (int offset = 0; offset < 72; offset += 24)
@@ -477,7 +477,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The entered depth (at 376) must be a number no deeper than the probe's maximum (288).</summary>
-    internal static int ikf(CTerminationProbeDepthDlg* dlg)
+    internal static int TerminationProbeDepthDlg_IsDepthValid(CTerminationProbeDepthDlg* dlg)
     {
         UpdateData((CWnd*)dlg, 1);
         if (TryParseNumber((byte*)dlg + 376, out double depth)
@@ -516,24 +516,24 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* hrq() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* idh() => Map(ref s_longitudeMap, Command(1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&ids),
-        Command(1070u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&idw, EN_MAXTEXT), Command(1071u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&idx, EN_CHANGE));
+    internal static AFX_MSGMAP* LongitudeDlg_MessageMap() => Map(ref s_longitudeMap, Command(1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&LongitudeDlg_OnOK),
+        Command(1070u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&LongitudeDlg_OnMinutesMaxText, EN_MAXTEXT), Command(1071u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&LongitudeDlg_OnDirectionChange, EN_CHANGE));
 
-    internal static AFX_MSGMAP* iec() => GetBaseMessageMap();
+    internal static AFX_MSGMAP* PositionPlanListCtrl_MessageMap() => GetBaseMessageMap();
 
-    internal static AFX_MSGMAP* ifw() => Map(ref s_instrumentationMap, Command(1034u, (delegate*<CSetupInstrumentationDlg*, void>)&igz), Command(1035u, (delegate*<CSetupInstrumentationDlg*, void>)&iha),
+    internal static AFX_MSGMAP* SetupInstrumentationDlg_MessageMap() => Map(ref s_instrumentationMap, Command(1034u, (delegate*<CSetupInstrumentationDlg*, void>)&igz), Command(1035u, (delegate*<CSetupInstrumentationDlg*, void>)&iha),
         Command(1036u, (delegate*<CSetupInstrumentationDlg*, void>)&igy), Command(1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
         Command(1379u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1380u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1095u, (delegate*<CSetupInstrumentationDlg*, void>)&ihg, 0x300u));
 
-    internal static AFX_MSGMAP* ije() => Map(ref s_sioMap, Command(1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&iji, 0x300u));
+    internal static AFX_MSGMAP* SioAutoLauncherDiagnosticDlg_MessageMap() => Map(ref s_sioMap, Command(1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&SioAutoLauncherDiagnosticDlg_OnTextChange, 0x300u));
 
-    internal static AFX_MSGMAP* ika() => Map(ref s_depthMap, Command(1u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikg), Command(1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikh, 0x200u));
+    internal static AFX_MSGMAP* TerminationProbeDepthDlg_MessageMap() => Map(ref s_depthMap, Command(1u, (delegate*<CTerminationProbeDepthDlg*, void>)&TerminationProbeDepthDlg_OnOK), Command(1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&TerminationProbeDepthDlg_OnDepthKillFocus, 0x200u));
 
-    internal static AFX_MSGMAP* ilw() => Map(ref s_timePlanMap, Command(1170u, (delegate*<CTimeDropPlanDlg*, void>)&inh), Command(1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc, 1u),
-        Notify(1233u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&ind), Notify(1234u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&ine),
-        Notify(1235u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&inf), Notify(1236u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&ing));
+    internal static AFX_MSGMAP* TimeDropPlanDlg_MessageMap() => Map(ref s_timePlanMap, Command(1170u, (delegate*<CTimeDropPlanDlg*, void>)&TimeDropPlanDlg_OnPlanCheck), Command(1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc, 1u),
+        Notify(1233u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&TimeDropPlanDlg_OnTime1Change), Notify(1234u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&TimeDropPlanDlg_OnTime2Change),
+        Notify(1235u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&TimeDropPlanDlg_OnTime3Change), Notify(1236u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&TimeDropPlanDlg_OnTime4Change));
 
-    internal static AFX_MSGMAP* inp() => DialogMessageMap();
+    internal static AFX_MSGMAP* TransmissionSetupDlg_MessageMap() => DialogMessageMap();
 
     internal static AFX_MSGMAP* jeu() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&View_OnCreate),
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CXbtDataRecorderView*, void>)&View_OnTimer),

@@ -65,7 +65,7 @@ internal unsafe partial class Module1
         providers[5] = OpenProvider((delegate*<CBUFRTablesDataProvider*, CBUFRTablesDataProvider*>)&CBUFRTablesDataProvider_CBUFRTablesDataProvider, folder, "BUFRTables.db", null);
         ((CAmverSeasApp*)app)->pTextMessageProvider = (CTextMessageProvider*)OpenProvider((delegate*<CTextMessageProvider*, CTextMessageProvider*>)&CTextMessageProvider_CTextMessageProvider, folder, "TextMessages.db", null);
         ((CAmverSeasApp*)app)->pAdminDataProvider = (CAdminDataProvider*)OpenProvider((delegate*<CAdminDataProvider*, CAdminDataProvider*>)&CAdminDataProvider_CAdminDataProvider, folder, "XbtAdmin.db", null);
-        CRuntimeClass* documentClass = NewRuntimeClass("CXbtDataRecorderDoc", sizeof(CXbtDataRecorderDoc), (delegate*<CObject*>)&iop, (delegate*<CRuntimeClass*>)&ioq);
+        CRuntimeClass* documentClass = NewRuntimeClass("CXbtDataRecorderDoc", sizeof(CXbtDataRecorderDoc), (delegate*<CObject*>)&Doc_CreateObject, (delegate*<CRuntimeClass*>)&Doc_GetBaseClass);
         CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", sizeof(CMainFrame), (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&MainFrame_GetBaseClass);
         CRuntimeClass* viewClass = NewRuntimeClass("CXbtDataRecorderView", sizeof(CXbtDataRecorderView), (delegate*<CObject*>)&View_CreateObject, (delegate*<CRuntimeClass*>)&View_GetBaseClass);
         return OpenDocumentFile(documentClass, frameClass, viewClass, "XBT Data Recorder") != null ? 1 : 0;

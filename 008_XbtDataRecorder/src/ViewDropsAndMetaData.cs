@@ -124,7 +124,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// This removes the last 12-byte CProfile: it runs iev on it, then moves the end pointer back
+	/// This removes the last 12-byte CProfile: it runs Profile_Destroy on it, then moves the end pointer back
 	/// by 12 bytes. An empty vector is left untouched.
 	/// </summary>
 	internal unsafe static void VectorPopBack(std.co* vector)
@@ -141,7 +141,7 @@ internal partial class Module1
 			{
 				do
 				{
-					iev(item);
+					Profile_Destroy(item);
 					item = (CProfile*)((long)item + 12);
 				}
 				while (item != end);
