@@ -119,7 +119,7 @@ static unsafe class Example008
     Module1.jkt(view);
     var plot = *(part008::CLinePlot**) ((byte*) view + 260);
     float* axes = (float*) ((byte*) plot + 132);
-    Console.WriteLine($"plot: {Module1.hfu(plot)} series, second '{Module1.GetStringText(Module1.hht(plot, 1))}', X axis {axes[0]}..{axes[1]} ticks every {axes[4]}, Y axis {axes[2]}..{axes[3]} ticks every {axes[5]}, {*(int*) ((byte*) view + 264)} divisions");
+    Console.WriteLine($"plot: {Module1.CLinePlot_GetNumberOfSeries(plot)} series, second '{Module1.GetStringText(Module1.CLinePlot_GetData(plot, 1))}', X axis {axes[0]}..{axes[1]} ticks every {axes[4]}, Y axis {axes[2]}..{axes[3]} ticks every {axes[5]}, {*(int*) ((byte*) view + 264)} divisions");
     var cards = (part008::XbtCardDataArray*) Module1.calloc(1, 20);
     Module1.XbtCardDataArray_SetSize(cards, 2, -1);
     var archive = new MemoryStream();

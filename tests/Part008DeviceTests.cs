@@ -183,23 +183,23 @@ public unsafe class Part008DeviceTests
       Module1.ProfileVectorPushBack(Module1.Doc_GetProfiles(doc), Profile(name, 0f, 20f, 500f, 8f));
 
     Module1.jkt(view);
-    Assert.Equal(3, Module1.hfu(plot));
-    var series = Module1.hht(plot, 2);
+    Assert.Equal(3, Module1.CLinePlot_GetNumberOfSeries(plot));
+    var series = Module1.CLinePlot_GetData(plot, 2);
     Assert.Equal("D0003", Module1.GetStringText(series));
     Assert.Equal(new[] { 20f, 0f, 8f, 500f }, new[] { (*(float**) ((byte*) series + 20))[0], (*(float**) ((byte*) series + 20))[1], (*(float**) ((byte*) series + 20))[2], (*(float**) ((byte*) series + 20))[3] });
-    Assert.True(Module1.hht(plot, 3) == null);
+    Assert.True(Module1.CLinePlot_GetData(plot, 3) == null);
     // The axes span the points: 8..20 C (13 divisions) ticked every 2, 0..500 m every 50.
     Assert.Equal(new[] { 8f, 20f, 0f, 500f, 2f, 50f }, new[] { *(float*) ((byte*) plot + 132), *(float*) ((byte*) plot + 136), *(float*) ((byte*) plot + 140), *(float*) ((byte*) plot + 144), *(float*) ((byte*) plot + 148), *(float*) ((byte*) plot + 152) });
     Assert.Equal(13, *(int*) ((byte*) view + 264));
 
     float xMax = 30f, yMax = 1000f;
-    Assert.True(Module1.hhn(plot, &xMax));
-    Assert.True(Module1.hhp(plot, &yMax));
+    Assert.True(Module1.CLinePlot_SetXMax(plot, &xMax));
+    Assert.True(Module1.CLinePlot_SetYMax(plot, &yMax));
     Assert.Equal(new[] { 5f, 100f }, new[] { *(float*) ((byte*) plot + 148), *(float*) ((byte*) plot + 152) });
     bool locked = true;
-    Module1.hhq(plot, &locked);
+    Module1.CLinePlot_SetXLock(plot, &locked);
     float other = 40f;
-    Assert.False(Module1.hhn(plot, &other));
+    Assert.False(Module1.CLinePlot_SetXMax(plot, &other));
     Assert.Equal(30f, *(float*) ((byte*) plot + 136));
 
     *(float*) ((byte*) view + 272) = 2.3f;
@@ -212,8 +212,8 @@ public unsafe class Part008DeviceTests
     Module1.View_OnRemoveProfile(view, 2u, 0);
     Assert.Equal(2, Count(Module1.Doc_GetProfiles(doc), 12));
     Assert.Equal("D0003", Module1.GetStringText((void*) (*(int*) ((byte*) Module1.Doc_GetProfiles(doc) + 12) + 12)));
-    Module1.hgw(plot);
-    Assert.Equal(0, Module1.hfu(plot));
+    Module1.CLinePlot_RemoveAllData(plot);
+    Assert.Equal(0, Module1.CLinePlot_GetNumberOfSeries(plot));
     Assert.Equal(-1, *(int*) ((byte*) plot + 1052));
   }
 

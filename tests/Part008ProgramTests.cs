@@ -176,7 +176,7 @@ public unsafe class Part008ProgramTests
             Assert.False(IsOpen((void*)dialog), $"dialog with {typed[0].id} still open");
             Assert.Equal(typed[typed.Length - 1].text, Text((void*)dialog, offset));
         }
-        Assert.Equal(3, M.hqk(plan));
+        Assert.Equal(3, M.NoneDropPlan_GetBreachNum(plan));
         var transmission = Open(M.NewTransmissionSetupDlg());
         Type(transmission, (1204, "4"), (1205, "2.5"));
         Click(transmission, 1);

@@ -240,20 +240,20 @@ internal unsafe partial class Module1
     /// <summary>The none-drop plan's dialog on its owner's plan (at 116).</summary>
     internal static CNoneDropPlanDlg* NewNoneDropPlanDlg(CNoneDropPlan* plan)
     {
-        var dlg = NewDialog<CNoneDropPlanDlg>((delegate*<CNoneDropPlanDlg*, CDataExchange*, void>)&hqx, null, (delegate*<CNoneDropPlanDlg*, AFX_MSGMAP*>)&NoneDropPlanMap);
+        var dlg = NewDialog<CNoneDropPlanDlg>((delegate*<CNoneDropPlanDlg*, CDataExchange*, void>)&NoneDropPlanDlg_DoDataExchange, null, (delegate*<CNoneDropPlanDlg*, AFX_MSGMAP*>)&NoneDropPlanMap);
         *(CNoneDropPlan**)((nint)dlg + 116) = plan;
         return dlg;
     }
 
     private static AFX_MSGMAP* NoneDropPlanMap(CNoneDropPlanDlg* dlg) => Map(ref s_noneDropPlanMap,
-        Command(1, (delegate*<CNoneDropPlanDlg*, void>)&hre),
-        Command(1170, (delegate*<CNoneDropPlanDlg*, void>)&hrf));
+        Command(1, (delegate*<CNoneDropPlanDlg*, void>)&NoneDropPlanDlg_OnOK),
+        Command(1170, (delegate*<CNoneDropPlanDlg*, void>)&NoneDropPlanDlg_OnStopAtLimitCheck));
 
     internal static CTimeDropPlanDlg* NewTimeDropPlanDlg() => NewDialog<CTimeDropPlanDlg>((delegate*<CTimeDropPlanDlg*, CDataExchange*, void>)&TimeDropPlanDlg_DoDataExchange, null, (delegate*<CTimeDropPlanDlg*, AFX_MSGMAP*>)&TimeDropPlanDlg_GetMessageMap);
 
     internal static CPositionDropPlanLongitudeDlg* NewPositionDropPlanLongitudeDlg() => NewDialog<CPositionDropPlanLongitudeDlg>((delegate*<CPositionDropPlanLongitudeDlg*, CDataExchange*, void>)&LongitudeDlg_DoDataExchange, null, (delegate*<CPositionDropPlanLongitudeDlg*, AFX_MSGMAP*>)&LongitudeDlg_GetMessageMap);
 
-    internal static CNotificationsDisplayDlg* NewNotificationsDisplayDlg() => NewDialog<CNotificationsDisplayDlg>((delegate*<CNotificationsDisplayDlg*, CDataExchange*, void>)&hro, (delegate*<CNotificationsDisplayDlg*, int>)&hrx, (delegate*<CNotificationsDisplayDlg*, AFX_MSGMAP*>)&hrp);
+    internal static CNotificationsDisplayDlg* NewNotificationsDisplayDlg() => NewDialog<CNotificationsDisplayDlg>((delegate*<CNotificationsDisplayDlg*, CDataExchange*, void>)&NotificationsDisplayDlg_DoDataExchange, (delegate*<CNotificationsDisplayDlg*, int>)&NotificationsDisplayDlg_OnInitDialog, (delegate*<CNotificationsDisplayDlg*, AFX_MSGMAP*>)&NotificationsDisplayDlg_GetMessageMap);
 
     internal static CProbeTypeDlg* NewProbeTypeDlg() => NewDialog<CProbeTypeDlg>((delegate*<CProbeTypeDlg*, CDataExchange*, void>)&ProbeTypeDlg_DoDataExchange, (delegate*<CProbeTypeDlg*, int>)&ProbeTypeDlg_OnInitDialog);
 

@@ -94,22 +94,22 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal unsafe static GcRootDataTable* GcRootDataTable_Assign(GcRootDataTable* self, DataTable t)
 	{ GCHandle handle = (GCHandle)new IntPtr(*(int*)self); handle.Target = (object)t; return self; }
-    internal unsafe static void jbq(std.ni* self) { delete((void*)*(int*)self); } internal unsafe static void jbs(std.nk* self) { delete((void*)*(int*)self); }
-    internal unsafe static void jbu(std.nm* self) { delete((void*)*(int*)self); } internal unsafe static void jbv(std.no* self) { delete((void*)*(int*)self); }
-    internal unsafe static void jby(std.nc* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
+    internal unsafe static void DeleteOwned(std.ni* self) { delete((void*)*(int*)self); } internal unsafe static void DeleteOwned(std.nk* self) { delete((void*)*(int*)self); }
+    internal unsafe static void DeleteOwned(std.nm* self) { delete((void*)*(int*)self); } internal unsafe static void DeleteOwned(std.no* self) { delete((void*)*(int*)self); }
+    internal unsafe static void VectorRelease(std.nc* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
     /// <summary>
     /// Sets up an empty float vector with room for _Capacity elements. The pointers at 12, 16 and
     /// 20 are begin, end and capacity end. Begin and end start equal because nothing is stored yet.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool jcb(std.nd* self, uint _Capacity)
+    internal unsafe static bool VectorAllocate(std.nd* self, uint _Capacity)
 	{ *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; if (_Capacity == 0) { return false; }
 	// The limit keeps _Capacity * 4 bytes within 32 bits. Anything larger goes to ThrowVectorTooLong before any
 	// allocation.
 	if (_Capacity > 1073741823u) { ThrowVectorTooLong(); }
 	float* buffer = jdg((std.nj*)((nint)self + 8), _Capacity); *(int*)((nint)self + 12) = (int)buffer; *(int*)((nint)self + 16) = (int)buffer;
 	*(int*)((nint)self + 20) = (int)((int)_Capacity * 4 + (nint)buffer); return true; }
-    internal unsafe static void jcc(std.nd* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
+    internal unsafe static void VectorRelease(std.nd* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
     /// <summary>
     /// Writes *_Val into _Count consecutive floats starting at _Ptr and returns one past the last.
     /// A count of 0 writes nothing and returns _Ptr.
@@ -120,7 +120,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Destroys each 12-byte profile in [_First, _Last) without freeing the storage.
     /// </summary>
-    internal unsafe static void jck(std.co* self, CProfile* _First, CProfile* _Last) { CProfile* current = _First; if (_First != _Last) { do { Profile_Destroy(current); current = (CProfile*)((nint)current + 12); } while (current != _Last); } }
+    internal unsafe static void VectorDestroyRange(std.co* self, CProfile* _First, CProfile* _Last) { CProfile* current = _First; if (_First != _Last) { do { Profile_Destroy(current); current = (CProfile*)((nint)current + 12); } while (current != _Last); } }
     /// <summary>
     /// Destroys every profile, frees the buffer and nulls all three pointers. A vector that was
     /// never allocated (begin null) only gets its pointers zeroed.
@@ -128,10 +128,10 @@ internal unsafe partial class Module1
     internal unsafe static void jcl(std.co* self)
 	{ CProfile* current, last; CProfile* first = *(CProfile**)((nint)self + 12); if (first != null) { last = *(CProfile**)((nint)self + 16); current = first; if (current != last) { do { Profile_Destroy(current); current = (CProfile*)((nint)current + 12); } while (current != last); } delete((void*)*(int*)((nint)self + 12)); }
 	*(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
-    internal unsafe static void jdc(std.ns* self, AgencyTable* _Ptr, uint count) { delete((void*)_Ptr); }
-    internal unsafe static void jdf(std.nj* self, float* _Ptr, uint count) { delete((void*)_Ptr); }
-    internal unsafe static void jdj(std.nl* self, ky* _Ptr, uint count) { delete((void*)_Ptr); }
-    internal unsafe static void jdm(std.nn* self, CProfile* _Ptr, uint count) { delete((void*)_Ptr); }
+    internal unsafe static void AllocatorDeallocate(std.ns* self, AgencyTable* _Ptr, uint count) { delete((void*)_Ptr); }
+    internal unsafe static void AllocatorDeallocate(std.nj* self, float* _Ptr, uint count) { delete((void*)_Ptr); }
+    internal unsafe static void AllocatorDeallocate(std.nl* self, ky* _Ptr, uint count) { delete((void*)_Ptr); }
+    internal unsafe static void AllocatorDeallocate(std.nn* self, CProfile* _Ptr, uint count) { delete((void*)_Ptr); }
     internal unsafe static int XbtCardDataArray_GetSize(XbtCardDataArray* self) { return *(int*)((nint)self + 8); }
     /// <summary>
     /// Each entry is 40 bytes. An index outside 0..count-1 throws through
@@ -143,7 +143,7 @@ internal unsafe partial class Module1
     /// 12-byte elements. Because copying runs front to back, the ranges must not overlap with _Dest
     /// inside the source.
     /// </summary>
-    internal unsafe static CProfile* jea(CProfile* _First, CProfile* _Last, CProfile* _Dest) { CProfile* source, offset;
+    internal unsafe static CProfile* UninitializedCopyProfiles(CProfile* _First, CProfile* _Last, CProfile* _Dest) { CProfile* source, offset;
 	CProfile* end = (CProfile*)(((nint)_Last - (nint)_First) / 12 * 12 + (nint)_Dest); source = _First; if (_First != _Last) { offset = (CProfile*)((nint)_Dest - (nint)_First); do {
 	ifa((CProfile*)((nint)offset + (nint)source), source); source = (CProfile*)((nint)source + 12); } while (source != _Last); } return end; }
     /// <summary>
@@ -244,8 +244,8 @@ internal unsafe partial class Module1
     /// Nothing happens while the count is under the limit.
     /// </summary>
     internal unsafe static void View_TrimProfiles(CXbtDataRecorderView* view, int iNumberOfProfilesToDisplay) { int remaining, surplus, profileCount; std.co* profiles = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84)); profileCount = (*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12;
-	// hgw runs once before the removals and jkt once after them, not once per removed profile.
-	if (profileCount >= iNumberOfProfilesToDisplay) { surplus = profileCount - iNumberOfProfilesToDisplay + 1; if (surplus > 0) { hgw(*(CLinePlot**)((nint)view + 260)); if (0 < surplus) { remaining = surplus; do {
+	// CLinePlot_RemoveAllData runs once before the removals and jkt once after them, not once per removed profile.
+	if (profileCount >= iNumberOfProfilesToDisplay) { surplus = profileCount - iNumberOfProfilesToDisplay + 1; if (surplus > 0) { CLinePlot_RemoveAllData(*(CLinePlot**)((nint)view + 260)); if (0 < surplus) { remaining = surplus; do {
 	// Index 0 is removed on each pass, so the oldest entries go first. The loop runs exactly
 	// surplus times, which is always at least 1 here.
 	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), 0); remaining--; } while ((uint)remaining > 0u); } jkt(view); } } }

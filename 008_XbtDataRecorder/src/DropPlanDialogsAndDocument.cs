@@ -328,7 +328,7 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static unsafe void ihx(std.mi* b) {
+    internal static unsafe void DeleteOwned(std.mi* b) {
         delete(*(int*)b);
     }
     
@@ -337,7 +337,7 @@ internal unsafe partial class Module1 {
     /// capacity returns false and leaves an empty vector.
     /// </summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool iib(std.mf* b, uint _Capacity) {
+    internal static unsafe bool VectorAllocate(std.mf* b, uint _Capacity) {
         *(int*)((nint)b + 12) = 0;
         *(int*)((nint)b + 16) = 0;
         *(int*)((nint)b + 20) = 0;
@@ -356,7 +356,7 @@ internal unsafe partial class Module1 {
         return true;
     }
     
-    internal static unsafe void iic(std.mf* b) {
+    internal static unsafe void VectorRelease(std.mf* b) {
         // All three pointers are cleared after the buffer is freed, so a second call finds 0 and
         // does not free the buffer twice.
         uint c = *(uint*) ((nint) b + 12);
@@ -371,7 +371,7 @@ internal unsafe partial class Module1 {
     /// <summary>
     /// Only the pointer is freed; the element count argument is ignored.
     /// </summary>
-    internal static unsafe void iiq(std.mh* b, CodeTable* _Ptr, uint __unnamed001) {
+    internal static unsafe void AllocatorDeallocate(std.mh* b, CodeTable* _Ptr, uint __unnamed001) {
         delete((void*)_Ptr);
     }
     

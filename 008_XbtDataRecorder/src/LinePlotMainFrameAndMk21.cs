@@ -1,33 +1,33 @@
 internal partial class Module1
 {
-    internal static unsafe int hfu(CLinePlot* b)
+    internal static unsafe int CLinePlot_GetNumberOfSeries(CLinePlot* b)
     {
         // Element count of the plot-data vector: byte distance between its end and begin pointers
         // divided by the 84-byte element size. Example: a span of 252 bytes gives 3 elements.
         return (*(int*)((byte*)b + 1224) - *(int*)((byte*)b + 1220)) / 84;
     }
 
-    internal static unsafe AFX_MSGMAP* hge(CLinePlot* b)
+    internal static unsafe AFX_MSGMAP* CLinePlot_GetMessageMap(CLinePlot* b)
     {
-        return hgf();
+        return CLinePlot_MessageMap();
     }
 
-    internal static unsafe bool hgj(CLinePlot* b)
+    internal static unsafe bool CLinePlot_GetNightMode(CLinePlot* b)
     {
         return *(byte*)((byte*)b + 1232) != 0;
     }
 
-    internal static unsafe void hgk(CLinePlot* b, bool bNightMode)
+    internal static unsafe void CLinePlot_SetNightMode(CLinePlot* b, bool bNightMode)
     {
         *(bool*)((byte*)b + 1232) = bNightMode;
     }
 
-    internal static unsafe int hgm(CLinePlot* b, CDC* pDC)
+    internal static unsafe int CLinePlot_OnEraseBkgnd(CLinePlot* b, CDC* pDC)
     {
         return 1;
     }
 
-    internal static unsafe void hgu(CLinePlot* b, uint nType, int cx, int cy)
+    internal static unsafe void CLinePlot_OnSize(CLinePlot* b, uint nType, int cx, int cy)
     {
         WindowDefault((CWnd*)b);
 
@@ -40,15 +40,15 @@ internal partial class Module1
             ToolTipDelTool((CToolTipCtrl*)((byte*)b + 1236), (CWnd*)b, 1u);
         }
 
-        // hgv runs last, after the base handler and the tooltip update.
-        hgv(b);
+        // CLinePlot_FitToWindow runs last, after the base handler and the tooltip update.
+        CLinePlot_FitToWindow(b);
     }
 
-    internal static unsafe void hgw(CLinePlot* b)
+    internal static unsafe void CLinePlot_RemoveAllData(CLinePlot* b)
     {
         // Clears the plot data first, then forces a full repaint, then marks the selection index
         // as none (-1).
-        hie((std.cl*)((byte*)b + 1208));
+        PlotDataVector_Clear((std.cl*)((byte*)b + 1208));
 
         uint hWnd = (uint)*(int*)((byte*)b + 32);
         if (hWnd != 0u)
@@ -59,7 +59,7 @@ internal partial class Module1
         *(int*)((byte*)b + 1052) = -1;
     }
 
-    internal static unsafe void hhc(CLinePlot* b)
+    internal static unsafe void CLinePlot_NotifySelection(CLinePlot* b)
     {
         CWnd* pParent = WindowFromHandle(GetParent(*(HWND__**)((byte*)b + 32)));
         // Posts the selected series to the parent only when one is selected (zero or more); none
@@ -71,17 +71,17 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void hhk(CLinePlot* b, int* bFrozen)
+    internal static unsafe void CLinePlot_SetFrozen(CLinePlot* b, int* bFrozen)
     {
         *(int*)((byte*)b + 96) = *bFrozen;
     }
 
-    internal static unsafe void hhl(CLinePlot* b, int* bZoomOn)
+    internal static unsafe void CLinePlot_SetZoomOn(CLinePlot* b, int* bZoomOn)
     {
         *(int*)((byte*)b + 100) = *bZoomOn;
     }
 
-    internal static unsafe bool hhm(CLinePlot* b, float* eXMin)
+    internal static unsafe bool CLinePlot_SetXMin(CLinePlot* b, float* eXMin)
     {
         // The X limits cannot change while the X lock byte is set; the caller gets false and
         // nothing changes.
@@ -95,7 +95,7 @@ internal partial class Module1
         if ((double)*(float*)((byte*)b + 132) != (double)*eXMin)
         {
             *(float*)((byte*)b + 132) = *eXMin;
-            hhd(b);
+            CLinePlot_CalculateTickSteps(b);
 
             uint hWnd = (uint)*(int*)((byte*)b + 32);
             if (hWnd != 0u)
@@ -107,7 +107,7 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe bool hhn(CLinePlot* b, float* eXMax)
+    internal static unsafe bool CLinePlot_SetXMax(CLinePlot* b, float* eXMax)
     {
         // Uses the same X lock as the minimum, so both X limits are frozen together.
         if (*(byte*)((byte*)b + 1078) == 1)
@@ -118,7 +118,7 @@ internal partial class Module1
         if ((double)*(float*)((byte*)b + 136) != (double)*eXMax)
         {
             *(float*)((byte*)b + 136) = *eXMax;
-            hhd(b);
+            CLinePlot_CalculateTickSteps(b);
 
             uint hWnd = (uint)*(int*)((byte*)b + 32);
             if (hWnd != 0u)
@@ -130,7 +130,7 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe bool hho(CLinePlot* b, float* eYMin)
+    internal static unsafe bool CLinePlot_SetYMin(CLinePlot* b, float* eYMin)
     {
         // The Y limits use their own lock byte, separate from the X lock.
         if (*(byte*)((byte*)b + 1079) == 1)
@@ -141,7 +141,7 @@ internal partial class Module1
         if ((double)*(float*)((byte*)b + 140) != (double)*eYMin)
         {
             *(float*)((byte*)b + 140) = *eYMin;
-            hhd(b);
+            CLinePlot_CalculateTickSteps(b);
 
             uint hWnd = (uint)*(int*)((byte*)b + 32);
             if (hWnd != 0u)
@@ -153,7 +153,7 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe bool hhp(CLinePlot* b, float* eYMax)
+    internal static unsafe bool CLinePlot_SetYMax(CLinePlot* b, float* eYMax)
     {
         // Uses the same Y lock as the minimum.
         if (*(byte*)((byte*)b + 1079) == 1)
@@ -164,7 +164,7 @@ internal partial class Module1
         if ((double)*(float*)((byte*)b + 144) != (double)*eYMax)
         {
             *(float*)((byte*)b + 144) = *eYMax;
-            hhd(b);
+            CLinePlot_CalculateTickSteps(b);
 
             uint hWnd = (uint)*(int*)((byte*)b + 32);
             if (hWnd != 0u)
@@ -176,7 +176,7 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe bool hhq(CLinePlot* b, bool* oLock)
+    internal static unsafe bool CLinePlot_SetXLock(CLinePlot* b, bool* oLock)
     {
         byte lockByte = *(byte*)oLock;
         // The lock byte is copied raw, so any nonzero bool value is stored as given; a repaint
@@ -193,7 +193,7 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe bool hhr(CLinePlot* b, bool* oLock)
+    internal static unsafe bool CLinePlot_SetYLock(CLinePlot* b, bool* oLock)
     {
         byte lockByte = *(byte*)oLock;
         // The same rule as the X lock, applied to the Y lock byte.
@@ -209,27 +209,27 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe CPlotData* hht(CLinePlot* b, int nIndex)
+    internal static unsafe CPlotData* CLinePlot_GetData(CLinePlot* b, int nIndex)
     {
         if (nIndex >= 0)
         {
             std.cl* plotData = (std.cl*)((byte*)b + 1208);
-            // Indices at or past the element count return null rather than reaching hia, so
+            // Indices at or past the element count return null rather than reaching PlotDataVector_ElementAt, so
             // callers must check the result for null.
             if (nIndex < (*(int*)((byte*)plotData + 16) - *(int*)((byte*)plotData + 12)) / 84)
             {
-                return hia(plotData, (uint)nIndex);
+                return PlotDataVector_ElementAt(plotData, (uint)nIndex);
             }
         }
         return null;
     }
 
-    internal static unsafe uint hhz(std.cl* b)
+    internal static unsafe uint PlotDataVector_Size(std.cl* b)
     {
         return (uint)((*(int*)((byte*)b + 16) - *(int*)((byte*)b + 12)) / 84);
     }
 
-    internal static unsafe CPlotData* hib(std.cl* b, uint _Pos)
+    internal static unsafe CPlotData* PlotDataVector_At(std.cl* b, uint _Pos)
     {
         // An out-of-range position goes to the runtime's invalid-parameter handler before any
         // address is formed.
@@ -241,33 +241,33 @@ internal partial class Module1
         return (CPlotData*)((int)(_Pos * 84u) + *(int*)((byte*)b + 12));
     }
 
-    internal static unsafe void hig(std.kc* b)
+    internal static unsafe void DeleteOwned(std.kc* b)
     {
         delete(*(int*)b);
     }
 
-    internal static unsafe std.kd* him(std.jz* b, std.kd* c)
+    internal static unsafe std.kd* VectorBegin(std.jz* b, std.kd* c)
     {
-        // Builds an iterator pair of container and end pointer; an end pointer above the capacity
+        // Builds an iterator pair of container and begin pointer; a begin pointer above the end
         // pointer is rejected as invalid.
-        t_FLOATPOINT* last = (t_FLOATPOINT*)*(int*)((byte*)b + 12);
+        t_FLOATPOINT* first = (t_FLOATPOINT*)*(int*)((byte*)b + 12);
         *(int*)c = 0;
-        if (!((uint)last <= (uint)*(int*)((byte*)b + 16)))
+        if (!((uint)first <= (uint)*(int*)((byte*)b + 16)))
         {
             _invalid_parameter_noinfo();
         }
         *(int*)c = *(int*)b;
-        *(int*)((byte*)c + 4) = (int)last;
+        *(int*)((byte*)c + 4) = (int)first;
 
         return c;
     }
 
-    internal static unsafe void hir(std.kb* b, CPlotData* _Ptr, uint __unnamed001)
+    internal static unsafe void AllocatorDeallocate(std.kb* b, CPlotData* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe CPlotData* hiv(CPlotData* _First, CPlotData* _Last, CPlotData* _Dest)
+    internal static unsafe CPlotData* UninitializedCopyPlotData(CPlotData* _First, CPlotData* _Last, CPlotData* _Dest)
     {
         // The returned pointer is one past the last element written: the destination advanced by
         // the same whole-element span as the source.
@@ -281,7 +281,7 @@ internal partial class Module1
             long _Delta = (byte*)_Dest - (byte*)_First;
             do
             {
-                hgb((CPlotData*)((byte*)_Pstart + _Delta), _Pstart);
+                CPlotData_Assign((CPlotData*)((byte*)_Pstart + _Delta), _Pstart);
                 _Pstart = (CPlotData*)((byte*)_Pstart + 84);
             } while (_Pstart != _Last);
         }
@@ -293,7 +293,7 @@ internal partial class Module1
     /// Copies backward, from the last element toward the first, so an overlapping destination that
     /// lies above the source is not overwritten before it is read.
     /// </summary>
-    internal static unsafe CPlotData* hix(CPlotData* _First, CPlotData* _Last, CPlotData* _Dest)
+    internal static unsafe CPlotData* CopyPlotDataBackward(CPlotData* _First, CPlotData* _Last, CPlotData* _Dest)
     {
         // The result is the start of the written block: the destination end moved back by the
         // source span.
@@ -308,7 +308,7 @@ internal partial class Module1
                 // The pointer steps back before each copy because _Last is one past the last
                 // element.
                 _Pstart = (CPlotData*)((byte*)_Pstart - 84);
-                hgb((CPlotData*)((byte*)_Pstart + _Delta), _Pstart);
+                CPlotData_Assign((CPlotData*)((byte*)_Pstart + _Delta), _Pstart);
             } while (_Pstart != _First);
         }
 
@@ -319,7 +319,7 @@ internal partial class Module1
     /// Constructs a copy of _Val in place at _Ptr. A null _Ptr is a no-op that still counts as
     /// success.
     /// </summary>
-    internal static unsafe void hiz(std.kb* b, CPlotData* _Ptr, CPlotData* _Val)
+    internal static unsafe void ConstructPlotData(std.kb* b, CPlotData* _Ptr, CPlotData* _Val)
     {
         void* _Raw = _Ptr;
         CPlotData* _Temp = _Ptr;
@@ -332,7 +332,7 @@ internal partial class Module1
                 return;
             }
 
-            hfz(_Ptr, _Val);
+            CPlotData_CPlotData(_Ptr, _Val);
 
             _Success = true;
         }
@@ -670,22 +670,22 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe std.kr* hnj(std.ko* b, std.kr* c)
+    internal static unsafe std.kr* VectorBegin(std.ko* b, std.kr* c)
     {
-        kq* last = (kq*)*(int*)((byte*)b + 12);
+        kq* first = (kq*)*(int*)((byte*)b + 12);
         *(int*)c = 0;
 
-        if (!((uint)last <= (uint)*(int*)((byte*)b + 16)))
+        if (!((uint)first <= (uint)*(int*)((byte*)b + 16)))
         {
             _invalid_parameter_noinfo();
         }
         *(int*)c = *(int*)b;
-        *(int*)((byte*)c + 4) = (int)last;
+        *(int*)((byte*)c + 4) = (int)first;
 
         return c;
     }
 
-    internal static unsafe std.kr* hnk(std.ko* b, std.kr* c)
+    internal static unsafe std.kr* VectorEnd(std.ko* b, std.kr* c)
     {
         kq* end = (kq*)*(int*)((byte*)b + 16);
         *(int*)c = 0;
@@ -701,7 +701,7 @@ internal partial class Module1
         return c;
     }
 
-    internal static unsafe bool hnp(std.km* b, std.km* _Right)
+    internal static unsafe bool IteratorNotEqual(std.km* b, std.km* _Right)
     {
         int container = *(int*)b;
 
@@ -716,32 +716,32 @@ internal partial class Module1
         return *(int*)((byte*)b + 4) != *(int*)((byte*)_Right + 4);
     }
 
-    internal static unsafe void hnq(std.kt* b)
+    internal static unsafe void DeleteOwned(std.kt* b)
     {
         delete(*(int*)b);
     }
 
-    internal static unsafe void hns(std.kv* b)
+    internal static unsafe void DeleteOwned(std.kv* b)
     {
         delete(*(int*)b);
     }
 
-    internal static unsafe void hog(std.ks* b, MK21EthernetDeviceRec* _Ptr, uint __unnamed001)
+    internal static unsafe void AllocatorDeallocate(std.ks* b, MK21EthernetDeviceRec* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe void hol(std.ku* b, kq* _Ptr, uint __unnamed001)
+    internal static unsafe void AllocatorDeallocate(std.ku* b, kq* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe CRuntimeClass* hpp()
+    internal static unsafe CRuntimeClass* ModelessMsgDlg_GetBaseClass()
     {
         return DialogRuntimeClass();
     }
 
-    internal static unsafe void hpu(CModelessMsgDlg* b, CDataExchange* pDX)
+    internal static unsafe void ModelessMsgDlg_DoDataExchange(CModelessMsgDlg* b, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1176, (CWnd*)((byte*)b + 120));
         DDX_Text(pDX, 1176, (ATL.CStringT*)((byte*)b + 204));
@@ -750,22 +750,22 @@ internal partial class Module1
         SetWindowText((CWnd*)b, GetString((ATL.CSimpleStringT*)((byte*)b + 208)));
     }
 
-    internal static unsafe AFX_MSGMAP* hpv(CModelessMsgDlg* b)
+    internal static unsafe AFX_MSGMAP* ModelessMsgDlg_GetMessageMap(CModelessMsgDlg* b)
     {
-        return hpw();
+        return ModelessMsgDlg_MessageMap();
     }
 
-    internal static unsafe void hpx(CModelessMsgDlg* b, ATL.CStringT* sText)
+    internal static unsafe void ModelessMsgDlg_SetText(CModelessMsgDlg* b, ATL.CStringT* sText)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)b + 204), sText);
     }
 
-    internal static unsafe void hpy(CModelessMsgDlg* b, ATL.CStringT* sTitle)
+    internal static unsafe void ModelessMsgDlg_SetTitle(CModelessMsgDlg* b, ATL.CStringT* sTitle)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)b + 208), sTitle);
     }
 
-    internal static unsafe void hqb(CModelessMsgDlg* b)
+    internal static unsafe void ModelessMsgDlg_Close(CModelessMsgDlg* b)
     {
         // The timer is stopped before the window is destroyed so that no tick reaches a destroyed
         // window.
@@ -773,52 +773,52 @@ internal partial class Module1
         WndDestroyWindow((CWnd*)b);
     }
 
-    internal static unsafe int hqk(CNoneDropPlan* b)
+    internal static unsafe int NoneDropPlan_GetBreachNum(CNoneDropPlan* b)
     {
         return *(int*)((byte*)b + 56);
     }
 
-    internal static unsafe void hql(CNoneDropPlan* b, int* iBreachNum)
+    internal static unsafe void NoneDropPlan_SetBreachNum(CNoneDropPlan* b, int* iBreachNum)
     {
         *(int*)((byte*)b + 56) = *iBreachNum;
     }
 
-    internal static unsafe float hqm(CNoneDropPlan* b)
+    internal static unsafe float NoneDropPlan_GetMinTemp(CNoneDropPlan* b)
     {
         return *(float*)((byte*)b + 60);
     }
 
-    internal static unsafe void hqn(CNoneDropPlan* b, float* fMinTemp)
+    internal static unsafe void NoneDropPlan_SetMinTemp(CNoneDropPlan* b, float* fMinTemp)
     {
         *(float*)((byte*)b + 60) = *fMinTemp;
     }
 
-    internal static unsafe float hqo(CNoneDropPlan* b)
+    internal static unsafe float NoneDropPlan_GetMaxTemp(CNoneDropPlan* b)
     {
         return *(float*)((byte*)b + 64);
     }
 
-    internal static unsafe void hqp(CNoneDropPlan* b, float* fMaxTemp)
+    internal static unsafe void NoneDropPlan_SetMaxTemp(CNoneDropPlan* b, float* fMaxTemp)
     {
         *(float*)((byte*)b + 64) = *fMaxTemp;
     }
 
-    internal static unsafe int hqq(CNoneDropPlan* b)
+    internal static unsafe int NoneDropPlan_GetStopDropAtLimit(CNoneDropPlan* b)
     {
         return *(int*)((byte*)b + 68);
     }
 
-    internal static unsafe void hqr(CNoneDropPlan* b, int* bStopDropAtLimit)
+    internal static unsafe void NoneDropPlan_SetStopDropAtLimit(CNoneDropPlan* b, int* bStopDropAtLimit)
     {
         *(int*)((byte*)b + 68) = *bStopDropAtLimit;
     }
 
-    internal static unsafe CRuntimeClass* hqs()
+    internal static unsafe CRuntimeClass* NoneDropPlanDlg_GetBaseClass()
     {
         return DialogRuntimeClass();
     }
 
-    internal static unsafe void hqx(CNoneDropPlanDlg* b, CDataExchange* pDX)
+    internal static unsafe void NoneDropPlanDlg_DoDataExchange(CNoneDropPlanDlg* b, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1200, (CWnd*)((byte*)b + 120));
         DDX_Text(pDX, 1200, (ATL.CStringT*)((byte*)b + 204));
@@ -830,23 +830,23 @@ internal partial class Module1
         DDX_Check(pDX, 1170, (int*)((byte*)b + 468));
     }
 
-    internal static unsafe void hre(CNoneDropPlanDlg* b)
+    internal static unsafe void NoneDropPlanDlg_OnOK(CNoneDropPlanDlg* b)
     {
         UpdateData((CWnd*)b, 1);
-        // Leaves the dialog only when hrc returns 1; otherwise it stays open with the values
+        // Leaves the dialog only when NoneDropPlanDlg_IsValid returns 1; otherwise it stays open with the values
         // already read.
-        if (hrc(b) == 1)
+        if (NoneDropPlanDlg_IsValid(b) == 1)
         {
-            // The controls are refreshed again after validation, before hrd runs and the dialog
+            // The controls are refreshed again after validation, before NoneDropPlanDlg_StorePlan runs and the dialog
             // closes.
             UpdateData((CWnd*)b, 1);
-            hrd(b);
+            NoneDropPlanDlg_StorePlan(b);
 
             DialogOnOK((CDialog*)b);
         }
     }
 
-    internal static unsafe void hrf(CNoneDropPlanDlg* b)
+    internal static unsafe void NoneDropPlanDlg_OnStopAtLimitCheck(CNoneDropPlanDlg* b)
     {
         UpdateData((CWnd*)b, 1);
 
@@ -865,13 +865,13 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe HBITMAP__* hrg(CBitmap* b)
+    internal static unsafe HBITMAP__* Bitmap_GetHandle(CBitmap* b)
     {
         // A null CBitmap gives a null handle rather than reading through the pointer.
         return (HBITMAP__*)(b == null ? 0 : *(int*)((byte*)b + 4));
     }
 
-    internal static unsafe int hrh(CBitmap* b, uint nIDResource)
+    internal static unsafe int Bitmap_LoadBitmap(CBitmap* b, uint nIDResource)
     {
         // The resource ID is cut to 16 bits, as Win32 resource IDs are.
         ushort resId = (ushort)nIDResource;
@@ -880,19 +880,19 @@ internal partial class Module1
         return AttachGdiHandle((CGdiObject*)b, hGdiObj);
     }
 
-    internal static unsafe HBITMAP__* hri(CStatic* b, HBITMAP__* hBitmap)
+    internal static unsafe HBITMAP__* Static_SetBitmap(CStatic* b, HBITMAP__* hBitmap)
     {
         // Message 370 is STM_SETIMAGE. It returns the previous bitmap handle, which the caller
         // then owns.
         return (HBITMAP__*)SendMessageA(*(int*)((byte*)b + 32), 370u, 0u, hBitmap);
     }
 
-    internal static unsafe CRuntimeClass* hrj()
+    internal static unsafe CRuntimeClass* NotificationsDisplayDlg_GetBaseClass()
     {
         return DialogRuntimeClass();
     }
 
-    internal static unsafe void hro(CNotificationsDisplayDlg* b, CDataExchange* pDX)
+    internal static unsafe void NotificationsDisplayDlg_DoDataExchange(CNotificationsDisplayDlg* b, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1203, (CWnd*)((byte*)b + 128));
         DDX_Control(pDX, 1205, (CWnd*)((byte*)b + 212));
@@ -955,12 +955,12 @@ internal partial class Module1
         DDX_Control(pDX, 1355, (CWnd*)((byte*)b + 3520));
     }
 
-    internal static unsafe AFX_MSGMAP* hrp(CNotificationsDisplayDlg* b)
+    internal static unsafe AFX_MSGMAP* NotificationsDisplayDlg_GetMessageMap(CNotificationsDisplayDlg* b)
     {
-        return hrq();
+        return NotificationsDisplayDlg_MessageMap();
     }
 
-    internal static unsafe int hrx(CNotificationsDisplayDlg* b)
+    internal static unsafe int NotificationsDisplayDlg_OnInitDialog(CNotificationsDisplayDlg* b)
     {
         // The base dialog initializes first, so controls are attached before bitmaps are loaded
         // into them.
@@ -975,7 +975,7 @@ internal partial class Module1
         AttachGdiHandle((CGdiObject*)shownBitmap, (void*)LoadBitmapA(AfxFindResourceHandle(325, 2), 325));
         AttachGdiHandle((CGdiObject*)((byte*)b + 1840), (void*)LoadBitmapA(AfxFindResourceHandle(366, 2), 366));
 
-        // The null check follows the same rule as hrg.
+        // The null check follows the same rule as Bitmap_GetHandle.
         void* hShown = shownBitmap == null ? null : (void*)*(int*)((byte*)shownBitmap + 4);
         SendMessageA(*(int*)((byte*)b + 1756), 370u, 0u, hShown);
 

@@ -181,17 +181,17 @@ using System.Runtime.CompilerServices;
             *(int*)((nint)plan + 92) = iWaitFlag;
         }
 
-        internal unsafe static void hxa(std.ln* container)
+        internal unsafe static void DeleteOwned(std.ln* container)
         {
             delete((void*)(*(int*)container));
         }
 
-        internal unsafe static void hxb(std.lp* container)
+        internal unsafe static void DeleteOwned(std.lp* container)
         {
             delete((void*)(*(int*)container));
         }
 
-        internal unsafe static void hxk(std.lh* container, ATL.CStringT* _First, ATL.CStringT* _Last)
+        internal unsafe static void VectorDestroyRange(std.lh* container, ATL.CStringT* _First, ATL.CStringT* _Last)
         {
             ATL.CStringT* ptr = _First;
             // Destroys every 4-byte entry in the half-open range [_First, _Last); an empty range
@@ -232,12 +232,12 @@ using System.Runtime.CompilerServices;
             *(int*)((nint)container + 20) = 0;
         }
 
-        internal unsafe static void hxy(std.lm* container, bs* _Ptr, uint count)
+        internal unsafe static void AllocatorDeallocate(std.lm* container, bs* _Ptr, uint count)
         {
             delete((void*)_Ptr);
         }
 
-        internal unsafe static void hyc(std.lo* container, ATL.CStringT* _Ptr, uint count)
+        internal unsafe static void AllocatorDeallocate(std.lo* container, ATL.CStringT* _Ptr, uint count)
         {
             delete((void*)_Ptr);
         }

@@ -35,20 +35,20 @@ internal unsafe partial class Module1
         return doc;
     }
 
-    /// <summary>Removes the profile at nIndex: the ones after it are copied down a place (jea), and
+    /// <summary>Removes the profile at nIndex: the ones after it are copied down a place (UninitializedCopyProfiles), and
     /// the last one is destroyed.</summary>
     internal static void iup(CXbtDataRecorderDoc* doc, int nIndex)
     {
         std.co* profiles = Doc_GetProfiles(doc);
         int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16);
-        jea((CProfile*)(first + nIndex * 12 + 12), (CProfile*)last, (CProfile*)(first + nIndex * 12));
+        UninitializedCopyProfiles((CProfile*)(first + nIndex * 12 + 12), (CProfile*)last, (CProfile*)(first + nIndex * 12));
         Profile_Destroy((CProfile*)(last - 12));
         *(int*)((nint)profiles + 16) = last - 12;
     }
 
     /// <summary>vector&lt;CProfile&gt;::push_back: a copy of the profile at the end; the storage grows
-    /// by half (at least one) when it is full, the profiles moving by copy (jea) and the old ones
-    /// destroyed (jck).</summary>
+    /// by half (at least one) when it is full, the profiles moving by copy (UninitializedCopyProfiles) and the old ones
+    /// destroyed (VectorDestroyRange).</summary>
     internal static void ProfileVectorPushBack(std.co* profiles, CProfile* profile)
     {
         int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16), end = *(int*)((nint)profiles + 20);
@@ -56,8 +56,8 @@ internal unsafe partial class Module1
         {
             int count = (last - first) / 12, capacity = count + Math.Max(1, count / 2);
             CProfile* grown = (CProfile*)NewZeroed((uint)capacity * 12u);
-            jea((CProfile*)first, (CProfile*)last, grown);
-            jck(profiles, (CProfile*)first, (CProfile*)last);
+            UninitializedCopyProfiles((CProfile*)first, (CProfile*)last, grown);
+            VectorDestroyRange(profiles, (CProfile*)first, (CProfile*)last);
             delete((void*)first);
             first = (int)grown;
             last = first + count * 12;
@@ -230,16 +230,16 @@ internal unsafe partial class Module1
     // ---- line plot ----
 
     /// <summary>CPlotData's copy constructor.</summary>
-    internal static void hfz(CPlotData* data, CPlotData* other)
+    internal static void CPlotData_CPlotData(CPlotData* data, CPlotData* other)
     {
         for (int i = 0; i < sizeof(CPlotData); i++)
             ((byte*)data)[i] = 0;
-        hgb(data, other);
+        CPlotData_Assign(data, other);
     }
 
     /// <summary>CPlotData's assignment: the name (at 0) and the points (the vector at 8) are copied,
     /// the other fields as they are.</summary>
-    internal static CPlotData* hgb(CPlotData* data, CPlotData* other)
+    internal static CPlotData* CPlotData_Assign(CPlotData* data, CPlotData* other)
     {
         if (data == other)
             return data;
@@ -267,18 +267,18 @@ internal unsafe partial class Module1
         DestroyStringHandle(data);
     }
 
-    internal static CPlotData* hia(std.cl* series, uint index) => hib(series, index);
+    internal static CPlotData* PlotDataVector_ElementAt(std.cl* series, uint index) => PlotDataVector_At(series, index);
 
     /// <summary>vector&lt;CPlotData&gt;::clear: every series is destroyed.</summary>
-    internal static void hie(std.cl* series)
+    internal static void PlotDataVector_Clear(std.cl* series)
     {
         for (int p = *(int*)((nint)series + 12); p != *(int*)((nint)series + 16); p += 84)
             CPlotData_Destroy((CPlotData*)p);
         *(int*)((nint)series + 16) = *(int*)((nint)series + 12);
     }
 
-    /// <summary>CLinePlot::AddData: a copy of the series goes at the end (hiz builds it; when the
-    /// storage is full, it grows by half and the series move with hiv); the plot is rescaled and
+    /// <summary>CLinePlot::AddData: a copy of the series goes at the end (ConstructPlotData builds it; when the
+    /// storage is full, it grows by half and the series move with UninitializedCopyPlotData); the plot is rescaled and
     /// repainted.</summary>
     internal static void CLinePlot_AddData(CLinePlot* plot, CPlotData* data)
     {
@@ -288,23 +288,23 @@ internal unsafe partial class Module1
         {
             int count = (last - first) / 84, capacity = count + Math.Max(1, count / 2);
             CPlotData* grown = (CPlotData*)NewZeroed((uint)capacity * 84u);
-            hiv((CPlotData*)first, (CPlotData*)last, grown);
-            hie(series);
+            UninitializedCopyPlotData((CPlotData*)first, (CPlotData*)last, grown);
+            PlotDataVector_Clear(series);
             delete(first);
             first = (int)grown;
             last = first + count * 84;
             *(int*)((nint)series + 12) = first;
             *(int*)((nint)series + 20) = first + capacity * 84;
         }
-        hiz(null, (CPlotData*)last, data);
+        ConstructPlotData(null, (CPlotData*)last, data);
         *(int*)((nint)series + 16) = last + 84;
-        hhd(plot);
+        CLinePlot_CalculateTickSteps(plot);
         InvalidateRect(*(uint*)((nint)plot + 32), 0, 1);
     }
 
     /// <summary>The axes' scale: a tick step for each axis, a round number (1, 2 or 5 times a power
     /// of ten) that divides its range into at most ten parts, kept at 148 (X) and 152 (Y).</summary>
-    internal static void hhd(CLinePlot* plot)
+    internal static void CLinePlot_CalculateTickSteps(CLinePlot* plot)
     {
         for (int axis = 0; axis < 2; axis++)
         {
@@ -320,7 +320,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>After a resize the plot is rescaled to its new area.</summary>
-    internal static void hgv(CLinePlot* plot) => hhd(plot);
+    internal static void CLinePlot_FitToWindow(CLinePlot* plot) => CLinePlot_CalculateTickSteps(plot);
 
     private static uint s_plotSelectionMessage;
 
@@ -392,7 +392,7 @@ internal unsafe partial class Module1
     /// <summary>After every profile is gone: the plot is cleared and the fields refreshed.</summary>
     internal static void jjn(CXbtDataRecorderView* view)
     {
-        hgw(*(CLinePlot**)((nint)view + 260));
+        CLinePlot_RemoveAllData(*(CLinePlot**)((nint)view + 260));
         UpdateData((CWnd*)view, 0);
     }
 
@@ -402,7 +402,7 @@ internal unsafe partial class Module1
     internal static void jkt(CXbtDataRecorderView* view)
     {
         CLinePlot* plot = *(CLinePlot**)((nint)view + 260);
-        hgw(plot);
+        CLinePlot_RemoveAllData(plot);
         std.co* profiles = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84));
         CPlotData* data = (CPlotData*)NewZeroed((uint)sizeof(CPlotData));
         float xMin = float.MaxValue, xMax = float.MinValue, yMin = float.MaxValue, yMax = float.MinValue;
@@ -430,10 +430,10 @@ internal unsafe partial class Module1
         *(float*)((nint)view + 276) = xMax;
         View_CalculateAxisDivisions(view);
         float left = (float)Math.Floor(xMin), right = (float)Math.Ceiling(xMax);
-        hhm(plot, &left);
-        hhn(plot, &right);
-        hho(plot, &yMin);
-        hhp(plot, &yMax);
+        CLinePlot_SetXMin(plot, &left);
+        CLinePlot_SetXMax(plot, &right);
+        CLinePlot_SetYMin(plot, &yMin);
+        CLinePlot_SetYMax(plot, &yMax);
     }
 
     /// <summary>The zoom changed: the plot is repainted.</summary>
@@ -448,7 +448,7 @@ internal unsafe partial class Module1
     private static bool TryParseNumber(void* text, out double value) => double.TryParse(GetStringText(text), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 
     /// <summary>The none-drop plan's limits must be numbers while they apply (the check box).</summary>
-    internal static int hrc(CNoneDropPlanDlg* dlg)
+    internal static int NoneDropPlanDlg_IsValid(CNoneDropPlanDlg* dlg)
     {
         if (*(int*)((nint)dlg + 468) == 0)
             return 1;
@@ -463,17 +463,17 @@ internal unsafe partial class Module1
 
     /// <summary>The dialog's values go into its plan (at 116): breach number, minimum and maximum
     /// temperature, and whether the drop stops at the limit.</summary>
-    internal static void hrd(CNoneDropPlanDlg* dlg)
+    internal static void NoneDropPlanDlg_StorePlan(CNoneDropPlanDlg* dlg)
     {
         CNoneDropPlan* plan = *(CNoneDropPlan**)((nint)dlg + 116);
         int breach = atoi(GetString((void*)((nint)dlg + 204)));
         TryParseNumber((byte*)dlg + 292, out double min);
         TryParseNumber((byte*)dlg + 380, out double max);
         float minTemp = (float)min, maxTemp = (float)max;
-        hql(plan, &breach);
-        hqn(plan, &minTemp);
-        hqp(plan, &maxTemp);
-        hqr(plan, (int*)((nint)dlg + 468));
+        NoneDropPlan_SetBreachNum(plan, &breach);
+        NoneDropPlan_SetMinTemp(plan, &minTemp);
+        NoneDropPlan_SetMaxTemp(plan, &maxTemp);
+        NoneDropPlan_SetStopDropAtLimit(plan, (int*)((nint)dlg + 468));
     }
 
     /// <summary>The entered depth (at 376) must be a number no deeper than the probe's maximum (288).</summary>
@@ -505,16 +505,16 @@ internal unsafe partial class Module1
     /// <summary>A window's message map with no base map.</summary>
     private static AFX_MSGMAP* CachedMap(ref AFX_MSGMAP* map, params AFX_MSGMAP_ENTRY[] entries) => map != null ? map : (map = NewMessageMap(null, entries));
 
-    internal static AFX_MSGMAP* hgf() => GetBaseMessageMap();
+    internal static AFX_MSGMAP* CLinePlot_MessageMap() => GetBaseMessageMap();
 
     internal static AFX_MSGMAP* MainFrame_MessageMap() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame),
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CMainFrame*, void>)&OnTimerMainFrame));
 
     internal static AFX_MSGMAP* Mk21EthernetIpAddressSelectionDlg_MessageMap() => Map(ref s_ethernetMap, Command(1360u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton), Command(1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton), Command(1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton, 0x300u));
 
-    internal static AFX_MSGMAP* hpw() => DialogMessageMap();
+    internal static AFX_MSGMAP* ModelessMsgDlg_MessageMap() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* hrq() => DialogMessageMap();
+    internal static AFX_MSGMAP* NotificationsDisplayDlg_MessageMap() => DialogMessageMap();
 
     internal static AFX_MSGMAP* LongitudeDlg_MessageMap() => Map(ref s_longitudeMap, Command(1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&LongitudeDlg_OnOK),
         Command(1070u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&LongitudeDlg_OnMinutesMaxText, EN_MAXTEXT), Command(1071u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&LongitudeDlg_OnDirectionChange, EN_CHANGE));

@@ -26,25 +26,25 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The option is stored before its address is passed to hhl, so hhl sees the new value 1. jkw
+	/// The option is stored before its address is passed to CLinePlot_SetZoomOn, so CLinePlot_SetZoomOn sees the new value 1. jkw
 	/// runs afterwards.
 	/// </summary>
 	internal unsafe static void View_SetOptionOn(CXbtDataRecorderView* view)
 	{
 		int* option = (int*)((long)view + 296);
 		*option = 1;
-		hhl(*(CLinePlot**)((long)view + 260), option);
+		CLinePlot_SetZoomOn(*(CLinePlot**)((long)view + 260), option);
 		jkw(view);
 	}
 
 	/// <summary>
-	/// As with the setter above, the value 0 is written first so hhl reads it through the pointer.
+	/// As with the setter above, the value 0 is written first so CLinePlot_SetZoomOn reads it through the pointer.
 	/// </summary>
 	internal unsafe static void View_SetOptionOff(CXbtDataRecorderView* view)
 	{
 		int* option = (int*)((long)view + 296);
 		*option = 0;
-		hhl(*(CLinePlot**)((long)view + 260), option);
+		CLinePlot_SetZoomOn(*(CLinePlot**)((long)view + 260), option);
 		jkw(view);
 	}
 
