@@ -240,10 +240,10 @@ public unsafe class Part008ProgramTests
         var periodic = Open(M.NewPeriodicPositionTimeInputDlg());
         Type(periodic, (1066, "45"), (1067, "75.00"), (1068, "N"), (1069, "030"), (1070, "15.00"), (1071, "W"), (1083, "6"), (1086, "0"));
         M.UpdateData((part008::CWnd*)periodic, 1);
-        Assert.Equal(0, M.hva(periodic));
+        Assert.Equal(0, M.PeriodicPositionTimeInputDlg_IsInputComplete(periodic));
         Type(periodic, (1067, "30.50"));
         M.UpdateData((part008::CWnd*)periodic, 1);
-        Assert.Equal(1, M.hva(periodic));
+        Assert.Equal(1, M.PeriodicPositionTimeInputDlg_IsInputComplete(periodic));
         Assert.True(IsOpen(setup) && IsOpen(transmission) && IsOpen(depth) && IsOpen(none));
         var ethernet = Open(M.NewMk21EthernetIpAddressSelectionDlg());
         Control(ethernet, 1360).Check = 0;
@@ -303,17 +303,17 @@ public unsafe class Part008ProgramTests
         string[] texts = { "45", "30.50", "N", "first leg" };
         for (int i = 0; i < 4; i++)
             M.SetStringText((byte*)element + i * 4, texts[i]);
-        M.hyr(plan, 0, element);
+        M.PositionDropPlanElementArray_SetAtGrow(plan, 0, element);
         M.SetStringText((byte*)element + 12, "");
-        M.hyr(plan, 1, element);
+        M.PositionDropPlanElementArray_SetAtGrow(plan, 1, element);
         var step = (int*)M.calloc(1u, 4u);
         M.SetStringText(step, "+0.5");
-        M.ibx(steps, (part008::ATL.CStringT*)step);
+        M.CStringArray_Add(steps, (part008::ATL.CStringT*)step);
         using (var stream = File.Create(file))
         {
             CArchive* ar = Part008DeviceTests.Archive(stream, false);
-            M.hyi(plan, ar);
-            M.ibz(steps, ar);
+            M.PositionDropPlanElementArray_Serialize(plan, ar);
+            M.CStringArray_Serialize(steps, ar);
         }
         Assert.Contains("first leg", File.ReadAllText(file));
         var loadedPlan = (PositionDropPlanElementArray*)M.calloc(1u, 20u);
@@ -321,8 +321,8 @@ public unsafe class Part008ProgramTests
         using (var stream = File.OpenRead(file))
         {
             CArchive* ar = Part008DeviceTests.Archive(stream, true);
-            M.hyi(loadedPlan, ar);
-            M.ibz(loadedSteps, ar);
+            M.PositionDropPlanElementArray_Serialize(loadedPlan, ar);
+            M.CStringArray_Serialize(loadedSteps, ar);
         }
         Assert.Equal(2, *(int*)((nint)loadedPlan + 8));
         Assert.Equal("first leg|", Text((void*)*(int*)((nint)loadedPlan + 4), 12) + "|" + Text((void*)*(int*)((nint)loadedPlan + 4), 16 + 12));
@@ -331,7 +331,7 @@ public unsafe class Part008ProgramTests
         using (var stream = File.OpenRead(file))
         {
             CArchive* ar = Part008DeviceTests.Archive(stream, true);
-            Assert.Equal(3, Assert.Throws<part008::ArchiveException>(() => M.hyi(loadedPlan, ar)).Cause);
+            Assert.Equal(3, Assert.Throws<part008::ArchiveException>(() => M.PositionDropPlanElementArray_Serialize(loadedPlan, ar)).Cause);
         }
         File.Delete(file);
     }

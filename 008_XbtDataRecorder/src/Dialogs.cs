@@ -133,15 +133,15 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* ggf() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* htt() => DialogMessageMap();
+    internal static AFX_MSGMAP* NotificationsSetupDlg_MessageMap() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* huk() => Map(ref s_periodicPositionMap,
-        Command(1067, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvj, EN_MAXTEXT),
-        Command(1070, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvk, EN_MAXTEXT),
-        Command(1068, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvl, EN_CHANGE),
-        Command(1071, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvm, EN_CHANGE),
-        Notify(1314, DTN_DATETIMECHANGE, (delegate*<CPeriodicPositionTimeInputDlg*, tagNMHDR*, int*, void>)&hvn),
-        Notify(1315, DTN_DATETIMECHANGE, (delegate*<CPeriodicPositionTimeInputDlg*, tagNMHDR*, int*, void>)&hvo));
+    internal static AFX_MSGMAP* PeriodicPositionTimeInputDlg_MessageMap() => Map(ref s_periodicPositionMap,
+        Command(1067, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&PeriodicPositionTimeInputDlg_OnLatMinutesMaxText, EN_MAXTEXT),
+        Command(1070, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&PeriodicPositionTimeInputDlg_OnLonMinutesMaxText, EN_MAXTEXT),
+        Command(1068, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&PeriodicPositionTimeInputDlg_OnLatDirChange, EN_CHANGE),
+        Command(1071, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&PeriodicPositionTimeInputDlg_OnLonDirChange, EN_CHANGE),
+        Notify(1314, DTN_DATETIMECHANGE, (delegate*<CPeriodicPositionTimeInputDlg*, tagNMHDR*, int*, void>)&PeriodicPositionTimeInputDlg_OnTime1Change),
+        Notify(1315, DTN_DATETIMECHANGE, (delegate*<CPeriodicPositionTimeInputDlg*, tagNMHDR*, int*, void>)&PeriodicPositionTimeInputDlg_OnTime2Change));
 
     /// <summary>A position's degrees, minutes and hemisphere (the CStrings at offset, +88 and +176)
     /// are whole degrees up to maxDegrees, minutes under 60 (none past maxDegrees) and one of the
@@ -155,11 +155,11 @@ internal unsafe partial class Module1
         return valid ? 1 : 0;
     }
 
-    internal static int huy(CPeriodicPositionTimeInputDlg* dlg) => IsPositionValid(dlg, 400, 90, "NS");
+    internal static int PeriodicPositionTimeInputDlg_IsLatitudeValid(CPeriodicPositionTimeInputDlg* dlg) => IsPositionValid(dlg, 400, 90, "NS");
 
-    internal static int huz(CPeriodicPositionTimeInputDlg* dlg) => IsPositionValid(dlg, 664, 180, "EW");
+    internal static int PeriodicPositionTimeInputDlg_IsLongitudeValid(CPeriodicPositionTimeInputDlg* dlg) => IsPositionValid(dlg, 664, 180, "EW");
 
-    internal static void hwj(CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* element)
+    internal static void PositionDropPlanElement_Destroy(CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* element)
     {
         for (int i = 0; i < 4; i++)
             DestroyStringHandle((byte*)element + i * 4);
@@ -167,21 +167,21 @@ internal unsafe partial class Module1
 
     /// <summary>CArray&lt;POSITION_DROP_PLAN_ELEMENT&gt;::SetSize: the elements past the new size are
     /// destroyed, new ones hold four empty CStrings.</summary>
-    internal static void hyq(PositionDropPlanElementArray* array, int nNewSize, int nGrowBy)
+    internal static void PositionDropPlanElementArray_SetSize(PositionDropPlanElementArray* array, int nNewSize, int nGrowBy)
     {
         int size = *(int*)((nint)array + 8);
         ArraySetSize(array, nNewSize, nGrowBy, 16);
         for (int i = nNewSize; i < size; i++)
-            hwj((CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4) + i * 16));
+            PositionDropPlanElement_Destroy((CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4) + i * 16));
     }
 
-    internal static CPositionDropPlanDlg* NewPositionDropPlanDlg() => NewDialog<CPositionDropPlanDlg>((delegate*<CPositionDropPlanDlg*, CDataExchange*, void>)&hze, null, (delegate*<CPositionDropPlanDlg*, AFX_MSGMAP*>)&hzf);
+    internal static CPositionDropPlanDlg* NewPositionDropPlanDlg() => NewDialog<CPositionDropPlanDlg>((delegate*<CPositionDropPlanDlg*, CDataExchange*, void>)&PositionDropPlanDlg_DoDataExchange, null, (delegate*<CPositionDropPlanDlg*, AFX_MSGMAP*>)&PositionDropPlanDlg_GetMessageMap);
 
-    internal static AFX_MSGMAP* hzg() => Map(ref s_positionPlanMap, Command(1170, (delegate*<CPositionDropPlanDlg*, void>)&iab));
+    internal static AFX_MSGMAP* PositionDropPlanDlg_MessageMap() => Map(ref s_positionPlanMap, Command(1170, (delegate*<CPositionDropPlanDlg*, void>)&PositionDropPlanDlg_OnPlanCheck));
 
     /// <summary>The check box 1170 turns the plan on: its note and value edits (1190, 1324) and the
     /// plan's list (1193) are enabled only while it is ticked.</summary>
-    internal static void hzi(CPositionDropPlanDlg* dlg)
+    internal static void PositionDropPlanDlg_EnablePlanControls(CPositionDropPlanDlg* dlg)
     {
         UpdateData((CWnd*)dlg, 1);
         int on = *(int*)((nint)dlg + 460);
@@ -190,22 +190,22 @@ internal unsafe partial class Module1
         EnableWindow((CWnd*)((nint)dlg + 464), on);
     }
 
-    internal static CPositionDropPlanIncrementsDlg* NewPositionDropPlanIncrementsDlg() => NewDialog<CPositionDropPlanIncrementsDlg>((delegate*<CPositionDropPlanIncrementsDlg*, CDataExchange*, void>)&iam, null, (delegate*<CPositionDropPlanIncrementsDlg*, AFX_MSGMAP*>)&ian);
+    internal static CPositionDropPlanIncrementsDlg* NewPositionDropPlanIncrementsDlg() => NewDialog<CPositionDropPlanIncrementsDlg>((delegate*<CPositionDropPlanIncrementsDlg*, CDataExchange*, void>)&IncrementsDlg_DoDataExchange, null, (delegate*<CPositionDropPlanIncrementsDlg*, AFX_MSGMAP*>)&IncrementsDlg_GetMessageMap);
 
-    internal static AFX_MSGMAP* iao() => Map(ref s_incrementsMap,
-        Command(1313, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&iay),
-        Command(1314, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&iaz),
+    internal static AFX_MSGMAP* IncrementsDlg_MessageMap() => Map(ref s_incrementsMap,
+        Command(1313, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnClearFirstGroup),
+        Command(1314, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnClearSecondGroup),
         Command(1300, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibr, EN_MAXTEXT),
         Command(1298, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibs, EN_CHANGE),
         Command(1308, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibt, EN_MAXTEXT),
         Command(1306, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibu, EN_CHANGE));
 
-    internal static CPositionDropPlanLatitudeDlg* NewPositionDropPlanLatitudeDlg() => NewDialog<CPositionDropPlanLatitudeDlg>((delegate*<CPositionDropPlanLatitudeDlg*, CDataExchange*, void>)&ich, null, (delegate*<CPositionDropPlanLatitudeDlg*, AFX_MSGMAP*>)&ici);
+    internal static CPositionDropPlanLatitudeDlg* NewPositionDropPlanLatitudeDlg() => NewDialog<CPositionDropPlanLatitudeDlg>((delegate*<CPositionDropPlanLatitudeDlg*, CDataExchange*, void>)&LatitudeDlg_DoDataExchange, null, (delegate*<CPositionDropPlanLatitudeDlg*, AFX_MSGMAP*>)&LatitudeDlg_GetMessageMap);
 
-    internal static AFX_MSGMAP* icj() => Map(ref s_latitudeMap,
-        Command(1, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&icu),
-        Command(1067, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&icy, EN_MAXTEXT),
-        Command(1068, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&icz, EN_CHANGE));
+    internal static AFX_MSGMAP* LatitudeDlg_MessageMap() => Map(ref s_latitudeMap,
+        Command(1, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&LatitudeDlg_OnOK),
+        Command(1067, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&LatitudeDlg_OnMinutesMaxText, EN_MAXTEXT),
+        Command(1068, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&LatitudeDlg_OnDirectionChange, EN_CHANGE));
 
     // ---- the other dialogs' constructors ----
 
@@ -229,9 +229,9 @@ internal unsafe partial class Module1
         return sheet;
     }
 
-    internal static CNotificationsSetupDlg* NewNotificationsSetupDlg() => NewDialog<CNotificationsSetupDlg>((delegate*<CNotificationsSetupDlg*, CDataExchange*, void>)&htr, null, (delegate*<CNotificationsSetupDlg*, AFX_MSGMAP*>)&hts);
+    internal static CNotificationsSetupDlg* NewNotificationsSetupDlg() => NewDialog<CNotificationsSetupDlg>((delegate*<CNotificationsSetupDlg*, CDataExchange*, void>)&NotificationsSetupDlg_DoDataExchange, null, (delegate*<CNotificationsSetupDlg*, AFX_MSGMAP*>)&NotificationsSetupDlg_GetMessageMap);
 
-    internal static CPeriodicPositionTimeInputDlg* NewPeriodicPositionTimeInputDlg() => NewDialog<CPeriodicPositionTimeInputDlg>((delegate*<CPeriodicPositionTimeInputDlg*, CDataExchange*, void>)&hui, null, (delegate*<CPeriodicPositionTimeInputDlg*, AFX_MSGMAP*>)&huj);
+    internal static CPeriodicPositionTimeInputDlg* NewPeriodicPositionTimeInputDlg() => NewDialog<CPeriodicPositionTimeInputDlg>((delegate*<CPeriodicPositionTimeInputDlg*, CDataExchange*, void>)&PeriodicPositionTimeInputDlg_DoDataExchange, null, (delegate*<CPeriodicPositionTimeInputDlg*, AFX_MSGMAP*>)&PeriodicPositionTimeInputDlg_GetMessageMap);
 
     internal static CMK21DriverInfoDlg* NewMk21DriverInfoDlg() => NewDialog<CMK21DriverInfoDlg>((delegate*<CMK21DriverInfoDlg*, CDataExchange*, void>)&MK21DriverInfoDlg_DoDataExchange);
 

@@ -989,7 +989,7 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe CRuntimeClass* htm()
+    internal static unsafe CRuntimeClass* NotificationsSetupDlg_GetBaseClass()
     {
         return DialogRuntimeClass();
     }

@@ -4,7 +4,7 @@ using System.Runtime.CompilerServices;
 
     internal partial class Module1
     {
-        internal unsafe static void htr(CNotificationsSetupDlg* dlg, CDataExchange* pDX)
+        internal unsafe static void NotificationsSetupDlg_DoDataExchange(CNotificationsSetupDlg* dlg, CDataExchange* pDX)
         {
             DDX_Control(pDX, 1200, (CWnd*)((nint)dlg + 120));
             DDX_Check(pDX, 1200, (int*)((nint)dlg + 204));
@@ -63,17 +63,17 @@ using System.Runtime.CompilerServices;
             DDX_Check(pDX, 1213, (int*)((nint)dlg + 2052));
         }
 
-        internal unsafe static AFX_MSGMAP* hts(CNotificationsSetupDlg* dlg)
+        internal unsafe static AFX_MSGMAP* NotificationsSetupDlg_GetMessageMap(CNotificationsSetupDlg* dlg)
         {
-            return htt();
+            return NotificationsSetupDlg_MessageMap();
         }
 
-        internal unsafe static CRuntimeClass* huc()
+        internal unsafe static CRuntimeClass* PeriodicPositionTimeInputDlg_GetBaseClass()
         {
             return DialogRuntimeClass();
         }
 
-        internal unsafe static void hui(CPeriodicPositionTimeInputDlg* dlg, CDataExchange* pDX)
+        internal unsafe static void PeriodicPositionTimeInputDlg_DoDataExchange(CPeriodicPositionTimeInputDlg* dlg, CDataExchange* pDX)
         {
             DDX_Control(pDX, 1314, (CWnd*)((nint)dlg + 116));
             DDX_Control(pDX, 1315, (CWnd*)((nint)dlg + 216));
@@ -105,44 +105,44 @@ using System.Runtime.CompilerServices;
             DDX_Text(pDX, 1086, (ATL.CStringT*)((nint)dlg + 1016));
         }
 
-        internal unsafe static AFX_MSGMAP* huj(CPeriodicPositionTimeInputDlg* dlg)
+        internal unsafe static AFX_MSGMAP* PeriodicPositionTimeInputDlg_GetMessageMap(CPeriodicPositionTimeInputDlg* dlg)
         {
-            return huk();
+            return PeriodicPositionTimeInputDlg_MessageMap();
         }
 
-        internal unsafe static int hva(CPeriodicPositionTimeInputDlg* dlg)
+        internal unsafe static int PeriodicPositionTimeInputDlg_IsInputComplete(CPeriodicPositionTimeInputDlg* dlg)
         {
             int result = 1;
-            // Returns 0 if either huy or huz reports 0, or if any of the eight text fields is
-            // empty. Evaluation stops at the first failure.
-            if (huy(dlg) == 0 || huz(dlg) == 0 || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 400)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 488)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 576)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 664)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 752)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 840)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 928)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1016)))
+            // Returns 0 if either the latitude or the longitude check reports 0, or if any of the
+            // eight text fields is empty. Evaluation stops at the first failure.
+            if (PeriodicPositionTimeInputDlg_IsLatitudeValid(dlg) == 0 || PeriodicPositionTimeInputDlg_IsLongitudeValid(dlg) == 0 || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 400)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 488)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 576)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 664)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 752)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 840)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 928)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1016)))
             {
                 result = 0;
             }
             return result;
         }
 
-        internal unsafe static void hvj(CPeriodicPositionTimeInputDlg* dlg)
+        internal unsafe static void PeriodicPositionTimeInputDlg_OnLatMinutesMaxText(CPeriodicPositionTimeInputDlg* dlg)
         {
             SetFocus((CWnd*)((nint)dlg + 580));
         }
 
-        internal unsafe static void hvk(CPeriodicPositionTimeInputDlg* dlg)
+        internal unsafe static void PeriodicPositionTimeInputDlg_OnLonMinutesMaxText(CPeriodicPositionTimeInputDlg* dlg)
         {
             SetFocus((CWnd*)((nint)dlg + 844));
         }
 
-        internal unsafe static void hvl(CPeriodicPositionTimeInputDlg* dlg)
+        internal unsafe static void PeriodicPositionTimeInputDlg_OnLatDirChange(CPeriodicPositionTimeInputDlg* dlg)
         {
             SetFocus((CWnd*)((nint)dlg + 580));
         }
 
-        internal unsafe static void hvm(CPeriodicPositionTimeInputDlg* dlg)
+        internal unsafe static void PeriodicPositionTimeInputDlg_OnLonDirChange(CPeriodicPositionTimeInputDlg* dlg)
         {
             SetFocus((CWnd*)((nint)dlg + 844));
         }
 
-        internal unsafe static void hvn(CPeriodicPositionTimeInputDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
+        internal unsafe static void PeriodicPositionTimeInputDlg_OnTime1Change(CPeriodicPositionTimeInputDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
         {
             // Copies the date and time control's value into the member at +1020. Setting *pResult
             // to 0 is the normal notification reply.
@@ -150,14 +150,15 @@ using System.Runtime.CompilerServices;
             *pResult = 0;
         }
 
-        internal unsafe static void hvo(CPeriodicPositionTimeInputDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
+        internal unsafe static void PeriodicPositionTimeInputDlg_OnTime2Change(CPeriodicPositionTimeInputDlg* dlg, tagNMHDR* pNMHDR, int* pResult)
         {
-            // As in hvn, but for the second date and time control and the member at +1028.
+            // As in PeriodicPositionTimeInputDlg_OnTime1Change, but for the second date and time
+            // control and the member at +1028.
             DateTimeGetTime((CDateTimeCtrl*)((nint)dlg + 216), (ATL.CTime*)((nint)dlg + 1028));
             *pResult = 0;
         }
 
-        internal unsafe static int hvu(CPositionDropPlan* plan, int iWaitFlag)
+        internal unsafe static int PositionDropPlan_CountWaitFlag(CPositionDropPlan* plan, int iWaitFlag)
         {
             // The counter lives in the plan object, not in a local, so it persists across calls
             // and counts how many times in a row flag 5 arrives.
@@ -176,7 +177,7 @@ using System.Runtime.CompilerServices;
             return *(int*)result;
         }
 
-        internal unsafe static void hvv(CPositionDropPlan* plan, int iWaitFlag)
+        internal unsafe static void PositionDropPlan_SetWaitFlag(CPositionDropPlan* plan, int iWaitFlag)
         {
             *(int*)((nint)plan + 92) = iWaitFlag;
         }
@@ -242,7 +243,7 @@ using System.Runtime.CompilerServices;
             delete((void*)_Ptr);
         }
 
-        internal unsafe static void hyg(PositionDropPlanElementArray* array)
+        internal unsafe static void PositionDropPlanElementArray_RemoveAll(PositionDropPlanElementArray* array)
         {
             // Every element is destroyed with a 16-byte stride before the buffer is freed. Size
             // and capacity are reset even when no buffer exists.
@@ -254,7 +255,7 @@ using System.Runtime.CompilerServices;
                     int offset = 0;
                     do
                     {
-                        hwj((CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4) + offset));
+                        PositionDropPlanElement_Destroy((CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4) + offset));
                         index++;
                         offset += 16;
                     }
@@ -267,7 +268,7 @@ using System.Runtime.CompilerServices;
             *(int*)((nint)array + 8) = 0;
         }
 
-        internal unsafe static void hyi(PositionDropPlanElementArray* array, CArchive* ar)
+        internal unsafe static void PositionDropPlanElementArray_Serialize(PositionDropPlanElementArray* array, CArchive* ar)
         {
             // On store, the count is written first and then the elements. On load, the count is
             // read and the array resized before the elements are read into it. Both sides must
@@ -279,14 +280,14 @@ using System.Runtime.CompilerServices;
             else
             {
                 uint nCount = ArchiveReadCount(ar);
-                // The array is resized to the stored count before hys fills its buffer, so the
+                // The array is resized to the stored count before SerializeElements fills its buffer, so the
                 // buffer is large enough for the read.
-                hyq(array, (int)nCount, -1);
+                PositionDropPlanElementArray_SetSize(array, (int)nCount, -1);
             }
-            hys(ar, (CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4)), *(int*)((nint)array + 8));
+            SerializeElements(ar, (CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4)), *(int*)((nint)array + 8));
         }
 
-        internal unsafe static ATL.CStringT* hyk(ATL.CStringT* _First, ATL.CStringT* _Last, ATL.CStringT* _Dest)
+        internal unsafe static ATL.CStringT* UninitializedCopyStrings(ATL.CStringT* _First, ATL.CStringT* _Last, ATL.CStringT* _Dest)
         {
             // The return value points just past the last destination slot: destination + count *
             // 4. Copying 3 entries to D returns D + 12.
@@ -307,9 +308,9 @@ using System.Runtime.CompilerServices;
             return result;
         }
 
-        internal unsafe static ATL.CStringT* hyo(ATL.CStringT* _First, ATL.CStringT* _Last, ATL.CStringT* _Dest)
+        internal unsafe static ATL.CStringT* CopyStringsBackward(ATL.CStringT* _First, ATL.CStringT* _Last, ATL.CStringT* _Dest)
         {
-            // The mirror of hyk. It returns the start of the destination range, which is _Dest
+            // The mirror of UninitializedCopyStrings. It returns the start of the destination range, which is _Dest
             // minus count * 4.
             ATL.CStringT* result = (ATL.CStringT*)((nint)_Dest - (((nint)_Last - (nint)_First) >> 2 << 2));
             ATL.CStringT* source = _Last;
@@ -328,7 +329,7 @@ using System.Runtime.CompilerServices;
             return result;
         }
 
-        internal unsafe static void hyr(PositionDropPlanElementArray* array, int nIndex, CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* newElement)
+        internal unsafe static void PositionDropPlanElementArray_SetAtGrow(PositionDropPlanElementArray* array, int nIndex, CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* newElement)
         {
             // A negative index raises an invalid-argument exception before any memory is touched.
             if (nIndex < 0)
@@ -339,7 +340,7 @@ using System.Runtime.CompilerServices;
             // works as append-at.
             if (nIndex >= *(int*)((nint)array + 8))
             {
-                hyq(array, nIndex + 1, -1);
+                PositionDropPlanElementArray_SetSize(array, nIndex + 1, -1);
             }
             // Each plan element is 16 bytes, made of four 4-byte string members that are assigned
             // one by one below.
@@ -350,7 +351,7 @@ using System.Runtime.CompilerServices;
             CopyStringHandle((ATL.CStringT*)((nint)element + 12), (ATL.CStringT*)((nint)newElement + 12));
         }
 
-        internal unsafe static void hys(CArchive* ar, CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* pElements, int nCount)
+        internal unsafe static void SerializeElements(CArchive* ar, CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* pElements, int nCount)
         {
             // A null element pointer is accepted only when the count is zero, so an empty array
             // serializes to nothing.
@@ -416,7 +417,7 @@ using System.Runtime.CompilerServices;
             }
         }
 
-        internal unsafe static void hyw(std.lo* container, ATL.CStringT* _Ptr, ATL.CStringT* _Val)
+        internal unsafe static void ConstructStringElement(std.lo* container, ATL.CStringT* _Ptr, ATL.CStringT* _Val)
         {
             void* memory = (void*)_Ptr;
             ATL.CStringT* target = _Ptr;
@@ -444,12 +445,12 @@ using System.Runtime.CompilerServices;
             }
         }
 
-        internal unsafe static CRuntimeClass* hyz()
+        internal unsafe static CRuntimeClass* PositionDropPlanDlg_GetBaseClass()
         {
             return DialogRuntimeClass();
         }
 
-        internal unsafe static void hze(CPositionDropPlanDlg* dlg, CDataExchange* pDX)
+        internal unsafe static void PositionDropPlanDlg_DoDataExchange(CPositionDropPlanDlg* dlg, CDataExchange* pDX)
         {
             DDX_Control(pDX, 1190, (CWnd*)((nint)dlg + 284));
             DDX_Text(pDX, 1190, (ATL.CStringT*)((nint)dlg + 368));
@@ -462,25 +463,25 @@ using System.Runtime.CompilerServices;
             DDX_Check(pDX, 1170, (int*)((nint)dlg + 460));
         }
 
-        internal unsafe static AFX_MSGMAP* hzf(CPositionDropPlanDlg* dlg)
+        internal unsafe static AFX_MSGMAP* PositionDropPlanDlg_GetMessageMap(CPositionDropPlanDlg* dlg)
         {
-            return hzg();
+            return PositionDropPlanDlg_MessageMap();
         }
 
-        internal unsafe static void iab(CPositionDropPlanDlg* dlg)
+        internal unsafe static void PositionDropPlanDlg_OnPlanCheck(CPositionDropPlanDlg* dlg)
         {
-            hzi(dlg);
+            PositionDropPlanDlg_EnablePlanControls(dlg);
         }
 
-        internal unsafe static CRuntimeClass* iah()
+        internal unsafe static CRuntimeClass* IncrementsDlg_GetBaseClass()
         {
             return DialogRuntimeClass();
         }
 
-        internal unsafe static void iam(CPositionDropPlanIncrementsDlg* dlg, CDataExchange* pDX)
+        internal unsafe static void IncrementsDlg_DoDataExchange(CPositionDropPlanIncrementsDlg* dlg, CDataExchange* pDX)
         {
             // The radio group starts at control 1197. The selected button's zero-based index is
-            // exchanged with the member at +1608, which iaq sets directly.
+            // exchanged with the member at +1608, which IncrementsDlg_SetSelection sets directly.
             DDX_Radio(pDX, 1197, (int*)((nint)dlg + 1608));
             DDX_Control(pDX, 1296, (CWnd*)((nint)dlg + 116));
             ATL.CStringT* text1296 = (ATL.CStringT*)((nint)dlg + 200);
@@ -543,17 +544,17 @@ using System.Runtime.CompilerServices;
             DDX_Control(pDX, 1312, (CWnd*)((nint)dlg + 1524));
         }
 
-        internal unsafe static AFX_MSGMAP* ian(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static AFX_MSGMAP* IncrementsDlg_GetMessageMap(CPositionDropPlanIncrementsDlg* dlg)
         {
-            return iao();
+            return IncrementsDlg_MessageMap();
         }
 
-        internal unsafe static void iaq(CPositionDropPlanIncrementsDlg* dlg, int* iSelection)
+        internal unsafe static void IncrementsDlg_SetSelection(CPositionDropPlanIncrementsDlg* dlg, int* iSelection)
         {
             *(int*)((nint)dlg + 1608) = *iSelection;
         }
 
-        internal unsafe static void iar(CPositionDropPlanIncrementsDlg* dlg, int* bReadOnly)
+        internal unsafe static void IncrementsDlg_SetFirstGroupReadOnly(CPositionDropPlanIncrementsDlg* dlg, int* bReadOnly)
         {
             // Message 207 is EM_SETREADONLY: a nonzero value makes the edit read-only and zero
             // makes it editable again.
@@ -573,9 +574,9 @@ using System.Runtime.CompilerServices;
             EnableWindow((CWnd*)((nint)dlg + 1612), cmdShow3);
         }
 
-        internal unsafe static void ias(CPositionDropPlanIncrementsDlg* dlg, int* bReadOnly)
+        internal unsafe static void IncrementsDlg_SetSecondGroupReadOnly(CPositionDropPlanIncrementsDlg* dlg, int* bReadOnly)
         {
-            // Same pattern as iar, applied to the second group of fields.
+            // Same pattern as IncrementsDlg_SetFirstGroupReadOnly, applied to the second group of fields.
             SendMessageA(*(int*)((nint)dlg + 852), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 940), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 1028), 207u, (uint)(*bReadOnly), 0);
@@ -590,7 +591,7 @@ using System.Runtime.CompilerServices;
             EnableWindow((CWnd*)((nint)dlg + 1696), cmdShow3);
         }
 
-        internal unsafe static void iat(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static void IncrementsDlg_ClearFirstGroup(CPositionDropPlanIncrementsDlg* dlg)
         {
             // UpdateData is called with 1 before the eight fields are cleared and with 0 after, so the
             // dialog state and the cleared fields are exchanged in that order.
@@ -606,9 +607,9 @@ using System.Runtime.CompilerServices;
             UpdateData((CWnd*)dlg, 0);
         }
 
-        internal unsafe static void iau(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static void IncrementsDlg_ClearSecondGroup(CPositionDropPlanIncrementsDlg* dlg)
         {
-            // Clears the second field group, bracketed by the same 1 and 0 calls as iat.
+            // Clears the second field group, bracketed by the same 1 and 0 calls as IncrementsDlg_ClearFirstGroup.
             UpdateData((CWnd*)dlg, 1);
             EmptyString((ATL.CSimpleStringT*)((nint)dlg + 904));
             EmptyString((ATL.CSimpleStringT*)((nint)dlg + 992));
@@ -621,17 +622,17 @@ using System.Runtime.CompilerServices;
             UpdateData((CWnd*)dlg, 0);
         }
 
-        internal unsafe static void iay(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static void IncrementsDlg_OnClearFirstGroup(CPositionDropPlanIncrementsDlg* dlg)
         {
-            iat(dlg);
+            IncrementsDlg_ClearFirstGroup(dlg);
         }
 
-        internal unsafe static void iaz(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static void IncrementsDlg_OnClearSecondGroup(CPositionDropPlanIncrementsDlg* dlg)
         {
-            iau(dlg);
+            IncrementsDlg_ClearSecondGroup(dlg);
         }
 
-        internal unsafe static int ibm(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static int IncrementsDlg_IsFirstGroupComplete(CPositionDropPlanIncrementsDlg* dlg)
         {
             int result = 1;
             // Returns 1 only when none of the first group's eight fields is empty.
@@ -642,10 +643,10 @@ using System.Runtime.CompilerServices;
             return result;
         }
 
-        internal unsafe static int ibn(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static int IncrementsDlg_IsSecondGroupComplete(CPositionDropPlanIncrementsDlg* dlg)
         {
             int result = 1;
-            // The same check as ibm, for the second group of fields.
+            // The same check as IncrementsDlg_IsFirstGroupComplete, for the second group of fields.
             if (IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 904)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 992)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1080)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1168)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1256)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1344)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1432)) || IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 1520)))
             {
                 result = 0;
@@ -673,16 +674,16 @@ using System.Runtime.CompilerServices;
             SetFocus((CWnd*)((nint)dlg + 1260));
         }
 
-        internal unsafe static CStringArray* ibv(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static CStringArray* IncrementsDlg_GetSteps(CPositionDropPlanIncrementsDlg* dlg)
         {
             // Returns the array pointer stored in the dialog without copying it, so the caller
             // shares the dialog's array.
             return (CStringArray*)(*(int*)((nint)dlg + 1780));
         }
 
-        internal unsafe static void ibw(CStringArray* array)
+        internal unsafe static void CStringArray_RemoveAll(CStringArray* array)
         {
-            // Same teardown as hyg, with a 4-byte stride for string entries.
+            // Same teardown as PositionDropPlanElementArray_RemoveAll, with a 4-byte stride for string entries.
             if (*(int*)((nint)array + 4) != 0)
             {
                 int index = 0;
@@ -702,7 +703,7 @@ using System.Runtime.CompilerServices;
             *(int*)((nint)array + 8) = 0;
         }
 
-        internal unsafe static int ibx(CStringArray* array, ATL.CStringT* newElement)
+        internal unsafe static int CStringArray_Add(CStringArray* array, ATL.CStringT* newElement)
         {
             // The new entry goes at the current size. The array grows by one and the index of the
             // new entry is returned; with 3 entries the call returns 3.
@@ -716,9 +717,10 @@ using System.Runtime.CompilerServices;
             return index;
         }
 
-        internal unsafe static void ibz(CStringArray* array, CArchive* ar)
+        internal unsafe static void CStringArray_Serialize(CStringArray* array, CArchive* ar)
         {
-            // Same count-then-elements order as hyi, but for an array of 4-byte string entries
+            // Same count-then-elements order as PositionDropPlanElementArray_Serialize, but for an
+            // array of 4-byte string entries
             // written through SerializeStrings.
             if ((*(int*)((nint)ar + 24) & 1) == 0)
             {
@@ -733,12 +735,12 @@ using System.Runtime.CompilerServices;
             SerializeStrings(ar, (ATL.CStringT*)(*(int*)((nint)array + 4)), *(int*)((nint)array + 8));
         }
 
-        internal unsafe static CRuntimeClass* icc()
+        internal unsafe static CRuntimeClass* LatitudeDlg_GetBaseClass()
         {
             return DialogRuntimeClass();
         }
 
-        internal unsafe static void ich(CPositionDropPlanLatitudeDlg* dlg, CDataExchange* pDX)
+        internal unsafe static void LatitudeDlg_DoDataExchange(CPositionDropPlanLatitudeDlg* dlg, CDataExchange* pDX)
         {
             DDX_Control(pDX, 1066, (CWnd*)((nint)dlg + 116));
             ATL.CStringT* text1066 = (ATL.CStringT*)((nint)dlg + 200);
@@ -754,37 +756,37 @@ using System.Runtime.CompilerServices;
             DDX_Text(pDX, 1204, (ATL.CStringT*)((nint)dlg + 464));
         }
 
-        internal unsafe static AFX_MSGMAP* ici(CPositionDropPlanLatitudeDlg* dlg)
+        internal unsafe static AFX_MSGMAP* LatitudeDlg_GetMessageMap(CPositionDropPlanLatitudeDlg* dlg)
         {
-            return icj();
+            return LatitudeDlg_MessageMap();
         }
 
-        internal unsafe static void icl(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sLatDD)
+        internal unsafe static void LatitudeDlg_SetLatDD(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sLatDD)
         {
             CopyStringHandle((ATL.CStringT*)((nint)dlg + 200), sLatDD);
         }
 
-        internal unsafe static void icn(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sLatMMMM)
+        internal unsafe static void LatitudeDlg_SetLatMMMM(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sLatMMMM)
         {
             CopyStringHandle((ATL.CStringT*)((nint)dlg + 288), sLatMMMM);
         }
 
-        internal unsafe static void icp(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sLatDir)
+        internal unsafe static void LatitudeDlg_SetLatDir(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sLatDir)
         {
             CopyStringHandle((ATL.CStringT*)((nint)dlg + 376), sLatDir);
         }
 
-        internal unsafe static void icr(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sNote)
+        internal unsafe static void LatitudeDlg_SetNote(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sNote)
         {
             CopyStringHandle((ATL.CStringT*)((nint)dlg + 464), sNote);
         }
 
-        internal unsafe static void ics(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sOperation)
+        internal unsafe static void LatitudeDlg_SetOperation(CPositionDropPlanLatitudeDlg* dlg, ATL.CStringT* sOperation)
         {
             CopyStringHandle((ATL.CStringT*)((nint)dlg + 468), sOperation);
         }
 
-        internal unsafe static void icu(CPositionDropPlanLatitudeDlg* dlg)
+        internal unsafe static void LatitudeDlg_OnOK(CPositionDropPlanLatitudeDlg* dlg)
         {
             UpdateData((CWnd*)dlg, 1);
             // DialogOnOK is reached only when the degrees, minutes and direction fields are not empty. The
@@ -795,17 +797,17 @@ using System.Runtime.CompilerServices;
             }
         }
 
-        internal unsafe static void icy(CPositionDropPlanLatitudeDlg* dlg)
+        internal unsafe static void LatitudeDlg_OnMinutesMaxText(CPositionDropPlanLatitudeDlg* dlg)
         {
             SetFocus((CWnd*)((nint)dlg + 380));
         }
 
-        internal unsafe static void icz(CPositionDropPlanLatitudeDlg* dlg)
+        internal unsafe static void LatitudeDlg_OnDirectionChange(CPositionDropPlanLatitudeDlg* dlg)
         {
             SetFocus((CWnd*)((nint)dlg + 380));
         }
 
-        internal unsafe static CRuntimeClass* ida()
+        internal unsafe static CRuntimeClass* LongitudeDlg_GetBaseClass()
         {
             return DialogRuntimeClass();
         }
