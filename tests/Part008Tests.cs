@@ -287,26 +287,26 @@ public unsafe class Part008Tests : IDisposable
     int valid = 1;
     var data = (CGpsData*) New(196);
     var lat = (CGpsLatitude*) ((byte*) data + 12 + 12);
-    Module1.keb(lat, Text("38"));
-    Module1.ked(lat, Text("15.50"));
-    Module1.kef(lat, Text("N"));
-    Module1.keh(lat, &valid);
-    Module1.keo((part008::CGpsLongitude*) ((byte*) data + 12 + 40), Text("045"));
-    Module1.kfd((CGpsPosition*) ((byte*) data + 12), &valid);
-    Module1.kfx((part008::CSpeed*) ((byte*) data + 84), Text("12.5"));
-    Module1.kcm((part008::CCourse*) ((byte*) data + 108), Text("270"));
-    Module1.kds((part008::CGpsDate*) ((byte*) data + 128), Text("26"));
-    Module1.kfk((part008::CGpsTime*) ((byte*) data + 156), Text("06"));
-    Module1.kdb(data, &valid);
-    var copy = Module1.kde((CGpsData*) New(196), data);
-    Assert.True(Module1.kdc(copy, data));
+    Module1.CGpsLatitude_SetDD(lat, Text("38"));
+    Module1.CGpsLatitude_SetMM(lat, Text("15.50"));
+    Module1.CGpsLatitude_SetCardinalPoint(lat, Text("N"));
+    Module1.CGpsLatitude_SetValid(lat, &valid);
+    Module1.CGpsLongitude_SetDDD((part008::CGpsLongitude*) ((byte*) data + 12 + 40), Text("045"));
+    Module1.CGpsPosition_SetValid((CGpsPosition*) ((byte*) data + 12), &valid);
+    Module1.CSpeed_SetValue((part008::CSpeed*) ((byte*) data + 84), Text("12.5"));
+    Module1.CCourse_SetValue((part008::CCourse*) ((byte*) data + 108), Text("270"));
+    Module1.CGpsDate_SetYY((part008::CGpsDate*) ((byte*) data + 128), Text("26"));
+    Module1.CGpsTime_SetHH((part008::CGpsTime*) ((byte*) data + 156), Text("06"));
+    Module1.CGpsData_SetValid(data, &valid);
+    var copy = Module1.CGpsData_Assign((CGpsData*) New(196), data);
+    Assert.True(Module1.CGpsData_Equals(copy, data));
     Assert.Equal(new[] { "38", "15.50", "N", "045", "12.5", "270", "26", "06" }, new[] { 36, 40, 44, 64, 96, 120, 148, 168 }.Select(o => Module1.GetStringText((byte*) copy + o)));
-    Assert.Equal(1, Module1.kda(copy));
+    Assert.Equal(1, Module1.CGpsData_GetValid(copy));
     // One field apart is enough to differ; a reset position is empty and not valid.
-    Module1.kfo((part008::CGpsTime*) ((byte*) copy + 156), Text("59"));
-    Assert.True(Module1.kdd(copy, data));
-    Module1.kez((CGpsPosition*) ((byte*) copy + 12));
-    Assert.Equal(new[] { "", "0", "0" }, new[] { Module1.GetStringText((byte*) copy + 36), Module1.kfc((CGpsPosition*) ((byte*) copy + 12)).ToString(), Module1.keg((CGpsLatitude*) ((byte*) copy + 24)).ToString() });
+    Module1.CGpsTime_SetSS((part008::CGpsTime*) ((byte*) copy + 156), Text("59"));
+    Assert.True(Module1.CGpsData_NotEquals(copy, data));
+    Module1.CGpsPosition_Reset((CGpsPosition*) ((byte*) copy + 12));
+    Assert.Equal(new[] { "", "0", "0" }, new[] { Module1.GetStringText((byte*) copy + 36), Module1.CGpsPosition_GetValid((CGpsPosition*) ((byte*) copy + 12)).ToString(), Module1.CGpsLatitude_GetValid((CGpsLatitude*) ((byte*) copy + 24)).ToString() });
   }
 
   [Fact]
@@ -346,7 +346,7 @@ public unsafe class Part008Tests : IDisposable
   private static CXbtDataManager* Manager(int dataType, params float[] values)
   {
     var manager = (CXbtDataManager*) New(40);
-    Module1.kiz(manager, &dataType);
+    Module1.XbtDataManager_SetDataType(manager, &dataType);
     var buffer = (float*) New(4 * values.Length);
     for (int i = 0; i < values.Length; i++)
       buffer[i] = values[i];
@@ -359,16 +359,16 @@ public unsafe class Part008Tests : IDisposable
   public void JjvvStatisticsOfAProfile()
   {
     var temperatures = Manager(1, 18.5f, 12.25f, 4.75f, 21.0f);
-    Assert.Equal(1, Module1.kiy(temperatures));
-    Assert.Equal(new[] { 4.75f, 21.0f }, new[] { Module1.kjx(temperatures), Module1.kjy(temperatures) });
-    Assert.Equal(1, Module1.kjv(temperatures));
+    Assert.Equal(1, Module1.XbtDataManager_GetDataType(temperatures));
+    Assert.Equal(new[] { 4.75f, 21.0f }, new[] { Module1.XbtDataManager_GetMinimumValue(temperatures), Module1.XbtDataManager_GetMaximumValue(temperatures) });
+    Assert.Equal(1, Module1.XbtDataManager_IsMessageValid(temperatures));
     // Minimum and maximum are only taken for data type 1; types 2 and 3 are checked.
     var depths = Manager(2, 0f, 10f, 10f);
-    Assert.Equal(new[] { 0f, 0f }, new[] { Module1.kjx(depths), Module1.kjy(depths) });
-    Assert.Equal(0, Module1.kjv(depths));
-    Assert.Equal(1, Module1.kjv(Manager(2, 0f, 10f, 20f)));
-    Assert.Equal(0, Module1.kjv(Manager(3, 12f, 45f)));
-    Assert.Equal(0, Module1.kjv(Manager(3)));
+    Assert.Equal(new[] { 0f, 0f }, new[] { Module1.XbtDataManager_GetMinimumValue(depths), Module1.XbtDataManager_GetMaximumValue(depths) });
+    Assert.Equal(0, Module1.XbtDataManager_IsMessageValid(depths));
+    Assert.Equal(1, Module1.XbtDataManager_IsMessageValid(Manager(2, 0f, 10f, 20f)));
+    Assert.Equal(0, Module1.XbtDataManager_IsMessageValid(Manager(3, 12f, 45f)));
+    Assert.Equal(0, Module1.XbtDataManager_IsMessageValid(Manager(3)));
   }
 
   [Fact]
@@ -420,7 +420,7 @@ public unsafe class Part008Tests : IDisposable
   [Fact]
   public void ControlsActAsTheirCallersUseThem()
   {
-    var mac = (CMACAddrEdit*) Control(112, (delegate*<CMACAddrEdit*, part008::AFX_MSGMAP*>) &Module1.kgv);
+    var mac = (CMACAddrEdit*) Control(112, (delegate*<CMACAddrEdit*, part008::AFX_MSGMAP*>) &Module1.MacAddrEdit_GetMessageMap);
     int hWnd = *(int*) ((byte*) mac + 32);
     Module1.GetWindowRecord(hWnd).Text = "00:1A:2B:3C:4D:5E";
     // The keys arrive through the message map: Ctrl+X and Delete send WM_CUT, which clears the address.
@@ -435,23 +435,23 @@ public unsafe class Part008Tests : IDisposable
 
     var combo = (CMyComboBox*) Control(84);
     var edit = Module1.GetWindowRecord(Module1.CreateWindowRecord(*(int*) ((byte*) combo + 32), 1001));
-    Module1.khk(combo, 0);
+    Module1.MyComboBox_EnableWindow(combo, 0);
     Assert.True(edit.ReadOnly && edit.Enabled);
-    Module1.khk(combo, 1);
+    Module1.MyComboBox_EnableWindow(combo, 1);
     Assert.False(edit.ReadOnly);
 
     var date = (CMyDateTimeCtrl*) Control(104);
-    Module1.khx(date, 0);
+    Module1.MyDateTimeCtrl_EnableWindow(date, 0);
     Assert.False(Module1.GetWindowRecord(*(int*) ((byte*) date + 32)).Enabled);
     Assert.Equal(Module1.GetSysColor(30), *(uint*) ((byte*) date + 100));
     fixed (byte* format = System.Text.Encoding.ASCII.GetBytes("dd/MM/yyyy\0"))
-      Module1.khz(date, (sbyte*) format);
+      Module1.MyDateTimeCtrl_SetFormat(date, (sbyte*) format);
     Assert.Equal("dd/MM/yyyy", Module1.GetStringText((byte*) date + 96));
 
-    var bar = Module1.kgl((part008::CSeasStatusBar*) New(168));
+    var bar = Module1.StatusBar_CSeasStatusBar((part008::CSeasStatusBar*) New(168));
     Module1.AttachNewWindow(bar, 0, 59393, "");
     var time = new part008::ATL.CTime { m_time = 1797120000 };
-    Module1.kgo(bar, &time);
+    Module1.StatusBar_SetTime(bar, &time);
     Assert.Equal("13/12/2026 00:00:00 UTC", Module1.GetWindowRecord(*(int*) ((byte*) bar + 32)).Text);
   }
 }

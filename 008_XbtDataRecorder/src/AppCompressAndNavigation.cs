@@ -13,14 +13,14 @@ internal partial class Module1
         // The sea state is only read when sea mode is selected, and 0 is returned otherwise.
         if (launcher->SeaSelected == 1)
         {
-            result = lgo(ijm(&launcher->InterfaceBox));
+            result = SioInterfaceBox_GetSeaState(&launcher->InterfaceBox);
         }
         return result;
     }
 
     internal static unsafe int AutolauncherGetAlarmOn(CXbtSioAutolauncher* launcher)
     {
-        return InterfaceBoxGetAlarmOn(ijm(&launcher->InterfaceBox));
+        return InterfaceBoxGetAlarmOn(&launcher->InterfaceBox);
     }
 
     internal static unsafe int InterfaceBoxWriteData(CXbtSioInterfaceBox* box, int iDataValue)
@@ -33,7 +33,7 @@ internal partial class Module1
             error = cbDOut(box->BoardNum, box->DataPortNum, (ushort)iDataValue);
             if (error != 0)
             {
-                lgi(box, error);
+                SioInterfaceBox_ReportError(box, error);
             }
         }
         return error;
@@ -47,7 +47,7 @@ internal partial class Module1
             error = cbDOut(box->BoardNum, box->CtrlPortNum, (ushort)iDataValue);
             if (error != 0)
             {
-                lgi(box, error);
+                SioInterfaceBox_ReportError(box, error);
             }
         }
         return error;
@@ -79,7 +79,7 @@ internal partial class Module1
         var error = cbDConfigPort(box->BoardNum, box->DataPortNum, 1);
         if (error != 0)
         {
-            lgi(box, error);
+            SioInterfaceBox_ReportError(box, error);
         }
         else
         {
@@ -212,7 +212,7 @@ internal partial class Module1
         {
             if (memory != null)
             {
-                result = ljb(memory);
+                result = AmverSeasDoc_CAmverSeasDoc(memory);
             }
             else
             {
@@ -232,7 +232,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* AmverSeasDocGetRuntimeClass()
     {
-        return moj();
+        return AmverSeasDocRuntimeClass();
     }
 
     internal static unsafe int AmverSeasDocOnNewDocument(CAmverSeasDoc* doc)
@@ -274,7 +274,7 @@ internal partial class Module1
         {
             if (memory != null)
             {
-                result = lkd(memory);
+                result = AmverSeasGpsDoc_CAmverSeasGpsDoc(memory);
             }
             else
             {
@@ -294,12 +294,12 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* AmverSeasGpsDocGetRuntimeClass()
     {
-        return lix();
+        return AmverSeasGpsDocRuntimeClass();
     }
 
     internal static unsafe int AmverSeasGpsDocComparePositions(CAmverSeasGpsDoc* doc)
     {
-        return kdd(&doc->CurrentPositionData, &doc->LastKnownPositionData) ? 1 : 0;
+        return CGpsData_NotEquals(&doc->CurrentPositionData, &doc->LastKnownPositionData) ? 1 : 0;
     }
 
     internal static unsafe int AmverSeasGpsDocOnNewDocument(CAmverSeasGpsDoc* doc)
@@ -322,7 +322,7 @@ internal partial class Module1
 
     internal static unsafe CRuntimeClass* ApplicationExceptionGetRuntimeClass()
     {
-        return mon();
+        return ApplicationExceptionRuntimeClass();
     }
 
     internal static unsafe void ApplicationExceptionDestroy(CApplicationException* exception)
@@ -457,7 +457,7 @@ internal partial class Module1
 
     internal static unsafe void RegisterExitHandler()
     {
-        _atexit_m((delegate*<void>)(&llt));
+        _atexit_m((delegate*<void>)(&DestroyAppStrings));
     }
 
     internal static unsafe int StringCompareN(sbyte* szLeft, sbyte* szRight, uint nCount)
@@ -493,7 +493,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void RegExpDestroy(ATL.qz* regExp)
+    internal static unsafe void RegExpDestroy(ATL.CAtlRegExp* regExp)
     {
         var instructions = (uint)regExp->m_pInstructions;
         if (instructions != 0)
@@ -827,19 +827,19 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void FreeMatchBuffer(ATL.ra* buffer)
+    internal static unsafe void FreeMatchBuffer(ATL.MatchBuffer* buffer)
     {
         free((void*)buffer->m_pData);
         buffer->m_pData = 0;
     }
 
-    internal static unsafe void FreeMatchGroups(ATL.rb* groups)
+    internal static unsafe void FreeMatchGroups(ATL.MatchGroupArray* groups)
     {
         free((void*)groups->m_pData);
         groups->m_pData = 0;
     }
 
-    internal static unsafe void RegExpReset(ATL.qz* regExp)
+    internal static unsafe void RegExpReset(ATL.CAtlRegExp* regExp)
     {
         var instructions = (uint)regExp->m_pInstructions;
         if (instructions != 0)
@@ -857,7 +857,7 @@ internal partial class Module1
         regExp->m_LastError = 0;
     }
 
-    internal static unsafe ATL.qz.INSTRUCTION* RegExpGetInstruction(ATL.qz* regExp, uint nIndex)
+    internal static unsafe ATL.CAtlRegExp.INSTRUCTION* RegExpGetInstruction(ATL.CAtlRegExp* regExp, uint nIndex)
     {
         // An index at or beyond the instruction count goes to AtlThrow with an invalid-argument HRESULT
         // and does not return a pointer past the buffer.
@@ -866,21 +866,21 @@ internal partial class Module1
             AtlThrow(-2147024809);
         }
         // Each instruction is 8 bytes, so index n sits at byte offset n*8 from m_pInstructions.
-        return (ATL.qz.INSTRUCTION*)((int)(nIndex * 8u) + regExp->m_pInstructions);
+        return (ATL.CAtlRegExp.INSTRUCTION*)((int)(nIndex * 8u) + regExp->m_pInstructions);
     }
 
-    internal static unsafe int MatchContextReserve(ATL.qy* context, uint n)
+    internal static unsafe int MatchContextReserve(ATL.CAtlREMatchContext* context, uint n)
     {
-        return loj(context, n);
+        return MatchContextAllocateGroups(context, n);
     }
 
-    internal static unsafe ATL.qy.MatchGroup* GetMatchGroups(ATL.rb* groups)
+    internal static unsafe ATL.CAtlREMatchContext.MatchGroup* GetMatchGroups(ATL.MatchGroupArray* groups)
     {
-        return (ATL.qy.MatchGroup*)groups->m_pData;
+        return (ATL.CAtlREMatchContext.MatchGroup*)groups->m_pData;
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool PointerArraySetSize(ATL.rc* array, uint nNewSize, int nGrowBy)
+    internal static unsafe bool PointerArraySetSize(ATL.PointerArray* array, uint nNewSize, int nGrowBy)
     {
         if (nGrowBy != -1)
         {
@@ -926,7 +926,7 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe void PointerArrayDestroy(ATL.rc* array)
+    internal static unsafe void PointerArrayDestroy(ATL.PointerArray* array)
     {
         var data = (uint)array->m_pData;
         if (data != 0)
@@ -936,7 +936,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool InstructionArraySetSize(ATL.rd* array, uint nNewSize, int nGrowBy)
+    internal static unsafe bool InstructionArraySetSize(ATL.InstructionArray* array, uint nNewSize, int nGrowBy)
     {
         if (nGrowBy != -1)
         {
@@ -960,7 +960,7 @@ internal partial class Module1
             var oldSize = (uint)array->m_nSize;
             if (nNewSize > oldSize)
             {
-                CallConstructors((ATL.qz.INSTRUCTION*)((int)(oldSize * 8u) + array->m_pData), nNewSize - oldSize);
+                CallConstructors((ATL.CAtlRegExp.INSTRUCTION*)((int)(oldSize * 8u) + array->m_pData), nNewSize - oldSize);
             }
             array->m_nSize = (int)nNewSize;
         }
@@ -971,13 +971,13 @@ internal partial class Module1
                 return false;
             }
             var oldSize = (uint)array->m_nSize;
-            CallConstructors((ATL.qz.INSTRUCTION*)((int)(oldSize * 8u) + array->m_pData), nNewSize - oldSize);
+            CallConstructors((ATL.CAtlRegExp.INSTRUCTION*)((int)(oldSize * 8u) + array->m_pData), nNewSize - oldSize);
             array->m_nSize = (int)nNewSize;
         }
         return true;
     }
 
-    internal static unsafe ATL.qz.INSTRUCTION* InstructionArrayGetAt(ATL.rd* array, uint iElement)
+    internal static unsafe ATL.CAtlRegExp.INSTRUCTION* InstructionArrayGetAt(ATL.InstructionArray* array, uint iElement)
     {
         // The bound here is the array's m_nSize, not its capacity. Slots that are reserved but not
         // yet in use count as out of range.
@@ -985,10 +985,10 @@ internal partial class Module1
         {
             AtlThrow(-2147024809);
         }
-        return (ATL.qz.INSTRUCTION*)((int)(iElement * 8u) + array->m_pData);
+        return (ATL.CAtlRegExp.INSTRUCTION*)((int)(iElement * 8u) + array->m_pData);
     }
 
-    internal static unsafe void InstructionArrayDestroy(ATL.rd* array)
+    internal static unsafe void InstructionArrayDestroy(ATL.InstructionArray* array)
     {
         var data = (uint)array->m_pData;
         if (data != 0)
@@ -998,7 +998,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool PointerArrayGrowBuffer(ATL.rc* array, uint nNewSize)
+    internal static unsafe bool PointerArrayGrowBuffer(ATL.PointerArray* array, uint nNewSize)
     {
         var maxSize = (uint)array->m_nMaxSize;
         if (nNewSize > maxSize)

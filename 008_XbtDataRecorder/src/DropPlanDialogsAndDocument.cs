@@ -917,7 +917,7 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe CRuntimeClass* Doc_GetBaseClass() {
-        return lix();
+        return AmverSeasGpsDocRuntimeClass();
     }
     
     internal static unsafe int Doc_IsAnyNotificationBreached(CXbtDataRecorderDoc* b) {

@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 
 internal partial class Module1
 {
-    internal static unsafe std.bi* kaw(std.bi* _First, std.bi* _Last, std.bi* _Dest)
+    internal static unsafe std.bi* CopyStringElements(std.bi* _First, std.bi* _Last, std.bi* _Dest)
     {
         // Returns the end of the destination range: the source byte span rounded down to whole
         // 28-byte elements, added to _Dest. For 3 elements (84 bytes) starting at _Dest, that is
@@ -32,7 +32,7 @@ internal partial class Module1
     /// Copies a range backwards so that the destination may overlap the source at a higher address.
     /// Returns the start of the written range.
     /// </summary>
-    internal static unsafe std.bi* kaz(std.bi* _First, std.bi* _Last, std.bi* _Dest)
+    internal static unsafe std.bi* CopyStringElementsBackward(std.bi* _First, std.bi* _Last, std.bi* _Dest)
     {
         // The range written ends at _Dest and begins the source span, rounded to whole 28-byte
         // elements, before it.
@@ -58,7 +58,7 @@ internal partial class Module1
     /// Assigns the 28-byte-element vector at _Right to self, which holds first at +12, last at +16
     /// and the capacity end at +20. Self-assignment does nothing.
     /// </summary>
-    internal static unsafe std.bp* kbf(std.bp* self, std.bp* _Right)
+    internal static unsafe std.bp* StringVector_Assign(std.bp* self, std.bp* _Right)
     {
         if (self != _Right)
         {
@@ -80,7 +80,7 @@ internal partial class Module1
                 // and the surplus ones are cleaned up.
                 if ((uint)newSize <= (uint)oldSize)
                 {
-                    var newLast = kaw((std.bi*)rightFirst, (std.bi*)rightLast, (std.bi*)myFirst);
+                    var newLast = CopyStringElements((std.bi*)rightFirst, (std.bi*)rightLast, (std.bi*)myFirst);
                     // The last pointer is read again, not taken from myLast. It still holds the
                     // old end at this point.
                     var oldLast = (std.bi*)(*(int*)((byte*)self + 16));
@@ -116,7 +116,7 @@ internal partial class Module1
                     {
                         int source = *(int*)((byte*)_Right + 12);
                         int sourceMid = oldSize * 28 + source;
-                        kaw((std.bi*)source, (std.bi*)sourceMid, (std.bi*)myFirst);
+                        CopyStringElements((std.bi*)source, (std.bi*)sourceMid, (std.bi*)myFirst);
                         *(int*)((byte*)self + 16) = (int)(nint)CopyConstructStrings(self, (std.bi*)sourceMid, (std.bi*)(*(int*)((byte*)_Right + 16)), (std.bi*)(*(int*)((byte*)self + 16)));
                     }
                     else
@@ -157,17 +157,17 @@ internal partial class Module1
 
     /// <summary>
     /// Assigns a run of 72-byte section records front to back. Each one holds three vectors at +0,
-    /// +24 and +48, each assigned with kbf.
+    /// +24 and +48, each assigned with StringVector_Assign.
     /// </summary>
-    internal static unsafe CIniFile.section* kbg(CIniFile.section* _First, CIniFile.section* _Last, CIniFile.section* _Dest, std.forward_iterator_tag _IterCat, std._Nonscalar_ptr_iterator_tag _PtrCat, std._Range_checked_iterator_tag _CheckedCat)
+    internal static unsafe CIniFile.section* CopySections(CIniFile.section* _First, CIniFile.section* _Last, CIniFile.section* _Dest, std.forward_iterator_tag _IterCat, std._Nonscalar_ptr_iterator_tag _PtrCat, std._Range_checked_iterator_tag _CheckedCat)
     {
         if (_First != _Last)
         {
             do
             {
-                kbf((std.bp*)_Dest, (std.bp*)_First);
-                kbf((std.bp*)((byte*)_Dest + 24), (std.bp*)((byte*)_First + 24));
-                kbf((std.bp*)((byte*)_Dest + 48), (std.bp*)((byte*)_First + 48));
+                StringVector_Assign((std.bp*)_Dest, (std.bp*)_First);
+                StringVector_Assign((std.bp*)((byte*)_Dest + 24), (std.bp*)((byte*)_First + 24));
+                StringVector_Assign((std.bp*)((byte*)_Dest + 48), (std.bp*)((byte*)_First + 48));
                 _Dest = (CIniFile.section*)((byte*)_Dest + 72);
                 _First = (CIniFile.section*)((byte*)_First + 72);
             }
@@ -181,7 +181,7 @@ internal partial class Module1
     /// Backward form of the section copy, used when the destination overlaps the source at a higher
     /// address. Returns the first destination record.
     /// </summary>
-    internal static unsafe CIniFile.section* kbk(CIniFile.section* _First, CIniFile.section* _Last, CIniFile.section* _Dest, std.forward_iterator_tag _IterCat, std._Nonscalar_ptr_iterator_tag _PtrCat, std._Range_checked_iterator_tag _CheckedCat)
+    internal static unsafe CIniFile.section* CopySectionsBackward(CIniFile.section* _First, CIniFile.section* _Last, CIniFile.section* _Dest, std.forward_iterator_tag _IterCat, std._Nonscalar_ptr_iterator_tag _PtrCat, std._Range_checked_iterator_tag _CheckedCat)
     {
         if (_First != _Last)
         {
@@ -191,9 +191,9 @@ internal partial class Module1
                 // record past the ranges.
                 _Last = (CIniFile.section*)((byte*)_Last - 72);
                 _Dest = (CIniFile.section*)((byte*)_Dest - 72);
-                kbf((std.bp*)_Dest, (std.bp*)_Last);
-                kbf((std.bp*)((byte*)_Dest + 24), (std.bp*)((byte*)_Last + 24));
-                kbf((std.bp*)((byte*)_Dest + 48), (std.bp*)((byte*)_Last + 48));
+                StringVector_Assign((std.bp*)_Dest, (std.bp*)_Last);
+                StringVector_Assign((std.bp*)((byte*)_Dest + 24), (std.bp*)((byte*)_Last + 24));
+                StringVector_Assign((std.bp*)((byte*)_Dest + 48), (std.bp*)((byte*)_Last + 48));
             }
             while (_Last != _First);
         }
@@ -204,7 +204,7 @@ internal partial class Module1
     /// <summary>
     /// Always reports success and ignores its arguments.
     /// </summary>
-    internal static unsafe int kbw(CSyncObject* self, int count, int* aBuf)
+    internal static unsafe int SyncObject_Unlock(CSyncObject* self, int count, int* aBuf)
     {
         return 1;
     }
@@ -214,7 +214,7 @@ internal partial class Module1
     /// Returns 0 instead of raising when initialization fails with this structured exception code,
     /// so callers must check the result. The critical section lies at +8.
     /// </summary>
-    internal static unsafe int kbx(CCriticalSection* self)
+    internal static unsafe int CriticalSection_Init(CCriticalSection* self)
     {
         try
         {
@@ -232,7 +232,7 @@ internal partial class Module1
     /// The same exception code raised on entry becomes an MFC memory exception. Otherwise this
     /// always returns 1.
     /// </summary>
-    internal static unsafe int kca(CCriticalSection* self)
+    internal static unsafe int CriticalSection_Lock(CCriticalSection* self)
     {
         try
         {
@@ -249,32 +249,32 @@ internal partial class Module1
     /// <summary>
     /// The timeout is ignored. The lock is taken with no time limit.
     /// </summary>
-    internal static unsafe int kca(CCriticalSection* self, uint dwTimeout)
+    internal static unsafe int CriticalSection_Lock(CCriticalSection* self, uint dwTimeout)
     {
-        return kca(self);
+        return CriticalSection_Lock(self);
     }
 
 
-    internal static unsafe int kcb(CCriticalSection* self)
+    internal static unsafe int CriticalSection_Unlock(CCriticalSection* self)
     {
         LeaveCriticalSection((_RTL_CRITICAL_SECTION*)((byte*)self + 8));
         return 1;
     }
 
 
-    internal static unsafe void kcm(CCourse* self, ATL.CStringT* sValue)
+    internal static unsafe void CCourse_SetValue(CCourse* self, ATL.CStringT* sValue)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sValue);
     }
 
 
-    internal static unsafe int kcn(CCourse* self)
+    internal static unsafe int CCourse_GetValid(CCourse* self)
     {
         return *(int*)((byte*)self + 16);
     }
 
 
-    internal static unsafe void kco(CCourse* self, int* bValid)
+    internal static unsafe void CCourse_SetValid(CCourse* self, int* bValid)
     {
         *(int*)((byte*)self + 16) = *bValid;
     }
@@ -284,7 +284,7 @@ internal partial class Module1
     /// Returns true when the two courses differ in the value string or in the valid flag.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kcp(CCourse* self, CCourse* other)
+    internal static unsafe bool CCourse_NotEquals(CCourse* self, CCourse* other)
     {
         return CompareStrings((ATL.CStringT*)((byte*)self + 12), GetString((ATL.CSimpleStringT*)((byte*)other + 12))) != 0 || *(int*)((byte*)self + 16) != *(int*)((byte*)other + 16);
     }
@@ -293,7 +293,7 @@ internal partial class Module1
     /// <summary>
     /// Assignment that leaves self unchanged when it is given itself.
     /// </summary>
-    internal static unsafe CCourse* kcq(CCourse* self, CCourse* other)
+    internal static unsafe CCourse* CCourse_Assign(CCourse* self, CCourse* other)
     {
         if (self != other)
         {
@@ -304,26 +304,26 @@ internal partial class Module1
     }
 
 
-    internal static unsafe void kcu(CGpsData* self, iw* pSpeed)
+    internal static unsafe void CGpsData_SetSpeed(CGpsData* self, CSpeed* pSpeed)
     {
         // Copies only the speed part of the GPS record at +84.
-        kgd((CSpeed*)((byte*)self + 84), kdg(pSpeed));
+        CSpeed_Assign((CSpeed*)((byte*)self + 84), pSpeed);
     }
 
 
-    internal static unsafe void kcw(CGpsData* self, ix* pCourse)
+    internal static unsafe void CGpsData_SetCourse(CGpsData* self, CCourse* pCourse)
     {
-        kcq((CCourse*)((byte*)self + 108), kdi(pCourse));
+        CCourse_Assign((CCourse*)((byte*)self + 108), pCourse);
     }
 
 
-    internal static unsafe int kda(CGpsData* self)
+    internal static unsafe int CGpsData_GetValid(CGpsData* self)
     {
         return *(int*)((byte*)self + 192);
     }
 
 
-    internal static unsafe void kdb(CGpsData* self, int* bValid)
+    internal static unsafe void CGpsData_SetValid(CGpsData* self, int* bValid)
     {
         *(int*)((byte*)self + 192) = *bValid;
     }
@@ -335,26 +335,26 @@ internal partial class Module1
     /// at +192.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kdc(CGpsData* self, CGpsData* other)
+    internal static unsafe bool CGpsData_Equals(CGpsData* self, CGpsData* other)
     {
         var equal = true;
-        if (kff((CGpsPosition*)((byte*)self + 12), (CGpsPosition*)((byte*)other + 12)))
+        if (CGpsPosition_NotEquals((CGpsPosition*)((byte*)self + 12), (CGpsPosition*)((byte*)other + 12)))
         {
             equal = false;
         }
-        else if (kgc((CSpeed*)((byte*)self + 84), (CSpeed*)((byte*)other + 84)))
+        else if (CSpeed_NotEquals((CSpeed*)((byte*)self + 84), (CSpeed*)((byte*)other + 84)))
         {
             equal = false;
         }
-        else if (kcp((CCourse*)((byte*)self + 108), (CCourse*)((byte*)other + 108)))
+        else if (CCourse_NotEquals((CCourse*)((byte*)self + 108), (CCourse*)((byte*)other + 108)))
         {
             equal = false;
         }
-        else if (kdw((CGpsDate*)((byte*)self + 128), (CGpsDate*)((byte*)other + 128)))
+        else if (CGpsDate_NotEquals((CGpsDate*)((byte*)self + 128), (CGpsDate*)((byte*)other + 128)))
         {
             equal = false;
         }
-        else if (kfs((CGpsTime*)((byte*)self + 156), (CGpsTime*)((byte*)other + 156)))
+        else if (CGpsTime_NotEquals((CGpsTime*)((byte*)self + 156), (CGpsTime*)((byte*)other + 156)))
         {
             equal = false;
         }
@@ -375,9 +375,9 @@ internal partial class Module1
 
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kdd(CGpsData* self, CGpsData* other)
+    internal static unsafe bool CGpsData_NotEquals(CGpsData* self, CGpsData* other)
     {
-        return !kdc(self, other);
+        return !CGpsData_Equals(self, other);
     }
 
 
@@ -385,15 +385,15 @@ internal partial class Module1
     /// Copies every part that the equality test compares, so a record equals its source after
     /// assignment.
     /// </summary>
-    internal static unsafe CGpsData* kde(CGpsData* self, CGpsData* other)
+    internal static unsafe CGpsData* CGpsData_Assign(CGpsData* self, CGpsData* other)
     {
         if (self != other)
         {
-            kfg((CGpsPosition*)((byte*)self + 12), (CGpsPosition*)((byte*)other + 12));
-            kgd((CSpeed*)((byte*)self + 84), (CSpeed*)((byte*)other + 84));
-            kcq((CCourse*)((byte*)self + 108), (CCourse*)((byte*)other + 108));
-            kdx((CGpsDate*)((byte*)self + 128), (CGpsDate*)((byte*)other + 128));
-            kft((CGpsTime*)((byte*)self + 156), (CGpsTime*)((byte*)other + 156));
+            CGpsPosition_Assign((CGpsPosition*)((byte*)self + 12), (CGpsPosition*)((byte*)other + 12));
+            CSpeed_Assign((CSpeed*)((byte*)self + 84), (CSpeed*)((byte*)other + 84));
+            CCourse_Assign((CCourse*)((byte*)self + 108), (CCourse*)((byte*)other + 108));
+            CGpsDate_Assign((CGpsDate*)((byte*)self + 128), (CGpsDate*)((byte*)other + 128));
+            CGpsTime_Assign((CGpsTime*)((byte*)self + 156), (CGpsTime*)((byte*)other + 156));
             *(int*)((nint)self + 184) = *(int*)((nint)other + 184);
             CopyStringHandle((ATL.CStringT*)((byte*)self + 188), (ATL.CStringT*)((byte*)other + 188));
             *(int*)((nint)self + 192) = *(int*)((nint)other + 192);
@@ -402,31 +402,31 @@ internal partial class Module1
     }
 
 
-    internal static unsafe void kdo(CGpsDate* self, ATL.CStringT* sDD)
+    internal static unsafe void CGpsDate_SetDD(CGpsDate* self, ATL.CStringT* sDD)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sDD);
     }
 
 
-    internal static unsafe void kdq(CGpsDate* self, ATL.CStringT* sMM)
+    internal static unsafe void CGpsDate_SetMM(CGpsDate* self, ATL.CStringT* sMM)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 16), sMM);
     }
 
 
-    internal static unsafe void kds(CGpsDate* self, ATL.CStringT* sYY)
+    internal static unsafe void CGpsDate_SetYY(CGpsDate* self, ATL.CStringT* sYY)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 20), sYY);
     }
 
 
-    internal static unsafe int kdt(CGpsDate* self)
+    internal static unsafe int CGpsDate_GetValid(CGpsDate* self)
     {
         return *(int*)((byte*)self + 24);
     }
 
 
-    internal static unsafe void kdu(CGpsDate* self, int* bValid)
+    internal static unsafe void CGpsDate_SetValid(CGpsDate* self, int* bValid)
     {
         *(int*)((byte*)self + 24) = *bValid;
     }
@@ -437,7 +437,7 @@ internal partial class Module1
     /// latitude, longitude and time comparisons below follow the same pattern.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kdv(CGpsDate* self, CGpsDate* other)
+    internal static unsafe bool CGpsDate_Equals(CGpsDate* self, CGpsDate* other)
     {
         var equal = true;
         if (CompareStrings((ATL.CStringT*)((byte*)self + 12), GetString((ATL.CSimpleStringT*)((byte*)other + 12))) != 0)
@@ -461,13 +461,13 @@ internal partial class Module1
 
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kdw(CGpsDate* self, CGpsDate* other)
+    internal static unsafe bool CGpsDate_NotEquals(CGpsDate* self, CGpsDate* other)
     {
-        return !kdv(self, other);
+        return !CGpsDate_Equals(self, other);
     }
 
 
-    internal static unsafe CGpsDate* kdx(CGpsDate* self, CGpsDate* other)
+    internal static unsafe CGpsDate* CGpsDate_Assign(CGpsDate* self, CGpsDate* other)
     {
         if (self != other)
         {
@@ -480,38 +480,38 @@ internal partial class Module1
     }
 
 
-    internal static unsafe void keb(CGpsLatitude* self, ATL.CStringT* sDD)
+    internal static unsafe void CGpsLatitude_SetDD(CGpsLatitude* self, ATL.CStringT* sDD)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sDD);
     }
 
 
-    internal static unsafe void ked(CGpsLatitude* self, ATL.CStringT* sMM)
+    internal static unsafe void CGpsLatitude_SetMM(CGpsLatitude* self, ATL.CStringT* sMM)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 16), sMM);
     }
 
 
-    internal static unsafe void kef(CGpsLatitude* self, ATL.CStringT* sCardinalPoint)
+    internal static unsafe void CGpsLatitude_SetCardinalPoint(CGpsLatitude* self, ATL.CStringT* sCardinalPoint)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 20), sCardinalPoint);
     }
 
 
-    internal static unsafe int keg(CGpsLatitude* self)
+    internal static unsafe int CGpsLatitude_GetValid(CGpsLatitude* self)
     {
         return *(int*)((byte*)self + 24);
     }
 
 
-    internal static unsafe void keh(CGpsLatitude* self, int* bValid)
+    internal static unsafe void CGpsLatitude_SetValid(CGpsLatitude* self, int* bValid)
     {
         *(int*)((byte*)self + 24) = *bValid;
     }
 
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kei(CGpsLatitude* self, CGpsLatitude* other)
+    internal static unsafe bool CGpsLatitude_Equals(CGpsLatitude* self, CGpsLatitude* other)
     {
         var equal = true;
         if (CompareStrings((ATL.CStringT*)((byte*)self + 12), GetString((ATL.CSimpleStringT*)((byte*)other + 12))) != 0)
@@ -535,13 +535,13 @@ internal partial class Module1
 
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kej(CGpsLatitude* self, CGpsLatitude* other)
+    internal static unsafe bool CGpsLatitude_NotEquals(CGpsLatitude* self, CGpsLatitude* other)
     {
-        return !kei(self, other);
+        return !CGpsLatitude_Equals(self, other);
     }
 
 
-    internal static unsafe CGpsLatitude* kek(CGpsLatitude* self, CGpsLatitude* other)
+    internal static unsafe CGpsLatitude* CGpsLatitude_Assign(CGpsLatitude* self, CGpsLatitude* other)
     {
         if (self != other)
         {
@@ -554,38 +554,38 @@ internal partial class Module1
     }
 
 
-    internal static unsafe void keo(CGpsLongitude* self, ATL.CStringT* sDDD)
+    internal static unsafe void CGpsLongitude_SetDDD(CGpsLongitude* self, ATL.CStringT* sDDD)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sDDD);
     }
 
 
-    internal static unsafe void keq(CGpsLongitude* self, ATL.CStringT* sMM)
+    internal static unsafe void CGpsLongitude_SetMM(CGpsLongitude* self, ATL.CStringT* sMM)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 16), sMM);
     }
 
 
-    internal static unsafe void kes(CGpsLongitude* self, ATL.CStringT* sCardinalPoint)
+    internal static unsafe void CGpsLongitude_SetCardinalPoint(CGpsLongitude* self, ATL.CStringT* sCardinalPoint)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 20), sCardinalPoint);
     }
 
 
-    internal static unsafe int ket(CGpsLongitude* self)
+    internal static unsafe int CGpsLongitude_GetValid(CGpsLongitude* self)
     {
         return *(int*)((byte*)self + 24);
     }
 
 
-    internal static unsafe void keu(CGpsLongitude* self, int* bValid)
+    internal static unsafe void CGpsLongitude_SetValid(CGpsLongitude* self, int* bValid)
     {
         *(int*)((byte*)self + 24) = *bValid;
     }
 
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kev(CGpsLongitude* self, CGpsLongitude* other)
+    internal static unsafe bool CGpsLongitude_Equals(CGpsLongitude* self, CGpsLongitude* other)
     {
         var equal = true;
         if (CompareStrings((ATL.CStringT*)((byte*)self + 12), GetString((ATL.CSimpleStringT*)((byte*)other + 12))) != 0)
@@ -609,13 +609,13 @@ internal partial class Module1
 
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kew(CGpsLongitude* self, CGpsLongitude* other)
+    internal static unsafe bool CGpsLongitude_NotEquals(CGpsLongitude* self, CGpsLongitude* other)
     {
-        return !kev(self, other);
+        return !CGpsLongitude_Equals(self, other);
     }
 
 
-    internal static unsafe CGpsLongitude* kex(CGpsLongitude* self, CGpsLongitude* other)
+    internal static unsafe CGpsLongitude* CGpsLongitude_Assign(CGpsLongitude* self, CGpsLongitude* other)
     {
         if (self != other)
         {
@@ -631,21 +631,21 @@ internal partial class Module1
     /// <summary>
     /// Clears the position's valid flag, then resets the latitude at +12 and the longitude at +40.
     /// </summary>
-    internal static unsafe void kez(CGpsPosition* self)
+    internal static unsafe void CGpsPosition_Reset(CGpsPosition* self)
     {
         *(int*)((byte*)self + 68) = 0;
-        kdz((CGpsLatitude*)((byte*)self + 12));
-        kem((CGpsLongitude*)((byte*)self + 40));
+        CGpsLatitude_Reset((CGpsLatitude*)((byte*)self + 12));
+        CGpsLongitude_Reset((CGpsLongitude*)((byte*)self + 40));
     }
 
 
-    internal static unsafe int kfc(CGpsPosition* self)
+    internal static unsafe int CGpsPosition_GetValid(CGpsPosition* self)
     {
         return *(int*)((byte*)self + 68);
     }
 
 
-    internal static unsafe void kfd(CGpsPosition* self, int* bValid)
+    internal static unsafe void CGpsPosition_SetValid(CGpsPosition* self, int* bValid)
     {
         *(int*)((byte*)self + 68) = *bValid;
     }
@@ -655,14 +655,14 @@ internal partial class Module1
     /// Positions are equal when latitude, longitude and the valid flag at +68 all match.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kfe(CGpsPosition* self, CGpsPosition* other)
+    internal static unsafe bool CGpsPosition_Equals(CGpsPosition* self, CGpsPosition* other)
     {
         var equal = true;
-        if (kej((CGpsLatitude*)((byte*)self + 12), (CGpsLatitude*)((byte*)other + 12)))
+        if (CGpsLatitude_NotEquals((CGpsLatitude*)((byte*)self + 12), (CGpsLatitude*)((byte*)other + 12)))
         {
             equal = false;
         }
-        else if (kew((CGpsLongitude*)((byte*)self + 40), (CGpsLongitude*)((byte*)other + 40)))
+        else if (CGpsLongitude_NotEquals((CGpsLongitude*)((byte*)self + 40), (CGpsLongitude*)((byte*)other + 40)))
         {
             equal = false;
         }
@@ -675,56 +675,56 @@ internal partial class Module1
 
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kff(CGpsPosition* self, CGpsPosition* other)
+    internal static unsafe bool CGpsPosition_NotEquals(CGpsPosition* self, CGpsPosition* other)
     {
-        return !kfe(self, other);
+        return !CGpsPosition_Equals(self, other);
     }
 
 
-    internal static unsafe CGpsPosition* kfg(CGpsPosition* self, CGpsPosition* other)
+    internal static unsafe CGpsPosition* CGpsPosition_Assign(CGpsPosition* self, CGpsPosition* other)
     {
         if (self != other)
         {
-            kek((CGpsLatitude*)((byte*)self + 12), (CGpsLatitude*)((byte*)other + 12));
-            kex((CGpsLongitude*)((byte*)self + 40), (CGpsLongitude*)((byte*)other + 40));
+            CGpsLatitude_Assign((CGpsLatitude*)((byte*)self + 12), (CGpsLatitude*)((byte*)other + 12));
+            CGpsLongitude_Assign((CGpsLongitude*)((byte*)self + 40), (CGpsLongitude*)((byte*)other + 40));
             *(int*)((nint)self + 68) = *(int*)((nint)other + 68);
         }
         return self;
     }
 
 
-    internal static unsafe void kfk(CGpsTime* self, ATL.CStringT* sHH)
+    internal static unsafe void CGpsTime_SetHH(CGpsTime* self, ATL.CStringT* sHH)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sHH);
     }
 
 
-    internal static unsafe void kfm(CGpsTime* self, ATL.CStringT* sMM)
+    internal static unsafe void CGpsTime_SetMM(CGpsTime* self, ATL.CStringT* sMM)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 16), sMM);
     }
 
 
-    internal static unsafe void kfo(CGpsTime* self, ATL.CStringT* sSS)
+    internal static unsafe void CGpsTime_SetSS(CGpsTime* self, ATL.CStringT* sSS)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 20), sSS);
     }
 
 
-    internal static unsafe int kfp(CGpsTime* self)
+    internal static unsafe int CGpsTime_GetValid(CGpsTime* self)
     {
         return *(int*)((byte*)self + 24);
     }
 
 
-    internal static unsafe void kfq(CGpsTime* self, int* bValid)
+    internal static unsafe void CGpsTime_SetValid(CGpsTime* self, int* bValid)
     {
         *(int*)((byte*)self + 24) = *bValid;
     }
 
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kfr(CGpsTime* self, CGpsTime* other)
+    internal static unsafe bool CGpsTime_Equals(CGpsTime* self, CGpsTime* other)
     {
         var equal = true;
         if (CompareStrings((ATL.CStringT*)((byte*)self + 12), GetString((ATL.CSimpleStringT*)((byte*)other + 12))) != 0)
@@ -748,13 +748,13 @@ internal partial class Module1
 
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kfs(CGpsTime* self, CGpsTime* other)
+    internal static unsafe bool CGpsTime_NotEquals(CGpsTime* self, CGpsTime* other)
     {
-        return !kfr(self, other);
+        return !CGpsTime_Equals(self, other);
     }
 
 
-    internal static unsafe CGpsTime* kft(CGpsTime* self, CGpsTime* other)
+    internal static unsafe CGpsTime* CGpsTime_Assign(CGpsTime* self, CGpsTime* other)
     {
         if (self != other)
         {
@@ -767,25 +767,25 @@ internal partial class Module1
     }
 
 
-    internal static unsafe void kfx(CSpeed* self, ATL.CStringT* sValue)
+    internal static unsafe void CSpeed_SetValue(CSpeed* self, ATL.CStringT* sValue)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sValue);
     }
 
 
-    internal static unsafe void kfy(CSpeed* self, ATL.CStringT* sUnitOfMeasurement)
+    internal static unsafe void CSpeed_SetUnitOfMeasurement(CSpeed* self, ATL.CStringT* sUnitOfMeasurement)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 16), sUnitOfMeasurement);
     }
 
 
-    internal static unsafe int kfz(CSpeed* self)
+    internal static unsafe int CSpeed_GetValid(CSpeed* self)
     {
         return *(int*)((byte*)self + 20);
     }
 
 
-    internal static unsafe void kga(CSpeed* self, int* bValid)
+    internal static unsafe void CSpeed_SetValid(CSpeed* self, int* bValid)
     {
         *(int*)((byte*)self + 20) = *bValid;
     }
@@ -795,7 +795,7 @@ internal partial class Module1
     /// Speeds are equal when the value string, the unit string and the valid flag all match.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kgb(CSpeed* self, CSpeed* other)
+    internal static unsafe bool CSpeed_Equals(CSpeed* self, CSpeed* other)
     {
         var equal = true;
         if (CompareStrings((ATL.CStringT*)((byte*)self + 12), GetString((ATL.CSimpleStringT*)((byte*)other + 12))) != 0)
@@ -815,13 +815,13 @@ internal partial class Module1
 
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool kgc(CSpeed* self, CSpeed* other)
+    internal static unsafe bool CSpeed_NotEquals(CSpeed* self, CSpeed* other)
     {
-        return !kgb(self, other);
+        return !CSpeed_Equals(self, other);
     }
 
 
-    internal static unsafe CSpeed* kgd(CSpeed* self, CSpeed* other)
+    internal static unsafe CSpeed* CSpeed_Assign(CSpeed* self, CSpeed* other)
     {
         if (self != other)
         {
@@ -837,7 +837,7 @@ internal partial class Module1
     /// Creates a 168-byte status bar for MFC dynamic creation. If construction throws, the raw
     /// memory is released through the unwind helper. A failed allocation returns null.
     /// </summary>
-    internal static unsafe CObject* kge()
+    internal static unsafe CObject* StatusBar_CreateObject()
     {
         var statusBar = (CSeasStatusBar*)@new(168u);
         var constructed = false;
@@ -850,7 +850,7 @@ internal partial class Module1
             }
             else
             {
-                result = kgl(statusBar);
+                result = StatusBar_CSeasStatusBar(statusBar);
             }
             constructed = true;
         }
@@ -865,25 +865,25 @@ internal partial class Module1
     }
 
 
-    internal static unsafe CRuntimeClass* kgf()
+    internal static unsafe CRuntimeClass* StatusBar_GetRuntimeClass()
     {
-        return mnd();
+        return StatusBar_RuntimeClass();
     }
 
 
-    internal static unsafe AFX_MSGMAP* kgh(CSeasStatusBar* self)
+    internal static unsafe AFX_MSGMAP* StatusBar_GetMessageMap(CSeasStatusBar* self)
     {
-        return kgi();
+        return StatusBar_MessageMap();
     }
 
 
-    internal static unsafe AFX_MSGMAP* kgv(CMACAddrEdit* self)
+    internal static unsafe AFX_MSGMAP* MacAddrEdit_GetMessageMap(CMACAddrEdit* self)
     {
-        return kgw();
+        return MacAddrEdit_MessageMap();
     }
 
 
-    internal static unsafe void kgy(CMACAddrEdit* self)
+    internal static unsafe void MacAddrEdit_OnDefault(CMACAddrEdit* self)
     {
         WindowDefault((CWnd*)self);
     }
@@ -892,9 +892,9 @@ internal partial class Module1
     /// <summary>
     /// Key-down handler. Key code 45 is swallowed. Key code 17 sets the flag at +108 that later
     /// keys check. Key code 46 sends message 768, which the window procedure below handles with
-    /// khe.
+    /// MacAddrEdit_Clear.
     /// </summary>
-    internal static unsafe void kgz(CMACAddrEdit* self, uint nChar, uint nRepCnt, uint nFlags)
+    internal static unsafe void MacAddrEdit_OnKeyDown(CMACAddrEdit* self, uint nChar, uint nRepCnt, uint nFlags)
     {
         if (nChar == 45)
         {
@@ -937,7 +937,7 @@ internal partial class Module1
     /// <summary>
     /// Key 17 going up clears the flag, so later letter keys go to normal input.
     /// </summary>
-    internal static unsafe void kha(CMACAddrEdit* self, uint nChar, uint nRepCnt, uint nFlags)
+    internal static unsafe void MacAddrEdit_OnKeyUp(CMACAddrEdit* self, uint nChar, uint nRepCnt, uint nFlags)
     {
         if (nChar == 17)
         {
@@ -948,27 +948,27 @@ internal partial class Module1
 
 
     /// <summary>
-    /// Clipboard messages are routed here: 768 and 771 go to khe, 770 goes to khd, and return 0.
+    /// Clipboard messages are routed here: 768 and 771 go to MacAddrEdit_Clear, 770 goes to MacAddrEdit_Paste, and return 0.
     /// All other messages go to the base window procedure.
     /// </summary>
-    internal static unsafe int khb(CMACAddrEdit* self, uint message, uint wParam, int lParam)
+    internal static unsafe int MacAddrEdit_WindowProc(CMACAddrEdit* self, uint message, uint wParam, int lParam)
     {
         int result = 0;
         switch (message)
         {
             case 768u:
             {
-                khe(self);
+                MacAddrEdit_Clear(self);
                 break;
             }
             case 771u:
             {
-                khe(self);
+                MacAddrEdit_Clear(self);
                 break;
             }
             case 770u:
             {
-                khd(self);
+                MacAddrEdit_Paste(self);
                 break;
             }
             default:
@@ -986,7 +986,7 @@ internal partial class Module1
     /// turned off, and when it is disabled, read-only is turned on. The edit control itself always
     /// stays enabled.
     /// </summary>
-    internal static unsafe void khk(CMyComboBox* self, int bEnable)
+    internal static unsafe void MyComboBox_EnableWindow(CMyComboBox* self, int bEnable)
     {
         WindowDefault((CWnd*)self);
         // Command 5 is GW_CHILD, so this gets the combo's first child window, the edit box. It is
@@ -1005,15 +1005,15 @@ internal partial class Module1
     }
 
 
-    internal static unsafe CRuntimeClass* kho()
+    internal static unsafe CRuntimeClass* MyComboBox_GetRuntimeClass()
     {
-        return mnr();
+        return MyComboBox_RuntimeClass();
     }
 
 
-    internal static unsafe AFX_MSGMAP* kht(CMyDateTimeCtrl* self)
+    internal static unsafe AFX_MSGMAP* MyDateTimeCtrl_GetMessageMap(CMyDateTimeCtrl* self)
     {
-        return khu();
+        return MyDateTimeCtrl_MessageMap();
     }
 
 
@@ -1021,15 +1021,15 @@ internal partial class Module1
     /// Sets the enabled state along with the matching system color: 30 when disabled, 5 when
     /// enabled.
     /// </summary>
-    internal static unsafe void khx(CMyDateTimeCtrl* self, int bEnable)
+    internal static unsafe void MyDateTimeCtrl_EnableWindow(CMyDateTimeCtrl* self, int bEnable)
     {
         if (bEnable == 0)
         {
-            khv(self, 0, GetSysColor(30));
+            MyDateTimeCtrl_SetEnabledColor(self, 0, GetSysColor(30));
         }
         else
         {
-            khv(self, 1, GetSysColor(5));
+            MyDateTimeCtrl_SetEnabledColor(self, 1, GetSysColor(5));
         }
     }
 
@@ -1038,7 +1038,7 @@ internal partial class Module1
     /// Keeps a copy of the format at +96 before sending message 4101 to the control, then returns
     /// the result of the send.
     /// </summary>
-    internal static unsafe int khz(CMyDateTimeCtrl* self, sbyte* pstrFormat)
+    internal static unsafe int MyDateTimeCtrl_SetFormat(CMyDateTimeCtrl* self, sbyte* pstrFormat)
     {
         SetStringText((ATL.CStringT*)((byte*)self + 96), new string(pstrFormat));
         return SendMessageA(*(int*)((byte*)self + 32), 4101u, 0u, pstrFormat);
@@ -1050,7 +1050,7 @@ internal partial class Module1
     /// head is at self. The returned pointer is just past the header. For 100 bytes requested, 108
     /// are allocated and the caller gets node + 8.
     /// </summary>
-    internal static unsafe void* kid(ATL._ATL_SAFE_ALLOCA_IMPL.bl* self, uint nRequestedSize)
+    internal static unsafe void* CAtlSafeAllocBufferManager_Allocate(ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager* self, uint nRequestedSize)
     {
         uint num = 0u;
         // Guards against unsigned overflow when adding the 8-byte header. If it would overflow,
@@ -1063,7 +1063,7 @@ internal partial class Module1
         {
             AtlThrow(-2147024809);
         }
-        var node = (ATL._ATL_SAFE_ALLOCA_IMPL.bl.CAtlSafeAllocBufferNode*)malloc(num);
+        var node = (ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager.CAtlSafeAllocBufferNode*)malloc(num);
         // An allocation failure returns null and leaves the list unchanged.
         if (node == null)
         {
@@ -1080,7 +1080,7 @@ internal partial class Module1
     /// write the result. For example, 0xFFFFFFF0 plus 0x20 fails, while 10 plus 20 writes 30 and
     /// returns 0.
     /// </summary>
-    internal static unsafe int kif(uint* ptResult, uint tLeft, uint tRight)
+    internal static unsafe int AtlAdd(uint* ptResult, uint tLeft, uint tRight)
     {
         if (uint.MaxValue - tLeft < tRight)
         {
@@ -1091,38 +1091,38 @@ internal partial class Module1
     }
 
 
-    internal static unsafe void kik(CAdminInfoDecoder* self, ATL.CStringT* sAdminInfoString)
+    internal static unsafe void CAdminInfoDecoder_SetAdminInfoString(CAdminInfoDecoder* self, ATL.CStringT* sAdminInfoString)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)self + 12), sAdminInfoString);
     }
 
 
-    internal static unsafe int kiy(CXbtDataManager* self)
+    internal static unsafe int XbtDataManager_GetDataType(CXbtDataManager* self)
     {
-        return kor((JJVV*)((byte*)self + 16));
+        return JJVV_GetDataType((JJVV*)((byte*)self + 16));
     }
 
 
-    internal static unsafe void kiz(CXbtDataManager* self, int* iDataType)
+    internal static unsafe void XbtDataManager_SetDataType(CXbtDataManager* self, int* iDataType)
     {
-        koj((JJVV*)((byte*)self + 16), *iDataType);
+        JJVV_SetDataType((JJVV*)((byte*)self + 16), *iDataType);
     }
 
 
     /// <summary>
     /// Checks the message only for data types 2 and 3. Any other type counts as valid.
     /// </summary>
-    internal static unsafe int kjv(CXbtDataManager* self)
+    internal static unsafe int XbtDataManager_IsMessageValid(CXbtDataManager* self)
     {
         var message = (JJVV*)((byte*)self + 16);
         var valid = 1;
-        if (kor(message) == 2)
+        if (JJVV_GetDataType(message) == 2)
         {
-            valid = kpm(message) ? 1 : 0;
+            valid = JJVV_AreDepthsValid(message) ? 1 : 0;
         }
-        else if (kor(message) == 3)
+        else if (JJVV_GetDataType(message) == 3)
         {
-            valid = kpr(message) ? 1 : 0;
+            valid = JJVV_AreTemperaturesValid(message) ? 1 : 0;
         }
         return valid;
     }
@@ -1132,27 +1132,27 @@ internal partial class Module1
     /// Lowest value in the message. It returns 0 when the message is empty or its data type is not
     /// 1.
     /// </summary>
-    internal static unsafe float kjx(CXbtDataManager* self)
+    internal static unsafe float XbtDataManager_GetMinimumValue(CXbtDataManager* self)
     {
         var message = (JJVV*)((byte*)self + 16);
         float minimum = default;
-        if (kpl(message) > 0 && kor(message) == 1)
+        if (JJVV_GetNumberOfValues(message) > 0 && JJVV_GetDataType(message) == 1)
         {
-            minimum = kpd(message, 0);
+            minimum = JJVV_GetValue(message, 0);
             var index = 1;
-            if (1 < kpl(message))
+            if (1 < JJVV_GetNumberOfValues(message))
             {
                 do
                 {
-                    // A strict comparison keeps the first of equal values. A NaN from kpd never
+                    // A strict comparison keeps the first of equal values. A NaN from JJVV_GetValue never
                     // replaces the minimum, but a NaN at index 0 stays the result.
-                    if (minimum > kpd(message, index))
+                    if (minimum > JJVV_GetValue(message, index))
                     {
-                        minimum = kpd(message, index);
+                        minimum = JJVV_GetValue(message, index);
                     }
                     index++;
                 }
-                while (index < kpl(message));
+                while (index < JJVV_GetNumberOfValues(message));
             }
         }
         return minimum;
@@ -1163,25 +1163,25 @@ internal partial class Module1
     /// Highest value in the message. It returns 0 when the message is empty or its data type is not
     /// 1, so an all-negative record still gives its real maximum.
     /// </summary>
-    internal static unsafe float kjy(CXbtDataManager* self)
+    internal static unsafe float XbtDataManager_GetMaximumValue(CXbtDataManager* self)
     {
         var message = (JJVV*)((byte*)self + 16);
         float maximum = default;
-        if (kpl(message) > 0 && kor(message) == 1)
+        if (JJVV_GetNumberOfValues(message) > 0 && JJVV_GetDataType(message) == 1)
         {
-            maximum = kpd(message, 0);
+            maximum = JJVV_GetValue(message, 0);
             var index = 1;
-            if (1 < kpl(message))
+            if (1 < JJVV_GetNumberOfValues(message))
             {
                 do
                 {
-                    if (maximum < kpd(message, index))
+                    if (maximum < JJVV_GetValue(message, index))
                     {
-                        maximum = kpd(message, index);
+                        maximum = JJVV_GetValue(message, index);
                     }
                     index++;
                 }
-                while (index < kpl(message));
+                while (index < JJVV_GetNumberOfValues(message));
             }
         }
         return maximum;

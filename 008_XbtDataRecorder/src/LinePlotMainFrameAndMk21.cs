@@ -377,7 +377,7 @@ internal partial class Module1
 
     internal static unsafe void MainFrame_SetStatusBarTime(CMainFrame* b, ATL.CTime* tTime)
     {
-        kgo((CSeasStatusBar*)((byte*)b + 232), tTime);
+        StatusBar_SetTime((CSeasStatusBar*)((byte*)b + 232), tTime);
     }
 
     internal static unsafe void hjp(CMainFrame* b)

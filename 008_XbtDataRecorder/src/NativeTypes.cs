@@ -241,20 +241,6 @@ internal struct CGpsData
 {
 }
 
-/// <summary>A const CSpeed&amp; as passed by reference.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 24)]
-[NativeCppClass]
-internal struct iw
-{
-}
-
-/// <summary>A const CCourse&amp; as passed by reference.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 20)]
-[NativeCppClass]
-internal struct ix
-{
-}
-
 /// <summary>The digital I/O box of the SIO autolauncher; the sea state it read at 32.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 36)]
 [NativeCppClass]
@@ -508,7 +494,7 @@ namespace ATL
     /// case flag, the group count and the last parse error.</summary>
     [StructLayout(LayoutKind.Sequential)]
     [NativeCppClass]
-    internal struct qz
+    internal struct CAtlRegExp
     {
         internal int m_pInstructions;
         internal int m_nInstructionCount;
@@ -525,10 +511,10 @@ namespace ATL
         }
     }
 
-    /// <summary>CAtlREMatchContext: its match groups (an rb) first.</summary>
+    /// <summary>CAtlREMatchContext: its match groups (a MatchGroupArray) first.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     [NativeCppClass]
-    internal struct qy
+    internal struct CAtlREMatchContext
     {
         [StructLayout(LayoutKind.Sequential, Size = 8)]
         [NativeCppClass]
@@ -540,14 +526,14 @@ namespace ATL
     /// <summary>The match context's buffers: their data first.</summary>
     [StructLayout(LayoutKind.Sequential)]
     [NativeCppClass]
-    internal struct ra
+    internal struct MatchBuffer
     {
         internal int m_pData;
     }
 
     [StructLayout(LayoutKind.Sequential)]
     [NativeCppClass]
-    internal struct rb
+    internal struct MatchGroupArray
     {
         internal int m_pData;
     }
@@ -555,7 +541,7 @@ namespace ATL
     /// <summary>CAtlArray of pointers: data, size, capacity, grow step.</summary>
     [StructLayout(LayoutKind.Sequential)]
     [NativeCppClass]
-    internal struct rc
+    internal struct PointerArray
     {
         internal int m_pData;
         internal int m_nSize;
@@ -563,10 +549,10 @@ namespace ATL
         internal int m_nGrowBy;
     }
 
-    /// <summary>CAtlArray of 8-byte instructions, laid out as rc.</summary>
+    /// <summary>CAtlArray of 8-byte instructions, laid out as PointerArray.</summary>
     [StructLayout(LayoutKind.Sequential)]
     [NativeCppClass]
-    internal struct rd
+    internal struct InstructionArray
     {
         internal int m_pData;
         internal int m_nSize;
@@ -579,7 +565,7 @@ namespace ATL
         /// <summary>CAtlSafeAllocBufferManager: the head of its list of blocks.</summary>
         [StructLayout(LayoutKind.Sequential, Size = 4)]
         [NativeCppClass]
-        internal struct bl
+        internal struct CAtlSafeAllocBufferManager
         {
             /// <summary>A block: the next block at 0, the data from 8.</summary>
             [StructLayout(LayoutKind.Sequential, Size = 8)]

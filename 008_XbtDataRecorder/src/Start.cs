@@ -98,7 +98,7 @@ internal unsafe partial class Module1
     /// and the frame's one-second timer.</summary>
     internal static int OnCreateMainFrame(CMainFrame* frame, tagCREATESTRUCTA* lpCreateStruct)
     {
-        CSeasStatusBar* bar = kgl((CSeasStatusBar*)((nint)frame + 232));
+        CSeasStatusBar* bar = StatusBar_CSeasStatusBar((CSeasStatusBar*)((nint)frame + 232));
         AttachNewWindow(bar, *(int*)((nint)frame + 32), 59393, "");
         OnTimerMainFrame(frame);
         SetTimer(*(int*)((nint)frame + 32), 1u, 1000u, null);
