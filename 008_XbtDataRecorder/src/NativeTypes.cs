@@ -332,7 +332,7 @@ namespace std
     }
 }
 
-/// <summary>The TransmissionSetupDlg_GetBaseClass file: its sections are 72 bytes, three string vectors at 0, 24 and 48.</summary>
+/// <summary>The ini file: its sections are 72 bytes, three string vectors at 0, 24 and 48.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 116)]
 [NativeCppClass]
 internal struct CIniFile

@@ -188,7 +188,7 @@ internal unsafe partial class Module1
 
     // ---- std::vector storage ----
 
-    /// <summary>A section of the TransmissionSetupDlg_GetBaseClass file: its three string vectors go.</summary>
+    /// <summary>A section of the ini file: its three string vectors go.</summary>
     internal static void DestroySection(CIniFile.section* section)
     {
         for (int offset = 0; offset < 72; offset += 24)
