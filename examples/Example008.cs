@@ -103,7 +103,7 @@ static unsafe class Example008
     Console.WriteLine("== Probe, profile plot, archive and MK21");
     double ohms = 10000.0;
     Console.WriteLine($"probe at 10000 ohm: {Module1.ResistanceToTemperature(&ohms):F2} C");
-    var view = Module1.jev((part008::CXbtDataRecorderView*) Module1.@new(6696u));
+    var view = Module1.View_CXbtDataRecorderView((part008::CXbtDataRecorderView*) Module1.@new(6696u));
     var doc = (part008::CXbtDataRecorderDoc*) Module1.Doc_CreateObject();
     *(part008::CXbtDataRecorderDoc**) ((byte*) view + 84) = doc;
     foreach (string name in new[] { "D0001", "D0002" })
@@ -116,7 +116,7 @@ static unsafe class Example008
       *(int*) ((byte*) drop + 8) = 2;
       Module1.ProfileVectorPushBack(Module1.Doc_GetProfiles(doc), drop);
     }
-    Module1.jkt(view);
+    Module1.View_ShowProfiles(view);
     var plot = *(part008::CLinePlot**) ((byte*) view + 260);
     float* axes = (float*) ((byte*) plot + 132);
     Console.WriteLine($"plot: {Module1.CLinePlot_GetNumberOfSeries(plot)} series, second '{Module1.GetStringText(Module1.CLinePlot_GetData(plot, 1))}', X axis {axes[0]}..{axes[1]} ticks every {axes[4]}, Y axis {axes[2]}..{axes[3]} ticks every {axes[5]}, {*(int*) ((byte*) view + 264)} divisions");

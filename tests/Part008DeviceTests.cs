@@ -107,7 +107,7 @@ public unsafe class Part008DeviceTests
       var profiles = Module1.Doc_GetProfiles(doc);
       foreach (string name in new[] { "D0001", "D0002", "D0003" })
         Module1.ProfileVectorPushBack(profiles, Profile(name, 0f, 20.5f, 100f, 12.25f));
-      Module1.iup(doc, 1);
+      Module1.Doc_RemoveProfile(doc, 1);
       Assert.Equal(2, Count(profiles, 12));
       var second = (CProfile*) (*(int*) ((byte*) profiles + 12) + 12);
       Assert.Equal("D0003", Module1.GetStringText(second));
@@ -140,10 +140,10 @@ public unsafe class Part008DeviceTests
     for (int i = 0; i < 120; i++)
       (*(byte**) ((byte*) cards + 4))[i] = (byte) (i * 7);
     var plan = (ListItem*) New(20);
-    Module1.ilk(plan, 2, -1);
+    Module1.TimeDropPlanList_SetSize(plan, 2, -1);
     *(int*) (*(int*) ((byte*) plan + 4) + 12) = 1234;
     var times = (TimeListItem*) New(20);
-    Module1.ilm(times, 1, -1);
+    Module1.TimeList_SetSize(times, 1, -1);
     **(long**) ((byte*) times + 4) = 1765627200L;
 
     var stream = new MemoryStream();
@@ -175,14 +175,14 @@ public unsafe class Part008DeviceTests
   [Fact]
   public void PlotTakesSeriesScalesItsAxesAndRemovesTheSelectedProfile()
   {
-    var view = Module1.jev((CXbtDataRecorderView*) Module1.@new(6696u));
+    var view = Module1.View_CXbtDataRecorderView((CXbtDataRecorderView*) Module1.@new(6696u));
     var doc = (CXbtDataRecorderDoc*) Module1.Doc_CreateObject();
     *(CXbtDataRecorderDoc**) ((byte*) view + 84) = doc;
     var plot = *(CLinePlot**) ((byte*) view + 260);
     foreach (string name in new[] { "D0001", "D0002", "D0003" })
       Module1.ProfileVectorPushBack(Module1.Doc_GetProfiles(doc), Profile(name, 0f, 20f, 500f, 8f));
 
-    Module1.jkt(view);
+    Module1.View_ShowProfiles(view);
     Assert.Equal(3, Module1.CLinePlot_GetNumberOfSeries(plot));
     var series = Module1.CLinePlot_GetData(plot, 2);
     Assert.Equal("D0003", Module1.GetStringText(series));

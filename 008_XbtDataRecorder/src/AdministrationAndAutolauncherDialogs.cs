@@ -46,7 +46,7 @@ internal partial class Module1 {
         DDX_Control(pDX, 1367, &b->mEditWaitLabel);
         DDX_Control(pDX, 1368, &b->mEditWait);
     }
-    internal static unsafe AFX_MSGMAP* GetMessageMap(CAddDropNotesDlg* b) => fwq();
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CAddDropNotesDlg* b) => AddDropNotesDlg_MessageMap();
     internal static unsafe void SetWaitCount(CAddDropNotesDlg* b, int iWaitCount) {
         b->miWaitCount = iWaitCount;
     }
@@ -126,7 +126,7 @@ internal partial class Module1 {
         if (_Capacity > 153391689) {
             ThrowVectorTooLong();
         }
-        var p = fyv(&b->_Alval, _Capacity);
+        var p = AllocatorAllocate(&b->_Alval, _Capacity);
         b->_Myfirst = p;
         b->_Mylast = p;
         // Capacity end is set while last equals first: storage is reserved but holds no elements
@@ -190,7 +190,7 @@ internal partial class Module1 {
         if (_Capacity > 59652323) {
             ThrowVectorTooLong();
         }
-        var p = fyz(&b->_Alval, _Capacity);
+        var p = AllocatorAllocate(&b->_Alval, _Capacity);
         b->_Myfirst = p;
         b->_Mylast = p;
         b->_Myend = p + (int)_Capacity;
@@ -298,14 +298,14 @@ internal partial class Module1 {
         DDX_Control(pDX, 1012, &b->mEditAutolauncherModemNumber);
         DDX_Text(pDX, 1012, &b->mstrAutolauncherModemNumber);
     }
-    internal static unsafe AFX_MSGMAP* GetMessageMap(CAdministrationDlg* b) => gae();
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CAdministrationDlg* b) => AdministrationDlg_MessageMap();
     internal static unsafe int OnInitDialog(CAdministrationDlg* b) {
         DialogOnInitDialog((CDialog*)b);
-        gac(b);
-        gab(b);
+        AdministrationDlg_ShowUnboundValues(b);
+        AdministrationDlg_EnableModemNumber(b);
         // The standard idle abort time box is read-only when this check returns 0 and editable
         // otherwise.
-        if (gaf(b) == 0) {
+        if (AdministrationDlg_CanEditIdleAbortTime(b) == 0) {
             EnableWindow(&b->mEditStandardIdleDataAbortTime, 0);
         } else {
             EnableWindow(&b->mEditStandardIdleDataAbortTime, 1);
@@ -330,7 +330,7 @@ internal partial class Module1 {
         // for a window that was created.
         if (WindowDefault((CWnd*)b) == -1)
             return -1;
-        fzz(b);
+        AdministrationDlg_LoadValues(b);
         return 0;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
@@ -446,7 +446,7 @@ internal partial class Module1 {
         DDX_Control(pDX, 1123, &b->mButtonExecute);
         DDX_Control(pDX, 2, &b->mButtonClose);
     }
-    internal static unsafe AFX_MSGMAP* GetMessageMap(CIxvedorAutolauncherDiagnosticDlg* b) => gcv();
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CIxvedorAutolauncherDiagnosticDlg* b) => IxvedorDiagnosticDlg_MessageMap();
     internal static unsafe void OnExecute(CIxvedorAutolauncherDiagnosticDlg* b) {
         // Controls are read into members (save flag 1) before the selection is used.
         UpdateData((CWnd*)b, 1);
@@ -558,7 +558,7 @@ internal partial class Module1 {
         // validation when data is saved.
         DDX_Text(pDX, 1204, &b->miNumExtraTextLinesInErrorMessageFromAutolauncher);
     }
-    internal static unsafe AFX_MSGMAP* GetMessageMap(CAutolauncherSetupDlg* b) => ggf();
+    internal static unsafe AFX_MSGMAP* GetMessageMap(CAutolauncherSetupDlg* b) => AutolauncherSetupDlg_MessageMap();
     internal static unsafe CRuntimeClass* GetSetupSheetBaseClass() => PropertySheetRuntimeClass();
     internal static unsafe CAutolauncherSetupTab* GetGeneralSetupTab(CAutolauncherSetupSheet* b) => b->mptabGeneralSetup;
     internal static unsafe CAutolauncherSetupTab* GetManualLaunchTab(CAutolauncherSetupSheet* b) => b->mptabManualLaunch;

@@ -33,13 +33,13 @@ internal unsafe partial class Module1
 
     internal static CAddDropNotesDlg* NewAddDropNotesDlg() => NewDialog<CAddDropNotesDlg>((delegate*<CAddDropNotesDlg*, CDataExchange*, void>)&DoDataExchange, null, (delegate*<CAddDropNotesDlg*, AFX_MSGMAP*>)&GetMessageMap);
 
-    internal static AFX_MSGMAP* fwq() => Map(ref s_addDropNotesMap,
+    internal static AFX_MSGMAP* AddDropNotesDlg_MessageMap() => Map(ref s_addDropNotesMap,
         new AFX_MSGMAP_ENTRY(WM_DESTROY, 0, 0, 0, AfxSig_vv, (IntPtr)(delegate*<CAddDropNotesDlg*, void>)&OnDestroy),
         Command(1366, (delegate*<CAddDropNotesDlg*, void>)&OnClearNotes));
 
     internal static CAdministrationDlg* NewAdministrationDlg() => NewDialog<CAdministrationDlg>((delegate*<CAdministrationDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CAdministrationDlg*, int>)&OnInitDialog, (delegate*<CAdministrationDlg*, AFX_MSGMAP*>)&GetMessageMap);
 
-    internal static AFX_MSGMAP* gae() => Map(ref s_administrationMap,
+    internal static AFX_MSGMAP* AdministrationDlg_MessageMap() => Map(ref s_administrationMap,
         new AFX_MSGMAP_ENTRY(WM_CREATE, 0, 0, 0, AfxSig_is, (IntPtr)(delegate*<CAdministrationDlg*, tagCREATESTRUCTA*, int>)&OnCreate),
         Command(1056, (delegate*<CAdministrationDlg*, void>)&OnManualLaunchChanged),
         Command(1, (delegate*<CAdministrationDlg*, void>)&OnAdministrationOk));
@@ -66,7 +66,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>On creation: the members take the Admin values, ready for OnInitDialog to show them.</summary>
-    internal static void fzz(CAdministrationDlg* b)
+    internal static void AdministrationDlg_LoadValues(CAdministrationDlg* b)
     {
         foreach (var (offset, key) in s_administrationKeys)
             SetStringText((byte*)b + offset, GetAdminValue(key));
@@ -75,13 +75,13 @@ internal unsafe partial class Module1
 
     /// <summary>The turbulence data abort time and post-cast delay have controls but no members: they
     /// show the Admin values as they are.</summary>
-    internal static void gac(CAdministrationDlg* b)
+    internal static void AdministrationDlg_ShowUnboundValues(CAdministrationDlg* b)
     {
         GetWindowRecord((int)b->mEditTurbulenceDataAbortTime._hWnd).Text = GetAdminValue("TurbulenceDataAbortTime") ?? "";
         GetWindowRecord((int)b->mEditTurbulencePostCastDelayTime._hWnd).Text = GetAdminValue("TurbulencePostCastDelayTime") ?? "";
     }
 
-    /// <summary>OK: the controls go into the members, then each value that fzz and gac load goes back
+    /// <summary>OK: the controls go into the members, then each value that AdministrationDlg_LoadValues and AdministrationDlg_ShowUnboundValues load goes back
     /// under its key into the app's admin store (CAdminDataProvider::SetValue), and the dialog closes.</summary>
     internal static void OnAdministrationOk(CAdministrationDlg* b)
     {
@@ -97,10 +97,10 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The modem number is only entered for a manual launch.</summary>
-    internal static void gab(CAdministrationDlg* b) => EnableWindow(&b->mEditAutolauncherModemNumber, b->miManualLaunch);
+    internal static void AdministrationDlg_EnableModemNumber(CAdministrationDlg* b) => EnableWindow(&b->mEditAutolauncherModemNumber, b->miManualLaunch);
 
     /// <summary>Nonzero when the standard idle data abort time may be edited: with a manual launch.</summary>
-    internal static int gaf(CAdministrationDlg* b) => b->miManualLaunch;
+    internal static int AdministrationDlg_CanEditIdleAbortTime(CAdministrationDlg* b) => b->miManualLaunch;
 
     internal static CIxvedorAutolauncherDiagnosticDlg* NewIxvedorDiagnosticDlg() => NewDialog<CIxvedorAutolauncherDiagnosticDlg>((delegate*<CIxvedorAutolauncherDiagnosticDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, int>)&OnInitIxvedorDiagnosticDlg, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, AFX_MSGMAP*>)&GetMessageMap);
 
@@ -126,12 +126,12 @@ internal unsafe partial class Module1
         return 1;
     }
 
-    internal static AFX_MSGMAP* gcv() => Map(ref s_ixvedorMap,
+    internal static AFX_MSGMAP* IxvedorDiagnosticDlg_MessageMap() => Map(ref s_ixvedorMap,
         Command(1123, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&OnExecute),
         Command(1127, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&OnStatusChanged, EN_CHANGE),
         Command(1127, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&FocusOpenResponse, EN_MAXTEXT));
 
-    internal static AFX_MSGMAP* ggf() => DialogMessageMap();
+    internal static AFX_MSGMAP* AutolauncherSetupDlg_MessageMap() => DialogMessageMap();
 
     internal static AFX_MSGMAP* NotificationsSetupDlg_MessageMap() => DialogMessageMap();
 

@@ -13,14 +13,14 @@ internal unsafe partial class Module1
     internal unsafe static void Doc_SetWindMeasurementMethod(CXbtDataRecorderDoc* doc, int* iWindMeasurementMethod) { *(int*)((nint)doc + 2300) = *iWindMeasurementMethod; }
     internal unsafe static int Doc_GetRealTime(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2308); }
     internal unsafe static void Doc_SetRealTime(CXbtDataRecorderDoc* doc, int* bRealTime) { *(int*)((nint)doc + 2308) = *bRealTime; }
-    internal unsafe static void isc(FXY1036* elem) { isd((AgencyTableElem*)elem); }
+    internal unsafe static void FXY1036_Destroy(FXY1036* elem) { AgencyTableElem_Destroy((AgencyTableElem*)elem); }
     internal unsafe static void Doc_UnloadMk21(CXbtDataRecorderDoc* doc) { Mk21_Unload(Mk21MessageHandler_GetDllInterface((CMk21MessageHandlerBase*)((nint)doc + 1136))); }
     /// <summary>
     /// The flag at offset 2308 is cleared only when no launch is in progress. During a launch it
     /// keeps its value.
     /// </summary>
     internal unsafe static void Doc_SetDoingLaunch(CXbtDataRecorderDoc* doc, int* bDoingLaunch)
-	{ SetEvent(ihr((CEvent*)((nint)doc + 1160))); if (*bDoingLaunch == 0) { *(int*)((nint)doc + 2308) = 0; } }
+	{ SetEvent(Event_GetHandle((CEvent*)((nint)doc + 1160))); if (*bDoingLaunch == 0) { *(int*)((nint)doc + 2308) = 0; } }
     internal unsafe static int ist(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2364); }
     internal unsafe static int Doc_GetNumberOfAutolaunchers(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2368); }
     internal unsafe static void Doc_SetNumberOfAutolaunchers(CXbtDataRecorderDoc* doc, int* iNumberOfAutolaunchers) { *(int*)((nint)doc + 2368) = *iNumberOfAutolaunchers; }
@@ -74,7 +74,7 @@ internal unsafe partial class Module1
     internal unsafe static void Doc_SetManualLaunch(CXbtDataRecorderDoc* doc, int* bManualLaunch) { *(int*)((nint)doc + 1000) = *bManualLaunch; }
     internal unsafe static int Doc_GetLaunchingInCycle(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 1004); }
     internal unsafe static void Doc_SetLaunchingInCycle(CXbtDataRecorderDoc* doc, int* bLaunchingInCycle) { *(int*)((nint)doc + 1004) = *bLaunchingInCycle; }
-    internal unsafe static int Doc_HasJjvvValues(CXbtDataRecorderDoc* doc) { return JJVV_HasValues((JJVV*)((nint)ihu((XbtDataManagerPtr*)((nint)doc + 2264)) + 16)); }
+    internal unsafe static int Doc_HasJjvvValues(CXbtDataRecorderDoc* doc) { return JJVV_HasValues((JJVV*)((nint)XbtDataManagerPtr_Get((XbtDataManagerPtr*)((nint)doc + 2264)) + 16)); }
     /// <summary>
     /// Allocates a GCHandle with a null target and keeps it as a 32-bit int inside self. Each call
     /// needs exactly one matching GcRootDataTable_Destroy, or the handle stays allocated.
@@ -107,14 +107,14 @@ internal unsafe partial class Module1
 	// The limit keeps _Capacity * 4 bytes within 32 bits. Anything larger goes to ThrowVectorTooLong before any
 	// allocation.
 	if (_Capacity > 1073741823u) { ThrowVectorTooLong(); }
-	float* buffer = jdg((std.nj*)((nint)self + 8), _Capacity); *(int*)((nint)self + 12) = (int)buffer; *(int*)((nint)self + 16) = (int)buffer;
+	float* buffer = AllocatorAllocate((std.nj*)((nint)self + 8), _Capacity); *(int*)((nint)self + 12) = (int)buffer; *(int*)((nint)self + 16) = (int)buffer;
 	*(int*)((nint)self + 20) = (int)((int)_Capacity * 4 + (nint)buffer); return true; }
     internal unsafe static void VectorRelease(std.nd* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
     /// <summary>
     /// Writes *_Val into _Count consecutive floats starting at _Ptr and returns one past the last.
     /// A count of 0 writes nothing and returns _Ptr.
     /// </summary>
-    internal unsafe static float* jcd(std.nd* self, float* _Ptr, uint _Count, float* _Val)
+    internal unsafe static float* UninitializedFill(std.nd* self, float* _Ptr, uint _Count, float* _Val)
 	{ float* current; uint remaining = _Count; current = _Ptr; if (_Count > 0u) { do { *current = *_Val; remaining--; current++; } while (remaining != 0u); }
 	return _Ptr + _Count; }
     /// <summary>
@@ -125,7 +125,7 @@ internal unsafe partial class Module1
     /// Destroys every profile, frees the buffer and nulls all three pointers. A vector that was
     /// never allocated (begin null) only gets its pointers zeroed.
     /// </summary>
-    internal unsafe static void jcl(std.co* self)
+    internal unsafe static void VectorTidy(std.co* self)
 	{ CProfile* current, last; CProfile* first = *(CProfile**)((nint)self + 12); if (first != null) { last = *(CProfile**)((nint)self + 16); current = first; if (current != last) { do { Profile_Destroy(current); current = (CProfile*)((nint)current + 12); } while (current != last); } delete((void*)*(int*)((nint)self + 12)); }
 	*(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
     internal unsafe static void AllocatorDeallocate(std.ns* self, AgencyTable* _Ptr, uint count) { delete((void*)_Ptr); }
@@ -145,30 +145,30 @@ internal unsafe partial class Module1
     /// </summary>
     internal unsafe static CProfile* UninitializedCopyProfiles(CProfile* _First, CProfile* _Last, CProfile* _Dest) { CProfile* source, offset;
 	CProfile* end = (CProfile*)(((nint)_Last - (nint)_First) / 12 * 12 + (nint)_Dest); source = _First; if (_First != _Last) { offset = (CProfile*)((nint)_Dest - (nint)_First); do {
-	ifa((CProfile*)((nint)offset + (nint)source), source); source = (CProfile*)((nint)source + 12); } while (source != _Last); } return end; }
+	Profile_Assign((CProfile*)((nint)offset + (nint)source), source); source = (CProfile*)((nint)source + 12); } while (source != _Last); } return end; }
     /// <summary>
     /// Forward float copy that returns one past the last written element. memmove_s handles
     /// overlapping ranges. An empty range copies nothing.
     /// </summary>
-    internal unsafe static float* jeb(std.nd* self, float* _First, float* _Last, float* _Ptr) { uint count = (uint)(int)((nint)_Last - (nint)_First >> 2); int byteCount = (int)count * 4; float* end = (float*)((nint)byteCount + (nint)_Ptr);
+    internal unsafe static float* UninitializedCopyFloats(std.nd* self, float* _First, float* _Last, float* _Ptr) { uint count = (uint)(int)((nint)_Last - (nint)_First >> 2); int byteCount = (int)count * 4; float* end = (float*)((nint)byteCount + (nint)_Ptr);
 	if (count > 0u) { memmove_s((void*)_Ptr, (uint)byteCount, (void*)_First, (uint)byteCount); } return end; }
     /// <summary>
     /// Backward copy: the range is placed so that it ends at _Dest, and the new start is returned.
     /// For example, 3 floats end at _Dest and start 12 bytes before it.
     /// </summary>
-    internal unsafe static float* jec(float* _First, float* _Last, float* _Dest) { int byteCount; float* start; int count = (int)((nint)_Last - (nint)_First >> 2); byteCount = count * 4; start = (float*)((nint)_Dest - byteCount);
+    internal unsafe static float* CopyFloatsBackward(float* _First, float* _Last, float* _Dest) { int byteCount; float* start; int count = (int)((nint)_Last - (nint)_First >> 2); byteCount = count * 4; start = (float*)((nint)_Dest - byteCount);
 	if (count > 0) { memmove_s((void*)start, (uint)byteCount, (void*)_First, (uint)byteCount); } return start; }
     internal unsafe static HICON__* jei(CWnd* wnd) { return (HICON__*)WindowDefault(wnd); }
-    internal unsafe static HBITMAP__* jej(CStatic* control) { return (HBITMAP__*)SendMessageA(*(int*)((nint)control + 32), 371u, 0u, 0); }
-    internal unsafe static int jek(CFormView* view, tagVARIANT varChild, IDispatch** ppdispChild) { return WndGetAccessibleChild((CWnd*)view, varChild, ppdispChild); }
-    internal unsafe static int jel(CFormView* view, int* pcountChildren) { *pcountChildren = WndGetAccessibleChildCount((CWnd*)view); return 0; }
-    internal unsafe static int jem(CFormView* view, tagVARIANT varChild, char** pszName) { return WndGetAccessibleName((CWnd*)view, varChild, pszName); }
-    internal unsafe static int jen(CFormView* view, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild) { return WndGetAccessibleLocation((CWnd*)view, varChild, pxLeft, pyTop, pcxWidth, pcyHeight); }
-    internal unsafe static int jeo(CFormView* view, int xLeft, int yTop, tagVARIANT* pvarChild) { return WndHitTestAccessible((CWnd*)view, xLeft, yTop, pvarChild); }
+    internal unsafe static HBITMAP__* Static_GetBitmap(CStatic* control) { return (HBITMAP__*)SendMessageA(*(int*)((nint)control + 32), 371u, 0u, 0); }
+    internal unsafe static int FormView_GetAccessibleChild(CFormView* view, tagVARIANT varChild, IDispatch** ppdispChild) { return WndGetAccessibleChild((CWnd*)view, varChild, ppdispChild); }
+    internal unsafe static int FormView_GetAccessibleChildCount(CFormView* view, int* pcountChildren) { *pcountChildren = WndGetAccessibleChildCount((CWnd*)view); return 0; }
+    internal unsafe static int FormView_GetAccessibleName(CFormView* view, tagVARIANT varChild, char** pszName) { return WndGetAccessibleName((CWnd*)view, varChild, pszName); }
+    internal unsafe static int FormView_AccLocation(CFormView* view, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild) { return WndGetAccessibleLocation((CWnd*)view, varChild, pxLeft, pyTop, pcxWidth, pcyHeight); }
+    internal unsafe static int FormView_AccHitTest(CFormView* view, int xLeft, int yTop, tagVARIANT* pvarChild) { return WndHitTestAccessible((CWnd*)view, xLeft, yTop, pvarChild); }
     internal unsafe static CObject* View_CreateObject() { CXbtDataRecorderView* view = (CXbtDataRecorderView*)@new(6696u); bool constructed = false; CXbtDataRecorderView* result; try {
-	if (view != null) { result = jev(view); } else { result = null; } constructed = true; } finally { if (!constructed) { ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&delete), (void*)view); } } return (CObject*)result; }
+	if (view != null) { result = View_CXbtDataRecorderView(view); } else { result = null; } constructed = true; } finally { if (!constructed) { ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&delete), (void*)view); } } return (CObject*)result; }
     internal unsafe static CRuntimeClass* View_GetBaseClass() { return FormViewRuntimeClass(); }
-    internal unsafe static AFX_MSGMAP* View_GetMessageMap(CXbtDataRecorderView* view) { return jeu(); }
+    internal unsafe static AFX_MSGMAP* View_GetMessageMap(CXbtDataRecorderView* view) { return View_MessageMap(); }
     /// <summary>
     /// Each control is bound before its text member. 2104 through 2692, 3080 through 3500 and the
     /// 45xx to 66xx range only get a control binding. 1170 and 1251 are the two check boxes.
@@ -200,18 +200,18 @@ internal unsafe partial class Module1
 	DDX_Control(pDX, 1277, (CWnd*)((nint)view + 6192)); DDX_Control(pDX, 1278, (CWnd*)((nint)view + 6276)); DDX_Control(pDX, 1279, (CWnd*)((nint)view + 6360)); DDX_Control(pDX, 1280, (CWnd*)((nint)view + 6444));
 	DDX_Control(pDX, 1281, (CWnd*)((nint)view + 6528)); DDX_Control(pDX, 1282, (CWnd*)((nint)view + 6612)); }
     internal unsafe static void CTextMessageProvider_Destroy(CTextMessageProvider* provider) { CSQLiteDataProvider_Destroy((CSQLiteDataProvider*)provider); }
-    internal unsafe static void jfb(CXbtDataRecorderView* view, ATL.CStringT* sTitle, ATL.CStringT* sText)
-	{ if (!IsStringEmpty((ATL.CSimpleStringT*)sText)) { jez(view, sTitle, sText); } }
+    internal unsafe static void View_ShowMessageIfAny(CXbtDataRecorderView* view, ATL.CStringT* sTitle, ATL.CStringT* sText)
+	{ if (!IsStringEmpty((ATL.CSimpleStringT*)sText)) { View_ShowMessage(view, sTitle, sText); } }
     /// <summary>
     /// Clears every profile, one by one, but only when the flag at doc offset 2308 (set by Doc_SetRealTime,
     /// read by Doc_GetRealTime) is zero. The count is recomputed from the vector's begin and end pointers after
-    /// each removal, because iup changes them. Each profile is 12 bytes.
+    /// each removal, because Doc_RemoveProfile changes them. Each profile is 12 bytes.
     /// </summary>
     internal unsafe static int View_OnRemoveAllProfiles(CXbtDataRecorderView* view, uint wParam, int lParam)
 	{ if (Doc_GetRealTime(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { CXbtDataRecorderDoc* doc = *(CXbtDataRecorderDoc**)((nint)view + 84); std.co* profiles = Doc_GetProfiles(doc);
 	if ((uint)((*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12) > 0u) { do {
-	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), 0); doc = *(CXbtDataRecorderDoc**)((nint)view + 84); profiles = Doc_GetProfiles(doc);
-	} while ((uint)((*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12) > 0u); } jjn(view); } return 0; }
+	Doc_RemoveProfile(*(CXbtDataRecorderDoc**)((nint)view + 84), 0); doc = *(CXbtDataRecorderDoc**)((nint)view + 84); profiles = Doc_GetProfiles(doc);
+	} while ((uint)((*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12) > 0u); } View_OnAllProfilesRemoved(view); } return 0; }
     /// <summary>
     /// Removes the profile at the index passed in wParam, again only when the doc flag at 2308 is
     /// zero. wParam is stored at view offset 292 before the bounds check, so an out-of-range index
@@ -222,7 +222,7 @@ internal unsafe partial class Module1
 	// The bound is the document's profiles (12 bytes each), the vector the profile goes from.
 	// Negative and too-large indexes are ignored.
 	items = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84)); if ((int)wParam < (*(int*)((nint)items + 16) - *(int*)((nint)items + 12)) / 12) {
-	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), (int)wParam); } } } return 0; }
+	Doc_RemoveProfile(*(CXbtDataRecorderDoc**)((nint)view + 84), (int)wParam); } } } return 0; }
     internal unsafe static int jfr(CXbtDataRecorderView* view) { return atoi(GetString((ATL.CSimpleStringT*)((nint)view + 4060))); }
     /// <summary>
     /// Copies the tube fields one by one. The two string members go through CopyStringHandle instead of a raw
@@ -237,37 +237,37 @@ internal unsafe partial class Module1
     /// the counter restarts at 0.
     /// </summary>
     internal unsafe static void View_OnTimer(CXbtDataRecorderView* view)
-	{ *(int*)((nint)view + 240) = *(int*)((nint)view + 240) + 1; if (*(int*)((nint)view + 240) > 300) { *(int*)((nint)view + 240) = 0; if (iqh(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { iyw(*(CXbtDataRecorderDoc**)((nint)view + 84)); } ixw(*(CXbtDataRecorderDoc**)((nint)view + 84)); jha(view); } }
+	{ *(int*)((nint)view + 240) = *(int*)((nint)view + 240) + 1; if (*(int*)((nint)view + 240) > 300) { *(int*)((nint)view + 240) = 0; if (iqh(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { Doc_IncrementNoDataCollectedCounter(*(CXbtDataRecorderDoc**)((nint)view + 84)); } Doc_PeriodicCheck(*(CXbtDataRecorderDoc**)((nint)view + 84)); View_RefreshFields(view); } }
     /// <summary>
     /// Trims the oldest profiles so that one slot stays free below the display limit. With 10
     /// profiles and a limit of 8, surplus is 3, and 7 profiles remain for the next one to be added.
     /// Nothing happens while the count is under the limit.
     /// </summary>
     internal unsafe static void View_TrimProfiles(CXbtDataRecorderView* view, int iNumberOfProfilesToDisplay) { int remaining, surplus, profileCount; std.co* profiles = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84)); profileCount = (*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12;
-	// CLinePlot_RemoveAllData runs once before the removals and jkt once after them, not once per removed profile.
+	// CLinePlot_RemoveAllData runs once before the removals and View_ShowProfiles once after them, not once per removed profile.
 	if (profileCount >= iNumberOfProfilesToDisplay) { surplus = profileCount - iNumberOfProfilesToDisplay + 1; if (surplus > 0) { CLinePlot_RemoveAllData(*(CLinePlot**)((nint)view + 260)); if (0 < surplus) { remaining = surplus; do {
 	// Index 0 is removed on each pass, so the oldest entries go first. The loop runs exactly
 	// surplus times, which is always at least 1 here.
-	iup(*(CXbtDataRecorderDoc**)((nint)view + 84), 0); remaining--; } while ((uint)remaining > 0u); } jkt(view); } } }
-    internal unsafe static void jic(FXY1200* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jid(FXY1201* elem) { kkm((FM94Elem*)elem); }
-    internal unsafe static void jie(FXY48302* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jif(FXY48201* elem) { kkm((FM94Elem*)elem); }
-    internal unsafe static void jig(FXY48300* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jih(FXY48303* elem) { igf((CodeTableElem*)elem); }
-    internal unsafe static void jii(FXY33003* elem) { igf((CodeTableElem*)elem); } internal unsafe static void jij(FXY11001* elem) { kkm((FM94Elem*)elem); }
-    internal unsafe static void jik(FXY11002* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jil(FXY12004* elem) { kkm((FM94Elem*)elem); }
-    internal unsafe static void jim(FXY22004* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jin(FXY22031* elem) { kkm((FM94Elem*)elem); }
-    internal unsafe static void jio(FXY22063* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jip(FXY100000* elem) { kkm((FM94Elem*)elem); }
-    internal unsafe static void jiq(FXY31200* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jir(FXY22042S* elem) { kkm((FM94Elem*)elem); }
-    internal unsafe static void jis(FXY7062S* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jit(FXY1011* elem) { kkm((FM94Elem*)elem); }
-    internal unsafe static void jiu(FXY48211* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jiv(FXY48216* elem) { kkm((FM94Elem*)elem); }
-    internal unsafe static void jiw(FXY5001* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jix(FXY6001* elem) { kkm((FM94Elem*)elem); }
-    internal unsafe static void jiy(FXY4001* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jiz(FXY4002* elem) { kkm((FM94Elem*)elem); }
-    internal unsafe static void jja(FXY4003* elem) { kkm((FM94Elem*)elem); } internal unsafe static void jjb(FXY4004* elem) { kkm((FM94Elem*)elem); }
-    internal unsafe static void jjc(FXY4005* elem) { kkm((FM94Elem*)elem); }
+	Doc_RemoveProfile(*(CXbtDataRecorderDoc**)((nint)view + 84), 0); remaining--; } while ((uint)remaining > 0u); } View_ShowProfiles(view); } } }
+    internal unsafe static void FXY1200_Destroy(FXY1200* elem) { FM94Elem_Destroy((FM94Elem*)elem); } internal unsafe static void FXY1201_Destroy(FXY1201* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
+    internal unsafe static void FXY48302_Destroy(FXY48302* elem) { FM94Elem_Destroy((FM94Elem*)elem); } internal unsafe static void FXY48201_Destroy(FXY48201* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
+    internal unsafe static void FXY48300_Destroy(FXY48300* elem) { FM94Elem_Destroy((FM94Elem*)elem); } internal unsafe static void FXY48303_Destroy(FXY48303* elem) { CodeTableElem_Destroy((CodeTableElem*)elem); }
+    internal unsafe static void FXY33003_Destroy(FXY33003* elem) { CodeTableElem_Destroy((CodeTableElem*)elem); } internal unsafe static void FXY11001_Destroy(FXY11001* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
+    internal unsafe static void FXY11002_Destroy(FXY11002* elem) { FM94Elem_Destroy((FM94Elem*)elem); } internal unsafe static void FXY12004_Destroy(FXY12004* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
+    internal unsafe static void FXY22004_Destroy(FXY22004* elem) { FM94Elem_Destroy((FM94Elem*)elem); } internal unsafe static void FXY22031_Destroy(FXY22031* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
+    internal unsafe static void FXY22063_Destroy(FXY22063* elem) { FM94Elem_Destroy((FM94Elem*)elem); } internal unsafe static void FXY100000_Destroy(FXY100000* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
+    internal unsafe static void FXY31200_Destroy(FXY31200* elem) { FM94Elem_Destroy((FM94Elem*)elem); } internal unsafe static void FXY22042S_Destroy(FXY22042S* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
+    internal unsafe static void FXY7062S_Destroy(FXY7062S* elem) { FM94Elem_Destroy((FM94Elem*)elem); } internal unsafe static void FXY1011_Destroy(FXY1011* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
+    internal unsafe static void FXY48211_Destroy(FXY48211* elem) { FM94Elem_Destroy((FM94Elem*)elem); } internal unsafe static void FXY48216_Destroy(FXY48216* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
+    internal unsafe static void FXY5001_Destroy(FXY5001* elem) { FM94Elem_Destroy((FM94Elem*)elem); } internal unsafe static void FXY6001_Destroy(FXY6001* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
+    internal unsafe static void FXY4001_Destroy(FXY4001* elem) { FM94Elem_Destroy((FM94Elem*)elem); } internal unsafe static void FXY4002_Destroy(FXY4002* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
+    internal unsafe static void FXY4003_Destroy(FXY4003* elem) { FM94Elem_Destroy((FM94Elem*)elem); } internal unsafe static void FXY4004_Destroy(FXY4004* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
+    internal unsafe static void FXY4005_Destroy(FXY4005* elem) { FM94Elem_Destroy((FM94Elem*)elem); }
     /// <summary>
-    /// If base creation returns -1, that is passed on and jgd and jjd are skipped.
+    /// If base creation returns -1, that is passed on and View_CreatePlotWindow and View_StartTimer are skipped.
     /// </summary>
     internal unsafe static int View_OnCreate(CXbtDataRecorderView* view, tagCREATESTRUCTA* lpCreateStruct)
-	{ if (FormViewOnCreate((CFormView*)view, lpCreateStruct) == -1) { return -1; } jgd(view); jjd(view); return 0; }
+	{ if (FormViewOnCreate((CFormView*)view, lpCreateStruct) == -1) { return -1; } View_CreatePlotWindow(view); View_StartTimer(view); return 0; }
     /// <summary>
     /// Works out the axis division count from the displayed range at offsets 272 (lower) and 276
     /// (upper). The bounds are widened outward to whole numbers before subtracting, and the +1

@@ -231,15 +231,15 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe void ige(FXY2002* b) {
-        igf((CodeTableElem*)b);
+        CodeTableElem_Destroy((CodeTableElem*)b);
     }
 
     internal static unsafe void igh(FXY2030* b) {
-        igf((CodeTableElem*)b);
+        CodeTableElem_Destroy((CodeTableElem*)b);
     }
 
     internal static unsafe void igk(FXY22068* b) {
-        igf((CodeTableElem*)b);
+        CodeTableElem_Destroy((CodeTableElem*)b);
     }
 
     /// <summary>
@@ -349,7 +349,7 @@ internal unsafe partial class Module1 {
         if (536870911 < _Capacity) {
             ThrowVectorTooLong();
         }
-        CodeTable* value = iir((std.mh*)((nint)b + 8), _Capacity);
+        CodeTable* value = AllocatorAllocate((std.mh*)((nint)b + 8), _Capacity);
         *(int*)((nint)b + 12) = (int)value;
         *(int*)((nint)b + 16) = (int)value;
         *(int*)((nint)b + 20) = (int)((int)_Capacity * 8 + (nint)value);
@@ -506,7 +506,7 @@ internal unsafe partial class Module1 {
             uint num = ArchiveReadCount(c);
             // The array must be resized before SerializeElements runs, because it reads into the
             // buffer at offset 4 using the count at offset 8.
-            ilk(b, (int) num, -1);
+            TimeDropPlanList_SetSize(b, (int) num, -1);
         }
         SerializeElements(
             c,
@@ -520,7 +520,7 @@ internal unsafe partial class Module1 {
             ArchiveWriteCount(c, (uint)(*(int*)((nint)b + 8)));
         } else {
             uint num = ArchiveReadCount(c);
-            ilm(b, (int) num, -1);
+            TimeList_SetSize(b, (int) num, -1);
         }
         
         SerializeElements(
@@ -930,7 +930,7 @@ internal unsafe partial class Module1 {
         while (num < (uint)(*(int*)((nint)cxbtDataRecorderDoc2MZ + 16) - *(int*)((nint)cxbtDataRecorderDoc2MZ + 12) >> 3)) {
             // The search stops at the first breached entry, so the result is 1 if any entry is
             // breached and 0 if none are.
-            if (CNotification_getNotificationStatus(hta(jbe(num2, num))) == CNotification.ENotificationStatus.STATUS_BREACHED)
+            if (CNotification_getNotificationStatus(NotificationEntry_GetNotification(NotificationVector_At(num2, num))) == CNotification.ENotificationStatus.STATUS_BREACHED)
             {
                 result = 1;
                 break;
@@ -1011,7 +1011,7 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe void Doc_CheckTempTransmissionQueue(CXbtDataRecorderDoc* b) {
-        gnv((CCheckTempTransmissionQueue*)((nint)b + 1064));
+        CheckTempTransmissionQueue_Check((CCheckTempTransmissionQueue*)((nint)b + 1064));
     }
     
     internal static unsafe CStringArray* Doc_GetLaunchNotes(CXbtDataRecorderDoc* b) {

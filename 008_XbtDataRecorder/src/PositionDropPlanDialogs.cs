@@ -208,7 +208,7 @@ using System.Runtime.CompilerServices;
             }
         }
 
-        internal unsafe static void hxl(std.lh* container)
+        internal unsafe static void VectorTidy(std.lh* container)
         {
             // The members at +12, +16 and +20 hold the begin, end and capacity pointers. Each
             // entry is destroyed before the block is freed.

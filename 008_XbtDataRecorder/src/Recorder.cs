@@ -37,7 +37,7 @@ internal unsafe partial class Module1
 
     /// <summary>Removes the profile at nIndex: the ones after it are copied down a place (UninitializedCopyProfiles), and
     /// the last one is destroyed.</summary>
-    internal static void iup(CXbtDataRecorderDoc* doc, int nIndex)
+    internal static void Doc_RemoveProfile(CXbtDataRecorderDoc* doc, int nIndex)
     {
         std.co* profiles = Doc_GetProfiles(doc);
         int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16);
@@ -68,10 +68,10 @@ internal unsafe partial class Module1
         *(int*)((nint)profiles + 16) = last + 12;
     }
 
-    internal static void* jbe(int notifications, uint index) => (void*)(*(int*)((nint)notifications + 12) + (int)index * 8);
+    internal static void* NotificationVector_At(int notifications, uint index) => (void*)(*(int*)((nint)notifications + 12) + (int)index * 8);
 
     /// <summary>A notification entry: the notification at 0.</summary>
-    internal static CNotification* hta(void* entry) => *(CNotification**)entry;
+    internal static CNotification* NotificationEntry_GetNotification(void* entry) => *(CNotification**)entry;
 
     internal static CMk21DllInterface* Mk21MessageHandler_GetDllInterface(CMk21MessageHandlerBase* handler) => *(CMk21DllInterface**)handler;
 
@@ -88,38 +88,38 @@ internal unsafe partial class Module1
     }
 
     /// <summary>CSyncObject's handle (operator HANDLE).</summary>
-    internal static void* ihr(CEvent* syncObject) => *(void**)((nint)syncObject + 4);
+    internal static void* Event_GetHandle(CEvent* syncObject) => *(void**)((nint)syncObject + 4);
 
-    internal static CXbtDataManager* ihu(XbtDataManagerPtr* holder) => *(CXbtDataManager**)holder;
+    internal static CXbtDataManager* XbtDataManagerPtr_Get(XbtDataManagerPtr* holder) => *(CXbtDataManager**)holder;
 
     /// <summary>The temperature transmission queue's check: what it sends is held by the native half
     /// that is missing, so nothing is queued here.</summary>
-    internal static void gnv(CCheckTempTransmissionQueue* queue)
+    internal static void CheckTempTransmissionQueue_Check(CCheckTempTransmissionQueue* queue)
     {
     }
 
     /// <summary>The document's resources close with it.</summary>
-    internal static void ixp(CXbtDataRecorderDoc* doc) => DocumentOnCloseDocument((CDocument*)doc);
+    internal static void Doc_OnCloseDocument(CXbtDataRecorderDoc* doc) => DocumentOnCloseDocument((CDocument*)doc);
 
     /// <summary>The periodic check (every 301st tick of the view): the transmission queue.</summary>
-    internal static void ixw(CXbtDataRecorderDoc* doc) => Doc_CheckTempTransmissionQueue(doc);
+    internal static void Doc_PeriodicCheck(CXbtDataRecorderDoc* doc) => Doc_CheckTempTransmissionQueue(doc);
 
     /// <summary>While no data comes in (1060 clear), the no-data counter (2272) goes up.</summary>
-    internal static void iyw(CXbtDataRecorderDoc* doc) => *(int*)((nint)doc + 2272) += 1;
+    internal static void Doc_IncrementNoDataCollectedCounter(CXbtDataRecorderDoc* doc) => *(int*)((nint)doc + 2272) += 1;
 
     // ---- profiles ----
 
     /// <summary>CProfile's copy constructor: its own name and copy of the points.</summary>
-    internal static CProfile* iet(CProfile* profile, CProfile* other)
+    internal static CProfile* Profile_CProfile(CProfile* profile, CProfile* other)
     {
         *(int*)profile = 0;
         *(int*)((nint)profile + 4) = 0;
         *(int*)((nint)profile + 8) = 0;
-        return ifa(profile, other);
+        return Profile_Assign(profile, other);
     }
 
     /// <summary>CProfile's assignment: the name and the points (8 bytes each) are copied.</summary>
-    internal static CProfile* ifa(CProfile* profile, CProfile* other)
+    internal static CProfile* Profile_Assign(CProfile* profile, CProfile* other)
     {
         if (profile == other)
             return profile;
@@ -143,15 +143,15 @@ internal unsafe partial class Module1
 
     // ---- element destructors (the BUFR elements hold no resource of their own) ----
 
-    internal static void kkm(FM94Elem* element)
+    internal static void FM94Elem_Destroy(FM94Elem* element)
     {
     }
 
-    internal static void igf(CodeTableElem* element)
+    internal static void CodeTableElem_Destroy(CodeTableElem* element)
     {
     }
 
-    internal static void isd(AgencyTableElem* element)
+    internal static void AgencyTableElem_Destroy(AgencyTableElem* element)
     {
     }
 
@@ -182,9 +182,9 @@ internal unsafe partial class Module1
 
     internal static void XbtCardDataArray_SetSize(XbtCardDataArray* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 40);
 
-    internal static void ilk(CTimeDropPlanDlg.ListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 12);
+    internal static void TimeDropPlanList_SetSize(CTimeDropPlanDlg.ListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 12);
 
-    internal static void ilm(CTimeDropPlanDlg.TimeListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 8);
+    internal static void TimeList_SetSize(CTimeDropPlanDlg.TimeListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 8);
 
     // ---- std::vector storage ----
 
@@ -195,23 +195,23 @@ internal unsafe partial class Module1
             DestroyStringVector((byte*)section + offset);
     }
 
-    internal static std.bi* fyv(std.cq* allocator, uint count) => (std.bi*)@new(count * 28u);
+    internal static std.bi* AllocatorAllocate(std.cq* allocator, uint count) => (std.bi*)@new(count * 28u);
 
-    internal static CIniFile.section* fyz(std.cu* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
+    internal static CIniFile.section* AllocatorAllocate(std.cu* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
 
-    internal static CodeTable* iir(std.mh* allocator, uint count) => (CodeTable*)@new(count * 8u);
+    internal static CodeTable* AllocatorAllocate(std.mh* allocator, uint count) => (CodeTable*)@new(count * 8u);
 
-    internal static float* jdg(std.nj* allocator, uint count) => (float*)@new(count * 4u);
+    internal static float* AllocatorAllocate(std.nj* allocator, uint count) => (float*)@new(count * 4u);
 
-    internal static FM94Elem** jsc(std.oi* allocator, uint count) => (FM94Elem**)@new(count * 4u);
+    internal static FM94Elem** AllocatorAllocate(std.oi* allocator, uint count) => (FM94Elem**)@new(count * 4u);
 
-    internal static FXY22042S* jsg(std.ok* allocator, uint count) => (FXY22042S*)@new(count * 248u);
+    internal static FXY22042S* AllocatorAllocate(std.ok* allocator, uint count) => (FXY22042S*)@new(count * 248u);
 
-    internal static DepTemp* jsj(std.om* allocator, uint count) => (DepTemp*)@new(count * 8u);
+    internal static DepTemp* AllocatorAllocate(std.om* allocator, uint count) => (DepTemp*)@new(count * 8u);
 
     /// <summary>vector&lt;t_FLOATPOINT&gt;::_Insert for forward iterators: [first, last) goes in before
     /// where, in new storage when it doesn't fit.</summary>
-    internal static void jtf(std.jz* points, std.ke where, std.kd first, std.kd last, std.forward_iterator_tag tag)
+    internal static void VectorInsertForward(std.jz* points, std.ke where, std.kd first, std.kd last, std.forward_iterator_tag tag)
     {
         byte* from = *(byte**)((nint)(&first) + 4), to = *(byte**)((nint)(&last) + 4), at = *(byte**)((nint)(&where) + 4);
         int count = (int)(to - from), begin = *(int*)((nint)points + 12), end = *(int*)((nint)points + 16);
@@ -365,7 +365,7 @@ internal unsafe partial class Module1
 
     /// <summary>CXbtDataRecorderView(): zeroed, its vtable (DoDataExchange, message map), its plot (at
     /// 260) with no series selected, and no profile selected (292).</summary>
-    internal static CXbtDataRecorderView* jev(CXbtDataRecorderView* view)
+    internal static CXbtDataRecorderView* View_CXbtDataRecorderView(CXbtDataRecorderView* view)
     {
         for (int i = 0; i < sizeof(CXbtDataRecorderView); i++)
             ((byte*)view)[i] = 0;
@@ -379,18 +379,18 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The plot's window, a child of the view.</summary>
-    internal static void jgd(CXbtDataRecorderView* view) => AttachNewWindow(*(void**)((nint)view + 260), *(int*)((nint)view + 32), 0, "");
+    internal static void View_CreatePlotWindow(CXbtDataRecorderView* view) => AttachNewWindow(*(void**)((nint)view + 260), *(int*)((nint)view + 32), 0, "");
 
     /// <summary>The view's one-second timer.</summary>
-    internal static void jjd(CXbtDataRecorderView* view) => SetTimer(*(int*)((nint)view + 32), 1u, 1000u, null);
+    internal static void View_StartTimer(CXbtDataRecorderView* view) => SetTimer(*(int*)((nint)view + 32), 1u, 1000u, null);
 
     /// <summary>The periodic refresh of the view's fields.</summary>
-    internal static void jha(CXbtDataRecorderView* view) => UpdateData((CWnd*)view, 0);
+    internal static void View_RefreshFields(CXbtDataRecorderView* view) => UpdateData((CWnd*)view, 0);
 
-    internal static void jhn(CXbtDataRecorderView* view) => jkt(view);
+    internal static void View_RedrawPlot(CXbtDataRecorderView* view) => View_ShowProfiles(view);
 
     /// <summary>After every profile is gone: the plot is cleared and the fields refreshed.</summary>
-    internal static void jjn(CXbtDataRecorderView* view)
+    internal static void View_OnAllProfilesRemoved(CXbtDataRecorderView* view)
     {
         CLinePlot_RemoveAllData(*(CLinePlot**)((nint)view + 260));
         UpdateData((CWnd*)view, 0);
@@ -399,7 +399,7 @@ internal unsafe partial class Module1
     /// <summary>The plot shows the document's profiles again: one series a profile, its name and its
     /// points (temperature across, depth down). The axes span the points: the temperature range (at
     /// 272/276) widened to whole degrees with its divisions (View_CalculateAxisDivisions), the depths as they are.</summary>
-    internal static void jkt(CXbtDataRecorderView* view)
+    internal static void View_ShowProfiles(CXbtDataRecorderView* view)
     {
         CLinePlot* plot = *(CLinePlot**)((nint)view + 260);
         CLinePlot_RemoveAllData(plot);
@@ -437,10 +437,10 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The zoom changed: the plot is repainted.</summary>
-    internal static void jkw(CXbtDataRecorderView* view) => InvalidateRect(*(uint*)(*(int*)((nint)view + 260) + 32), 0, 1);
+    internal static void View_RepaintPlot(CXbtDataRecorderView* view) => InvalidateRect(*(uint*)(*(int*)((nint)view + 260) + 32), 0, 1);
 
     /// <summary>A message for the operator, in a message box titled as given.</summary>
-    internal static void jez(CXbtDataRecorderView* view, ATL.CStringT* sTitle, ATL.CStringT* sText) => AfxMessageBox(GetStringText(sTitle) + ": " + GetStringText(sText), 64u, 0u);
+    internal static void View_ShowMessage(CXbtDataRecorderView* view, ATL.CStringT* sTitle, ATL.CStringT* sText) => AfxMessageBox(GetStringText(sTitle) + ": " + GetStringText(sText), 64u, 0u);
 
     // ---- dialogs ----
 
@@ -535,10 +535,10 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* TransmissionSetupDlg_MessageMap() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* jeu() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&View_OnCreate),
+    internal static AFX_MSGMAP* View_MessageMap() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&View_OnCreate),
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CXbtDataRecorderView*, void>)&View_OnTimer),
         new AFX_MSGMAP_ENTRY(bjt, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CXbtDataRecorderView*, uint, int, int>)&View_OnRemoveProfile));
 
-    internal static AFX_MSGMAP* jwa() => Map(ref s_metaDataMap, Notify(1232u, DTN_DATETIMECHANGE, (delegate*<CXbtMetaDataDlg*, tagNMHDR*, int*, void>)&MetaDataDlg_OnDateChange),
+    internal static AFX_MSGMAP* MetaDataDlg_MessageMap() => Map(ref s_metaDataMap, Notify(1232u, DTN_DATETIMECHANGE, (delegate*<CXbtMetaDataDlg*, tagNMHDR*, int*, void>)&MetaDataDlg_OnDateChange),
         Notify(1025u, DTN_DATETIMECHANGE, (delegate*<CXbtMetaDataDlg*, tagNMHDR*, int*, void>)&MetaDataDlg_OnTimeChange));
 }

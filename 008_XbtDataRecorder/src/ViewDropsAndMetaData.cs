@@ -26,7 +26,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The option is stored before its address is passed to CLinePlot_SetZoomOn, so CLinePlot_SetZoomOn sees the new value 1. jkw
+	/// The option is stored before its address is passed to CLinePlot_SetZoomOn, so CLinePlot_SetZoomOn sees the new value 1. View_RepaintPlot
 	/// runs afterwards.
 	/// </summary>
 	internal unsafe static void View_SetOptionOn(CXbtDataRecorderView* view)
@@ -34,7 +34,7 @@ internal partial class Module1
 		int* option = (int*)((long)view + 296);
 		*option = 1;
 		CLinePlot_SetZoomOn(*(CLinePlot**)((long)view + 260), option);
-		jkw(view);
+		View_RepaintPlot(view);
 	}
 
 	/// <summary>
@@ -45,7 +45,7 @@ internal partial class Module1
 		int* option = (int*)((long)view + 296);
 		*option = 0;
 		CLinePlot_SetZoomOn(*(CLinePlot**)((long)view + 260), option);
-		jkw(view);
+		View_RepaintPlot(view);
 	}
 
 	internal unsafe static void View_SetDoRedrop(CXbtDataRecorderView* view, int* bDoRedrop)
@@ -65,7 +65,7 @@ internal partial class Module1
 
 	internal unsafe static void View_CallHandler(CXbtDataRecorderView* view)
 	{
-		jhn(view);
+		View_RedrawPlot(view);
 	}
 
 	internal unsafe static void View_ClearFlagAt196(CXbtDataRecorderView* view)
@@ -115,7 +115,7 @@ internal partial class Module1
 
 	internal unsafe static void View_CloseResource(CXbtDataRecorderView* view)
 	{
-		ixp(*(CXbtDataRecorderDoc**)((long)view + 84));
+		Doc_OnCloseDocument(*(CXbtDataRecorderDoc**)((long)view + 84));
 	}
 
 	internal unsafe static int View_GetState(CXbtDataRecorderView* view)
@@ -294,7 +294,7 @@ internal partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		FM94Elem** storage = jsc((std.oi*)((long)vector + 8), _Capacity);
+		FM94Elem** storage = AllocatorAllocate((std.oi*)((long)vector + 8), _Capacity);
 		*(int*)((long)vector + 12) = (int)storage;
 		*(int*)((long)vector + 16) = (int)storage;
 		*(int*)((long)vector + 20) = (int)((int)_Capacity * 4 + (long)storage);
@@ -366,7 +366,7 @@ internal partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		FXY22042S* storage = jsg((std.ok*)((long)vector + 8), _Capacity);
+		FXY22042S* storage = AllocatorAllocate((std.ok*)((long)vector + 8), _Capacity);
 		*(int*)((long)vector + 12) = (int)storage;
 		*(int*)((long)vector + 16) = (int)storage;
 		*(int*)((long)vector + 20) = (int)((int)_Capacity * 248 + (long)storage);
@@ -374,7 +374,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Each 248-byte element is destroyed with kkm before the block is freed. All three pointers
+	/// Each 248-byte element is destroyed with FM94Elem_Destroy before the block is freed. All three pointers
 	/// are zeroed even when no storage was held, so releasing twice does nothing the second time.
 	/// </summary>
 	internal unsafe static void VectorRelease(std.og* vector)
@@ -388,7 +388,7 @@ internal partial class Module1
 			{
 				do
 				{
-					kkm((FM94Elem*)item);
+					FM94Elem_Destroy((FM94Elem*)item);
 					item = (FXY22042S*)((long)item + 248);
 				}
 				while (item != last);
@@ -441,7 +441,7 @@ internal partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		DepTemp* storage = jsj((std.om*)((long)vector + 8), _Capacity);
+		DepTemp* storage = AllocatorAllocate((std.om*)((long)vector + 8), _Capacity);
 		*(int*)((long)vector + 12) = (int)storage;
 		*(int*)((long)vector + 16) = (int)storage;
 		*(int*)((long)vector + 20) = (int)((int)_Capacity * 8 + (long)storage);
@@ -496,7 +496,7 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// This runs kkm on every 248-byte element in [_First, _Last) but frees no memory. An empty
+	/// This runs FM94Elem_Destroy on every 248-byte element in [_First, _Last) but frees no memory. An empty
 	/// range does nothing.
 	/// </summary>
 	internal unsafe static void VectorDestroyRange(std.og* vector, FXY22042S* _First, FXY22042S* _Last)
@@ -506,7 +506,7 @@ internal partial class Module1
 		{
 			do
 			{
-				kkm((FM94Elem*)item);
+				FM94Elem_Destroy((FM94Elem*)item);
 				item = (FXY22042S*)((long)item + 248);
 			}
 			while (item != _Last);
@@ -534,12 +534,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The forward_iterator_tag only selects the insertion path inside jtf. It carries no data.
+	/// The forward_iterator_tag only selects the insertion path inside VectorInsertForward. It carries no data.
 	/// </summary>
 	internal unsafe static void VectorInsertRange(std.jz* vector, std.ke _Where, std.kd _First, std.kd _Last)
 	{
 		std.forward_iterator_tag forward_iterator_tag = default(std.forward_iterator_tag);
-		jtf(vector, _Where, _First, _Last, forward_iterator_tag);
+		VectorInsertForward(vector, _Where, _First, _Last, forward_iterator_tag);
 	}
 
 	/// <summary>
@@ -561,7 +561,7 @@ internal partial class Module1
 			do
 			{
 				source = (CProfile*)((long)source - 12);
-				ifa((CProfile*)(offset + (long)source), source);
+				Profile_Assign((CProfile*)(offset + (long)source), source);
 			}
 			while (source != _First);
 		}
@@ -581,13 +581,13 @@ internal partial class Module1
 		{
 			if (_Ptr != null)
 			{
-				iet(_Ptr, _Val);
+				Profile_CProfile(_Ptr, _Val);
 			}
 			constructed = true;
 		}
 		finally
 		{
-			// The memory is released only when iet throws. A normal return leaves ownership with
+			// The memory is released only when Profile_CProfile throws. A normal return leaves ownership with
 			// the container.
 			if (!constructed)
 			{
@@ -887,7 +887,7 @@ internal partial class Module1
 
 	internal unsafe static AFX_MSGMAP* MetaDataDlg_GetMessageMap(CXbtMetaDataDlg* dialog)
 	{
-		return jwa();
+		return MetaDataDlg_MessageMap();
 	}
 
 	internal unsafe static void MetaDataDlg_SetEditingExistingProfile(CXbtMetaDataDlg* dialog, int* bEditingExistingProfile)
