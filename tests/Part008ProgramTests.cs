@@ -66,7 +66,7 @@ public unsafe class Part008ProgramTests
         M.View_CallHandler(viewObject);
         byte* plot = *(byte**)((byte*)viewObject + 260);
         Assert.Equal(2, (*(int*)(plot + 1208 + 16) - *(int*)(plot + 1208 + 12)) / 84);
-        M.SendMessageA(view, M.bjt, 0u, 0);
+        M.SendMessageA(view, M.PlotSelectionMessage, 0u, 0);
         Assert.Equal(1, (*(int*)((byte*)profiles + 16) - *(int*)((byte*)profiles + 12)) / 12);
         Assert.Equal("D0002", M.GetStringText((void*)*(int*)((byte*)profiles + 12)));
         int noData = *(int*)(document + 2272);

@@ -237,7 +237,7 @@ internal unsafe partial class Module1
     /// the counter restarts at 0.
     /// </summary>
     internal unsafe static void View_OnTimer(CXbtDataRecorderView* view)
-	{ *(int*)((nint)view + 240) = *(int*)((nint)view + 240) + 1; if (*(int*)((nint)view + 240) > 300) { *(int*)((nint)view + 240) = 0; if (iqh(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { Doc_IncrementNoDataCollectedCounter(*(CXbtDataRecorderDoc**)((nint)view + 84)); } Doc_PeriodicCheck(*(CXbtDataRecorderDoc**)((nint)view + 84)); View_RefreshFields(view); } }
+	{ *(int*)((nint)view + 240) = *(int*)((nint)view + 240) + 1; if (*(int*)((nint)view + 240) > 300) { *(int*)((nint)view + 240) = 0; if (Doc_IsReceivingData(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { Doc_IncrementNoDataCollectedCounter(*(CXbtDataRecorderDoc**)((nint)view + 84)); } Doc_PeriodicCheck(*(CXbtDataRecorderDoc**)((nint)view + 84)); View_RefreshFields(view); } }
     /// <summary>
     /// Trims the oldest profiles so that one slot stays free below the display limit. With 10
     /// profiles and a limit of 8, surplus is 3, and 7 profiles remain for the next one to be added.

@@ -230,15 +230,15 @@ internal unsafe partial class Module1 {
         return *(int*)((nint)b + 740);
     }
     
-    internal static unsafe void ige(FXY2002* b) {
+    internal static unsafe void FXY2002_Destroy(FXY2002* b) {
         CodeTableElem_Destroy((CodeTableElem*)b);
     }
 
-    internal static unsafe void igh(FXY2030* b) {
+    internal static unsafe void FXY2030_Destroy(FXY2030* b) {
         CodeTableElem_Destroy((CodeTableElem*)b);
     }
 
-    internal static unsafe void igk(FXY22068* b) {
+    internal static unsafe void FXY22068_Destroy(FXY22068* b) {
         CodeTableElem_Destroy((CodeTableElem*)b);
     }
 
@@ -966,7 +966,7 @@ internal unsafe partial class Module1 {
         *(int*)((nint)b + 1048) = *bStopSendingPulseToSioWatchdog;
     }
     
-    internal static unsafe int iqh(CXbtDataRecorderDoc* b) {
+    internal static unsafe int Doc_IsReceivingData(CXbtDataRecorderDoc* b) {
         return *(int*)((nint)b + 1060);
     }
     

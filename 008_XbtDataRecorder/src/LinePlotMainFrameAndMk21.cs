@@ -67,7 +67,7 @@ internal partial class Module1
         if (*(int*)((byte*)b + 1052) >= 0)
         {
             // PostMessageA queues the message without waiting for the parent to handle it.
-            PostMessageA(*(int*)((byte*)pParent + 32), bjt, (uint)*(int*)((byte*)b + 1052), 0);
+            PostMessageA(*(int*)((byte*)pParent + 32), PlotSelectionMessage, (uint)*(int*)((byte*)b + 1052), 0);
         }
     }
 

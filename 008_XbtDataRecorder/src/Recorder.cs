@@ -325,7 +325,7 @@ internal unsafe partial class Module1
     private static uint s_plotSelectionMessage;
 
     /// <summary>The message the plot posts to its parent with the selected series.</summary>
-    internal static uint bjt => s_plotSelectionMessage != 0u ? s_plotSelectionMessage : s_plotSelectionMessage = RegisterWindowMessageA(AnsiString("CLinePlot selection"));
+    internal static uint PlotSelectionMessage => s_plotSelectionMessage != 0u ? s_plotSelectionMessage : s_plotSelectionMessage = RegisterWindowMessageA(AnsiString("CLinePlot selection"));
 
     /// <summary>A NUL-terminated copy of the text on the native heap.</summary>
     private static sbyte* AnsiString(string text) => (sbyte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(text);
@@ -537,7 +537,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* View_MessageMap() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&View_OnCreate),
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CXbtDataRecorderView*, void>)&View_OnTimer),
-        new AFX_MSGMAP_ENTRY(bjt, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CXbtDataRecorderView*, uint, int, int>)&View_OnRemoveProfile));
+        new AFX_MSGMAP_ENTRY(PlotSelectionMessage, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CXbtDataRecorderView*, uint, int, int>)&View_OnRemoveProfile));
 
     internal static AFX_MSGMAP* MetaDataDlg_MessageMap() => Map(ref s_metaDataMap, Notify(1232u, DTN_DATETIMECHANGE, (delegate*<CXbtMetaDataDlg*, tagNMHDR*, int*, void>)&MetaDataDlg_OnDateChange),
         Notify(1025u, DTN_DATETIMECHANGE, (delegate*<CXbtMetaDataDlg*, tagNMHDR*, int*, void>)&MetaDataDlg_OnTimeChange));
