@@ -55,7 +55,7 @@ public unsafe class Part008ProgramTests
         int view = M.FindChildWindow(frame, 59648);
         byte* document = *(byte**)((byte*)M.GetWindowRecord(view).Object + 84);
         Assert.True(M.CSQLiteDataProvider_IsTableExists(*(part008::CSQLiteDataProvider**)((byte*)App + 256), "Admin"));
-        var profiles = (part008::std.co*)*(int*)(document + 2304);
+        var profiles = (part008::std.ProfileVector*)*(int*)(document + 2304);
         foreach (string name in new[] { "D0001", "D0002" })
         {
             var profile = (part008::CProfile*)M.calloc(1u, 12u);

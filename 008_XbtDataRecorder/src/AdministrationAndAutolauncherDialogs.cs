@@ -85,7 +85,7 @@ internal partial class Module1 {
     internal static unsafe void Release(std.cv* b) {
         delete(b->_Ptr);
     }
-    internal static unsafe std.bd* Begin(std.bp* b, std.bd* c) {
+    internal static unsafe std.StringVectorIterator* Begin(std.StringVector* b, std.StringVectorIterator* c) {
         var p = b->_Myfirst;
         c->_Mycont = null;
         // Checked iterator setup: a first pointer past last means the vector is corrupt, so it
@@ -99,7 +99,7 @@ internal partial class Module1 {
         c->_Ptr = p;
         return c;
     }
-    internal static unsafe std.bd* End(std.bp* b, std.bd* c) {
+    internal static unsafe std.StringVectorIterator* End(std.StringVector* b, std.StringVectorIterator* c) {
         var p = b->_Mylast;
         c->_Mycont = null;
         if (!(b->_Myfirst <= p)) {
@@ -110,7 +110,7 @@ internal partial class Module1 {
         return c;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool AllocateStorage(std.bp* b, uint _Capacity) {
+    internal static unsafe bool AllocateStorage(std.StringVector* b, uint _Capacity) {
         // All three pointers are cleared first, so the vector is validly empty even when the
         // request is zero or the length check throws.
         b->_Myfirst = null;
@@ -134,8 +134,8 @@ internal partial class Module1 {
         b->_Myend = p + (int)_Capacity;
         return true;
     }
-    internal static unsafe void ReleaseStorage(std.bp* b) {
-        std.bi* endPtr, cur;
+    internal static unsafe void ReleaseStorage(std.StringVector* b) {
+        std.basic_string* endPtr, cur;
         var p = b->_Myfirst;
         // A null first pointer means nothing was allocated, so no element is destroyed or freed.
         if (p != null) {
@@ -157,7 +157,7 @@ internal partial class Module1 {
         b->_Mylast = null;
         b->_Myend = null;
     }
-    internal static unsafe std.be* Begin(std.bq* b, std.be* c) {
+    internal static unsafe std.SectionVectorIterator* Begin(std.SectionVector* b, std.SectionVectorIterator* c) {
         var p = b->_Myfirst;
         c->_Mycont = null;
         if (!(p <= b->_Mylast)) {
@@ -167,7 +167,7 @@ internal partial class Module1 {
         c->_Ptr = p;
         return c;
     }
-    internal static unsafe std.be* End(std.bq* b, std.be* c) {
+    internal static unsafe std.SectionVectorIterator* End(std.SectionVector* b, std.SectionVectorIterator* c) {
         var p = b->_Mylast;
         c->_Mycont = null;
         if (!(b->_Myfirst <= p)) {
@@ -178,7 +178,7 @@ internal partial class Module1 {
         return c;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool AllocateStorage(std.bq* b, uint _Capacity) {
+    internal static unsafe bool AllocateStorage(std.SectionVector* b, uint _Capacity) {
         b->_Myfirst = null;
         b->_Mylast = null;
         b->_Myend = null;
@@ -196,7 +196,7 @@ internal partial class Module1 {
         b->_Myend = p + (int)_Capacity;
         return true;
     }
-    internal static unsafe void ReleaseStorage(std.bq* b) {
+    internal static unsafe void ReleaseStorage(std.SectionVector* b) {
         CIniFile.section* endPtr, cur;
         var p = b->_Myfirst;
         if (p != null) {
@@ -214,7 +214,7 @@ internal partial class Module1 {
         b->_Mylast = null;
         b->_Myend = null;
     }
-    internal static unsafe void DestroyRange(std.bp* b, std.bi* _First, std.bi* _Last) {
+    internal static unsafe void DestroyRange(std.StringVector* b, std.basic_string* _First, std.basic_string* _Last) {
         var p = _First;
         if (p != _Last) {
             do {
@@ -223,10 +223,10 @@ internal partial class Module1 {
             } while (p != _Last);
         }
     }
-    internal static unsafe void Deallocate(std.cq* b, std.bi* _Ptr, uint __unnamed001) {
+    internal static unsafe void Deallocate(std.StringAllocator* b, std.basic_string* _Ptr, uint __unnamed001) {
         delete(_Ptr);
     }
-    internal static unsafe void DestroyRange(std.bq* b, CIniFile.section* _First, CIniFile.section* _Last) {
+    internal static unsafe void DestroyRange(std.SectionVector* b, CIniFile.section* _First, CIniFile.section* _Last) {
         var p = _First;
         if (p != _Last) {
             do {
@@ -235,11 +235,11 @@ internal partial class Module1 {
             } while (p != _Last);
         }
     }
-    internal static unsafe void Deallocate(std.cu* b, CIniFile.section* _Ptr, uint __unnamed001) {
+    internal static unsafe void Deallocate(std.SectionAllocator* b, CIniFile.section* _Ptr, uint __unnamed001) {
         delete(_Ptr);
     }
-    internal static unsafe void Construct(std.cq* b, std.bi* _Ptr, std.bi* _Val) {
-        std.bi* _Pnode;
+    internal static unsafe void Construct(std.StringAllocator* b, std.basic_string* _Ptr, std.basic_string* _Val) {
+        std.basic_string* _Pnode;
         void* _Ptr_container = _Ptr;
         _Pnode = _Ptr;
         // The flag records whether construction finished; if it throws, the finally block releases

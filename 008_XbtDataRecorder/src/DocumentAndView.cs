@@ -32,7 +32,7 @@ internal unsafe partial class Module1
     internal unsafe static void Doc_SetBadDataBeingReadCounter(CXbtDataRecorderDoc* doc, int* iBadDataBeingReadCounter) { *(int*)((nint)doc + 2276) = *iBadDataBeingReadCounter; }
     internal unsafe static void Doc_SetTerminationProbeDepth(CXbtDataRecorderDoc* doc, float* fTerminationProbeDepth) { *(float*)((nint)doc + 1172) = *fTerminationProbeDepth; }
     internal unsafe static void Doc_SetDataEnteredManually(CXbtDataRecorderDoc* doc, int* bDataEnteredManually) { *(int*)((nint)doc + 972) = *bDataEnteredManually; }
-    internal unsafe static std.co* Doc_GetProfiles(CXbtDataRecorderDoc* doc) { return *(std.co**)((nint)doc + 2304); }
+    internal unsafe static std.ProfileVector* Doc_GetProfiles(CXbtDataRecorderDoc* doc) { return *(std.ProfileVector**)((nint)doc + 2304); }
     internal unsafe static int ivh(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 968); }
     internal unsafe static void Doc_SetDeadReckoningStartNotificationNoMore(CXbtDataRecorderDoc* doc, int* bDeadReckoningStartNotificationNoMore) { *(int*)((nint)doc + 996) = *bDeadReckoningStartNotificationNoMore; }
     internal unsafe static void Doc_SetMaxSpanBetweenDropsNotificationNoMore(CXbtDataRecorderDoc* doc, int* bMaxSpanBetweenDropsNotificationNoMore) { *(int*)((nint)doc + 992) = *bMaxSpanBetweenDropsNotificationNoMore; }
@@ -102,36 +102,36 @@ internal unsafe partial class Module1
     /// 20 are begin, end and capacity end. Begin and end start equal because nothing is stored yet.
     /// </summary>
     [return: MarshalAs(UnmanagedType.U1)]
-    internal unsafe static bool VectorAllocate(std.nd* self, uint _Capacity)
+    internal unsafe static bool VectorAllocate(std.FloatVector* self, uint _Capacity)
 	{ *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; if (_Capacity == 0) { return false; }
 	// The limit keeps _Capacity * 4 bytes within 32 bits. Anything larger goes to ThrowVectorTooLong before any
 	// allocation.
 	if (_Capacity > 1073741823u) { ThrowVectorTooLong(); }
-	float* buffer = AllocatorAllocate((std.nj*)((nint)self + 8), _Capacity); *(int*)((nint)self + 12) = (int)buffer; *(int*)((nint)self + 16) = (int)buffer;
+	float* buffer = AllocatorAllocate((std.FloatAllocator*)((nint)self + 8), _Capacity); *(int*)((nint)self + 12) = (int)buffer; *(int*)((nint)self + 16) = (int)buffer;
 	*(int*)((nint)self + 20) = (int)((int)_Capacity * 4 + (nint)buffer); return true; }
-    internal unsafe static void VectorRelease(std.nd* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
+    internal unsafe static void VectorRelease(std.FloatVector* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
     /// <summary>
     /// Writes *_Val into _Count consecutive floats starting at _Ptr and returns one past the last.
     /// A count of 0 writes nothing and returns _Ptr.
     /// </summary>
-    internal unsafe static float* UninitializedFill(std.nd* self, float* _Ptr, uint _Count, float* _Val)
+    internal unsafe static float* UninitializedFill(std.FloatVector* self, float* _Ptr, uint _Count, float* _Val)
 	{ float* current; uint remaining = _Count; current = _Ptr; if (_Count > 0u) { do { *current = *_Val; remaining--; current++; } while (remaining != 0u); }
 	return _Ptr + _Count; }
     /// <summary>
     /// Destroys each 12-byte profile in [_First, _Last) without freeing the storage.
     /// </summary>
-    internal unsafe static void VectorDestroyRange(std.co* self, CProfile* _First, CProfile* _Last) { CProfile* current = _First; if (_First != _Last) { do { Profile_Destroy(current); current = (CProfile*)((nint)current + 12); } while (current != _Last); } }
+    internal unsafe static void VectorDestroyRange(std.ProfileVector* self, CProfile* _First, CProfile* _Last) { CProfile* current = _First; if (_First != _Last) { do { Profile_Destroy(current); current = (CProfile*)((nint)current + 12); } while (current != _Last); } }
     /// <summary>
     /// Destroys every profile, frees the buffer and nulls all three pointers. A vector that was
     /// never allocated (begin null) only gets its pointers zeroed.
     /// </summary>
-    internal unsafe static void VectorTidy(std.co* self)
+    internal unsafe static void VectorTidy(std.ProfileVector* self)
 	{ CProfile* current, last; CProfile* first = *(CProfile**)((nint)self + 12); if (first != null) { last = *(CProfile**)((nint)self + 16); current = first; if (current != last) { do { Profile_Destroy(current); current = (CProfile*)((nint)current + 12); } while (current != last); } delete((void*)*(int*)((nint)self + 12)); }
 	*(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
-    internal unsafe static void AllocatorDeallocate(std.ns* self, AgencyTable* _Ptr, uint count) { delete((void*)_Ptr); }
-    internal unsafe static void AllocatorDeallocate(std.nj* self, float* _Ptr, uint count) { delete((void*)_Ptr); }
+    internal unsafe static void AllocatorDeallocate(std.AgencyTableAllocator* self, AgencyTable* _Ptr, uint count) { delete((void*)_Ptr); }
+    internal unsafe static void AllocatorDeallocate(std.FloatAllocator* self, float* _Ptr, uint count) { delete((void*)_Ptr); }
     internal unsafe static void AllocatorDeallocate(std.nl* self, ky* _Ptr, uint count) { delete((void*)_Ptr); }
-    internal unsafe static void AllocatorDeallocate(std.nn* self, CProfile* _Ptr, uint count) { delete((void*)_Ptr); }
+    internal unsafe static void AllocatorDeallocate(std.ProfileAllocator* self, CProfile* _Ptr, uint count) { delete((void*)_Ptr); }
     internal unsafe static int XbtCardDataArray_GetSize(XbtCardDataArray* self) { return *(int*)((nint)self + 8); }
     /// <summary>
     /// Each entry is 40 bytes. An index outside 0..count-1 throws through
@@ -150,7 +150,7 @@ internal unsafe partial class Module1
     /// Forward float copy that returns one past the last written element. memmove_s handles
     /// overlapping ranges. An empty range copies nothing.
     /// </summary>
-    internal unsafe static float* UninitializedCopyFloats(std.nd* self, float* _First, float* _Last, float* _Ptr) { uint count = (uint)(int)((nint)_Last - (nint)_First >> 2); int byteCount = (int)count * 4; float* end = (float*)((nint)byteCount + (nint)_Ptr);
+    internal unsafe static float* UninitializedCopyFloats(std.FloatVector* self, float* _First, float* _Last, float* _Ptr) { uint count = (uint)(int)((nint)_Last - (nint)_First >> 2); int byteCount = (int)count * 4; float* end = (float*)((nint)byteCount + (nint)_Ptr);
 	if (count > 0u) { memmove_s((void*)_Ptr, (uint)byteCount, (void*)_First, (uint)byteCount); } return end; }
     /// <summary>
     /// Backward copy: the range is placed so that it ends at _Dest, and the new start is returned.
@@ -208,7 +208,7 @@ internal unsafe partial class Module1
     /// each removal, because Doc_RemoveProfile changes them. Each profile is 12 bytes.
     /// </summary>
     internal unsafe static int View_OnRemoveAllProfiles(CXbtDataRecorderView* view, uint wParam, int lParam)
-	{ if (Doc_GetRealTime(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { CXbtDataRecorderDoc* doc = *(CXbtDataRecorderDoc**)((nint)view + 84); std.co* profiles = Doc_GetProfiles(doc);
+	{ if (Doc_GetRealTime(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { CXbtDataRecorderDoc* doc = *(CXbtDataRecorderDoc**)((nint)view + 84); std.ProfileVector* profiles = Doc_GetProfiles(doc);
 	if ((uint)((*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12) > 0u) { do {
 	Doc_RemoveProfile(*(CXbtDataRecorderDoc**)((nint)view + 84), 0); doc = *(CXbtDataRecorderDoc**)((nint)view + 84); profiles = Doc_GetProfiles(doc);
 	} while ((uint)((*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12) > 0u); } View_OnAllProfilesRemoved(view); } return 0; }
@@ -218,7 +218,7 @@ internal unsafe partial class Module1
     /// is still recorded.
     /// </summary>
     internal unsafe static int View_OnRemoveProfile(CXbtDataRecorderView* view, uint wParam, int lParam)
-	{ if (Doc_GetRealTime(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { *(int*)((nint)view + 292) = (int)wParam; if ((int)wParam >= 0) { std.co* items;
+	{ if (Doc_GetRealTime(*(CXbtDataRecorderDoc**)((nint)view + 84)) == 0) { *(int*)((nint)view + 292) = (int)wParam; if ((int)wParam >= 0) { std.ProfileVector* items;
 	// The bound is the document's profiles (12 bytes each), the vector the profile goes from.
 	// Negative and too-large indexes are ignored.
 	items = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84)); if ((int)wParam < (*(int*)((nint)items + 16) - *(int*)((nint)items + 12)) / 12) {
@@ -243,7 +243,7 @@ internal unsafe partial class Module1
     /// profiles and a limit of 8, surplus is 3, and 7 profiles remain for the next one to be added.
     /// Nothing happens while the count is under the limit.
     /// </summary>
-    internal unsafe static void View_TrimProfiles(CXbtDataRecorderView* view, int iNumberOfProfilesToDisplay) { int remaining, surplus, profileCount; std.co* profiles = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84)); profileCount = (*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12;
+    internal unsafe static void View_TrimProfiles(CXbtDataRecorderView* view, int iNumberOfProfilesToDisplay) { int remaining, surplus, profileCount; std.ProfileVector* profiles = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84)); profileCount = (*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12;
 	// CLinePlot_RemoveAllData runs once before the removals and View_ShowProfiles once after them, not once per removed profile.
 	if (profileCount >= iNumberOfProfilesToDisplay) { surplus = profileCount - iNumberOfProfilesToDisplay + 1; if (surplus > 0) { CLinePlot_RemoveAllData(*(CLinePlot**)((nint)view + 260)); if (0 < surplus) { remaining = surplus; do {
 	// Index 0 is removed on each pass, so the oldest entries go first. The loop runs exactly

@@ -337,7 +337,7 @@ internal unsafe partial class Module1 {
     /// capacity returns false and leaves an empty vector.
     /// </summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool VectorAllocate(std.mf* b, uint _Capacity) {
+    internal static unsafe bool VectorAllocate(std.CodeTableVector* b, uint _Capacity) {
         *(int*)((nint)b + 12) = 0;
         *(int*)((nint)b + 16) = 0;
         *(int*)((nint)b + 20) = 0;
@@ -349,14 +349,14 @@ internal unsafe partial class Module1 {
         if (536870911 < _Capacity) {
             ThrowVectorTooLong();
         }
-        CodeTable* value = AllocatorAllocate((std.mh*)((nint)b + 8), _Capacity);
+        CodeTable* value = AllocatorAllocate((std.CodeTableAllocator*)((nint)b + 8), _Capacity);
         *(int*)((nint)b + 12) = (int)value;
         *(int*)((nint)b + 16) = (int)value;
         *(int*)((nint)b + 20) = (int)((int)_Capacity * 8 + (nint)value);
         return true;
     }
     
-    internal static unsafe void VectorRelease(std.mf* b) {
+    internal static unsafe void VectorRelease(std.CodeTableVector* b) {
         // All three pointers are cleared after the buffer is freed, so a second call finds 0 and
         // does not free the buffer twice.
         uint c = *(uint*) ((nint) b + 12);
@@ -371,7 +371,7 @@ internal unsafe partial class Module1 {
     /// <summary>
     /// Only the pointer is freed; the element count argument is ignored.
     /// </summary>
-    internal static unsafe void AllocatorDeallocate(std.mh* b, CodeTable* _Ptr, uint __unnamed001) {
+    internal static unsafe void AllocatorDeallocate(std.CodeTableAllocator* b, CodeTable* _Ptr, uint __unnamed001) {
         delete((void*)_Ptr);
     }
     
@@ -924,7 +924,7 @@ internal unsafe partial class Module1 {
         int result = 0;
         uint num = 0U;
         int num2 = *(int*)((nint)b + 2344);
-        std.mz* cxbtDataRecorderDoc2MZ = (std.mz*)num2;
+        std.NotificationVector* cxbtDataRecorderDoc2MZ = (std.NotificationVector*)num2;
         // The element count is (end − begin) >> 3, so each element is 8 bytes; an empty or null
         // range gives 0 and the loop does not run.
         while (num < (uint)(*(int*)((nint)cxbtDataRecorderDoc2MZ + 16) - *(int*)((nint)cxbtDataRecorderDoc2MZ + 12) >> 3)) {
@@ -940,7 +940,7 @@ internal unsafe partial class Module1 {
             // The vector pointer is read again on every pass rather than kept from before the
             // loop, so the bound always uses the field's current value.
             num2 = *(int*)((nint)b + 2344);
-            cxbtDataRecorderDoc2MZ = (std.mz*)num2;
+            cxbtDataRecorderDoc2MZ = (std.NotificationVector*)num2;
         }
 
         return result;

@@ -3,12 +3,12 @@ using System.Runtime.InteropServices;
 
 internal partial class Module1
 {
-    internal static unsafe std.bi* CopyStringElements(std.bi* _First, std.bi* _Last, std.bi* _Dest)
+    internal static unsafe std.basic_string* CopyStringElements(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
     {
         // Returns the end of the destination range: the source byte span rounded down to whole
         // 28-byte elements, added to _Dest. For 3 elements (84 bytes) starting at _Dest, that is
         // _Dest + 84.
-        var end = (std.bi*)(((nint)_Last - (nint)_First) / 28 * 28 + (nint)_Dest);
+        var end = (std.basic_string*)(((nint)_Last - (nint)_First) / 28 * 28 + (nint)_Dest);
         var current = _First;
         if (_First != _Last)
         {
@@ -19,8 +19,8 @@ internal partial class Module1
             {
                 // Each element goes through CopyElement rather than a raw byte copy, so any strings inside
                 // a 28-byte element are assigned properly.
-                CopyElement((std.bi*)(offset + (nint)current), current);
-                current = (std.bi*)((nint)current + 28);
+                CopyElement((std.basic_string*)(offset + (nint)current), current);
+                current = (std.basic_string*)((nint)current + 28);
             }
             while (current != _Last);
         }
@@ -32,11 +32,11 @@ internal partial class Module1
     /// Copies a range backwards so that the destination may overlap the source at a higher address.
     /// Returns the start of the written range.
     /// </summary>
-    internal static unsafe std.bi* CopyStringElementsBackward(std.bi* _First, std.bi* _Last, std.bi* _Dest)
+    internal static unsafe std.basic_string* CopyStringElementsBackward(std.basic_string* _First, std.basic_string* _Last, std.basic_string* _Dest)
     {
         // The range written ends at _Dest and begins the source span, rounded to whole 28-byte
         // elements, before it.
-        var begin = (std.bi*)((nint)_Dest - ((nint)_Last - (nint)_First) / 28 * 28);
+        var begin = (std.basic_string*)((nint)_Dest - ((nint)_Last - (nint)_First) / 28 * 28);
         var current = _Last;
         if (_First != _Last)
         {
@@ -45,8 +45,8 @@ internal partial class Module1
             {
                 // The pointer is stepped back before the copy, because _Last points one element
                 // past the range.
-                current = (std.bi*)((nint)current - 28);
-                MoveElement((std.bi*)(offset + (nint)current), current);
+                current = (std.basic_string*)((nint)current - 28);
+                MoveElement((std.basic_string*)(offset + (nint)current), current);
             }
             while (current != _First);
         }
@@ -58,7 +58,7 @@ internal partial class Module1
     /// Assigns the 28-byte-element vector at _Right to self, which holds first at +12, last at +16
     /// and the capacity end at +20. Self-assignment does nothing.
     /// </summary>
-    internal static unsafe std.bp* StringVector_Assign(std.bp* self, std.bp* _Right)
+    internal static unsafe std.StringVector* StringVector_Assign(std.StringVector* self, std.StringVector* _Right)
     {
         if (self != _Right)
         {
@@ -80,17 +80,17 @@ internal partial class Module1
                 // and the surplus ones are cleaned up.
                 if ((uint)newSize <= (uint)oldSize)
                 {
-                    var newLast = CopyStringElements((std.bi*)rightFirst, (std.bi*)rightLast, (std.bi*)myFirst);
+                    var newLast = CopyStringElements((std.basic_string*)rightFirst, (std.basic_string*)rightLast, (std.basic_string*)myFirst);
                     // The last pointer is read again, not taken from myLast. It still holds the
                     // old end at this point.
-                    var oldLast = (std.bi*)(*(int*)((byte*)self + 16));
+                    var oldLast = (std.basic_string*)(*(int*)((byte*)self + 16));
                     var cursor = newLast;
                     if (newLast != oldLast)
                     {
                         do
                         {
                             DestroyElement(cursor);
-                            cursor = (std.bi*)((nint)cursor + 28);
+                            cursor = (std.basic_string*)((nint)cursor + 28);
                         }
                         while (cursor != oldLast);
                     }
@@ -116,8 +116,8 @@ internal partial class Module1
                     {
                         int source = *(int*)((byte*)_Right + 12);
                         int sourceMid = oldSize * 28 + source;
-                        CopyStringElements((std.bi*)source, (std.bi*)sourceMid, (std.bi*)myFirst);
-                        *(int*)((byte*)self + 16) = (int)(nint)CopyConstructStrings(self, (std.bi*)sourceMid, (std.bi*)(*(int*)((byte*)_Right + 16)), (std.bi*)(*(int*)((byte*)self + 16)));
+                        CopyStringElements((std.basic_string*)source, (std.basic_string*)sourceMid, (std.basic_string*)myFirst);
+                        *(int*)((byte*)self + 16) = (int)(nint)CopyConstructStrings(self, (std.basic_string*)sourceMid, (std.basic_string*)(*(int*)((byte*)_Right + 16)), (std.basic_string*)(*(int*)((byte*)self + 16)));
                     }
                     else
                     {
@@ -125,14 +125,14 @@ internal partial class Module1
                         // AllocateStringVector allocates room for the new count.
                         if (myFirst != 0)
                         {
-                            var oldEnd = (std.bi*)myLast;
-                            var element = (std.bi*)myFirst;
+                            var oldEnd = (std.basic_string*)myLast;
+                            var element = (std.basic_string*)myFirst;
                             if (element != oldEnd)
                             {
                                 do
                                 {
                                     DestroyElement(element);
-                                    element = (std.bi*)((nint)element + 28);
+                                    element = (std.basic_string*)((nint)element + 28);
                                 }
                                 while (element != oldEnd);
                             }
@@ -145,7 +145,7 @@ internal partial class Module1
                         // pointer at +16 is left as it was.
                         if (AllocateStringVector(self, count))
                         {
-                            *(int*)((byte*)self + 16) = (int)(nint)CopyConstructStrings(self, (std.bi*)(*(int*)((byte*)_Right + 12)), (std.bi*)(*(int*)((byte*)_Right + 16)), (std.bi*)(*(int*)((byte*)self + 12)));
+                            *(int*)((byte*)self + 16) = (int)(nint)CopyConstructStrings(self, (std.basic_string*)(*(int*)((byte*)_Right + 12)), (std.basic_string*)(*(int*)((byte*)_Right + 16)), (std.basic_string*)(*(int*)((byte*)self + 12)));
                         }
                     }
                 }
@@ -165,9 +165,9 @@ internal partial class Module1
         {
             do
             {
-                StringVector_Assign((std.bp*)_Dest, (std.bp*)_First);
-                StringVector_Assign((std.bp*)((byte*)_Dest + 24), (std.bp*)((byte*)_First + 24));
-                StringVector_Assign((std.bp*)((byte*)_Dest + 48), (std.bp*)((byte*)_First + 48));
+                StringVector_Assign((std.StringVector*)_Dest, (std.StringVector*)_First);
+                StringVector_Assign((std.StringVector*)((byte*)_Dest + 24), (std.StringVector*)((byte*)_First + 24));
+                StringVector_Assign((std.StringVector*)((byte*)_Dest + 48), (std.StringVector*)((byte*)_First + 48));
                 _Dest = (CIniFile.section*)((byte*)_Dest + 72);
                 _First = (CIniFile.section*)((byte*)_First + 72);
             }
@@ -191,9 +191,9 @@ internal partial class Module1
                 // record past the ranges.
                 _Last = (CIniFile.section*)((byte*)_Last - 72);
                 _Dest = (CIniFile.section*)((byte*)_Dest - 72);
-                StringVector_Assign((std.bp*)_Dest, (std.bp*)_Last);
-                StringVector_Assign((std.bp*)((byte*)_Dest + 24), (std.bp*)((byte*)_Last + 24));
-                StringVector_Assign((std.bp*)((byte*)_Dest + 48), (std.bp*)((byte*)_Last + 48));
+                StringVector_Assign((std.StringVector*)_Dest, (std.StringVector*)_Last);
+                StringVector_Assign((std.StringVector*)((byte*)_Dest + 24), (std.StringVector*)((byte*)_Last + 24));
+                StringVector_Assign((std.StringVector*)((byte*)_Dest + 48), (std.StringVector*)((byte*)_Last + 48));
             }
             while (_Last != _First);
         }

@@ -48,7 +48,7 @@ internal partial class Module1
     {
         // Clears the plot data first, then forces a full repaint, then marks the selection index
         // as none (-1).
-        PlotDataVector_Clear((std.cl*)((byte*)b + 1208));
+        PlotDataVector_Clear((std.PlotDataVector*)((byte*)b + 1208));
 
         uint hWnd = (uint)*(int*)((byte*)b + 32);
         if (hWnd != 0u)
@@ -213,7 +213,7 @@ internal partial class Module1
     {
         if (nIndex >= 0)
         {
-            std.cl* plotData = (std.cl*)((byte*)b + 1208);
+            std.PlotDataVector* plotData = (std.PlotDataVector*)((byte*)b + 1208);
             // Indices at or past the element count return null rather than reaching PlotDataVector_ElementAt, so
             // callers must check the result for null.
             if (nIndex < (*(int*)((byte*)plotData + 16) - *(int*)((byte*)plotData + 12)) / 84)
@@ -224,12 +224,12 @@ internal partial class Module1
         return null;
     }
 
-    internal static unsafe uint PlotDataVector_Size(std.cl* b)
+    internal static unsafe uint PlotDataVector_Size(std.PlotDataVector* b)
     {
         return (uint)((*(int*)((byte*)b + 16) - *(int*)((byte*)b + 12)) / 84);
     }
 
-    internal static unsafe CPlotData* PlotDataVector_At(std.cl* b, uint _Pos)
+    internal static unsafe CPlotData* PlotDataVector_At(std.PlotDataVector* b, uint _Pos)
     {
         // An out-of-range position goes to the runtime's invalid-parameter handler before any
         // address is formed.
@@ -246,7 +246,7 @@ internal partial class Module1
         delete(*(int*)b);
     }
 
-    internal static unsafe std.kd* VectorBegin(std.jz* b, std.kd* c)
+    internal static unsafe std.kd* VectorBegin(std.FloatPointVector* b, std.kd* c)
     {
         // Builds an iterator pair of container and begin pointer; a begin pointer above the end
         // pointer is rejected as invalid.
@@ -262,7 +262,7 @@ internal partial class Module1
         return c;
     }
 
-    internal static unsafe void AllocatorDeallocate(std.kb* b, CPlotData* _Ptr, uint __unnamed001)
+    internal static unsafe void AllocatorDeallocate(std.PlotDataAllocator* b, CPlotData* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
@@ -319,7 +319,7 @@ internal partial class Module1
     /// Constructs a copy of _Val in place at _Ptr. A null _Ptr is a no-op that still counts as
     /// success.
     /// </summary>
-    internal static unsafe void ConstructPlotData(std.kb* b, CPlotData* _Ptr, CPlotData* _Val)
+    internal static unsafe void ConstructPlotData(std.PlotDataAllocator* b, CPlotData* _Ptr, CPlotData* _Val)
     {
         void* _Raw = _Ptr;
         CPlotData* _Temp = _Ptr;
@@ -726,7 +726,7 @@ internal partial class Module1
         delete(*(int*)b);
     }
 
-    internal static unsafe void AllocatorDeallocate(std.ks* b, MK21EthernetDeviceRec* _Ptr, uint __unnamed001)
+    internal static unsafe void AllocatorDeallocate(std.Mk21EthernetDeviceAllocator* b, MK21EthernetDeviceRec* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }

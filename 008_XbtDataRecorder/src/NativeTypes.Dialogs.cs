@@ -272,15 +272,15 @@ namespace std
     /// <summary>Checked iterators: the container at 0, the element at 4.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 8)]
     [NativeCppClass]
-    internal unsafe struct bd
+    internal unsafe struct StringVectorIterator
     {
         [FieldOffset(0)] internal void* _Mycont;
-        [FieldOffset(4)] internal bi* _Ptr;
+        [FieldOffset(4)] internal basic_string* _Ptr;
     }
 
     [StructLayout(LayoutKind.Explicit, Size = 8)]
     [NativeCppClass]
-    internal unsafe struct be
+    internal unsafe struct SectionVectorIterator
     {
         [FieldOffset(0)] internal void* _Mycont;
         [FieldOffset(4)] internal CIniFile.section* _Ptr;
@@ -304,13 +304,13 @@ namespace std
     /// <summary>Allocators (no state).</summary>
     [StructLayout(LayoutKind.Sequential, Size = 1)]
     [NativeCppClass]
-    internal struct cq
+    internal struct StringAllocator
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 1)]
     [NativeCppClass]
-    internal struct cu
+    internal struct SectionAllocator
     {
     }
 
@@ -322,15 +322,15 @@ namespace std
 
     [StructLayout(LayoutKind.Sequential, Size = 1)]
     [NativeCppClass]
-    internal struct lo
+    internal struct CStringAllocator
     {
     }
 
-    /// <summary>A vector of CStrings (begin, end, capacity end at 12, 16, 20) and holders of one
+    /// <summary>A vector FM94ElemVector CStrings (begin, end, capacity end at 12, 16, 20) and holders FM94ElemVector one
     /// block at 0.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]
-    internal struct lh
+    internal struct CStringVector
     {
     }
 
@@ -351,7 +351,7 @@ namespace std
     [NativeCppClass]
     internal struct logic_error
     {
-        [FieldOffset(12)] internal bi _Mywhat;
+        [FieldOffset(12)] internal basic_string _Mywhat;
     }
 }
 

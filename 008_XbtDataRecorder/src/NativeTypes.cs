@@ -297,20 +297,20 @@ namespace std
     /// <summary>std::string (stubs/StdString.cs).</summary>
     [StructLayout(LayoutKind.Sequential, Size = 28)]
     [NativeCppClass]
-    internal struct bi
+    internal struct basic_string
     {
     }
 
     /// <summary>vector&lt;string&gt;: begin, end and capacity-end at 12, 16 and 20.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 24)]
     [NativeCppClass]
-    internal unsafe struct bp
+    internal unsafe struct StringVector
     {
         [FieldOffset(0)] internal void* _Myproxy;
-        [FieldOffset(8)] internal cq _Alval;
-        [FieldOffset(12)] internal bi* _Myfirst;
-        [FieldOffset(16)] internal bi* _Mylast;
-        [FieldOffset(20)] internal bi* _Myend;
+        [FieldOffset(8)] internal StringAllocator _Alval;
+        [FieldOffset(12)] internal basic_string* _Myfirst;
+        [FieldOffset(16)] internal basic_string* _Mylast;
+        [FieldOffset(20)] internal basic_string* _Myend;
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 1)]

@@ -192,7 +192,7 @@ using System.Runtime.CompilerServices;
             delete((void*)(*(int*)container));
         }
 
-        internal unsafe static void VectorDestroyRange(std.lh* container, ATL.CStringT* _First, ATL.CStringT* _Last)
+        internal unsafe static void VectorDestroyRange(std.CStringVector* container, ATL.CStringT* _First, ATL.CStringT* _Last)
         {
             ATL.CStringT* ptr = _First;
             // Destroys every 4-byte entry in the half-open range [_First, _Last); an empty range
@@ -208,7 +208,7 @@ using System.Runtime.CompilerServices;
             }
         }
 
-        internal unsafe static void VectorTidy(std.lh* container)
+        internal unsafe static void VectorTidy(std.CStringVector* container)
         {
             // The members at +12, +16 and +20 hold the begin, end and capacity pointers. Each
             // entry is destroyed before the block is freed.
@@ -238,7 +238,7 @@ using System.Runtime.CompilerServices;
             delete((void*)_Ptr);
         }
 
-        internal unsafe static void AllocatorDeallocate(std.lo* container, ATL.CStringT* _Ptr, uint count)
+        internal unsafe static void AllocatorDeallocate(std.CStringAllocator* container, ATL.CStringT* _Ptr, uint count)
         {
             delete((void*)_Ptr);
         }
@@ -417,7 +417,7 @@ using System.Runtime.CompilerServices;
             }
         }
 
-        internal unsafe static void ConstructStringElement(std.lo* container, ATL.CStringT* _Ptr, ATL.CStringT* _Val)
+        internal unsafe static void ConstructStringElement(std.CStringAllocator* container, ATL.CStringT* _Ptr, ATL.CStringT* _Val)
         {
             void* memory = (void*)_Ptr;
             ATL.CStringT* target = _Ptr;

@@ -28,7 +28,7 @@ internal unsafe partial class Module1
         *(void**)((nint)doc + 1136) = NewZeroed((uint)sizeof(CMk21DllInterface));
         *(void**)((nint)doc + 1164) = CreateEventA(null, 1, 0, null);
         *(void**)((nint)doc + 2264) = NewZeroed((uint)sizeof(CXbtDataManager));
-        *(void**)((nint)doc + 2304) = NewZeroed((uint)sizeof(std.co));
+        *(void**)((nint)doc + 2304) = NewZeroed((uint)sizeof(std.ProfileVector));
         *(void**)((nint)doc + 2344) = NewZeroed(24u);
         *(void**)((nint)doc + 2348) = NewZeroed(20u);
         GcRootDataTable_Assign(GcRootDataTable_GcRootDataTable((GcRootDataTable*)((nint)doc + 2360)), new DataTable("XBT"));
@@ -39,7 +39,7 @@ internal unsafe partial class Module1
     /// the last one is destroyed.</summary>
     internal static void Doc_RemoveProfile(CXbtDataRecorderDoc* doc, int nIndex)
     {
-        std.co* profiles = Doc_GetProfiles(doc);
+        std.ProfileVector* profiles = Doc_GetProfiles(doc);
         int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16);
         UninitializedCopyProfiles((CProfile*)(first + nIndex * 12 + 12), (CProfile*)last, (CProfile*)(first + nIndex * 12));
         Profile_Destroy((CProfile*)(last - 12));
@@ -49,7 +49,7 @@ internal unsafe partial class Module1
     /// <summary>vector&lt;CProfile&gt;::push_back: a copy of the profile at the end; the storage grows
     /// by half (at least one) when it is full, the profiles moving by copy (UninitializedCopyProfiles) and the old ones
     /// destroyed (VectorDestroyRange).</summary>
-    internal static void ProfileVectorPushBack(std.co* profiles, CProfile* profile)
+    internal static void ProfileVectorPushBack(std.ProfileVector* profiles, CProfile* profile)
     {
         int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16), end = *(int*)((nint)profiles + 20);
         if (last == end)
@@ -195,23 +195,23 @@ internal unsafe partial class Module1
             DestroyStringVector((byte*)section + offset);
     }
 
-    internal static std.bi* AllocatorAllocate(std.cq* allocator, uint count) => (std.bi*)@new(count * 28u);
+    internal static std.basic_string* AllocatorAllocate(std.StringAllocator* allocator, uint count) => (std.basic_string*)@new(count * 28u);
 
-    internal static CIniFile.section* AllocatorAllocate(std.cu* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
+    internal static CIniFile.section* AllocatorAllocate(std.SectionAllocator* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
 
-    internal static CodeTable* AllocatorAllocate(std.mh* allocator, uint count) => (CodeTable*)@new(count * 8u);
+    internal static CodeTable* AllocatorAllocate(std.CodeTableAllocator* allocator, uint count) => (CodeTable*)@new(count * 8u);
 
-    internal static float* AllocatorAllocate(std.nj* allocator, uint count) => (float*)@new(count * 4u);
+    internal static float* AllocatorAllocate(std.FloatAllocator* allocator, uint count) => (float*)@new(count * 4u);
 
-    internal static FM94Elem** AllocatorAllocate(std.oi* allocator, uint count) => (FM94Elem**)@new(count * 4u);
+    internal static FM94Elem** AllocatorAllocate(std.FM94ElemAllocator* allocator, uint count) => (FM94Elem**)@new(count * 4u);
 
-    internal static FXY22042S* AllocatorAllocate(std.ok* allocator, uint count) => (FXY22042S*)@new(count * 248u);
+    internal static FXY22042S* AllocatorAllocate(std.FXY22042SAllocator* allocator, uint count) => (FXY22042S*)@new(count * 248u);
 
-    internal static DepTemp* AllocatorAllocate(std.om* allocator, uint count) => (DepTemp*)@new(count * 8u);
+    internal static DepTemp* AllocatorAllocate(std.DepTempAllocator* allocator, uint count) => (DepTemp*)@new(count * 8u);
 
     /// <summary>vector&lt;t_FLOATPOINT&gt;::_Insert for forward iterators: [first, last) goes in before
     /// where, in new storage when it doesn't fit.</summary>
-    internal static void VectorInsertForward(std.jz* points, std.ke where, std.kd first, std.kd last, std.forward_iterator_tag tag)
+    internal static void VectorInsertForward(std.FloatPointVector* points, std.ke where, std.kd first, std.kd last, std.forward_iterator_tag tag)
     {
         byte* from = *(byte**)((nint)(&first) + 4), to = *(byte**)((nint)(&last) + 4), at = *(byte**)((nint)(&where) + 4);
         int count = (int)(to - from), begin = *(int*)((nint)points + 12), end = *(int*)((nint)points + 16);
@@ -246,7 +246,7 @@ internal unsafe partial class Module1
         CopyStringHandle(data, other);
         *(int*)((nint)data + 4) = *(int*)((nint)other + 4);
         Buffer.MemoryCopy((byte*)other + 32, (byte*)data + 32, 52, 52);
-        std.jz* points = (std.jz*)((nint)data + 8);
+        std.FloatPointVector* points = (std.FloatPointVector*)((nint)data + 8);
         delete(*(int*)((nint)points + 12));
         *(int*)((nint)points + 12) = *(int*)((nint)points + 16) = *(int*)((nint)points + 20) = 0;
         *(int*)points = (int)points;
@@ -267,10 +267,10 @@ internal unsafe partial class Module1
         DestroyStringHandle(data);
     }
 
-    internal static CPlotData* PlotDataVector_ElementAt(std.cl* series, uint index) => PlotDataVector_At(series, index);
+    internal static CPlotData* PlotDataVector_ElementAt(std.PlotDataVector* series, uint index) => PlotDataVector_At(series, index);
 
     /// <summary>vector&lt;CPlotData&gt;::clear: every series is destroyed.</summary>
-    internal static void PlotDataVector_Clear(std.cl* series)
+    internal static void PlotDataVector_Clear(std.PlotDataVector* series)
     {
         for (int p = *(int*)((nint)series + 12); p != *(int*)((nint)series + 16); p += 84)
             CPlotData_Destroy((CPlotData*)p);
@@ -282,7 +282,7 @@ internal unsafe partial class Module1
     /// repainted.</summary>
     internal static void CLinePlot_AddData(CLinePlot* plot, CPlotData* data)
     {
-        std.cl* series = (std.cl*)((nint)plot + 1208);
+        std.PlotDataVector* series = (std.PlotDataVector*)((nint)plot + 1208);
         int first = *(int*)((nint)series + 12), last = *(int*)((nint)series + 16), end = *(int*)((nint)series + 20);
         if (last == end)
         {
@@ -403,7 +403,7 @@ internal unsafe partial class Module1
     {
         CLinePlot* plot = *(CLinePlot**)((nint)view + 260);
         CLinePlot_RemoveAllData(plot);
-        std.co* profiles = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84));
+        std.ProfileVector* profiles = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84));
         CPlotData* data = (CPlotData*)NewZeroed((uint)sizeof(CPlotData));
         float xMin = float.MaxValue, xMax = float.MinValue, yMin = float.MaxValue, yMax = float.MinValue;
         for (int p = *(int*)((nint)profiles + 12); p != *(int*)((nint)profiles + 16); p += 12)

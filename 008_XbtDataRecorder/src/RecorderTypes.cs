@@ -149,36 +149,36 @@ namespace ATL
 namespace std
 {
     /// <summary>Vectors: the begin, end and capacity-end pointers at 12, 16 and 20.</summary>
-    [StructLayout(LayoutKind.Explicit, Size = 24)] [NativeCppClass] internal unsafe struct bq
+    [StructLayout(LayoutKind.Explicit, Size = 24)] [NativeCppClass] internal unsafe struct SectionVector
     {
         [FieldOffset(0)] internal void* _Myproxy;
-        [FieldOffset(8)] internal cu _Alval;
+        [FieldOffset(8)] internal SectionAllocator _Alval;
         [FieldOffset(12)] internal CIniFile.section* _Myfirst;
         [FieldOffset(16)] internal CIniFile.section* _Mylast;
         [FieldOffset(20)] internal CIniFile.section* _Myend;
     }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct cl { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct co { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct jz { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct PlotDataVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct ProfileVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct FloatPointVector { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct ko { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct mf { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct mz { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct CodeTableVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct NotificationVector { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct nc { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct nd { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct of { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct og { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct oh { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct FloatVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct FM94ElemVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct FXY22042SVector { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct DepTempVector { }
     /// <summary>Checked iterators: the container at 0, the element pointer at 4.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct kd { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct ke { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct km { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct kr { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct me { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct my { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct oc { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct od { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct oe { }
-    /// <summary>Owners of one heap block, its pointer at 0.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CodeTableVectorIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FloatVectorIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FM94ElemVectorIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FXY22042SVectorIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct DepTempVectorIterator { }
+    /// <summary>Owners FM94ElemVector one heap block, its pointer at 0.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct kc { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct kt { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct kv { }
@@ -193,17 +193,17 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct oq { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct ot { }
     /// <summary>Allocators and tags: no state.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct kb { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct ks { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct PlotDataAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct Mk21EthernetDeviceAllocator { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct ku { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct mh { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct nj { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct CodeTableAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct FloatAllocator { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct nl { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct nn { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct ns { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct oi { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct ok { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct om { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct op { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct os { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct ProfileAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct AgencyTableAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct FM94ElemAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct FXY22042SAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct DepTempAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct FloatPointAllocator { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct ProfilePointAllocator { }
 }

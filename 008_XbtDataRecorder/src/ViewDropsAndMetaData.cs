@@ -127,7 +127,7 @@ internal partial class Module1
 	/// This removes the last 12-byte CProfile: it runs Profile_Destroy on it, then moves the end pointer back
 	/// by 12 bytes. An empty vector is left untouched.
 	/// </summary>
-	internal unsafe static void VectorPopBack(std.co* vector)
+	internal unsafe static void VectorPopBack(std.ProfileVector* vector)
 	{
 		int last = *(int*)((long)vector + 16);
 		// Offset 12 holds the first element and offset 16 the end. Their difference divided by 12
@@ -154,7 +154,7 @@ internal partial class Module1
 	/// Each iterator holds two words: the owning container, then the element pointer. They are
 	/// written in that order after the first word is zeroed.
 	/// </summary>
-	internal unsafe static std.kd* VectorEnd(std.jz* vector, std.kd* iterator)
+	internal unsafe static std.kd* VectorEnd(std.FloatPointVector* vector, std.kd* iterator)
 	{
 		t_FLOATPOINT* last = (t_FLOATPOINT*)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -213,7 +213,7 @@ internal partial class Module1
 		delete(*(int*)owner);
 	}
 
-	internal unsafe static std.me* VectorBegin(std.mf* vector, std.me* iterator)
+	internal unsafe static std.CodeTableVectorIterator* VectorBegin(std.CodeTableVector* vector, std.CodeTableVectorIterator* iterator)
 	{
 		CodeTable* first = (CodeTable*)*(int*)((long)vector + 12);
 		*(int*)iterator = 0;
@@ -226,7 +226,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static std.me* VectorEnd(std.mf* vector, std.me* iterator)
+	internal unsafe static std.CodeTableVectorIterator* VectorEnd(std.CodeTableVector* vector, std.CodeTableVectorIterator* iterator)
 	{
 		CodeTable* last = (CodeTable*)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -239,7 +239,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static std.oc* VectorBegin(std.of* vector, std.oc* iterator)
+	internal unsafe static std.FM94ElemVectorIterator* VectorBegin(std.FM94ElemVector* vector, std.FM94ElemVectorIterator* iterator)
 	{
 		FM94Elem** first = (FM94Elem**)*(int*)((long)vector + 12);
 		*(int*)iterator = 0;
@@ -252,7 +252,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static std.oc* VectorEnd(std.of* vector, std.oc* iterator)
+	internal unsafe static std.FM94ElemVectorIterator* VectorEnd(std.FM94ElemVector* vector, std.FM94ElemVectorIterator* iterator)
 	{
 		FM94Elem** last = (FM94Elem**)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -269,7 +269,7 @@ internal partial class Module1
 	/// The elements are 4-byte pointers, so the count is the byte span shifted right by 2. For
 	/// example, 40 bytes gives 10.
 	/// </summary>
-	internal unsafe static uint VectorSize(std.of* vector)
+	internal unsafe static uint VectorSize(std.FM94ElemVector* vector)
 	{
 		return (uint)(*(int*)((long)vector + 16) - *(int*)((long)vector + 12) >> 2);
 	}
@@ -279,7 +279,7 @@ internal partial class Module1
 	/// valid empty vector and returns false.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool VectorAllocate(std.of* vector, uint _Capacity)
+	internal unsafe static bool VectorAllocate(std.FM94ElemVector* vector, uint _Capacity)
 	{
 		*(int*)((long)vector + 12) = 0;
 		*(int*)((long)vector + 16) = 0;
@@ -294,7 +294,7 @@ internal partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		FM94Elem** storage = AllocatorAllocate((std.oi*)((long)vector + 8), _Capacity);
+		FM94Elem** storage = AllocatorAllocate((std.FM94ElemAllocator*)((long)vector + 8), _Capacity);
 		*(int*)((long)vector + 12) = (int)storage;
 		*(int*)((long)vector + 16) = (int)storage;
 		*(int*)((long)vector + 20) = (int)((int)_Capacity * 4 + (long)storage);
@@ -305,7 +305,7 @@ internal partial class Module1
 	/// This frees the storage block without calling anything per element, then zeroes first, end
 	/// and capacity end.
 	/// </summary>
-	internal unsafe static void VectorRelease(std.of* vector)
+	internal unsafe static void VectorRelease(std.FM94ElemVector* vector)
 	{
 		uint storage = (uint)*(int*)((long)vector + 12);
 		if (storage != 0)
@@ -317,7 +317,7 @@ internal partial class Module1
 		*(int*)((long)vector + 20) = 0;
 	}
 
-	internal unsafe static std.od* VectorBegin(std.og* vector, std.od* iterator)
+	internal unsafe static std.FXY22042SVectorIterator* VectorBegin(std.FXY22042SVector* vector, std.FXY22042SVectorIterator* iterator)
 	{
 		FXY22042S* first = (FXY22042S*)*(int*)((long)vector + 12);
 		*(int*)iterator = 0;
@@ -330,7 +330,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static std.od* VectorEnd(std.og* vector, std.od* iterator)
+	internal unsafe static std.FXY22042SVectorIterator* VectorEnd(std.FXY22042SVector* vector, std.FXY22042SVectorIterator* iterator)
 	{
 		FXY22042S* last = (FXY22042S*)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -346,13 +346,13 @@ internal partial class Module1
 	/// <summary>
 	/// The elements are 248 bytes each. For example, a 2480-byte span is 10 elements.
 	/// </summary>
-	internal unsafe static uint VectorSize(std.og* vector)
+	internal unsafe static uint VectorSize(std.FXY22042SVector* vector)
 	{
 		return (uint)((*(int*)((long)vector + 16) - *(int*)((long)vector + 12)) / 248);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool VectorAllocate(std.og* vector, uint _Capacity)
+	internal unsafe static bool VectorAllocate(std.FXY22042SVector* vector, uint _Capacity)
 	{
 		*(int*)((long)vector + 12) = 0;
 		*(int*)((long)vector + 16) = 0;
@@ -366,7 +366,7 @@ internal partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		FXY22042S* storage = AllocatorAllocate((std.ok*)((long)vector + 8), _Capacity);
+		FXY22042S* storage = AllocatorAllocate((std.FXY22042SAllocator*)((long)vector + 8), _Capacity);
 		*(int*)((long)vector + 12) = (int)storage;
 		*(int*)((long)vector + 16) = (int)storage;
 		*(int*)((long)vector + 20) = (int)((int)_Capacity * 248 + (long)storage);
@@ -377,7 +377,7 @@ internal partial class Module1
 	/// Each 248-byte element is destroyed with FM94Elem_Destroy before the block is freed. All three pointers
 	/// are zeroed even when no storage was held, so releasing twice does nothing the second time.
 	/// </summary>
-	internal unsafe static void VectorRelease(std.og* vector)
+	internal unsafe static void VectorRelease(std.FXY22042SVector* vector)
 	{
 		uint storage = (uint)*(int*)((long)vector + 12);
 		if (storage != 0)
@@ -400,7 +400,7 @@ internal partial class Module1
 		*(int*)((long)vector + 20) = 0;
 	}
 
-	internal unsafe static std.oe* VectorBegin(std.oh* vector, std.oe* iterator)
+	internal unsafe static std.DepTempVectorIterator* VectorBegin(std.DepTempVector* vector, std.DepTempVectorIterator* iterator)
 	{
 		DepTemp* first = (DepTemp*)*(int*)((long)vector + 12);
 		*(int*)iterator = 0;
@@ -413,7 +413,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static std.oe* VectorEnd(std.oh* vector, std.oe* iterator)
+	internal unsafe static std.DepTempVectorIterator* VectorEnd(std.DepTempVector* vector, std.DepTempVectorIterator* iterator)
 	{
 		DepTemp* last = (DepTemp*)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -427,7 +427,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool VectorAllocate(std.oh* vector, uint _Capacity)
+	internal unsafe static bool VectorAllocate(std.DepTempVector* vector, uint _Capacity)
 	{
 		*(int*)((long)vector + 12) = 0;
 		*(int*)((long)vector + 16) = 0;
@@ -441,7 +441,7 @@ internal partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		DepTemp* storage = AllocatorAllocate((std.om*)((long)vector + 8), _Capacity);
+		DepTemp* storage = AllocatorAllocate((std.DepTempAllocator*)((long)vector + 8), _Capacity);
 		*(int*)((long)vector + 12) = (int)storage;
 		*(int*)((long)vector + 16) = (int)storage;
 		*(int*)((long)vector + 20) = (int)((int)_Capacity * 8 + (long)storage);
@@ -452,7 +452,7 @@ internal partial class Module1
 	/// This frees the storage block without calling anything per element, then zeroes first, end
 	/// and capacity end.
 	/// </summary>
-	internal unsafe static void VectorRelease(std.oh* vector)
+	internal unsafe static void VectorRelease(std.DepTempVector* vector)
 	{
 		uint storage = (uint)*(int*)((long)vector + 12);
 		if (storage != 0)
@@ -464,7 +464,7 @@ internal partial class Module1
 		*(int*)((long)vector + 20) = 0;
 	}
 
-	internal unsafe static std.my* VectorBegin(std.nd* vector, std.my* iterator)
+	internal unsafe static std.FloatVectorIterator* VectorBegin(std.FloatVector* vector, std.FloatVectorIterator* iterator)
 	{
 		float* first = (float*)*(int*)((long)vector + 12);
 		*(int*)iterator = 0;
@@ -477,7 +477,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static std.my* VectorEnd(std.nd* vector, std.my* iterator)
+	internal unsafe static std.FloatVectorIterator* VectorEnd(std.FloatVector* vector, std.FloatVectorIterator* iterator)
 	{
 		float* last = (float*)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -490,7 +490,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static void AllocatorDeallocate(std.oi* allocator, FM94Elem** _Ptr, uint count)
+	internal unsafe static void AllocatorDeallocate(std.FM94ElemAllocator* allocator, FM94Elem** _Ptr, uint count)
 	{
 		delete((void*)_Ptr);
 	}
@@ -499,7 +499,7 @@ internal partial class Module1
 	/// This runs FM94Elem_Destroy on every 248-byte element in [_First, _Last) but frees no memory. An empty
 	/// range does nothing.
 	/// </summary>
-	internal unsafe static void VectorDestroyRange(std.og* vector, FXY22042S* _First, FXY22042S* _Last)
+	internal unsafe static void VectorDestroyRange(std.FXY22042SVector* vector, FXY22042S* _First, FXY22042S* _Last)
 	{
 		FXY22042S* item = _First;
 		if (_First != _Last)
@@ -513,22 +513,22 @@ internal partial class Module1
 		}
 	}
 
-	internal unsafe static void AllocatorDeallocate(std.ok* allocator, FXY22042S* _Ptr, uint count)
+	internal unsafe static void AllocatorDeallocate(std.FXY22042SAllocator* allocator, FXY22042S* _Ptr, uint count)
 	{
 		delete((void*)_Ptr);
 	}
 
-	internal unsafe static void AllocatorDeallocate(std.om* allocator, DepTemp* _Ptr, uint count)
+	internal unsafe static void AllocatorDeallocate(std.DepTempAllocator* allocator, DepTemp* _Ptr, uint count)
 	{
 		delete((void*)_Ptr);
 	}
 
-	internal unsafe static void AllocatorDeallocate(std.op* allocator, t_FLOATPOINT* _Ptr, uint count)
+	internal unsafe static void AllocatorDeallocate(std.FloatPointAllocator* allocator, t_FLOATPOINT* _Ptr, uint count)
 	{
 		delete((void*)_Ptr);
 	}
 
-	internal unsafe static void AllocatorDeallocate(std.os* allocator, t_PROFILEPOINT* _Ptr, uint count)
+	internal unsafe static void AllocatorDeallocate(std.ProfilePointAllocator* allocator, t_PROFILEPOINT* _Ptr, uint count)
 	{
 		delete((void*)_Ptr);
 	}
@@ -536,7 +536,7 @@ internal partial class Module1
 	/// <summary>
 	/// The forward_iterator_tag only selects the insertion path inside VectorInsertForward. It carries no data.
 	/// </summary>
-	internal unsafe static void VectorInsertRange(std.jz* vector, std.ke _Where, std.kd _First, std.kd _Last)
+	internal unsafe static void VectorInsertRange(std.FloatPointVector* vector, std.ke _Where, std.kd _First, std.kd _Last)
 	{
 		std.forward_iterator_tag forward_iterator_tag = default(std.forward_iterator_tag);
 		VectorInsertForward(vector, _Where, _First, _Last, forward_iterator_tag);
@@ -572,7 +572,7 @@ internal partial class Module1
 	/// The profile is constructed in place at _Ptr from _Val. A null _Ptr skips construction but
 	/// still counts as success, so nothing is freed.
 	/// </summary>
-	internal unsafe static void ConstructProfile(std.nn* allocator, CProfile* _Ptr, CProfile* _Val)
+	internal unsafe static void ConstructProfile(std.ProfileAllocator* allocator, CProfile* _Ptr, CProfile* _Val)
 	{
 		CProfile* target = _Ptr;
 		void* memory = _Ptr;
@@ -1071,7 +1071,7 @@ internal partial class Module1
 	/// Elements are 72 bytes. A _Pos equal to or past the count, including any _Pos on an empty
 	/// vector, goes to the invalid-parameter handler.
 	/// </summary>
-	internal unsafe static CIniFile.section* SectionVectorAt(std.bq* vector, uint _Pos)
+	internal unsafe static CIniFile.section* SectionVectorAt(std.SectionVector* vector, uint _Pos)
 	{
 		if (_Pos >= (uint)((*(int*)((long)vector + 16) - *(int*)((long)vector + 12)) / 72))
 		{
