@@ -195,10 +195,10 @@ internal unsafe partial class Module1
     internal static AFX_MSGMAP* IncrementsDlg_MessageMap() => Map(ref s_incrementsMap,
         Command(1313, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnClearFirstGroup),
         Command(1314, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnClearSecondGroup),
-        Command(1300, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibr, EN_MAXTEXT),
-        Command(1298, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibs, EN_CHANGE),
-        Command(1308, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibt, EN_MAXTEXT),
-        Command(1306, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibu, EN_CHANGE));
+        Command(1300, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnFirstMinutesMaxText, EN_MAXTEXT),
+        Command(1298, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnFirstDirectionChange, EN_CHANGE),
+        Command(1308, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnSecondMinutesMaxText, EN_MAXTEXT),
+        Command(1306, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnSecondDirectionChange, EN_CHANGE));
 
     internal static CPositionDropPlanLatitudeDlg* NewPositionDropPlanLatitudeDlg() => NewDialog<CPositionDropPlanLatitudeDlg>((delegate*<CPositionDropPlanLatitudeDlg*, CDataExchange*, void>)&LatitudeDlg_DoDataExchange, null, (delegate*<CPositionDropPlanLatitudeDlg*, AFX_MSGMAP*>)&LatitudeDlg_GetMessageMap);
 

@@ -267,9 +267,9 @@ internal unsafe partial class Module1 {
     /// The control at offset 1460 is enabled only when the radio choice is 2. The two handlers
     /// below disable it for every other choice.
     /// </summary>
-    internal static unsafe void igy(CSetupInstrumentationDlg* b) {
+    internal static unsafe void SetupInstrumentationDlg_OnHardwareChoice2(CSetupInstrumentationDlg* b) {
         UpdateData((CWnd*)b, 1);
-        igl(b, *(int*)((nint)b + 652));
+        SetupInstrumentationDlg_ShowHardwareChoice(b, *(int*)((nint)b + 652));
 
         if (*(int*)((nint)b + 652) == 2)
         {
@@ -277,9 +277,9 @@ internal unsafe partial class Module1 {
         }
     }
     
-    internal static unsafe void igz(CSetupInstrumentationDlg* b) {
+    internal static unsafe void SetupInstrumentationDlg_OnHardwareChoice0(CSetupInstrumentationDlg* b) {
         UpdateData((CWnd*)b, 1);
-        igl(b, *(int*)((nint)b + 652));
+        SetupInstrumentationDlg_ShowHardwareChoice(b, *(int*)((nint)b + 652));
 
         if (*(int*)((nint)b + 652) != 2)
         {
@@ -287,9 +287,9 @@ internal unsafe partial class Module1 {
         }
     }
     
-    internal static unsafe void iha(CSetupInstrumentationDlg* b) {
+    internal static unsafe void SetupInstrumentationDlg_OnHardwareChoice1(CSetupInstrumentationDlg* b) {
         UpdateData((CWnd*)b, 1);
-        igl(b, *(int*)((nint)b + 652));
+        SetupInstrumentationDlg_ShowHardwareChoice(b, *(int*)((nint)b + 652));
 
         if (*(int*)((nint)b + 652) != 2)
         {
@@ -736,7 +736,7 @@ internal unsafe partial class Module1 {
     /// When message 327 returns 0, the radio is set to -1, which selects no button, and the
     /// dependent fields are disabled.
     /// </summary>
-    internal static unsafe void inc(CTimeDropPlanDlg* b) {
+    internal static unsafe void TimeDropPlanDlg_OnSelChange(CTimeDropPlanDlg* b) {
         UpdateData((CWnd*)b, 1);
         if (SendMessageA(*(int*)((nint)b + 924), 327U, 0U, 0) == 0) {
             *(int*)((nint)b + 1064) = -1;

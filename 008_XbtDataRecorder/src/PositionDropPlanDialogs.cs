@@ -654,22 +654,22 @@ using System.Runtime.CompilerServices;
             return result;
         }
 
-        internal unsafe static void ibr(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static void IncrementsDlg_OnFirstMinutesMaxText(CPositionDropPlanIncrementsDlg* dlg)
         {
             SetFocus((CWnd*)((nint)dlg + 556));
         }
 
-        internal unsafe static void ibs(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static void IncrementsDlg_OnFirstDirectionChange(CPositionDropPlanIncrementsDlg* dlg)
         {
             SetFocus((CWnd*)((nint)dlg + 556));
         }
 
-        internal unsafe static void ibt(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static void IncrementsDlg_OnSecondMinutesMaxText(CPositionDropPlanIncrementsDlg* dlg)
         {
             SetFocus((CWnd*)((nint)dlg + 1260));
         }
 
-        internal unsafe static void ibu(CPositionDropPlanIncrementsDlg* dlg)
+        internal unsafe static void IncrementsDlg_OnSecondDirectionChange(CPositionDropPlanIncrementsDlg* dlg)
         {
             SetFocus((CWnd*)((nint)dlg + 1260));
         }

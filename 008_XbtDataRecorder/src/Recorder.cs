@@ -489,7 +489,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The hardware choice moves into the controls.</summary>
-    internal static void igl(CSetupInstrumentationDlg* dlg, int choice) => UpdateData((CWnd*)dlg, 0);
+    internal static void SetupInstrumentationDlg_ShowHardwareChoice(CSetupInstrumentationDlg* dlg, int choice) => UpdateData((CWnd*)dlg, 0);
 
     internal static void ieq(CProbeTypeDlg* dlg) => UpdateData((CWnd*)dlg, 0);
 
@@ -521,15 +521,15 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* PositionPlanListCtrl_MessageMap() => GetBaseMessageMap();
 
-    internal static AFX_MSGMAP* SetupInstrumentationDlg_MessageMap() => Map(ref s_instrumentationMap, Command(1034u, (delegate*<CSetupInstrumentationDlg*, void>)&igz), Command(1035u, (delegate*<CSetupInstrumentationDlg*, void>)&iha),
-        Command(1036u, (delegate*<CSetupInstrumentationDlg*, void>)&igy), Command(1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
+    internal static AFX_MSGMAP* SetupInstrumentationDlg_MessageMap() => Map(ref s_instrumentationMap, Command(1034u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice0), Command(1035u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice1),
+        Command(1036u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice2), Command(1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
         Command(1379u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1380u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1095u, (delegate*<CSetupInstrumentationDlg*, void>)&ihg, 0x300u));
 
     internal static AFX_MSGMAP* SioAutoLauncherDiagnosticDlg_MessageMap() => Map(ref s_sioMap, Command(1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&SioAutoLauncherDiagnosticDlg_OnTextChange, 0x300u));
 
     internal static AFX_MSGMAP* TerminationProbeDepthDlg_MessageMap() => Map(ref s_depthMap, Command(1u, (delegate*<CTerminationProbeDepthDlg*, void>)&TerminationProbeDepthDlg_OnOK), Command(1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&TerminationProbeDepthDlg_OnDepthKillFocus, 0x200u));
 
-    internal static AFX_MSGMAP* TimeDropPlanDlg_MessageMap() => Map(ref s_timePlanMap, Command(1170u, (delegate*<CTimeDropPlanDlg*, void>)&TimeDropPlanDlg_OnPlanCheck), Command(1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc, 1u),
+    internal static AFX_MSGMAP* TimeDropPlanDlg_MessageMap() => Map(ref s_timePlanMap, Command(1170u, (delegate*<CTimeDropPlanDlg*, void>)&TimeDropPlanDlg_OnPlanCheck), Command(1187u, (delegate*<CTimeDropPlanDlg*, void>)&TimeDropPlanDlg_OnSelChange, 1u),
         Notify(1233u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&TimeDropPlanDlg_OnTime1Change), Notify(1234u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&TimeDropPlanDlg_OnTime2Change),
         Notify(1235u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&TimeDropPlanDlg_OnTime3Change), Notify(1236u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&TimeDropPlanDlg_OnTime4Change));
 
