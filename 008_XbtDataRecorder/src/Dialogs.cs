@@ -66,49 +66,49 @@ internal unsafe partial class Module1
     }
 
     /// <summary>On creation: the members take the Admin values, ready for OnInitDialog to show them.</summary>
-    internal static void AdministrationDlg_LoadValues(CAdministrationDlg* b)
+    internal static void AdministrationDlg_LoadValues(CAdministrationDlg* dlg)
     {
         foreach (var (offset, key) in s_administrationKeys)
-            SetStringText((byte*)b + offset, GetAdminValue(key));
-        b->miManualLaunch = GetAdminValue("ManualLaunch") == "1" ? 1 : 0;
+            SetStringText((byte*)dlg + offset, GetAdminValue(key));
+        dlg->miManualLaunch = GetAdminValue("ManualLaunch") == "1" ? 1 : 0;
     }
 
     /// <summary>The turbulence data abort time and post-cast delay have controls but no members: they
     /// show the Admin values as they are.</summary>
-    internal static void AdministrationDlg_ShowUnboundValues(CAdministrationDlg* b)
+    internal static void AdministrationDlg_ShowUnboundValues(CAdministrationDlg* dlg)
     {
-        GetWindowRecord((int)b->mEditTurbulenceDataAbortTime._hWnd).Text = GetAdminValue("TurbulenceDataAbortTime") ?? "";
-        GetWindowRecord((int)b->mEditTurbulencePostCastDelayTime._hWnd).Text = GetAdminValue("TurbulencePostCastDelayTime") ?? "";
+        GetWindowRecord((int)dlg->mEditTurbulenceDataAbortTime._hWnd).Text = GetAdminValue("TurbulenceDataAbortTime") ?? "";
+        GetWindowRecord((int)dlg->mEditTurbulencePostCastDelayTime._hWnd).Text = GetAdminValue("TurbulencePostCastDelayTime") ?? "";
     }
 
     /// <summary>OK: the controls go into the members, then each value that AdministrationDlg_LoadValues and AdministrationDlg_ShowUnboundValues load goes back
     /// under its key into the app's admin store (CAdminDataProvider::SetValue), and the dialog closes.</summary>
-    internal static void OnAdministrationOk(CAdministrationDlg* b)
+    internal static void OnAdministrationOk(CAdministrationDlg* dlg)
     {
-        if (UpdateData((CWnd*)b, 1) == 0)
+        if (UpdateData((CWnd*)dlg, 1) == 0)
             return;
         CAdminDataProvider* admin = ((CAmverSeasApp*)AfxGetApp())->pAdminDataProvider;
         foreach (var (offset, key) in s_administrationKeys)
-            CAdminDataProvider_SetValue(admin, key, GetStringText((byte*)b + offset));
-        CAdminDataProvider_SetValue(admin, "ManualLaunch", b->miManualLaunch.ToString());
-        CAdminDataProvider_SetValue(admin, "TurbulenceDataAbortTime", GetWindowRecord((int)b->mEditTurbulenceDataAbortTime._hWnd).Text);
-        CAdminDataProvider_SetValue(admin, "TurbulencePostCastDelayTime", GetWindowRecord((int)b->mEditTurbulencePostCastDelayTime._hWnd).Text);
-        EndDialog((CDialog*)b, 1);
+            CAdminDataProvider_SetValue(admin, key, GetStringText((byte*)dlg + offset));
+        CAdminDataProvider_SetValue(admin, "ManualLaunch", dlg->miManualLaunch.ToString());
+        CAdminDataProvider_SetValue(admin, "TurbulenceDataAbortTime", GetWindowRecord((int)dlg->mEditTurbulenceDataAbortTime._hWnd).Text);
+        CAdminDataProvider_SetValue(admin, "TurbulencePostCastDelayTime", GetWindowRecord((int)dlg->mEditTurbulencePostCastDelayTime._hWnd).Text);
+        EndDialog((CDialog*)dlg, 1);
     }
 
     /// <summary>The modem number is only entered for a manual launch.</summary>
-    internal static void AdministrationDlg_EnableModemNumber(CAdministrationDlg* b) => EnableWindow(&b->mEditAutolauncherModemNumber, b->miManualLaunch);
+    internal static void AdministrationDlg_EnableModemNumber(CAdministrationDlg* dlg) => EnableWindow(&dlg->mEditAutolauncherModemNumber, dlg->miManualLaunch);
 
     /// <summary>Nonzero when the standard idle data abort time may be edited: with a manual launch.</summary>
-    internal static int AdministrationDlg_CanEditIdleAbortTime(CAdministrationDlg* b) => b->miManualLaunch;
+    internal static int AdministrationDlg_CanEditIdleAbortTime(CAdministrationDlg* dlg) => dlg->miManualLaunch;
 
     internal static CIxvedorAutolauncherDiagnosticDlg* NewIxvedorDiagnosticDlg() => NewDialog<CIxvedorAutolauncherDiagnosticDlg>((delegate*<CIxvedorAutolauncherDiagnosticDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, int>)&OnInitIxvedorDiagnosticDlg, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, AFX_MSGMAP*>)&GetMessageMap);
 
     /// <summary>OnInitDialog: the tests to run are the XBT database's (the app's) Ixvedor
     /// autolauncher commands, in the combo and in the method list, one text each.</summary>
-    internal static int OnInitIxvedorDiagnosticDlg(CIxvedorAutolauncherDiagnosticDlg* b)
+    internal static int OnInitIxvedorDiagnosticDlg(CIxvedorAutolauncherDiagnosticDlg* dlg)
     {
-        DialogOnInitDialog((CDialog*)b);
+        DialogOnInitDialog((CDialog*)dlg);
         void* app = AfxGetApp();
         CXbtDatabaseDataProvider* database = app == null ? null : App_GetDatabaseDataProvider((CXbtDataRecorderApp*)app);
         if (database == null || !CXbtDatabaseDataProvider_IsIxvedorAutolauncherCommandTableExists(database))
@@ -118,11 +118,11 @@ internal unsafe partial class Module1
         for (int i = 0; i < rows.Count; i++)
         {
             names[i] = (int)AnsiString(rows[i][0].ToString());
-            AddString((CComboBox*)&b->mComboTestNames, (sbyte*)names[i]);
+            AddString((CComboBox*)&dlg->mComboTestNames, (sbyte*)names[i]);
         }
-        b->methodList._Myfirst = (sbyte*)names;
-        b->methodList._Mylast = (sbyte*)(names + rows.Count);
-        b->miNumMethods = rows.Count;
+        dlg->methodList._Myfirst = (sbyte*)names;
+        dlg->methodList._Mylast = (sbyte*)(names + rows.Count);
+        dlg->miNumMethods = rows.Count;
         return 1;
     }
 

@@ -2,72 +2,72 @@ using System.Data;
 
 internal unsafe partial class Module1 {
     internal static unsafe void LongitudeDlg_DoDataExchange(
-        CPositionDropPlanLongitudeDlg* b,
+        CPositionDropPlanLongitudeDlg* dlg,
         CDataExchange* pDX)
     {
         // The degree text is capped at 3 characters.
-        DDX_Control(pDX, 1069, (CWnd*)((nint)b + 116));
+        DDX_Control(pDX, 1069, (CWnd*)((nint)dlg + 116));
         
         CPositionDropPlanLongitudeDlg* cPositionDropPlanLongitudeDlg;
 
-        CPositionDropPlanLongitudeDlg* cPositionDropPlanLongitudeDlg2 = (CPositionDropPlanLongitudeDlg*)((nint)b + 200);
+        CPositionDropPlanLongitudeDlg* cPositionDropPlanLongitudeDlg2 = (CPositionDropPlanLongitudeDlg*)((nint)dlg + 200);
         DDX_Text(pDX, 1069, (ATL.CStringT*)cPositionDropPlanLongitudeDlg2);
         DDV_MaxChars(pDX, (ATL.CStringT*)cPositionDropPlanLongitudeDlg2, 3);
         
-        DDX_Control(pDX, 1070, (CWnd*)((nint)b + 204));
+        DDX_Control(pDX, 1070, (CWnd*)((nint)dlg + 204));
         // The minute text is capped at 5 characters.
-        cPositionDropPlanLongitudeDlg = (CPositionDropPlanLongitudeDlg*)((nint)b + 288);
+        cPositionDropPlanLongitudeDlg = (CPositionDropPlanLongitudeDlg*)((nint)dlg + 288);
         DDX_Text(pDX, 1070, (ATL.CStringT*)cPositionDropPlanLongitudeDlg);
         DDV_MaxChars(pDX, (ATL.CStringT*)cPositionDropPlanLongitudeDlg, 5);
         
-        DDX_Control(pDX, 1071, (CWnd*)((nint)b + 292));
-        DDX_Text(pDX, 1071, (ATL.CStringT*)((nint)b + 376));
-        DDX_Control(pDX, 1204, (CWnd*)((nint)b + 380));
-        DDX_Text(pDX, 1204, (ATL.CStringT*)((nint)b + 464));
+        DDX_Control(pDX, 1071, (CWnd*)((nint)dlg + 292));
+        DDX_Text(pDX, 1071, (ATL.CStringT*)((nint)dlg + 376));
+        DDX_Control(pDX, 1204, (CWnd*)((nint)dlg + 380));
+        DDX_Text(pDX, 1204, (ATL.CStringT*)((nint)dlg + 464));
     }
     
-    internal static unsafe AFX_MSGMAP* LongitudeDlg_GetMessageMap(CPositionDropPlanLongitudeDlg* b) {
+    internal static unsafe AFX_MSGMAP* LongitudeDlg_GetMessageMap(CPositionDropPlanLongitudeDlg* dlg) {
         return LongitudeDlg_MessageMap();
     }
     
-    internal static unsafe void LongitudeDlg_SetLonDDD(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sLonDDD) {
-        CopyStringHandle((ATL.CStringT*)((nint)b + 200), sLonDDD);
+    internal static unsafe void LongitudeDlg_SetLonDDD(CPositionDropPlanLongitudeDlg* dlg, ATL.CStringT* sLonDDD) {
+        CopyStringHandle((ATL.CStringT*)((nint)dlg + 200), sLonDDD);
     }
     
-    internal static unsafe void LongitudeDlg_SetLonMMMM(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sLonMMMM) {
-        CopyStringHandle((ATL.CStringT*)((nint)b + 288), sLonMMMM);
+    internal static unsafe void LongitudeDlg_SetLonMMMM(CPositionDropPlanLongitudeDlg* dlg, ATL.CStringT* sLonMMMM) {
+        CopyStringHandle((ATL.CStringT*)((nint)dlg + 288), sLonMMMM);
     }
     
-    internal static unsafe void LongitudeDlg_SetLonDir(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sLonDir) {
-        CopyStringHandle((ATL.CStringT*)((nint)b + 376), sLonDir);
+    internal static unsafe void LongitudeDlg_SetLonDir(CPositionDropPlanLongitudeDlg* dlg, ATL.CStringT* sLonDir) {
+        CopyStringHandle((ATL.CStringT*)((nint)dlg + 376), sLonDir);
     }
     
-    internal static unsafe void LongitudeDlg_SetNote(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sNote) {
-        CopyStringHandle((ATL.CStringT*)((nint)b + 464), sNote);
+    internal static unsafe void LongitudeDlg_SetNote(CPositionDropPlanLongitudeDlg* dlg, ATL.CStringT* sNote) {
+        CopyStringHandle((ATL.CStringT*)((nint)dlg + 464), sNote);
     }
     
-    internal static unsafe void LongitudeDlg_SetOperation(CPositionDropPlanLongitudeDlg* b, ATL.CStringT* sOperation) {
-        CopyStringHandle((ATL.CStringT*)((nint)b + 468), sOperation);
+    internal static unsafe void LongitudeDlg_SetOperation(CPositionDropPlanLongitudeDlg* dlg, ATL.CStringT* sOperation) {
+        CopyStringHandle((ATL.CStringT*)((nint)dlg + 468), sOperation);
     }
     
-    internal static unsafe void LongitudeDlg_OnOK(CPositionDropPlanLongitudeDlg* b) {
-        UpdateData((CWnd*)b, 1);
+    internal static unsafe void LongitudeDlg_OnOK(CPositionDropPlanLongitudeDlg* dlg) {
+        UpdateData((CWnd*)dlg, 1);
         // The dialog closes only when all three checks on the degree, minute and direction fields
         // return false. Otherwise it stays open.
-        if (!IsStringEmpty((ATL.CSimpleStringT*)((nint)b + 200)) && !IsStringEmpty((ATL.CSimpleStringT*)((nint)b + 288)) && !IsStringEmpty((ATL.CSimpleStringT*)((nint)b + 376))) {
-            DialogOnOK((CDialog*)b);
+        if (!IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 200)) && !IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 288)) && !IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 376))) {
+            DialogOnOK((CDialog*)dlg);
         }
     }
     
-    internal static unsafe void LongitudeDlg_OnMinutesMaxText(CPositionDropPlanLongitudeDlg* b) {
-        SetFocus((CWnd*)((nint)b + 380));
+    internal static unsafe void LongitudeDlg_OnMinutesMaxText(CPositionDropPlanLongitudeDlg* dlg) {
+        SetFocus((CWnd*)((nint)dlg + 380));
     }
     
-    internal static unsafe void LongitudeDlg_OnDirectionChange(CPositionDropPlanLongitudeDlg* b) {
-        SetFocus((CWnd*)((nint)b + 380));
+    internal static unsafe void LongitudeDlg_OnDirectionChange(CPositionDropPlanLongitudeDlg* dlg) {
+        SetFocus((CWnd*)((nint)dlg + 380));
     }
     
-    internal static unsafe AFX_MSGMAP* PositionPlanListCtrl_GetMessageMap(CPositionPlanListCtrl* b) {
+    internal static unsafe AFX_MSGMAP* PositionPlanListCtrl_GetMessageMap(CPositionPlanListCtrl* list) {
         return PositionPlanListCtrl_MessageMap();
     }
     
@@ -75,14 +75,14 @@ internal unsafe partial class Module1 {
         return DialogRuntimeClass();
     }
     
-    internal static unsafe void ProbeTypeDlg_DoDataExchange(CProbeTypeDlg* b, CDataExchange* pDX) {
-        DDX_Control(pDX, 1042, (CWnd*)((nint)b + 140));
-        DDX_Text(pDX, 1042, (ATL.CStringT*)((nint)b + 224));
+    internal static unsafe void ProbeTypeDlg_DoDataExchange(CProbeTypeDlg* dlg, CDataExchange* pDX) {
+        DDX_Control(pDX, 1042, (CWnd*)((nint)dlg + 140));
+        DDX_Text(pDX, 1042, (ATL.CStringT*)((nint)dlg + 224));
     }
     
-    internal static unsafe int ProbeTypeDlg_OnInitDialog(CProbeTypeDlg* b) {
-        DialogOnInitDialog((CDialog*)b);
-        ieq(b);
+    internal static unsafe int ProbeTypeDlg_OnInitDialog(CProbeTypeDlg* dlg) {
+        DialogOnInitDialog((CDialog*)dlg);
+        ieq(dlg);
         return 1;
     }
     
@@ -98,15 +98,15 @@ internal unsafe partial class Module1 {
         }
     }
     
-    internal static unsafe void Profile_SetName(CProfile* b, ATL.CStringT* sName) {
-        CopyStringHandle((ATL.CStringT*)b, sName);
+    internal static unsafe void Profile_SetName(CProfile* profile, ATL.CStringT* sName) {
+        CopyStringHandle((ATL.CStringT*)profile, sName);
     }
     
     /// <summary>
     /// The point buffer is returned as is, so it is null after Profile_Clear has released it.
     /// </summary>
-    internal static unsafe t_PROFILEPOINT* Profile_GetPoints(CProfile* b) {
-        return (t_PROFILEPOINT*)*(int*)((nint)b + 4);
+    internal static unsafe t_PROFILEPOINT* Profile_GetPoints(CProfile* profile) {
+        return (t_PROFILEPOINT*)*(int*)((nint)profile + 4);
     }
     
     internal static unsafe CRuntimeClass* ProfileResolutionDlg_GetBaseClass() {
@@ -114,55 +114,55 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe void ProfileResolutionDlg_DoDataExchange(
-        CProfileResolutionDlg* b,
+        CProfileResolutionDlg* dlg,
         CDataExchange* pDX)
     {
         DDX_Control(
             pDX,
             1006,
-            (CWnd*)((nint)b + 116));
+            (CWnd*)((nint)dlg + 116));
         DDX_Text(
             pDX,
             1006,
-            (ATL.CStringT*)((nint)b + 200));
+            (ATL.CStringT*)((nint)dlg + 200));
         DDX_Control(
             pDX,
             1002,
-            (CWnd*)((nint)b + 204));
+            (CWnd*)((nint)dlg + 204));
         
-        byte* byteP = (byte*) ((nint)b + 288);
+        byte* byteP = (byte*) ((nint)dlg + 288);
         DDX_Radio(
             pDX,
             1002,
             (int*)byteP);
     }
     
-    internal static unsafe void ProfileResolutionDlg_SetProfileInfo(CProfileResolutionDlg* b, ATL.CStringT* sProfileInfo) {
-        CopyStringHandle((ATL.CStringT*)((nint)b + 200), sProfileInfo);
+    internal static unsafe void ProfileResolutionDlg_SetProfileInfo(CProfileResolutionDlg* dlg, ATL.CStringT* sProfileInfo) {
+        CopyStringHandle((ATL.CStringT*)((nint)dlg + 200), sProfileInfo);
     }
     
-    internal static unsafe int ProfileResolutionDlg_GetSelection(CProfileResolutionDlg* b) {
-        return *(int*)((nint)b + 288);
+    internal static unsafe int ProfileResolutionDlg_GetSelection(CProfileResolutionDlg* dlg) {
+        return *(int*)((nint)dlg + 288);
     }
     
     /// <summary>
     /// This only takes effect when it is called before the dialog initializes; ProfileResolutionDlg_OnInitDialog reads the flag
     /// just once.
     /// </summary>
-    internal static unsafe void ProfileResolutionDlg_LockSelection(CProfileResolutionDlg* b) {
-        *(int*)((nint)b + 292) = 1;
+    internal static unsafe void ProfileResolutionDlg_LockSelection(CProfileResolutionDlg* dlg) {
+        *(int*)((nint)dlg + 292) = 1;
     }
     /// <summary>
     /// A flag set by ProfileResolutionDlg_LockSelection forces the radio value to 1 and locks the matching control, both before
     /// the form update that follows.
     /// </summary>
-    internal static unsafe int ProfileResolutionDlg_OnInitDialog(CProfileResolutionDlg* b) {
-        DialogOnInitDialog((CDialog*)b);
-        if (*(int*)((nint)b + 292) == 1) {
-            *(int*)((nint)b + 288) = 1;
-            EnableWindow((CWnd*)((nint)b + 204), 0);
+    internal static unsafe int ProfileResolutionDlg_OnInitDialog(CProfileResolutionDlg* dlg) {
+        DialogOnInitDialog((CDialog*)dlg);
+        if (*(int*)((nint)dlg + 292) == 1) {
+            *(int*)((nint)dlg + 288) = 1;
+            EnableWindow((CWnd*)((nint)dlg + 204), 0);
         }
-        UpdateData((CWnd*)b, 0);
+        UpdateData((CWnd*)dlg, 0);
         return 1;
     }
     
@@ -170,64 +170,64 @@ internal unsafe partial class Module1 {
         return DialogRuntimeClass();
     }
     
-    internal static unsafe void SetupInstrumentationDlg_DoDataExchange(CSetupInstrumentationDlg* b, CDataExchange* pDX) {
-        DDX_Control(pDX, 1045, (CWnd*)((nint)b + 1008));
-        DDX_Text(pDX, 1045, (ATL.CStringT*)((nint)b + 1092));
-        DDX_Control(pDX, 1044, (CWnd*)((nint)b + 920));
-        DDX_Text(pDX, 1044, (ATL.CStringT*)((nint)b + 1004));
-        DDX_Control(pDX, 1042, (CWnd*)((nint)b + 832));
-        DDX_Text(pDX, 1042, (ATL.CStringT*)((nint)b + 916));
-        DDX_Control(pDX, 1032, (CWnd*)((nint)b + 392));
-        DDX_Text(pDX, 1032, (ATL.CStringT*)((nint)b + 476));
-        DDX_Control(pDX, 1034, (CWnd*)((nint)b + 568));
+    internal static unsafe void SetupInstrumentationDlg_DoDataExchange(CSetupInstrumentationDlg* dlg, CDataExchange* pDX) {
+        DDX_Control(pDX, 1045, (CWnd*)((nint)dlg + 1008));
+        DDX_Text(pDX, 1045, (ATL.CStringT*)((nint)dlg + 1092));
+        DDX_Control(pDX, 1044, (CWnd*)((nint)dlg + 920));
+        DDX_Text(pDX, 1044, (ATL.CStringT*)((nint)dlg + 1004));
+        DDX_Control(pDX, 1042, (CWnd*)((nint)dlg + 832));
+        DDX_Text(pDX, 1042, (ATL.CStringT*)((nint)dlg + 916));
+        DDX_Control(pDX, 1032, (CWnd*)((nint)dlg + 392));
+        DDX_Text(pDX, 1032, (ATL.CStringT*)((nint)dlg + 476));
+        DDX_Control(pDX, 1034, (CWnd*)((nint)dlg + 568));
 
-        byte* byteP = (byte*) ((nint)b + 652);
+        byte* byteP = (byte*) ((nint)dlg + 652);
         DDX_Radio(
             pDX,
             1034,
             (int*)byteP);
 
-        DDX_Control(pDX, 1038, (CWnd*)((nint)b + 656));
+        DDX_Control(pDX, 1038, (CWnd*)((nint)dlg + 656));
 
-        byte* byteP2 = (byte*) ((nint)b + 740);
+        byte* byteP2 = (byte*) ((nint)dlg + 740);
         DDX_Radio(
             pDX,
             1038,
             (int*)byteP2);
         
-        DDX_Control(pDX, 1082, (CWnd*)((nint)b + 1096));
-        DDX_Text(pDX, 1082, (ATL.CStringT*)((nint)b + 1180));
-        DDX_Control(pDX, 1084, (CWnd*)((nint)b + 1184));
-        DDX_Text(pDX, 1084, (ATL.CStringT*)((nint)b + 1268));
-        DDX_Control(pDX, 1204, (CWnd*)((nint)b + 480));
-        DDX_Text(pDX, 1204, (ATL.CStringT*)((nint)b + 564));
-        DDX_Control(pDX, 1339, (CWnd*)((nint)b + 1272));
-        DDX_Text(pDX, 1339, (ATL.CStringT*)((nint)b + 1356));
-        DDX_Control(pDX, 1205, (CWnd*)((nint)b + 1360));
-        DDX_Control(pDX, 1349, (CWnd*)((nint)b + 1460));
-        DDX_Control(pDX, 1342, (CWnd*)((nint)b + 1544));
-        DDX_Control(pDX, 1341, (CWnd*)((nint)b + 1628));
-        DDX_Text(pDX, 1341, (ATL.CStringT*)((nint)b + 1712));
-        DDX_Control(pDX, 1319, (CWnd*)((nint)b + 1716));
-        DDX_Control(pDX, 1321, (CWnd*)((nint)b + 216));
-        DDX_Text(pDX, 1321, (ATL.CStringT*)((nint)b + 300));
-        DDX_Control(pDX, 1095, (CWnd*)((nint)b + 304));
-        DDX_Text(pDX, 1095, (ATL.CStringT*)((nint)b + 388));
-        DDX_Control(pDX, 1379, (CWnd*)((nint)b + 744));
+        DDX_Control(pDX, 1082, (CWnd*)((nint)dlg + 1096));
+        DDX_Text(pDX, 1082, (ATL.CStringT*)((nint)dlg + 1180));
+        DDX_Control(pDX, 1084, (CWnd*)((nint)dlg + 1184));
+        DDX_Text(pDX, 1084, (ATL.CStringT*)((nint)dlg + 1268));
+        DDX_Control(pDX, 1204, (CWnd*)((nint)dlg + 480));
+        DDX_Text(pDX, 1204, (ATL.CStringT*)((nint)dlg + 564));
+        DDX_Control(pDX, 1339, (CWnd*)((nint)dlg + 1272));
+        DDX_Text(pDX, 1339, (ATL.CStringT*)((nint)dlg + 1356));
+        DDX_Control(pDX, 1205, (CWnd*)((nint)dlg + 1360));
+        DDX_Control(pDX, 1349, (CWnd*)((nint)dlg + 1460));
+        DDX_Control(pDX, 1342, (CWnd*)((nint)dlg + 1544));
+        DDX_Control(pDX, 1341, (CWnd*)((nint)dlg + 1628));
+        DDX_Text(pDX, 1341, (ATL.CStringT*)((nint)dlg + 1712));
+        DDX_Control(pDX, 1319, (CWnd*)((nint)dlg + 1716));
+        DDX_Control(pDX, 1321, (CWnd*)((nint)dlg + 216));
+        DDX_Text(pDX, 1321, (ATL.CStringT*)((nint)dlg + 300));
+        DDX_Control(pDX, 1095, (CWnd*)((nint)dlg + 304));
+        DDX_Text(pDX, 1095, (ATL.CStringT*)((nint)dlg + 388));
+        DDX_Control(pDX, 1379, (CWnd*)((nint)dlg + 744));
 
-        byte* byteP3 = (byte*) ((nint)b + 828);
+        byte* byteP3 = (byte*) ((nint)dlg + 828);
         DDX_Radio(
             pDX,
             1379,
             (int*)byteP3);
     }
     
-    internal static unsafe AFX_MSGMAP* SetupInstrumentationDlg_GetMessageMap(CSetupInstrumentationDlg* b) {
+    internal static unsafe AFX_MSGMAP* SetupInstrumentationDlg_GetMessageMap(CSetupInstrumentationDlg* dlg) {
         return SetupInstrumentationDlg_MessageMap();
     }
 
-    internal static unsafe int ify(CSetupInstrumentationDlg* b) {
-        return *(int*)((nint)b + 740);
+    internal static unsafe int ify(CSetupInstrumentationDlg* dlg) {
+        return *(int*)((nint)dlg + 740);
     }
     
     internal static unsafe void FXY2002_Destroy(FXY2002* b) {
@@ -246,17 +246,17 @@ internal unsafe partial class Module1 {
     /// When the radio at offset 828 is 1, wParam is 1; any other value, including none selected,
     /// sends uint.MaxValue to the same handle.
     /// </summary>
-    internal static unsafe void igt(CSetupInstrumentationDlg* b) {
-        UpdateData((CWnd*)b, 1);
-        if (*(int*)((nint)b + 828) != 1) {
+    internal static unsafe void igt(CSetupInstrumentationDlg* dlg) {
+        UpdateData((CWnd*)dlg, 1);
+        if (*(int*)((nint)dlg + 828) != 1) {
             SendMessageA(
-                *(int*)((nint)b + 1304),
+                *(int*)((nint)dlg + 1304),
                 334U,
                 uint.MaxValue,
                 0);
         } else {
             SendMessageA(
-                *(int*)((nint)b + 1304),
+                *(int*)((nint)dlg + 1304),
                 334U,
                 1U,
                 0);
@@ -267,33 +267,33 @@ internal unsafe partial class Module1 {
     /// The control at offset 1460 is enabled only when the radio choice is 2. The two handlers
     /// below disable it for every other choice.
     /// </summary>
-    internal static unsafe void SetupInstrumentationDlg_OnHardwareChoice2(CSetupInstrumentationDlg* b) {
-        UpdateData((CWnd*)b, 1);
-        SetupInstrumentationDlg_ShowHardwareChoice(b, *(int*)((nint)b + 652));
+    internal static unsafe void SetupInstrumentationDlg_OnHardwareChoice2(CSetupInstrumentationDlg* dlg) {
+        UpdateData((CWnd*)dlg, 1);
+        SetupInstrumentationDlg_ShowHardwareChoice(dlg, *(int*)((nint)dlg + 652));
 
-        if (*(int*)((nint)b + 652) == 2)
+        if (*(int*)((nint)dlg + 652) == 2)
         {
-            EnableWindow((CWnd*)((nint)b + 1460), 1);
+            EnableWindow((CWnd*)((nint)dlg + 1460), 1);
         }
     }
     
-    internal static unsafe void SetupInstrumentationDlg_OnHardwareChoice0(CSetupInstrumentationDlg* b) {
-        UpdateData((CWnd*)b, 1);
-        SetupInstrumentationDlg_ShowHardwareChoice(b, *(int*)((nint)b + 652));
+    internal static unsafe void SetupInstrumentationDlg_OnHardwareChoice0(CSetupInstrumentationDlg* dlg) {
+        UpdateData((CWnd*)dlg, 1);
+        SetupInstrumentationDlg_ShowHardwareChoice(dlg, *(int*)((nint)dlg + 652));
 
-        if (*(int*)((nint)b + 652) != 2)
+        if (*(int*)((nint)dlg + 652) != 2)
         {
-            EnableWindow((CWnd*)((nint)b + 1460), 0);
+            EnableWindow((CWnd*)((nint)dlg + 1460), 0);
         }
     }
     
-    internal static unsafe void SetupInstrumentationDlg_OnHardwareChoice1(CSetupInstrumentationDlg* b) {
-        UpdateData((CWnd*)b, 1);
-        SetupInstrumentationDlg_ShowHardwareChoice(b, *(int*)((nint)b + 652));
+    internal static unsafe void SetupInstrumentationDlg_OnHardwareChoice1(CSetupInstrumentationDlg* dlg) {
+        UpdateData((CWnd*)dlg, 1);
+        SetupInstrumentationDlg_ShowHardwareChoice(dlg, *(int*)((nint)dlg + 652));
 
-        if (*(int*)((nint)b + 652) != 2)
+        if (*(int*)((nint)dlg + 652) != 2)
         {
-            EnableWindow((CWnd*)((nint)b + 1460), 0);
+            EnableWindow((CWnd*)((nint)dlg + 1460), 0);
         }
     }
     
@@ -301,30 +301,30 @@ internal unsafe partial class Module1 {
     /// The text at offset 388 is copied to offset 212 before the form update, so the copy holds the
     /// value from before the update.
     /// </summary>
-    internal static unsafe void ihg(CSetupInstrumentationDlg* b) {
-        CopyStringHandle((ATL.CStringT*)((nint)b + 212), (ATL.CStringT*)((nint)b + 388));
-        UpdateData((CWnd*)b, 1);
+    internal static unsafe void ihg(CSetupInstrumentationDlg* dlg) {
+        CopyStringHandle((ATL.CStringT*)((nint)dlg + 212), (ATL.CStringT*)((nint)dlg + 388));
+        UpdateData((CWnd*)dlg, 1);
     }
     
     /// <summary>
     /// The message goes out only when the radio at offset 740 is 1; other choices send nothing.
     /// </summary>
-    internal static unsafe void ihh(CSetupInstrumentationDlg* b) {
-        UpdateData((CWnd*)b, 1);
-        if (*(int*)((nint)b + 740) == 1) {
+    internal static unsafe void ihh(CSetupInstrumentationDlg* dlg) {
+        UpdateData((CWnd*)dlg, 1);
+        if (*(int*)((nint)dlg + 740) == 1) {
             SendMessageA(
-                *(int*)((nint)b + 1304),
+                *(int*)((nint)dlg + 1304),
                 334U,
                 uint.MaxValue,
                 0);
         }
     }
     
-    internal static unsafe void ihi(CSetupInstrumentationDlg* b) {
-        UpdateData((CWnd*)b, 1);
-        if (*(int*)((nint)b + 740) == 1)
+    internal static unsafe void ihi(CSetupInstrumentationDlg* dlg) {
+        UpdateData((CWnd*)dlg, 1);
+        if (*(int*)((nint)dlg + 740) == 1)
         {
-            SendMessageA(*(int*)((nint)b + 1304), 334U, 1U, 0);
+            SendMessageA(*(int*)((nint)dlg + 1304), 334U, 1U, 0);
         }
     }
 
@@ -337,10 +337,10 @@ internal unsafe partial class Module1 {
     /// capacity returns false and leaves an empty vector.
     /// </summary>
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool VectorAllocate(std.CodeTableVector* b, uint _Capacity) {
-        *(int*)((nint)b + 12) = 0;
-        *(int*)((nint)b + 16) = 0;
-        *(int*)((nint)b + 20) = 0;
+    internal static unsafe bool VectorAllocate(std.CodeTableVector* vector, uint _Capacity) {
+        *(int*)((nint)vector + 12) = 0;
+        *(int*)((nint)vector + 16) = 0;
+        *(int*)((nint)vector + 20) = 0;
         if (_Capacity == 0) {
             return false;
         }
@@ -349,29 +349,29 @@ internal unsafe partial class Module1 {
         if (536870911 < _Capacity) {
             ThrowVectorTooLong();
         }
-        CodeTable* value = AllocatorAllocate((std.CodeTableAllocator*)((nint)b + 8), _Capacity);
-        *(int*)((nint)b + 12) = (int)value;
-        *(int*)((nint)b + 16) = (int)value;
-        *(int*)((nint)b + 20) = (int)((int)_Capacity * 8 + (nint)value);
+        CodeTable* value = AllocatorAllocate((std.CodeTableAllocator*)((nint)vector + 8), _Capacity);
+        *(int*)((nint)vector + 12) = (int)value;
+        *(int*)((nint)vector + 16) = (int)value;
+        *(int*)((nint)vector + 20) = (int)((int)_Capacity * 8 + (nint)value);
         return true;
     }
     
-    internal static unsafe void VectorRelease(std.CodeTableVector* b) {
+    internal static unsafe void VectorRelease(std.CodeTableVector* vector) {
         // All three pointers are cleared after the buffer is freed, so a second call finds 0 and
         // does not free the buffer twice.
-        uint c = *(uint*) ((nint) b + 12);
+        uint c = *(uint*) ((nint) vector + 12);
         if (c != 0) {
             delete(c);
         }
-        *(uint*) ((nint) b + 12) = 0;
-        *(uint*) ((nint) b + 16) = 0;
-        *(uint*) ((nint) b + 20) = 0;
+        *(uint*) ((nint) vector + 12) = 0;
+        *(uint*) ((nint) vector + 16) = 0;
+        *(uint*) ((nint) vector + 20) = 0;
     }
     
     /// <summary>
     /// Only the pointer is freed; the element count argument is ignored.
     /// </summary>
-    internal static unsafe void AllocatorDeallocate(std.CodeTableAllocator* b, CodeTable* _Ptr, uint __unnamed001) {
+    internal static unsafe void AllocatorDeallocate(std.CodeTableAllocator* allocator, CodeTable* _Ptr, uint __unnamed001) {
         delete((void*)_Ptr);
     }
     
@@ -380,22 +380,22 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe void SioAutoLauncherDiagnosticDlg_DoDataExchange(
-        CSioAutoLauncherDiagnosticDlg* b,
+        CSioAutoLauncherDiagnosticDlg* dlg,
         CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1338, (CWnd*)((nint)b + 116));
-        DDX_Text(pDX, 1338, (ATL.CStringT*)((nint)b + 200));
-        DDX_Control(pDX, 1336, (CWnd*)((nint)b + 204));
+        DDX_Control(pDX, 1338, (CWnd*)((nint)dlg + 116));
+        DDX_Text(pDX, 1338, (ATL.CStringT*)((nint)dlg + 200));
+        DDX_Control(pDX, 1336, (CWnd*)((nint)dlg + 204));
         
-        byte* byteP = (byte*) ((nint)b + 288);
+        byte* byteP = (byte*) ((nint)dlg + 288);
         DDX_Radio(pDX, 1336, (int*)byteP);
         
-        DDX_Control(pDX, 1129, (CWnd*)((nint)b + 292));
-        DDX_Control(pDX, 2, (CWnd*)((nint)b + 376));
+        DDX_Control(pDX, 1129, (CWnd*)((nint)dlg + 292));
+        DDX_Control(pDX, 2, (CWnd*)((nint)dlg + 376));
     }
     
     internal static unsafe AFX_MSGMAP* SioAutoLauncherDiagnosticDlg_GetMessageMap(
-        CSioAutoLauncherDiagnosticDlg* b)
+        CSioAutoLauncherDiagnosticDlg* dlg)
     {
         return SioAutoLauncherDiagnosticDlg_MessageMap();
     }
@@ -405,28 +405,28 @@ internal unsafe partial class Module1 {
     /// whatever DDX loaded.
     /// </summary>
     internal static unsafe int SioAutoLauncherDiagnosticDlg_OnInitDialog(
-        CSioAutoLauncherDiagnosticDlg* b)
+        CSioAutoLauncherDiagnosticDlg* dlg)
     {
-        DialogOnInitDialog((CDialog*)b);
+        DialogOnInitDialog((CDialog*)dlg);
         
-        *(int*)((nint)b + 288) = 0;
+        *(int*)((nint)dlg + 288) = 0;
         
-        EnableWindow((CWnd*)((nint)b + 292), 0);
-        UpdateData((CWnd*)b, 0);
+        EnableWindow((CWnd*)((nint)dlg + 292), 0);
+        UpdateData((CWnd*)dlg, 0);
         return 1;
     }
     
     internal static unsafe void SioAutoLauncherDiagnosticDlg_OnTextChange(
-        CSioAutoLauncherDiagnosticDlg* b)
+        CSioAutoLauncherDiagnosticDlg* dlg)
     {
         bool flag = true;
-        UpdateData((CWnd*)b, 1);
+        UpdateData((CWnd*)dlg, 1);
         // The control at offset 292 is disabled when the check on the text at offset 200 returns
         // true, and enabled otherwise.
-        if (IsStringEmpty((ATL.CSimpleStringT*)((nint)b + 200)) == flag) {
-            EnableWindow((CWnd*)((nint)b + 292), 0);
+        if (IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 200)) == flag) {
+            EnableWindow((CWnd*)((nint)dlg + 292), 0);
         } else {
-            EnableWindow((CWnd*)((nint)b + 292), 1);
+            EnableWindow((CWnd*)((nint)dlg + 292), 1);
         }
     }
     
@@ -434,39 +434,39 @@ internal unsafe partial class Module1 {
         return DialogRuntimeClass();
     }
     
-    internal static unsafe void TerminationProbeDepthDlg_DoDataExchange(CTerminationProbeDepthDlg* b, CDataExchange* pDX) {
-        DDX_Control(pDX, 1047, (CWnd*)((nint)b + 116));
-        DDX_Text(pDX, 1047, (ATL.CStringT*)((nint)b + 200));
-        DDX_Control(pDX, 1051, (CWnd*)((nint)b + 204));
-        DDX_Text(pDX, 1051, (ATL.CStringT*)((nint)b + 288));
-        DDX_Control(pDX, 1050, (CWnd*)((nint)b + 292));
-        DDX_Text(pDX, 1050, (ATL.CStringT*)((nint)b + 376));
+    internal static unsafe void TerminationProbeDepthDlg_DoDataExchange(CTerminationProbeDepthDlg* dlg, CDataExchange* pDX) {
+        DDX_Control(pDX, 1047, (CWnd*)((nint)dlg + 116));
+        DDX_Text(pDX, 1047, (ATL.CStringT*)((nint)dlg + 200));
+        DDX_Control(pDX, 1051, (CWnd*)((nint)dlg + 204));
+        DDX_Text(pDX, 1051, (ATL.CStringT*)((nint)dlg + 288));
+        DDX_Control(pDX, 1050, (CWnd*)((nint)dlg + 292));
+        DDX_Text(pDX, 1050, (ATL.CStringT*)((nint)dlg + 376));
     }
     
-    internal static unsafe AFX_MSGMAP* TerminationProbeDepthDlg_GetMessageMap(CTerminationProbeDepthDlg* b) {
+    internal static unsafe AFX_MSGMAP* TerminationProbeDepthDlg_GetMessageMap(CTerminationProbeDepthDlg* dlg) {
         return TerminationProbeDepthDlg_MessageMap();
     }
     
-    internal static unsafe void TerminationProbeDepthDlg_SetProbeType(CTerminationProbeDepthDlg* b, ATL.CStringT* sProbeType) {
-        CopyStringHandle((ATL.CStringT*)((nint)b + 200), sProbeType);
+    internal static unsafe void TerminationProbeDepthDlg_SetProbeType(CTerminationProbeDepthDlg* dlg, ATL.CStringT* sProbeType) {
+        CopyStringHandle((ATL.CStringT*)((nint)dlg + 200), sProbeType);
     }
     
-    internal static unsafe void TerminationProbeDepthDlg_SetMaxAllowedDepth(CTerminationProbeDepthDlg* b, ATL.CStringT* sMaxAllowedDepth) {
-        CopyStringHandle((ATL.CStringT*)((nint)b + 288), sMaxAllowedDepth);
+    internal static unsafe void TerminationProbeDepthDlg_SetMaxAllowedDepth(CTerminationProbeDepthDlg* dlg, ATL.CStringT* sMaxAllowedDepth) {
+        CopyStringHandle((ATL.CStringT*)((nint)dlg + 288), sMaxAllowedDepth);
     }
     
-    internal static unsafe int TerminationProbeDepthDlg_OnInitDialog(CTerminationProbeDepthDlg* b) {
-        DialogOnInitDialog((CDialog*)b);
+    internal static unsafe int TerminationProbeDepthDlg_OnInitDialog(CTerminationProbeDepthDlg* dlg) {
+        DialogOnInitDialog((CDialog*)dlg);
         return 1;
     }
     
     /// <summary>
     /// The dialog closes only when TerminationProbeDepthDlg_IsDepthValid returns exactly 1.
     /// </summary>
-    internal static unsafe void TerminationProbeDepthDlg_OnOK(CTerminationProbeDepthDlg* b) {
-        UpdateData((CWnd*)b, 1);
-        if (TerminationProbeDepthDlg_IsDepthValid(b) == 1) {
-            DialogOnOK((CDialog*)b);
+    internal static unsafe void TerminationProbeDepthDlg_OnOK(CTerminationProbeDepthDlg* dlg) {
+        UpdateData((CWnd*)dlg, 1);
+        if (TerminationProbeDepthDlg_IsDepthValid(dlg) == 1) {
+            DialogOnOK((CDialog*)dlg);
         }
     }
     
@@ -474,59 +474,59 @@ internal unsafe partial class Module1 {
     /// When focus is on a child of this dialog and GetDlgCtrlID reports 2 for it, TerminationProbeDepthDlg_IsDepthValid is skipped, so that
     /// control can take focus without triggering the check.
     /// </summary>
-    internal static unsafe void TerminationProbeDepthDlg_OnDepthKillFocus(CTerminationProbeDepthDlg* b) {
+    internal static unsafe void TerminationProbeDepthDlg_OnDepthKillFocus(CTerminationProbeDepthDlg* dlg) {
         CWnd* cWnd = WindowFromHandle((HWND__*)GetFocus());
         if (cWnd != null) {
             int num;
             HWND__* handle = (HWND__*)*(int*)((nint)cWnd + 32);
-            if (IsChild(*(int*)((nint)b + 32), handle) != 0) {
+            if (IsChild(*(int*)((nint)dlg + 32), handle) != 0) {
                 num = GetDlgCtrlID(cWnd);
                 if (2 == num) {
                     return;
                 }
             }
         }
-        TerminationProbeDepthDlg_IsDepthValid(b);
+        TerminationProbeDepthDlg_IsDepthValid(dlg);
     }
     
-    internal static unsafe int TimeDropPlan_GetFrequency(CTimeDropPlan* b) {
-        return *(int*)((nint)b + 124);
+    internal static unsafe int TimeDropPlan_GetFrequency(CTimeDropPlan* plan) {
+        return *(int*)((nint)plan + 124);
     }
 
-    internal static unsafe void TimeDropPlan_SetFrequency(CTimeDropPlan* b, int* iFrequency) {
-        *(int*)((nint)b + 124) = *iFrequency;
+    internal static unsafe void TimeDropPlan_SetFrequency(CTimeDropPlan* plan, int* iFrequency) {
+        *(int*)((nint)plan + 124) = *iFrequency;
     }
     
-    internal static unsafe void TimeDropPlanList_Serialize(CTimeDropPlanDlg.ListItem* b, CArchive* c) {
+    internal static unsafe void TimeDropPlanList_Serialize(CTimeDropPlanDlg.ListItem* dlg, CArchive* ar) {
         // The count is stored ahead of the elements. On load it is read first and the array is
         // resized to it, so the element read that follows fills exactly that many slots.
-        if ((*(int*)((nint)c + 24) & 1) == 0) {
-            ArchiveWriteCount(c, (uint)(*(int*)((nint)b + 8)));
+        if ((*(int*)((nint)ar + 24) & 1) == 0) {
+            ArchiveWriteCount(ar, (uint)(*(int*)((nint)dlg + 8)));
         } else {
-            uint num = ArchiveReadCount(c);
+            uint num = ArchiveReadCount(ar);
             // The array must be resized before SerializeElements runs, because it reads into the
             // buffer at offset 4 using the count at offset 8.
-            TimeDropPlanList_SetSize(b, (int) num, -1);
+            TimeDropPlanList_SetSize(dlg, (int) num, -1);
         }
         SerializeElements(
-            c,
-            *(CTimeDropPlan.TIME_DROP_PLAN_ELEMENT**) ((nint) b + 4),
-            *(int*) ((nint) b + 8));
+            ar,
+            *(CTimeDropPlan.TIME_DROP_PLAN_ELEMENT**) ((nint) dlg + 4),
+            *(int*) ((nint) dlg + 8));
     }
     
-    internal static unsafe void TimeList_Serialize(CTimeDropPlanDlg.TimeListItem* b, CArchive* c) {
+    internal static unsafe void TimeList_Serialize(CTimeDropPlanDlg.TimeListItem* array, CArchive* ar) {
         // This has the same layout as the list item: the count first, then raw 8-byte time values.
-        if ((*(int*)((nint)c + 24) & 1) == 0) {
-            ArchiveWriteCount(c, (uint)(*(int*)((nint)b + 8)));
+        if ((*(int*)((nint)ar + 24) & 1) == 0) {
+            ArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
         } else {
-            uint num = ArchiveReadCount(c);
-            TimeList_SetSize(b, (int) num, -1);
+            uint num = ArchiveReadCount(ar);
+            TimeList_SetSize(array, (int) num, -1);
         }
         
         SerializeElements(
-            c,
-            *(ATL.CTime**) ((nint) b + 4),
-            *(int*) ((nint) b + 8));
+            ar,
+            *(ATL.CTime**) ((nint) array + 4),
+            *(int*) ((nint) array + 8));
     }
     
     internal static unsafe void SerializeElements(
@@ -668,41 +668,41 @@ internal unsafe partial class Module1 {
         return DialogRuntimeClass();
     }
     
-    internal static unsafe void TimeDropPlanDlg_DoDataExchange(CTimeDropPlanDlg* b, CDataExchange* pDX) {
-        DDX_Control(pDX, 1233, (CWnd*)((nint)b + 116));
-        DDX_Control(pDX, 1234, (CWnd*)((nint)b + 200));
-        DDX_Control(pDX, 1235, (CWnd*)((nint)b + 284));
-        DDX_Control(pDX, 1236, (CWnd*)((nint)b + 368));
-        DDX_Control(pDX, 1187, (CWnd*)((nint)b + 452));
-        DDX_CBIndex(pDX, 1187, (int*)((nint)b + 536));
-        DDX_Control(pDX, 1190, (CWnd*)((nint)b + 540));
-        DDX_Text(pDX, 1190, (ATL.CStringT*)((nint)b + 624));
-        DDX_Control(pDX, 1194, (CWnd*)((nint)b + 628));
-        DDX_Text(pDX, 1194, (ATL.CStringT*)((nint)b + 712));
-        DDX_Control(pDX, 1195, (CWnd*)((nint)b + 716));
-        DDX_Text(pDX, 1195, (ATL.CStringT*)((nint)b + 800));
-        DDX_Control(pDX, 1193, (CWnd*)((nint)b + 804));
-        DDX_Control(pDX, 1196, (CWnd*)((nint)b + 892));
-        DDX_Control(pDX, 1197, (CWnd*)((nint)b + 980));
+    internal static unsafe void TimeDropPlanDlg_DoDataExchange(CTimeDropPlanDlg* dlg, CDataExchange* pDX) {
+        DDX_Control(pDX, 1233, (CWnd*)((nint)dlg + 116));
+        DDX_Control(pDX, 1234, (CWnd*)((nint)dlg + 200));
+        DDX_Control(pDX, 1235, (CWnd*)((nint)dlg + 284));
+        DDX_Control(pDX, 1236, (CWnd*)((nint)dlg + 368));
+        DDX_Control(pDX, 1187, (CWnd*)((nint)dlg + 452));
+        DDX_CBIndex(pDX, 1187, (int*)((nint)dlg + 536));
+        DDX_Control(pDX, 1190, (CWnd*)((nint)dlg + 540));
+        DDX_Text(pDX, 1190, (ATL.CStringT*)((nint)dlg + 624));
+        DDX_Control(pDX, 1194, (CWnd*)((nint)dlg + 628));
+        DDX_Text(pDX, 1194, (ATL.CStringT*)((nint)dlg + 712));
+        DDX_Control(pDX, 1195, (CWnd*)((nint)dlg + 716));
+        DDX_Text(pDX, 1195, (ATL.CStringT*)((nint)dlg + 800));
+        DDX_Control(pDX, 1193, (CWnd*)((nint)dlg + 804));
+        DDX_Control(pDX, 1196, (CWnd*)((nint)dlg + 892));
+        DDX_Control(pDX, 1197, (CWnd*)((nint)dlg + 980));
 
-        byte* byteP = (byte*) ((nint)b + 1064);
+        byte* byteP = (byte*) ((nint)dlg + 1064);
         DDX_Radio(pDX, 1197, (int*)byteP);
 
-        DDX_Control(pDX, 1199, (CWnd*)((nint)b + 1068));
-        DDX_Text(pDX, 1199, (ATL.CStringT*)((nint)b + 1152));
-        DDX_Control(pDX, 1200, (CWnd*)((nint)b + 1156));
-        DDX_Text(pDX, 1200, (ATL.CStringT*)((nint)b + 1240));
-        DDX_Control(pDX, 1201, (CWnd*)((nint)b + 1244));
-        DDX_Text(pDX, 1201, (ATL.CStringT*)((nint)b + 1328));
-        DDX_Control(pDX, 1202, (CWnd*)((nint)b + 1332));
-        DDX_Text(pDX, 1202, (ATL.CStringT*)((nint)b + 1416));
-        DDX_Control(pDX, 1170, (CWnd*)((nint)b + 1420));
+        DDX_Control(pDX, 1199, (CWnd*)((nint)dlg + 1068));
+        DDX_Text(pDX, 1199, (ATL.CStringT*)((nint)dlg + 1152));
+        DDX_Control(pDX, 1200, (CWnd*)((nint)dlg + 1156));
+        DDX_Text(pDX, 1200, (ATL.CStringT*)((nint)dlg + 1240));
+        DDX_Control(pDX, 1201, (CWnd*)((nint)dlg + 1244));
+        DDX_Text(pDX, 1201, (ATL.CStringT*)((nint)dlg + 1328));
+        DDX_Control(pDX, 1202, (CWnd*)((nint)dlg + 1332));
+        DDX_Text(pDX, 1202, (ATL.CStringT*)((nint)dlg + 1416));
+        DDX_Control(pDX, 1170, (CWnd*)((nint)dlg + 1420));
 
-        byte* byteP2 = (byte*) ((nint)b + 1504);
+        byte* byteP2 = (byte*) ((nint)dlg + 1504);
         DDX_Check(pDX, 1170, (int*)byteP2);
     }
     
-    internal static unsafe AFX_MSGMAP* TimeDropPlanDlg_GetMessageMap(CTimeDropPlanDlg* b) {
+    internal static unsafe AFX_MSGMAP* TimeDropPlanDlg_GetMessageMap(CTimeDropPlanDlg* dlg) {
         return TimeDropPlanDlg_MessageMap();
     }
     
@@ -710,10 +710,10 @@ internal unsafe partial class Module1 {
     /// Returns 1 only for the first radio choice. A value of -1, with no choice made, returns 0
     /// here and from ilz.
     /// </summary>
-    internal static unsafe int ily(CTimeDropPlanDlg* b) {
+    internal static unsafe int ily(CTimeDropPlanDlg* dlg) {
         var result = 0;
         
-        if (*(int*)((nint)b + 1064) == 0)
+        if (*(int*)((nint)dlg + 1064) == 0)
         {
             result = 1;
         }
@@ -721,10 +721,10 @@ internal unsafe partial class Module1 {
         return result;
     }
 
-    internal static unsafe int ilz(CTimeDropPlanDlg* b) {
+    internal static unsafe int ilz(CTimeDropPlanDlg* dlg) {
         var result = 0;
         
-        if (*(int*)((nint) b + 1064) == 1)
+        if (*(int*)((nint) dlg + 1064) == 1)
         {
             result = 1;
         }
@@ -736,54 +736,54 @@ internal unsafe partial class Module1 {
     /// When message 327 returns 0, the radio is set to -1, which selects no button, and the
     /// dependent fields are disabled.
     /// </summary>
-    internal static unsafe void TimeDropPlanDlg_OnSelChange(CTimeDropPlanDlg* b) {
-        UpdateData((CWnd*)b, 1);
-        if (SendMessageA(*(int*)((nint)b + 924), 327U, 0U, 0) == 0) {
-            *(int*)((nint)b + 1064) = -1;
-            EnableWindow((CWnd*)((nint)b + 1068), 0);
-            EnableWindow((CWnd*)((nint)b + 1156), 0);
-            EnableWindow((CWnd*)((nint)b + 1244), 0);
-            EnableWindow((CWnd*)((nint)b + 1332), 0);
-            EnableWindow((CWnd*)((nint)b + 1420), 0);
+    internal static unsafe void TimeDropPlanDlg_OnSelChange(CTimeDropPlanDlg* dlg) {
+        UpdateData((CWnd*)dlg, 1);
+        if (SendMessageA(*(int*)((nint)dlg + 924), 327U, 0U, 0) == 0) {
+            *(int*)((nint)dlg + 1064) = -1;
+            EnableWindow((CWnd*)((nint)dlg + 1068), 0);
+            EnableWindow((CWnd*)((nint)dlg + 1156), 0);
+            EnableWindow((CWnd*)((nint)dlg + 1244), 0);
+            EnableWindow((CWnd*)((nint)dlg + 1332), 0);
+            EnableWindow((CWnd*)((nint)dlg + 1420), 0);
         }
-        UpdateData((CWnd*)b, 0);
+        UpdateData((CWnd*)dlg, 0);
     }
     
     internal static unsafe void TimeDropPlanDlg_OnTime1Change(
-        CTimeDropPlanDlg* b,
+        CTimeDropPlanDlg* dlg,
         tagNMHDR* pNMHDR,
         int* pResult)
     {
         // Each date-time notification copies its control into its own 8-byte time slot, at offsets
         // 1508, 1516, 1524 and 1532.
-        DateTimeGetTime((CDateTimeCtrl*)((nint)b + 116), (ATL.CTime*)((nint)b + 1508));
+        DateTimeGetTime((CDateTimeCtrl*)((nint)dlg + 116), (ATL.CTime*)((nint)dlg + 1508));
         *pResult = 0;
     }
     
     internal static unsafe void TimeDropPlanDlg_OnTime2Change(
-        CTimeDropPlanDlg* b,
+        CTimeDropPlanDlg* dlg,
         tagNMHDR* pNMHDR,
         int* pResult)
     {
-        DateTimeGetTime((CDateTimeCtrl*)((nint)b + 200), (ATL.CTime*)((nint)b + 1516));
+        DateTimeGetTime((CDateTimeCtrl*)((nint)dlg + 200), (ATL.CTime*)((nint)dlg + 1516));
         *pResult = 0;
     }
     
     internal static unsafe void TimeDropPlanDlg_OnTime3Change(
-        CTimeDropPlanDlg* b,
+        CTimeDropPlanDlg* dlg,
         tagNMHDR* pNMHDR,
         int* pResult)
     {
-        DateTimeGetTime((CDateTimeCtrl*)((nint)b + 284), (ATL.CTime*)((nint)b + 1524));
+        DateTimeGetTime((CDateTimeCtrl*)((nint)dlg + 284), (ATL.CTime*)((nint)dlg + 1524));
         *pResult = 0;
     }
     
     internal static unsafe void TimeDropPlanDlg_OnTime4Change(
-        CTimeDropPlanDlg* b,
+        CTimeDropPlanDlg* dlg,
         tagNMHDR* pNMHDR,
         int* pResult)
     {
-        DateTimeGetTime((CDateTimeCtrl*)((nint)b + 368), (ATL.CTime*)((nint)b + 1532));
+        DateTimeGetTime((CDateTimeCtrl*)((nint)dlg + 368), (ATL.CTime*)((nint)dlg + 1532));
         *pResult = 0;
     }
     
@@ -791,19 +791,19 @@ internal unsafe partial class Module1 {
     /// A cleared check box disables the four dependent fields and returns early; a set check box
     /// enables them.
     /// </summary>
-    internal static unsafe void TimeDropPlanDlg_OnPlanCheck(CTimeDropPlanDlg* b) {
-        UpdateData((CWnd*)b, 1);
-        if (*(int*)((nint)b + 1504) == 0) {
-            EnableWindow((CWnd*)((nint)b + 1068), 0);
-            EnableWindow((CWnd*)((nint)b + 1156), 0);
-            EnableWindow((CWnd*)((nint)b + 1244), 0);
-            EnableWindow((CWnd*)((nint)b + 1332), 0);
+    internal static unsafe void TimeDropPlanDlg_OnPlanCheck(CTimeDropPlanDlg* dlg) {
+        UpdateData((CWnd*)dlg, 1);
+        if (*(int*)((nint)dlg + 1504) == 0) {
+            EnableWindow((CWnd*)((nint)dlg + 1068), 0);
+            EnableWindow((CWnd*)((nint)dlg + 1156), 0);
+            EnableWindow((CWnd*)((nint)dlg + 1244), 0);
+            EnableWindow((CWnd*)((nint)dlg + 1332), 0);
             return;
         }
-        EnableWindow((CWnd*)((nint)b + 1068), 1);
-        EnableWindow((CWnd*)((nint)b + 1156), 1);
-        EnableWindow((CWnd*)((nint)b + 1244), 1);
-        EnableWindow((CWnd*)((nint)b + 1332), 1);
+        EnableWindow((CWnd*)((nint)dlg + 1068), 1);
+        EnableWindow((CWnd*)((nint)dlg + 1156), 1);
+        EnableWindow((CWnd*)((nint)dlg + 1244), 1);
+        EnableWindow((CWnd*)((nint)dlg + 1332), 1);
     }
     
     internal static unsafe CRuntimeClass* TransmissionSetupDlg_GetBaseClass() {
@@ -811,65 +811,65 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe void TransmissionSetupDlg_DoDataExchange(
-        CTransmissionSetupDlg* b,
+        CTransmissionSetupDlg* dlg,
         CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1058, (CWnd*)((nint)b + 116));
+        DDX_Control(pDX, 1058, (CWnd*)((nint)dlg + 116));
 
-        byte* byteP = (byte*) ((nint)b + 200);
+        byte* byteP = (byte*) ((nint)dlg + 200);
         DDX_Check(pDX, 1058, (int*)byteP);
 
-        DDX_Control(pDX, 1175, (CWnd*)((nint)b + 204));
+        DDX_Control(pDX, 1175, (CWnd*)((nint)dlg + 204));
 
-        byte* byteP2 = (byte*) ((nint)b + 288);
+        byte* byteP2 = (byte*) ((nint)dlg + 288);
         DDX_Radio(pDX, 1175, (int*)byteP2);
 
-        DDX_Control(pDX, 1173, (CWnd*)((nint)b + 292));
+        DDX_Control(pDX, 1173, (CWnd*)((nint)dlg + 292));
 
-        byte* byteP3 = (byte*) ((nint)b + 376);
+        byte* byteP3 = (byte*) ((nint)dlg + 376);
         DDX_Check(pDX, 1173, (int*)byteP3);
 
-        DDX_Control(pDX, 1174, (CWnd*)((nint)b + 380));
+        DDX_Control(pDX, 1174, (CWnd*)((nint)dlg + 380));
 
-        byte* byteP4 = (byte*) ((nint)b + 464);
+        byte* byteP4 = (byte*) ((nint)dlg + 464);
         DDX_Check(pDX, 1174, (int*)byteP4);
 
-        DDX_Control(pDX, 1204, (CWnd*)((nint)b + 468));
+        DDX_Control(pDX, 1204, (CWnd*)((nint)dlg + 468));
         // This field is exchanged as an int, and the one after it as a float, not as text.
-        DDX_Text(pDX, 1204, (int*)((nint)b + 552));
-        DDX_Control(pDX, 1205, (CWnd*)((nint)b + 556));
-        DDX_Text(pDX, 1205, (float*)((nint)b + 640));
-        DDX_Control(pDX, 1328, (CWnd*)((nint)b + 644));
+        DDX_Text(pDX, 1204, (int*)((nint)dlg + 552));
+        DDX_Control(pDX, 1205, (CWnd*)((nint)dlg + 556));
+        DDX_Text(pDX, 1205, (float*)((nint)dlg + 640));
+        DDX_Control(pDX, 1328, (CWnd*)((nint)dlg + 644));
     }
     
-    internal static unsafe AFX_MSGMAP* TransmissionSetupDlg_GetMessageMap(CTransmissionSetupDlg* b) {
+    internal static unsafe AFX_MSGMAP* TransmissionSetupDlg_GetMessageMap(CTransmissionSetupDlg* dlg) {
         return TransmissionSetupDlg_MessageMap();
     }
 
-    internal static unsafe int inq(CTransmissionSetupDlg* b) {
-        return *(int*)((nint)b + 200);
+    internal static unsafe int inq(CTransmissionSetupDlg* dlg) {
+        return *(int*)((nint)dlg + 200);
     }
     
     /// <summary>
     /// The element count at offset 8 is read before the insert, so the return value is the index of
     /// the new element.
     /// </summary>
-    internal static unsafe int Add(CStringArray* b, sbyte* newElement) {
-        int num = *(int*) ((nint) b + 8);
-        SetAtGrow(b, num, newElement);
+    internal static unsafe int Add(CStringArray* array, sbyte* newElement) {
+        int num = *(int*) ((nint) array + 8);
+        SetAtGrow(array, num, newElement);
         return num;
     }
 
-    internal static unsafe int Document_IsModified(CDocument* b) {
-        return *(int*)((nint)b + 72);
+    internal static unsafe int Document_IsModified(CDocument* doc) {
+        return *(int*)((nint)doc + 72);
     }
     
-    internal static unsafe void Document_SetModifiedFlag(CDocument* b, int bModified) {
-        *(int*) ((nint) b + 72) = bModified;
+    internal static unsafe void Document_SetModifiedFlag(CDocument* doc, int bModified) {
+        *(int*) ((nint) doc + 72) = bModified;
     }
 
     internal static unsafe int SerialMFC_Open(
-        CSerialMFC* b,
+        CSerialMFC* serial,
         sbyte* lpszDevice,
         CWnd* pwndDest,
         uint nComMsg,
@@ -888,7 +888,7 @@ internal unsafe partial class Module1 {
         {
             wnd = (HWND__*)*(int*)((nint)pwndDest + 32);
         }
-        return SerialWndOpen((CSerialWnd*)b, lpszDevice, wnd, nComMsg, lParam, dwInQueue, dwOutQueue);
+        return SerialWndOpen((CSerialWnd*)serial, lpszDevice, wnd, nComMsg, lParam, dwInQueue, dwOutQueue);
     }
     
     internal static unsafe CObject* Doc_CreateObject() {
@@ -920,10 +920,10 @@ internal unsafe partial class Module1 {
         return AmverSeasGpsDocRuntimeClass();
     }
     
-    internal static unsafe int Doc_IsAnyNotificationBreached(CXbtDataRecorderDoc* b) {
+    internal static unsafe int Doc_IsAnyNotificationBreached(CXbtDataRecorderDoc* doc) {
         int result = 0;
         uint num = 0U;
-        int num2 = *(int*)((nint)b + 2344);
+        int num2 = *(int*)((nint)doc + 2344);
         std.NotificationVector* cxbtDataRecorderDoc2MZ = (std.NotificationVector*)num2;
         // The element count is (end − begin) >> 3, so each element is 8 bytes; an empty or null
         // range gives 0 and the loop does not run.
@@ -939,50 +939,50 @@ internal unsafe partial class Module1 {
             num ++;
             // The vector pointer is read again on every pass rather than kept from before the
             // loop, so the bound always uses the field's current value.
-            num2 = *(int*)((nint)b + 2344);
+            num2 = *(int*)((nint)doc + 2344);
             cxbtDataRecorderDoc2MZ = (std.NotificationVector*)num2;
         }
 
         return result;
     }
     
-    internal static unsafe float iqd(CXbtDataRecorderDoc* b) {
-        return *(float*)((nint)b + 2356);
+    internal static unsafe float iqd(CXbtDataRecorderDoc* doc) {
+        return *(float*)((nint)doc + 2356);
     }
     
-    internal static unsafe DataTable Doc_GetDropTable(CXbtDataRecorderDoc* b) {
+    internal static unsafe DataTable Doc_GetDropTable(CXbtDataRecorderDoc* doc) {
         // Offset 2360 holds a GCHandle value turned into an int. The handle must still be
         // allocated when this runs, or FromIntPtr cannot recover the table.
-        var handlePointer = new System.IntPtr(*(int*)((nint)b + 2360));
+        var handlePointer = new System.IntPtr(*(int*)((nint)doc + 2360));
         var handle = System.Runtime.InteropServices.GCHandle.FromIntPtr(handlePointer);
         return (DataTable) handle.Target;
     }
     
-    internal static unsafe void Doc_SetButtonEndLaunchPressed(CXbtDataRecorderDoc* b, int* bButtonEndLaunchPressed) {
-        *(int*)((nint)b + 2372) = *bButtonEndLaunchPressed;
+    internal static unsafe void Doc_SetButtonEndLaunchPressed(CXbtDataRecorderDoc* doc, int* bButtonEndLaunchPressed) {
+        *(int*)((nint)doc + 2372) = *bButtonEndLaunchPressed;
     }
     
-    internal static unsafe void Doc_SetStopSendingPulseToSioWatchdog(CXbtDataRecorderDoc* b, int* bStopSendingPulseToSioWatchdog) {
-        *(int*)((nint)b + 1048) = *bStopSendingPulseToSioWatchdog;
+    internal static unsafe void Doc_SetStopSendingPulseToSioWatchdog(CXbtDataRecorderDoc* doc, int* bStopSendingPulseToSioWatchdog) {
+        *(int*)((nint)doc + 1048) = *bStopSendingPulseToSioWatchdog;
     }
     
-    internal static unsafe int Doc_IsReceivingData(CXbtDataRecorderDoc* b) {
-        return *(int*)((nint)b + 1060);
+    internal static unsafe int Doc_IsReceivingData(CXbtDataRecorderDoc* doc) {
+        return *(int*)((nint)doc + 1060);
     }
     
     internal static unsafe void Mk21MessageHandler_Destroy(CMk21MessageHandler* b) {
         Mk21MessageHandlerBase_Destroy((CMk21MessageHandlerBase*)b);
     }
     
-    internal static unsafe void SerialMFC_Close(CSerialMFC* b) {
-        SerialWndClose((CSerialWnd*)b);
+    internal static unsafe void SerialMFC_Close(CSerialMFC* serial) {
+        SerialWndClose((CSerialWnd*)serial);
     }
 
-    internal static unsafe int iqt(CXbtDataRecorderDoc* b) {
+    internal static unsafe int iqt(CXbtDataRecorderDoc* doc) {
         int result = 0;
         bool flag;
         // The test reads 8 bytes at offset 1052, so any nonzero bit in either half counts as set.
-        if (*(long*)((nint)b + 1052) != 0L) {
+        if (*(long*)((nint)doc + 1052) != 0L) {
             flag = true;
         } else {
             flag = false;
@@ -994,32 +994,32 @@ internal unsafe partial class Module1 {
         return result;
     }
     
-    internal static unsafe CXbtLauncher.EXbtLauncherType iqu(CXbtDataRecorderDoc* b) {
-        return *(CXbtLauncher.EXbtLauncherType*)((nint)b + 1180);
+    internal static unsafe CXbtLauncher.EXbtLauncherType iqu(CXbtDataRecorderDoc* doc) {
+        return *(CXbtLauncher.EXbtLauncherType*)((nint)doc + 1180);
     }
     
-    internal static unsafe void iqv(CXbtDataRecorderDoc* b, CXbtLauncher.EXbtLauncherType* eXbtLauncherType) {
-        *(CXbtLauncher.EXbtLauncherType*)((nint)b + 1180) = *eXbtLauncherType;
+    internal static unsafe void iqv(CXbtDataRecorderDoc* doc, CXbtLauncher.EXbtLauncherType* eXbtLauncherType) {
+        *(CXbtLauncher.EXbtLauncherType*)((nint)doc + 1180) = *eXbtLauncherType;
     }
     
-    internal static unsafe CXbtLauncher.EXbtLauncherType iqw(CXbtDataRecorderDoc* b) {
-        return *(CXbtLauncher.EXbtLauncherType*)((nint)b + 1176);
+    internal static unsafe CXbtLauncher.EXbtLauncherType iqw(CXbtDataRecorderDoc* doc) {
+        return *(CXbtLauncher.EXbtLauncherType*)((nint)doc + 1176);
     }
     
-    internal static unsafe void iqx(CXbtDataRecorderDoc* b, CXbtLauncher.EXbtLauncherType* eXbtLauncherType) {
-        *(CXbtLauncher.EXbtLauncherType*)((nint)b + 1176) = *eXbtLauncherType;
+    internal static unsafe void iqx(CXbtDataRecorderDoc* doc, CXbtLauncher.EXbtLauncherType* eXbtLauncherType) {
+        *(CXbtLauncher.EXbtLauncherType*)((nint)doc + 1176) = *eXbtLauncherType;
     }
     
-    internal static unsafe void Doc_CheckTempTransmissionQueue(CXbtDataRecorderDoc* b) {
-        CheckTempTransmissionQueue_Check((CCheckTempTransmissionQueue*)((nint)b + 1064));
+    internal static unsafe void Doc_CheckTempTransmissionQueue(CXbtDataRecorderDoc* doc) {
+        CheckTempTransmissionQueue_Check((CCheckTempTransmissionQueue*)((nint)doc + 1064));
     }
     
-    internal static unsafe CStringArray* Doc_GetLaunchNotes(CXbtDataRecorderDoc* b) {
-        return (CStringArray*)*(int*)((nint)b + 2348);
+    internal static unsafe CStringArray* Doc_GetLaunchNotes(CXbtDataRecorderDoc* doc) {
+        return (CStringArray*)*(int*)((nint)doc + 2348);
     }
     
-    internal static unsafe CReadDevilSerialPortThread* Doc_GetReadSerialPortThread(CXbtDataRecorderDoc* b) {
-        return (CReadDevilSerialPortThread*)*(int*)((nint)b + 1084);
+    internal static unsafe CReadDevilSerialPortThread* Doc_GetReadSerialPortThread(CXbtDataRecorderDoc* doc) {
+        return (CReadDevilSerialPortThread*)*(int*)((nint)doc + 1084);
     }
     
     /// <summary>
@@ -1027,16 +1027,16 @@ internal unsafe partial class Module1 {
     /// timeout 0xFFFFFFFF, which is INFINITE for the Win32 wait functions, so it blocks until the
     /// thread has ended.
     /// </summary>
-    internal static unsafe void Doc_WaitForReaderThread(CXbtDataRecorderDoc* b) {
-        WaitForSingleObject(*(void**)(*(int*)((nint)b + 1084) + 44), 0xFFFFFFFF);
+    internal static unsafe void Doc_WaitForReaderThread(CXbtDataRecorderDoc* doc) {
+        WaitForSingleObject(*(void**)(*(int*)((nint)doc + 1084) + 44), 0xFFFFFFFF);
     }
 
     /// <summary>
     /// Any nonzero result from AmverSeasGpsDocComparePositions becomes exactly 1.
     /// </summary>
-    internal static unsafe int Doc_ComparePositions(CXbtDataRecorderDoc* b) {
+    internal static unsafe int Doc_ComparePositions(CXbtDataRecorderDoc* doc) {
         int result;
-        if (AmverSeasGpsDocComparePositions((CAmverSeasGpsDoc*)b) != 0) {
+        if (AmverSeasGpsDocComparePositions((CAmverSeasGpsDoc*)doc) != 0) {
             result = 1;
         } else {
             result = 0;
@@ -1044,23 +1044,23 @@ internal unsafe partial class Module1 {
         return result;
     }
     
-    internal static unsafe int Doc_GetHardwareSystem(CXbtDataRecorderDoc* b) {
-        return *(int*)((nint)b + 1128);
+    internal static unsafe int Doc_GetHardwareSystem(CXbtDataRecorderDoc* doc) {
+        return *(int*)((nint)doc + 1128);
     }
     
-    internal static unsafe void Doc_SetHardwareSystem(CXbtDataRecorderDoc* b, int* iHardwareSystem) {
-        *(int*)((nint)b + 1128) = *iHardwareSystem;
+    internal static unsafe void Doc_SetHardwareSystem(CXbtDataRecorderDoc* doc, int* iHardwareSystem) {
+        *(int*)((nint)doc + 1128) = *iHardwareSystem;
     }
     
-    internal static unsafe int Doc_GetDriverMode(CXbtDataRecorderDoc* b) {
-        return *(int*)((nint)b + 1132);
+    internal static unsafe int Doc_GetDriverMode(CXbtDataRecorderDoc* doc) {
+        return *(int*)((nint)doc + 1132);
     }
     
-    internal static unsafe void Doc_SetDriverMode(CXbtDataRecorderDoc* b, int* iDriverMode) {
-        *(int*)((nint)b + 1132) = *iDriverMode;
+    internal static unsafe void Doc_SetDriverMode(CXbtDataRecorderDoc* doc, int* iDriverMode) {
+        *(int*)((nint)doc + 1132) = *iDriverMode;
     }
     
-    internal static unsafe int Doc_GetSaveWithoutQuestion(CXbtDataRecorderDoc* b) {
-        return *(int*)((nint)b + 2280);
+    internal static unsafe int Doc_GetSaveWithoutQuestion(CXbtDataRecorderDoc* doc) {
+        return *(int*)((nint)doc + 2280);
     }
 }

@@ -7,22 +7,22 @@ internal partial class Module1
         return (*(int*)((byte*)b + 1224) - *(int*)((byte*)b + 1220)) / 84;
     }
 
-    internal static unsafe AFX_MSGMAP* CLinePlot_GetMessageMap(CLinePlot* b)
+    internal static unsafe AFX_MSGMAP* CLinePlot_GetMessageMap(CLinePlot* plot)
     {
         return CLinePlot_MessageMap();
     }
 
-    internal static unsafe bool CLinePlot_GetNightMode(CLinePlot* b)
+    internal static unsafe bool CLinePlot_GetNightMode(CLinePlot* plot)
     {
-        return *(byte*)((byte*)b + 1232) != 0;
+        return *(byte*)((byte*)plot + 1232) != 0;
     }
 
-    internal static unsafe void CLinePlot_SetNightMode(CLinePlot* b, bool bNightMode)
+    internal static unsafe void CLinePlot_SetNightMode(CLinePlot* plot, bool bNightMode)
     {
-        *(bool*)((byte*)b + 1232) = bNightMode;
+        *(bool*)((byte*)plot + 1232) = bNightMode;
     }
 
-    internal static unsafe int CLinePlot_OnEraseBkgnd(CLinePlot* b, CDC* pDC)
+    internal static unsafe int CLinePlot_OnEraseBkgnd(CLinePlot* plot, CDC* pDC)
     {
         return 1;
     }
@@ -59,45 +59,45 @@ internal partial class Module1
         *(int*)((byte*)b + 1052) = -1;
     }
 
-    internal static unsafe void CLinePlot_NotifySelection(CLinePlot* b)
+    internal static unsafe void CLinePlot_NotifySelection(CLinePlot* plot)
     {
-        CWnd* pParent = WindowFromHandle(GetParent(*(HWND__**)((byte*)b + 32)));
+        CWnd* pParent = WindowFromHandle(GetParent(*(HWND__**)((byte*)plot + 32)));
         // Posts the selected series to the parent only when one is selected (zero or more); none
         // (-1) posts nothing.
-        if (*(int*)((byte*)b + 1052) >= 0)
+        if (*(int*)((byte*)plot + 1052) >= 0)
         {
             // PostMessageA queues the message without waiting for the parent to handle it.
-            PostMessageA(*(int*)((byte*)pParent + 32), PlotSelectionMessage, (uint)*(int*)((byte*)b + 1052), 0);
+            PostMessageA(*(int*)((byte*)pParent + 32), PlotSelectionMessage, (uint)*(int*)((byte*)plot + 1052), 0);
         }
     }
 
-    internal static unsafe void CLinePlot_SetFrozen(CLinePlot* b, int* bFrozen)
+    internal static unsafe void CLinePlot_SetFrozen(CLinePlot* plot, int* bFrozen)
     {
-        *(int*)((byte*)b + 96) = *bFrozen;
+        *(int*)((byte*)plot + 96) = *bFrozen;
     }
 
-    internal static unsafe void CLinePlot_SetZoomOn(CLinePlot* b, int* bZoomOn)
+    internal static unsafe void CLinePlot_SetZoomOn(CLinePlot* plot, int* bZoomOn)
     {
-        *(int*)((byte*)b + 100) = *bZoomOn;
+        *(int*)((byte*)plot + 100) = *bZoomOn;
     }
 
-    internal static unsafe bool CLinePlot_SetXMin(CLinePlot* b, float* eXMin)
+    internal static unsafe bool CLinePlot_SetXMin(CLinePlot* plot, float* eXMin)
     {
         // The X limits cannot change while the X lock byte is set; the caller gets false and
         // nothing changes.
-        if (*(byte*)((byte*)b + 1078) == 1)
+        if (*(byte*)((byte*)plot + 1078) == 1)
         {
             return false;
         }
 
         // Recalculation and repaint happen only when the value actually changes. Setting the same
         // value still returns true.
-        if ((double)*(float*)((byte*)b + 132) != (double)*eXMin)
+        if ((double)*(float*)((byte*)plot + 132) != (double)*eXMin)
         {
-            *(float*)((byte*)b + 132) = *eXMin;
-            CLinePlot_CalculateTickSteps(b);
+            *(float*)((byte*)plot + 132) = *eXMin;
+            CLinePlot_CalculateTickSteps(plot);
 
-            uint hWnd = (uint)*(int*)((byte*)b + 32);
+            uint hWnd = (uint)*(int*)((byte*)plot + 32);
             if (hWnd != 0u)
             {
                 InvalidateRect(hWnd, 0, 1);
@@ -107,20 +107,20 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe bool CLinePlot_SetXMax(CLinePlot* b, float* eXMax)
+    internal static unsafe bool CLinePlot_SetXMax(CLinePlot* plot, float* eXMax)
     {
         // Uses the same X lock as the minimum, so both X limits are frozen together.
-        if (*(byte*)((byte*)b + 1078) == 1)
+        if (*(byte*)((byte*)plot + 1078) == 1)
         {
             return false;
         }
 
-        if ((double)*(float*)((byte*)b + 136) != (double)*eXMax)
+        if ((double)*(float*)((byte*)plot + 136) != (double)*eXMax)
         {
-            *(float*)((byte*)b + 136) = *eXMax;
-            CLinePlot_CalculateTickSteps(b);
+            *(float*)((byte*)plot + 136) = *eXMax;
+            CLinePlot_CalculateTickSteps(plot);
 
-            uint hWnd = (uint)*(int*)((byte*)b + 32);
+            uint hWnd = (uint)*(int*)((byte*)plot + 32);
             if (hWnd != 0u)
             {
                 InvalidateRect(hWnd, 0, 1);
@@ -130,20 +130,20 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe bool CLinePlot_SetYMin(CLinePlot* b, float* eYMin)
+    internal static unsafe bool CLinePlot_SetYMin(CLinePlot* plot, float* eYMin)
     {
         // The Y limits use their own lock byte, separate from the X lock.
-        if (*(byte*)((byte*)b + 1079) == 1)
+        if (*(byte*)((byte*)plot + 1079) == 1)
         {
             return false;
         }
 
-        if ((double)*(float*)((byte*)b + 140) != (double)*eYMin)
+        if ((double)*(float*)((byte*)plot + 140) != (double)*eYMin)
         {
-            *(float*)((byte*)b + 140) = *eYMin;
-            CLinePlot_CalculateTickSteps(b);
+            *(float*)((byte*)plot + 140) = *eYMin;
+            CLinePlot_CalculateTickSteps(plot);
 
-            uint hWnd = (uint)*(int*)((byte*)b + 32);
+            uint hWnd = (uint)*(int*)((byte*)plot + 32);
             if (hWnd != 0u)
             {
                 InvalidateRect(hWnd, 0, 1);
@@ -153,20 +153,20 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe bool CLinePlot_SetYMax(CLinePlot* b, float* eYMax)
+    internal static unsafe bool CLinePlot_SetYMax(CLinePlot* plot, float* eYMax)
     {
         // Uses the same Y lock as the minimum.
-        if (*(byte*)((byte*)b + 1079) == 1)
+        if (*(byte*)((byte*)plot + 1079) == 1)
         {
             return false;
         }
 
-        if ((double)*(float*)((byte*)b + 144) != (double)*eYMax)
+        if ((double)*(float*)((byte*)plot + 144) != (double)*eYMax)
         {
-            *(float*)((byte*)b + 144) = *eYMax;
-            CLinePlot_CalculateTickSteps(b);
+            *(float*)((byte*)plot + 144) = *eYMax;
+            CLinePlot_CalculateTickSteps(plot);
 
-            uint hWnd = (uint)*(int*)((byte*)b + 32);
+            uint hWnd = (uint)*(int*)((byte*)plot + 32);
             if (hWnd != 0u)
             {
                 InvalidateRect(hWnd, 0, 1);
@@ -176,15 +176,15 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe bool CLinePlot_SetXLock(CLinePlot* b, bool* oLock)
+    internal static unsafe bool CLinePlot_SetXLock(CLinePlot* plot, bool* oLock)
     {
         byte lockByte = *(byte*)oLock;
         // The lock byte is copied raw, so any nonzero bool value is stored as given; a repaint
         // happens only on a change.
-        if (*(byte*)((byte*)b + 1078) != lockByte)
+        if (*(byte*)((byte*)plot + 1078) != lockByte)
         {
-            *(byte*)((byte*)b + 1078) = lockByte;
-            uint hWnd = (uint)*(int*)((byte*)b + 32);
+            *(byte*)((byte*)plot + 1078) = lockByte;
+            uint hWnd = (uint)*(int*)((byte*)plot + 32);
             if (hWnd != 0u)
             {
                 InvalidateRect(hWnd, 0, 1);
@@ -193,14 +193,14 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe bool CLinePlot_SetYLock(CLinePlot* b, bool* oLock)
+    internal static unsafe bool CLinePlot_SetYLock(CLinePlot* plot, bool* oLock)
     {
         byte lockByte = *(byte*)oLock;
         // The same rule as the X lock, applied to the Y lock byte.
-        if (*(byte*)((byte*)b + 1079) != lockByte)
+        if (*(byte*)((byte*)plot + 1079) != lockByte)
         {
-            *(byte*)((byte*)b + 1079) = lockByte;
-            uint hWnd = (uint)*(int*)((byte*)b + 32);
+            *(byte*)((byte*)plot + 1079) = lockByte;
+            uint hWnd = (uint)*(int*)((byte*)plot + 32);
             if (hWnd != 0u)
             {
                 InvalidateRect(hWnd, 0, 1);
@@ -209,11 +209,11 @@ internal partial class Module1
         return true;
     }
 
-    internal static unsafe CPlotData* CLinePlot_GetData(CLinePlot* b, int nIndex)
+    internal static unsafe CPlotData* CLinePlot_GetData(CLinePlot* plot, int nIndex)
     {
         if (nIndex >= 0)
         {
-            std.PlotDataVector* plotData = (std.PlotDataVector*)((byte*)b + 1208);
+            std.PlotDataVector* plotData = (std.PlotDataVector*)((byte*)plot + 1208);
             // Indices at or past the element count return null rather than reaching PlotDataVector_ElementAt, so
             // callers must check the result for null.
             if (nIndex < (*(int*)((byte*)plotData + 16) - *(int*)((byte*)plotData + 12)) / 84)
@@ -224,21 +224,21 @@ internal partial class Module1
         return null;
     }
 
-    internal static unsafe uint PlotDataVector_Size(std.PlotDataVector* b)
+    internal static unsafe uint PlotDataVector_Size(std.PlotDataVector* vector)
     {
-        return (uint)((*(int*)((byte*)b + 16) - *(int*)((byte*)b + 12)) / 84);
+        return (uint)((*(int*)((byte*)vector + 16) - *(int*)((byte*)vector + 12)) / 84);
     }
 
-    internal static unsafe CPlotData* PlotDataVector_At(std.PlotDataVector* b, uint _Pos)
+    internal static unsafe CPlotData* PlotDataVector_At(std.PlotDataVector* vector, uint _Pos)
     {
         // An out-of-range position goes to the runtime's invalid-parameter handler before any
         // address is formed.
-        if (_Pos >= (uint)((*(int*)((byte*)b + 16) - *(int*)((byte*)b + 12)) / 84))
+        if (_Pos >= (uint)((*(int*)((byte*)vector + 16) - *(int*)((byte*)vector + 12)) / 84))
         {
             _invalid_parameter_noinfo();
         }
         // Elements are 84 bytes apart, so position 2 sits 168 bytes past the begin pointer.
-        return (CPlotData*)((int)(_Pos * 84u) + *(int*)((byte*)b + 12));
+        return (CPlotData*)((int)(_Pos * 84u) + *(int*)((byte*)vector + 12));
     }
 
     internal static unsafe void DeleteOwned(std.kc* b)
@@ -246,23 +246,23 @@ internal partial class Module1
         delete(*(int*)b);
     }
 
-    internal static unsafe std.kd* VectorBegin(std.FloatPointVector* b, std.kd* c)
+    internal static unsafe std.kd* VectorBegin(std.FloatPointVector* vector, std.kd* c)
     {
         // Builds an iterator pair of container and begin pointer; a begin pointer above the end
         // pointer is rejected as invalid.
-        t_FLOATPOINT* first = (t_FLOATPOINT*)*(int*)((byte*)b + 12);
+        t_FLOATPOINT* first = (t_FLOATPOINT*)*(int*)((byte*)vector + 12);
         *(int*)c = 0;
-        if (!((uint)first <= (uint)*(int*)((byte*)b + 16)))
+        if (!((uint)first <= (uint)*(int*)((byte*)vector + 16)))
         {
             _invalid_parameter_noinfo();
         }
-        *(int*)c = *(int*)b;
+        *(int*)c = *(int*)vector;
         *(int*)((byte*)c + 4) = (int)first;
 
         return c;
     }
 
-    internal static unsafe void AllocatorDeallocate(std.PlotDataAllocator* b, CPlotData* _Ptr, uint __unnamed001)
+    internal static unsafe void AllocatorDeallocate(std.PlotDataAllocator* allocator, CPlotData* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
@@ -319,7 +319,7 @@ internal partial class Module1
     /// Constructs a copy of _Val in place at _Ptr. A null _Ptr is a no-op that still counts as
     /// success.
     /// </summary>
-    internal static unsafe void ConstructPlotData(std.PlotDataAllocator* b, CPlotData* _Ptr, CPlotData* _Val)
+    internal static unsafe void ConstructPlotData(std.PlotDataAllocator* allocator, CPlotData* _Ptr, CPlotData* _Val)
     {
         void* _Raw = _Ptr;
         CPlotData* _Temp = _Ptr;
@@ -347,9 +347,9 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe CWnd* GetDescendantWindow(CWnd* b, int nID, int bOnlyPerm)
+    internal static unsafe CWnd* GetDescendantWindow(CWnd* wnd, int nID, int bOnlyPerm)
     {
-        return GetDescendantWindow(*(HWND__**)((byte*)b + 32), nID, bOnlyPerm);
+        return GetDescendantWindow(*(HWND__**)((byte*)wnd + 32), nID, bOnlyPerm);
     }
 
     internal static unsafe CRuntimeClass* MainFrame_GetBaseClass()
@@ -357,7 +357,7 @@ internal partial class Module1
         return FrameWndRuntimeClass();
     }
 
-    internal static unsafe AFX_MSGMAP* MainFrame_GetMessageMap(CMainFrame* b)
+    internal static unsafe AFX_MSGMAP* MainFrame_GetMessageMap(CMainFrame* frame)
     {
         return MainFrame_MessageMap();
     }
@@ -375,12 +375,12 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe void MainFrame_SetStatusBarTime(CMainFrame* b, ATL.CTime* tTime)
+    internal static unsafe void MainFrame_SetStatusBarTime(CMainFrame* frame, ATL.CTime* tTime)
     {
-        StatusBar_SetTime((CSeasStatusBar*)((byte*)b + 232), tTime);
+        StatusBar_SetTime((CSeasStatusBar*)((byte*)frame + 232), tTime);
     }
 
-    internal static unsafe void hjp(CMainFrame* b)
+    internal static unsafe void hjp(CMainFrame* frame)
     {
     }
 
@@ -488,35 +488,35 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe void XbtCardDataArray_RemoveAll(XbtCardDataArray* b)
+    internal static unsafe void XbtCardDataArray_RemoveAll(XbtCardDataArray* array)
     {
         // Frees the memory block only when a handle is present, then zeroes the handle and both
         // size fields, so a second call is harmless.
-        uint hGlobalMem = (uint)*(int*)((byte*)b + 4);
+        uint hGlobalMem = (uint)*(int*)((byte*)array + 4);
         if (hGlobalMem != 0u)
         {
             delete(hGlobalMem);
-            *(int*)((byte*)b + 4) = 0;
+            *(int*)((byte*)array + 4) = 0;
         }
-        *(int*)((byte*)b + 12) = 0;
-        *(int*)((byte*)b + 8) = 0;
+        *(int*)((byte*)array + 12) = 0;
+        *(int*)((byte*)array + 8) = 0;
     }
 
-    internal static unsafe void XbtCardDataArray_Serialize(XbtCardDataArray* b, CArchive* c)
+    internal static unsafe void XbtCardDataArray_Serialize(XbtCardDataArray* b, CArchive* ar)
     {
         // Bit 0 of the archive mode means loading. On store the count is written first; on load it
         // is read first and the array resized to it before any elements are read.
-        if ((*(int*)((byte*)c + 24) & 1) == 0)
+        if ((*(int*)((byte*)ar + 24) & 1) == 0)
         {
-            ArchiveWriteCount(c, (uint)*(int*)((byte*)b + 8));
+            ArchiveWriteCount(ar, (uint)*(int*)((byte*)b + 8));
         }
         else
         {
-            uint val = ArchiveReadCount(c);
+            uint val = ArchiveReadCount(ar);
             XbtCardDataArray_SetSize(b, (int)val, -1);
         }
 
-        SerializeElements(c, (XBTCARDDATA*)*(int*)((byte*)b + 4), *(int*)((byte*)b + 8));
+        SerializeElements(ar, (XBTCARDDATA*)*(int*)((byte*)b + 4), *(int*)((byte*)b + 8));
     }
 
     internal static unsafe void SerializeElements(CArchive* ar, XBTCARDDATA* pElements, int nCount)
@@ -613,7 +613,7 @@ internal partial class Module1
         DDX_Text(pDX, 1208, (ATL.CStringT*)((byte*)b + 552));
     }
 
-    internal static unsafe void WaitCursor_Destroy(CWaitCursor* b)
+    internal static unsafe void WaitCursor_Destroy(CWaitCursor* cursor)
     {
         EndWaitCursor(*(int*)((byte*)AfxGetModuleState() + 4));
     }
@@ -670,19 +670,19 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe std.kr* VectorBegin(std.ko* b, std.kr* c)
+    internal static unsafe std.kr* VectorBegin(std.ko* b, std.kr* iterator)
     {
         kq* first = (kq*)*(int*)((byte*)b + 12);
-        *(int*)c = 0;
+        *(int*)iterator = 0;
 
         if (!((uint)first <= (uint)*(int*)((byte*)b + 16)))
         {
             _invalid_parameter_noinfo();
         }
-        *(int*)c = *(int*)b;
-        *(int*)((byte*)c + 4) = (int)first;
+        *(int*)iterator = *(int*)b;
+        *(int*)((byte*)iterator + 4) = (int)first;
 
-        return c;
+        return iterator;
     }
 
     internal static unsafe std.kr* VectorEnd(std.ko* b, std.kr* c)
@@ -741,76 +741,76 @@ internal partial class Module1
         return DialogRuntimeClass();
     }
 
-    internal static unsafe void ModelessMsgDlg_DoDataExchange(CModelessMsgDlg* b, CDataExchange* pDX)
+    internal static unsafe void ModelessMsgDlg_DoDataExchange(CModelessMsgDlg* dlg, CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1176, (CWnd*)((byte*)b + 120));
-        DDX_Text(pDX, 1176, (ATL.CStringT*)((byte*)b + 204));
+        DDX_Control(pDX, 1176, (CWnd*)((byte*)dlg + 120));
+        DDX_Text(pDX, 1176, (ATL.CStringT*)((byte*)dlg + 204));
         // The window title is set from the stored title each time data exchange runs, in either
         // direction.
-        SetWindowText((CWnd*)b, GetString((ATL.CSimpleStringT*)((byte*)b + 208)));
+        SetWindowText((CWnd*)dlg, GetString((ATL.CSimpleStringT*)((byte*)dlg + 208)));
     }
 
-    internal static unsafe AFX_MSGMAP* ModelessMsgDlg_GetMessageMap(CModelessMsgDlg* b)
+    internal static unsafe AFX_MSGMAP* ModelessMsgDlg_GetMessageMap(CModelessMsgDlg* dlg)
     {
         return ModelessMsgDlg_MessageMap();
     }
 
-    internal static unsafe void ModelessMsgDlg_SetText(CModelessMsgDlg* b, ATL.CStringT* sText)
+    internal static unsafe void ModelessMsgDlg_SetText(CModelessMsgDlg* dlg, ATL.CStringT* sText)
     {
-        CopyStringHandle((ATL.CStringT*)((byte*)b + 204), sText);
+        CopyStringHandle((ATL.CStringT*)((byte*)dlg + 204), sText);
     }
 
-    internal static unsafe void ModelessMsgDlg_SetTitle(CModelessMsgDlg* b, ATL.CStringT* sTitle)
+    internal static unsafe void ModelessMsgDlg_SetTitle(CModelessMsgDlg* dlg, ATL.CStringT* sTitle)
     {
-        CopyStringHandle((ATL.CStringT*)((byte*)b + 208), sTitle);
+        CopyStringHandle((ATL.CStringT*)((byte*)dlg + 208), sTitle);
     }
 
-    internal static unsafe void ModelessMsgDlg_Close(CModelessMsgDlg* b)
+    internal static unsafe void ModelessMsgDlg_Close(CModelessMsgDlg* dlg)
     {
         // The timer is stopped before the window is destroyed so that no tick reaches a destroyed
         // window.
-        KillTimer(*(int*)((byte*)b + 32), (uint)*(int*)((byte*)b + 116));
-        WndDestroyWindow((CWnd*)b);
+        KillTimer(*(int*)((byte*)dlg + 32), (uint)*(int*)((byte*)dlg + 116));
+        WndDestroyWindow((CWnd*)dlg);
     }
 
-    internal static unsafe int NoneDropPlan_GetBreachNum(CNoneDropPlan* b)
+    internal static unsafe int NoneDropPlan_GetBreachNum(CNoneDropPlan* plan)
     {
-        return *(int*)((byte*)b + 56);
+        return *(int*)((byte*)plan + 56);
     }
 
-    internal static unsafe void NoneDropPlan_SetBreachNum(CNoneDropPlan* b, int* iBreachNum)
+    internal static unsafe void NoneDropPlan_SetBreachNum(CNoneDropPlan* plan, int* iBreachNum)
     {
-        *(int*)((byte*)b + 56) = *iBreachNum;
+        *(int*)((byte*)plan + 56) = *iBreachNum;
     }
 
-    internal static unsafe float NoneDropPlan_GetMinTemp(CNoneDropPlan* b)
+    internal static unsafe float NoneDropPlan_GetMinTemp(CNoneDropPlan* plan)
     {
-        return *(float*)((byte*)b + 60);
+        return *(float*)((byte*)plan + 60);
     }
 
-    internal static unsafe void NoneDropPlan_SetMinTemp(CNoneDropPlan* b, float* fMinTemp)
+    internal static unsafe void NoneDropPlan_SetMinTemp(CNoneDropPlan* plan, float* fMinTemp)
     {
-        *(float*)((byte*)b + 60) = *fMinTemp;
+        *(float*)((byte*)plan + 60) = *fMinTemp;
     }
 
-    internal static unsafe float NoneDropPlan_GetMaxTemp(CNoneDropPlan* b)
+    internal static unsafe float NoneDropPlan_GetMaxTemp(CNoneDropPlan* plan)
     {
-        return *(float*)((byte*)b + 64);
+        return *(float*)((byte*)plan + 64);
     }
 
-    internal static unsafe void NoneDropPlan_SetMaxTemp(CNoneDropPlan* b, float* fMaxTemp)
+    internal static unsafe void NoneDropPlan_SetMaxTemp(CNoneDropPlan* plan, float* fMaxTemp)
     {
-        *(float*)((byte*)b + 64) = *fMaxTemp;
+        *(float*)((byte*)plan + 64) = *fMaxTemp;
     }
 
-    internal static unsafe int NoneDropPlan_GetStopDropAtLimit(CNoneDropPlan* b)
+    internal static unsafe int NoneDropPlan_GetStopDropAtLimit(CNoneDropPlan* plan)
     {
-        return *(int*)((byte*)b + 68);
+        return *(int*)((byte*)plan + 68);
     }
 
-    internal static unsafe void NoneDropPlan_SetStopDropAtLimit(CNoneDropPlan* b, int* bStopDropAtLimit)
+    internal static unsafe void NoneDropPlan_SetStopDropAtLimit(CNoneDropPlan* plan, int* bStopDropAtLimit)
     {
-        *(int*)((byte*)b + 68) = *bStopDropAtLimit;
+        *(int*)((byte*)plan + 68) = *bStopDropAtLimit;
     }
 
     internal static unsafe CRuntimeClass* NoneDropPlanDlg_GetBaseClass()
@@ -818,73 +818,73 @@ internal partial class Module1
         return DialogRuntimeClass();
     }
 
-    internal static unsafe void NoneDropPlanDlg_DoDataExchange(CNoneDropPlanDlg* b, CDataExchange* pDX)
+    internal static unsafe void NoneDropPlanDlg_DoDataExchange(CNoneDropPlanDlg* dlg, CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1200, (CWnd*)((byte*)b + 120));
-        DDX_Text(pDX, 1200, (ATL.CStringT*)((byte*)b + 204));
-        DDX_Control(pDX, 1201, (CWnd*)((byte*)b + 208));
-        DDX_Text(pDX, 1201, (ATL.CStringT*)((byte*)b + 292));
-        DDX_Control(pDX, 1202, (CWnd*)((byte*)b + 296));
-        DDX_Text(pDX, 1202, (ATL.CStringT*)((byte*)b + 380));
-        DDX_Control(pDX, 1170, (CWnd*)((byte*)b + 384));
-        DDX_Check(pDX, 1170, (int*)((byte*)b + 468));
+        DDX_Control(pDX, 1200, (CWnd*)((byte*)dlg + 120));
+        DDX_Text(pDX, 1200, (ATL.CStringT*)((byte*)dlg + 204));
+        DDX_Control(pDX, 1201, (CWnd*)((byte*)dlg + 208));
+        DDX_Text(pDX, 1201, (ATL.CStringT*)((byte*)dlg + 292));
+        DDX_Control(pDX, 1202, (CWnd*)((byte*)dlg + 296));
+        DDX_Text(pDX, 1202, (ATL.CStringT*)((byte*)dlg + 380));
+        DDX_Control(pDX, 1170, (CWnd*)((byte*)dlg + 384));
+        DDX_Check(pDX, 1170, (int*)((byte*)dlg + 468));
     }
 
-    internal static unsafe void NoneDropPlanDlg_OnOK(CNoneDropPlanDlg* b)
+    internal static unsafe void NoneDropPlanDlg_OnOK(CNoneDropPlanDlg* dlg)
     {
-        UpdateData((CWnd*)b, 1);
+        UpdateData((CWnd*)dlg, 1);
         // Leaves the dialog only when NoneDropPlanDlg_IsValid returns 1; otherwise it stays open with the values
         // already read.
-        if (NoneDropPlanDlg_IsValid(b) == 1)
+        if (NoneDropPlanDlg_IsValid(dlg) == 1)
         {
             // The controls are refreshed again after validation, before NoneDropPlanDlg_StorePlan runs and the dialog
             // closes.
-            UpdateData((CWnd*)b, 1);
-            NoneDropPlanDlg_StorePlan(b);
+            UpdateData((CWnd*)dlg, 1);
+            NoneDropPlanDlg_StorePlan(dlg);
 
-            DialogOnOK((CDialog*)b);
+            DialogOnOK((CDialog*)dlg);
         }
     }
 
-    internal static unsafe void NoneDropPlanDlg_OnStopAtLimitCheck(CNoneDropPlanDlg* b)
+    internal static unsafe void NoneDropPlanDlg_OnStopAtLimitCheck(CNoneDropPlanDlg* dlg)
     {
-        UpdateData((CWnd*)b, 1);
+        UpdateData((CWnd*)dlg, 1);
 
         // The three edit controls are enabled only while the check box is on.
-        if (*(int*)((byte*)b + 468) == 0)
+        if (*(int*)((byte*)dlg + 468) == 0)
         {
-            EnableWindow((CWnd*)((byte*)b + 120), 0);
-            EnableWindow((CWnd*)((byte*)b + 208), 0);
-            EnableWindow((CWnd*)((byte*)b + 296), 0);
+            EnableWindow((CWnd*)((byte*)dlg + 120), 0);
+            EnableWindow((CWnd*)((byte*)dlg + 208), 0);
+            EnableWindow((CWnd*)((byte*)dlg + 296), 0);
         }
         else
         {
-            EnableWindow((CWnd*)((byte*)b + 120), 1);
-            EnableWindow((CWnd*)((byte*)b + 208), 1);
-            EnableWindow((CWnd*)((byte*)b + 296), 1);
+            EnableWindow((CWnd*)((byte*)dlg + 120), 1);
+            EnableWindow((CWnd*)((byte*)dlg + 208), 1);
+            EnableWindow((CWnd*)((byte*)dlg + 296), 1);
         }
     }
 
-    internal static unsafe HBITMAP__* Bitmap_GetHandle(CBitmap* b)
+    internal static unsafe HBITMAP__* Bitmap_GetHandle(CBitmap* bitmap)
     {
         // A null CBitmap gives a null handle rather than reading through the pointer.
-        return (HBITMAP__*)(b == null ? 0 : *(int*)((byte*)b + 4));
+        return (HBITMAP__*)(bitmap == null ? 0 : *(int*)((byte*)bitmap + 4));
     }
 
-    internal static unsafe int Bitmap_LoadBitmap(CBitmap* b, uint nIDResource)
+    internal static unsafe int Bitmap_LoadBitmap(CBitmap* bitmap, uint nIDResource)
     {
         // The resource ID is cut to 16 bits, as Win32 resource IDs are.
         ushort resId = (ushort)nIDResource;
         void* hGdiObj = (void*)LoadBitmapA(AfxFindResourceHandle(resId, 2), resId);
 
-        return AttachGdiHandle((CGdiObject*)b, hGdiObj);
+        return AttachGdiHandle((CGdiObject*)bitmap, hGdiObj);
     }
 
-    internal static unsafe HBITMAP__* Static_SetBitmap(CStatic* b, HBITMAP__* hBitmap)
+    internal static unsafe HBITMAP__* Static_SetBitmap(CStatic* control, HBITMAP__* hBitmap)
     {
         // Message 370 is STM_SETIMAGE. It returns the previous bitmap handle, which the caller
         // then owns.
-        return (HBITMAP__*)SendMessageA(*(int*)((byte*)b + 32), 370u, 0u, hBitmap);
+        return (HBITMAP__*)SendMessageA(*(int*)((byte*)control + 32), 370u, 0u, hBitmap);
     }
 
     internal static unsafe CRuntimeClass* NotificationsDisplayDlg_GetBaseClass()
@@ -892,100 +892,100 @@ internal partial class Module1
         return DialogRuntimeClass();
     }
 
-    internal static unsafe void NotificationsDisplayDlg_DoDataExchange(CNotificationsDisplayDlg* b, CDataExchange* pDX)
+    internal static unsafe void NotificationsDisplayDlg_DoDataExchange(CNotificationsDisplayDlg* dlg, CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1203, (CWnd*)((byte*)b + 128));
-        DDX_Control(pDX, 1205, (CWnd*)((byte*)b + 212));
-        DDX_Control(pDX, 1207, (CWnd*)((byte*)b + 296));
-        DDX_Control(pDX, 1209, (CWnd*)((byte*)b + 380));
-        DDX_Control(pDX, 1211, (CWnd*)((byte*)b + 464));
-        DDX_Control(pDX, 1213, (CWnd*)((byte*)b + 548));
-        DDX_Control(pDX, 1221, (CWnd*)((byte*)b + 632));
-        DDX_Control(pDX, 1224, (CWnd*)((byte*)b + 716));
-        DDX_Control(pDX, 1230, (CWnd*)((byte*)b + 800));
-        DDX_Control(pDX, 1226, (CWnd*)((byte*)b + 884));
-        DDX_Control(pDX, 1232, (CWnd*)((byte*)b + 968));
-        DDX_Control(pDX, 1235, (CWnd*)((byte*)b + 1052));
-        DDX_Control(pDX, 1238, (CWnd*)((byte*)b + 1136));
-        DDX_Control(pDX, 1241, (CWnd*)((byte*)b + 1220));
-        DDX_Control(pDX, 1244, (CWnd*)((byte*)b + 1304));
-        DDX_Control(pDX, 1247, (CWnd*)((byte*)b + 1388));
-        DDX_Control(pDX, 1250, (CWnd*)((byte*)b + 1472));
-        DDX_Control(pDX, 1254, (CWnd*)((byte*)b + 1556));
-        DDX_Control(pDX, 1257, (CWnd*)((byte*)b + 1640));
-        DDX_Control(pDX, 1253, (CWnd*)((byte*)b + 1724));
-        DDX_Control(pDX, 1202, (CWnd*)((byte*)b + 1848));
-        DDX_Text(pDX, 1202, (ATL.CStringT*)((byte*)b + 1932));
-        DDX_Control(pDX, 1204, (CWnd*)((byte*)b + 1936));
-        DDX_Text(pDX, 1204, (ATL.CStringT*)((byte*)b + 2020));
-        DDX_Control(pDX, 1206, (CWnd*)((byte*)b + 2024));
-        DDX_Text(pDX, 1206, (ATL.CStringT*)((byte*)b + 2108));
-        DDX_Control(pDX, 1208, (CWnd*)((byte*)b + 2112));
-        DDX_Text(pDX, 1208, (ATL.CStringT*)((byte*)b + 2196));
-        DDX_Control(pDX, 1210, (CWnd*)((byte*)b + 2200));
-        DDX_Text(pDX, 1210, (ATL.CStringT*)((byte*)b + 2284));
-        DDX_Control(pDX, 1212, (CWnd*)((byte*)b + 2288));
-        DDX_Text(pDX, 1212, (ATL.CStringT*)((byte*)b + 2372));
-        DDX_Control(pDX, 1218, (CWnd*)((byte*)b + 2376));
-        DDX_Text(pDX, 1218, (ATL.CStringT*)((byte*)b + 2460));
-        DDX_Control(pDX, 1223, (CWnd*)((byte*)b + 2464));
-        DDX_Text(pDX, 1223, (ATL.CStringT*)((byte*)b + 2548));
-        DDX_Control(pDX, 1229, (CWnd*)((byte*)b + 2552));
-        DDX_Text(pDX, 1229, (ATL.CStringT*)((byte*)b + 2636));
-        DDX_Control(pDX, 1227, (CWnd*)((byte*)b + 2640));
-        DDX_Text(pDX, 1227, (ATL.CStringT*)((byte*)b + 2724));
-        DDX_Control(pDX, 1233, (CWnd*)((byte*)b + 2728));
-        DDX_Text(pDX, 1233, (ATL.CStringT*)((byte*)b + 2812));
-        DDX_Control(pDX, 1236, (CWnd*)((byte*)b + 2816));
-        DDX_Text(pDX, 1236, (ATL.CStringT*)((byte*)b + 2900));
-        DDX_Control(pDX, 1239, (CWnd*)((byte*)b + 2904));
-        DDX_Text(pDX, 1239, (ATL.CStringT*)((byte*)b + 2988));
-        DDX_Control(pDX, 1242, (CWnd*)((byte*)b + 2992));
-        DDX_Text(pDX, 1242, (ATL.CStringT*)((byte*)b + 3076));
-        DDX_Control(pDX, 1245, (CWnd*)((byte*)b + 3080));
-        DDX_Text(pDX, 1245, (ATL.CStringT*)((byte*)b + 3164));
-        DDX_Control(pDX, 1248, (CWnd*)((byte*)b + 3168));
-        DDX_Text(pDX, 1248, (ATL.CStringT*)((byte*)b + 3252));
-        DDX_Control(pDX, 1251, (CWnd*)((byte*)b + 3256));
-        DDX_Text(pDX, 1251, (ATL.CStringT*)((byte*)b + 3340));
-        DDX_Control(pDX, 1255, (CWnd*)((byte*)b + 3344));
-        DDX_Text(pDX, 1255, (ATL.CStringT*)((byte*)b + 3428));
-        DDX_Control(pDX, 1258, (CWnd*)((byte*)b + 3432));
-        DDX_Text(pDX, 1258, (ATL.CStringT*)((byte*)b + 3516));
-        DDX_Control(pDX, 1355, (CWnd*)((byte*)b + 3520));
+        DDX_Control(pDX, 1203, (CWnd*)((byte*)dlg + 128));
+        DDX_Control(pDX, 1205, (CWnd*)((byte*)dlg + 212));
+        DDX_Control(pDX, 1207, (CWnd*)((byte*)dlg + 296));
+        DDX_Control(pDX, 1209, (CWnd*)((byte*)dlg + 380));
+        DDX_Control(pDX, 1211, (CWnd*)((byte*)dlg + 464));
+        DDX_Control(pDX, 1213, (CWnd*)((byte*)dlg + 548));
+        DDX_Control(pDX, 1221, (CWnd*)((byte*)dlg + 632));
+        DDX_Control(pDX, 1224, (CWnd*)((byte*)dlg + 716));
+        DDX_Control(pDX, 1230, (CWnd*)((byte*)dlg + 800));
+        DDX_Control(pDX, 1226, (CWnd*)((byte*)dlg + 884));
+        DDX_Control(pDX, 1232, (CWnd*)((byte*)dlg + 968));
+        DDX_Control(pDX, 1235, (CWnd*)((byte*)dlg + 1052));
+        DDX_Control(pDX, 1238, (CWnd*)((byte*)dlg + 1136));
+        DDX_Control(pDX, 1241, (CWnd*)((byte*)dlg + 1220));
+        DDX_Control(pDX, 1244, (CWnd*)((byte*)dlg + 1304));
+        DDX_Control(pDX, 1247, (CWnd*)((byte*)dlg + 1388));
+        DDX_Control(pDX, 1250, (CWnd*)((byte*)dlg + 1472));
+        DDX_Control(pDX, 1254, (CWnd*)((byte*)dlg + 1556));
+        DDX_Control(pDX, 1257, (CWnd*)((byte*)dlg + 1640));
+        DDX_Control(pDX, 1253, (CWnd*)((byte*)dlg + 1724));
+        DDX_Control(pDX, 1202, (CWnd*)((byte*)dlg + 1848));
+        DDX_Text(pDX, 1202, (ATL.CStringT*)((byte*)dlg + 1932));
+        DDX_Control(pDX, 1204, (CWnd*)((byte*)dlg + 1936));
+        DDX_Text(pDX, 1204, (ATL.CStringT*)((byte*)dlg + 2020));
+        DDX_Control(pDX, 1206, (CWnd*)((byte*)dlg + 2024));
+        DDX_Text(pDX, 1206, (ATL.CStringT*)((byte*)dlg + 2108));
+        DDX_Control(pDX, 1208, (CWnd*)((byte*)dlg + 2112));
+        DDX_Text(pDX, 1208, (ATL.CStringT*)((byte*)dlg + 2196));
+        DDX_Control(pDX, 1210, (CWnd*)((byte*)dlg + 2200));
+        DDX_Text(pDX, 1210, (ATL.CStringT*)((byte*)dlg + 2284));
+        DDX_Control(pDX, 1212, (CWnd*)((byte*)dlg + 2288));
+        DDX_Text(pDX, 1212, (ATL.CStringT*)((byte*)dlg + 2372));
+        DDX_Control(pDX, 1218, (CWnd*)((byte*)dlg + 2376));
+        DDX_Text(pDX, 1218, (ATL.CStringT*)((byte*)dlg + 2460));
+        DDX_Control(pDX, 1223, (CWnd*)((byte*)dlg + 2464));
+        DDX_Text(pDX, 1223, (ATL.CStringT*)((byte*)dlg + 2548));
+        DDX_Control(pDX, 1229, (CWnd*)((byte*)dlg + 2552));
+        DDX_Text(pDX, 1229, (ATL.CStringT*)((byte*)dlg + 2636));
+        DDX_Control(pDX, 1227, (CWnd*)((byte*)dlg + 2640));
+        DDX_Text(pDX, 1227, (ATL.CStringT*)((byte*)dlg + 2724));
+        DDX_Control(pDX, 1233, (CWnd*)((byte*)dlg + 2728));
+        DDX_Text(pDX, 1233, (ATL.CStringT*)((byte*)dlg + 2812));
+        DDX_Control(pDX, 1236, (CWnd*)((byte*)dlg + 2816));
+        DDX_Text(pDX, 1236, (ATL.CStringT*)((byte*)dlg + 2900));
+        DDX_Control(pDX, 1239, (CWnd*)((byte*)dlg + 2904));
+        DDX_Text(pDX, 1239, (ATL.CStringT*)((byte*)dlg + 2988));
+        DDX_Control(pDX, 1242, (CWnd*)((byte*)dlg + 2992));
+        DDX_Text(pDX, 1242, (ATL.CStringT*)((byte*)dlg + 3076));
+        DDX_Control(pDX, 1245, (CWnd*)((byte*)dlg + 3080));
+        DDX_Text(pDX, 1245, (ATL.CStringT*)((byte*)dlg + 3164));
+        DDX_Control(pDX, 1248, (CWnd*)((byte*)dlg + 3168));
+        DDX_Text(pDX, 1248, (ATL.CStringT*)((byte*)dlg + 3252));
+        DDX_Control(pDX, 1251, (CWnd*)((byte*)dlg + 3256));
+        DDX_Text(pDX, 1251, (ATL.CStringT*)((byte*)dlg + 3340));
+        DDX_Control(pDX, 1255, (CWnd*)((byte*)dlg + 3344));
+        DDX_Text(pDX, 1255, (ATL.CStringT*)((byte*)dlg + 3428));
+        DDX_Control(pDX, 1258, (CWnd*)((byte*)dlg + 3432));
+        DDX_Text(pDX, 1258, (ATL.CStringT*)((byte*)dlg + 3516));
+        DDX_Control(pDX, 1355, (CWnd*)((byte*)dlg + 3520));
     }
 
-    internal static unsafe AFX_MSGMAP* NotificationsDisplayDlg_GetMessageMap(CNotificationsDisplayDlg* b)
+    internal static unsafe AFX_MSGMAP* NotificationsDisplayDlg_GetMessageMap(CNotificationsDisplayDlg* dlg)
     {
         return NotificationsDisplayDlg_MessageMap();
     }
 
-    internal static unsafe int NotificationsDisplayDlg_OnInitDialog(CNotificationsDisplayDlg* b)
+    internal static unsafe int NotificationsDisplayDlg_OnInitDialog(CNotificationsDisplayDlg* dlg)
     {
         // The base dialog initializes first, so controls are attached before bitmaps are loaded
         // into them.
-        DialogOnInitDialog((CDialog*)b);
-        hrv(b);
+        DialogOnInitDialog((CDialog*)dlg);
+        hrv(dlg);
 
-        AttachGdiHandle((CGdiObject*)((byte*)b + 1824), (void*)LoadBitmapA(AfxFindResourceHandle(316, 2), 316));
-        AttachGdiHandle((CGdiObject*)((byte*)b + 1816), (void*)LoadBitmapA(AfxFindResourceHandle(315, 2), 315));
-        AttachGdiHandle((CGdiObject*)((byte*)b + 1808), (void*)LoadBitmapA(AfxFindResourceHandle(314, 2), 314));
+        AttachGdiHandle((CGdiObject*)((byte*)dlg + 1824), (void*)LoadBitmapA(AfxFindResourceHandle(316, 2), 316));
+        AttachGdiHandle((CGdiObject*)((byte*)dlg + 1816), (void*)LoadBitmapA(AfxFindResourceHandle(315, 2), 315));
+        AttachGdiHandle((CGdiObject*)((byte*)dlg + 1808), (void*)LoadBitmapA(AfxFindResourceHandle(314, 2), 314));
 
-        CBitmap* shownBitmap = (CBitmap*)((byte*)b + 1832);
+        CBitmap* shownBitmap = (CBitmap*)((byte*)dlg + 1832);
         AttachGdiHandle((CGdiObject*)shownBitmap, (void*)LoadBitmapA(AfxFindResourceHandle(325, 2), 325));
-        AttachGdiHandle((CGdiObject*)((byte*)b + 1840), (void*)LoadBitmapA(AfxFindResourceHandle(366, 2), 366));
+        AttachGdiHandle((CGdiObject*)((byte*)dlg + 1840), (void*)LoadBitmapA(AfxFindResourceHandle(366, 2), 366));
 
         // The null check follows the same rule as Bitmap_GetHandle.
         void* hShown = shownBitmap == null ? null : (void*)*(int*)((byte*)shownBitmap + 4);
-        SendMessageA(*(int*)((byte*)b + 1756), 370u, 0u, hShown);
+        SendMessageA(*(int*)((byte*)dlg + 1756), 370u, 0u, hShown);
 
-        hrr(b);
+        hrr(dlg);
 
         // Returning 1 lets the default focus placement apply.
         return 1;
     }
 
-    internal static unsafe void hsv(CNotificationsDisplayDlg* b)
+    internal static unsafe void hsv(CNotificationsDisplayDlg* dlg)
     {
     }
 

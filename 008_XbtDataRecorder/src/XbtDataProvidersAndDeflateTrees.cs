@@ -9,20 +9,20 @@ using System.Data.SQLite;
 internal unsafe partial class Module1
 {
     /// <summary>
-    /// Runs a query on a fresh connection built from the string at b+8 and loads every row. No rows
+    /// Runs a query on a fresh connection built from the string at provider+8 and loads every row. No rows
     /// gives a table with columns but no rows.
     /// </summary>
-    internal static DataTable CSQLiteDataProvider_ExecuteQuery(CSQLiteDataProvider* b, string sql)
+    internal static DataTable CSQLiteDataProvider_ExecuteQuery(CSQLiteDataProvider* provider, string sql)
     {
         SQLiteConnection connection = null;
         SQLiteCommand command = null;
         SQLiteDataReader reader = null;
         DataTable result = new DataTable();
-        GCHandle errorHandle = (GCHandle)new IntPtr(*(int*)b);
+        GCHandle errorHandle = (GCHandle)new IntPtr(*(int*)provider);
         object lastError = errorHandle.Target;
         try
         {
-            connection = new SQLiteConnection(GcRootString_ToString((GcRootString*)((byte*)b + 8)));
+            connection = new SQLiteConnection(GcRootString_ToString((GcRootString*)((byte*)provider + 8)));
             connection.Open();
             command = new SQLiteCommand(connection);
             command.CommandText = sql;
@@ -51,16 +51,16 @@ internal unsafe partial class Module1
     /// <summary>
     /// Same pattern for statements without results. Returns the affected-row count.
     /// </summary>
-    internal static int CSQLiteDataProvider_ExecuteNonQuery(CSQLiteDataProvider* b, string sql)
+    internal static int CSQLiteDataProvider_ExecuteNonQuery(CSQLiteDataProvider* provider, string sql)
     {
         SQLiteConnection connection = null;
         SQLiteCommand command = null;
         int result;
-        GCHandle errorHandle = (GCHandle)new IntPtr(*(int*)b);
+        GCHandle errorHandle = (GCHandle)new IntPtr(*(int*)provider);
         object lastError = errorHandle.Target;
         try
         {
-            connection = new SQLiteConnection(GcRootString_ToString((GcRootString*)((byte*)b + 8)));
+            connection = new SQLiteConnection(GcRootString_ToString((GcRootString*)((byte*)provider + 8)));
             connection.Open();
             command = new SQLiteCommand(connection);
             command.CommandText = sql;
@@ -83,20 +83,20 @@ internal unsafe partial class Module1
     }
     /// <summary>
     /// Deletes every row of the table. Never throws: on failure it returns false and stores the
-    /// message as the target of the GCHandle in b's first 4 bytes.
+    /// message as the target of the GCHandle in the provider's first 4 bytes.
     /// </summary>
-    internal static bool CSQLiteDataProvider_EmptyTable(CSQLiteDataProvider* b, string table)
+    internal static bool CSQLiteDataProvider_EmptyTable(CSQLiteDataProvider* provider, string table)
     {
         var result = true;
         IDisposable disposable;
         try
         {
-            CSQLiteDataProvider_ExecuteNonQuery(b, "delete from " + table + ";");
+            CSQLiteDataProvider_ExecuteNonQuery(provider, "delete from " + table + ";");
         }
         catch (Exception ex)
         {
             string message = ex.Message;
-            GCHandle errorHandle = (GCHandle)new IntPtr(*(int*)b);
+            GCHandle errorHandle = (GCHandle)new IntPtr(*(int*)provider);
             errorHandle.Target = message;
             disposable = ex as IDisposable;
             if (disposable != null) { disposable.Dispose(); }
@@ -105,23 +105,23 @@ internal unsafe partial class Module1
         return result;
     }
     [DebuggerStepThrough]
-    internal static GcRootString* GcRootString_GcRootString(GcRootString* b)
+    internal static GcRootString* GcRootString_GcRootString(GcRootString* slot)
     {
-        // The handle starts with a null target, and its value goes into the first 4 bytes of b.
+        // The handle starts with a null target, and its value goes into the slot's first 4 bytes.
         IntPtr handle = (IntPtr)GCHandle.Alloc(null);
-        *(int*)b = handle.ToInt32();
-        return b;
+        *(int*)slot = handle.ToInt32();
+        return slot;
     }
 
     /// <summary>
-    /// Initializes the base through CSQLiteDataProvider_CSQLiteDataProvider and returns b unchanged.
+    /// Initializes the base through CSQLiteDataProvider_CSQLiteDataProvider and returns provider unchanged.
     /// CXbtAdminDataProvider_CXbtAdminDataProvider and CXbtDatabaseDataProvider_CXbtDatabaseDataProvider
     /// do the same.
     /// </summary>
-    internal static CTextMessageProvider* CTextMessageProvider_CTextMessageProvider(CTextMessageProvider* b)
+    internal static CTextMessageProvider* CTextMessageProvider_CTextMessageProvider(CTextMessageProvider* provider)
     {
-        CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)b);
-        CTextMessageProvider* result = b;
+        CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)provider);
+        CTextMessageProvider* result = provider;
         return result;
     }
 
@@ -140,61 +140,61 @@ internal unsafe partial class Module1
         return "'" + (value ?? string.Empty).Replace("'", "''") + "'";
     }
 
-    internal static CXbtAdminDataProvider* CXbtAdminDataProvider_CXbtAdminDataProvider(CXbtAdminDataProvider* b)
+    internal static CXbtAdminDataProvider* CXbtAdminDataProvider_CXbtAdminDataProvider(CXbtAdminDataProvider* provider)
     {
-        CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)b);
-        CXbtAdminDataProvider* result = b;
+        CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)provider);
+        CXbtAdminDataProvider* result = provider;
         return result;
     }
     /// <summary>
     /// Writes an empty ProbeSerialNumber on every row matching the launcher and tube. CXbtAdminDataProvider_ClearProbeManufactureDate does the
     /// same for ProbeManufactureDate.
     /// </summary>
-    internal static bool CXbtAdminDataProvider_ClearProbeSerialNumber(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo)
+    internal static bool CXbtAdminDataProvider_ClearProbeSerialNumber(CXbtAdminDataProvider* provider, string sAutoLauncherNo, string sTubeNo)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("ProbeSerialNumber", "");
-        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
+        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)provider, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
-    internal static bool CXbtAdminDataProvider_ClearProbeManufactureDate(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo)
+    internal static bool CXbtAdminDataProvider_ClearProbeManufactureDate(CXbtAdminDataProvider* provider, string sAutoLauncherNo, string sTubeNo)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("ProbeManufactureDate", "");
-        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
+        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)provider, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
-    internal static bool CXbtAdminDataProvider_UpdateTubeState(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo, int iState)
+    internal static bool CXbtAdminDataProvider_UpdateTubeState(CXbtAdminDataProvider* provider, string sAutoLauncherNo, string sTubeNo, int iState)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("State", iState.ToString());
-        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
+        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)provider, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
-    internal static bool CXbtAdminDataProvider_UpdateTubeResistance(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo, double dResistance)
+    internal static bool CXbtAdminDataProvider_UpdateTubeResistance(CXbtAdminDataProvider* provider, string sAutoLauncherNo, string sTubeNo, double dResistance)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("Resistance", dResistance.ToString(CultureInfo.InvariantCulture));
-        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
+        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)provider, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
     /// <summary>
     /// State and Resistance change together in one update.
     /// </summary>
-    internal static bool CXbtAdminDataProvider_UpdateTubeStateAndResistance(CXbtAdminDataProvider* b, string sAutoLauncherNo, string sTubeNo, int iState, double dResistance)
+    internal static bool CXbtAdminDataProvider_UpdateTubeStateAndResistance(CXbtAdminDataProvider* provider, string sAutoLauncherNo, string sTubeNo, int iState, double dResistance)
     {
         Dictionary<string, string> dictionary = new Dictionary<string, string>();
         dictionary.Add("State", iState.ToString());
         dictionary.Add("Resistance", dResistance.ToString(CultureInfo.InvariantCulture));
-        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)b, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
+        return CSQLiteDataProvider_Update((CSQLiteDataProvider*)provider, "AutolauncherSequence", dictionary, "AutoLauncherNo =" + QuoteSqlValue(sAutoLauncherNo) + " AND TubeNo=" + QuoteSqlValue(sTubeNo));
     }
     /// <summary>
     /// False whenever IsDataBaseExists reports false; IsTableExists is consulted only after it. The
     /// CXbtDatabaseDataProvider checks follow the
     /// same gate.
     /// </summary>
-    internal static bool CXbtAdminDataProvider_IsNotificationsTableExists(CXbtAdminDataProvider* b)
+    internal static bool CXbtAdminDataProvider_IsNotificationsTableExists(CXbtAdminDataProvider* provider)
     {
         bool result = false;
-        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)provider) == true)
         {
-            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "Notifications");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)provider, "Notifications");
         }
         return result;
     }
@@ -202,24 +202,24 @@ internal unsafe partial class Module1
     /// Null when either check fails. Otherwise the rows matching Id, possibly none, with each
     /// column aliased to its own name.
     /// </summary>
-    internal static DataTable CXbtAdminDataProvider_GetProfileConfiguration(CXbtAdminDataProvider* b, string sId)
+    internal static DataTable CXbtAdminDataProvider_GetProfileConfiguration(CXbtAdminDataProvider* provider, string sId)
     {
         DataTable result = null;
-        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)provider) == true)
         {
-            if (CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "ProfileConfiguration") == true)
+            if (CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)provider, "ProfileConfiguration") == true)
             {
-                result = CSQLiteDataProvider_ExecuteQuery((CSQLiteDataProvider*)b, "SELECT Line \"Line\", MaxDisp \"MaxDisp\", MaxRmsDisp \"MaxRmsDisp\", MinDtDz \"MinDtDz\", MinDtDzDisp \"MinDtDzDisp\", MaxDelt \"MaxDelt\", Max700mDelt \"Max700mDelt\", MaxDepth \"MaxDepth\", Note \"Note\" FROM ProfileConfiguration WHERE Id = " + QuoteSqlValue(sId));
+                result = CSQLiteDataProvider_ExecuteQuery((CSQLiteDataProvider*)provider, "SELECT Line \"Line\", MaxDisp \"MaxDisp\", MaxRmsDisp \"MaxRmsDisp\", MinDtDz \"MinDtDz\", MinDtDzDisp \"MinDtDzDisp\", MaxDelt \"MaxDelt\", Max700mDelt \"Max700mDelt\", MaxDepth \"MaxDepth\", Note \"Note\" FROM ProfileConfiguration WHERE Id = " + QuoteSqlValue(sId));
             }
         }
         return result;
     }
-    internal static bool CXbtAdminDataProvider_IsBatchesContentTableExists(CXbtAdminDataProvider* b)
+    internal static bool CXbtAdminDataProvider_IsBatchesContentTableExists(CXbtAdminDataProvider* provider)
     {
         bool result = false;
-        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)provider) == true)
         {
-            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "BatchesContent");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)provider, "BatchesContent");
         }
         return result;
     }
@@ -228,78 +228,78 @@ internal unsafe partial class Module1
     /// is attempted directly and failure comes back
     /// as false.
     /// </summary>
-    internal static bool CXbtAdminDataProvider_DeleteBatchesContent(CXbtAdminDataProvider* b)
+    internal static bool CXbtAdminDataProvider_DeleteBatchesContent(CXbtAdminDataProvider* provider)
     {
-        bool result = CSQLiteDataProvider_EmptyTable((CSQLiteDataProvider*)b, "BatchesContent");
+        bool result = CSQLiteDataProvider_EmptyTable((CSQLiteDataProvider*)provider, "BatchesContent");
         return result;
     }
 
-    internal static CXbtDatabaseDataProvider* CXbtDatabaseDataProvider_CXbtDatabaseDataProvider(CXbtDatabaseDataProvider* b)
+    internal static CXbtDatabaseDataProvider* CXbtDatabaseDataProvider_CXbtDatabaseDataProvider(CXbtDatabaseDataProvider* provider)
     {
-        CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)b);
-        CXbtDatabaseDataProvider* result = b;
+        CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)provider);
+        CXbtDatabaseDataProvider* result = provider;
         return result;
     }
-    internal static bool CXbtDatabaseDataProvider_IsMK21MessagesTableExists(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsMK21MessagesTableExists(CXbtDatabaseDataProvider* provider)
     {
         bool result = false;
-        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)provider) == true)
         {
-            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "MK21Messages");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)provider, "MK21Messages");
         }
         return result;
     }
-    internal static bool CXbtDatabaseDataProvider_IsMK21ErrorMessagesTableExists(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsMK21ErrorMessagesTableExists(CXbtDatabaseDataProvider* provider)
     {
         bool result = false;
-        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)provider) == true)
         {
-            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "MK21ErrorMessages");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)provider, "MK21ErrorMessages");
         }
         return result;
     }
-    internal static bool CXbtDatabaseDataProvider_IsMK21OperationStateTableExists(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsMK21OperationStateTableExists(CXbtDatabaseDataProvider* provider)
     {
         bool result = false;
-        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)provider) == true)
         {
-            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "MK21OperationState");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)provider, "MK21OperationState");
         }
         return result;
     }
-    internal static bool CXbtDatabaseDataProvider_IsMK21LauncherStateTableExists(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsMK21LauncherStateTableExists(CXbtDatabaseDataProvider* provider)
     {
         bool result = false;
-        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)provider) == true)
         {
-            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "MK21LauncherState");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)provider, "MK21LauncherState");
         }
         return result;
     }
-    internal static bool CXbtDatabaseDataProvider_IsXbtProbesTableExists(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsXbtProbesTableExists(CXbtDatabaseDataProvider* provider)
     {
         bool result = false;
-        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)provider) == true)
         {
-            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "XbtProbes");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)provider, "XbtProbes");
         }
         return result;
     }
-    internal static bool CXbtDatabaseDataProvider_IsIxvedorAutolauncherCommandTableExists(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsIxvedorAutolauncherCommandTableExists(CXbtDatabaseDataProvider* provider)
     {
         bool result = false;
-        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)provider) == true)
         {
-            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "IxvedorAutolauncherCommand");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)provider, "IxvedorAutolauncherCommand");
         }
         return result;
     }
-    internal static bool CXbtDatabaseDataProvider_IsSioErrorMessagesTableExists(CXbtDatabaseDataProvider* b)
+    internal static bool CXbtDatabaseDataProvider_IsSioErrorMessagesTableExists(CXbtDatabaseDataProvider* provider)
     {
         bool result = false;
-        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)b) == true)
+        if (CSQLiteDataProvider_IsDataBaseExists((CSQLiteDataProvider*)provider) == true)
         {
-            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)b, "SioErrorMessages");
+            result = CSQLiteDataProvider_IsTableExists((CSQLiteDataProvider*)provider, "SioErrorMessages");
         }
         return result;
     }
