@@ -8,17 +8,17 @@ internal unsafe partial class Module1 {
         // The degree text is capped at 3 characters.
         DDX_Control(pDX, 1069, (CWnd*)((nint)dlg + 116));
         
-        CPositionDropPlanLongitudeDlg* cPositionDropPlanLongitudeDlg;
+        ATL.CStringT* minutes;
 
-        CPositionDropPlanLongitudeDlg* cPositionDropPlanLongitudeDlg2 = (CPositionDropPlanLongitudeDlg*)((nint)dlg + 200);
-        DDX_Text(pDX, 1069, (ATL.CStringT*)cPositionDropPlanLongitudeDlg2);
-        DDV_MaxChars(pDX, (ATL.CStringT*)cPositionDropPlanLongitudeDlg2, 3);
+        ATL.CStringT* degrees = (ATL.CStringT*)((nint)dlg + 200);
+        DDX_Text(pDX, 1069, degrees);
+        DDV_MaxChars(pDX, degrees, 3);
         
         DDX_Control(pDX, 1070, (CWnd*)((nint)dlg + 204));
         // The minute text is capped at 5 characters.
-        cPositionDropPlanLongitudeDlg = (CPositionDropPlanLongitudeDlg*)((nint)dlg + 288);
-        DDX_Text(pDX, 1070, (ATL.CStringT*)cPositionDropPlanLongitudeDlg);
-        DDV_MaxChars(pDX, (ATL.CStringT*)cPositionDropPlanLongitudeDlg, 5);
+        minutes = (ATL.CStringT*)((nint)dlg + 288);
+        DDX_Text(pDX, 1070, minutes);
+        DDV_MaxChars(pDX, minutes, 5);
         
         DDX_Control(pDX, 1071, (CWnd*)((nint)dlg + 292));
         DDX_Text(pDX, 1071, (ATL.CStringT*)((nint)dlg + 376));
@@ -130,11 +130,11 @@ internal unsafe partial class Module1 {
             1002,
             (CWnd*)((nint)dlg + 204));
         
-        byte* byteP = (byte*) ((nint)dlg + 288);
+        int* selection = (int*)((nint)dlg + 288);
         DDX_Radio(
             pDX,
             1002,
-            (int*)byteP);
+            selection);
     }
     
     internal static unsafe void ProfileResolutionDlg_SetProfileInfo(CProfileResolutionDlg* dlg, ATL.CStringT* sProfileInfo) {
@@ -181,19 +181,19 @@ internal unsafe partial class Module1 {
         DDX_Text(pDX, 1032, (ATL.CStringT*)((nint)dlg + 476));
         DDX_Control(pDX, 1034, (CWnd*)((nint)dlg + 568));
 
-        byte* byteP = (byte*) ((nint)dlg + 652);
+        int* hardwareChoice = (int*)((nint)dlg + 652);
         DDX_Radio(
             pDX,
             1034,
-            (int*)byteP);
+            hardwareChoice);
 
         DDX_Control(pDX, 1038, (CWnd*)((nint)dlg + 656));
 
-        byte* byteP2 = (byte*) ((nint)dlg + 740);
+        int* secondRadio = (int*)((nint)dlg + 740);
         DDX_Radio(
             pDX,
             1038,
-            (int*)byteP2);
+            secondRadio);
         
         DDX_Control(pDX, 1082, (CWnd*)((nint)dlg + 1096));
         DDX_Text(pDX, 1082, (ATL.CStringT*)((nint)dlg + 1180));
@@ -215,11 +215,11 @@ internal unsafe partial class Module1 {
         DDX_Text(pDX, 1095, (ATL.CStringT*)((nint)dlg + 388));
         DDX_Control(pDX, 1379, (CWnd*)((nint)dlg + 744));
 
-        byte* byteP3 = (byte*) ((nint)dlg + 828);
+        int* thirdRadio = (int*)((nint)dlg + 828);
         DDX_Radio(
             pDX,
             1379,
-            (int*)byteP3);
+            thirdRadio);
     }
     
     internal static unsafe AFX_MSGMAP* SetupInstrumentationDlg_GetMessageMap(CSetupInstrumentationDlg* dlg) {
@@ -387,8 +387,8 @@ internal unsafe partial class Module1 {
         DDX_Text(pDX, 1338, (ATL.CStringT*)((nint)dlg + 200));
         DDX_Control(pDX, 1336, (CWnd*)((nint)dlg + 204));
         
-        byte* byteP = (byte*) ((nint)dlg + 288);
-        DDX_Radio(pDX, 1336, (int*)byteP);
+        int* selection = (int*)((nint)dlg + 288);
+        DDX_Radio(pDX, 1336, selection);
         
         DDX_Control(pDX, 1129, (CWnd*)((nint)dlg + 292));
         DDX_Control(pDX, 2, (CWnd*)((nint)dlg + 376));
@@ -542,56 +542,55 @@ internal unsafe partial class Module1 {
         // A clear low bit in the archive mode word means storing: the elements are written. A set
         // bit means loading: they are read back.
         if ((*(int*)((nint)ar + 24) & 1) == 0) {
-            uint num = (uint) nCount;
+            uint toWrite = (uint) nCount;
             CTimeDropPlan.TIME_DROP_PLAN_ELEMENT* ptr = pElements;
             if ((uint)nCount > 0U) {
                 do {
-                    uint num2;
+                    uint chunk;
                     // Each chunk holds at most 178956970 elements of 12 bytes, which is 2147483640
                     // bytes. That stays under int.MaxValue, so both the byte count and the pointer
                     // step keep their sign.
-                    if (num < 178956970U) {
-                        num2 = num;
+                    if (toWrite < 178956970U) {
+                        chunk = toWrite;
                     } else {
-                        num2 = 178956970U;
+                        chunk = 178956970U;
                     }
                     // Example: 5 elements give one chunk of 60 bytes, and the loop ends after it.
-                    uint num3 = num2 * 12U;
-                    ArchiveWrite(ar, ptr, num3);
-                    num = num - num2;
-                    ptr = (CTimeDropPlan.TIME_DROP_PLAN_ELEMENT*)((int) num3 + (nint) ptr);
-                } while (num > 0U);
+                    uint byteCount = chunk * 12U;
+                    ArchiveWrite(ar, ptr, byteCount);
+                    toWrite = toWrite - chunk;
+                    ptr = (CTimeDropPlan.TIME_DROP_PLAN_ELEMENT*)((int) byteCount + (nint) ptr);
+                } while (toWrite > 0U);
             }
 
             return;
         }
-        uint num4 = (uint) nCount;
-        CTimeDropPlan.TIME_DROP_PLAN_ELEMENT* ptr2 = pElements;
+        uint toRead = (uint) nCount;
+        CTimeDropPlan.TIME_DROP_PLAN_ELEMENT* readPtr = pElements;
         if ((uint)nCount <= 0U)
         {
             return;
         }
 
         while (true) {
-            uint num5;
-            if (num4 < 178956970U) {
-                num5 = num4;
+            uint chunk;
+            if (toRead < 178956970U) {
+                chunk = toRead;
             } else {
-                num5 = 178956970U;
+                chunk = 178956970U;
             }
 
-            uint num6 = num5 * 12U;
-            uint num7 = num6;
+            uint byteCount = chunk * 12U;
             // A short read means the archive ran out of data before all nCount elements arrived;
             // this leaves the loop and throws endOfFile.
-            if (ArchiveRead(ar, ptr2, num7) != num7)
+            if (ArchiveRead(ar, readPtr, byteCount) != byteCount)
             {
                 break;
             }
 
-            num4 = num4 - num5;
-            ptr2 = (CTimeDropPlan.TIME_DROP_PLAN_ELEMENT*)((int) num6 + (nint) ptr2);
-            if (num4 > 0U) {
+            toRead = toRead - chunk;
+            readPtr = (CTimeDropPlan.TIME_DROP_PLAN_ELEMENT*)((int) byteCount + (nint) readPtr);
+            if (toRead > 0U) {
                 continue;
             }
 
@@ -608,52 +607,52 @@ internal unsafe partial class Module1 {
             AfxThrowInvalidArgException();
         }
 
-        uint count;
-        uint num;
+        uint remaining;
+        uint chunk;
 
         if ((*(int*)((nint)ar + 24) & 1) == 0) {
-            count = (uint)nCount;
+            remaining = (uint)nCount;
             ATL.CTime* ptr = pElements;
             if ((uint)nCount > 0U) {
                 do {
                     // Elements here are 8 bytes, so a chunk is capped at 268435455 elements, which
                     // is 2147483640 bytes, just under int.MaxValue.
-                    if (count < 268435455U) {
-                        num = count;
+                    if (remaining < 268435455U) {
+                        chunk = remaining;
                     } else {
-                        num = 268435455U;
+                        chunk = 268435455U;
                     }
-                    ArchiveWrite(ar, ptr, num * 8U);
-                    count = count - num;
-                    ptr = (ATL.CTime*)((int)(num * 8U) + (nint)ptr);
-                } while (count > 0U);
+                    ArchiveWrite(ar, ptr, chunk * 8U);
+                    remaining = remaining - chunk;
+                    ptr = (ATL.CTime*)((int)(chunk * 8U) + (nint)ptr);
+                } while (remaining > 0U);
             }
         } else {
-            uint num2 = (uint) nCount;
-            ATL.CTime* ptr2 = pElements;
+            uint toRead = (uint) nCount;
+            ATL.CTime* readPtr = pElements;
             if ((uint)nCount <= 0U) {
                 return;
             }
 
             while (true) {
-                uint num3;
-                if (num2 < 268435455U) {
-                    num3 = num2;
+                uint readChunk;
+                if (toRead < 268435455U) {
+                    readChunk = toRead;
                 } else {
-                    num3 = 268435455U;
+                    readChunk = 268435455U;
                 }
 
-                uint num4 = num3 * 8U;
+                uint byteCount = readChunk * 8U;
                 // When a chunk comes back short, the archive ended early, and this throws
                 // endOfFile instead of leaving a partly filled array.
-                if (ArchiveRead(ar, ptr2, num4) != num4)
+                if (ArchiveRead(ar, readPtr, byteCount) != byteCount)
                 {
                     break;
                 }
                 
-                num2 = num2 - num3;
-                ptr2 = (ATL.CTime*)((int)(num3 * 8U) + (nint)ptr2);
-                if (num2 > 0U) {
+                toRead = toRead - readChunk;
+                readPtr = (ATL.CTime*)((int)(readChunk * 8U) + (nint)readPtr);
+                if (toRead > 0U) {
                     continue;
                 }
                 
@@ -685,8 +684,8 @@ internal unsafe partial class Module1 {
         DDX_Control(pDX, 1196, (CWnd*)((nint)dlg + 892));
         DDX_Control(pDX, 1197, (CWnd*)((nint)dlg + 980));
 
-        byte* byteP = (byte*) ((nint)dlg + 1064);
-        DDX_Radio(pDX, 1197, (int*)byteP);
+        int* choice = (int*)((nint)dlg + 1064);
+        DDX_Radio(pDX, 1197, choice);
 
         DDX_Control(pDX, 1199, (CWnd*)((nint)dlg + 1068));
         DDX_Text(pDX, 1199, (ATL.CStringT*)((nint)dlg + 1152));
@@ -698,8 +697,8 @@ internal unsafe partial class Module1 {
         DDX_Text(pDX, 1202, (ATL.CStringT*)((nint)dlg + 1416));
         DDX_Control(pDX, 1170, (CWnd*)((nint)dlg + 1420));
 
-        byte* byteP2 = (byte*) ((nint)dlg + 1504);
-        DDX_Check(pDX, 1170, (int*)byteP2);
+        int* planOn = (int*)((nint)dlg + 1504);
+        DDX_Check(pDX, 1170, planOn);
     }
     
     internal static unsafe AFX_MSGMAP* TimeDropPlanDlg_GetMessageMap(CTimeDropPlanDlg* dlg) {
@@ -816,23 +815,23 @@ internal unsafe partial class Module1 {
     {
         DDX_Control(pDX, 1058, (CWnd*)((nint)dlg + 116));
 
-        byte* byteP = (byte*) ((nint)dlg + 200);
-        DDX_Check(pDX, 1058, (int*)byteP);
+        int* firstCheck = (int*)((nint)dlg + 200);
+        DDX_Check(pDX, 1058, firstCheck);
 
         DDX_Control(pDX, 1175, (CWnd*)((nint)dlg + 204));
 
-        byte* byteP2 = (byte*) ((nint)dlg + 288);
-        DDX_Radio(pDX, 1175, (int*)byteP2);
+        int* radio = (int*)((nint)dlg + 288);
+        DDX_Radio(pDX, 1175, radio);
 
         DDX_Control(pDX, 1173, (CWnd*)((nint)dlg + 292));
 
-        byte* byteP3 = (byte*) ((nint)dlg + 376);
-        DDX_Check(pDX, 1173, (int*)byteP3);
+        int* secondCheck = (int*)((nint)dlg + 376);
+        DDX_Check(pDX, 1173, secondCheck);
 
         DDX_Control(pDX, 1174, (CWnd*)((nint)dlg + 380));
 
-        byte* byteP4 = (byte*) ((nint)dlg + 464);
-        DDX_Check(pDX, 1174, (int*)byteP4);
+        int* thirdCheck = (int*)((nint)dlg + 464);
+        DDX_Check(pDX, 1174, thirdCheck);
 
         DDX_Control(pDX, 1204, (CWnd*)((nint)dlg + 468));
         // This field is exchanged as an int, and the one after it as a float, not as text.
