@@ -80,7 +80,7 @@ internal unsafe partial class Module1
     /// needs exactly one matching GcRootDataTable_Destroy, or the handle stays allocated.
     /// </summary>
     [DebuggerStepThrough]
-    internal unsafe static GcRootDataTable* GcRootDataTable_GcRootDataTable(GcRootDataTable* self) { IntPtr handle = (IntPtr)GCHandle.Alloc((object)null); *(int*)self = handle.ToInt32(); return self; }
+    internal unsafe static GcRootDataTable* GcRootDataTable_GcRootDataTable(GcRootDataTable* self) { IntPtr handle = (IntPtr)GCHandle.Alloc(null); *(int*)self = handle.ToInt32(); return self; }
     /// <summary>
     /// Frees the handle and zeroes the slot. The slot has to hold a live handle from GcRootDataTable_GcRootDataTable when this
     /// is called.
@@ -93,7 +93,7 @@ internal unsafe partial class Module1
     /// </summary>
     [DebuggerStepThrough]
     internal unsafe static GcRootDataTable* GcRootDataTable_Assign(GcRootDataTable* self, DataTable t)
-	{ GCHandle handle = (GCHandle)new IntPtr(*(int*)self); handle.Target = (object)t; return self; }
+	{ GCHandle handle = (GCHandle)new IntPtr(*(int*)self); handle.Target = t; return self; }
     internal unsafe static void DeleteOwned(std.ni* self) { delete((void*)*(int*)self); } internal unsafe static void DeleteOwned(std.nk* self) { delete((void*)*(int*)self); }
     internal unsafe static void DeleteOwned(std.nm* self) { delete((void*)*(int*)self); } internal unsafe static void DeleteOwned(std.no* self) { delete((void*)*(int*)self); }
     internal unsafe static void VectorRelease(std.nc* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }

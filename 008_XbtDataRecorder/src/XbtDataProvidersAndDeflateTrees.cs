@@ -121,8 +121,7 @@ internal unsafe partial class Module1
     internal static CTextMessageProvider* CTextMessageProvider_CTextMessageProvider(CTextMessageProvider* provider)
     {
         CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)provider);
-        CTextMessageProvider* result = provider;
-        return result;
+        return provider;
     }
 
     /// <summary>
@@ -143,8 +142,7 @@ internal unsafe partial class Module1
     internal static CXbtAdminDataProvider* CXbtAdminDataProvider_CXbtAdminDataProvider(CXbtAdminDataProvider* provider)
     {
         CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)provider);
-        CXbtAdminDataProvider* result = provider;
-        return result;
+        return provider;
     }
     /// <summary>
     /// Writes an empty ProbeSerialNumber on every row matching the launcher and tube. CXbtAdminDataProvider_ClearProbeManufactureDate does the
@@ -230,15 +228,13 @@ internal unsafe partial class Module1
     /// </summary>
     internal static bool CXbtAdminDataProvider_DeleteBatchesContent(CXbtAdminDataProvider* provider)
     {
-        bool result = CSQLiteDataProvider_EmptyTable((CSQLiteDataProvider*)provider, "BatchesContent");
-        return result;
+        return CSQLiteDataProvider_EmptyTable((CSQLiteDataProvider*)provider, "BatchesContent");
     }
 
     internal static CXbtDatabaseDataProvider* CXbtDatabaseDataProvider_CXbtDatabaseDataProvider(CXbtDatabaseDataProvider* provider)
     {
         CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*)provider);
-        CXbtDatabaseDataProvider* result = provider;
-        return result;
+        return provider;
     }
     internal static bool CXbtDatabaseDataProvider_IsMK21MessagesTableExists(CXbtDatabaseDataProvider* provider)
     {
