@@ -85,19 +85,19 @@ internal partial class Module1 {
     internal static unsafe void Release(std.cv* b) {
         delete(b->_Ptr);
     }
-    internal static unsafe std.StringVectorIterator* Begin(std.StringVector* b, std.StringVectorIterator* c) {
-        var p = b->_Myfirst;
-        c->_Mycont = null;
+    internal static unsafe std.StringVectorIterator* Begin(std.StringVector* vector, std.StringVectorIterator* iterator) {
+        var p = vector->_Myfirst;
+        iterator->_Mycont = null;
         // Checked iterator setup: a first pointer past last means the vector is corrupt, so it
         // fails through the invalid-parameter handler.
-        if (!(p <= b->_Mylast)) {
+        if (!(p <= vector->_Mylast)) {
             _invalid_parameter_noinfo();
         }
         // The container proxy is attached only after the range check passes; on failure the
         // iterator stays unbound.
-        c->_Mycont = b->_Myproxy;
-        c->_Ptr = p;
-        return c;
+        iterator->_Mycont = vector->_Myproxy;
+        iterator->_Ptr = p;
+        return iterator;
     }
     internal static unsafe std.StringVectorIterator* End(std.StringVector* vector, std.StringVectorIterator* iterator) {
         var p = vector->_Mylast;
@@ -110,12 +110,12 @@ internal partial class Module1 {
         return iterator;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool AllocateStorage(std.StringVector* b, uint _Capacity) {
+    internal static unsafe bool AllocateStorage(std.StringVector* vector, uint _Capacity) {
         // All three pointers are cleared first, so the vector is validly empty even when the
         // request is zero or the length check throws.
-        b->_Myfirst = null;
-        b->_Mylast = null;
-        b->_Myend = null;
+        vector->_Myfirst = null;
+        vector->_Mylast = null;
+        vector->_Myend = null;
         // A zero capacity allocates nothing and reports false; callers must treat false as
         // "nothing allocated", not as an error.
         if (_Capacity == 0) {
@@ -126,20 +126,20 @@ internal partial class Module1 {
         if (_Capacity > 153391689) {
             ThrowVectorTooLong();
         }
-        var p = AllocatorAllocate(&b->_Alval, _Capacity);
-        b->_Myfirst = p;
-        b->_Mylast = p;
+        var p = AllocatorAllocate(&vector->_Alval, _Capacity);
+        vector->_Myfirst = p;
+        vector->_Mylast = p;
         // Capacity end is set while last equals first: storage is reserved but holds no elements
         // yet.
-        b->_Myend = p + (int)_Capacity;
+        vector->_Myend = p + (int)_Capacity;
         return true;
     }
-    internal static unsafe void ReleaseStorage(std.StringVector* b) {
+    internal static unsafe void ReleaseStorage(std.StringVector* vector) {
         std.basic_string* endPtr, cur;
-        var p = b->_Myfirst;
+        var p = vector->_Myfirst;
         // A null first pointer means nothing was allocated, so no element is destroyed or freed.
         if (p != null) {
-            endPtr = b->_Mylast;
+            endPtr = vector->_Mylast;
             cur = p;
             if (cur != endPtr) {
                 // Each element in [first, last) is destroyed before the block is freed; slots past
@@ -149,13 +149,13 @@ internal partial class Module1 {
                     cur++;
                 } while (cur != endPtr);
             }
-            delete(b->_Myfirst);
+            delete(vector->_Myfirst);
         }
         // Pointers are reset after the free so a second release, or a destructor run later, sees
         // an empty vector.
-        b->_Myfirst = null;
-        b->_Mylast = null;
-        b->_Myend = null;
+        vector->_Myfirst = null;
+        vector->_Mylast = null;
+        vector->_Myend = null;
     }
     internal static unsafe std.SectionVectorIterator* Begin(std.SectionVector* vector, std.SectionVectorIterator* iterator) {
         var p = vector->_Myfirst;
@@ -540,11 +540,11 @@ internal partial class Module1 {
         DDX_Control(pDX, 1250, &dlg->mEditProbe4Section4);
         DDX_Text(pDX, 1250, &dlg->mstrProbe4Section4);
     }
-    internal static unsafe CWaitCursor* ConstructWaitCursor(CWaitCursor* b) {
+    internal static unsafe CWaitCursor* ConstructWaitCursor(CWaitCursor* cursor) {
         // The wait cursor is turned on through the current application object; it stays until it
         // is restored.
         BeginWaitCursor(*(nint*)((sbyte*)AfxGetModuleState() + 4));
-        return b;
+        return cursor;
     }
     internal static unsafe CRuntimeClass* GetSetupDlgBaseClass() => DialogRuntimeClass();
     internal static unsafe void DoDataExchange(CAutolauncherSetupDlg* dlg, CDataExchange* pDX) {

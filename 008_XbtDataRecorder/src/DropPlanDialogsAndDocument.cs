@@ -86,15 +86,15 @@ internal unsafe partial class Module1 {
         return 1;
     }
     
-    internal static unsafe void Profile_Clear(CProfile* b)
+    internal static unsafe void Profile_Clear(CProfile* profile)
     {
         // The buffer pointer is set to 0 before EmptyString runs, so calling this again on the same
         // profile frees nothing twice.
-        uint c = *(uint*) ((nint) b + 4);
-        if (c != 0U) {
-            delete(c);
-            *(uint*) ((nint) b + 4) = 0;
-            EmptyString((ATL.CSimpleStringT*)b);
+        uint points = *(uint*) ((nint) profile + 4);
+        if (points != 0U) {
+            delete(points);
+            *(uint*) ((nint) profile + 4) = 0;
+            EmptyString((ATL.CSimpleStringT*)profile);
         }
     }
     
@@ -359,9 +359,9 @@ internal unsafe partial class Module1 {
     internal static unsafe void VectorRelease(std.CodeTableVector* vector) {
         // All three pointers are cleared after the buffer is freed, so a second call finds 0 and
         // does not free the buffer twice.
-        uint c = *(uint*) ((nint) vector + 12);
-        if (c != 0) {
-            delete(c);
+        uint buffer = *(uint*) ((nint) vector + 12);
+        if (buffer != 0) {
+            delete(buffer);
         }
         *(uint*) ((nint) vector + 12) = 0;
         *(uint*) ((nint) vector + 16) = 0;

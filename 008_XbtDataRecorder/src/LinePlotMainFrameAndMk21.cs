@@ -1,10 +1,10 @@
 internal partial class Module1
 {
-    internal static unsafe int CLinePlot_GetNumberOfSeries(CLinePlot* b)
+    internal static unsafe int CLinePlot_GetNumberOfSeries(CLinePlot* plot)
     {
         // Element count of the plot-data vector: byte distance between its end and begin pointers
         // divided by the 84-byte element size. Example: a span of 252 bytes gives 3 elements.
-        return (*(int*)((byte*)b + 1224) - *(int*)((byte*)b + 1220)) / 84;
+        return (*(int*)((byte*)plot + 1224) - *(int*)((byte*)plot + 1220)) / 84;
     }
 
     internal static unsafe AFX_MSGMAP* CLinePlot_GetMessageMap(CLinePlot* plot)
@@ -27,36 +27,36 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe void CLinePlot_OnSize(CLinePlot* b, uint nType, int cx, int cy)
+    internal static unsafe void CLinePlot_OnSize(CLinePlot* plot, uint nType, int cx, int cy)
     {
-        WindowDefault((CWnd*)b);
+        WindowDefault((CWnd*)plot);
 
         // The tooltip window handle is checked before the message, so a plot with no tooltip skips
         // it.
-        uint hTooltip = (uint)*(int*)((byte*)b + 1268);
+        uint hTooltip = (uint)*(int*)((byte*)plot + 1268);
         // The tooltip is updated only when this message to its window returns nonzero.
         if (hTooltip != 0u && SendMessageA((int)hTooltip, 1037u, 0u, 0) != 0)
         {
-            ToolTipDelTool((CToolTipCtrl*)((byte*)b + 1236), (CWnd*)b, 1u);
+            ToolTipDelTool((CToolTipCtrl*)((byte*)plot + 1236), (CWnd*)plot, 1u);
         }
 
         // CLinePlot_FitToWindow runs last, after the base handler and the tooltip update.
-        CLinePlot_FitToWindow(b);
+        CLinePlot_FitToWindow(plot);
     }
 
-    internal static unsafe void CLinePlot_RemoveAllData(CLinePlot* b)
+    internal static unsafe void CLinePlot_RemoveAllData(CLinePlot* plot)
     {
         // Clears the plot data first, then forces a full repaint, then marks the selection index
         // as none (-1).
-        PlotDataVector_Clear((std.PlotDataVector*)((byte*)b + 1208));
+        PlotDataVector_Clear((std.PlotDataVector*)((byte*)plot + 1208));
 
-        uint hWnd = (uint)*(int*)((byte*)b + 32);
+        uint hWnd = (uint)*(int*)((byte*)plot + 32);
         if (hWnd != 0u)
         {
             InvalidateRect(hWnd, 0, 1);
         }
 
-        *(int*)((byte*)b + 1052) = -1;
+        *(int*)((byte*)plot + 1052) = -1;
     }
 
     internal static unsafe void CLinePlot_NotifySelection(CLinePlot* plot)
@@ -362,11 +362,11 @@ internal partial class Module1
         return MainFrame_MessageMap();
     }
 
-    internal static unsafe int MainFrame_PreCreateWindow(CMainFrame* b, tagCREATESTRUCTA* cs)
+    internal static unsafe int MainFrame_PreCreateWindow(CMainFrame* frame, tagCREATESTRUCTA* cs)
     {
         // The base frame's pre-create runs first; if it fails, window creation stops before the
         // style is changed.
-        if (WndPreCreateWindow((CFrameWnd*)b, cs) == 0)
+        if (WndPreCreateWindow((CFrameWnd*)frame, cs) == 0)
         {
             return 0;
         }
@@ -502,21 +502,21 @@ internal partial class Module1
         *(int*)((byte*)array + 8) = 0;
     }
 
-    internal static unsafe void XbtCardDataArray_Serialize(XbtCardDataArray* b, CArchive* ar)
+    internal static unsafe void XbtCardDataArray_Serialize(XbtCardDataArray* array, CArchive* ar)
     {
         // Bit 0 of the archive mode means loading. On store the count is written first; on load it
         // is read first and the array resized to it before any elements are read.
         if ((*(int*)((byte*)ar + 24) & 1) == 0)
         {
-            ArchiveWriteCount(ar, (uint)*(int*)((byte*)b + 8));
+            ArchiveWriteCount(ar, (uint)*(int*)((byte*)array + 8));
         }
         else
         {
             uint val = ArchiveReadCount(ar);
-            XbtCardDataArray_SetSize(b, (int)val, -1);
+            XbtCardDataArray_SetSize(array, (int)val, -1);
         }
 
-        SerializeElements(ar, (XBTCARDDATA*)*(int*)((byte*)b + 4), *(int*)((byte*)b + 8));
+        SerializeElements(ar, (XBTCARDDATA*)*(int*)((byte*)array + 4), *(int*)((byte*)array + 8));
     }
 
     internal static unsafe void SerializeElements(CArchive* ar, XBTCARDDATA* pElements, int nCount)
@@ -685,20 +685,20 @@ internal partial class Module1
         return iterator;
     }
 
-    internal static unsafe std.kr* VectorEnd(std.ko* b, std.kr* c)
+    internal static unsafe std.kr* VectorEnd(std.ko* b, std.kr* iterator)
     {
         kq* end = (kq*)*(int*)((byte*)b + 16);
-        *(int*)c = 0;
+        *(int*)iterator = 0;
 
         // A begin pointer above the end pointer is rejected before the end iterator is built.
         if (!((uint)*(int*)((byte*)b + 12) <= (uint)end))
         {
             _invalid_parameter_noinfo();
         }
-        *(int*)c = *(int*)b;
-        *(int*)((byte*)c + 4) = (int)end;
+        *(int*)iterator = *(int*)b;
+        *(int*)((byte*)iterator + 4) = (int)end;
 
-        return c;
+        return iterator;
     }
 
     internal static unsafe bool IteratorNotEqual(std.km* b, std.km* _Right)
