@@ -244,14 +244,14 @@ internal partial class Module1 {
         _Pnode = _Ptr;
         // The flag records whether construction finished; if it throws, the finally block releases
         // the storage so it does not leak.
-        var flag = false;
+        var constructed = false;
         try {
             if (_Ptr != null) {
                 ConstructStdString(_Ptr, _Val);
             }
-            flag = true;
+            constructed = true;
         } finally {
-            if (!flag) {
+            if (!constructed) {
                 // Runs only when construction threw before the flag was set.
                 delete(_Pnode, _Ptr_container);
             }

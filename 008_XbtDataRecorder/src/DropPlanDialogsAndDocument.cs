@@ -477,11 +477,11 @@ internal unsafe partial class Module1 {
     internal static unsafe void TerminationProbeDepthDlg_OnDepthKillFocus(CTerminationProbeDepthDlg* dlg) {
         CWnd* cWnd = WindowFromHandle((HWND__*)GetFocus());
         if (cWnd != null) {
-            int num;
+            int controlId;
             HWND__* handle = (HWND__*)*(int*)((nint)cWnd + 32);
             if (IsChild(*(int*)((nint)dlg + 32), handle) != 0) {
-                num = GetDlgCtrlID(cWnd);
-                if (2 == num) {
+                controlId = GetDlgCtrlID(cWnd);
+                if (2 == controlId) {
                     return;
                 }
             }
@@ -503,10 +503,10 @@ internal unsafe partial class Module1 {
         if ((*(int*)((nint)ar + 24) & 1) == 0) {
             ArchiveWriteCount(ar, (uint)(*(int*)((nint)dlg + 8)));
         } else {
-            uint num = ArchiveReadCount(ar);
+            uint count = ArchiveReadCount(ar);
             // The array must be resized before SerializeElements runs, because it reads into the
             // buffer at offset 4 using the count at offset 8.
-            TimeDropPlanList_SetSize(dlg, (int) num, -1);
+            TimeDropPlanList_SetSize(dlg, (int) count, -1);
         }
         SerializeElements(
             ar,
@@ -519,8 +519,8 @@ internal unsafe partial class Module1 {
         if ((*(int*)((nint)ar + 24) & 1) == 0) {
             ArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
         } else {
-            uint num = ArchiveReadCount(ar);
-            TimeList_SetSize(array, (int) num, -1);
+            uint count = ArchiveReadCount(ar);
+            TimeList_SetSize(array, (int) count, -1);
         }
         
         SerializeElements(
@@ -854,9 +854,9 @@ internal unsafe partial class Module1 {
     /// the new element.
     /// </summary>
     internal static unsafe int Add(CStringArray* array, sbyte* newElement) {
-        int num = *(int*) ((nint) array + 8);
-        SetAtGrow(array, num, newElement);
-        return num;
+        int index = *(int*) ((nint) array + 8);
+        SetAtGrow(array, index, newElement);
+        return index;
     }
 
     internal static unsafe int Document_IsModified(CDocument* doc) {
@@ -892,7 +892,7 @@ internal unsafe partial class Module1 {
     
     internal static unsafe CObject* Doc_CreateObject() {
         CXbtDataRecorderDoc* cXbtDataRecorderDoc = (CXbtDataRecorderDoc*)@new(0x950);
-        bool flag = false;
+        bool constructed = false;
         CXbtDataRecorderDoc* result;
         // The flag becomes true only once construction finishes. If Doc_CXbtDataRecorderDoc throws, the finally block
         // hands the raw 0x950-byte block to the unwind helper, so it is not leaked.
@@ -906,9 +906,9 @@ internal unsafe partial class Module1 {
             {
                 result = null;
             }
-            flag = true;
+            constructed = true;
         } finally {
-            if (!flag) {
+            if (!constructed) {
                 ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&delete), (void*)cXbtDataRecorderDoc);
             }
         }
@@ -921,25 +921,25 @@ internal unsafe partial class Module1 {
     
     internal static unsafe int Doc_IsAnyNotificationBreached(CXbtDataRecorderDoc* doc) {
         int result = 0;
-        uint num = 0U;
-        int num2 = *(int*)((nint)doc + 2344);
-        std.NotificationVector* cxbtDataRecorderDoc2MZ = (std.NotificationVector*)num2;
+        uint index = 0U;
+        int notifications = *(int*)((nint)doc + 2344);
+        std.NotificationVector* vector = (std.NotificationVector*)notifications;
         // The element count is (end − begin) >> 3, so each element is 8 bytes; an empty or null
         // range gives 0 and the loop does not run.
-        while (num < (uint)(*(int*)((nint)cxbtDataRecorderDoc2MZ + 16) - *(int*)((nint)cxbtDataRecorderDoc2MZ + 12) >> 3)) {
+        while (index < (uint)(*(int*)((nint)vector + 16) - *(int*)((nint)vector + 12) >> 3)) {
             // The search stops at the first breached entry, so the result is 1 if any entry is
             // breached and 0 if none are.
-            if (CNotification_getNotificationStatus(NotificationEntry_GetNotification(NotificationVector_At(num2, num))) == CNotification.ENotificationStatus.STATUS_BREACHED)
+            if (CNotification_getNotificationStatus(NotificationEntry_GetNotification(NotificationVector_At(notifications, index))) == CNotification.ENotificationStatus.STATUS_BREACHED)
             {
                 result = 1;
                 break;
             }
             
-            num ++;
+            index ++;
             // The vector pointer is read again on every pass rather than kept from before the
             // loop, so the bound always uses the field's current value.
-            num2 = *(int*)((nint)doc + 2344);
-            cxbtDataRecorderDoc2MZ = (std.NotificationVector*)num2;
+            notifications = *(int*)((nint)doc + 2344);
+            vector = (std.NotificationVector*)notifications;
         }
 
         return result;
@@ -979,15 +979,15 @@ internal unsafe partial class Module1 {
 
     internal static unsafe int iqt(CXbtDataRecorderDoc* doc) {
         int result = 0;
-        bool flag;
+        bool isSet;
         // The test reads 8 bytes at offset 1052, so any nonzero bit in either half counts as set.
         if (*(long*)((nint)doc + 1052) != 0L) {
-            flag = true;
+            isSet = true;
         } else {
-            flag = false;
+            isSet = false;
         }
 
-        if (flag) {
+        if (isSet) {
             result = 1;
         }
         return result;

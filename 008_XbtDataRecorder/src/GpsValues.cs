@@ -995,12 +995,12 @@ internal partial class Module1
         if (edit != null)
         {
             EnableWindow((CWnd*)edit, 1);
-            uint num = 1u;
+            uint readOnly = 1u;
             if (bEnable != 0)
             {
-                num = 0u;
+                readOnly = 0u;
             }
-            SendMessageA(*(int*)((byte*)edit + 32), 207u, num, 0);
+            SendMessageA(*(int*)((byte*)edit + 32), 207u, readOnly, 0);
         }
     }
 
@@ -1052,18 +1052,18 @@ internal partial class Module1
     /// </summary>
     internal static unsafe void* CAtlSafeAllocBufferManager_Allocate(ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager* self, uint nRequestedSize)
     {
-        uint num = 0u;
+        uint size = 0u;
         // Guards against unsigned overflow when adding the 8-byte header. If it would overflow,
         // AtlThrow is called with an error code.
         if (uint.MaxValue - nRequestedSize >= 8u)
         {
-            num = nRequestedSize + 8u;
+            size = nRequestedSize + 8u;
         }
         else
         {
             AtlThrow(-2147024809);
         }
-        var node = (ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager.CAtlSafeAllocBufferNode*)malloc(num);
+        var node = (ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager.CAtlSafeAllocBufferNode*)malloc(size);
         // An allocation failure returns null and leaves the list unchanged.
         if (node == null)
         {

@@ -512,8 +512,8 @@ internal partial class Module1
         }
         else
         {
-            uint val = ArchiveReadCount(ar);
-            XbtCardDataArray_SetSize(array, (int)val, -1);
+            uint count = ArchiveReadCount(ar);
+            XbtCardDataArray_SetSize(array, (int)count, -1);
         }
 
         SerializeElements(ar, (XBTCARDDATA*)*(int*)((byte*)array + 4), *(int*)((byte*)array + 8));

@@ -324,11 +324,11 @@ internal unsafe partial class Module1
             ptr += 4;
             count -= 1u;
         }
-        byte* ptr2 = st + 3828;
+        byte* blTree = st + 3828;
         for (count = 19u; count > 0u; count -= 1u)
         {
-            *(short*)ptr2 = 0;
-            ptr2 += 4;
+            *(short*)blTree = 0;
+            blTree += 4;
         }
         *(short*)(st + 1044) = 1;
         *(int*)(st + 110400) = 0;
