@@ -510,7 +510,7 @@ internal unsafe partial class Module1
     internal static AFX_MSGMAP* MainFrame_MessageMap() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame),
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CMainFrame*, void>)&OnTimerMainFrame));
 
-    internal static AFX_MSGMAP* Mk21EthernetIpAddressSelectionDlg_MessageMap() => Map(ref s_ethernetMap, Command(1360u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton), Command(1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton), Command(1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton, 0x300u));
+    internal static AFX_MSGMAP* Mk21EthernetIpAddressSelectionDlg_MessageMap() => Map(ref s_ethernetMap, Command(1360u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton), Command(1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton), Command(1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton, EN_CHANGE));
 
     internal static AFX_MSGMAP* ModelessMsgDlg_MessageMap() => DialogMessageMap();
 
@@ -523,9 +523,9 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* SetupInstrumentationDlg_MessageMap() => Map(ref s_instrumentationMap, Command(1034u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice0), Command(1035u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice1),
         Command(1036u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice2), Command(1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
-        Command(1379u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1380u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1095u, (delegate*<CSetupInstrumentationDlg*, void>)&ihg, 0x300u));
+        Command(1379u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1380u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1095u, (delegate*<CSetupInstrumentationDlg*, void>)&ihg, EN_CHANGE));
 
-    internal static AFX_MSGMAP* SioAutoLauncherDiagnosticDlg_MessageMap() => Map(ref s_sioMap, Command(1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&SioAutoLauncherDiagnosticDlg_OnTextChange, 0x300u));
+    internal static AFX_MSGMAP* SioAutoLauncherDiagnosticDlg_MessageMap() => Map(ref s_sioMap, Command(1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&SioAutoLauncherDiagnosticDlg_OnTextChange, EN_CHANGE));
 
     internal static AFX_MSGMAP* TerminationProbeDepthDlg_MessageMap() => Map(ref s_depthMap, Command(1u, (delegate*<CTerminationProbeDepthDlg*, void>)&TerminationProbeDepthDlg_OnOK), Command(1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&TerminationProbeDepthDlg_OnDepthKillFocus, 0x200u));
 
