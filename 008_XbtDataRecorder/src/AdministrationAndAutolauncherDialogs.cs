@@ -484,7 +484,7 @@ internal partial class Module1 {
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool AreEqual(ATL.CStringT* str1, sbyte* psz2) => CompareStrings(str1, psz2) == 0;
-    internal static unsafe uint Count(std.bu* b) => (uint)(b->_Mylast - b->_Myfirst) / 44;
+    internal static unsafe uint Count(std.RawVector* b) => (uint)(b->_Mylast - b->_Myfirst) / 44;
     /// <summary>
     /// CB_SELECTSTRING searches after nStartAfter (-1 searches the whole list) and returns the
     /// matched index, or CB_ERR.

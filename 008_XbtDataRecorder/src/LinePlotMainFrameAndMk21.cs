@@ -246,7 +246,7 @@ internal partial class Module1
         delete(*(int*)b);
     }
 
-    internal static unsafe std.kd* VectorBegin(std.FloatPointVector* vector, std.kd* c)
+    internal static unsafe std.FloatPointConstIterator* VectorBegin(std.FloatPointVector* vector, std.FloatPointConstIterator* c)
     {
         // Builds an iterator pair of container and begin pointer; a begin pointer above the end
         // pointer is rejected as invalid.

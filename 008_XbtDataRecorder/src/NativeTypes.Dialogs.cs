@@ -68,7 +68,7 @@ internal unsafe struct CIxvedorAutolauncherDiagnosticDlg
     [FieldOffset(720)] internal CWnd mComboTestNames;
     [FieldOffset(804)] internal CWnd mButtonExecute;
     [FieldOffset(888)] internal CWnd mButtonClose;
-    [FieldOffset(972)] internal std.bu methodList;
+    [FieldOffset(972)] internal std.RawVector methodList;
     [FieldOffset(996)] internal int miNumMethods;
 }
 
@@ -239,7 +239,7 @@ internal unsafe struct CXbtAutolauncher
     [StructLayout(LayoutKind.Explicit, Size = 24)]
     internal struct OpenResults
     {
-        [FieldOffset(0)] internal std.bu userErrors;
+        [FieldOffset(0)] internal std.RawVector userErrors;
     }
 }
 
@@ -263,7 +263,7 @@ namespace std
     /// bytes each; the diagnostics' method names, 4 bytes each).</summary>
     [StructLayout(LayoutKind.Explicit, Size = 24)]
     [NativeCppClass]
-    internal unsafe struct bu
+    internal unsafe struct RawVector
     {
         [FieldOffset(12)] internal sbyte* _Myfirst;
         [FieldOffset(16)] internal sbyte* _Mylast;

@@ -211,7 +211,7 @@ internal unsafe partial class Module1
 
     /// <summary>vector&lt;t_FLOATPOINT&gt;::_Insert for forward iterators: [first, last) goes in before
     /// where, in new storage when it doesn't fit.</summary>
-    internal static void VectorInsertForward(std.FloatPointVector* points, std.ke where, std.kd first, std.kd last, std.forward_iterator_tag tag)
+    internal static void VectorInsertForward(std.FloatPointVector* points, std.FloatPointIterator where, std.FloatPointConstIterator first, std.FloatPointConstIterator last, std.forward_iterator_tag tag)
     {
         byte* from = *(byte**)((nint)(&first) + 4), to = *(byte**)((nint)(&last) + 4), at = *(byte**)((nint)(&where) + 4);
         int count = (int)(to - from), begin = *(int*)((nint)points + 12), end = *(int*)((nint)points + 16);
@@ -250,9 +250,9 @@ internal unsafe partial class Module1
         delete(*(int*)((nint)points + 12));
         *(int*)((nint)points + 12) = *(int*)((nint)points + 16) = *(int*)((nint)points + 20) = 0;
         *(int*)points = (int)points;
-        std.ke where = default;
+        std.FloatPointIterator where = default;
         *(int*)&where = (int)points;
-        std.kd first = default, last = default;
+        std.FloatPointConstIterator first = default, last = default;
         *(int*)((nint)(&first) + 4) = *(int*)((nint)other + 20);
         *(int*)((nint)(&last) + 4) = *(int*)((nint)other + 24);
         VectorInsertRange(points, where, first, last);

@@ -169,8 +169,8 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct FXY22042SVector { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct DepTempVector { }
     /// <summary>Checked iterators: the container at 0, the element pointer at 4.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct kd { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct ke { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FloatPointConstIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FloatPointIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct km { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct kr { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CodeTableVectorIterator { }

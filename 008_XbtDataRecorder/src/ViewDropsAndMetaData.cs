@@ -154,7 +154,7 @@ internal partial class Module1
 	/// Each iterator holds two words: the owning container, then the element pointer. They are
 	/// written in that order after the first word is zeroed.
 	/// </summary>
-	internal unsafe static std.kd* VectorEnd(std.FloatPointVector* vector, std.kd* iterator)
+	internal unsafe static std.FloatPointConstIterator* VectorEnd(std.FloatPointVector* vector, std.FloatPointConstIterator* iterator)
 	{
 		t_FLOATPOINT* last = (t_FLOATPOINT*)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -174,7 +174,7 @@ internal partial class Module1
 	/// invalid-parameter handler runs. Only the element pointers are then compared.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IteratorNotEqual(std.ke* left, std.ke* _Right)
+	internal unsafe static bool IteratorNotEqual(std.FloatPointIterator* left, std.FloatPointIterator* _Right)
 	{
 		uint container = (uint)*(int*)left;
 		if (container == 0 || (int)container != *(int*)_Right)
@@ -536,7 +536,7 @@ internal partial class Module1
 	/// <summary>
 	/// The forward_iterator_tag only selects the insertion path inside VectorInsertForward. It carries no data.
 	/// </summary>
-	internal unsafe static void VectorInsertRange(std.FloatPointVector* vector, std.ke _Where, std.kd _First, std.kd _Last)
+	internal unsafe static void VectorInsertRange(std.FloatPointVector* vector, std.FloatPointIterator _Where, std.FloatPointConstIterator _First, std.FloatPointConstIterator _Last)
 	{
 		std.forward_iterator_tag forward_iterator_tag = default(std.forward_iterator_tag);
 		VectorInsertForward(vector, _Where, _First, _Last, forward_iterator_tag);
