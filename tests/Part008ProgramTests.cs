@@ -63,7 +63,7 @@ public unsafe class Part008ProgramTests
             M.ProfileVectorPushBack(profiles, profile);
         }
         var viewObject = (part008::CXbtDataRecorderView*)M.GetWindowRecord(view).Object;
-        M.View_CallHandler(viewObject);
+        M.View_OnRedrawPlot(viewObject);
         byte* plot = *(byte**)((byte*)viewObject + 260);
         Assert.Equal(2, (*(int*)(plot + 1208 + 16) - *(int*)(plot + 1208 + 12)) / 84);
         M.SendMessageA(view, M.PlotSelectionMessage, 0u, 0);

@@ -26,25 +26,26 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The option is stored before its address is passed to CLinePlot_SetZoomOn, so CLinePlot_SetZoomOn sees the new value 1. View_RepaintPlot
-	/// runs afterwards.
+	/// The zoom flag is stored before its address is passed to CLinePlot_SetZoomOn, so the plot sees
+	/// the new value 1. View_RepaintPlot runs afterwards.
 	/// </summary>
-	internal unsafe static void View_SetOptionOn(CXbtDataRecorderView* view)
+	internal unsafe static void View_ZoomOn(CXbtDataRecorderView* view)
 	{
-		int* option = (int*)((long)view + 296);
-		*option = 1;
-		CLinePlot_SetZoomOn(*(CLinePlot**)((long)view + 260), option);
+		int* zoomOn = (int*)((long)view + 296);
+		*zoomOn = 1;
+		CLinePlot_SetZoomOn(*(CLinePlot**)((long)view + 260), zoomOn);
 		View_RepaintPlot(view);
 	}
 
 	/// <summary>
-	/// As with the setter above, the value 0 is written first so CLinePlot_SetZoomOn reads it through the pointer.
+	/// As with the setter above, the value 0 is written first so CLinePlot_SetZoomOn reads it through
+	/// the pointer.
 	/// </summary>
-	internal unsafe static void View_SetOptionOff(CXbtDataRecorderView* view)
+	internal unsafe static void View_ZoomOff(CXbtDataRecorderView* view)
 	{
-		int* option = (int*)((long)view + 296);
-		*option = 0;
-		CLinePlot_SetZoomOn(*(CLinePlot**)((long)view + 260), option);
+		int* zoomOn = (int*)((long)view + 296);
+		*zoomOn = 0;
+		CLinePlot_SetZoomOn(*(CLinePlot**)((long)view + 260), zoomOn);
 		View_RepaintPlot(view);
 	}
 
@@ -53,17 +54,17 @@ internal partial class Module1
 		*(int*)((long)view + 404) = *bDoRedrop;
 	}
 
-	internal unsafe static void View_RepaintFirst(CXbtDataRecorderView* view)
+	internal unsafe static void View_ReadControlsFirst(CXbtDataRecorderView* view)
 	{
 		UpdateData((CWnd*)view, 1);
 	}
 
-	internal unsafe static void View_RepaintSecond(CXbtDataRecorderView* view)
+	internal unsafe static void View_ReadControlsSecond(CXbtDataRecorderView* view)
 	{
 		UpdateData((CWnd*)view, 1);
 	}
 
-	internal unsafe static void View_CallHandler(CXbtDataRecorderView* view)
+	internal unsafe static void View_OnRedrawPlot(CXbtDataRecorderView* view)
 	{
 		View_RedrawPlot(view);
 	}
@@ -113,7 +114,7 @@ internal partial class Module1
 		*(int*)((long)view + 180) = 0;
 	}
 
-	internal unsafe static void View_CloseResource(CXbtDataRecorderView* view)
+	internal unsafe static void View_CloseDocument(CXbtDataRecorderView* view)
 	{
 		Doc_OnCloseDocument(*(CXbtDataRecorderDoc**)((long)view + 84));
 	}
