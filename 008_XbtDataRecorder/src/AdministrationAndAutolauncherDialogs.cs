@@ -11,15 +11,15 @@ internal partial class Module1 {
         // seen.
         AfxThrowOleException(hr);
     }
-    internal static unsafe void Serialize(CObject* b, CArchive* ar) {
+    internal static unsafe void Serialize(CObject* obj, CArchive* ar) {
     }
     internal static unsafe void FreeMemory(void* p) {
         delete(p);
     }
     internal static unsafe void* AllocateMemory(uint nSize) => @new(nSize);
-    internal static unsafe void AssertValid(CObject* b) {
+    internal static unsafe void AssertValid(CObject* obj) {
     }
-    internal static unsafe void Dump(CObject* b, CDumpContext* dc) {
+    internal static unsafe void Dump(CObject* obj, CDumpContext* dc) {
     }
     internal static unsafe void DoDataExchange(CWnd* wnd, CDataExchange* pDX) {
     }
@@ -31,7 +31,7 @@ internal partial class Module1 {
     internal static unsafe void EndModalState(CWnd* wnd) {
         EnableWindow(*(HWND__**)((sbyte*)wnd + 32), 1);
     }
-    internal static unsafe int CreateFromTemplateId(CDialog* b, uint nIDTemplate, CWnd* pParentWnd) => DialogCreate(b, (sbyte*)(ushort)nIDTemplate, pParentWnd);
+    internal static unsafe int CreateFromTemplateId(CDialog* dlg, uint nIDTemplate, CWnd* pParentWnd) => DialogCreate(dlg, (sbyte*)(ushort)nIDTemplate, pParentWnd);
     internal static unsafe sbyte* What(std.logic_error* b) => GetStdStringChars(&b->_Mywhat);
     internal static unsafe int InsertItem(CListCtrl* list, int nItem, sbyte* lpszItem) => ListInsertItem(list, 1u, nItem, lpszItem, 0u, 0u, 0, 0);
     /// <summary>
@@ -484,7 +484,7 @@ internal partial class Module1 {
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
     internal static unsafe bool AreEqual(ATL.CStringT* str1, sbyte* psz2) => CompareStrings(str1, psz2) == 0;
-    internal static unsafe uint Count(std.RawVector* b) => (uint)(b->_Mylast - b->_Myfirst) / 44;
+    internal static unsafe uint Count(std.RawVector* vector) => (uint)(vector->_Mylast - vector->_Myfirst) / 44;
     /// <summary>
     /// CB_SELECTSTRING searches after nStartAfter (-1 searches the whole list) and returns the
     /// matched index, or CB_ERR.

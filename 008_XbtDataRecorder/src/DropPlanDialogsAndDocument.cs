@@ -230,16 +230,16 @@ internal unsafe partial class Module1 {
         return *(int*)((nint)dlg + 740);
     }
     
-    internal static unsafe void FXY2002_Destroy(FXY2002* b) {
-        CodeTableElem_Destroy((CodeTableElem*)b);
+    internal static unsafe void FXY2002_Destroy(FXY2002* elem) {
+        CodeTableElem_Destroy((CodeTableElem*)elem);
     }
 
-    internal static unsafe void FXY2030_Destroy(FXY2030* b) {
-        CodeTableElem_Destroy((CodeTableElem*)b);
+    internal static unsafe void FXY2030_Destroy(FXY2030* elem) {
+        CodeTableElem_Destroy((CodeTableElem*)elem);
     }
 
-    internal static unsafe void FXY22068_Destroy(FXY22068* b) {
-        CodeTableElem_Destroy((CodeTableElem*)b);
+    internal static unsafe void FXY22068_Destroy(FXY22068* elem) {
+        CodeTableElem_Destroy((CodeTableElem*)elem);
     }
 
     /// <summary>
@@ -419,11 +419,10 @@ internal unsafe partial class Module1 {
     internal static unsafe void SioAutoLauncherDiagnosticDlg_OnTextChange(
         CSioAutoLauncherDiagnosticDlg* dlg)
     {
-        bool flag = true;
         UpdateData((CWnd*)dlg, 1);
         // The control at offset 292 is disabled when the check on the text at offset 200 returns
         // true, and enabled otherwise.
-        if (IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 200)) == flag) {
+        if (IsStringEmpty((ATL.CSimpleStringT*)((nint)dlg + 200))) {
             EnableWindow((CWnd*)((nint)dlg + 292), 0);
         } else {
             EnableWindow((CWnd*)((nint)dlg + 292), 1);
@@ -969,8 +968,8 @@ internal unsafe partial class Module1 {
         return *(int*)((nint)doc + 1060);
     }
     
-    internal static unsafe void Mk21MessageHandler_Destroy(CMk21MessageHandler* b) {
-        Mk21MessageHandlerBase_Destroy((CMk21MessageHandlerBase*)b);
+    internal static unsafe void Mk21MessageHandler_Destroy(CMk21MessageHandler* handler) {
+        Mk21MessageHandlerBase_Destroy((CMk21MessageHandlerBase*)handler);
     }
     
     internal static unsafe void SerialMFC_Close(CSerialMFC* serial) {

@@ -390,98 +390,98 @@ internal partial class Module1
         return vsprintf_s((sbyte*)_Dest, 256u, _Format, _Args);
     }
 
-    internal static unsafe void Mk21_SetLibraryPath(CMk21DllInterface* b, ATL.CStringT* sLibraryPath)
+    internal static unsafe void Mk21_SetLibraryPath(CMk21DllInterface* mk21, ATL.CStringT* sLibraryPath)
     {
-        CopyStringHandle((ATL.CStringT*)((byte*)b + 52), sLibraryPath);
+        CopyStringHandle((ATL.CStringT*)((byte*)mk21 + 52), sLibraryPath);
     }
 
-    internal static unsafe int Mk21_IsLoaded(CMk21DllInterface* b)
+    internal static unsafe int Mk21_IsLoaded(CMk21DllInterface* mk21)
     {
-        return *(int*)((byte*)b + 60);
+        return *(int*)((byte*)mk21 + 60);
     }
 
-    internal static unsafe void Mk21_Unload(CMk21DllInterface* b)
+    internal static unsafe void Mk21_Unload(CMk21DllInterface* mk21)
     {
         // Mk21_FreeLibrary runs before the flag is cleared, so the flag still reads as set while Mk21_FreeLibrary runs.
-        Mk21_FreeLibrary(b);
-        *(int*)((byte*)b + 60) = 0;
+        Mk21_FreeLibrary(mk21);
+        *(int*)((byte*)mk21 + 60) = 0;
     }
 
-    internal static unsafe int Mk21_IsInterfaceOpen(CMk21DllInterface* b)
+    internal static unsafe int Mk21_IsInterfaceOpen(CMk21DllInterface* mk21)
     {
-        return *(int*)((byte*)b + 64);
+        return *(int*)((byte*)mk21 + 64);
     }
 
-    internal static unsafe void MK21Error_Destroy(t_MK21Error* b)
+    internal static unsafe void MK21Error_Destroy(t_MK21Error* error)
     {
-        DestroyStringHandle((ATL.CStringT*)((byte*)b + 4));
+        DestroyStringHandle((ATL.CStringT*)((byte*)error + 4));
     }
 
-    internal static unsafe int Mk21_GetInfo(CMk21DllInterface* b, MK21InfoRec* pMK21Info)
+    internal static unsafe int Mk21_GetInfo(CMk21DllInterface* mk21, MK21InfoRec* pMK21Info)
     {
         // When the flag at offset 60 is zero, returns 2 without calling into the interface.
-        if (*(int*)((byte*)b + 60) != 0)
+        if (*(int*)((byte*)mk21 + 60) != 0)
         {
-            return Mk21_Command(b, 3u, 1u, pMK21Info);
+            return Mk21_Command(mk21, 3u, 1u, pMK21Info);
         }
         return 2;
     }
 
-    internal static unsafe int Mk21_GetDriverInfo(CMk21DllInterface* b, MK21DriverInfoRec* pMK21DriverInfo)
+    internal static unsafe int Mk21_GetDriverInfo(CMk21DllInterface* mk21, MK21DriverInfoRec* pMK21DriverInfo)
     {
-        return Mk21_Command(b, 20u, 0u, pMK21DriverInfo);
+        return Mk21_Command(mk21, 20u, 0u, pMK21DriverInfo);
     }
 
-    internal static unsafe int Mk21_GetDeviceFWInfo(CMk21DllInterface* b, MK21DeviceFWInfoRec* pMK21DeviceFWInfo)
+    internal static unsafe int Mk21_GetDeviceFWInfo(CMk21DllInterface* mk21, MK21DeviceFWInfoRec* pMK21DeviceFWInfo)
     {
-        return Mk21_Command(b, 0x25u, 0u, pMK21DeviceFWInfo);
+        return Mk21_Command(mk21, 0x25u, 0u, pMK21DeviceFWInfo);
     }
 
-    internal static unsafe int Mk21_GetOperationState(CMk21DllInterface* b, uint* pulOperationState)
+    internal static unsafe int Mk21_GetOperationState(CMk21DllInterface* mk21, uint* pulOperationState)
     {
-        return Mk21_Command(b, 9u, 0u, pulOperationState);
+        return Mk21_Command(mk21, 9u, 0u, pulOperationState);
     }
 
-    internal static unsafe int Mk21_GetNumEthernetDevices(CMk21DllInterface* b, uint* pulNumDevices)
+    internal static unsafe int Mk21_GetNumEthernetDevices(CMk21DllInterface* mk21, uint* pulNumDevices)
     {
-        return Mk21_Command(b, 0x20u, 0u, pulNumDevices);
+        return Mk21_Command(mk21, 0x20u, 0u, pulNumDevices);
     }
 
-    internal static unsafe int Mk21_GetEthernetDevice(CMk21DllInterface* b, uint uIndex, MK21EthernetDeviceRec* pMK21EthernetDevice)
+    internal static unsafe int Mk21_GetEthernetDevice(CMk21DllInterface* mk21, uint uIndex, MK21EthernetDeviceRec* pMK21EthernetDevice)
     {
-        return Mk21_Command(b, 0x21u, uIndex, pMK21EthernetDevice);
+        return Mk21_Command(mk21, 0x21u, uIndex, pMK21EthernetDevice);
     }
 
-    internal static unsafe int Mk21_GetIPv4(CMk21DllInterface* b, MK21IPv4Rec* pMK21IPv4)
+    internal static unsafe int Mk21_GetIPv4(CMk21DllInterface* mk21, MK21IPv4Rec* pMK21IPv4)
     {
-        return Mk21_Command(b, 0x1Eu, 0u, pMK21IPv4);
+        return Mk21_Command(mk21, 0x1Eu, 0u, pMK21IPv4);
     }
 
-    internal static unsafe int Mk21_Stop(CMk21DllInterface* b)
+    internal static unsafe int Mk21_Stop(CMk21DllInterface* mk21)
     {
-        return Mk21_Command(b, 0xFu, 0u, null);
+        return Mk21_Command(mk21, 0xFu, 0u, null);
     }
 
-    internal static unsafe int Mk21_SetLoadDetectMode(CMk21DllInterface* b, ushort uiLoadDetectMode)
+    internal static unsafe int Mk21_SetLoadDetectMode(CMk21DllInterface* mk21, ushort uiLoadDetectMode)
     {
-        return Mk21_Command(b, 0x15u, uiLoadDetectMode, null);
+        return Mk21_Command(mk21, 0x15u, uiLoadDetectMode, null);
     }
 
-    internal static unsafe int Mk21_GetCanisterInLauncher(CMk21DllInterface* b, uint ulProbeGroup, MK21CanisterInLauncherRec* pcilr)
+    internal static unsafe int Mk21_GetCanisterInLauncher(CMk21DllInterface* mk21, uint ulProbeGroup, MK21CanisterInLauncherRec* pcilr)
     {
-        return Mk21_Command(b, 0x11u, ulProbeGroup, pcilr);
+        return Mk21_Command(mk21, 0x11u, ulProbeGroup, pcilr);
     }
 
-    internal static unsafe int Mk21_Launch(CMk21DllInterface* b)
+    internal static unsafe int Mk21_Launch(CMk21DllInterface* mk21)
     {
-        return Mk21_Command(b, 0xAu, 1u, null);
+        return Mk21_Command(mk21, 0xAu, 1u, null);
     }
 
-    internal static unsafe int Mk21_HasEntryPoint(CMk21DllInterface* b)
+    internal static unsafe int Mk21_HasEntryPoint(CMk21DllInterface* mk21)
     {
         int result = 0;
         // Returns 1 only when both stored values are nonzero.
-        if (*(int*)((byte*)b + 56) != 0 && *(int*)((byte*)b + 44) != 0)
+        if (*(int*)((byte*)mk21 + 56) != 0 && *(int*)((byte*)mk21 + 44) != 0)
         {
             result = 1;
         }
@@ -599,18 +599,18 @@ internal partial class Module1
         return DialogRuntimeClass();
     }
 
-    internal static unsafe void MK21DriverInfoDlg_DoDataExchange(CMK21DriverInfoDlg* b, CDataExchange* pDX)
+    internal static unsafe void MK21DriverInfoDlg_DoDataExchange(CMK21DriverInfoDlg* dlg, CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1204, (CWnd*)((byte*)b + 116));
-        DDX_Text(pDX, 1204, (ATL.CStringT*)((byte*)b + 200));
-        DDX_Control(pDX, 1205, (CWnd*)((byte*)b + 204));
-        DDX_Text(pDX, 1205, (ATL.CStringT*)((byte*)b + 288));
-        DDX_Control(pDX, 1206, (CWnd*)((byte*)b + 292));
-        DDX_Text(pDX, 1206, (ATL.CStringT*)((byte*)b + 376));
-        DDX_Control(pDX, 1207, (CWnd*)((byte*)b + 380));
-        DDX_Text(pDX, 1207, (ATL.CStringT*)((byte*)b + 464));
-        DDX_Control(pDX, 1208, (CWnd*)((byte*)b + 468));
-        DDX_Text(pDX, 1208, (ATL.CStringT*)((byte*)b + 552));
+        DDX_Control(pDX, 1204, (CWnd*)((byte*)dlg + 116));
+        DDX_Text(pDX, 1204, (ATL.CStringT*)((byte*)dlg + 200));
+        DDX_Control(pDX, 1205, (CWnd*)((byte*)dlg + 204));
+        DDX_Text(pDX, 1205, (ATL.CStringT*)((byte*)dlg + 288));
+        DDX_Control(pDX, 1206, (CWnd*)((byte*)dlg + 292));
+        DDX_Text(pDX, 1206, (ATL.CStringT*)((byte*)dlg + 376));
+        DDX_Control(pDX, 1207, (CWnd*)((byte*)dlg + 380));
+        DDX_Text(pDX, 1207, (ATL.CStringT*)((byte*)dlg + 464));
+        DDX_Control(pDX, 1208, (CWnd*)((byte*)dlg + 468));
+        DDX_Text(pDX, 1208, (ATL.CStringT*)((byte*)dlg + 552));
     }
 
     internal static unsafe void WaitCursor_Destroy(CWaitCursor* cursor)
@@ -623,49 +623,47 @@ internal partial class Module1
         return DialogRuntimeClass();
     }
 
-    internal static unsafe void Mk21EthernetIpAddressSelectionDlg_DoDataExchange(CMk21EthernetIpAddressSelectionDlg* b, CDataExchange* pDX)
+    internal static unsafe void Mk21EthernetIpAddressSelectionDlg_DoDataExchange(CMk21EthernetIpAddressSelectionDlg* dlg, CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1360, (CWnd*)((byte*)b + 200));
-        DDX_Radio(pDX, 1360, (int*)((byte*)b + 284));
-        DDX_Control(pDX, 1346, (CWnd*)((byte*)b + 288));
-        DDX_Text(pDX, 1346, (ATL.CStringT*)((byte*)b + 372));
-        DDX_Control(pDX, 1327, (CWnd*)((byte*)b + 376));
-        DDX_Text(pDX, 1327, (ATL.CStringT*)((byte*)b + 488));
-        DDX_Control(pDX, 1348, (CWnd*)((byte*)b + 492));
-        DDX_Text(pDX, 1348, (ATL.CStringT*)((byte*)b + 576));
-        DDX_Control(pDX, 1351, (CWnd*)((byte*)b + 580));
-        DDX_Control(pDX, 1352, (CWnd*)((byte*)b + 796));
-        DDX_Control(pDX, 1353, (CWnd*)((byte*)b + 880));
-        DDX_Control(pDX, 1354, (CWnd*)((byte*)b + 964));
-        DDX_Control(pDX, 1355, (CWnd*)((byte*)b + 1048));
-        DDX_Control(pDX, 1356, (CWnd*)((byte*)b + 1132));
-        DDX_Control(pDX, 1363, (CWnd*)((byte*)b + 116));
+        DDX_Control(pDX, 1360, (CWnd*)((byte*)dlg + 200));
+        DDX_Radio(pDX, 1360, (int*)((byte*)dlg + 284));
+        DDX_Control(pDX, 1346, (CWnd*)((byte*)dlg + 288));
+        DDX_Text(pDX, 1346, (ATL.CStringT*)((byte*)dlg + 372));
+        DDX_Control(pDX, 1327, (CWnd*)((byte*)dlg + 376));
+        DDX_Text(pDX, 1327, (ATL.CStringT*)((byte*)dlg + 488));
+        DDX_Control(pDX, 1348, (CWnd*)((byte*)dlg + 492));
+        DDX_Text(pDX, 1348, (ATL.CStringT*)((byte*)dlg + 576));
+        DDX_Control(pDX, 1351, (CWnd*)((byte*)dlg + 580));
+        DDX_Control(pDX, 1352, (CWnd*)((byte*)dlg + 796));
+        DDX_Control(pDX, 1353, (CWnd*)((byte*)dlg + 880));
+        DDX_Control(pDX, 1354, (CWnd*)((byte*)dlg + 964));
+        DDX_Control(pDX, 1355, (CWnd*)((byte*)dlg + 1048));
+        DDX_Control(pDX, 1356, (CWnd*)((byte*)dlg + 1132));
+        DDX_Control(pDX, 1363, (CWnd*)((byte*)dlg + 116));
     }
 
-    internal static unsafe AFX_MSGMAP* Mk21EthernetIpAddressSelectionDlg_GetMessageMap(CMk21EthernetIpAddressSelectionDlg* b)
+    internal static unsafe AFX_MSGMAP* Mk21EthernetIpAddressSelectionDlg_GetMessageMap(CMk21EthernetIpAddressSelectionDlg* dlg)
     {
         return Mk21EthernetIpAddressSelectionDlg_MessageMap();
     }
 
-    internal static unsafe void Mk21EthernetIpAddressSelectionDlg_UpdateOkButton(CMk21EthernetIpAddressSelectionDlg* b)
+    internal static unsafe void Mk21EthernetIpAddressSelectionDlg_UpdateOkButton(CMk21EthernetIpAddressSelectionDlg* dlg)
     {
-        bool val = true;
-
-        UpdateData((CWnd*)b, 1);
+        UpdateData((CWnd*)dlg, 1);
 
         // The OK control is checked only when the radio selection is the second option, index 1.
-        if (*(int*)((byte*)b + 284) == 1)
+        if (*(int*)((byte*)dlg + 284) == 1)
         {
-            ATL.CSimpleStringT* editCtrl = (ATL.CSimpleStringT*)((byte*)b + 488);
+            ATL.CSimpleStringT* editCtrl = (ATL.CSimpleStringT*)((byte*)dlg + 488);
 
             // OK is enabled only when the edit field is not empty and IsValidIpAddress accepts its text.
-            if (IsStringEmpty(editCtrl) != val && IsValidIpAddress(new string(GetString(editCtrl))))
+            if (!IsStringEmpty(editCtrl) && IsValidIpAddress(new string(GetString(editCtrl))))
             {
-                EnableWindow((CWnd*)((byte*)b + 116), 1);
+                EnableWindow((CWnd*)((byte*)dlg + 116), 1);
             }
             else
             {
-                EnableWindow((CWnd*)((byte*)b + 116), 0);
+                EnableWindow((CWnd*)((byte*)dlg + 116), 0);
             }
         }
     }
@@ -726,7 +724,7 @@ internal partial class Module1
         delete(*(int*)b);
     }
 
-    internal static unsafe void AllocatorDeallocate(std.Mk21EthernetDeviceAllocator* b, MK21EthernetDeviceRec* _Ptr, uint __unnamed001)
+    internal static unsafe void AllocatorDeallocate(std.Mk21EthernetDeviceAllocator* allocator, MK21EthernetDeviceRec* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
