@@ -9,7 +9,7 @@ using System.Globalization;
 internal unsafe partial class Module1
 {
     /// <summary>Placement delete: the storage is the caller's, so nothing is freed.</summary>
-    internal static void delete(void* b, void* c)
+    internal static void delete(void* pointer, void* place)
     {
     }
 
