@@ -81,7 +81,8 @@ internal unsafe partial class Module1
         GetWindowRecord((int)dlg->mEditTurbulencePostCastDelayTime._hWnd).Text = GetAdminValue("TurbulencePostCastDelayTime") ?? "";
     }
 
-    /// <summary>OK: the controls go into the members, then each value that AdministrationDlg_LoadValues and AdministrationDlg_ShowUnboundValues load goes back
+    /// <summary>OK: the controls go into the members, then each value that
+    /// AdministrationDlg_LoadValues and AdministrationDlg_ShowUnboundValues load goes back
     /// under its key into the app's admin store (CAdminDataProvider::SetValue), and the dialog closes.</summary>
     internal static void OnAdministrationOk(CAdministrationDlg* dlg)
     {

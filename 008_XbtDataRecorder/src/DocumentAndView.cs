@@ -82,7 +82,8 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal unsafe static GcRootDataTable* GcRootDataTable_GcRootDataTable(GcRootDataTable* self) { IntPtr handle = (IntPtr)GCHandle.Alloc(null); *(int*)self = handle.ToInt32(); return self; }
     /// <summary>
-    /// Frees the handle and zeroes the slot. The slot has to hold a live handle from GcRootDataTable_GcRootDataTable when this
+    /// Frees the handle and zeroes the slot. The slot has to hold a live handle from
+    /// GcRootDataTable_GcRootDataTable when this
     /// is called.
     /// </summary>
     [DebuggerStepThrough]
@@ -244,7 +245,8 @@ internal unsafe partial class Module1
     /// Nothing happens while the count is under the limit.
     /// </summary>
     internal unsafe static void View_TrimProfiles(CXbtDataRecorderView* view, int iNumberOfProfilesToDisplay) { int remaining, surplus, profileCount; std.ProfileVector* profiles = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84)); profileCount = (*(int*)((nint)profiles + 16) - *(int*)((nint)profiles + 12)) / 12;
-	// CLinePlot_RemoveAllData runs once before the removals and View_ShowProfiles once after them, not once per removed profile.
+	// CLinePlot_RemoveAllData runs once before the removals and View_ShowProfiles once after them, not
+	// once per removed profile.
 	if (profileCount >= iNumberOfProfilesToDisplay) { surplus = profileCount - iNumberOfProfilesToDisplay + 1; if (surplus > 0) { CLinePlot_RemoveAllData(*(CLinePlot**)((nint)view + 260)); if (0 < surplus) { remaining = surplus; do {
 	// Index 0 is removed on each pass, so the oldest entries go first. The loop runs exactly
 	// surplus times, which is always at least 1 here.

@@ -146,14 +146,16 @@ internal unsafe partial class Module1 {
     }
     
     /// <summary>
-    /// This only takes effect when it is called before the dialog initializes; ProfileResolutionDlg_OnInitDialog reads the flag
+    /// This only takes effect when it is called before the dialog initializes;
+    /// ProfileResolutionDlg_OnInitDialog reads the flag
     /// just once.
     /// </summary>
     internal static unsafe void ProfileResolutionDlg_LockSelection(CProfileResolutionDlg* dlg) {
         *(int*)((nint)dlg + 292) = 1;
     }
     /// <summary>
-    /// A flag set by ProfileResolutionDlg_LockSelection forces the radio value to 1 and locks the matching control, both before
+    /// A flag set by ProfileResolutionDlg_LockSelection forces the radio value to 1 and locks the
+    /// matching control, both before
     /// the form update that follows.
     /// </summary>
     internal static unsafe int ProfileResolutionDlg_OnInitDialog(CProfileResolutionDlg* dlg) {
@@ -470,7 +472,8 @@ internal unsafe partial class Module1 {
     }
     
     /// <summary>
-    /// When focus is on a child of this dialog and GetDlgCtrlID reports 2 for it, TerminationProbeDepthDlg_IsDepthValid is skipped, so that
+    /// When focus is on a child of this dialog and GetDlgCtrlID reports 2 for it,
+    /// TerminationProbeDepthDlg_IsDepthValid is skipped, so that
     /// control can take focus without triggering the check.
     /// </summary>
     internal static unsafe void TerminationProbeDepthDlg_OnDepthKillFocus(CTerminationProbeDepthDlg* dlg) {

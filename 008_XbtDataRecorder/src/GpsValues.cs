@@ -948,7 +948,8 @@ internal partial class Module1
 
 
     /// <summary>
-    /// Clipboard messages are routed here: 768 and 771 go to MacAddrEdit_Clear, 770 goes to MacAddrEdit_Paste, and return 0.
+    /// Clipboard messages are routed here: 768 and 771 go to MacAddrEdit_Clear, 770 goes to
+    /// MacAddrEdit_Paste, and return 0.
     /// All other messages go to the base window procedure.
     /// </summary>
     internal static unsafe int MacAddrEdit_WindowProc(CMACAddrEdit* self, uint message, uint wParam, int lParam)

@@ -326,7 +326,7 @@ namespace std
     {
     }
 
-    /// <summary>A vector FM94ElemVector CStrings (begin, end, capacity end at 12, 16, 20) and holders FM94ElemVector one
+    /// <summary>A vector of CStrings (begin, end, capacity end at 12, 16, 20) and holders of one
     /// block at 0.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 24)]
     [NativeCppClass]

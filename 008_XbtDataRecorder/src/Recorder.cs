@@ -35,7 +35,8 @@ internal unsafe partial class Module1
         return doc;
     }
 
-    /// <summary>Removes the profile at nIndex: the ones after it are copied down a place (UninitializedCopyProfiles), and
+    /// <summary>Removes the profile at nIndex: the ones after it are copied down a place
+    /// (UninitializedCopyProfiles), and
     /// the last one is destroyed.</summary>
     internal static void Doc_RemoveProfile(CXbtDataRecorderDoc* doc, int nIndex)
     {
@@ -398,7 +399,8 @@ internal unsafe partial class Module1
 
     /// <summary>The plot shows the document's profiles again: one series a profile, its name and its
     /// points (temperature across, depth down). The axes span the points: the temperature range (at
-    /// 272/276) widened to whole degrees with its divisions (View_CalculateAxisDivisions), the depths as they are.</summary>
+    /// 272/276) widened to whole degrees with its divisions (View_CalculateAxisDivisions), the
+    /// depths as they are.</summary>
     internal static void View_ShowProfiles(CXbtDataRecorderView* view)
     {
         CLinePlot* plot = *(CLinePlot**)((nint)view + 260);

@@ -178,7 +178,7 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FM94ElemVectorIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FXY22042SVectorIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct DepTempVectorIterator { }
-    /// <summary>Owners FM94ElemVector one heap block, its pointer at 0.</summary>
+    /// <summary>Owners of one heap block, its pointer at 0.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct kc { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct kt { }
     [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct kv { }

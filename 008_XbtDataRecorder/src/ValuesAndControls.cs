@@ -1,8 +1,8 @@
 using System;
 
 /// <summary>
-/// The part's own members that its code (mostly GpsValues.cs and AppCompressAndNavigation.cs) calls and no file
-/// holds: GPS value resets, the JJVV message's accessors and checks, the SIO box's report and sea
+/// The part's own members that its code (mostly GpsValues.cs and AppCompressAndNavigation.cs)
+/// calls and no file holds: GPS value resets, the JJVV message's accessors and checks, the SIO box's report and sea
 /// state, the status bar, the MAC address edit and date-time control, documents, runtime classes
 /// and message maps, and the app's end.
 /// </summary>

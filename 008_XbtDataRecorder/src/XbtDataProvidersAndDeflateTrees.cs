@@ -145,7 +145,8 @@ internal unsafe partial class Module1
         return provider;
     }
     /// <summary>
-    /// Writes an empty ProbeSerialNumber on every row matching the launcher and tube. CXbtAdminDataProvider_ClearProbeManufactureDate does the
+    /// Writes an empty ProbeSerialNumber on every row matching the launcher and tube.
+    /// CXbtAdminDataProvider_ClearProbeManufactureDate does the
     /// same for ProbeManufactureDate.
     /// </summary>
     internal static bool CXbtAdminDataProvider_ClearProbeSerialNumber(CXbtAdminDataProvider* provider, string sAutoLauncherNo, string sTubeNo)
