@@ -134,14 +134,14 @@ static unsafe class Example008
     var mk21 = (part008::CMk21DllInterface*) Module1.calloc(1, 68);
     var path = (part008::ATL.CStringT*) Module1.calloc(1, 4);
     Module1.SetStringText(path, "MK21Interface.dll");
-    Module1.Mk21_SetLibraryPath(mk21, path);
+    Module1.CMk21DllInterface_SetLibraryPath(mk21, path);
     byte* info = (byte*) Module1.calloc(1, 80);
     uint state;
-    Console.WriteLine($"MK21 loaded: {Module1.CMk21DllInterface_Load(mk21)}, driver info reply {Module1.Mk21_GetDriverInfo(mk21, (part008::MK21DriverInfoRec*) info)}: "
+    Console.WriteLine($"MK21 loaded: {Module1.CMk21DllInterface_Load(mk21)}, driver info reply {Module1.CMk21DllInterface_GetDriverInfo(mk21, (part008::MK21DriverInfoRec*) info)}: "
       + System.Runtime.InteropServices.Marshal.PtrToStringAnsi((IntPtr) (info + 48)));
-    int launch = Module1.Mk21_Launch(mk21);
-    Module1.Mk21_GetOperationState(mk21, &state);
-    Console.WriteLine($"launch reply {launch}, operation state {state}, second launch reply {Module1.Mk21_Launch(mk21)} (busy), stop reply {Module1.Mk21_Stop(mk21)}");
+    int launch = Module1.CMk21DllInterface_Launch(mk21);
+    Module1.CMk21DllInterface_GetOperationState(mk21, &state);
+    Console.WriteLine($"launch reply {launch}, operation state {state}, second launch reply {Module1.CMk21DllInterface_Launch(mk21)} (busy), stop reply {Module1.CMk21DllInterface_Stop(mk21)}");
     Directory.Delete(s_folder, true);
     return 0;
   }

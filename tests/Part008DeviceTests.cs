@@ -221,33 +221,33 @@ public unsafe class Part008DeviceTests
   public void Mk21AnswersItsDriverInfoRunsALaunchAndRepliesWithErrors()
   {
     var mk21 = (CMk21DllInterface*) New(68);
-    Assert.Equal(2, Module1.Mk21_GetInfo(mk21, null));
-    Module1.Mk21_SetLibraryPath(mk21, Text(Path.Combine("drivers", "MK21Interface.dll")));
+    Assert.Equal(2, Module1.CMk21DllInterface_GetInfo(mk21, null));
+    Module1.CMk21DllInterface_SetLibraryPath(mk21, Text(Path.Combine("drivers", "MK21Interface.dll")));
     Assert.Equal(1, Module1.CMk21DllInterface_Load(mk21));
-    Assert.Equal(1, Module1.Mk21_HasEntryPoint(mk21));
+    Assert.Equal(1, Module1.CMk21DllInterface_HasEntryPoint(mk21));
 
     byte* driver = New(80);
-    Assert.Equal(0, Module1.Mk21_GetDriverInfo(mk21, (part008::MK21DriverInfoRec*) driver));
+    Assert.Equal(0, Module1.CMk21DllInterface_GetDriverInfo(mk21, (part008::MK21DriverInfoRec*) driver));
     Assert.Equal("MK21 simulated", Marshal.PtrToStringAnsi((IntPtr) (driver + 48)));
 
     uint state = 9, group = 0;
     byte* canister = New(8);
-    Assert.Equal(0, Module1.Mk21_SetLoadDetectMode(mk21, 1));
-    Assert.Equal(0, Module1.Mk21_GetCanisterInLauncher(mk21, group, (part008::MK21CanisterInLauncherRec*) canister));
+    Assert.Equal(0, Module1.CMk21DllInterface_SetLoadDetectMode(mk21, 1));
+    Assert.Equal(0, Module1.CMk21DllInterface_GetCanisterInLauncher(mk21, group, (part008::MK21CanisterInLauncherRec*) canister));
     Assert.Equal(1u, *(uint*) (canister + 4));
-    Assert.Equal(0, Module1.Mk21_Launch(mk21));
-    Module1.Mk21_GetOperationState(mk21, &state);
+    Assert.Equal(0, Module1.CMk21DllInterface_Launch(mk21));
+    Module1.CMk21DllInterface_GetOperationState(mk21, &state);
     Assert.Equal(1u, state);
-    Assert.Equal(3, Module1.Mk21_Launch(mk21));
-    Assert.Equal(0, Module1.Mk21_Stop(mk21));
-    Module1.Mk21_GetOperationState(mk21, &state);
+    Assert.Equal(3, Module1.CMk21DllInterface_Launch(mk21));
+    Assert.Equal(0, Module1.CMk21DllInterface_Stop(mk21));
+    Module1.CMk21DllInterface_GetOperationState(mk21, &state);
     Assert.Equal(0u, state);
 
-    Assert.Equal(4, Module1.Mk21_GetCanisterInLauncher(mk21, 5u, (part008::MK21CanisterInLauncherRec*) canister));
-    Assert.Equal(4, Module1.Mk21_SetLoadDetectMode(mk21, 7));
-    Module1.Mk21_Unload(mk21);
-    Assert.Equal(0, Module1.Mk21_IsLoaded(mk21));
-    Assert.Equal(2, Module1.Mk21_Stop(mk21));
+    Assert.Equal(4, Module1.CMk21DllInterface_GetCanisterInLauncher(mk21, 5u, (part008::MK21CanisterInLauncherRec*) canister));
+    Assert.Equal(4, Module1.CMk21DllInterface_SetLoadDetectMode(mk21, 7));
+    Module1.CMk21DllInterface_Unload(mk21);
+    Assert.Equal(0, Module1.CMk21DllInterface_IsLoaded(mk21));
+    Assert.Equal(2, Module1.CMk21DllInterface_Stop(mk21));
   }
 
   [Fact]

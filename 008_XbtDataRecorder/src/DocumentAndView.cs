@@ -14,7 +14,7 @@ internal unsafe partial class Module1
     internal unsafe static int Doc_GetRealTime(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2308); }
     internal unsafe static void Doc_SetRealTime(CXbtDataRecorderDoc* doc, int* bRealTime) { *(int*)((nint)doc + 2308) = *bRealTime; }
     internal unsafe static void FXY1036_Destroy(FXY1036* elem) { AgencyTableElem_Destroy((AgencyTableElem*)elem); }
-    internal unsafe static void Doc_UnloadMk21(CXbtDataRecorderDoc* doc) { Mk21_Unload(Mk21MessageHandler_GetDllInterface((CMk21MessageHandlerBase*)((nint)doc + 1136))); }
+    internal unsafe static void Doc_UnloadMk21(CXbtDataRecorderDoc* doc) { CMk21DllInterface_Unload(CMk21MessageHandler_GetDllInterface((CMk21MessageHandlerBase*)((nint)doc + 1136))); }
     /// <summary>
     /// The flag at offset 2308 is cleared only when no launch is in progress. During a launch it
     /// keeps its value.

@@ -971,8 +971,8 @@ internal unsafe partial class Module1 {
         return *(int*)((nint)doc + 1060);
     }
     
-    internal static unsafe void Mk21MessageHandler_Destroy(CMk21MessageHandler* handler) {
-        Mk21MessageHandlerBase_Destroy((CMk21MessageHandlerBase*)handler);
+    internal static unsafe void CMk21MessageHandler_Destroy(CMk21MessageHandler* handler) {
+        CMk21MessageHandlerBase_Destroy((CMk21MessageHandlerBase*)handler);
     }
     
     internal static unsafe void SerialMFC_Close(CSerialMFC* serial) {

@@ -390,24 +390,24 @@ internal partial class Module1
         return vsprintf_s((sbyte*)_Dest, 256u, _Format, _Args);
     }
 
-    internal static unsafe void Mk21_SetLibraryPath(CMk21DllInterface* mk21, ATL.CStringT* sLibraryPath)
+    internal static unsafe void CMk21DllInterface_SetLibraryPath(CMk21DllInterface* mk21, ATL.CStringT* sLibraryPath)
     {
         CopyStringHandle((ATL.CStringT*)((byte*)mk21 + 52), sLibraryPath);
     }
 
-    internal static unsafe int Mk21_IsLoaded(CMk21DllInterface* mk21)
+    internal static unsafe int CMk21DllInterface_IsLoaded(CMk21DllInterface* mk21)
     {
         return *(int*)((byte*)mk21 + 60);
     }
 
-    internal static unsafe void Mk21_Unload(CMk21DllInterface* mk21)
+    internal static unsafe void CMk21DllInterface_Unload(CMk21DllInterface* mk21)
     {
-        // Mk21_FreeLibrary runs before the flag is cleared, so the flag still reads as set while Mk21_FreeLibrary runs.
-        Mk21_FreeLibrary(mk21);
+        // CMk21DllInterface_FreeLibrary runs before the flag is cleared, so the flag still reads as set while CMk21DllInterface_FreeLibrary runs.
+        CMk21DllInterface_FreeLibrary(mk21);
         *(int*)((byte*)mk21 + 60) = 0;
     }
 
-    internal static unsafe int Mk21_IsInterfaceOpen(CMk21DllInterface* mk21)
+    internal static unsafe int CMk21DllInterface_IsInterfaceOpen(CMk21DllInterface* mk21)
     {
         return *(int*)((byte*)mk21 + 64);
     }
@@ -417,67 +417,67 @@ internal partial class Module1
         DestroyStringHandle((ATL.CStringT*)((byte*)error + 4));
     }
 
-    internal static unsafe int Mk21_GetInfo(CMk21DllInterface* mk21, MK21InfoRec* pMK21Info)
+    internal static unsafe int CMk21DllInterface_GetInfo(CMk21DllInterface* mk21, MK21InfoRec* pMK21Info)
     {
         // When the flag at offset 60 is zero, returns 2 without calling into the interface.
         if (*(int*)((byte*)mk21 + 60) != 0)
         {
-            return Mk21_Command(mk21, 3u, 1u, pMK21Info);
+            return CMk21DllInterface_Command(mk21, 3u, 1u, pMK21Info);
         }
         return 2;
     }
 
-    internal static unsafe int Mk21_GetDriverInfo(CMk21DllInterface* mk21, MK21DriverInfoRec* pMK21DriverInfo)
+    internal static unsafe int CMk21DllInterface_GetDriverInfo(CMk21DllInterface* mk21, MK21DriverInfoRec* pMK21DriverInfo)
     {
-        return Mk21_Command(mk21, 20u, 0u, pMK21DriverInfo);
+        return CMk21DllInterface_Command(mk21, 20u, 0u, pMK21DriverInfo);
     }
 
-    internal static unsafe int Mk21_GetDeviceFWInfo(CMk21DllInterface* mk21, MK21DeviceFWInfoRec* pMK21DeviceFWInfo)
+    internal static unsafe int CMk21DllInterface_GetDeviceFWInfo(CMk21DllInterface* mk21, MK21DeviceFWInfoRec* pMK21DeviceFWInfo)
     {
-        return Mk21_Command(mk21, 0x25u, 0u, pMK21DeviceFWInfo);
+        return CMk21DllInterface_Command(mk21, 0x25u, 0u, pMK21DeviceFWInfo);
     }
 
-    internal static unsafe int Mk21_GetOperationState(CMk21DllInterface* mk21, uint* pulOperationState)
+    internal static unsafe int CMk21DllInterface_GetOperationState(CMk21DllInterface* mk21, uint* pulOperationState)
     {
-        return Mk21_Command(mk21, 9u, 0u, pulOperationState);
+        return CMk21DllInterface_Command(mk21, 9u, 0u, pulOperationState);
     }
 
-    internal static unsafe int Mk21_GetNumEthernetDevices(CMk21DllInterface* mk21, uint* pulNumDevices)
+    internal static unsafe int CMk21DllInterface_GetNumEthernetDevices(CMk21DllInterface* mk21, uint* pulNumDevices)
     {
-        return Mk21_Command(mk21, 0x20u, 0u, pulNumDevices);
+        return CMk21DllInterface_Command(mk21, 0x20u, 0u, pulNumDevices);
     }
 
-    internal static unsafe int Mk21_GetEthernetDevice(CMk21DllInterface* mk21, uint uIndex, MK21EthernetDeviceRec* pMK21EthernetDevice)
+    internal static unsafe int CMk21DllInterface_GetEthernetDevice(CMk21DllInterface* mk21, uint uIndex, MK21EthernetDeviceRec* pMK21EthernetDevice)
     {
-        return Mk21_Command(mk21, 0x21u, uIndex, pMK21EthernetDevice);
+        return CMk21DllInterface_Command(mk21, 0x21u, uIndex, pMK21EthernetDevice);
     }
 
-    internal static unsafe int Mk21_GetIPv4(CMk21DllInterface* mk21, MK21IPv4Rec* pMK21IPv4)
+    internal static unsafe int CMk21DllInterface_GetIPv4(CMk21DllInterface* mk21, MK21IPv4Rec* pMK21IPv4)
     {
-        return Mk21_Command(mk21, 0x1Eu, 0u, pMK21IPv4);
+        return CMk21DllInterface_Command(mk21, 0x1Eu, 0u, pMK21IPv4);
     }
 
-    internal static unsafe int Mk21_Stop(CMk21DllInterface* mk21)
+    internal static unsafe int CMk21DllInterface_Stop(CMk21DllInterface* mk21)
     {
-        return Mk21_Command(mk21, 0xFu, 0u, null);
+        return CMk21DllInterface_Command(mk21, 0xFu, 0u, null);
     }
 
-    internal static unsafe int Mk21_SetLoadDetectMode(CMk21DllInterface* mk21, ushort uiLoadDetectMode)
+    internal static unsafe int CMk21DllInterface_SetLoadDetectMode(CMk21DllInterface* mk21, ushort uiLoadDetectMode)
     {
-        return Mk21_Command(mk21, 0x15u, uiLoadDetectMode, null);
+        return CMk21DllInterface_Command(mk21, 0x15u, uiLoadDetectMode, null);
     }
 
-    internal static unsafe int Mk21_GetCanisterInLauncher(CMk21DllInterface* mk21, uint ulProbeGroup, MK21CanisterInLauncherRec* pcilr)
+    internal static unsafe int CMk21DllInterface_GetCanisterInLauncher(CMk21DllInterface* mk21, uint ulProbeGroup, MK21CanisterInLauncherRec* pcilr)
     {
-        return Mk21_Command(mk21, 0x11u, ulProbeGroup, pcilr);
+        return CMk21DllInterface_Command(mk21, 0x11u, ulProbeGroup, pcilr);
     }
 
-    internal static unsafe int Mk21_Launch(CMk21DllInterface* mk21)
+    internal static unsafe int CMk21DllInterface_Launch(CMk21DllInterface* mk21)
     {
-        return Mk21_Command(mk21, 0xAu, 1u, null);
+        return CMk21DllInterface_Command(mk21, 0xAu, 1u, null);
     }
 
-    internal static unsafe int Mk21_HasEntryPoint(CMk21DllInterface* mk21)
+    internal static unsafe int CMk21DllInterface_HasEntryPoint(CMk21DllInterface* mk21)
     {
         int result = 0;
         // Returns 1 only when both stored values are nonzero.

@@ -74,15 +74,15 @@ internal unsafe partial class Module1
     /// <summary>A notification entry: the notification at 0.</summary>
     internal static CNotification* NotificationEntry_GetNotification(void* entry) => *(CNotification**)entry;
 
-    internal static CMk21DllInterface* Mk21MessageHandler_GetDllInterface(CMk21MessageHandlerBase* handler) => *(CMk21DllInterface**)handler;
+    internal static CMk21DllInterface* CMk21MessageHandler_GetDllInterface(CMk21MessageHandlerBase* handler) => *(CMk21DllInterface**)handler;
 
     /// <summary>~CMk21MessageHandler: its library is unloaded and its interface freed.</summary>
-    internal static void Mk21MessageHandlerBase_Destroy(CMk21MessageHandlerBase* handler)
+    internal static void CMk21MessageHandlerBase_Destroy(CMk21MessageHandlerBase* handler)
     {
-        CMk21DllInterface* mk21 = Mk21MessageHandler_GetDllInterface(handler);
+        CMk21DllInterface* mk21 = CMk21MessageHandler_GetDllInterface(handler);
         if (mk21 == null)
             return;
-        Mk21_FreeLibrary(mk21);
+        CMk21DllInterface_FreeLibrary(mk21);
         DestroyStringHandle((ATL.CStringT*)((nint)mk21 + 52));
         delete(mk21);
         *(int*)handler = 0;
@@ -347,14 +347,14 @@ internal unsafe partial class Module1
 
     /// <summary>One command to the MK21 through the library's entry point: its reply code (0 is
     /// success); 2 when the library isn't loaded.</summary>
-    internal static int Mk21_Command(CMk21DllInterface* mk21, uint command, uint parameter, void* buffer)
+    internal static int CMk21DllInterface_Command(CMk21DllInterface* mk21, uint command, uint parameter, void* buffer)
     {
         void* entry = *(void**)((nint)mk21 + 44);
         return entry == null ? 2 : ((delegate*<uint, uint, void*, int>)entry)(command, parameter, buffer);
     }
 
     /// <summary>Unloads the MK21 library.</summary>
-    internal static void Mk21_FreeLibrary(CMk21DllInterface* mk21)
+    internal static void CMk21DllInterface_FreeLibrary(CMk21DllInterface* mk21)
     {
         if (*(void**)((nint)mk21 + 56) != null)
             FreeLibrary(*(HINSTANCE__**)((nint)mk21 + 56));
