@@ -402,7 +402,8 @@ internal partial class Module1
 
     internal static unsafe void CMk21DllInterface_Unload(CMk21DllInterface* mk21)
     {
-        // CMk21DllInterface_FreeLibrary runs before the flag is cleared, so the flag still reads as set while CMk21DllInterface_FreeLibrary runs.
+        // CMk21DllInterface_FreeLibrary runs before the flag is cleared, so the flag still reads as
+        // set while it runs.
         CMk21DllInterface_FreeLibrary(mk21);
         *(int*)((byte*)mk21 + 60) = 0;
     }
