@@ -13,7 +13,7 @@ internal partial class Module1
         // The sea state is only read when sea mode is selected, and 0 is returned otherwise.
         if (launcher->SeaSelected == 1)
         {
-            result = SioInterfaceBox_GetSeaState(&launcher->InterfaceBox);
+            result = InterfaceBoxGetSeaState(&launcher->InterfaceBox);
         }
         return result;
     }
@@ -33,7 +33,7 @@ internal partial class Module1
             error = cbDOut(box->BoardNum, box->DataPortNum, (ushort)iDataValue);
             if (error != 0)
             {
-                SioInterfaceBox_ReportError(box, error);
+                InterfaceBoxReportError(box, error);
             }
         }
         return error;
@@ -47,7 +47,7 @@ internal partial class Module1
             error = cbDOut(box->BoardNum, box->CtrlPortNum, (ushort)iDataValue);
             if (error != 0)
             {
-                SioInterfaceBox_ReportError(box, error);
+                InterfaceBoxReportError(box, error);
             }
         }
         return error;
@@ -79,7 +79,7 @@ internal partial class Module1
         var error = cbDConfigPort(box->BoardNum, box->DataPortNum, 1);
         if (error != 0)
         {
-            SioInterfaceBox_ReportError(box, error);
+            InterfaceBoxReportError(box, error);
         }
         else
         {

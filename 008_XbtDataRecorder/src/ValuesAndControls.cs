@@ -57,13 +57,13 @@ internal unsafe partial class Module1
     internal static int JJVV_HasValues(JJVV* self) => JJVV_GetNumberOfValues(self) > 0 ? 1 : 0;
 
     /// <summary>CXbtSioInterfaceBox's error report: the library's code in a message box.</summary>
-    internal static void SioInterfaceBox_ReportError(CXbtSioInterfaceBox* box, int error)
+    internal static void InterfaceBoxReportError(CXbtSioInterfaceBox* box, int error)
     {
         AfxMessageBox($"SIO interface box: digital I/O error {error} on board {box->BoardNum}.", 48u, 0u);
     }
 
     /// <summary>The sea state the box last read, kept at +32.</summary>
-    internal static int SioInterfaceBox_GetSeaState(CXbtSioInterfaceBox* box) => *(int*)((byte*)box + 32);
+    internal static int InterfaceBoxGetSeaState(CXbtSioInterfaceBox* box) => *(int*)((byte*)box + 32);
 
     private static AFX_MSGMAP* s_statusBarMessageMap, s_macEditMessageMap, s_dateTimeMessageMap;
     private static IntPtr s_seasStatusBarClass, s_comboClass, s_amverSeasDocClass, s_amverSeasGpsDocClass, s_applicationExceptionClass;
