@@ -212,7 +212,7 @@ internal partial class Module1
         {
             if (memory != null)
             {
-                result = AmverSeasDoc_CAmverSeasDoc(memory);
+                result = AmverSeasDocConstruct(memory);
             }
             else
             {
@@ -274,7 +274,7 @@ internal partial class Module1
         {
             if (memory != null)
             {
-                result = AmverSeasGpsDoc_CAmverSeasGpsDoc(memory);
+                result = AmverSeasGpsDocConstruct(memory);
             }
             else
             {

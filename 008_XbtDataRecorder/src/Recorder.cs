@@ -21,7 +21,7 @@ internal unsafe partial class Module1
     /// drop table (2360). Its vtable's first slot is OnCloseDocument.</summary>
     internal static CXbtDataRecorderDoc* Doc_CXbtDataRecorderDoc(CXbtDataRecorderDoc* doc)
     {
-        AmverSeasGpsDoc_CAmverSeasGpsDoc((CAmverSeasGpsDoc*)doc);
+        AmverSeasGpsDocConstruct((CAmverSeasGpsDoc*)doc);
         for (int i = sizeof(CAmverSeasGpsDoc); i < sizeof(CXbtDataRecorderDoc); i++)
             ((byte*)doc)[i] = 0;
         *(void***)doc = NewVtable((void*)(delegate*<CDocument*, void>)&DocumentOnCloseDocument, null);

@@ -142,7 +142,7 @@ internal unsafe partial class Module1
     internal static CRuntimeClass* ApplicationExceptionRuntimeClass() => OwnRuntimeClass(ref s_applicationExceptionClass, "CApplicationException", 12, null, null);
 
     /// <summary>CAmverSeasDoc(): zeroed, its strings empty.</summary>
-    internal static CAmverSeasDoc* AmverSeasDoc_CAmverSeasDoc(CAmverSeasDoc* doc)
+    internal static CAmverSeasDoc* AmverSeasDocConstruct(CAmverSeasDoc* doc)
     {
         for (int i = 0; i < 504; i++)
             ((byte*)doc)[i] = 0;
@@ -150,9 +150,9 @@ internal unsafe partial class Module1
     }
 
     /// <summary>CAmverSeasGpsDoc(): the base document, both positions empty and not valid.</summary>
-    internal static CAmverSeasGpsDoc* AmverSeasGpsDoc_CAmverSeasGpsDoc(CAmverSeasGpsDoc* doc)
+    internal static CAmverSeasGpsDoc* AmverSeasGpsDocConstruct(CAmverSeasGpsDoc* doc)
     {
-        AmverSeasDoc_CAmverSeasDoc((CAmverSeasDoc*)doc);
+        AmverSeasDocConstruct((CAmverSeasDoc*)doc);
         for (int i = 504; i < 928; i++)
             ((byte*)doc)[i] = 0;
         return doc;
