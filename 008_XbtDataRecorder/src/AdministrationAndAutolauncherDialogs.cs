@@ -32,7 +32,7 @@ internal partial class Module1 {
         EnableWindow(*(HWND__**)((sbyte*)wnd + 32), 1);
     }
     internal static unsafe int CreateFromTemplateId(CDialog* dlg, uint nIDTemplate, CWnd* pParentWnd) => DialogCreate(dlg, (sbyte*)(ushort)nIDTemplate, pParentWnd);
-    internal static unsafe sbyte* What(std.logic_error* b) => GetStdStringChars(&b->_Mywhat);
+    internal static unsafe sbyte* What(std.logic_error* error) => GetStdStringChars(&error->_Mywhat);
     internal static unsafe int InsertItem(CListCtrl* list, int nItem, sbyte* lpszItem) => ListInsertItem(list, 1u, nItem, lpszItem, 0u, 0u, 0, 0);
     /// <summary>
     /// 4123 is LVM_INSERTCOLUMNA; the result is the new column index, or -1 when the insert fails.
@@ -79,13 +79,13 @@ internal partial class Module1 {
         }
         return DialogPreTranslateMessage((CDialog*)dlg, pMsg);
     }
-    internal static unsafe void Release(std.ct* b) {
-        delete(b->_Ptr);
+    internal static unsafe void DeleteOwned(std.ct* owner) {
+        delete(owner->_Ptr);
     }
-    internal static unsafe void Release(std.cv* b) {
-        delete(b->_Ptr);
+    internal static unsafe void DeleteOwned(std.cv* owner) {
+        delete(owner->_Ptr);
     }
-    internal static unsafe std.StringVectorIterator* Begin(std.StringVector* vector, std.StringVectorIterator* iterator) {
+    internal static unsafe std.StringVectorIterator* VectorBegin(std.StringVector* vector, std.StringVectorIterator* iterator) {
         var p = vector->_Myfirst;
         iterator->_Mycont = null;
         // Checked iterator setup: a first pointer past last means the vector is corrupt, so it
@@ -99,7 +99,7 @@ internal partial class Module1 {
         iterator->_Ptr = p;
         return iterator;
     }
-    internal static unsafe std.StringVectorIterator* End(std.StringVector* vector, std.StringVectorIterator* iterator) {
+    internal static unsafe std.StringVectorIterator* VectorEnd(std.StringVector* vector, std.StringVectorIterator* iterator) {
         var p = vector->_Mylast;
         iterator->_Mycont = null;
         if (!(vector->_Myfirst <= p)) {
@@ -110,7 +110,7 @@ internal partial class Module1 {
         return iterator;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool AllocateStorage(std.StringVector* vector, uint _Capacity) {
+    internal static unsafe bool VectorAllocate(std.StringVector* vector, uint _Capacity) {
         // All three pointers are cleared first, so the vector is validly empty even when the
         // request is zero or the length check throws.
         vector->_Myfirst = null;
@@ -134,7 +134,7 @@ internal partial class Module1 {
         vector->_Myend = p + (int)_Capacity;
         return true;
     }
-    internal static unsafe void ReleaseStorage(std.StringVector* vector) {
+    internal static unsafe void VectorTidy(std.StringVector* vector) {
         std.basic_string* endPtr, cur;
         var p = vector->_Myfirst;
         // A null first pointer means nothing was allocated, so no element is destroyed or freed.
@@ -157,7 +157,7 @@ internal partial class Module1 {
         vector->_Mylast = null;
         vector->_Myend = null;
     }
-    internal static unsafe std.SectionVectorIterator* Begin(std.SectionVector* vector, std.SectionVectorIterator* iterator) {
+    internal static unsafe std.SectionVectorIterator* VectorBegin(std.SectionVector* vector, std.SectionVectorIterator* iterator) {
         var p = vector->_Myfirst;
         iterator->_Mycont = null;
         if (!(p <= vector->_Mylast)) {
@@ -167,7 +167,7 @@ internal partial class Module1 {
         iterator->_Ptr = p;
         return iterator;
     }
-    internal static unsafe std.SectionVectorIterator* End(std.SectionVector* vector, std.SectionVectorIterator* iterator) {
+    internal static unsafe std.SectionVectorIterator* VectorEnd(std.SectionVector* vector, std.SectionVectorIterator* iterator) {
         var p = vector->_Mylast;
         iterator->_Mycont = null;
         if (!(vector->_Myfirst <= p)) {
@@ -178,15 +178,15 @@ internal partial class Module1 {
         return iterator;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool AllocateStorage(std.SectionVector* vector, uint _Capacity) {
+    internal static unsafe bool VectorAllocate(std.SectionVector* vector, uint _Capacity) {
         vector->_Myfirst = null;
         vector->_Mylast = null;
         vector->_Myend = null;
         if (_Capacity == 0) {
             return false;
         }
-        // Same pattern as the other AllocateStorage, with a lower limit for the section element
-        // type.
+        // Same pattern as the string vector's VectorAllocate, with a lower limit for the
+        // section element type.
         if (_Capacity > 59652323) {
             ThrowVectorTooLong();
         }
@@ -196,7 +196,7 @@ internal partial class Module1 {
         vector->_Myend = p + (int)_Capacity;
         return true;
     }
-    internal static unsafe void ReleaseStorage(std.SectionVector* vector) {
+    internal static unsafe void VectorTidy(std.SectionVector* vector) {
         CIniFile.section* endPtr, cur;
         var p = vector->_Myfirst;
         if (p != null) {
@@ -214,7 +214,7 @@ internal partial class Module1 {
         vector->_Mylast = null;
         vector->_Myend = null;
     }
-    internal static unsafe void DestroyRange(std.StringVector* vector, std.basic_string* _First, std.basic_string* _Last) {
+    internal static unsafe void VectorDestroyRange(std.StringVector* vector, std.basic_string* _First, std.basic_string* _Last) {
         var p = _First;
         if (p != _Last) {
             do {
@@ -223,10 +223,10 @@ internal partial class Module1 {
             } while (p != _Last);
         }
     }
-    internal static unsafe void Deallocate(std.StringAllocator* allocator, std.basic_string* _Ptr, uint __unnamed001) {
+    internal static unsafe void AllocatorDeallocate(std.StringAllocator* allocator, std.basic_string* _Ptr, uint __unnamed001) {
         delete(_Ptr);
     }
-    internal static unsafe void DestroyRange(std.SectionVector* vector, CIniFile.section* _First, CIniFile.section* _Last) {
+    internal static unsafe void VectorDestroyRange(std.SectionVector* vector, CIniFile.section* _First, CIniFile.section* _Last) {
         var p = _First;
         if (p != _Last) {
             do {
@@ -235,7 +235,7 @@ internal partial class Module1 {
             } while (p != _Last);
         }
     }
-    internal static unsafe void Deallocate(std.SectionAllocator* allocator, CIniFile.section* _Ptr, uint __unnamed001) {
+    internal static unsafe void AllocatorDeallocate(std.SectionAllocator* allocator, CIniFile.section* _Ptr, uint __unnamed001) {
         delete(_Ptr);
     }
     internal static unsafe void Construct(std.StringAllocator* allocator, std.basic_string* _Ptr, std.basic_string* _Val) {

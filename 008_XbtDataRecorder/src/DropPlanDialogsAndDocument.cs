@@ -330,8 +330,8 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static unsafe void DeleteOwned(std.mi* b) {
-        delete(*(int*)b);
+    internal static unsafe void DeleteOwned(std.mi* owner) {
+        delete(*(int*)owner);
     }
     
     /// <summary>

@@ -241,9 +241,9 @@ internal partial class Module1
         return (CPlotData*)((int)(_Pos * 84u) + *(int*)((byte*)vector + 12));
     }
 
-    internal static unsafe void DeleteOwned(std.kc* b)
+    internal static unsafe void DeleteOwned(std.kc* owner)
     {
-        delete(*(int*)b);
+        delete(*(int*)owner);
     }
 
     internal static unsafe std.FloatPointConstIterator* VectorBegin(std.FloatPointVector* vector, std.FloatPointConstIterator* c)
@@ -669,40 +669,40 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe std.kr* VectorBegin(std.ko* b, std.kr* iterator)
+    internal static unsafe std.kr* VectorBegin(std.ko* vector, std.kr* iterator)
     {
-        kq* first = (kq*)*(int*)((byte*)b + 12);
+        kq* first = (kq*)*(int*)((byte*)vector + 12);
         *(int*)iterator = 0;
 
-        if (!((uint)first <= (uint)*(int*)((byte*)b + 16)))
+        if (!((uint)first <= (uint)*(int*)((byte*)vector + 16)))
         {
             _invalid_parameter_noinfo();
         }
-        *(int*)iterator = *(int*)b;
+        *(int*)iterator = *(int*)vector;
         *(int*)((byte*)iterator + 4) = (int)first;
 
         return iterator;
     }
 
-    internal static unsafe std.kr* VectorEnd(std.ko* b, std.kr* iterator)
+    internal static unsafe std.kr* VectorEnd(std.ko* vector, std.kr* iterator)
     {
-        kq* end = (kq*)*(int*)((byte*)b + 16);
+        kq* end = (kq*)*(int*)((byte*)vector + 16);
         *(int*)iterator = 0;
 
         // A begin pointer above the end pointer is rejected before the end iterator is built.
-        if (!((uint)*(int*)((byte*)b + 12) <= (uint)end))
+        if (!((uint)*(int*)((byte*)vector + 12) <= (uint)end))
         {
             _invalid_parameter_noinfo();
         }
-        *(int*)iterator = *(int*)b;
+        *(int*)iterator = *(int*)vector;
         *(int*)((byte*)iterator + 4) = (int)end;
 
         return iterator;
     }
 
-    internal static unsafe bool IteratorNotEqual(std.km* b, std.km* _Right)
+    internal static unsafe bool IteratorNotEqual(std.km* left, std.km* _Right)
     {
-        int container = *(int*)b;
+        int container = *(int*)left;
 
         // Comparing iterators is valid only when both belong to the same non-null container;
         // otherwise the invalid-parameter handler runs.
@@ -712,17 +712,17 @@ internal partial class Module1
         }
 
         // Iterators of the same container differ exactly when their position pointers differ.
-        return *(int*)((byte*)b + 4) != *(int*)((byte*)_Right + 4);
+        return *(int*)((byte*)left + 4) != *(int*)((byte*)_Right + 4);
     }
 
-    internal static unsafe void DeleteOwned(std.kt* b)
+    internal static unsafe void DeleteOwned(std.kt* owner)
     {
-        delete(*(int*)b);
+        delete(*(int*)owner);
     }
 
-    internal static unsafe void DeleteOwned(std.kv* b)
+    internal static unsafe void DeleteOwned(std.kv* owner)
     {
-        delete(*(int*)b);
+        delete(*(int*)owner);
     }
 
     internal static unsafe void AllocatorDeallocate(std.Mk21EthernetDeviceAllocator* allocator, MK21EthernetDeviceRec* _Ptr, uint __unnamed001)
@@ -730,7 +730,7 @@ internal partial class Module1
         delete((void*)_Ptr);
     }
 
-    internal static unsafe void AllocatorDeallocate(std.ku* b, kq* _Ptr, uint __unnamed001)
+    internal static unsafe void AllocatorDeallocate(std.ku* allocator, kq* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
