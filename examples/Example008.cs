@@ -25,7 +25,7 @@ static unsafe class Example008
   {
     var provider = Module1.CSQLiteDataProvider_CSQLiteDataProvider((CSQLiteDataProvider*) Module1.calloc(1, 12));
     Module1.CSQLiteDataProvider_SetDataBasePath(provider, Path.Combine(s_folder, file));
-    Module1.ltw(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)) + rows);
+    Module1.CSQLiteDataProvider_ExecuteNonQuery(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)) + rows);
     return provider;
   }
 
@@ -54,10 +54,10 @@ static unsafe class Example008
       + "INSERT INTO ProfileConfiguration (Id, Line, MaxDepth, Note) VALUES (1, 'AX07', 760, 'default');");
     Module1.CAdminDataProvider_SetValue((CAdminDataProvider*) admin, "CruiseLine", "AX08");
     Console.WriteLine("Admin CruiseLine: " + Module1.CSQLiteDataProvider_ExecuteQuery(admin, "SELECT Value FROM Admin WHERE Key = 'CruiseLine';").Rows[0][0]);
-    Module1.lup((CXbtAdminDataProvider*) admin, "1", "1", 2, 1.25);
+    Module1.CXbtAdminDataProvider_UpdateTubeStateAndResistance((CXbtAdminDataProvider*) admin, "1", "1", 2, 1.25);
     row = Module1.CSQLiteDataProvider_ExecuteQuery(admin, "SELECT State, Resistance FROM AutolauncherSequence;").Rows[0];
     Console.WriteLine($"autolauncher 1 tube 1: state {row["State"]}, resistance {row["Resistance"]}");
-    Console.WriteLine("profile configuration 1: line " + Module1.lut((CXbtAdminDataProvider*) admin, "1").Rows[0]["Line"]);
+    Console.WriteLine("profile configuration 1: line " + Module1.CXbtAdminDataProvider_GetProfileConfiguration((CXbtAdminDataProvider*) admin, "1").Rows[0]["Line"]);
 
     Console.WriteLine("== Bathymetry and climatology");
     var bathy = (CBathymetryProvider*) Provider("Bathy.db", "Bathymetry.sql", "INSERT INTO bathy VALUES (38.0, 315.0, -4200); INSERT INTO bathy VALUES (38.01, 315.01, -4000);");
@@ -103,8 +103,8 @@ static unsafe class Example008
     Console.WriteLine("== Probe, profile plot, archive and MK21");
     double ohms = 10000.0;
     Console.WriteLine($"probe at 10000 ohm: {Module1.ResistanceToTemperature(&ohms):F2} C");
-    var view = Module1.jev((part008::CXbtDataRecorderView*) Module1.@new(6696u));
-    var doc = (part008::CXbtDataRecorderDoc*) Module1.iop();
+    var view = Module1.View_CXbtDataRecorderView((part008::CXbtDataRecorderView*) Module1.@new(6696u));
+    var doc = (part008::CXbtDataRecorderDoc*) Module1.Doc_CreateObject();
     *(part008::CXbtDataRecorderDoc**) ((byte*) view + 84) = doc;
     foreach (string name in new[] { "D0001", "D0002" })
     {
@@ -114,34 +114,34 @@ static unsafe class Example008
       points[0] = 0f; points[1] = 18.5f; points[2] = 500f; points[3] = 7.25f;
       *(float**) ((byte*) drop + 4) = points;
       *(int*) ((byte*) drop + 8) = 2;
-      Module1.ProfileVectorPushBack(Module1.iuo(doc), drop);
+      Module1.ProfileVectorPushBack(Module1.Doc_GetProfiles(doc), drop);
     }
-    Module1.jkt(view);
+    Module1.View_ShowProfiles(view);
     var plot = *(part008::CLinePlot**) ((byte*) view + 260);
     float* axes = (float*) ((byte*) plot + 132);
-    Console.WriteLine($"plot: {Module1.hfu(plot)} series, second '{Module1.GetStringText(Module1.hht(plot, 1))}', X axis {axes[0]}..{axes[1]} ticks every {axes[4]}, Y axis {axes[2]}..{axes[3]} ticks every {axes[5]}, {*(int*) ((byte*) view + 264)} divisions");
-    var cards = (part008::dv*) Module1.calloc(1, 20);
-    Module1.hlg(cards, 2, -1);
+    Console.WriteLine($"plot: {Module1.CLinePlot_GetNumberOfSeries(plot)} series, second '{Module1.GetStringText(Module1.CLinePlot_GetData(plot, 1))}', X axis {axes[0]}..{axes[1]} ticks every {axes[4]}, Y axis {axes[2]}..{axes[3]} ticks every {axes[5]}, {*(int*) ((byte*) view + 264)} divisions");
+    var cards = (part008::XbtCardDataArray*) Module1.calloc(1, 20);
+    Module1.XbtCardDataArray_SetSize(cards, 2, -1);
     var archive = new MemoryStream();
     var ar = (part008::CArchive*) Module1.calloc(1, 32);
     *(IntPtr*) ar = System.Runtime.InteropServices.GCHandle.ToIntPtr(System.Runtime.InteropServices.GCHandle.Alloc(archive));
-    Module1.hle(cards, ar);
+    Module1.XbtCardDataArray_Serialize(cards, ar);
     archive.Position = 0;
     *(int*) ((byte*) ar + 24) = 1;
-    var loaded = (part008::dv*) Module1.calloc(1, 20);
-    Module1.hle(loaded, ar);
-    Console.WriteLine($"XBT cards: {archive.Length} bytes archived, {Module1.jdq(loaded)} cards loaded back");
+    var loaded = (part008::XbtCardDataArray*) Module1.calloc(1, 20);
+    Module1.XbtCardDataArray_Serialize(loaded, ar);
+    Console.WriteLine($"XBT cards: {archive.Length} bytes archived, {Module1.XbtCardDataArray_GetSize(loaded)} cards loaded back");
     var mk21 = (part008::CMk21DllInterface*) Module1.calloc(1, 68);
-    var path = (part008::ATL.bh*) Module1.calloc(1, 4);
+    var path = (part008::ATL.CStringT*) Module1.calloc(1, 4);
     Module1.SetStringText(path, "MK21Interface.dll");
-    Module1.hjv(mk21, path);
+    Module1.CMk21DllInterface_SetLibraryPath(mk21, path);
     byte* info = (byte*) Module1.calloc(1, 80);
     uint state;
-    Console.WriteLine($"MK21 loaded: {Module1.CMk21DllInterface_Load(mk21)}, driver info reply {Module1.hkh(mk21, (part008::MK21DriverInfoRec*) info)}: "
+    Console.WriteLine($"MK21 loaded: {Module1.CMk21DllInterface_Load(mk21)}, driver info reply {Module1.CMk21DllInterface_GetDriverInfo(mk21, (part008::MK21DriverInfoRec*) info)}: "
       + System.Runtime.InteropServices.Marshal.PtrToStringAnsi((IntPtr) (info + 48)));
-    int launch = Module1.hkt(mk21);
-    Module1.hkl(mk21, &state);
-    Console.WriteLine($"launch reply {launch}, operation state {state}, second launch reply {Module1.hkt(mk21)} (busy), stop reply {Module1.hkq(mk21)}");
+    int launch = Module1.CMk21DllInterface_Launch(mk21);
+    Module1.CMk21DllInterface_GetOperationState(mk21, &state);
+    Console.WriteLine($"launch reply {launch}, operation state {state}, second launch reply {Module1.CMk21DllInterface_Launch(mk21)} (busy), stop reply {Module1.CMk21DllInterface_Stop(mk21)}");
     Directory.Delete(s_folder, true);
     return 0;
   }

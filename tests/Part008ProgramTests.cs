@@ -6,7 +6,7 @@ using M = part008::Module1;
 using CDialog = part008::CDialog;
 using CArchive = part008::CArchive;
 using CStringArray = part008::CStringArray;
-using dy = part008::dy;
+using PositionDropPlanElementArray = part008::PositionDropPlanElementArray;
 using PlanElement = part008::CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT;
 
 /// <summary>
@@ -55,7 +55,7 @@ public unsafe class Part008ProgramTests
         int view = M.FindChildWindow(frame, 59648);
         byte* document = *(byte**)((byte*)M.GetWindowRecord(view).Object + 84);
         Assert.True(M.CSQLiteDataProvider_IsTableExists(*(part008::CSQLiteDataProvider**)((byte*)App + 256), "Admin"));
-        var profiles = (part008::std.co*)*(int*)(document + 2304);
+        var profiles = (part008::std.ProfileVector*)*(int*)(document + 2304);
         foreach (string name in new[] { "D0001", "D0002" })
         {
             var profile = (part008::CProfile*)M.calloc(1u, 12u);
@@ -63,10 +63,10 @@ public unsafe class Part008ProgramTests
             M.ProfileVectorPushBack(profiles, profile);
         }
         var viewObject = (part008::CXbtDataRecorderView*)M.GetWindowRecord(view).Object;
-        M.View_CallHandler(viewObject);
+        M.View_OnRedrawPlot(viewObject);
         byte* plot = *(byte**)((byte*)viewObject + 260);
         Assert.Equal(2, (*(int*)(plot + 1208 + 16) - *(int*)(plot + 1208 + 12)) / 84);
-        M.SendMessageA(view, M.bjt, 0u, 0);
+        M.SendMessageA(view, M.PlotSelectionMessage, 0u, 0);
         Assert.Equal(1, (*(int*)((byte*)profiles + 16) - *(int*)((byte*)profiles + 12)) / 12);
         Assert.Equal("D0002", M.GetStringText((void*)*(int*)((byte*)profiles + 12)));
         int noData = *(int*)(document + 2272);
@@ -176,7 +176,7 @@ public unsafe class Part008ProgramTests
             Assert.False(IsOpen((void*)dialog), $"dialog with {typed[0].id} still open");
             Assert.Equal(typed[typed.Length - 1].text, Text((void*)dialog, offset));
         }
-        Assert.Equal(3, M.hqk(plan));
+        Assert.Equal(3, M.NoneDropPlan_GetBreachNum(plan));
         var transmission = Open(M.NewTransmissionSetupDlg());
         Type(transmission, (1204, "4"), (1205, "2.5"));
         Click(transmission, 1);
@@ -206,7 +206,7 @@ public unsafe class Part008ProgramTests
     public void IxvedorDiagnosticsRunTheDatabasesCommands()
     {
         var database = *(part008::CSQLiteDataProvider**)((byte*)App + 252);
-        M.ltw(database, "DELETE FROM IxvedorAutolauncherCommand; INSERT INTO IxvedorAutolauncherCommand VALUES (1, 'OPEN'), (2, 'CLOSE')");
+        M.CSQLiteDataProvider_ExecuteNonQuery(database, "DELETE FROM IxvedorAutolauncherCommand; INSERT INTO IxvedorAutolauncherCommand VALUES (1, 'OPEN'), (2, 'CLOSE')");
         var dialog = Open(M.NewIxvedorDiagnosticDlg());
         Assert.Equal(new[] { "OPEN", "CLOSE" }, Control(dialog, 1122).Items);
         Control(dialog, 1122).Selection = 1;
@@ -240,10 +240,10 @@ public unsafe class Part008ProgramTests
         var periodic = Open(M.NewPeriodicPositionTimeInputDlg());
         Type(periodic, (1066, "45"), (1067, "75.00"), (1068, "N"), (1069, "030"), (1070, "15.00"), (1071, "W"), (1083, "6"), (1086, "0"));
         M.UpdateData((part008::CWnd*)periodic, 1);
-        Assert.Equal(0, M.hva(periodic));
+        Assert.Equal(0, M.PeriodicPositionTimeInputDlg_IsInputComplete(periodic));
         Type(periodic, (1067, "30.50"));
         M.UpdateData((part008::CWnd*)periodic, 1);
-        Assert.Equal(1, M.hva(periodic));
+        Assert.Equal(1, M.PeriodicPositionTimeInputDlg_IsInputComplete(periodic));
         Assert.True(IsOpen(setup) && IsOpen(transmission) && IsOpen(depth) && IsOpen(none));
         var ethernet = Open(M.NewMk21EthernetIpAddressSelectionDlg());
         Control(ethernet, 1360).Check = 0;
@@ -297,32 +297,32 @@ public unsafe class Part008ProgramTests
     public void PositionPlansAreSavedAndLoaded()
     {
         string file = Path.GetTempFileName();
-        var plan = (dy*)M.calloc(1u, 20u);
+        var plan = (PositionDropPlanElementArray*)M.calloc(1u, 20u);
         var steps = (CStringArray*)M.calloc(1u, 20u);
         var element = (PlanElement*)M.calloc(1u, 16u);
         string[] texts = { "45", "30.50", "N", "first leg" };
         for (int i = 0; i < 4; i++)
             M.SetStringText((byte*)element + i * 4, texts[i]);
-        M.hyr(plan, 0, element);
+        M.PositionDropPlanElementArray_SetAtGrow(plan, 0, element);
         M.SetStringText((byte*)element + 12, "");
-        M.hyr(plan, 1, element);
+        M.PositionDropPlanElementArray_SetAtGrow(plan, 1, element);
         var step = (int*)M.calloc(1u, 4u);
         M.SetStringText(step, "+0.5");
-        M.ibx(steps, (part008::ATL.bh*)step);
+        M.CStringArray_Add(steps, (part008::ATL.CStringT*)step);
         using (var stream = File.Create(file))
         {
             CArchive* ar = Part008DeviceTests.Archive(stream, false);
-            M.hyi(plan, ar);
-            M.ibz(steps, ar);
+            M.PositionDropPlanElementArray_Serialize(plan, ar);
+            M.CStringArray_Serialize(steps, ar);
         }
         Assert.Contains("first leg", File.ReadAllText(file));
-        var loadedPlan = (dy*)M.calloc(1u, 20u);
+        var loadedPlan = (PositionDropPlanElementArray*)M.calloc(1u, 20u);
         var loadedSteps = (CStringArray*)M.calloc(1u, 20u);
         using (var stream = File.OpenRead(file))
         {
             CArchive* ar = Part008DeviceTests.Archive(stream, true);
-            M.hyi(loadedPlan, ar);
-            M.ibz(loadedSteps, ar);
+            M.PositionDropPlanElementArray_Serialize(loadedPlan, ar);
+            M.CStringArray_Serialize(loadedSteps, ar);
         }
         Assert.Equal(2, *(int*)((nint)loadedPlan + 8));
         Assert.Equal("first leg|", Text((void*)*(int*)((nint)loadedPlan + 4), 12) + "|" + Text((void*)*(int*)((nint)loadedPlan + 4), 16 + 12));
@@ -331,7 +331,7 @@ public unsafe class Part008ProgramTests
         using (var stream = File.OpenRead(file))
         {
             CArchive* ar = Part008DeviceTests.Archive(stream, true);
-            Assert.Equal(3, Assert.Throws<part008::ArchiveException>(() => M.hyi(loadedPlan, ar)).Cause);
+            Assert.Equal(3, Assert.Throws<part008::ArchiveException>(() => M.PositionDropPlanElementArray_Serialize(loadedPlan, ar)).Cause);
         }
         File.Delete(file);
     }

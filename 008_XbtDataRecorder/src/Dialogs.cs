@@ -33,13 +33,13 @@ internal unsafe partial class Module1
 
     internal static CAddDropNotesDlg* NewAddDropNotesDlg() => NewDialog<CAddDropNotesDlg>((delegate*<CAddDropNotesDlg*, CDataExchange*, void>)&DoDataExchange, null, (delegate*<CAddDropNotesDlg*, AFX_MSGMAP*>)&GetMessageMap);
 
-    internal static AFX_MSGMAP* fwq() => Map(ref s_addDropNotesMap,
+    internal static AFX_MSGMAP* AddDropNotesDlg_MessageMap() => Map(ref s_addDropNotesMap,
         new AFX_MSGMAP_ENTRY(WM_DESTROY, 0, 0, 0, AfxSig_vv, (IntPtr)(delegate*<CAddDropNotesDlg*, void>)&OnDestroy),
         Command(1366, (delegate*<CAddDropNotesDlg*, void>)&OnClearNotes));
 
     internal static CAdministrationDlg* NewAdministrationDlg() => NewDialog<CAdministrationDlg>((delegate*<CAdministrationDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CAdministrationDlg*, int>)&OnInitDialog, (delegate*<CAdministrationDlg*, AFX_MSGMAP*>)&GetMessageMap);
 
-    internal static AFX_MSGMAP* gae() => Map(ref s_administrationMap,
+    internal static AFX_MSGMAP* AdministrationDlg_MessageMap() => Map(ref s_administrationMap,
         new AFX_MSGMAP_ENTRY(WM_CREATE, 0, 0, 0, AfxSig_is, (IntPtr)(delegate*<CAdministrationDlg*, tagCREATESTRUCTA*, int>)&OnCreate),
         Command(1056, (delegate*<CAdministrationDlg*, void>)&OnManualLaunchChanged),
         Command(1, (delegate*<CAdministrationDlg*, void>)&OnAdministrationOk));
@@ -66,82 +66,83 @@ internal unsafe partial class Module1
     }
 
     /// <summary>On creation: the members take the Admin values, ready for OnInitDialog to show them.</summary>
-    internal static void fzz(CAdministrationDlg* b)
+    internal static void AdministrationDlg_LoadValues(CAdministrationDlg* dlg)
     {
         foreach (var (offset, key) in s_administrationKeys)
-            SetStringText((byte*)b + offset, GetAdminValue(key));
-        b->miManualLaunch = GetAdminValue("ManualLaunch") == "1" ? 1 : 0;
+            SetStringText((byte*)dlg + offset, GetAdminValue(key));
+        dlg->miManualLaunch = GetAdminValue("ManualLaunch") == "1" ? 1 : 0;
     }
 
     /// <summary>The turbulence data abort time and post-cast delay have controls but no members: they
     /// show the Admin values as they are.</summary>
-    internal static void gac(CAdministrationDlg* b)
+    internal static void AdministrationDlg_ShowUnboundValues(CAdministrationDlg* dlg)
     {
-        GetWindowRecord((int)b->mEditTurbulenceDataAbortTime._hWnd).Text = GetAdminValue("TurbulenceDataAbortTime") ?? "";
-        GetWindowRecord((int)b->mEditTurbulencePostCastDelayTime._hWnd).Text = GetAdminValue("TurbulencePostCastDelayTime") ?? "";
+        GetWindowRecord((int)dlg->mEditTurbulenceDataAbortTime._hWnd).Text = GetAdminValue("TurbulenceDataAbortTime") ?? "";
+        GetWindowRecord((int)dlg->mEditTurbulencePostCastDelayTime._hWnd).Text = GetAdminValue("TurbulencePostCastDelayTime") ?? "";
     }
 
-    /// <summary>OK: the controls go into the members, then each value that fzz and gac load goes back
+    /// <summary>OK: the controls go into the members, then each value that
+    /// AdministrationDlg_LoadValues and AdministrationDlg_ShowUnboundValues load goes back
     /// under its key into the app's admin store (CAdminDataProvider::SetValue), and the dialog closes.</summary>
-    internal static void OnAdministrationOk(CAdministrationDlg* b)
+    internal static void OnAdministrationOk(CAdministrationDlg* dlg)
     {
-        if (UpdateData((CWnd*)b, 1) == 0)
+        if (UpdateData((CWnd*)dlg, 1) == 0)
             return;
         CAdminDataProvider* admin = ((CAmverSeasApp*)AfxGetApp())->pAdminDataProvider;
         foreach (var (offset, key) in s_administrationKeys)
-            CAdminDataProvider_SetValue(admin, key, GetStringText((byte*)b + offset));
-        CAdminDataProvider_SetValue(admin, "ManualLaunch", b->miManualLaunch.ToString());
-        CAdminDataProvider_SetValue(admin, "TurbulenceDataAbortTime", GetWindowRecord((int)b->mEditTurbulenceDataAbortTime._hWnd).Text);
-        CAdminDataProvider_SetValue(admin, "TurbulencePostCastDelayTime", GetWindowRecord((int)b->mEditTurbulencePostCastDelayTime._hWnd).Text);
-        EndDialog((CDialog*)b, 1);
+            CAdminDataProvider_SetValue(admin, key, GetStringText((byte*)dlg + offset));
+        CAdminDataProvider_SetValue(admin, "ManualLaunch", dlg->miManualLaunch.ToString());
+        CAdminDataProvider_SetValue(admin, "TurbulenceDataAbortTime", GetWindowRecord((int)dlg->mEditTurbulenceDataAbortTime._hWnd).Text);
+        CAdminDataProvider_SetValue(admin, "TurbulencePostCastDelayTime", GetWindowRecord((int)dlg->mEditTurbulencePostCastDelayTime._hWnd).Text);
+        EndDialog((CDialog*)dlg, 1);
     }
 
     /// <summary>The modem number is only entered for a manual launch.</summary>
-    internal static void gab(CAdministrationDlg* b) => EnableWindow(&b->mEditAutolauncherModemNumber, b->miManualLaunch);
+    internal static void AdministrationDlg_EnableModemNumber(CAdministrationDlg* dlg) => EnableWindow(&dlg->mEditAutolauncherModemNumber, dlg->miManualLaunch);
 
     /// <summary>Nonzero when the standard idle data abort time may be edited: with a manual launch.</summary>
-    internal static int gaf(CAdministrationDlg* b) => b->miManualLaunch;
+    internal static int AdministrationDlg_CanEditIdleAbortTime(CAdministrationDlg* dlg) => dlg->miManualLaunch;
 
     internal static CIxvedorAutolauncherDiagnosticDlg* NewIxvedorDiagnosticDlg() => NewDialog<CIxvedorAutolauncherDiagnosticDlg>((delegate*<CIxvedorAutolauncherDiagnosticDlg*, CDataExchange*, void>)&DoDataExchange, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, int>)&OnInitIxvedorDiagnosticDlg, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, AFX_MSGMAP*>)&GetMessageMap);
 
     /// <summary>OnInitDialog: the tests to run are the XBT database's (the app's) Ixvedor
     /// autolauncher commands, in the combo and in the method list, one text each.</summary>
-    internal static int OnInitIxvedorDiagnosticDlg(CIxvedorAutolauncherDiagnosticDlg* b)
+    internal static int OnInitIxvedorDiagnosticDlg(CIxvedorAutolauncherDiagnosticDlg* dlg)
     {
-        DialogOnInitDialog((CDialog*)b);
+        DialogOnInitDialog((CDialog*)dlg);
         void* app = AfxGetApp();
         CXbtDatabaseDataProvider* database = app == null ? null : App_GetDatabaseDataProvider((CXbtDataRecorderApp*)app);
-        if (database == null || !lvn(database))
+        if (database == null || !CXbtDatabaseDataProvider_IsIxvedorAutolauncherCommandTableExists(database))
             return 1;
         DataRowCollection rows = CSQLiteDataProvider_ExecuteQuery((CSQLiteDataProvider*)database, "SELECT Command FROM IxvedorAutolauncherCommand ORDER BY Id").Rows;
         var names = (int*)calloc((uint)Math.Max(rows.Count, 1), 4u);
         for (int i = 0; i < rows.Count; i++)
         {
             names[i] = (int)AnsiString(rows[i][0].ToString());
-            AddString((CComboBox*)&b->mComboTestNames, (sbyte*)names[i]);
+            AddString((CComboBox*)&dlg->mComboTestNames, (sbyte*)names[i]);
         }
-        b->methodList._Myfirst = (sbyte*)names;
-        b->methodList._Mylast = (sbyte*)(names + rows.Count);
-        b->miNumMethods = rows.Count;
+        dlg->methodList._Myfirst = (sbyte*)names;
+        dlg->methodList._Mylast = (sbyte*)(names + rows.Count);
+        dlg->miNumMethods = rows.Count;
         return 1;
     }
 
-    internal static AFX_MSGMAP* gcv() => Map(ref s_ixvedorMap,
+    internal static AFX_MSGMAP* IxvedorDiagnosticDlg_MessageMap() => Map(ref s_ixvedorMap,
         Command(1123, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&OnExecute),
         Command(1127, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&OnStatusChanged, EN_CHANGE),
         Command(1127, (delegate*<CIxvedorAutolauncherDiagnosticDlg*, void>)&FocusOpenResponse, EN_MAXTEXT));
 
-    internal static AFX_MSGMAP* ggf() => DialogMessageMap();
+    internal static AFX_MSGMAP* AutolauncherSetupDlg_MessageMap() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* htt() => DialogMessageMap();
+    internal static AFX_MSGMAP* NotificationsSetupDlg_MessageMap() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* huk() => Map(ref s_periodicPositionMap,
-        Command(1067, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvj, EN_MAXTEXT),
-        Command(1070, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvk, EN_MAXTEXT),
-        Command(1068, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvl, EN_CHANGE),
-        Command(1071, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&hvm, EN_CHANGE),
-        Notify(1314, DTN_DATETIMECHANGE, (delegate*<CPeriodicPositionTimeInputDlg*, tagNMHDR*, int*, void>)&hvn),
-        Notify(1315, DTN_DATETIMECHANGE, (delegate*<CPeriodicPositionTimeInputDlg*, tagNMHDR*, int*, void>)&hvo));
+    internal static AFX_MSGMAP* PeriodicPositionTimeInputDlg_MessageMap() => Map(ref s_periodicPositionMap,
+        Command(1067, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&PeriodicPositionTimeInputDlg_OnLatMinutesMaxText, EN_MAXTEXT),
+        Command(1070, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&PeriodicPositionTimeInputDlg_OnLonMinutesMaxText, EN_MAXTEXT),
+        Command(1068, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&PeriodicPositionTimeInputDlg_OnLatDirChange, EN_CHANGE),
+        Command(1071, (delegate*<CPeriodicPositionTimeInputDlg*, void>)&PeriodicPositionTimeInputDlg_OnLonDirChange, EN_CHANGE),
+        Notify(1314, DTN_DATETIMECHANGE, (delegate*<CPeriodicPositionTimeInputDlg*, tagNMHDR*, int*, void>)&PeriodicPositionTimeInputDlg_OnTime1Change),
+        Notify(1315, DTN_DATETIMECHANGE, (delegate*<CPeriodicPositionTimeInputDlg*, tagNMHDR*, int*, void>)&PeriodicPositionTimeInputDlg_OnTime2Change));
 
     /// <summary>A position's degrees, minutes and hemisphere (the CStrings at offset, +88 and +176)
     /// are whole degrees up to maxDegrees, minutes under 60 (none past maxDegrees) and one of the
@@ -155,11 +156,11 @@ internal unsafe partial class Module1
         return valid ? 1 : 0;
     }
 
-    internal static int huy(CPeriodicPositionTimeInputDlg* dlg) => IsPositionValid(dlg, 400, 90, "NS");
+    internal static int PeriodicPositionTimeInputDlg_IsLatitudeValid(CPeriodicPositionTimeInputDlg* dlg) => IsPositionValid(dlg, 400, 90, "NS");
 
-    internal static int huz(CPeriodicPositionTimeInputDlg* dlg) => IsPositionValid(dlg, 664, 180, "EW");
+    internal static int PeriodicPositionTimeInputDlg_IsLongitudeValid(CPeriodicPositionTimeInputDlg* dlg) => IsPositionValid(dlg, 664, 180, "EW");
 
-    internal static void hwj(CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* element)
+    internal static void PositionDropPlanElement_Destroy(CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT* element)
     {
         for (int i = 0; i < 4; i++)
             DestroyStringHandle((byte*)element + i * 4);
@@ -167,21 +168,21 @@ internal unsafe partial class Module1
 
     /// <summary>CArray&lt;POSITION_DROP_PLAN_ELEMENT&gt;::SetSize: the elements past the new size are
     /// destroyed, new ones hold four empty CStrings.</summary>
-    internal static void hyq(dy* array, int nNewSize, int nGrowBy)
+    internal static void PositionDropPlanElementArray_SetSize(PositionDropPlanElementArray* array, int nNewSize, int nGrowBy)
     {
         int size = *(int*)((nint)array + 8);
         ArraySetSize(array, nNewSize, nGrowBy, 16);
         for (int i = nNewSize; i < size; i++)
-            hwj((CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4) + i * 16));
+            PositionDropPlanElement_Destroy((CPositionDropPlan.POSITION_DROP_PLAN_ELEMENT*)(*(int*)((nint)array + 4) + i * 16));
     }
 
-    internal static CPositionDropPlanDlg* NewPositionDropPlanDlg() => NewDialog<CPositionDropPlanDlg>((delegate*<CPositionDropPlanDlg*, CDataExchange*, void>)&hze, null, (delegate*<CPositionDropPlanDlg*, AFX_MSGMAP*>)&hzf);
+    internal static CPositionDropPlanDlg* NewPositionDropPlanDlg() => NewDialog<CPositionDropPlanDlg>((delegate*<CPositionDropPlanDlg*, CDataExchange*, void>)&PositionDropPlanDlg_DoDataExchange, null, (delegate*<CPositionDropPlanDlg*, AFX_MSGMAP*>)&PositionDropPlanDlg_GetMessageMap);
 
-    internal static AFX_MSGMAP* hzg() => Map(ref s_positionPlanMap, Command(1170, (delegate*<CPositionDropPlanDlg*, void>)&iab));
+    internal static AFX_MSGMAP* PositionDropPlanDlg_MessageMap() => Map(ref s_positionPlanMap, Command(1170, (delegate*<CPositionDropPlanDlg*, void>)&PositionDropPlanDlg_OnPlanCheck));
 
     /// <summary>The check box 1170 turns the plan on: its note and value edits (1190, 1324) and the
     /// plan's list (1193) are enabled only while it is ticked.</summary>
-    internal static void hzi(CPositionDropPlanDlg* dlg)
+    internal static void PositionDropPlanDlg_EnablePlanControls(CPositionDropPlanDlg* dlg)
     {
         UpdateData((CWnd*)dlg, 1);
         int on = *(int*)((nint)dlg + 460);
@@ -190,22 +191,22 @@ internal unsafe partial class Module1
         EnableWindow((CWnd*)((nint)dlg + 464), on);
     }
 
-    internal static CPositionDropPlanIncrementsDlg* NewPositionDropPlanIncrementsDlg() => NewDialog<CPositionDropPlanIncrementsDlg>((delegate*<CPositionDropPlanIncrementsDlg*, CDataExchange*, void>)&iam, null, (delegate*<CPositionDropPlanIncrementsDlg*, AFX_MSGMAP*>)&ian);
+    internal static CPositionDropPlanIncrementsDlg* NewPositionDropPlanIncrementsDlg() => NewDialog<CPositionDropPlanIncrementsDlg>((delegate*<CPositionDropPlanIncrementsDlg*, CDataExchange*, void>)&IncrementsDlg_DoDataExchange, null, (delegate*<CPositionDropPlanIncrementsDlg*, AFX_MSGMAP*>)&IncrementsDlg_GetMessageMap);
 
-    internal static AFX_MSGMAP* iao() => Map(ref s_incrementsMap,
-        Command(1313, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&iay),
-        Command(1314, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&iaz),
-        Command(1300, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibr, EN_MAXTEXT),
-        Command(1298, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibs, EN_CHANGE),
-        Command(1308, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibt, EN_MAXTEXT),
-        Command(1306, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&ibu, EN_CHANGE));
+    internal static AFX_MSGMAP* IncrementsDlg_MessageMap() => Map(ref s_incrementsMap,
+        Command(1313, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnClearFirstGroup),
+        Command(1314, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnClearSecondGroup),
+        Command(1300, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnFirstMinutesMaxText, EN_MAXTEXT),
+        Command(1298, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnFirstDirectionChange, EN_CHANGE),
+        Command(1308, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnSecondMinutesMaxText, EN_MAXTEXT),
+        Command(1306, (delegate*<CPositionDropPlanIncrementsDlg*, void>)&IncrementsDlg_OnSecondDirectionChange, EN_CHANGE));
 
-    internal static CPositionDropPlanLatitudeDlg* NewPositionDropPlanLatitudeDlg() => NewDialog<CPositionDropPlanLatitudeDlg>((delegate*<CPositionDropPlanLatitudeDlg*, CDataExchange*, void>)&ich, null, (delegate*<CPositionDropPlanLatitudeDlg*, AFX_MSGMAP*>)&ici);
+    internal static CPositionDropPlanLatitudeDlg* NewPositionDropPlanLatitudeDlg() => NewDialog<CPositionDropPlanLatitudeDlg>((delegate*<CPositionDropPlanLatitudeDlg*, CDataExchange*, void>)&LatitudeDlg_DoDataExchange, null, (delegate*<CPositionDropPlanLatitudeDlg*, AFX_MSGMAP*>)&LatitudeDlg_GetMessageMap);
 
-    internal static AFX_MSGMAP* icj() => Map(ref s_latitudeMap,
-        Command(1, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&icu),
-        Command(1067, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&icy, EN_MAXTEXT),
-        Command(1068, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&icz, EN_CHANGE));
+    internal static AFX_MSGMAP* LatitudeDlg_MessageMap() => Map(ref s_latitudeMap,
+        Command(1, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&LatitudeDlg_OnOK),
+        Command(1067, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&LatitudeDlg_OnMinutesMaxText, EN_MAXTEXT),
+        Command(1068, (delegate*<CPositionDropPlanLatitudeDlg*, void>)&LatitudeDlg_OnDirectionChange, EN_CHANGE));
 
     // ---- the other dialogs' constructors ----
 
@@ -229,43 +230,43 @@ internal unsafe partial class Module1
         return sheet;
     }
 
-    internal static CNotificationsSetupDlg* NewNotificationsSetupDlg() => NewDialog<CNotificationsSetupDlg>((delegate*<CNotificationsSetupDlg*, CDataExchange*, void>)&htr, null, (delegate*<CNotificationsSetupDlg*, AFX_MSGMAP*>)&hts);
+    internal static CNotificationsSetupDlg* NewNotificationsSetupDlg() => NewDialog<CNotificationsSetupDlg>((delegate*<CNotificationsSetupDlg*, CDataExchange*, void>)&NotificationsSetupDlg_DoDataExchange, null, (delegate*<CNotificationsSetupDlg*, AFX_MSGMAP*>)&NotificationsSetupDlg_GetMessageMap);
 
-    internal static CPeriodicPositionTimeInputDlg* NewPeriodicPositionTimeInputDlg() => NewDialog<CPeriodicPositionTimeInputDlg>((delegate*<CPeriodicPositionTimeInputDlg*, CDataExchange*, void>)&hui, null, (delegate*<CPeriodicPositionTimeInputDlg*, AFX_MSGMAP*>)&huj);
+    internal static CPeriodicPositionTimeInputDlg* NewPeriodicPositionTimeInputDlg() => NewDialog<CPeriodicPositionTimeInputDlg>((delegate*<CPeriodicPositionTimeInputDlg*, CDataExchange*, void>)&PeriodicPositionTimeInputDlg_DoDataExchange, null, (delegate*<CPeriodicPositionTimeInputDlg*, AFX_MSGMAP*>)&PeriodicPositionTimeInputDlg_GetMessageMap);
 
-    internal static CMK21DriverInfoDlg* NewMk21DriverInfoDlg() => NewDialog<CMK21DriverInfoDlg>((delegate*<CMK21DriverInfoDlg*, CDataExchange*, void>)&hln);
+    internal static CMK21DriverInfoDlg* NewMk21DriverInfoDlg() => NewDialog<CMK21DriverInfoDlg>((delegate*<CMK21DriverInfoDlg*, CDataExchange*, void>)&MK21DriverInfoDlg_DoDataExchange);
 
-    internal static CMk21EthernetIpAddressSelectionDlg* NewMk21EthernetIpAddressSelectionDlg() => NewDialog<CMk21EthernetIpAddressSelectionDlg>((delegate*<CMk21EthernetIpAddressSelectionDlg*, CDataExchange*, void>)&hmg, null, (delegate*<CMk21EthernetIpAddressSelectionDlg*, AFX_MSGMAP*>)&hmh);
+    internal static CMk21EthernetIpAddressSelectionDlg* NewMk21EthernetIpAddressSelectionDlg() => NewDialog<CMk21EthernetIpAddressSelectionDlg>((delegate*<CMk21EthernetIpAddressSelectionDlg*, CDataExchange*, void>)&Mk21EthernetIpAddressSelectionDlg_DoDataExchange, null, (delegate*<CMk21EthernetIpAddressSelectionDlg*, AFX_MSGMAP*>)&Mk21EthernetIpAddressSelectionDlg_GetMessageMap);
 
     /// <summary>The none-drop plan's dialog on its owner's plan (at 116).</summary>
     internal static CNoneDropPlanDlg* NewNoneDropPlanDlg(CNoneDropPlan* plan)
     {
-        var dlg = NewDialog<CNoneDropPlanDlg>((delegate*<CNoneDropPlanDlg*, CDataExchange*, void>)&hqx, null, (delegate*<CNoneDropPlanDlg*, AFX_MSGMAP*>)&NoneDropPlanMap);
+        var dlg = NewDialog<CNoneDropPlanDlg>((delegate*<CNoneDropPlanDlg*, CDataExchange*, void>)&NoneDropPlanDlg_DoDataExchange, null, (delegate*<CNoneDropPlanDlg*, AFX_MSGMAP*>)&NoneDropPlanMap);
         *(CNoneDropPlan**)((nint)dlg + 116) = plan;
         return dlg;
     }
 
     private static AFX_MSGMAP* NoneDropPlanMap(CNoneDropPlanDlg* dlg) => Map(ref s_noneDropPlanMap,
-        Command(1, (delegate*<CNoneDropPlanDlg*, void>)&hre),
-        Command(1170, (delegate*<CNoneDropPlanDlg*, void>)&hrf));
+        Command(1, (delegate*<CNoneDropPlanDlg*, void>)&NoneDropPlanDlg_OnOK),
+        Command(1170, (delegate*<CNoneDropPlanDlg*, void>)&NoneDropPlanDlg_OnStopAtLimitCheck));
 
-    internal static CTimeDropPlanDlg* NewTimeDropPlanDlg() => NewDialog<CTimeDropPlanDlg>((delegate*<CTimeDropPlanDlg*, CDataExchange*, void>)&ilu, null, (delegate*<CTimeDropPlanDlg*, AFX_MSGMAP*>)&ilv);
+    internal static CTimeDropPlanDlg* NewTimeDropPlanDlg() => NewDialog<CTimeDropPlanDlg>((delegate*<CTimeDropPlanDlg*, CDataExchange*, void>)&TimeDropPlanDlg_DoDataExchange, null, (delegate*<CTimeDropPlanDlg*, AFX_MSGMAP*>)&TimeDropPlanDlg_GetMessageMap);
 
-    internal static CPositionDropPlanLongitudeDlg* NewPositionDropPlanLongitudeDlg() => NewDialog<CPositionDropPlanLongitudeDlg>((delegate*<CPositionDropPlanLongitudeDlg*, CDataExchange*, void>)&idf, null, (delegate*<CPositionDropPlanLongitudeDlg*, AFX_MSGMAP*>)&idg);
+    internal static CPositionDropPlanLongitudeDlg* NewPositionDropPlanLongitudeDlg() => NewDialog<CPositionDropPlanLongitudeDlg>((delegate*<CPositionDropPlanLongitudeDlg*, CDataExchange*, void>)&LongitudeDlg_DoDataExchange, null, (delegate*<CPositionDropPlanLongitudeDlg*, AFX_MSGMAP*>)&LongitudeDlg_GetMessageMap);
 
-    internal static CNotificationsDisplayDlg* NewNotificationsDisplayDlg() => NewDialog<CNotificationsDisplayDlg>((delegate*<CNotificationsDisplayDlg*, CDataExchange*, void>)&hro, (delegate*<CNotificationsDisplayDlg*, int>)&hrx, (delegate*<CNotificationsDisplayDlg*, AFX_MSGMAP*>)&hrp);
+    internal static CNotificationsDisplayDlg* NewNotificationsDisplayDlg() => NewDialog<CNotificationsDisplayDlg>((delegate*<CNotificationsDisplayDlg*, CDataExchange*, void>)&NotificationsDisplayDlg_DoDataExchange, (delegate*<CNotificationsDisplayDlg*, int>)&NotificationsDisplayDlg_OnInitDialog, (delegate*<CNotificationsDisplayDlg*, AFX_MSGMAP*>)&NotificationsDisplayDlg_GetMessageMap);
 
-    internal static CProbeTypeDlg* NewProbeTypeDlg() => NewDialog<CProbeTypeDlg>((delegate*<CProbeTypeDlg*, CDataExchange*, void>)&ieo, (delegate*<CProbeTypeDlg*, int>)&ier);
+    internal static CProbeTypeDlg* NewProbeTypeDlg() => NewDialog<CProbeTypeDlg>((delegate*<CProbeTypeDlg*, CDataExchange*, void>)&ProbeTypeDlg_DoDataExchange, (delegate*<CProbeTypeDlg*, int>)&ProbeTypeDlg_OnInitDialog);
 
-    internal static CProfileResolutionDlg* NewProfileResolutionDlg() => NewDialog<CProfileResolutionDlg>((delegate*<CProfileResolutionDlg*, CDataExchange*, void>)&ifj, (delegate*<CProfileResolutionDlg*, int>)&ifo);
+    internal static CProfileResolutionDlg* NewProfileResolutionDlg() => NewDialog<CProfileResolutionDlg>((delegate*<CProfileResolutionDlg*, CDataExchange*, void>)&ProfileResolutionDlg_DoDataExchange, (delegate*<CProfileResolutionDlg*, int>)&ProfileResolutionDlg_OnInitDialog);
 
-    internal static CSetupInstrumentationDlg* NewSetupInstrumentationDlg() => NewDialog<CSetupInstrumentationDlg>((delegate*<CSetupInstrumentationDlg*, CDataExchange*, void>)&ifu, null, (delegate*<CSetupInstrumentationDlg*, AFX_MSGMAP*>)&ifv);
+    internal static CSetupInstrumentationDlg* NewSetupInstrumentationDlg() => NewDialog<CSetupInstrumentationDlg>((delegate*<CSetupInstrumentationDlg*, CDataExchange*, void>)&SetupInstrumentationDlg_DoDataExchange, null, (delegate*<CSetupInstrumentationDlg*, AFX_MSGMAP*>)&SetupInstrumentationDlg_GetMessageMap);
 
-    internal static CTerminationProbeDepthDlg* NewTerminationProbeDepthDlg() => NewDialog<CTerminationProbeDepthDlg>((delegate*<CTerminationProbeDepthDlg*, CDataExchange*, void>)&ijy, (delegate*<CTerminationProbeDepthDlg*, int>)&ike, (delegate*<CTerminationProbeDepthDlg*, AFX_MSGMAP*>)&ijz);
+    internal static CTerminationProbeDepthDlg* NewTerminationProbeDepthDlg() => NewDialog<CTerminationProbeDepthDlg>((delegate*<CTerminationProbeDepthDlg*, CDataExchange*, void>)&TerminationProbeDepthDlg_DoDataExchange, (delegate*<CTerminationProbeDepthDlg*, int>)&TerminationProbeDepthDlg_OnInitDialog, (delegate*<CTerminationProbeDepthDlg*, AFX_MSGMAP*>)&TerminationProbeDepthDlg_GetMessageMap);
 
-    internal static CTransmissionSetupDlg* NewTransmissionSetupDlg() => NewDialog<CTransmissionSetupDlg>((delegate*<CTransmissionSetupDlg*, CDataExchange*, void>)&inn, null, (delegate*<CTransmissionSetupDlg*, AFX_MSGMAP*>)&ino);
+    internal static CTransmissionSetupDlg* NewTransmissionSetupDlg() => NewDialog<CTransmissionSetupDlg>((delegate*<CTransmissionSetupDlg*, CDataExchange*, void>)&TransmissionSetupDlg_DoDataExchange, null, (delegate*<CTransmissionSetupDlg*, AFX_MSGMAP*>)&TransmissionSetupDlg_GetMessageMap);
 
-    internal static CSioAutoLauncherDiagnosticDlg* NewSioDiagnosticDlg() => NewDialog<CSioAutoLauncherDiagnosticDlg>((delegate*<CSioAutoLauncherDiagnosticDlg*, CDataExchange*, void>)&ijc, (delegate*<CSioAutoLauncherDiagnosticDlg*, int>)&ijg, (delegate*<CSioAutoLauncherDiagnosticDlg*, AFX_MSGMAP*>)&ijd);
+    internal static CSioAutoLauncherDiagnosticDlg* NewSioDiagnosticDlg() => NewDialog<CSioAutoLauncherDiagnosticDlg>((delegate*<CSioAutoLauncherDiagnosticDlg*, CDataExchange*, void>)&SioAutoLauncherDiagnosticDlg_DoDataExchange, (delegate*<CSioAutoLauncherDiagnosticDlg*, int>)&SioAutoLauncherDiagnosticDlg_OnInitDialog, (delegate*<CSioAutoLauncherDiagnosticDlg*, AFX_MSGMAP*>)&SioAutoLauncherDiagnosticDlg_GetMessageMap);
 
     internal static CXbtMetaDataDlg* NewMetaDataDlg() => NewDialog<CXbtMetaDataDlg>((delegate*<CXbtMetaDataDlg*, CDataExchange*, void>)&MetaDataDlg_DoDataExchange, null, (delegate*<CXbtMetaDataDlg*, AFX_MSGMAP*>)&MetaDataDlg_GetMessageMap);
 

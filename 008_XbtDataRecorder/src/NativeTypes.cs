@@ -241,20 +241,6 @@ internal struct CGpsData
 {
 }
 
-/// <summary>A const CSpeed&amp; as passed by reference.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 24)]
-[NativeCppClass]
-internal struct iw
-{
-}
-
-/// <summary>A const CCourse&amp; as passed by reference.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 20)]
-[NativeCppClass]
-internal struct ix
-{
-}
-
 /// <summary>The digital I/O box of the SIO autolauncher; the sea state it read at 32.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 36)]
 [NativeCppClass]
@@ -294,14 +280,14 @@ namespace ATL
     /// <summary>CString: a 4-byte slot, the stand-in in stubs/CString.cs.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct bh
+    internal struct CStringT
     {
     }
 
     /// <summary>CSimpleString: the same slot seen through the base class.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct bm
+    internal struct CSimpleStringT
     {
     }
 }
@@ -311,20 +297,20 @@ namespace std
     /// <summary>std::string (stubs/StdString.cs).</summary>
     [StructLayout(LayoutKind.Sequential, Size = 28)]
     [NativeCppClass]
-    internal struct bi
+    internal struct basic_string
     {
     }
 
     /// <summary>vector&lt;string&gt;: begin, end and capacity-end at 12, 16 and 20.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 24)]
     [NativeCppClass]
-    internal unsafe struct bp
+    internal unsafe struct StringVector
     {
         [FieldOffset(0)] internal void* _Myproxy;
-        [FieldOffset(8)] internal cq _Alval;
-        [FieldOffset(12)] internal bi* _Myfirst;
-        [FieldOffset(16)] internal bi* _Mylast;
-        [FieldOffset(20)] internal bi* _Myend;
+        [FieldOffset(8)] internal StringAllocator _Alval;
+        [FieldOffset(12)] internal basic_string* _Myfirst;
+        [FieldOffset(16)] internal basic_string* _Mylast;
+        [FieldOffset(20)] internal basic_string* _Myend;
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 1)]
@@ -378,9 +364,9 @@ internal struct CCriticalSection
 [NativeCppClass]
 internal struct CAdminInfo
 {
-    [FieldOffset(128)] internal ATL.bh Cruiseline;
-    [FieldOffset(132)] internal ATL.bh CruiseName;
-    [FieldOffset(136)] internal ATL.bh TransectNumber;
+    [FieldOffset(128)] internal ATL.CStringT Cruiseline;
+    [FieldOffset(132)] internal ATL.CStringT CruiseName;
+    [FieldOffset(136)] internal ATL.CStringT TransectNumber;
     [FieldOffset(140)] internal int bNurse;
     [FieldOffset(144)] internal int bPA;
     [FieldOffset(148)] internal int bMD;
@@ -401,12 +387,12 @@ internal struct CAdminInfoDecoder
 [NativeCppClass]
 internal unsafe struct CAmverSeasApp
 {
-    [FieldOffset(192)] internal ATL.bh ApplicationName;
-    [FieldOffset(196)] internal ATL.bh moduleVersion;
-    [FieldOffset(200)] internal ATL.bh transmissionQueueDirectory;
+    [FieldOffset(192)] internal ATL.CStringT ApplicationName;
+    [FieldOffset(196)] internal ATL.CStringT moduleVersion;
+    [FieldOffset(200)] internal ATL.CStringT transmissionQueueDirectory;
     [FieldOffset(204)] internal CTextMessageProvider* pTextMessageProvider;
     [FieldOffset(208)] internal CAdminDataProvider* pAdminDataProvider;
-    [FieldOffset(212)] internal ATL.bh m_sClassName;
+    [FieldOffset(212)] internal ATL.CStringT m_sClassName;
 }
 
 /// <summary>The AMVER/SEAS document (new(504)): a CDocument, then its error text and folder.</summary>
@@ -414,8 +400,8 @@ internal unsafe struct CAmverSeasApp
 [NativeCppClass]
 internal struct CAmverSeasDoc
 {
-    [FieldOffset(496)] internal ATL.bh m_sErrorText;
-    [FieldOffset(500)] internal ATL.bh m_sDirectory;
+    [FieldOffset(496)] internal ATL.CStringT m_sErrorText;
+    [FieldOffset(500)] internal ATL.CStringT m_sDirectory;
 }
 
 /// <summary>The GPS document (new(928)): a CAmverSeasDoc and the current and last known positions.</summary>
@@ -433,11 +419,11 @@ internal struct CAmverSeasGpsDoc
 internal struct CAboutDlg
 {
     [FieldOffset(116)] internal CEdit m_editLink;
-    [FieldOffset(200)] internal ATL.bh m_sHomePage;
+    [FieldOffset(200)] internal ATL.CStringT m_sHomePage;
     [FieldOffset(204)] internal CEdit m_editEmail;
-    [FieldOffset(288)] internal ATL.bh m_sZenritixMail;
+    [FieldOffset(288)] internal ATL.CStringT m_sZenritixMail;
     [FieldOffset(292)] internal CEdit m_editGmail;
-    [FieldOffset(376)] internal ATL.bh m_sGeneralMail;
+    [FieldOffset(376)] internal ATL.CStringT m_sGeneralMail;
 }
 
 /// <summary>A CException with its text at 8.</summary>
@@ -445,7 +431,7 @@ internal struct CAboutDlg
 [NativeCppClass]
 internal struct CApplicationException
 {
-    [FieldOffset(8)] internal ATL.bh m_Text;
+    [FieldOffset(8)] internal ATL.CStringT m_Text;
 }
 
 [StructLayout(LayoutKind.Sequential, Size = 1)]
@@ -508,7 +494,7 @@ namespace ATL
     /// case flag, the group count and the last parse error.</summary>
     [StructLayout(LayoutKind.Sequential)]
     [NativeCppClass]
-    internal struct qz
+    internal struct CAtlRegExp
     {
         internal int m_pInstructions;
         internal int m_nInstructionCount;
@@ -525,10 +511,10 @@ namespace ATL
         }
     }
 
-    /// <summary>CAtlREMatchContext: its match groups (an rb) first.</summary>
+    /// <summary>CAtlREMatchContext: its match groups (a MatchGroupArray) first.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 16)]
     [NativeCppClass]
-    internal struct qy
+    internal struct CAtlREMatchContext
     {
         [StructLayout(LayoutKind.Sequential, Size = 8)]
         [NativeCppClass]
@@ -540,14 +526,14 @@ namespace ATL
     /// <summary>The match context's buffers: their data first.</summary>
     [StructLayout(LayoutKind.Sequential)]
     [NativeCppClass]
-    internal struct ra
+    internal struct MatchBuffer
     {
         internal int m_pData;
     }
 
     [StructLayout(LayoutKind.Sequential)]
     [NativeCppClass]
-    internal struct rb
+    internal struct MatchGroupArray
     {
         internal int m_pData;
     }
@@ -555,7 +541,7 @@ namespace ATL
     /// <summary>CAtlArray of pointers: data, size, capacity, grow step.</summary>
     [StructLayout(LayoutKind.Sequential)]
     [NativeCppClass]
-    internal struct rc
+    internal struct PointerArray
     {
         internal int m_pData;
         internal int m_nSize;
@@ -563,10 +549,10 @@ namespace ATL
         internal int m_nGrowBy;
     }
 
-    /// <summary>CAtlArray of 8-byte instructions, laid out as rc.</summary>
+    /// <summary>CAtlArray of 8-byte instructions, laid out as PointerArray.</summary>
     [StructLayout(LayoutKind.Sequential)]
     [NativeCppClass]
-    internal struct rd
+    internal struct InstructionArray
     {
         internal int m_pData;
         internal int m_nSize;
@@ -579,7 +565,7 @@ namespace ATL
         /// <summary>CAtlSafeAllocBufferManager: the head of its list of blocks.</summary>
         [StructLayout(LayoutKind.Sequential, Size = 4)]
         [NativeCppClass]
-        internal struct bl
+        internal struct CAtlSafeAllocBufferManager
         {
             /// <summary>A block: the next block at 0, the data from 8.</summary>
             [StructLayout(LayoutKind.Sequential, Size = 8)]

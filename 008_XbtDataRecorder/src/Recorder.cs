@@ -9,7 +9,7 @@ using System.Globalization;
 internal unsafe partial class Module1
 {
     /// <summary>Placement delete: the storage is the caller's, so nothing is freed.</summary>
-    internal static void delete(void* b, void* c)
+    internal static void delete(void* pointer, void* place)
     {
     }
 
@@ -19,45 +19,46 @@ internal unsafe partial class Module1
     /// parts: the MK21 handler with its library interface (at 1136), the launch event (1160), the data
     /// manager (2264), the profiles (2304), the notifications (2344), the launch notes (2348) and the
     /// drop table (2360). Its vtable's first slot is OnCloseDocument.</summary>
-    internal static CXbtDataRecorderDoc* iql(CXbtDataRecorderDoc* doc)
+    internal static CXbtDataRecorderDoc* Doc_CXbtDataRecorderDoc(CXbtDataRecorderDoc* doc)
     {
-        lkd((CAmverSeasGpsDoc*)doc);
+        AmverSeasGpsDocConstruct((CAmverSeasGpsDoc*)doc);
         for (int i = sizeof(CAmverSeasGpsDoc); i < sizeof(CXbtDataRecorderDoc); i++)
             ((byte*)doc)[i] = 0;
         *(void***)doc = NewVtable((void*)(delegate*<CDocument*, void>)&DocumentOnCloseDocument, null);
         *(void**)((nint)doc + 1136) = NewZeroed((uint)sizeof(CMk21DllInterface));
         *(void**)((nint)doc + 1164) = CreateEventA(null, 1, 0, null);
         *(void**)((nint)doc + 2264) = NewZeroed((uint)sizeof(CXbtDataManager));
-        *(void**)((nint)doc + 2304) = NewZeroed((uint)sizeof(std.co));
+        *(void**)((nint)doc + 2304) = NewZeroed((uint)sizeof(std.ProfileVector));
         *(void**)((nint)doc + 2344) = NewZeroed(24u);
         *(void**)((nint)doc + 2348) = NewZeroed(20u);
-        jbb(jaz((ne*)((nint)doc + 2360)), new DataTable("XBT"));
+        GcRootDataTable_Assign(GcRootDataTable_GcRootDataTable((GcRootDataTable*)((nint)doc + 2360)), new DataTable("XBT"));
         return doc;
     }
 
-    /// <summary>Removes the profile at nIndex: the ones after it are copied down a place (jea), and
+    /// <summary>Removes the profile at nIndex: the ones after it are copied down a place
+    /// (UninitializedCopyProfiles), and
     /// the last one is destroyed.</summary>
-    internal static void iup(CXbtDataRecorderDoc* doc, int nIndex)
+    internal static void Doc_RemoveProfile(CXbtDataRecorderDoc* doc, int nIndex)
     {
-        std.co* profiles = iuo(doc);
+        std.ProfileVector* profiles = Doc_GetProfiles(doc);
         int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16);
-        jea((CProfile*)(first + nIndex * 12 + 12), (CProfile*)last, (CProfile*)(first + nIndex * 12));
-        iev((CProfile*)(last - 12));
+        UninitializedCopyProfiles((CProfile*)(first + nIndex * 12 + 12), (CProfile*)last, (CProfile*)(first + nIndex * 12));
+        Profile_Destroy((CProfile*)(last - 12));
         *(int*)((nint)profiles + 16) = last - 12;
     }
 
     /// <summary>vector&lt;CProfile&gt;::push_back: a copy of the profile at the end; the storage grows
-    /// by half (at least one) when it is full, the profiles moving by copy (jea) and the old ones
-    /// destroyed (jck).</summary>
-    internal static void ProfileVectorPushBack(std.co* profiles, CProfile* profile)
+    /// by half (at least one) when it is full, the profiles moving by copy (UninitializedCopyProfiles) and the old ones
+    /// destroyed (VectorDestroyRange).</summary>
+    internal static void ProfileVectorPushBack(std.ProfileVector* profiles, CProfile* profile)
     {
         int first = *(int*)((nint)profiles + 12), last = *(int*)((nint)profiles + 16), end = *(int*)((nint)profiles + 20);
         if (last == end)
         {
             int count = (last - first) / 12, capacity = count + Math.Max(1, count / 2);
             CProfile* grown = (CProfile*)NewZeroed((uint)capacity * 12u);
-            jea((CProfile*)first, (CProfile*)last, grown);
-            jck(profiles, (CProfile*)first, (CProfile*)last);
+            UninitializedCopyProfiles((CProfile*)first, (CProfile*)last, grown);
+            VectorDestroyRange(profiles, (CProfile*)first, (CProfile*)last);
             delete((void*)first);
             first = (int)grown;
             last = first + count * 12;
@@ -68,58 +69,58 @@ internal unsafe partial class Module1
         *(int*)((nint)profiles + 16) = last + 12;
     }
 
-    internal static void* jbe(int notifications, uint index) => (void*)(*(int*)((nint)notifications + 12) + (int)index * 8);
+    internal static void* NotificationVector_At(int notifications, uint index) => (void*)(*(int*)((nint)notifications + 12) + (int)index * 8);
 
     /// <summary>A notification entry: the notification at 0.</summary>
-    internal static CNotification* hta(void* entry) => *(CNotification**)entry;
+    internal static CNotification* NotificationEntry_GetNotification(void* entry) => *(CNotification**)entry;
 
-    internal static CMk21DllInterface* hls(bt* handler) => *(CMk21DllInterface**)handler;
+    internal static CMk21DllInterface* CMk21MessageHandler_GetDllInterface(CMk21MessageHandlerBase* handler) => *(CMk21DllInterface**)handler;
 
     /// <summary>~CMk21MessageHandler: its library is unloaded and its interface freed.</summary>
-    internal static void hlr(bt* handler)
+    internal static void CMk21MessageHandlerBase_Destroy(CMk21MessageHandlerBase* handler)
     {
-        CMk21DllInterface* mk21 = hls(handler);
+        CMk21DllInterface* mk21 = CMk21MessageHandler_GetDllInterface(handler);
         if (mk21 == null)
             return;
-        hkb(mk21);
-        DestroyStringHandle((ATL.bh*)((nint)mk21 + 52));
+        CMk21DllInterface_FreeLibrary(mk21);
+        DestroyStringHandle((ATL.CStringT*)((nint)mk21 + 52));
         delete(mk21);
         *(int*)handler = 0;
     }
 
     /// <summary>CSyncObject's handle (operator HANDLE).</summary>
-    internal static void* ihr(bw* syncObject) => *(void**)((nint)syncObject + 4);
+    internal static void* Event_GetHandle(CEvent* syncObject) => *(void**)((nint)syncObject + 4);
 
-    internal static CXbtDataManager* ihu(cf* holder) => *(CXbtDataManager**)holder;
+    internal static CXbtDataManager* XbtDataManagerPtr_Get(XbtDataManagerPtr* holder) => *(CXbtDataManager**)holder;
 
     /// <summary>The temperature transmission queue's check: what it sends is held by the native half
     /// that is missing, so nothing is queued here.</summary>
-    internal static void gnv(CCheckTempTransmissionQueue* queue)
+    internal static void CheckTempTransmissionQueue_Check(CCheckTempTransmissionQueue* queue)
     {
     }
 
     /// <summary>The document's resources close with it.</summary>
-    internal static void ixp(CXbtDataRecorderDoc* doc) => DocumentOnCloseDocument((CDocument*)doc);
+    internal static void Doc_OnCloseDocument(CXbtDataRecorderDoc* doc) => DocumentOnCloseDocument((CDocument*)doc);
 
     /// <summary>The periodic check (every 301st tick of the view): the transmission queue.</summary>
-    internal static void ixw(CXbtDataRecorderDoc* doc) => iqy(doc);
+    internal static void Doc_PeriodicCheck(CXbtDataRecorderDoc* doc) => Doc_CheckTempTransmissionQueue(doc);
 
     /// <summary>While no data comes in (1060 clear), the no-data counter (2272) goes up.</summary>
-    internal static void iyw(CXbtDataRecorderDoc* doc) => *(int*)((nint)doc + 2272) += 1;
+    internal static void Doc_IncrementNoDataCollectedCounter(CXbtDataRecorderDoc* doc) => *(int*)((nint)doc + 2272) += 1;
 
     // ---- profiles ----
 
     /// <summary>CProfile's copy constructor: its own name and copy of the points.</summary>
-    internal static CProfile* iet(CProfile* profile, CProfile* other)
+    internal static CProfile* Profile_CProfile(CProfile* profile, CProfile* other)
     {
         *(int*)profile = 0;
         *(int*)((nint)profile + 4) = 0;
         *(int*)((nint)profile + 8) = 0;
-        return ifa(profile, other);
+        return Profile_Assign(profile, other);
     }
 
     /// <summary>CProfile's assignment: the name and the points (8 bytes each) are copied.</summary>
-    internal static CProfile* ifa(CProfile* profile, CProfile* other)
+    internal static CProfile* Profile_Assign(CProfile* profile, CProfile* other)
     {
         if (profile == other)
             return profile;
@@ -135,23 +136,23 @@ internal unsafe partial class Module1
     }
 
     /// <summary>~CProfile: the points and the name go.</summary>
-    internal static void iev(CProfile* profile)
+    internal static void Profile_Destroy(CProfile* profile)
     {
-        ieu(profile);
+        Profile_Clear(profile);
         DestroyStringHandle(profile);
     }
 
     // ---- element destructors (the BUFR elements hold no resource of their own) ----
 
-    internal static void kkm(FM94Elem* element)
+    internal static void FM94Elem_Destroy(FM94Elem* element)
     {
     }
 
-    internal static void igf(CodeTableElem* element)
+    internal static void CodeTableElem_Destroy(CodeTableElem* element)
     {
     }
 
-    internal static void isd(AgencyTableElem* element)
+    internal static void AgencyTableElem_Destroy(AgencyTableElem* element)
     {
     }
 
@@ -180,11 +181,11 @@ internal unsafe partial class Module1
         *(int*)((nint)array + 8) = nNewSize;
     }
 
-    internal static void hlg(dv* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 40);
+    internal static void XbtCardDataArray_SetSize(XbtCardDataArray* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 40);
 
-    internal static void ilk(CTimeDropPlanDlg.ListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 12);
+    internal static void TimeDropPlanList_SetSize(CTimeDropPlanDlg.ListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 12);
 
-    internal static void ilm(CTimeDropPlanDlg.TimeListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 8);
+    internal static void TimeList_SetSize(CTimeDropPlanDlg.TimeListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 8);
 
     // ---- std::vector storage ----
 
@@ -195,23 +196,23 @@ internal unsafe partial class Module1
             DestroyStringVector((byte*)section + offset);
     }
 
-    internal static std.bi* fyv(std.cq* allocator, uint count) => (std.bi*)@new(count * 28u);
+    internal static std.basic_string* AllocatorAllocate(std.StringAllocator* allocator, uint count) => (std.basic_string*)@new(count * 28u);
 
-    internal static CIniFile.section* fyz(std.cu* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
+    internal static CIniFile.section* AllocatorAllocate(std.SectionAllocator* allocator, uint count) => (CIniFile.section*)@new(count * 72u);
 
-    internal static CodeTable* iir(std.mh* allocator, uint count) => (CodeTable*)@new(count * 8u);
+    internal static CodeTable* AllocatorAllocate(std.CodeTableAllocator* allocator, uint count) => (CodeTable*)@new(count * 8u);
 
-    internal static float* jdg(std.nj* allocator, uint count) => (float*)@new(count * 4u);
+    internal static float* AllocatorAllocate(std.FloatAllocator* allocator, uint count) => (float*)@new(count * 4u);
 
-    internal static FM94Elem** jsc(std.oi* allocator, uint count) => (FM94Elem**)@new(count * 4u);
+    internal static FM94Elem** AllocatorAllocate(std.FM94ElemAllocator* allocator, uint count) => (FM94Elem**)@new(count * 4u);
 
-    internal static FXY22042S* jsg(std.ok* allocator, uint count) => (FXY22042S*)@new(count * 248u);
+    internal static FXY22042S* AllocatorAllocate(std.FXY22042SAllocator* allocator, uint count) => (FXY22042S*)@new(count * 248u);
 
-    internal static DepTemp* jsj(std.om* allocator, uint count) => (DepTemp*)@new(count * 8u);
+    internal static DepTemp* AllocatorAllocate(std.DepTempAllocator* allocator, uint count) => (DepTemp*)@new(count * 8u);
 
     /// <summary>vector&lt;t_FLOATPOINT&gt;::_Insert for forward iterators: [first, last) goes in before
     /// where, in new storage when it doesn't fit.</summary>
-    internal static void jtf(std.jz* points, std.ke where, std.kd first, std.kd last, std.forward_iterator_tag tag)
+    internal static void VectorInsertForward(std.FloatPointVector* points, std.FloatPointIterator where, std.FloatPointConstIterator first, std.FloatPointConstIterator last, std.forward_iterator_tag tag)
     {
         byte* from = *(byte**)((nint)(&first) + 4), to = *(byte**)((nint)(&last) + 4), at = *(byte**)((nint)(&where) + 4);
         int count = (int)(to - from), begin = *(int*)((nint)points + 12), end = *(int*)((nint)points + 16);
@@ -230,29 +231,29 @@ internal unsafe partial class Module1
     // ---- line plot ----
 
     /// <summary>CPlotData's copy constructor.</summary>
-    internal static void hfz(CPlotData* data, CPlotData* other)
+    internal static void CPlotData_CPlotData(CPlotData* data, CPlotData* other)
     {
         for (int i = 0; i < sizeof(CPlotData); i++)
             ((byte*)data)[i] = 0;
-        hgb(data, other);
+        CPlotData_Assign(data, other);
     }
 
     /// <summary>CPlotData's assignment: the name (at 0) and the points (the vector at 8) are copied,
     /// the other fields as they are.</summary>
-    internal static CPlotData* hgb(CPlotData* data, CPlotData* other)
+    internal static CPlotData* CPlotData_Assign(CPlotData* data, CPlotData* other)
     {
         if (data == other)
             return data;
         CopyStringHandle(data, other);
         *(int*)((nint)data + 4) = *(int*)((nint)other + 4);
         Buffer.MemoryCopy((byte*)other + 32, (byte*)data + 32, 52, 52);
-        std.jz* points = (std.jz*)((nint)data + 8);
+        std.FloatPointVector* points = (std.FloatPointVector*)((nint)data + 8);
         delete(*(int*)((nint)points + 12));
         *(int*)((nint)points + 12) = *(int*)((nint)points + 16) = *(int*)((nint)points + 20) = 0;
         *(int*)points = (int)points;
-        std.ke where = default;
+        std.FloatPointIterator where = default;
         *(int*)&where = (int)points;
-        std.kd first = default, last = default;
+        std.FloatPointConstIterator first = default, last = default;
         *(int*)((nint)(&first) + 4) = *(int*)((nint)other + 20);
         *(int*)((nint)(&last) + 4) = *(int*)((nint)other + 24);
         VectorInsertRange(points, where, first, last);
@@ -267,44 +268,44 @@ internal unsafe partial class Module1
         DestroyStringHandle(data);
     }
 
-    internal static CPlotData* hia(std.cl* series, uint index) => hib(series, index);
+    internal static CPlotData* PlotDataVector_ElementAt(std.PlotDataVector* series, uint index) => PlotDataVector_At(series, index);
 
     /// <summary>vector&lt;CPlotData&gt;::clear: every series is destroyed.</summary>
-    internal static void hie(std.cl* series)
+    internal static void PlotDataVector_Clear(std.PlotDataVector* series)
     {
         for (int p = *(int*)((nint)series + 12); p != *(int*)((nint)series + 16); p += 84)
             CPlotData_Destroy((CPlotData*)p);
         *(int*)((nint)series + 16) = *(int*)((nint)series + 12);
     }
 
-    /// <summary>CLinePlot::AddData: a copy of the series goes at the end (hiz builds it; when the
-    /// storage is full, it grows by half and the series move with hiv); the plot is rescaled and
+    /// <summary>CLinePlot::AddData: a copy of the series goes at the end (ConstructPlotData builds it; when the
+    /// storage is full, it grows by half and the series move with UninitializedCopyPlotData); the plot is rescaled and
     /// repainted.</summary>
     internal static void CLinePlot_AddData(CLinePlot* plot, CPlotData* data)
     {
-        std.cl* series = (std.cl*)((nint)plot + 1208);
+        std.PlotDataVector* series = (std.PlotDataVector*)((nint)plot + 1208);
         int first = *(int*)((nint)series + 12), last = *(int*)((nint)series + 16), end = *(int*)((nint)series + 20);
         if (last == end)
         {
             int count = (last - first) / 84, capacity = count + Math.Max(1, count / 2);
             CPlotData* grown = (CPlotData*)NewZeroed((uint)capacity * 84u);
-            hiv((CPlotData*)first, (CPlotData*)last, grown);
-            hie(series);
+            UninitializedCopyPlotData((CPlotData*)first, (CPlotData*)last, grown);
+            PlotDataVector_Clear(series);
             delete(first);
             first = (int)grown;
             last = first + count * 84;
             *(int*)((nint)series + 12) = first;
             *(int*)((nint)series + 20) = first + capacity * 84;
         }
-        hiz(null, (CPlotData*)last, data);
+        ConstructPlotData(null, (CPlotData*)last, data);
         *(int*)((nint)series + 16) = last + 84;
-        hhd(plot);
+        CLinePlot_CalculateTickSteps(plot);
         InvalidateRect(*(uint*)((nint)plot + 32), 0, 1);
     }
 
     /// <summary>The axes' scale: a tick step for each axis, a round number (1, 2 or 5 times a power
     /// of ten) that divides its range into at most ten parts, kept at 148 (X) and 152 (Y).</summary>
-    internal static void hhd(CLinePlot* plot)
+    internal static void CLinePlot_CalculateTickSteps(CLinePlot* plot)
     {
         for (int axis = 0; axis < 2; axis++)
         {
@@ -320,12 +321,12 @@ internal unsafe partial class Module1
     }
 
     /// <summary>After a resize the plot is rescaled to its new area.</summary>
-    internal static void hgv(CLinePlot* plot) => hhd(plot);
+    internal static void CLinePlot_FitToWindow(CLinePlot* plot) => CLinePlot_CalculateTickSteps(plot);
 
     private static uint s_plotSelectionMessage;
 
     /// <summary>The message the plot posts to its parent with the selected series.</summary>
-    internal static uint bjt => s_plotSelectionMessage != 0u ? s_plotSelectionMessage : s_plotSelectionMessage = RegisterWindowMessageA(AnsiString("CLinePlot selection"));
+    internal static uint PlotSelectionMessage => s_plotSelectionMessage != 0u ? s_plotSelectionMessage : s_plotSelectionMessage = RegisterWindowMessageA(AnsiString("CLinePlot selection"));
 
     /// <summary>A NUL-terminated copy of the text on the native heap.</summary>
     private static sbyte* AnsiString(string text) => (sbyte*)System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(text);
@@ -336,7 +337,7 @@ internal unsafe partial class Module1
     /// point at 44, and the loaded flag at 60. 0 when it can't be loaded.</summary>
     internal static int CMk21DllInterface_Load(CMk21DllInterface* mk21)
     {
-        HINSTANCE__* module = LoadLibraryA(GetString((ATL.bh*)((nint)mk21 + 52)));
+        HINSTANCE__* module = LoadLibraryA(GetString((ATL.CStringT*)((nint)mk21 + 52)));
         void* entry = module == null ? null : GetProcAddress(module, AnsiString("MK21Command"));
         *(void**)((nint)mk21 + 56) = module;
         *(void**)((nint)mk21 + 44) = entry;
@@ -346,14 +347,14 @@ internal unsafe partial class Module1
 
     /// <summary>One command to the MK21 through the library's entry point: its reply code (0 is
     /// success); 2 when the library isn't loaded.</summary>
-    internal static int hkc(CMk21DllInterface* mk21, uint command, uint parameter, void* buffer)
+    internal static int CMk21DllInterface_Command(CMk21DllInterface* mk21, uint command, uint parameter, void* buffer)
     {
         void* entry = *(void**)((nint)mk21 + 44);
         return entry == null ? 2 : ((delegate*<uint, uint, void*, int>)entry)(command, parameter, buffer);
     }
 
     /// <summary>Unloads the MK21 library.</summary>
-    internal static void hkb(CMk21DllInterface* mk21)
+    internal static void CMk21DllInterface_FreeLibrary(CMk21DllInterface* mk21)
     {
         if (*(void**)((nint)mk21 + 56) != null)
             FreeLibrary(*(HINSTANCE__**)((nint)mk21 + 56));
@@ -365,11 +366,11 @@ internal unsafe partial class Module1
 
     /// <summary>CXbtDataRecorderView(): zeroed, its vtable (DoDataExchange, message map), its plot (at
     /// 260) with no series selected, and no profile selected (292).</summary>
-    internal static CXbtDataRecorderView* jev(CXbtDataRecorderView* view)
+    internal static CXbtDataRecorderView* View_CXbtDataRecorderView(CXbtDataRecorderView* view)
     {
         for (int i = 0; i < sizeof(CXbtDataRecorderView); i++)
             ((byte*)view)[i] = 0;
-        *(void***)view = NewVtable((void*)(delegate*<CXbtDataRecorderView*, CDataExchange*, void>)&jey, null, (void*)(delegate*<CXbtDataRecorderView*, AFX_MSGMAP*>)&jet);
+        *(void***)view = NewVtable((void*)(delegate*<CXbtDataRecorderView*, CDataExchange*, void>)&View_DoDataExchange, null, (void*)(delegate*<CXbtDataRecorderView*, AFX_MSGMAP*>)&View_GetMessageMap);
         CLinePlot* plot = (CLinePlot*)NewZeroed((uint)sizeof(CLinePlot));
         *(int*)((nint)plot + 1052) = -1;
         *(int*)((nint)plot + 1208) = (int)((nint)plot + 1208);
@@ -379,31 +380,32 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The plot's window, a child of the view.</summary>
-    internal static void jgd(CXbtDataRecorderView* view) => AttachNewWindow(*(void**)((nint)view + 260), *(int*)((nint)view + 32), 0, "");
+    internal static void View_CreatePlotWindow(CXbtDataRecorderView* view) => AttachNewWindow(*(void**)((nint)view + 260), *(int*)((nint)view + 32), 0, "");
 
     /// <summary>The view's one-second timer.</summary>
-    internal static void jjd(CXbtDataRecorderView* view) => SetTimer(*(int*)((nint)view + 32), 1u, 1000u, null);
+    internal static void View_StartTimer(CXbtDataRecorderView* view) => SetTimer(*(int*)((nint)view + 32), 1u, 1000u, null);
 
     /// <summary>The periodic refresh of the view's fields.</summary>
-    internal static void jha(CXbtDataRecorderView* view) => UpdateData((CWnd*)view, 0);
+    internal static void View_RefreshFields(CXbtDataRecorderView* view) => UpdateData((CWnd*)view, 0);
 
-    internal static void jhn(CXbtDataRecorderView* view) => jkt(view);
+    internal static void View_RedrawPlot(CXbtDataRecorderView* view) => View_ShowProfiles(view);
 
     /// <summary>After every profile is gone: the plot is cleared and the fields refreshed.</summary>
-    internal static void jjn(CXbtDataRecorderView* view)
+    internal static void View_OnAllProfilesRemoved(CXbtDataRecorderView* view)
     {
-        hgw(*(CLinePlot**)((nint)view + 260));
+        CLinePlot_RemoveAllData(*(CLinePlot**)((nint)view + 260));
         UpdateData((CWnd*)view, 0);
     }
 
     /// <summary>The plot shows the document's profiles again: one series a profile, its name and its
     /// points (temperature across, depth down). The axes span the points: the temperature range (at
-    /// 272/276) widened to whole degrees with its divisions (jjj), the depths as they are.</summary>
-    internal static void jkt(CXbtDataRecorderView* view)
+    /// 272/276) widened to whole degrees with its divisions (View_CalculateAxisDivisions), the
+    /// depths as they are.</summary>
+    internal static void View_ShowProfiles(CXbtDataRecorderView* view)
     {
         CLinePlot* plot = *(CLinePlot**)((nint)view + 260);
-        hgw(plot);
-        std.co* profiles = iuo(*(CXbtDataRecorderDoc**)((nint)view + 84));
+        CLinePlot_RemoveAllData(plot);
+        std.ProfileVector* profiles = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84));
         CPlotData* data = (CPlotData*)NewZeroed((uint)sizeof(CPlotData));
         float xMin = float.MaxValue, xMax = float.MinValue, yMin = float.MaxValue, yMax = float.MinValue;
         for (int p = *(int*)((nint)profiles + 12); p != *(int*)((nint)profiles + 16); p += 12)
@@ -428,19 +430,19 @@ internal unsafe partial class Module1
             return;
         *(float*)((nint)view + 272) = xMin;
         *(float*)((nint)view + 276) = xMax;
-        jjj(view);
+        View_CalculateAxisDivisions(view);
         float left = (float)Math.Floor(xMin), right = (float)Math.Ceiling(xMax);
-        hhm(plot, &left);
-        hhn(plot, &right);
-        hho(plot, &yMin);
-        hhp(plot, &yMax);
+        CLinePlot_SetXMin(plot, &left);
+        CLinePlot_SetXMax(plot, &right);
+        CLinePlot_SetYMin(plot, &yMin);
+        CLinePlot_SetYMax(plot, &yMax);
     }
 
     /// <summary>The zoom changed: the plot is repainted.</summary>
-    internal static void jkw(CXbtDataRecorderView* view) => InvalidateRect(*(uint*)(*(int*)((nint)view + 260) + 32), 0, 1);
+    internal static void View_RepaintPlot(CXbtDataRecorderView* view) => InvalidateRect(*(uint*)(*(int*)((nint)view + 260) + 32), 0, 1);
 
     /// <summary>A message for the operator, in a message box titled as given.</summary>
-    internal static void jez(CXbtDataRecorderView* view, ATL.bh* sTitle, ATL.bh* sText) => AfxMessageBox(GetStringText(sTitle) + ": " + GetStringText(sText), 64u, 0u);
+    internal static void View_ShowMessage(CXbtDataRecorderView* view, ATL.CStringT* sTitle, ATL.CStringT* sText) => AfxMessageBox(GetStringText(sTitle) + ": " + GetStringText(sText), 64u, 0u);
 
     // ---- dialogs ----
 
@@ -448,7 +450,7 @@ internal unsafe partial class Module1
     private static bool TryParseNumber(void* text, out double value) => double.TryParse(GetStringText(text), NumberStyles.Float, CultureInfo.InvariantCulture, out value);
 
     /// <summary>The none-drop plan's limits must be numbers while they apply (the check box).</summary>
-    internal static int hrc(CNoneDropPlanDlg* dlg)
+    internal static int NoneDropPlanDlg_IsValid(CNoneDropPlanDlg* dlg)
     {
         if (*(int*)((nint)dlg + 468) == 0)
             return 1;
@@ -463,21 +465,21 @@ internal unsafe partial class Module1
 
     /// <summary>The dialog's values go into its plan (at 116): breach number, minimum and maximum
     /// temperature, and whether the drop stops at the limit.</summary>
-    internal static void hrd(CNoneDropPlanDlg* dlg)
+    internal static void NoneDropPlanDlg_StorePlan(CNoneDropPlanDlg* dlg)
     {
         CNoneDropPlan* plan = *(CNoneDropPlan**)((nint)dlg + 116);
         int breach = atoi(GetString((void*)((nint)dlg + 204)));
         TryParseNumber((byte*)dlg + 292, out double min);
         TryParseNumber((byte*)dlg + 380, out double max);
         float minTemp = (float)min, maxTemp = (float)max;
-        hql(plan, &breach);
-        hqn(plan, &minTemp);
-        hqp(plan, &maxTemp);
-        hqr(plan, (int*)((nint)dlg + 468));
+        NoneDropPlan_SetBreachNum(plan, &breach);
+        NoneDropPlan_SetMinTemp(plan, &minTemp);
+        NoneDropPlan_SetMaxTemp(plan, &maxTemp);
+        NoneDropPlan_SetStopDropAtLimit(plan, (int*)((nint)dlg + 468));
     }
 
     /// <summary>The entered depth (at 376) must be a number no deeper than the probe's maximum (288).</summary>
-    internal static int ikf(CTerminationProbeDepthDlg* dlg)
+    internal static int TerminationProbeDepthDlg_IsDepthValid(CTerminationProbeDepthDlg* dlg)
     {
         UpdateData((CWnd*)dlg, 1);
         if (TryParseNumber((byte*)dlg + 376, out double depth)
@@ -489,7 +491,7 @@ internal unsafe partial class Module1
     }
 
     /// <summary>The hardware choice moves into the controls.</summary>
-    internal static void igl(CSetupInstrumentationDlg* dlg, int choice) => UpdateData((CWnd*)dlg, 0);
+    internal static void SetupInstrumentationDlg_ShowHardwareChoice(CSetupInstrumentationDlg* dlg, int choice) => UpdateData((CWnd*)dlg, 0);
 
     internal static void ieq(CProbeTypeDlg* dlg) => UpdateData((CWnd*)dlg, 0);
 
@@ -505,40 +507,40 @@ internal unsafe partial class Module1
     /// <summary>A window's message map with no base map.</summary>
     private static AFX_MSGMAP* CachedMap(ref AFX_MSGMAP* map, params AFX_MSGMAP_ENTRY[] entries) => map != null ? map : (map = NewMessageMap(null, entries));
 
-    internal static AFX_MSGMAP* hgf() => GetBaseMessageMap();
+    internal static AFX_MSGMAP* CLinePlot_MessageMap() => GetBaseMessageMap();
 
-    internal static AFX_MSGMAP* hjh() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame),
+    internal static AFX_MSGMAP* MainFrame_MessageMap() => CachedMap(ref s_frameMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CMainFrame*, tagCREATESTRUCTA*, int>)&OnCreateMainFrame),
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CMainFrame*, void>)&OnTimerMainFrame));
 
-    internal static AFX_MSGMAP* hmi() => Map(ref s_ethernetMap, Command(1360u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx), Command(1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&hmx, 0x300u));
+    internal static AFX_MSGMAP* Mk21EthernetIpAddressSelectionDlg_MessageMap() => Map(ref s_ethernetMap, Command(1360u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton), Command(1361u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton), Command(1327u, (delegate*<CMk21EthernetIpAddressSelectionDlg*, void>)&Mk21EthernetIpAddressSelectionDlg_UpdateOkButton, EN_CHANGE));
 
-    internal static AFX_MSGMAP* hpw() => DialogMessageMap();
+    internal static AFX_MSGMAP* ModelessMsgDlg_MessageMap() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* hrq() => DialogMessageMap();
+    internal static AFX_MSGMAP* NotificationsDisplayDlg_MessageMap() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* idh() => Map(ref s_longitudeMap, Command(1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&ids),
-        Command(1070u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&idw, EN_MAXTEXT), Command(1071u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&idx, EN_CHANGE));
+    internal static AFX_MSGMAP* LongitudeDlg_MessageMap() => Map(ref s_longitudeMap, Command(1u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&LongitudeDlg_OnOK),
+        Command(1070u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&LongitudeDlg_OnMinutesMaxText, EN_MAXTEXT), Command(1071u, (delegate*<CPositionDropPlanLongitudeDlg*, void>)&LongitudeDlg_OnDirectionChange, EN_CHANGE));
 
-    internal static AFX_MSGMAP* iec() => GetBaseMessageMap();
+    internal static AFX_MSGMAP* PositionPlanListCtrl_MessageMap() => GetBaseMessageMap();
 
-    internal static AFX_MSGMAP* ifw() => Map(ref s_instrumentationMap, Command(1034u, (delegate*<CSetupInstrumentationDlg*, void>)&igz), Command(1035u, (delegate*<CSetupInstrumentationDlg*, void>)&iha),
-        Command(1036u, (delegate*<CSetupInstrumentationDlg*, void>)&igy), Command(1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
-        Command(1379u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1380u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1095u, (delegate*<CSetupInstrumentationDlg*, void>)&ihg, 0x300u));
+    internal static AFX_MSGMAP* SetupInstrumentationDlg_MessageMap() => Map(ref s_instrumentationMap, Command(1034u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice0), Command(1035u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice1),
+        Command(1036u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice2), Command(1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
+        Command(1379u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1380u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1095u, (delegate*<CSetupInstrumentationDlg*, void>)&ihg, EN_CHANGE));
 
-    internal static AFX_MSGMAP* ije() => Map(ref s_sioMap, Command(1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&iji, 0x300u));
+    internal static AFX_MSGMAP* SioAutoLauncherDiagnosticDlg_MessageMap() => Map(ref s_sioMap, Command(1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&SioAutoLauncherDiagnosticDlg_OnTextChange, EN_CHANGE));
 
-    internal static AFX_MSGMAP* ika() => Map(ref s_depthMap, Command(1u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikg), Command(1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&ikh, 0x200u));
+    internal static AFX_MSGMAP* TerminationProbeDepthDlg_MessageMap() => Map(ref s_depthMap, Command(1u, (delegate*<CTerminationProbeDepthDlg*, void>)&TerminationProbeDepthDlg_OnOK), Command(1050u, (delegate*<CTerminationProbeDepthDlg*, void>)&TerminationProbeDepthDlg_OnDepthKillFocus, 0x200u));
 
-    internal static AFX_MSGMAP* ilw() => Map(ref s_timePlanMap, Command(1170u, (delegate*<CTimeDropPlanDlg*, void>)&inh), Command(1187u, (delegate*<CTimeDropPlanDlg*, void>)&inc, 1u),
-        Notify(1233u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&ind), Notify(1234u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&ine),
-        Notify(1235u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&inf), Notify(1236u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&ing));
+    internal static AFX_MSGMAP* TimeDropPlanDlg_MessageMap() => Map(ref s_timePlanMap, Command(1170u, (delegate*<CTimeDropPlanDlg*, void>)&TimeDropPlanDlg_OnPlanCheck), Command(1187u, (delegate*<CTimeDropPlanDlg*, void>)&TimeDropPlanDlg_OnSelChange, 1u),
+        Notify(1233u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&TimeDropPlanDlg_OnTime1Change), Notify(1234u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&TimeDropPlanDlg_OnTime2Change),
+        Notify(1235u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&TimeDropPlanDlg_OnTime3Change), Notify(1236u, DTN_DATETIMECHANGE, (delegate*<CTimeDropPlanDlg*, tagNMHDR*, int*, void>)&TimeDropPlanDlg_OnTime4Change));
 
-    internal static AFX_MSGMAP* inp() => DialogMessageMap();
+    internal static AFX_MSGMAP* TransmissionSetupDlg_MessageMap() => DialogMessageMap();
 
-    internal static AFX_MSGMAP* jeu() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&jjf),
-        new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CXbtDataRecorderView*, void>)&jhc),
-        new AFX_MSGMAP_ENTRY(bjt, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CXbtDataRecorderView*, uint, int, int>)&jfn));
+    internal static AFX_MSGMAP* View_MessageMap() => CachedMap(ref s_viewMap, new AFX_MSGMAP_ENTRY(WM_CREATE, 0u, 0u, 0u, AfxSig_is, (IntPtr)(delegate*<CXbtDataRecorderView*, tagCREATESTRUCTA*, int>)&View_OnCreate),
+        new AFX_MSGMAP_ENTRY(WM_TIMER, 0u, 0u, 0u, AfxSig_vv, (IntPtr)(delegate*<CXbtDataRecorderView*, void>)&View_OnTimer),
+        new AFX_MSGMAP_ENTRY(PlotSelectionMessage, 0u, 0u, 0u, AfxSig_lwl, (IntPtr)(delegate*<CXbtDataRecorderView*, uint, int, int>)&View_OnRemoveProfile));
 
-    internal static AFX_MSGMAP* jwa() => Map(ref s_metaDataMap, Notify(1232u, DTN_DATETIMECHANGE, (delegate*<CXbtMetaDataDlg*, tagNMHDR*, int*, void>)&MetaDataDlg_OnDateChange),
+    internal static AFX_MSGMAP* MetaDataDlg_MessageMap() => Map(ref s_metaDataMap, Notify(1232u, DTN_DATETIMECHANGE, (delegate*<CXbtMetaDataDlg*, tagNMHDR*, int*, void>)&MetaDataDlg_OnDateChange),
         Notify(1025u, DTN_DATETIMECHANGE, (delegate*<CXbtMetaDataDlg*, tagNMHDR*, int*, void>)&MetaDataDlg_OnTimeChange));
 }

@@ -44,7 +44,7 @@ internal unsafe partial class Module1
         bool exists = File.Exists(path);
         CSQLiteDataProvider_SetDataBasePath(provider, path);
         if (!exists && schema != null)
-            ltw(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)));
+            CSQLiteDataProvider_ExecuteNonQuery(provider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, schema)));
         return provider;
     }
 
@@ -57,17 +57,17 @@ internal unsafe partial class Module1
     {
         Directory.CreateDirectory(folder);
         void** providers = (void**)((nint)app + 252);
-        providers[0] = OpenProvider((delegate*<CXbtDatabaseDataProvider*, CXbtDatabaseDataProvider*>)&lva, folder, "XbtDatabase.db", "XbtDatabase.sql");
-        providers[1] = OpenProvider((delegate*<CXbtAdminDataProvider*, CXbtAdminDataProvider*>)&luf, folder, "XbtAdmin.db", "XbtAdmin.sql");
+        providers[0] = OpenProvider((delegate*<CXbtDatabaseDataProvider*, CXbtDatabaseDataProvider*>)&CXbtDatabaseDataProvider_CXbtDatabaseDataProvider, folder, "XbtDatabase.db", "XbtDatabase.sql");
+        providers[1] = OpenProvider((delegate*<CXbtAdminDataProvider*, CXbtAdminDataProvider*>)&CXbtAdminDataProvider_CXbtAdminDataProvider, folder, "XbtAdmin.db", "XbtAdmin.sql");
         providers[2] = OpenProvider((delegate*<CBathymetryProvider*, CBathymetryProvider*>)&CBathymetryProvider_CBathymetryProvider, folder, "Bathymetry.db", "Bathymetry.sql");
         providers[3] = OpenProvider((delegate*<CCruiseReportProvider*, CCruiseReportProvider*>)&CCruiseReportProvider_CCruiseReportProvider, folder, "CruiseReport.db", "CruiseReport.sql");
         providers[4] = OpenProvider((delegate*<CClimatologyProvider*, CClimatologyProvider*>)&CClimatologyProvider_CClimatologyProvider, folder, "Climatology.db", "Climatology.sql");
         providers[5] = OpenProvider((delegate*<CBUFRTablesDataProvider*, CBUFRTablesDataProvider*>)&CBUFRTablesDataProvider_CBUFRTablesDataProvider, folder, "BUFRTables.db", null);
-        ((CAmverSeasApp*)app)->pTextMessageProvider = (CTextMessageProvider*)OpenProvider((delegate*<CTextMessageProvider*, CTextMessageProvider*>)&lub, folder, "TextMessages.db", null);
+        ((CAmverSeasApp*)app)->pTextMessageProvider = (CTextMessageProvider*)OpenProvider((delegate*<CTextMessageProvider*, CTextMessageProvider*>)&CTextMessageProvider_CTextMessageProvider, folder, "TextMessages.db", null);
         ((CAmverSeasApp*)app)->pAdminDataProvider = (CAdminDataProvider*)OpenProvider((delegate*<CAdminDataProvider*, CAdminDataProvider*>)&CAdminDataProvider_CAdminDataProvider, folder, "XbtAdmin.db", null);
-        CRuntimeClass* documentClass = NewRuntimeClass("CXbtDataRecorderDoc", sizeof(CXbtDataRecorderDoc), (delegate*<CObject*>)&iop, (delegate*<CRuntimeClass*>)&ioq);
-        CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", sizeof(CMainFrame), (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&hjd);
-        CRuntimeClass* viewClass = NewRuntimeClass("CXbtDataRecorderView", sizeof(CXbtDataRecorderView), (delegate*<CObject*>)&jep, (delegate*<CRuntimeClass*>)&jeq);
+        CRuntimeClass* documentClass = NewRuntimeClass("CXbtDataRecorderDoc", sizeof(CXbtDataRecorderDoc), (delegate*<CObject*>)&Doc_CreateObject, (delegate*<CRuntimeClass*>)&Doc_GetBaseClass);
+        CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", sizeof(CMainFrame), (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&MainFrame_GetBaseClass);
+        CRuntimeClass* viewClass = NewRuntimeClass("CXbtDataRecorderView", sizeof(CXbtDataRecorderView), (delegate*<CObject*>)&View_CreateObject, (delegate*<CRuntimeClass*>)&View_GetBaseClass);
         return OpenDocumentFile(documentClass, frameClass, viewClass, "XBT Data Recorder") != null ? 1 : 0;
     }
 
@@ -90,7 +90,7 @@ internal unsafe partial class Module1
     internal static CObject* CreateMainFrame()
     {
         var frame = (CMainFrame*)calloc(1u, (uint)sizeof(CMainFrame));
-        *(void***)frame = NewVtable(null, null, (delegate*<CMainFrame*, AFX_MSGMAP*>)&hjg);
+        *(void***)frame = NewVtable(null, null, (delegate*<CMainFrame*, AFX_MSGMAP*>)&MainFrame_GetMessageMap);
         return (CObject*)frame;
     }
 
@@ -98,17 +98,17 @@ internal unsafe partial class Module1
     /// and the frame's one-second timer.</summary>
     internal static int OnCreateMainFrame(CMainFrame* frame, tagCREATESTRUCTA* lpCreateStruct)
     {
-        CSeasStatusBar* bar = kgl((CSeasStatusBar*)((nint)frame + 232));
+        CSeasStatusBar* bar = StatusBar_CSeasStatusBar((CSeasStatusBar*)((nint)frame + 232));
         AttachNewWindow(bar, *(int*)((nint)frame + 32), 59393, "");
         OnTimerMainFrame(frame);
         SetTimer(*(int*)((nint)frame + 32), 1u, 1000u, null);
         return 0;
     }
 
-    /// <summary>CMainFrame::OnTimer: the status bar shows the current UTC time (hjo).</summary>
+    /// <summary>CMainFrame::OnTimer: the status bar shows the current UTC time (MainFrame_SetStatusBarTime).</summary>
     internal static void OnTimerMainFrame(CMainFrame* frame)
     {
         var now = new ATL.CTime { m_time = DateTimeOffset.UtcNow.ToUnixTimeSeconds() };
-        hjo(frame, &now);
+        MainFrame_SetStatusBarTime(frame, &now);
     }
 }

@@ -9,43 +9,44 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void View_ResetFields(CXbtDataRecorderView* view)
 	{
-		EmptyString((ATL.bm*)((long)view + 512));
-		EmptyString((ATL.bm*)((long)view + 600));
-		EmptyString((ATL.bm*)((long)view + 688));
-		EmptyString((ATL.bm*)((long)view + 776));
-		EmptyString((ATL.bm*)((long)view + 864));
-		EmptyString((ATL.bm*)((long)view + 952));
-		EmptyString((ATL.bm*)((long)view + 1040));
-		EmptyString((ATL.bm*)((long)view + 1216));
-		EmptyString((ATL.bm*)((long)view + 1128));
-		EmptyString((ATL.bm*)((long)view + 1304));
-		EmptyString((ATL.bm*)((long)view + 1392));
-		EmptyString((ATL.bm*)((long)view + 1484));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 512));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 600));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 688));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 776));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 864));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 952));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 1040));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 1216));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 1128));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 1304));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 1392));
+		EmptyString((ATL.CSimpleStringT*)((long)view + 1484));
 		*(int*)((long)view + 292) = -1;
 		UpdateData((CWnd*)view, 0);
 	}
 
 	/// <summary>
-	/// The option is stored before its address is passed to hhl, so hhl sees the new value 1. jkw
-	/// runs afterwards.
+	/// The zoom flag is stored before its address is passed to CLinePlot_SetZoomOn, so the plot sees
+	/// the new value 1. View_RepaintPlot runs afterwards.
 	/// </summary>
-	internal unsafe static void View_SetOptionOn(CXbtDataRecorderView* view)
+	internal unsafe static void View_ZoomOn(CXbtDataRecorderView* view)
 	{
-		int* option = (int*)((long)view + 296);
-		*option = 1;
-		hhl(*(CLinePlot**)((long)view + 260), option);
-		jkw(view);
+		int* zoomOn = (int*)((long)view + 296);
+		*zoomOn = 1;
+		CLinePlot_SetZoomOn(*(CLinePlot**)((long)view + 260), zoomOn);
+		View_RepaintPlot(view);
 	}
 
 	/// <summary>
-	/// As with the setter above, the value 0 is written first so hhl reads it through the pointer.
+	/// As with the setter above, the value 0 is written first so CLinePlot_SetZoomOn reads it through
+	/// the pointer.
 	/// </summary>
-	internal unsafe static void View_SetOptionOff(CXbtDataRecorderView* view)
+	internal unsafe static void View_ZoomOff(CXbtDataRecorderView* view)
 	{
-		int* option = (int*)((long)view + 296);
-		*option = 0;
-		hhl(*(CLinePlot**)((long)view + 260), option);
-		jkw(view);
+		int* zoomOn = (int*)((long)view + 296);
+		*zoomOn = 0;
+		CLinePlot_SetZoomOn(*(CLinePlot**)((long)view + 260), zoomOn);
+		View_RepaintPlot(view);
 	}
 
 	internal unsafe static void View_SetDoRedrop(CXbtDataRecorderView* view, int* bDoRedrop)
@@ -53,19 +54,19 @@ internal partial class Module1
 		*(int*)((long)view + 404) = *bDoRedrop;
 	}
 
-	internal unsafe static void View_RepaintFirst(CXbtDataRecorderView* view)
+	internal unsafe static void View_ReadControlsFirst(CXbtDataRecorderView* view)
 	{
 		UpdateData((CWnd*)view, 1);
 	}
 
-	internal unsafe static void View_RepaintSecond(CXbtDataRecorderView* view)
+	internal unsafe static void View_ReadControlsSecond(CXbtDataRecorderView* view)
 	{
 		UpdateData((CWnd*)view, 1);
 	}
 
-	internal unsafe static void View_CallHandler(CXbtDataRecorderView* view)
+	internal unsafe static void View_OnRedrawPlot(CXbtDataRecorderView* view)
 	{
-		jhn(view);
+		View_RedrawPlot(view);
 	}
 
 	internal unsafe static void View_ClearFlagAt196(CXbtDataRecorderView* view)
@@ -113,9 +114,9 @@ internal partial class Module1
 		*(int*)((long)view + 180) = 0;
 	}
 
-	internal unsafe static void View_CloseResource(CXbtDataRecorderView* view)
+	internal unsafe static void View_CloseDocument(CXbtDataRecorderView* view)
 	{
-		ixp(*(CXbtDataRecorderDoc**)((long)view + 84));
+		Doc_OnCloseDocument(*(CXbtDataRecorderDoc**)((long)view + 84));
 	}
 
 	internal unsafe static int View_GetState(CXbtDataRecorderView* view)
@@ -124,10 +125,10 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// This removes the last 12-byte CProfile: it runs iev on it, then moves the end pointer back
+	/// This removes the last 12-byte CProfile: it runs Profile_Destroy on it, then moves the end pointer back
 	/// by 12 bytes. An empty vector is left untouched.
 	/// </summary>
-	internal unsafe static void VectorPopBack(std.co* vector)
+	internal unsafe static void VectorPopBack(std.ProfileVector* vector)
 	{
 		int last = *(int*)((long)vector + 16);
 		// Offset 12 holds the first element and offset 16 the end. Their difference divided by 12
@@ -141,7 +142,7 @@ internal partial class Module1
 			{
 				do
 				{
-					iev(item);
+					Profile_Destroy(item);
 					item = (CProfile*)((long)item + 12);
 				}
 				while (item != end);
@@ -154,7 +155,7 @@ internal partial class Module1
 	/// Each iterator holds two words: the owning container, then the element pointer. They are
 	/// written in that order after the first word is zeroed.
 	/// </summary>
-	internal unsafe static std.kd* VectorEnd(std.jz* vector, std.kd* iterator)
+	internal unsafe static std.FloatPointConstIterator* VectorEnd(std.FloatPointVector* vector, std.FloatPointConstIterator* iterator)
 	{
 		t_FLOATPOINT* last = (t_FLOATPOINT*)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -174,7 +175,7 @@ internal partial class Module1
 	/// invalid-parameter handler runs. Only the element pointers are then compared.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool IteratorNotEqual(std.ke* left, std.ke* _Right)
+	internal unsafe static bool IteratorNotEqual(std.FloatPointIterator* left, std.FloatPointIterator* _Right)
 	{
 		uint container = (uint)*(int*)left;
 		if (container == 0 || (int)container != *(int*)_Right)
@@ -213,7 +214,7 @@ internal partial class Module1
 		delete(*(int*)owner);
 	}
 
-	internal unsafe static std.me* VectorBegin(std.mf* vector, std.me* iterator)
+	internal unsafe static std.CodeTableVectorIterator* VectorBegin(std.CodeTableVector* vector, std.CodeTableVectorIterator* iterator)
 	{
 		CodeTable* first = (CodeTable*)*(int*)((long)vector + 12);
 		*(int*)iterator = 0;
@@ -226,7 +227,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static std.me* VectorEnd(std.mf* vector, std.me* iterator)
+	internal unsafe static std.CodeTableVectorIterator* VectorEnd(std.CodeTableVector* vector, std.CodeTableVectorIterator* iterator)
 	{
 		CodeTable* last = (CodeTable*)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -239,7 +240,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static std.oc* VectorBegin(std.of* vector, std.oc* iterator)
+	internal unsafe static std.FM94ElemVectorIterator* VectorBegin(std.FM94ElemVector* vector, std.FM94ElemVectorIterator* iterator)
 	{
 		FM94Elem** first = (FM94Elem**)*(int*)((long)vector + 12);
 		*(int*)iterator = 0;
@@ -252,7 +253,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static std.oc* VectorEnd(std.of* vector, std.oc* iterator)
+	internal unsafe static std.FM94ElemVectorIterator* VectorEnd(std.FM94ElemVector* vector, std.FM94ElemVectorIterator* iterator)
 	{
 		FM94Elem** last = (FM94Elem**)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -269,7 +270,7 @@ internal partial class Module1
 	/// The elements are 4-byte pointers, so the count is the byte span shifted right by 2. For
 	/// example, 40 bytes gives 10.
 	/// </summary>
-	internal unsafe static uint VectorSize(std.of* vector)
+	internal unsafe static uint VectorSize(std.FM94ElemVector* vector)
 	{
 		return (uint)(*(int*)((long)vector + 16) - *(int*)((long)vector + 12) >> 2);
 	}
@@ -279,7 +280,7 @@ internal partial class Module1
 	/// valid empty vector and returns false.
 	/// </summary>
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool VectorAllocate(std.of* vector, uint _Capacity)
+	internal unsafe static bool VectorAllocate(std.FM94ElemVector* vector, uint _Capacity)
 	{
 		*(int*)((long)vector + 12) = 0;
 		*(int*)((long)vector + 16) = 0;
@@ -294,7 +295,7 @@ internal partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		FM94Elem** storage = jsc((std.oi*)((long)vector + 8), _Capacity);
+		FM94Elem** storage = AllocatorAllocate((std.FM94ElemAllocator*)((long)vector + 8), _Capacity);
 		*(int*)((long)vector + 12) = (int)storage;
 		*(int*)((long)vector + 16) = (int)storage;
 		*(int*)((long)vector + 20) = (int)((int)_Capacity * 4 + (long)storage);
@@ -305,7 +306,7 @@ internal partial class Module1
 	/// This frees the storage block without calling anything per element, then zeroes first, end
 	/// and capacity end.
 	/// </summary>
-	internal unsafe static void VectorRelease(std.of* vector)
+	internal unsafe static void VectorRelease(std.FM94ElemVector* vector)
 	{
 		uint storage = (uint)*(int*)((long)vector + 12);
 		if (storage != 0)
@@ -317,7 +318,7 @@ internal partial class Module1
 		*(int*)((long)vector + 20) = 0;
 	}
 
-	internal unsafe static std.od* VectorBegin(std.og* vector, std.od* iterator)
+	internal unsafe static std.FXY22042SVectorIterator* VectorBegin(std.FXY22042SVector* vector, std.FXY22042SVectorIterator* iterator)
 	{
 		FXY22042S* first = (FXY22042S*)*(int*)((long)vector + 12);
 		*(int*)iterator = 0;
@@ -330,7 +331,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static std.od* VectorEnd(std.og* vector, std.od* iterator)
+	internal unsafe static std.FXY22042SVectorIterator* VectorEnd(std.FXY22042SVector* vector, std.FXY22042SVectorIterator* iterator)
 	{
 		FXY22042S* last = (FXY22042S*)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -346,13 +347,13 @@ internal partial class Module1
 	/// <summary>
 	/// The elements are 248 bytes each. For example, a 2480-byte span is 10 elements.
 	/// </summary>
-	internal unsafe static uint VectorSize(std.og* vector)
+	internal unsafe static uint VectorSize(std.FXY22042SVector* vector)
 	{
 		return (uint)((*(int*)((long)vector + 16) - *(int*)((long)vector + 12)) / 248);
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool VectorAllocate(std.og* vector, uint _Capacity)
+	internal unsafe static bool VectorAllocate(std.FXY22042SVector* vector, uint _Capacity)
 	{
 		*(int*)((long)vector + 12) = 0;
 		*(int*)((long)vector + 16) = 0;
@@ -366,7 +367,7 @@ internal partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		FXY22042S* storage = jsg((std.ok*)((long)vector + 8), _Capacity);
+		FXY22042S* storage = AllocatorAllocate((std.FXY22042SAllocator*)((long)vector + 8), _Capacity);
 		*(int*)((long)vector + 12) = (int)storage;
 		*(int*)((long)vector + 16) = (int)storage;
 		*(int*)((long)vector + 20) = (int)((int)_Capacity * 248 + (long)storage);
@@ -374,10 +375,10 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// Each 248-byte element is destroyed with kkm before the block is freed. All three pointers
+	/// Each 248-byte element is destroyed with FM94Elem_Destroy before the block is freed. All three pointers
 	/// are zeroed even when no storage was held, so releasing twice does nothing the second time.
 	/// </summary>
-	internal unsafe static void VectorRelease(std.og* vector)
+	internal unsafe static void VectorRelease(std.FXY22042SVector* vector)
 	{
 		uint storage = (uint)*(int*)((long)vector + 12);
 		if (storage != 0)
@@ -388,7 +389,7 @@ internal partial class Module1
 			{
 				do
 				{
-					kkm((FM94Elem*)item);
+					FM94Elem_Destroy((FM94Elem*)item);
 					item = (FXY22042S*)((long)item + 248);
 				}
 				while (item != last);
@@ -400,7 +401,7 @@ internal partial class Module1
 		*(int*)((long)vector + 20) = 0;
 	}
 
-	internal unsafe static std.oe* VectorBegin(std.oh* vector, std.oe* iterator)
+	internal unsafe static std.DepTempVectorIterator* VectorBegin(std.DepTempVector* vector, std.DepTempVectorIterator* iterator)
 	{
 		DepTemp* first = (DepTemp*)*(int*)((long)vector + 12);
 		*(int*)iterator = 0;
@@ -413,7 +414,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static std.oe* VectorEnd(std.oh* vector, std.oe* iterator)
+	internal unsafe static std.DepTempVectorIterator* VectorEnd(std.DepTempVector* vector, std.DepTempVectorIterator* iterator)
 	{
 		DepTemp* last = (DepTemp*)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -427,7 +428,7 @@ internal partial class Module1
 	}
 
 	[return: MarshalAs(UnmanagedType.U1)]
-	internal unsafe static bool VectorAllocate(std.oh* vector, uint _Capacity)
+	internal unsafe static bool VectorAllocate(std.DepTempVector* vector, uint _Capacity)
 	{
 		*(int*)((long)vector + 12) = 0;
 		*(int*)((long)vector + 16) = 0;
@@ -441,7 +442,7 @@ internal partial class Module1
 		{
 			ThrowVectorTooLong();
 		}
-		DepTemp* storage = jsj((std.om*)((long)vector + 8), _Capacity);
+		DepTemp* storage = AllocatorAllocate((std.DepTempAllocator*)((long)vector + 8), _Capacity);
 		*(int*)((long)vector + 12) = (int)storage;
 		*(int*)((long)vector + 16) = (int)storage;
 		*(int*)((long)vector + 20) = (int)((int)_Capacity * 8 + (long)storage);
@@ -452,7 +453,7 @@ internal partial class Module1
 	/// This frees the storage block without calling anything per element, then zeroes first, end
 	/// and capacity end.
 	/// </summary>
-	internal unsafe static void VectorRelease(std.oh* vector)
+	internal unsafe static void VectorRelease(std.DepTempVector* vector)
 	{
 		uint storage = (uint)*(int*)((long)vector + 12);
 		if (storage != 0)
@@ -464,7 +465,7 @@ internal partial class Module1
 		*(int*)((long)vector + 20) = 0;
 	}
 
-	internal unsafe static std.my* VectorBegin(std.nd* vector, std.my* iterator)
+	internal unsafe static std.FloatVectorIterator* VectorBegin(std.FloatVector* vector, std.FloatVectorIterator* iterator)
 	{
 		float* first = (float*)*(int*)((long)vector + 12);
 		*(int*)iterator = 0;
@@ -477,7 +478,7 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static std.my* VectorEnd(std.nd* vector, std.my* iterator)
+	internal unsafe static std.FloatVectorIterator* VectorEnd(std.FloatVector* vector, std.FloatVectorIterator* iterator)
 	{
 		float* last = (float*)*(int*)((long)vector + 16);
 		*(int*)iterator = 0;
@@ -490,56 +491,56 @@ internal partial class Module1
 		return iterator;
 	}
 
-	internal unsafe static void AllocatorDeallocate(std.oi* allocator, FM94Elem** _Ptr, uint count)
+	internal unsafe static void AllocatorDeallocate(std.FM94ElemAllocator* allocator, FM94Elem** _Ptr, uint count)
 	{
 		delete((void*)_Ptr);
 	}
 
 	/// <summary>
-	/// This runs kkm on every 248-byte element in [_First, _Last) but frees no memory. An empty
+	/// This runs FM94Elem_Destroy on every 248-byte element in [_First, _Last) but frees no memory. An empty
 	/// range does nothing.
 	/// </summary>
-	internal unsafe static void VectorDestroyRange(std.og* vector, FXY22042S* _First, FXY22042S* _Last)
+	internal unsafe static void VectorDestroyRange(std.FXY22042SVector* vector, FXY22042S* _First, FXY22042S* _Last)
 	{
 		FXY22042S* item = _First;
 		if (_First != _Last)
 		{
 			do
 			{
-				kkm((FM94Elem*)item);
+				FM94Elem_Destroy((FM94Elem*)item);
 				item = (FXY22042S*)((long)item + 248);
 			}
 			while (item != _Last);
 		}
 	}
 
-	internal unsafe static void AllocatorDeallocate(std.ok* allocator, FXY22042S* _Ptr, uint count)
+	internal unsafe static void AllocatorDeallocate(std.FXY22042SAllocator* allocator, FXY22042S* _Ptr, uint count)
 	{
 		delete((void*)_Ptr);
 	}
 
-	internal unsafe static void AllocatorDeallocate(std.om* allocator, DepTemp* _Ptr, uint count)
+	internal unsafe static void AllocatorDeallocate(std.DepTempAllocator* allocator, DepTemp* _Ptr, uint count)
 	{
 		delete((void*)_Ptr);
 	}
 
-	internal unsafe static void AllocatorDeallocate(std.op* allocator, t_FLOATPOINT* _Ptr, uint count)
+	internal unsafe static void AllocatorDeallocate(std.FloatPointAllocator* allocator, t_FLOATPOINT* _Ptr, uint count)
 	{
 		delete((void*)_Ptr);
 	}
 
-	internal unsafe static void AllocatorDeallocate(std.os* allocator, t_PROFILEPOINT* _Ptr, uint count)
+	internal unsafe static void AllocatorDeallocate(std.ProfilePointAllocator* allocator, t_PROFILEPOINT* _Ptr, uint count)
 	{
 		delete((void*)_Ptr);
 	}
 
 	/// <summary>
-	/// The forward_iterator_tag only selects the insertion path inside jtf. It carries no data.
+	/// The forward_iterator_tag only selects the insertion path inside VectorInsertForward. It carries no data.
 	/// </summary>
-	internal unsafe static void VectorInsertRange(std.jz* vector, std.ke _Where, std.kd _First, std.kd _Last)
+	internal unsafe static void VectorInsertRange(std.FloatPointVector* vector, std.FloatPointIterator _Where, std.FloatPointConstIterator _First, std.FloatPointConstIterator _Last)
 	{
 		std.forward_iterator_tag forward_iterator_tag = default(std.forward_iterator_tag);
-		jtf(vector, _Where, _First, _Last, forward_iterator_tag);
+		VectorInsertForward(vector, _Where, _First, _Last, forward_iterator_tag);
 	}
 
 	/// <summary>
@@ -561,7 +562,7 @@ internal partial class Module1
 			do
 			{
 				source = (CProfile*)((long)source - 12);
-				ifa((CProfile*)(offset + (long)source), source);
+				Profile_Assign((CProfile*)(offset + (long)source), source);
 			}
 			while (source != _First);
 		}
@@ -572,7 +573,7 @@ internal partial class Module1
 	/// The profile is constructed in place at _Ptr from _Val. A null _Ptr skips construction but
 	/// still counts as success, so nothing is freed.
 	/// </summary>
-	internal unsafe static void ConstructProfile(std.nn* allocator, CProfile* _Ptr, CProfile* _Val)
+	internal unsafe static void ConstructProfile(std.ProfileAllocator* allocator, CProfile* _Ptr, CProfile* _Val)
 	{
 		CProfile* target = _Ptr;
 		void* memory = _Ptr;
@@ -581,13 +582,13 @@ internal partial class Module1
 		{
 			if (_Ptr != null)
 			{
-				iet(_Ptr, _Val);
+				Profile_CProfile(_Ptr, _Val);
 			}
 			constructed = true;
 		}
 		finally
 		{
-			// The memory is released only when iet throws. A normal return leaves ownership with
+			// The memory is released only when Profile_CProfile throws. A normal return leaves ownership with
 			// the container.
 			if (!constructed)
 			{
@@ -603,20 +604,20 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void Drop_Reset(CXbtDrop* drop)
 	{
-		EmptyString((ATL.bm*)((long)drop + 12));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 12));
 		*(int*)((long)drop + 16) = 0;
-		EmptyString((ATL.bm*)((long)drop + 20));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 20));
 		*(int*)((long)drop + 24) = 0;
 		*(int*)((long)drop + 28) = 0;
 		*(int*)((long)drop + 32) = 0;
-		EmptyString((ATL.bm*)((long)drop + 36));
-		EmptyString((ATL.bm*)((long)drop + 40));
-		EmptyString((ATL.bm*)((long)drop + 44));
-		EmptyString((ATL.bm*)((long)drop + 48));
-		EmptyString((ATL.bm*)((long)drop + 52));
-		EmptyString((ATL.bm*)((long)drop + 56));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 36));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 40));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 44));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 48));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 52));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 56));
 		*(float*)((long)drop + 60) = 0f;
-		EmptyString((ATL.bm*)((long)drop + 64));
+		EmptyString((ATL.CSimpleStringT*)((long)drop + 64));
 		*(int*)((long)drop + 68) = 0;
 		*(float*)((long)drop + 72) = 0f;
 		*(int*)((long)drop + 76) = 0;
@@ -642,29 +643,29 @@ internal partial class Module1
 		*(int*)((long)drop + 32) = *iTubeNo;
 	}
 
-	internal unsafe static void Drop_SetDate(CXbtDrop* drop, ATL.bh* sDate)
+	internal unsafe static void Drop_SetDate(CXbtDrop* drop, ATL.CStringT* sDate)
 	{
-		CopyStringHandle((ATL.bh*)((long)drop + 36), sDate);
+		CopyStringHandle((ATL.CStringT*)((long)drop + 36), sDate);
 	}
 
-	internal unsafe static void Drop_SetTime(CXbtDrop* drop, ATL.bh* sTime)
+	internal unsafe static void Drop_SetTime(CXbtDrop* drop, ATL.CStringT* sTime)
 	{
-		CopyStringHandle((ATL.bh*)((long)drop + 40), sTime);
+		CopyStringHandle((ATL.CStringT*)((long)drop + 40), sTime);
 	}
 
-	internal unsafe static void Drop_SetLatitude(CXbtDrop* drop, ATL.bh* sLatitude)
+	internal unsafe static void Drop_SetLatitude(CXbtDrop* drop, ATL.CStringT* sLatitude)
 	{
-		CopyStringHandle((ATL.bh*)((long)drop + 44), sLatitude);
+		CopyStringHandle((ATL.CStringT*)((long)drop + 44), sLatitude);
 	}
 
-	internal unsafe static void Drop_SetLongitude(CXbtDrop* drop, ATL.bh* sLongitude)
+	internal unsafe static void Drop_SetLongitude(CXbtDrop* drop, ATL.CStringT* sLongitude)
 	{
-		CopyStringHandle((ATL.bh*)((long)drop + 48), sLongitude);
+		CopyStringHandle((ATL.CStringT*)((long)drop + 48), sLongitude);
 	}
 
-	internal unsafe static void Drop_SetEdited(CXbtDrop* drop, ATL.bh* sEdited)
+	internal unsafe static void Drop_SetEdited(CXbtDrop* drop, ATL.CStringT* sEdited)
 	{
-		CopyStringHandle((ATL.bh*)((long)drop + 52), sEdited);
+		CopyStringHandle((ATL.CStringT*)((long)drop + 52), sEdited);
 	}
 
 	/// <summary>
@@ -681,9 +682,9 @@ internal partial class Module1
 		*(float*)((long)drop + 60) = *f700m;
 	}
 
-	internal unsafe static void Drop_SetCheckProf(CXbtDrop* drop, ATL.bh* sCheckProf)
+	internal unsafe static void Drop_SetCheckProf(CXbtDrop* drop, ATL.CStringT* sCheckProf)
 	{
-		CopyStringHandle((ATL.bh*)((long)drop + 64), sCheckProf);
+		CopyStringHandle((ATL.CStringT*)((long)drop + 64), sCheckProf);
 	}
 
 	internal unsafe static int Drop_GetNavNo(CXbtDrop* drop)
@@ -764,14 +765,14 @@ internal partial class Module1
 		*(int*)((long)tube + 16) = *iPinNumber;
 	}
 
-	internal unsafe static void Tube_SetProbeSerialNumber(CXbtLauncherTube* tube, ATL.bh* sProbeSerialNumber)
+	internal unsafe static void Tube_SetProbeSerialNumber(CXbtLauncherTube* tube, ATL.CStringT* sProbeSerialNumber)
 	{
-		CopyStringHandle((ATL.bh*)((long)tube + 24), sProbeSerialNumber);
+		CopyStringHandle((ATL.CStringT*)((long)tube + 24), sProbeSerialNumber);
 	}
 
-	internal unsafe static void Tube_SetProbeManufactureDate(CXbtLauncherTube* tube, ATL.bh* sProbeManufactureDate)
+	internal unsafe static void Tube_SetProbeManufactureDate(CXbtLauncherTube* tube, ATL.CStringT* sProbeManufactureDate)
 	{
-		CopyStringHandle((ATL.bh*)((long)tube + 28), sProbeManufactureDate);
+		CopyStringHandle((ATL.CStringT*)((long)tube + 28), sProbeManufactureDate);
 	}
 
 	internal unsafe static int Tube_GetProbeType(CXbtLauncherTube* tube)
@@ -837,57 +838,57 @@ internal partial class Module1
 		DDX_Control(pDX, 1025, (CWnd*)((long)dialog + 316));
 		DDX_Control(pDX, 1066, (CWnd*)((long)dialog + 416));
 		CXbtMetaDataDlg* latDegrees = (CXbtMetaDataDlg*)((long)dialog + 500);
-		DDX_Text(pDX, 1066, (ATL.bh*)latDegrees);
-		DDV_MaxChars(pDX, (ATL.bh*)latDegrees, 2);
+		DDX_Text(pDX, 1066, (ATL.CStringT*)latDegrees);
+		DDV_MaxChars(pDX, (ATL.CStringT*)latDegrees, 2);
 		DDX_Control(pDX, 1067, (CWnd*)((long)dialog + 504));
 		CXbtMetaDataDlg* latMinutes = (CXbtMetaDataDlg*)((long)dialog + 588);
-		DDX_Text(pDX, 1067, (ATL.bh*)latMinutes);
-		DDV_MaxChars(pDX, (ATL.bh*)latMinutes, 5);
+		DDX_Text(pDX, 1067, (ATL.CStringT*)latMinutes);
+		DDV_MaxChars(pDX, (ATL.CStringT*)latMinutes, 5);
 		DDX_Control(pDX, 1068, (CWnd*)((long)dialog + 592));
-		DDX_Text(pDX, 1068, (ATL.bh*)((long)dialog + 676));
+		DDX_Text(pDX, 1068, (ATL.CStringT*)((long)dialog + 676));
 		DDX_Control(pDX, 1069, (CWnd*)((long)dialog + 680));
 		CXbtMetaDataDlg* lonDegrees = (CXbtMetaDataDlg*)((long)dialog + 764);
-		DDX_Text(pDX, 1069, (ATL.bh*)lonDegrees);
-		DDV_MaxChars(pDX, (ATL.bh*)lonDegrees, 3);
+		DDX_Text(pDX, 1069, (ATL.CStringT*)lonDegrees);
+		DDV_MaxChars(pDX, (ATL.CStringT*)lonDegrees, 3);
 		DDX_Control(pDX, 1070, (CWnd*)((long)dialog + 768));
 		CXbtMetaDataDlg* lonMinutes = (CXbtMetaDataDlg*)((long)dialog + 852);
-		DDX_Text(pDX, 1070, (ATL.bh*)lonMinutes);
-		DDV_MaxChars(pDX, (ATL.bh*)lonMinutes, 5);
+		DDX_Text(pDX, 1070, (ATL.CStringT*)lonMinutes);
+		DDV_MaxChars(pDX, (ATL.CStringT*)lonMinutes, 5);
 		DDX_Control(pDX, 1071, (CWnd*)((long)dialog + 856));
-		DDX_Text(pDX, 1071, (ATL.bh*)((long)dialog + 940));
+		DDX_Text(pDX, 1071, (ATL.CStringT*)((long)dialog + 940));
 		DDX_Control(pDX, 1073, (CWnd*)((long)dialog + 944));
 		CXbtMetaDataDlg* serialNumber = (CXbtMetaDataDlg*)((long)dialog + 1028);
-		DDX_Text(pDX, 1073, (ATL.bh*)serialNumber);
-		DDV_MaxChars(pDX, (ATL.bh*)serialNumber, 7);
+		DDX_Text(pDX, 1073, (ATL.CStringT*)serialNumber);
+		DDV_MaxChars(pDX, (ATL.CStringT*)serialNumber, 7);
 		DDX_Control(pDX, 1074, (CWnd*)((long)dialog + 1032));
 		DDX_Control(pDX, 1063, (CWnd*)((long)dialog + 128));
 		// The check box shares offset 212 with MetaDataDlg_SetManualEntry, so a value set
 		// beforehand appears as the box's initial state.
 		DDX_Check(pDX, 1063, (int*)((long)dialog + 212));
 		DDX_Control(pDX, 1080, (CWnd*)((long)dialog + 1132));
-		DDX_Text(pDX, 1080, (ATL.bh*)((long)dialog + 1216));
+		DDX_Text(pDX, 1080, (ATL.CStringT*)((long)dialog + 1216));
 		DDX_Control(pDX, 1081, (CWnd*)((long)dialog + 1220));
-		DDX_Text(pDX, 1081, (ATL.bh*)((long)dialog + 1304));
+		DDX_Text(pDX, 1081, (ATL.CStringT*)((long)dialog + 1304));
 		DDX_Control(pDX, 1083, (CWnd*)((long)dialog + 1308));
-		DDX_Text(pDX, 1083, (ATL.bh*)((long)dialog + 1392));
+		DDX_Text(pDX, 1083, (ATL.CStringT*)((long)dialog + 1392));
 		DDX_Control(pDX, 1086, (CWnd*)((long)dialog + 1396));
-		DDX_Text(pDX, 1086, (ATL.bh*)((long)dialog + 1480));
+		DDX_Text(pDX, 1086, (ATL.CStringT*)((long)dialog + 1480));
 		DDX_Control(pDX, 1089, (CWnd*)((long)dialog + 1484));
-		DDX_Text(pDX, 1089, (ATL.bh*)((long)dialog + 1568));
+		DDX_Text(pDX, 1089, (ATL.CStringT*)((long)dialog + 1568));
 		DDX_Control(pDX, 1091, (CWnd*)((long)dialog + 1572));
-		DDX_Text(pDX, 1091, (ATL.bh*)((long)dialog + 1656));
+		DDX_Text(pDX, 1091, (ATL.CStringT*)((long)dialog + 1656));
 		DDX_Control(pDX, 1093, (CWnd*)((long)dialog + 1660));
-		DDX_Text(pDX, 1093, (ATL.bh*)((long)dialog + 1744));
+		DDX_Text(pDX, 1093, (ATL.CStringT*)((long)dialog + 1744));
 		DDX_Control(pDX, 1094, (CWnd*)((long)dialog + 1748));
-		DDX_Text(pDX, 1094, (ATL.bh*)((long)dialog + 1832));
+		DDX_Text(pDX, 1094, (ATL.CStringT*)((long)dialog + 1832));
 		DDX_Control(pDX, 1072, (CWnd*)((long)dialog + 1836));
 		DDX_Control(pDX, 1204, (CWnd*)((long)dialog + 1924));
-		DDX_Text(pDX, 1204, (ATL.bh*)((long)dialog + 2008));
+		DDX_Text(pDX, 1204, (ATL.CStringT*)((long)dialog + 2008));
 	}
 
 	internal unsafe static AFX_MSGMAP* MetaDataDlg_GetMessageMap(CXbtMetaDataDlg* dialog)
 	{
-		return jwa();
+		return MetaDataDlg_MessageMap();
 	}
 
 	internal unsafe static void MetaDataDlg_SetEditingExistingProfile(CXbtMetaDataDlg* dialog, int* bEditingExistingProfile)
@@ -905,79 +906,79 @@ internal partial class Module1
 		*(int*)((long)dialog + 212) = *bManualEntry;
 	}
 
-	internal unsafe static void MetaDataDlg_SetLatDD(CXbtMetaDataDlg* dialog, ATL.bh* sLatDD)
+	internal unsafe static void MetaDataDlg_SetLatDD(CXbtMetaDataDlg* dialog, ATL.CStringT* sLatDD)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 500), sLatDD);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 500), sLatDD);
 	}
 
-	internal unsafe static void MetaDataDlg_SetLatMMMM(CXbtMetaDataDlg* dialog, ATL.bh* sLatMMMM)
+	internal unsafe static void MetaDataDlg_SetLatMMMM(CXbtMetaDataDlg* dialog, ATL.CStringT* sLatMMMM)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 588), sLatMMMM);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 588), sLatMMMM);
 	}
 
-	internal unsafe static void MetaDataDlg_SetLatDir(CXbtMetaDataDlg* dialog, ATL.bh* sLatDir)
+	internal unsafe static void MetaDataDlg_SetLatDir(CXbtMetaDataDlg* dialog, ATL.CStringT* sLatDir)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 676), sLatDir);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 676), sLatDir);
 	}
 
-	internal unsafe static void MetaDataDlg_SetLonDDD(CXbtMetaDataDlg* dialog, ATL.bh* sLonDDD)
+	internal unsafe static void MetaDataDlg_SetLonDDD(CXbtMetaDataDlg* dialog, ATL.CStringT* sLonDDD)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 764), sLonDDD);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 764), sLonDDD);
 	}
 
-	internal unsafe static void MetaDataDlg_SetLonMMMM(CXbtMetaDataDlg* dialog, ATL.bh* sLonMMMM)
+	internal unsafe static void MetaDataDlg_SetLonMMMM(CXbtMetaDataDlg* dialog, ATL.CStringT* sLonMMMM)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 852), sLonMMMM);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 852), sLonMMMM);
 	}
 
-	internal unsafe static void MetaDataDlg_SetLonDir(CXbtMetaDataDlg* dialog, ATL.bh* sLonDir)
+	internal unsafe static void MetaDataDlg_SetLonDir(CXbtMetaDataDlg* dialog, ATL.CStringT* sLonDir)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 940), sLonDir);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 940), sLonDir);
 	}
 
-	internal unsafe static void MetaDataDlg_SetShipSpeed(CXbtMetaDataDlg* dialog, ATL.bh* sShipSpeed)
+	internal unsafe static void MetaDataDlg_SetShipSpeed(CXbtMetaDataDlg* dialog, ATL.CStringT* sShipSpeed)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1392), sShipSpeed);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1392), sShipSpeed);
 	}
 
-	internal unsafe static void MetaDataDlg_SetShipDirection(CXbtMetaDataDlg* dialog, ATL.bh* sShipDirection)
+	internal unsafe static void MetaDataDlg_SetShipDirection(CXbtMetaDataDlg* dialog, ATL.CStringT* sShipDirection)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1480), sShipDirection);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1480), sShipDirection);
 	}
 
-	internal unsafe static void MetaDataDlg_SetProbeSerialNumber(CXbtMetaDataDlg* dialog, ATL.bh* sProbeSerialNumber)
+	internal unsafe static void MetaDataDlg_SetProbeSerialNumber(CXbtMetaDataDlg* dialog, ATL.CStringT* sProbeSerialNumber)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1028), sProbeSerialNumber);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1028), sProbeSerialNumber);
 	}
 
-	internal unsafe static void MetaDataDlg_SetProbeManufactureDate(CXbtMetaDataDlg* dialog, ATL.bh* sProbeManufactureDate)
+	internal unsafe static void MetaDataDlg_SetProbeManufactureDate(CXbtMetaDataDlg* dialog, ATL.CStringT* sProbeManufactureDate)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 2120), sProbeManufactureDate);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 2120), sProbeManufactureDate);
 	}
 
-	internal unsafe static void MetaDataDlg_SetTotalWaterDepth(CXbtMetaDataDlg* dialog, ATL.bh* sTotalWaterDepth)
+	internal unsafe static void MetaDataDlg_SetTotalWaterDepth(CXbtMetaDataDlg* dialog, ATL.CStringT* sTotalWaterDepth)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1216), sTotalWaterDepth);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1216), sTotalWaterDepth);
 	}
 
-	internal unsafe static void MetaDataDlg_SetCurrentSpeed(CXbtMetaDataDlg* dialog, ATL.bh* sCurrentSpeed)
+	internal unsafe static void MetaDataDlg_SetCurrentSpeed(CXbtMetaDataDlg* dialog, ATL.CStringT* sCurrentSpeed)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1744), sCurrentSpeed);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1744), sCurrentSpeed);
 	}
 
-	internal unsafe static void MetaDataDlg_SetCurrentDirection(CXbtMetaDataDlg* dialog, ATL.bh* sCurrentDirection)
+	internal unsafe static void MetaDataDlg_SetCurrentDirection(CXbtMetaDataDlg* dialog, ATL.CStringT* sCurrentDirection)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1832), sCurrentDirection);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1832), sCurrentDirection);
 	}
 
-	internal unsafe static void MetaDataDlg_SetFileName(CXbtMetaDataDlg* dialog, ATL.bh* sFileName)
+	internal unsafe static void MetaDataDlg_SetFileName(CXbtMetaDataDlg* dialog, ATL.CStringT* sFileName)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 1920), sFileName);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 1920), sFileName);
 	}
 
-	internal unsafe static void MetaDataDlg_SetLaunchHeight(CXbtMetaDataDlg* dialog, ATL.bh* sLaunchHeight)
+	internal unsafe static void MetaDataDlg_SetLaunchHeight(CXbtMetaDataDlg* dialog, ATL.CStringT* sLaunchHeight)
 	{
-		CopyStringHandle((ATL.bh*)((long)dialog + 2008), sLaunchHeight);
+		CopyStringHandle((ATL.CStringT*)((long)dialog + 2008), sLaunchHeight);
 	}
 
 	/// <summary>
@@ -988,7 +989,7 @@ internal partial class Module1
 	internal unsafe static int MetaDataDlg_IsPositionComplete(CXbtMetaDataDlg* dialog)
 	{
 		int result = 1;
-		if (*(int*)((long)dialog + 124) == 0 && (IsStringEmpty((ATL.bm*)((long)dialog + 500)) || IsStringEmpty((ATL.bm*)((long)dialog + 588)) || IsStringEmpty((ATL.bm*)((long)dialog + 676)) || IsStringEmpty((ATL.bm*)((long)dialog + 764)) || IsStringEmpty((ATL.bm*)((long)dialog + 852)) || IsStringEmpty((ATL.bm*)((long)dialog + 940))))
+		if (*(int*)((long)dialog + 124) == 0 && (IsStringEmpty((ATL.CSimpleStringT*)((long)dialog + 500)) || IsStringEmpty((ATL.CSimpleStringT*)((long)dialog + 588)) || IsStringEmpty((ATL.CSimpleStringT*)((long)dialog + 676)) || IsStringEmpty((ATL.CSimpleStringT*)((long)dialog + 764)) || IsStringEmpty((ATL.CSimpleStringT*)((long)dialog + 852)) || IsStringEmpty((ATL.CSimpleStringT*)((long)dialog + 940))))
 		{
 			result = 0;
 		}
@@ -1071,7 +1072,7 @@ internal partial class Module1
 	/// Elements are 72 bytes. A _Pos equal to or past the count, including any _Pos on an empty
 	/// vector, goes to the invalid-parameter handler.
 	/// </summary>
-	internal unsafe static CIniFile.section* SectionVectorAt(std.bq* vector, uint _Pos)
+	internal unsafe static CIniFile.section* SectionVectorAt(std.SectionVector* vector, uint _Pos)
 	{
 		if (_Pos >= (uint)((*(int*)((long)vector + 16) - *(int*)((long)vector + 12)) / 72))
 		{
