@@ -88,7 +88,7 @@ internal partial class Module1
         *pResult = 0;
     }
 
-    internal unsafe static CRuntimeClass* ddy()
+    internal unsafe static CRuntimeClass* ContactInfoDlgGetBaseClass()
     {
         return Module1.ObjectRuntimeClass();
     }
@@ -119,7 +119,7 @@ internal partial class Module1
         return Module1.DialogRuntimeClass();
     }
 
-    internal unsafe static CRuntimeClass* dfb()
+    internal unsafe static CRuntimeClass* ExpectedPositionErrorDlgGetBaseClass()
     {
         return Module1.ObjectRuntimeClass();
     }
@@ -580,7 +580,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal unsafe static CRuntimeClass* dih()
+    internal unsafe static CRuntimeClass* PortSearchByNameDlgGetBaseClass()
     {
         return Module1.ObjectRuntimeClass();
     }
@@ -618,7 +618,7 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static CRuntimeClass* diy()
+    internal unsafe static CRuntimeClass* PortSearchDlgGetBaseClass()
     {
         return Module1.ObjectRuntimeClass();
     }
@@ -702,7 +702,7 @@ internal partial class Module1
         Module1.CopyStringHandle((ATL.CStringT*)((IntPtr)report + 64), sCourse);
     }
 
-    internal unsafe static CRuntimeClass* dkd()
+    internal unsafe static CRuntimeClass* PositionReportDlgGetBaseClass()
     {
         return Module1.ObjectRuntimeClass();
     }
@@ -830,7 +830,7 @@ internal partial class Module1
         *pResult = 0;
     }
 
-    internal unsafe static CRuntimeClass* dls()
+    internal unsafe static CRuntimeClass* PositionReportErrorDlgGetBaseClass()
     {
         return Module1.ObjectRuntimeClass();
     }
@@ -876,7 +876,7 @@ internal partial class Module1
         return Module1.DialogOnCtlColor((CWnd*)dlg, pDC, pWnd, nCtlColor);
     }
 
-    internal unsafe static CRuntimeClass* dml()
+    internal unsafe static CRuntimeClass* RenameFileDlgGetBaseClass()
     {
         return Module1.ObjectRuntimeClass();
     }

@@ -1074,7 +1074,7 @@ internal partial class Module1
         return WndPreCreateWindow((CWnd*)view, cs);
     }
 
-    internal static unsafe CRuntimeClass* GetDocumentRuntimeClass()
+    internal static unsafe CRuntimeClass* DocumentGetBaseClass()
     {
         return ObjectRuntimeClass();
     }

@@ -63,7 +63,7 @@ internal partial class Module1
         {
             ExecuteQuery(PortsProvider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Ports.sql")));
         }
-        CRuntimeClass* documentClass = NewRuntimeClass("CAmverReporterDoc", 1040, (delegate*<CObject*>)&CreateAmverReporterDoc, (delegate*<CRuntimeClass*>)&GetDocumentRuntimeClass);
+        CRuntimeClass* documentClass = NewRuntimeClass("CAmverReporterDoc", 1040, (delegate*<CObject*>)&CreateAmverReporterDoc, (delegate*<CRuntimeClass*>)&DocumentGetBaseClass);
         CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", 256, (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&MainFrameGetBaseClass);
         CRuntimeClass* viewClass = NewRuntimeClass("CAmverReporterView", 224, (delegate*<CObject*>)&CreateAmverReporterView, (delegate*<CRuntimeClass*>)&ViewGetBaseClass);
         *(CFrameWnd**)((nint)application + 196) = OpenDocumentFile(documentClass, frameClass, viewClass, "AMVER Reporter");
@@ -130,7 +130,7 @@ internal partial class Module1
         {
             ((byte*)bar)[i] = 0;
         }
-        *(void***)bar = NewVtable(null, null, (delegate*<CSeasStatusBar*, MessageMap*>)&GetMessageMap);
+        *(void***)bar = NewVtable(null, null, (delegate*<CSeasStatusBar*, MessageMap*>)&StatusBarGetMessageMap);
         return bar;
     }
 

@@ -97,7 +97,7 @@ internal partial class Module1
         return SendMessageA(*(int*)((nint)comboBox + 32), 327u, 0u, 0);
     }
 
-    internal static unsafe CRuntimeClass* dnw()
+    internal static unsafe CRuntimeClass* SailingPlanDlgGetBaseClass()
     {
         return ObjectRuntimeClass();
     }
@@ -595,7 +595,7 @@ internal partial class Module1
         *pResult = 0;
     }
 
-    internal static unsafe CRuntimeClass* dtk()
+    internal static unsafe CRuntimeClass* SailingPlanErrorDlgGetBaseClass()
     {
         return ObjectRuntimeClass();
     }

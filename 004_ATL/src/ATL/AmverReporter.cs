@@ -766,12 +766,12 @@ internal partial class Module1
 		return (CObject*)result;
 	}
 
-	internal unsafe static CRuntimeClass* GetRuntimeClass()
+	internal unsafe static CRuntimeClass* StatusBarGetBaseClass()
 	{
 		return StatusBarRuntimeClass();
 	}
 
-	internal unsafe static MessageMap* GetMessageMap(CSeasStatusBar* self)
+	internal unsafe static MessageMap* StatusBarGetMessageMap(CSeasStatusBar* self)
 	{
 		return GetThisMessageMap();
 	}
