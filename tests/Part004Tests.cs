@@ -31,7 +31,7 @@ public unsafe class Part004Tests
             if (s_app == null)
             {
                 s_app = M.StartReporter(s_folder);
-                M.InvokeBaseApplication(s_app);
+                M.AmverReporterAppInitInstance(s_app);
                 s_startedEmpty = M.IsReportEmpty((CAmverReport*)Field(M.DocumentArrivalReport)) == 1 && M.IsSailingPlanEmpty((CSailingPlan*)Field(M.DocumentSailingPlan)) == 1 && M.IsWayPointEmpty(WayPoint(M.DocumentPositionReport + 12)) == 1u;
             }
             return M.ReporterDocument;

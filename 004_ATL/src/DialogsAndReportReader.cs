@@ -507,12 +507,11 @@ internal partial class Module1
                     chunk = 24403223U;
                 }
                 uint bytes = chunk * 88U;
-                uint expected = bytes;
                 // A short read means the archive ended early. It throws an archive exception with
-                // code 3 and stops, so the rest of the buffer keeps its earlier contents.
-                if (Module1.ArchiveRead(ar, (void*)element, expected) != expected)
+                // cause endOfFile and stops, so the rest of the buffer keeps its earlier contents.
+                if (Module1.ArchiveRead(ar, (void*)element, bytes) != bytes)
                 {
-                    Module1.AfxThrowArchiveException(3, 0);
+                    Module1.AfxThrowArchiveException(CArchiveException.endOfFile, 0);
                     break;
                 }
                 remaining -= chunk;
@@ -644,13 +643,13 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void PortSearchSetPosition(CPortSearchDlg* dlg, PositionHolder* pPosition)
     {
-        CGpsPosition* ptr = Module1.GetHeldPosition(pPosition);
-        var ptr2 = (CGpsPosition*)((IntPtr)dlg + 772);
-        if (ptr2 != ptr)
+        CGpsPosition* source = Module1.GetHeldPosition(pPosition);
+        var target = (CGpsPosition*)((IntPtr)dlg + 772);
+        if (target != source)
         {
-            Module1.CopyLatitude((CGpsLatitude*)((IntPtr)ptr2 + 12), (CGpsLatitude*)((IntPtr)ptr + 12));
-            Module1.CopyLongitude((CGpsLongitude*)((IntPtr)ptr2 + 40), (CGpsLongitude*)((IntPtr)ptr + 40));
-            *(int*)((IntPtr)ptr2 + 68) = *(int*)((IntPtr)ptr + 68);
+            Module1.CopyLatitude((CGpsLatitude*)((IntPtr)target + 12), (CGpsLatitude*)((IntPtr)source + 12));
+            Module1.CopyLongitude((CGpsLongitude*)((IntPtr)target + 40), (CGpsLongitude*)((IntPtr)source + 40));
+            *(int*)((IntPtr)target + 68) = *(int*)((IntPtr)source + 68);
         }
     }
 

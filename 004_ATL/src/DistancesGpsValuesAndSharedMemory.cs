@@ -359,8 +359,7 @@ internal partial class Module1
         {
             protection = 2;
         }
-        uint pageProtection = (uint)protection;
-        *(int*)((nint)memory + 12) = (int)CreateFileMappingA((void*)(-1), null, pageProtection, 0u, (uint)(*(int*)((nint)memory + 20)), GetString((ATL.CSimpleStringT*)((nint)memory + 28)));
+        *(int*)((nint)memory + 12) = (int)CreateFileMappingA((void*)(-1), null, (uint)protection, 0u, (uint)(*(int*)((nint)memory + 20)), GetString((ATL.CSimpleStringT*)((nint)memory + 28)));
         // GetLastError has to be read straight after CreateFileMappingA. A value of 183 means a
         // mapping with this name already existed and the returned handle refers to it; the flag at
         // 32 records that case. The handle of -1 passed in makes the paging file back the mapping.

@@ -248,9 +248,9 @@ internal partial class Module1
         // then adds one reference in LockRefCount.
         if (!IsLockInitialized())
         {
-            object obj = new object();
+            object lockObject = new object();
             LockHandle = null;
-            CreateLockHandle(obj);
+            CreateLockHandle(lockObject);
             LockRefCount = 0;
         }
 
@@ -305,9 +305,8 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        bool obj = true;
         int result = 0;
-        if (EnsureLock() == obj)
+        if (EnsureLock())
         {
             // 128 bytes hold 32 four-byte function pointers, which matches the size of 32. Begin
             // and end start equal, so the exit list starts empty. The stored pointers are encoded.
@@ -326,8 +325,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe int _initatexit_app_domain()
     {
-        bool obj = true;
-        if (EnsureLock() == obj)
+        if (EnsureLock())
         {
             IntPtr handle = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(handle.ToPointer());
@@ -410,7 +408,7 @@ internal partial class Module1
         UpdateWindow((HWND__*)*(int*)((nint)wnd + 32));
     }
 
-    internal static unsafe int InvokeBaseApplication(CAmverReporterApp* application)
+    internal static unsafe int AmverReporterAppInitInstance(CAmverReporterApp* application)
     {
         return AmverSeasAppInitInstance((CAmverSeasApp*)application);
     }

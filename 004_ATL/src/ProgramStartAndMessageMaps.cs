@@ -22,7 +22,7 @@ internal partial class Module1
     internal static unsafe int Main(string[] args)
     {
         CAmverReporterApp* application = StartReporter(args.Length > 0 ? args[0] : AppDomain.CurrentDomain.BaseDirectory);
-        if (InvokeBaseApplication(application) != 0)
+        if (AmverReporterAppInitInstance(application) != 0)
         {
             RunMessageLoop(Console.In);
         }

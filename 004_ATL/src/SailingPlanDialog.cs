@@ -83,8 +83,7 @@ internal partial class Module1
                 else {
                     loaded = 1;
                 }
-                int loadedFlag = loaded;
-                *(sbyte*)((nint)wrapper + 8) = (sbyte)loadedFlag;
+                *(sbyte*)((nint)wrapper + 8) = (sbyte)loaded;
             }
         }
         return (HINSTANCE__*)*(int*)((nint)wrapper + 4);
