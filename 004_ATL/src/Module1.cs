@@ -837,7 +837,7 @@ internal partial class Module1
         return (uint)(*(int*)((nint)vector + 16) - *(int*)((nint)vector + 12) >> 3);
     }
 
-    internal static unsafe ATL.CTimeSpan* SetTimeSpanTicks(ATL.CTimeSpan* span, long time)
+    internal static unsafe ATL.CTimeSpan* CTimeSpanConstruct(ATL.CTimeSpan* span, long time)
     {
         *(long*)span = time;
         return span;

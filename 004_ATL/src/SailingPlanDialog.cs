@@ -357,8 +357,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The same pattern repeats in each of the handlers that follow. First focus moves to the field
-    /// that changed. Then the two buttons of the group are disabled when the matching check, IsDepartureEmpty,
+    /// The same pattern repeats in each of the handlers that follow. First focus moves on to the next
+    /// field of the group. Then the two buttons of the group are disabled when the matching check, IsDepartureEmpty,
     /// IsRouteWayPointEmpty or IsDestinationEmpty, returns 1, and enabled for any other result.
     /// </summary>
     internal static unsafe void OnDepartureLatitudeHemisphereChange(CSailingPlanDlg* dlg)
