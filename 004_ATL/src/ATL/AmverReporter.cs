@@ -19,13 +19,13 @@ namespace ATL
     internal struct CStringT
     {
         [SpecialName]
-        public unsafe static void CopyStringRange(CStringT* begin, CStringT* end)
+        public unsafe static void CopyConstruct(CStringT* item, CStringT* other)
         {
-            Module1.ConstructStringHandle(begin, end);
+            Module1.ConstructStringHandle(item, other);
         }
 
         [SpecialName]
-        public unsafe static void DestroyStringSlot(CStringT* item)
+        public unsafe static void Destruct(CStringT* item)
         {
             Module1.DestroyStringHandle(item);
         }
@@ -49,7 +49,7 @@ internal struct CIniFile
     internal struct section
     {
         [SpecialName]
-        public unsafe static void ResetSection(section* item)
+        public unsafe static void Destruct(section* item)
         {
             Module1.DestroySection(item);
         }
@@ -65,13 +65,13 @@ namespace std
     internal struct basic_string
     {
         [SpecialName]
-        public unsafe static void CopyRange(basic_string* begin, basic_string* end)
+        public unsafe static void CopyConstruct(basic_string* item, basic_string* other)
         {
-            Module1.ConstructStdString(begin, end);
+            Module1.ConstructStdString(item, other);
         }
 
         [SpecialName]
-        public unsafe static void DestroyRange(basic_string* item)
+        public unsafe static void Destruct(basic_string* item)
         {
             Module1.DestroyElement(item);
         }
@@ -84,7 +84,7 @@ namespace std
 internal struct OwnedPointer
 {
     [SpecialName]
-    public unsafe static void ResetOwnedPointer(OwnedPointer* item)
+    public unsafe static void Destruct(OwnedPointer* item)
     {
         Module1.ReleaseHolder(item);
     }
@@ -97,7 +97,7 @@ namespace std
     internal struct EntryAllocator
     {
         [SpecialName]
-        public unsafe static void CopyEntryAllocator(EntryAllocator* begin, EntryAllocator* end)
+        public unsafe static void CopyConstruct(EntryAllocator* item, EntryAllocator* other)
         {
         }
     }
@@ -109,7 +109,7 @@ namespace std
 internal struct PointerCell
 {
     [SpecialName]
-    public unsafe static void ResetPointerCell(PointerCell* item)
+    public unsafe static void Destruct(PointerCell* item)
     {
         Module1.ReleaseHolder(item);
     }
@@ -122,7 +122,7 @@ namespace std
     internal struct SectionAllocator
     {
         [SpecialName]
-        public unsafe static void CopySectionAllocator(SectionAllocator* begin, SectionAllocator* end)
+        public unsafe static void CopyConstruct(SectionAllocator* item, SectionAllocator* other)
         {
         }
     }
@@ -134,7 +134,7 @@ namespace std
 internal struct HandleRef
 {
     [SpecialName]
-    public unsafe static void ResetHandleRef(HandleRef* item)
+    public unsafe static void Destruct(HandleRef* item)
     {
         Module1.ReleaseHolder(item);
     }
@@ -146,7 +146,7 @@ internal struct HandleRef
 internal struct StreamRef
 {
     [SpecialName]
-    public unsafe static void ResetStreamRef(StreamRef* item)
+    public unsafe static void Destruct(StreamRef* item)
     {
         Module1.ReleaseHolder(item);
     }
@@ -158,7 +158,7 @@ internal struct StreamRef
 internal struct StreamCell
 {
     [SpecialName]
-    public unsafe static void ResetStreamCell(StreamCell* item)
+    public unsafe static void Destruct(StreamCell* item)
     {
         Module1.ReleaseHolder(item);
     }
@@ -171,7 +171,7 @@ namespace std
     internal struct SlotIteratorA
     {
         [SpecialName]
-        public unsafe static void CopySlotRangeA(SlotIteratorA* begin, SlotIteratorA* end)
+        public unsafe static void CopyConstruct(SlotIteratorA* item, SlotIteratorA* other)
         {
         }
     }
@@ -183,7 +183,7 @@ namespace std
 internal struct DateHolder
 {
     [SpecialName]
-    public unsafe static void ResetDateHolder(DateHolder* item)
+    public unsafe static void Destruct(DateHolder* item)
     {
         Module1.ReleaseHolder(item);
     }
@@ -196,7 +196,7 @@ namespace std
     internal struct TreeIteratorB
     {
         [SpecialName]
-        public unsafe static void CopyTreeRangeB(TreeIteratorB* begin, TreeIteratorB* end)
+        public unsafe static void CopyConstruct(TreeIteratorB* item, TreeIteratorB* other)
         {
         }
     }
@@ -208,7 +208,7 @@ namespace std
 internal struct TimeHolder
 {
     [SpecialName]
-    public unsafe static void ResetTimeHolder(TimeHolder* item)
+    public unsafe static void Destruct(TimeHolder* item)
     {
         Module1.ReleaseHolder(item);
     }
@@ -221,7 +221,7 @@ namespace std
     internal struct CStringAllocator
     {
         [SpecialName]
-        public unsafe static void CopyCStringAllocator(CStringAllocator* begin, CStringAllocator* end)
+        public unsafe static void CopyConstruct(CStringAllocator* item, CStringAllocator* other)
         {
         }
     }
@@ -233,7 +233,7 @@ namespace std
 internal struct BlobSlot
 {
     [SpecialName]
-    public unsafe static void ResetBlobSlot(BlobSlot* item)
+    public unsafe static void Destruct(BlobSlot* item)
     {
         Module1.ReleaseHolder(item);
     }
@@ -245,7 +245,7 @@ internal struct BlobSlot
 internal struct BlobCell
 {
     [SpecialName]
-    public unsafe static void ResetBlobCell(BlobCell* item)
+    public unsafe static void Destruct(BlobCell* item)
     {
         Module1.ReleaseHolder(item);
     }
@@ -258,7 +258,7 @@ namespace std
     internal struct TreeIteratorA
     {
         [SpecialName]
-        public unsafe static void CopyTreeRangeA(TreeIteratorA* begin, TreeIteratorA* end)
+        public unsafe static void CopyConstruct(TreeIteratorA* item, TreeIteratorA* other)
         {
         }
     }
@@ -270,13 +270,13 @@ namespace std
 internal struct INPUT_CALC_NAVDATA
 {
     [SpecialName]
-    public unsafe static void CopyCalcNavData(INPUT_CALC_NAVDATA* begin, INPUT_CALC_NAVDATA* end)
+    public unsafe static void CopyConstruct(INPUT_CALC_NAVDATA* item, INPUT_CALC_NAVDATA* other)
     {
-        Module1.AssignNavData(begin, end);
+        Module1.AssignNavData(item, other);
     }
 
     [SpecialName]
-    public unsafe static void DestroyCalcNavData(INPUT_CALC_NAVDATA* item)
+    public unsafe static void Destruct(INPUT_CALC_NAVDATA* item)
     {
         Module1.DestroyNavData(item);
     }
