@@ -52,7 +52,7 @@ public unsafe class Part004Tests
             Control(dialog, id).Text = text;
     }
 
-    private static void Click(void* dialog, int id, uint code = 0) => M.SendMessageA(*(int*)((nint)dialog + 32), 273u, (uint)id | code << 16, 0);
+    private static void Click(void* dialog, int id, uint code = 0) => M.SendMessageA(*(int*)((nint)dialog + 32), M.WM_COMMAND, (uint)id | code << 16, 0);
 
     private static T* Open<T>(T* dialog) where T : unmanaged
     {
@@ -87,7 +87,7 @@ public unsafe class Part004Tests
         header[0] = M.GetDlgItem(*(int*)((nint)dialog + 32), id);
         header[1] = id;
         header[2] = code;
-        M.SendMessageA(*(int*)((nint)dialog + 32), 78u, (uint)id, (int)header);
+        M.SendMessageA(*(int*)((nint)dialog + 32), M.WM_NOTIFY, (uint)id, (int)header);
     }
 
     [Fact]
