@@ -108,9 +108,9 @@ internal partial class Module1
 
     internal static unsafe CExpectedPositionErrorMessageDlg* ExpectedPositionErrorMessageDlgConstruct() => (CExpectedPositionErrorMessageDlg*)NewDialog(820u, (delegate*<CExpectedPositionErrorMessageDlg*, CDataExchange*, void>)&ExpectedPositionErrorDlgDoDataExchange, (delegate*<CExpectedPositionErrorMessageDlg*, int>)&ExpectedPositionErrorDlgOnInitDialog, (delegate*<CDialog*, AFX_MSGMAP*>)&DialogGetMessageMap);
 
-    internal static unsafe CPortSearchByNameDlg* PortSearchByNameDlgConstruct() => (CPortSearchByNameDlg*)NewDialog(376u, (delegate*<CPortSearchByNameDlg*, CDataExchange*, void>)&PortSearchByNameDlgDoDataExchange, (delegate*<CPortSearchByNameDlg*, int>)&PortSearchByNameDlgOnInitDialog, (delegate*<CPortSearchByNameDlg*, AFX_MSGMAP*>)&PortSearchByNameMap);
+    internal static unsafe CPortSearchByNameDlg* PortSearchByNameDlgConstruct() => (CPortSearchByNameDlg*)NewDialog(376u, (delegate*<CPortSearchByNameDlg*, CDataExchange*, void>)&PortSearchByNameDlgDoDataExchange, (delegate*<CPortSearchByNameDlg*, int>)&PortSearchByNameDlgOnInitDialog, (delegate*<CPortSearchByNameDlg*, AFX_MSGMAP*>)&PortSearchByNameDlgGetMessageMap);
 
-    internal static unsafe CPortSearchDlg* PortSearchDlgConstruct() => (CPortSearchDlg*)NewDialog(844u, (delegate*<CPortSearchDlg*, CDataExchange*, void>)&PortSearchDlgDoDataExchange, (delegate*<CPortSearchDlg*, int>)&PortSearchDlgOnInitDialog, (delegate*<CPortSearchDlg*, AFX_MSGMAP*>)&PortSearchMap);
+    internal static unsafe CPortSearchDlg* PortSearchDlgConstruct() => (CPortSearchDlg*)NewDialog(844u, (delegate*<CPortSearchDlg*, CDataExchange*, void>)&PortSearchDlgDoDataExchange, (delegate*<CPortSearchDlg*, int>)&PortSearchDlgOnInitDialog, (delegate*<CPortSearchDlg*, AFX_MSGMAP*>)&PortSearchDlgGetMessageMap);
 
     internal static unsafe CPositionReportDlg* PositionReportDlgConstruct() => (CPositionReportDlg*)NewDialog(2512u, (delegate*<CPositionReportDlg*, CDataExchange*, void>)&PositionReportDlgDoDataExchange, (delegate*<CDialog*, int>)&DialogOnInitDialog, (delegate*<CPositionReportDlg*, AFX_MSGMAP*>)&PositionReportDlgGetMessageMap);
 

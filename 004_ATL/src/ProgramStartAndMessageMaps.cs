@@ -148,10 +148,10 @@ internal partial class Module1
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0, 0, 0, AfxSig_vw, (IntPtr)(delegate*<CWnd*, uint, void>)&HandleWindowTimer))));
 
     /// <summary>The dialogs' maps rest on CDialog's (OK and Cancel). The port searches: their OK is their search (their OnOK).</summary>
-    internal static unsafe AFX_MSGMAP* PortSearchByNameMap(CPortSearchByNameDlg* dlg) => s_portByNameMap != null ? s_portByNameMap : (s_portByNameMap = NewMessageMap(&DialogMessageMap,
+    internal static unsafe AFX_MSGMAP* PortSearchByNameDlgGetMessageMap(CPortSearchByNameDlg* dlg) => s_portByNameMap != null ? s_portByNameMap : (s_portByNameMap = NewMessageMap(&DialogMessageMap,
         Command(1, 0, (IntPtr)(delegate*<CPortSearchByNameDlg*, void>)&PortSearchByNameOnOK)));
 
-    internal static unsafe AFX_MSGMAP* PortSearchMap(CPortSearchDlg* dlg) => s_portByPositionMap != null ? s_portByPositionMap : (s_portByPositionMap = NewMessageMap(&DialogMessageMap,
+    internal static unsafe AFX_MSGMAP* PortSearchDlgGetMessageMap(CPortSearchDlg* dlg) => s_portByPositionMap != null ? s_portByPositionMap : (s_portByPositionMap = NewMessageMap(&DialogMessageMap,
         Command(1, 0, (IntPtr)(delegate*<CPortSearchDlg*, void>)&PortSearchOnOK)));
 
     /// <summary>The arrival report: OK, the latitude's hemisphere typed (on to the longitude), its dates changed.</summary>

@@ -63,16 +63,16 @@ internal partial class Module1
     {
         if (*(int*)((nint)wrapper + 4) == 0) {
             HINSTANCE__* library, moduleHandle;
-            CDllIsolationWrapperBase* libraryName = (CDllIsolationWrapperBase*)((nint)wrapper + 12);
+            ATL.CSimpleStringT* libraryName = (ATL.CSimpleStringT*)((nint)wrapper + 12);
             // An already loaded module is tried first through GetModuleHandleA. This call does not
             // raise the module's reference count, so nothing has to be freed for it.
-            moduleHandle = GetModuleHandleA(GetString((ATL.CSimpleStringT*)libraryName));
+            moduleHandle = GetModuleHandleA(GetString(libraryName));
             *(int*)((nint)wrapper + 4) = (int)moduleHandle;
             // LoadLibraryA is reached only when the module was not already in the process. The
             // byte at offset 8 is written only on this path, so it records whether this wrapper
             // did the load itself.
             if (moduleHandle == null) {
-                library = LoadLibraryA(GetString((ATL.CSimpleStringT*)libraryName));
+                library = LoadLibraryA(GetString(libraryName));
                 *(int*)((nint)wrapper + 4) = (int)library;
                 int loaded;
                 // A failed load leaves 0 in the cached handle at offset 4. The outer test then
