@@ -84,8 +84,8 @@ internal partial class Module1
         int range = *(int*)((nint)dlg + 376);
         ListPorts((CWnd*)((nint)dlg + 556), ports => ports.Select(p =>
         {
-            double here = latitude, hereLongitude = longitude, portLatitude = Convert.ToDouble(p["Latitude"]), portLongitude = Convert.ToDouble(p["Longitude"]);
-            return (p, distance: GreatCircleDistance(&here, &hereLongitude, &portLatitude, &portLongitude));
+            double hereLatitude = latitude, hereLongitude = longitude, portLatitude = Convert.ToDouble(p["Latitude"]), portLongitude = Convert.ToDouble(p["Longitude"]);
+            return (p, distance: GreatCircleDistance(&hereLatitude, &hereLongitude, &portLatitude, &portLongitude));
         }).Where(p => p.distance <= range).OrderBy(p => p.distance).Select(p => p.p["Name"] + "\t" + p.p["Number"] + "\t" + p.distance.ToString("F1", CultureInfo.InvariantCulture)).ToArray());
         var found = GetWindowRecord(*(int*)((nint)dlg + 588)).Items;
         SetStringText((byte*)dlg + 464, found.Count + " ports found");
