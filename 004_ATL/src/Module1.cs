@@ -403,7 +403,7 @@ internal partial class Module1
         DragAcceptFiles(*(int*)((nint)wnd + 32), bAccept);
     }
 
-    internal static unsafe void UpdateWindowView(CWnd* wnd)
+    internal static unsafe void WndUpdateWindow(CWnd* wnd)
     {
         UpdateWindow((HWND__*)*(int*)((nint)wnd + 32));
     }
@@ -1062,7 +1062,7 @@ internal partial class Module1
         return FormViewRuntimeClass();
     }
 
-    internal static unsafe MessageMap* GetViewMessageMap(CAmverReporterView* view)
+    internal static unsafe MessageMap* ViewGetMessageMap(CAmverReporterView* view)
     {
         return ViewMessageMap();
     }

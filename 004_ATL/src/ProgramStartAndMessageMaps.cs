@@ -101,7 +101,7 @@ internal partial class Module1
         {
             ((byte*)view)[i] = 0;
         }
-        *(void***)view = NewVtable((delegate*<CWnd*, CDataExchange*, void>)&ExchangeDialogData, null, (delegate*<CAmverReporterView*, MessageMap*>)&GetViewMessageMap);
+        *(void***)view = NewVtable((delegate*<CWnd*, CDataExchange*, void>)&ExchangeDialogData, null, (delegate*<CAmverReporterView*, MessageMap*>)&ViewGetMessageMap);
         return view;
     }
 
