@@ -248,9 +248,9 @@ internal partial class Module1
         // then adds one reference in LockRefCount.
         if (!IsLockInitialized())
         {
-            object obj = new object();
+            object lockObject = new object();
             LockHandle = null;
-            CreateLockHandle(obj);
+            CreateLockHandle(lockObject);
             LockRefCount = 0;
         }
 
@@ -305,9 +305,8 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe int _initatexit_m()
     {
-        bool obj = true;
         int result = 0;
-        if (EnsureLock() == obj)
+        if (EnsureLock())
         {
             // 128 bytes hold 32 four-byte function pointers, which matches the size of 32. Begin
             // and end start equal, so the exit list starts empty. The stored pointers are encoded.
@@ -326,8 +325,7 @@ internal partial class Module1
     [System.Diagnostics.DebuggerStepThrough]
     internal static unsafe int _initatexit_app_domain()
     {
-        bool obj = true;
-        if (EnsureLock() == obj)
+        if (EnsureLock())
         {
             IntPtr handle = System.Runtime.InteropServices.Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(handle.ToPointer());
@@ -405,12 +403,12 @@ internal partial class Module1
         DragAcceptFiles(*(int*)((nint)wnd + 32), bAccept);
     }
 
-    internal static unsafe void UpdateWindowView(CWnd* wnd)
+    internal static unsafe void WndUpdateWindow(CWnd* wnd)
     {
         UpdateWindow((HWND__*)*(int*)((nint)wnd + 32));
     }
 
-    internal static unsafe int InvokeBaseApplication(CAmverReporterApp* application)
+    internal static unsafe int AmverReporterAppInitInstance(CAmverReporterApp* application)
     {
         return AmverSeasAppInitInstance((CAmverSeasApp*)application);
     }
@@ -839,7 +837,7 @@ internal partial class Module1
         return (uint)(*(int*)((nint)vector + 16) - *(int*)((nint)vector + 12) >> 3);
     }
 
-    internal static unsafe ATL.CTimeSpan* SetTimeSpanTicks(ATL.CTimeSpan* span, long time)
+    internal static unsafe ATL.CTimeSpan* CTimeSpanConstruct(ATL.CTimeSpan* span, long time)
     {
         *(long*)span = time;
         return span;
@@ -1064,7 +1062,7 @@ internal partial class Module1
         return FormViewRuntimeClass();
     }
 
-    internal static unsafe MessageMap* GetViewMessageMap(CAmverReporterView* view)
+    internal static unsafe MessageMap* ViewGetMessageMap(CAmverReporterView* view)
     {
         return ViewMessageMap();
     }
@@ -1074,7 +1072,7 @@ internal partial class Module1
         return WndPreCreateWindow((CWnd*)view, cs);
     }
 
-    internal static unsafe CRuntimeClass* GetDocumentRuntimeClass()
+    internal static unsafe CRuntimeClass* DocumentGetBaseClass()
     {
         return ObjectRuntimeClass();
     }

@@ -22,7 +22,7 @@ internal partial class Module1
     internal static unsafe int Main(string[] args)
     {
         CAmverReporterApp* application = StartReporter(args.Length > 0 ? args[0] : AppDomain.CurrentDomain.BaseDirectory);
-        if (InvokeBaseApplication(application) != 0)
+        if (AmverReporterAppInitInstance(application) != 0)
         {
             RunMessageLoop(Console.In);
         }
@@ -63,7 +63,7 @@ internal partial class Module1
         {
             ExecuteQuery(PortsProvider, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Ports.sql")));
         }
-        CRuntimeClass* documentClass = NewRuntimeClass("CAmverReporterDoc", 1040, (delegate*<CObject*>)&CreateAmverReporterDoc, (delegate*<CRuntimeClass*>)&GetDocumentRuntimeClass);
+        CRuntimeClass* documentClass = NewRuntimeClass("CAmverReporterDoc", 1040, (delegate*<CObject*>)&CreateAmverReporterDoc, (delegate*<CRuntimeClass*>)&DocumentGetBaseClass);
         CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", 256, (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&MainFrameGetBaseClass);
         CRuntimeClass* viewClass = NewRuntimeClass("CAmverReporterView", 224, (delegate*<CObject*>)&CreateAmverReporterView, (delegate*<CRuntimeClass*>)&ViewGetBaseClass);
         *(CFrameWnd**)((nint)application + 196) = OpenDocumentFile(documentClass, frameClass, viewClass, "AMVER Reporter");
@@ -101,7 +101,7 @@ internal partial class Module1
         {
             ((byte*)view)[i] = 0;
         }
-        *(void***)view = NewVtable((delegate*<CWnd*, CDataExchange*, void>)&ExchangeDialogData, null, (delegate*<CAmverReporterView*, MessageMap*>)&GetViewMessageMap);
+        *(void***)view = NewVtable((delegate*<CWnd*, CDataExchange*, void>)&ExchangeDialogData, null, (delegate*<CAmverReporterView*, MessageMap*>)&ViewGetMessageMap);
         return view;
     }
 
@@ -130,7 +130,7 @@ internal partial class Module1
         {
             ((byte*)bar)[i] = 0;
         }
-        *(void***)bar = NewVtable(null, null, (delegate*<CSeasStatusBar*, MessageMap*>)&GetMessageMap);
+        *(void***)bar = NewVtable(null, null, (delegate*<CSeasStatusBar*, MessageMap*>)&StatusBarGetMessageMap);
         return bar;
     }
 
@@ -148,10 +148,10 @@ internal partial class Module1
         new AFX_MSGMAP_ENTRY(WM_TIMER, 0, 0, 0, AfxSig_vw, (IntPtr)(delegate*<CWnd*, uint, void>)&HandleWindowTimer))));
 
     /// <summary>The dialogs' maps rest on CDialog's (OK and Cancel). The port searches: their OK is their search (their OnOK).</summary>
-    internal static unsafe AFX_MSGMAP* PortSearchByNameMap(CPortSearchByNameDlg* dlg) => s_portByNameMap != null ? s_portByNameMap : (s_portByNameMap = NewMessageMap(&DialogMessageMap,
+    internal static unsafe AFX_MSGMAP* PortSearchByNameDlgGetMessageMap(CPortSearchByNameDlg* dlg) => s_portByNameMap != null ? s_portByNameMap : (s_portByNameMap = NewMessageMap(&DialogMessageMap,
         Command(1, 0, (IntPtr)(delegate*<CPortSearchByNameDlg*, void>)&PortSearchByNameOnOK)));
 
-    internal static unsafe AFX_MSGMAP* PortSearchMap(CPortSearchDlg* dlg) => s_portByPositionMap != null ? s_portByPositionMap : (s_portByPositionMap = NewMessageMap(&DialogMessageMap,
+    internal static unsafe AFX_MSGMAP* PortSearchDlgGetMessageMap(CPortSearchDlg* dlg) => s_portByPositionMap != null ? s_portByPositionMap : (s_portByPositionMap = NewMessageMap(&DialogMessageMap,
         Command(1, 0, (IntPtr)(delegate*<CPortSearchDlg*, void>)&PortSearchOnOK)));
 
     /// <summary>The arrival report: OK, the latitude's hemisphere typed (on to the longitude), its dates changed.</summary>

@@ -63,16 +63,16 @@ internal partial class Module1
     {
         if (*(int*)((nint)wrapper + 4) == 0) {
             HINSTANCE__* library, moduleHandle;
-            CDllIsolationWrapperBase* libraryName = (CDllIsolationWrapperBase*)((nint)wrapper + 12);
+            ATL.CSimpleStringT* libraryName = (ATL.CSimpleStringT*)((nint)wrapper + 12);
             // An already loaded module is tried first through GetModuleHandleA. This call does not
             // raise the module's reference count, so nothing has to be freed for it.
-            moduleHandle = GetModuleHandleA(GetString((ATL.CSimpleStringT*)libraryName));
+            moduleHandle = GetModuleHandleA(GetString(libraryName));
             *(int*)((nint)wrapper + 4) = (int)moduleHandle;
             // LoadLibraryA is reached only when the module was not already in the process. The
             // byte at offset 8 is written only on this path, so it records whether this wrapper
             // did the load itself.
             if (moduleHandle == null) {
-                library = LoadLibraryA(GetString((ATL.CSimpleStringT*)libraryName));
+                library = LoadLibraryA(GetString(libraryName));
                 *(int*)((nint)wrapper + 4) = (int)library;
                 int loaded;
                 // A failed load leaves 0 in the cached handle at offset 4. The outer test then
@@ -83,8 +83,7 @@ internal partial class Module1
                 else {
                     loaded = 1;
                 }
-                int loadedFlag = loaded;
-                *(sbyte*)((nint)wrapper + 8) = (sbyte)loadedFlag;
+                *(sbyte*)((nint)wrapper + 8) = (sbyte)loaded;
             }
         }
         return (HINSTANCE__*)*(int*)((nint)wrapper + 4);
@@ -97,7 +96,7 @@ internal partial class Module1
         return SendMessageA(*(int*)((nint)comboBox + 32), 327u, 0u, 0);
     }
 
-    internal static unsafe CRuntimeClass* dnw()
+    internal static unsafe CRuntimeClass* SailingPlanDlgGetBaseClass()
     {
         return ObjectRuntimeClass();
     }
@@ -358,8 +357,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// The same pattern repeats in each of the handlers that follow. First focus moves to the field
-    /// that changed. Then the two buttons of the group are disabled when the matching check, IsDepartureEmpty,
+    /// The same pattern repeats in each of the handlers that follow. First focus moves on to the next
+    /// field of the group. Then the two buttons of the group are disabled when the matching check, IsDepartureEmpty,
     /// IsRouteWayPointEmpty or IsDestinationEmpty, returns 1, and enabled for any other result.
     /// </summary>
     internal static unsafe void OnDepartureLatitudeHemisphereChange(CSailingPlanDlg* dlg)
@@ -595,7 +594,7 @@ internal partial class Module1
         *pResult = 0;
     }
 
-    internal static unsafe CRuntimeClass* dtk()
+    internal static unsafe CRuntimeClass* SailingPlanErrorDlgGetBaseClass()
     {
         return ObjectRuntimeClass();
     }
