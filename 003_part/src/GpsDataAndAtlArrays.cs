@@ -37,7 +37,7 @@ internal partial class Module1 {
     internal static unsafe void ReleaseClient(CWSocketClient* client) {
         DestroySocket((CWSocket*)client);
     }
-    internal static unsafe CRuntimeClass* GetSocketClassInfo() {
+    internal static unsafe CRuntimeClass* GetSocketBaseClass() {
         return ObjectRuntimeClass();
     }
     internal static unsafe void DisposeFailure(CWSocketException* exception) {
@@ -230,7 +230,7 @@ internal partial class Module1 {
         }
         return (CObject*)document;
     }
-    internal static unsafe CRuntimeClass* GetDocClass() {
+    internal static unsafe CRuntimeClass* GetAmverSeasDocBaseClass() {
         return DocumentRuntimeClass();
     }
     /// <summary>

@@ -25,7 +25,7 @@ internal unsafe partial class Module1
         return (CObject*) view;
     }
 
-    internal static CRuntimeClass* GetLoggerViewRuntimeClass() => FormViewRuntimeClass();
+    internal static CRuntimeClass* GetLoggerViewBaseClass() => FormViewRuntimeClass();
 
     internal static AFX_MSGMAP* GetLoggerViewMessageMap(CAutoImetDataLoggerView* pThis) => LoggerViewMessageMap();
 
@@ -186,7 +186,7 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static CRuntimeClass* GetFilesLocationRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetFilesLocationBaseClass() => DialogRuntimeClass();
 
     internal static void ExchangeFilesLocationData(CFilesLocationDlg* pThis, CDataExchange* pDX)
     {
@@ -201,7 +201,7 @@ internal unsafe partial class Module1
         return GetDescendantWindow((HWND__*) *(int*) ((nint) pThis + 32L), nID, bOnlyPerm);
     }
 
-    internal static CRuntimeClass* GetMainFrameRuntimeClass() => FrameWndRuntimeClass();
+    internal static CRuntimeClass* GetMainFrameBaseClass() => FrameWndRuntimeClass();
 
     internal static AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* pThis) => MainFrameMessageMap();
 
@@ -218,7 +218,7 @@ internal unsafe partial class Module1
         return vsprintf_s((sbyte*) _Dest, 256U, _Format, _Args);
     }
 
-    internal static CRuntimeClass* GetMetaDataRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetMetaDataBaseClass() => DialogRuntimeClass();
 
     internal static void ExchangeMetaDataData(CMetaDataDlg* pThis, CDataExchange* pDX)
     {
@@ -303,7 +303,7 @@ internal unsafe partial class Module1
         return ReadInputSerialPortThreadProc((CReadInputSerialPortThread*) lpArg);
     }
 
-    internal static CRuntimeClass* GetSetupDataSourceRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetSetupDataSourceBaseClass() => DialogRuntimeClass();
 
     internal static void ExchangeSetupDataSourceData(CSetupDataSourceDlg* pThis, CDataExchange* pDX)
     {
@@ -396,7 +396,7 @@ internal unsafe partial class Module1
         StorePortChoices(pThis);
     }
 
-    internal static CRuntimeClass* GetSetupRcsMessageFormatRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetSetupRcsMessageFormatBaseClass() => DialogRuntimeClass();
 
     internal static void ExchangeSetupRcsMessageFormatData(CSetupRcsMessageFormatDlg* pThis, CDataExchange* pDX)
     {
@@ -485,7 +485,7 @@ internal unsafe partial class Module1
         return valid;
     }
 
-    internal static CRuntimeClass* GetSynopticCodeRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetSynopticCodeBaseClass() => DialogRuntimeClass();
 
     internal static void ExchangeSynopticCodeData(CSynopticCodeDlg* pThis, CDataExchange* pDX)
     {

@@ -337,7 +337,7 @@ internal partial class Module1
 		return (CObject*)statusBar;
 	}
 
-	internal static unsafe CRuntimeClass* GetRuntimeClass()
+	internal static unsafe CRuntimeClass* GetStatusBarBaseClass()
 	{
 		return StatusBarRuntimeClass();
 	}

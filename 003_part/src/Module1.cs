@@ -477,7 +477,7 @@ internal unsafe partial class Module1
         return DialogCreate(e, (sbyte*)(ushort)nIDTemplate, pParentWnd);
     }
 
-    internal static CRuntimeClass* GetTransmissionDlgRuntimeClass()
+    internal static CRuntimeClass* GetTransmissionDlgBaseClass()
     {
         return DialogRuntimeClass();
     }

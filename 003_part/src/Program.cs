@@ -100,13 +100,13 @@ internal partial class Module1
 		Module1.InitializeSensors(sensors);
 		*(int*)((byte*)e + 236) = (int)sensors;
 		bool met = *(int*)((byte*)e + 232) == 1;
-		CRuntimeClass* frameClass = Module1.NewRuntimeClass("CMainFrame", 336, (delegate*<CObject*>)&Module1.CreateMainFrame, (delegate*<CRuntimeClass*>)&Module1.GetMainFrameRuntimeClass);
+		CRuntimeClass* frameClass = Module1.NewRuntimeClass("CMainFrame", 336, (delegate*<CObject*>)&Module1.CreateMainFrame, (delegate*<CRuntimeClass*>)&Module1.GetMainFrameBaseClass);
 		CRuntimeClass* documentClass = met
 			? Module1.NewRuntimeClass("CMetDataLoggerDoc", 728, (delegate*<CObject*>)&Module1.CreateLoggerDocument, (delegate*<CRuntimeClass*>)&Module1.DocumentRuntimeClass)
 			: Module1.NewRuntimeClass("CAutoImetDataLoggerDoc", 3184, (delegate*<CObject*>)&Module1.CreateDataLoggerDoc, (delegate*<CRuntimeClass*>)&Module1.DocumentRuntimeClass);
 		CRuntimeClass* viewClass = met
 			? Module1.NewRuntimeClass("CView", 88, (delegate*<CObject*>)&Module1.CreatePlainView, null)
-			: Module1.NewRuntimeClass("CAutoImetDataLoggerView", 4300, (delegate*<CObject*>)&Module1.CreateLoggerView, (delegate*<CRuntimeClass*>)&Module1.GetLoggerViewRuntimeClass);
+			: Module1.NewRuntimeClass("CAutoImetDataLoggerView", 4300, (delegate*<CObject*>)&Module1.CreateLoggerView, (delegate*<CRuntimeClass*>)&Module1.GetLoggerViewBaseClass);
 		CFrameWnd* frame = Module1.OpenDocumentFile(documentClass, frameClass, viewClass, met ? "Met Data Logger" : "AutoIMET Data Logger");
 		*(int*)((byte*)e + 28) = (int)frame;
 		return frame == null ? 0 : 1;
