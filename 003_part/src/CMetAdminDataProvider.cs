@@ -27,8 +27,8 @@ internal partial class Module1
 	internal unsafe static bool MetaDataTableExists(CMetAdminDataProvider* e)
 	{
 		bool exists = false;
-		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		if (File.Exists((string)gchandle.Target))
+		GCHandle pathHandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		if (File.Exists((string)pathHandle.Target))
 		{
 			exists = Module1.TableExists((CSQLiteDataProvider*)e, "MetaData");
 		}
@@ -39,8 +39,8 @@ internal partial class Module1
 	internal unsafe static bool LastTransmissionTableExists(CMetAdminDataProvider* e)
 	{
 		bool exists = false;
-		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		if (File.Exists((string)gchandle.Target))
+		GCHandle pathHandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		if (File.Exists((string)pathHandle.Target))
 		{
 			exists = Module1.TableExists((CSQLiteDataProvider*)e, "LastTransmission");
 		}
@@ -51,8 +51,8 @@ internal partial class Module1
 	internal unsafe static bool AutoImetInstrumentsTableExists(CMetAdminDataProvider* e)
 	{
 		bool exists = false;
-		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		if (File.Exists((string)gchandle.Target))
+		GCHandle pathHandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		if (File.Exists((string)pathHandle.Target))
 		{
 			exists = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetInstruments");
 		}
@@ -115,8 +115,8 @@ internal partial class Module1
 	internal unsafe static DataTable GetInstrumentRecord(CMetAdminDataProvider* e, string sInstrument)
 	{
 		DataTable dataTable = null;
-		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		if (File.Exists((string)gchandle.Target))
+		GCHandle pathHandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		if (File.Exists((string)pathHandle.Target))
 		{
 			bool tableExists = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetInstruments");
 			if (tableExists)
@@ -131,8 +131,8 @@ internal partial class Module1
 	internal unsafe static bool AutoImetBBXXTableExists(CMetAdminDataProvider* e)
 	{
 		bool exists = false;
-		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		if (File.Exists((string)gchandle.Target))
+		GCHandle pathHandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		if (File.Exists((string)pathHandle.Target))
 		{
 			exists = Module1.TableExists((CSQLiteDataProvider*)e, "AutoImetBBXX");
 		}
@@ -168,8 +168,8 @@ internal partial class Module1
 	internal unsafe static bool MetBBXXTableExists(CMetAdminDataProvider* e)
 	{
 		bool exists = false;
-		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
-		if (File.Exists((string)gchandle.Target))
+		GCHandle pathHandle = (GCHandle)new IntPtr(*(int*)((byte*)e + 4));
+		if (File.Exists((string)pathHandle.Target))
 		{
 			exists = Module1.TableExists((CSQLiteDataProvider*)e, "MetBBXX");
 		}

@@ -28,19 +28,19 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool TestConnection(CSQLiteDataProvider* e)
 	{
-		SQLiteConnection sqliteconnection = null;
+		SQLiteConnection connection = null;
 		bool result = true;
-		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)e);
-		object value = gchandle.Target;
+		GCHandle errorHandle = (GCHandle)new IntPtr(*(int*)e);
+		object lastError = errorHandle.Target;
 		bool result2;
 		try
 		{
-			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
-			sqliteconnection.Open();
-			sqliteconnection.Close();
-			if (sqliteconnection != null)
+			connection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
+			connection.Open();
+			connection.Close();
+			if (connection != null)
 			{
-				sqliteconnection.Dispose();
+				connection.Dispose();
 			}
 			result2 = result;
 		}
@@ -55,10 +55,10 @@ internal partial class Module1
 			{
 				disposable.Dispose();
 			}
-			if (sqliteconnection != null && sqliteconnection.State == ConnectionState.Open)
+			if (connection != null && connection.State == ConnectionState.Open)
 			{
-				sqliteconnection.Close();
-				sqliteconnection.Dispose();
+				connection.Close();
+				connection.Dispose();
 			}
 			result2 = result;
 		}
@@ -73,17 +73,17 @@ internal partial class Module1
 	[return: MarshalAs(UnmanagedType.U1)]
 	internal unsafe static bool TableExists(CSQLiteDataProvider* e, string sTableName)
 	{
-		SQLiteConnection sqliteconnection = null;
+		SQLiteConnection connection = null;
 		bool result = false;
-		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)e);
-		object value = gchandle.Target;
+		GCHandle errorHandle = (GCHandle)new IntPtr(*(int*)e);
+		object lastError = errorHandle.Target;
 		if (sTableName.Length > 0)
 		{
 			try
 			{
-				sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
-				sqliteconnection.Open();
-				if (sqliteconnection.GetSchema("Tables").Select("Table_Name = '" + sTableName.Replace("'", "''") + "'").Length > 0)
+				connection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
+				connection.Open();
+				if (connection.GetSchema("Tables").Select("Table_Name = '" + sTableName.Replace("'", "''") + "'").Length > 0)
 				{
 					result = true;
 				}
@@ -98,10 +98,10 @@ internal partial class Module1
 						" doesn't exist."
 					}));
 				}
-				sqliteconnection.Close();
-				if (sqliteconnection != null)
+				connection.Close();
+				if (connection != null)
 				{
-					sqliteconnection.Dispose();
+					connection.Dispose();
 				}
 			}
 			catch (Exception ex)
@@ -114,10 +114,10 @@ internal partial class Module1
 				{
 					disposable.Dispose();
 				}
-				if (sqliteconnection != null && sqliteconnection.State == ConnectionState.Open)
+				if (connection != null && connection.State == ConnectionState.Open)
 				{
-					sqliteconnection.Close();
-					sqliteconnection.Dispose();
+					connection.Close();
+					connection.Dispose();
 				}
 			}
 		}
@@ -137,30 +137,30 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static DataTable ExecuteQuery(CSQLiteDataProvider* e, string sql)
 	{
-		SQLiteConnection sqliteconnection = null;
-		SQLiteCommand sqlitecommand = null;
-		SQLiteDataReader sqliteDataReader = null;
+		SQLiteConnection connection = null;
+		SQLiteCommand command = null;
+		SQLiteDataReader reader = null;
 		DataTable dataTable = new DataTable();
-		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)e);
-		object value = gchandle.Target;
+		GCHandle errorHandle = (GCHandle)new IntPtr(*(int*)e);
+		object lastError = errorHandle.Target;
 		DataTable result;
 		try
 		{
-			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
-			sqliteconnection.Open();
-			sqlitecommand = new SQLiteCommand(sqliteconnection);
-			sqlitecommand.CommandText = sql;
-			sqliteDataReader = sqlitecommand.ExecuteReader();
-			dataTable.Load(sqliteDataReader);
-			sqliteDataReader.Close();
-			sqliteconnection.Close();
-			if (sqliteconnection != null)
+			connection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
+			connection.Open();
+			command = new SQLiteCommand(connection);
+			command.CommandText = sql;
+			reader = command.ExecuteReader();
+			dataTable.Load(reader);
+			reader.Close();
+			connection.Close();
+			if (connection != null)
 			{
-				sqliteconnection.Dispose();
+				connection.Dispose();
 			}
-			if (sqlitecommand != null)
+			if (command != null)
 			{
-				sqlitecommand.Dispose();
+				command.Dispose();
 			}
 			result = dataTable;
 		}
@@ -172,18 +172,18 @@ internal partial class Module1
 			{
 				disposable.Dispose();
 			}
-			if (sqliteDataReader != null && !sqliteDataReader.IsClosed)
+			if (reader != null && !reader.IsClosed)
 			{
-				sqliteDataReader.Close();
+				reader.Close();
 			}
-			if (sqliteconnection != null && sqliteconnection.State == ConnectionState.Open)
+			if (connection != null && connection.State == ConnectionState.Open)
 			{
-				sqliteconnection.Close();
-				sqliteconnection.Dispose();
+				connection.Close();
+				connection.Dispose();
 			}
-			if (sqlitecommand != null)
+			if (command != null)
 			{
-				sqlitecommand.Dispose();
+				command.Dispose();
 			}
 			throw new Exception(message);
 		}
@@ -195,26 +195,26 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static int ExecuteNonQuery(CSQLiteDataProvider* e, string sql)
 	{
-		SQLiteConnection sqliteconnection = null;
-		SQLiteCommand sqlitecommand = null;
-		GCHandle gchandle = (GCHandle)new IntPtr(*(int*)e);
-		object value = gchandle.Target;
+		SQLiteConnection connection = null;
+		SQLiteCommand command = null;
+		GCHandle errorHandle = (GCHandle)new IntPtr(*(int*)e);
+		object lastError = errorHandle.Target;
 		int result;
 		try
 		{
-			sqliteconnection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
-			sqliteconnection.Open();
-			sqlitecommand = new SQLiteCommand(sqliteconnection);
-			sqlitecommand.CommandText = sql;
-			int rowsAffected = sqlitecommand.ExecuteNonQuery();
-			sqliteconnection.Close();
-			if (sqliteconnection != null)
+			connection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
+			connection.Open();
+			command = new SQLiteCommand(connection);
+			command.CommandText = sql;
+			int rowsAffected = command.ExecuteNonQuery();
+			connection.Close();
+			if (connection != null)
 			{
-				sqliteconnection.Dispose();
+				connection.Dispose();
 			}
-			if (sqlitecommand != null)
+			if (command != null)
 			{
-				sqlitecommand.Dispose();
+				command.Dispose();
 			}
 			result = rowsAffected;
 		}
@@ -226,14 +226,14 @@ internal partial class Module1
 			{
 				disposable.Dispose();
 			}
-			if (sqliteconnection != null && sqliteconnection.State == ConnectionState.Open)
+			if (connection != null && connection.State == ConnectionState.Open)
 			{
-				sqliteconnection.Close();
-				sqliteconnection.Dispose();
+				connection.Close();
+				connection.Dispose();
 			}
-			if (sqlitecommand != null)
+			if (command != null)
 			{
-				sqlitecommand.Dispose();
+				command.Dispose();
 			}
 			throw new Exception(message);
 		}

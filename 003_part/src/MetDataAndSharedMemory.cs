@@ -398,22 +398,22 @@ internal partial class Module1
 
 	internal static unsafe void InitializeMessageGenerator(CImmtMessageGenerator* generator)
 	{
-		InitializeMessageSection1(generator);
-		InitializeMessageSection2(generator);
-		InitializeMessageSection3(generator);
-		InitializeMessageSection4(generator);
-		InitializeMessageSection5(generator);
-		InitializeMessageSection6(generator);
-		InitializeMessageSection7(generator);
+		SetImmtDateHour(generator);
+		SetImmtPosition(generator);
+		SetImmtWind(generator);
+		SetImmtAirTemperature(generator);
+		SetImmtDewPoint(generator);
+		SetImmtPressure(generator);
+		SetImmtSeaTemperature(generator);
 	}
 
 	internal static unsafe void InitializeMessageFields(CImmtMessageGenerator* generator)
 	{
-		InitializeFieldGroup1(generator);
-		InitializeFieldGroup2(generator);
-		InitializeFieldGroup3(generator);
-		InitializeFieldGroup4(generator);
-		InitializeFieldGroup5(generator);
+		SetImmtCallSign(generator);
+		SetImmtWetBulb(generator);
+		SetImmtHumidity(generator);
+		SetImmtCourse(generator);
+		SetImmtSpeed(generator);
 	}
 
 	internal static unsafe void FreePointerBlock(std.PointerBlock* block)

@@ -500,7 +500,7 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool TextNotEquals(CString* str1, CString* str2)
     {
-        return CompareStrings(str1, GetString((CString*)str2)) != 0;
+        return CompareStrings(str1, GetString(str2)) != 0;
     }
 
     internal static void ReleaseAllocatorBuffer(ElementAllocator* e)

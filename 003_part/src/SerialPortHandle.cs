@@ -8,11 +8,11 @@ internal partial class Module1
 	internal unsafe static CSerialPortHandle* CopySerialPortHandle(CSerialPortHandle* e, CSerialPortHandle* f)
 	{
 		Module1.CopyStringHandle((CString*)((byte*)e + 12), (CString*)((byte*)f + 12));
-		CSerialPortHandle* ptr = (CSerialPortHandle*)((byte*)e + 16);
-		for (uint num = 1000u; num > 0u; num -= 1u)
+		CSerialPortHandle* current = (CSerialPortHandle*)((byte*)e + 16);
+		for (uint remaining = 1000u; remaining > 0u; remaining -= 1u)
 		{
-			*(sbyte*)ptr = *((sbyte*)ptr + ((byte*)f - (byte*)e));
-			ptr = (CSerialPortHandle*)((byte*)ptr + 1L);
+			*(sbyte*)current = *((sbyte*)current + ((byte*)f - (byte*)e));
+			current = (CSerialPortHandle*)((byte*)current + 1L);
 		}
 		Module1.CopyStringHandle((CString*)((byte*)e + 1016), (CString*)((byte*)f + 1016));
 		Module1.CopyStringHandle((CString*)((byte*)e + 1020), (CString*)((byte*)f + 1020));

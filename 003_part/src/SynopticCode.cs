@@ -176,7 +176,7 @@ internal partial class Module1
 	}
 
 	/// <summary>Section 1: year, month, day and hour (UTC) of the GPS.</summary>
-	internal unsafe static void InitializeMessageSection1(CImmtMessageGenerator* e)
+	internal unsafe static void SetImmtDateHour(CImmtMessageGenerator* e)
 	{
 		byte* gps = *(byte**)((byte*)e + 4);
 		bool known = *(int*)(gps + 152) != 0 && *(int*)(gps + 180) != 0;
@@ -184,50 +184,50 @@ internal partial class Module1
 	}
 
 	/// <summary>Section 2: quadrant, latitude and longitude in tenths.</summary>
-	internal unsafe static void InitializeMessageSection2(CImmtMessageGenerator* e)
+	internal unsafe static void SetImmtPosition(CImmtMessageGenerator* e)
 	{
 		bool known = Module1.Position(*(byte**)((byte*)e + 4), out int latitude, out int quadrant, out int longitude);
 		Module1.Section(e, 1, known ? quadrant + latitude.ToString("000") + longitude.ToString("0000") : "////////");
 	}
 
 	/// <summary>Section 3: wind indicator (4), true direction in tens and speed in knots.</summary>
-	internal unsafe static void InitializeMessageSection3(CImmtMessageGenerator* e)
+	internal unsafe static void SetImmtWind(CImmtMessageGenerator* e)
 	{
 		Module1.Section(e, 2, "4" + Module1.ImmtValue(e, 40, d => ((int)Math.Round(d / 10d)).ToString("00"), 2) + Module1.ImmtValue(e, 36, s => ((int)Math.Round(s)).ToString("000"), 3));
 	}
 
 	/// <summary>Section 4: air temperature.</summary>
-	internal unsafe static void InitializeMessageSection4(CImmtMessageGenerator* e) => Module1.Section(e, 3, Module1.ImmtValue(e, 28, Module1.Temperature, 4));
+	internal unsafe static void SetImmtAirTemperature(CImmtMessageGenerator* e) => Module1.Section(e, 3, Module1.ImmtValue(e, 28, Module1.Temperature, 4));
 
 	/// <summary>Section 5: dew point.</summary>
-	internal unsafe static void InitializeMessageSection5(CImmtMessageGenerator* e) => Module1.Section(e, 4, Module1.ImmtValue(e, 12, Module1.Temperature, 4));
+	internal unsafe static void SetImmtDewPoint(CImmtMessageGenerator* e) => Module1.Section(e, 4, Module1.ImmtValue(e, 12, Module1.Temperature, 4));
 
 	/// <summary>Section 6: sea-level pressure in tenths of hPa, thousands left out.</summary>
-	internal unsafe static void InitializeMessageSection6(CImmtMessageGenerator* e)
+	internal unsafe static void SetImmtPressure(CImmtMessageGenerator* e)
 	{
 		Module1.Section(e, 5, Module1.ImmtValue(e, 16, p => ((int)Math.Round(p * 10d) % 10000).ToString("0000"), 4));
 	}
 
 	/// <summary>Section 7: sea surface temperature.</summary>
-	internal unsafe static void InitializeMessageSection7(CImmtMessageGenerator* e) => Module1.Section(e, 6, Module1.ImmtValue(e, 32, Module1.Temperature, 4));
+	internal unsafe static void SetImmtSeaTemperature(CImmtMessageGenerator* e) => Module1.Section(e, 6, Module1.ImmtValue(e, 32, Module1.Temperature, 4));
 
 	/// <summary>Field 1: the call sign, seven characters.</summary>
-	internal unsafe static void InitializeFieldGroup1(CImmtMessageGenerator* e)
+	internal unsafe static void SetImmtCallSign(CImmtMessageGenerator* e)
 	{
 		string callSign = Module1.GetStringText((byte*)e + 8);
 		Module1.Section(e, 7, (callSign.Length > 7 ? callSign.Substring(0, 7) : callSign).PadRight(7));
 	}
 
 	/// <summary>Field 2: wet-bulb temperature.</summary>
-	internal unsafe static void InitializeFieldGroup2(CImmtMessageGenerator* e) => Module1.Section(e, 8, Module1.ImmtValue(e, 44, Module1.Temperature, 4));
+	internal unsafe static void SetImmtWetBulb(CImmtMessageGenerator* e) => Module1.Section(e, 8, Module1.ImmtValue(e, 44, Module1.Temperature, 4));
 
 	/// <summary>Field 3: relative humidity in per cent.</summary>
-	internal unsafe static void InitializeFieldGroup3(CImmtMessageGenerator* e) => Module1.Section(e, 9, Module1.ImmtValue(e, 24, u => ((int)Math.Round(u)).ToString("000"), 3));
+	internal unsafe static void SetImmtHumidity(CImmtMessageGenerator* e) => Module1.Section(e, 9, Module1.ImmtValue(e, 24, u => ((int)Math.Round(u)).ToString("000"), 3));
 
 	/// <summary>Fields 4 and 5: the ship's course made good in degrees and speed in knots.</summary>
-	internal unsafe static void InitializeFieldGroup4(CImmtMessageGenerator* e) => Module1.Section(e, 10, Module1.RcsValue(e, 328));
+	internal unsafe static void SetImmtCourse(CImmtMessageGenerator* e) => Module1.Section(e, 10, Module1.RcsValue(e, 328));
 
-	internal unsafe static void InitializeFieldGroup5(CImmtMessageGenerator* e) => Module1.Section(e, 11, Module1.RcsValue(e, 332));
+	internal unsafe static void SetImmtSpeed(CImmtMessageGenerator* e) => Module1.Section(e, 11, Module1.RcsValue(e, 332));
 
 	private unsafe static string RcsValue(CImmtMessageGenerator* e, int offset)
 	{
