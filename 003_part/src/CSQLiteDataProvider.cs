@@ -240,12 +240,15 @@ internal partial class Module1
 		return result;
 	}
 }
-[MiscellaneousBits(64), DebugInfoInPDB, NativeCppClass]
-internal struct ByteBlockF
+namespace std
 {
-	[SpecialName]
-	public unsafe static void CopyFrom(ByteBlockF* e, ByteBlockF* f)
+	[MiscellaneousBits(64), DebugInfoInPDB, NativeCppClass]
+	internal struct CStringVectorAllocator
 	{
+		[SpecialName]
+		public unsafe static void CopyFrom(CStringVectorAllocator* e, CStringVectorAllocator* f)
+		{
+		}
 	}
 }
 /// <summary>
@@ -269,18 +272,21 @@ internal struct RowAllocator
 	}
 }
 [NativeCppClass, DebugInfoInPDB, MiscellaneousBits(64)]
-internal struct ByteBlockD
+internal struct DoubleAllocator
 {
 	[SpecialName]
-	public unsafe static void CopyFrom(ByteBlockD* e, ByteBlockD* f)
+	public unsafe static void CopyFrom(DoubleAllocator* e, DoubleAllocator* f)
 	{
 	}
 }
-[NativeCppClass, DebugInfoInPDB, MiscellaneousBits(64)]
-internal struct ByteBlockE
+namespace std
 {
-	[SpecialName]
-	public unsafe static void CopyFrom(ByteBlockE* e, ByteBlockE* f)
+	[NativeCppClass, DebugInfoInPDB, MiscellaneousBits(64)]
+	internal struct CStringAllocator
 	{
+		[SpecialName]
+		public unsafe static void CopyFrom(CStringAllocator* e, CStringAllocator* f)
+		{
+		}
 	}
 }

@@ -37,7 +37,7 @@ internal struct ResourceHandle
 	}
 }
 /// <summary>
-/// The copy hooks of the ByteBlock types are empty, so copying one of these copies nothing through
+/// The copy hooks of the allocator types are empty, so copying one of these copies nothing through
 /// the hook.
 /// </summary>
 [NativeCppClass, MiscellaneousBits(64), DebugInfoInPDB]

@@ -313,8 +313,8 @@ internal partial class Module1 {
         AfxThrowInvalidArgException();
         return null;
     }
-    internal static unsafe void FreeInstructionBuffer(ATL.InstructionBuffer* buffer) {
-        uint instructions = (uint)(*(int*)((nint)buffer + 4));
+    internal static unsafe void FreeInstructionBuffer(ATL.CAtlRegExp* regExp) {
+        uint instructions = (uint)(*(int*)((nint)regExp + 4));
         if (instructions != 0u) {
             free((void*)instructions);
         }
@@ -362,8 +362,8 @@ internal partial class Module1 {
     /// field of buffer, so all blocks can be freed together later. A request for 100 bytes mallocs
     /// 108 and returns the address 8 bytes in.
     /// </summary>
-    internal static unsafe void* AllocSafeBuffer(ATL._ATL_SAFE_ALLOCA_IMPL.SafeAllocaBuffer* buffer, uint nRequestedSize) {
-        ATL._ATL_SAFE_ALLOCA_IMPL.SafeAllocaBuffer.CAtlSafeAllocBufferNode* node;
+    internal static unsafe void* AllocSafeBuffer(ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager* buffer, uint nRequestedSize) {
+        ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager.CAtlSafeAllocBufferNode* node;
         uint totalSize = default;
         // Guards the header addition against wrap-around. A size within 8 of uint.MaxValue throws
         // E_INVALIDARG instead.
@@ -372,7 +372,7 @@ internal partial class Module1 {
         } else {
             ThrowOnHResult(-2147024809);
         }
-        node = (ATL._ATL_SAFE_ALLOCA_IMPL.SafeAllocaBuffer.CAtlSafeAllocBufferNode*)malloc(totalSize);
+        node = (ATL._ATL_SAFE_ALLOCA_IMPL.CAtlSafeAllocBufferManager.CAtlSafeAllocBufferNode*)malloc(totalSize);
         // When out of memory, this returns null and leaves the list unchanged.
         if (node == null) {
             return null;
@@ -385,7 +385,7 @@ internal partial class Module1 {
         free((void*)*(int*)store);
         *(int*)store = 0;
     }
-    internal static unsafe void FreeHandleBlock(ATL.HandleBlock* block) {
+    internal static unsafe void FreeMatchGroups(ATL.MatchGroupVectorPtr* block) {
         free((void*)*(int*)block);
         *(int*)block = 0;
     }
@@ -393,34 +393,34 @@ internal partial class Module1 {
     /// Frees the instruction block and returns every counter to zero, except the field at offset
     /// 28, which is set to 1.
     /// </summary>
-    internal static unsafe void ResetInstructions(ATL.InstructionBuffer* buffer) {
-        uint instructions = (uint)(*(int*)((nint)buffer + 4));
+    internal static unsafe void ResetRegExp(ATL.CAtlRegExp* regExp) {
+        uint instructions = (uint)(*(int*)((nint)regExp + 4));
         if (instructions != 0u) {
             free((void*)instructions);
-            *(int*)((nint)buffer + 4) = 0;
+            *(int*)((nint)regExp + 4) = 0;
         }
-        *(int*)((nint)buffer + 4 + 4) = 0;
-        *(int*)((nint)buffer + 4 + 8) = 0;
-        *(int*)((nint)buffer + 24) = 0;
-        *(int*)((nint)buffer + 28) = 1;
-        *(int*)((nint)buffer + 20) = 0;
-        *(int*)buffer = 0;
+        *(int*)((nint)regExp + 4 + 4) = 0;
+        *(int*)((nint)regExp + 4 + 8) = 0;
+        *(int*)((nint)regExp + 24) = 0;
+        *(int*)((nint)regExp + 28) = 1;
+        *(int*)((nint)regExp + 20) = 0;
+        *(int*)regExp = 0;
     }
     /// <summary>
-    /// The index must be below the element count stored at buffer + 8, or E_INVALIDARG is thrown.
+    /// The index must be below the element count stored at regExp + 8, or E_INVALIDARG is thrown.
     /// Entries are 8 bytes, so index 3 starts 24 bytes into the block.
     /// </summary>
-    internal static unsafe ATL.InstructionBuffer.INSTRUCTION* GetInstructionRef(ATL.InstructionBuffer* buffer, uint nIndex) {
-        if (nIndex >= (uint)(*(int*)((nint)buffer + 4 + 4))) {
+    internal static unsafe ATL.CAtlRegExp.INSTRUCTION* GetInstructionRef(ATL.CAtlRegExp* regExp, uint nIndex) {
+        if (nIndex >= (uint)(*(int*)((nint)regExp + 4 + 4))) {
             ThrowOnHResult(-2147024809);
         }
-        return (ATL.InstructionBuffer.INSTRUCTION*)((int)(nIndex * 8u) + *(int*)((nint)buffer + 4));
+        return (ATL.CAtlRegExp.INSTRUCTION*)((int)(nIndex * 8u) + *(int*)((nint)regExp + 4));
     }
-    internal static unsafe int ForwardMatch(ATL.PatternMatcher* matcher, uint n) {
+    internal static unsafe int ForwardMatch(ATL.CAtlREMatchContext* matcher, uint n) {
         return ForwardMatch(matcher, n);
     }
-    internal static unsafe ATL.PatternMatcher.MatchGroup* GetMatchGroups(ATL.HandleBlock* block) {
-        return (ATL.PatternMatcher.MatchGroup*)(*(int*)block);
+    internal static unsafe ATL.CAtlREMatchContext.MatchGroup* GetMatchGroups(ATL.MatchGroupVectorPtr* block) {
+        return (ATL.CAtlREMatchContext.MatchGroup*)(*(int*)block);
     }
     /// <summary>
     /// On overflow, returns E_INVALIDARG and leaves ptResult unwritten. 0xFFFFFFF0 + 0x20 fails,
@@ -434,7 +434,7 @@ internal partial class Module1 {
         return 0;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool SetIntArraySize(ATL.IntArray* array, uint nNewSize, int nGrowBy) {
+    internal static unsafe bool SetPointerArraySize(ATL.PointerArray* array, uint nNewSize, int nGrowBy) {
         if (nGrowBy != -1) {
             *(int*)((nint)array + 12) = nGrowBy;
         }
@@ -454,7 +454,7 @@ internal partial class Module1 {
             }
             *(int*)((nint)array + 4) = (int)nNewSize;
         } else {
-            if (!GrowIntArray(array, nNewSize)) {
+            if (!GrowPointerArray(array, nNewSize)) {
                 return false;
             }
             size = (uint)(*(int*)((nint)array + 4));
@@ -467,7 +467,7 @@ internal partial class Module1 {
     /// Frees the data but leaves the pointer and counts as they are, so the array must not be used
     /// afterwards.
     /// </summary>
-    internal static unsafe void FreeIntArray(ATL.IntArray* array) {
+    internal static unsafe void FreePointerArray(ATL.PointerArray* array) {
         uint data = (uint)(*(int*)array);
         if (data != 0u) {
             free((void*)data);
@@ -490,7 +490,7 @@ internal partial class Module1 {
         } else if (nNewSize <= (uint)(*(int*)((nint)array + 8))) {
             size = (uint)(*(int*)((nint)array + 4));
             if (nNewSize > size) {
-                CallConstructors((ATL.InstructionBuffer.INSTRUCTION*)((int)(size * 8u) + *(int*)array), nNewSize - size);
+                CallConstructors((ATL.CAtlRegExp.INSTRUCTION*)((int)(size * 8u) + *(int*)array), nNewSize - size);
             }
             *(int*)((nint)array + 4) = (int)nNewSize;
         } else {
@@ -498,7 +498,7 @@ internal partial class Module1 {
                 return false;
             }
             size = (uint)(*(int*)((nint)array + 4));
-            CallConstructors((ATL.InstructionBuffer.INSTRUCTION*)((int)(size * 8u) + *(int*)array), nNewSize - size);
+            CallConstructors((ATL.CAtlRegExp.INSTRUCTION*)((int)(size * 8u) + *(int*)array), nNewSize - size);
             *(int*)((nint)array + 4) = (int)nNewSize;
         }
         return true;
@@ -507,11 +507,11 @@ internal partial class Module1 {
     /// The index must be below the element count at array + 4, or E_INVALIDARG is thrown. Index 3
     /// starts 24 bytes into the data.
     /// </summary>
-    internal static unsafe ATL.InstructionBuffer.INSTRUCTION* GetInstructionAt(ATL.InstructionArray* array, uint iElement) {
+    internal static unsafe ATL.CAtlRegExp.INSTRUCTION* GetInstructionAt(ATL.InstructionArray* array, uint iElement) {
         if (iElement >= (uint)(*(int*)((nint)array + 4))) {
             ThrowOnHResult(-2147024809);
         }
-        return (ATL.InstructionBuffer.INSTRUCTION*)((int)(iElement * 8u) + *(int*)array);
+        return (ATL.CAtlRegExp.INSTRUCTION*)((int)(iElement * 8u) + *(int*)array);
     }
     internal static unsafe void FreeInstructionArray(ATL.InstructionArray* array) {
         uint data = (uint)(*(int*)array);
@@ -520,7 +520,7 @@ internal partial class Module1 {
         }
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]
-    internal static unsafe bool GrowIntArray(ATL.IntArray* array, uint nNewSize) {
+    internal static unsafe bool GrowPointerArray(ATL.PointerArray* array, uint nNewSize) {
         uint capacity = (uint)(*(int*)((nint)array + 8));
         if (nNewSize <= capacity) {
             return true;
@@ -595,11 +595,11 @@ internal partial class Module1 {
             }
             uint grown = growBy + capacity;
             newCapacity = nNewSize < grown ? grown : nNewSize;
-            ATL.InstructionBuffer.INSTRUCTION* data = (ATL.InstructionBuffer.INSTRUCTION*)calloc(newCapacity, 8u);
+            ATL.CAtlRegExp.INSTRUCTION* data = (ATL.CAtlRegExp.INSTRUCTION*)calloc(newCapacity, 8u);
             if (data == null) {
                 return false;
             }
-            CopyInstructions(data, (ATL.InstructionBuffer.INSTRUCTION*)(*(int*)array), (uint)(*(int*)((nint)array + 4)));
+            CopyInstructions(data, (ATL.CAtlRegExp.INSTRUCTION*)(*(int*)array), (uint)(*(int*)((nint)array + 4)));
             free((void*)(*(int*)array));
             *(int*)array = (int)data;
             *(int*)((nint)array + 8) = (int)newCapacity;

@@ -26,7 +26,7 @@ internal partial class Module1
 		AfxThrowInvalidArgException();
 	}
 
-	internal static unsafe void CopyInstructions(InstructionBuffer.INSTRUCTION* pDest, InstructionBuffer.INSTRUCTION* pSrc, uint nElements)
+	internal static unsafe void CopyInstructions(CAtlRegExp.INSTRUCTION* pDest, CAtlRegExp.INSTRUCTION* pSrc, uint nElements)
 	{
 		// Each INSTRUCTION is 8 bytes, e.g. 5 elements → 40 bytes.
 		uint size = nElements * 8u;

@@ -935,7 +935,7 @@ internal unsafe partial class Module1
         DestroyRows(_First, _Last, (RowAllocator*)((byte*)e + 8), tag);
     }
 
-    internal static void DeallocateDoubles(RowAllocator* e, DoubleVector* _Ptr, uint __unnamed001)
+    internal static void DeallocateRows(RowAllocator* e, DoubleVector* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }

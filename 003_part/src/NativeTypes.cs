@@ -137,8 +137,6 @@ namespace std
 	[StructLayout(LayoutKind.Sequential, Size = 8), NativeCppClass] internal struct VectorIterator { }
 	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct PointerBlock { }
 	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct PointerHolder { }
-	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct CStringAllocator { }
-	[StructLayout(LayoutKind.Sequential, Size = 1), NativeCppClass] internal struct CStringVectorAllocator { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Nonscalar_ptr_iterator_tag { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct _Range_checked_iterator_tag { }
 	[StructLayout(LayoutKind.Sequential, Size = 1)] internal struct forward_iterator_tag { }
@@ -147,21 +145,25 @@ namespace std
 
 namespace ATL
 {
-	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct HandleBlock { }
+	/// <summary>The match context's CAutoVectorPtr of match groups (its pointer at 0), and another
+	/// such block holder.</summary>
+	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct MatchGroupVectorPtr { }
 	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct HandleStore { }
-	[StructLayout(LayoutKind.Sequential, Size = 16), NativeCppClass] internal struct IntArray { }
+	/// <summary>CAtlArray of pointers and of CAtlRegExp's 8-byte instructions: data 0, size 4,
+	/// capacity 8, grow step 12.</summary>
+	[StructLayout(LayoutKind.Sequential, Size = 16), NativeCppClass] internal struct PointerArray { }
 	[StructLayout(LayoutKind.Sequential, Size = 16), NativeCppClass] internal struct InstructionArray { }
-	[StructLayout(LayoutKind.Sequential, Size = 32), NativeCppClass] internal struct InstructionBuffer
+	[StructLayout(LayoutKind.Sequential, Size = 32), NativeCppClass] internal struct CAtlRegExp
 	{
 		[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct INSTRUCTION { }
 	}
-	[StructLayout(LayoutKind.Sequential, Size = 32), NativeCppClass] internal struct PatternMatcher
+	[StructLayout(LayoutKind.Sequential, Size = 32), NativeCppClass] internal struct CAtlREMatchContext
 	{
 		[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct MatchGroup { }
 	}
 	internal struct _ATL_SAFE_ALLOCA_IMPL
 	{
-		[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct SafeAllocaBuffer
+		[StructLayout(LayoutKind.Sequential, Size = 4)] internal struct CAtlSafeAllocBufferManager
 		{
 			[StructLayout(LayoutKind.Sequential, Size = 8)] internal struct CAtlSafeAllocBufferNode { }
 		}
