@@ -100,8 +100,7 @@ internal partial class Module1
 							}
 							delete(*(void**)((byte*)target + 12));
 						}
-						uint count = (uint)newSize;
-						if (AllocateVectorBuffer(target, count))
+						if (AllocateVectorBuffer(target, (uint)newSize))
 						{
 							*(CString**)((byte*)target + 16) = UninitializedCopy(target, sourceFirst, sourceLast, *(CString**)((byte*)target + 12));
 						}

@@ -343,10 +343,9 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal static int _initatexit_m()
     {
-        bool expected = true;
         int result = 0;
         // Returns 0 when the lock object could not be set up, and then the table is not allocated.
-        if (EnsureAndCheckLock() == expected)
+        if (EnsureAndCheckLock())
         {
             // 128 bytes hold 32 entries of 4 bytes each, and __exit_list_size records that capacity. The begin
             // pointer is stored encoded, and begin equal to end means the list is empty.
@@ -363,9 +362,8 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal static int _initatexit_app_domain()
     {
-        bool expected = true;
         // Unlike _initatexit_m, this reports 1 whether or not the table was allocated.
-        if (EnsureAndCheckLock() == expected)
+        if (EnsureAndCheckLock())
         {
             IntPtr table = Marshal.AllocHGlobal(128);
             __onexitbegin_app_domain = (delegate*<void>*)_encode_pointer(table.ToPointer());
@@ -720,7 +718,6 @@ internal unsafe partial class Module1
 
     internal static void ConstructElementAt(StdStringAllocator* e, basic_string* _Ptr, basic_string* _Val)
     {
-        basic_string* local = _Ptr;
         void* place = (void*)_Ptr;
         bool done = false;
         try
@@ -738,7 +735,7 @@ internal unsafe partial class Module1
             // null _Ptr skips construction and counts as done.
             if (!done)
             {
-                delete((void*)local, place);
+                delete((void*)_Ptr, place);
             }
         }
     }
@@ -1017,7 +1014,6 @@ internal unsafe partial class Module1
 
     internal static void ConstructRowAt(RowAllocator* e, DoubleVector* _Ptr, DoubleVector* _Val)
     {
-        DoubleVector* local = _Ptr;
         void* place = (void*)_Ptr;
         bool done = false;
         try
@@ -1033,7 +1029,7 @@ internal unsafe partial class Module1
         {
             if (!done)
             {
-                delete((void*)local, place);
+                delete((void*)_Ptr, place);
             }
         }
     }
