@@ -530,7 +530,7 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static StringVector* AssignBuffer(StringVector* pThis, StringVector* _Right)
+    internal static StringVector* AssignStringVector(StringVector* pThis, StringVector* _Right)
     {
         if (pThis != _Right)
         {
@@ -594,9 +594,9 @@ internal unsafe partial class Module1
         {
             do
             {
-                AssignBuffer((StringVector*) _Dest, (StringVector*) _First);
-                AssignBuffer((StringVector*) ((nint) _Dest + 24L), (StringVector*) ((nint) _First + 24L));
-                AssignBuffer((StringVector*) ((nint) _Dest + 48L), (StringVector*) ((nint) _First + 48L));
+                AssignStringVector((StringVector*) _Dest, (StringVector*) _First);
+                AssignStringVector((StringVector*) ((nint) _Dest + 24L), (StringVector*) ((nint) _First + 24L));
+                AssignStringVector((StringVector*) ((nint) _Dest + 48L), (StringVector*) ((nint) _First + 48L));
                 _Dest = (CIniFile.section*) ((nint) _Dest + 72L);
                 _First = (CIniFile.section*) ((nint) _First + 72L);
             }
@@ -615,9 +615,9 @@ internal unsafe partial class Module1
             {
                 _Last = (CIniFile.section*) ((nint) _Last - 72L);
                 _Dest = (CIniFile.section*) ((nint) _Dest - 72L);
-                AssignBuffer((StringVector*) _Dest, (StringVector*) _Last);
-                AssignBuffer((StringVector*) ((nint) _Dest + 24L), (StringVector*) ((nint) _Last + 24L));
-                AssignBuffer((StringVector*) ((nint) _Dest + 48L), (StringVector*) ((nint) _Last + 48L));
+                AssignStringVector((StringVector*) _Dest, (StringVector*) _Last);
+                AssignStringVector((StringVector*) ((nint) _Dest + 24L), (StringVector*) ((nint) _Last + 24L));
+                AssignStringVector((StringVector*) ((nint) _Dest + 48L), (StringVector*) ((nint) _Last + 48L));
             }
             while (_Last != _First);
         }

@@ -43,7 +43,7 @@ internal partial class Module1
 	/// last at +16, end of capacity at +20. Self-assignment is a no-op, and an empty source clears
 	/// the target.
 	/// </summary>
-	internal static unsafe std.CStringVector* AssignVector(std.CStringVector* target, std.CStringVector* source)
+	internal static unsafe std.CStringVector* AssignCStringVector(std.CStringVector* target, std.CStringVector* source)
 	{
 		if (target != source)
 		{
@@ -466,7 +466,7 @@ internal partial class Module1
 		return 1;
 	}
 
-	internal static unsafe int InitializeApp(CMetApp* app)
+	internal static unsafe int InitializeMetApp(CMetApp* app)
 	{
 		return BaseInitializeApp((CAmverSeasApp*)app);
 	}
@@ -707,7 +707,7 @@ internal partial class Module1
 		nint offset = (nint)dest - (nint)first;
 		for (std.CStringVector* p = first; p != last; p = (std.CStringVector*)((byte*)p + 24))
 		{
-			AssignVector((std.CStringVector*)((nint)p + offset), p);
+			AssignCStringVector((std.CStringVector*)((nint)p + offset), p);
 		}
 		return result;
 	}
@@ -724,7 +724,7 @@ internal partial class Module1
 		while (p != first)
 		{
 			p = (std.CStringVector*)((byte*)p - 24);
-			AssignVector((std.CStringVector*)((nint)p + offset), p);
+			AssignCStringVector((std.CStringVector*)((nint)p + offset), p);
 		}
 		return result;
 	}

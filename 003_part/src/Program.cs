@@ -56,7 +56,7 @@ internal partial class Module1
 	internal unsafe static int AfxWinMain(CAmverSeasApp* app)
 	{
 		bool met = *(int*)((byte*)app + 232) == 1;
-		int ok = met ? Module1.InitializeApp((CMetApp*)app) : Module1.InitializeDataLoggerApp((CAutoImetDataLoggerApp*)app);
+		int ok = met ? Module1.InitializeMetApp((CMetApp*)app) : Module1.InitializeDataLoggerApp((CAutoImetDataLoggerApp*)app);
 		int code = ok != 0 ? Module1.RunMessageLoop(Console.In) : 1;
 		if (met)
 			Module1.ExitInstance((CMetApp*)app);
