@@ -430,7 +430,7 @@ internal partial class Module1 {
         if (uint.MaxValue - tLeft < tRight) {
             return -2147024809;
         }
-        *(int*)ptResult = (int)(tLeft + tRight);
+        *ptResult = tLeft + tRight;
         return 0;
     }
     [return: System.Runtime.InteropServices.MarshalAs(System.Runtime.InteropServices.UnmanagedType.U1)]

@@ -145,8 +145,8 @@ namespace std
 
 namespace ATL
 {
-	/// <summary>The match context's CAutoVectorPtr of match groups (its pointer at 0), and another
-	/// such block holder.</summary>
+	/// <summary>Block holders (CAutoVectorPtr) with their pointer at 0: the match context's match
+	/// groups, and another block.</summary>
 	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct MatchGroupVectorPtr { }
 	[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct HandleStore { }
 	/// <summary>CAtlArray of pointers and of CAtlRegExp's 8-byte instructions: data 0, size 4,
