@@ -31,8 +31,8 @@ internal partial class Module1
 		if (s_metaDataMap != IntPtr.Zero)
 			return (AFX_MSGMAP*)s_metaDataMap;
 		void* refresh = (delegate*<CMetaDataDlg*, void>)&Module1.OnSelChangeMetaDataList;
-		return (AFX_MSGMAP*)(s_metaDataMap = (IntPtr)Module1.NewMessageMap(&DialogMessageMap, Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CMetaDataDlg*, int, uint, void>)&Module1.HandleMetaDataShow),
-			Module1.Entry(WM_CTLCOLOR, 0U, 0U, AfxSig_hDWw, (delegate*<CMetaDataDlg*, CDC*, CWnd*, uint, HBRUSH__*>)&Module1.ColorMetaDataControl),
+		return (AFX_MSGMAP*)(s_metaDataMap = (IntPtr)Module1.NewMessageMap(&DialogMessageMap, Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CMetaDataDlg*, int, uint, void>)&Module1.OnMetaDataShow),
+			Module1.Entry(WM_CTLCOLOR, 0U, 0U, AfxSig_hDWw, (delegate*<CMetaDataDlg*, CDC*, CWnd*, uint, HBRUSH__*>)&Module1.OnMetaDataCtlColor),
 			Module1.Entry(WM_COMMAND, 1U, 1004U, AfxSig_vv, refresh), Module1.Entry(WM_COMMAND, 1U, 1005U, AfxSig_vv, refresh), Module1.Entry(WM_COMMAND, 1U, 1006U, AfxSig_vv, refresh)));
 	}
 
@@ -78,7 +78,7 @@ internal partial class Module1
 		if (s_dataSourceMap != IntPtr.Zero)
 			return (AFX_MSGMAP*)s_dataSourceMap;
 		return (AFX_MSGMAP*)(s_dataSourceMap = (IntPtr)Module1.NewMessageMap(&DialogMessageMap,
-			Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CSetupDataSourceDlg*, int, uint, void>)&Module1.HandleSetupDataSourceShow),
+			Module1.Entry(24U, 0U, 0U, AfxSig_vbw, (delegate*<CSetupDataSourceDlg*, int, uint, void>)&Module1.OnSetupDataSourceShow),
 			Module1.Entry(WM_COMMAND, 0U, 1501U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableSerialSourceControls),
 			Module1.Entry(WM_COMMAND, 0U, 1502U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.EnableNetworkSourceControls),
 			Module1.Entry(WM_COMMAND, 1U, 1001U, AfxSig_vv, (delegate*<CSetupDataSourceDlg*, void>)&Module1.OnSelChangeDevice),

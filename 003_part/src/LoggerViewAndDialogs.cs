@@ -256,7 +256,7 @@ internal unsafe partial class Module1
         return 1;
     }
 
-    internal static void HandleMetaDataShow(CMetaDataDlg* pThis, int bShow, uint nStatus)
+    internal static void OnMetaDataShow(CMetaDataDlg* pThis, int bShow, uint nStatus)
     {
         WindowDefault((CWnd*) pThis);
         ShowShipHeading(pThis);
@@ -264,7 +264,7 @@ internal unsafe partial class Module1
         UpdateData((CWnd*) pThis, 0);
     }
 
-    internal static HBRUSH__* ColorMetaDataControl(CMetaDataDlg* pThis, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    internal static HBRUSH__* OnMetaDataCtlColor(CMetaDataDlg* pThis, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
         return DialogOnCtlColor((CWnd*) pThis, pDC, pWnd, nCtlColor);
     }
@@ -323,7 +323,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* GetSetupDataSourceMessageMap(CSetupDataSourceDlg* pThis) => SetupDataSourceMessageMap();
 
-    internal static void HandleSetupDataSourceShow(CSetupDataSourceDlg* pThis, int bShow, uint nStatus)
+    internal static void OnSetupDataSourceShow(CSetupDataSourceDlg* pThis, int bShow, uint nStatus)
     {
         WindowDefault((CWnd*) pThis);
         FillPortLists(pThis);
