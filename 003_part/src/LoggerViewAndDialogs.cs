@@ -25,7 +25,7 @@ internal unsafe partial class Module1
         return (CObject*) view;
     }
 
-    internal static CRuntimeClass* GetLoggerViewRuntimeClass() => FormViewRuntimeClass();
+    internal static CRuntimeClass* GetLoggerViewBaseClass() => FormViewRuntimeClass();
 
     internal static AFX_MSGMAP* GetLoggerViewMessageMap(CAutoImetDataLoggerView* pThis) => LoggerViewMessageMap();
 
@@ -186,7 +186,7 @@ internal unsafe partial class Module1
         return 0;
     }
 
-    internal static CRuntimeClass* GetFilesLocationRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetFilesLocationBaseClass() => DialogRuntimeClass();
 
     internal static void ExchangeFilesLocationData(CFilesLocationDlg* pThis, CDataExchange* pDX)
     {
@@ -201,7 +201,7 @@ internal unsafe partial class Module1
         return GetDescendantWindow((HWND__*) *(int*) ((nint) pThis + 32L), nID, bOnlyPerm);
     }
 
-    internal static CRuntimeClass* GetMainFrameRuntimeClass() => FrameWndRuntimeClass();
+    internal static CRuntimeClass* GetMainFrameBaseClass() => FrameWndRuntimeClass();
 
     internal static AFX_MSGMAP* GetMainFrameMessageMap(CMainFrame* pThis) => MainFrameMessageMap();
 
@@ -218,7 +218,7 @@ internal unsafe partial class Module1
         return vsprintf_s((sbyte*) _Dest, 256U, _Format, _Args);
     }
 
-    internal static CRuntimeClass* GetMetaDataRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetMetaDataBaseClass() => DialogRuntimeClass();
 
     internal static void ExchangeMetaDataData(CMetaDataDlg* pThis, CDataExchange* pDX)
     {
@@ -256,7 +256,7 @@ internal unsafe partial class Module1
         return 1;
     }
 
-    internal static void HandleMetaDataShow(CMetaDataDlg* pThis, int bShow, uint nStatus)
+    internal static void OnMetaDataShow(CMetaDataDlg* pThis, int bShow, uint nStatus)
     {
         WindowDefault((CWnd*) pThis);
         ShowShipHeading(pThis);
@@ -264,7 +264,7 @@ internal unsafe partial class Module1
         UpdateData((CWnd*) pThis, 0);
     }
 
-    internal static HBRUSH__* ColorMetaDataControl(CMetaDataDlg* pThis, CDC* pDC, CWnd* pWnd, uint nCtlColor)
+    internal static HBRUSH__* OnMetaDataCtlColor(CMetaDataDlg* pThis, CDC* pDC, CWnd* pWnd, uint nCtlColor)
     {
         return DialogOnCtlColor((CWnd*) pThis, pDC, pWnd, nCtlColor);
     }
@@ -303,7 +303,7 @@ internal unsafe partial class Module1
         return ReadInputSerialPortThreadProc((CReadInputSerialPortThread*) lpArg);
     }
 
-    internal static CRuntimeClass* GetSetupDataSourceRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetSetupDataSourceBaseClass() => DialogRuntimeClass();
 
     internal static void ExchangeSetupDataSourceData(CSetupDataSourceDlg* pThis, CDataExchange* pDX)
     {
@@ -323,7 +323,7 @@ internal unsafe partial class Module1
 
     internal static AFX_MSGMAP* GetSetupDataSourceMessageMap(CSetupDataSourceDlg* pThis) => SetupDataSourceMessageMap();
 
-    internal static void HandleSetupDataSourceShow(CSetupDataSourceDlg* pThis, int bShow, uint nStatus)
+    internal static void OnSetupDataSourceShow(CSetupDataSourceDlg* pThis, int bShow, uint nStatus)
     {
         WindowDefault((CWnd*) pThis);
         FillPortLists(pThis);
@@ -396,7 +396,7 @@ internal unsafe partial class Module1
         StorePortChoices(pThis);
     }
 
-    internal static CRuntimeClass* GetSetupRcsMessageFormatRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetSetupRcsMessageFormatBaseClass() => DialogRuntimeClass();
 
     internal static void ExchangeSetupRcsMessageFormatData(CSetupRcsMessageFormatDlg* pThis, CDataExchange* pDX)
     {
@@ -485,7 +485,7 @@ internal unsafe partial class Module1
         return valid;
     }
 
-    internal static CRuntimeClass* GetSynopticCodeRuntimeClass() => DialogRuntimeClass();
+    internal static CRuntimeClass* GetSynopticCodeBaseClass() => DialogRuntimeClass();
 
     internal static void ExchangeSynopticCodeData(CSynopticCodeDlg* pThis, CDataExchange* pDX)
     {
@@ -530,7 +530,7 @@ internal unsafe partial class Module1
         return result;
     }
 
-    internal static StringVector* AssignBuffer(StringVector* pThis, StringVector* _Right)
+    internal static StringVector* AssignStringVector(StringVector* pThis, StringVector* _Right)
     {
         if (pThis != _Right)
         {
@@ -594,9 +594,9 @@ internal unsafe partial class Module1
         {
             do
             {
-                AssignBuffer((StringVector*) _Dest, (StringVector*) _First);
-                AssignBuffer((StringVector*) ((nint) _Dest + 24L), (StringVector*) ((nint) _First + 24L));
-                AssignBuffer((StringVector*) ((nint) _Dest + 48L), (StringVector*) ((nint) _First + 48L));
+                AssignStringVector((StringVector*) _Dest, (StringVector*) _First);
+                AssignStringVector((StringVector*) ((nint) _Dest + 24L), (StringVector*) ((nint) _First + 24L));
+                AssignStringVector((StringVector*) ((nint) _Dest + 48L), (StringVector*) ((nint) _First + 48L));
                 _Dest = (CIniFile.section*) ((nint) _Dest + 72L);
                 _First = (CIniFile.section*) ((nint) _First + 72L);
             }
@@ -615,9 +615,9 @@ internal unsafe partial class Module1
             {
                 _Last = (CIniFile.section*) ((nint) _Last - 72L);
                 _Dest = (CIniFile.section*) ((nint) _Dest - 72L);
-                AssignBuffer((StringVector*) _Dest, (StringVector*) _Last);
-                AssignBuffer((StringVector*) ((nint) _Dest + 24L), (StringVector*) ((nint) _Last + 24L));
-                AssignBuffer((StringVector*) ((nint) _Dest + 48L), (StringVector*) ((nint) _Last + 48L));
+                AssignStringVector((StringVector*) _Dest, (StringVector*) _Last);
+                AssignStringVector((StringVector*) ((nint) _Dest + 24L), (StringVector*) ((nint) _Last + 24L));
+                AssignStringVector((StringVector*) ((nint) _Dest + 48L), (StringVector*) ((nint) _Last + 48L));
             }
             while (_Last != _First);
         }

@@ -26,7 +26,7 @@ internal partial class Module1
 		AfxThrowInvalidArgException();
 	}
 
-	internal static unsafe void CopyInstructions(InstructionBuffer.INSTRUCTION* pDest, InstructionBuffer.INSTRUCTION* pSrc, uint nElements)
+	internal static unsafe void CopyInstructions(CAtlRegExp.INSTRUCTION* pDest, CAtlRegExp.INSTRUCTION* pSrc, uint nElements)
 	{
 		// Each INSTRUCTION is 8 bytes, e.g. 5 elements → 40 bytes.
 		uint size = nElements * 8u;
@@ -43,7 +43,7 @@ internal partial class Module1
 	/// last at +16, end of capacity at +20. Self-assignment is a no-op, and an empty source clears
 	/// the target.
 	/// </summary>
-	internal static unsafe std.CStringVector* AssignVector(std.CStringVector* target, std.CStringVector* source)
+	internal static unsafe std.CStringVector* AssignCStringVector(std.CStringVector* target, std.CStringVector* source)
 	{
 		if (target != source)
 		{
@@ -100,8 +100,7 @@ internal partial class Module1
 							}
 							delete(*(void**)((byte*)target + 12));
 						}
-						uint count = (uint)newSize;
-						if (AllocateVectorBuffer(target, count))
+						if (AllocateVectorBuffer(target, (uint)newSize))
 						{
 							*(CString**)((byte*)target + 16) = UninitializedCopy(target, sourceFirst, sourceLast, *(CString**)((byte*)target + 12));
 						}
@@ -337,7 +336,7 @@ internal partial class Module1
 		return (CObject*)statusBar;
 	}
 
-	internal static unsafe CRuntimeClass* GetRuntimeClass()
+	internal static unsafe CRuntimeClass* GetStatusBarBaseClass()
 	{
 		return StatusBarRuntimeClass();
 	}
@@ -398,22 +397,22 @@ internal partial class Module1
 
 	internal static unsafe void InitializeMessageGenerator(CImmtMessageGenerator* generator)
 	{
-		InitializeMessageSection1(generator);
-		InitializeMessageSection2(generator);
-		InitializeMessageSection3(generator);
-		InitializeMessageSection4(generator);
-		InitializeMessageSection5(generator);
-		InitializeMessageSection6(generator);
-		InitializeMessageSection7(generator);
+		SetImmtDateHour(generator);
+		SetImmtPosition(generator);
+		SetImmtWind(generator);
+		SetImmtAirTemperature(generator);
+		SetImmtDewPoint(generator);
+		SetImmtPressure(generator);
+		SetImmtSeaTemperature(generator);
 	}
 
 	internal static unsafe void InitializeMessageFields(CImmtMessageGenerator* generator)
 	{
-		InitializeFieldGroup1(generator);
-		InitializeFieldGroup2(generator);
-		InitializeFieldGroup3(generator);
-		InitializeFieldGroup4(generator);
-		InitializeFieldGroup5(generator);
+		SetImmtCallSign(generator);
+		SetImmtWetBulb(generator);
+		SetImmtHumidity(generator);
+		SetImmtCourse(generator);
+		SetImmtSpeed(generator);
 	}
 
 	internal static unsafe void FreePointerBlock(std.PointerBlock* block)
@@ -467,7 +466,7 @@ internal partial class Module1
 		return 1;
 	}
 
-	internal static unsafe int InitializeApp(CMetApp* app)
+	internal static unsafe int InitializeMetApp(CMetApp* app)
 	{
 		return BaseInitializeApp((CAmverSeasApp*)app);
 	}
@@ -708,7 +707,7 @@ internal partial class Module1
 		nint offset = (nint)dest - (nint)first;
 		for (std.CStringVector* p = first; p != last; p = (std.CStringVector*)((byte*)p + 24))
 		{
-			AssignVector((std.CStringVector*)((nint)p + offset), p);
+			AssignCStringVector((std.CStringVector*)((nint)p + offset), p);
 		}
 		return result;
 	}
@@ -725,7 +724,7 @@ internal partial class Module1
 		while (p != first)
 		{
 			p = (std.CStringVector*)((byte*)p - 24);
-			AssignVector((std.CStringVector*)((nint)p + offset), p);
+			AssignCStringVector((std.CStringVector*)((nint)p + offset), p);
 		}
 		return result;
 	}
