@@ -74,7 +74,7 @@ public unsafe class Part006Tests
     }
 
     [Fact]
-    public void StartMakesFrameDocumentViewAndTrayIconThatHidesShowsAndRefreshes()
+    public void StartMakesFrameDocumentViewAndTrayIconThatIsRemovedShownAndAdded()
     {
         var tray = (CSystemTray*)(Frame + 232);
         Assert.NotEqual(0, M.GetMainWindow());
@@ -82,11 +82,11 @@ public unsafe class Part006Tests
         Assert.Equal((nint)App, (nint)M.AfxGetApp());
         Assert.Equal((nint)View, (nint)(*(byte**)((byte*)Document + 240)));
         Assert.Equal("SEAS Console", M.GetTrayIcon((int)tray->_hWnd, 1u).Tip);
-        Assert.Equal(1, M.HideTrayIcon(tray));
+        Assert.Equal(1, M.RemoveIcon(tray));
         Assert.Null(M.GetTrayIcon((int)tray->_hWnd, 1u));
-        Assert.Equal(1, M.RefreshTrayIcon(tray));
+        Assert.Equal(1, M.ShowIcon(tray));
         Assert.NotNull(M.GetTrayIcon((int)tray->_hWnd, 1u));
-        Assert.Equal(1, M.ShowTrayIcon(tray));
+        Assert.Equal(1, M.AddIcon(tray));
         Assert.NotNull(M.GetTrayIcon((int)tray->_hWnd, 1u));
     }
 

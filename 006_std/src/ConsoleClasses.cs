@@ -24,7 +24,7 @@ internal partial class Module1
 		return GetThisSystemTrayMessageMap();
 	}
 
-	internal static unsafe int AddTrayIcon(CSystemTray* tray, uint wParam, int lParam)
+	internal static unsafe int OnTaskbarCreated(CSystemTray* tray, uint wParam, int lParam)
 	{
 		*Field(tray, 604) = 1;
 		// A nonzero flag at 596 means the last add failed. The icon is added only while it is
@@ -39,16 +39,16 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal static unsafe void RestoreTrayIcon(CSystemTray* tray, uint uFlags, sbyte* lpszSection)
+	internal static unsafe void OnSettingChange(CSystemTray* tray, uint uFlags, sbyte* lpszSection)
 	{
 		WndOnSettingChange((CWnd*)tray, uFlags, lpszSection);
-		// Only setting change 47 re-adds the icon. Other codes are passed on through WndOnSettingChange and
-		// nothing else happens.
+		// Only setting change 47 (SPI_SETWORKAREA) re-adds the icon. Other codes are passed on
+		// through WndOnSettingChange and nothing else happens.
 		if (uFlags == 47u)
 		{
-			int hidden = *Field(tray, 596);
-			*Field(tray, 604) = hidden == 0 ? 1 : 0;
-			if (hidden == 0)
+			int removed = *Field(tray, 596);
+			*Field(tray, 604) = removed == 0 ? 1 : 0;
+			if (removed == 0)
 			{
 				*Field(tray, 96) = *Field(tray, 672);
 				int failed = Shell_NotifyIconA(0u, (_NOTIFYICONDATAA*)At(tray, 84)) == 0 ? 1 : 0;

@@ -125,7 +125,7 @@ internal partial class Module1
 	/// <summary>Refreshes the tray icon.</summary>
 	internal static unsafe void RefreshFrameTrayIcon(CMainFrame* frame)
 	{
-		RefreshTrayIcon((CSystemTray*)At(frame, 232));
+		ShowIcon((CSystemTray*)At(frame, 232));
 	}
 
 	/// <summary>CSeasConsoleDoc(): counters and flags clear, no pending command; the vtable's first
@@ -546,12 +546,12 @@ internal partial class Module1
 		}
 	}
 
-	/// <summary>CSystemTray(): hidden, no icon yet.</summary>
+	/// <summary>CSystemTray(): removed, no icon yet.</summary>
 	internal static unsafe void ConstructSystemTray(CSystemTray* tray)
 	{
 		ZeroBytes(tray, 680);
 		*(void***)tray = NewVtable(null, null, (delegate*<CSystemTray*, AFX_MSGMAP*>)&GetMessageMap);
-		tray->_bHidden = 1;
+		tray->_bRemoved = 1;
 	}
 
 	/// <summary>CSystemTray::Create: the tray's window, its icon data (blank icon, tip, callback
@@ -570,7 +570,7 @@ internal partial class Module1
 		}
 		*Field(tray, 672) = 7;
 		tray->_bTrayIcon = 1;
-		ShowTrayIcon(tray);
+		AddIcon(tray);
 	}
 
 	internal static unsafe AFX_MSGMAP* GetThisSystemTrayMessageMap()
@@ -579,8 +579,8 @@ internal partial class Module1
 		{
 			sbyte* name = (sbyte*)Marshal.StringToHGlobalAnsi("TaskbarCreated");
 			s_trayMap = NewMessageMap(null,
-				new AFX_MSGMAP_ENTRY(RegisterWindowMessageA(name), 0, 0, 0, AfxSig_lwl, (IntPtr)(delegate*<CSystemTray*, uint, int, int>)&AddTrayIcon),
-				new AFX_MSGMAP_ENTRY(WM_SETTINGCHANGE, 0, 0, 0, AfxSig_vws, (IntPtr)(delegate*<CSystemTray*, uint, sbyte*, void>)&RestoreTrayIcon));
+				new AFX_MSGMAP_ENTRY(RegisterWindowMessageA(name), 0, 0, 0, AfxSig_lwl, (IntPtr)(delegate*<CSystemTray*, uint, int, int>)&OnTaskbarCreated),
+				new AFX_MSGMAP_ENTRY(WM_SETTINGCHANGE, 0, 0, 0, AfxSig_vws, (IntPtr)(delegate*<CSystemTray*, uint, sbyte*, void>)&OnSettingChange));
 		}
 		return s_trayMap;
 	}

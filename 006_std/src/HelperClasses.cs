@@ -989,13 +989,13 @@ unsafe partial class Module1
 	{
 	  return WndRuntimeClass();
 	}
-	internal static int ShowTrayIcon(CSystemTray* self)
+	internal static int AddIcon(CSystemTray* self)
 	{
 		// The icon is removed first so that NIM_ADD does not fail on an icon that is already
 		// there.
-		if (self->_bHidden == 0)
+		if (self->_bRemoved == 0)
 		{
-			HideTrayIcon(self);
+			RemoveIcon(self);
 		}
 
 		if (self->_bTrayIcon != 0)
@@ -1003,31 +1003,31 @@ unsafe partial class Module1
 			self->_NotifyIconData.uFlags = 0x7;// NIF_MESSAGE| NIF_ICON| NIF_TIP
 			if (Shell_NotifyIconA(0 /* NIM_ADD */, &self->_NotifyIconData) == 0)
 			{
-				// On failure _bHidden keeps what HideTrayIcon left, and the result reports the
+				// On failure _bRemoved keeps what RemoveIcon left, and the result reports the
 				// icon as not shown.
 				self->_hrLastError = 1;
 			}
 			else
 			{
-				self->_bRemoved = 0;
 				self->_bHidden = 0;
+				self->_bRemoved = 0;
 			}
 		}
-		return self->_bHidden == 0 ? 1 : 0;
+		return self->_bRemoved == 0 ? 1 : 0;
 	}
 
-	internal static int HideTrayIcon(CSystemTray* self)
+	internal static int RemoveIcon(CSystemTray* self)
 	{
 		self->_hrLastError = 0;
-		if (self->_bTrayIcon != 0 && self->_bHidden == 0)
+		if (self->_bTrayIcon != 0 && self->_bRemoved == 0)
 		{
 			self->_NotifyIconData.uFlags = 0;
 			if (Shell_NotifyIconA(2 /* NIM_DELETE */, &self->_NotifyIconData) != 0)
 			{
-				self->_bRemoved = 1;
 				self->_bHidden = 1;
+				self->_bRemoved = 1;
 			}
-			return self->_bHidden == 1 ? 1 : 0;
+			return self->_bRemoved == 1 ? 1 : 0;
 		}
 		else
 		{
@@ -1035,17 +1035,17 @@ unsafe partial class Module1
 		}
 	}
 	
-	internal static int RefreshTrayIcon(CSystemTray* self)
+	internal static int ShowIcon(CSystemTray* self)
 	{
-		if (self->_bHidden != 0)
+		if (self->_bRemoved != 0)
 		{
-			return ShowTrayIcon(self);
+			return AddIcon(self);
 		}
-		if (self->_bRemoved == 0)
+		if (self->_bHidden == 0)
 		{
 			return 1;
 		}
-		// When the icon is removed but not hidden, it is shown again by clearing NIS_HIDDEN rather
+		// When the icon is hidden but not removed, it is shown again by clearing NIS_HIDDEN rather
 		// than being added anew.
 		if (self->_bUseIconState != 0)
 		{
@@ -1053,20 +1053,20 @@ unsafe partial class Module1
 			self->_NotifyIconData.uFlags = 0x8; // NIF_STATE
 			self->_NotifyIconData.dwState = 0;
 			self->_NotifyIconData.dwStateMask = 1; // NIS_HIDDEN
-			// The NIM_MODIFY result is not checked. _bRemoved is cleared regardless, so this
+			// The NIM_MODIFY result is not checked. _bHidden is cleared regardless, so this
 			// branch returns 1.
 			Shell_NotifyIconA(1 /* NIM_MODIFY */, &self->_NotifyIconData);
-			self->_bRemoved = 0;
+			self->_bHidden = 0;
 		}
 		else
 		{
-			ShowTrayIcon(self);
+			AddIcon(self);
 		}
 
-		return self->_bRemoved == 0 ? 1 : 0;
+		return self->_bHidden == 0 ? 1 : 0;
 	}
 	
-	internal static int StopTrayTimer(CSystemTray* self)
+	internal static int StopAnimation(CSystemTray* self)
 	{
 		int nResult = 0;
 		uint nID = self->_uTimer;
@@ -1081,7 +1081,7 @@ unsafe partial class Module1
 			// Restore the saved icon.
 			self->_NotifyIconData.uFlags = 0x2; // NIF_ICON
 			self->_NotifyIconData.hIcon = hIcon;
-			if (self->_bRemoved == 0)
+			if (self->_bHidden == 0)
 			{
 				Shell_NotifyIconA(1 /* NIM_MODIFY */, &self->_NotifyIconData);
 			}

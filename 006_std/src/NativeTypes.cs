@@ -266,7 +266,7 @@ internal unsafe struct CXGroupBox
     [FieldOffset(120)] internal int _bGrayIcon;
 }
 
-/// <summary>The tray icon (a CWnd): its NOTIFYICONDATA at 84, the enabled, hidden, removed and
+/// <summary>The tray icon (a CWnd): its NOTIFYICONDATA at 84, the enabled, removed, hidden and
 /// show-pending flags from 592, the default menu item at 608, the animation timer at 616 and saved
 /// icon at 620, the icon-state flag at 624, the last error at 628, the icon's flags kept at 672.</summary>
 [StructLayout(LayoutKind.Explicit, Size = 680)]
@@ -276,8 +276,8 @@ internal unsafe struct CSystemTray
     [FieldOffset(32)] internal HWND__* _hWnd;
     [FieldOffset(84)] internal _NOTIFYICONDATAA _NotifyIconData;
     [FieldOffset(592)] internal int _bTrayIcon;
-    [FieldOffset(596)] internal int _bHidden;
-    [FieldOffset(600)] internal int _bRemoved;
+    [FieldOffset(596)] internal int _bRemoved;
+    [FieldOffset(600)] internal int _bHidden;
     [FieldOffset(616)] internal uint _uTimer;
     [FieldOffset(620)] internal HICON__* _hSavedIcon;
     [FieldOffset(624)] internal int _bUseIconState;
