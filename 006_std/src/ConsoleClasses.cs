@@ -361,7 +361,7 @@ internal partial class Module1
 		return 1;
 	}
 
-	internal static unsafe void OnFirstCheckClicked(CAdministrationDlg* dialog)
+	internal static unsafe void OnCheck1047Clicked(CAdministrationDlg* dialog)
 	{
 		UpdateData((CWnd*)dialog, 1);
 		if (*Field(dialog, 1896) == 1)
@@ -375,11 +375,11 @@ internal partial class Module1
 		else if (*Field(dialog, 1984) == 0 && *Field(dialog, 2072) == 0)
 		{
 			*Field(dialog, 1896) = 1;
-			OnFourthCheckClicked(dialog);
+			OnCheck1050Clicked(dialog);
 		}
 	}
 
-	internal static unsafe void OnSecondCheckClicked(CAdministrationDlg* dialog)
+	internal static unsafe void OnCheck1048Clicked(CAdministrationDlg* dialog)
 	{
 		UpdateData((CWnd*)dialog, 1);
 		if (*Field(dialog, 1984) == 1)
@@ -393,11 +393,11 @@ internal partial class Module1
 		else if (*Field(dialog, 1896) == 0 && *Field(dialog, 2072) == 0)
 		{
 			*Field(dialog, 1896) = 1;
-			OnFourthCheckClicked(dialog);
+			OnCheck1050Clicked(dialog);
 		}
 	}
 
-	internal static unsafe void OnThirdCheckClicked(CAdministrationDlg* dialog)
+	internal static unsafe void OnCheck1049Clicked(CAdministrationDlg* dialog)
 	{
 		UpdateData((CWnd*)dialog, 1);
 		if (*Field(dialog, 2072) == 1)
@@ -411,15 +411,15 @@ internal partial class Module1
 		else if (*Field(dialog, 1984) == 0 && *Field(dialog, 1896) == 0)
 		{
 			*Field(dialog, 1896) = 1;
-			OnFourthCheckClicked(dialog);
+			OnCheck1050Clicked(dialog);
 		}
 	}
 
 	/// <summary>
-	/// The fourth option excludes the first three: setting it clears them, and it is set again only
+	/// Check 1050 excludes checks 1047 to 1049: setting it clears them, and it is set again only
 	/// when all three are clear.
 	/// </summary>
-	internal static unsafe void OnFourthCheckClicked(CAdministrationDlg* dialog)
+	internal static unsafe void OnCheck1050Clicked(CAdministrationDlg* dialog)
 	{
 		UpdateData((CWnd*)dialog, 1);
 		if (*Field(dialog, 2160) == 1)

@@ -315,10 +315,10 @@ internal partial class Module1
 		if (s_administrationMap == null)
 		{
 			s_administrationMap = NewMessageMap(&DialogMessageMap,
-				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1047, 1047, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnFirstCheckClicked),
-				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1048, 1048, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnSecondCheckClicked),
-				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1049, 1049, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnThirdCheckClicked),
-				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1050, 1050, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnFourthCheckClicked),
+				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1047, 1047, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnCheck1047Clicked),
+				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1048, 1048, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnCheck1048Clicked),
+				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1049, 1049, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnCheck1049Clicked),
+				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1050, 1050, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnCheck1050Clicked),
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1056, 1056, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnManualLaunchClicked),
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnAdministrationOk));
 		}
