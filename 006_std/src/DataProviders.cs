@@ -144,17 +144,16 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool TestConnection(CSQLiteDataProvider* provider)
     {
-        SQLiteConnection sQLiteConnection = null;
+        SQLiteConnection connection = null;
         var connected = true;
-        var handle = new IntPtr(*(int*)provider);
-        var gCHandle = (GCHandle)handle;
-        _ = gCHandle.Target;
+        var errorHandle = (GCHandle)new IntPtr(*(int*)provider);
+        _ = errorHandle.Target;
         try
         {
-            sQLiteConnection = new(GetBufferText((GcRootString*)((nint)provider + 8)));
-            sQLiteConnection.Open();
-            sQLiteConnection.Close();
-            sQLiteConnection.Dispose();
+            connection = new(GetBufferText((GcRootString*)((nint)provider + 8)));
+            connection.Open();
+            connection.Close();
+            connection.Dispose();
         }
         catch (Exception ex)
         {
@@ -164,10 +163,10 @@ internal unsafe partial class Module1
             SetBufferText((GcRootString*)provider, ex.Message);
             // Opening can fail after the connection object is built, so it is closed and disposed
             // here whether or not it reached the Open state.
-            if (sQLiteConnection != null)
+            if (connection != null)
             {
-                sQLiteConnection.Close();
-                sQLiteConnection.Dispose();
+                connection.Close();
+                connection.Dispose();
             }
         }
         return connected;
@@ -179,20 +178,19 @@ internal unsafe partial class Module1
     [return: MarshalAs(UnmanagedType.U1)]
     internal static bool TableExists(CSQLiteDataProvider* provider, string sTableName)
     {
-        SQLiteConnection sQLiteConnection = null;
+        SQLiteConnection connection = null;
         var exists = false;
-        var handle = new IntPtr(*(int*)provider);
-        var gCHandle = (GCHandle)handle;
-        _ = gCHandle.Target;
+        var errorHandle = (GCHandle)new IntPtr(*(int*)provider);
+        _ = errorHandle.Target;
         if (sTableName.Length != 0)
         {
             try
             {
-                sQLiteConnection = new(GetBufferText((GcRootString*)((nint)provider + 8)));
-                sQLiteConnection.Open();
+                connection = new(GetBufferText((GcRootString*)((nint)provider + 8)));
+                connection.Open();
                 // Table_Name is matched through DataTable.Select, so a quote in sTableName changes
                 // the filter expression.
-                if (sQLiteConnection.GetSchema("Tables").Select("Table_Name = '" + sTableName + "'").Length != 0)
+                if (connection.GetSchema("Tables").Select("Table_Name = '" + sTableName + "'").Length != 0)
                 {
                     exists = true;
                 }
@@ -202,16 +200,16 @@ internal unsafe partial class Module1
                     // offset 4 to show which file was checked.
                     SetBufferText((GcRootString*)provider, "Table '" + sTableName + "' in " + GetBufferText((GcRootString*)((nint)provider + 4)) + " doesn't exist.");
                 }
-                sQLiteConnection.Close();
-                sQLiteConnection.Dispose();
+                connection.Close();
+                connection.Dispose();
             }
             catch (Exception ex)
             {
                 SetBufferText((GcRootString*)provider, ex.Message);
-                if (sQLiteConnection != null)
+                if (connection != null)
                 {
-                    sQLiteConnection.Close();
-                    sQLiteConnection.Dispose();
+                    connection.Close();
+                    connection.Dispose();
                 }
             }
         }

@@ -310,10 +310,9 @@ unsafe partial class Module1
 		  {
         HINSTANCE__* hModule= LoadLibraryA(GetString(&self->_sModuleName));
         self->_hModule= hModule;
-        int loaded= hModule == null ? 0 : 1;
 			  // _bLoadedDLL is written only when LoadLibraryA was tried. A failed load leaves
 			  // _hModule null, so the next call tries again.
-			  self->_bLoadedDLL = (sbyte)loaded;
+			  self->_bLoadedDLL = (sbyte)(hModule == null ? 0 : 1);
 		  }
     }
     return self->_hModule;
