@@ -275,7 +275,7 @@ internal partial class Module1
 		PostMessageA((HWND__*)*Field(serialWindow, 40), (uint)*Field(serialWindow, 44), wParam, *Field(serialWindow, 48));
 	}
 
-	internal static unsafe CRuntimeClass* GetAdministrationDlgClass()
+	internal static unsafe CRuntimeClass* GetAdministrationDlgBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
@@ -450,7 +450,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CRuntimeClass* GetAutomaticStartupDlgClass()
+	internal static unsafe CRuntimeClass* GetAutomaticStartupDlgBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
@@ -508,7 +508,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe CRuntimeClass* GetCruiseSetupDlgClass()
+	internal static unsafe CRuntimeClass* GetCruiseSetupDlgBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
@@ -553,7 +553,7 @@ internal partial class Module1
 		return GetThisCruiseSetupMessageMap();
 	}
 
-	internal static unsafe CRuntimeClass* GetPasswordDlgClass()
+	internal static unsafe CRuntimeClass* GetPasswordDlgBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
@@ -577,7 +577,7 @@ internal partial class Module1
 		return RunRemoteCommandSystem((CRemoteCommandSystem*)lpArg);
 	}
 
-	internal static unsafe CRuntimeClass* GetRemoteCommandSystemDlgClass()
+	internal static unsafe CRuntimeClass* GetRemoteCommandSystemDlgBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
@@ -632,7 +632,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CRuntimeClass* GetSeasConsoleDocClass()
+	internal static unsafe CRuntimeClass* GetSeasConsoleDocBaseClass()
 	{
 		return DocumentRuntimeClass();
 	}
@@ -806,7 +806,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CRuntimeClass* GetSeasConsoleViewClass()
+	internal static unsafe CRuntimeClass* GetSeasConsoleViewBaseClass()
 	{
 		return FormViewRuntimeClass();
 	}
@@ -855,7 +855,7 @@ internal partial class Module1
 		UpdatePanel(GetSeasConsoleDoc(view));
 	}
 
-	internal static unsafe CRuntimeClass* GetSmtpSettingsDlgClass()
+	internal static unsafe CRuntimeClass* GetSmtpSettingsDlgBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
@@ -916,7 +916,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CRuntimeClass* GetMainFrameClass()
+	internal static unsafe CRuntimeClass* GetMainFrameBaseClass()
 	{
 		return FrameWndRuntimeClass();
 	}

@@ -53,9 +53,9 @@ internal partial class Module1
 		OpenDataStore((CSQLiteDataProvider*)At(application, 196), Path.Combine(folder, "Admin.db"), "Admin.sql");
 		OpenDataStore((CSQLiteDataProvider*)At(application, 208), Path.Combine(folder, "CruiseReport.db"), "CruiseReport.sql", "CruiseReportSetup.sql");
 		OpenDataStore((CSQLiteDataProvider*)At(application, 220), Path.Combine(folder, "IridiumSmsService.db"), "IridiumSmsService.sql");
-		CRuntimeClass* documentClass = NewRuntimeClass("CSeasConsoleDoc", 268, (delegate*<CObject*>)&CreateSeasConsoleDoc, (delegate*<CRuntimeClass*>)&GetSeasConsoleDocClass);
-		CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", 1080, (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&GetMainFrameClass);
-		CRuntimeClass* viewClass = NewRuntimeClass("CSeasConsoleView", 780, (delegate*<CObject*>)&CreateSeasConsoleView, (delegate*<CRuntimeClass*>)&GetSeasConsoleViewClass);
+		CRuntimeClass* documentClass = NewRuntimeClass("CSeasConsoleDoc", 268, (delegate*<CObject*>)&CreateSeasConsoleDoc, (delegate*<CRuntimeClass*>)&GetSeasConsoleDocBaseClass);
+		CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", 1080, (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&GetMainFrameBaseClass);
+		CRuntimeClass* viewClass = NewRuntimeClass("CSeasConsoleView", 780, (delegate*<CObject*>)&CreateSeasConsoleView, (delegate*<CRuntimeClass*>)&GetSeasConsoleViewBaseClass);
 		*(CFrameWnd**)At(application, 232) = OpenDocumentFile(documentClass, frameClass, viewClass, "SEAS Console");
 		if (*Field(application, 232) == 0)
 		{

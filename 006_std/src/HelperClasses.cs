@@ -918,7 +918,7 @@ unsafe partial class Module1
     }
     return (CObject*)value;
   }
-	internal static CRuntimeClass* GetStatusBarClass()
+	internal static CRuntimeClass* GetStatusBarBaseClass()
 	{
 	  return StatusBarRuntimeClass();
 	}
@@ -984,7 +984,7 @@ unsafe partial class Module1
 	)
 	{
 	}
-	internal static CRuntimeClass* GetSystemTrayClass()
+	internal static CRuntimeClass* GetSystemTrayBaseClass()
 	{
 	  return WndRuntimeClass();
 	}
