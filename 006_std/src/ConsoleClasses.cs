@@ -27,8 +27,9 @@ internal partial class Module1
 	internal static unsafe int OnTaskbarCreated(CSystemTray* tray, uint wParam, int lParam)
 	{
 		*Field(tray, 604) = 1;
-		// A nonzero flag at 596 means the last add failed. The icon is added only while it is
-		// clear, and the result of the add is written to both 596 and 604.
+		// A nonzero removed flag at 596 means the last add failed. The icon is added (with the
+		// creation flags at 672 as its uFlags) only while it is clear, and the result of the add
+		// is written to both 596 and the show-pending flag at 604.
 		if (*Field(tray, 596) == 0)
 		{
 			*Field(tray, 96) = *Field(tray, 672);
