@@ -144,9 +144,10 @@ unsafe partial class Module1
 	  return retVal;
 	}
 	/// <summary>
-	/// Always reports that the object can be locked.
+	/// CSyncObject's Unlock with a release count: this base form releases nothing and always
+	/// reports success.
 	/// </summary>
-	internal static int CanLock(CSyncObject* self, int value, int* result)
+	internal static int Unlock(CSyncObject* self, int lCount, int* lpPrevCount)
 	{
     return 1;
 	}
