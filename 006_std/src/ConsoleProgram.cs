@@ -122,7 +122,7 @@ internal partial class Module1
 		return 0;
 	}
 
-	/// <summary>Refreshes the tray icon.</summary>
+	/// <summary>Refreshes the tray icon: shown again (ShowIcon) where it was removed or hidden.</summary>
 	internal static unsafe void RefreshFrameTrayIcon(CMainFrame* frame)
 	{
 		ShowIcon((CSystemTray*)At(frame, 232));
