@@ -24,11 +24,12 @@ internal partial class Module1
 		return GetThisSystemTrayMessageMap();
 	}
 
-	internal static unsafe int AddTrayIcon(CSystemTray* tray, uint wParam, int lParam)
+	internal static unsafe int OnTaskbarCreated(CSystemTray* tray, uint wParam, int lParam)
 	{
 		*Field(tray, 604) = 1;
-		// A nonzero flag at 596 means the last add failed. The icon is added only while it is
-		// clear, and the result of the add is written to both 596 and 604.
+		// A nonzero removed flag at 596 means the last add failed. The icon is added (with the
+		// creation flags at 672 as its uFlags) only while it is clear, and the result of the add
+		// is written to both 596 and the show-pending flag at 604.
 		if (*Field(tray, 596) == 0)
 		{
 			*Field(tray, 96) = *Field(tray, 672);
@@ -39,16 +40,16 @@ internal partial class Module1
 		return 0;
 	}
 
-	internal static unsafe void RestoreTrayIcon(CSystemTray* tray, uint uFlags, sbyte* lpszSection)
+	internal static unsafe void OnSettingChange(CSystemTray* tray, uint uFlags, sbyte* lpszSection)
 	{
 		WndOnSettingChange((CWnd*)tray, uFlags, lpszSection);
-		// Only setting change 47 re-adds the icon. Other codes are passed on through WndOnSettingChange and
-		// nothing else happens.
+		// Only setting change 47 (SPI_SETWORKAREA) re-adds the icon. Other codes are passed on
+		// through WndOnSettingChange and nothing else happens.
 		if (uFlags == 47u)
 		{
-			int hidden = *Field(tray, 596);
-			*Field(tray, 604) = hidden == 0 ? 1 : 0;
-			if (hidden == 0)
+			int removed = *Field(tray, 596);
+			*Field(tray, 604) = removed == 0 ? 1 : 0;
+			if (removed == 0)
 			{
 				*Field(tray, 96) = *Field(tray, 672);
 				int failed = Shell_NotifyIconA(0u, (_NOTIFYICONDATAA*)At(tray, 84)) == 0 ? 1 : 0;
@@ -275,7 +276,7 @@ internal partial class Module1
 		PostMessageA((HWND__*)*Field(serialWindow, 40), (uint)*Field(serialWindow, 44), wParam, *Field(serialWindow, 48));
 	}
 
-	internal static unsafe CRuntimeClass* GetAdministrationDlgClass()
+	internal static unsafe CRuntimeClass* GetAdministrationDlgBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
@@ -361,7 +362,7 @@ internal partial class Module1
 		return 1;
 	}
 
-	internal static unsafe void OnFirstCheckClicked(CAdministrationDlg* dialog)
+	internal static unsafe void OnCheck1047Clicked(CAdministrationDlg* dialog)
 	{
 		UpdateData((CWnd*)dialog, 1);
 		if (*Field(dialog, 1896) == 1)
@@ -375,11 +376,11 @@ internal partial class Module1
 		else if (*Field(dialog, 1984) == 0 && *Field(dialog, 2072) == 0)
 		{
 			*Field(dialog, 1896) = 1;
-			OnFourthCheckClicked(dialog);
+			OnCheck1050Clicked(dialog);
 		}
 	}
 
-	internal static unsafe void OnSecondCheckClicked(CAdministrationDlg* dialog)
+	internal static unsafe void OnCheck1048Clicked(CAdministrationDlg* dialog)
 	{
 		UpdateData((CWnd*)dialog, 1);
 		if (*Field(dialog, 1984) == 1)
@@ -393,11 +394,11 @@ internal partial class Module1
 		else if (*Field(dialog, 1896) == 0 && *Field(dialog, 2072) == 0)
 		{
 			*Field(dialog, 1896) = 1;
-			OnFourthCheckClicked(dialog);
+			OnCheck1050Clicked(dialog);
 		}
 	}
 
-	internal static unsafe void OnThirdCheckClicked(CAdministrationDlg* dialog)
+	internal static unsafe void OnCheck1049Clicked(CAdministrationDlg* dialog)
 	{
 		UpdateData((CWnd*)dialog, 1);
 		if (*Field(dialog, 2072) == 1)
@@ -411,15 +412,15 @@ internal partial class Module1
 		else if (*Field(dialog, 1984) == 0 && *Field(dialog, 1896) == 0)
 		{
 			*Field(dialog, 1896) = 1;
-			OnFourthCheckClicked(dialog);
+			OnCheck1050Clicked(dialog);
 		}
 	}
 
 	/// <summary>
-	/// The fourth option excludes the first three: setting it clears them, and it is set again only
+	/// Check 1050 excludes checks 1047 to 1049: setting it clears them, and it is set again only
 	/// when all three are clear.
 	/// </summary>
-	internal static unsafe void OnFourthCheckClicked(CAdministrationDlg* dialog)
+	internal static unsafe void OnCheck1050Clicked(CAdministrationDlg* dialog)
 	{
 		UpdateData((CWnd*)dialog, 1);
 		if (*Field(dialog, 2160) == 1)
@@ -450,7 +451,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CRuntimeClass* GetAutomaticStartupDlgClass()
+	internal static unsafe CRuntimeClass* GetAutomaticStartupDlgBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
@@ -508,7 +509,7 @@ internal partial class Module1
 		return result;
 	}
 
-	internal static unsafe CRuntimeClass* GetCruiseSetupDlgClass()
+	internal static unsafe CRuntimeClass* GetCruiseSetupDlgBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
@@ -553,7 +554,7 @@ internal partial class Module1
 		return GetThisCruiseSetupMessageMap();
 	}
 
-	internal static unsafe CRuntimeClass* GetPasswordDlgClass()
+	internal static unsafe CRuntimeClass* GetPasswordDlgBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
@@ -577,7 +578,7 @@ internal partial class Module1
 		return RunRemoteCommandSystem((CRemoteCommandSystem*)lpArg);
 	}
 
-	internal static unsafe CRuntimeClass* GetRemoteCommandSystemDlgClass()
+	internal static unsafe CRuntimeClass* GetRemoteCommandSystemDlgBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
@@ -632,7 +633,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CRuntimeClass* GetSeasConsoleDocClass()
+	internal static unsafe CRuntimeClass* GetSeasConsoleDocBaseClass()
 	{
 		return DocumentRuntimeClass();
 	}
@@ -806,7 +807,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CRuntimeClass* GetSeasConsoleViewClass()
+	internal static unsafe CRuntimeClass* GetSeasConsoleViewBaseClass()
 	{
 		return FormViewRuntimeClass();
 	}
@@ -855,7 +856,7 @@ internal partial class Module1
 		UpdatePanel(GetSeasConsoleDoc(view));
 	}
 
-	internal static unsafe CRuntimeClass* GetSmtpSettingsDlgClass()
+	internal static unsafe CRuntimeClass* GetSmtpSettingsDlgBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
@@ -916,7 +917,7 @@ internal partial class Module1
 		}
 	}
 
-	internal static unsafe CRuntimeClass* GetMainFrameClass()
+	internal static unsafe CRuntimeClass* GetMainFrameBaseClass()
 	{
 		return FrameWndRuntimeClass();
 	}

@@ -53,9 +53,9 @@ internal partial class Module1
 		OpenDataStore((CSQLiteDataProvider*)At(application, 196), Path.Combine(folder, "Admin.db"), "Admin.sql");
 		OpenDataStore((CSQLiteDataProvider*)At(application, 208), Path.Combine(folder, "CruiseReport.db"), "CruiseReport.sql", "CruiseReportSetup.sql");
 		OpenDataStore((CSQLiteDataProvider*)At(application, 220), Path.Combine(folder, "IridiumSmsService.db"), "IridiumSmsService.sql");
-		CRuntimeClass* documentClass = NewRuntimeClass("CSeasConsoleDoc", 268, (delegate*<CObject*>)&CreateSeasConsoleDoc, (delegate*<CRuntimeClass*>)&GetSeasConsoleDocClass);
-		CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", 1080, (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&GetMainFrameClass);
-		CRuntimeClass* viewClass = NewRuntimeClass("CSeasConsoleView", 780, (delegate*<CObject*>)&CreateSeasConsoleView, (delegate*<CRuntimeClass*>)&GetSeasConsoleViewClass);
+		CRuntimeClass* documentClass = NewRuntimeClass("CSeasConsoleDoc", 268, (delegate*<CObject*>)&CreateSeasConsoleDoc, (delegate*<CRuntimeClass*>)&GetSeasConsoleDocBaseClass);
+		CRuntimeClass* frameClass = NewRuntimeClass("CMainFrame", 1080, (delegate*<CObject*>)&CreateMainFrame, (delegate*<CRuntimeClass*>)&GetMainFrameBaseClass);
+		CRuntimeClass* viewClass = NewRuntimeClass("CSeasConsoleView", 780, (delegate*<CObject*>)&CreateSeasConsoleView, (delegate*<CRuntimeClass*>)&GetSeasConsoleViewBaseClass);
 		*(CFrameWnd**)At(application, 232) = OpenDocumentFile(documentClass, frameClass, viewClass, "SEAS Console");
 		if (*Field(application, 232) == 0)
 		{
@@ -122,10 +122,10 @@ internal partial class Module1
 		return 0;
 	}
 
-	/// <summary>Refreshes the tray icon.</summary>
+	/// <summary>Refreshes the tray icon: shown again (ShowIcon) where it was removed or hidden.</summary>
 	internal static unsafe void RefreshFrameTrayIcon(CMainFrame* frame)
 	{
-		RefreshTrayIcon((CSystemTray*)At(frame, 232));
+		ShowIcon((CSystemTray*)At(frame, 232));
 	}
 
 	/// <summary>CSeasConsoleDoc(): counters and flags clear, no pending command; the vtable's first
@@ -315,10 +315,10 @@ internal partial class Module1
 		if (s_administrationMap == null)
 		{
 			s_administrationMap = NewMessageMap(&DialogMessageMap,
-				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1047, 1047, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnFirstCheckClicked),
-				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1048, 1048, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnSecondCheckClicked),
-				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1049, 1049, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnThirdCheckClicked),
-				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1050, 1050, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnFourthCheckClicked),
+				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1047, 1047, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnCheck1047Clicked),
+				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1048, 1048, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnCheck1048Clicked),
+				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1049, 1049, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnCheck1049Clicked),
+				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1050, 1050, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnCheck1050Clicked),
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1056, 1056, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnManualLaunchClicked),
 				new AFX_MSGMAP_ENTRY(WM_COMMAND, 0, 1, 1, AfxSig_vv, (IntPtr)(delegate*<CAdministrationDlg*, void>)&OnAdministrationOk));
 		}
@@ -546,12 +546,12 @@ internal partial class Module1
 		}
 	}
 
-	/// <summary>CSystemTray(): hidden, no icon yet.</summary>
+	/// <summary>CSystemTray(): removed, no icon yet.</summary>
 	internal static unsafe void ConstructSystemTray(CSystemTray* tray)
 	{
 		ZeroBytes(tray, 680);
 		*(void***)tray = NewVtable(null, null, (delegate*<CSystemTray*, AFX_MSGMAP*>)&GetMessageMap);
-		tray->_bHidden = 1;
+		tray->_bRemoved = 1;
 	}
 
 	/// <summary>CSystemTray::Create: the tray's window, its icon data (blank icon, tip, callback
@@ -570,7 +570,7 @@ internal partial class Module1
 		}
 		*Field(tray, 672) = 7;
 		tray->_bTrayIcon = 1;
-		ShowTrayIcon(tray);
+		AddIcon(tray);
 	}
 
 	internal static unsafe AFX_MSGMAP* GetThisSystemTrayMessageMap()
@@ -579,8 +579,8 @@ internal partial class Module1
 		{
 			sbyte* name = (sbyte*)Marshal.StringToHGlobalAnsi("TaskbarCreated");
 			s_trayMap = NewMessageMap(null,
-				new AFX_MSGMAP_ENTRY(RegisterWindowMessageA(name), 0, 0, 0, AfxSig_lwl, (IntPtr)(delegate*<CSystemTray*, uint, int, int>)&AddTrayIcon),
-				new AFX_MSGMAP_ENTRY(WM_SETTINGCHANGE, 0, 0, 0, AfxSig_vws, (IntPtr)(delegate*<CSystemTray*, uint, sbyte*, void>)&RestoreTrayIcon));
+				new AFX_MSGMAP_ENTRY(RegisterWindowMessageA(name), 0, 0, 0, AfxSig_lwl, (IntPtr)(delegate*<CSystemTray*, uint, int, int>)&OnTaskbarCreated),
+				new AFX_MSGMAP_ENTRY(WM_SETTINGCHANGE, 0, 0, 0, AfxSig_vws, (IntPtr)(delegate*<CSystemTray*, uint, sbyte*, void>)&OnSettingChange));
 		}
 		return s_trayMap;
 	}
