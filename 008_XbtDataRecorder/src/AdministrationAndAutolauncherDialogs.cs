@@ -79,10 +79,10 @@ internal partial class Module1 {
         }
         return DialogPreTranslateMessage((CDialog*)dlg, pMsg);
     }
-    internal static unsafe void DeleteOwned(std.ct* owner) {
+    internal static unsafe void DeleteOwned(std.PointerHolderA* owner) {
         delete(owner->_Ptr);
     }
-    internal static unsafe void DeleteOwned(std.cv* owner) {
+    internal static unsafe void DeleteOwned(std.PointerHolderB* owner) {
         delete(owner->_Ptr);
     }
     internal static unsafe std.StringVectorIterator* VectorBegin(std.StringVector* vector, std.StringVectorIterator* iterator) {

@@ -21,7 +21,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal unsafe static void Doc_SetDoingLaunch(CXbtDataRecorderDoc* doc, int* bDoingLaunch)
 	{ SetEvent(Event_GetHandle((CEvent*)((nint)doc + 1160))); if (*bDoingLaunch == 0) { *(int*)((nint)doc + 2308) = 0; } }
-    internal unsafe static int ist(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2364); }
+    internal unsafe static int Doc_GetField2364(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2364); }
     internal unsafe static int Doc_GetNumberOfAutolaunchers(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 2368); }
     internal unsafe static void Doc_SetNumberOfAutolaunchers(CXbtDataRecorderDoc* doc, int* iNumberOfAutolaunchers) { *(int*)((nint)doc + 2368) = *iNumberOfAutolaunchers; }
     internal unsafe static void Doc_SetOperationStateBeforeStop(CXbtDataRecorderDoc* doc, ATL.CStringT* sOperationStateBeforeStop)
@@ -33,7 +33,7 @@ internal unsafe partial class Module1
     internal unsafe static void Doc_SetTerminationProbeDepth(CXbtDataRecorderDoc* doc, float* fTerminationProbeDepth) { *(float*)((nint)doc + 1172) = *fTerminationProbeDepth; }
     internal unsafe static void Doc_SetDataEnteredManually(CXbtDataRecorderDoc* doc, int* bDataEnteredManually) { *(int*)((nint)doc + 972) = *bDataEnteredManually; }
     internal unsafe static std.ProfileVector* Doc_GetProfiles(CXbtDataRecorderDoc* doc) { return *(std.ProfileVector**)((nint)doc + 2304); }
-    internal unsafe static int ivh(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 968); }
+    internal unsafe static int Doc_GetField968(CXbtDataRecorderDoc* doc) { return *(int*)((nint)doc + 968); }
     internal unsafe static void Doc_SetDeadReckoningStartNotificationNoMore(CXbtDataRecorderDoc* doc, int* bDeadReckoningStartNotificationNoMore) { *(int*)((nint)doc + 996) = *bDeadReckoningStartNotificationNoMore; }
     internal unsafe static void Doc_SetMaxSpanBetweenDropsNotificationNoMore(CXbtDataRecorderDoc* doc, int* bMaxSpanBetweenDropsNotificationNoMore) { *(int*)((nint)doc + 992) = *bMaxSpanBetweenDropsNotificationNoMore; }
     internal unsafe static void Doc_SetAutoLauncherEmptyNotificationNoMore(CXbtDataRecorderDoc* doc, int* bAutoLauncherEmptyNotificationNoMore) { *(int*)((nint)doc + 976) = *bAutoLauncherEmptyNotificationNoMore; }
@@ -95,9 +95,9 @@ internal unsafe partial class Module1
     [DebuggerStepThrough]
     internal unsafe static GcRootDataTable* GcRootDataTable_Assign(GcRootDataTable* self, DataTable t)
 	{ GCHandle handle = (GCHandle)new IntPtr(*(int*)self); handle.Target = t; return self; }
-    internal unsafe static void DeleteOwned(std.ni* self) { delete((void*)*(int*)self); } internal unsafe static void DeleteOwned(std.nk* self) { delete((void*)*(int*)self); }
-    internal unsafe static void DeleteOwned(std.nm* self) { delete((void*)*(int*)self); } internal unsafe static void DeleteOwned(std.no* self) { delete((void*)*(int*)self); }
-    internal unsafe static void VectorRelease(std.nc* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
+    internal unsafe static void DeleteOwned(std.PointerHolderG* self) { delete((void*)*(int*)self); } internal unsafe static void DeleteOwned(std.PointerHolderH* self) { delete((void*)*(int*)self); }
+    internal unsafe static void DeleteOwned(std.PointerHolderI* self) { delete((void*)*(int*)self); } internal unsafe static void DeleteOwned(std.PointerHolderJ* self) { delete((void*)*(int*)self); }
+    internal unsafe static void VectorRelease(std.PlainElementVector* self) { void* buffer = (void*)*(int*)((nint)self + 12); if (buffer != null) { delete(buffer); } *(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
     /// <summary>
     /// Sets up an empty float vector with room for _Capacity elements. The pointers at 12, 16 and
     /// 20 are begin, end and capacity end. Begin and end start equal because nothing is stored yet.
@@ -131,7 +131,7 @@ internal unsafe partial class Module1
 	*(int*)((nint)self + 12) = 0; *(int*)((nint)self + 16) = 0; *(int*)((nint)self + 20) = 0; }
     internal unsafe static void AllocatorDeallocate(std.AgencyTableAllocator* self, AgencyTable* _Ptr, uint count) { delete((void*)_Ptr); }
     internal unsafe static void AllocatorDeallocate(std.FloatAllocator* self, float* _Ptr, uint count) { delete((void*)_Ptr); }
-    internal unsafe static void AllocatorDeallocate(std.nl* self, ky* _Ptr, uint count) { delete((void*)_Ptr); }
+    internal unsafe static void AllocatorDeallocate(std.Element8Allocator* self, Element8* _Ptr, uint count) { delete((void*)_Ptr); }
     internal unsafe static void AllocatorDeallocate(std.ProfileAllocator* self, CProfile* _Ptr, uint count) { delete((void*)_Ptr); }
     internal unsafe static int XbtCardDataArray_GetSize(XbtCardDataArray* self) { return *(int*)((nint)self + 8); }
     /// <summary>
@@ -159,7 +159,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal unsafe static float* CopyFloatsBackward(float* _First, float* _Last, float* _Dest) { int byteCount; float* start; int count = (int)((nint)_Last - (nint)_First >> 2); byteCount = count * 4; start = (float*)((nint)_Dest - byteCount);
 	if (count > 0) { memmove_s((void*)start, (uint)byteCount, (void*)_First, (uint)byteCount); } return start; }
-    internal unsafe static HICON__* jei(CWnd* wnd) { return (HICON__*)WindowDefault(wnd); }
+    internal unsafe static HICON__* OnQueryDragIcon(CWnd* wnd) { return (HICON__*)WindowDefault(wnd); }
     internal unsafe static HBITMAP__* Static_GetBitmap(CStatic* control) { return (HBITMAP__*)SendMessageA(*(int*)((nint)control + 32), 371u, 0u, 0); }
     internal unsafe static int FormView_GetAccessibleChild(CFormView* view, tagVARIANT varChild, IDispatch** ppdispChild) { return WndGetAccessibleChild((CWnd*)view, varChild, ppdispChild); }
     internal unsafe static int FormView_GetAccessibleChildCount(CFormView* view, int* pcountChildren) { *pcountChildren = WndGetAccessibleChildCount((CWnd*)view); return 0; }
@@ -224,7 +224,7 @@ internal unsafe partial class Module1
 	// Negative and too-large indexes are ignored.
 	items = Doc_GetProfiles(*(CXbtDataRecorderDoc**)((nint)view + 84)); if ((int)wParam < (*(int*)((nint)items + 16) - *(int*)((nint)items + 12)) / 12) {
 	Doc_RemoveProfile(*(CXbtDataRecorderDoc**)((nint)view + 84), (int)wParam); } } } return 0; }
-    internal unsafe static int jfr(CXbtDataRecorderView* view) { return atoi(GetString((ATL.CSimpleStringT*)((nint)view + 4060))); }
+    internal unsafe static int View_GetEdit1204Number(CXbtDataRecorderView* view) { return atoi(GetString((ATL.CSimpleStringT*)((nint)view + 4060))); }
     /// <summary>
     /// Copies the tube fields one by one. The two string members go through CopyStringHandle instead of a raw
     /// copy, and the target is returned so that assignments can be chained.

@@ -82,7 +82,7 @@ internal unsafe partial class Module1 {
     
     internal static unsafe int ProbeTypeDlg_OnInitDialog(CProbeTypeDlg* dlg) {
         DialogOnInitDialog((CDialog*)dlg);
-        ieq(dlg);
+        ProbeTypeDlg_UpdateControls(dlg);
         return 1;
     }
     
@@ -228,7 +228,7 @@ internal unsafe partial class Module1 {
         return SetupInstrumentationDlg_MessageMap();
     }
 
-    internal static unsafe int ify(CSetupInstrumentationDlg* dlg) {
+    internal static unsafe int SetupInstrumentationDlg_GetSecondRadio(CSetupInstrumentationDlg* dlg) {
         return *(int*)((nint)dlg + 740);
     }
     
@@ -248,7 +248,7 @@ internal unsafe partial class Module1 {
     /// When the radio at offset 828 is 1, wParam is 1; any other value, including none selected,
     /// sends uint.MaxValue to the same handle.
     /// </summary>
-    internal static unsafe void igt(CSetupInstrumentationDlg* dlg) {
+    internal static unsafe void SetupInstrumentationDlg_OnThirdRadioChoice(CSetupInstrumentationDlg* dlg) {
         UpdateData((CWnd*)dlg, 1);
         if (*(int*)((nint)dlg + 828) != 1) {
             SendMessageA(
@@ -303,7 +303,7 @@ internal unsafe partial class Module1 {
     /// The text at offset 388 is copied to offset 212 before the form update, so the copy holds the
     /// value from before the update.
     /// </summary>
-    internal static unsafe void ihg(CSetupInstrumentationDlg* dlg) {
+    internal static unsafe void SetupInstrumentationDlg_OnEdit1095Change(CSetupInstrumentationDlg* dlg) {
         CopyStringHandle((ATL.CStringT*)((nint)dlg + 212), (ATL.CStringT*)((nint)dlg + 388));
         UpdateData((CWnd*)dlg, 1);
     }
@@ -311,7 +311,7 @@ internal unsafe partial class Module1 {
     /// <summary>
     /// The message goes out only when the radio at offset 740 is 1; other choices send nothing.
     /// </summary>
-    internal static unsafe void ihh(CSetupInstrumentationDlg* dlg) {
+    internal static unsafe void SetupInstrumentationDlg_OnSecondRadioChoice0(CSetupInstrumentationDlg* dlg) {
         UpdateData((CWnd*)dlg, 1);
         if (*(int*)((nint)dlg + 740) == 1) {
             SendMessageA(
@@ -322,7 +322,7 @@ internal unsafe partial class Module1 {
         }
     }
     
-    internal static unsafe void ihi(CSetupInstrumentationDlg* dlg) {
+    internal static unsafe void SetupInstrumentationDlg_OnSecondRadioChoice1(CSetupInstrumentationDlg* dlg) {
         UpdateData((CWnd*)dlg, 1);
         if (*(int*)((nint)dlg + 740) == 1)
         {
@@ -330,7 +330,7 @@ internal unsafe partial class Module1 {
         }
     }
 
-    internal static unsafe void DeleteOwned(std.mi* owner) {
+    internal static unsafe void DeleteOwned(std.PointerHolderF* owner) {
         delete(*(int*)owner);
     }
     
@@ -709,9 +709,9 @@ internal unsafe partial class Module1 {
     
     /// <summary>
     /// Returns 1 only for the first radio choice. A value of -1, with no choice made, returns 0
-    /// here and from ilz.
+    /// here and from TimeDropPlanDlg_IsSecondChoice.
     /// </summary>
-    internal static unsafe int ily(CTimeDropPlanDlg* dlg) {
+    internal static unsafe int TimeDropPlanDlg_IsFirstChoice(CTimeDropPlanDlg* dlg) {
         var result = 0;
         
         if (*(int*)((nint)dlg + 1064) == 0)
@@ -722,7 +722,7 @@ internal unsafe partial class Module1 {
         return result;
     }
 
-    internal static unsafe int ilz(CTimeDropPlanDlg* dlg) {
+    internal static unsafe int TimeDropPlanDlg_IsSecondChoice(CTimeDropPlanDlg* dlg) {
         var result = 0;
         
         if (*(int*)((nint) dlg + 1064) == 1)
@@ -847,7 +847,7 @@ internal unsafe partial class Module1 {
         return TransmissionSetupDlg_MessageMap();
     }
 
-    internal static unsafe int inq(CTransmissionSetupDlg* dlg) {
+    internal static unsafe int TransmissionSetupDlg_GetFirstCheck(CTransmissionSetupDlg* dlg) {
         return *(int*)((nint)dlg + 200);
     }
     
@@ -947,7 +947,7 @@ internal unsafe partial class Module1 {
         return result;
     }
     
-    internal static unsafe float iqd(CXbtDataRecorderDoc* doc) {
+    internal static unsafe float Doc_GetField2356(CXbtDataRecorderDoc* doc) {
         return *(float*)((nint)doc + 2356);
     }
     
@@ -979,7 +979,7 @@ internal unsafe partial class Module1 {
         SerialWndClose((CSerialWnd*)serial);
     }
 
-    internal static unsafe int iqt(CXbtDataRecorderDoc* doc) {
+    internal static unsafe int Doc_IsField1052Set(CXbtDataRecorderDoc* doc) {
         int result = 0;
         bool isSet;
         // The test reads 8 bytes at offset 1052, so any nonzero bit in either half counts as set.
@@ -995,19 +995,19 @@ internal unsafe partial class Module1 {
         return result;
     }
     
-    internal static unsafe CXbtLauncher.EXbtLauncherType iqu(CXbtDataRecorderDoc* doc) {
+    internal static unsafe CXbtLauncher.EXbtLauncherType Doc_GetSecondLauncherType(CXbtDataRecorderDoc* doc) {
         return *(CXbtLauncher.EXbtLauncherType*)((nint)doc + 1180);
     }
     
-    internal static unsafe void iqv(CXbtDataRecorderDoc* doc, CXbtLauncher.EXbtLauncherType* eXbtLauncherType) {
+    internal static unsafe void Doc_SetSecondLauncherType(CXbtDataRecorderDoc* doc, CXbtLauncher.EXbtLauncherType* eXbtLauncherType) {
         *(CXbtLauncher.EXbtLauncherType*)((nint)doc + 1180) = *eXbtLauncherType;
     }
     
-    internal static unsafe CXbtLauncher.EXbtLauncherType iqw(CXbtDataRecorderDoc* doc) {
+    internal static unsafe CXbtLauncher.EXbtLauncherType Doc_GetFirstLauncherType(CXbtDataRecorderDoc* doc) {
         return *(CXbtLauncher.EXbtLauncherType*)((nint)doc + 1176);
     }
     
-    internal static unsafe void iqx(CXbtDataRecorderDoc* doc, CXbtLauncher.EXbtLauncherType* eXbtLauncherType) {
+    internal static unsafe void Doc_SetFirstLauncherType(CXbtDataRecorderDoc* doc, CXbtLauncher.EXbtLauncherType* eXbtLauncherType) {
         *(CXbtLauncher.EXbtLauncherType*)((nint)doc + 1176) = *eXbtLauncherType;
     }
     

@@ -241,7 +241,7 @@ internal partial class Module1
         return (CPlotData*)((int)(_Pos * 84u) + *(int*)((byte*)vector + 12));
     }
 
-    internal static unsafe void DeleteOwned(std.kc* owner)
+    internal static unsafe void DeleteOwned(std.PointerHolderC* owner)
     {
         delete(*(int*)owner);
     }
@@ -380,7 +380,7 @@ internal partial class Module1
         StatusBar_SetTime((CSeasStatusBar*)((byte*)frame + 232), tTime);
     }
 
-    internal static unsafe void hjp(CMainFrame* frame)
+    internal static unsafe void MainFrame_EmptyMethod(CMainFrame* frame)
     {
     }
 
@@ -669,9 +669,9 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe std.kr* VectorBegin(std.ko* vector, std.kr* iterator)
+    internal static unsafe std.Element24VectorIterator* VectorBegin(std.Element24Vector* vector, std.Element24VectorIterator* iterator)
     {
-        kq* first = (kq*)*(int*)((byte*)vector + 12);
+        Element24* first = (Element24*)*(int*)((byte*)vector + 12);
         *(int*)iterator = 0;
 
         if (!((uint)first <= (uint)*(int*)((byte*)vector + 16)))
@@ -684,9 +684,9 @@ internal partial class Module1
         return iterator;
     }
 
-    internal static unsafe std.kr* VectorEnd(std.ko* vector, std.kr* iterator)
+    internal static unsafe std.Element24VectorIterator* VectorEnd(std.Element24Vector* vector, std.Element24VectorIterator* iterator)
     {
-        kq* end = (kq*)*(int*)((byte*)vector + 16);
+        Element24* end = (Element24*)*(int*)((byte*)vector + 16);
         *(int*)iterator = 0;
 
         // A begin pointer above the end pointer is rejected before the end iterator is built.
@@ -700,7 +700,7 @@ internal partial class Module1
         return iterator;
     }
 
-    internal static unsafe bool IteratorNotEqual(std.km* left, std.km* _Right)
+    internal static unsafe bool IteratorNotEqual(std.CheckedIterator* left, std.CheckedIterator* _Right)
     {
         int container = *(int*)left;
 
@@ -715,12 +715,12 @@ internal partial class Module1
         return *(int*)((byte*)left + 4) != *(int*)((byte*)_Right + 4);
     }
 
-    internal static unsafe void DeleteOwned(std.kt* owner)
+    internal static unsafe void DeleteOwned(std.PointerHolderD* owner)
     {
         delete(*(int*)owner);
     }
 
-    internal static unsafe void DeleteOwned(std.kv* owner)
+    internal static unsafe void DeleteOwned(std.PointerHolderE* owner)
     {
         delete(*(int*)owner);
     }
@@ -730,7 +730,7 @@ internal partial class Module1
         delete((void*)_Ptr);
     }
 
-    internal static unsafe void AllocatorDeallocate(std.ku* allocator, kq* _Ptr, uint __unnamed001)
+    internal static unsafe void AllocatorDeallocate(std.Element24Allocator* allocator, Element24* _Ptr, uint __unnamed001)
     {
         delete((void*)_Ptr);
     }
@@ -964,7 +964,7 @@ internal partial class Module1
         // The base dialog initializes first, so controls are attached before bitmaps are loaded
         // into them.
         DialogOnInitDialog((CDialog*)dlg);
-        hrv(dlg);
+        NotificationsDisplayDlg_UpdateControlsFirst(dlg);
 
         AttachGdiHandle((CGdiObject*)((byte*)dlg + 1824), (void*)LoadBitmapA(AfxFindResourceHandle(316, 2), 316));
         AttachGdiHandle((CGdiObject*)((byte*)dlg + 1816), (void*)LoadBitmapA(AfxFindResourceHandle(315, 2), 315));
@@ -978,13 +978,13 @@ internal partial class Module1
         void* hShown = shownBitmap == null ? null : (void*)*(int*)((byte*)shownBitmap + 4);
         SendMessageA(*(int*)((byte*)dlg + 1756), 370u, 0u, hShown);
 
-        hrr(dlg);
+        NotificationsDisplayDlg_UpdateControlsSecond(dlg);
 
         // Returning 1 lets the default focus placement apply.
         return 1;
     }
 
-    internal static unsafe void hsv(CNotificationsDisplayDlg* dlg)
+    internal static unsafe void NotificationsDisplayDlg_EmptyMethod(CNotificationsDisplayDlg* dlg)
     {
     }
 

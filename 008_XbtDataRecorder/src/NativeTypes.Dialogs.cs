@@ -289,14 +289,14 @@ namespace std
     /// <summary>Holders that own one block at 0.</summary>
     [StructLayout(LayoutKind.Explicit, Size = 4)]
     [NativeCppClass]
-    internal unsafe struct ct
+    internal unsafe struct PointerHolderA
     {
         [FieldOffset(0)] internal void* _Ptr;
     }
 
     [StructLayout(LayoutKind.Explicit, Size = 4)]
     [NativeCppClass]
-    internal unsafe struct cv
+    internal unsafe struct PointerHolderB
     {
         [FieldOffset(0)] internal void* _Ptr;
     }
@@ -316,7 +316,7 @@ namespace std
 
     [StructLayout(LayoutKind.Sequential, Size = 1)]
     [NativeCppClass]
-    internal struct lm
+    internal struct Element4Allocator
     {
     }
 
@@ -336,13 +336,13 @@ namespace std
 
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct ln
+    internal struct PointerHolderP
     {
     }
 
     [StructLayout(LayoutKind.Sequential, Size = 4)]
     [NativeCppClass]
-    internal struct lp
+    internal struct PointerHolderQ
     {
     }
 
@@ -355,9 +355,9 @@ namespace std
     }
 }
 
-/// <summary>An element the CString vector's allocator frees.</summary>
+/// <summary>A 4-byte element, freed by Element4Allocator.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 4)]
 [NativeCppClass]
-internal struct bs
+internal struct Element4
 {
 }

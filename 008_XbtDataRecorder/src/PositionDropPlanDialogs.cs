@@ -182,12 +182,12 @@ using System.Runtime.CompilerServices;
             *(int*)((nint)plan + 92) = iWaitFlag;
         }
 
-        internal unsafe static void DeleteOwned(std.ln* container)
+        internal unsafe static void DeleteOwned(std.PointerHolderP* container)
         {
             delete((void*)(*(int*)container));
         }
 
-        internal unsafe static void DeleteOwned(std.lp* container)
+        internal unsafe static void DeleteOwned(std.PointerHolderQ* container)
         {
             delete((void*)(*(int*)container));
         }
@@ -233,7 +233,7 @@ using System.Runtime.CompilerServices;
             *(int*)((nint)container + 20) = 0;
         }
 
-        internal unsafe static void AllocatorDeallocate(std.lm* container, bs* _Ptr, uint count)
+        internal unsafe static void AllocatorDeallocate(std.Element4Allocator* container, Element4* _Ptr, uint count)
         {
             delete((void*)_Ptr);
         }

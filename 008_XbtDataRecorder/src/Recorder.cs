@@ -493,11 +493,11 @@ internal unsafe partial class Module1
     /// <summary>The hardware choice moves into the controls.</summary>
     internal static void SetupInstrumentationDlg_ShowHardwareChoice(CSetupInstrumentationDlg* dlg, int choice) => UpdateData((CWnd*)dlg, 0);
 
-    internal static void ieq(CProbeTypeDlg* dlg) => UpdateData((CWnd*)dlg, 0);
+    internal static void ProbeTypeDlg_UpdateControls(CProbeTypeDlg* dlg) => UpdateData((CWnd*)dlg, 0);
 
-    internal static void hrv(CNotificationsDisplayDlg* dlg) => UpdateData((CWnd*)dlg, 0);
+    internal static void NotificationsDisplayDlg_UpdateControlsFirst(CNotificationsDisplayDlg* dlg) => UpdateData((CWnd*)dlg, 0);
 
-    internal static void hrr(CNotificationsDisplayDlg* dlg) => UpdateData((CWnd*)dlg, 0);
+    internal static void NotificationsDisplayDlg_UpdateControlsSecond(CNotificationsDisplayDlg* dlg) => UpdateData((CWnd*)dlg, 0);
 
     // ---- message maps ----
 
@@ -524,8 +524,8 @@ internal unsafe partial class Module1
     internal static AFX_MSGMAP* PositionPlanListCtrl_MessageMap() => GetBaseMessageMap();
 
     internal static AFX_MSGMAP* SetupInstrumentationDlg_MessageMap() => Map(ref s_instrumentationMap, Command(1034u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice0), Command(1035u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice1),
-        Command(1036u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice2), Command(1038u, (delegate*<CSetupInstrumentationDlg*, void>)&ihh), Command(1039u, (delegate*<CSetupInstrumentationDlg*, void>)&ihi),
-        Command(1379u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1380u, (delegate*<CSetupInstrumentationDlg*, void>)&igt), Command(1095u, (delegate*<CSetupInstrumentationDlg*, void>)&ihg, EN_CHANGE));
+        Command(1036u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnHardwareChoice2), Command(1038u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnSecondRadioChoice0), Command(1039u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnSecondRadioChoice1),
+        Command(1379u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnThirdRadioChoice), Command(1380u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnThirdRadioChoice), Command(1095u, (delegate*<CSetupInstrumentationDlg*, void>)&SetupInstrumentationDlg_OnEdit1095Change, EN_CHANGE));
 
     internal static AFX_MSGMAP* SioAutoLauncherDiagnosticDlg_MessageMap() => Map(ref s_sioMap, Command(1338u, (delegate*<CSioAutoLauncherDiagnosticDlg*, void>)&SioAutoLauncherDiagnosticDlg_OnTextChange, EN_CHANGE));
 

@@ -57,8 +57,8 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct MK21IPv4Rec { }
 /// <summary>The probe group at 0, canister-present flag at 4.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct MK21CanisterInLauncherRec { }
-[StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct kq { }
-[StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct ky { }
+[StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct Element24 { }
+[StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct Element8 { }
 [StructLayout(LayoutKind.Sequential, Size = 40)] [NativeCppClass] internal struct XBTCARDDATA { }
 /// <summary>CArray<XBTCARDDATA>: the data at 4, size at 8, capacity at 12, grow-by at 16.</summary>
 [StructLayout(LayoutKind.Sequential, Size = 20)] [NativeCppClass] internal struct XbtCardDataArray { }
@@ -160,10 +160,10 @@ namespace std
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct PlotDataVector { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct ProfileVector { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct FloatPointVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct ko { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct Element24Vector { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct CodeTableVector { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct NotificationVector { }
-    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct nc { }
+    [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct PlainElementVector { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct FloatVector { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct FM94ElemVector { }
     [StructLayout(LayoutKind.Sequential, Size = 24)] [NativeCppClass] internal struct FXY22042SVector { }
@@ -171,34 +171,34 @@ namespace std
     /// <summary>Checked iterators: the container at 0, the element pointer at 4.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FloatPointConstIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FloatPointIterator { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct km { }
-    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct kr { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CheckedIterator { }
+    [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct Element24VectorIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct CodeTableVectorIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FloatVectorIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FM94ElemVectorIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct FXY22042SVectorIterator { }
     [StructLayout(LayoutKind.Sequential, Size = 8)] [NativeCppClass] internal struct DepTempVectorIterator { }
     /// <summary>Owners of one heap block, its pointer at 0.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct kc { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct kt { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct kv { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct mi { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct ni { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct nk { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct nm { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct no { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct oj { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct ol { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct oo { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct oq { }
-    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct ot { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderC { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderD { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderE { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderF { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderG { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderH { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderI { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderJ { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderK { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderL { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderM { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderN { }
+    [StructLayout(LayoutKind.Sequential, Size = 4)] [NativeCppClass] internal struct PointerHolderO { }
     /// <summary>Allocators and tags: no state.</summary>
     [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct PlotDataAllocator { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct Mk21EthernetDeviceAllocator { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct ku { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct Element24Allocator { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct CodeTableAllocator { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct FloatAllocator { }
-    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct nl { }
+    [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct Element8Allocator { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct ProfileAllocator { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct AgencyTableAllocator { }
     [StructLayout(LayoutKind.Sequential, Size = 1)] [NativeCppClass] internal struct FM94ElemAllocator { }

@@ -189,27 +189,27 @@ internal partial class Module1
 	/// Each overload frees the pointer held in the first word of its owner and leaves that word as
 	/// it was.
 	/// </summary>
-	internal unsafe static void DeleteOwned(std.oj* owner)
+	internal unsafe static void DeleteOwned(std.PointerHolderK* owner)
 	{
 		delete(*(int*)owner);
 	}
 
-	internal unsafe static void DeleteOwned(std.ol* owner)
+	internal unsafe static void DeleteOwned(std.PointerHolderL* owner)
 	{
 		delete(*(int*)owner);
 	}
 
-	internal unsafe static void DeleteOwned(std.oo* owner)
+	internal unsafe static void DeleteOwned(std.PointerHolderM* owner)
 	{
 		delete(*(int*)owner);
 	}
 
-	internal unsafe static void DeleteOwned(std.oq* owner)
+	internal unsafe static void DeleteOwned(std.PointerHolderN* owner)
 	{
 		delete(*(int*)owner);
 	}
 
-	internal unsafe static void DeleteOwned(std.ot* owner)
+	internal unsafe static void DeleteOwned(std.PointerHolderO* owner)
 	{
 		delete(*(int*)owner);
 	}
