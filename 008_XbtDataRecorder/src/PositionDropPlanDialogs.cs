@@ -562,16 +562,13 @@ using System.Runtime.CompilerServices;
             SendMessageA(*(int*)((nint)dlg + 236), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 324), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 412), 207u, (uint)(*bReadOnly), 0);
-            // Controls that have no read-only state are hidden while read-only is on and shown
+            // Controls that have no read-only state are disabled while read-only is on and enabled
             // again when it is off.
-            int cmdShow = (*bReadOnly != 0) ? 0 : 1;
-            EnableWindow((CWnd*)((nint)dlg + 468), cmdShow);
+            EnableWindow((CWnd*)((nint)dlg + 468), (*bReadOnly != 0) ? 0 : 1);
             SendMessageA(*(int*)((nint)dlg + 588), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 676), 207u, (uint)(*bReadOnly), 0);
-            int cmdShow2 = (*bReadOnly != 0) ? 0 : 1;
-            EnableWindow((CWnd*)((nint)dlg + 732), cmdShow2);
-            int cmdShow3 = (*bReadOnly != 0) ? 0 : 1;
-            EnableWindow((CWnd*)((nint)dlg + 1612), cmdShow3);
+            EnableWindow((CWnd*)((nint)dlg + 732), (*bReadOnly != 0) ? 0 : 1);
+            EnableWindow((CWnd*)((nint)dlg + 1612), (*bReadOnly != 0) ? 0 : 1);
         }
 
         internal unsafe static void IncrementsDlg_SetSecondGroupReadOnly(CPositionDropPlanIncrementsDlg* dlg, int* bReadOnly)
@@ -581,14 +578,11 @@ using System.Runtime.CompilerServices;
             SendMessageA(*(int*)((nint)dlg + 940), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 1028), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 1116), 207u, (uint)(*bReadOnly), 0);
-            int cmdShow = (*bReadOnly != 0) ? 0 : 1;
-            EnableWindow((CWnd*)((nint)dlg + 1172), cmdShow);
+            EnableWindow((CWnd*)((nint)dlg + 1172), (*bReadOnly != 0) ? 0 : 1);
             SendMessageA(*(int*)((nint)dlg + 1292), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 1380), 207u, (uint)(*bReadOnly), 0);
-            int cmdShow2 = (*bReadOnly != 0) ? 0 : 1;
-            EnableWindow((CWnd*)((nint)dlg + 1436), cmdShow2);
-            int cmdShow3 = (*bReadOnly != 0) ? 0 : 1;
-            EnableWindow((CWnd*)((nint)dlg + 1696), cmdShow3);
+            EnableWindow((CWnd*)((nint)dlg + 1436), (*bReadOnly != 0) ? 0 : 1);
+            EnableWindow((CWnd*)((nint)dlg + 1696), (*bReadOnly != 0) ? 0 : 1);
         }
 
         internal unsafe static void IncrementsDlg_ClearFirstGroup(CPositionDropPlanIncrementsDlg* dlg)

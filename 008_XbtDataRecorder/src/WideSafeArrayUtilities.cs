@@ -76,7 +76,7 @@ using System.Runtime.InteropServices;
                         return false;
                     }
                     // Only the used elements are copied; calloc leaves the rest zeroed.
-                    CopyMemoryEx1(pNewData, (ATL.SIDL.INSTRUCTION*)(*(int*)p), (uint)(*(int*)(p + 4)));
+                    CopyMemory(pNewData, (ATL.SIDL.INSTRUCTION*)(*(int*)p), (uint)(*(int*)(p + 4)));
                     free((void*)(*(int*)p));
                     *(int*)p = (int)pNewData;
                     *(int*)(p + 8) = (int)nAllocSize;
@@ -125,7 +125,7 @@ using System.Runtime.InteropServices;
         //  Description: Bitwise copy of SIDL_INSTRUCTION strcutted data..
         //
         ////////////////////////////////////////////////////////////////////////////
-        internal static unsafe void CopyMemoryEx1(ATL.SIDL.INSTRUCTION* pDest, ATL.SIDL.INSTRUCTION* pSrc, uint nElements)
+        internal static unsafe void CopyMemory(ATL.SIDL.INSTRUCTION* pDest, ATL.SIDL.INSTRUCTION* pSrc, uint nElements)
         {
             // Each element is eight bytes, matching the calloc element size in
             // IncreaseWideSafeArray.

@@ -312,12 +312,12 @@ internal unsafe partial class Module1
         byte* st = (byte*)state;
         uint count;
         byte* ptr = st + 20;
-        for (count = 286u; count > 0u; count -= 1u)
+        for (count = L_CODES; count > 0u; count -= 1u)
         {
             *(short*)ptr = 0;
             ptr += 4;
         }
-        count = 30u;
+        count = D_CODES;
         ptr = st + 2312;
         while (count > 0u)
         {
@@ -326,7 +326,7 @@ internal unsafe partial class Module1
             count -= 1u;
         }
         byte* blTree = st + 3828;
-        for (count = 19u; count > 0u; count -= 1u)
+        for (count = BL_CODES; count > 0u; count -= 1u)
         {
             *(short*)blTree = 0;
             blTree += 4;
@@ -394,7 +394,7 @@ internal unsafe partial class Module1
         int node = elements;
         int n;
         *(int*)(st + 6392) = 0;
-        *(int*)(st + 6396) = 573;
+        *(int*)(st + 6396) = HEAP_SIZE;
         // The heap size starts at 0 and the sorted area at 573 (2 * 286 + 1), room for every node
         // of the largest tree. Used symbols enter the heap with depth 0; unused ones get length 0
         // and stay out.
