@@ -223,7 +223,7 @@ internal partial class Module1 {
             } while (p != _Last);
         }
     }
-    internal static unsafe void AllocatorDeallocate(std.StringAllocator* allocator, std.basic_string* _Ptr, uint __unnamed001) {
+    internal static unsafe void AllocatorDeallocate(std.StringAllocator* allocator, std.basic_string* _Ptr, uint count) {
         delete(_Ptr);
     }
     internal static unsafe void VectorDestroyRange(std.SectionVector* vector, CIniFile.section* _First, CIniFile.section* _Last) {
@@ -235,7 +235,7 @@ internal partial class Module1 {
             } while (p != _Last);
         }
     }
-    internal static unsafe void AllocatorDeallocate(std.SectionAllocator* allocator, CIniFile.section* _Ptr, uint __unnamed001) {
+    internal static unsafe void AllocatorDeallocate(std.SectionAllocator* allocator, CIniFile.section* _Ptr, uint count) {
         delete(_Ptr);
     }
     internal static unsafe void Construct(std.StringAllocator* allocator, std.basic_string* _Ptr, std.basic_string* _Val) {

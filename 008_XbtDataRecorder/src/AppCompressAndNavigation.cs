@@ -532,7 +532,6 @@ internal partial class Module1
         {
             result = true;
         }
-        (regex as IDisposable)?.Dispose();
         return result;
     }
 
@@ -546,7 +545,6 @@ internal partial class Module1
         {
             result = true;
         }
-        (regex as IDisposable)?.Dispose();
         return result;
     }
 
@@ -561,7 +559,6 @@ internal partial class Module1
         {
             result = true;
         }
-        (regex as IDisposable)?.Dispose();
         return result;
     }
 

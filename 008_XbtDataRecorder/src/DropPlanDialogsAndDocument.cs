@@ -373,7 +373,7 @@ internal unsafe partial class Module1 {
     /// <summary>
     /// Only the pointer is freed; the element count argument is ignored.
     /// </summary>
-    internal static unsafe void AllocatorDeallocate(std.CodeTableAllocator* allocator, CodeTable* _Ptr, uint __unnamed001) {
+    internal static unsafe void AllocatorDeallocate(std.CodeTableAllocator* allocator, CodeTable* _Ptr, uint count) {
         delete((void*)_Ptr);
     }
     

@@ -262,7 +262,7 @@ internal partial class Module1
         return c;
     }
 
-    internal static unsafe void AllocatorDeallocate(std.PlotDataAllocator* allocator, CPlotData* _Ptr, uint __unnamed001)
+    internal static unsafe void AllocatorDeallocate(std.PlotDataAllocator* allocator, CPlotData* _Ptr, uint count)
     {
         delete((void*)_Ptr);
     }
@@ -725,12 +725,12 @@ internal partial class Module1
         delete(*(int*)owner);
     }
 
-    internal static unsafe void AllocatorDeallocate(std.Mk21EthernetDeviceAllocator* allocator, MK21EthernetDeviceRec* _Ptr, uint __unnamed001)
+    internal static unsafe void AllocatorDeallocate(std.Mk21EthernetDeviceAllocator* allocator, MK21EthernetDeviceRec* _Ptr, uint count)
     {
         delete((void*)_Ptr);
     }
 
-    internal static unsafe void AllocatorDeallocate(std.Element24Allocator* allocator, Element24* _Ptr, uint __unnamed001)
+    internal static unsafe void AllocatorDeallocate(std.Element24Allocator* allocator, Element24* _Ptr, uint count)
     {
         delete((void*)_Ptr);
     }

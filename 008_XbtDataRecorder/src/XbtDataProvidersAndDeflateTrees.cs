@@ -38,8 +38,6 @@ internal unsafe partial class Module1
             // Any failure closes what was opened and resurfaces as a plain Exception carrying only
             // the message.
             string message = ex.Message;
-            IDisposable disposable = ex as IDisposable;
-            if (disposable != null) { disposable.Dispose(); }
             if (reader != null && reader.IsClosed == false) { reader.Close(); }
             if (connection != null && (connection.State == ConnectionState.Open))
             { connection.Close(); connection.Dispose(); }
@@ -72,8 +70,6 @@ internal unsafe partial class Module1
         catch (Exception ex)
         {
             string message = ex.Message;
-            IDisposable disposable = ex as IDisposable;
-            if (disposable != null) { disposable.Dispose(); }
             if (connection != null && (connection.State == ConnectionState.Open))
             { connection.Close(); connection.Dispose(); }
             if (command != null) { command.Dispose(); }
@@ -88,7 +84,6 @@ internal unsafe partial class Module1
     internal static bool CSQLiteDataProvider_EmptyTable(CSQLiteDataProvider* provider, string table)
     {
         var result = true;
-        IDisposable disposable;
         try
         {
             CSQLiteDataProvider_ExecuteNonQuery(provider, "delete from " + table + ";");
@@ -98,8 +93,6 @@ internal unsafe partial class Module1
             string message = ex.Message;
             GCHandle errorHandle = (GCHandle)new IntPtr(*(int*)provider);
             errorHandle.Target = message;
-            disposable = ex as IDisposable;
-            if (disposable != null) { disposable.Dispose(); }
             result = false;
         }
         return result;
