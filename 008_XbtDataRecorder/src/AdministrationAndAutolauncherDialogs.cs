@@ -356,12 +356,12 @@ internal partial class Module1 {
     internal static unsafe void FreeHandle(GcRootStringSlot* slot) {
         // The field holds a GCHandle stored as an integer. Freeing it and then zeroing the field
         // keeps GetString and a second free from using a stale handle.
-        var pinnedHandle = (System.Runtime.InteropServices.GCHandle)new IntPtr(slot->str);
+        var pinnedHandle = (System.Runtime.InteropServices.GCHandle)new IntPtr(slot->_handle);
         pinnedHandle.Free();
-        slot->str = 0;
+        slot->_handle = 0;
     }
     internal static unsafe string GetString(GcRootStringSlot* slot) {
-        var pinnedHandle = (System.Runtime.InteropServices.GCHandle)new IntPtr(slot->str);
+        var pinnedHandle = (System.Runtime.InteropServices.GCHandle)new IntPtr(slot->_handle);
         return (string)pinnedHandle.Target;
     }
     internal static unsafe float GetMaxDisplacement(CAdvancedConfig* config) => config->mfMaxDisplacement;

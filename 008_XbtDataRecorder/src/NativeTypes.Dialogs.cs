@@ -219,7 +219,7 @@ internal struct PositionDropPlanElementArray
 [NativeCppClass]
 internal struct GcRootStringSlot
 {
-    [FieldOffset(0)] internal int str;
+    [FieldOffset(0)] internal int _handle;
 }
 
 /// <summary>The autolauncher's launch parameters: the open results at 0.</summary>
