@@ -22,8 +22,8 @@ using CXbtDataRecorderView = part008::CXbtDataRecorderView;
 using CXbtDrop = part008::CXbtDrop;
 using CXbtLauncherTube = part008::CXbtLauncherTube;
 using CXbtMetaDataDlg = part008::CXbtMetaDataDlg;
-using ListItem = part008::CTimeDropPlanDlg.ListItem;
-using TimeListItem = part008::CTimeDropPlanDlg.TimeListItem;
+using ElementArray = part008::CTimeDropPlanDlg.ElementArray;
+using TimeArray = part008::CTimeDropPlanDlg.TimeArray;
 using XbtCardDataArray = part008::XbtCardDataArray;
 
 /// <summary>008's devices, document, archives and profile plot (Module1.2 to Module1.5).</summary>
@@ -139,10 +139,10 @@ public unsafe class Part008DeviceTests
     Module1.XbtCardDataArray_SetSize(cards, 3, -1);
     for (int i = 0; i < 120; i++)
       (*(byte**) ((byte*) cards + 4))[i] = (byte) (i * 7);
-    var plan = (ListItem*) New(20);
+    var plan = (ElementArray*) New(20);
     Module1.TimeDropPlanList_SetSize(plan, 2, -1);
     *(int*) (*(int*) ((byte*) plan + 4) + 12) = 1234;
-    var times = (TimeListItem*) New(20);
+    var times = (TimeArray*) New(20);
     Module1.TimeList_SetSize(times, 1, -1);
     **(long**) ((byte*) times + 4) = 1765627200L;
 
@@ -156,8 +156,8 @@ public unsafe class Part008DeviceTests
     stream.Position = 0;
     var load = Archive(stream, true);
     var cards2 = (XbtCardDataArray*) New(20);
-    var plan2 = (ListItem*) New(20);
-    var times2 = (TimeListItem*) New(20);
+    var plan2 = (ElementArray*) New(20);
+    var times2 = (TimeArray*) New(20);
     Module1.XbtCardDataArray_Serialize(cards2, load);
     Module1.TimeDropPlanList_Serialize(plan2, load);
     Module1.TimeList_Serialize(times2, load);

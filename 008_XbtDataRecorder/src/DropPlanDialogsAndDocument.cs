@@ -499,25 +499,25 @@ internal unsafe partial class Module1 {
         *(int*)((nint)plan + 124) = *iFrequency;
     }
     
-    internal static unsafe void TimeDropPlanList_Serialize(CTimeDropPlanDlg.ListItem* dlg, CArchive* ar) {
+    internal static unsafe void TimeDropPlanList_Serialize(CTimeDropPlanDlg.ElementArray* array, CArchive* ar) {
         // The count is stored ahead of the elements. On load it is read first and the array is
         // resized to it, so the element read that follows fills exactly that many slots.
         if ((*(int*)((nint)ar + 24) & 1) == 0) {
-            ArchiveWriteCount(ar, (uint)(*(int*)((nint)dlg + 8)));
+            ArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
         } else {
             uint count = ArchiveReadCount(ar);
             // The array must be resized before SerializeElements runs, because it reads into the
             // buffer at offset 4 using the count at offset 8.
-            TimeDropPlanList_SetSize(dlg, (int) count, -1);
+            TimeDropPlanList_SetSize(array, (int) count, -1);
         }
         SerializeElements(
             ar,
-            *(CTimeDropPlan.TIME_DROP_PLAN_ELEMENT**) ((nint) dlg + 4),
-            *(int*) ((nint) dlg + 8));
+            *(CTimeDropPlan.TIME_DROP_PLAN_ELEMENT**) ((nint) array + 4),
+            *(int*) ((nint) array + 8));
     }
     
-    internal static unsafe void TimeList_Serialize(CTimeDropPlanDlg.TimeListItem* array, CArchive* ar) {
-        // This has the same layout as the list item: the count first, then raw 8-byte time values.
+    internal static unsafe void TimeList_Serialize(CTimeDropPlanDlg.TimeArray* array, CArchive* ar) {
+        // This has the same layout as the element array: the count first, then raw 8-byte time values.
         if ((*(int*)((nint)ar + 24) & 1) == 0) {
             ArchiveWriteCount(ar, (uint)(*(int*)((nint)array + 8)));
         } else {

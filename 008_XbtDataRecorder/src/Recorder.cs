@@ -183,9 +183,9 @@ internal unsafe partial class Module1
 
     internal static void XbtCardDataArray_SetSize(XbtCardDataArray* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 40);
 
-    internal static void TimeDropPlanList_SetSize(CTimeDropPlanDlg.ListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 12);
+    internal static void TimeDropPlanList_SetSize(CTimeDropPlanDlg.ElementArray* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 12);
 
-    internal static void TimeList_SetSize(CTimeDropPlanDlg.TimeListItem* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 8);
+    internal static void TimeList_SetSize(CTimeDropPlanDlg.TimeArray* array, int nNewSize, int nGrowBy) => ArraySetSize(array, nNewSize, nGrowBy, 8);
 
     // ---- std::vector storage ----
 

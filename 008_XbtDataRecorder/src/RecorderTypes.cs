@@ -93,9 +93,9 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 1540)] [NativeCppClass] internal struct CTimeDropPlanDlg
 {
     /// <summary>CArray of TIME_DROP_PLAN_ELEMENT: the data at 4, size at 8, capacity at 12, grow-by at 16.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 20)] [NativeCppClass] internal struct ListItem { }
-    /// <summary>CArray of CTime, laid out as ListItem.</summary>
-    [StructLayout(LayoutKind.Sequential, Size = 20)] [NativeCppClass] internal struct TimeListItem { }
+    [StructLayout(LayoutKind.Sequential, Size = 20)] [NativeCppClass] internal struct ElementArray { }
+    /// <summary>CArray of CTime, laid out as ElementArray.</summary>
+    [StructLayout(LayoutKind.Sequential, Size = 20)] [NativeCppClass] internal struct TimeArray { }
 }
 [StructLayout(LayoutKind.Sequential, Size = 728)] [NativeCppClass] internal struct CTransmissionSetupDlg { }
 [StructLayout(LayoutKind.Sequential, Size = 2124)] [NativeCppClass] internal struct CXbtMetaDataDlg { }
