@@ -182,17 +182,17 @@ using System.Runtime.CompilerServices;
             *(int*)((nint)plan + 92) = iWaitFlag;
         }
 
-        internal unsafe static void DeleteOwned(std.PointerHolderP* container)
+        internal unsafe static void DeleteOwned(std.PointerHolderP* owner)
         {
-            delete((void*)(*(int*)container));
+            delete((void*)(*(int*)owner));
         }
 
-        internal unsafe static void DeleteOwned(std.PointerHolderQ* container)
+        internal unsafe static void DeleteOwned(std.PointerHolderQ* owner)
         {
-            delete((void*)(*(int*)container));
+            delete((void*)(*(int*)owner));
         }
 
-        internal unsafe static void VectorDestroyRange(std.CStringVector* container, ATL.CStringT* _First, ATL.CStringT* _Last)
+        internal unsafe static void VectorDestroyRange(std.CStringVector* vector, ATL.CStringT* _First, ATL.CStringT* _Last)
         {
             ATL.CStringT* ptr = _First;
             // Destroys every 4-byte entry in the half-open range [_First, _Last); an empty range
@@ -208,14 +208,14 @@ using System.Runtime.CompilerServices;
             }
         }
 
-        internal unsafe static void VectorTidy(std.CStringVector* container)
+        internal unsafe static void VectorTidy(std.CStringVector* vector)
         {
             // The members at +12, +16 and +20 hold the begin, end and capacity pointers. Each
             // entry is destroyed before the block is freed.
-            uint first = (uint)(*(int*)((nint)container + 12));
+            uint first = (uint)(*(int*)((nint)vector + 12));
             if (first != 0u)
             {
-                ATL.CStringT* last = (ATL.CStringT*)(*(int*)((nint)container + 16));
+                ATL.CStringT* last = (ATL.CStringT*)(*(int*)((nint)vector + 16));
                 ATL.CStringT* ptr = (ATL.CStringT*)first;
                 if ((nint)ptr != (nint)last)
                 {
@@ -226,19 +226,19 @@ using System.Runtime.CompilerServices;
                     }
                     while ((nint)ptr != (nint)last);
                 }
-                delete((void*)(*(int*)((nint)container + 12)));
+                delete((void*)(*(int*)((nint)vector + 12)));
             }
-            *(int*)((nint)container + 12) = 0;
-            *(int*)((nint)container + 16) = 0;
-            *(int*)((nint)container + 20) = 0;
+            *(int*)((nint)vector + 12) = 0;
+            *(int*)((nint)vector + 16) = 0;
+            *(int*)((nint)vector + 20) = 0;
         }
 
-        internal unsafe static void AllocatorDeallocate(std.Element4Allocator* container, Element4* _Ptr, uint count)
+        internal unsafe static void AllocatorDeallocate(std.Element4Allocator* allocator, Element4* _Ptr, uint count)
         {
             delete((void*)_Ptr);
         }
 
-        internal unsafe static void AllocatorDeallocate(std.CStringAllocator* container, ATL.CStringT* _Ptr, uint count)
+        internal unsafe static void AllocatorDeallocate(std.CStringAllocator* allocator, ATL.CStringT* _Ptr, uint count)
         {
             delete((void*)_Ptr);
         }
@@ -417,7 +417,7 @@ using System.Runtime.CompilerServices;
             }
         }
 
-        internal unsafe static void ConstructStringElement(std.CStringAllocator* container, ATL.CStringT* _Ptr, ATL.CStringT* _Val)
+        internal unsafe static void ConstructStringElement(std.CStringAllocator* allocator, ATL.CStringT* _Ptr, ATL.CStringT* _Val)
         {
             void* memory = (void*)_Ptr;
             ATL.CStringT* target = _Ptr;
