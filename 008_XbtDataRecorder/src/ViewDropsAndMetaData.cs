@@ -822,7 +822,7 @@ internal partial class Module1
 		*(int*)((long)tube + 40) = *(int*)eXbtTubeState;
 	}
 
-	internal unsafe static CRuntimeClass* GetThisRuntimeClass()
+	internal unsafe static CRuntimeClass* MetaDataDlg_GetBaseClass()
 	{
 		return DialogRuntimeClass();
 	}
