@@ -303,7 +303,7 @@ internal partial class Module1 {
         DialogOnInitDialog((CDialog*)dlg);
         AdministrationDlg_ShowUnboundValues(dlg);
         AdministrationDlg_EnableModemNumber(dlg);
-        // The standard idle abort time box is read-only when this check returns 0 and editable
+        // The standard idle abort time box is disabled when this check returns 0 and enabled
         // otherwise.
         if (AdministrationDlg_CanEditIdleAbortTime(dlg) == 0) {
             EnableWindow(&dlg->mEditStandardIdleDataAbortTime, 0);
@@ -459,7 +459,7 @@ internal partial class Module1 {
             if (currentIndex < (dlg->methodList._Mylast - dlg->methodList._Myfirst) / 4) {
                 CopyStringHandle(&dlg->mstrStatus, *(int*)(dlg->methodList._Myfirst + currentIndex * 4));
                 UpdateData((CWnd*)dlg, 0);
-                // Read-only is set on the open-response box after the status is shown.
+                // The open-response box is enabled after the status is shown.
                 EnableWindow(&dlg->mEditOpenResponse, 1);
             } else {
                 AfxThrowInvalidArgException();
@@ -468,8 +468,7 @@ internal partial class Module1 {
     }
     internal static unsafe void OnStatusChanged(CIxvedorAutolauncherDiagnosticDlg* dlg) {
         UpdateData((CWnd*)dlg, 1);
-        // The open-response box is read-only only when this status check is true, and editable
-        // otherwise.
+        // The open-response box is disabled while the status is empty, and enabled otherwise.
         if (IsStringEmpty((ATL.CSimpleStringT*)&dlg->mstrStatus)) {
             EnableWindow(&dlg->mEditOpenResponse, 0);
         } else {
