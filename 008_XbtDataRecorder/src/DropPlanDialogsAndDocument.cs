@@ -477,12 +477,12 @@ internal unsafe partial class Module1 {
     /// control can take focus without triggering the check.
     /// </summary>
     internal static unsafe void TerminationProbeDepthDlg_OnDepthKillFocus(CTerminationProbeDepthDlg* dlg) {
-        CWnd* cWnd = WindowFromHandle((HWND__*)GetFocus());
-        if (cWnd != null) {
+        CWnd* focus = WindowFromHandle((HWND__*)GetFocus());
+        if (focus != null) {
             int controlId;
-            HWND__* handle = (HWND__*)*(int*)((nint)cWnd + 32);
+            HWND__* handle = (HWND__*)*(int*)((nint)focus + 32);
             if (IsChild(*(int*)((nint)dlg + 32), handle) != 0) {
-                controlId = GetDlgCtrlID(cWnd);
+                controlId = GetDlgCtrlID(focus);
                 if (2 == controlId) {
                     return;
                 }
@@ -893,16 +893,16 @@ internal unsafe partial class Module1 {
     }
     
     internal static unsafe CObject* Doc_CreateObject() {
-        CXbtDataRecorderDoc* cXbtDataRecorderDoc = (CXbtDataRecorderDoc*)@new(0x950);
+        CXbtDataRecorderDoc* doc = (CXbtDataRecorderDoc*)@new(0x950);
         bool constructed = false;
         CXbtDataRecorderDoc* result;
         // The flag becomes true only once construction finishes. If Doc_CXbtDataRecorderDoc throws, the finally block
         // hands the raw 0x950-byte block to the unwind helper, so it is not leaked.
         try {
             // A failed allocation gives null here, and the constructor is skipped.
-            if (cXbtDataRecorderDoc != null)
+            if (doc != null)
             {
-                result = Doc_CXbtDataRecorderDoc(cXbtDataRecorderDoc);
+                result = Doc_CXbtDataRecorderDoc(doc);
             }
             else
             {
@@ -911,7 +911,7 @@ internal unsafe partial class Module1 {
             constructed = true;
         } finally {
             if (!constructed) {
-                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&delete), (void*)cXbtDataRecorderDoc);
+                ___CxxCallUnwindDelDtor((delegate*<void*, void>)(&delete), (void*)doc);
             }
         }
         return (CObject*)result;
