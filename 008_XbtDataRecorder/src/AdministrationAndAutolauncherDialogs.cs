@@ -79,10 +79,10 @@ internal partial class Module1 {
         }
         return DialogPreTranslateMessage((CDialog*)dlg, pMsg);
     }
-    internal static unsafe void DeleteOwned(std.ct* owner) {
+    internal static unsafe void DeleteOwned(std.PointerHolderA* owner) {
         delete(owner->_Ptr);
     }
-    internal static unsafe void DeleteOwned(std.cv* owner) {
+    internal static unsafe void DeleteOwned(std.PointerHolderB* owner) {
         delete(owner->_Ptr);
     }
     internal static unsafe std.StringVectorIterator* VectorBegin(std.StringVector* vector, std.StringVectorIterator* iterator) {
@@ -223,7 +223,7 @@ internal partial class Module1 {
             } while (p != _Last);
         }
     }
-    internal static unsafe void AllocatorDeallocate(std.StringAllocator* allocator, std.basic_string* _Ptr, uint __unnamed001) {
+    internal static unsafe void AllocatorDeallocate(std.StringAllocator* allocator, std.basic_string* _Ptr, uint count) {
         delete(_Ptr);
     }
     internal static unsafe void VectorDestroyRange(std.SectionVector* vector, CIniFile.section* _First, CIniFile.section* _Last) {
@@ -235,7 +235,7 @@ internal partial class Module1 {
             } while (p != _Last);
         }
     }
-    internal static unsafe void AllocatorDeallocate(std.SectionAllocator* allocator, CIniFile.section* _Ptr, uint __unnamed001) {
+    internal static unsafe void AllocatorDeallocate(std.SectionAllocator* allocator, CIniFile.section* _Ptr, uint count) {
         delete(_Ptr);
     }
     internal static unsafe void Construct(std.StringAllocator* allocator, std.basic_string* _Ptr, std.basic_string* _Val) {
@@ -303,7 +303,7 @@ internal partial class Module1 {
         DialogOnInitDialog((CDialog*)dlg);
         AdministrationDlg_ShowUnboundValues(dlg);
         AdministrationDlg_EnableModemNumber(dlg);
-        // The standard idle abort time box is read-only when this check returns 0 and editable
+        // The standard idle abort time box is disabled when this check returns 0 and enabled
         // otherwise.
         if (AdministrationDlg_CanEditIdleAbortTime(dlg) == 0) {
             EnableWindow(&dlg->mEditStandardIdleDataAbortTime, 0);
@@ -356,12 +356,12 @@ internal partial class Module1 {
     internal static unsafe void FreeHandle(GcRootStringSlot* slot) {
         // The field holds a GCHandle stored as an integer. Freeing it and then zeroing the field
         // keeps GetString and a second free from using a stale handle.
-        var pinnedHandle = (System.Runtime.InteropServices.GCHandle)new IntPtr(slot->str);
+        var pinnedHandle = (System.Runtime.InteropServices.GCHandle)new IntPtr(slot->_handle);
         pinnedHandle.Free();
-        slot->str = 0;
+        slot->_handle = 0;
     }
     internal static unsafe string GetString(GcRootStringSlot* slot) {
-        var pinnedHandle = (System.Runtime.InteropServices.GCHandle)new IntPtr(slot->str);
+        var pinnedHandle = (System.Runtime.InteropServices.GCHandle)new IntPtr(slot->_handle);
         return (string)pinnedHandle.Target;
     }
     internal static unsafe float GetMaxDisplacement(CAdvancedConfig* config) => config->mfMaxDisplacement;
@@ -459,7 +459,7 @@ internal partial class Module1 {
             if (currentIndex < (dlg->methodList._Mylast - dlg->methodList._Myfirst) / 4) {
                 CopyStringHandle(&dlg->mstrStatus, *(int*)(dlg->methodList._Myfirst + currentIndex * 4));
                 UpdateData((CWnd*)dlg, 0);
-                // Read-only is set on the open-response box after the status is shown.
+                // The open-response box is enabled after the status is shown.
                 EnableWindow(&dlg->mEditOpenResponse, 1);
             } else {
                 AfxThrowInvalidArgException();
@@ -468,8 +468,7 @@ internal partial class Module1 {
     }
     internal static unsafe void OnStatusChanged(CIxvedorAutolauncherDiagnosticDlg* dlg) {
         UpdateData((CWnd*)dlg, 1);
-        // The open-response box is read-only only when this status check is true, and editable
-        // otherwise.
+        // The open-response box is disabled while the status is empty, and enabled otherwise.
         if (IsStringEmpty((ATL.CSimpleStringT*)&dlg->mstrStatus)) {
             EnableWindow(&dlg->mEditOpenResponse, 0);
         } else {

@@ -78,25 +78,25 @@ using System.Runtime.CompilerServices;
             DDX_Control(pDX, 1314, (CWnd*)((nint)dlg + 116));
             DDX_Control(pDX, 1315, (CWnd*)((nint)dlg + 216));
             DDX_Control(pDX, 1066, (CWnd*)((nint)dlg + 316));
-            ATL.CStringT* text1066 = (ATL.CStringT*)((nint)dlg + 400);
-            DDX_Text(pDX, 1066, text1066);
+            ATL.CStringT* latDegrees = (ATL.CStringT*)((nint)dlg + 400);
+            DDX_Text(pDX, 1066, latDegrees);
             // Degree and minute fields are limited to 2/3 and 5 characters; the direction fields
             // have no limit.
-            DDV_MaxChars(pDX, text1066, 2);
+            DDV_MaxChars(pDX, latDegrees, 2);
             DDX_Control(pDX, 1067, (CWnd*)((nint)dlg + 404));
-            ATL.CStringT* text1067 = (ATL.CStringT*)((nint)dlg + 488);
-            DDX_Text(pDX, 1067, text1067);
-            DDV_MaxChars(pDX, text1067, 5);
+            ATL.CStringT* latMinutes = (ATL.CStringT*)((nint)dlg + 488);
+            DDX_Text(pDX, 1067, latMinutes);
+            DDV_MaxChars(pDX, latMinutes, 5);
             DDX_Control(pDX, 1068, (CWnd*)((nint)dlg + 492));
             DDX_Text(pDX, 1068, (ATL.CStringT*)((nint)dlg + 576));
             DDX_Control(pDX, 1069, (CWnd*)((nint)dlg + 580));
-            ATL.CStringT* text1069 = (ATL.CStringT*)((nint)dlg + 664);
-            DDX_Text(pDX, 1069, text1069);
-            DDV_MaxChars(pDX, text1069, 3);
+            ATL.CStringT* lonDegrees = (ATL.CStringT*)((nint)dlg + 664);
+            DDX_Text(pDX, 1069, lonDegrees);
+            DDV_MaxChars(pDX, lonDegrees, 3);
             DDX_Control(pDX, 1070, (CWnd*)((nint)dlg + 668));
-            ATL.CStringT* text1070 = (ATL.CStringT*)((nint)dlg + 752);
-            DDX_Text(pDX, 1070, text1070);
-            DDV_MaxChars(pDX, text1070, 5);
+            ATL.CStringT* lonMinutes = (ATL.CStringT*)((nint)dlg + 752);
+            DDX_Text(pDX, 1070, lonMinutes);
+            DDV_MaxChars(pDX, lonMinutes, 5);
             DDX_Control(pDX, 1071, (CWnd*)((nint)dlg + 756));
             DDX_Text(pDX, 1071, (ATL.CStringT*)((nint)dlg + 840));
             DDX_Control(pDX, 1083, (CWnd*)((nint)dlg + 844));
@@ -182,17 +182,17 @@ using System.Runtime.CompilerServices;
             *(int*)((nint)plan + 92) = iWaitFlag;
         }
 
-        internal unsafe static void DeleteOwned(std.ln* container)
+        internal unsafe static void DeleteOwned(std.PointerHolderP* owner)
         {
-            delete((void*)(*(int*)container));
+            delete((void*)(*(int*)owner));
         }
 
-        internal unsafe static void DeleteOwned(std.lp* container)
+        internal unsafe static void DeleteOwned(std.PointerHolderQ* owner)
         {
-            delete((void*)(*(int*)container));
+            delete((void*)(*(int*)owner));
         }
 
-        internal unsafe static void VectorDestroyRange(std.CStringVector* container, ATL.CStringT* _First, ATL.CStringT* _Last)
+        internal unsafe static void VectorDestroyRange(std.CStringVector* vector, ATL.CStringT* _First, ATL.CStringT* _Last)
         {
             ATL.CStringT* ptr = _First;
             // Destroys every 4-byte entry in the half-open range [_First, _Last); an empty range
@@ -208,14 +208,14 @@ using System.Runtime.CompilerServices;
             }
         }
 
-        internal unsafe static void VectorTidy(std.CStringVector* container)
+        internal unsafe static void VectorTidy(std.CStringVector* vector)
         {
             // The members at +12, +16 and +20 hold the begin, end and capacity pointers. Each
             // entry is destroyed before the block is freed.
-            uint first = (uint)(*(int*)((nint)container + 12));
+            uint first = (uint)(*(int*)((nint)vector + 12));
             if (first != 0u)
             {
-                ATL.CStringT* last = (ATL.CStringT*)(*(int*)((nint)container + 16));
+                ATL.CStringT* last = (ATL.CStringT*)(*(int*)((nint)vector + 16));
                 ATL.CStringT* ptr = (ATL.CStringT*)first;
                 if ((nint)ptr != (nint)last)
                 {
@@ -226,19 +226,19 @@ using System.Runtime.CompilerServices;
                     }
                     while ((nint)ptr != (nint)last);
                 }
-                delete((void*)(*(int*)((nint)container + 12)));
+                delete((void*)(*(int*)((nint)vector + 12)));
             }
-            *(int*)((nint)container + 12) = 0;
-            *(int*)((nint)container + 16) = 0;
-            *(int*)((nint)container + 20) = 0;
+            *(int*)((nint)vector + 12) = 0;
+            *(int*)((nint)vector + 16) = 0;
+            *(int*)((nint)vector + 20) = 0;
         }
 
-        internal unsafe static void AllocatorDeallocate(std.lm* container, bs* _Ptr, uint count)
+        internal unsafe static void AllocatorDeallocate(std.Element4Allocator* allocator, Element4* _Ptr, uint count)
         {
             delete((void*)_Ptr);
         }
 
-        internal unsafe static void AllocatorDeallocate(std.CStringAllocator* container, ATL.CStringT* _Ptr, uint count)
+        internal unsafe static void AllocatorDeallocate(std.CStringAllocator* allocator, ATL.CStringT* _Ptr, uint count)
         {
             delete((void*)_Ptr);
         }
@@ -417,7 +417,7 @@ using System.Runtime.CompilerServices;
             }
         }
 
-        internal unsafe static void ConstructStringElement(std.CStringAllocator* container, ATL.CStringT* _Ptr, ATL.CStringT* _Val)
+        internal unsafe static void ConstructStringElement(std.CStringAllocator* allocator, ATL.CStringT* _Ptr, ATL.CStringT* _Val)
         {
             void* memory = (void*)_Ptr;
             ATL.CStringT* target = _Ptr;
@@ -562,16 +562,13 @@ using System.Runtime.CompilerServices;
             SendMessageA(*(int*)((nint)dlg + 236), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 324), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 412), 207u, (uint)(*bReadOnly), 0);
-            // Controls that have no read-only state are hidden while read-only is on and shown
+            // Controls that have no read-only state are disabled while read-only is on and enabled
             // again when it is off.
-            int cmdShow = (*bReadOnly != 0) ? 0 : 1;
-            EnableWindow((CWnd*)((nint)dlg + 468), cmdShow);
+            EnableWindow((CWnd*)((nint)dlg + 468), (*bReadOnly != 0) ? 0 : 1);
             SendMessageA(*(int*)((nint)dlg + 588), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 676), 207u, (uint)(*bReadOnly), 0);
-            int cmdShow2 = (*bReadOnly != 0) ? 0 : 1;
-            EnableWindow((CWnd*)((nint)dlg + 732), cmdShow2);
-            int cmdShow3 = (*bReadOnly != 0) ? 0 : 1;
-            EnableWindow((CWnd*)((nint)dlg + 1612), cmdShow3);
+            EnableWindow((CWnd*)((nint)dlg + 732), (*bReadOnly != 0) ? 0 : 1);
+            EnableWindow((CWnd*)((nint)dlg + 1612), (*bReadOnly != 0) ? 0 : 1);
         }
 
         internal unsafe static void IncrementsDlg_SetSecondGroupReadOnly(CPositionDropPlanIncrementsDlg* dlg, int* bReadOnly)
@@ -581,14 +578,11 @@ using System.Runtime.CompilerServices;
             SendMessageA(*(int*)((nint)dlg + 940), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 1028), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 1116), 207u, (uint)(*bReadOnly), 0);
-            int cmdShow = (*bReadOnly != 0) ? 0 : 1;
-            EnableWindow((CWnd*)((nint)dlg + 1172), cmdShow);
+            EnableWindow((CWnd*)((nint)dlg + 1172), (*bReadOnly != 0) ? 0 : 1);
             SendMessageA(*(int*)((nint)dlg + 1292), 207u, (uint)(*bReadOnly), 0);
             SendMessageA(*(int*)((nint)dlg + 1380), 207u, (uint)(*bReadOnly), 0);
-            int cmdShow2 = (*bReadOnly != 0) ? 0 : 1;
-            EnableWindow((CWnd*)((nint)dlg + 1436), cmdShow2);
-            int cmdShow3 = (*bReadOnly != 0) ? 0 : 1;
-            EnableWindow((CWnd*)((nint)dlg + 1696), cmdShow3);
+            EnableWindow((CWnd*)((nint)dlg + 1436), (*bReadOnly != 0) ? 0 : 1);
+            EnableWindow((CWnd*)((nint)dlg + 1696), (*bReadOnly != 0) ? 0 : 1);
         }
 
         internal unsafe static void IncrementsDlg_ClearFirstGroup(CPositionDropPlanIncrementsDlg* dlg)
@@ -743,13 +737,13 @@ using System.Runtime.CompilerServices;
         internal unsafe static void LatitudeDlg_DoDataExchange(CPositionDropPlanLatitudeDlg* dlg, CDataExchange* pDX)
         {
             DDX_Control(pDX, 1066, (CWnd*)((nint)dlg + 116));
-            ATL.CStringT* text1066 = (ATL.CStringT*)((nint)dlg + 200);
-            DDX_Text(pDX, 1066, text1066);
-            DDV_MaxChars(pDX, text1066, 2);
+            ATL.CStringT* degrees = (ATL.CStringT*)((nint)dlg + 200);
+            DDX_Text(pDX, 1066, degrees);
+            DDV_MaxChars(pDX, degrees, 2);
             DDX_Control(pDX, 1067, (CWnd*)((nint)dlg + 204));
-            ATL.CStringT* text1067 = (ATL.CStringT*)((nint)dlg + 288);
-            DDX_Text(pDX, 1067, text1067);
-            DDV_MaxChars(pDX, text1067, 5);
+            ATL.CStringT* minutes = (ATL.CStringT*)((nint)dlg + 288);
+            DDX_Text(pDX, 1067, minutes);
+            DDV_MaxChars(pDX, minutes, 5);
             DDX_Control(pDX, 1068, (CWnd*)((nint)dlg + 292));
             DDX_Text(pDX, 1068, (ATL.CStringT*)((nint)dlg + 376));
             DDX_Control(pDX, 1204, (CWnd*)((nint)dlg + 380));
