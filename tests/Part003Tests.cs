@@ -142,7 +142,7 @@ public unsafe class Part003Tests
         // One in a missing folder can't be made: the provider keeps why, for the start's checks to report.
         CMetAdminDataProvider* lost = M.NewMetAdminDataProvider(Path.Combine(s_folder, "none", "MetAdmin.db"));
         M.CreateMetAdminDatabase(lost);
-        Assert.Equal("unable to open database file", M.GetHandleMessage((part003::GcrootString*)lost));
+        Assert.Equal("unable to open database file", M.GetHandleMessage((part003::GcRootString*)lost));
     }
 
     [Fact]

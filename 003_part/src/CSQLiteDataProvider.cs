@@ -35,7 +35,7 @@ internal partial class Module1
 		bool result2;
 		try
 		{
-			connection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
+			connection = new SQLiteConnection(Module1.GetHandleMessage((GcRootString*)((byte*)e + 8)));
 			connection.Open();
 			connection.Close();
 			if (connection != null)
@@ -81,7 +81,7 @@ internal partial class Module1
 		{
 			try
 			{
-				connection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
+				connection = new SQLiteConnection(Module1.GetHandleMessage((GcRootString*)((byte*)e + 8)));
 				connection.Open();
 				if (connection.GetSchema("Tables").Select("Table_Name = '" + sTableName.Replace("'", "''") + "'").Length > 0)
 				{
@@ -89,12 +89,12 @@ internal partial class Module1
 				}
 				else
 				{
-					Module1.SetHandleMessage((GcrootString*)e, string.Concat(new string[]
+					Module1.SetHandleMessage((GcRootString*)e, string.Concat(new string[]
 					{
 						"Table '",
 						sTableName,
 						"' in ",
-						Module1.GetHandleMessage((GcrootString*)((byte*)e + 4)),
+						Module1.GetHandleMessage((GcRootString*)((byte*)e + 4)),
 						" doesn't exist."
 					}));
 				}
@@ -146,7 +146,7 @@ internal partial class Module1
 		DataTable result;
 		try
 		{
-			connection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
+			connection = new SQLiteConnection(Module1.GetHandleMessage((GcRootString*)((byte*)e + 8)));
 			connection.Open();
 			command = new SQLiteCommand(connection);
 			command.CommandText = sql;
@@ -202,7 +202,7 @@ internal partial class Module1
 		int result;
 		try
 		{
-			connection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8)));
+			connection = new SQLiteConnection(Module1.GetHandleMessage((GcRootString*)((byte*)e + 8)));
 			connection.Open();
 			command = new SQLiteCommand(connection);
 			command.CommandText = sql;

@@ -12,8 +12,8 @@ internal partial class Module1
 	internal unsafe static void InitializeSqliteProvider(CSQLiteDataProvider* e)
 	{
 		for (int offset = 0; offset <= 8; offset += 4)
-			Module1.AllocHandleSlot((GcrootString*)((byte*)e + offset));
-		Module1.SetHandleMessage((GcrootString*)e, "");
+			Module1.AllocHandleSlot((GcRootString*)((byte*)e + offset));
+		Module1.SetHandleMessage((GcRootString*)e, "");
 	}
 
 	/// <summary>A met admin provider on the database at path.</summary>
@@ -30,7 +30,7 @@ internal partial class Module1
 		if (e == null)
 			return;
 		for (int offset = 0; offset <= 8; offset += 4)
-			Module1.FreeHandleSlot((GcrootString*)((byte*)e + offset));
+			Module1.FreeHandleSlot((GcRootString*)((byte*)e + offset));
 		Module1.delete(e);
 	}
 
@@ -39,7 +39,7 @@ internal partial class Module1
 	internal unsafe static int Update(CSQLiteDataProvider* e, string table, Dictionary<string, string> values, string condition)
 	{
 		var set = new List<string>();
-		using (var connection = new SQLiteConnection(Module1.GetHandleMessage((GcrootString*)((byte*)e + 8))))
+		using (var connection = new SQLiteConnection(Module1.GetHandleMessage((GcRootString*)((byte*)e + 8))))
 		using (var command = new SQLiteCommand(connection))
 		{
 			foreach (KeyValuePair<string, string> value in values)
@@ -65,7 +65,7 @@ internal partial class Module1
 	/// to report.</summary>
 	internal unsafe static void CreateMetAdminDatabase(CMetAdminDataProvider* e)
 	{
-		string path = Module1.GetHandleMessage((GcrootString*)((byte*)e + 4));
+		string path = Module1.GetHandleMessage((GcRootString*)((byte*)e + 4));
 		try
 		{
 			if (!File.Exists(path))
@@ -73,7 +73,7 @@ internal partial class Module1
 		}
 		catch (Exception ex)
 		{
-			Module1.SetHandleMessage((GcrootString*)e, ex.Message);
+			Module1.SetHandleMessage((GcRootString*)e, ex.Message);
 		}
 	}
 }

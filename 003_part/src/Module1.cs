@@ -81,14 +81,14 @@ internal unsafe partial class Module1
 
     internal static void LoadDefaultDomain(CrtImplementationDetails.LanguageSupport* e)
     {
-        SetHandleMessage((GcrootString*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+        SetHandleMessage((GcRootString*)e, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
         InitializeDefaultDomain();
     }
 
     [DebuggerStepThrough]
     internal static void RegisterUnloadHandler(CrtImplementationDetails.LanguageSupport* e)
     {
-        SetHandleMessage((GcrootString*)e, "The C++ module failed to load during registration for the unload events.\n");
+        SetHandleMessage((GcRootString*)e, "The C++ module failed to load during registration for the unload events.\n");
         RegisterDomainUnload(new EventHandler(OnDomainUnload));
     }
 
@@ -169,7 +169,7 @@ internal unsafe partial class Module1
         {
             // The message is stored first so that any failure below is reported with it through
             // GetHandleMessage.
-            SetHandleMessage((GcrootString*)e, "The C++ module failed to load.\n");
+            SetHandleMessage((GcRootString*)e, "The C++ module failed to load.\n");
             RuntimeHelpers.PrepareConstrainedRegions();
             // The increment sits in the finally of an empty try, so it and setting counted run as
             // one unit. The handlers use counted to tell whether __lockCount has to be given back.
@@ -193,7 +193,7 @@ internal unsafe partial class Module1
                 ReleaseAfterFailure(e, exception);
             }
 
-            ThrowModuleLoadException(GetHandleMessage((GcrootString*)e), exception);
+            ThrowModuleLoadException(GetHandleMessage((GcRootString*)e), exception);
         }
         catch
         {
@@ -202,23 +202,23 @@ internal unsafe partial class Module1
                 ReleaseAfterFailure(e, null);
             }
 
-            ThrowModuleLoadException(GetHandleMessage((GcrootString*)e), (Exception)null);
+            ThrowModuleLoadException(GetHandleMessage((GcRootString*)e), (Exception)null);
         }
     }
 
     internal static CrtImplementationDetails.LanguageSupport* AttachNativeHandle(CrtImplementationDetails.LanguageSupport* e)
     {
-        AllocHandleSlot((GcrootString*)e);
+        AllocHandleSlot((GcRootString*)e);
         return e;
     }
 
     internal static void FreeNativeHandle(CrtImplementationDetails.LanguageSupport* e)
     {
-        FreeHandleSlot((GcrootString*)e);
+        FreeHandleSlot((GcRootString*)e);
     }
 
     [DebuggerStepThrough]
-    internal static GcrootString* AllocHandleSlot(GcrootString* e)
+    internal static GcRootString* AllocHandleSlot(GcRootString* e)
     {
         // The handle starts with a null target, and SetHandleMessage later swaps in a string. Its
         // pointer lives in the first word of e, so every accessor below needs this to have run and
@@ -229,7 +229,7 @@ internal unsafe partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal static void FreeHandleSlot(GcrootString* e)
+    internal static void FreeHandleSlot(GcRootString* e)
     {
         IntPtr pointer = new IntPtr(*(void**)e);
         GCHandle handle = (GCHandle)pointer;
@@ -239,7 +239,7 @@ internal unsafe partial class Module1
     }
 
     [DebuggerStepThrough]
-    internal static GcrootString* SetHandleMessage(GcrootString* e, string t)
+    internal static GcRootString* SetHandleMessage(GcRootString* e, string t)
     {
         IntPtr pointer = new IntPtr(*(void**)e);
         GCHandle handle = (GCHandle)pointer;
@@ -247,7 +247,7 @@ internal unsafe partial class Module1
         return e;
     }
 
-    internal static string GetHandleMessage(GcrootString* e)
+    internal static string GetHandleMessage(GcRootString* e)
     {
         IntPtr pointer = new IntPtr(*(void**)e);
         GCHandle handle = (GCHandle)pointer;

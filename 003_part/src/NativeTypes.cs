@@ -44,7 +44,7 @@ using System.Runtime.InteropServices;
 [StructLayout(LayoutKind.Sequential, Size = 12), NativeCppClass] internal struct CMetAdminDataProvider { }
 [StructLayout(LayoutKind.Sequential, Size = 12), NativeCppClass] internal struct CWMOTablesDataProvider { }
 /// <summary>gcroot&lt;String^&gt;: a GCHandle in 4 bytes.</summary>
-[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct GcrootString { }
+[StructLayout(LayoutKind.Sequential, Size = 4), NativeCppClass] internal struct GcRootString { }
 
 /// <summary>One observation: CStrings from 12 to 88 (dew point 12, pressure 16, pressure
 /// tendency 20, humidity 24, air 28, sea 32, true wind speed 36 and direction 40, wet bulb 44,

@@ -95,7 +95,7 @@ internal partial class Module1
 		Module1.CreateMetAdminDatabase(provider);
 		for (int check = 0; check < 5; check++)
 			if (!Module1.MetAdminTableCheck(provider, check))
-				Module1.AfxMessageBox(Module1.GetHandleMessage((GcrootString*)provider), 48U, 0U);
+				Module1.AfxMessageBox(Module1.GetHandleMessage((GcRootString*)provider), 48U, 0U);
 		CMetSensorsSetup* sensors = (CMetSensorsSetup*)Module1.NewZeroed(52U);
 		Module1.InitializeSensors(sensors);
 		*(int*)((byte*)e + 236) = (int)sensors;
