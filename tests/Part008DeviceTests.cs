@@ -26,7 +26,7 @@ using ElementArray = part008::CTimeDropPlanDlg.ElementArray;
 using TimeArray = part008::CTimeDropPlanDlg.TimeArray;
 using XbtCardDataArray = part008::XbtCardDataArray;
 
-/// <summary>008's devices, document, archives and profile plot (Module1.2 to Module1.5).</summary>
+/// <summary>008's devices, document, archives and profile plot (LinePlotMainFrameAndMk21.cs to ViewDropsAndMetaData.cs).</summary>
 public unsafe class Part008DeviceTests
 {
   private static byte* New(int size) => (byte*) Module1.calloc(1, (uint) size);
